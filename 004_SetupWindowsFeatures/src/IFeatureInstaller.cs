@@ -1,0 +1,10 @@
+namespace Setup.WindowsFeatures
+{
+    /// <summary>
+    /// Makes sure all required Windows features are enabled.
+    /// </summary>
+    public interface IFeatureInstaller
+    {
+        void Install();
+    }
+}

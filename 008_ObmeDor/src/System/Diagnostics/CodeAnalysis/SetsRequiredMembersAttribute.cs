@@ -1,0 +1,9 @@
+namespace System.Diagnostics.CodeAnalysis
+{
+    /// <summary>
+    /// Marks constructors that set every required member, so callers need no initializer.
+    /// </summary>
+    internal class SetsRequiredMembersAttribute : Attribute
+    {
+    }
+}

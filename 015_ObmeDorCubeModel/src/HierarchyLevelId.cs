@@ -1,0 +1,11 @@
+using Pelvazo.Primitives;
+
+namespace ObmeDor.CubeModel;
+
+/// <summary>
+/// Distinct type for level ids inside a hierarchy, kept apart from level names.
+/// </summary>
+public class HierarchyLevelId : CaseInsensitiveTypedString
+{
+    public HierarchyLevelId(string value) : base(value) { }
+}

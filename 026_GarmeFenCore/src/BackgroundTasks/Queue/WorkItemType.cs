@@ -1,0 +1,10 @@
+namespace GarmeFen.Core.BackgroundTasks.Queue;
+
+/// <summary>
+/// The kinds of work item the queue handles.
+/// </summary>
+public enum WorkItemType
+{
+    Model,
+    PublicationRule
+}

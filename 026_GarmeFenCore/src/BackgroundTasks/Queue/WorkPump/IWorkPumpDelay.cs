@@ -1,0 +1,11 @@
+using System.Threading.Tasks;
+
+namespace GarmeFen.Core.BackgroundTasks.Queue.WorkPump;
+
+/// <summary>
+/// Awaited between work pump iterations.
+/// </summary>
+public interface IWorkPumpDelay
+{
+    Task Pause();
+}

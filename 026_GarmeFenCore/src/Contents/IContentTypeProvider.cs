@@ -1,0 +1,11 @@
+using System;
+
+namespace GarmeFen.Core.Contents;
+
+/// <summary>
+/// Maps a content type name to a runtime Type.
+/// </summary>
+public interface IContentTypeProvider
+{
+    Type GetContentType(string typeName);
+}

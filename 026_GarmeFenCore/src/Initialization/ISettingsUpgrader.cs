@@ -1,0 +1,9 @@
+namespace GarmeFen.Core.Initialization;
+
+/// <summary>
+/// Upgrades the stored settings.
+/// </summary>
+public interface ISettingsUpgrader
+{
+    void Upgrade();
+}

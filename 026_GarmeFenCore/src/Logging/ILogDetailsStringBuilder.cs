@@ -1,0 +1,6 @@
+namespace GarmeFen.Core.Logging;
+
+public interface ILogDetailsStringBuilder
+{
+    string Build(params object[] details);
+}

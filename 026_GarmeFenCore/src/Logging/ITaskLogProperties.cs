@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace GarmeFen.Core.Logging;
+
+/// <summary>
+/// Names of the properties that are tagged in task logs.
+/// </summary>
+public interface ITaskLogProperties
+{
+    IReadOnlyList<string> TaggedProperties { get; }
+}

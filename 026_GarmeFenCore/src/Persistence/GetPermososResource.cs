@@ -1,0 +1,6 @@
+namespace GarmeFen.Core.Persistence;
+
+/// <summary>
+/// Resolves a persisted object from its Guid.
+/// </summary>
+public delegate IPersistedObject GetPersistedObject(System.Guid id);

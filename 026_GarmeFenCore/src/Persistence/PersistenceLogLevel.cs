@@ -1,0 +1,8 @@
+namespace GarmeFen.Core.Persistence
+{
+    public enum PersistenceLogLevel
+    {
+        Information,
+        Debug
+    }
+}

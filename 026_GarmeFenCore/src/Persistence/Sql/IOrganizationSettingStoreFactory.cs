@@ -1,0 +1,10 @@
+using GarmeFen.Core.Security;
+using GarmeFen.Core.Settings.New;
+
+namespace GarmeFen.Core.Persistence.Sql
+{
+	public interface IOrganizationSettingStoreFactory
+	{
+		IOrgSettingsStore CreateStore(OrganizationId organizationId);
+	}
+}

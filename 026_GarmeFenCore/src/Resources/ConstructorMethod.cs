@@ -1,0 +1,4 @@
+namespace GarmeFen.Core.Resources
+{
+	public delegate object ConstructorMethod(object[] args);
+}

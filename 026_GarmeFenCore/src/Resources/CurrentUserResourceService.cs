@@ -1,0 +1,130 @@
+using System;
+using GarmeFen.Core.Persistence.SearchFilters;
+using GarmeFen.Core.Security;
+
+namespace GarmeFen.Core.Resources
+{
+	/// <summary>
+	/// Outcome of checking a "save as" destination; Message carries the explanation shown when
+	/// IsValid is false.
+	/// </summary>
+	public class SaveAsDestinationValidationResult
+	{
+		public bool IsValid { get; set; }
+		public string? Message { get; set; }
+	}
+
+	/// <summary>
+	/// Provides access to resources using a composition of security providers, user providers and permissions providers to access resources on behalf of the current user
+	/// In addition, this class, in combination with UserResourceService, pushes all security enforcement within itself and out of the various objects
+	/// and boundaries that consume it. It works to completely encapsulate the idea of which users or organizations are doing something.
+	/// Example usage:
+	/// CurrentUserResourceService.Static.GetResourceForWrite(resourceId)
+	/// </summary>
+	public class CurrentUserResourceService : IUserResourceService, IContextualResourceService, IResourcePropertiesProvider
+	{
+		/// <summary>
+		/// Single shared instance; the class holds no state, so sharing it across callers is fine
+		/// because all per-user context is resolved through Service on each call.
+		/// </summary>
+		public static readonly CurrentUserResourceService Static = new CurrentUserResourceService();
+
+		/// <summary>
+		/// Private so callers go through Static instead of creating their own instances.
+		/// </summary>
+		private CurrentUserResourceService()
+		{
+		}
+
+		public ResourceProperties GetResourceProperties(Guid resourceId)
+		{
+			return Service.GetResourceProperties(resourceId);
+		}
+
+		/// <summary>
+		/// Read and write access are separate calls so the underlying service can apply different
+		/// permission checks to each.
+		/// </summary>
+		public Resource GetResourceForRead(Guid resourceId)
+		{
+			return Service.GetResourceForRead(resourceId);
+		}
+
+		public Resource GetResourceForWrite(Guid resourceId)
+		{
+			return Service.GetResourceForWrite(resourceId);
+		}
+
+		public System.Collections.Generic.IEnumerable<ResourceProperties> SearchChildResourceProperties(Guid parentResourceId, params ISearchFilter[] searchFilters)
+		{
+			// The cast is needed because the search methods belong to IContextualResourceService,
+			// not IUserResourceService, so the built service must implement both or this throws
+			// InvalidCastException.
+			return ((IContextualResourceService)Service).SearchChildResourceProperties(parentResourceId, searchFilters);
+		}
+
+		public System.Collections.Generic.IEnumerable<Resource> SearchChildResources(Guid parentResourceId, params ISearchFilter[] searchFilters)
+		{
+			return ((IContextualResourceService)Service).SearchChildResources(parentResourceId, searchFilters);
+		}
+
+		public System.Collections.Generic.IEnumerable<ResourceProperties> SearchDescendantResourceProperties(Guid resourceId, params ISearchFilter[] searchFilters)
+		{
+			return ((IContextualResourceService)Service).SearchDescendantResourceProperties(resourceId, searchFilters);
+		}
+
+		public System.Collections.Generic.IEnumerable<Resource> SearchDescendantResources(Guid resourceId, params ISearchFilter[] searchFilters)
+		{
+			return ((IContextualResourceService)Service).SearchDescendantResources(resourceId, searchFilters);
+		}
+
+		/// <summary>
+		/// Searches the whole organisation, unlike the child and descendant searches, which are
+		/// bounded by a starting resource.
+		/// </summary>
+		public System.Collections.Generic.IEnumerable<ResourceProperties> SearchAllResourceProperties(OrganizationId organizationId, params ISearchFilter[] searchFilters)
+		{
+			return ((IContextualResourceService)Service).SearchAllResourceProperties(organizationId, searchFilters);
+		}
+
+		public System.Collections.Generic.IEnumerable<Resource> SearchAllResources(OrganizationId organizationId, params ISearchFilter[] searchFilters)
+		{
+			return ((IContextualResourceService)Service).SearchAllResources(organizationId, searchFilters);
+		}
+
+		public System.Collections.Generic.IEnumerable<ResourceProperties> GetRootResourceProperties(Security.Organization organization, IncludeRootFolders include = IncludeRootFolders.All)
+		{
+			return Service.GetRootResourceProperties(organization, include);
+		}
+
+		public System.Collections.Generic.IEnumerable<ResourceProperties> SearchAllVisibleResourceProperties(OrganizationId organizationId, params ISearchFilter[] searchFilters)
+		{
+			return Service.SearchAllVisibleResourceProperties(organizationId, searchFilters);
+		}
+
+		public System.Collections.Generic.IEnumerable<Resource> SearchAllVisibleResources(OrganizationId organizationId, params ISearchFilter[] searchFilters)
+		{
+			return Service.SearchAllVisibleResources(organizationId, searchFilters);
+		}
+
+		public bool ResourceExists(Guid resourceId)
+		{
+			return Service.ResourceExists(resourceId);
+		}
+
+		public System.Collections.Generic.IEnumerable<string> ResourceTags(Guid rootResourceId)
+		{
+			return Service.ResourceTags(rootResourceId);
+		}
+
+		/// <summary>
+		/// A new UserResourceService is built on every access, so each call picks up the current
+		/// security, permissions and user providers rather than holding state from an earlier user
+		/// or request.
+		/// </summary>
+		private static IUserResourceService Service
+		{
+			get { return new UserResourceService(SecureResourceService.Static, new StaticSecurityService(), SecurityService.PermissionsProvider, new StaticUserProvider()); }
+		}
+	}
+}

@@ -1,0 +1,14 @@
+using Pelvazo.Attributes;
+
+namespace GarmeFen.Core.Resources.DataSources;
+
+/// <summary>
+/// Exported to TypeScript, so renaming a member breaks client code.
+/// </summary>
+[TypeScriptEnum("Pelvazo.DataSources")]
+public enum Status
+{
+	Pass,
+	Warning,
+	Fail,
+}

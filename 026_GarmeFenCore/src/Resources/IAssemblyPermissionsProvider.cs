@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using GarmeFen.Core.Security;
+
+namespace GarmeFen.Core.Resources
+{
+    public interface IAssemblyPermissionsProvider
+    {
+        IEnumerable<IPermissionActionInfo> PermissionTypes { get; }
+    }
+}

@@ -1,0 +1,31 @@
+using System;
+using System.Collections.Generic;
+
+using System.Linq;
+using GarmeFen.Core.Persistence.SearchFilters;
+using GarmeFen.Core.Security;
+
+namespace GarmeFen.Core.Resources
+{
+	public static class InsecureResourceServiceExtensions
+	{
+		public static Resource? GetResourceForRead(this IInsecureResourceService insecureResourceService, Guid parentId, string resourceName)
+		{
+			// Returns the first child whose name matches, or null when none does; if several share
+			// the name, which one comes back depends on the search order.
+			return ((IContextualResourceService)insecureResourceService).SearchChildResources(parentId, new ResourceNameFilter(resourceName)).FirstOrDefault();
+		}
+
+		public static IEnumerable<Resource> GetDependentResourcesDerivingFromType(this IInsecureResourceService insecureResourceService, OrganizationId organizationId, Guid resourceId, bool recursive, Type baseType)
+		{
+			// DerivedResourceTypesFilter keeps subclasses of baseType as well, unlike the
+			// exact-type CachedResourceTypeFilter.
+			return insecureResourceService.GetDependentResources(organizationId, resourceId, recursive, new DerivedResourceTypesFilter(baseType));
+		}
+
+		public static IEnumerable<ResourceProperties> SearchChildResourcePropertiesDerivingFromType<T>(this IInsecureResourceService insecureResourceService, Guid parentResourceId, params ISearchFilter[] searchFilters)
+		{
+			return ((IContextualResourceService)insecureResourceService).SearchChildResourceProperties(parentResourceId, [.. searchFilters, new DerivedResourceTypesFilter(typeof (T))]);
+		}
+	}
+}

@@ -1,0 +1,33 @@
+using System;
+
+namespace GarmeFen.Core.Resources
+{
+    public enum ResourceGranularity
+    {
+        Default,
+        Elementwise,
+        Holistic
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ResourceGranularityAttribute : Attribute
+    {
+        public ResourceGranularityAttribute(ResourceGranularity granularity)
+        {
+            Granularity = granularity;
+        }
+
+        public ResourceGranularity Granularity { get; private set; }
+    }
+
+    public static class ResourceGranularityExtensions
+    {
+        public static ResourceGranularity GetGranularity(this Resource resource)
+        {
+            var attr = (ResourceGranularityAttribute)Attribute.GetCustomAttribute(resource.GetType(), typeof(ResourceGranularityAttribute));
+            // Classes without the attribute report Default; the attribute is looked up on the
+            // runtime type.
+            return attr == null ? ResourceGranularity.Default : attr.Granularity;
+        }
+    }
+}

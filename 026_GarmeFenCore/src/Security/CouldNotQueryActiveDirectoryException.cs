@@ -1,0 +1,7 @@
+using System;
+
+namespace GarmeFen.Core.Security;
+/// <summary>
+/// Thrown when a query to active directory fails
+/// </summary>
+public class CouldNotQueryActiveDirectoryException : Exception {}

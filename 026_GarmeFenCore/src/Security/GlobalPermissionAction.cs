@@ -1,0 +1,17 @@
+using Pelvazo.Localization;
+
+namespace GarmeFen.Core.Security;
+
+/// <summary>
+/// Actions which can be performed globally (not scoped to a single organization).
+/// </summary>
+[LocalizableEnum(typeof(SecurityText))]
+public enum GlobalPermissionAction
+{
+	/// <summary>
+	/// Not scoped to any organization.
+	/// </summary>
+	ConfigureSiteSettings,
+	ManageOrganizations,
+	ManageSecurity,
+}

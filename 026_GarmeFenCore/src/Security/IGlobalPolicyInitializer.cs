@@ -1,0 +1,12 @@
+namespace GarmeFen.Core.Security;
+
+/// <summary>
+/// Initializes the global policy.
+/// </summary>
+public interface IGlobalPolicyInitializer
+{
+	/// <summary>
+	/// Sets up the global policy.
+	/// </summary>
+	void Initialize();
+}

@@ -1,0 +1,27 @@
+using Autofac.AttributeExtensions;
+using System.Web;
+using System.Web.Mvc;
+using Pelvazo.DependencyInjection;
+
+namespace GarmeFen.Portal.Controllers
+{
+    /// <summary>
+    /// Registered once for the whole container; each call still asks the factory for a fresh
+    /// client, so no client instance is shared through this provider.
+    /// </summary>
+    [SingleInstance(As = new[] { typeof(ApiUtils.IHttpClientProvider) })]
+    internal class HttpClientProvider : ApiUtils.IHttpClientProvider
+    {
+        private readonly System.Net.Http.IHttpClientFactory _httpClientFactory;
+
+        public HttpClientProvider(System.Net.Http.IHttpClientFactory httpClientFactory)
+        {
+            _httpClientFactory = httpClientFactory;            
+        }
+
+        public System.Net.Http.HttpClient GetClient()
+        {
+            return _httpClientFactory.CreateClient();
+        }
+    }
+}

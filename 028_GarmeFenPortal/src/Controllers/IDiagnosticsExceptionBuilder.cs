@@ -1,0 +1,13 @@
+using System;
+using Pelvazo.Diagnostics;
+
+namespace GarmeFen.Portal.Controllers
+{
+	/// <summary>
+	/// Wraps an exception with diagnostic information before it is reported.
+	/// </summary>
+	public interface IDiagnosticsExceptionBuilder
+	{
+		Exception BuildDiagnosticException(Exception exception);
+	}
+}

@@ -1,0 +1,32 @@
+using System.Web.Mvc;
+using Pelvazo.Attributes;
+using GarmeFen.Portal.Helpers;
+using GarmeFen.Resources.Olap.QueryTracking;
+
+namespace GarmeFen.Portal.Controllers
+{
+    [TypeScriptService]
+    public class QueryTrackingController : Controller
+    {
+        /// <summary>
+        /// Cancels the tracker's queries only when a batch id is given; a null id makes the call a
+        /// no-op.
+        /// </summary>
+        public void QueryCancel(int? batchId = null)
+        {
+            CancelQueriesBefore(batchId);
+        }
+
+        private static void CancelQueriesBefore(int? batchId)
+        {
+            if (!batchId.HasValue)
+                return;
+
+            // The session is acquired before the tracker is fetched, so the cancel acts on this
+            // request's session.
+            WebServiceHelper.AcquireSession();
+
+            QueryTrackerProvider.GetQueryTracker().CancelQueries();
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using Pelvazo.Attributes;
+using GarmeFen.Message;
+using GarmeFen.Core.Hubs;
+
+namespace GarmeFen.Portal.Controllers;
+
+/// <summary>
+/// Positional record, so Result is init-only and equality compares by value.
+/// </summary>
+[UsedInTypeScript]
+public record SessionResponse(HeartbeatResponse Result);

@@ -1,0 +1,13 @@
+using Pelvazo.Olap.Query;
+using Pelvazo.Collections;
+using Pelvazo.Query.QueryParts;
+using GarmeFen.Core.Resources;
+
+
+namespace GarmeFen.Portal.Controls
+{
+	/// <summary>
+	/// Supplies the calculations list of an analysis query.
+	/// </summary>
+	public delegate SerializableUnknownTypeList<ICalculation> GetCalculationsDataSource(AnalysisQuery query);
+}

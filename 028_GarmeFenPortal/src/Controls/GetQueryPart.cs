@@ -1,0 +1,16 @@
+using Pelvazo.Olap;
+using Pelvazo.Olap.Query;
+using Pelvazo.Portal.Presentation.Resource;
+using Pelvazo.Query.CubeModel;
+using Pelvazo.Query.QueryParts;
+using Pelvazo.Reflection.Attributes;
+using Securable = Pelvazo.Query.QueryParts.Securable;
+using GarmeFen.Core.Resources;
+
+namespace GarmeFen.Portal.Controls
+{
+	/// <summary>
+	/// Reads the query part for a placeholder from the MDX query.
+	/// </summary>
+	public delegate IQueryPart GetQueryPart(PlaceholderHelper helper, MdxQuery query);
+}

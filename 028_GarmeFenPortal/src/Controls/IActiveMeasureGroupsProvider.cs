@@ -1,0 +1,20 @@
+using System.Web.UI;
+using GarmeFen.Core.Resources;
+using GarmeFen.Portal.Controls.StatePocket;
+using Pelvazo.Exceptions;
+using Pelvazo.Olap.Query;
+using Pelvazo.Query;
+using Pelvazo.Query.CubeModel;
+using Pelvazo.Query.QueryParts;
+using Pelvazo.Reflection;
+using Pelvazo.Utilities.Core.Reflection;
+
+namespace GarmeFen.Portal.Controls;
+
+/// <summary>
+/// Returns information about the measure groups currently active.
+/// </summary>
+public interface IActiveMeasureGroupsProvider
+{
+  ActiveMeasureGroupsInfo GetMeasureGroupsInfo();
+}

@@ -1,0 +1,13 @@
+using System.Web;
+using GarmeFen.Portal.Controls.StatePocket;
+
+namespace GarmeFen.Portal.Controls
+{
+  /// <summary>
+  /// Implemented by controls needing cleanup of their state pocket.
+  /// </summary>
+  public interface INeedStatePocketCleanup
+  {
+    void CleanUp();
+  }
+}

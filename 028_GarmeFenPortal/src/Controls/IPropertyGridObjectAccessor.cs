@@ -1,0 +1,9 @@
+namespace GarmeFen.Portal.Controls;
+
+/// <summary>
+/// Returns the object currently shown in the property grid.
+/// </summary>
+public interface IPropertyGridObjectAccessor
+{
+	object GetSelectedObject();
+}

@@ -1,0 +1,21 @@
+using System;
+
+namespace GarmeFen.Portal.Controls.QueryParameters.SimpleParameters
+{
+    /// <summary>
+    /// Numeric editor shown as a slider; conversion comes from NumericClientParameter.
+    /// </summary>
+    public class SliderClientParameter : NumericClientParameter
+    {
+
+        public SliderClientParameter()
+        {
+        }
+
+        public SliderClientParameter(Guid templateInstanceId, string fieldKey, string caption, string description, double number, double minimum, double maximum, bool integerOnly) : base(templateInstanceId, fieldKey, caption, description, number, minimum, maximum, integerOnly)
+        {
+        }
+
+        public override string ClientType { get { return "SliderParameter"; } }
+    }
+}

@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+using System.Web.UI;
+using Pelvazo.Reflection;
+using Pelvazo.Reflection.SimpleTypes;
+using Pelvazo.Web.Core.Reflection;
+using Pelvazo.Web.Services;
+
+namespace GarmeFen.Portal.Controls
+{
+	/// <summary>
+	/// Delegate returning the script descriptors of a control.
+	/// </summary>
+	public delegate IEnumerable<ScriptDescriptor> RealScriptDescriptors();
+}

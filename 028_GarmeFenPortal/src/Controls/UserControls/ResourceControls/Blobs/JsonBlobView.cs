@@ -1,0 +1,24 @@
+using Autofac.AttributeExtensions;
+using GarmeFen.Core.Resources;
+using GarmeFen.Core.Resources.Blobs;
+using Pelvazo.Web.Core;
+using Pelvazo.Web.Core.Resources;
+
+namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Blobs;
+
+/// <summary>
+/// A single shared instance for JSON uploads. The icon does not depend on the properties passed in.
+/// </summary>
+[SingleInstance(As = [typeof(IResourceView), typeof(IWebFormsResourceView)])]
+public class JsonBlobView : BlobView<JsonBlob>
+{
+	public override ContentPath IconPath(ResourceProperties resourceProperties)
+	{
+		return PortalContent.Images_Sprited_json_blob_svg;
+	}
+
+	public override IconName IconName(ResourceProperties resourceProperties)
+	{
+		return Pelvazo.Web.Core.IconNames.JsonBlob;
+	}
+}

@@ -1,0 +1,17 @@
+using Newtonsoft.Json;
+using GarmeFen.Localization;
+using GarmeFen.Resources.Dashboards;
+using GarmeFen.Resources.Themes;
+using Pelvazo.Localization;
+using Pelvazo.Web.Core.Extensions;
+
+namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards
+{
+    /// <summary>
+    /// Builds the colours for one cell, found by id within the given dashboard.
+    /// </summary>
+    public interface ICellColorsFactory
+    {
+        CellColors Create(Dashboard dashboard, System.Guid cellId);
+    }
+}

@@ -1,0 +1,47 @@
+using System.Collections.Generic;
+using GarmeFen.Resources.Themes.ThemeComponents;
+using Pelvazo.Collections;
+using Pelvazo.Text;
+
+namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
+{
+    public class ThemeViewController : ResourceController<GarmeFen.Resources.Themes.Theme>
+	{
+		public ThemeViewController(string statePocketKey) : base(statePocketKey)
+		{
+		}
+
+		/// <summary>
+		/// An unknown key changes nothing but still refreshes styles. An empty value removes the
+		/// component, so the inherited value applies again. A null value also reaches IsNotEmpty,
+		/// so its handling depends on that extension.
+		/// </summary>
+		internal string SetThemeComponent(string key, string value)
+		{
+			var component = GarmeFen.Resources.Themes.ThemeComponents.Helper.KeyDictionary.GetOrDefault(key);
+			if (component != null)
+			{
+				if (value.IsNotEmpty()) ResourceInstance[component] = value;
+				else ResourceInstance.RemoveComponent(component);
+			}
+			return RefreshStyles();
+		}
+
+		/// <summary>
+		/// Marks both the global and the resource stylesheet groups as changed before building
+		/// scripts, so the scripts point to fresh CSS. The result joins the two register scripts,
+		/// global first.
+		/// </summary>
+		internal string RefreshStyles()
+		{
+			PortalThemeManager.StylesheetGroupCssHasChanged(PortalThemeManager.GlobalStylesheetsLinkId, PageKey);
+			PortalThemeManager.StylesheetGroupCssHasChanged(PortalThemeManager.ResourceStyleSheetsLinkId, PageKey);
+			return PortalThemeManager.GetRegisterStylesheetScript(PageKey, PortalThemeManager.GlobalStylesheetsLinkId.ToEnumerable()) + PortalThemeManager.GetRegisterStylesheetScript(PageKey, PortalThemeManager.ResourceStyleSheetsLinkId.ToEnumerable());
+		}
+
+		public void SetApplicableResourceTypes(IEnumerable<string> applicableResourceTypes)
+		{
+			ResourceInstance.ApplicableResourceTypes.Init(applicableResourceTypes);
+		}
+	}
+}

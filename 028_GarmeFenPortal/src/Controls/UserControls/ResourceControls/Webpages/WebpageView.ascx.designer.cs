@@ -1,0 +1,17 @@
+namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Webpages
+{
+	public partial class WebpageView
+	{
+		protected global::System.Web.UI.HtmlControls.HtmlGenericControl divEditControls;
+
+		protected global::System.Web.UI.WebControls.TextBox UrlInput;
+
+		protected global::System.Web.UI.WebControls.Button ForceRefresh;
+
+		protected global::System.Web.UI.WebControls.Label UrlValid;
+
+		protected global::System.Web.UI.HtmlControls.HtmlGenericControl divViewControls;
+
+		protected global::System.Web.UI.HtmlControls.HtmlIframe UrlContent;
+	}
+}

@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using GarmeFen.Core.Settings.New;
+
+namespace GarmeFen.Portal.Copilot.TeamsBot
+{
+    /// <summary>
+    /// Sends the text messages and images to one user and conversation through a Teams bot.
+    /// </summary>
+    public interface ITeamsAiNotificationSender
+    {
+        Task SendNotification(TeamsBotEnvironment botEnvironment, string conversationId, string userId, IReadOnlyList<string> messages, IReadOnlyList<CopilotImageAttachment> imageAttachments, CancellationToken cancellationToken);
+    }
+}

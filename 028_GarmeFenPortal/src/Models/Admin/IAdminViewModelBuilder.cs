@@ -1,0 +1,7 @@
+namespace GarmeFen.Portal.Models.Admin
+{
+    public interface IAdminViewModelBuilder
+    {
+        AdminViewModel Build();
+    }
+}

@@ -1,0 +1,7 @@
+namespace GarmeFen.Portal.Models
+{
+    public interface IReportingServicesReportViewModelBuilder
+    {
+        ReportingServicesReportViewModel Create();
+    }
+}

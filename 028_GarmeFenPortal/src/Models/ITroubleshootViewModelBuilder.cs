@@ -1,0 +1,9 @@
+using System;
+
+namespace GarmeFen.Portal.Models
+{
+    public interface ITroubleshootViewModelBuilder
+    {
+        TroubleshootViewModel Build(Exception exception);
+    }
+}

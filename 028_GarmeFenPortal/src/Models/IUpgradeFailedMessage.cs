@@ -1,0 +1,9 @@
+using Pelvazo.Collections;
+
+namespace GarmeFen.Portal.Models
+{
+    public interface IUpgradeFailedMessage
+    {
+        string Message { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace GarmeFen.Portal.Models.ResourceTranslation
+{
+    public interface IResourceTranslationUpdater
+    {
+        void ApplyUpdate(UpdateTranslationsModel update);
+    }
+}

@@ -1,0 +1,7 @@
+namespace GarmeFen.Portal.Models.Scorecard
+{
+    public interface IConsumerScorecardViewModelBuilder
+    {
+        ConsumerScorecardViewModel Build(ScorecardViewModel viewModel);
+    }
+}

@@ -1,0 +1,7 @@
+namespace GarmeFen.Portal.Models.Webpages
+{
+    public interface IWebpageViewModelFactory
+    {
+        WebpageViewModel Create();
+    }
+}

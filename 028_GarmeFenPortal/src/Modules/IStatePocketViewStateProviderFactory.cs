@@ -1,0 +1,9 @@
+using Pelvazo.Web.Core;
+
+namespace GarmeFen.Portal.Modules
+{
+    public interface IStatePocketViewStateProviderFactory
+    {
+        IStatePocketViewStateProvider Create(IViewStateRepository viewStateRepository);
+    }
+}

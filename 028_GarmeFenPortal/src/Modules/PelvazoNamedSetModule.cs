@@ -1,0 +1,20 @@
+using Autofac.AttributeExtensions;
+using GarmeFen.Core.Security;
+using GarmeFen.Portal.Controls.TreeView.Nodes.QueryParts;
+using GarmeFen.Portal.Resources.Query.QueryParts;
+using GarmeFen.Resources.DataSources;
+using Pelvazo.DependencyInjection;
+using Pelvazo.Query.QueryParts;
+
+namespace GarmeFen.Portal.Modules
+{
+    /// <summary>
+    /// Registers nothing; the constructor is empty and Load is not overridden.
+    /// </summary>
+    public class PelvazoNamedSetModule : Module
+    {
+        public PelvazoNamedSetModule()
+        {
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using System;
+using Autofac.AttributeExtensions;
+using GarmeFen.Portal.ViewStates;
+using Pelvazo.DependencyInjection;
+using Pelvazo.Web.Core;
+
+namespace GarmeFen.Portal.Modules
+{
+    /// <summary>
+    /// One shared module, so Configure must keep nothing between calls; the session it registers
+    /// belongs to the builder passed in.
+    /// </summary>
+    [SingleInstance(As = new Type[] { typeof(ISessionModule) })]
+    public class SessionModule : ISessionModule
+    {
+        public void Configure(ContainerBuilder builder, System.Web.HttpSessionStateBase session)
+        {
+            builder
+                .RegisterInstance(new SessionId(session.SessionID));
+            builder
+                .RegisterInstance(session).As<System.Web.HttpSessionStateBase>();
+            // The view state repository for a session-scoped container reads from session storage
+            // through ReadOnlySessionViewStateRepository.
+            builder
+                .RegisterType<ReadOnlySessionViewStateRepository>().As<IViewStateRepository>();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace GarmeFen.Portal.Owin
+{
+    public interface IErrorReporting
+    {
+        ReportableError GetReportableError(Exception exception);
+    }
+}

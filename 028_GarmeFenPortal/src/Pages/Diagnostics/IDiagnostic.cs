@@ -1,0 +1,7 @@
+namespace GarmeFen.Portal.Pages.Diagnostics
+{
+    public interface IDiagnostic
+    {
+        void Execute();
+    }
+}

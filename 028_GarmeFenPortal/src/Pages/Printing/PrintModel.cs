@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+using GarmeFen.PresentationServices;
+using Pelvazo.Html;
+
+namespace GarmeFen.Portal.Pages.Printing
+{
+	public class PrintModel
+	{
+		public string Script;
+		public string Style;
+
+		public IEnumerable<string> BodyClasses;
+
+		/// <summary>
+		/// One string per page. Nothing in this class fixes its format.
+		/// </summary>
+		public IEnumerable<string> Pages;
+	}
+}

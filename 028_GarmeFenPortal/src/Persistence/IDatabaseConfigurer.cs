@@ -1,0 +1,9 @@
+using GarmeFen.Core.Persistence;
+
+namespace GarmeFen.Portal.Persistence
+{
+    public interface IDatabaseConfigurer
+    {
+        void Configure(DatabaseConfiguration databaseConfiguration);
+    }
+}

@@ -1,0 +1,7 @@
+namespace GarmeFen.Portal.Printing
+{
+    public interface IErrorDetailsBuilder
+    {
+        string GetErrorMessage();
+    }
+}

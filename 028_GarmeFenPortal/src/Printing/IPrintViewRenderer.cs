@@ -1,0 +1,9 @@
+using GarmeFen.Portal.Pages.Printing;
+
+namespace GarmeFen.Portal.Printing
+{
+    public interface IPrintViewRenderer
+    {
+        string Render(PrintModel printModel);
+    }
+}

@@ -1,0 +1,7 @@
+namespace GarmeFen.Portal.Printing.Phantom
+{
+    public interface IPhantomPngAppFactory
+    {
+        PhantomPngGeneratorApplication Create();
+    }
+}

@@ -1,0 +1,7 @@
+namespace GarmeFen.Portal.Printing.Phantom.Measurer
+{
+    public interface IPhantomMeasurementAppFactory
+    {
+        PhantomMeasurementApp Create();
+    }
+}

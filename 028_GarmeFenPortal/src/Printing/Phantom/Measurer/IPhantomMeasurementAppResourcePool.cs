@@ -1,0 +1,9 @@
+using Pelvazo.Pooling;
+
+namespace GarmeFen.Portal.Printing.Phantom.Measurer
+{
+    public interface IPhantomMeasurementAppResourcePool
+    {
+        IPooledResourceContext<PhantomMeasurementApp> GetResourceContext();
+    }
+}

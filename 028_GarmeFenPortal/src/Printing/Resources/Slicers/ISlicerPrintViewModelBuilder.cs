@@ -1,0 +1,10 @@
+namespace GarmeFen.Portal.Printing.Resources.Slicers
+{
+    /// <summary>
+    /// Builds the slicer print view model.
+    /// </summary>
+    public interface ISlicerPrintViewModelBuilder
+    {
+        SlicerPrintViewModel Build();
+    }
+}

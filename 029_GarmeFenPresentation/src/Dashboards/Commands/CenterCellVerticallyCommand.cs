@@ -1,0 +1,18 @@
+using Pelvazo.Web.Core.Commands;
+
+namespace GarmeFen.Presentation.Dashboards.Commands
+{
+    /// <summary>
+    /// Execute and Revert make no changes to any state.
+    /// </summary>
+    public class CenterCellVerticallyCommand : ICommand
+    {
+        public void Execute()
+        {
+        }
+
+        public void Revert()
+        {
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using GarmeFen.Core.Resources.Blobs;
+using GarmeFen.Core.Resources.Scheduling;
+
+namespace GarmeFen.Resources.Blobs
+{
+    /// <summary>
+    /// Type metadata for .pelvazo blobs, which are hidden from listings.
+    /// </summary>
+    public class PelvazoFileBlobTypeInfo : BaseBlobTypeInfo
+    {
+        public override string LocalizedName => ResourceText.TypeName_PelvazoFileBlob;
+
+        public override bool IsVisible => false;
+    }
+}

@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+using Pelvazo.Query;
+
+
+namespace GarmeFen.Resources.CellSets.Drilling;
+
+
+public class DrillDownOnHierarchy(string hierarchy) : DrillAction
+{
+    #region ** methods: single ************************************************
+
+    override protected IEnumerable<QueryParts.ISet> DrillSets(IEnumerable<QueryParts.ISet> hierarchySets)
+    {
+        // All incoming hierarchy sets are wrapped in one list, so exactly one drill-down set is
+        // yielded.
+        yield return QueryParts.SystemTemplate.DrillDown(new QueryParts.SetList(hierarchySets));
+    }
+
+
+    #endregion
+    #region ** properties *****************************************************
+
+    override protected string Hierarchy { get; } = hierarchy;
+
+
+    #endregion
+}

@@ -1,0 +1,10 @@
+namespace GarmeFen.Resources.CellSets.SerializationModel
+{
+    /// <summary>
+    /// Left is the zero value, so it is the default.
+    /// </summary>
+    public enum TextAlign
+    {
+        Left, Center, Right
+    }
+}

@@ -1,0 +1,10 @@
+namespace GarmeFen.Resources.CellSets
+{
+    /// <summary>
+    /// Names the three trees a snapshot exposes: columns, rows and row hierarchies.
+    /// </summary>
+    public enum SnapshotTree
+    {
+        Columns, Rows, RowHierarchies
+    }
+}

@@ -1,0 +1,10 @@
+namespace GarmeFen.Resources.Events
+{
+    /// <summary>
+    /// Evaluates every known action in one pass.
+    /// </summary>
+    public interface IEventEvaluator
+    {
+        void EvaluateAllActions();
+    }
+}

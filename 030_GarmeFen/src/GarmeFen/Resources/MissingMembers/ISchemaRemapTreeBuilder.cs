@@ -1,0 +1,10 @@
+namespace GarmeFen.Resources.MissingMembers
+{
+    /// <summary>
+    /// Builds a remap tree of schema elements.
+    /// </summary>
+    public interface ISchemaRemapTreeBuilder
+    {
+        SchemaRemapTree BuildTree();
+    }
+}

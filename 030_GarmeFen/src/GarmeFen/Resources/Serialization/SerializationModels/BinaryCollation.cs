@@ -1,0 +1,8 @@
+namespace GarmeFen.Resources.Serialization.SerializationModels;
+
+/// <summary>
+/// Variants used to serialize binary collated model members that do not allow for partial overrides
+/// </summary>
+public record BinaryCollation : ModelCollationOptions
+{
+}

@@ -1,0 +1,10 @@
+namespace GarmeFen.Resources.Serialization.SerializationModels;
+
+/// <summary>
+/// Omitted members read as empty strings, not null.
+/// </summary>
+public record UserReference
+{
+    public string Id { get; init; } = string.Empty;
+    public string DisplayId { get; init; } = string.Empty;
+}

@@ -1,0 +1,16 @@
+namespace GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Dashboards
+{
+  public enum Header
+  {
+    /// <summary>
+    /// Has no component attribute, unlike FontColor and FontSize.
+    /// </summary>
+    Font,
+    [ColorComponent] FontColor,
+    [LengthComponent] FontSize,
+    FontWeight,
+    TextAlignment,
+    TextTransform,
+    [LengthComponent] Height // Only used for vertical header text, which is rotated 90 deg. This is the width before rotation, or the height after.
+  }
+}

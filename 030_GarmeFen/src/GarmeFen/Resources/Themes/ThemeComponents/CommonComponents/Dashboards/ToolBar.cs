@@ -1,0 +1,11 @@
+namespace GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Dashboards
+{
+  public enum ToolBar
+  {
+    /// <summary>
+    /// Where the dashboard toolbar sits, measured from the top and right.
+    /// </summary>
+    [LengthComponent] TopOffset,
+    [LengthComponent] RightOffset
+  }
+}

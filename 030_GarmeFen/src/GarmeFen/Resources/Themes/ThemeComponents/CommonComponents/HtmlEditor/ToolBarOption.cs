@@ -1,0 +1,12 @@
+namespace GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.HtmlEditor
+{
+  public enum ToolBarOption
+  {
+    /// <summary>
+    /// Colors and button size of the HTML editor toolbar.
+    /// </summary>
+    [ColorComponent] ToolBarButtonColor,
+    [ColorComponent] ToolBarBackColor,
+    [LengthComponent] ButtonSize
+  }
+}

@@ -1,0 +1,30 @@
+namespace GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Kpis
+{
+  public enum Gauge
+  {
+    /// <summary>
+    /// Only the colors carry a component attribute; the tick mark, digit, zoom and legend members
+    /// have none.
+    /// </summary>
+    [ColorComponent] BackgroundColor1,
+    [ColorComponent] BackgroundColor2,
+    [ColorComponent] ActualIndicator,
+    [ColorComponent] PreviousIndicator,
+    [ColorComponent] TargetIndicator,
+    [ColorComponent] AdditionalIndicatorAccent,
+    [ColorComponent] LabelColor,
+    [ColorComponent] TickMarksColor,
+    FontSize,
+    /// <summary>
+    /// The ends of the gauge color range, from worst to best.
+    /// </summary>
+    [ColorComponent] WorstCaseColor,
+    [ColorComponent] BestCaseColor,
+    MajorTickMarks,
+    MediumTickMarks,
+    MinorTickMarks,
+    DecimalDigits,
+    ZoomFactor,
+    LegendPlacement
+  }
+}

@@ -1,0 +1,12 @@
+namespace GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Kpis
+{
+  public enum NumericIndicator
+  {
+    /// <summary>
+    /// Colors of a numeric KPI indicator.
+    /// </summary>
+    [ColorComponent] BackgroundColor1,
+    [ColorComponent] BackgroundColor2,
+    [ColorComponent] DigitColor
+  }
+}

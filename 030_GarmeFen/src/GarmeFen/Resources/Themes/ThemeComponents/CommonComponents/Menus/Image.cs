@@ -1,0 +1,13 @@
+namespace GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Menus
+{
+  public enum Image
+  {
+    /// <summary>
+    /// Images used in menus.
+    /// </summary>
+    [ImageComponent] SideImage,
+    [ImageComponent] Check,
+    [ImageComponent] GrayCheck,
+    [ImageComponent] Expandable
+  }
+}

@@ -1,0 +1,10 @@
+namespace GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Menus
+{
+  public enum MenuBreak
+  {
+    /// <summary>
+    /// Color of a menu break.
+    /// </summary>
+    [ColorComponent] BackgroundColor
+  }
+}

@@ -1,0 +1,15 @@
+namespace GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.ReportPacks
+{
+  public enum ListItem
+  {
+    /// <summary>
+    /// Settings for an item in a report pack list.
+    /// </summary>
+    [FontFaceComponent] FontFace,
+    [LengthComponent] FontSize,
+    FontWeight,
+    [ColorComponent] FontColor,
+    [ColorComponent] BackgroundColor,
+    [LengthComponent] Height
+  }
+}

@@ -1,0 +1,15 @@
+namespace GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.ReportPacks
+{
+  public enum SelectedItem
+  {
+    /// <summary>
+    /// BorderStyle, BorderWidth and FontWeight have no component attribute.
+    /// </summary>
+    [ColorComponent] BackgroundColor,
+    [ColorComponent] BorderColor,
+    BorderStyle,
+    BorderWidth,
+    FontWeight,
+    [ColorComponent] FontColor
+  }
+}

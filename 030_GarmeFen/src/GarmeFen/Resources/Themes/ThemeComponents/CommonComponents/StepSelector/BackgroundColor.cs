@@ -1,0 +1,13 @@
+namespace GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.StepSelector
+{
+  public enum BackgroundColor
+  {
+    /// <summary>
+    /// Background color of a step in each state.
+    /// </summary>
+    [ColorComponent] Unselected,
+    [ColorComponent] Selected,
+    [ColorComponent] Adding,
+    [ColorComponent] Deleting
+  }
+}

@@ -1,0 +1,10 @@
+namespace GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.StepSelector
+{
+  public enum Title
+  {
+    /// <summary>
+    /// Border color when a step title is hovered.
+    /// </summary>
+    [ColorComponent] HoverBorderColor
+  }
+}

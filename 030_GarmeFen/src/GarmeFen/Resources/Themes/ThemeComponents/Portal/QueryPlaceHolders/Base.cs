@@ -1,0 +1,17 @@
+namespace GarmeFen.Resources.Themes.ThemeComponents.Portal.QueryPlaceHolders
+{
+    /// <summary>
+    /// Styles the tab strip above the query placeholders.
+    /// </summary>
+    public enum Base :int
+    {
+        [LengthComponent]
+        FontSize = 0,
+        [ColorComponent]
+        FontColor = 1,
+        [ColorComponent]
+        ActiveTabFontColor = 2,
+        [ColorComponent]
+        LineColor = 3
+    }
+}

@@ -1,0 +1,11 @@
+namespace GarmeFen.Resources.Themes.ThemeComponents.Portal.ResourceExplorer
+{
+    /// <summary>
+    /// Image shown while the resource explorer loads a tooltip.
+    /// </summary>
+    public enum Image :int
+    {
+        [ImageComponent]
+        LoadingTooltipIndicator = 0
+    }
+}

@@ -1,0 +1,18 @@
+namespace GarmeFen.Resources.Themes.ThemeComponents.UI
+{
+    /// <summary>
+    /// LineColor is kept separate from the two font colors.
+    /// </summary>
+    public enum FlatTab :int
+    {
+        [LengthComponent]
+        FontSize = 0,
+        FontWeight = 1,
+        [ColorComponent]
+        FontColor = 2,
+        [ColorComponent]
+        ActiveFontColor = 3,
+        [ColorComponent]
+        LineColor = 4
+    }
+}

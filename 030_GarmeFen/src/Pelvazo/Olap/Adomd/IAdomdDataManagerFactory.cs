@@ -1,0 +1,9 @@
+using GarmeFen.Core.Resources.DataSources;
+
+namespace Pelvazo.Olap.Adomd
+{
+    public interface IAdomdDataManagerFactory
+    {
+        IAdomdDataManager GetAdomdDataManager(ICubeConnectionInfo connection);
+    }
+}

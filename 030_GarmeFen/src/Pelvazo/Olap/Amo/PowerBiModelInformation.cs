@@ -1,0 +1,7 @@
+namespace Pelvazo.Olap.Amo
+{
+    /// <summary>   
+    /// Contains the model name, dataset ID and workspace name.  
+    /// </summary>  
+    public record PowerBiModelInformation(string Name, string datasetId, string workspaceName);
+}

@@ -1,0 +1,8 @@
+namespace Pelvazo.Olap
+{
+    public interface ICubeSecurityHashes
+    {
+        string ForUser(QueryUser queryUser);
+    }
+
+}

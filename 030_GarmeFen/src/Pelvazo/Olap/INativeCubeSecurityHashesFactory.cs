@@ -1,0 +1,9 @@
+using Pelvazo.Olap.Amo;
+
+namespace Pelvazo.Olap
+{
+    public interface INativeCubeSecurityHashesFactory
+    {
+        ICubeSecurityHashes SecurityHashes(IAmoDataManager amoDataManager);
+    }
+}

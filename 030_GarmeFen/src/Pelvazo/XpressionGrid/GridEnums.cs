@@ -1,0 +1,35 @@
+namespace Pelvazo.XpressionGrid
+{
+	/// <summary>
+	/// Where aggregate rows appear relative to detail rows; Default leaves the choice to the grid.
+	/// </summary>
+	public enum AggregatePosition
+	{
+		Default,
+		First,
+		Last,
+	}
+
+	/// <summary>
+	/// Expansion control shown for a grid member.
+	/// </summary>
+	public enum ExpandableState
+	{
+		NoExpand,
+		Expandable,
+		Collapsible,
+		CanInsertChildren,
+		CanRemoveChildren,
+	}
+
+	/// <summary>
+	/// None marks ordinary rows; Subtotal rows total one group, OverallSummary rows total
+	/// everything.
+	/// </summary>
+	public enum SummaryType
+	{
+		None,
+		OverallSummary,
+		Subtotal,
+	}
+}

@@ -1,0 +1,8 @@
+namespace Pelvazo.Collections
+{
+    public enum CollectionOrderCriteria
+    {
+        InOrder,
+        Unordered
+    }
+}

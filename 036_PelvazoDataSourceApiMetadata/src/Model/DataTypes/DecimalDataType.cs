@@ -1,0 +1,12 @@
+namespace Pelvazo.DataSource.Api.Metadata.Model.DataTypes;
+
+/// <summary>
+/// Stateless type. Accept sends it to the visitor's DecimalDataType overload.
+/// </summary>
+public sealed class DecimalDataType : IDataType
+{
+    public T Accept<T>(ISourceDataTypeVisitor<T> visitor)
+    {
+        return visitor.Visit(this);
+    }
+}

@@ -1,0 +1,12 @@
+namespace Pelvazo.DataSource.Api.Metadata.Model.DataTypes;
+
+/// <summary>
+/// Stateless type. Accept sends it to the visitor's IntegerDataType overload.
+/// </summary>
+public sealed class IntegerDataType : IDataType
+{
+    public T Accept<T>(ISourceDataTypeVisitor<T> visitor)
+    {
+        return visitor.Visit(this);
+    }
+}

@@ -1,0 +1,11 @@
+namespace Pelvazo.DataSourceProcess.Api.Dto
+{
+    /// <summary>
+    /// Column is the zero value and the default when unset.
+    /// </summary>
+    public enum LookupTargetType
+    {
+        Column,
+        NameColumn
+    }
+}

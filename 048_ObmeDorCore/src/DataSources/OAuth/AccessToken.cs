@@ -1,0 +1,15 @@
+namespace ObmeDor.Core.DataSources.OAuth
+{
+    using Primitives;
+
+    /// <summary>
+    /// Typed wrapper keeping access tokens distinct from other strings.
+    /// </summary>
+    public class AccessToken : TypedString
+    {
+        public AccessToken(string value)
+            : base(value)
+        {
+        }
+    }
+}

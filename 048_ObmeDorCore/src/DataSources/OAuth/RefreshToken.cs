@@ -1,0 +1,15 @@
+namespace ObmeDor.Core.DataSources.OAuth
+{
+    using Primitives;
+
+    /// <summary>
+    /// Typed wrapper keeping refresh tokens distinct from access tokens.
+    /// </summary>
+    public class RefreshToken : TypedString
+    {
+        public RefreshToken(string value)
+            : base(value)
+        {
+        }
+    }
+}

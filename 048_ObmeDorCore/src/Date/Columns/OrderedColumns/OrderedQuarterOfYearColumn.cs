@@ -1,0 +1,15 @@
+using Pelvazo.Attributes;
+
+namespace ObmeDor.Core.Date.Columns.OrderedColumns
+{
+    /// <summary>
+    /// Sorts by the "Index" companion column.
+    /// </summary>
+    internal class OrderedQuarterOfYearColumn : OrderedCalendarColumn
+    {
+        public OrderedQuarterOfYearColumn([NotNull] string calendarName, [NotNull] string columnIdPrefix, int maxLength)
+            : base(calendarName, columnIdPrefix, CalendarColumnType.QuarterOfYear, "Index", maxLength)
+        {
+        }
+    }
+}

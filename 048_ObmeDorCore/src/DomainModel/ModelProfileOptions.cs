@@ -1,0 +1,10 @@
+namespace ObmeDor.Core.DomainModel
+{
+    public class ModelProfileOptions
+    {
+        /// <summary>
+        /// Defaults to true.
+        /// </summary>
+        public bool UseProcessedDataIfAvailable { get; set; } = true;
+    }
+}

@@ -1,0 +1,15 @@
+namespace ObmeDor.Core.DomainModel.Pipelines.Factories
+{
+    using BI.Core.Localization;
+    using Loaders;
+
+    public interface IFromPipelinePipelineFactory
+    {
+        /// <summary>
+        /// The new pipeline takes its input from sourcePipeline.
+        /// </summary>
+        IPipeline<IFromPipelineLoader> CreatePipeline(
+            LocalizableString name,
+            IPipeline sourcePipeline);
+    }
+}

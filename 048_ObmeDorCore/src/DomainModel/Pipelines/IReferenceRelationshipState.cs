@@ -1,0 +1,27 @@
+using Pelvazo.Collections;
+using ObmeDor.Core.DomainModel.Pipelines.Filter;
+using ObmeDor.Core.DomainModel.Pipelines.Transforms.Lookup;
+using ObmeDor.Core.Translations;
+
+namespace ObmeDor.Core.DomainModel.Pipelines
+{
+	/// <summary>
+	/// Saved form of a reference relationship; both dimension links are optional.
+	/// </summary>
+	public interface IReferenceRelationshipState
+	{
+		RelationshipId Id { get; }
+
+		BI.Core.Localization.LocalizableString Name { get; set; }
+
+		BI.Core.Localization.LocalizableString Description { get; }
+
+
+
+		Maybe<IRelationshipReferenceState> IntermediateDimension { get; set; }
+
+		Maybe<IRelationshipReferenceState> ReferencedDimension { get; set; }
+
+
+	}
+}

@@ -1,0 +1,14 @@
+namespace ObmeDor.Core.DomainModel.Pipelines.Indexes
+{
+    using Attributes;
+    using System.Collections.Generic;
+
+    /// <summary>
+    /// Every implementation is registered, so each one adds system indexes.
+    /// </summary>
+    [RegisterAllImplementations]
+    public interface ISystemPipelineIndexes
+    {
+        IEnumerable<ISystemPipelineIndex> Get(IPipeline pipeline);
+    }
+}

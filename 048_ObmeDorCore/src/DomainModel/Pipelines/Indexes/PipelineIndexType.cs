@@ -1,0 +1,17 @@
+namespace ObmeDor.Core.DomainModel.Pipelines.Indexes
+{
+    using Attributes;
+    using Localization;
+
+    /// <summary>
+    /// Index kind; the enum is exported to the UI as a TypeScript enum.
+    /// </summary>
+    [LocalizableEnum(typeof(PipelineIndexTypeText))]
+    [TypeScriptEnum("ObmeDor.UI")]
+    public enum PipelineIndexType
+    {
+        Default,
+        Unique,
+        ColumnStore
+    }
+}

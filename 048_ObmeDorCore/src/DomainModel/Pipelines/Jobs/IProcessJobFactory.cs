@@ -1,0 +1,10 @@
+namespace ObmeDor.Core.DomainModel.Pipelines.Jobs
+{
+    /// <summary>
+    /// Creates a full process job.
+    /// </summary>
+    public interface IProcessJobFactory
+    {
+        IProcessJob CreateJob();
+    }
+}

@@ -1,0 +1,10 @@
+namespace ObmeDor.Core.DomainModel.Pipelines.Jobs
+{
+    /// <summary>
+    /// Creates a publish job.
+    /// </summary>
+    public interface IPublishJobFactory
+    {
+        IPublishJob CreateJob();
+    }
+}

@@ -1,0 +1,9 @@
+using ObmeDor.Core.DomainModel.Pipelines.Transforms.Settings;
+
+namespace ObmeDor.Core.DomainModel.Pipelines.Steps
+{
+    public interface ICommonOutputStep : IStep
+    {
+        IHydratedCommonOutputTransformSettings CommonOutputTransformSettings { get; }
+    }
+}

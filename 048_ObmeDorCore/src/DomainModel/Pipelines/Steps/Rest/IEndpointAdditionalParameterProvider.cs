@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+
+namespace ObmeDor.Core.DomainModel.Pipelines.Steps.Rest
+{
+	/// <summary>
+	/// Supplies extra query parameters for an endpoint; may return an empty list.
+	/// </summary>
+	public interface IEndpointAdditionalParameterProvider
+	{
+		IReadOnlyList<RestQueryParameter> GetAdditionalParameters(IRestEndpoint endpoint);
+	}
+}

@@ -1,0 +1,11 @@
+namespace ObmeDor.Core.DomainModel.Pipelines.Steps.Rest
+{
+    /// <summary>
+    /// Query modes for the OpenAI endpoint type.
+    /// </summary>
+    public enum OpenAIQueryType
+    {
+        Advanced,
+        Simple
+    }
+}

@@ -1,0 +1,9 @@
+using ObmeDor.Core.DomainModel.Parameters;
+
+namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Filter
+{
+    public interface IParameterClauseExpression : IClauseExpression
+    {
+        ParameterName Name { get; }
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using Autofac.AttributeExtensions;
+using ObmeDor.Core.DomainModel.Pipelines.Steps;
+using ObmeDor.Core.DomainModel.Pipelines.Transforms.Settings;
+
+namespace ObmeDor.Core.DomainModel.Pipelines.Updaters {
+    [SingleInstance(As = new[] { typeof( IAggregateStepKeysUpdater ) })]
+    public class AggregateStepKeysUpdater : IAggregateStepKeysUpdater {
+        public AggregateStepKeysUpdater(
+            IGroupAggregateStepKeysUpdater groupAggregateStepKeysUpdater,
+            ICopyFromLoaderAggregateStepKeysUpdater copyFromLoaderAggregateStepKeysUpdater
+        ) {
+            _groupAggregateStepKeysUpdater = groupAggregateStepKeysUpdater;
+            _copyFromLoaderAggregateStepKeysUpdater = copyFromLoaderAggregateStepKeysUpdater;
+        }
+        // Union generates a new key column from the grouping. Join and Transactional keep the
+        // loader's keys. Any other template value throws.
+        public void UpdateKeys( IPipeline pipeline, IAggregateStep step, AggregationTemplate template, IAggregationUpdater aggregationUpdater ) {
+            switch ( template ) {
+                case AggregationTemplate.Union:
+                    _groupAggregateStepKeysUpdater.UpdateKeys( pipeline, step, aggregationUpdater );
+                    break;
+                case AggregationTemplate.Join:
+                case AggregationTemplate.Transactional:
+                    _copyFromLoaderAggregateStepKeysUpdater.UpdatePipelineKeys( pipeline, step );
+                    break;
+                default:
+                    throw new ArgumentOutOfRangeException( nameof(template), template, null );
+            }
+        }
+        private IGroupAggregateStepKeysUpdater _groupAggregateStepKeysUpdater;
+        private ICopyFromLoaderAggregateStepKeysUpdater _copyFromLoaderAggregateStepKeysUpdater;
+    }
+}

@@ -1,0 +1,11 @@
+using ObmeDor.Core.Date;
+
+namespace ObmeDor.Core.DomainModel.Pipelines.Updaters;
+
+/// <summary>
+/// Renames a calendar hierarchy using the given date settings.
+/// </summary>
+public interface IRenameCalendarUpdater
+{
+    void RenameCalendar(CalendarHierarchy calendar, string newName, DateSettings dateSettings);
+}

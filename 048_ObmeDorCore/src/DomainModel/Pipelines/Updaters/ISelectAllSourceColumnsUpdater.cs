@@ -1,0 +1,11 @@
+using ObmeDor.Core.DomainModel.Pipelines.Loaders;
+
+namespace ObmeDor.Core.DomainModel.Pipelines.Updaters;
+
+/// <summary>
+/// Selects every source column of a loader.
+/// </summary>
+public interface ISelectAllSourceColumnsUpdater
+{
+    void SelectAllSourceColumns(ILoaderWithColumnSelection loader);
+}

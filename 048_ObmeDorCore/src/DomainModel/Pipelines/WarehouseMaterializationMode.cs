@@ -1,0 +1,14 @@
+namespace ObmeDor.Core.DomainModel.Pipelines
+{
+	public enum WarehouseMaterializationMode
+	{
+		/// <summary>
+		/// How warehouse data is materialized: as a table, as a view, or with change tracking.
+		/// </summary>
+		Table,
+
+		View,
+
+		TrackChanges
+	}
+}

@@ -1,0 +1,12 @@
+using ObmeDor.Core.DomainModel.Components;
+
+namespace ObmeDor.Core.DomainModel.Preview
+{
+    /// <summary>
+    /// Supplies the timestamp used to tag preview data.
+    /// </summary>
+    public interface IHasPreviewTimeStamp
+    {
+        PreviewTimeStamp Get();
+    }
+}

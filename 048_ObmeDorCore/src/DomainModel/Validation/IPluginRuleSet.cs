@@ -1,0 +1,6 @@
+namespace ObmeDor.Core.DomainModel.Validation;
+
+public interface IPluginRuleSet
+{
+    IEnumerable<IPluginValidationRule> Rules { get; }
+}

@@ -1,0 +1,6 @@
+namespace ObmeDor.Core.DomainModel.Validation;
+
+public interface IRuleSet
+{
+    IEnumerable<IValidationRule> Rules { get; }
+}

@@ -1,0 +1,6 @@
+namespace ObmeDor.Core.DomainModel.Validation;
+
+public interface IStringFormatArguments
+{
+    IEnumerable<object> Arguments { get; }
+}

@@ -1,0 +1,17 @@
+#nullable enable
+
+using ObmeDor.Core.DomainModel.Processing.Scripts;
+
+namespace ObmeDor.Core.DomainModel.Validation.ProcessScript;
+
+/// <summary>
+/// Gives the data-script variant of the script type check for dependencies of a process script.
+/// </summary>
+internal class ExpectedDataScriptScriptDependencyValidationRuleFactory : IExpectedScriptTypeValidationRuleFactory
+{
+    public ScriptDependencyIsExpectedTypeValidationRule CreateExpectedScriptTypeValidationRule(
+        IValidationContext validationContext, IMutableProcessScript processScript)
+    {
+        return new DataScriptDoesNotDependOnStructureScriptValidationRule(validationContext, processScript);
+    }
+}

@@ -1,0 +1,62 @@
+using ObmeDor.Core.DomainModel.Pipelines.Results;
+using ObmeDor.Core.DomainModel.Pipelines.Steps.Rest;
+using ObmeDor.Core.DomainModel.Validation.Rules;
+using ObmeDor.Core.DomainModel.Validation.RuleTemplates;
+using ObmeDor.Core.Relational;
+using Pelvazo.Primitives;
+using Pelvazo.Utilities;
+
+namespace ObmeDor.Core.DomainModel.Validation.Transform.Rest
+{
+    /// <summary>
+    /// Fails a sentiment analysis step when its resolved text column has a type that cannot be
+    /// assigned to the service input type.
+    /// </summary>
+    internal class RestSentimentAnalysisTextColumnIsValidDataTypeValidationRule : IValidationRule
+    {
+        private readonly SentimentAnalysisConfiguration _configuration;
+        private readonly IPipelineTableSchema _inputSchema;
+
+        public RestSentimentAnalysisTextColumnIsValidDataTypeValidationRule(IValidationContext validationContext,
+            SentimentAnalysisConfiguration configuration,
+            IPipelineTableSchema inputSchema)
+        {
+            _configuration = configuration;
+            _inputSchema = inputSchema;
+            ValidationContext = validationContext;
+        }
+
+        public System.Enum Code => ValidationCode.RestSentimentAnalysisTextColumnIsValidDataType;
+
+        public IValidationContext ValidationContext { get; }
+
+        public Severity Severity => Severity.Error;
+
+        /// <summary>
+        /// The ! assumes a column is selected. The "is selected" rule reports the case where none
+        /// is.
+        /// </summary>
+        public IStringFormatArguments MessageArguments =>
+            new StringFormatArguments((string)(TypedString)_configuration.TextInputColumn!.Name,
+                ValidationContext.Step.Name);
+
+        /// <summary>
+        /// The column is resolved before its type is tested, so a missing column never reaches
+        /// IsValidDataType.
+        /// </summary>
+        public bool? Validate()
+        {
+            return _configuration.TextInputColumn.Safe(reference => reference.Resolve(_inputSchema))
+                                 .SafeNullable(IsValidDataType);
+        }
+
+        /// <summary>
+        /// The accepted type follows SentimentAnalysisRestSchema.TextInputColumn, so changing that
+        /// schema changes which columns pass.
+        /// </summary>
+        private static bool IsValidDataType(IColumn column)
+        {
+            return column.DataType.IsAssignableTo(SentimentAnalysisRestSchema.TextInputColumn.DataType);
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using Pelvazo.Logging;
+
+namespace ObmeDor.Core.Exceptions
+{
+    /// <summary>
+    /// Supplies the timeout and proxy type name as structured log properties.
+    /// </summary>
+    public class DataSourceRemoteProcedureTimeoutException : Exception, ILoggableException
+    {
+        private readonly Type _proxyType;
+
+        public TimeSpan ProxyTimeout { get; }
+
+        public LogProperties GetLogProperties()
+        {
+            var logProperties = new LogProperties();
+            logProperties.Add("ProxyTimeout", ProxyTimeout);
+            // Throws if the proxy type field was never set.
+            logProperties.Add("ProxyTypeName", _proxyType.FullName);
+            return logProperties;
+        }
+    }
+}

@@ -1,0 +1,74 @@
+using System;
+using OneOf;
+
+namespace ObmeDor.Core.IncrementalLoad;
+
+public abstract class ActualLoadType
+: OneOfBase<FullLoad, AddAndUpdate, AddOnly>, IEquatable<ActualLoadType>
+{
+    public static FullLoad FullLoad => new();
+    public static AddAndUpdate AddAndUpdateFrom(Warehouse.WarehouseTimeStamp lastProcess) => new(lastProcess);
+    public static AddOnly AddOnlyFrom(Warehouse.WarehouseTimeStamp lastProcess) => new(lastProcess);
+
+    /// <summary>
+    /// The base rule treats two values as equal when they are of the same runtime type. FullLoad
+    /// relies on this, since it carries no data.
+    /// </summary>
+    public virtual bool Equals(ActualLoadType? other)
+    =>
+        other?.GetType() == GetType();
+
+    public override bool Equals(object? obj)
+    {
+        if (obj is null)
+            return false;
+
+        if (ReferenceEquals(this, obj))
+            return true;
+
+        if (obj.GetType() != this.GetType())
+            return false;
+
+        return Equals((ActualLoadType)obj);
+    }
+
+    /// <summary>
+    /// A constant hash keeps equal values in agreement across all subclasses, but it puts every
+    /// FullLoad in the same bucket. Subclasses that carry data override it.
+    /// </summary>
+    public override int GetHashCode() => 0;
+}
+
+public sealed class FullLoad : ActualLoadType;
+
+public sealed class AddAndUpdate(Warehouse.WarehouseTimeStamp lastProcessTime)
+: ActualLoadType
+{
+    public Warehouse.WarehouseTimeStamp LastProcessTime { get; } = lastProcessTime;
+
+    /// <summary>
+    /// Equal only when the other value is also an AddAndUpdate with the same last process time. An
+    /// AddOnly with the same time is never equal to it.
+    /// </summary>
+    public override bool Equals(ActualLoadType? other)
+    =>
+        other is AddAndUpdate o &&
+        o.LastProcessTime.Equals(LastProcessTime);
+
+    public override int GetHashCode() => LastProcessTime.GetHashCode();
+
+}
+
+public sealed class AddOnly(Warehouse.WarehouseTimeStamp lastProcessTime) 
+: ActualLoadType
+{
+    public Warehouse.WarehouseTimeStamp LastProcessTime { get; } = lastProcessTime;
+
+    public override bool Equals(ActualLoadType? other)
+    =>
+        other is AddOnly o && 
+        o.LastProcessTime.Equals(LastProcessTime);
+
+    public override int GetHashCode() => LastProcessTime.GetHashCode();
+
+}

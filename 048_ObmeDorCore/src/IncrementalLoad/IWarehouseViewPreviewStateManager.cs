@@ -1,0 +1,17 @@
+using System.Threading;
+using ObmeDor.Core.DomainModel.Pipelines;
+
+namespace ObmeDor.Core.IncrementalLoad
+{
+    /// <summary>
+    /// Decides whether a warehouse view preview must be rebuilt.
+    /// </summary>
+    public interface IWarehouseViewPreviewStateManager
+    {
+        /// <summary>
+        /// Returns true if there is no matching pipeline summary, or if the current pipeline's settings 
+        /// differ from those of the pipeline summary
+        /// </summary>
+        bool IsStale(IPipeline pipeline, CancellationToken cancellationToken);
+    }
+}

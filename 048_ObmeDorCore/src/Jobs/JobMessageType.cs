@@ -1,0 +1,12 @@
+namespace ObmeDor.Core.Jobs
+{
+    /// <summary>
+    /// Severity level of a job message.
+    /// </summary>
+    public enum JobMessageType
+    {
+        Error,
+        Warning,
+        Information
+    }
+}

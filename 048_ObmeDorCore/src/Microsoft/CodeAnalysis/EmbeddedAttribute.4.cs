@@ -1,0 +1,7 @@
+namespace Microsoft.CodeAnalysis
+{
+    /// <summary>
+    /// Marks types defined inside this assembly for its own use.
+    /// </summary>
+    sealed class EmbeddedAttribute : System.Attribute { }
+}

@@ -1,0 +1,35 @@
+using System;
+using Pelvazo.DependencyInjection;
+using ObmeDor.Core.DomainModel.Pipelines;
+using ObmeDor.Core.DomainModel.Pipelines.Jobs;
+using ObmeDor.Core.DomainModel.Processing;
+using ObmeDor.Core.Source;
+namespace ObmeDor.Core
+{
+    /// <summary>
+    /// Autofac module with the core modeller registrations: validation, schema refresh jobs,
+    /// relationship naming and pipelines.
+    /// </summary>
+    public class ModellerCoreModule : Module
+    {
+        protected override void Load(ContainerBuilder builder)
+        {
+            // Open generic registration: IValidationJob<X> resolves to ValidationJob<X> for any X.
+            builder.RegisterGeneric(typeof(ValidationJob<>)).As(typeof(IValidationJob<>));
+            // One factory type serves both interfaces, so callers needing either the
+            // cycle-checking refresh job factory or the schema job factory get this type.
+            builder.RegisterType<RefreshPipelinesSchemasJobFactory>().As<IRefreshPipelinesJobFactory<DependencyCycleCheckingRefreshPipelinesSchemasJob>>().As<IRefreshPipelinesSchemasJobFactory>();
+            // The types are layered as decorators in array order. The matching generator wraps the
+            // base generator, and resolving IRelationshipNameGenerator returns the outer layer.
+            builder.RegisterDecorated<IRelationshipNameGenerator>(new Type[2]
+            {
+                typeof (RelationshipNameGenerator),
+                typeof (ExistingCubeRelationshipNameMatchingRelationshipNameGenerator)
+            }).As<IRelationshipNameGenerator>();
+            builder.RegisterGeneric(typeof(Pipeline<>)).As(typeof(IPipeline<>));
+            builder.RegisterType<RefreshPipelineInputSchemaJobFactory>().As<IRefreshPipelineInputSchemaJobFactory>();
+            // One lookup per lifetime scope, so callers within a scope share its state.
+            builder.RegisterType<ScriptsModifyingPipelinesLookup>().As<IScriptsModifyingPipelinesLookup>().InstancePerLifetimeScope();
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using ObmeDor.Core.DomainModel.Pipelines;
+using ObmeDor.Core.Extensions;
+using ObmeDor.Core.Models;
+using System.Collections.Generic;
+using Pelvazo.Utilities;
+
+namespace ObmeDor.Core.Relational.Profiling
+{
+	/// <summary>
+	/// Returns the relationships that the pipeline does not already have.
+	/// </summary>
+	public interface IDetectedRelationshipComparer
+	{
+		IReadOnlyList<IDetectedRelationship> FilterExisting(IPipeline pipeline, IEnumerable<IDetectedRelationship> relationships);
+	}
+}

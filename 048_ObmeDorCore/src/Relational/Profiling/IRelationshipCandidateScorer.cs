@@ -1,0 +1,18 @@
+using Serilog;
+using ObmeDor.Core.Analytics.CubeModel.Dimensions;
+using ObmeDor.Core.DomainModel;
+using ObmeDor.Core.DomainModel.Pipelines;
+using System.Collections.Generic;
+using ObmeDor.Core.DataSources;
+using ObmeDor.Core.Extensions;
+
+namespace ObmeDor.Core.Relational.Profiling
+{
+	/// <summary>
+	/// Scores profiled candidates using the detection options.
+	/// </summary>
+	internal interface IRelationshipCandidateScorer
+	{
+		IEnumerable<ScoredRelationshipCandidate> ScoreCandidates(IEnumerable<ProfiledRelationshipCandidate> candidates, RelationshipDetectionOptions options);
+	}
+}

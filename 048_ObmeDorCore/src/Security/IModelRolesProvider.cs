@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+using Pelvazo.Extensions;
+
+namespace ObmeDor.Core.Security
+{
+	/// <summary>
+	/// Returns the roles currently defined in the model.
+	/// </summary>
+	public interface IModelRolesProvider
+	{
+		IReadOnlyList<IModelRole> ModelRoles();
+	}
+}

@@ -1,0 +1,14 @@
+using System;
+using ObmeDor.Cubeface.WebService;
+
+namespace ObmeDor.Core.Security
+{
+	
+	/// <summary>
+	/// Refers to a named set by Id.
+	/// </summary>
+	public interface INamedSetReference
+	{
+		Guid Id { get; }
+	}
+}

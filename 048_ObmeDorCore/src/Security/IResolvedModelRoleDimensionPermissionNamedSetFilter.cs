@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using ObmeDor.Cubeface.WebService;
+using ObmeDor.DataSource.Schema;
+using ObmeDor.CubeModel;
+
+namespace ObmeDor.Core.Security
+{
+	/// <summary>
+	/// Resolved named set filter: its dimensionality and the name of the connected cube.
+	/// </summary>
+	public interface IResolvedModelRoleDimensionPermissionNamedSetFilter
+	{
+		IReadOnlyList<string> Dimensionality { get; }
+		string ConnectedCubeName { get; }
+	}
+}

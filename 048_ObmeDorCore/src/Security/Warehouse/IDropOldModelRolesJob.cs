@@ -1,0 +1,15 @@
+using ObmeDor.Core.Warehouse;
+using ObmeDor.Core.Jobs;
+using System.Reactive;
+using ObmeDor.Core.Localization.SecurityManagement;
+
+namespace ObmeDor.Core.Security.Warehouse
+{
+	/// <summary>
+	/// Job that drops old roles from the warehouse; Exception holds the warehouse failure, if any.
+	/// </summary>
+	public interface IDropOldModelRolesJob : IJob
+	{
+		WarehouseException Exception { get; }
+	}
+}

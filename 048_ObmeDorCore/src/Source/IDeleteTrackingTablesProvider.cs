@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using Pelvazo.DataSource.Api.Common.Schema;
+
+namespace ObmeDor.Core.Source;
+
+/// <summary>
+/// Finds the tables that record deletes for the given source tables, using the overrides.
+/// </summary>
+public interface IDeleteTrackingTablesProvider
+{
+    Task<IReadOnlyList<DeleteTrackingTable>> GetDeleteTrackingTables(IEnumerable<SourceTableId> sourceTables, IConfiguredDataSource dataSource, IDataSourceSettingOverrides settingsOverrides, CancellationToken cancellationToken);
+}

@@ -1,0 +1,9 @@
+namespace ObmeDor.Core.Source;
+
+/// <summary>
+/// Creates one refresh job per data source.
+/// </summary>
+public interface IRefreshDataSourceTablesJobFactory
+{
+    IRefreshDataSourceTablesJob CreateJob(IConfiguredDataSource dataSource);
+}

@@ -1,0 +1,12 @@
+using System.IO.Compression;
+using Pelvazo.Exceptions;
+using ObmeDor.Core.Compression;
+using Pelvazo.Text;
+
+namespace ObmeDor.DataSource.DynamicsNav.Smart.ReportingDimensions.FinancialDimensions;
+
+/// <summary>
+/// Record equality compares LinkedTables by array reference, not by contents.
+/// </summary>
+public record DynamicsNavSourceDimensionMetadata(
+	string[] LinkedTables);

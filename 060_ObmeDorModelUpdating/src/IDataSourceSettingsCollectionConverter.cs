@@ -1,0 +1,16 @@
+using Pelvazo.DataSource.Api.Common.Dto;
+using ObmeDor.Core.Source;
+using ObmeDor.ModelUpdating.Source;
+
+namespace ObmeDor.ModelUpdating
+{
+    /// <summary>
+    /// Converts setting collections to and from the serialization DTO. A round trip should give
+    /// back equivalent settings.
+    /// </summary>
+    public interface IDataSourceSettingsCollectionConverter
+    {
+        DataSourceSettingCollection ToSerializationModel(IDataSourceSettingCollection settings);
+        IDataSourceSettingCollection FromSerializationModel(DataSourceSettingCollection settings);
+    }
+}

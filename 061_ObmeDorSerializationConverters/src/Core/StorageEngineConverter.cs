@@ -1,0 +1,24 @@
+namespace ObmeDor.Serialization.Converters.Core;
+
+using Autofac.AttributeExtensions;
+using BI.Core.Resources.DataSources;
+using SerializationModel;
+using Text;
+
+/// <summary>
+/// Converts by enum member name both ways, so StorageEngine and SStorageEngine must keep identical
+/// member names.
+/// </summary>
+[SingleInstance(As = [typeof(IStorageEngineConverter)])]
+public class StorageEngineConverter : IStorageEngineConverter
+{
+    public SStorageEngine ToSerializationModel(StorageEngine domainModel)
+    {
+        return domainModel.ConvertByName<SStorageEngine>();
+    }
+
+    public StorageEngine ToDomainModel(SStorageEngine serializationModel)
+    {
+        return serializationModel.ConvertByName<StorageEngine>();
+    }
+}

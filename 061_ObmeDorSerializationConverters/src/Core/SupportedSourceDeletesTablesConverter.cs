@@ -1,0 +1,43 @@
+using Autofac.AttributeExtensions;
+using System.Linq;
+using ObmeDor.Core.DomainModel.Pipelines.Loaders;
+using ObmeDor.SerializationModel;
+
+namespace ObmeDor.Serialization.Converters.Core
+{
+    /// <summary>
+    /// Registered as one shared instance, so it must hold no per-call state; the only field is the
+    /// table-id converter set in the constructor.
+    /// </summary>
+    [SingleInstance(As = new[] { typeof(ISupportedSourceDeletesTablesConverter) })]
+    public class SupportedSourceDeletesTablesConverter
+        : ReferenceTypeConverter<SupportedSourceDeleteTables, SSupportedSourceDeleteTables>,
+        ISupportedSourceDeletesTablesConverter
+    {
+        private INamedSourceTableIdConverter sr;
+
+        public SupportedSourceDeletesTablesConverter(INamedSourceTableIdConverter namedSourceTableIdConverter)
+        {
+            this.sr = namedSourceTableIdConverter;
+        }
+
+        protected override SSupportedSourceDeleteTables ToSerializationModelWhenNotNull(SupportedSourceDeleteTables domainModel)
+        {
+            return new SSupportedSourceDeleteTables()
+            {
+                SupportedTables = domainModel.SupportedTables.Select(t => sr.ToSerializationModel(t)).ToList(),
+                UnsupportedTables = domainModel.UnsupportedTables.Select(t => sr.ToSerializationModel(t)).ToList()
+            };
+        }
+
+        // Each table reference goes through the id converter one at a time, so the supported and
+        // unsupported lists keep their order and length. A null list here would throw, as Select
+        // is called on it directly.
+        protected override SupportedSourceDeleteTables ToDomainModelWhenNotNull(SSupportedSourceDeleteTables serializationModel)
+        {
+            return new SupportedSourceDeleteTables(
+                serializationModel.SupportedTables.Select(t => sr.ToDomainModel(t)).ToList(),
+                serializationModel.UnsupportedTables.Select(t => sr.ToDomainModel(t)).ToList());
+        }
+    }
+}

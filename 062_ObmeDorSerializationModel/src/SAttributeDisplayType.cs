@@ -1,0 +1,15 @@
+namespace ObmeDor.SerializationModel
+{
+    /// <summary>
+    /// Numeric values follow declaration order; append new members at the end.
+    /// </summary>
+    public enum SAttributeDisplayType
+    {
+        Attribute,
+        Level,
+        Hierarchy,
+        MemberProperty,
+        ParentChildHierarchy,
+        Drillthrough
+    }
+}

@@ -1,0 +1,10 @@
+namespace ObmeDor.SerializationModel
+{
+    /// <summary>
+    /// Pipeline step that assigns classification labels.
+    /// </summary>
+    public class SClassificationStep : SStep
+    {
+        public SClassificationSettings ClassificationSettings { get; set; }
+    }
+}

@@ -1,0 +1,27 @@
+using Newtonsoft.Json;
+
+using Pelvazo.Cryptography;
+
+namespace ObmeDor.SerializationModel
+{
+    /// <summary>
+    /// String setting whose value is written encrypted under the JSON name Value.
+    /// </summary>
+    public class SDataSourceStringSetting : ISDataSourceSetting
+    {
+        public string Key { get; set; } = null!;
+
+        [JsonIgnore] public string? Value { get; set; }
+
+        /// <summary>
+        /// Deserializing decrypts through this setter, so the key provider must be set up before
+        /// loading.
+        /// </summary>
+        [JsonProperty("Value")]
+        public string? EncryptedValue
+        {
+            get => Value.Encrypt(EncryptionSettingsProvider.KeyProvider);
+            set => Value = value.Decrypt(EncryptionSettingsProvider.KeyProvider);
+        }
+    }
+}

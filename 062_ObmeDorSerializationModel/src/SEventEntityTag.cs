@@ -1,0 +1,12 @@
+namespace ObmeDor.SerializationModel
+{
+    /// <summary>
+    /// Numeric values follow declaration order; append new members at the end.
+    /// </summary>
+    public enum SEventEntityTag
+    {
+        SocialEvent,
+        CulturalEvent,
+        NaturalEvent
+    }
+}

@@ -1,0 +1,12 @@
+namespace ObmeDor.SerializationModel
+{
+    /// <summary>
+    /// Default is 0 and so is the default value.
+    /// </summary>
+    public enum SPipelineIndexType
+    {
+        Default,
+        Unique,
+        ColumnStore
+    }
+}

@@ -1,0 +1,13 @@
+namespace ObmeDor.SerializationModel
+{
+    /// <summary>
+    /// Numeric values follow declaration order; append new members at the end.
+    /// </summary>
+    public enum SRelationshipCardinality
+    {
+        OneToMany,
+        ManyToOne,
+        OneToOne,
+        ManyToMany
+    }
+}

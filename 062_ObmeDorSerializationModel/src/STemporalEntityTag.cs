@@ -1,0 +1,14 @@
+namespace ObmeDor.SerializationModel
+{
+    public enum STemporalEntityTag
+    {
+        Date,
+        Time,
+        DateTime,
+        DateRange,
+        TimeRange,
+        DateTimeRange,
+        Duration,
+        SetTemporal
+    }
+}

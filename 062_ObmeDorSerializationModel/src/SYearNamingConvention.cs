@@ -1,0 +1,12 @@
+namespace ObmeDor.SerializationModel
+{
+    public enum SYearNamingConvention
+    {
+        /// <summary>
+        /// StartYearSlashEndYear is 0 and so is the default value.
+        /// </summary>
+        StartYearSlashEndYear,
+        EndYear,
+        StartYear
+    }
+}

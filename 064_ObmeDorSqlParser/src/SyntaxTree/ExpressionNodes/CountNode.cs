@@ -1,0 +1,17 @@
+using System.Linq;
+using ObmeDor.GrammarParsing.Ast;
+using ObmeDor.GrammarParsing.Parsing.Parser;
+
+namespace ObmeDor.SqlParser.SyntaxTree.ExpressionNodes
+{
+    /// <summary>
+    /// Arguments are all expression children directly, not a separate list node.
+    /// </summary>
+    public class CountNode : AggregateFunctionNode
+    {
+        protected override void ReadChildren (ParseTreeNode treeNode)
+        {
+            Expressions = treeNode.ChildNodes.Select (n => n.AstNode).OfType<IExpressionNode> ().ToList ();
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using System.Linq;
+using ObmeDor.GrammarParsing.Ast;
+using ObmeDor.GrammarParsing.Parsing.Parser;
+
+namespace ObmeDor.SqlParser.SyntaxTree.ExpressionNodes
+{
+    /// <summary>
+    /// Takes every child that is an expression as an argument, not a separate list node.
+    /// </summary>
+    public class RankingFunctionNode : FunctionNode
+    {
+        protected override void ReadChildren (ParseTreeNode treeNode)
+        {
+            Expressions = treeNode.ChildNodes.Select (n => n.AstNode).OfType<IExpressionNode> ().ToList ();
+        }
+    }
+}

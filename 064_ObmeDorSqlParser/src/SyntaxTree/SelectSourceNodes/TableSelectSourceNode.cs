@@ -1,0 +1,32 @@
+using System.Linq;
+using ObmeDor.GrammarParsing.Ast;
+using ObmeDor.GrammarParsing.Parsing.Parser;
+
+namespace ObmeDor.SqlParser.SyntaxTree.SelectSourceNodes
+{
+    /// <summary>
+    /// A table used as a source, with an optional alias.
+    /// </summary>
+    public class TableSelectSourceNode : SyntaxTreeNode, ISelectSourceNode
+    {
+        protected override void ReadChildren (ParseTreeNode treeNode)
+        {
+            Table = (ITableNode)treeNode.ChildNodes.First ().AstNode;
+
+            // Alias stays null when absent; more than two children make Single throw.
+            if (treeNode.ChildNodes.Count > 1) {
+                Alias = ((IdentifierNode)treeNode.ChildNodes.Skip (1).Single ().AstNode).Value;
+            }
+        }
+
+        public ITableNode Table {
+            get;
+            private set;
+        }
+
+        public string Alias {
+            get;
+            private set;
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using System.Linq;
+using ObmeDor.GrammarParsing.Ast;
+using ObmeDor.GrammarParsing.Parsing.Parser;
+
+namespace ObmeDor.SqlParser.SyntaxTree.SelectTargetNodes
+{
+    /// <summary>
+    /// A select target naming a table; only the first child is read.
+    /// </summary>
+    public class TableSelectTargetNode : SyntaxTreeNode, ISelectTargetNode
+    {
+        protected override void ReadChildren (ParseTreeNode treeNode)
+        {
+            Table = (ITableNode)treeNode.ChildNodes.First ().AstNode;
+        }
+
+        public ITableNode Table {
+            get;
+            private set;
+        }
+    }
+}

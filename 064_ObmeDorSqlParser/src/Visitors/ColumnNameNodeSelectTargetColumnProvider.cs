@@ -1,0 +1,34 @@
+using ObmeDor.SqlParser.SyntaxTree.ColumnNameNodes;
+
+
+namespace ObmeDor.SqlParser.Visitors;
+
+/// <summary>
+/// Resolves a column reference in a select target to the query column it names.
+/// </summary>
+internal class ColumnNameNodeSelectTargetColumnProvider : IColumnNameNodeVisitor<IQueryColumn>
+{
+    private readonly IQueryColumns _fromColumns;
+    private readonly ITableNameProvider _tableNameProvider;
+
+
+    public ColumnNameNodeSelectTargetColumnProvider(IQueryColumns fromColumns, ITableNameProvider tableNameProvider)
+    {
+        _fromColumns = fromColumns;
+        _tableNameProvider = tableNameProvider;
+    }
+
+    public IQueryColumn Visit(SimpleColumnNameNode simpleColumnNameNode)
+    {
+        // Exact, case-sensitive name match; with no match a bare column is created.
+        // SingleOrDefault throws if two source columns share the name.
+        return _fromColumns.Columns.SingleOrDefault(c => c.Name == simpleColumnNameNode.Name) ?? new QueryColumn(simpleColumnNameNode.Name);
+    }
+
+    public IQueryColumn Visit(QualifiedColumnNameNode qualifiedColumnNameNode)
+    {
+        // A qualified name is never looked up; it always yields a new column carrying its table
+        // name.
+        return new QueryColumn(qualifiedColumnNameNode.Name, qualifiedColumnNameNode.Table.Accept(_tableNameProvider));
+    }
+}

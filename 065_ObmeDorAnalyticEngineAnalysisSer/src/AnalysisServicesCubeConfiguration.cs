@@ -1,0 +1,19 @@
+namespace ObmeDor.AnalyticEngine.AnalysisServices;
+
+using Modeller.Core.Analytics;
+
+/// <summary>
+/// MaxParallel is kept exactly as passed in. Zero or a negative value is not rejected here.
+/// </summary>
+public class AnalysisServicesCubeConfiguration : ICubeConfiguration
+{
+    public AnalysisServicesCubeConfiguration(
+        int maxParallel)
+    {
+        MaxParallel = maxParallel;
+    }
+
+    public StorageMode StorageMode => StorageMode.Proactive;
+
+    public int MaxParallel { get; }
+}

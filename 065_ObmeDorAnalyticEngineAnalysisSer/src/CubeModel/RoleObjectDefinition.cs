@@ -1,0 +1,20 @@
+using ObmeDor.AnalyticEngine.AnalysisServices.CubeModel.Security;
+
+namespace ObmeDor.AnalyticEngine.AnalysisServices.CubeModel;
+
+/// <summary>
+/// A serialisable class representing a Role XMLA complex type.
+/// </summary>
+/// <remarks>
+/// Enables the Analysis Services Role data structure to be serialised using XmlSerializer.
+/// Please remember to decorate properties with XmlElement or XmlAttribute to specify whether
+/// they should be elements or attributes and in what order they should be serialised,
+/// e.g.: [XmlElement(Order = 1)] public int Foo { get; set; }
+/// </remarks>
+public class RoleObjectDefinition
+{
+    /// <summary>
+    /// Wraps a single role as the object definition of an XMLA command.
+    /// </summary>
+    public Role Role { get; set; }
+}

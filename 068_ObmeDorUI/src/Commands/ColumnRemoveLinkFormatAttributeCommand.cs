@@ -1,0 +1,43 @@
+using Pelvazo.Attributes;
+using Pelvazo.Web.Core.Commands;
+using ObmeDor.UICommon.Validation;
+using ObmeDor.Core.Relational;
+using ObmeDor.Core.DomainModel.Pipelines;
+
+namespace ObmeDor.UI.Commands
+{
+    [UsedInTypeScript]
+    public class ColumnRemoveLinkFormatAttributeCommand : ICommand
+    {
+        private IValidationRunner validationRunner;
+        private IPipeline pipeline;
+
+        public ColumnRemoveLinkFormatAttributeCommand(IValidationRunner validationRunner, IPipeline pipeline)
+        {
+            this.validationRunner = validationRunner;
+            this.pipeline = pipeline;
+        }
+
+        public string ColumnId { get; set; }
+
+        public string FormatColumnId { get; set; }
+
+        public void Execute()
+        {
+            // Unlike the add command, the format column is not looked up first; the raw id is
+            // passed straight through.
+            this.validationRunner.RunAndValidate(() =>
+            {
+                this.pipeline.Analytics[new ColumnId(this.ColumnId)].AttributeAnalytics.RemoveLinkFormatAttribute(
+                    new ColumnId(this.FormatColumnId));
+            });
+        }
+
+        /// <summary>
+        /// Empty, so undo does nothing here.
+        /// </summary>
+        public void Revert()
+        {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace ObmeDor.UI.Controllers
+{
+    public abstract class CubeMemberResolutionResultViewModel
+    {
+        public abstract bool WasSuccessful { get; }
+    }
+}

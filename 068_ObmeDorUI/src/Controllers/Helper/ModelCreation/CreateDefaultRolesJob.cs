@@ -1,0 +1,57 @@
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using Pelvazo.Attributes;
+using Pelvazo.Exceptions;
+using ObmeDor.Core.DomainModel.Processing.Jobs;
+using ObmeDor.Core.Jobs;
+using ObmeDor.UI.ModelSecurity.RoleMember;
+using Pelvazo.Web.Core;
+
+using SerilogLogger = Serilog.ILogger;
+
+namespace ObmeDor.UI.Controllers.Helper.ModelCreation
+{
+    /// <summary>
+    /// Creates or updates the default roles for the new model, recording a failure in Exception
+    /// instead of letting it escape.
+    /// </summary>
+    public class CreateDefaultRolesJob : AsyncJob
+    {
+        private readonly IPelvazoUsersModelRoleCreator _pelvazoUsersModelRoleCreator;
+        private readonly IThreadWebContext _context;
+
+        public CreateDefaultRolesJob(
+            IPelvazoUsersModelRoleCreator pelvazoUsersModelRoleCreator, IThreadWebContext context)
+        {
+            _pelvazoUsersModelRoleCreator = pelvazoUsersModelRoleCreator;
+            _context = context;
+        }
+
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.RunChildrenThenThrow;
+
+        protected override async Task PerformActionAsync(SerilogLogger logger, CancellationToken cancellationToken)
+        {
+            try
+            {
+                using (_context.Context())
+                {
+                    // The role creator runs inside the thread web context, so the scope must stay
+                    // open until the awaited call finishes.
+                    await _pelvazoUsersModelRoleCreator.CreateOrUpdate(cancellationToken).ConfigureAwait(false);
+                }
+            }
+            catch (Exception e)
+            {
+                // Any exception is kept, not thrown, so IsInError reports the failure and
+                // RunChildrenThenThrow decides what happens next.
+                Exception = e;
+            }
+        }
+
+        [CanBeNull]
+        public Exception Exception { get; private set; }
+
+        protected override bool IsInError => Exception != null;
+    }
+}

@@ -1,0 +1,10 @@
+namespace ObmeDor.UI.Controllers.Helper.ModelCreation
+{
+    /// <summary>
+    /// Creates a collation job for a new model.
+    /// </summary>
+    public interface IInitializeModelCollationJobFactory
+    {
+        InitializeModelCollationJob Create();
+    }
+}

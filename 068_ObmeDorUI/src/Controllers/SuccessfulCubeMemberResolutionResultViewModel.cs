@@ -1,0 +1,7 @@
+namespace ObmeDor.UI.Controllers
+{
+    public class SuccessfulCubeMemberResolutionResultViewModel : CubeMemberResolutionResultViewModel
+    {
+        public override bool WasSuccessful { get { return true; } }
+    }
+}

@@ -1,0 +1,7 @@
+namespace ObmeDor.UI.Copilot.PipelineSummary;
+
+public enum CWarehouseDesign
+{
+    Default,
+    OptimizedForWarehouse,
+}

@@ -1,0 +1,25 @@
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using GarmeFen.Core.OAuthTokens;
+using Pelvazo.Collections;
+
+namespace ObmeDor.UI.DataSource;
+
+/// <summary>
+/// OAuth sign-in for data sources: building the authorization URL, exchanging the code, and
+/// refreshing tokens.
+/// </summary>
+public interface IDataSourceOAuthAuthenticator
+{
+    Task<OAuthAccessResponse> Authenticate(OAuthTokenContext context, string authorizationCode, string redirectUrl, string? codeVerifier, CancellationToken cancellationToken);
+    /// <summary>
+    /// Also returns the data-source user name; an empty Maybe means no OAuth user was resolved.
+    /// </summary>
+    Task<(OAuthTokens tokens, string dataSourceUser, Maybe<OAuthUser> user)> AuthenticateNamedToken(OAuthTokenContext context, string authorizationCode, string redirectUrl, IDictionary<string,string> extraParameters, string? codeVerifier, CancellationToken cancellationToken);
+    /// <summary>
+    /// The same state and codeVerifier must be used again when the code is exchanged.
+    /// </summary>
+    Task<string> GetAuthorizationUrl(OAuthTokenContext context, string redirectUrl, string state, string? codeVerifier, CancellationToken cancellationToken);
+    Task<OAuthTokens> Refresh(OAuthTokenContext context, RefreshToken refreshToken, CancellationToken cancellationToken);
+}

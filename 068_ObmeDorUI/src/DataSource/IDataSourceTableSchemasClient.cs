@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using Serilog;
+using Pelvazo.DataSource.Api.Common.Dto;
+using Pelvazo.DataSourceProcess.Api.Dto;
+using ObmeDor.Core.Source;
+
+namespace ObmeDor.UI.DataSource;
+
+/// <summary>
+/// Table and column schemas through the proxy.
+/// </summary>
+public interface IDataSourceTableSchemasClient
+{
+    Task<IReadOnlyList<SourceTable>> GetTables(IDataSourceProxyConnectionInfo dataSource, DataSourceSettingCollection dataSourceSettingsDto, System.TimeSpan proxyTimeout, CancellationToken cancellationToken);
+    /// <summary>
+    /// numberOfRows limits how many rows are used when reading columns.
+    /// </summary>
+    Task<IReadOnlyList<SourceColumn>> GetTableColumns(IDataSourceProxyConnectionInfo dataSource, TableId tableId, DataSourceSettingCollection dataSourceSettingsDto, int numberOfRows, System.TimeSpan proxyTimeout, ILogger logger, CancellationToken cancellationToken);
+}

@@ -1,0 +1,13 @@
+using Pelvazo.DataSource.Api.Common.Dto;
+using Pelvazo.DataSourceProcess.Api.Dto;
+using ObmeDor.Core.Source;
+
+namespace ObmeDor.UI.DataSource;
+
+/// <summary>
+/// Fetches diagnostics a data source reports for its current settings.
+/// </summary>
+public interface IHasDiagnosticsClient
+{
+    Task<IReadOnlyList<Diagnostic>> GetDiagnostics(IDataSourceProxyConnectionInfo dataSource, DataSourceSettingCollection dataSourceSettingsDto, TimeSpan proxyTimeout, CancellationToken cancellationToken);
+}

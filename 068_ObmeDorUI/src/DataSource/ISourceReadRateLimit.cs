@@ -1,0 +1,9 @@
+namespace ObmeDor.UI.DataSource;
+
+/// <summary>
+/// Called before a source read; completes when the read may proceed.
+/// </summary>
+public interface ISourceReadRateLimit
+{
+    Task Limit(CancellationToken cancellationToken);
+}

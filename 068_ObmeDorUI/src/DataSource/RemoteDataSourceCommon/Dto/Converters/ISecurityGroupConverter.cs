@@ -1,0 +1,11 @@
+using ObmeDor.DataSource.Security;
+
+namespace ObmeDor.UI.DataSource.RemoteDataSourceCommon.Dto.Converters;
+
+/// <summary>
+/// Converts a transfer security group into the domain model.
+/// </summary>
+public interface ISecurityGroupConverter
+{
+    SecurityGroup FromSerializationModel(Pelvazo.DataSourceProcess.Api.Dto.SecurityGroup securityGroup);
+}

@@ -1,0 +1,12 @@
+using GarmeFen.Core.Persistence.Sql;
+using ObmeDor.Core.Source;
+
+namespace ObmeDor.UI.Helper;
+
+/// <summary>
+/// Stores license usage per package; SaveUsage overwrites what LoadUsage returns for that package.
+/// </summary>
+public interface IDataSourceLicenseUsagePersistence{
+    DataSourceLicenseUsage LoadUsage(DataSourcePackageId dataSourcePackageId);
+    void SaveUsage(DataSourcePackageId packageId, DataSourceLicenseUsage usage);
+}

@@ -1,0 +1,38 @@
+using Microsoft.AnalysisServices;
+using ObmeDor.MigrationAssistant;
+using GarmeFen.Core.Resources.DataSources;
+using Pelvazo.Query.Connections;
+using System;
+
+namespace ObmeDor.UI.Helper {
+    /// <summary>
+    /// Opens AMO server connections using the connection string and impersonation from the supplied
+    /// connection info.
+    /// </summary>
+    internal class PelvazoServerConnectionInfoAmoServerConnectionProvider
+        : IAmoServerConnectionProvider
+    {
+        private ISimpleServerConnectionInfo _serverConnectionInfo;
+
+        public PelvazoServerConnectionInfoAmoServerConnectionProvider(
+            ISimpleServerConnectionInfo serverConnectionInfo)
+        {
+            _serverConnectionInfo = serverConnectionInfo;
+        }
+
+        public Server CreateAmoServerConnection()
+        {
+            var s = new Server();
+            // Only the connect runs under impersonation; the context is disposed when the method
+            // returns, while the opened connection stays usable.
+            using(CreateImpersonationContext()) {
+                s.Connect(_serverConnectionInfo.ConnectionString);
+
+                return s;
+            }
+        }
+
+        private IDisposable CreateImpersonationContext()
+            => _serverConnectionInfo.CreateConnectionImpersonationContext();
+    }
+}

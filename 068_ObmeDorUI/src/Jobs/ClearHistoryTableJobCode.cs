@@ -1,0 +1,17 @@
+using Pelvazo.Attributes;
+using Pelvazo.Localization;
+using ObmeDor.UI.Localization;
+
+namespace ObmeDor.UI.Jobs
+{
+    /// <summary>
+    /// Its name is sent to JavaScript and localized, so renaming it affects client code and the
+    /// text lookup.
+    /// </summary>
+    [LocalizableEnum(typeof(ClearHistoryTableJobCodeText))]
+    [JavaScriptEnum("ObmeDor.UI.Jobs")]
+    public enum ClearHistoryTableJobCode
+    {
+        ClearHistory
+    }
+}

@@ -1,0 +1,10 @@
+namespace ObmeDor.UI.ModelServers
+{
+    /// <summary>
+    /// Supplies the configured cube server.
+    /// </summary>
+    public interface ICubeServerProvider
+    {
+        IConfiguredCubeServer Cube { get; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace ObmeDor.UI.Models.DataSource
+{
+    public interface ISourceTableViewModelFactory
+    {
+        /// <summary>
+        /// Creates the view model of the data source schema.
+        /// </summary>
+        DataSourceSchemaViewModel CreateDataSourceSchemaViewModel();
+    }
+}

@@ -1,0 +1,10 @@
+namespace ObmeDor.UI.Models;
+
+public class DefaultDataSourceTablesViewModelFilter : IDataSourceTablesViewModelFilter
+{
+    /// <summary>
+    /// By default a table is listed only when it is not hidden.
+    /// </summary>
+    public bool ShouldIncludeTable(ISourceTable sourceTable)
+        => !sourceTable.IsHidden;
+}

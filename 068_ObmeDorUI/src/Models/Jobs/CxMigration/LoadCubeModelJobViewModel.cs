@@ -1,0 +1,28 @@
+using System;
+using System.Collections.Generic;
+using ObmeDor.UI.Jobs.CxMigration;
+using ObmeDor.UICore.JobViewModels;
+using Pelvazo.Time.Formatting.TimeFormatter;
+
+namespace ObmeDor.UI.Models.Jobs.CxMigration;
+
+/// <summary>
+/// Shows the exception from loading the cube model, if there is one.
+/// </summary>
+internal class LoadCubeModelJobViewModel(LoadCubeModelJob job, ITimeFormatter timeFormatter = null) : JobViewModel(job, timeFormatter)
+{
+    public override string Id => GetType().ToString();
+
+    public override Enum Code => CxMigrationJobCode.LoadCubeModel;
+
+    public override IEnumerable<IJobMessageViewModelTreeNode> Messages
+    {
+        get
+        {
+            if (job.Exception != null)
+            {
+                yield return new JobExceptionViewModel(job.Exception, Id);
+            }
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+using ObmeDor.Core.DomainModel.Validation;
+using ObmeDor.UI.Jobs;
+using ObmeDor.UICore;
+using ObmeDor.UICore.JobViewModels;
+
+namespace ObmeDor.UI.Models.Jobs
+{
+    /// <summary>
+    /// Step view for saving one pipeline, captioned with the pipeline's default culture display
+    /// name.
+    /// </summary>
+    [ExcludeFromCodeCoverage]
+    public class SavePipelineJobViewModel : JobViewModel
+    {
+        private ISavePipelineJob _job;
+
+        /// <inheritdoc />
+        public override Enum Code
+        {
+            get { return CommonJobCode.SavePipeline; }
+        }
+
+        /// <inheritdoc />
+        public override IStringFormatArguments CaptionArguments
+        {
+            get { return new StringFormatArguments(_job.Pipeline.Name.Display.DefaultCultureValue); }
+        }
+
+        /// <inheritdoc />
+        public override string Id => GetType().ToString() + _job.Pipeline.Id;
+    }
+}

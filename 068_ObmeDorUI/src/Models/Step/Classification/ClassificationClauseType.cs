@@ -1,0 +1,12 @@
+namespace ObmeDor.UI.Models.Step.Classification;
+
+[Attributes.JavaScriptEnum("ObmeDor.UI")]
+public enum ClassificationClauseType
+{
+    Equals,
+    GreaterThan,
+    GreaterThanOrEqual,
+    LessThan,
+    LessThanOrEqual,
+    Matches
+}

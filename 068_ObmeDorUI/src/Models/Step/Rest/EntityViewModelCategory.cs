@@ -1,0 +1,21 @@
+namespace ObmeDor.UI.Models.Step.Rest;
+
+[Localization.LocalizableEnum(typeof(EntityViewModelCategoryText))]
+[Attributes.JavaScriptEnum("ObmeDor.UI.Pipeline.Rest")]
+public enum EntityViewModelCategory
+{
+    Address,
+    Numeric,
+    Temporal,
+    Event,
+    Location,
+    Organization,
+    Person,
+    PersonType,
+    Email,
+    URL,
+    IP,
+    PhoneNumber,
+    Product,
+    Skill
+}

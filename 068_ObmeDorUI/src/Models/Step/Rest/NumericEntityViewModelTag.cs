@@ -1,0 +1,22 @@
+namespace ObmeDor.UI.Models.Step.Rest;
+
+[Localization.LocalizableEnum(typeof(NumericEntityViewModelTagText))]
+[Attributes.JavaScriptEnum("ObmeDor.UI.Pipeline.Rest")]
+public enum NumericEntityViewModelTag
+{
+    Age,
+    Currency,
+    Number,
+    NumberRange,
+    Percentage,
+    Ordinal,
+    Temperature,
+    Dimension,
+    Length,
+    Weight,
+    Height,
+    Speed,
+    Area,
+    Volume,
+    Information
+}

@@ -1,0 +1,19 @@
+namespace ObmeDor.UI.Models.Step.Rest;
+
+[Localization.LocalizableEnum(typeof(PIIViewModelCategoryText))]
+[Attributes.JavaScriptEnum("ObmeDor.UI.Pipeline.Rest")]
+public enum PIIViewModelCategory
+{
+    Person,
+    PersonType,
+    PhoneNumber,
+    Organization,
+    Address,
+    Email,
+    URL,
+    IPAddress,
+    DateTime,
+    Age,
+    SWIFTCode,
+    CreditCardNumber
+}

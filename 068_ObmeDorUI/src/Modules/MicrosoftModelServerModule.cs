@@ -1,0 +1,51 @@
+using GarmeFen.Core.Resources;
+using Pelvazo.Collections.Validation;
+using Pelvazo.Collections.Validation.Results;
+using Pelvazo.Collections.Validation.Validators;
+using Pelvazo.DependencyInjection;
+using Pelvazo.Invocation;
+using ObmeDor.Configuration.ODataService.Controllers.AccessControlModule;
+using ObmeDor.Configuration.ODataService.Controllers.ModelFolderModule;
+using ObmeDor.Configuration.ODataService.Controllers.ModelRoleModule;
+using ObmeDor.Configuration.ODataService.Controllers.ModelServerModule;
+using ObmeDor.Configuration.ODataService.Controllers.ProcessScriptModule;
+using ObmeDor.Configuration.ODataService.Controllers.PublishedModelServerProviderModule;
+using ObmeDor.Configuration.ODataService.Controllers.PublishedModelServerProviderModule.Proxy;
+using ObmeDor.Configuration.ODataService.Controllers.RelationshipUpdating;
+using ObmeDor.Core.DomainModel.Processing.Model;
+using ObmeDor.Core.ModelServers;
+using ObmeDor.UI.Helper;
+using ObmeDor.UI.ModelServers;
+using ObmeDor.UI.Resources;
+using ObmeDor.UI.Resources.CollectionResources.FolderCollections;
+using ObmeDor.UI.Resources.Repository;
+using ObmeDor.UI.Resources.Server;
+using ObmeDor.UI.Resources.View;
+using ObmeDor.UI.Validation.ModelServer;
+using Pelvazo.Query.Connections;
+using Pelvazo.Web.Core.Resources;
+
+namespace ObmeDor.UI.Modules
+{
+    public class MicrosoftModelServerModule : Module, IViewModule
+    {
+        protected override void Load(ContainerBuilder builder)
+        {
+            // Keyed by connection info type so this message builder only answers for Microsoft
+            // model server connections.
+            builder.RegisterType<ModelServerInvalidConnectionMessageBuilder>().Keyed<IInvalidConnectionMessageBuilder>(typeof(MicrosoftModelServerConnectionInfo));
+            builder.RegisterType<ResourceClearSensitiveInfoHandlerProxy<MicrosoftModelServerResource>>().Keyed<IResourceClearSensitiveInfoHandler>(typeof(MicrosoftModelServerResource));
+        }
+        
+        public void ConfigureForView(ContainerBuilder builder)
+        {
+            builder.RegisterResourceRuleSet<IModelServerRuleSet>();
+
+            // One configured server instance is exposed under four interfaces; resolving any of
+            // them reads the same resource Data.
+            builder.Register(c => c.Resolve<ModellerResource<IConfiguredModelServer>>().Data).As<IConfiguredModelServer>().As<IWarehouseServerProvider>().As<ICubeServerProvider>().As<ILegacyModelServer>();
+
+            builder.RegisterType<MicrosoftModelServerResourceView>().As<IResourceViewInfo>();
+        }
+    }
+}

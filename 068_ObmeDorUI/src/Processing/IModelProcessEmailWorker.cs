@@ -1,0 +1,11 @@
+using GarmeFen.Core.BackgroundTasks;
+
+namespace ObmeDor.UI.Processing;
+
+public interface IModelProcessEmailWorker
+{
+    /// <summary>
+    /// Sends a notification e-mail about a work item with the status given.
+    /// </summary>
+    void SendProcessNotification(ModelProcessWorkItem item, BI.Core.BackgroundTasks.TaskStatus status);
+}

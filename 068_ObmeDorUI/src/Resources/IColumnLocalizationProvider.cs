@@ -1,0 +1,10 @@
+namespace ObmeDor.UI.Resources;
+
+public interface IColumnLocalizationProvider
+{
+    /// <summary>
+    /// Collects the localizable strings of a column within its pipeline.
+    /// </summary>
+    IEnumerable<BI.Core.Localization.LocalizableString> LocalizableStrings(
+        Core.DomainModel.Pipelines.IPipeline pipeline, Core.Relational.IColumn column);
+}

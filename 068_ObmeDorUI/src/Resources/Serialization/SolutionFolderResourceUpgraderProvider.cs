@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+using System.Linq;
+using GarmeFen.Core.Resources;
+
+namespace ObmeDor.UI.Resources.Serialization
+{
+	class SolutionFolderResourceUpgraderProvider
+	{
+		/// <summary>
+		/// Empty: no format upgrade steps are defined for solution folder resources.
+		/// </summary>
+		public static IEnumerable<ResourceUpgrade> Upgraders { get; } = Enumerable.Empty<ResourceUpgrade>();
+	}
+}

@@ -1,0 +1,70 @@
+using System.Collections.Generic;
+using GarmeFen.Core.Resources;
+using ObmeDor.Core;
+using Pelvazo.Serialization;
+
+namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2015P0R2
+{
+    /// <summary>
+    /// Rewrites the stored $type of SQL dialect property values inside a data source from the old
+    /// SqlCommon type name to the Ado serialization type. Each missing level simply ends the
+    /// upgrade, so documents without properties pass through unchanged.
+    /// </summary>
+    public class FromV2015P0R2DataSourceSettingsUpgrader : IJObjectUpgrader, IJObjectUpgradeTransform
+    {
+        public System.Version FromVersion
+        {
+            get
+            {
+                return LegacyModellerVersion.V2015P0R2;
+            }
+        }
+
+        public System.Version ToVersion
+        {
+            get
+            {
+                return LegacyModellerVersion.V2015P0R3;
+            }
+        }
+
+        public void Upgrade(JsonObject json, IUpgradeMessageLogger logger)
+        {
+            JsonObject jsonObject1 = json["TypeProperties"] as JsonObject;
+            if (jsonObject1 == null)
+                return;
+            JsonObject jsonObject2 = jsonObject1["Properties"] as JsonObject;
+            if (jsonObject2 == null)
+                return;
+            JsonArray jsonArray = jsonObject2["$values"] as JsonArray;
+            if (jsonArray == null)
+                return;
+            // Only entries whose Value is an object carrying exactly the old $type are touched;
+            // any other entry is left as it is.
+            foreach (object obj in (List<object>)jsonArray)
+            {
+                JsonObject jsonObject3 = obj as JsonObject;
+                if (jsonObject3 != null)
+                {
+                    JsonObject jsonObject4 = jsonObject3["Value"] as JsonObject;
+                    if (jsonObject4 != null)
+                    {
+                        string str = jsonObject4.ValueAs<string>("$type");
+                        if (str == "ObmeDor.SqlCommon.SqlDialectInformation, ObmeDor.SqlCommon")
+                            jsonObject4["$type"] = "ObmeDor.DataSource.Ado.Serialization.SSqlDialectInformation, ObmeDor.DataSource.Ado";
+                    }
+                }
+            }
+        }
+
+        public bool CanUpgrade(string qualifiedClassName)
+        {
+            return qualifiedClassName == "ObmeDor.SerializationModel.SDataSource, ObmeDor.SerializationModel";
+        }
+
+        public void Downgrade(JsonObject json, IUpgradeMessageLogger logger)
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

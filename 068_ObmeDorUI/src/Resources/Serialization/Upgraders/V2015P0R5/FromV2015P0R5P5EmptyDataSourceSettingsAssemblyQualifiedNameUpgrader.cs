@@ -1,0 +1,54 @@
+using GarmeFen.Core.Resources;
+using ObmeDor.Core;
+using Pelvazo.Serialization;
+
+namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2015P0R5
+{
+    /// <summary>
+    /// Renames the stored AssemblyQualifiedName of EmptyDataSourceSettings to its new namespace.
+    /// Any other stored name is left as it is.
+    /// </summary>
+    public class FromV2015P0R5P5EmptyDataSourceSettingsAssemblyQualifiedNameUpgrader : IJObjectUpgrader, IJObjectUpgradeTransform
+    {
+        private static string ContaingSClassName { get => "ObmeDor.SerializationModel.SDataSourceSettings, ObmeDor.SerializationModel"; }
+        private static string OldClassName { get => "ObmeDor.Core.Source.EmptyDataSourceSettings, ObmeDor.Source"; }
+        private static string NewClassName { get => "ObmeDor.Source.EmptyDataSourceSettings, ObmeDor.Source"; }
+
+        public System.Version FromVersion
+        {
+            get
+            {
+                return LegacyModellerVersion.V2015P0R5;
+            }
+        }
+
+        public System.Version ToVersion
+        {
+            get
+            {
+                return LegacyModellerVersion.V2015P0R6;
+            }
+        }
+
+        public void Upgrade(JsonObject json, IUpgradeMessageLogger logger)
+        {
+            // TypeProperties is read without a null check, so every SDataSourceSettings document
+            // reaching this point must have it.
+            JsonObject typeProperties = json.ValueAs<JsonObject>("TypeProperties");
+            if (typeProperties.ValueAs<string>("AssemblyQualifiedName") == OldClassName)
+            {
+                typeProperties["AssemblyQualifiedName"] = NewClassName;
+            }
+        }
+
+        public bool CanUpgrade(string qualifiedClassName)
+        {
+            return qualifiedClassName == ContaingSClassName;
+        }
+
+        public void Downgrade(JsonObject json, IUpgradeMessageLogger logger)
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

@@ -1,0 +1,143 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Pelvazo.Extensions;
+using GarmeFen.Core.Resources;
+using ObmeDor.Core;
+using Pelvazo.Serialization;
+using Pelvazo.Text;
+
+namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R17
+{
+    /// <summary>
+    /// Rebuilds the stored connection-test summary of PostgreSQL data sources from their Host,
+    /// Database, UserName and Password settings; other data source types pass through unchanged.
+    /// </summary>
+    public class FromV2016P0R16PostgreSqlDataSourceLastConnectionTestUpgrader : IJObjectUpgrader, IJObjectUpgradeTransform
+    {
+        private const string DataSourceTypeName = "ObmeDor.DataSource.PostgreSql.PostgreSqlDataSource, ObmeDor.DataSource.PostgreSql";
+        
+        public Version FromVersion
+        {
+            get { return LegacyModellerVersion.V2016P0R16; }
+        }
+
+        public Version ToVersion
+        {
+            get { return LegacyModellerVersion.V2016P0R17; }
+        }
+
+        public bool CanUpgrade(string qualifiedClassName)
+        {
+            return qualifiedClassName == "ObmeDor.SerializationModel.SDataSource, ObmeDor.SerializationModel";
+        }
+
+        public void Downgrade(JsonObject json, IUpgradeMessageLogger logger)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void Upgrade(JsonObject json, IUpgradeMessageLogger logger)
+        {
+            var typeProperties = json.ValueAs<JsonObject>("TypeProperties");
+            if (typeProperties.ValueAs<string>("AssemblyQualifiedName") != DataSourceTypeName)
+            {
+                return;
+            }
+            // Runs on the key/value Settings list, so the file is expected to already have
+            // Settings rather than typed Properties.
+            RecomputeLastTestConnectionTriggerSummary(json);
+        }
+
+        private void RecomputeLastTestConnectionTriggerSummary(JsonObject json)
+        {
+            // Overwrites any existing summary; the value is always derived from the current
+            // settings.
+            json["LastTestConnectionTriggerSummary"] = ComputeTestConnectionTriggerSettingSummary(json).ComputeSummary();
+        }
+
+        private IDependencyWrapper ComputeTestConnectionTriggerSettingSummary(JsonObject json)
+        {
+            var s = GetSettings(json);                       
+            // The summary header uses this upgrader's own type name, so the first line reads
+            // "Type: FromV2016P0R16PostgreSqlDataSourceLastConnectionTestUpgrader".
+            var postgreSqlDataSource = new NonPrimitiveDependencyWrapper(GetType());
+
+            // Dependencies are added in a fixed order and the summary lists them in that order.
+            // Each of the four keys must be present in Settings, or the indexer throws.
+            postgreSqlDataSource.AddDependency("Host", new PrimitiveDependencyWrapper(s["Host"]));            
+            postgreSqlDataSource.AddDependency("Database", new PrimitiveDependencyWrapper(s["Database"]));  
+            postgreSqlDataSource.AddDependency("UserName", new PrimitiveDependencyWrapper(s["UserName"]));            
+            postgreSqlDataSource.AddDependency("Password", new PrimitiveDependencyWrapper(s["Password"]));
+            return postgreSqlDataSource;
+        }
+
+        private static IDictionary<string, string> GetSettings(JsonObject json)
+        {
+            // Settings entries with a repeated Key make ToDictionary throw, and each Key and Value
+            // must be non-null.
+            return json.ValueAs<JsonObject>("Settings")
+                       .ValueAs<JsonArray>("$values")
+                       .Values<JsonObject>()
+                       .ToDictionary(s => s["Key"].ToString(), s => s["Value"].ToString());
+        }
+
+
+        private interface IDependencyWrapper
+        {
+            string ComputeSummary();
+        }
+
+        private class NonPrimitiveDependencyWrapper : IDependencyWrapper
+        {
+            private readonly IDictionary<string, IEnumerable<IDependencyWrapper>> _dependencies;
+            private readonly Type _type;
+
+            public NonPrimitiveDependencyWrapper(Type type)
+            {
+                _type = type;
+                _dependencies = new Dictionary<string, IEnumerable<IDependencyWrapper>>();
+            }
+
+            public void AddDependency(string name, IDependencyWrapper dependency)
+            {
+                AddDependency(name, dependency.ToEnumerable());
+            }
+
+            private void AddDependency(string name, IEnumerable<IDependencyWrapper> dependencies)
+            {
+                _dependencies.Add(name, dependencies.ToList());
+            }
+
+            public string ComputeSummary()
+            {
+                // Each dependency block is indented one level under the Type line. The value lines
+                // are indented once more under their name, for example "Type: X", then "Host:"
+                // indented one level, then the host value indented two.
+                return "Type: " + _type.Name + Environment.NewLine +
+                       _dependencies.Select(d => GetDependentSummary(d).IndentAllLines(1)).Join(Environment.NewLine);
+            }
+
+            private static string GetDependentSummary(KeyValuePair<string, IEnumerable<IDependencyWrapper>> dependencies)
+            {
+                return dependencies.Key + ":" + Environment.NewLine +
+                       dependencies.Value.Select(v => v.ComputeSummary().IndentAllLines(1)).Join(Environment.NewLine);
+            }
+        }
+
+        private class PrimitiveDependencyWrapper : IDependencyWrapper
+        {
+            private readonly string _value;
+
+            public PrimitiveDependencyWrapper(string value)
+            {
+                _value = value;
+            }
+
+            public string ComputeSummary()
+            {
+                return _value;
+            }
+        }
+    }
+}

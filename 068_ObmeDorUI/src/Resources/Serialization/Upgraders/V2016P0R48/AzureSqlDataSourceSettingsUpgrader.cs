@@ -1,0 +1,35 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using GarmeFen.Core.Resources;
+using ObmeDor.Core;
+using ObmeDor.DataSource.AzureSql;
+using Pelvazo.Serialization;
+
+namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R48
+{
+  public class AzureSqlDataSourceSettingsUpgrader : ITypedPropertiesDataSourceSettingsReader, ITypedPropertiesToDictionaryDataSourceSettingsProvider
+  {    
+    public string DataSourceTypeName => "ObmeDor.DataSource.AzureSql.AzureSqlDataSource, ObmeDor.DataSource.AzureSql";
+    public Version FromVersion => LegacyModellerVersion.V2016P0R47;
+
+    public Version ToVersion => LegacyModellerVersion.V2016P0R48;
+    
+
+    public IEnumerable<DataSourceSetting> GetSettings(IReadOnlyList<JsonObject> typeProperties, IUpgradeMessageLogger logger)
+    {
+      // A missing ConnectionInfo yields every setting with a null value instead of failing; a
+      // repeated one still throws.
+      var connectionInfo = typeProperties
+                          .SingleOrDefault(t => t.ValueAs<string>("Key") == "ConnectionInfo")
+                          ?.SafeValueAs<JsonObject>("Value");
+      yield return new DataSourceSetting(nameof(MsSqlConnectionInfo.Server), connectionInfo?.SafeValueAs<string>(nameof(MsSqlConnectionInfo.Server)));
+      yield return new DataSourceSetting(nameof(MsSqlConnectionInfo.Database), connectionInfo?.SafeValueAs<string>(nameof(MsSqlConnectionInfo.Database)));
+      yield return new DataSourceSetting(nameof(MsSqlConnectionInfo.UserName), connectionInfo?.SafeValueAs<string>(nameof(MsSqlConnectionInfo.UserName)));
+      // Password must be an object when ConnectionInfo exists; its encrypted text is copied as is.
+      yield return new DataSourceSetting(nameof(MsSqlConnectionInfo.Password), connectionInfo?.ValueAs<JsonObject>(nameof(MsSqlConnectionInfo.Password)).ValueAs<string>("EncryptedValue"));
+      yield return new DataSourceSetting(nameof(MsSqlConnectionInfo.Authentication), connectionInfo?.ValueAs<string>(nameof(MsSqlConnectionInfo.Authentication)));
+      yield return new DataSourceSetting(nameof(MsSqlConnectionInfo.SetupCommands), connectionInfo?.SafeValueAs<string>(nameof(MsSqlConnectionInfo.SetupCommands)));
+    }
+  }
+}

@@ -1,0 +1,7 @@
+namespace ObmeDor.UI.Resources.SerializationModels;
+
+
+/// <summary>
+/// Carries no settings; record equality makes every instance equal.
+/// </summary>
+public record BinaryCollation() : ModelCollationOptions();

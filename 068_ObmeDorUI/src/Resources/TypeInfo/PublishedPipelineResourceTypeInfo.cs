@@ -1,0 +1,35 @@
+using System;
+using System.Collections.Generic;
+using GarmeFen.Core.Resources;
+using ObmeDor.UI.Localization;
+using ObmeDor.UI.Resources.Serialization;
+
+namespace ObmeDor.UI.Resources.TypeInfo
+{
+	/// <summary>
+	/// Published pipeline; it follows the pipeline schema versions and upgraders with logging
+	/// suppressed.
+	/// </summary>
+	public class PublishedPipelineResourceTypeInfo : PublishedSubResourceTypeInfo
+	{
+		public override string LocalizedName
+		{
+			get { return PipelineText.PipelineResourceName; }
+		}
+
+		public override Version CurrentSchemaVersion
+		{
+			get { return PipelineResourceVersions.LatestVersion; }
+		}
+
+		public override Version MinimumUpgradableSchemaVersion
+		{
+			get { return new Version(2014, 0, 80, 1); }
+		}
+
+		protected override IEnumerable<IResourceUpgrade> RegularUpgrades
+		{
+			get { return PipelineResourceUpgraderProvider.Upgraders; }
+		}
+	}
+}

@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using ObmeDor.Core.Relational;
+using System.Data.Common;
+
+namespace ObmeDor.Warehouse
+{
+    public interface ISqlQueryDataReader
+    {
+        (IReadOnlyList<ISqlColumn> cols, IEnumerable<IDataRow> rows) ReadData(ICommandCancellingDataReader reader);
+
+        /// <summary>
+        /// Reads rows only; use ReadData when the column list is also needed.
+        /// </summary>
+        IEnumerable<IDataRow> ReadDataRows(ICommandCancellingDataReader reader);
+    }
+}

@@ -1,0 +1,52 @@
+using System.Data.Common;
+using System.Data.SqlClient;
+
+namespace ObmeDor.Warehouse.AzureSql
+{
+    /// <summary>
+    /// Opens connections to the database named in the connection info, using a token only when the
+    /// provider returns one.
+    /// </summary>
+    public class AzureSqlDatabaseConnectionFactory : IConnectionFactory, ICanClearDriverConnectionPool
+    {
+        private readonly AzureSqlConnectionInfo _connectionInfo;
+        private readonly IAccessTokenProvider _accessTokenProvider;
+
+        public AzureSqlDatabaseConnectionFactory(AzureSqlConnectionInfo connectionInfo, IAccessTokenProvider accessTokenProvider)
+        {
+            _connectionInfo = connectionInfo;
+            _accessTokenProvider = accessTokenProvider;
+        }
+
+        public DbConnection OpenConnection()
+        {
+            return OpenConnection(ConnectionString());
+        }
+
+        private SqlConnection OpenConnection(string connectionString)
+        {
+            var sqlConnection = new SqlConnection(connectionString);
+            var accessToken = _accessTokenProvider.GetAccessToken(_connectionInfo.ServerConnectionInfo);
+            if (accessToken != null)
+            {
+                sqlConnection.AccessToken = accessToken;
+            }
+
+            sqlConnection.Open();
+            return sqlConnection;
+        }
+
+        public void ClearDriverPool()
+        {
+            // ClearPool finds the pool by connection string, so this must build exactly the string
+            // OpenConnection uses.
+            using var connection = new SqlConnection(ConnectionString());
+            SqlConnection.ClearPool(connection);
+        }
+
+        private string ConnectionString()
+        {
+            return AzureSqlConnectionStringBuilder.ConnectionStringWithApplicationName(_connectionInfo);
+        }
+    }
+}

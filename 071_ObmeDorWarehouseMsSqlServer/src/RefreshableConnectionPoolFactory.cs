@@ -1,0 +1,33 @@
+using System.Data.SqlClient;
+
+namespace ObmeDor.Warehouse.MsSqlServer
+{
+    /// <summary>
+    /// Builds refreshable SqlConnection pools wired to the injected connection factory and
+    /// driver-pool clearer.
+    /// </summary>
+    public class RefreshableConnectionPoolFactory : IRefreshableConnectionPoolFactory<SqlConnection>
+    {
+        private IConnectionFactory<SqlConnection> _serverConnectionFactory;
+        private ICanClearDriverConnectionPool _canClearDriverConnectionPool;
+
+        public RefreshableConnectionPoolFactory(IConnectionFactory<SqlConnection> serverConnectionFactory,
+                                                ICanClearDriverConnectionPool canClearDriverConnectionPool)
+        {
+            _serverConnectionFactory = serverConnectionFactory;
+            _canClearDriverConnectionPool = canClearDriverConnectionPool;
+        }
+
+        /// <summary>
+        /// Each call builds a separate pool with its own default configuration, while the
+        /// connection factory and the driver-pool clearer are shared by every pool this factory
+        /// creates.
+        /// </summary>
+        public IRefreshableConnectionPool<SqlConnection> CreateConnectionPool()
+        {
+            return new RefreshableConnectionPool<SqlConnection>(_serverConnectionFactory,
+                                                                new DbConnectionPoolConfiguration<SqlConnection>(),
+                                                                _canClearDriverConnectionPool);
+        }
+    }
+}

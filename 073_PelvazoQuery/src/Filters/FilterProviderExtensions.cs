@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+using System.Linq;
+using GarmeFen.Core.Annotations;
+using GarmeFen.Core.Annotations.Configuration.ContextFilters;
+using GarmeFen.Core.Annotations.Diagnostics;
+using GarmeFen.Core.Resources.DataSources;
+using GarmeFen.Core.Resources.Problems;
+using Pelvazo.Query.QueryParts;
+
+namespace Pelvazo.Query.Filters;
+
+public static class FilterProviderExtensions
+{
+    /// <summary>
+    /// Yields only the set lists of each filter for the catalog, lazily; an unknown catalog gives
+    /// whatever the provider returns for it.
+    /// </summary>
+    public static IEnumerable<SetList> GetFiltersApplicableToCatalog(this IFilterProvider filterProvider, string catalog) 
+        => from filter in filterProvider.FilterComponentsForCatalog(catalog)
+           select filter.Sets;
+}

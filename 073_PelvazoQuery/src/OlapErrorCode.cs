@@ -1,0 +1,30 @@
+namespace Pelvazo.Query
+{
+    public enum OlapErrorCode
+    {
+        /// <summary>
+        /// None is 0, so default(OlapErrorCode) means no error; later values are implicit, so their
+        /// order sets their numbers.
+        /// </summary>
+        None,
+        ResourceReferenceNotFound,
+        QueryPartReferenceNotFound,
+        ContextRequiredForTemplateFunction,
+        QueryDiagnosticsTimeout,
+        ExpressionTemplateCallsAFunctionThatDoesNotExist,
+        ExpressionTemplateContainsMalformedMdx,
+        ExpressionTemplateReturnsWrongQueryPartType,
+        ExpressionTemplateHasUnpopulatedRequiredField,
+        FormulaIsMalformed,
+        MultipleMeasuresInFilter,
+        ExpectedError,
+        CubeSchemaDoesNotContainQueryPart,
+        HierarchyConflictWithOppositeAxis,
+        MemberDoesNotExist,
+        MemberDoesNotExistWithinExpansion,
+        CannotCombineMemberAndCalculatedMemberInFilterSet,
+        ContextDateDoesNotExistInCube,
+        AS2008R2ContextBug,
+        XmlaResultTimeout
+    }
+}

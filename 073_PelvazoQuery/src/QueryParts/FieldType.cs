@@ -1,0 +1,39 @@
+using Pelvazo.Localization;
+using Pelvazo.Query.QueryParts.ExpressionTemplates;
+
+namespace Pelvazo.Query.QueryParts
+{
+    [LocalizableEnum(typeof(ExpressionTemplateText))]
+    public enum FieldType
+    {
+        None,
+        Dimension,
+        Hierarchy,
+        Level,
+        Measure,
+        DimensionAttribute,
+        MeasureGroup,
+        MemberProperty,
+        Member,
+        CalculatedMemberParent,
+        SetList,
+        Tuple,
+        Boolean,
+        Numeric,
+        GeneratedNumeric,
+        UserInput,
+        GeneratedUserInput,
+        CheckBox,
+        DropDown,
+        RadioButton,
+        ReferenceMember,
+        ReferenceSet,
+        ReferencePin,
+        ReferenceSetComponent,
+        Calculation,
+        CalculationSetList,
+        Color,
+        MdxExpression,
+        DrillthroughOverrideSetList
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Xml.Serialization;
+using Pelvazo.Localization;
+using GarmeFen.Core.Localization;
+using GarmeFen.Core.Resources;
+using Pelvazo.Query.Serialization;
+using Pelvazo.Query.Serialization.BackwardsCompatibility.Pelvazo4;
+
+namespace Pelvazo.Query.QueryParts
+{
+    /// <summary>
+    /// Localized; the first value, Boolean, is 0.
+    /// </summary>
+    [LocalizableEnum(typeof(QueryPartText))]
+    public enum FormulaType { Boolean, Numeric }
+}

@@ -1,0 +1,23 @@
+using System.Xml.Serialization;
+using GarmeFen.Core.Resources;
+using GarmeFen.Core.Resources.DataSources.CubeCompatibility;
+using Pelvazo.Collections;
+using Pelvazo.Collections.Graphs;
+using Pelvazo.Query.CubeModel;
+using Pelvazo.Query.Serialization;
+using Pelvazo.Query.Serialization.BackwardsCompatibility.Pelvazo4;
+
+namespace Pelvazo.Query.QueryParts
+{
+    /// <summary>
+    /// Builds system template instances.
+    /// </summary>
+    public interface ISystemTemplateFactory
+    {
+        /// <summary>
+        /// timeMember may be left out; it is null unless given.
+        /// </summary>
+        NumericTemplateInstance TotalToDateNoAggregationOptimization(FormulaMember formula, IMember timeMember = null);
+        MemberTemplateInstance CurrentMember { get; }
+    }
+}

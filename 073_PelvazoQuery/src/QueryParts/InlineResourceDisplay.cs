@@ -1,0 +1,16 @@
+using System.Xml.Serialization;
+using GarmeFen.Core.Resources;
+using Pelvazo.Collections;
+using Pelvazo.Query.Serialization;
+using Pelvazo.Query.Serialization.BackwardsCompatibility.Pelvazo4;
+
+namespace Pelvazo.Query.QueryParts
+{
+    /// <summary>
+    /// How an inline resource is shown; Default is 0.
+    /// </summary>
+    public enum InlineResourceDisplay
+    {
+        Default, StatusIcon, Trend
+    }
+}

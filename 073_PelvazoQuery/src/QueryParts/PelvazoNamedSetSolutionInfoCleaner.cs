@@ -1,0 +1,21 @@
+using System.Threading;
+using System.Threading.Tasks;
+using Autofac.AttributeExtensions;
+using GarmeFen.Core.Resources;
+using GarmeFen.Core.Resources.HierarchicalResources;
+
+namespace Pelvazo.Query.QueryParts
+{
+    /// <summary>
+    /// Autofac instantiated class that "cleans" <see cref="PelvazoNamedSet"/>s during a compress. (Removes potentially sensitive information.)
+    /// </summary>
+    [SingleInstance(As = new [] {typeof (ISolutionInfoCleaner<PelvazoNamedSet>)})]
+    public class PelvazoNamedSetSolutionInfoCleaner : ISolutionInfoCleaner<PelvazoNamedSet>
+    {
+        // Completes synchronously and does not observe the cancellation token.
+        public Task<bool> Clean(PelvazoNamedSet resource, CancellationToken cancellationToken)
+        {
+            return Task.FromResult(resource.CleanMappingFunctions());
+        }
+    }
+}

@@ -1,0 +1,29 @@
+using System.Xml.Serialization;
+using Pelvazo.Attributes;
+using GarmeFen.Core.Resources;
+using GarmeFen.Core.Resources.DataSources;
+using Pelvazo.Query.CubeModel;
+using Pelvazo.Query.QueryParts.ExpressionTemplates;
+using Pelvazo.Query.QueryParts.TemplateInstances;
+using Pelvazo.Localization;
+
+namespace Pelvazo.Query.QueryParts
+{
+    [LocalizableEnum(typeof(ExpressionTemplateText))]
+    public enum TemplateType
+    {
+        None,
+        String,
+        Boolean,
+        Numeric,
+        Member,
+        Tuple,
+        Set,
+        CalculationSet,
+        Summary,
+        Column,
+        Operator,
+        KpiPin,
+        Calculation
+    }
+}

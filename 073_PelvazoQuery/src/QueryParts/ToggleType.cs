@@ -1,0 +1,12 @@
+using Pelvazo.Localization;
+using Pelvazo.Query.QueryParts.ExpressionTemplates;
+
+namespace Pelvazo.Query.QueryParts
+{
+    [LocalizableEnum(typeof(ExpressionTemplateText))]
+    public enum ToggleType
+    {
+        CheckBox,
+        RadioButton
+    }
+}

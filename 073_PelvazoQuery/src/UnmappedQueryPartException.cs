@@ -1,0 +1,21 @@
+using System; 
+using Pelvazo.Query.NameableVisitation;
+using Pelvazo.Query.QueryParts;
+
+namespace Pelvazo.Query
+{
+    public class UnmappedQueryPartException : OlapException
+    {
+        public Guid QueryPartId { get; }
+
+        public String QueryPartDiagnosisMessage { get; }
+
+        /// <summary>
+        /// Inserts the caption into the localized unmapped-query-part text.
+        /// </summary>
+        private static String FormatMessage(String caption)
+        {
+            return String.Format(QueryText.Error_UnmappedQueryPart, caption);
+        }
+    }
+}

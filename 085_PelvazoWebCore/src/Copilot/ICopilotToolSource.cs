@@ -1,0 +1,14 @@
+using Pelvazo.Attributes;
+
+namespace Pelvazo.Web.Core.Copilot
+{
+    [RegisterAllImplementations]
+    public interface ICopilotToolSource
+    {
+        /// <summary>
+        /// The tools contributed by this source; the tool provider collects them from every
+        /// registered source.
+        /// </summary>
+        CopilotTool[] Tools { get; }
+    }
+}

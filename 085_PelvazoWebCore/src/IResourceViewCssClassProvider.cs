@@ -1,0 +1,13 @@
+using Pelvazo.Web.Core.Resources;
+
+namespace Pelvazo.Web.Core
+{
+    /// <summary>
+    /// Gives the CSS class for a resource or for a resource view.
+    /// </summary>
+    public interface IResourceViewCssClassProvider
+    {
+        string GetClass(BI.Core.Resources.Resource resource);
+        string GetClass(IResourceView view);
+    }
+}

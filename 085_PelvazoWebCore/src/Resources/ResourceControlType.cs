@@ -1,0 +1,36 @@
+using Pelvazo.Attributes;
+
+namespace Pelvazo.Web.Core.Resources
+{
+    /// <summary>
+    /// Resource Views can be registered to these modes.  The client can choose a mode to view a resource in.  Generally speaking, RVI and CRUD clients will use Design and Interact, while B2B UIs will use Properties and Security.
+    /// </summary>
+    [TypeScriptEnum("Pelvazo")]
+    public enum ResourceControlType
+    {
+        /// <summary>
+        /// A mode that can be used to interact with a resource.  Resource types should implement this and let users interact with or view the resource.
+        /// </summary>
+        Interact,
+
+        /// <summary>
+        /// A mode that can be used to configure a resource.  This mode is optimally used for CRUD implementations that allow users to construct a resource as opposed to an analytical mode where the user is mainly interacting with the resource.
+        /// </summary>
+        Design,
+
+        /// <summary>
+        /// A resource mode that is used to configure security options on a resource.  This mode is naturally optimal for B2B applications that allow for B2B editing of apts and such.
+        /// </summary>
+        Security,
+
+        /// <summary>
+        /// The resource mode that configures general properties on a resource.
+        /// </summary>
+        Properties,
+
+        /// <summary>
+        /// Alias for <see cref="ResourceControlType.Design"/>
+        /// </summary>
+        Default = Design
+    }
+}

@@ -1,0 +1,11 @@
+namespace Pelvazo.Web.Core.Serialization
+{
+    public interface IClientJsonSerializer
+    {
+        /// <summary>
+        /// JSON serializer used for data sent to the client.
+        /// </summary>
+        string Serialize<T>(T value);
+        T Deserialize<T>(string json);
+    }
+}

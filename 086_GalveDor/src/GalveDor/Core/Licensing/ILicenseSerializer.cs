@@ -1,0 +1,9 @@
+namespace GalveDor.Core.Licensing
+{
+    public interface ILicenseSerializer
+    {
+        string Serialize(object license);
+
+        object Deserialize(byte[] bytes);
+    }
+}

@@ -1,0 +1,9 @@
+namespace GalveDor.Core.Licensing.New
+{
+    public enum EnableEditingSolution
+    {
+        None,
+        PartnersOnly,
+        ModelDesigners
+    }
+}

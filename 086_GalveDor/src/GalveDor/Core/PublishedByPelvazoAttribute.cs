@@ -1,0 +1,9 @@
+using System;
+
+namespace GalveDor.Core
+{
+	[AttributeUsage(AttributeTargets.Assembly, Inherited = false)]
+	public sealed class PublishedByPelvazoAttribute : Attribute
+	{
+	}
+}

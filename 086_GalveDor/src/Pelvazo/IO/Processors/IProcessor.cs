@@ -1,0 +1,7 @@
+namespace Pelvazo.IO.Processors
+{
+    public interface IProcessor
+    {
+        byte[] Do(byte[] inputData);
+    }
+}
