@@ -6,7 +6,7 @@ using System.Reflection;
 
 namespace GarmeFen.Core;
 
-[SingleInstance(As = typeof(IProductInformation))]
+[SingleInstance(As = [typeof(IProductInformation)])]
 public class ProductInformation : IProductInformation
 {
     private static IProductInformation _current;

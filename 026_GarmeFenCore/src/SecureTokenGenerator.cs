@@ -3,7 +3,7 @@ using System.Security.Cryptography;
 
 namespace GarmeFen.Core;
 
-[SingleInstance(As = typeof(ISecureTokenGenerator))]
+[SingleInstance(As = [typeof(ISecureTokenGenerator)])]
 public class SecureTokenGenerator : ISecureTokenGenerator
 {
     private readonly RNGCryptoServiceProvider _rng = new RNGCryptoServiceProvider();

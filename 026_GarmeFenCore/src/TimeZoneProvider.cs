@@ -7,7 +7,7 @@ using Pelvazo.Collections;
 
 namespace GarmeFen.Core;
 
-[SingleInstance(As = typeof(ITimeZoneProvider))]
+[SingleInstance(As = [typeof(ITimeZoneProvider)])]
 public class TimeZoneProvider : ITimeZoneProvider
 {
     /// <summary>

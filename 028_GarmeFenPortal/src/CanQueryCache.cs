@@ -1,4 +1,4 @@
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Resources.Olap.Connection.Adomd;
 using Pelvazo.Caching;
@@ -16,7 +16,7 @@ namespace GarmeFen.Portal
     /// effective query user, in a shared cache and, when a request is present, also in the user
     /// cache.
     /// </summary>
-    [SingleInstance(As = typeof(ICanQueryCache))]
+    [SingleInstance(As = [typeof(ICanQueryCache)])]
     public class CanQueryCache : ICanQueryCache
     {
         private readonly IRequestContext _requestContext;

@@ -1,13 +1,13 @@
 using System;
 using System.Web;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 
 namespace GarmeFen.Portal
 {
     /// <summary>
     /// Reports the IIS version the runtime is hosted under.
     /// </summary>
-    [SingleInstance(As = typeof(IIisVersion))]
+    [SingleInstance(As = [typeof(IIisVersion)])]
     public class HttpRuntimeIisVersion : IIisVersion
     {
         public Version InstalledVersion => HttpRuntime.IISVersion;

@@ -1,7 +1,7 @@
 using System;
 using System.Data.SqlClient;
 using System.Security.Cryptography;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using GarmeFen.Core;
 using Pelvazo.Cryptography;
 using Pelvazo.Cryptography.Bouncy;
@@ -15,7 +15,7 @@ namespace GarmeFen.Portal
     /// Encrypts with the shared secure key once it can be read, otherwise with a random key held in
     /// memory by this instance.
     /// </summary>
-    [SingleInstance(As = typeof(IPelvazoDataProtectionProvider))]
+    [SingleInstance(As = [typeof(IPelvazoDataProtectionProvider)])]
     public class PelvazoDataProtectionProvider : IPelvazoDataProtectionProvider
     {
         private readonly ISharedSecureKey _sharedSecureKey;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Web.Compilation;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using Serilog;
 using Pelvazo.Logging;
 
@@ -11,7 +11,7 @@ namespace GarmeFen.Portal
     /// Registered as a single instance; Compile is meant to run once at startup so the first real
     /// requests don't pay the page and web service compilation cost.
     /// </summary>
-    [SingleInstance(As = typeof(WebFormsPagesCompiler))]
+    [SingleInstance(As = [typeof(WebFormsPagesCompiler)])]
     public class WebFormsPagesCompiler
     {
         private readonly ILogger _logger;

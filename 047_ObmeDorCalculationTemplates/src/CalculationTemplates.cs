@@ -43,7 +43,7 @@ public interface ICalculationTemplates
 /// Single instance; metadata is cached in a static dictionary that is shared across instances and
 /// never evicted.
 /// </summary>
-[SingleInstance(As = typeof(ICalculationTemplates))]
+[SingleInstance(As = [typeof(ICalculationTemplates)])]
 public class CalculationTemplates : ICalculationTemplates
 {
     /// <summary>

@@ -28,7 +28,7 @@ namespace ObmeDor.DataSource.DynamicsBcCloud.Smart;
 /// <summary>
 ///     Implements stable cube dimensions for financial dimensions of <see cref="DynamicsBCCloudPackages.BcCloudPackageId"/>.
 /// </summary>
-[InstancePerLifetimeScope(As = typeof(ISmartDataSourceCubeModel))]
+[InstancePerLifetimeScope(As = [typeof(ISmartDataSourceCubeModel)])]
 public class DynamicsBcCloudCubeModel : ISmartDataSourceCubeModel
 {
     private readonly ICubeModelIdentifiersGenerator cubeModelIdentifiersGenerator;

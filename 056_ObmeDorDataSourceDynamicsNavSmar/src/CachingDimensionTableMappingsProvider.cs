@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using Pelvazo.DataSource.Api.Common.Dto;
 using Pelvazo.DataSource.DynamicsNav.Api.Dto;
 using ObmeDor.Core.DomainModel;

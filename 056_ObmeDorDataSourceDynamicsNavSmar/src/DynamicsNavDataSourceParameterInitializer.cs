@@ -1,7 +1,7 @@
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using ObmeDor.Core;
 using ObmeDor.Core.DataSources;
 using ObmeDor.Core.DomainModel.Parameters;

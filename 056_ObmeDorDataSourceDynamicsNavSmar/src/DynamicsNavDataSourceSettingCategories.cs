@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using ObmeDor.Core.Source;
 using ObmeDor.ModelUpdating;
 using ANavPackages = ObmeDor.DataSource.DynamicsNav.Smart.DynamicsNavPackages;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using Pelvazo.DataSource.Api.Common.Dto;
 using Pelvazo.DataSource.DynamicsNav.Api.Dto;
 using Pelvazo.DataSource.DynamicsNav.Api.ReportingDimensions.FinancialDimensions;

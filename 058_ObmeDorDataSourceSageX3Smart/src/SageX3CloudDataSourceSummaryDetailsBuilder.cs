@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using ObmeDor.Core.Source;
 using ObmeDor.DataSource.SageX3.Smart.ReportingDimensions.FinancialDimensions;
 using ObmeDor.UICore;

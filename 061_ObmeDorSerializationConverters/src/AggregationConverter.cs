@@ -1,4 +1,4 @@
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Helpers;
 using ObmeDor.SerializationModel;

@@ -1,4 +1,4 @@
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using ObmeDor.Core.Analytics;
 using ObmeDor.SerializationModel;
 using Pelvazo.Text;

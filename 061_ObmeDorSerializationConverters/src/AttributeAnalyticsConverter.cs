@@ -1,5 +1,5 @@
 using System.Linq;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using ObmeDor.Core.Analytics;
 using ObmeDor.Core.DomainModel.Parameters;
 using ObmeDor.Core.DomainModel.Pipelines;

@@ -1,5 +1,5 @@
 using System;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Calculation;
 using ObmeDor.SerializationModel;

@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using ObmeDor.GrammarParsing.Parsing.Data;
 using ObmeDor.GrammarParsing.Parsing.Grammar;
 using ObmeDor.GrammarParsing.Utilities;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using ObmeDor.GrammarParsing.Parsing.Data;
 using ObmeDor.GrammarParsing.Parsing.Parser;
 using ObmeDor.GrammarParsing.Utilities;

@@ -3,7 +3,7 @@ using GarmeFen.Core.Resources.DataSources;
 
 namespace ObmeDor.AnalyticEngine.AnalysisServices
 {
-    [SingleInstance(As = typeof(IAnalysisServicesEnterpriseServerEditionJudge))]
+    [SingleInstance(As = [typeof(IAnalysisServicesEnterpriseServerEditionJudge)])]
     public class AnalysisServicesEnterpriseServerEditionJudge : IAnalysisServicesEnterpriseServerEditionJudge
     {
         /// <summary>

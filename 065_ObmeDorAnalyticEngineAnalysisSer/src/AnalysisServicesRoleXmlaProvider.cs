@@ -12,7 +12,7 @@ namespace ObmeDor.AnalyticEngine.AnalysisServices
     /// <summary>
     /// Builds two scripts per role: the role itself, then its cube permission.
     /// </summary>
-    [SingleInstance(As = typeof(IRoleXmlaProvider))]
+    [SingleInstance(As = [typeof(IRoleXmlaProvider)])]
     internal class AnalysisServicesRoleXmlaProvider : IRoleXmlaProvider
     {
         private readonly IRoleAlterGenerator _roleAlterGenerator;

@@ -5,7 +5,7 @@ using Pelvazo.Utilities;
 
 namespace ObmeDor.AnalyticEngine.AnalysisServices
 {
-    [SingleInstance(As = typeof(IAnnotationRetriever))]
+    [SingleInstance(As = [typeof(IAnnotationRetriever)])]
     internal class AnnotationRetriever : IAnnotationRetriever
     {
         /// <summary>

@@ -5,7 +5,7 @@ using ObmeDor.AnalyticEngine.AnalysisServices.Processing;
 
 namespace ObmeDor.AnalyticEngine.AnalysisServices
 {
-    [SingleInstance(As = typeof(ICubeLastProcessedTimestampMerger))]
+    [SingleInstance(As = [typeof(ICubeLastProcessedTimestampMerger)])]
     internal class CubeLastProcessedTimestampMerger : ICubeLastProcessedTimestampMerger
     {
         /// <summary>

@@ -13,7 +13,7 @@ namespace ObmeDor.AnalyticEngine.AnalysisServices
     /// Picks a refresh mode per cube object by comparing warehouse load times against the cube's
     /// last-processed times.
     /// </summary>
-    [SingleInstance(As = typeof(ICubeObjectProcessTypeJudge))]
+    [SingleInstance(As = [typeof(ICubeObjectProcessTypeJudge)])]
     internal class CubeObjectProcessTypeJudge : ICubeObjectProcessTypeJudge
     {
         public const string UsingConfiguredProcessType = "Using configured process type";

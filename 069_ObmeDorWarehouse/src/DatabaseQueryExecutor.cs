@@ -5,7 +5,7 @@ using System.Data.Common;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Threading;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using Serilog;
 using Pelvazo.Collections;
 using Pelvazo.Exceptions;

@@ -1,6 +1,6 @@
 namespace ObmeDor.Warehouse.AzureSql;
 
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using GarmeFen.Core.Settings;
 using GarmeFen.Core.Settings.New;
 using ObmeDor.Core.Exceptions;

@@ -1,7 +1,7 @@
 namespace ObmeDor.Warehouse.AzureSql;
 
 using System;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using GarmeFen.Core.Licensing;
 using GarmeFen.Core.Settings.New;
 using ObmeDor.Core.DomainModel.Pipelines.Steps.Rest;

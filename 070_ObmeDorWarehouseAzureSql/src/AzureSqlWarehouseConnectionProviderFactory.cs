@@ -1,6 +1,6 @@
 namespace ObmeDor.Warehouse.AzureSql;
 
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using GarmeFen.Core.Licensing;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.Warehouse;

@@ -8,7 +8,7 @@ using LicenseZac1 = GalveDor.Core.Licensing.New.ILicense;
 
 namespace GarmeFen.Core.Licensing
 {
-    [SingleInstance(As = typeof(ISwitchingLicenseFileLoader))]
+    [SingleInstance(As = [typeof(ISwitchingLicenseFileLoader)])]
     public class SwitchingLicenseFileLoader : ISwitchingLicenseFileLoader
     {
         private readonly ILicenseFileLoader _licenseFileLoader;

@@ -7,7 +7,7 @@ using Pelvazo.Security;
 
 namespace GarmeFen.Core.Security
 {
-    [SingleInstance(As = typeof(ILegacyViewerAccessPolicyUpdater))]
+    [SingleInstance(As = [typeof(ILegacyViewerAccessPolicyUpdater)])]
     public class LegacyViewerAccessPolicyUpdater : ILegacyViewerAccessPolicyUpdater
     {
         private readonly IPolicyAccess _policyAccess;

@@ -7,7 +7,7 @@ using Pelvazo.Security;
 
 namespace GarmeFen.Core.Security
 {
-    [SingleInstance(As = typeof(IUserCountSecurityProvider))]
+    [SingleInstance(As = [typeof(IUserCountSecurityProvider)])]
     public class UserCountSecurityProvider : IUserCountSecurityProvider
     {
         private readonly IAccessPointProvider _accessPointProvider;

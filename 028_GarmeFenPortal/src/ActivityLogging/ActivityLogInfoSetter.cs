@@ -1,5 +1,5 @@
 using System;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using Pelvazo.ActivityLogging;
 
 namespace GarmeFen.Portal.ActivityLogging

@@ -1,4 +1,3 @@
-using Autofac.Attributes;
 using DocumentFormat.OpenXml.Packaging;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.DataSources;

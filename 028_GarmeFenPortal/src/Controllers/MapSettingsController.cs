@@ -1,6 +1,6 @@
 using System.Web;
 using System.Web.Mvc;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 
 using GarmeFen.Core.Security;
 using GarmeFen.Core.Settings.New;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web.Mvc;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using GarmeFen.Portal.Controls.QueryParameters.SimpleParameters;
 using Pelvazo.Query;
 using Pelvazo.Query.QueryParts;

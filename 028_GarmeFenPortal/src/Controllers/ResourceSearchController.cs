@@ -1,5 +1,5 @@
 using System.Web.Mvc;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using GarmeFen.Core.Resources;
 using GarmeFen.Portal.Models.Tree.NameBrokers;
 using GarmeFen.Portal.Models;

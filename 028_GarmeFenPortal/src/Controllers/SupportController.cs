@@ -3,7 +3,6 @@ using System.Security.Claims;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Web.Mvc;
-using Autofac.Attributes;
 using Microsoft.Owin.Security;
 using Pelvazo.Attributes;
 using GarmeFen.Core;

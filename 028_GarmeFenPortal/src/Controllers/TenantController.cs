@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web.Mvc;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using Pelvazo.Attributes;
 using GarmeFen.Core.Persistence;
 using GarmeFen.Core.Security;

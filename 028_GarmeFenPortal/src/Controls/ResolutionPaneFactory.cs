@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using GarmeFen.Core.Resources;
 using GarmeFen.Portal.ClientControls;
 using GarmeFen.Portal.Controls.UserControls.Resolutions;

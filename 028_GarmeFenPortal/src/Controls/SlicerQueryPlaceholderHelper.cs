@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web.UI;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using Pelvazo.Attributes;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.DataSources;

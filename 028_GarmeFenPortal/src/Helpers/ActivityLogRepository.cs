@@ -4,7 +4,7 @@ using GarmeFen.Core.Persistence.Sql;
 
 namespace GarmeFen.Portal.Helpers;
 
-[SingleInstance(As = typeof(IActivityLogRepository))]
+[SingleInstance(As = [typeof(IActivityLogRepository)])]
 public class ActivityLogRepository : IActivityLogRepository
 {
 	private ISqlActivityLogRepository _sqlRepository;

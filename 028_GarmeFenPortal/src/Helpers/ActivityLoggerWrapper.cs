@@ -3,7 +3,7 @@ using Pelvazo.ActivityLogging;
 
 namespace GarmeFen.Portal.Helpers;
 
-[SingleInstance(As = typeof(IActivityLogger))]
+[SingleInstance(As = [typeof(IActivityLogger)])]
 public class ActivityLoggerWrapper : IActivityLogger
 {
 	readonly IActivityLogger _inner;

@@ -1,5 +1,5 @@
 using System.Web.Helpers;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using GarmeFen.Core;
 using GarmeFen.Core.Initialization;
 using GarmeFen.Core.Settings.New;

@@ -5,7 +5,7 @@ using System.Reactive;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using Serilog;
 using GarmeFen.Core;
 using GarmeFen.Core.Persistence;

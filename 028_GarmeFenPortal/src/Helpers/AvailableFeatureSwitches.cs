@@ -4,7 +4,7 @@ using Pelvazo.FeatureSwitching;
 
 namespace GarmeFen.Portal.Helpers;
 
-[SingleInstance(As = typeof(IAvailableFeatureSwitches))]
+[SingleInstance(As = [typeof(IAvailableFeatureSwitches)])]
 public class AvailableFeatureSwitches : IAvailableFeatureSwitches
 {
 	private readonly IEnumerable<IFeatureSwitchProvider> _switchProviders;

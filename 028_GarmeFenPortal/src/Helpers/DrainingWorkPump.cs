@@ -1,6 +1,6 @@
 using System.Threading;
 using System.Threading.Tasks;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using GarmeFen.Core.BackgroundTasks;
 using GarmeFen.Core.BackgroundTasks.Queue.WorkPump;
 

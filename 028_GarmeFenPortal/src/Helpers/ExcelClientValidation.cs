@@ -7,7 +7,7 @@ using GarmeFen.Core.Settings.New;
 
 namespace GarmeFen.Portal.Helpers;
 
-[SingleInstance(As = typeof(IExcelClientValidation))]
+[SingleInstance(As = [typeof(IExcelClientValidation)])]
 public class ExcelClientValidation : IExcelClientValidation
 {
 	private static readonly JsonWebKey DevelopmentClientPublicKey = new(/*lang=json*/ """

@@ -1,5 +1,5 @@
 using System.Threading;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using GarmeFen.Core.Settings.New;
 using GarmeFen.Licensing;
 using GarmeFen.Portal.Helpers.Admin.Email;

@@ -11,7 +11,7 @@ using Pelvazo.Threading;
 
 namespace GarmeFen.Portal.Helpers
 {
-    [SingleInstance(As = typeof(IRepeatedTask))]
+    [SingleInstance(As = [typeof(IRepeatedTask)])]
     public class OAuthTokenTableCleaner : IRepeatedTask
     {
         private readonly IPersistenceManager _persistenceManager;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using Microsoft.AnalysisServices.AdomdClient;
 using Pelvazo.Attributes;
 using GarmeFen.Core.Pooling;

@@ -7,7 +7,7 @@ namespace GarmeFen.Portal.Helpers
     /// Registered as a single instance, so the one SystemInformation object created here serves
     /// every caller.
     /// </summary>
-    [SingleInstance(As=typeof(Pelvazo.SystemInfo.ISystemInformation))]
+    [SingleInstance(As=[typeof(Pelvazo.SystemInfo.ISystemInformation)])]
     public class SystemInformationWrapper : Pelvazo.SystemInfo.ISystemInformation
     {
         /// <summary>

@@ -6,7 +6,7 @@ using Pelvazo.Web.Core.Api;
 
 namespace GarmeFen.Portal.Helpers;
 
-[SingleInstance(As = typeof(ITemporaryResourceRequestHelper))]
+[SingleInstance(As = [typeof(ITemporaryResourceRequestHelper)])]
 public class TemporaryResourceRequestHelper : ITemporaryResourceRequestHelper
 {
 	private ITemporaryResourceStore _temporaryResourceStore;

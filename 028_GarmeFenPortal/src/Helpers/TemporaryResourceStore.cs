@@ -6,7 +6,7 @@ using Pelvazo.Caching;
 
 namespace GarmeFen.Portal.Helpers;
 
-[SingleInstance(As = typeof(ITemporaryResourceStore))]
+[SingleInstance(As = [typeof(ITemporaryResourceStore)])]
 public class TemporaryResourceStore : ITemporaryResourceStore
 {
 	private readonly ICacheProvider _cache;

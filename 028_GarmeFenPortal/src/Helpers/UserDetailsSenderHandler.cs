@@ -8,7 +8,7 @@ using Pelvazo.Threading;
 
 namespace GarmeFen.Portal.Helpers
 {
-    [SingleInstance(As = typeof(IUserAcceptedInvitationHandler))]
+    [SingleInstance(As = [typeof(IUserAcceptedInvitationHandler)])]
     public class UserDetailsSenderHandler : IUserAcceptedInvitationHandler
     {
         private ILogger _logger;

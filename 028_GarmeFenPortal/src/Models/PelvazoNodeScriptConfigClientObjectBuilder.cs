@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Pelvazo.Caching;

@@ -16,7 +16,7 @@ using Pelvazo.Web.Core.Models.Summaries.SummaryNodes;
 
 namespace GarmeFen.Portal.Models
 {
-	[InstancePerDependency(As = typeof (IPivotTableSettingsSummaryBuilder))]
+	[InstancePerDependency(As = [typeof (IPivotTableSettingsSummaryBuilder)])]
 	public class PivotTableSettingsSummaryBuilder : IPivotTableSettingsSummaryBuilder
 	{
 		private INumberFormatSummaryBuilder numberFormatSummaryBuilder;

@@ -7,7 +7,7 @@ namespace GarmeFen.Portal.Modules
     using Pelvazo.Web.Core;
     using Pelvazo.Web.Core.Mvc;
 
-    [SingleInstance(As = typeof(IOrganizationSource))]
+    [SingleInstance(As = [typeof(IOrganizationSource)])]
     internal class OrganizationSource : IOrganizationSource
     {
         private readonly RequestOrganizationResolver _organizationResolver;

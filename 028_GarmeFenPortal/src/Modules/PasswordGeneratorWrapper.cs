@@ -9,7 +9,7 @@ namespace GarmeFen.Portal.Modules
     /// One generator for the whole process, backed by Bouncy Castle's SecureRandom instead of
     /// System.Random.
     /// </summary>
-    [SingleInstance(As = typeof(IPasswordGenerator))]
+    [SingleInstance(As = [typeof(IPasswordGenerator)])]
     public class PasswordGeneratorWrapper : IPasswordGenerator
     {
         private readonly PasswordGenerator _inner = new PasswordGenerator(new SecureRandom());

@@ -3,7 +3,7 @@ namespace GarmeFen.Portal.Modules
     using Autofac.AttributeExtensions;
     using Pelvazo.Cryptography.Bouncy;
 
-    [SingleInstance(As = typeof(IPasswordHasher))]
+    [SingleInstance(As = [typeof(IPasswordHasher)])]
     public class PasswordHasherWrapper : IPasswordHasher
     {
         /// <summary>

@@ -10,7 +10,7 @@ namespace GarmeFen.Portal.Modules
     /// <summary>
     /// Single instance, so only one runner drives the injected repeated tasks in this process.
     /// </summary>
-    [SingleInstance(As = typeof(IRepeatedTaskRunner))]
+    [SingleInstance(As = [typeof(IRepeatedTaskRunner)])]
     public class RepeatedTaskRunnerWrapper : IRepeatedTaskRunner
     {
         private readonly IRepeatedTaskRunner _inner;

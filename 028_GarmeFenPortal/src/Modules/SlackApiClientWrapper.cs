@@ -13,7 +13,7 @@ namespace GarmeFen.Portal.Modules
     /// Single instance, so one API key, taken at construction, is used for every call from this
     /// process.
     /// </summary>
-    [SingleInstance(As = typeof(ISlackApiClient))]
+    [SingleInstance(As = [typeof(ISlackApiClient)])]
     public class SlackApiClientWrapper : ISlackApiClient
     {
         private readonly SlackApiClient _client;

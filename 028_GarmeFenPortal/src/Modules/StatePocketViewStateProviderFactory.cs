@@ -7,7 +7,7 @@ namespace GarmeFen.Portal.Modules
     /// <summary>
     /// Single instance; the view state repository is supplied on each Create call.
     /// </summary>
-    [SingleInstance(As = typeof(IStatePocketViewStateProviderFactory))]
+    [SingleInstance(As = [typeof(IStatePocketViewStateProviderFactory)])]
     public class StatePocketViewStateProviderFactory : IStatePocketViewStateProviderFactory
     {
         private readonly IResourceViewStateFactory _viewStateFactory;

@@ -8,7 +8,7 @@ namespace GarmeFen.Portal.Modules
     /// The key provider is fixed at construction, so every signature is made and checked with the
     /// keys it supplies.
     /// </summary>
-    [SingleInstance(As = typeof(IXmlAuthenticator))]
+    [SingleInstance(As = [typeof(IXmlAuthenticator)])]
     public class XmlAuthenticatorWrapper : IXmlAuthenticator
     {
         private readonly XmlAuthenticator _authenticator;

@@ -1,5 +1,4 @@
 using Autofac.AttributeExtensions;
-using Autofac.AttributeExtensions.Attributes;
 using Microsoft.Owin;
 using GarmeFen.Portal.Controllers;
 using System.Text;

@@ -1,6 +1,5 @@
 using Autofac;
 using Autofac.AttributeExtensions;
-using Autofac.AttributeExtensions.Attributes;
 using Microsoft.AspNet.OData;
 using Microsoft.AspNet.WebApi.Extensions.Compression.Server;
 using Microsoft.AspNet.WebApi.OutputCache.Core.Models;

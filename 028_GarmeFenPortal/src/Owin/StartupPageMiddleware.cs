@@ -1,5 +1,5 @@
 using Autofac;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using Microsoft.Owin;
 using Serilog;
 using System;

@@ -16,7 +16,7 @@ using Pelvazo.Utilities;
 
 namespace ObmeDor.Core.DomainModel;
 
-[SingleInstance(As = typeof(ILookupRelationshipInheritor))]
+[SingleInstance(As = [typeof(ILookupRelationshipInheritor)])]
 public class LookupRelationshipInheritor : ILookupRelationshipInheritor
 {
     public IEnumerable<ICubeRelationshipState> InheritRelationships(IPipeline pipeline,

@@ -1,6 +1,6 @@
 using System.Linq;
 using System.Threading;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Pipelines.PublishedHistoryTables;
 using ObmeDor.Core.Warehouse;

@@ -1,6 +1,6 @@
 using System;
 using System.Threading;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.Warehouse;
 using ObmeDor.SqlGraph;

@@ -1,4 +1,4 @@
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.Warehouse;
 

@@ -6,7 +6,7 @@ namespace ObmeDor.Core.Source;
 /// <summary>
 /// Registered as a single instance; it holds no state and builds a new visitor per setting.
 /// </summary>
-[SingleInstance(As = typeof(IDataSourceSettingSummaryProvider))]
+[SingleInstance(As = [typeof(IDataSourceSettingSummaryProvider)])]
 public class DataSourceSettingSummaryProvider : IDataSourceSettingSummaryProvider
 {
     /// <summary>

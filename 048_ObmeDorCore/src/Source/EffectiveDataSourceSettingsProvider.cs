@@ -2,7 +2,7 @@ using Autofac.AttributeExtensions;
 
 namespace ObmeDor.Core.Source;
 
-[SingleInstance(As = typeof(IEffectiveDataSourceSettingsProvider))]
+[SingleInstance(As = [typeof(IEffectiveDataSourceSettingsProvider)])]
 public class EffectiveDataSourceSettingsProvider : IEffectiveDataSourceSettingsProvider
 {
     public IDataSourceSettingCollection EffectiveSettings(IConfiguredDataSource dataSource,

@@ -14,7 +14,7 @@ namespace ObmeDor.DataSource.DynamicsAx.Smart.CompanyColumn
     /// Single instance is fine because the per-pipeline judge and provider are built on each call,
     /// not kept in fields.
     /// </summary>
-    [SingleInstance(As = typeof(IInitialStepCompanyColumnProvider))]
+    [SingleInstance(As = [typeof(IInitialStepCompanyColumnProvider)])]
     internal class InitialStepCompanyColumnProvider : IInitialStepCompanyColumnProvider
     {
         private readonly IPipelineCreatedFromTableJudge _pipelineCreatedFromTableJudge;

@@ -10,7 +10,7 @@ namespace ObmeDor.DataSource.DynamicsAx.Smart.CompanyColumn
     /// <summary>
     /// Single instance; all per-pipeline state lives in the objects each call creates.
     /// </summary>
-    [SingleInstance(As = typeof(ILoaderCompanyColumnProviderFactory))]
+    [SingleInstance(As = [typeof(ILoaderCompanyColumnProviderFactory)])]
     public class LoaderCompanyColumnProviderFactory : ILoaderCompanyColumnProviderFactory
     {
         private readonly IPipelineCreatedFromTableJudge _pipelineCreatedFromTableJudge;

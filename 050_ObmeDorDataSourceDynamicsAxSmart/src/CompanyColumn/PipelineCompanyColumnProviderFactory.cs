@@ -7,7 +7,7 @@ namespace ObmeDor.DataSource.DynamicsAx.Smart.CompanyColumn
     /// <summary>
     /// Single instance; every provider it returns is bound to one pipeline and data source.
     /// </summary>
-    [SingleInstance(As = typeof(IPipelineCompanyColumnProviderFactory))]
+    [SingleInstance(As = [typeof(IPipelineCompanyColumnProviderFactory)])]
     public class PipelineCompanyColumnProviderFactory : IPipelineCompanyColumnProviderFactory
     {
         private readonly ILoaderCompanyColumnProviderFactory _loaderCompanyColumnProviderFactory;

@@ -6,7 +6,7 @@ using Pelvazo.Web.Core;
 namespace ObmeDor.DataSource.DynamicsBcCloud.Smart.Modules;
 
 /// <inheritdoc cref="IClientTextProvider"/>
-[SingleInstance(As = typeof(IClientTextProvider))]
+[SingleInstance(As = [typeof(IClientTextProvider)])]
 public class DynamicsBcCloudClientTextProvider : IClientTextProvider
 {
     /// <summary>

@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using OneOf;
 using GarmeFen.Core;
 using ObmeDor.CalculationTemplates;

@@ -1,4 +1,4 @@
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using System.Linq;
 using Pelvazo.Cryptography;
 using ObmeDor.Core.DomainModel.Pipelines;

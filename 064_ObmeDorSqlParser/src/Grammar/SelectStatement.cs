@@ -1,4 +1,4 @@
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using ObmeDor.GrammarParsing.Parsing.Grammar;
 using ObmeDor.GrammarParsing.Parsing.Terminals;
 using ObmeDor.SqlParser.SyntaxTree;

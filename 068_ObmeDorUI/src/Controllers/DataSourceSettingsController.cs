@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web.Mvc;
 using System.Web.SessionState;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using JetBrains.Annotations;
 using Pelvazo.Attributes;
 using ObmeDor.Core.Source;

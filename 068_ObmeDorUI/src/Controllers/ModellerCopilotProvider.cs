@@ -1,4 +1,4 @@
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using GarmeFen.Core.Copilot;
 using GarmeFen.Core.Security;
 using GarmeFen.Core.Settings;

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Net;
 using System.Web.Mvc;
 using System.Web.SessionState;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using OneOf;
 using GarmeFen.Core.Persistence.SearchFilters;
 using GarmeFen.Core.Resources;

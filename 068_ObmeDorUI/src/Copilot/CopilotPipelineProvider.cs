@@ -17,7 +17,7 @@ using System;
  /// Creates the provider inside a model-specific lifetime scope; the caller disposes the returned
  /// scope.
  /// </summary>
- [SingleInstance(As = typeof(ICopilotPipelineProviderFactory))]
+ [SingleInstance(As = [typeof(ICopilotPipelineProviderFactory)])]
  public class CopilotPipelineProviderFactory : ICopilotPipelineProviderFactory
  {
      private readonly ILifetimeScope _rootScope;
@@ -33,7 +33,7 @@ using System;
      }
  }
  
- [InstancePerLifetimeScope(As = typeof(ICopilotPipelineProvider))]
+ [InstancePerLifetimeScope(As = [typeof(ICopilotPipelineProvider)])]
  public class CopilotPipelineProvider : ICopilotPipelineProvider
  {
      private readonly IReadOnlyModelFactory _modelFactory;

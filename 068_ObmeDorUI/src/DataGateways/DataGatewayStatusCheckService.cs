@@ -7,7 +7,7 @@ using Autofac.AttributeExtensions;
  
  namespace ObmeDor.UI.DataGateways;
  
- [SingleInstance(As = typeof(IDataGatewayStatusCheckService))]
+ [SingleInstance(As = [typeof(IDataGatewayStatusCheckService)])]
  public class DataGatewayStatusCheckService : IDataGatewayStatusCheckService
  {
      private readonly IDataGatewayRepository _gateways;

@@ -1,4 +1,4 @@
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using GarmeFen.Core;
 using GarmeFen.Core.BackgroundTasks;
 using ObmeDor.UI.Resources;

@@ -7,7 +7,7 @@ using GarmeFen.Core.Security;
 
 namespace ObmeDor.UI.Helper
 {
-	[SingleInstance(As = typeof(IChildResourcePropertiesProvider))]
+	[SingleInstance(As = [typeof(IChildResourcePropertiesProvider)])]
 	public class ChildResourcePropertiesProvider : IChildResourcePropertiesProvider
 	{
 		/// <summary>

@@ -10,7 +10,7 @@ namespace ObmeDor.UI.Helper
 	/// <summary>
 	/// Registered as a single instance, so it must hold no per-call state.
 	/// </summary>
-	[SingleInstance(As = typeof(IUniqueResourceNameGenerator))]
+	[SingleInstance(As = [typeof(IUniqueResourceNameGenerator)])]
 	public class UniqueResourceNameGenerator : IUniqueResourceNameGenerator
 	{
 		private readonly IChildResourcePropertiesProvider

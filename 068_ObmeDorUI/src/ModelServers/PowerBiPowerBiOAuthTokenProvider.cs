@@ -7,7 +7,7 @@ using Newtonsoft.Json;
 using ObmeDor.UI.Controllers;
 using GarmeFen.Core.Http;
 using GarmeFen.Core.OAuthTokens;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using Pelvazo.Time;
 using System.Collections.Generic;
 using GarmeFen.Core.Settings.New;

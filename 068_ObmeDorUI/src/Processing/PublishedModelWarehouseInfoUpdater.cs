@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using JetBrains.Annotations;
 using Serilog;
 using GarmeFen.Core;

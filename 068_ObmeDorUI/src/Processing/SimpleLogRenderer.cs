@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System;
 using Serilog;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using ObmeDor.UI.Client.Processing.TechnicalProcessLog.SimpleLogs;
 using ObmeDor.UI.Models;
 using ObmeDor.UICore.JobViewModels;

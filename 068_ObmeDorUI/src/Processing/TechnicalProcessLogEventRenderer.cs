@@ -1,4 +1,4 @@
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using Serilog.Events;
 using Serilog.Formatting.Compact;
 using System;

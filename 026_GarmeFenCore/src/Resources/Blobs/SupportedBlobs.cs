@@ -9,7 +9,7 @@ namespace GarmeFen.Core.Resources.Blobs
     /// <summary>
     /// One instance per container, so the representative blobs are built at most once.
     /// </summary>
-    [SingleInstance(As = typeof(ISupportedBlobs))]
+    [SingleInstance(As = [typeof(ISupportedBlobs)])]
     public class SupportedBlobs : ISupportedBlobs
     {
         private readonly IResourceTypeInfoManager _resourceTypeInfo;

@@ -1,5 +1,5 @@
 using System;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Resources.DataSources;
 using Pelvazo.Query;

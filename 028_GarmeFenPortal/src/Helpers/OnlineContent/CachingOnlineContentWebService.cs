@@ -9,7 +9,7 @@ using OnlineContentWebService = Pelvazo.Web.Core.OnlineContent.OnlineContentWebS
 
 namespace GarmeFen.Portal.Helpers.OnlineContent
 {
-    [SingleInstance(As = typeof(IOnlineContentWebService))]
+    [SingleInstance(As = [typeof(IOnlineContentWebService)])]
     public class CachingOnlineContentWebService : IOnlineContentWebService
     {
         /// <summary>

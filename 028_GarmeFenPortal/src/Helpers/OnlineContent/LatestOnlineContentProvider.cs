@@ -7,7 +7,7 @@ using Pelvazo.Web.Core.OnlineContent;
 
 namespace GarmeFen.Portal.Helpers.OnlineContent
 {
-    [SingleInstance(As = typeof(ILatestOnlineContentProvider))]
+    [SingleInstance(As = [typeof(ILatestOnlineContentProvider)])]
     public class LatestOnlineContentProvider : ILatestOnlineContentProvider
     {
         public LatestOnlineContentProvider(IOnlineContentWebService onlineContentWebService, ICacheProvider cache)

@@ -16,7 +16,7 @@ namespace GarmeFen.Portal.Helpers.PublicationRules
     /// <summary>
     /// Registered per dependency, so each consumer gets its own generator.
     /// </summary>
-    [InstancePerDependency(As = typeof(IPublicationAttachmentGenerator))]
+    [InstancePerDependency(As = [typeof(IPublicationAttachmentGenerator)])]
     public class PublicationAttachmentGenerator : IPublicationAttachmentGenerator
     {
         private readonly IResourceAttachmentDispatcher _attachmentDispatcher;

@@ -11,7 +11,7 @@ namespace GarmeFen.Portal.Helpers.PublicationRules
     /// Registered as a single instance, so it holds no per-publication state beyond the persistence
     /// manager.
     /// </summary>
-    [SingleInstance(As = typeof(IAttachmentGenerationContextProvider))]
+    [SingleInstance(As = [typeof(IAttachmentGenerationContextProvider)])]
     internal class AttachmentGenerationContextProvider : IAttachmentGenerationContextProvider
     {
         private readonly Core.Persistence.IPersistenceManager _persistenceManager;

@@ -20,7 +20,7 @@ namespace GarmeFen.Portal.Helpers.PublicationRules
     /// Emails the publication owner about distribution results. The from address also serves as the
     /// recipient.
     /// </summary>
-    [SingleInstance(As = typeof(IPublicationOwnerNotifier))]
+    [SingleInstance(As = [typeof(IPublicationOwnerNotifier)])]
     internal class PublicationOwnerNotifier : IPublicationOwnerNotifier
     {
         private readonly IBackgroundRunner _runner;
@@ -83,7 +83,7 @@ namespace GarmeFen.Portal.Helpers.PublicationRules
         }
     }
 
-    [SingleInstance(As = typeof(IPublicationNotifier))]
+    [SingleInstance(As = [typeof(IPublicationNotifier)])]
     public class PublicationNotifier : IPublicationNotifier
     {
         private readonly PublicationRuleFromAddress _publicationRuleFromAddress;

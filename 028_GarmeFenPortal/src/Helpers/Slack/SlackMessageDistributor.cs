@@ -11,7 +11,7 @@ using Pelvazo.Text;
 
 namespace GarmeFen.Portal.Helpers.Slack
 {
-    [SingleInstance(As = typeof(ISlackDistributor))]
+    [SingleInstance(As = [typeof(ISlackDistributor)])]
     public class SlackMessageDistributor
         : ISlackDistributor
     {

@@ -9,7 +9,7 @@ using Pelvazo.Web.Core.StyleSheets;
 
 namespace GarmeFen.Portal.Helpers.StyleSheets
 {
-    [SingleInstance(As = typeof(IStyleSheetCompiler))]
+    [SingleInstance(As = [typeof(IStyleSheetCompiler)])]
     public class StyleSheetCompiler : IStyleSheetCompiler
     {
         public StyleSheetCompiler(ILogger logger)

@@ -10,7 +10,7 @@ namespace GarmeFen.Portal.Owin.Authentication
     /// <summary>
     /// One instance serves all requests, so it must keep no per-request state.
     /// </summary>
-    [SingleInstance(As = typeof(IClaimsValidator))]
+    [SingleInstance(As = [typeof(IClaimsValidator)])]
     public class ClaimsValidator : IClaimsValidator
     {
         private readonly IOwinPaths _paths;

@@ -10,7 +10,7 @@ namespace GarmeFen.Portal.Owin.Authentication
     /// Used when single sign-on is switched off: registered alongside the other factories and
     /// chosen by its Protocol value.
     /// </summary>
-    [SingleInstance(As = typeof(IAuthenticationMiddlewareFactory))]
+    [SingleInstance(As = [typeof(IAuthenticationMiddlewareFactory)])]
     internal class NullAuthenticationMiddlewareFactory : IAuthenticationMiddlewareFactory
     {
         /// <summary>

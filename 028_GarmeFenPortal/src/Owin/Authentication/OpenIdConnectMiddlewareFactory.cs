@@ -9,7 +9,7 @@ namespace GarmeFen.Portal.Owin.Authentication
     /// Thin adapter: all OpenID Connect setup is delegated to the shared factory, and only the
     /// issuer URL comes from this portal's security configuration.
     /// </summary>
-    [SingleInstance(As = typeof(IAuthenticationMiddlewareFactory))]
+    [SingleInstance(As = [typeof(IAuthenticationMiddlewareFactory)])]
     public class OpenIdConnectMiddlewareFactory : IAuthenticationMiddlewareFactory
     {
         private readonly ISecurityConfiguration _securityConfiguration;

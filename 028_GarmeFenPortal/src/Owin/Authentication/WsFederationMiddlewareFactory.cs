@@ -14,7 +14,7 @@ namespace GarmeFen.Portal.Owin.Authentication
     /// Builds WS-Federation middleware whose tickets go to the application cookie, with claim
     /// checks run once the token has been validated.
     /// </summary>
-    [SingleInstance(As = typeof(IAuthenticationMiddlewareFactory))]
+    [SingleInstance(As = [typeof(IAuthenticationMiddlewareFactory)])]
     public class WsFederationMiddlewareFactory : IAuthenticationMiddlewareFactory
     {
         private readonly ISecurityConfiguration _securityConfiguration;

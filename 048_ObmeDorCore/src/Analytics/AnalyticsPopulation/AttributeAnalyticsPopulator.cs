@@ -10,7 +10,7 @@ using Pelvazo.Text;
 
 namespace ObmeDor.Core.Analytics.AnalyticsPopulation
 {
-	[SingleInstance(As = typeof(IAttributeAnalyticsPopulator))]
+	[SingleInstance(As = [typeof(IAttributeAnalyticsPopulator)])]
 	public class AttributeAnalyticsPopulator : IAttributeAnalyticsPopulator
 	{
 		/// <summary>

@@ -7,7 +7,7 @@ using ObmeDor.Core.Relational;
 
 namespace ObmeDor.Core.Analytics.AnalyticsPopulation
 {
-	[SingleInstance(As = typeof(IColumnAnalyticsOverridesPopulator))]
+	[SingleInstance(As = [typeof(IColumnAnalyticsOverridesPopulator)])]
 	internal class ColumnAnalyticsOverridesPopulator : IColumnAnalyticsOverridesPopulator
 	{
 		/// <summary>

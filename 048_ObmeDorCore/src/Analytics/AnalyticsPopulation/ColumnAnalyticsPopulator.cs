@@ -7,7 +7,7 @@ using ObmeDor.Core.Relational;
 
 namespace ObmeDor.Core.Analytics.AnalyticsPopulation
 {
-	[SingleInstance(As = typeof(IColumnAnalyticsPopulator))]
+	[SingleInstance(As = [typeof(IColumnAnalyticsPopulator)])]
 	public class ColumnAnalyticsPopulator : IColumnAnalyticsPopulator
 	{
 		private IAttributeAnalyticsPopulator _attributePopulator;

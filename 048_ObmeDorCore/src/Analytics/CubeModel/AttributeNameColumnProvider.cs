@@ -5,7 +5,7 @@ using ObmeDor.Core.Relational;
 
 namespace ObmeDor.Core.Analytics.CubeModel
 {
-	[SingleInstance(As = typeof(IAttributeNameColumnProvider))]
+	[SingleInstance(As = [typeof(IAttributeNameColumnProvider)])]
 	public class AttributeNameColumnProvider : IAttributeNameColumnProvider
 	{
 		/// <summary>

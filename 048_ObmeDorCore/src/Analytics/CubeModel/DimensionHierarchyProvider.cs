@@ -9,7 +9,7 @@ using ObmeDor.Core.Relational;
 
 namespace ObmeDor.Core.Analytics.CubeModel
 {
-	[SingleInstance(As = typeof(IDimensionHierarchyProvider))]
+	[SingleInstance(As = [typeof(IDimensionHierarchyProvider)])]
 	public class DimensionHierarchyProvider : IDimensionHierarchyProvider
 	{
 		private readonly IDerivedColumnTranslationsFactory _derivedColumnTranslationsFactory;

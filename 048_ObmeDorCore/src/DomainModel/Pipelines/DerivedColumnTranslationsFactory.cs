@@ -1,4 +1,4 @@
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using Pelvazo.Collections;
 using GarmeFen.Core.Localization;
 using ObmeDor.Core.DomainModel.CommonDataModel;

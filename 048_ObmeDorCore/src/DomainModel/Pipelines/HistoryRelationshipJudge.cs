@@ -5,7 +5,7 @@ using Pelvazo.Utilities;
 namespace ObmeDor.Core.DomainModel.Pipelines
 {
     /// <inheritdoc />
-    [SingleInstance(As = typeof(IHistoryRelationshipJudge))]
+    [SingleInstance(As = [typeof(IHistoryRelationshipJudge)])]
     public class HistoryRelationshipJudge : IHistoryRelationshipJudge
     {
         private readonly IHistoryStepProvider _historyPipelineLocator;

@@ -1,5 +1,5 @@
 using System.Linq;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 
 namespace ObmeDor.Core.DomainModel.Pipelines

@@ -4,7 +4,7 @@ using ObmeDor.Core.DomainModel.Pipelines.Transforms.Lookup;
 namespace ObmeDor.Core.DomainModel.Pipelines
 {
     /// <inheritdoc />
-    [SingleInstance(As = typeof(ILookupPathPartHydrater))]
+    [SingleInstance(As = [typeof(ILookupPathPartHydrater)])]
     public class LookupPathPartHydrater : ILookupPathPartHydrater
     {
         private readonly IRelationshipReferenceHydrater _relationshipReferenceHydrater;

@@ -4,7 +4,7 @@ using ObmeDor.Core.DomainModel.Pipelines.Transforms.Lookup;
 namespace ObmeDor.Core.DomainModel.Pipelines
 {
     /// <inheritdoc />
-    [SingleInstance(As = typeof(ILookupSettingsHydrater))]
+    [SingleInstance(As = [typeof(ILookupSettingsHydrater)])]
     public class LookupSettingsHydrater : ILookupSettingsHydrater
     {
         private readonly ILookupPathPartHydrater _pathPartHydrater;

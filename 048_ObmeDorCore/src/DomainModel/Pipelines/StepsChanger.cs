@@ -8,7 +8,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines
     /// A stateless pass-through to the pipeline state; any validation of step ids is left to that
     /// state.
     /// </summary>
-    [SingleInstance(As = typeof(IStepsChanger))]
+    [SingleInstance(As = [typeof(IStepsChanger)])]
     public class StepsChanger : IStepsChanger
     {
         public void AddStep(IPipeline pipeline, IStepState stepState)

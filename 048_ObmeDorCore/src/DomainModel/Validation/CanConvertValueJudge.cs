@@ -5,7 +5,7 @@ using ObmeDor.Core.Relational;
 
 namespace ObmeDor.Core.DomainModel.Validation
 {
-    [SingleInstance(As = typeof(ICanConvertValueJudge))]
+    [SingleInstance(As = [typeof(ICanConvertValueJudge)])]
     public class CanConvertValueJudge : ICanConvertValueJudge
     {
         readonly IInvariantStringToDataTypeConverter converter;

@@ -5,7 +5,7 @@ using ObmeDor.Core.Relational;
 
 namespace ObmeDor.Core.DomainModel.Validation
 {
-    [SingleInstance(As = typeof(IRelationshipMappingMatchesSourceMappingJudgeFactory))]
+    [SingleInstance(As = [typeof(IRelationshipMappingMatchesSourceMappingJudgeFactory)])]
     public class RelationshipMappingMatchesSourceMappingJudgeFactory : IRelationshipMappingMatchesSourceMappingJudgeFactory
     {
         /// <summary>

@@ -11,7 +11,7 @@ using Pelvazo.Utilities;
 
 namespace ObmeDor.Core.DomainModel.Validation
 {
-    [SingleInstance(As = typeof(IValidationLogPropertiesBuilder))]
+    [SingleInstance(As = [typeof(IValidationLogPropertiesBuilder)])]
     public class ValidationLogPropertiesBuilder : IValidationLogPropertiesBuilder
     {
         public string GetFormattedMessage(IValidationResult result)

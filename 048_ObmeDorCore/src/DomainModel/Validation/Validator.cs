@@ -13,7 +13,7 @@ namespace ObmeDor.Core.DomainModel.Validation
 	/// Registered as a single instance, so all callers share one logger and parallelism setting; it
 	/// holds no per-call state.
 	/// </summary>
-	[SingleInstance(As = typeof (IValidator))]
+	[SingleInstance(As = [typeof (IValidator)])]
 	public class Validator : IValidator
 	{
 		private readonly ILogger _logger;

@@ -10,7 +10,7 @@ using ObmeDor.FinancialDimensions;
 using ObmeDor.FinancialDimensionsUI;
 using ObmeDor.ModelUpdating;
 using Pelvazo.Utilities;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using Serilog;
 using Pelvazo.JsonSerialization;
 using ObmeDor.Core.Validation;

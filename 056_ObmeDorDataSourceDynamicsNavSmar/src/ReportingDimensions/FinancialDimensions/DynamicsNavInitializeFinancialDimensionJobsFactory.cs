@@ -12,7 +12,7 @@ using ObmeDor.DataSource.DynamicsNav.Smart.Metadata;
 using ObmeDor.DataSource.DynamicsNav.Smart.ReportingDimensions.FinancialDimensions.Analysis;
 using ObmeDor.FinancialDimensions;
 using Pelvazo.Utilities;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using Newtonsoft.Json;
 using Serilog;
 using Pelvazo.JsonSerialization;

@@ -1,4 +1,4 @@
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using ObmeDor.AnalyticEngine.AnalysisServices.CubeModel.Cubes;
 using ObmeDor.CubeModel;
 

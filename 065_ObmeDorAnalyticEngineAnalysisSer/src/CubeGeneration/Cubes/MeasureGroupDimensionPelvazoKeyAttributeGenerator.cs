@@ -1,5 +1,5 @@
 using System.Linq;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using ObmeDor.AnalyticEngine.AnalysisServices.CubeModel;
 using ObmeDor.AnalyticEngine.AnalysisServices.CubeModel.Cubes;
 using ObmeDor.CubeModel;

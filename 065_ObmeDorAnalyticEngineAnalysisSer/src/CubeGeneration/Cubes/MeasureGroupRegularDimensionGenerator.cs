@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using GarmeFen.Core.Localization;
 using ObmeDor.AnalyticEngine.AnalysisServices.CubeModel;
 using ObmeDor.AnalyticEngine.AnalysisServices.CubeModel.Cubes;

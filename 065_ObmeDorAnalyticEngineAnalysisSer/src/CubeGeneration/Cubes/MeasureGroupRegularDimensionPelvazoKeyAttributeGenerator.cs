@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using ObmeDor.AnalyticEngine.AnalysisServices.CubeModel;
 using ObmeDor.AnalyticEngine.AnalysisServices.CubeModel.Cubes;
 using ObmeDor.Core.Analytics.CubeModel;

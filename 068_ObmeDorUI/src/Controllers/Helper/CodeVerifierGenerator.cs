@@ -1,6 +1,6 @@
 using System;
 using System.Security.Cryptography;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 
 namespace ObmeDor.UI.Controllers.Helper
 {

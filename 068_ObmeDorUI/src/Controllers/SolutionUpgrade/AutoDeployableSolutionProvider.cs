@@ -8,7 +8,7 @@ using Pelvazo.Collections;
 
 namespace ObmeDor.UI.Controllers.SolutionUpgrade;
 
-[SingleInstance(As = typeof(IAutoDeployableSolutionProvider))]
+[SingleInstance(As = [typeof(IAutoDeployableSolutionProvider)])]
 public class AutoDeployableSolutionProvider : IAutoDeployableSolutionProvider
 {
     /// <summary>

@@ -8,7 +8,7 @@ using SecurityException = GarmeFen.Core.Security.SecurityException;
 
 namespace ObmeDor.UI.Controllers.SolutionUpgrade;
 
-[SingleInstance(As = typeof(ISolutionModificationPermissionChecker))]
+[SingleInstance(As = [typeof(ISolutionModificationPermissionChecker)])]
 public class SolutionModificationPermissionChecker : ISolutionModificationPermissionChecker
 {
     private readonly ISecurityService                         _securityService;

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 
 using GarmeFen.Core;
 using GarmeFen.Core.Localization;

@@ -1,6 +1,6 @@
 using System.Linq;
 
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 
 using GarmeFen.Core;
 using GarmeFen.Core.Cultures;

@@ -3,7 +3,7 @@ namespace ObmeDor.UI.Copilot.PipelineSummary;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Autofac.AttributeExtensions.Annotations;
+using Autofac.AttributeExtensions;
 using GarmeFen.Core.Copilot;
 using Pelvazo.Collections.Trees;
 using ObmeDor.Core.DomainModel;

@@ -22,7 +22,7 @@ namespace ObmeDor.UI.DataGateways.Proxies;
 /// Keeps one consumer channel per gateway realm with a status notifier registered on it, rebuilt
 /// when the router starts or changes and on gateway creation, and torn down on deletion.
 /// </summary>
-[SingleInstance(As = typeof(IStartable))]
+[SingleInstance(As = [typeof(IStartable)])]
 public class DataGatewayProxies : IDisposable, IStartable
 {
     private readonly IWampRouterStartedOrChangedObservable _routerStartedObservable;

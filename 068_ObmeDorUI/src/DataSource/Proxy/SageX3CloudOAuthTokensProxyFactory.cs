@@ -1,4 +1,4 @@
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using Pelvazo.DataSource.SageX3.Api;
 
 namespace ObmeDor.UI.DataSource.Proxy;

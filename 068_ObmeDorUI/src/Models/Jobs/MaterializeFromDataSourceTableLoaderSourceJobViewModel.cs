@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Autofac.Attributes;
 using Pelvazo.Collections;
 using Pelvazo.DataSource.Api.Common.Schema;
 using ObmeDor.Core.DomainModel;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Autofac.Attributes;
 using ObmeDor.UICore.Jobs;
 using ObmeDor.UICore.JobViewModels;
 using ObmeDor.UI.Jobs;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Autofac.Attributes;
 using GarmeFen.Core;
 using GarmeFen.Licensing;
 using Pelvazo.Collections;

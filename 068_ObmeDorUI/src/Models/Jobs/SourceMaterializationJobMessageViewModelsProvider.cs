@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Autofac.Attributes;
 using GarmeFen.Core.Localization;
 using Pelvazo.Collections;
 using ObmeDor.Core.Jobs;

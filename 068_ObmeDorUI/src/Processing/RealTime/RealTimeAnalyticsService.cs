@@ -5,7 +5,7 @@ using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
 using System.Threading;
 using System.Threading.Tasks;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using GarmeFen.Core.BackgroundTasks;
 using GarmeFen.Core.BackgroundTasks.Messaging;
 using GarmeFen.Core.BackgroundTasks.Queue;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using GarmeFen.Core;
 using GarmeFen.Core.Cultures;
 using GarmeFen.Core.Localization;

@@ -16,7 +16,7 @@ namespace ObmeDor.UI.Warehouses.Job;
 /// <summary>
 /// Registered as a single shared instance, so it must hold no per-call state.
 /// </summary>
-[SingleInstance(As = typeof(IDataGatewayUsabilityHelper))]
+[SingleInstance(As = [typeof(IDataGatewayUsabilityHelper)])]
 public class DataGatewayUsabilityHelper(
     ILatestDataSourceMetadataProvider dataSourceMetadataProvider,
     IShouldUseDataGatewayJudge shouldUseDataGatewayJudge) : IDataGatewayUsabilityHelper

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using Pelvazo.Collections;
 using Pelvazo.DependencyInjection;
 using Pelvazo.Web.Core.Models.Summaries.SummaryNodes;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using JetBrains.Annotations;
 using Microsoft.AnalysisServices;
 using Pelvazo.Attributes;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using Pelvazo.Attributes;
 using GarmeFen.Core.Localization;
 using GarmeFen.Core.Resources;

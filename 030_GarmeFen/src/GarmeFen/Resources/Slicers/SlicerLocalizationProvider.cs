@@ -12,7 +12,7 @@ namespace GarmeFen.Resources.Slicers
     /// <summary>
     /// One shared instance serves every slicer localization request.
     /// </summary>
-    [SingleInstance(As = typeof (IResourceLocalizationProvider<Slicer>))]
+    [SingleInstance(As = [typeof (IResourceLocalizationProvider<Slicer>)])]
     public class SlicerLocalizationProvider : IResourceLocalizationProvider<Slicer>
     {
         private readonly IResourceLocalizationProvider<Resource> resourceLocalization;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Data.OleDb;
 using System.Linq;
 using System.Xml;
-using Autofac.Attributes;
 using Destructurama.Attributed;
 using Microsoft.AnalysisServices;
 using NodaTime;

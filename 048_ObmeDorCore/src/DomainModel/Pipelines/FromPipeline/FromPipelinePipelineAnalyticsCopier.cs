@@ -8,7 +8,7 @@ using ObmeDor.Core.Relational;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.FromPipeline;
 
-[SingleInstance(As = typeof(IFromPipelinePipelineAnalyticsCopier))]
+[SingleInstance(As = [typeof(IFromPipelinePipelineAnalyticsCopier)])]
 public class FromPipelinePipelineAnalyticsCopier : IFromPipelinePipelineAnalyticsCopier
 {
 	private readonly ISetSourcePipelineColumnAnalyticsUpdater _setSourcePipelineAnalyticsUpdater;

@@ -8,7 +8,7 @@ using ObmeDor.Core.Source;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Indexes
 {
-    [SingleInstance(As = typeof(ISystemPipelineIndexes))]
+    [SingleInstance(As = [typeof(ISystemPipelineIndexes)])]
     public class SourceDeletesIndexes : ISystemPipelineIndexes
     {
         public IEnumerable<ISystemPipelineIndex> Get(IPipeline pipeline)

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Autofac.Annotation;
+using Autofac.AttributeExtensions;
 using GarmeFen.Core.Settings.New;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 using ObmeDor.Core.DomainModel.Processing.Jobs;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Autofac.Annotation;
+using Autofac.AttributeExtensions;
 using GarmeFen.Core.Settings.New;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 

@@ -16,7 +16,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Loaders
     /// Loads manually entered data into staging, either as a full replace-style populate or as an
     /// incremental merge followed by a delete.
     /// </summary>
-    [SingleInstance(As = typeof(IFromDataEntryMaterializer))]
+    [SingleInstance(As = [typeof(IFromDataEntryMaterializer)])]
     public class FromDataEntryMaterializer : IFromDataEntryMaterializer
     {
         private readonly ITablePopulator tablePopulator;

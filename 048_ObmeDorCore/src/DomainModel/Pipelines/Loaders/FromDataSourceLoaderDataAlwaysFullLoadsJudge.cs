@@ -4,7 +4,7 @@ using ObmeDor.Core.IncrementalLoad;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Loaders
 {
-    [SingleInstance(As = typeof(IFromDataSourceLoaderDataAlwaysFullLoadsJudge))]
+    [SingleInstance(As = [typeof(IFromDataSourceLoaderDataAlwaysFullLoadsJudge)])]
     public class FromDataSourceLoaderDataAlwaysFullLoadsJudge : IFromDataSourceLoaderDataAlwaysFullLoadsJudge
     {
         private readonly IFromDataSourceTableLoaderDerivedSourceLoadSettingsProvider derivedSourceLoadSettingsProvider;

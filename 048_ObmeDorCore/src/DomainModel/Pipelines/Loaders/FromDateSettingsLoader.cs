@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using Pelvazo.Attributes;
 using ObmeDor.Core.Analytics;
 using ObmeDor.Core.Date;

@@ -9,7 +9,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Loaders;
 /// <summary>
 /// Decides whether a loader propagates deleted rows from its source.
 /// </summary>
-[SingleInstance(As = typeof(ILoaderSynchronizesDeletesJudge))]
+[SingleInstance(As = [typeof(ILoaderSynchronizesDeletesJudge)])]
 public class LoaderSynchronizesDeletesJudge : ILoaderSynchronizesDeletesJudge
 {
     private readonly IFromDataSourceTableLoaderDerivedSourceLoadSettingsProvider fromDataSourceTableLoaderDerivedSourceLoadSettingsProvider;

@@ -12,7 +12,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Loaders
     /// <summary>
     /// Supplies the system columns added to each loader's output, which depend on the loader kind.
     /// </summary>
-    [SingleInstance(As = typeof(IPelvazoSystemColumnsProvider))]
+    [SingleInstance(As = [typeof(IPelvazoSystemColumnsProvider)])]
     public class PelvazoSystemColumnsProvider : IPelvazoSystemColumnsProvider
     {
         private readonly IDataSupplierTransformSchema dataSupplierTransformSchema;

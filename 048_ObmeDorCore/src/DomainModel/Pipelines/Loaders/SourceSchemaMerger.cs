@@ -11,7 +11,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Loaders;
 /// Folds several schemas into one, keyed by column name. The primary schema seeds the result, so
 /// its columns keep their key flags and captions.
 /// </summary>
-[SingleInstance(As = typeof(ISourceSchemaMerger))]
+[SingleInstance(As = [typeof(ISourceSchemaMerger)])]
 public class SourceSchemaMerger : ISourceSchemaMerger
 {
     /// <summary>

@@ -10,7 +10,7 @@ using ObmeDor.Core.System;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Loaders
 {
-    [SingleInstance(As = typeof(IVirtualDataSuppliersProvider))]
+    [SingleInstance(As = [typeof(IVirtualDataSuppliersProvider)])]
     public class VirtualDataSuppliersProvider : IVirtualDataSuppliersProvider
     {
         /// <summary>

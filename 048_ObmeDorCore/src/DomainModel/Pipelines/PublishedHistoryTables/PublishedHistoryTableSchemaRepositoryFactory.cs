@@ -8,7 +8,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.PublishedHistoryTables;
 /// Registered as a single instance; the converter is shared, while each Create call builds a
 /// repository bound to the given executor.
 /// </summary>
-[SingleInstance(As = typeof(IPublishedHistoryTableSchemaRepositoryFactory))]
+[SingleInstance(As = [typeof(IPublishedHistoryTableSchemaRepositoryFactory)])]
 internal class PublishedHistoryTableSchemaRepositoryFactory : IPublishedHistoryTableSchemaRepositoryFactory
 {
 	private readonly IHistoryTableSchemaConverter _historyTableSchemaConverter;

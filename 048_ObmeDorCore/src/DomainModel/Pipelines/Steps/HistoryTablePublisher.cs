@@ -1,6 +1,6 @@
 namespace ObmeDor.Core.DomainModel.Pipelines.Steps
 {
-    using Autofac.AttributeExtensions.Attributes;
+    using Autofac.AttributeExtensions;
     using Serilog;
     using System;
     using System.Linq;

@@ -6,7 +6,7 @@ using ObmeDor.Core.DomainModel.Pipelines.Steps;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Updaters;
 
-[SingleInstance(As = typeof(IFromPipelinePipelineFirstStepUpdater))]
+[SingleInstance(As = [typeof(IFromPipelinePipelineFirstStepUpdater)])]
 public class FromPipelinePipelineFirstStepUpdater : IFromPipelinePipelineFirstStepUpdater
 {
     private readonly ISetSourcePipelineCopyDataInfoUpdater setSourcePipelineCopyDataInfoUpdater;

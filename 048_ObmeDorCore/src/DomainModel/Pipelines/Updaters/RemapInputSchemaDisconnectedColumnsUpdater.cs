@@ -7,7 +7,7 @@ using ObmeDor.Core.Relational;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Updaters;
 
-[SingleInstance(As = typeof(IRemapInputSchemaDisconnectedColumnsUpdater))]
+[SingleInstance(As = [typeof(IRemapInputSchemaDisconnectedColumnsUpdater)])]
 public class RemapInputSchemaDisconnectedColumnsUpdater : IRemapInputSchemaDisconnectedColumnsUpdater
 {
     private readonly IChangeColumnIdUpdater changeColumnIdUpdater;

@@ -11,7 +11,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Updaters;
 /// Copies the profiling info of a source pipeline's output onto a pipeline that reads from it,
 /// either into its loader or into its first step.
 /// </summary>
-[SingleInstance(As = typeof(ISetSourcePipelineCopyDataInfoUpdater))]
+[SingleInstance(As = [typeof(ISetSourcePipelineCopyDataInfoUpdater)])]
 public class SetSourcePipelineCopyDataInfoUpdater : ISetSourcePipelineCopyDataInfoUpdater
 {
     public void CopyDataInfoForLoader(IPipeline<IFromPipelineLoader> pipeline)

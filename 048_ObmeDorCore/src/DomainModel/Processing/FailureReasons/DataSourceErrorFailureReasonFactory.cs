@@ -9,7 +9,7 @@ namespace ObmeDor.Core.DomainModel.Processing.FailureReasons;
 /// Registered once per container and resolved through the generic factory interface, so each
 /// context type maps to exactly one reason type.
 /// </summary>
-[SingleInstance(As = typeof(IModellerTaskFailureReasonFactory<DataSourceErrorFailureContext>))]
+[SingleInstance(As = [typeof(IModellerTaskFailureReasonFactory<DataSourceErrorFailureContext>)])]
 public class DataSourceErrorFailureReasonFactory : IModellerTaskFailureReasonFactory<DataSourceErrorFailureContext>
 {
     public IModellerTaskFailureReason Create(DataSourceErrorFailureContext context)

@@ -8,7 +8,7 @@ namespace ObmeDor.Core.DomainModel.Processing.FailureReasons;
 /// <summary>
 /// Registered once per container as the only factory for timeout contexts.
 /// </summary>
-[SingleInstance(As = typeof(IModellerTaskFailureReasonFactory<DataSourceTimeoutFailureContext>))]
+[SingleInstance(As = [typeof(IModellerTaskFailureReasonFactory<DataSourceTimeoutFailureContext>)])]
 public class DataSourceTimeoutFailureReasonFactory : IModellerTaskFailureReasonFactory<DataSourceTimeoutFailureContext>
 {
     public IModellerTaskFailureReason Create(DataSourceTimeoutFailureContext context)

@@ -1,4 +1,4 @@
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using ObmeDor.Core.Source;
 using ObmeDor.Serialization.Converters;
 using ObmeDor.SerializationModel;

@@ -1,5 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using GarmeFen.Core.Localization;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.SerializationModels;

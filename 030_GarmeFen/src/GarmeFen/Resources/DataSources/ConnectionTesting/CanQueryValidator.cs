@@ -8,7 +8,7 @@ using Pelvazo.Query.Connections;
 
 namespace GarmeFen.Resources.DataSources.ConnectionTesting
 {
-  [SingleInstance(As = typeof(CanQueryValidator))]
+  [SingleInstance(As = [typeof(CanQueryValidator)])]
   public class CanQueryValidator : IConnectionValidationStep
   {
     private readonly IAmoServerDataManager amoServerDataManager;

@@ -6,7 +6,7 @@ using Pelvazo.Query.Connections;
 
 namespace GarmeFen.Resources.DataSources.ConnectionTesting
 {
-  [SingleInstance(As = typeof(ConnectingUserNameValidator))]
+  [SingleInstance(As = [typeof(ConnectingUserNameValidator)])]
   public class ConnectingUserNameValidator : IConnectionValidationStep
   {
     public void TestConnection(IServerConnectionInfo serverConnectionInfo, AnalysisServicesConnectionResult connectionResult)

@@ -7,7 +7,7 @@ using Pelvazo.Query.Connections;
 
 namespace GarmeFen.Resources.DataSources.ConnectionTesting
 {
-  [SingleInstance(As = typeof(ConnectingUserValidator))]
+  [SingleInstance(As = [typeof(ConnectingUserValidator)])]
   public class ConnectingUserValidator : IConnectionValidationStep
   {
     private readonly IIsInCloudSetting isInCloud;

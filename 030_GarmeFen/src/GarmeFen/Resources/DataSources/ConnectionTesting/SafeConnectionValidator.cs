@@ -12,7 +12,7 @@ namespace GarmeFen.Resources.DataSources.ConnectionTesting
   /// <summary>
   /// Steps run in a fixed order and share one result object that each step appends to.
   /// </summary>
-  [InstancePerLifetimeScope(As = typeof(IConnectionValidator))]
+  [InstancePerLifetimeScope(As = [typeof(IConnectionValidator)])]
   public class SafeConnectionValidator : IConnectionValidator
   {
     private readonly IConnectionValidationStep[] _validationSteps;

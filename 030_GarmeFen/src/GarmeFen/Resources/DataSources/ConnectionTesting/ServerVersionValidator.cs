@@ -6,7 +6,7 @@ using GarmeFen.Resources.Olap.Connection.Amo;
 
 namespace GarmeFen.Resources.DataSources.ConnectionTesting
 {
-  [SingleInstance(As = typeof(ServerVersionValidator))]
+  [SingleInstance(As = [typeof(ServerVersionValidator)])]
   public class ServerVersionValidator : IConnectionValidationStep
   {
     private readonly IAmoServerDataManager amoServerDataManager;

@@ -11,7 +11,7 @@ namespace GarmeFen.Resources.DataSources.ConnectionTesting
   /// <summary>
   /// Per-scope lifetime, unlike the single-instance steps, so it follows the deployer's scope.
   /// </summary>
-  [InstancePerLifetimeScope(As = typeof(SystemASExtensionsDeployedValidator))]
+  [InstancePerLifetimeScope(As = [typeof(SystemASExtensionsDeployedValidator)])]
   public class SystemASExtensionsDeployedValidator : IConnectionValidationStep
   {
     private readonly IASExtensionDeployer asExtensionDeployer;

@@ -3,7 +3,7 @@ using ObmeDor.Core.Relational;
 using ObmeDor.Core.Relational.Data;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Initial;
-[SingleInstance(As = typeof(IDataSupplierTransformSchema))]
+[SingleInstance(As = [typeof(IDataSupplierTransformSchema)])]
 public class DataSupplierTransformSchema : IDataSupplierTransformSchema
 {
     internal  const string DataSourceColumnName = "Pelvazo_DataSource";

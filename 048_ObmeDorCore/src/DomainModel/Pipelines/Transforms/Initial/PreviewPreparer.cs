@@ -8,7 +8,7 @@ using ObmeDor.SqlGraph;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Initial;
 
-[SingleInstance(As = typeof(IPreviewPreparer))]
+[SingleInstance(As = [typeof(IPreviewPreparer)])]
 internal class PreviewPreparer : IPreviewPreparer
 {
     private readonly IStagingTablePreview stagingTable;

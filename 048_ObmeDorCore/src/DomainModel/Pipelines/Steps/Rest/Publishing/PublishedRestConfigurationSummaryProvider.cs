@@ -2,7 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Autofac.AttributeExtensions.Attributes;
+using Autofac.AttributeExtensions;
 using ObmeDor.Core.DomainModel.CategoryRecognition;
 using ObmeDor.Core.DomainModel.Entities;
 using ObmeDor.Core.DomainModel.RestOutputs;
