@@ -19,6 +19,13 @@ namespace Pelvazo.Collections
         }
 
         [Pure]
+        public static Maybe<T> From<T>(T value)
+        {
+            // Same as value.Maybe(): null gives None.
+            return MaybeEx.Maybe(value);
+        }
+
+        [Pure]
         public static Maybe<T> Try<T>([InstantHandle] Func<T> source, [InstantHandle] Func<Exception, bool>? shouldIgnoreException = null, [InstantHandle] Action<Exception>? doOnError = null)
         {
             try
