@@ -348,6 +348,12 @@ namespace Pelvazo.Collections
         }
 
         [Pure]
+        public static Maybe<TOut> WhenAll<T1, T2, T3, TOut>(Maybe<T1> m1, Maybe<T2> m2, Maybe<T3> m3, [InstantHandle] Func<T1, T2, T3, TOut> func)
+        {
+            return (m1, m2, m3).WhenAll(func);
+        }
+
+        [Pure]
         public static Maybe<TOut> WhenAll<T1, T2, T3, T4, TOut>(this (Maybe<T1>, Maybe<T2>, Maybe<T3>, Maybe<T4>) maybes, [InstantHandle] Func<T1, T2, T3, T4, TOut> func)
         {
             var (m1, m2, m3, m4) = maybes;
@@ -394,6 +400,12 @@ namespace Pelvazo.Collections
 
             // A None<T2> method group serves as the empty-case factory.
             return maybe.Match(select, None<T2>);
+        }
+
+        [Pure]
+        public static Maybe<T2> Bind<T, T2>(this Maybe<T> maybe, [InstantHandle] Func<T, Maybe<T2>> bind)
+        {
+            return maybe.SelectMaybe(bind);
         }
 
         [Pure]
