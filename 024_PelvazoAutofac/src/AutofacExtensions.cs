@@ -68,6 +68,16 @@ namespace Pelvazo.Autofac
             RegisterGenericDecorated(
                 this ContainerBuilder builder,
                 Type openGenericInterface,
+                IEnumerable<Type> insideOutOpenGenericTypes)
+        {
+            // ToArray registers every type before the chain is built, in the order given.
+            return RegisterGenericDecorated(openGenericInterface, insideOutOpenGenericTypes.Select(builder.RegisterGeneric).ToArray());
+        }
+
+        public static IRegistrationBuilder<object, ReflectionActivatorData, DynamicRegistrationStyle>
+            RegisterGenericDecorated(
+                this ContainerBuilder builder,
+                Type openGenericInterface,
                 params IRegistrationBuilder<object, ReflectionActivatorData, DynamicRegistrationStyle>[] insideOutOpenGenericRegistrations)
         {
             return RegisterGenericDecorated(openGenericInterface, insideOutOpenGenericRegistrations.AsEnumerable());

@@ -262,6 +262,19 @@ namespace Pelvazo.Collections
         public static IEnumerable<T> TakeBetween<T>(this IEnumerable<T> source, int start, int end) =>
             source.Skip(start).Take(end - start + 1);
 
+        /// <summary>All items but the last count (Enumerable.SkipLast, which .NET Framework lacks).</summary>
+        [Pure]
+        public static IEnumerable<T> SkipLast<T>(this IEnumerable<T> source, int count)
+        {
+            var held = new Queue<T>();
+            foreach (var item in source)
+            {
+                held.Enqueue(item);
+                if (held.Count > count)
+                    yield return held.Dequeue();
+            }
+        }
+
         //
         // Filtering
         //

@@ -12,6 +12,13 @@ namespace Pelvazo.ServiceBus.Logging
         private readonly ExceptionHandlingStrategy _exceptionHandlingStrategy;
         private readonly IAsyncBusRequestHandler<TRequest, TResponse> _innerHandler;
 
+        public LoggingAsyncRequestHandler(ILogger log, ExceptionHandlingStrategy exceptionHandlingStrategy,
+            IAsyncBusRequestHandler<TRequest, TResponse> innerHandler) : base(log, innerHandler)
+        {
+            _exceptionHandlingStrategy = exceptionHandlingStrategy;
+            _innerHandler = innerHandler;
+        }
+
         /// <summary>
         /// The try only covers the synchronous call to the inner handler; errors raised later by
         /// the returned observable pass through Do unlogged and are not swallowed.

@@ -9,6 +9,13 @@ namespace Pelvazo.ServiceBus.Logging
         private readonly ExceptionHandlingStrategy _exceptionHandlingStrategy;
         private readonly IBusCommandHandler<T> _innerHandler;
 
+        public LoggingCommandHandler(ILogger log, ExceptionHandlingStrategy exceptionHandlingStrategy,
+            IBusCommandHandler<T> innerHandler) : base(log, innerHandler)
+        {
+            _exceptionHandlingStrategy = exceptionHandlingStrategy;
+            _innerHandler = innerHandler;
+        }
+
         public bool CanHandle(T command)
         {
             try

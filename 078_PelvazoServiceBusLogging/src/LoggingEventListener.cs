@@ -9,6 +9,13 @@ namespace Pelvazo.ServiceBus.Logging
         private readonly ExceptionHandlingStrategy _exceptionHandlingStrategy;
         private readonly IBusEventListener<T> _innerHandler;
 
+        public LoggingEventListener(ILogger log, ExceptionHandlingStrategy exceptionHandlingStrategy,
+            IBusEventListener<T> innerHandler) : base(log, innerHandler)
+        {
+            _exceptionHandlingStrategy = exceptionHandlingStrategy;
+            _innerHandler = innerHandler;
+        }
+
         public void Handle(T busEvent)
         {
             try

@@ -13,6 +13,13 @@ namespace Pelvazo.ServiceBus.Logging
         private readonly ExceptionHandlingStrategy _exceptionHandlingStrategy;
         private readonly IBusRequestHandler<TRequest, TResponse> _innerHandler;
 
+        public LoggingRequestHandler(ILogger log, ExceptionHandlingStrategy exceptionHandlingStrategy,
+            IBusRequestHandler<TRequest, TResponse> innerHandler) : base(log, innerHandler)
+        {
+            _exceptionHandlingStrategy = exceptionHandlingStrategy;
+            _innerHandler = innerHandler;
+        }
+
         public IEnumerable<TResponse> Respond(TRequest request)
         {
             try
