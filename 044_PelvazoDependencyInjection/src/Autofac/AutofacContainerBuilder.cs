@@ -97,6 +97,14 @@ namespace Pelvazo.DependencyInjection.Autofac
             _containerBuilder.RegisterModule(new AutofacModule(module));
         }
 
+        public void Register(Type openGenericType, IEnumerable<Assembly> assemblies)
+        {
+            // Every closed implementation found in the assemblies is registered as a singleton.
+            _containerBuilder.RegisterAssemblyTypes(assemblies.ToArray())
+                .AsClosedTypesOf(openGenericType)
+                .SingleInstance();
+        }
+
         public void DefaultRegistrations(IPelvazoAssemblyProvider pelvazoAssemblyProvider)
         {
             _containerBuilder.RegisterSource(new PelvazoRegistrationSource(pelvazoAssemblyProvider));

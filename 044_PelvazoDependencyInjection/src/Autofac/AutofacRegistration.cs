@@ -25,7 +25,7 @@ namespace Pelvazo.DependencyInjection.Autofac
         {
             // AsSelf exists only on certain builder shapes, so the runtime type is matched; others
             // throw.
-            var registration = RegistrationBuilder switch
+            IRegistration registration = RegistrationBuilder switch
             {
                 IRegistrationBuilder<TLimit, ScanningActivatorData, DynamicRegistrationStyle> r => Registration(r
                     .AsSelf()),

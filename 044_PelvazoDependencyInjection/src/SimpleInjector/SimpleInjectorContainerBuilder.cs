@@ -2,8 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Autofac.AttributeExtensions;
 using SimpleInjector;
 using SimpleInjector.Lifestyles;
+using Pelvazo.Attributes;
+using Pelvazo.Collections;
+using Pelvazo.Reflection;
+using Pelvazo.Reflection.Assemblies;
 
 namespace Pelvazo.DependencyInjection.SimpleInjector
 {
@@ -62,6 +67,20 @@ namespace Pelvazo.DependencyInjection.SimpleInjector
             return registration;
         }
 
+        public IRegistration RegisterDecorated<TService>(params IRegistration[] insideOutRegistrations)
+        {
+            // The registrations come from RegisterType: the innermost one stays and the outer ones
+            // become its decorators, in order, instead of registrations of their own.
+            var registrations = insideOutRegistrations.Cast<SimpleInjectorRegistration>().ToArray();
+            foreach (var decorator in registrations.Skip(1))
+            {
+                _registrations.Remove(decorator);
+                registrations[0].Decorate(decorator.ImplementationType);
+            }
+
+            return registrations[0];
+        }
+
         public IRegistration RegisterGenericDecorated(Type openGenericInterface, params Type[] insideOutOpenGenericTypes)
         {
             var registration = Register(new SimpleInjectorRegistration(insideOutOpenGenericTypes.First()));
@@ -94,6 +113,127 @@ namespace Pelvazo.DependencyInjection.SimpleInjector
             _container.Register(openGenericType, assemblies, Lifestyle.Singleton);
         }
 
+        /// <summary>
+        /// As the Autofac registration source: a concrete class nobody registered is built as
+        /// itself, an interface IFoo nobody registered by the class Foo beside it, and every
+        /// implementation of an interface marked RegisterAllImplementations joins its collection.
+        /// </summary>
+        public void DefaultRegistrations(IPelvazoAssemblyProvider pelvazoAssemblyProvider)
+        {
+            _container.ResolveUnregisteredType += (_, e) =>
+            {
+                var type = e.UnregisteredServiceType;
+                var implementation = type.IsInterface ? DirectImplementation(type) : type;
+                if (implementation != null && IsRegisterableType(implementation) && !implementation.HasCustomAttribute<NoAutomaticRegistrationAttribute>())
+                {
+                    e.Register(Lifestyle.Transient.CreateRegistration(implementation, _container));
+                }
+            };
+
+            var implementations =
+                from assembly in pelvazoAssemblyProvider.Assemblies
+                from type in assembly.GetTypesSafe().Where(IsRegisterableType)
+                from collectionInterface in type.GetInterfaces().Where(i => i.HasCustomAttribute<RegisterAllImplementationsAttribute>())
+                where !_registrations.Any(r => r.ImplementationType == type && r.IsOneOfMany(collectionInterface))
+                select (type, collectionInterface);
+            foreach (var (type, collectionInterface) in implementations.ToList())
+            {
+                Register(new SimpleInjectorRegistration(type)).As(collectionInterface).AsOneOfMany();
+            }
+        }
+
+        private static Type? DirectImplementation(Type interfaceType)
+        {
+            var implementation = interfaceType.Name.StartsWith("I", StringComparison.Ordinal)
+                ? interfaceType.Assembly.GetType(interfaceType.Namespace + "." + interfaceType.Name.Substring(1))
+                : null;
+            return interfaceType.IsAssignableFrom(implementation) ? implementation : null;
+        }
+
+        private static bool IsRegisterableType(Type type) =>
+            type.IsClass && !type.IsSubclassOf(typeof(Delegate)) && !type.IsAbstract && !type.IsGenericType && !type.IsNested && type != typeof(string);
+
+        /// <summary>
+        /// Supplies Maybe&lt;T&gt; for any T: with a value when T is registered, else none.
+        /// </summary>
+        public void RegisterMaybe()
+        {
+            _container.ResolveUnregisteredType += (_, e) =>
+            {
+                var type = e.UnregisteredServiceType;
+                if (!type.IsGenericType || type.GetGenericTypeDefinition() != typeof(Maybe<>))
+                {
+                    return;
+                }
+
+                var valueType = type.GenericTypeArguments[0];
+                var constructor = type.GetConstructor(new[] { valueType, typeof(bool) })!;
+                e.Register(() =>
+                {
+                    var value = _container.GetRegistration(valueType)?.GetInstance();
+                    return constructor.Invoke(new[] { value, value != null });
+                });
+            };
+        }
+
+        /// <summary>
+        /// Registers the classes marked with the registration attributes as Autofac does: each as
+        /// itself and as its services (keyed where the attribute has a key), with the attribute's
+        /// lifetime. Simple Injector keeps one registration per service, so the last class
+        /// registered as a service serves it alone, and every class joins the service's collection.
+        /// </summary>
+        public void RegisterAttributedClasses(params Assembly[] assemblies)
+        {
+            var marked = assemblies.Distinct()
+                .SelectMany(a => a.GetTypesSafe())
+                .Where(t => t.IsClass && !t.IsAbstract)
+                .SelectMany(t => t.GetCustomAttributes<RegistrationAttribute>(false).Select(attribute => (type: t, attribute)))
+                .ToList();
+            var serving = marked.Where(m => m.attribute.Key == null)
+                .SelectMany(m => ServicesOf(m.type, m.attribute).Select(service => (service, m.type)))
+                .GroupBy(s => s.service)
+                .ToDictionary(g => g.Key, g => g.Last().type);
+
+            foreach (var classAttributes in marked.GroupBy(m => m.type, m => m.attribute))
+            {
+                var type = classAttributes.Key;
+                var lifetime = classAttributes.First().Lifestyle;
+                var registration = WithLifetime(Register(new SimpleInjectorRegistration(type)).AsSelf(), lifetime);
+                foreach (var attribute in classAttributes.Where(a => a.Key != null))
+                {
+                    foreach (var service in ServicesOf(type, attribute))
+                    {
+                        registration.Keyed(attribute.Key!, service);
+                    }
+                }
+
+                var services = classAttributes.Where(a => a.Key == null).SelectMany(a => ServicesOf(type, a)).Distinct().ToList();
+                foreach (var service in services.Where(s => serving[s] == type))
+                {
+                    registration.As(service);
+                }
+
+                if (services.Count > 0)
+                {
+                    var collection = WithLifetime(Register(new SimpleInjectorRegistration(type)), lifetime).AsOneOfMany();
+                    services.ForEach(s => collection.As(s));
+                }
+            }
+        }
+
+        private static Type[] ServicesOf(Type type, RegistrationAttribute attribute) =>
+            attribute.As.Length > 0 ? attribute.As
+            : attribute.AsImplementedInterfaces ? type.GetInterfaces().Where(i => i != typeof(IDisposable)).ToArray()
+            : Type.EmptyTypes;
+
+        private static IRegistration WithLifetime(IRegistration registration, ComponentLifestyle lifestyle) =>
+            lifestyle switch
+            {
+                ComponentLifestyle.SingleInstance => registration.SingleInstance(),
+                ComponentLifestyle.InstancePerLifetimeScope => registration.InstancePerLifetimeScope(),
+                _ => registration.InstancePerDependency(),
+            };
+
         public void RegisterBuildCallback(Action<IComponentContext> callback)
         {
             _buildCallbacks.Add(callback);
@@ -109,7 +249,7 @@ namespace Pelvazo.DependencyInjection.SimpleInjector
         {
             // An empty IStartable collection is registered so StartStartables resolves even when
             // no startable exists.
-            _container.Collection.Register<IStartable>();
+            _container.Collection.Register<IStartable>(Type.EmptyTypes);
 
             RegisterGeneric(typeof(SimpleInjectorIndex<,>)).As(typeof(IIndex<,>));
             RegisterType<SimpleInjectorContainer>().AsSelf().As<IContainer>().SingleInstance();

@@ -42,6 +42,10 @@ namespace Pelvazo.DependencyInjection.SimpleInjector
             _implementationType = implementationType;
         }
 
+        internal Type ImplementationType => _implementationType;
+
+        internal bool IsOneOfMany(Type serviceType) => _asOneOfMany && _as.Contains(serviceType);
+
         public IRegistration AsSelf()
         {
             _asSelf = true;
@@ -194,7 +198,7 @@ namespace Pelvazo.DependencyInjection.SimpleInjector
                 }
                 else
                 {
-                    container.Collection.Append(serviceType, _implementationType);
+                    container.Collection.Append(serviceType, _implementationType, _lifestyle);
                 }
             }
             else
