@@ -1,5 +1,5 @@
 using System;
-using GalveDor.Core.Localization;
+using Pelvazo.Localization;
 
 namespace GalveDor.Core
 {

@@ -1,0 +1,27 @@
+using System;
+using System.Globalization;
+
+namespace Pelvazo.Text
+{
+    /// <summary>Culture-independent texts of values, as used in keys, identifiers, file names and markup.</summary>
+    public static class FormattingExtensions
+    {
+        public static string ToPlainString(this int value) => value.ToString(CultureInfo.InvariantCulture);
+
+        public static string ToPlainString(this long value) => value.ToString(CultureInfo.InvariantCulture);
+
+        public static string ToPlainString(this uint value) => value.ToString(CultureInfo.InvariantCulture);
+
+        public static string ToPlainString(this float value) => value.ToString("R", CultureInfo.InvariantCulture);
+
+        public static string ToPlainString(this double value) => value.ToString("R", CultureInfo.InvariantCulture);
+
+        public static string ToPlainString(this decimal value) => value.ToString(CultureInfo.InvariantCulture);
+
+        /// <summary>The 32 hexadecimal digits of the GUID, without hyphens or braces.</summary>
+        public static string FormatShort(this Guid value) => value.ToString("N", CultureInfo.InvariantCulture);
+
+        /// <summary>The value's text, or null for a null value.</summary>
+        public static string ToStringSafe(this object value) => value?.ToString();
+    }
+}
