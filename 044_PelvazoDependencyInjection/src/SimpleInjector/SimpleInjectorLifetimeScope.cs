@@ -94,7 +94,7 @@ namespace Pelvazo.DependencyInjection.SimpleInjector
 
         public void SubscribeToServiceBus<TServiceBusBuilder>(TServiceBusBuilder builder)
             where TServiceBusBuilder : global::Pelvazo.ServiceBus.Api.IServiceBusBuilder =>
-            builder.SubscribeAll(Scope.Container);
+            builder.SubscribeAll(Scope.Container, this);
 
         public void Dispose()
         {

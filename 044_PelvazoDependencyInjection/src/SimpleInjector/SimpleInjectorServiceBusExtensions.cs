@@ -9,19 +9,19 @@ namespace Pelvazo.DependencyInjection.SimpleInjector
 {
     internal static class SimpleInjectorServiceBusExtensions
     {
-        public static T SubscribeAll<T>(this T builder, Container container)
+        public static T SubscribeAll<T>(this T builder, Container container, ILifetimeScope scope)
             where T : IServiceBusBuilder
         {
             // Collects wrappers for the four handler kinds in a fixed order: event listeners,
             // command handlers, sync request handlers, async request handlers.
             foreach (var subscriber in WrappedRegisteredHandlers(container, typeof(IBusEventListener<>),
-                                 typeof(SimpleInjectorEventListener<>))
+                                 typeof(SimpleInjectorEventListener<>), scope)
                              .Concat(WrappedRegisteredHandlers(container, typeof(IBusCommandHandler<>),
-                                 typeof(SimpleInjectorCommandHandler<>)))
+                                 typeof(SimpleInjectorCommandHandler<>), scope))
                              .Concat(WrappedRegisteredHandlers(container, typeof(IBusRequestHandler<,>),
-                                 typeof(SimpleInjectorRequestHandler<,>)))
+                                 typeof(SimpleInjectorRequestHandler<,>), scope))
                              .Concat(WrappedRegisteredHandlers(container, typeof(IAsyncBusRequestHandler<,>),
-                                 typeof(SimpleInjectorAsyncRequestHandler<,>))))
+                                 typeof(SimpleInjectorAsyncRequestHandler<,>), scope)))
             {
                 // The dynamic cast picks the Subscribe overload matching the wrapper's closed
                 // handler interface at run time.
@@ -32,7 +32,7 @@ namespace Pelvazo.DependencyInjection.SimpleInjector
         }
 
         private static IEnumerable<object> WrappedRegisteredHandlers(Container container, Type openHandlerInterface,
-            Type openWrapperInterface)
+            Type openWrapperInterface, ILifetimeScope scope)
         {
             // A registration whose service type, or any interface it implements, closes the
             // handler interface yields one wrapper per distinct closed interface. A type handling
@@ -43,7 +43,11 @@ namespace Pelvazo.DependencyInjection.SimpleInjector
                         .SelectMany(ServiceInterfaces)
                         .Where(t => IsClosedHandlerInterface(openHandlerInterface, t))
                         .Distinct()
-                        .Select(handlerType => Wrapper(openWrapperInterface, handlerType, container, registration)));
+                        .Select(handlerType => (registration, handlerType)))
+                // A handler class reached through several registrations (as itself, as its
+                // interface, in its collection) is subscribed once.
+                .GroupBy(h => (h.registration.Registration.ImplementationType, h.handlerType))
+                .Select(g => Wrapper(openWrapperInterface, g.Key.handlerType, scope, g.First().registration));
         }
 
         private static IEnumerable<Type> ServiceInterfaces(Type serviceType)
@@ -58,14 +62,14 @@ namespace Pelvazo.DependencyInjection.SimpleInjector
             return serviceType.IsGenericType && serviceType.GetGenericTypeDefinition() == handlerType;
         }
 
-        private static object Wrapper(Type openWrapperInterface, Type handlerType, Container container,
+        private static object Wrapper(Type openWrapperInterface, Type handlerType, ILifetimeScope scope,
             InstanceProducer registration)
         {
             // The wrapper is closed over the handler interface's generic arguments and receives
-            // the container's lifetime scope plus the registration, so the handler is resolved per
+            // the subscribing lifetime scope plus the registration, so the handler is resolved per
             // message, not now.
             return Activator.CreateInstance(openWrapperInterface.MakeGenericType(handlerType.GetGenericArguments()),
-                container.GetInstance<ILifetimeScope>(), registration);
+                scope, registration);
         }
     }
 }
