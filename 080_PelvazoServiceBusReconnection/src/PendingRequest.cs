@@ -26,11 +26,14 @@ namespace Pelvazo.ServiceBus.Reconnection
         public void Complete(IServiceBus bus)
         {
             var taskToTransferResponse = bus.Request(_request);
-            // A cancelled bus task falls into the else branch, where reading Result throws inside
-            // the continuation and leaves this task unfinished.
+            // A cancelled bus task (the bus went away before answering) cancels the caller's task.
             taskToTransferResponse.ContinueWith(t =>
             {
-                if (t.IsFaulted)
+                if (t.IsCanceled)
+                {
+                    _response.SetCanceled();
+                }
+                else if (t.IsFaulted)
                 {
                     _response.SetException(t.Exception.InnerException);
                 }

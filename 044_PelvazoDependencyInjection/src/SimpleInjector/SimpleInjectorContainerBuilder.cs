@@ -155,6 +155,8 @@ namespace Pelvazo.DependencyInjection.SimpleInjector
 
         /// <summary>
         /// Supplies Maybe&lt;T&gt; for any T: with a value when T is registered, else none.
+        /// Simple Injector resolves reference types only, so this holds while Maybe&lt;T&gt; is a
+        /// class; the struct Maybe&lt;T&gt; is refused by Simple Injector.
         /// </summary>
         public void RegisterMaybe()
         {
