@@ -7,7 +7,8 @@
 //   class) and must get the same component that serves their listed services.
 // - As lists the services; when given, only those (some callers list a subset of the interfaces on
 //   purpose). Without As the class is registered as every interface it implements, unless
-//   AsImplementedInterfaces = false, which leaves the class as itself only.
+//   AsImplementedInterfaces = false, which leaves the class as itself only (IDisposable is never
+//   a service, as with Autofac's own AsImplementedInterfaces).
 // - Key registers the services keyed by it, not as defaults: resolved through IIndex<TKey, TService>
 //   (and IIndex<TKey, IEnumerable<TService>> where several classes share a key).
 // - A class may carry several attributes (one key each); each is a registration of its own.
