@@ -1,5 +1,5 @@
 using WampSharp.V2.Fluent;
-using WampSharp.V2.Fluent.ChannelFactorySyntax;
+using static WampSharp.V2.Fluent.ChannelFactorySyntax;
 
 namespace Pelvazo.Wamp.Authentication
 {

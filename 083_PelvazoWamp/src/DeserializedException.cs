@@ -16,5 +16,18 @@ namespace Pelvazo.Wamp
         /// </summary>
         public override string StackTrace { get; }
         public IDictionary<string, string> Properties { get; }
+
+        /// <summary>
+        /// The message is the original one, so a chain of these reads like the remote chain.
+        /// </summary>
+        public DeserializedException(string originalTypeFullName, string originalMessage, string stackTrace,
+            DeserializedException innerException, IDictionary<string, string> properties)
+            : base(originalMessage, innerException)
+        {
+            OriginalTypeFullName = originalTypeFullName;
+            OriginalMessage = originalMessage;
+            StackTrace = stackTrace;
+            Properties = properties;
+        }
     }
 }

@@ -7,6 +7,11 @@ namespace Pelvazo.Wamp
     {
         private string _id;
 
+        public IdRegistrationInterceptor(string id) : base(new WampSharp.V2.Core.Contracts.RegisterOptions())
+        {
+            _id = id;
+        }
+
         /// <summary>
         /// Formats "{0}" in the URI with _id, just as the proxy interceptor does.
         /// </summary>

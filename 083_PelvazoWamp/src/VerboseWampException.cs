@@ -17,6 +17,19 @@ public class VerboseWampException : Exception
     public IDictionary<string, object> Keywords { get; }
 
     /// <summary>
+    /// The message lists the error URI with its arguments, details and keywords, one part a line.
+    /// </summary>
+    public VerboseWampException(string errorUri, IReadOnlyList<object> args, IDictionary<string, object> details,
+        IDictionary<string, object> keywords, Exception innerException)
+        : base(string.Join(NewLine, WampExceptionParts(errorUri, args, details, keywords)), innerException)
+    {
+        ErrorUri = errorUri;
+        Args = args;
+        Details = details;
+        Keywords = keywords;
+    }
+
+    /// <summary>
     /// Builds the message lines: the first always names the error URI, followed by the args when
     /// any exist; details and keywords each add a line only when non-empty.
     /// </summary>
