@@ -238,6 +238,9 @@ namespace WampSharp.V2.Client
             TaskCompletionSource<GoodbyeMessage> goodbye;
             lock (_gate) goodbye = _state == State.Closing ? _goodbye : null;
 
+            goodbye?.TrySetResult(new GoodbyeMessage { Reason = reason, Details = details });
+            // The session ends before the router's goodbye is answered, so that no answer goes out twice.
+            Teardown(SessionCloseType.Goodbye, reason, details, null);
             if (goodbye == null)
             {
                 try
@@ -250,8 +253,6 @@ namespace WampSharp.V2.Client
                 }
             }
 
-            goodbye?.TrySetResult(new GoodbyeMessage { Reason = reason, Details = details });
-            Teardown(SessionCloseType.Goodbye, reason, details, null);
             _connection.Dispose();
         }
 

@@ -145,7 +145,7 @@ namespace WampSharp.V2.Realm
             }
             catch (WampException e)
             {
-                caller.SendError(requestId, e.ErrorUri, e.Message);
+                caller.SendError(requestId, e);
             }
             catch (Exception e)
             {

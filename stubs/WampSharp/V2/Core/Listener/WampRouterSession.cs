@@ -103,8 +103,8 @@ namespace WampSharp.V2.Core.Listener
             switch (type)
             {
                 case WampMessages.Goodbye:
-                    TrySend(WampMessages.Create(WampMessages.Goodbye, new { reason = WampErrors.GoodbyeAndOut }));
                     End();
+                    TrySend(WampMessages.Create(WampMessages.Goodbye, new { reason = WampErrors.GoodbyeAndOut }));
                     _connection.Dispose();
                     break;
                 case WampMessages.Register:
@@ -264,7 +264,7 @@ namespace WampSharp.V2.Core.Listener
             }
             catch (WampException e)
             {
-                SendError(requestId, e.ErrorUri, e.Message);
+                SendError(requestId, e);
             }
         }
 
@@ -350,21 +350,32 @@ namespace WampSharp.V2.Core.Listener
         public void SendError(long requestId, string errorUri, string message) =>
             TrySend(WampMessages.Create(WampMessages.Error, new { req = requestId, uri = errorUri, details = new JObject(), args = new JArray(message) }));
 
+        public void SendError(long requestId, WampException error) =>
+            TrySend(WampMessages.Create(WampMessages.Error, new
+            {
+                req = requestId,
+                uri = error.ErrorUri,
+                details = error.Details == null ? new JObject() : JObject.FromObject(error.Details),
+                args = error.Arguments == null ? null : JArray.FromObject(error.Arguments),
+                kwargs = error.ArgumentsKeywords == null ? null : JObject.FromObject(error.ArgumentsKeywords)
+            }));
+
         public void SendEvent(long subscriptionId, long publicationId, JArray arguments, JObject argumentsKeywords) =>
             TrySend(WampMessages.Create(WampMessages.Event, new { sub = subscriptionId, pub = publicationId, args = arguments, kwargs = argumentsKeywords }));
 
         /// <summary>Ends the session from the router's side: the client is told why, then disconnected.</summary>
         public void Kill(string reason, string message)
         {
-            TrySend(WampMessages.Create(WampMessages.Goodbye, new { reason, message }));
+            // The session ends first, so that the client's answer finds it closed.
             End();
+            TrySend(WampMessages.Create(WampMessages.Goodbye, new { reason, message }));
             _connection.Dispose();
         }
 
         private void Abort(string reason, string message)
         {
-            TrySend(WampMessages.Create(WampMessages.Abort, new { reason, message }));
             End();
+            TrySend(WampMessages.Create(WampMessages.Abort, new { reason, message }));
             _connection.Dispose();
         }
 
