@@ -1,6 +1,5 @@
 using System;
 using Pelvazo.Attributes;
-using Pelvazo.DataSource.Api.Filter;
 
 namespace ObmeDor.DataSource.Filter;
 
@@ -16,14 +15,14 @@ public static class ClauseExtensions
                              [InstantHandle] Func<ComparisonClause, T> comparison,
                              [InstantHandle] Func<InClause, T> @in,
                              [InstantHandle] Func<IsNullClause, T> isNull,
-                             [InstantHandle] Func<Pelvazo.DataSource.Api.Filter.SubstringClause, T> substring,
+                             [InstantHandle] Func<SubstringClause, T> substring,
                              [InstantHandle] Func<UnaryStringClause, T> unaryString)
         => clause switch
            {
                ComparisonClause comparisonClause                          => comparison(comparisonClause),
                InClause inClause                                          => @in(inClause),
                IsNullClause isNullClause                                  => isNull(isNullClause),
-               Pelvazo.DataSource.Api.Filter.SubstringClause substringClause  => substring(substringClause),
+               SubstringClause substringClause                            => substring(substringClause),
                UnaryStringClause unaryStringClause                        => unaryString(unaryStringClause),
                _                                                          => throw new ArgumentOutOfRangeException(nameof(clause))
            };

@@ -1,6 +1,5 @@
 using System;
 using Pelvazo.Attributes;
-using Pelvazo.DataSource.Api.Filter;
 
 namespace ObmeDor.DataSource.Filter;
 

@@ -1,7 +1,5 @@
 using System;
 using Pelvazo.Attributes;
-using Pelvazo.DataSource.Api.Filter;
-using Pelvazo.DataSource.Api.SourceValue;
 
 namespace ObmeDor.DataSource.Filter;
 

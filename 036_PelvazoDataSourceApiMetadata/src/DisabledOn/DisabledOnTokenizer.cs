@@ -1,6 +1,7 @@
 using System;
 using Superpower;
 using Superpower.Parsers;
+using Superpower.Model;
 using Superpower.Tokenizers;
 
 namespace Pelvazo.DataSource.Api.Metadata.DisabledOn

@@ -13,6 +13,6 @@ internal record MConstantQueryable(bool Value) : MQueryable
 {
 }
 
-internal record MOptionedQueryable(string? DisableOn, [property: MemberNotNullWhen(true, nameof(MessageKey))] bool IsDeprecated, string? MessageKey) : MQueryable
+internal record MOptionedQueryable(string? DisableOn, [property: MemberNotNullWhen(true, "MessageKey")] bool IsDeprecated, string? MessageKey) : MQueryable
 {
 }

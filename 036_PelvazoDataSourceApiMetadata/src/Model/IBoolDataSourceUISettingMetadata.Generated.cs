@@ -1,0 +1,6 @@
+namespace Pelvazo.DataSource.Api.Metadata.Model
+{
+    public partial interface IBoolDataSourceUISettingMetadata : IBoolDataSourceSettingMetadata, IDataSourceSettingMetadata, IDataSourceUISettingMetadata
+    {
+    }
+}
