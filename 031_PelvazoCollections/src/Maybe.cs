@@ -19,6 +19,13 @@ namespace Pelvazo.Collections
         }
 
         [Pure]
+        public static Maybe<T> From<T>(T value)
+        {
+            // Same as value.Maybe(): null gives None.
+            return MaybeEx.Maybe(value);
+        }
+
+        [Pure]
         public static Maybe<T> Try<T>([InstantHandle] Func<T> source, [InstantHandle] Func<Exception, bool>? shouldIgnoreException = null, [InstantHandle] Action<Exception>? doOnError = null)
         {
             try
@@ -341,6 +348,12 @@ namespace Pelvazo.Collections
         }
 
         [Pure]
+        public static Maybe<TOut> WhenAll<T1, T2, T3, TOut>(Maybe<T1> m1, Maybe<T2> m2, Maybe<T3> m3, [InstantHandle] Func<T1, T2, T3, TOut> func)
+        {
+            return (m1, m2, m3).WhenAll(func);
+        }
+
+        [Pure]
         public static Maybe<TOut> WhenAll<T1, T2, T3, T4, TOut>(this (Maybe<T1>, Maybe<T2>, Maybe<T3>, Maybe<T4>) maybes, [InstantHandle] Func<T1, T2, T3, T4, TOut> func)
         {
             var (m1, m2, m3, m4) = maybes;
@@ -387,6 +400,12 @@ namespace Pelvazo.Collections
 
             // A None<T2> method group serves as the empty-case factory.
             return maybe.Match(select, None<T2>);
+        }
+
+        [Pure]
+        public static Maybe<T2> Bind<T, T2>(this Maybe<T> maybe, [InstantHandle] Func<T, Maybe<T2>> bind)
+        {
+            return maybe.SelectMaybe(bind);
         }
 
         [Pure]
