@@ -1,5 +1,5 @@
 using System;
-using WampSharp.V2.Client;
+using WampSharp.V2;
 
 namespace Pelvazo.Wamp;
 
@@ -7,7 +7,6 @@ namespace Pelvazo.Wamp;
 /// An opened channel handed out by <see cref="IDisposableChannelFactory"/>; disposing it says goodbye to
 /// the router while still connected and then closes the transport.
 /// </summary>
-public interface IDisposableChannel : IAsyncDisposable
+public interface IDisposableChannel : IWampChannel, IAsyncDisposable
 {
-    IWampRealmProxy RealmProxy { get; }
 }
