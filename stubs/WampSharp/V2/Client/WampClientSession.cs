@@ -102,8 +102,7 @@ namespace WampSharp.V2.Client
 
         public void Close()
         {
-            Teardown(SessionCloseType.Disconnection, null, null, null);
-            _connection.Dispose();
+            Teardown(SessionCloseType.Disconnection, null, null, null, disconnect: true);
         }
 
         public Task<GoodbyeMessage> Close(string reason, GoodbyeDetails details)
@@ -152,8 +151,8 @@ namespace WampSharp.V2.Client
                     OnChallenge(message);
                     break;
                 case WampMessages.Abort:
-                    Teardown(SessionCloseType.Abort, WampMessages.Text(message, "reason"), new GoodbyeDetails { Message = WampMessages.Text(message, "message") }, null);
-                    _connection.Dispose();
+                    Teardown(SessionCloseType.Abort, WampMessages.Text(message, "reason"), new GoodbyeDetails { Message = WampMessages.Text(message, "message") }, null,
+                        disconnect: true);
                     break;
                 case WampMessages.Goodbye:
                     OnGoodbye(message);
@@ -214,17 +213,8 @@ namespace WampSharp.V2.Client
             }
             catch (WampException e)
             {
-                try
-                {
-                    _connection.Send(WampMessages.Create(WampMessages.Abort, new { reason = e.ErrorUri, message = e.Message }));
-                }
-                catch (Exception)
-                {
-                    // The join fails below either way.
-                }
-
-                Teardown(SessionCloseType.Abort, e.ErrorUri, new GoodbyeDetails { Message = e.Message }, null, e);
-                _connection.Dispose();
+                Teardown(SessionCloseType.Abort, e.ErrorUri, new GoodbyeDetails { Message = e.Message }, null, e, disconnect: true,
+                    beforeDisconnect: () => TrySend(WampMessages.Create(WampMessages.Abort, new { reason = e.ErrorUri, message = e.Message })));
                 return;
             }
 
@@ -235,32 +225,24 @@ namespace WampSharp.V2.Client
         {
             var reason = WampMessages.Text(message, "reason");
             var details = new GoodbyeDetails { Message = WampMessages.Text(message, "message") };
-            TaskCompletionSource<GoodbyeMessage> goodbye;
-            lock (_gate) goodbye = _state == State.Closing ? _goodbye : null;
+            bool answersOurGoodbye;
+            lock (_gate) answersOurGoodbye = _state == State.Closing;
 
-            goodbye?.TrySetResult(new GoodbyeMessage { Reason = reason, Details = details });
             // The session ends before the router's goodbye is answered, so that no answer goes out twice.
-            Teardown(SessionCloseType.Goodbye, reason, details, null);
-            if (goodbye == null)
-            {
-                try
-                {
-                    _connection.Send(WampMessages.Create(WampMessages.Goodbye, new { reason = WampErrors.GoodbyeAndOut }));
-                }
-                catch (Exception)
-                {
-                    // The router may already have closed the connection.
-                }
-            }
-
-            _connection.Dispose();
+            Teardown(SessionCloseType.Goodbye, reason, details, null, disconnect: true,
+                beforeDisconnect: answersOurGoodbye ? null : () => TrySend(WampMessages.Create(WampMessages.Goodbye, new { reason = WampErrors.GoodbyeAndOut })),
+                goodbyeAnswer: new GoodbyeMessage { Reason = reason, Details = details });
         }
 
         /// <summary>
         /// Ends the session: pending requests fail, registrations and subscriptions are dropped, running
-        /// invocations are canceled, and a join or goodbye under way fails.
+        /// invocations are canceled, and a join under way fails; a goodbye under way gets
+        /// <paramref name="goodbyeAnswer"/> or fails. With <paramref name="disconnect"/> the connection is
+        /// closed (after <paramref name="beforeDisconnect"/>) before anyone is told, so that a client that
+        /// opens again at once gets a new connection.
         /// </summary>
-        private void Teardown(SessionCloseType closeType, string reason, GoodbyeDetails details, Exception error, Exception joinError = null)
+        private void Teardown(SessionCloseType closeType, string reason, GoodbyeDetails details, Exception error, Exception joinError = null,
+            bool disconnect = false, Action beforeDisconnect = null, GoodbyeMessage goodbyeAnswer = null)
         {
             State state;
             long sessionId;
@@ -269,13 +251,18 @@ namespace WampSharp.V2.Client
             lock (_gate)
             {
                 state = _state;
-                if (state == State.Disconnected) return;
                 _state = State.Disconnected;
                 sessionId = _sessionId;
                 joined = _joined;
                 goodbye = _goodbye;
                 _joined = null;
                 _goodbye = null;
+            }
+
+            if (state == State.Disconnected)
+            {
+                if (disconnect) _connection.Dispose();
+                return;
             }
 
             var broken = new WampConnectionBrokenException(closeType, reason, details, error);
@@ -287,6 +274,12 @@ namespace WampSharp.V2.Client
             foreach (var invocation in _invocations.Values.ToList())
                 invocation.Cancel();
 
+            if (disconnect)
+            {
+                beforeDisconnect?.Invoke();
+                _connection.Dispose();
+            }
+
             if (error != null)
             {
                 Log(LogLevel.Warn, () => "Connection to realm " + Name + " failed", error);
@@ -297,7 +290,10 @@ namespace WampSharp.V2.Client
                 ConnectionBroken?.Invoke(this, new WampSessionCloseEventArgs(closeType, sessionId, details, reason));
 
             joined?.TrySetException(joinError ?? (error is WampException ? error : broken));
-            goodbye?.TrySetException(broken);
+            if (goodbyeAnswer != null)
+                goodbye?.TrySetResult(goodbyeAnswer);
+            else
+                goodbye?.TrySetException(broken);
         }
 
         // ---- requests ----
