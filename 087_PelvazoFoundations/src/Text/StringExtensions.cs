@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -33,6 +34,13 @@ namespace Pelvazo.Text
                 return args.Length == 0 ? format : format + " (" + string.Join(", ", args.Select(a => a?.ToString() ?? "null")) + ")";
             }
         }
+
+        /// <summary>The texts of the items (<see cref="object.ToString"/>), joined with the separator.</summary>
+        public static string Join<T>(this IEnumerable<T> items, string separator) => string.Join(separator, items);
+
+        /// <summary>The texts <paramref name="select"/> gives for the items, joined with the separator.</summary>
+        public static string Join<T>(this IEnumerable<T> items, string separator, Func<T, string> select)
+            => string.Join(separator, items.Select(select));
 
         public static bool IsNullOrEmpty(this string value) => string.IsNullOrEmpty(value);
 
