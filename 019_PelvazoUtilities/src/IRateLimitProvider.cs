@@ -1,0 +1,9 @@
+using System;
+
+namespace Pelvazo.Utilities
+{
+    public interface IRateLimitProvider
+    {
+        IRateLimit CreateRateLimit(int requestsPerInterval, TimeSpan interval);
+    }
+}
