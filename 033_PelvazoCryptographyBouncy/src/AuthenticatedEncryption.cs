@@ -96,7 +96,7 @@ namespace Pelvazo.Cryptography.Bouncy
         }
         private static GcmBlockCipher SetupGcmBlockCipher(byte[] masterKey, byte[] nonce, bool forEncryption)
         {
-            var cipher = new GcmBlockCipher(new AesFastEngine());
+            var cipher = new GcmBlockCipher(new AesEngine());
             var parameters = new AeadParameters(new KeyParameter(masterKey), MacBitSize, nonce);
             cipher.Init(forEncryption, parameters);
             return cipher;

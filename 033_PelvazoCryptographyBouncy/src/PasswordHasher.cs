@@ -10,11 +10,11 @@ namespace Pelvazo.Cryptography.Bouncy
         private readonly int _iterationsToHash;
         private readonly int _numBytes;
 
-        public PasswordHasher(int saltSize, int iterationsToHash, int numBytes)
+        public PasswordHasher(int saltLength, int iterations, int hashLength)
         {
-            _saltSize = saltSize;
-            _iterationsToHash = iterationsToHash;
-            _numBytes = numBytes;
+            _saltSize = saltLength;
+            _iterationsToHash = iterations;
+            _numBytes = hashLength;
         }
 
         public HashInformation Create(string password)

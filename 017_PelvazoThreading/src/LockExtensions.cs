@@ -1,0 +1,13 @@
+using System;
+
+namespace Pelvazo.Threading
+{
+    public static class LockExtensions
+    {
+        /// <summary>
+        /// Takes the object's monitor through <see cref="PelvazoLock"/>, throwing SynchronizationLockException when it
+        /// is not free within the timeout.
+        /// </summary>
+        public static ILock Lock(this object lockObject, TimeSpan timeout) => PelvazoLock.Lock(lockObject, timeout);
+    }
+}
