@@ -21,10 +21,4 @@ namespace Pelvazo.Attributes
     public sealed class RequiresConcreteTypeAttribute : Attribute
     {
     }
-
-    /// <summary>The type is skipped when an object graph is cloned member by member.</summary>
-    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct | AttributeTargets.Property | AttributeTargets.Field)]
-    public sealed class NoFastCloneAttribute : Attribute
-    {
-    }
 }

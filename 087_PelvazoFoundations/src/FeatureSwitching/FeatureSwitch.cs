@@ -21,7 +21,7 @@ namespace Pelvazo.FeatureSwitching
             string description = null,
             FeatureSwitchStage stage = FeatureSwitchStage.Experimental,
             string featureFlag = "",
-            IEnumerable<FeatureSwitch> associatedSwitches = null,
+            IEnumerable<string> associatedSwitches = null,
             IEnumerable<string> dependsOn = null)
         {
             if (string.IsNullOrEmpty(name)) throw new ArgumentException("A feature switch needs a name.", nameof(name));
@@ -31,7 +31,7 @@ namespace Pelvazo.FeatureSwitching
             Description = description;
             Stage = stage;
             FeatureFlag = featureFlag ?? string.Empty;
-            AssociatedSwitches = (associatedSwitches ?? Enumerable.Empty<FeatureSwitch>()).ToList();
+            AssociatedSwitches = (associatedSwitches ?? Enumerable.Empty<string>()).ToList();
             DependsOn = (dependsOn ?? Enumerable.Empty<string>()).ToList();
         }
 
@@ -47,7 +47,8 @@ namespace Pelvazo.FeatureSwitching
 
         public string FeatureFlag { get; }
 
-        public IReadOnlyList<FeatureSwitch> AssociatedSwitches { get; }
+        /// <summary>Names of switches and features that go with this one.</summary>
+        public IReadOnlyList<string> AssociatedSwitches { get; }
 
         /// <summary>Names of the features this one needs.</summary>
         public IReadOnlyList<string> DependsOn { get; }

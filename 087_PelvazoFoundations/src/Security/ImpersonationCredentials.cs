@@ -32,6 +32,6 @@ namespace Pelvazo.Security
         public string Password { get; set; }
 
         /// <summary>DOMAIN\user, or the user name alone when there is no domain; never the password.</summary>
-        public override string ToString() => DomainUserNames.Combine(Domain, UserName);
+        public override string ToString() => DomainUserNameExtensions.DomainUserName(Domain, UserName);
     }
 }

@@ -42,7 +42,7 @@ namespace Pelvazo.Security
             }
             catch (Exception e) when (e is DllNotFoundException || e is EntryPointNotFoundException)
             {
-                throw new Win32Exception($"Windows logon isn't available on this system, so {DomainUserNames.Combine(credentials.Domain, credentials.UserName)} can't be impersonated.");
+                throw new Win32Exception($"Windows logon isn't available on this system, so {DomainUserNameExtensions.DomainUserName(credentials.Domain, credentials.UserName)} can't be impersonated.");
             }
             if (!loggedOn)
                 throw new Win32Exception(Marshal.GetLastWin32Error());

@@ -23,5 +23,8 @@ namespace Pelvazo.Text
 
         /// <summary>The value's text, or null for a null value.</summary>
         public static string ToStringSafe(this object value) => value?.ToString();
+    
+        /// <summary>The number as a version text with at least a major and a minor part: 2019.3 gives "2019.3", 7 gives "7.0".</summary>
+        public static string ToVersionString(this double value) => value.ToString("0.0##########", CultureInfo.InvariantCulture);
     }
 }

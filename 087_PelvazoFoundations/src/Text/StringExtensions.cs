@@ -1,8 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
+using System.Security;
 using System.Text;
+using System.Text.RegularExpressions;
 
 namespace Pelvazo.Text
 {
@@ -95,6 +99,165 @@ namespace Pelvazo.Text
             foreach (var c in value)
                 builder.Append(invalid.Contains(c) || c < 32 ? '_' : c);
             return builder.ToString();
+        }
+    
+        public static bool IsAllWhiteSpace(this string value) => string.IsNullOrWhiteSpace(value);
+
+        /// <summary>Ordinal test of the start of the text; false for a null text.</summary>
+        public static bool StartsWithOrdinal(this string value, string prefix)
+            => value != null && value.StartsWith(prefix, StringComparison.Ordinal);
+
+        public static string ToLowerInvariantSafe(this string value) => value?.ToLowerInvariant();
+
+        public static string CapitalizeFirstCharacter(this string value)
+            => string.IsNullOrEmpty(value) ? value : char.ToUpperInvariant(value[0]) + value.Substring(1);
+
+        /// <summary>"ModelServer" gives "modelServer".</summary>
+        public static string ToCamelCase(this string value)
+            => string.IsNullOrEmpty(value) ? value : char.ToLowerInvariant(value[0]) + value.Substring(1);
+
+        /// <summary>"modelServer" or "model-server" gives "ModelServer".</summary>
+        public static string ToPascalCase(this string value)
+        {
+            if (string.IsNullOrEmpty(value)) return value;
+            var words = value.Split(new[] { ' ', '-', '_' }, StringSplitOptions.RemoveEmptyEntries);
+            return string.Concat(words.Select(w => char.ToUpperInvariant(w[0]) + w.Substring(1)));
+        }
+
+        /// <summary>"FiscalYearName" gives "Fiscal Year Name": a space before each capital that follows a lower-case letter or digit.</summary>
+        public static string CamelToSpaced(this string value)
+            => string.IsNullOrEmpty(value) ? value : Regex.Replace(value, "(?<=[a-z0-9])(?=[A-Z])|(?<=[A-Z])(?=[A-Z][a-z])", " ");
+
+        /// <summary>The singular text for a count of one, else the plural text.</summary>
+        public static string OrPlural(this string singular, string plural, int count) => count == 1 ? singular : plural;
+
+        /// <summary>Removes every white-space character.</summary>
+        public static string RemoveAllWhitespace(this string value)
+            => value == null ? null : new string(value.Where(c => !char.IsWhiteSpace(c)).ToArray());
+
+        /// <summary>Each run of white space becomes one space; leading and trailing white space goes.</summary>
+        public static string NormalizeWhitespace(this string value)
+            => value == null ? null : Regex.Replace(value, @"\s+", " ").Trim();
+
+        /// <summary>Makes every line break (\r\n, \r or \n) <see cref="Environment.NewLine"/>.</summary>
+        public static string NormalizeNewLines(this string value)
+            => value == null ? null : Regex.Replace(value, "\r\n|\r|\n", Environment.NewLine);
+
+        /// <summary>Removes control characters (such as line breaks, tabs and NUL) from the text.</summary>
+        public static string RemoveControlCharacters(this string value)
+            => value == null ? null : new string(value.Where(c => !char.IsControl(c)).ToArray());
+
+        /// <summary>Replaces each space at the start of each line with <paramref name="replacement"/>, e.g. &amp;nbsp; so HTML keeps the indent.</summary>
+        public static string ReplaceLeadingSpaces(this string value, string replacement)
+            => value == null ? null : Regex.Replace(value, "(?m)^ +", m => string.Concat(Enumerable.Repeat(replacement, m.Length)));
+
+        /// <summary>Indents each line by <paramref name="level"/> times <paramref name="indentLength"/> spaces.</summary>
+        public static string IndentAllLines(this string value, int level, int indentLength = DefaultIndentLength)
+            => value == null ? null : Regex.Replace(value, "(?m)^", new string(' ', Math.Max(0, level * indentLength)));
+
+        /// <summary>Indents each line but the first by <paramref name="level"/> times <paramref name="indentLength"/> spaces.</summary>
+        public static string IndentAllButFirstLine(this string value, int level, int indentLength = DefaultIndentLength)
+        {
+            if (value == null) return null;
+            var lineBreak = value.IndexOf('\n');
+            return lineBreak < 0 ? value : value.Substring(0, lineBreak + 1) + value.Substring(lineBreak + 1).IndentAllLines(level, indentLength);
+        }
+
+        private const int DefaultIndentLength = 4;
+
+        /// <summary>Replaces the last occurrence of <paramref name="oldValue"/>; the text is unchanged when there is none.</summary>
+        public static string ReplaceLastOccurrence(this string value, string oldValue, string newValue)
+        {
+            if (value == null || string.IsNullOrEmpty(oldValue)) return value;
+            var index = value.LastIndexOf(oldValue, StringComparison.Ordinal);
+            return index < 0 ? value : value.Substring(0, index) + newValue + value.Substring(index + oldValue.Length);
+        }
+
+        /// <summary>Applies each replacement in turn.</summary>
+        public static string Replace(this string value, IEnumerable<StringReplacement> replacements)
+            => value == null ? null : replacements.Aggregate(value, (current, r) => current.Replace(r.From, r.To));
+
+        /// <summary>Undoes <see cref="Replace(string, IEnumerable{StringReplacement})"/>: each replacement backwards, last first.</summary>
+        public static string ReplaceReverse(this string value, IEnumerable<StringReplacement> replacements)
+            => value == null ? null : replacements.Reverse().Aggregate(value, (current, r) => current.Replace(r.To, r.From));
+
+        /// <summary>
+        /// The first <paramref name="maxLength"/> characters followed by <paramref name="tail"/> (such as "…") when the text
+        /// is longer than that, else the text as it is.
+        /// </summary>
+        public static string TruncateAndAppendTail(this string value, int maxLength, string tail)
+            => value == null || value.Length <= maxLength ? value : value.Truncate(maxLength) + tail;
+
+        /// <summary>Whether the text looks like one e-mail address: name@domain.tld, without spaces.</summary>
+        public static bool IsEmailAddress(this string value)
+            => !string.IsNullOrWhiteSpace(value) && EmailAddressPattern.IsMatch(value.Trim());
+
+        private static readonly Regex EmailAddressPattern =
+            new Regex(@"^[^@\s]+@[^@\s.]+(\.[^@\s.]+)+$", RegexOptions.Compiled | RegexOptions.CultureInvariant);
+
+        public static string EscapeForRegex(this string value) => value == null ? null : Regex.Escape(value);
+
+        /// <summary>Escapes &lt;, &gt;, &amp;, &quot; and &apos; for use in XML text or attribute values.</summary>
+        public static string EscapeForXml(this string value) => value == null ? null : SecurityElement.Escape(value);
+
+        /// <summary>Doubles the braces, so that <see cref="string.Format(string, object[])"/> writes them as they are.</summary>
+        public static string EscapeForStringFormat(this string value) => value?.Replace("{", "{{").Replace("}", "}}");
+
+        /// <summary>Percent-encodes the text for one segment of a URI path; slashes are encoded too.</summary>
+        public static string EncodeForUriPath(this string value) => value == null ? null : Uri.EscapeDataString(value);
+
+        /// <summary>Percent-encodes the text for a value in a URI query string.</summary>
+        public static string EncodeForUriQuery(this string value) => value == null ? null : Uri.EscapeDataString(value);
+
+        /// <summary>Appends path segments to a URL, with one slash between each.</summary>
+        public static string AddPathToUrl(this string url, params string[] segments)
+            => (segments ?? new string[0]).Where(s => !string.IsNullOrEmpty(s))
+                                           .Aggregate(url ?? string.Empty, (current, segment) => current.TrimEnd('/') + "/" + segment.TrimStart('/'));
+
+        /// <summary>Escapes &amp; and , as HTML character references, so the text can be an item of a comma-separated list.</summary>
+        public static string HtmlEncodeAmpersandAndComma(this string value) => value?.Replace("&", "&amp;").Replace(",", "&#44;");
+
+        /// <summary>Reverses <see cref="HtmlEncodeAmpersandAndComma"/>.</summary>
+        public static string HtmlDecodeAmpersandAndComma(this string value) => value?.Replace("&#44;", ",").Replace("&amp;", "&");
+
+        /// <summary>A stand-in for a password: asterisks for a password that is set, the empty text for one that isn't.</summary>
+        public static string ToPasswordMask(this string password) => string.IsNullOrEmpty(password) ? password : PasswordMask;
+
+        private const string PasswordMask = "**********";
+
+        public static int ToInt(this string value) => int.Parse(value, NumberStyles.Integer, CultureInfo.InvariantCulture);
+
+        public static double ToDouble(this string value) => double.Parse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture);
+
+        public static float ToFloat(this string value) => float.Parse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture);
+
+        public static TEnum ToEnum<TEnum>(this string value) where TEnum : struct => EnumTypeHelper.ToEnum<TEnum>(value);
+
+        public static TEnum ToEnumOrDefault<TEnum>(this string value) where TEnum : struct => EnumTypeHelper.ToEnumOrDefault<TEnum>(value);
+
+        /// <summary>GZip-compresses the text's UTF-8 bytes and gives them as Base64.</summary>
+        public static string GZipCompressString(this string value)
+        {
+            if (value == null) return null;
+            using (var output = new MemoryStream())
+            {
+                using (var gzip = new GZipStream(output, CompressionLevel.Optimal, true))
+                {
+                    var bytes = Encoding.UTF8.GetBytes(value);
+                    gzip.Write(bytes, 0, bytes.Length);
+                }
+                return Convert.ToBase64String(output.ToArray());
+            }
+        }
+
+        /// <summary>Reverses <see cref="GZipCompressString"/>.</summary>
+        public static string GZipDecompressString(this string value)
+        {
+            if (value == null) return null;
+            using (var input = new MemoryStream(Convert.FromBase64String(value)))
+            using (var gzip = new GZipStream(input, CompressionMode.Decompress))
+            using (var reader = new StreamReader(gzip, Encoding.UTF8))
+                return reader.ReadToEnd();
         }
     }
 }

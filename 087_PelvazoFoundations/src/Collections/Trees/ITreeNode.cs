@@ -8,6 +8,17 @@ namespace Pelvazo.Collections.Trees
         IEnumerable<T> Children { get; }
     }
 
+    /// <summary>A node that knows its children and its parent (null at the top).</summary>
+    public interface IBiTreeNode<out TNode, out TParent> : ITreeNode<TNode>
+    {
+        TParent Parent { get; }
+    }
+
+    /// <summary>A node whose children and parent are nodes of its own type.</summary>
+    public interface IBiTreeNode<out T> : IBiTreeNode<T, T>
+    {
+    }
+
     /// <summary>A forest: the nodes at its top.</summary>
     public interface ITree<out T>
     {

@@ -39,6 +39,45 @@ namespace Pelvazo.Collections.Trees
             yield return node;
         }
 
+        /// <summary>Whether the node has no children.</summary>
+        public static bool IsLeaf<T>(this ITreeNode<T> node) => node.Children == null || !node.Children.Any();
+
+        /// <summary>The nodes without children in the node's subtree (the node itself when it has none), from the left.</summary>
+        public static IEnumerable<T> Leaves<T>(this T node) where T : ITreeNode<T>
+            => node.PreOrder().Where(n => n.IsLeaf());
+
+        /// <summary>Every node of the forest: each top node's subtree in pre-order.</summary>
+        public static IEnumerable<T> PreOrderTree<T>(this ITree<T> tree) where T : ITreeNode<T>
+            => (tree.RootNodes ?? Enumerable.Empty<T>()).SelectMany(PreOrder);
+
+        /// <summary>The nodes without children of the whole forest, from the left.</summary>
+        public static IEnumerable<T> TreeLeaves<T>(this ITree<T> tree) where T : ITreeNode<T>
+            => tree.PreOrderTree().Where(n => n.IsLeaf());
+
+        /// <summary>
+        /// The forest of the nodes that match: a node that doesn't match is left out and its matching descendants
+        /// take its place under its nearest matching ancestor.
+        /// </summary>
+        public static ITree<TreeNode<T>> Where<T>(this ITree<T> tree, Func<T, bool> predicate) where T : ITreeNode<T>
+        {
+            if (predicate == null) throw new ArgumentNullException(nameof(predicate));
+            IEnumerable<T> Matching(T node) =>
+                predicate(node) ? new[] { node } : (node.Children ?? Enumerable.Empty<T>()).SelectMany(Matching);
+            IEnumerable<T> MatchingChildren(T node) => (node.Children ?? Enumerable.Empty<T>()).SelectMany(Matching);
+            return new Forest<TreeNode<T>>(
+                (tree.RootNodes ?? Enumerable.Empty<T>()).SelectMany(Matching).Select(n => new TreeNode<T>(n, MatchingChildren)).ToList());
+        }
+
+        /// <summary>The values of the nodes.</summary>
+        public static IEnumerable<T> Values<T>(this IEnumerable<TreeNode<T>> nodes) => nodes.Select(n => n.Value);
+
+        private sealed class Forest<T> : ITree<T>
+        {
+            public Forest(IReadOnlyList<T> rootNodes) => RootNodes = rootNodes;
+
+            public IEnumerable<T> RootNodes { get; }
+        }
+
         /// <summary>A tree node over <paramref name="value"/> whose children are built, when asked for, by <paramref name="children"/>.</summary>
         public static TreeNode<T> AsTreeNode<T>(this T value, Func<T, IEnumerable<T>> children)
             => new TreeNode<T>(value, children);

@@ -1,9 +1,7 @@
-using System;
-
 namespace Pelvazo.Security
 {
     /// <summary>Windows account names of the form DOMAIN\user.</summary>
-    public static class DomainUserNames
+    public static class DomainUserNameExtensions
     {
         /// <summary>The domain part of DOMAIN\user; empty when there is none.</summary>
         public static string GetDomain(this string domainUserName)
@@ -21,18 +19,12 @@ namespace Pelvazo.Security
             return index < 0 ? domainUserName : domainUserName.Substring(index + 1);
         }
 
-        /// <summary>
-        /// The name in the form DOMAIN\user: surrounding spaces go, and a forward slash between domain and user
-        /// becomes a backslash.
-        /// </summary>
-        public static string FixDomainUserName(this string domainUserName)
-        {
-            if (domainUserName == null) return null;
-            var name = domainUserName.Trim();
-            return name.IndexOf('\\') < 0 && name.IndexOf('/') >= 0 ? name.Replace('/', '\\') : name;
-        }
-
-        internal static string Combine(string domain, string userName)
+        /// <summary>DOMAIN\user, or the user name alone when there is no domain.</summary>
+        public static string DomainUserName(string domain, string userName)
             => string.IsNullOrEmpty(domain) ? userName ?? string.Empty : domain + "\\" + userName;
+
+        /// <summary>The credentials' account as DOMAIN\user.</summary>
+        public static string DomainUserName(this IImpersonationCredentials credentials)
+            => DomainUserName(credentials.Domain, credentials.UserName);
     }
 }
