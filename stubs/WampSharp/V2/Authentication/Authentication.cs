@@ -10,7 +10,6 @@ namespace WampSharp.V2.Authentication
     {
         public string Realm { get; set; }
         public HelloDetails HelloDetails { get; set; }
-        public long SessionId { get; set; }
     }
 
     public interface IWampSessionAuthenticatorFactory

@@ -58,7 +58,6 @@ namespace WampSharp.V2.Core.Contracts
     public class AuthenticationResponse
     {
         public string Signature { get; set; }
-        public AuthenticateExtraData Extra { get; set; }
     }
 
     /// <summary>Details of a session's end.</summary>
@@ -87,10 +86,8 @@ namespace WampSharp.V2.Core.Contracts
         public const string NoSuchSubscription = "wamp.error.no_such_subscription";
         public const string CalleeUnregistered = "wamp.error.callee_unregistered";
         public const string Canceled = "wamp.error.canceled";
-        public const string InvalidArgument = "wamp.error.invalid_argument";
         public const string RuntimeError = "wamp.error.runtime_error";
         public const string ProtocolViolation = "wamp.error.protocol_violation";
-        public const string CloseNormal = "wamp.close.normal";
         public const string GoodbyeAndOut = "wamp.close.goodbye_and_out";
         public const string SystemShutdown = "wamp.close.system_shutdown";
         public const string CloseKilled = "wamp.close.killed";

@@ -167,7 +167,6 @@ namespace WampSharp.V2.Core.Listener
             var details = new WampPendingClientDetails
             {
                 Realm = _realmName,
-                SessionId = SessionId,
                 HelloDetails = new HelloDetails
                 {
                     AuthenticationMethods = message["authmethods"]?.Type == JTokenType.Array ? message["authmethods"].ToObject<string[]>() : null,
