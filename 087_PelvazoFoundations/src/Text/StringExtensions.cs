@@ -101,6 +101,18 @@ namespace Pelvazo.Text
             return builder.ToString();
         }
     
+        /// <summary>The values' texts (empty for null values) with <paramref name="separator"/> between them.</summary>
+        public static string Join<T>(this IEnumerable<T> values, string separator = "")
+            => string.Join(separator, values.Select(v => v?.ToString() ?? string.Empty));
+
+        /// <summary>The texts that <paramref name="selector"/> gives for the values, with <paramref name="separator"/> between them.</summary>
+        public static string Join<T>(this IEnumerable<T> values, string separator, Func<T, string> selector)
+            => string.Join(separator, values.Select(selector));
+
+        /// <summary>The items as an HTML bulleted list, each item's text HTML-encoded.</summary>
+        public static string FormatHtmlList<T>(this IEnumerable<T> items)
+            => "<ul>" + string.Concat(items.Select(i => "<li>" + System.Net.WebUtility.HtmlEncode(i?.ToString() ?? string.Empty) + "</li>")) + "</ul>";
+
         public static bool IsAllWhiteSpace(this string value) => string.IsNullOrWhiteSpace(value);
 
         /// <summary>Ordinal test of the start of the text; false for a null text.</summary>
