@@ -29,6 +29,9 @@ namespace Pelvazo.Attributes
         }
 
         public string? Namespace { get; set; }
+
+        /// <summary>The TypeScript module that declares the enum.</summary>
+        public string? Module { get; set; }
     }
 
     /// <summary>The enum's names and values are sent to the browser's script, under <see cref="Namespace"/>.</summary>

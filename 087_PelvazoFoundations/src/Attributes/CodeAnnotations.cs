@@ -46,7 +46,7 @@ namespace Pelvazo.Attributes
     {
     }
 
-    [AttributeUsage(AttributeTargets.Method)]
+    [AttributeUsage(AttributeTargets.Method | AttributeTargets.Property)]
     public sealed class MustUseReturnValueAttribute : Attribute
     {
         public MustUseReturnValueAttribute()

@@ -16,7 +16,7 @@ namespace Pelvazo.Attributes
     }
 
     /// <summary>The class is also registered keyed, by each of <see cref="KeyedBy"/>, for its collection interfaces.</summary>
-    [AttributeUsage(AttributeTargets.Class, Inherited = false)]
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = false)]
     public sealed class ImplementationForAttribute : Attribute
     {
         public ImplementationForAttribute(params object[] keyedBy)

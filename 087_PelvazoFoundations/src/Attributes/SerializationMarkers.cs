@@ -16,8 +16,11 @@ namespace Pelvazo.Attributes
     {
     }
 
-    /// <summary>A serialised value of the declared abstract type must be of a concrete type.</summary>
-    [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field | AttributeTargets.Parameter)]
+    /// <summary>
+    /// The constructor exists because the serialiser needs the type to be concrete with a parameterless
+    /// constructor; code doesn't call it.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Constructor)]
     public sealed class RequiresConcreteTypeAttribute : Attribute
     {
     }

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
 using System.Security.Principal;
+using Autofac.AttributeExtensions;
 
 namespace Pelvazo.Security
 {
@@ -87,6 +88,7 @@ namespace Pelvazo.Security
     }
 
     /// <summary>Impersonates the given credentials for <see cref="ConnectAsAccount.Alternate"/>; other accounts need no impersonation.</summary>
+    [SingleInstance(As = new[] { typeof(IUserImpersonationContextFactory) })]
     public class UserImpersonationContextFactory : IUserImpersonationContextFactory
     {
         public UserImpersonationContext Create(ConnectAsAccount connectAs, IImpersonationCredentials credentials)
