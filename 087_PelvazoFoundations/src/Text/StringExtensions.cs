@@ -38,13 +38,6 @@ namespace Pelvazo.Text
             }
         }
 
-        /// <summary>The texts of the items (<see cref="object.ToString"/>), joined with the separator.</summary>
-        public static string Join<T>(this IEnumerable<T> items, string separator) => string.Join(separator, items);
-
-        /// <summary>The texts <paramref name="select"/> gives for the items, joined with the separator.</summary>
-        public static string Join<T>(this IEnumerable<T> items, string separator, Func<T, string> select)
-            => string.Join(separator, items.Select(select));
-
         public static bool IsNullOrEmpty(this string value) => string.IsNullOrEmpty(value);
 
         public static bool IsNotEmpty(this string value) => !string.IsNullOrEmpty(value);
