@@ -43,5 +43,23 @@ namespace Pelvazo.Cryptography.Bouncy.Tests
             // The stored iteration count wins over the hasher's own.
             Assert.True(new PasswordHasher(16, 5, 20).Verify("correct horse", info));
         }
+
+        [Fact]
+        public void Generated_passwords_follow_the_SQL_Server_and_local_user_rules()
+        {
+            var generator = new PasswordGenerator(new Random(1234));
+
+            for (var i = 0; i < 300; i++)
+            {
+                var sql = generator.GeneratePasswordForSqlServer(12);
+                Assert.Equal(12, sql.Length);
+                Assert.DoesNotContain('&', sql);
+                Assert.True(new[] { sql.Any(char.IsUpper), sql.Any(char.IsLower), sql.Any(char.IsDigit), sql.Any(char.IsPunctuation) }.Count(c => c) >= 3, sql);
+                Assert.False(generator.GeneratePasswordForLocalUser(2).StartsWith("/"));
+            }
+            Assert.NotEqual(new PasswordGenerator().GeneratePassword(), new PasswordGenerator().GeneratePassword());
+            Assert.Throws<ArgumentOutOfRangeException>(() => generator.GeneratePasswordForSqlServer(129));
+            Assert.Throws<ArgumentException>(() => generator.GeneratePassword(8, _ => false));
+        }
     }
 }
