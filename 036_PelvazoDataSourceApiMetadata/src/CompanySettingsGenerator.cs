@@ -12,8 +12,8 @@ namespace Pelvazo.DataSource.Api.Metadata
     {
         /// <summary>
         /// The setting reuses the connector's own setting key, so its value is stored under that
-        /// key. When company source parameters are enabled, the matching system parameter is
-        /// required and defaults to an empty string. All options start selected.
+        /// key. When company source parameters are enabled, the matching system parameter is a
+        /// list, with no description. All options start selected.
         /// </summary>
         public OptionedStringListDataSourceSettingMetadata SelectedCompaniesSettingMetadata(MCompanyOptions companyOptions)
         {
@@ -24,8 +24,8 @@ namespace Pelvazo.DataSource.Api.Metadata
                         ? new SystemParameterSetting(
                             companyOptions.SettingKey,
                             StringDataType.Default,
-                            isParameterRequired: true,
-                            defaultValue: string.Empty,
+                            IsList: true,
+                            Description: string.Empty,
                             companyOptions.SettingKey
                         )
                         : null
@@ -44,8 +44,8 @@ namespace Pelvazo.DataSource.Api.Metadata
 
 
         /// <summary>
-        /// Uses a fixed generated key rather than the connector's key. Its system parameter is
-        /// optional, and the first option starts selected.
+        /// Uses a fixed generated key rather than the connector's key. Its system parameter holds
+        /// a single value, and the first option starts selected.
         /// </summary>
         public IDataSourceSettingMetadata PrimaryCompanySettingMetadata(MCompanyOptions companyOptions)
         {
@@ -57,8 +57,8 @@ namespace Pelvazo.DataSource.Api.Metadata
                         ? new SystemParameterSetting(
                             GeneratedSettingKeys.PrimaryCompanySettingKey,
                             StringDataType.Default,
-                            isParameterRequired: false,
-                            defaultValue: string.Empty,
+                            IsList: false,
+                            Description: string.Empty,
                             GeneratedSettingKeys.PrimaryCompanySettingKey
                         )
                         : null

@@ -936,7 +936,7 @@ namespace Pelvazo.DataSource.Api.Metadata
         /// Primitive optioned settings can only start on the first option. All is valid only for
         /// list settings, and here it throws.
         /// </summary>
-        private static OptionedSettingInitialSelection GetPrimitiveInitializeSelection(MInitializeSelection selectType) =>
+        private static OptionedSettingInitialSelection GetPrimitiveInitializeSelection(MInitializeSelection? selectType) =>
             selectType switch
             {
                 MInitializeSelection.First => OptionedSettingInitialSelection.First,
@@ -946,7 +946,7 @@ namespace Pelvazo.DataSource.Api.Metadata
         /// <summary>
         /// List settings may start with the first option or with all options selected.
         /// </summary>
-        private static OptionedListSettingInitialSelection GetListInitializeSelection(MInitializeSelection selectType) =>
+        private static OptionedListSettingInitialSelection GetListInitializeSelection(MInitializeSelection? selectType) =>
             selectType switch
             {
                 MInitializeSelection.First => OptionedListSettingInitialSelection.First,

@@ -96,5 +96,21 @@ namespace Pelvazo.Text
                 builder.Append(invalid.Contains(c) || c < 32 ? '_' : c);
             return builder.ToString();
         }
+
+        /// <summary>
+        /// Replaces every occurrence of any of <paramref name="characters"/> with
+        /// <paramref name="replacement"/>; a replacement of '\0' removes them instead.
+        /// </summary>
+        public static string Replace(this string value, char[] characters, char replacement)
+        {
+            if (value == null) return null;
+            var builder = new StringBuilder(value.Length);
+            foreach (var c in value)
+            {
+                if (Array.IndexOf(characters, c) < 0) builder.Append(c);
+                else if (replacement != '\0') builder.Append(replacement);
+            }
+            return builder.ToString();
+        }
     }
 }
