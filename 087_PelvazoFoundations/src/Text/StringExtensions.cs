@@ -112,5 +112,8 @@ namespace Pelvazo.Text
             }
             return builder.ToString();
         }
+
+        /// <summary>The items' texts joined with <paramref name="separator"/> between them.</summary>
+        public static string Join<T>(this System.Collections.Generic.IEnumerable<T> values, string separator) => string.Join(separator, values);
     }
 }
