@@ -14,6 +14,7 @@ namespace Pelvazo.DataSource.Api.Metadata.Tests
             new() { Key = "UseSsl", Type = MSettingType.Bool, LabelKey = "UseSslLabel" },
             new() { Key = "Port", Type = MSettingType.Int, LabelKey = "PortLabel" },
             new() { Key = "KeyFile", Type = MSettingType.File, LabelKey = "KeyFileLabel" },
+            new() { Key = "notify", Type = MSettingType.Bool, LabelKey = "NotifyLabel" },
         };
 
         private static IDisabledOnCondition Parse(string condition) =>
@@ -41,6 +42,15 @@ namespace Pelvazo.DataSource.Api.Metadata.Tests
             var and = Assert.IsType<AndCondition>(or.RightCondition);
             var @in = Assert.IsType<InCondition>(Assert.IsType<NotCondition>(and.RightCondition).Condition);
             Assert.Equal(new[] { 1L, 2L }, Array.ConvertAll(@in.Values, v => ((Literal)v).Value.AsT0));
+        }
+
+        [Fact]
+        public void A_setting_named_like_a_keyword_prefix_is_read_as_that_setting()
+        {
+            var or = Assert.IsType<OrCondition>(Parse("notify or HasFile"));
+
+            Assert.Equal("notify", Assert.IsType<BooleanSettingReference>(or.LeftCondition).Value);
+            Assert.IsType<HasFileCondition>(or.RightCondition);
         }
 
         [Theory]

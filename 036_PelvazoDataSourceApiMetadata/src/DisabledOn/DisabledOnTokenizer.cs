@@ -8,7 +8,8 @@ namespace Pelvazo.DataSource.Api.Metadata.DisabledOn
 {
     /// <summary>
     /// Turns condition text into tokens. Whitespace is dropped, and matches are tried in the order
-    /// listed.
+    /// listed. A keyword counts only as a whole word, so a setting named "notify" is not read as
+    /// "not" followed by "ify".
     /// </summary>
     public class DisabledOnTokenizer
     {
@@ -24,15 +25,15 @@ namespace Pelvazo.DataSource.Api.Metadata.DisabledOn
                 .Match(Character.EqualTo(','),DisabledOnTokens.Comma)
                 .Match(Span.EqualTo("=="),DisabledOnTokens.Equal)
                 .Match(Span.EqualTo("!="),DisabledOnTokens.NotEqual)
-                .Match(Span.EqualTo("not"),DisabledOnTokens.Not)
-                .Match(Span.EqualTo("in"),DisabledOnTokens.In)
-                .Match(Span.EqualTo("and"),DisabledOnTokens.And)
-                .Match(Span.EqualTo("or"),DisabledOnTokens.Or)
-                .Match(Span.EqualTo("True"),DisabledOnTokens.True)
-                .Match(Span.EqualTo("False"),DisabledOnTokens.False). 
+                .Match(Span.EqualTo("not"),DisabledOnTokens.Not, requireDelimiters: true)
+                .Match(Span.EqualTo("in"),DisabledOnTokens.In, requireDelimiters: true)
+                .Match(Span.EqualTo("and"),DisabledOnTokens.And, requireDelimiters: true)
+                .Match(Span.EqualTo("or"),DisabledOnTokens.Or, requireDelimiters: true)
+                .Match(Span.EqualTo("True"),DisabledOnTokens.True, requireDelimiters: true)
+                .Match(Span.EqualTo("False"),DisabledOnTokens.False, requireDelimiters: true). 
                 Match(Span.EqualTo("."),DisabledOnTokens.Dot)
-                .Match(Span.EqualTo("HasFile"),DisabledOnTokens.HasFile)
-                .Match(Span.EqualTo("HasGateway"),DisabledOnTokens.HasGateway)
+                .Match(Span.EqualTo("HasFile"),DisabledOnTokens.HasFile, requireDelimiters: true)
+                .Match(Span.EqualTo("HasGateway"),DisabledOnTokens.HasGateway, requireDelimiters: true)
                 .Match(Numerics.Integer, DisabledOnTokens.Integer)
                 .Match(QuotedString.SqlStyle.Or(QuotedString.CStyle),DisabledOnTokens.String)
                 .Match(Identifier.CStyle, DisabledOnTokens.Identifier, requireDelimiters: true)
