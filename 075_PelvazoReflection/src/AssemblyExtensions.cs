@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 
@@ -50,6 +51,22 @@ namespace Pelvazo.Reflection
 
             var file = Path.Combine(directory, string.Join(".", nameParts.Skip(used)));
             return File.Exists(file) ? file : null;
+        }
+
+        /// <summary>
+        /// The assembly's types that load; types whose dependencies are missing are left out
+        /// instead of failing the whole call.
+        /// </summary>
+        public static IEnumerable<Type> GetTypesSafe(this Assembly assembly)
+        {
+            try
+            {
+                return assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                return e.Types.Where(t => t != null);
+            }
         }
     }
 }
