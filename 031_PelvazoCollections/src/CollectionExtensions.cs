@@ -525,10 +525,7 @@ namespace Pelvazo.Collections
             new HashSet<TKey>(source.Select(selector), comparer);
 
         [Pure]
-        public static IReadOnlyList<T> ToReadOnlyList<T>(this IEnumerable<T> source) => source.ToList().AsReadOnly();
-
-        [Pure]
-        public static IReadOnlyList<T> ToReadOnly<T>(this IEnumerable<T> source) => source.ToReadOnlyList();
+        public static IReadOnlyList<T> ToReadOnly<T>(this IEnumerable<T> source) => source.ToList().AsReadOnly();
 
         /// <summary>A copy of the items, so the source may change while the copy is enumerated.</summary>
         [Pure]

@@ -408,6 +408,13 @@ namespace Pelvazo.Collections
             return maybe.SelectMaybe(bind);
         }
 
+        /// <summary>The items select gives for the value; none when the maybe is empty.</summary>
+        [Pure]
+        public static IEnumerable<TResult> Using<T, TResult>(this Maybe<T> maybe, Func<T, IEnumerable<TResult>> select)
+        {
+            return maybe.SelectMany(select);
+        }
+
         [Pure]
         public static Maybe<T> Where<T>(this Maybe<T> maybe, [InstantHandle] Func<T, bool> predicate)
         {
