@@ -38,13 +38,6 @@ namespace Pelvazo.Text
             }
         }
 
-        /// <summary>The texts of the items (<see cref="object.ToString"/>), joined with the separator.</summary>
-        public static string Join<T>(this IEnumerable<T> items, string separator) => string.Join(separator, items);
-
-        /// <summary>The texts <paramref name="select"/> gives for the items, joined with the separator.</summary>
-        public static string Join<T>(this IEnumerable<T> items, string separator, Func<T, string> select)
-            => string.Join(separator, items.Select(select));
-
         public static bool IsNullOrEmpty(this string value) => string.IsNullOrEmpty(value);
 
         public static bool IsNotEmpty(this string value) => !string.IsNullOrEmpty(value);
@@ -107,6 +100,7 @@ namespace Pelvazo.Text
                 builder.Append(invalid.Contains(c) || c < 32 ? '_' : c);
             return builder.ToString();
         }
+
         /// <summary>
         /// Replaces every occurrence of any of <paramref name="characters"/> with
         /// <paramref name="replacement"/>; a replacement of '\0' removes them instead.
