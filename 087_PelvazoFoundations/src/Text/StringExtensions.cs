@@ -72,6 +72,9 @@ namespace Pelvazo.Text
         /// <summary>Puts <paramref name="surround"/> before and after the text.</summary>
         public static string SurroundWith(this string value, string surround) => surround + value + surround;
 
+        /// <summary>Puts <paramref name="prefix"/> before and <paramref name="suffix"/> after the text.</summary>
+        public static string SurroundWith(this string value, string prefix, string suffix) => prefix + value + suffix;
+
         /// <summary>The first <paramref name="maxLength"/> characters; a shorter text (or null) is returned as it is.</summary>
         public static string Truncate(this string value, int maxLength)
         {
@@ -101,6 +104,21 @@ namespace Pelvazo.Text
             return builder.ToString();
         }
     
+        /// <summary>The parts of the text between the occurrences of <paramref name="separator"/>, empty parts included.</summary>
+        public static string[] Split(this string value, string separator)
+            => value.Split(new[] { separator }, StringSplitOptions.None);
+
+        /// <summary>Replaces each match of <paramref name="regex"/> with <paramref name="replacement"/>.</summary>
+        public static string Replace(this string value, Regex regex, string replacement) => regex.Replace(value, replacement);
+
+        /// <summary>Appends each of the values' texts in turn.</summary>
+        public static StringBuilder Append(this StringBuilder builder, params object[] values)
+        {
+            foreach (var value in values)
+                builder.Append(value);
+            return builder;
+        }
+
         /// <summary>The values' texts (empty for null values) with <paramref name="separator"/> between them.</summary>
         public static string Join<T>(this IEnumerable<T> values, string separator = "")
             => string.Join(separator, values.Select(v => v?.ToString() ?? string.Empty));
