@@ -9,7 +9,8 @@ using Serilog;
 namespace Pelvazo.Utilities
 {
     /// <summary>
-    /// Builds retry strategies and runs operations under them. Configure.Retry retries every error
+    /// Builds retry strategies and runs operations under them. Plain static methods, so "using
+    /// static" imports them as simple names; RetryStrategyExtensions offers them for chaining. Configure.Retry retries every error
     /// at once and for ever; each further call wraps the strategy so far with one more rule, e.g.
     /// Configure.Retry.On&lt;IOException&gt;().Delay(TimeSpan.FromSeconds(1), delayer).GiveUpAfter(3).
     /// </summary>
@@ -21,28 +22,28 @@ namespace Pelvazo.Utilities
         // Which exceptions are retried; any other exception is thrown at once.
         //
 
-        public static IRetryStrategy When(this IRetryStrategy strategy, Func<Exception, bool> isRetryable) =>
+        public static IRetryStrategy When(IRetryStrategy strategy, Func<Exception, bool> isRetryable) =>
             Decorate(strategy, (inner, exception) => isRetryable(exception) ? inner.HandleError(exception) : RetryDelay.GiveUp(exception));
 
-        public static IRetryStrategy When<TException>(this IRetryStrategy strategy, Func<TException, bool> isRetryable) where TException : Exception =>
+        public static IRetryStrategy When<TException>(IRetryStrategy strategy, Func<TException, bool> isRetryable) where TException : Exception =>
             strategy.When(exception => exception is TException typed && isRetryable(typed));
 
         /// <summary>Exceptions matching condition are retried as configure sets up; the rest as further ElseWhen/Else clauses say.</summary>
-        public static IConditionalRetryStrategy When(this IRetryStrategy strategy, Func<Exception, bool> condition, Func<IRetryStrategy, IRetryStrategy> configure) =>
+        public static IConditionalRetryStrategy When(IRetryStrategy strategy, Func<Exception, bool> condition, Func<IRetryStrategy, IRetryStrategy> configure) =>
             new ConditionalRetryStrategy(strategy, condition, configure);
 
         /// <summary>Exceptions that no clause matched are thrown at once.</summary>
-        public static IRetryStrategy ElseThrow(this IConditionalRetryStrategy strategy) =>
+        public static IRetryStrategy ElseThrow(IConditionalRetryStrategy strategy) =>
             strategy.Else(retry => retry.When(_ => false));
 
-        public static IRetryStrategy On<TException>(this IRetryStrategy strategy) where TException : Exception =>
+        public static IRetryStrategy On<TException>(IRetryStrategy strategy) where TException : Exception =>
             strategy.When(exception => exception is TException);
 
-        public static IRetryStrategy On<TException1, TException2>(this IRetryStrategy strategy)
+        public static IRetryStrategy On<TException1, TException2>(IRetryStrategy strategy)
             where TException1 : Exception where TException2 : Exception =>
             strategy.When(exception => exception is TException1 || exception is TException2);
 
-        public static IRetryStrategy On<TException1, TException2, TException3>(this IRetryStrategy strategy)
+        public static IRetryStrategy On<TException1, TException2, TException3>(IRetryStrategy strategy)
             where TException1 : Exception where TException2 : Exception where TException3 : Exception =>
             strategy.When(exception => exception is TException1 || exception is TException2 || exception is TException3);
 
@@ -50,14 +51,14 @@ namespace Pelvazo.Utilities
         // How long to wait before retrying.
         //
 
-        public static IRetryStrategy Delay(this IRetryStrategy strategy, TimeSpan delay, IDelayer delayer) =>
+        public static IRetryStrategy Delay(IRetryStrategy strategy, TimeSpan delay, IDelayer delayer) =>
             strategy.Delay(_ => delay, delayer);
 
-        public static IRetryStrategy Delay(this IRetryStrategy strategy, Func<Exception, TimeSpan> delay, IDelayer delayer) =>
+        public static IRetryStrategy Delay(IRetryStrategy strategy, Func<Exception, TimeSpan> delay, IDelayer delayer) =>
             Decorate(strategy, (inner, exception) => Retrying(inner.HandleError(exception), () => RetryDelay.After(delay(exception), delayer)));
 
         /// <summary>Waits initialDelay before the first retry, and factor times longer before each further one.</summary>
-        public static IRetryStrategy DelayExponentially(this IRetryStrategy strategy, TimeSpan initialDelay, double factor, IDelayer delayer) =>
+        public static IRetryStrategy DelayExponentially(IRetryStrategy strategy, TimeSpan initialDelay, double factor, IDelayer delayer) =>
             Decorate(strategy, () =>
             {
                 var retries = 0;
@@ -66,7 +67,7 @@ namespace Pelvazo.Utilities
             });
 
         /// <summary>Caps the delay chosen so far at maximumDelay.</summary>
-        public static IRetryStrategy UpTo(this IRetryStrategy strategy, TimeSpan maximumDelay, IDelayer delayer) =>
+        public static IRetryStrategy UpTo(IRetryStrategy strategy, TimeSpan maximumDelay, IDelayer delayer) =>
             Decorate(strategy, (inner, exception) =>
             {
                 var decision = inner.HandleError(exception);
@@ -78,15 +79,15 @@ namespace Pelvazo.Utilities
         //
 
         /// <summary>Gives up at the attempts-th failure, throwing an AggregateException of every failure.</summary>
-        public static IRetryStrategy GiveUpAfter(this IRetryStrategy strategy, int attempts) =>
+        public static IRetryStrategy GiveUpAfter(IRetryStrategy strategy, int attempts) =>
             GiveUpAfterFailures(strategy, attempts, operation => new AggregateException(operation.Exceptions));
 
         /// <summary>Gives up at the attempts-th failure, throwing that last exception.</summary>
-        public static IRetryStrategy GiveUpAndThrowLastAfter(this IRetryStrategy strategy, int attempts) =>
+        public static IRetryStrategy GiveUpAndThrowLastAfter(IRetryStrategy strategy, int attempts) =>
             GiveUpAfterFailures(strategy, attempts, operation => operation.Exceptions.Last());
 
         /// <summary>Gives up at the first failure once duration has passed since the run began, throwing an AggregateException of every failure.</summary>
-        public static IRetryStrategy GiveUpAfter(this IRetryStrategy strategy, TimeSpan duration, IDelayer delayer) =>
+        public static IRetryStrategy GiveUpAfter(IRetryStrategy strategy, TimeSpan duration, IDelayer delayer) =>
             new DecoratingStrategy(strategy, inner =>
             {
                 var timeUp = delayer.DelayCancellation(duration);
@@ -100,7 +101,7 @@ namespace Pelvazo.Utilities
             });
 
         /// <summary>The run stops with OperationCanceledException once cancellationToken is cancelled.</summary>
-        public static IRetryStrategy CancelOn(this IRetryStrategy strategy, CancellationToken cancellationToken) =>
+        public static IRetryStrategy CancelOn(IRetryStrategy strategy, CancellationToken cancellationToken) =>
             new DecoratingStrategy(strategy, inner =>
             {
                 var linked = CancellationTokenSource.CreateLinkedTokenSource(inner.Cancellation, cancellationToken);
@@ -112,7 +113,7 @@ namespace Pelvazo.Utilities
         //
 
         /// <summary>Logs each failure this rule sees, and giving up.</summary>
-        public static IRetryStrategy LogTo(this IRetryStrategy strategy, ILogger logger) =>
+        public static IRetryStrategy LogTo(IRetryStrategy strategy, ILogger logger) =>
             Decorate(strategy, () =>
             {
                 var attempt = 0;
@@ -129,7 +130,7 @@ namespace Pelvazo.Utilities
             });
 
         /// <summary>onRetry gets the exception, the delay before the retry and the number of the failed attempt.</summary>
-        public static IRetryStrategy OnRetry(this IRetryStrategy strategy, Action<Exception, TimeSpan, int> onRetry) =>
+        public static IRetryStrategy OnRetry(IRetryStrategy strategy, Action<Exception, TimeSpan, int> onRetry) =>
             Decorate(strategy, () =>
             {
                 var attempt = 0;
@@ -147,7 +148,7 @@ namespace Pelvazo.Utilities
         // Running.
         //
 
-        public static T Run<T>(this IRetryStrategy strategy, [InstantHandle] Func<CancellationToken, T> action)
+        public static T Run<T>(IRetryStrategy strategy, [InstantHandle] Func<CancellationToken, T> action)
         {
             using var operation = strategy.CreateOperation();
             while (true)
@@ -166,14 +167,14 @@ namespace Pelvazo.Utilities
             }
         }
 
-        public static void Run(this IRetryStrategy strategy, [InstantHandle] Action<CancellationToken> action) =>
+        public static void Run(IRetryStrategy strategy, [InstantHandle] Action<CancellationToken> action) =>
             strategy.Run(cancellationToken =>
             {
                 action(cancellationToken);
                 return 0;
             });
 
-        public static async Task<T> Run<T>(this IRetryStrategy strategy, [InstantHandle(RequireAwait = true)] Func<CancellationToken, Task<T>> action)
+        public static async Task<T> Run<T>(IRetryStrategy strategy, [InstantHandle(RequireAwait = true)] Func<CancellationToken, Task<T>> action)
         {
             using var operation = strategy.CreateOperation();
             while (true)
@@ -195,7 +196,7 @@ namespace Pelvazo.Utilities
             }
         }
 
-        public static Task Run(this IRetryStrategy strategy, [InstantHandle(RequireAwait = true)] Func<CancellationToken, Task> action) =>
+        public static Task Run(IRetryStrategy strategy, [InstantHandle(RequireAwait = true)] Func<CancellationToken, Task> action) =>
             strategy.Run(async cancellationToken =>
             {
                 await action(cancellationToken).ConfigureAwait(false);
@@ -297,5 +298,75 @@ namespace Pelvazo.Utilities
                 _inner.Dispose();
             }
         }
+    }
+
+    /// <summary>
+    /// The builder steps of Configure as extension methods, for chaining:
+    /// Configure.Retry.On&lt;IOException&gt;().GiveUpAfter(3).Run(...).
+    /// </summary>
+    public static class RetryStrategyExtensions
+    {
+        public static IRetryStrategy When(this IRetryStrategy strategy, Func<Exception, bool> isRetryable) =>
+            Configure.When(strategy, isRetryable);
+
+        public static IRetryStrategy When<TException>(this IRetryStrategy strategy, Func<TException, bool> isRetryable) where TException : Exception =>
+            Configure.When<TException>(strategy, isRetryable);
+
+        public static IConditionalRetryStrategy When(this IRetryStrategy strategy, Func<Exception, bool> condition, Func<IRetryStrategy, IRetryStrategy> configure) =>
+            Configure.When(strategy, condition, configure);
+
+        public static IRetryStrategy ElseThrow(this IConditionalRetryStrategy strategy) =>
+            Configure.ElseThrow(strategy);
+
+        public static IRetryStrategy On<TException>(this IRetryStrategy strategy) where TException : Exception =>
+            Configure.On<TException>(strategy);
+
+        public static IRetryStrategy On<TException1, TException2>(this IRetryStrategy strategy) where TException1 : Exception where TException2 : Exception =>
+            Configure.On<TException1, TException2>(strategy);
+
+        public static IRetryStrategy On<TException1, TException2, TException3>(this IRetryStrategy strategy) where TException1 : Exception where TException2 : Exception where TException3 : Exception =>
+            Configure.On<TException1, TException2, TException3>(strategy);
+
+        public static IRetryStrategy Delay(this IRetryStrategy strategy, TimeSpan delay, IDelayer delayer) =>
+            Configure.Delay(strategy, delay, delayer);
+
+        public static IRetryStrategy Delay(this IRetryStrategy strategy, Func<Exception, TimeSpan> delay, IDelayer delayer) =>
+            Configure.Delay(strategy, delay, delayer);
+
+        public static IRetryStrategy DelayExponentially(this IRetryStrategy strategy, TimeSpan initialDelay, double factor, IDelayer delayer) =>
+            Configure.DelayExponentially(strategy, initialDelay, factor, delayer);
+
+        public static IRetryStrategy UpTo(this IRetryStrategy strategy, TimeSpan maximumDelay, IDelayer delayer) =>
+            Configure.UpTo(strategy, maximumDelay, delayer);
+
+        public static IRetryStrategy GiveUpAfter(this IRetryStrategy strategy, int attempts) =>
+            Configure.GiveUpAfter(strategy, attempts);
+
+        public static IRetryStrategy GiveUpAndThrowLastAfter(this IRetryStrategy strategy, int attempts) =>
+            Configure.GiveUpAndThrowLastAfter(strategy, attempts);
+
+        public static IRetryStrategy GiveUpAfter(this IRetryStrategy strategy, TimeSpan duration, IDelayer delayer) =>
+            Configure.GiveUpAfter(strategy, duration, delayer);
+
+        public static IRetryStrategy CancelOn(this IRetryStrategy strategy, CancellationToken cancellationToken) =>
+            Configure.CancelOn(strategy, cancellationToken);
+
+        public static IRetryStrategy LogTo(this IRetryStrategy strategy, ILogger logger) =>
+            Configure.LogTo(strategy, logger);
+
+        public static IRetryStrategy OnRetry(this IRetryStrategy strategy, Action<Exception, TimeSpan, int> onRetry) =>
+            Configure.OnRetry(strategy, onRetry);
+
+        public static T Run<T>(this IRetryStrategy strategy, Func<CancellationToken, T> action) =>
+            Configure.Run<T>(strategy, action);
+
+        public static void Run(this IRetryStrategy strategy, Action<CancellationToken> action) =>
+            Configure.Run(strategy, action);
+
+        public static Task<T> Run<T>(this IRetryStrategy strategy, Func<CancellationToken, Task<T>> action) =>
+            Configure.Run<T>(strategy, action);
+
+        public static Task Run(this IRetryStrategy strategy, Func<CancellationToken, Task> action) =>
+            Configure.Run(strategy, action);
     }
 }

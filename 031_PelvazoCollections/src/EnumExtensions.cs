@@ -1,0 +1,27 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Pelvazo.Attributes;
+
+namespace Pelvazo.Collections
+{
+    public static class EnumExtensions
+    {
+        /// <summary>Every value TEnum declares, in declaration order of their numbers.</summary>
+        [Pure]
+        public static IEnumerable<TEnum> AllEnumValuesAsT<TEnum>() where TEnum : struct =>
+            Enum.GetValues(typeof(TEnum)).Cast<TEnum>();
+
+        /// <summary>
+        /// The TTarget value whose name is value's text, e.g. between a domain enum and its
+        /// serialization twin. Throws ArgumentException when TTarget has no such name.
+        /// </summary>
+        [Pure]
+        public static TTarget ConvertByText<TSource, TTarget>(this TSource value) where TTarget : struct =>
+            (TTarget)Enum.Parse(typeof(TTarget), value!.ToString());
+
+        /// <summary>Parses a value's name (case-sensitive) or number text.</summary>
+        public static bool TryParseEnum<TEnum>(string text, out TEnum value) where TEnum : struct =>
+            Enum.TryParse(text, false, out value);
+    }
+}
