@@ -203,9 +203,13 @@ namespace ObmeDor.SqlGraph
     [DebuggerDisplay("ST_IncLoad - {BaseTable}")]
     public class SourceIncrementalLoadTempTable : Equatable<SourceIncrementalLoadTempTable>, ITableId
     {
-        public SourceIncrementalLoadTempTable(ISourceMaterializedTableId baseTable)
+        /// <summary>
+        /// The loaders hand the staging table on as a plain table id; it is always a source
+        /// materialized one.
+        /// </summary>
+        public SourceIncrementalLoadTempTable(ITableId baseTable)
         {
-            BaseTable = baseTable;
+            BaseTable = (ISourceMaterializedTableId)baseTable;
         }
 
         public ISourceMaterializedTableId BaseTable { get; }
@@ -237,9 +241,13 @@ namespace ObmeDor.SqlGraph
     [DebuggerDisplay("ST_IncDel - {BaseTable}")]
     public class SourceDeletesTempTable : Equatable<SourceDeletesTempTable>, ITableId
     {
-        public SourceDeletesTempTable(ISourceMaterializedTableId baseTable)
+        /// <summary>
+        /// The loaders hand the staging table on as a plain table id; it is always a source
+        /// materialized one.
+        /// </summary>
+        public SourceDeletesTempTable(ITableId baseTable)
         {
-            BaseTable = baseTable;
+            BaseTable = (ISourceMaterializedTableId)baseTable;
         }
 
         public ISourceMaterializedTableId BaseTable { get; }

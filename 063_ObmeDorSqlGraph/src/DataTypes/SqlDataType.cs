@@ -59,7 +59,7 @@ public abstract record SqlDataType
     /// </summary>
     private static SqlDataType[] CompatibleDataTypes(SqlDataType type)
     {
-        return type.Match(
+        return type.Match<SqlDataType[]>(
             integerDataType => [integerDataType, new SqlDecimalDataType(), integerDataType.ToStringDataType()],
             stringDataType => [stringDataType],
             dateTimeDataType => [dateTimeDataType, dateTimeDataType.ToStringDataType()],

@@ -1,6 +1,6 @@
 namespace ObmeDor.SqlGraph.Expressions;
 
-using Collections;
+using Pelvazo.Collections;
 using DataTypes;
 
 public class QConcat : IExpression {
@@ -16,7 +16,13 @@ public class QConcat : IExpression {
     }
 
 
-    public void AddPart(IExpression part) => _partsToConcat.Add(part);
+    /// <summary>
+    /// Returns this concatenation, so parts can be added in a chain.
+    /// </summary>
+    public QConcat AddPart(IExpression part) {
+        _partsToConcat.Add(part);
+        return this;
+    }
 
     /// <summary>
     /// Removes only the first occurrence of a part added more than once.
