@@ -1,10 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Autofac.AttributeExtensions.Attributes;
-using ObmeDor.GrammarParsing.Parsing.Data;
-using ObmeDor.GrammarParsing.Parsing.Parser;
-using ObmeDor.GrammarParsing.Utilities;
+using Autofac.AttributeExtensions;
+using Irony.Parsing;
+using Irony;
 using ObmeDor.SqlParser.Grammar;
 
 namespace ObmeDor.SqlParser

@@ -1,12 +1,9 @@
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Runtime.Versioning;
-using ObmeDor.GrammarParsing.Ast;
-using ObmeDor.GrammarParsing.Parsing.Grammar;
-using ObmeDor.GrammarParsing.Parsing.Parser;
-using ObmeDor.GrammarParsing.Parsing.Scanner;
-using ObmeDor.GrammarParsing.Parsing.Terminals;
-using ObmeDor.GrammarParsing.Utilities;
+using Irony.Ast;
+using Irony.Parsing;
+using Irony;
 using ObmeDor.SqlParser.Grammar;
 using ObmeDor.SqlParser.SyntaxTree;
 

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using ObmeDor.GrammarParsing.Parsing.Grammar;
-using ObmeDor.GrammarParsing.Parsing.Parser;
-using ObmeDor.GrammarParsing.Parsing.Scanner;
-using ObmeDor.GrammarParsing.Utilities;
+using Irony.Parsing;
+using Irony;
 
 namespace ObmeDor.SqlParser;
 

@@ -1,10 +1,8 @@
 using System;
 using System.Runtime.CompilerServices;
-using Autofac.AttributeExtensions.Attributes;
-using ObmeDor.GrammarParsing.Parsing.Data;
-using ObmeDor.GrammarParsing.Parsing.Grammar;
-using ObmeDor.GrammarParsing.Utilities;
-using ObmeDor.SqlParser.AttributeRepositories;
+using Autofac.AttributeExtensions;
+using Irony.Parsing;
+using Irony;
 using ObmeDor.SqlParser.Grammar;
 
 namespace ObmeDor.SqlParser

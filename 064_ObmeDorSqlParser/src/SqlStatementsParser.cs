@@ -1,9 +1,7 @@
 using System.Collections.Concurrent;
 using System.Runtime.CompilerServices;
-using ObmeDor.GrammarParsing.Parsing.Data;
-using ObmeDor.GrammarParsing.Parsing.Parser;
-using ObmeDor.GrammarParsing.Utilities;
-using ObmeDor.SqlParser.AttributeRepositories;
+using Irony.Parsing;
+using Irony;
 using ObmeDor.SqlParser.Grammar;
 using ObmeDor.SqlParser.SyntaxTree;
 

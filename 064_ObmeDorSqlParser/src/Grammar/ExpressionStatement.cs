@@ -1,6 +1,4 @@
-using ObmeDor.GrammarParsing.Parsing.Grammar;
-using ObmeDor.GrammarParsing.Parsing.Parser.SpecialActionsHints;
-using ObmeDor.GrammarParsing.Parsing.Terminals;
+using Irony.Parsing;
 using ObmeDor.SqlParser.SyntaxTree;
 using ObmeDor.SqlParser.SyntaxTree.ExpressionNodes;
 
@@ -186,7 +184,18 @@ namespace ObmeDor.SqlParser.Grammar
 			var lastValue = _grammarPartsFactory.GetTerm("LAST_VALUE");
 			// The reduce hint makes a prefix operator apply to the nearest operand first, so "-a +
 			// b" reads as "(-a) + b" rather than "-(a + b)".
-			placeholderUnaryExpr.Rule = (not | plus | minus | tilde) + ExpressionOrColumnName +
+			// Groups of keywords and operators are ignored non-terminals: the parser counts an
+			// unnamed group as a child node of its own, which a transient rule may not have beside
+			// its one real child.
+			var unaryOperator = _grammarPartsFactory.CreateIgnoredNonTerminal("unaryOperator");
+			unaryOperator.Rule = not | plus | minus | tilde;
+			var notOpt = _grammarPartsFactory.CreateIgnoredNonTerminal("notOpt");
+			notOpt.Rule = not | _grammarPartsFactory.Empty;
+			var sortOrderOpt = _grammarPartsFactory.CreateIgnoredNonTerminal("sortOrderOpt");
+			sortOrderOpt.Rule = _grammarPartsFactory.Empty | asc | desc;
+			var distinctOpt = _grammarPartsFactory.CreateIgnoredNonTerminal("distinctOpt");
+			distinctOpt.Rule = distinct | _grammarPartsFactory.Empty;
+			placeholderUnaryExpr.Rule = unaryOperator + ExpressionOrColumnName +
 			                    new PreferredActionHint(PreferredActionType.Reduce);
 			placeholderBinaryExpr.Rule = ExpressionOrColumnName + placeholderBinaryOperator + ExpressionOrColumnName;
 			placeholderBinaryOperator.Rule = arithmeticBinaryOperators;
@@ -199,7 +208,7 @@ namespace ObmeDor.SqlParser.Grammar
 			// At least one WHEN branch is required, and branches are not separated by commas.
 			placeholderCaseList.Rule = _grammarPartsFactory.DefinePlusRule(placeholderCaseList, null, placeholderCaseExprSpecification);
 			placeholderCaseExprSpecification.Rule = when + ExpressionOrColumnName + then + ExpressionOrColumnName;
-			placeholderIsNull.Rule = ExpressionOrColumnName + is_ + (not | _grammarPartsFactory.Empty) + null_;
+			placeholderIsNull.Rule = ExpressionOrColumnName + is_ + notOpt + null_;
 			placeholderCastExpr.Rule =
 				cast + _grammarPartsFactory.OpenParen +
 				ExpressionOrColumnName + as_ +
@@ -239,7 +248,7 @@ namespace ObmeDor.SqlParser.Grammar
 			placeholderPartitionByOpt.Rule = partition + by + placeholderExprList | _grammarPartsFactory.Empty;	
 			OrderClause.Rule = order + by + placeholderOrderList;
 			placeholderOrderList.Rule = _grammarPartsFactory.DefinePlusRule(placeholderOrderList, _grammarPartsFactory.Comma, placeholderOrderMember);
-			placeholderOrderMember.Rule = ExpressionOrColumnName + (_grammarPartsFactory.Empty | asc | desc);
+			placeholderOrderMember.Rule = ExpressionOrColumnName + sortOrderOpt;
 			FunctionCall.Rule = funName + _grammarPartsFactory.OpenParen + funArgs + _grammarPartsFactory.CloseParen;
 			// A function name may be qualified once, as in "dbo.fn(x)"; deeper qualification is
 			// not accepted.
@@ -255,7 +264,7 @@ namespace ObmeDor.SqlParser.Grammar
 			// single operand.
 			placeholderCountDefinition.Rule =
 				star |
-				((distinct | _grammarPartsFactory.Empty)
+				(distinctOpt
 				 + 
 				 ExpressionOrColumnName);
 			// The IN list may hold either expressions or a full SELECT, for example "x IN (1, 2)"

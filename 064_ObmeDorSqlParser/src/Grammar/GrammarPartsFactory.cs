@@ -1,12 +1,10 @@
-using ObmeDor.GrammarParsing.Ast;
-using ObmeDor.GrammarParsing.Parsing.Grammar;
-using ObmeDor.GrammarParsing.Parsing.Parser;
-using ObmeDor.GrammarParsing.Parsing.Terminals;
+using Irony.Ast;
+using Irony.Parsing;
 using ObmeDor.SqlParser.SyntaxTree;
 
 namespace ObmeDor.SqlParser.Grammar
 {
-	using Grammar = global::ObmeDor.GrammarParsing.Parsing.Grammar.Grammar;
+	using Grammar = global::Irony.Parsing.Grammar;
 
 	/// <summary>
 	/// Builds the shared terminals once per grammar and registers keywords, punctuation and
@@ -46,6 +44,7 @@ namespace ObmeDor.SqlParser.Grammar
 		public NumberLiteral HexNumber { get; private set; }
 		public StringLiteral StringLiteral { get; private set; }
 		public Terminal Empty => _targetGrammar.Empty;
+		public Grammar TargetGrammar => _targetGrammar;
 		public TypeName TypeName { get; private set; }
 		public NamedNonTerminalBase Identifier { get; private set; }
 		public Terminal Comma { get; private set; }

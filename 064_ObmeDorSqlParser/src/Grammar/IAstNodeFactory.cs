@@ -1,4 +1,4 @@
-using ObmeDor.GrammarParsing.Parsing.Parser;
+using Irony.Parsing;
 
 namespace ObmeDor.SqlParser.Grammar;
 

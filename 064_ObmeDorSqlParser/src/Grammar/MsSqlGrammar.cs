@@ -1,26 +1,23 @@
 using System;
 using System.Collections.Generic;
-using ObmeDor.GrammarParsing.Parsing.Grammar;
-using ObmeDor.GrammarParsing.Parsing.Terminals;
+using Irony.Parsing;
 using ObmeDor.SqlParser.SyntaxTree;
 using ObmeDor.SqlParser.SyntaxTree.ExpressionNodes;
 
 namespace ObmeDor.SqlParser.Grammar
 {
-    public class MsSqlGrammar : ObmeDor.GrammarParsing.Parsing.Grammar.Grammar
+    public class MsSqlGrammar : Irony.Parsing.Grammar
     {
         private readonly bool _allowUnparsedPipelineTokens;
         private readonly IEnumerable<string> _pelvazoTableNames;
-        private readonly Lazy<NonTerminal> _root;
 
-        public MsSqlGrammar(bool allowUnparsedPipelineTokens, IEnumerable<string> pelvazoTableNames)
+        public MsSqlGrammar(bool allowUnparsedPipelineTokens, params string[] pelvazoTableNames)
             : base(false)
         {
             _allowUnparsedPipelineTokens = allowUnparsedPipelineTokens;
             _pelvazoTableNames = pelvazoTableNames;
-            // The rule graph is built on the first read of Root, so Expression stays null until
-            // then.
-            _root = new Lazy<NonTerminal>(CreateRoot);
+            // The parser reads Root as a field, so the rule graph is built here.
+            Root = CreateRoot();
         }
 
         private NonTerminal CreateRoot()
@@ -87,10 +84,32 @@ namespace ObmeDor.SqlParser.Grammar
 
             // The star rule lets the WITH list be empty; the trailing semicolon is optional.
             rootNonTerminal.Rule = withStatementsList + queryStatement + (Empty | grammarPartsFactory.GetPunctuationTerm(";"));
+
+            // The named parts define their rules only now that all of them exist.
+            NamedNonTerminalBase[] namedParts = [grammarPartsFactory.TypeName, grammarPartsFactory.Identifier, tableName, columnName, expressionStatement, selectStatement];
+            foreach (var namedPart in namedParts)
+            {
+                namedPart.DefineRule();
+            }
+
             return rootNonTerminal;
         }
-
-        public override NonTerminal Root => _root.Value;
         public NonTerminal Expression { get; private set; }
+
+        /// <summary>
+        /// Only the terms given a node type (or creator) make syntax tree nodes; the parser otherwise
+        /// asks for a node of every term, so the others are marked to make none.
+        /// </summary>
+        public override void OnGrammarDataConstructed(LanguageData language)
+        {
+            base.OnGrammarDataConstructed(language);
+            foreach (var term in language.GrammarData.Terminals.Cast<BnfTerm>().Concat(language.GrammarData.NonTerminals))
+            {
+                if (term.AstConfig.NodeType == null && term.AstConfig.NodeCreator == null)
+                {
+                    term.SetFlag(TermFlags.NoAstNode);
+                }
+            }
+        }
     }
 }

@@ -1,5 +1,5 @@
 using System;
-using ObmeDor.GrammarParsing.Parsing.Grammar;
+using Irony.Parsing;
 
 namespace ObmeDor.SqlParser.Grammar
 {
@@ -17,13 +17,13 @@ namespace ObmeDor.SqlParser.Grammar
             _rule = new Lazy<BnfExpression>(StatementDefinition);
         }
 
-        public override BnfExpression Rule
+        /// <summary>
+        /// The parser reads Rule as a field, so the grammar sets it from StatementDefinition once
+        /// all its parts exist; the rule always comes from StatementDefinition.
+        /// </summary>
+        public void DefineRule()
         {
-            get => _rule.Value;
-            // Assignments are dropped on purpose; the rule always comes from StatementDefinition.
-            set
-            {
-            }
+            Rule = _rule.Value;
         }
     }
 }

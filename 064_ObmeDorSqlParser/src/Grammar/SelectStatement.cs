@@ -1,6 +1,5 @@
-using Autofac.AttributeExtensions.Attributes;
-using ObmeDor.GrammarParsing.Parsing.Grammar;
-using ObmeDor.GrammarParsing.Parsing.Terminals;
+using Autofac.AttributeExtensions;
+using Irony.Parsing;
 using ObmeDor.SqlParser.SyntaxTree;
 using ObmeDor.SqlParser.SyntaxTree.ExpressionNodes;
 using ObmeDor.SqlParser.SyntaxTree.SelectSourceNodes;
@@ -71,63 +70,73 @@ namespace ObmeDor.SqlParser.Grammar {
 
 			var whereClauseOpt = _parts.CreateNonTerminal<SyntaxTreeNode>("whereClauseOpt");
 			var whereClause = _parts.CreateTransientNonTerminal("whereClause");
-			var selRestrOpt = _parts.CreateNonTerminal(nameof (selRestrOpt));
-			var topStatementOptional = _parts.CreateNonTerminal<SyntaxTreeNode>(nameof(topStatementOptional));
-			var topStatement = _parts.CreateTransientNonTerminal(nameof(topStatement));
-			var topSpecification = _parts.CreateNonTerminal<SyntaxTreeNode>(nameof(topSpecification));
+			var selRestrOpt = _parts.CreateNonTerminal("selRestrOpt");
+			var topStatementOptional = _parts.CreateNonTerminal<SyntaxTreeNode>("topStatementOptional");
+			var topStatement = _parts.CreateTransientNonTerminal("topStatement");
+			var topSpecification = _parts.CreateNonTerminal<SyntaxTreeNode>("topSpecification");
 			var selList = _parts.CreateNonTerminal<SyntaxTreeNode>("selList");
 			var fromOpt = _parts.CreateNonTerminal<SyntaxTreeNode>("fromOpt");
 			var fromTableList = _parts.CreateTransientNonTerminal("fromTableList");
 			var tableSourceList = _parts.CreateNonTerminal<ListSelectSourceNode>("tableSourceList");
 			var tableSource = _parts.CreateTransientNonTerminal("tableSource");
 
-			var groupClauseOpt = _parts.CreateNonTerminal<ExpressionListNode>(nameof(groupClauseOpt));
-			var havingClauseOpt = _parts.CreateTransientNonTerminal(nameof(havingClauseOpt));
-			var expressionList = _parts.CreateNonTerminal<ExpressionListNode>(nameof(expressionList));
+			var groupClauseOpt = _parts.CreateNonTerminal<ExpressionListNode>("groupClauseOpt");
+			var havingClauseOpt = _parts.CreateTransientNonTerminal("havingClauseOpt");
+			var expressionList = _parts.CreateNonTerminal<ExpressionListNode>("expressionList");
 			var orderClauseOpt = _parts.CreateNonTerminal<ExpressionListNode>("orderClauseOpt");
 
-			var columnItem = _parts.CreateTransientNonTerminal(nameof(columnItem));
-			var allSource = _parts.CreateNonTerminal<AllSelectTargetNode>(nameof(allSource));
-			var columnSource = _parts.CreateNonTerminal<ColumnSelectTargetNode>(nameof(columnSource));
-			var expressionSource = _parts.CreateNonTerminal<ExpressionSelectTargetNode>(nameof(expressionSource));
-			var expressionEqualSource= _parts.CreateNonTerminal<ExpressionAssignSelectTargetNode>(nameof(expressionEqualSource));
-			var tableColumnsSource = _parts.CreateNonTerminal<TableSelectTargetNode>(nameof(tableColumnsSource));
-			var aliasName = _parts.CreateTransientNonTerminal(nameof(aliasName));
+			var columnItem = _parts.CreateTransientNonTerminal("columnItem");
+			var allSource = _parts.CreateNonTerminal<AllSelectTargetNode>("allSource");
+			var columnSource = _parts.CreateNonTerminal<ColumnSelectTargetNode>("columnSource");
+			var expressionSource = _parts.CreateNonTerminal<ExpressionSelectTargetNode>("expressionSource");
+			var expressionEqualSource= _parts.CreateNonTerminal<ExpressionAssignSelectTargetNode>("expressionEqualSource");
+			var tableColumnsSource = _parts.CreateNonTerminal<TableSelectTargetNode>("tableColumnsSource");
+			var aliasName = _parts.CreateTransientNonTerminal("aliasName");
 			// Registered under the same name as the transient aliasName, but produces an
 			// IdentifierNode so a quoted string alias becomes an identifier in the tree.
 			var aliasName_literal = _parts.CreateNonTerminal<IdentifierNode>(nameof(aliasName));
 			var aliasDef = _parts.CreateTransientNonTerminal("aliasDefinition");
-			var aliasOpt = _parts.CreateTransientNonTerminal(nameof(aliasOpt));
+			var aliasOpt = _parts.CreateTransientNonTerminal("aliasOpt");
 			var tableAlias = _parts.CreateTransientNonTerminal("tableAliasOpt");
-			var aggregateName = _parts.CreateIgnoredNonTerminal(nameof(aggregateName));
-			var fromTableName = _parts.CreateNonTerminal<TableSelectSourceNode>(nameof(fromTableName));
-			var withOpt = _parts.CreateIgnoredNonTerminal(nameof(withOpt));
-			var tableHintList = _parts.CreateNonTerminal(nameof(tableHintList));
-			var tableHint = _parts.CreateTransientNonTerminal(nameof(tableHint));
-			var functionSource = _parts.CreateNonTerminal<FunctionSelectSourceNode>(nameof(functionSource));
-			var joinTableSource = _parts.CreateNonTerminal<JoinSelectSourceNode>(nameof(joinTableSource));
-			var joinOperator = _parts.CreateIgnoredNonTerminal(nameof(joinOperator));
-			var crossJoinTableSource = _parts.CreateNonTerminal<ListSelectSourceNode>(nameof(crossJoinTableSource));
-			var applyTableSource = _parts.CreateNonTerminal<ApplySelectSourceNode>(nameof(applyTableSource));
-			var pivotTableSource = _parts.CreateNonTerminal<PivotSelectSourceNode>(nameof(pivotTableSource));
-			var pivotColumnList = _parts.CreateNonTerminal<SyntaxTreeNode>(nameof(pivotColumnList));
+			var aggregateName = _parts.CreateIgnoredNonTerminal("aggregateName");
+			var fromTableName = _parts.CreateNonTerminal<TableSelectSourceNode>("fromTableName");
+			var withOpt = _parts.CreateIgnoredNonTerminal("withOpt");
+			var tableHintList = _parts.CreateNonTerminal("tableHintList");
+			var tableHint = _parts.CreateTransientNonTerminal("tableHint");
+			var functionSource = _parts.CreateNonTerminal<FunctionSelectSourceNode>("functionSource");
+			var joinTableSource = _parts.CreateNonTerminal<JoinSelectSourceNode>("joinTableSource");
+			var joinOperator = _parts.CreateIgnoredNonTerminal("joinOperator");
+			var crossJoinTableSource = _parts.CreateNonTerminal<ListSelectSourceNode>("crossJoinTableSource");
+			var applyTableSource = _parts.CreateNonTerminal<ApplySelectSourceNode>("applyTableSource");
+			var pivotTableSource = _parts.CreateNonTerminal<PivotSelectSourceNode>("pivotTableSource");
+			var pivotColumnList = _parts.CreateNonTerminal<SyntaxTreeNode>("pivotColumnList");
 			var pivotDef = _parts.CreateNonTerminal<SyntaxTreeNode>("pivotDefinition");
-			var subQueryTableSource= _parts.CreateNonTerminal<SubQuerySelectSourceNode>(nameof(subQueryTableSource));
+			var subQueryTableSource= _parts.CreateNonTerminal<SubQuerySelectSourceNode>("subQueryTableSource");
+
+			// Optional keywords are grouped in ignored non-terminals: the parser counts an unnamed
+			// group as a child node of its own, which a transient rule may not have beside its one
+			// real child.
+			var asOpt = _parts.CreateIgnoredNonTerminal("asOpt");
+			asOpt.Rule = _parts.Empty | as_;
+			var percentOpt = _parts.CreateIgnoredNonTerminal("percentOpt");
+			percentOpt.Rule = _parts.Empty | percent;
+			var withTiesOpt = _parts.CreateIgnoredNonTerminal("withTiesOpt");
+			withTiesOpt.Rule = _parts.Empty | withTies;
 
 			// Empty is listed first so a column with no alias still matches; AS is optional before
 			// the alias name.
 			aliasOpt.Rule = _parts.Empty
-			               | (_parts.Empty | as_)
+			               | asOpt
 			               + aliasDef;
 
-			aliasDef.Rule = (_parts.Empty | as_) + aliasName;
+			aliasDef.Rule = asOpt + aliasName;
 			aliasName.Rule = _parts.Identifier | aliasName_literal;
 			// The cast is needed because StringLiteral is not typed as Terminal where it is
 			// exposed.
 			aliasName_literal.Rule = (Terminal)_parts.StringLiteral;
 
 			tableAlias.Rule = _parts.Empty
-			                  | (_parts.Empty | as_)
+			                  | asOpt
 			                  + _parts.Identifier;
 
 			string[] compareOps = new string[] {"="};
@@ -147,7 +156,7 @@ namespace ObmeDor.SqlParser.Grammar {
 			topStatementOptional.Rule = _parts.Empty | topStatement;
 			// PERCENT and WITH TIES are independent and each optional, but must appear in that
 			// order.
-			topStatement.Rule = topWord + topSpecification + (_parts.Empty | percent) + (_parts.Empty | withTies);
+			topStatement.Rule = topWord + topSpecification + percentOpt + withTiesOpt;
 			// Only numeric literals are accepted, bare or in parentheses, e.g. "TOP 10" or "TOP
 			// (10)"; expressions are not.
 			topSpecification.Rule = _parts.Number | (_parts.OpenParen + _parts.Number + _parts.CloseParen);

@@ -1,6 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
-using ObmeDor.GrammarParsing.Parsing.Grammar;
-using ObmeDor.GrammarParsing.Parsing.Terminals;
+using Irony.Parsing;
 using ObmeDor.SqlParser.SyntaxTree;
 
 namespace ObmeDor.SqlParser.Grammar;
@@ -34,7 +33,7 @@ public class SqlIdentifier : NamedNonTerminalBase
         quotedSqlIdentifier.AddStartEnd("\"", StringOptions.NoEscapes); //"ident_ifier"
         // Bracketed and double-quoted names produce the same terminal as plain identifiers, so the
         // grammar treats [x], "x" and x alike.
-        quotedSqlIdentifier.SetOutputTerminal(_id);
+        quotedSqlIdentifier.SetOutputTerminal(_grammarPartsFactory.TargetGrammar, _id);
         // Registered apart from the grammar rules, since StatementDefinition never refers to it
         // directly.
         _grammarPartsFactory.RegisterNonGrammarTerminal(quotedSqlIdentifier);

@@ -1,5 +1,5 @@
 using System.Linq;
-using ObmeDor.GrammarParsing.Parsing.Grammar;
+using Irony.Parsing;
 using ObmeDor.SqlParser.SyntaxTree.TableNodes;
 
 namespace ObmeDor.SqlParser.Grammar

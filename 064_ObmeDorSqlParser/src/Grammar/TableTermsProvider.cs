@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using ObmeDor.GrammarParsing.Parsing.Grammar;
-using ObmeDor.GrammarParsing.Parsing.Scanner;
-using ObmeDor.GrammarParsing.Parsing.Terminals;
+using Irony.Parsing;
 using ObmeDor.SqlParser.SyntaxTree.ColumnNameNodes;
 using ObmeDor.SqlParser.SyntaxTree.TableNodes;
 

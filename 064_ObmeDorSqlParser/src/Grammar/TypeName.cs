@@ -1,5 +1,4 @@
-using ObmeDor.GrammarParsing.Parsing.Grammar;
-using ObmeDor.GrammarParsing.Parsing.Terminals;
+using Irony.Parsing;
 
 namespace ObmeDor.SqlParser.Grammar
 {
@@ -33,7 +32,7 @@ namespace ObmeDor.SqlParser.Grammar
 			var bracketedTerm = _grammarPartsFactory.GetTerm("[" + name + "]");
 			// The bracketed form emits the plain terminal, so [int] and int produce the same
 			// output.
-			bracketedTerm.SetOutputTerminal(term);
+			bracketedTerm.SetOutputTerminal(_grammarPartsFactory.TargetGrammar, term);
 			bracketedTerm.SetFlag(TermFlags.IsReservedWord);
 			// The bracketed term is registered apart from the grammar rules, presumably so the
 			// scanner can still recognize it.

@@ -1,5 +1,5 @@
-using ObmeDor.GrammarParsing.Ast;
-using ObmeDor.GrammarParsing.Parsing.Scanner;
+using Irony.Ast;
+using Irony.Parsing;
 
 namespace ObmeDor.SqlParser.SyntaxTree;
 

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
-using ObmeDor.GrammarParsing.Ast;
-using ObmeDor.GrammarParsing.Parsing.Parser;
+using Irony.Ast;
+using Irony.Parsing;
 using ObmeDor.SqlParser.SyntaxTree.SelectSourceNodes;
 
 namespace ObmeDor.SqlParser.SyntaxTree

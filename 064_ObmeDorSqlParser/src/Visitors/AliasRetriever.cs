@@ -30,7 +30,7 @@ public class AliasRetriever : ISelectSourceNodeVisitor<IReadOnlyList<string>>, I
 
     public IReadOnlyList<string> Visit(TableSelectSourceNode tableSelectSourceNode)
     {
-        if (tableSelectSourceNode.Table.Accept(_tableNameProvider).EqualsIgnoreCase(_fromTable))
+        if (_tableNameProvider.GetTableName(tableSelectSourceNode.Table).EqualsIgnoreCase(_fromTable))
         {
             // Without an alias the table is referenced by its own name, so that name is returned.
             return (tableSelectSourceNode.Alias ?? _fromTable).ToEnumerable();

@@ -48,6 +48,6 @@ public class ColumnNameNodeBelongsToTableJudge : IColumnNameNodeVisitor<bool>
     {
         // A qualified reference is judged only by its qualifier: the table part must equal,
         // ignoring case, one of the known aliases.
-        return _tableAliases.Any(t => t.EqualsIgnoreCase(qualifiedColumnNameNode.Table.Accept(_tableNameProvider)));
+        return _tableAliases.Any(t => t.EqualsIgnoreCase(_tableNameProvider.GetTableName(qualifiedColumnNameNode.Table)));
     }
 }

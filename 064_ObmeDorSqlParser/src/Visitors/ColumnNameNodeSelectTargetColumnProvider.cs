@@ -29,6 +29,6 @@ internal class ColumnNameNodeSelectTargetColumnProvider : IColumnNameNodeVisitor
     {
         // A qualified name is never looked up; it always yields a new column carrying its table
         // name.
-        return new QueryColumn(qualifiedColumnNameNode.Name, qualifiedColumnNameNode.Table.Accept(_tableNameProvider));
+        return new QueryColumn(qualifiedColumnNameNode.Name, _tableNameProvider.GetTableName(qualifiedColumnNameNode.Table));
     }
 }

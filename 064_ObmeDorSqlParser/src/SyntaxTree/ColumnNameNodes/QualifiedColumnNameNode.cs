@@ -1,7 +1,6 @@
 using System.Diagnostics;
 using System.Linq;
-using ObmeDor.GrammarParsing.Parsing.Parser;
-using ObmeDor.GrammarParsing.Parsing.Scanner;
+using Irony.Parsing;
 using ObmeDor.SqlParser.SyntaxTree.TableNodes;
 
 namespace ObmeDor.SqlParser.SyntaxTree.ColumnNameNodes

@@ -1,6 +1,5 @@
 using System.Linq;
-using ObmeDor.GrammarParsing.Parsing.Parser;
-using ObmeDor.GrammarParsing.Parsing.Scanner;
+using Irony.Parsing;
 using ObmeDor.SqlParser.SyntaxTree.TableNodes;
 
 namespace ObmeDor.SqlParser.SyntaxTree.ColumnNameNodes

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using ObmeDor.GrammarParsing.Parsing.Parser;
+using Irony.Parsing;
 
 namespace ObmeDor.SqlParser.SyntaxTree.ExpressionNodes
 {

@@ -1,5 +1,5 @@
 using System.Linq;
-using ObmeDor.GrammarParsing.Parsing.Parser;
+using Irony.Parsing;
 
 namespace ObmeDor.SqlParser.SyntaxTree.ExpressionNodes
 {

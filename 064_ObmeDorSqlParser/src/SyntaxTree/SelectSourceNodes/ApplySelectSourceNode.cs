@@ -1,6 +1,6 @@
 using System.Linq;
-using ObmeDor.GrammarParsing.Ast;
-using ObmeDor.GrammarParsing.Parsing.Parser;
+using Irony.Ast;
+using Irony.Parsing;
 
 namespace ObmeDor.SqlParser.SyntaxTree.SelectSourceNodes
 {

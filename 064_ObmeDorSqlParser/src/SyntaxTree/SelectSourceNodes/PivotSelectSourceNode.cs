@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using ObmeDor.GrammarParsing.Ast;
-using ObmeDor.GrammarParsing.Parsing.Parser;
+using Irony.Ast;
+using Irony.Parsing;
 
 namespace ObmeDor.SqlParser.SyntaxTree.SelectSourceNodes
 {

@@ -1,4 +1,4 @@
-using ObmeDor.GrammarParsing.Ast;
+using Irony.Ast;
 
 namespace ObmeDor.SqlParser.SyntaxTree.TableNodes
 {

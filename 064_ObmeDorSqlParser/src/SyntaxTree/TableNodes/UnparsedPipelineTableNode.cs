@@ -1,5 +1,5 @@
 using System;
-using ObmeDor.GrammarParsing.Parsing.Parser;
+using Irony.Parsing;
 
 namespace ObmeDor.SqlParser.SyntaxTree.TableNodes
 {

@@ -5,7 +5,7 @@ using ObmeDor.Core.DomainModel.Processing;
 using ObmeDor.Core.DomainModel.Processing.Scripts;
 using ObmeDor.Core.DomainModel.Validation.Pipeline;
 using ObmeDor.Core.DomainModel.Validation.ProcessScript;
-using ObmeDor.GrammarParsing.Logging.Validation;
+using Irony;
 using Pelvazo.Text;
 
 namespace ObmeDor.Core.DomainModel.Validation.Loader

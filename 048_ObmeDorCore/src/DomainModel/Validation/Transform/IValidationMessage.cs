@@ -1,4 +1,4 @@
-using ObmeDor.GrammarParsing.Parsing.Scanner;
+using Irony.Parsing;
 
 namespace ObmeDor.Core.DomainModel.Validation.Transform
 {

@@ -1,6 +1,6 @@
 using Pelvazo.Collections;
 using ObmeDor.Core.Relational.Query;
-using ObmeDor.GrammarParsing.Utilities;
+using Irony;
 using ObmeDor.SqlParser;
 using Pelvazo.Text;
 

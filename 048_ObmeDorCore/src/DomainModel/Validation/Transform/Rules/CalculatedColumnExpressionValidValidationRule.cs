@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Calculation;
-using ObmeDor.GrammarParsing.Utilities;
+using Irony;
 using ObmeDor.SqlParser;
 using Pelvazo.Text;
 
