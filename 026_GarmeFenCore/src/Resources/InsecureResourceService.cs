@@ -29,7 +29,7 @@ public class InsecureResourceService : IInsecureResourceService
 
     // The provider's result is cloned before loading, so edits never reach that instance. An
     // unknown id gives null.
-    public Resource GetResourceForWrite(ResourceId resourceId)
+    public Resource GetResourceForWrite(Guid resourceId)
     {
         var resource = insecureProvider.GetResource(resourceId);
 
@@ -46,7 +46,7 @@ public class InsecureResourceService : IInsecureResourceService
     #region Resources For Read
 
     // Unlike the write path, no clone is taken here.
-    public Resource GetResourceForRead(ResourceId resourceId)
+    public Resource GetResourceForRead(Guid resourceId)
     {
         return LoadFromPersistence(insecureProvider.GetResource(resourceId));
     }
@@ -55,7 +55,7 @@ public class InsecureResourceService : IInsecureResourceService
 
     #region Search Resource Properties
 
-    public ResourceProperties GetResourceProperties(ResourceId resourceId)
+    public ResourceProperties GetResourceProperties(Guid resourceId)
     {
         return insecureProvider.GetResourceProperties(resourceId);
     }
@@ -83,13 +83,13 @@ public class InsecureResourceService : IInsecureResourceService
             });
     }
 
-    public IEnumerable<ResourceProperties> SearchChildResourceProperties(ResourceId parentResourceId,
+    public IEnumerable<ResourceProperties> SearchChildResourceProperties(Guid parentResourceId,
         params ISearchFilter[] searchFilters)
     {
         return insecureProvider.SearchChildResourceProperties(parentResourceId, searchFilters);
     }
 
-    public IEnumerable<Resource> SearchChildResources(ResourceId parentResourceId,
+    public IEnumerable<Resource> SearchChildResources(Guid parentResourceId,
         params ISearchFilter[] searchFilters)
     {
         return insecureProvider.SearchChildResources(parentResourceId, searchFilters)
@@ -99,7 +99,7 @@ public class InsecureResourceService : IInsecureResourceService
             });
     }
 
-    public IEnumerable<Resource> SearchDescendantResources(ResourceId parentResourceId,
+    public IEnumerable<Resource> SearchDescendantResources(Guid parentResourceId,
         params ISearchFilter[] searchFilters)
     {
         return insecureProvider.SearchDescendantResources(parentResourceId, searchFilters)
@@ -109,7 +109,7 @@ public class InsecureResourceService : IInsecureResourceService
             });
     }
 
-    public IEnumerable<ResourceProperties> SearchDescendantResourceProperties(ResourceId parentResourceId,
+    public IEnumerable<ResourceProperties> SearchDescendantResourceProperties(Guid parentResourceId,
         params ISearchFilter[] searchFilters)
     {
         return insecureProvider.SearchDescendantResourceProperties(parentResourceId, searchFilters);
@@ -130,12 +130,12 @@ public class InsecureResourceService : IInsecureResourceService
     #region Get Dependencies
 
     public IEnumerable<ResourceProperties> GetDependentResourceProperties(OrganizationId organizationId,
-        ResourceId resourceId, bool recursive)
+        Guid resourceId, bool recursive)
     {
         // The set compares by Id, so a resource reached through several paths is kept once, and a
         // dependency cycle stops the walk.
         var allDependents = new HashSet<ResourceProperties>(
-            GenericEqualityComparer.PropertyComparer<ResourceProperties, ResourceId>(static properties => properties.Id));
+            GenericEqualityComparer.PropertyComparer<ResourceProperties, Guid>(static properties => properties.Id));
 
         GetDependentResourceProperties(organizationId, resourceId, allDependents, recursive);
 
@@ -143,7 +143,7 @@ public class InsecureResourceService : IInsecureResourceService
         return allDependents.Where(properties => properties.Id != resourceId).ToList();
     }
 
-    private void GetDependentResourceProperties(ResourceId organizationId, ResourceId resourceId,
+    private void GetDependentResourceProperties(OrganizationId organizationId, Guid resourceId,
         ISet<ResourceProperties> allDependents, bool recursive)
     {
         var dependentsAffected = insecureProvider.SearchAllResourceProperties(organizationId,
@@ -159,11 +159,11 @@ public class InsecureResourceService : IInsecureResourceService
         }
     }
 
-    public IEnumerable<Resource> GetDependentResources(OrganizationId organizationId, ResourceId resourceId,
+    public IEnumerable<Resource> GetDependentResources(OrganizationId organizationId, Guid resourceId,
         bool recursive, params ISearchFilter[] searchFilters)
     {
         var allDependents = new HashSet<Resource>(
-            GenericEqualityComparer.PropertyComparer<Resource, ResourceId>(static resource => resource.Id));
+            GenericEqualityComparer.PropertyComparer<Resource, Guid>(static resource => resource.Id));
 
         // The caller's filters are applied at every level, so a dependent that fails them is
         // neither returned nor followed further.
@@ -172,7 +172,7 @@ public class InsecureResourceService : IInsecureResourceService
         return allDependents.Where(resource => resource.Id != resourceId).ToList();
     }
 
-    private void GetDependentResources(OrganizationId organizationId, ResourceId resourceId,
+    private void GetDependentResources(OrganizationId organizationId, Guid resourceId,
         ISet<Resource> allDependents, bool recursive, params ISearchFilter[] searchFilters)
     {
         var dependentsAffected = insecureProvider.SearchAllResources(organizationId, PersistenceLogLevel.Information,
@@ -192,7 +192,7 @@ public class InsecureResourceService : IInsecureResourceService
         }
     }
 
-    private static ISearchFilter BuildDependentResourcesFilter(ResourceId resourceId)
+    private static ISearchFilter BuildDependentResourcesFilter(Guid resourceId)
     {
         return new DependentResourcesFilter(resourceId);
     }
@@ -201,7 +201,7 @@ public class InsecureResourceService : IInsecureResourceService
     
     #region ResourceExists
 
-    public bool ResourceExists(ResourceId resourceId)
+    public bool ResourceExists(Guid resourceId)
     {
         return insecureProvider.ResourceExists(resourceId);
     }

@@ -6,7 +6,6 @@ namespace GarmeFen.Core.Resources.ImportExport
     using System.Collections.Generic;
     using System.Linq;
     using GarmeFen.Core.Security;
-    using GarmeFen.Core.Security.Permissions;
     using Pelvazo.Text;
     using Pelvazo.Collections;
 

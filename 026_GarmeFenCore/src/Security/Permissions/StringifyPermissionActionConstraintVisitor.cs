@@ -1,8 +1,9 @@
 using System.Linq;
 using GarmeFen.Core.Localization;
+using GarmeFen.Core.Resources;
 using Pelvazo.Text;
 
-namespace GarmeFen.Core.Security.Permissions
+namespace GarmeFen.Core.Security
 {
     /// <summary>
     /// Renders a permission constraint tree as text, using each action's localized name and the

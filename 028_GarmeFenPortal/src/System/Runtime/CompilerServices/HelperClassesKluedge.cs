@@ -21,6 +21,13 @@ namespace System.Runtime.CompilerServices
             return dest;
         }
     }
+
+    /// <summary>
+    /// Compiler support for net48: lets records and init-only setters compile.
+    /// </summary>
+    internal static class IsExternalInit
+    {
+    }
 }
 namespace System.Diagnostics.CodeAnalysis
 {

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
 using Pelvazo.Attributes;
+using NotNullAttribute = Pelvazo.Attributes.NotNullAttribute;
 using GarmeFen.Core;
 using GarmeFen.Core.Resources;
 

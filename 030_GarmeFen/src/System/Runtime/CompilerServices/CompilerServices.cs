@@ -33,4 +33,11 @@ namespace System.Runtime.CompilerServices
             return result;
         }
     }
+
+    /// <summary>
+    /// Compiler support for net48: lets records and init-only setters compile.
+    /// </summary>
+    internal static class IsExternalInit
+    {
+    }
 }

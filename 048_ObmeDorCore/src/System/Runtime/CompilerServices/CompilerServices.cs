@@ -46,4 +46,11 @@ namespace System.Runtime.CompilerServices
 			return resultArray;
 		}
 	}
+
+	/// <summary>
+	/// Compiler support for net48: lets records and init-only setters compile.
+	/// </summary>
+	internal static class IsExternalInit
+	{
+	}
 }

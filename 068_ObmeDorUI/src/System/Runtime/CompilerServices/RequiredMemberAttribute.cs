@@ -36,3 +36,10 @@ public static class RuntimeHelpers
         return subArray;
     }
 }
+
+/// <summary>
+/// Compiler support for net48: lets records and init-only setters compile.
+/// </summary>
+internal static class IsExternalInit
+{
+}

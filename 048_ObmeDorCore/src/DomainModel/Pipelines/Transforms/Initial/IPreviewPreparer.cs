@@ -7,7 +7,7 @@ using ObmeDor.SqlGraph;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Initial;
 
-internal interface IPreviewPreparer
+public interface IPreviewPreparer
 {
     (ITableId PreviewTableId, long? RowCount, bool TablePopulated) PreparePreview(
         IStagingTablePreviewDefinition previewDefinition,
