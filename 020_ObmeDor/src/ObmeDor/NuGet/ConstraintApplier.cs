@@ -12,7 +12,7 @@ namespace ObmeDor.NuGet
 	[SingleInstance(As = new[] { typeof(IConstraintApplier) })]
 	public class ConstraintApplier : IConstraintApplier
 	{
-		public IQueryable<IPackage> ApplyConstraintToQuery(IPackageConstraint constraint, IQueryable<IPackage> query)
+		public IQueryable<IPackage> ApplyConstraintToQuery(Search.IPackageConstraint constraint, IQueryable<IPackage> query)
 		{
 			// Only tag and package-id rules narrow the query here; version-range, dependency and
 			// conditional rules return it unchanged, so callers must still run
@@ -33,7 +33,7 @@ namespace ObmeDor.NuGet
 			return query.Where(p => (" " + p.Tags + " ").Contains(paddedTag));
 		}
 
-		static IQueryable<IPackage> ApplyPackageIdConstraintToQuery(IQueryable<IPackage> query, PackageIdConstraint packageIdConstraint)
+		static IQueryable<IPackage> ApplyPackageIdConstraintToQuery(IQueryable<IPackage> query, Search.PackageIdConstraint packageIdConstraint)
 		{
 			// Ids are joined and padded so a substring test stays a whole-id match and can be
 			// expressed in the query.
@@ -41,13 +41,13 @@ namespace ObmeDor.NuGet
 			return query.Where(p => paddedPackageIds.Contains(" " + p.Id + " "));
 		}
 
-		public IEnumerable<IPackage> FilterWithConstraint(IPackageConstraint constraint, IEnumerable<IPackage> packages)
+		public IEnumerable<IPackage> FilterWithConstraint(Search.IPackageConstraint constraint, IEnumerable<IPackage> packages)
 		{
 			return packages.Where(package => SatisfiesConstraint(package, constraint));
 		}
 
 		// Evaluates one rule in memory; conditional rules recurse through this method.
-		static bool SatisfiesConstraint(IPackage package, IPackageConstraint constraint)
+		static bool SatisfiesConstraint(IPackage package, Search.IPackageConstraint constraint)
 		{
 			return constraint.Match(
 				versionRange: versionRange => versionRange.VersionConstraint.Satisfies(package.Version),

@@ -10,8 +10,8 @@ namespace ObmeDor.NuGet
 		/// <summary>
 		/// May ignore some rule kinds, so its result can still hold packages the rule rejects.
 		/// </summary>
-		IQueryable<IPackage> ApplyConstraintToQuery(IPackageConstraint constraint, IQueryable<IPackage> query);
+		IQueryable<IPackage> ApplyConstraintToQuery(Search.IPackageConstraint constraint, IQueryable<IPackage> query);
 
-		IEnumerable<IPackage> FilterWithConstraint(IPackageConstraint constraint, IEnumerable<IPackage> packages);
+		IEnumerable<IPackage> FilterWithConstraint(Search.IPackageConstraint constraint, IEnumerable<IPackage> packages);
 	}
 }

@@ -7,6 +7,8 @@ using Serilog;
 using Pelvazo.Collections;
 using ObmeDor.NuGet.PackageManagement;
 using NuGet;
+using ILogger = Serilog.ILogger;
+using IPackageManager = ObmeDor.NuGet.PackageManagement.IPackageManager;
 
 namespace ObmeDor.NuGet;
 

@@ -7,6 +7,7 @@ using NuGet;
 using Serilog;
 using Pelvazo.Collections;
 using ObmeDor.NuGet.PackageManagement;
+using ILogger = Serilog.ILogger;
 
 namespace ObmeDor.NuGet
 {

@@ -2,6 +2,7 @@ using System.IO;
 using Autofac.AttributeExtensions;
 using NuGet;
 using Serilog;
+using ILogger = Serilog.ILogger;
 using Pelvazo.NuGet.Signing;
 using Pelvazo.Primitives;
 using Pelvazo.Threading;

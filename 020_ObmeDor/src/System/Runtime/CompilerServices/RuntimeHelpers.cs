@@ -4,7 +4,7 @@ namespace System.Runtime.CompilerServices;
 /// Polyfill providing RuntimeHelpers.GetSubArray for array slicing with ranges.
 /// Always copies the selected elements into a new array.
 /// </summary>
-public static class RuntimeHelpers
+internal static class RuntimeHelpers
 {
     /// <summary>
     /// Copies the slice into a new array. For a length of 10 and the range 2..^3, offset is 2 and
