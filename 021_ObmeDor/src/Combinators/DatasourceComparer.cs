@@ -40,15 +40,15 @@ namespace Combinators
                     return v1;
                 if (v1 > 0)
                     return v1;
-                v1 = string.CompareOrdinal(@this.projectName, obj.projectName);
+                v1 = string.CompareOrdinal(@this.repositoryUrl, obj.repositoryUrl);
                 if (v1 < 0)
                     return v1;
                 if (v1 > 0)
                     return v1;
                 // False sorts before true, so a record without an extract comes first when all
                 // other fields match.
-                bool y1 = @this.hasExtract;
-                bool flag = obj.hasExtract;
+                bool y1 = @this.hasIncrementalExtract;
+                bool flag = obj.hasIncrementalExtract;
                 if ((y1 ? 1 : 0) < (flag ? 1 : 0))
                 {
                     return -1;
@@ -88,13 +88,13 @@ namespace Combinators
                     return v1;
                 if (v1 > 0)
                     return v1;
-                v1 = string.CompareOrdinal(@this.projectName, objTemp.projectName);
+                v1 = string.CompareOrdinal(@this.repositoryUrl, objTemp.repositoryUrl);
                 if (v1 < 0)
                     return v1;
                 if (v1 > 0)
                     return v1;
-                bool y1 = @this.hasExtract;
-                bool flag = objTemp.hasExtract;
+                bool y1 = @this.hasIncrementalExtract;
+                bool flag = objTemp.hasIncrementalExtract;
                 if ((y1 ? 1 : 0) < (flag ? 1 : 0))
                 {
                     return -1;

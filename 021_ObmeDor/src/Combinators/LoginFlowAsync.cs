@@ -69,6 +69,11 @@ namespace Combinators {
     internal sealed class SwitchSiteStep : Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Control.FSharpAsync<Microsoft.FSharp.Core.Unit>> {
       public ObmeDor.Tableau.Vizportal.VizportalCommandExecutor @this;
 
+      [System.Diagnostics.DebuggerNonUserCode()]
+      internal SwitchSiteStep(ObmeDor.Tableau.Vizportal.VizportalCommandExecutor @this) {
+        this.@this = @this;
+      }
+
       public override Microsoft.FSharp.Control.FSharpAsync<Microsoft.FSharp.Core.Unit> Invoke(Microsoft.FSharp.Core.Unit _arg1) {
         // The switch is created when this continuation runs, not when the flow is built, so it
         // reads the executor's cookies and connection details as they stand after login.

@@ -33,6 +33,13 @@ namespace Combinators
             public string url;
             public string token;
             public global::System.Guid siteId;
+            [global::System.Diagnostics.DebuggerNonUserCode]
+            internal TableauSession(string url, string token, global::System.Guid siteId)
+            {
+                this.url = url;
+                this.token = token;
+                this.siteId = siteId;
+            }
             string global::ObmeDor.Tableau.ITableauSession.AuthenticationToken => this.token;
             global::ObmeDor.Tableau.Server.SiteId global::ObmeDor.Tableau.ITableauSession.SiteId => new global::ObmeDor.Tableau.Server.SiteId(this.siteId);
             string global::ObmeDor.Tableau.ITableauSession.BasePath => this.url;
@@ -134,6 +141,11 @@ namespace Combinators
         {
             [global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public global::ObmeDor.Tableau.TableauCommandExecutorFactory @this;
+            [global::System.Diagnostics.DebuggerNonUserCode]
+            internal ProjectsToReadOnlyListFunc(global::ObmeDor.Tableau.TableauCommandExecutorFactory @this)
+            {
+                this.@this = @this;
+            }
             public override IReadOnlyList<global::ObmeDor.Tableau.Server.Project> Invoke(FSharpList<global::ObmeDor.Tableau.Server.Project> arg00) => @this.listToReadOnlyList<global::ObmeDor.Tableau.Server.Project>(arg00);
         }
 
@@ -262,6 +274,11 @@ namespace Combinators
         {
             [global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public global::ObmeDor.Tableau.TableauCommandExecutorFactory @this;
+            [global::System.Diagnostics.DebuggerNonUserCode]
+            internal CreateConnectionMapper(global::ObmeDor.Tableau.TableauCommandExecutorFactory @this)
+            {
+                this.@this = @this;
+            }
             public override FSharpAsync<global::ObmeDor.Tableau.ITableauCommandExecutor> Invoke(global::System.Tuple<global::ObmeDor.Tableau.Server.TableauServerConnection, global::ObmeDor.Tableau.ITableauSession> _arg2)
             {
                 var session = _arg2.Item2;

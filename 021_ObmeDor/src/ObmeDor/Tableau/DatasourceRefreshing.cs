@@ -1166,7 +1166,7 @@ namespace ObmeDor.Tableau
 
             public override FSharpAsync<Unit> Invoke(Unit unit)
             {
-                FSharpAsync<AuthSignInResponse> signIn = Auth.signIn(connectionInfo.Server, connectionInfo.Username, connectionInfo.Password, ((Pelvazo.Primitives.TypedString)connectionInfo.SiteName).Value);
+                FSharpAsync<AuthSignInResponse> signIn = Server.Auth.signIn(connectionInfo.Server, connectionInfo.Username, connectionInfo.Password, ((Pelvazo.Primitives.TypedString)connectionInfo.SiteName).Value);
                 FSharpFunc<AuthSignInResponse, FSharpAsync<Unit>> handler = new SignInHandler(logger, datasourceId, refreshType, executor);
                 return AsyncPrimitives.MakeAsync(new BindSignIn(signIn, handler));
             }

@@ -16,36 +16,36 @@ namespace ObmeDor.Tableau{
     /// updater.
     /// </summary>
     internal static class NamedConnection{
-      internal static Tuple<FSharpFunc<XmlElement, XmlElement>, FSharpFunc<XmlElement, FSharpFunc<XmlElement, XmlElement>>> Connection { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.acw; } }
-      internal static Tuple<FSharpFunc<XmlElement, string>, FSharpFunc<string, FSharpFunc<XmlElement, XmlElement>>> Caption { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.acx; } }
-      internal static Tuple<FSharpFunc<XmlElement, string>, FSharpFunc<string, FSharpFunc<XmlElement, XmlElement>>> WorkgroupAuthMode { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.acy; } }
-      internal static FSharpFunc<XmlElement, string> CaptionValueGetter { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.acz; } }
-      internal static FSharpFunc<string, FSharpFunc<XmlElement, XmlElement>> CaptionValueSetter { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.ada; } }
-      internal static Tuple<FSharpFunc<XmlElement, string>, FSharpFunc<string, FSharpFunc<XmlElement, XmlElement>>> CaptionLens { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.adb; } }
-      internal static Tuple<FSharpFunc<XmlElement, FSharpOption<string>>, FSharpFunc<FSharpOption<string>, FSharpFunc<XmlElement, XmlElement>>> MinimumDriverVersion { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.adc; } }
-      internal static FSharpFunc<XmlElement, FSharpOption<string>> MinimumDriverVersionGetter { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.ade; } }
-      internal static FSharpFunc<FSharpOption<string>, FSharpFunc<XmlElement, XmlElement>> MinimumDriverVersionSetter { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.adf; } }
-      internal static Tuple<FSharpFunc<XmlElement, FSharpOption<string>>, FSharpFunc<FSharpOption<string>, FSharpFunc<XmlElement, XmlElement>>> MinimumDriverVersionLens { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.adg; } }
-      internal static Tuple<FSharpFunc<XmlElement, string>, FSharpFunc<string, FSharpFunc<XmlElement, XmlElement>>> Authentication { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.adh; } }
-      internal static FSharpFunc<XmlElement, string> AuthenticationGetter { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.adi; } }
-      internal static FSharpFunc<string, FSharpFunc<XmlElement, XmlElement>> AuthenticationSetter { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.adj; } }
-      internal static Tuple<FSharpFunc<XmlElement, string>, FSharpFunc<string, FSharpFunc<XmlElement, XmlElement>>> AuthenticationLens { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.adk; } }
-      internal static Tuple<FSharpFunc<XmlElement, string>, FSharpFunc<string, FSharpFunc<XmlElement, XmlElement>>> ServerOauth { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.adl; } }
-      internal static FSharpFunc<XmlElement, string> ServerOauthGetter { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.adm; } }
-      internal static FSharpFunc<string, FSharpFunc<XmlElement, XmlElement>> ServerOauthSetter { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.adn; } }
-      internal static Tuple<FSharpFunc<XmlElement, string>, FSharpFunc<string, FSharpFunc<XmlElement, XmlElement>>> ServerOauthLens { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.ado; } }
-      internal static Tuple<FSharpFunc<XmlElement, string>, FSharpFunc<string, FSharpFunc<XmlElement, XmlElement>>> Server { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.adp; } }
-      internal static FSharpFunc<XmlElement, string> ServerGetter { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.adq; } }
-      internal static FSharpFunc<string, FSharpFunc<XmlElement, XmlElement>> ServerSetter { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.adr; } }
-      internal static Tuple<FSharpFunc<XmlElement, string>, FSharpFunc<string, FSharpFunc<XmlElement, XmlElement>>> ServerLens { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.ads; } }
-      internal static Tuple<FSharpFunc<XmlElement, string>, FSharpFunc<string, FSharpFunc<XmlElement, XmlElement>>> DatabaseName { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.adt; } }
-      internal static FSharpFunc<XmlElement, string> DatabaseNameGetter { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.adu; } }
-      internal static FSharpFunc<string, FSharpFunc<XmlElement, XmlElement>> DatabaseNameSetter { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.adv; } }
-      internal static Tuple<FSharpFunc<XmlElement, string>, FSharpFunc<string, FSharpFunc<XmlElement, XmlElement>>> DatabaseNameLens { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.adw; } }
-      internal static Tuple<FSharpFunc<XmlElement, FSharpOption<string>>, FSharpFunc<FSharpOption<string>, FSharpFunc<XmlElement, XmlElement>>> Username { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.adx; } }
-      internal static FSharpFunc<XmlElement, FSharpOption<string>> UsernameGetter { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.ady; } }
-      internal static FSharpFunc<FSharpOption<string>, FSharpFunc<XmlElement, XmlElement>> UsernameSetter { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.adz; } }
-      internal static Tuple<FSharpFunc<XmlElement, FSharpOption<string>>, FSharpFunc<FSharpOption<string>, FSharpFunc<XmlElement, XmlElement>>> UsernameLens { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.aea; } }
+      internal static Tuple<FSharpFunc<XmlElement, XmlElement>, FSharpFunc<XmlElement, FSharpFunc<XmlElement, XmlElement>>> Connection { get { return d.k.Modeller.Tableau.PublishedDatasource.NamedConnectionPairLens; } }
+      internal static Tuple<FSharpFunc<XmlElement, string>, FSharpFunc<string, FSharpFunc<XmlElement, XmlElement>>> Caption { get { return d.k.Modeller.Tableau.PublishedDatasource.NamedConnectionStringPairLens; } }
+      internal static Tuple<FSharpFunc<XmlElement, string>, FSharpFunc<string, FSharpFunc<XmlElement, XmlElement>>> WorkgroupAuthMode { get { return d.k.Modeller.Tableau.PublishedDatasource.NamedConnectionNameLens; } }
+      internal static FSharpFunc<XmlElement, string> CaptionValueGetter { get { return d.k.Modeller.Tableau.PublishedDatasource.NamedConnectionFirstLens; } }
+      internal static FSharpFunc<string, FSharpFunc<XmlElement, XmlElement>> CaptionValueSetter { get { return d.k.Modeller.Tableau.PublishedDatasource.NamedConnectionSecondLens; } }
+      internal static Tuple<FSharpFunc<XmlElement, string>, FSharpFunc<string, FSharpFunc<XmlElement, XmlElement>>> CaptionLens { get { return d.k.Modeller.Tableau.PublishedDatasource.NamedConnectionStringTupleLens; } }
+      internal static Tuple<FSharpFunc<XmlElement, FSharpOption<string>>, FSharpFunc<FSharpOption<string>, FSharpFunc<XmlElement, XmlElement>>> MinimumDriverVersion { get { return d.k.Modeller.Tableau.PublishedDatasource.NamedConnectionOptionLens; } }
+      internal static FSharpFunc<XmlElement, FSharpOption<string>> MinimumDriverVersionGetter { get { return d.k.Modeller.Tableau.PublishedDatasource.NamedConnectionThirdLens; } }
+      internal static FSharpFunc<FSharpOption<string>, FSharpFunc<XmlElement, XmlElement>> MinimumDriverVersionSetter { get { return d.k.Modeller.Tableau.PublishedDatasource.NamedConnectionFourthLens; } }
+      internal static Tuple<FSharpFunc<XmlElement, FSharpOption<string>>, FSharpFunc<FSharpOption<string>, FSharpFunc<XmlElement, XmlElement>>> MinimumDriverVersionLens { get { return d.k.Modeller.Tableau.PublishedDatasource.NamedConnectionOptionTupleLens; } }
+      internal static Tuple<FSharpFunc<XmlElement, string>, FSharpFunc<string, FSharpFunc<XmlElement, XmlElement>>> Authentication { get { return d.k.Modeller.Tableau.PublishedDatasource.NamedConnectionAddressLens; } }
+      internal static FSharpFunc<XmlElement, string> AuthenticationGetter { get { return d.k.Modeller.Tableau.PublishedDatasource.NamedConnectionFifthLens; } }
+      internal static FSharpFunc<string, FSharpFunc<XmlElement, XmlElement>> AuthenticationSetter { get { return d.k.Modeller.Tableau.PublishedDatasource.NamedConnectionSixthLens; } }
+      internal static Tuple<FSharpFunc<XmlElement, string>, FSharpFunc<string, FSharpFunc<XmlElement, XmlElement>>> AuthenticationLens { get { return d.k.Modeller.Tableau.PublishedDatasource.NamedConnectionStringTupleTwoLens; } }
+      internal static Tuple<FSharpFunc<XmlElement, string>, FSharpFunc<string, FSharpFunc<XmlElement, XmlElement>>> ServerOauth { get { return d.k.Modeller.Tableau.PublishedDatasource.NamedConnectionRangeLens; } }
+      internal static FSharpFunc<XmlElement, string> ServerOauthGetter { get { return d.k.Modeller.Tableau.PublishedDatasource.NamedConnectionSeventhLens; } }
+      internal static FSharpFunc<string, FSharpFunc<XmlElement, XmlElement>> ServerOauthSetter { get { return d.k.Modeller.Tableau.PublishedDatasource.NamedConnectionEighthLens; } }
+      internal static Tuple<FSharpFunc<XmlElement, string>, FSharpFunc<string, FSharpFunc<XmlElement, XmlElement>>> ServerOauthLens { get { return d.k.Modeller.Tableau.PublishedDatasource.NamedConnectionPathLens; } }
+      internal static Tuple<FSharpFunc<XmlElement, string>, FSharpFunc<string, FSharpFunc<XmlElement, XmlElement>>> Server { get { return d.k.Modeller.Tableau.PublishedDatasource.NamedConnectionUpdateLens; } }
+      internal static FSharpFunc<XmlElement, string> ServerGetter { get { return d.k.Modeller.Tableau.PublishedDatasource.NamedConnectionNinthLens; } }
+      internal static FSharpFunc<string, FSharpFunc<XmlElement, XmlElement>> ServerSetter { get { return d.k.Modeller.Tableau.PublishedDatasource.NamedConnectionTenthLens; } }
+      internal static Tuple<FSharpFunc<XmlElement, string>, FSharpFunc<string, FSharpFunc<XmlElement, XmlElement>>> ServerLens { get { return d.k.Modeller.Tableau.PublishedDatasource.NamedConnectionValueLens; } }
+      internal static Tuple<FSharpFunc<XmlElement, string>, FSharpFunc<string, FSharpFunc<XmlElement, XmlElement>>> DatabaseName { get { return d.k.Modeller.Tableau.PublishedDatasource.NamedConnectionTargetLens; } }
+      internal static FSharpFunc<XmlElement, string> DatabaseNameGetter { get { return d.k.Modeller.Tableau.PublishedDatasource.NamedConnectionEleventhLens; } }
+      internal static FSharpFunc<string, FSharpFunc<XmlElement, XmlElement>> DatabaseNameSetter { get { return d.k.Modeller.Tableau.PublishedDatasource.NamedConnectionTwelfthLens; } }
+      internal static Tuple<FSharpFunc<XmlElement, string>, FSharpFunc<string, FSharpFunc<XmlElement, XmlElement>>> DatabaseNameLens { get { return d.k.Modeller.Tableau.PublishedDatasource.NamedConnectionKeyLens; } }
+      internal static Tuple<FSharpFunc<XmlElement, FSharpOption<string>>, FSharpFunc<FSharpOption<string>, FSharpFunc<XmlElement, XmlElement>>> Username { get { return d.k.Modeller.Tableau.PublishedDatasource.NamedConnectionAnaLens; } }
+      internal static FSharpFunc<XmlElement, FSharpOption<string>> UsernameGetter { get { return d.k.Modeller.Tableau.PublishedDatasource.NamedConnectionThirteenthLens; } }
+      internal static FSharpFunc<FSharpOption<string>, FSharpFunc<XmlElement, XmlElement>> UsernameSetter { get { return d.k.Modeller.Tableau.PublishedDatasource.NamedConnectionFourteenthLens; } }
+      internal static Tuple<FSharpFunc<XmlElement, FSharpOption<string>>, FSharpFunc<FSharpOption<string>, FSharpFunc<XmlElement, XmlElement>>> UsernameLens { get { return d.k.Modeller.Tableau.PublishedDatasource.NamedConnectionAmyLens; } }
 
       /// <summary>
       /// Every setter in this class copies the element before it edits anything. The element passed
@@ -305,13 +305,13 @@ namespace ObmeDor.Tableau{
       /// <summary>
       /// These tuples follow the same (getter, setter) shape. The setters return edited copies.
       /// </summary>
-      internal static Tuple<FSharpFunc<XmlElement, XmlElement>, FSharpFunc<XmlElement, FSharpFunc<XmlElement, XmlElement>>> NamedConnection { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.acp; } }
-      internal static FSharpFunc<XmlElement, XmlElement> NamedConnectionGetter { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.acq; } }
-      internal static FSharpFunc<XmlElement, FSharpFunc<XmlElement, XmlElement>> NamedConnectionSetter { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.acr; } }
-      internal static Tuple<FSharpFunc<XmlElement, XmlElement>, FSharpFunc<XmlElement, FSharpFunc<XmlElement, XmlElement>>> NamedConnectionLens { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.acs; } }
-      internal static FSharpFunc<XmlElement, XmlElement> NamedConnectionsGetter { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.act; } }
-      internal static FSharpFunc<XmlElement, FSharpFunc<XmlElement, XmlElement>> NamedConnectionsSetter { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.acu; } }
-      internal static Tuple<FSharpFunc<XmlElement, XmlElement>, FSharpFunc<XmlElement, FSharpFunc<XmlElement, XmlElement>>> NamedConnectionsLens { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.acv; } }
+      internal static Tuple<FSharpFunc<XmlElement, XmlElement>, FSharpFunc<XmlElement, FSharpFunc<XmlElement, XmlElement>>> NamedConnection { get { return d.k.Modeller.Tableau.PublishedDatasource.ConnectionComposedLens; } }
+      internal static FSharpFunc<XmlElement, XmlElement> NamedConnectionGetter { get { return NamedConnectionChildGetter.Instance; } }
+      internal static FSharpFunc<XmlElement, FSharpFunc<XmlElement, XmlElement>> NamedConnectionSetter { get { return NamedConnectionChildSetter.Instance; } }
+      internal static Tuple<FSharpFunc<XmlElement, XmlElement>, FSharpFunc<XmlElement, FSharpFunc<XmlElement, XmlElement>>> NamedConnectionLens { get { return d.k.Modeller.Tableau.PublishedDatasource.ConnectionPairLens; } }
+      internal static FSharpFunc<XmlElement, XmlElement> NamedConnectionsGetter { get { return NamedConnectionsChildGetter.Instance; } }
+      internal static FSharpFunc<XmlElement, FSharpFunc<XmlElement, XmlElement>> NamedConnectionsSetter { get { return NamedConnectionsChildSetter.Instance; } }
+      internal static Tuple<FSharpFunc<XmlElement, XmlElement>, FSharpFunc<XmlElement, FSharpFunc<XmlElement, XmlElement>>> NamedConnectionsLens { get { return d.k.Modeller.Tableau.PublishedDatasource.ConnectionRangeLens; } }
 
       [Serializable]
       internal sealed class NamedConnectionsChildGetter : FSharpFunc<XmlElement, XmlElement> {
@@ -358,10 +358,10 @@ namespace ObmeDor.Tableau{
         } 
         internal static readonly Connection.NamedConnectionChildSetter Instance = new Connection.NamedConnectionChildSetter();
       }    }    internal static class RepositoryLocation{
-      internal static Tuple<FSharpFunc<XmlElement, string>, FSharpFunc<string, FSharpFunc<XmlElement, XmlElement>>> Id { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.acl; } }
-      internal static Tuple<FSharpFunc<XmlElement, FSharpOption<string>>, FSharpFunc<FSharpOption<string>, FSharpFunc<XmlElement, XmlElement>>> DerivedFrom { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.acm; } }
-      internal static Tuple<FSharpFunc<XmlElement, string>, FSharpFunc<string, FSharpFunc<XmlElement, XmlElement>>> Path { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.acn; } }
-      internal static Tuple<FSharpFunc<XmlElement, decimal>, FSharpFunc<decimal, FSharpFunc<XmlElement, XmlElement>>> Revision { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.aco; } }
+      internal static Tuple<FSharpFunc<XmlElement, string>, FSharpFunc<string, FSharpFunc<XmlElement, XmlElement>>> Id { get { return d.k.Modeller.Tableau.PublishedDatasource.RepositoryLocationStringLens; } }
+      internal static Tuple<FSharpFunc<XmlElement, FSharpOption<string>>, FSharpFunc<FSharpOption<string>, FSharpFunc<XmlElement, XmlElement>>> DerivedFrom { get { return d.k.Modeller.Tableau.PublishedDatasource.RepositoryLocationOptionStringLens; } }
+      internal static Tuple<FSharpFunc<XmlElement, string>, FSharpFunc<string, FSharpFunc<XmlElement, XmlElement>>> Path { get { return d.k.Modeller.Tableau.PublishedDatasource.RepositoryLocationTextLens; } }
+      internal static Tuple<FSharpFunc<XmlElement, decimal>, FSharpFunc<decimal, FSharpFunc<XmlElement, XmlElement>>> Revision { get { return d.k.Modeller.Tableau.PublishedDatasource.RepositoryLocationDecimalLens; } }
 
       [Serializable]
       internal sealed class IdGetter : FSharpFunc<XmlElement, string> {
@@ -476,10 +476,10 @@ namespace ObmeDor.Tableau{
       /// The optional repository-location tuples take FSharpOption values. Some inserts or replaces
       /// the child, and None removes it.
       /// </summary>
-      internal static Tuple<FSharpFunc<XmlElement, FSharpOption<XmlElement>>, FSharpFunc<FSharpOption<XmlElement>, FSharpFunc<XmlElement, XmlElement>>> RepositoryLocation { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.ach; } }
-      internal static Tuple<FSharpFunc<XmlElement, FSharpOption<XmlElement>>, FSharpFunc<XmlElement, FSharpFunc<XmlElement, XmlElement>>> RepositoryLocationPrism { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.aci; } }
-      internal static Tuple<FSharpFunc<XmlElement, FSharpOption<XmlElement>>, FSharpFunc<FSharpOption<XmlElement>, FSharpFunc<XmlElement, XmlElement>>> OptionalRepositoryLocationLens { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.acj; } }
-      internal static Tuple<FSharpFunc<XmlElement, XmlElement>, FSharpFunc<XmlElement, FSharpFunc<XmlElement, XmlElement>>> Connection { get { return Combinators.k.Modeller.Tableau.PublishedDatasource.ack; } }
+      internal static Tuple<FSharpFunc<XmlElement, FSharpOption<XmlElement>>, FSharpFunc<FSharpOption<XmlElement>, FSharpFunc<XmlElement, XmlElement>>> RepositoryLocation { get { return d.k.Modeller.Tableau.PublishedDatasource.DatasourceOptionLens; } }
+      internal static Tuple<FSharpFunc<XmlElement, FSharpOption<XmlElement>>, FSharpFunc<XmlElement, FSharpFunc<XmlElement, XmlElement>>> RepositoryLocationPrism { get { return d.k.Modeller.Tableau.PublishedDatasource.DatasourceElementOptionLens; } }
+      internal static Tuple<FSharpFunc<XmlElement, FSharpOption<XmlElement>>, FSharpFunc<FSharpOption<XmlElement>, FSharpFunc<XmlElement, XmlElement>>> OptionalRepositoryLocationLens { get { return d.k.Modeller.Tableau.PublishedDatasource.DatasourceOptionSetLens; } }
+      internal static Tuple<FSharpFunc<XmlElement, XmlElement>, FSharpFunc<XmlElement, FSharpFunc<XmlElement, XmlElement>>> Connection { get { return d.k.Modeller.Tableau.PublishedDatasource.DatasourceElementLens; } }
 
       /// <summary>
       /// There are four outcomes. When no location exists and the value is None, the same instance

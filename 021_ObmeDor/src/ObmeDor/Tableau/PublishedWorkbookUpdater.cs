@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Aether.Optic;
+using static Aether.Optic;
 using FSharp.Data.Runtime.BaseTypes;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;

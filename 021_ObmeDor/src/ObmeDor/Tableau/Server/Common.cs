@@ -98,6 +98,16 @@ namespace ObmeDor.Tableau.Server
         }
 
         /// <summary>
+        /// The body as text; a binary body is read as UTF-8.
+        /// </summary>
+        public static string getTextFromResponse(FSharp.Data.HttpResponse response)
+        {
+            return response.Body is FSharp.Data.HttpResponseBody.Text text
+                ? text.Item
+                : System.Text.Encoding.UTF8.GetString(((FSharp.Data.HttpResponseBody.Binary)response.Body).Item);
+        }
+
+        /// <summary>
         /// Looks for the API's error element and its detail child in the response body. If the
         /// detail is found, its text is raised as a plain Exception. If anything fails along the
         /// way, the method returns normally, so an ordinary successful body passes through

@@ -1,4 +1,3 @@
-using Aether;
 using FSharp.Data;
 using System;
 using System.Collections.Generic;
@@ -184,6 +183,27 @@ namespace ObmeDor.Tableau.Server
     /// This runs lazily. Nothing is filtered until the sequence is enumerated, which here happens
     /// in SiteSequence when the list is built.
     /// </summary>
+    /// <summary>
+    /// totalAvailable of a pagination element.
+    /// </summary>
+    internal static int xt(fsb.XmlElement pagination)
+    {
+      var total = fst.XmlRuntime.TryGetAttribute(pagination, "totalAvailable");
+      return fst.TextRuntime.GetNonOptionalValue("Attribute totalAvailable", fst.TextRuntime.ConvertInteger("", total), total);
+    }
+
+    /// <summary>
+    /// The site elements of one page of the listing.
+    /// </summary>
+    internal static fsb.XmlElement[] xr(fsb.XmlElement response) =>
+      fst.XmlRuntime.ConvertArray(fst.XmlRuntime.GetChild(response, "{http://tableau.com/api}sites"), "{http://tableau.com/api}site", site => site);
+
+    internal static Guid xu(fsb.XmlElement site)
+    {
+      var id = fst.XmlRuntime.TryGetAttribute(site, "id");
+      return fst.TextRuntime.GetNonOptionalValue("Attribute id", fst.TextRuntime.ConvertGuid(id), id);
+    }
+
     internal static IEnumerable<fsb.XmlElement> DistinctByIdSequence(IEnumerable<fsb.XmlElement> responses)
     {
       // The set is created per enumeration, so enumerating the result again starts with no entries

@@ -43,6 +43,24 @@ namespace ObmeDor.Tableau.Server
         return XmlType.xDeclaration + request.XElement.ToString ();
     }
 
+    internal static int getTotalAvailable (XmlElement pagination)
+    {
+        var total = XmlRuntime.TryGetAttribute (pagination, "totalAvailable");
+        return TextRuntime.GetNonOptionalValue<int> ("Attribute totalAvailable", TextRuntime.ConvertInteger ("", total), total);
+    }
+
+    /// <summary>
+    /// The project elements of one page of the listing.
+    /// </summary>
+    internal static XmlElement[] getProjectsPage (XmlElement response) =>
+        XmlRuntime.ConvertArray (XmlRuntime.GetChild (response, "{http://tableau.com/api}projects"), "{http://tableau.com/api}project", project => project);
+
+    internal static Guid getProjectId (XmlElement project)
+    {
+        var id = XmlRuntime.TryGetAttribute (project, "id");
+        return TextRuntime.GetNonOptionalValue<Guid> ("Attribute id", TextRuntime.ConvertGuid (id), id);
+    }
+
     public static string projectsUrl (string server, Guid siteId) => 
         PrintfModule.PrintFormatToStringThen (
             new PrintfFormat<FSharpFunc<string, FSharpFunc<string, string>>, Unit, string, string, Tuple<string, string>> ("%s/api/2.3/sites/%s/projects"))
@@ -97,6 +115,21 @@ namespace ObmeDor.Tableau.Server
             .Invoke (server)
             .Invoke (siteId.ToString ())
             .Invoke (projectId.ToString ());
+
+    public static FSharpAsync<Unit> deleteProject (string url, Guid siteId, string authToken, Guid projectId) =>
+        DefaultAsyncBuilder.Delay (FuncConvert.FromFunc<Unit, FSharpAsync<Unit>> (unitVar =>
+            FSharpAsync.Ignore (Http.AsyncRequestString (deleteProjectUrl (url, siteId, projectId),
+                FSharpOption<FSharpList<Tuple<string, string>>>.None,
+                FSharpOption<IEnumerable<Tuple<string, string>>>.Some (
+                    FSharpList<Tuple<string, string>>.Cons (Tuple.Create ("x-tableau-auth", authToken), FSharpList<Tuple<string, string>>.Empty)),
+                FSharpOption<string>.Some ("DELETE"),
+                FSharpOption<HttpRequestBody>.None,
+                FSharpOption<IEnumerable<Tuple<string, string>>>.None,
+                FSharpOption<CookieContainer>.None,
+                FSharpOption<bool>.None,
+                FSharpOption<bool>.None,
+                FSharpOption<string>.None, FSharpOption<FSharpFunc<HttpWebRequest, HttpWebRequest>>.None,
+                FSharpOption<int>.None))));
 
     /// <summary>
     /// Page size and number are formatted with the invariant culture so the query values stay plain

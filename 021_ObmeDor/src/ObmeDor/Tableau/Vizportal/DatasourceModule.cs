@@ -321,7 +321,7 @@ namespace ObmeDor.Tableau.Vizportal
                 FSharpFunc<string, string> argumentTemp2 = PrintfModule.PrintFormatToStringThen<FSharpFunc<string, string>>(printfFormat2);
                 // The repository address is serialized as a JSON string, so quotes and backslashes
                 // in it are escaped before %s splices it unquoted into the body.
-                string s = JsonConvert.SerializeObject(repositoryUrl.Item);
+                string s = JsonConvert.SerializeObject(repositoryUrl.Id);
                 // The same cookie container is sent and updated by the response, keeping the
                 // session shared with later calls.
                 FSharpAsync<string> request = FSharp.Data.Http.AsyncRequestString(url, none, some, some2, FSharpOption<HttpRequestBody>.Some(HttpRequestBody.NewTextRequest(argumentTemp2.Invoke(s))), null, FSharpOption<CookieContainer>.Some(cookieContainer), FSharpOption<bool>.Some(true), null, null, null, null);
