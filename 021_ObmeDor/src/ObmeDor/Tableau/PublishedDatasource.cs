@@ -306,11 +306,11 @@ namespace ObmeDor.Tableau{
       /// These tuples follow the same (getter, setter) shape. The setters return edited copies.
       /// </summary>
       internal static Tuple<FSharpFunc<XmlElement, XmlElement>, FSharpFunc<XmlElement, FSharpFunc<XmlElement, XmlElement>>> NamedConnection { get { return d.k.Modeller.Tableau.PublishedDatasource.ConnectionComposedLens; } }
-      internal static FSharpFunc<XmlElement, XmlElement> NamedConnectionGetter { get { return NamedConnectionChildGetter.Instance; } }
-      internal static FSharpFunc<XmlElement, FSharpFunc<XmlElement, XmlElement>> NamedConnectionSetter { get { return NamedConnectionChildSetter.Instance; } }
+      internal static FSharpFunc<XmlElement, XmlElement> NamedConnectionGetter { get { return d.k.Modeller.Tableau.PublishedDatasource.ConnectionFirstLens; } }
+      internal static FSharpFunc<XmlElement, FSharpFunc<XmlElement, XmlElement>> NamedConnectionSetter { get { return d.k.Modeller.Tableau.PublishedDatasource.ConnectionSecondLens; } }
       internal static Tuple<FSharpFunc<XmlElement, XmlElement>, FSharpFunc<XmlElement, FSharpFunc<XmlElement, XmlElement>>> NamedConnectionLens { get { return d.k.Modeller.Tableau.PublishedDatasource.ConnectionPairLens; } }
-      internal static FSharpFunc<XmlElement, XmlElement> NamedConnectionsGetter { get { return NamedConnectionsChildGetter.Instance; } }
-      internal static FSharpFunc<XmlElement, FSharpFunc<XmlElement, XmlElement>> NamedConnectionsSetter { get { return NamedConnectionsChildSetter.Instance; } }
+      internal static FSharpFunc<XmlElement, XmlElement> NamedConnectionsGetter { get { return d.k.Modeller.Tableau.PublishedDatasource.ConnectionThirdLens; } }
+      internal static FSharpFunc<XmlElement, FSharpFunc<XmlElement, XmlElement>> NamedConnectionsSetter { get { return d.k.Modeller.Tableau.PublishedDatasource.ConnectionFourthLens; } }
       internal static Tuple<FSharpFunc<XmlElement, XmlElement>, FSharpFunc<XmlElement, FSharpFunc<XmlElement, XmlElement>>> NamedConnectionsLens { get { return d.k.Modeller.Tableau.PublishedDatasource.ConnectionRangeLens; } }
 
       [Serializable]
