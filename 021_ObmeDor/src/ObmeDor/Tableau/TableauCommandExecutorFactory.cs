@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
+using Autofac.AttributeExtensions;
 using Combinators;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Control;
@@ -14,6 +15,7 @@ namespace ObmeDor.Tableau
     /// Signs in to Tableau Server through the REST API and hands out executors bound to that
     /// session.
     /// </summary>
+    [SingleInstance(As = new[] { typeof(ITableauCommandExecutorFactory) })]
     public class TableauCommandExecutorFactory : ITableauCommandExecutorFactory
     {
         internal IReadOnlyList<T> listToReadOnlyList<T>(FSharpList<T> list) => new List<T>(list);
