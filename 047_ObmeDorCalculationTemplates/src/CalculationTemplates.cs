@@ -55,7 +55,7 @@ public class CalculationTemplates : ICalculationTemplates
     /// Built from nameof so it matches the embedded resource prefix
     /// "ObmeDor.CalculationTemplates.Templates".
     /// </summary>
-    private const string TemplateNamespace = $"{nameof(Pelvazo)}.{nameof(Modeller)}.{nameof(CalculationTemplates)}.Templates";
+    private const string TemplateNamespace = $"{nameof(ObmeDor)}.{nameof(CalculationTemplates)}.Templates";
     private const string TemplateMetadataExtension = ".json";
     
     private readonly CalculationTemplateMetadataModelDeserializer metadataDeserializer;
@@ -109,8 +109,7 @@ public class CalculationTemplates : ICalculationTemplates
         // listed.
         return FindAllTemplateIds()
             .Select(id => (id, GetMetadata(id)!))
-            .Where(t => t.Item2 != null)
-            .NotNull();
+            .Where(t => t.Item2 != null);
     }
 
     internal static IEnumerable<CalculationTemplateId> FindAllTemplateIds()

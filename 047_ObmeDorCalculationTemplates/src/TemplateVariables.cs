@@ -17,11 +17,11 @@ public class TemplateVariables : Dictionary<string, Scalar>
         var items = this
             .ToDictionary(
                 kvp => kvp.Key,
-                kvp => (object)kvp.Value.Match(str => str,
+                kvp => kvp.Value.Match<object>(str => str,
                     variable => variable.ToHash(),
                     varables => varables.Select(v => v.ToHash()).ToArray()));
         var result = new Hash();
-        result.Init(items);
+        result.Merge(items);
         return result;
     }
 }

@@ -31,7 +31,7 @@ namespace ObmeDor.CalculationTemplates.Metadata
 		IReadOnlyList<ICalculationTemplateSettingMetadata> Settings,
 		Maybe<CteQueryMetadataModel> CteQuery,
 		bool Analytical,
-		bool Intensive);
+		bool Intensive) : ICalculationTemplateMetadataModel;
 
 	[SingleInstance]
 	public class CalculationTemplateMetadataModelDeserializer

@@ -69,6 +69,12 @@ namespace ObmeDor.CalculationTemplates.Metadata
 	{
 		public IReadOnlyList<NJsonSchema.Validation.ValidationError> Errors { get; }
 
+		public InvalidCalculationTemplateSchemaException(IReadOnlyList<NJsonSchema.Validation.ValidationError> errors)
+			: base(BuildErrorMessage(errors))
+		{
+			Errors = errors;
+		}
+
 		private static string BuildErrorMessage(IEnumerable<NJsonSchema.Validation.ValidationError> errors)
 		{
 			// Puts one line per error, joined by a newline and a tab.

@@ -9,7 +9,7 @@ internal class CompilerFeatureRequiredAttribute : Attribute
     }
 }
       
-public static class RuntimeHelpers
+internal static class RuntimeHelpers
 {
     /// <summary>
     /// Slices an array for range syntax; from-end bounds are converted to absolute indexes before
