@@ -2,9 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autofac.AttributeExtensions;
-using ObmeDor.GrammarParsing.Parsing.Data;
-using ObmeDor.GrammarParsing.Parsing.Parser;
-using ObmeDor.GrammarParsing.Utilities;
+using Irony.Parsing;
+using Irony;
 using ObmeDor.SqlParser.Grammar;
 
 namespace ObmeDor.SqlParser
