@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Text;
 
@@ -17,26 +18,27 @@ namespace Pelvazo.DataGateway.Setup.Customization
         {
             using (var fileStream = new FileStream(exeFilePath, FileMode.Open, FileAccess.Read))
             {
-                var stringBuilder = new StringBuilder();
+                var bytes = new List<byte>();
                 // Scans from the last byte towards the start, one byte at a time, until the prefix
                 // appears. It returns null if the prefix never appears.
                 for (var pos = 1; pos <= fileStream.Length; pos++)
                 {
                     fileStream.Seek(-pos, SeekOrigin.End);
                     var b = fileStream.ReadByte();
-                    // Zero padding bytes are dropped. Each byte becomes a char, so only
-                    // single-byte UTF-8 text comes back unchanged.
+                    // Zero padding bytes are dropped. The bytes are read as UTF-8, as the injector
+                    // writes them.
                     if (b != 0)
                     {
-                        stringBuilder.Insert(0, (char)b);
+                        bytes.Insert(0, (byte)b);
                     }
 
-                    var relevantPayloadStart = stringBuilder.ToString().IndexOf(prefix, System.StringComparison.Ordinal);
+                    var text = Encoding.UTF8.GetString(bytes.ToArray());
+                    var relevantPayloadStart = text.IndexOf(prefix, System.StringComparison.Ordinal);
                     if (relevantPayloadStart != -1)
                     {
                         // Returns everything after the first prefix found. A prefix inside the
                         // payload text itself would cut the result short.
-                        return stringBuilder.ToString().Substring(relevantPayloadStart + prefix.Length);
+                        return text.Substring(relevantPayloadStart + prefix.Length);
                     }
                 }
             }

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Pelvazo.Collections;
-using ApplicationModel = Pelvazo.IisManager.Models.VirtualApplicationModel;
 
 namespace Pelvazo.IisManager.Models
 {
@@ -25,13 +24,13 @@ namespace Pelvazo.IisManager.Models
         public IEnumerable<int> Ports => Bindings.Select(b => b.Port).Distinct();
 
         public IReadOnlyList<BindingModel> Bindings { get; set; }
-        public IReadOnlyList<ApplicationModel> Applications { get; set; }
+        public IReadOnlyList<VirtualApplicationModel> Applications { get; set; }
 
         /// <summary>
         /// SingleOrDefault throws if two applications share the path, and returns null if none
         /// matches.
         /// </summary>
-        public ApplicationModel ApplicationWithPath(string applicationPath)
+        public VirtualApplicationModel ApplicationWithPath(string applicationPath)
         {
             return Applications.SingleOrDefault(a => (string)a.Path == applicationPath);
         }
