@@ -63,6 +63,7 @@ namespace Microsoft.Web.Administration
     {
         private static readonly object Gate = new object();
         private static ConfigurationNode _committed = NewConfiguration();
+        private static int _version;
         private static readonly Dictionary<long, ObjectState> SiteStates = new Dictionary<long, ObjectState>();
         private static readonly Dictionary<string, ObjectState> PoolStates = new Dictionary<string, ObjectState>(StringComparer.OrdinalIgnoreCase);
 
@@ -75,17 +76,28 @@ namespace Microsoft.Web.Administration
             return root;
         }
 
-        public static ConfigurationNode Load()
-        {
-            lock (Gate)
-                return _committed.Clone();
-        }
-
-        public static void Commit(ConfigurationNode configuration)
+        /// <summary>A copy of the committed configuration, and the version it is.</summary>
+        public static ConfigurationNode Load(out int version)
         {
             lock (Gate)
             {
+                version = _version;
+                return _committed.Clone();
+            }
+        }
+
+        /// <summary>
+        /// Replaces the committed configuration with one read at the given version, and gives the new version;
+        /// fails when another commit came in between.
+        /// </summary>
+        public static int Commit(ConfigurationNode configuration, int readVersion)
+        {
+            lock (Gate)
+            {
+                if (readVersion != _version)
+                    throw new InvalidOperationException("The configuration has been changed by another program since it was read; the changes cannot be committed.");
                 _committed = configuration.Clone();
+                _version++;
                 var siteIds = Sites(_committed).Select(s => s.Get("id", 0L)).ToList();
                 foreach (var id in SiteStates.Keys.Except(siteIds).ToList())
                     SiteStates.Remove(id);
@@ -97,6 +109,7 @@ namespace Microsoft.Web.Administration
                     PoolStates.Remove(name);
                 foreach (var name in poolNames.Where(n => !PoolStates.ContainsKey(n)))
                     PoolStates[name] = ObjectState.Started;
+                return _version;
             }
         }
 

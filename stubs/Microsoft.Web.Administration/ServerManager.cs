@@ -1,6 +1,7 @@
 // Stand-in for Microsoft.Web.Administration (IIS's configuration API, not served), written from this code base's
 // callers: a ServerManager reads a copy of the web server's committed configuration; its changes reach the server
-// (and every ServerManager made later) when CommitChanges is called. Starting and stopping act on the server at once.
+// (and every ServerManager made later) when CommitChanges is called, which fails when another ServerManager committed
+// since this one read. Starting and stopping act on the server at once.
 using System;
 
 namespace Microsoft.Web.Administration
@@ -25,7 +26,13 @@ namespace Microsoft.Web.Administration
 
     public class ServerManager : IDisposable
     {
-        private readonly ConfigurationNode _configuration = IisHost.Load();
+        private readonly ConfigurationNode _configuration;
+        private int _version;
+
+        public ServerManager()
+        {
+            _configuration = IisHost.Load(out _version);
+        }
 
         public SiteCollection Sites => new SiteCollection(_configuration.Child("system.applicationHost").Child("sites"));
 
@@ -33,7 +40,7 @@ namespace Microsoft.Web.Administration
 
         public Configuration GetApplicationHostConfiguration() => new Configuration(_configuration);
 
-        public void CommitChanges() => IisHost.Commit(_configuration);
+        public void CommitChanges() => _version = IisHost.Commit(_configuration, _version);
 
         public void Dispose()
         {
