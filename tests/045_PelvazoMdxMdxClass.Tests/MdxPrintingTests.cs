@@ -17,7 +17,7 @@ namespace Pelvazo.Mdx.MdxClass.Tests
             query.AcceptVisitor(printer);
 
             Assert.Equal(
-                "SELECT\n\t{\n\t\t[Measures].[Sales Amount]\n\t, \n\t\t[Date].[Calendar].&[2026]\n\t} ON AXIS (0)\n\nFROM\n\tSales",
+                "SELECT\n\t{\n\t\t[Measures].[Sales Amount]\n\t, \n\t\t[Date].[Calendar].&[2026]\n\t} ON AXIS (0)\n\nFROM\n\tSales\n",
                 printer.Result.Replace("\r\n", "\n"));
         }
     }
