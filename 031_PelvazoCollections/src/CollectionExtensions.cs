@@ -714,6 +714,20 @@ namespace Pelvazo.Collections
         public static TValue? GetOrDefault<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key) =>
             dictionary.TryGetValue(key, out var value) ? value : default;
 
+        /// <summary>The value of key, or the default (null) when the key is absent.</summary>
+        public static TValue? Get<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key) =>
+            dictionary.TryGetValue(key, out var value) ? value : default;
+
+        public static TValue? Get<TKey, TValue>(this IReadOnlyDictionary<TKey, TValue> dictionary, TKey key) =>
+            dictionary.TryGetValue(key, out var value) ? value : default;
+
+        /// <summary>Dictionary is both kinds of dictionary; this overload settles the choice.</summary>
+        public static TValue? Get<TKey, TValue>(this Dictionary<TKey, TValue> dictionary, TKey key) =>
+            dictionary.TryGetValue(key, out var value) ? value : default;
+
+        public static TValue? Get<TKey, TValue>(this System.Collections.Concurrent.ConcurrentDictionary<TKey, TValue> dictionary, TKey key) =>
+            dictionary.TryGetValue(key, out var value) ? value : default;
+
         public static TValue? GetStruct<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key) where TValue : struct =>
             dictionary.TryGetValue(key, out var value) ? value : null;
 

@@ -1,6 +1,5 @@
 using System.Linq;
 using ObmeDor.Core;
-using ObmeDor.Core.ModelDatabaseExtension;
 using ObmeDor.SqlGraph;
 using ObmeDor.SqlGraph.Expressions;
 using ObmeDor.Warehouse.MsSqlServer;
