@@ -1,13 +1,6 @@
 namespace System.Runtime.CompilerServices
 {
     /// <summary>
-    /// Compiler support for net48: lets records and init-only setters compile.
-    /// </summary>
-    internal static class IsExternalInit
-    {
-    }
-
-    /// <summary>
     /// Compiler support for net48: marks a type or member that has required members.
     /// </summary>
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct | AttributeTargets.Field | AttributeTargets.Property, AllowMultiple = false, Inherited = false)]
