@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.IO.Compression;
-using System.Security.Cryptography;
 using Xunit;
 
 namespace Pelvazo.NuGet.Signing.Tests
@@ -43,36 +42,6 @@ namespace Pelvazo.NuGet.Signing.Tests
             using var signed = new MemoryStream();
             signer.Sign(new MemoryStream(package), signed);
             return signed.ToArray();
-        }
-
-        private class Keys : IPackageSigningPrivateKeyProvider, IPackageSigningPublicKeyProvider
-        {
-            public byte[] PrivateKey { get; set; }
-            public byte[] PublicKey { get; set; }
-        }
-
-        /// <summary>RSA signatures over CSP blobs: a signature service Mono can run, for the manifest rules.</summary>
-        private class RsaSignatureService : IDigitalSignatureService
-        {
-            public DigitalKey CreateKey()
-            {
-                using var rsa = new RSACryptoServiceProvider(1024);
-                return new DigitalKey(rsa.ExportCspBlob(true), rsa.ExportCspBlob(false));
-            }
-
-            public byte[] Sign(byte[] data, byte[] privateKey)
-            {
-                using var rsa = new RSACryptoServiceProvider();
-                rsa.ImportCspBlob(privateKey);
-                return rsa.SignData(data, HashAlgorithmName.SHA384, RSASignaturePadding.Pkcs1);
-            }
-
-            public bool Verify(byte[] data, byte[] signature, byte[] publicKey)
-            {
-                using var rsa = new RSACryptoServiceProvider();
-                rsa.ImportCspBlob(publicKey);
-                return rsa.VerifyData(data, signature, HashAlgorithmName.SHA384, RSASignaturePadding.Pkcs1);
-            }
         }
 
         private static readonly byte[] Unsigned = Package(("lib/net48/Plugin.dll", "code"), ("Plugin.nuspec", "<package/>"));

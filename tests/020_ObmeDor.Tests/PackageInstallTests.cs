@@ -1,13 +1,13 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Security.Cryptography;
 using System.Threading;
 using System.Threading.Tasks;
 using global::NuGet;
 using ObmeDor.NuGet.PackageManagement;
 using PackageManager = ObmeDor.NuGet.PackageManagement.PackageManager;
 using Pelvazo.NuGet.Signing;
+using Pelvazo.NuGet.Signing.Tests;
 using Xunit;
 
 namespace ObmeDor.NuGet.Tests
@@ -15,36 +15,6 @@ namespace ObmeDor.NuGet.Tests
     public class PackageInstallTests
     {
         private static readonly Serilog.ILogger Logger = Serilog.Core.Logger.None;
-
-        private class Keys : IPackageSigningPrivateKeyProvider, IPackageSigningPublicKeyProvider
-        {
-            public byte[] PrivateKey { get; set; }
-            public byte[] PublicKey { get; set; }
-        }
-
-        /// <summary>RSA over CSP blobs: a signature service Mono can run (the product's ECDSA one needs Windows CNG).</summary>
-        private class RsaSignatureService : IDigitalSignatureService
-        {
-            public DigitalKey CreateKey()
-            {
-                using var rsa = new RSACryptoServiceProvider(1024);
-                return new DigitalKey(rsa.ExportCspBlob(true), rsa.ExportCspBlob(false));
-            }
-
-            public byte[] Sign(byte[] data, byte[] privateKey)
-            {
-                using var rsa = new RSACryptoServiceProvider();
-                rsa.ImportCspBlob(privateKey);
-                return rsa.SignData(data, HashAlgorithmName.SHA384, RSASignaturePadding.Pkcs1);
-            }
-
-            public bool Verify(byte[] data, byte[] signature, byte[] publicKey)
-            {
-                using var rsa = new RSACryptoServiceProvider();
-                rsa.ImportCspBlob(publicKey);
-                return rsa.VerifyData(data, signature, HashAlgorithmName.SHA384, RSASignaturePadding.Pkcs1);
-            }
-        }
 
         private static void SignInPlace(string nupkg, PackageSigning signing, Keys keys)
         {
