@@ -1,6 +1,7 @@
 using System.Linq;
 using Autofac.AttributeExtensions;
 using Serilog;
+using GalveDor.Core.Licensing;
 using GarmeFen.Licensing.AccessPointProvider;
 using GarmeFen.Licensing.LicenseProvider;
 using Pelvazo.Collections;

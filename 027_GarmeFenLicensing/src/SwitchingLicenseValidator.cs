@@ -1,3 +1,4 @@
+using Autofac.AttributeExtensions;
 using GarmeFen.Licensing.AccessPointProvider;
 using GarmeFen.Licensing.LicenseProvider;
 
@@ -7,6 +8,7 @@ namespace GarmeFen.Licensing
     /// Routes each licence to the validator for its format. Any wrapper type not matched below is
     /// treated as not licensed and not in grace.
     /// </summary>
+    [SingleInstance(As = new[] { typeof(ILicenseValidator) })]
     public class SwitchingLicenseValidator : ILicenseValidator
     {
         private readonly LegacyLicenseValidator legacyValidator;

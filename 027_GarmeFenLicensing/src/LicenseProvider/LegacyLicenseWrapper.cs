@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using NodaTime;
+using GalveDor.Core.Licensing;
 using GalveDor.Core.Licensing.New;
 using Pelvazo.Collections;
 using Pelvazo.JsonSerialization;
@@ -61,6 +62,7 @@ namespace GarmeFen.Licensing.LicenseProvider
         public int? DesignersCount => null;
         public int? ConsumersCount => null;
         public int? PartnersCount => null;
+        public int? ProcessingTimeHours => null;
         /// <summary>
         /// The cast to int? narrows whatever type AllowedSize has.
         /// </summary>
