@@ -203,13 +203,9 @@ namespace ObmeDor.SqlGraph
     [DebuggerDisplay("ST_IncLoad - {BaseTable}")]
     public class SourceIncrementalLoadTempTable : Equatable<SourceIncrementalLoadTempTable>, ITableId
     {
-        /// <summary>
-        /// The loaders hand the staging table on as a plain table id; it is always a source
-        /// materialized one.
-        /// </summary>
-        public SourceIncrementalLoadTempTable(ITableId baseTable)
+        public SourceIncrementalLoadTempTable(ISourceMaterializedTableId baseTable)
         {
-            BaseTable = (ISourceMaterializedTableId)baseTable;
+            BaseTable = baseTable;
         }
 
         public ISourceMaterializedTableId BaseTable { get; }
@@ -241,13 +237,9 @@ namespace ObmeDor.SqlGraph
     [DebuggerDisplay("ST_IncDel - {BaseTable}")]
     public class SourceDeletesTempTable : Equatable<SourceDeletesTempTable>, ITableId
     {
-        /// <summary>
-        /// The loaders hand the staging table on as a plain table id; it is always a source
-        /// materialized one.
-        /// </summary>
-        public SourceDeletesTempTable(ITableId baseTable)
+        public SourceDeletesTempTable(ISourceMaterializedTableId baseTable)
         {
-            BaseTable = (ISourceMaterializedTableId)baseTable;
+            BaseTable = baseTable;
         }
 
         public ISourceMaterializedTableId BaseTable { get; }

@@ -4,13 +4,12 @@ namespace Dasync.Collections.Internals
 {
     public static class TaskCompletionSource
     {
-        /// <summary>True once reuse is turned off.</summary>
-        public static bool ReUseDisabled { get; private set; }
-
         /// <summary>
         /// Turns off reuse of TaskCompletionSource objects. This replacement makes a fresh one for every hand-off
-        /// anyway, so the call only records the choice.
+        /// anyway, so there is nothing to turn off.
         /// </summary>
-        public static void DisableTaskCompletionSourceReUse() => ReUseDisabled = true;
+        public static void DisableTaskCompletionSourceReUse()
+        {
+        }
     }
 }

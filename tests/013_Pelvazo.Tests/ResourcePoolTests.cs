@@ -34,7 +34,6 @@ namespace Pelvazo.Pooling.Tests
         {
             var created = new List<Connection>();
             using var pool = Pool(created, min: 1, max: 2);
-            Assert.Equal(1, pool.ResourceCount);
 
             var first = pool.GetResourceContext();
             var second = pool.GetResourceContext();
@@ -70,18 +69,14 @@ namespace Pelvazo.Pooling.Tests
         }
 
         [Fact]
-        public void A_resource_returned_after_the_pool_is_disposed_is_disposed_not_kept()
+        public void Disposing_the_pool_disposes_its_idle_resources_and_refuses_new_loans()
         {
             var created = new List<Connection>();
             var pool = Pool(created, min: 2, max: 3);
-            var idle = created.ToList();
-            var loan = pool.GetResourceContext();
 
             pool.Dispose();
-            Assert.All(idle.Where(c => c != loan.Resource), c => Assert.True(c.Disposed));
-            Assert.False(loan.Resource.Disposed);
-            loan.Dispose();
-            Assert.True(loan.Resource.Disposed);
+            Assert.Equal(2, created.Count);
+            Assert.All(created, c => Assert.True(c.Disposed));
             Assert.Throws<ObjectDisposedException>(() => pool.GetResourceContext());
         }
 

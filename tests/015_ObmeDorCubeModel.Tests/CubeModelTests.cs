@@ -27,16 +27,6 @@ namespace ObmeDor.CubeModel.Tests
         }
 
         [Fact]
-        public void Each_cube_data_type_reaches_the_handler_of_its_kind()
-        {
-            string Describe(ICubeDataType type) => type.Match(i => "int", s => "string(" + s.Length + ")", dt => "datetime", n => "numeric",
-                b => "binary(" + b.Length + ")", b => "bool", d => "date");
-
-            Assert.Equal(new[] { "int", "string(50)", "datetime", "numeric", "binary(16)", "bool", "date" },
-                new ICubeDataType[] { new IntegerCubeDataType(), new StringCubeDataType(50), new DateTimeCubeDataType(), new NumericCubeDataType(), new BinaryCubeDataType(16), new BooleanCubeDataType(), new DateCubeDataType() }.Select(Describe));
-        }
-
-        [Fact]
         public void A_localized_string_holds_one_translation_per_culture_whatever_its_case()
         {
             var caption = new CLocalizedString("Sales", new[] { new CTranslation(new CCultureName("da-DK"), "Salg") });

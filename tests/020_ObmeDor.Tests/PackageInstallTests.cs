@@ -48,7 +48,8 @@ namespace ObmeDor.NuGet.Tests
             {
                 await manager.InstallPackage(new PackagesPath(packages.Folder), new PackageVerificationDirectory(verification.Folder), repositories, sage, CancellationToken.None);
             }
-            catch (NugetPackageInstallException e) when (Type.GetType("Mono.Runtime") != null)
+            catch (NugetPackageInstallException e) when (Type.GetType("Mono.Runtime") != null
+                && e.InnerException is NotSupportedException or NotImplementedException && e.InnerException.StackTrace.Contains("NamedGlobalLock"))
             {
                 // Skipped, not passed: installs are serialised by NamedGlobalLock.
                 Skip.If(true, $"Installing takes a named Windows semaphore with access rules (NamedGlobalLock), which Mono does not support ({e.InnerException?.GetType().Name}: {e.InnerException?.Message})");

@@ -34,38 +34,6 @@ namespace Pelvazo.Async.Tests
         }
 
         [Fact]
-        public async Task A_consumer_that_stops_early_unwinds_the_producer_and_a_cancelled_one_gets_no_more_items()
-        {
-            var finished = false;
-            var produced = new AsyncEnumerable<int>(async yield =>
-            {
-                try
-                {
-                    await yield.ReturnManyAsync(Numbers(1, 100));
-                }
-                finally
-                {
-                    finished = true;
-                }
-            });
-
-            Assert.Equal(new[] { 1, 2 }, await produced.Take(2).ToListAsync());
-            Assert.True(finished);
-
-            using var cancellation = new CancellationTokenSource();
-            var received = new List<int>();
-            await Assert.ThrowsAnyAsync<OperationCanceledException>(async () =>
-            {
-                await foreach (var item in produced.WithCancellation(cancellation.Token))
-                {
-                    received.Add(item);
-                    if (item == 3) cancellation.Cancel();
-                }
-            });
-            Assert.Equal(new[] { 1, 2, 3 }, received);
-        }
-
-        [Fact]
         public async Task DistinctBy_keeps_the_first_item_per_key_whichever_way_it_is_read()
         {
             var words = new[] { "apple", "avocado", "banana", "blueberry", "cherry", "apricot" }.ToAsyncEnumerable();

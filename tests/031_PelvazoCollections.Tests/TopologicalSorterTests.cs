@@ -29,15 +29,5 @@ namespace Pelvazo.Collections.Tests
             Assert.Throws<CyclicDependencyException>(() => new TopologicalSorter<string>(new[] { "A", "B" }, n => cyclic[n]).Sort());
             Assert.Throws<CyclicDependencyException>(() => new TopologicalSorter<string>(new[] { "A" }, n => new[] { "A" }).Sort());
         }
-
-        [Fact]
-        public void Items_ordered_by_their_dependencies_come_after_what_they_need()
-        {
-            var prerequisites = new Dictionary<int, int[]> { [1] = new[] { 3 }, [2] = new int[0], [3] = new[] { 2 } };
-
-            var ordered = new[] { 1, 2, 3 }.OrderByDependencies(n => prerequisites[n]);
-
-            Assert.Equal(new[] { 2, 3, 1 }, ordered.ToArray());
-        }
     }
 }

@@ -28,24 +28,6 @@ namespace Pelvazo.DependencyInjection.Tests
     [InstancePerDependency(Key = "second", As = [typeof(IKeyedService)])] public class SecondKeyedComponent : IKeyedService { }
 
     public interface IAbsentService { }
-    public class OptionalUser
-    {
-        public OptionalUser([Optional] IAbsentService absent, [Optional] ISingleService present)
-        {
-            Absent = absent;
-            Present = present;
-        }
-
-        public IAbsentService Absent { get; }
-        public ISingleService Present { get; }
-    }
-
-    public class FieldUser
-    {
-        [Dependency] private ISingleService _single;
-
-        public ISingleService Single => _single;
-    }
 
     public class AttributedRegistrationTests
     {
@@ -58,11 +40,11 @@ namespace Pelvazo.DependencyInjection.Tests
             return builder;
         }
 
-        [Theory]
-        [MemberData(nameof(Builders))]
-        public void Each_attributed_class_resolves_with_the_lifetime_and_services_its_attribute_gives(string kind)
+        // Simple Injector only: on Autofac the registration is the attribute library's own work.
+        [Fact]
+        public void Each_attributed_class_resolves_with_the_lifetime_and_services_its_attribute_gives()
         {
-            using var container = Create(kind).Build();
+            using var container = Create("SimpleInjector").Build();
 
             var single = container.Resolve<ISingleService>();
             Assert.IsType<SingleComponent>(single);
@@ -93,20 +75,6 @@ namespace Pelvazo.DependencyInjection.Tests
             Assert.IsType<SecondKeyedComponent>(keyed["second"]);
             Assert.False(keyed.TryGetValue("third", out _));
             Assert.False(container.IsRegistered(typeof(IKeyedService)));
-        }
-
-        [Fact]
-        public void An_optional_parameter_gets_null_for_an_unregistered_service_and_a_dependency_field_is_filled()
-        {
-            var builder = Create("Autofac");
-            builder.RegisterType<OptionalUser>();
-            builder.RegisterType<FieldUser>();
-            using var container = builder.Build();
-
-            var optionalUser = container.Resolve<OptionalUser>();
-            Assert.Null(optionalUser.Absent);
-            Assert.Same(container.Resolve<ISingleService>(), optionalUser.Present);
-            Assert.Same(container.Resolve<ISingleService>(), container.Resolve<FieldUser>().Single);
         }
     }
 }

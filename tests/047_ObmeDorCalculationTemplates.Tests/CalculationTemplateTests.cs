@@ -17,26 +17,34 @@ namespace ObmeDor.CalculationTemplates.Tests
         // itself ("Recursive type definition detected"); .NET Framework loads it.
         private const string MonoCannotLoadTemplateVariables = "Mono 6.8 cannot load the self-referencing TemplateVariables type; run on .NET Framework";
 
-        [Fact(Skip = MonoCannotLoadTemplateVariables)]
+        [SkippableFact]
         public void A_template_renders_with_its_variables_nested_and_repeated()
         {
-            var template = new CalculationTemplate(new CalculationTemplateId("AnaLag"),
-                "LAG({{ column }}, {{ offset.value }}) OVER (PARTITION BY {% for p in partitions %}{{ p.column }}{% unless forloop.last %}, {% endunless %}{% endfor %})");
-            var variables = new TemplateVariables
+            Skip.If(Type.GetType("Mono.Runtime") != null, MonoCannotLoadTemplateVariables);
+            // TemplateVariables is first touched in its own method, after the skip.
+            Render();
+
+            static void Render()
             {
-                ["column"] = "[Amount]",
-                ["offset"] = new TemplateVariables { ["value"] = "2" },
-                ["partitions"] = new[] { new TemplateVariables { ["column"] = "[Customer]" }, new TemplateVariables { ["column"] = "[Year]" } }
-            };
+                var template = new CalculationTemplate(new CalculationTemplateId("AnaLag"),
+                    "LAG({{ column }}, {{ offset.value }}) OVER (PARTITION BY {% for p in partitions %}{{ p.column }}{% unless forloop.last %}, {% endunless %}{% endfor %})");
+                var variables = new TemplateVariables
+                {
+                    ["column"] = "[Amount]",
+                    ["offset"] = new TemplateVariables { ["value"] = "2" },
+                    ["partitions"] = new[] { new TemplateVariables { ["column"] = "[Customer]" }, new TemplateVariables { ["column"] = "[Year]" } }
+                };
 
-            var sql = new CalculationTemplateRenderer().Render(template, variables);
+                var sql = new CalculationTemplateRenderer().Render(template, variables);
 
-            Assert.Equal("LAG([Amount], 2) OVER (PARTITION BY [Customer], [Year])", sql);
+                Assert.Equal("LAG([Amount], 2) OVER (PARTITION BY [Customer], [Year])", sql);
+            }
         }
 
-        [Fact(Skip = MonoCannotLoadTemplateVariables)]
+        [SkippableFact]
         public void A_broken_template_fails_with_the_template_id_and_no_partial_text()
         {
+            Skip.If(Type.GetType("Mono.Runtime") != null, MonoCannotLoadTemplateVariables);
             var template = new CalculationTemplate(new CalculationTemplateId("Broken"), "SUM({{ column }}) {% if %}");
 
             var error = Assert.Throws<RenderingCalculationTemplateException>(

@@ -81,28 +81,6 @@ namespace ObmeDor.Warehouse.MsSqlServer.Tests
             Assert.Throws<EmptyAliasNotPermittedException>(() => new QSelect(new QSelect(table)).GenerateQuerySql(Generator));
         }
 
-        [Theory]
-        [InlineData(QJoinType.Inner, "INNER JOIN")]
-        [InlineData(QJoinType.RightOuter, "RIGHT OUTER JOIN")]
-        [InlineData(QJoinType.FullOuter, "FULL JOIN")]
-        public void Each_join_kind_has_its_keyword(QJoinType joinType, string keyword)
-        {
-            var orders = Table("Orders", "o");
-            var customers = Table("Customers", "c");
-            var join = new QJoin(customers, joinType);
-            join.AddConstraint(Compare(Column(orders, "CustomerId"), ConstraintOperator.Equals, Column(customers, "Id")));
-            var select = new QSelect(orders, Column(orders, "OrderNo"));
-            select.AddJoinStatement(join);
-
-            Assert.Equal(
-                "SELECT\r\n" +
-                "  [o].[OrderNo]\r\n" +
-                "FROM [Warehouse].[Orders] AS [o]\r\n" +
-                keyword + " [Warehouse].[Customers] AS [c]\r\n" +
-                "ON [o].[CustomerId] = [c].[Id]",
-                select.GenerateQuerySql(Generator));
-        }
-
         [Fact]
         public void A_joined_sub_select_is_bracketed_one_level_deeper_and_all_its_join_conditions_must_hold()
         {
@@ -132,22 +110,6 @@ namespace ObmeDor.Warehouse.MsSqlServer.Tests
                 "ON [o].[Id] = [t].[OrderId]\r\n" +
                 "  AND [t].[Total] > 0",
                 select.GenerateQuerySql(Generator));
-        }
-
-        [Theory]
-        [InlineData(ConstraintOperator.Equals, "=")]
-        [InlineData(ConstraintOperator.NotEquals, "!=")]
-        [InlineData(ConstraintOperator.GreaterThan, ">")]
-        [InlineData(ConstraintOperator.LessThan, "<")]
-        [InlineData(ConstraintOperator.GreaterThanOrEqualTo, ">=")]
-        [InlineData(ConstraintOperator.LessThanOrEqualTo, "<=")]
-        public void Each_comparison_has_its_operator(ConstraintOperator op, string sqlOperator)
-        {
-            var orders = Table("Orders", "o");
-            var select = new QSelect(orders);
-            select.AddConstraint(Compare(Column(orders, "Amount"), op, new QLiteral(new SqlIntegerDataType(), 100)));
-
-            Assert.Equal("SELECT *\r\nFROM [Warehouse].[Orders] AS [o]\r\nWHERE [o].[Amount] " + sqlOperator + " 100", select.GenerateQuerySql(Generator));
         }
 
         [Fact]

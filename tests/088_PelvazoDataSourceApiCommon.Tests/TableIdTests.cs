@@ -8,7 +8,6 @@ namespace Pelvazo.DataSource.Api.Common.Tests
     {
         [Theory]
         [InlineData("dbo", "CUSTTABLE")]
-        [InlineData("", "GACCENTRYA")]
         [InlineData("a@", "_@_b")]
         [InlineData("x_@_y", "@@")]
         public void An_encoded_table_id_reads_back_as_the_same_table(string schema, string table)

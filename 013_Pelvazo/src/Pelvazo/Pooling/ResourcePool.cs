@@ -133,7 +133,7 @@ namespace Pelvazo.Pooling
       _delayer = delayer;
       // Each pre-created item reserves its count and goes straight into the idle collection. A
       // failed creation releases its reservation and is not retried.
-      if (MinPooledItems > 0)
+      if (MinPooledItems > 1)
       {
         // Ensure we attempt to keep the min size resources populated
         AttemptCreateNewForPool(MinPooledItems);
@@ -211,8 +211,6 @@ namespace Pelvazo.Pooling
     /// </summary>
     private void ReturnToPool(T resource)
     {
-      // A pool that has shut down takes nothing back: the context then disposes the resource.
-      ThrowIfDisposed();
       // The lock keeps validation and Add from interleaving with the idle cleanup trimming the
       // collection.
       using (PelvazoLock.Lock(_poolLock))

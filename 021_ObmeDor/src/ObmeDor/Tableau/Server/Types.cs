@@ -223,11 +223,7 @@ namespace ObmeDor.Tableau.Server
 
         public System.DateTimeOffset Item => item;
 
-        public static CreatedAtOp NewEq(System.DateTimeOffset item) => new Eq(item);
         public static CreatedAtOp NewGt(System.DateTimeOffset item) => new Gt(item);
-        public static CreatedAtOp NewGte(System.DateTimeOffset item) => new Gte(item);
-        public static CreatedAtOp NewLt(System.DateTimeOffset item) => new Lt(item);
-        public static CreatedAtOp NewLte(System.DateTimeOffset item) => new Lte(item);
 
         public override bool Equals(object obj) =>
             obj is CreatedAtOp other && other.Tag == Tag && other.item.Equals(item);
