@@ -33,5 +33,19 @@ namespace GarmeFen.Core.Persistence.Sql
         {
             _logger.Warning(format, args);
         }
+
+        // The served DbUp (6.x) names its log methods Log*: each goes to the Write* method of
+        // its level; trace and debug are written as information.
+        public void LogTrace(string format, params object[] args) => WriteInformation(format, args);
+
+        public void LogDebug(string format, params object[] args) => WriteInformation(format, args);
+
+        public void LogInformation(string format, params object[] args) => WriteInformation(format, args);
+
+        public void LogWarning(string format, params object[] args) => WriteWarning(format, args);
+
+        public void LogError(string format, params object[] args) => WriteError(format, args);
+
+        public void LogError(System.Exception ex, string format, params object[] args) => _logger.Warning(ex, format, args);
     }
 }

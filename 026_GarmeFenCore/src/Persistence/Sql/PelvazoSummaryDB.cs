@@ -7,9 +7,6 @@ namespace GarmeFen.Core.Persistence.Sql
     using System.Data.Linq.Mapping;
     using System.Collections.Generic;
     using System.ComponentModel;
-    using GarmeFen.Core.Resources.ModelResources;
-    using GarmeFen.Core.AzureDb;
-    using Pelvazo.Models;
 
     /// <summary>
     /// This table holds saved OAuth tokens, one row per Id. The token, expiry and settings columns

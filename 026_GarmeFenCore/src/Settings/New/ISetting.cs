@@ -4,14 +4,10 @@ namespace GarmeFen.Core.Settings.New
     /// Binds a setting to exactly one store type, so each setting is read and written through a
     /// single store.
     /// </summary>
-    public interface ISetting<TStore, TValue>
+    public interface ISetting<TStore, TValue> : ISetting<TStore>
         where TStore : ISettingsStore
     {
-        TValue Value { get; set; }
-        TValue CachedValue { get; }
-        void RefreshCache();
-        string Description { get; }
-        void Replace(TValue oldValue, TValue newValue);
+        TValue Value { get; }
         void WriteTo(ISettingWriter writer, TValue value);
     }
 }
