@@ -1,4 +1,3 @@
-using GarmeFen.Core.Resources.Models;
 using Pelvazo.Security;
 
 namespace GarmeFen.Core

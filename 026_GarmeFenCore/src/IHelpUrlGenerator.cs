@@ -1,5 +1,4 @@
 using System;
-using Pelvazo.FeatureSwitching.BI.Core.InAppHelp;
 
 namespace GarmeFen.Core
 {

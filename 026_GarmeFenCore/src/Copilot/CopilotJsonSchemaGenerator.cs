@@ -10,7 +10,6 @@ using System.Text.Json.Serialization.Metadata;
 using System.Threading.Tasks;
 
 using GarmeFen.Core.Resources.Serialization;
-using GarmeFen.Core.Resources.Serialization.Attributes;
 using Pelvazo.Collections;
 using Pelvazo.Reflection;
 

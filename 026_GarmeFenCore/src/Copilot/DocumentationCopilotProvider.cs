@@ -1,6 +1,5 @@
 using System;
 using Autofac.AttributeExtensions;
-using GarmeFen.Core.Copilot.Prompts;
 using GarmeFen.Core.Resources;
 
 namespace GarmeFen.Core.Copilot

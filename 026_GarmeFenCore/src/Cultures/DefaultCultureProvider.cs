@@ -1,5 +1,4 @@
 using System.Globalization;
-using GarmeFen.Core.Customization.Cultures;
 
 namespace GarmeFen.Core.Cultures;
 

@@ -61,7 +61,7 @@ namespace GarmeFen.Core.Localization
             get
             {
                 if (_resx != null) return _resx.Value;
-                var culture = CultureInfo.CurrentUICulture;
+                var culture = CurrentCulture;
                 return GetValueForCulture(culture.Name)
                        ?? (culture.Parent != null ? GetValueForCulture(culture.Parent.Name) : null)
                        ?? DefaultCultureValue;
@@ -131,11 +131,29 @@ namespace GarmeFen.Core.Localization
             ImportTranslation(DefaultCultureName, value ?? string.Empty);
         }
 
-        public LocalizableString Clone()
+        /// <summary>
+        /// The culture whose translation Value gives: the user interface culture (a cube text
+        /// takes the cube's culture).
+        /// </summary>
+        protected virtual CultureInfo CurrentCulture => CultureInfo.CurrentUICulture;
+
+        protected string CurrentCultureName => CurrentCulture.Name;
+
+        public virtual LocalizableString Clone()
         {
-            var clone = new LocalizableString { Differentiator = Differentiator, CultureStrings = CultureStrings };
-            clone._resx = _resx;
+            var clone = new LocalizableString();
+            CopyContents(this, clone);
             return clone;
+        }
+
+        /// <summary>
+        /// Copies the differentiator, every culture's text and the resource reference.
+        /// </summary>
+        protected static void CopyContents(LocalizableString from, LocalizableString to)
+        {
+            to.Differentiator = from.Differentiator;
+            to.CultureStrings = from.CultureStrings;
+            to._resx = from._resx;
         }
 
         public override string ToString() => Value;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using GarmeFen.Core.Persistence;
-using GarmeFen.Core.Resources.Tags;
 using GarmeFen.Core.Security;
 using GarmeFen.Core.Persistence.SearchFilters;
 using Pelvazo.Collections;

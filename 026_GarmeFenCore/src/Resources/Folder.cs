@@ -1,7 +1,6 @@
 using System;
 using System.Xml.Serialization;
 using GarmeFen.Core.Security;
-using GarmeFen.WebServices;
 
 namespace GarmeFen.Core.Resources
 {

@@ -1,4 +1,3 @@
-using GarmeFen.Core.Uniques;
 
 namespace GarmeFen.Core.Resources
 {

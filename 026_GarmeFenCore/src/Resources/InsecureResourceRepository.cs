@@ -1,6 +1,5 @@
 using Autofac.AttributeExtensions;
 using GarmeFen.Core.Persistence;
-using Pelvazo.ProposedServices;
 
 namespace GarmeFen.Core.Resources
 {

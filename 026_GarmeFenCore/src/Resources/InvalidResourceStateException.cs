@@ -3,7 +3,6 @@ using System.Net.Http;
 using System.Runtime.Serialization;
 using Pelvazo.Exceptions;
 using Pelvazo.Localization;
-using Pelvazo.Localization.Localizables;
 
 namespace GarmeFen.Core.Resources
 {

@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using GarmeFen.Core.Persistence.Dependencies;
-using GarmeFen.Core.Resources.Groups;
-using GarmeFen.Core.Resources.Types;
 using GarmeFen.Core.Security;
 using Pelvazo.Collections;
 

@@ -4,13 +4,9 @@ using System.Xml;
 using System.Xml.Linq;
 using System.Xml.Serialization;
 using Serilog;
-using GarmeFen.Core.Resources.Compatibility;
 using GarmeFen.Core.Resources.Serialization;
 using GarmeFen.Core.Security;
-using GarmeFen.Core.Tags;
 using Pelvazo.Collections;
-using Pelvazo.Database;
-using Pelvazo.Security.Core.Contracts;
 using Pelvazo.Serialization;
 using Pelvazo.Text.Xml;
 

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Diagnostics.Contracts;
 using GarmeFen.Core.Localization;
-using GarmeFen.Core.Resources.ResourceReferenceDetails;
 
 namespace GarmeFen.Core.Resources;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GarmeFen.Core.Extensibility;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;
 using Pelvazo.Collections;

@@ -1,7 +1,6 @@
 using GarmeFen.Core.Localization;
 using GarmeFen.Core.Persistence;
 using GarmeFen.Core.Resources;
-using GarmeFen.Core.Services;
 using Pelvazo.Collections;
 
 namespace GarmeFen.Core.Security

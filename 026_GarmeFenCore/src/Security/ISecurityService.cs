@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Security.Principal;
 using GarmeFen.Core.Localization;
 using GarmeFen.Core.Resources;
-using GarmeFen.Core.Services;
 
 namespace GarmeFen.Core.Security
 {

@@ -5,18 +5,18 @@ namespace GarmeFen.Core.Security
     using System.Linq;
     using System.Xml.Linq;
     using System.Xml.Serialization;
-    using Attributes;
-    using Exceptions;
+    using Pelvazo.Attributes;
+    using Pelvazo.Exceptions;
     using Localization;
     using Logging;
+    using Pelvazo.Logging;
     using Persistence;
     using Persistence.SearchFilters;
-    using Policies;
     using Resources;
     using Security;
-    using Serialization;
+    using Pelvazo.Serialization;
     using Settings;
-    using Text;
+    using Pelvazo.Text;
     using Pelvazo.Collections;
     using Pelvazo.Primitives;
 

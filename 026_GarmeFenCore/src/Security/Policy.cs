@@ -4,7 +4,6 @@ using System.Linq;
 using System.Xml.Serialization;
 using Pelvazo.Attributes;
 using GarmeFen.Core.Logging;
-using GarmeFen.Core.Logging.Events;
 using GarmeFen.Core.Persistence;
 using Pelvazo.Exceptions;
 using Pelvazo.Security;

@@ -1,4 +1,3 @@
-using GarmeFen.Core.Resources.Selecting;
 using GarmeFen.Core.Settings.New;
 
 namespace GarmeFen.Core.Security

@@ -10,7 +10,6 @@ namespace GarmeFen.Core.Security
 	using Pelvazo.Logging;
 	using Pelvazo.Serialization;
 	using Pelvazo.Utilities;
-	using Pelvazo.Validation;
 	using PrincipalType = GarmeFen.Core.UpgradeService.PrincipalType;
 
 	/// <summary>

@@ -4,9 +4,8 @@ namespace GarmeFen.Core.Security
     using System.Collections.Generic;
     using System.Linq;
     using Localization;
-    using Policies;
     using Resources;
-    using Text;
+    using Pelvazo.Text;
 
     /// <summary>
     /// Static entry point for permission checks. Every check reads the current PermissionsProvider

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Autofac.AttributeExtensions;
 using GarmeFen.Core.Resources;
-using GarmeFen.Core.Tenants;
 using Pelvazo.Threading;
 
 namespace GarmeFen.Core.Security;

@@ -12,7 +12,6 @@ namespace GarmeFen.Core.Security
 	using System.Threading;
 	using System.Xml.Serialization;
 	using Pelvazo.Attributes;
-	using GarmeFen.Core.AccessControl;
 	using GarmeFen.Core.ApiIntegration;
 	using GarmeFen.Core.Persistence;
 	using GarmeFen.Core.UpgradeService;
@@ -20,7 +19,6 @@ namespace GarmeFen.Core.Security
 	using Pelvazo.Logging;
 	using Pelvazo.Security;
 	using Pelvazo.Utilities;
-	using Pelvazo.Validation;
 	using PrincipalType = GarmeFen.Core.UpgradeService.PrincipalType;
 
 	/// <summary>

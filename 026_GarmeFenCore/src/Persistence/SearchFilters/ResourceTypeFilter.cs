@@ -5,7 +5,6 @@ using System.Xml.Linq;
 using GarmeFen.Core.Resources;
 using Pelvazo.Collections;
 using Pelvazo.Text;
-using static Pelvazo.ApiUtils.Warnings;
 
 namespace GarmeFen.Core.Persistence.SearchFilters;
 

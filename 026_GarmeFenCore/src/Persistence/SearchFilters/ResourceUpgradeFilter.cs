@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Pelvazo.Collections;
 using Pelvazo.Text;
-using static Pelvazo.ApiUtils.Warnings;
 
 namespace GarmeFen.Core.Persistence.SearchFilters;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using GarmeFen.Core.Persistence;
-using GarmeFen.Core.Resources.History.Checkpoints;
 
 namespace GarmeFen.Core.Resources.History;
 

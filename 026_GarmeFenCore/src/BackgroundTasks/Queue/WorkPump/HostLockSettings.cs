@@ -1,5 +1,4 @@
 using Pelvazo.FeatureSwitching;
-using Pelvazo.FeatureSwitching.Ensuring;
 
 namespace GarmeFen.Core.BackgroundTasks.Queue.WorkPump
 {
