@@ -4,7 +4,7 @@ using Microsoft.FSharp.Core;
 using System;
 using Pelvazo.Mdx;
 using Pelvazo.Mdx.MdxClass;
-using stmt = Ast.stmt;
+using stmt = Pelvazo.Mdx.Parser.Ast.stmt;
 
 namespace Pelvazo.Mdx.Parser
 {

@@ -2,8 +2,8 @@ using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
 using Pelvazo.Mdx;
 using Pelvazo.Mdx.Parser;
-using Microsoft.FSharp.Text.Lexing;
-using Microsoft.FSharp.Text.Parsing;
+using FSharp.Text.Lexing;
+using FSharp.Text.Parsing;
 
 namespace Pelvazo.Mdx.Parser
 {

@@ -22,11 +22,11 @@ namespace Pelvazo.Mdx.Parser
                 // Positions are 1-based within the rule. The cast must match what the rule for
                 // that symbol returns, or an InvalidCastException is thrown when this rule is
                 // reduced.
-                FSharpList<global::Ast.stmt> first = (FSharpList<global::Ast.stmt>)parseState.GetInput(2);
+                FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt> first = (FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>)parseState.GetInput(2);
                 // The unit value is represented as null, so NewNull receives the ordinary unit
                 // argument here, not a missing value.
-                return global::Ast.stmt.NewContentDefinition(global::Ast.stmt.NewList(ListModule.Reverse(first)),
-                    global::Ast.stmt.NewNull((Unit)null), global::Ast.stmt.NewNull((Unit)null), global::Ast.stmt.NewNull((Unit)null));
+                return global::Pelvazo.Mdx.Parser.Ast.stmt.NewContentDefinition(global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(ListModule.Reverse(first)),
+                    global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull((Unit)null), global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull((Unit)null), global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull((Unit)null));
             }
 
             /// <summary>
@@ -50,10 +50,10 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
             {
-                FSharpList<global::Ast.stmt> first = (FSharpList<global::Ast.stmt>)parseState.GetInput(2);
-                global::Ast.stmt fourth = (global::Ast.stmt)parseState.GetInput(4);
-                return global::Ast.stmt.NewContentDefinition(global::Ast.stmt.NewList(ListModule.Reverse(first)),
-                    global::Ast.stmt.NewNull((Unit)null), global::Ast.stmt.NewNull((Unit)null), fourth);
+                FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt> first = (FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>)parseState.GetInput(2);
+                global::Pelvazo.Mdx.Parser.Ast.stmt fourth = (global::Pelvazo.Mdx.Parser.Ast.stmt)parseState.GetInput(4);
+                return global::Pelvazo.Mdx.Parser.Ast.stmt.NewContentDefinition(global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(ListModule.Reverse(first)),
+                    global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull((Unit)null), global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull((Unit)null), fourth);
             }
 
             internal static readonly global::Pelvazo.Mdx.Parser.Pars.op dfr = new global::Pelvazo.Mdx.Parser.Pars.op();
@@ -73,10 +73,10 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
             {
-                FSharpList<global::Ast.stmt> first = (FSharpList<global::Ast.stmt>)parseState.GetInput(2);
-                FSharpList<global::Ast.stmt> third = (FSharpList<global::Ast.stmt>)parseState.GetInput(4);
-                return global::Ast.stmt.NewContentDefinition(global::Ast.stmt.NewList(ListModule.Reverse(first)),
-                    global::Ast.stmt.NewNull((Unit)null), global::Ast.stmt.NewList(ListModule.Reverse(third)), global::Ast.stmt.NewNull((Unit)null));
+                FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt> first = (FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>)parseState.GetInput(2);
+                FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt> third = (FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>)parseState.GetInput(4);
+                return global::Pelvazo.Mdx.Parser.Ast.stmt.NewContentDefinition(global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(ListModule.Reverse(first)),
+                    global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull((Unit)null), global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(ListModule.Reverse(third)), global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull((Unit)null));
             }
 
             internal static readonly global::Pelvazo.Mdx.Parser.Pars.oq dfs = new global::Pelvazo.Mdx.Parser.Pars.oq();
@@ -96,11 +96,11 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
             {
-                FSharpList<global::Ast.stmt> first = (FSharpList<global::Ast.stmt>)parseState.GetInput(2);
-                FSharpList<global::Ast.stmt> third = (FSharpList<global::Ast.stmt>)parseState.GetInput(4);
-                global::Ast.stmt fourth = (global::Ast.stmt)parseState.GetInput(6);
-                return global::Ast.stmt.NewContentDefinition(global::Ast.stmt.NewList(ListModule.Reverse(first)),
-                    global::Ast.stmt.NewNull((Unit)null), global::Ast.stmt.NewList(ListModule.Reverse(third)), fourth);
+                FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt> first = (FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>)parseState.GetInput(2);
+                FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt> third = (FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>)parseState.GetInput(4);
+                global::Pelvazo.Mdx.Parser.Ast.stmt fourth = (global::Pelvazo.Mdx.Parser.Ast.stmt)parseState.GetInput(6);
+                return global::Pelvazo.Mdx.Parser.Ast.stmt.NewContentDefinition(global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(ListModule.Reverse(first)),
+                    global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull((Unit)null), global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(ListModule.Reverse(third)), fourth);
             }
 
             internal static readonly global::Pelvazo.Mdx.Parser.Pars.os dft = new global::Pelvazo.Mdx.Parser.Pars.os();
@@ -120,10 +120,10 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
             {
-                FSharpList<global::Ast.stmt> first = (FSharpList<global::Ast.stmt>)parseState.GetInput(2);
-                FSharpList<global::Ast.stmt> second = (FSharpList<global::Ast.stmt>)parseState.GetInput(4);
-                return global::Ast.stmt.NewContentDefinition(global::Ast.stmt.NewList(ListModule.Reverse(first)),
-                    global::Ast.stmt.NewList(ListModule.Reverse(second)), global::Ast.stmt.NewNull((Unit)null), global::Ast.stmt.NewNull((Unit)null));
+                FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt> first = (FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>)parseState.GetInput(2);
+                FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt> second = (FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>)parseState.GetInput(4);
+                return global::Pelvazo.Mdx.Parser.Ast.stmt.NewContentDefinition(global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(ListModule.Reverse(first)),
+                    global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(ListModule.Reverse(second)), global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull((Unit)null), global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull((Unit)null));
             }
 
             internal static readonly global::Pelvazo.Mdx.Parser.Pars.ot dfu = new global::Pelvazo.Mdx.Parser.Pars.ot();
@@ -142,11 +142,11 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
             {
-                FSharpList<global::Ast.stmt> first = (FSharpList<global::Ast.stmt>)parseState.GetInput(2);
-                FSharpList<global::Ast.stmt> second = (FSharpList<global::Ast.stmt>)parseState.GetInput(4);
-                global::Ast.stmt fourth = (global::Ast.stmt)parseState.GetInput(6);
-                return global::Ast.stmt.NewContentDefinition(global::Ast.stmt.NewList(ListModule.Reverse(first)),
-                    global::Ast.stmt.NewList(ListModule.Reverse(second)), global::Ast.stmt.NewNull((Unit)null), fourth);
+                FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt> first = (FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>)parseState.GetInput(2);
+                FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt> second = (FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>)parseState.GetInput(4);
+                global::Pelvazo.Mdx.Parser.Ast.stmt fourth = (global::Pelvazo.Mdx.Parser.Ast.stmt)parseState.GetInput(6);
+                return global::Pelvazo.Mdx.Parser.Ast.stmt.NewContentDefinition(global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(ListModule.Reverse(first)),
+                    global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(ListModule.Reverse(second)), global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull((Unit)null), fourth);
             }
 
             internal static readonly global::Pelvazo.Mdx.Parser.Pars.ou dfv = new global::Pelvazo.Mdx.Parser.Pars.ou();
@@ -166,11 +166,11 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
             {
-                FSharpList<global::Ast.stmt> first = (FSharpList<global::Ast.stmt>)parseState.GetInput(2);
-                FSharpList<global::Ast.stmt> second = (FSharpList<global::Ast.stmt>)parseState.GetInput(4);
-                FSharpList<global::Ast.stmt> third = (FSharpList<global::Ast.stmt>)parseState.GetInput(6);
-                return global::Ast.stmt.NewContentDefinition(global::Ast.stmt.NewList(ListModule.Reverse(first)),
-                    global::Ast.stmt.NewList(ListModule.Reverse(second)), global::Ast.stmt.NewList(ListModule.Reverse(third)), global::Ast.stmt.NewNull((Unit)null));
+                FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt> first = (FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>)parseState.GetInput(2);
+                FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt> second = (FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>)parseState.GetInput(4);
+                FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt> third = (FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>)parseState.GetInput(6);
+                return global::Pelvazo.Mdx.Parser.Ast.stmt.NewContentDefinition(global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(ListModule.Reverse(first)),
+                    global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(ListModule.Reverse(second)), global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(ListModule.Reverse(third)), global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull((Unit)null));
             }
 
             internal static readonly global::Pelvazo.Mdx.Parser.Pars.ov dfw = new global::Pelvazo.Mdx.Parser.Pars.ov();
@@ -189,12 +189,12 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
             {
-                FSharpList<global::Ast.stmt> first = (FSharpList<global::Ast.stmt>)parseState.GetInput(2);
-                FSharpList<global::Ast.stmt> second = (FSharpList<global::Ast.stmt>)parseState.GetInput(4);
-                FSharpList<global::Ast.stmt> third = (FSharpList<global::Ast.stmt>)parseState.GetInput(6);
-                global::Ast.stmt fourth = (global::Ast.stmt)parseState.GetInput(8);
-                return global::Ast.stmt.NewContentDefinition(global::Ast.stmt.NewList(ListModule.Reverse(first)),
-                    global::Ast.stmt.NewList(ListModule.Reverse(second)), global::Ast.stmt.NewList(ListModule.Reverse(third)), fourth);
+                FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt> first = (FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>)parseState.GetInput(2);
+                FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt> second = (FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>)parseState.GetInput(4);
+                FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt> third = (FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>)parseState.GetInput(6);
+                global::Pelvazo.Mdx.Parser.Ast.stmt fourth = (global::Pelvazo.Mdx.Parser.Ast.stmt)parseState.GetInput(8);
+                return global::Pelvazo.Mdx.Parser.Ast.stmt.NewContentDefinition(global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(ListModule.Reverse(first)),
+                    global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(ListModule.Reverse(second)), global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(ListModule.Reverse(third)), fourth);
             }
 
             internal static readonly global::Pelvazo.Mdx.Parser.Pars.ow dfx = new global::Pelvazo.Mdx.Parser.Pars.ow();
@@ -215,8 +215,8 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
             {
-                global::Ast.stmt item = (global::Ast.stmt)parseState.GetInput(1);
-                return FSharpList<global::Ast.stmt>.Cons(item, FSharpList<global::Ast.stmt>.Empty);
+                global::Pelvazo.Mdx.Parser.Ast.stmt item = (global::Pelvazo.Mdx.Parser.Ast.stmt)parseState.GetInput(1);
+                return FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(item, FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Empty);
             }
 
             internal static readonly global::Pelvazo.Mdx.Parser.Pars.ox dfy = new global::Pelvazo.Mdx.Parser.Pars.ox();
@@ -237,9 +237,9 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
             {
-                FSharpList<global::Ast.stmt> items = (FSharpList<global::Ast.stmt>)parseState.GetInput(1);
-                global::Ast.stmt item = (global::Ast.stmt)parseState.GetInput(3);
-                return FSharpList<global::Ast.stmt>.Cons(item, items);
+                FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt> items = (FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>)parseState.GetInput(1);
+                global::Pelvazo.Mdx.Parser.Ast.stmt item = (global::Pelvazo.Mdx.Parser.Ast.stmt)parseState.GetInput(3);
+                return FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(item, items);
             }
 
             internal static readonly global::Pelvazo.Mdx.Parser.Pars.oy dfz = new global::Pelvazo.Mdx.Parser.Pars.oy();
@@ -259,9 +259,9 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
             {
-                global::Ast.stmt level = (global::Ast.stmt)parseState.GetInput(2);
-                return global::Ast.stmt.NewLevelDefinition(level, global::Ast.stmt.NewNull((Unit)null),
-                    global::Ast.stmt.NewNull((Unit)null), global::Ast.stmt.NewNull((Unit)null));
+                global::Pelvazo.Mdx.Parser.Ast.stmt level = (global::Pelvazo.Mdx.Parser.Ast.stmt)parseState.GetInput(2);
+                return global::Pelvazo.Mdx.Parser.Ast.stmt.NewLevelDefinition(level, global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull((Unit)null),
+                    global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull((Unit)null), global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull((Unit)null));
             }
 
             internal static readonly global::Pelvazo.Mdx.Parser.Pars.oz dga = new global::Pelvazo.Mdx.Parser.Pars.oz();
@@ -280,10 +280,10 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
             {
-                global::Ast.stmt level = (global::Ast.stmt)parseState.GetInput(2);
-                global::Ast.stmt fourth = (global::Ast.stmt)parseState.GetInput(3);
-                return global::Ast.stmt.NewLevelDefinition(level, global::Ast.stmt.NewNull((Unit)null),
-                    global::Ast.stmt.NewNull((Unit)null), fourth);
+                global::Pelvazo.Mdx.Parser.Ast.stmt level = (global::Pelvazo.Mdx.Parser.Ast.stmt)parseState.GetInput(2);
+                global::Pelvazo.Mdx.Parser.Ast.stmt fourth = (global::Pelvazo.Mdx.Parser.Ast.stmt)parseState.GetInput(3);
+                return global::Pelvazo.Mdx.Parser.Ast.stmt.NewLevelDefinition(level, global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull((Unit)null),
+                    global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull((Unit)null), fourth);
             }
 
             internal static readonly global::Pelvazo.Mdx.Parser.Pars.pa dgb = new global::Pelvazo.Mdx.Parser.Pars.pa();
@@ -302,10 +302,10 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
             {
-                global::Ast.stmt level = (global::Ast.stmt)parseState.GetInput(2);
-                global::Ast.stmt third = (global::Ast.stmt)parseState.GetInput(4);
-                return global::Ast.stmt.NewLevelDefinition(level, global::Ast.stmt.NewNull((Unit)null),
-                    third, global::Ast.stmt.NewNull((Unit)null));
+                global::Pelvazo.Mdx.Parser.Ast.stmt level = (global::Pelvazo.Mdx.Parser.Ast.stmt)parseState.GetInput(2);
+                global::Pelvazo.Mdx.Parser.Ast.stmt third = (global::Pelvazo.Mdx.Parser.Ast.stmt)parseState.GetInput(4);
+                return global::Pelvazo.Mdx.Parser.Ast.stmt.NewLevelDefinition(level, global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull((Unit)null),
+                    third, global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull((Unit)null));
             }
 
             internal static readonly global::Pelvazo.Mdx.Parser.Pars.pb dgc = new global::Pelvazo.Mdx.Parser.Pars.pb();
@@ -324,10 +324,10 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
             {
-                global::Ast.stmt level = (global::Ast.stmt)parseState.GetInput(2);
-                global::Ast.stmt third = (global::Ast.stmt)parseState.GetInput(4);
-                global::Ast.stmt fourth = (global::Ast.stmt)parseState.GetInput(5);
-                return global::Ast.stmt.NewLevelDefinition(level, global::Ast.stmt.NewNull((Unit)null),
+                global::Pelvazo.Mdx.Parser.Ast.stmt level = (global::Pelvazo.Mdx.Parser.Ast.stmt)parseState.GetInput(2);
+                global::Pelvazo.Mdx.Parser.Ast.stmt third = (global::Pelvazo.Mdx.Parser.Ast.stmt)parseState.GetInput(4);
+                global::Pelvazo.Mdx.Parser.Ast.stmt fourth = (global::Pelvazo.Mdx.Parser.Ast.stmt)parseState.GetInput(5);
+                return global::Pelvazo.Mdx.Parser.Ast.stmt.NewLevelDefinition(level, global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull((Unit)null),
                     third, fourth);
             }
 
@@ -348,10 +348,10 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
             {
-                global::Ast.stmt level = (global::Ast.stmt)parseState.GetInput(2);
+                global::Pelvazo.Mdx.Parser.Ast.stmt level = (global::Pelvazo.Mdx.Parser.Ast.stmt)parseState.GetInput(2);
                 string label = (string)parseState.GetInput(3);
-                return global::Ast.stmt.NewLevelDefinition(level, global::Ast.stmt.NewString(label),
-                    global::Ast.stmt.NewNull((Unit)null), global::Ast.stmt.NewNull((Unit)null));
+                return global::Pelvazo.Mdx.Parser.Ast.stmt.NewLevelDefinition(level, global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(label),
+                    global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull((Unit)null), global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull((Unit)null));
             }
 
             internal static readonly global::Pelvazo.Mdx.Parser.Pars.pd dge = new global::Pelvazo.Mdx.Parser.Pars.pd();
@@ -367,11 +367,11 @@ namespace Pelvazo.Mdx.Parser
 
             public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
             {
-                global::Ast.stmt level = (global::Ast.stmt)parseState.GetInput(2);
+                global::Pelvazo.Mdx.Parser.Ast.stmt level = (global::Pelvazo.Mdx.Parser.Ast.stmt)parseState.GetInput(2);
                 string label = (string)parseState.GetInput(3);
-                global::Ast.stmt fourth = (global::Ast.stmt)parseState.GetInput(4);
-                return global::Ast.stmt.NewLevelDefinition(level, global::Ast.stmt.NewString(label),
-                    global::Ast.stmt.NewNull((Unit)null), fourth);
+                global::Pelvazo.Mdx.Parser.Ast.stmt fourth = (global::Pelvazo.Mdx.Parser.Ast.stmt)parseState.GetInput(4);
+                return global::Pelvazo.Mdx.Parser.Ast.stmt.NewLevelDefinition(level, global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(label),
+                    global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull((Unit)null), fourth);
             }
 
             internal static readonly global::Pelvazo.Mdx.Parser.Pars.pe dgf = new global::Pelvazo.Mdx.Parser.Pars.pe();
@@ -390,11 +390,11 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
             {
-                global::Ast.stmt level = (global::Ast.stmt)parseState.GetInput(2);
+                global::Pelvazo.Mdx.Parser.Ast.stmt level = (global::Pelvazo.Mdx.Parser.Ast.stmt)parseState.GetInput(2);
                 string label = (string)parseState.GetInput(3);
-                global::Ast.stmt third = (global::Ast.stmt)parseState.GetInput(5);
-                return global::Ast.stmt.NewLevelDefinition(level, global::Ast.stmt.NewString(label),
-                    third, global::Ast.stmt.NewNull((Unit)null));
+                global::Pelvazo.Mdx.Parser.Ast.stmt third = (global::Pelvazo.Mdx.Parser.Ast.stmt)parseState.GetInput(5);
+                return global::Pelvazo.Mdx.Parser.Ast.stmt.NewLevelDefinition(level, global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(label),
+                    third, global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull((Unit)null));
             }
 
             internal static readonly global::Pelvazo.Mdx.Parser.Pars.pf dgg = new global::Pelvazo.Mdx.Parser.Pars.pf();
@@ -413,11 +413,11 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
             {
-                global::Ast.stmt level = (global::Ast.stmt)parseState.GetInput(2);
+                global::Pelvazo.Mdx.Parser.Ast.stmt level = (global::Pelvazo.Mdx.Parser.Ast.stmt)parseState.GetInput(2);
                 string label = (string)parseState.GetInput(3);
-                global::Ast.stmt third = (global::Ast.stmt)parseState.GetInput(5);
-                global::Ast.stmt fourth = (global::Ast.stmt)parseState.GetInput(6);
-                return global::Ast.stmt.NewLevelDefinition(level, global::Ast.stmt.NewString(label),
+                global::Pelvazo.Mdx.Parser.Ast.stmt third = (global::Pelvazo.Mdx.Parser.Ast.stmt)parseState.GetInput(5);
+                global::Pelvazo.Mdx.Parser.Ast.stmt fourth = (global::Pelvazo.Mdx.Parser.Ast.stmt)parseState.GetInput(6);
+                return global::Pelvazo.Mdx.Parser.Ast.stmt.NewLevelDefinition(level, global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(label),
                     third, fourth);
             }
 
@@ -437,8 +437,8 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
             {
-                FSharpList<global::Ast.stmt> items = (FSharpList<global::Ast.stmt>)parseState.GetInput(2);
-                return global::Ast.stmt.NewList(ListModule.Reverse(items));
+                FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt> items = (FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>)parseState.GetInput(2);
+                return global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(ListModule.Reverse(items));
             }
 
             internal static readonly global::Pelvazo.Mdx.Parser.Pars.ph dgi = new global::Pelvazo.Mdx.Parser.Pars.ph();
@@ -458,7 +458,7 @@ namespace Pelvazo.Mdx.Parser
             public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
             {
                 string s = (string)parseState.GetInput(1);
-                return (object)global::Ast.stmt.NewString(s);
+                return (object)global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(s);
             }
 
             internal static readonly global::Pelvazo.Mdx.Parser.Pars.pi dgj = new global::Pelvazo.Mdx.Parser.Pars.pi();
@@ -478,8 +478,8 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
             {
-                global::Ast.stmt item = (global::Ast.stmt)parseState.GetInput(1);
-                return FSharpList<global::Ast.stmt>.Cons(item, FSharpList<global::Ast.stmt>.Empty);
+                global::Pelvazo.Mdx.Parser.Ast.stmt item = (global::Pelvazo.Mdx.Parser.Ast.stmt)parseState.GetInput(1);
+                return FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(item, FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Empty);
             }
 
             internal static readonly global::Pelvazo.Mdx.Parser.Pars.pj dgk = new global::Pelvazo.Mdx.Parser.Pars.pj();
@@ -498,9 +498,9 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
             {
-                FSharpList<global::Ast.stmt> items = (FSharpList<global::Ast.stmt>)parseState.GetInput(1);
-                global::Ast.stmt item = (global::Ast.stmt)parseState.GetInput(3);
-                return FSharpList<global::Ast.stmt>.Cons(item, items);
+                FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt> items = (FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>)parseState.GetInput(1);
+                global::Pelvazo.Mdx.Parser.Ast.stmt item = (global::Pelvazo.Mdx.Parser.Ast.stmt)parseState.GetInput(3);
+                return FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(item, items);
             }
 
             internal static readonly global::Pelvazo.Mdx.Parser.Pars.pk dgl = new global::Pelvazo.Mdx.Parser.Pars.pk();
@@ -520,7 +520,7 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
             {
-                return (global::Ast.stmt)parseState.GetInput(2);
+                return (global::Pelvazo.Mdx.Parser.Ast.stmt)parseState.GetInput(2);
             }
 
             internal static readonly global::Pelvazo.Mdx.Parser.Pars.pl dgm = new global::Pelvazo.Mdx.Parser.Pars.pl();
@@ -539,8 +539,8 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
             {
-                global::Ast.stmt item = (global::Ast.stmt)parseState.GetInput(1);
-                return FSharpList<global::Ast.stmt>.Cons(item, FSharpList<global::Ast.stmt>.Empty);
+                global::Pelvazo.Mdx.Parser.Ast.stmt item = (global::Pelvazo.Mdx.Parser.Ast.stmt)parseState.GetInput(1);
+                return FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(item, FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Empty);
             }
 
             internal static readonly global::Pelvazo.Mdx.Parser.Pars.pm dgn = new global::Pelvazo.Mdx.Parser.Pars.pm();
@@ -559,9 +559,9 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
             {
-                FSharpList<global::Ast.stmt> items = (FSharpList<global::Ast.stmt>)parseState.GetInput(1);
-                global::Ast.stmt item = (global::Ast.stmt)parseState.GetInput(3);
-                return FSharpList<global::Ast.stmt>.Cons(item, items);
+                FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt> items = (FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>)parseState.GetInput(1);
+                global::Pelvazo.Mdx.Parser.Ast.stmt item = (global::Pelvazo.Mdx.Parser.Ast.stmt)parseState.GetInput(3);
+                return FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(item, items);
             }
 
             internal static readonly global::Pelvazo.Mdx.Parser.Pars.pn dgo = new global::Pelvazo.Mdx.Parser.Pars.pn();
@@ -581,10 +581,10 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
             {
-                global::Ast.stmt entity = (global::Ast.stmt)parseState.GetInput(2);
-                FSharpList<global::Ast.stmt> items = (FSharpList<global::Ast.stmt>)parseState.GetInput(4);
-                return global::Ast.stmt.NewGroupingEntity(entity,
-                    global::Ast.stmt.NewList(ListModule.Reverse(items)));
+                global::Pelvazo.Mdx.Parser.Ast.stmt entity = (global::Pelvazo.Mdx.Parser.Ast.stmt)parseState.GetInput(2);
+                FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt> items = (FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>)parseState.GetInput(4);
+                return global::Pelvazo.Mdx.Parser.Ast.stmt.NewGroupingEntity(entity,
+                    global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(ListModule.Reverse(items)));
             }
 
             internal static readonly global::Pelvazo.Mdx.Parser.Pars.po dgp = new global::Pelvazo.Mdx.Parser.Pars.po();
@@ -603,8 +603,8 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
             {
-                global::Ast.stmt item = (global::Ast.stmt)parseState.GetInput(1);
-                return FSharpList<global::Ast.stmt>.Cons(item, FSharpList<global::Ast.stmt>.Empty);
+                global::Pelvazo.Mdx.Parser.Ast.stmt item = (global::Pelvazo.Mdx.Parser.Ast.stmt)parseState.GetInput(1);
+                return FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(item, FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Empty);
             }
 
             internal static readonly global::Pelvazo.Mdx.Parser.Pars.pp dgq = new global::Pelvazo.Mdx.Parser.Pars.pp();
@@ -623,9 +623,9 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
             {
-                FSharpList<global::Ast.stmt> items = (FSharpList<global::Ast.stmt>)parseState.GetInput(1);
-                global::Ast.stmt item = (global::Ast.stmt)parseState.GetInput(3);
-                return FSharpList<global::Ast.stmt>.Cons(item, items);
+                FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt> items = (FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>)parseState.GetInput(1);
+                global::Pelvazo.Mdx.Parser.Ast.stmt item = (global::Pelvazo.Mdx.Parser.Ast.stmt)parseState.GetInput(3);
+                return FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(item, items);
             }
 
             internal static readonly global::Pelvazo.Mdx.Parser.Pars.pq dgr = new global::Pelvazo.Mdx.Parser.Pars.pq();
