@@ -9,8 +9,6 @@ namespace Pelvazo.Mdx.Parser
                 /// <summary>
                 /// Hidden from the debugger; Item4 below shows the same value.
                 /// </summary>
-                [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
-                internal readonly stmt item4;
                 /// <summary>
                 /// Field index 3 of tag 96: positions count from zero, so Item4 is the fourth field
                 /// of this case, and the index must stay in step with the field's place in the

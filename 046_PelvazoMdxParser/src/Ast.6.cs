@@ -307,10 +307,6 @@ namespace Pelvazo.Mdx.Parser
             /// tests 226, is false. With only a getter, the value can be set only while the object
             /// is built, so a node never changes which function it names.
             /// </summary>
-            public int Tag
-            {
-                get;
-            }
         }
     }
 

@@ -150,12 +150,6 @@ namespace Pelvazo.Mdx.Parser
             /// <summary>
             /// Every Is check and the cross-kind ordering in CompareTo read this value.
             /// </summary>
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public int Tag
-            {
-                [DebuggerNonUserCode]
-                get { return _tag; }
-            }
 
             [SpecialName]
             [DebuggerNonUserCode]

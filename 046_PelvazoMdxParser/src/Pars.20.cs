@@ -109,7 +109,6 @@ namespace Pelvazo.Mdx.Parser
       /// For example, a token with Tag 241 answers true to IsTOKEN_TOPCOUNT and false to every
       /// other test here.
       /// </summary>
-      public int Tag { get; }
       /// <summary>
       /// DebuggerBrowsable Never keeps the long list of per-case flags out of debugger variable
       /// windows, where it would bury Tag. DebuggerNonUserCode lets the debugger step over these

@@ -3,7 +3,7 @@ using Microsoft.FSharp.Core;
 using FSharp.Text.Parsing;
 using System;
 using System.Diagnostics;
-using Ast;
+using static Pelvazo.Mdx.Parser.Ast;
 
 namespace Pelvazo.Mdx.Parser
 {

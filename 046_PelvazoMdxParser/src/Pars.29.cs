@@ -768,10 +768,10 @@ namespace Pelvazo.Mdx.Parser
         }
 
         [Serializable]
-        internal sealed partial class FollowingReduction : FSharpFunc<IParseState, object>
+        internal sealed partial class vn : FSharpFunc<IParseState, object>
         {
             [DebuggerNonUserCode]
-            internal FollowingReduction()
+            internal vn()
             {
             }
         }

@@ -5,7 +5,7 @@ using Microsoft.FSharp.Collections;
 using FSharp.Text.Lexing;
 using FSharp.Text.Parsing;
 using Pelvazo.Mdx;
-using Ast;
+using static Pelvazo.Mdx.Parser.Ast;
 
 namespace Pelvazo.Mdx.Parser
 {
@@ -531,10 +531,10 @@ namespace Pelvazo.Mdx.Parser
     }
 
     [Serializable]
-    internal sealed partial class wv : FSharpFunc<IParseState, object>
+    internal sealed partial class WithMemberPropertiesRule : FSharpFunc<IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal wv()
+      internal WithMemberPropertiesRule()
       {
       }
     }

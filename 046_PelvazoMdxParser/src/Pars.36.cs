@@ -3,7 +3,7 @@ using System.Diagnostics;
 using Microsoft.FSharp.Core;
 using FSharp.Text.Parsing;
 using Microsoft.FSharp.Collections;
-using Ast;
+using static Pelvazo.Mdx.Parser.Ast;
 
 namespace Pelvazo.Mdx.Parser
 {

@@ -9,7 +9,6 @@ namespace Pelvazo.Mdx.Parser
 {
     public static partial class Pars
     {
-        [Serializable]
         internal sealed partial class alb : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             /// <summary>

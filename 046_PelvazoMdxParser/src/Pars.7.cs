@@ -213,7 +213,6 @@ ParsStartup.Init = 0;
 // effect is kept.
 _ = ParsStartup.Init;
 }
-[global::System.Serializable, global::System.Runtime.InteropServices.StructLayout(global::System.Runtime.InteropServices.LayoutKind.Auto, CharSet = global::System.Runtime.InteropServices.CharSet.Auto), global::System.Diagnostics.DebuggerDisplay("{__DebugDisplay(),nq}"), global::Microsoft.FSharp.Core.CompilationMapping(global::Microsoft.FSharp.Core.SourceConstructFlags.SumType)]
 public partial class token : global::System.IEquatable<global::Pelvazo.Mdx.Parser.Pars.token>, global::System.IComparable<global::Pelvazo.Mdx.Parser.Pars.token>, global::System.IComparable, global::System.Collections.IStructuralEquatable, global::System.Collections.IStructuralComparable{
 [global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
 internal readonly int _tag;

@@ -429,9 +429,9 @@ namespace Pelvazo.Mdx.Parser
       internal static readonly ub dlc = new ub();
     }
     [Serializable]
-    internal sealed partial class uc : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
+    internal sealed partial class CreateSetReduction : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
       [DebuggerNonUserCode]
-      internal uc() {
+      internal CreateSetReduction() {
       }
     }
   }

@@ -9,7 +9,6 @@ namespace Pelvazo.Mdx.Parser
     {
         #region Parser specification
 
-        [Serializable]
         internal sealed partial class oo : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
         {
             /// <summary>

@@ -4,7 +4,7 @@ using FSharp.Text.Lexing;
 using FSharp.Text.Parsing;
 using Microsoft.FSharp.Core;
 using Microsoft.FSharp.Collections;
-using stmt = Ast.stmt;
+using stmt = Pelvazo.Mdx.Parser.Ast.stmt;
 
 
 namespace Pelvazo.Mdx.Parser

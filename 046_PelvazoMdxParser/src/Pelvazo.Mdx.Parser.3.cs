@@ -677,10 +677,10 @@ namespace Pelvazo.Mdx.Parser
     }
 
     [Serializable]
-    internal sealed partial class NextReduction : FSharpFunc<IParseState, object>
+    internal sealed partial class jw : FSharpFunc<IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal NextReduction()
+      internal jw()
       {
       }
     }

@@ -13,8 +13,7 @@ namespace Pelvazo.Mdx.Parser
   /// number. F# reflection matches fields to cases through that attribute, so the two numbers must
   /// always change together, and no two cases may share a tag.
   /// </summary>
-  [global::Microsoft.FSharp.Core.CompilationMapping(global::Microsoft.FSharp.Core.SourceConstructFlags.Module)]
-  public static class Pars
+  public static partial class Pars
   {
     [global::System.Diagnostics.DebuggerDisplayAttribute("{__DebugDisplay(),nq}")]
     [global::System.Serializable]

@@ -69,7 +69,8 @@ namespace FSharp.Text.Lexing
         public Position StartPos { get; set; }
         public Position EndPos { get; set; }
 
-        public bool IsPastEndOfStream => ScanPosition >= _buffer.Length;
+        /// <summary>Set by the lexer once it has read past the last element (returned its end-of-file token).</summary>
+        public bool IsPastEndOfStream { get; set; }
 
         /// <summary>The elements between StartPos and EndPos.</summary>
         public T[] Lexeme
