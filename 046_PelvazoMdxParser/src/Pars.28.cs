@@ -24,7 +24,7 @@ namespace Pelvazo.Mdx.Parser
                 Ast.stmt s = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(7));
                 // NewDimension always takes six slots. Any clause this rule lacks is filled with a
                 // Null node rather than a null reference, so every slot holds a stmt.
-                return Ast.stmt.NewDimension(arguments, Ast.stmt.NewNull((Ast.span)null), Ast.stmt.NewAttributeElement(id), f, s, Ast.stmt.NewNull((Ast.span)null));
+                return Ast.stmt.NewDimension(arguments, Ast.stmt.NewNull(null), Ast.stmt.NewAttributeElement(id), f, s, Ast.stmt.NewNull(null));
             }
 
             /// <summary>
@@ -56,7 +56,7 @@ namespace Pelvazo.Mdx.Parser
                 Ast.stmt f = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(5));
                 Ast.stmt s = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(7));
                 Ast.stmt pick_span = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(8));
-                return Ast.stmt.NewDimension(arguments, Ast.stmt.NewNull((Ast.span)null), Ast.stmt.NewAttributeElement(id), f, s, pick_span);
+                return Ast.stmt.NewDimension(arguments, Ast.stmt.NewNull(null), Ast.stmt.NewAttributeElement(id), f, s, pick_span);
             }
 
             internal static readonly sb djc = new sb();
@@ -80,7 +80,7 @@ namespace Pelvazo.Mdx.Parser
                 string me_name = (string)parseState.GetInput(1);
                 Ast.stmt s = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(2));
                 string id = (string)parseState.GetInput(3);
-                return Ast.stmt.NewDimension(s, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewNull((Ast.span)null), Ast.stmt.NewNull((Ast.span)null), Ast.stmt.NewNull((Ast.span)null), Ast.stmt.NewNull((Ast.span)null));
+                return Ast.stmt.NewDimension(s, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null));
             }
 
             internal static readonly sc djd = new sc();
@@ -105,7 +105,7 @@ namespace Pelvazo.Mdx.Parser
                 Ast.stmt arguments = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(2));
                 string id = (string)parseState.GetInput(3);
                 Ast.stmt s = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(4));
-                return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewNull((Ast.span)null), Ast.stmt.NewNull((Ast.span)null), Ast.stmt.NewNull((Ast.span)null), s);
+                return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), s);
             }
 
             internal static readonly sd dje = new sd();
@@ -130,7 +130,7 @@ namespace Pelvazo.Mdx.Parser
                 Ast.stmt arguments = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(2));
                 string id = (string)parseState.GetInput(3);
                 Ast.stmt f = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(5));
-                return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewNull((Ast.span)null), Ast.stmt.NewNull((Ast.span)null), f, Ast.stmt.NewNull((Ast.span)null));
+                return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), f, Ast.stmt.NewNull(null));
             }
 
             internal static readonly se djf = new se();
@@ -156,7 +156,7 @@ namespace Pelvazo.Mdx.Parser
                 string id = (string)parseState.GetInput(3);
                 Ast.stmt f = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(5));
                 Ast.stmt s = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(6));
-                return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewNull((Ast.span)null), Ast.stmt.NewNull((Ast.span)null), f, s);
+                return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), f, s);
             }
 
             internal static readonly sf djg = new sf();
@@ -181,7 +181,7 @@ namespace Pelvazo.Mdx.Parser
                 Ast.stmt arguments = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(2));
                 string id = (string)parseState.GetInput(3);
                 Ast.stmt f = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(5));
-                return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewNull((Ast.span)null), f, Ast.stmt.NewNull((Ast.span)null), Ast.stmt.NewNull((Ast.span)null));
+                return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewNull(null), f, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null));
             }
 
             internal static readonly sg djh = new sg();
@@ -206,7 +206,7 @@ namespace Pelvazo.Mdx.Parser
                 string id = (string)parseState.GetInput(3);
                 Ast.stmt f = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(5));
                 Ast.stmt s = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(6));
-                return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewNull((Ast.span)null), f, Ast.stmt.NewNull((Ast.span)null), s);
+                return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewNull(null), f, Ast.stmt.NewNull(null), s);
             }
 
             internal static readonly sh dji = new sh();
@@ -231,7 +231,7 @@ namespace Pelvazo.Mdx.Parser
                 string id = (string)parseState.GetInput(3);
                 Ast.stmt f = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(5));
                 Ast.stmt s = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(7));
-                return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewNull((Ast.span)null), f, s, Ast.stmt.NewNull((Ast.span)null));
+                return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewNull(null), f, s, Ast.stmt.NewNull(null));
             }
 
             internal static readonly si djj = new si();
@@ -258,7 +258,7 @@ namespace Pelvazo.Mdx.Parser
                 Ast.stmt f = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(5));
                 Ast.stmt s = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(7));
                 Ast.stmt pick_span = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(8));
-                return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewNull((Ast.span)null), f, s, pick_span);
+                return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewNull(null), f, s, pick_span);
             }
 
             internal static readonly sj djk = new sj();
@@ -283,7 +283,7 @@ namespace Pelvazo.Mdx.Parser
                 Ast.stmt arguments = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(2));
                 string id = (string)parseState.GetInput(3);
                 string id2 = (string)parseState.GetInput(4);
-                return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewAttributeElement(id2), Ast.stmt.NewNull((Ast.span)null), Ast.stmt.NewNull((Ast.span)null), Ast.stmt.NewNull((Ast.span)null));
+                return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewAttributeElement(id2), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null));
             }
 
             internal static readonly sk djl = new sk();
@@ -309,7 +309,7 @@ namespace Pelvazo.Mdx.Parser
                 string id = (string)parseState.GetInput(3);
                 string id2 = (string)parseState.GetInput(4);
                 Ast.stmt f = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(5));
-                return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewAttributeElement(id2), Ast.stmt.NewNull((Ast.span)null), Ast.stmt.NewNull((Ast.span)null), f);
+                return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewAttributeElement(id2), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), f);
             }
 
             internal static readonly sl djm = new sl();
@@ -335,7 +335,7 @@ namespace Pelvazo.Mdx.Parser
                 string id = (string)parseState.GetInput(3);
                 string id2 = (string)parseState.GetInput(4);
                 Ast.stmt f = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(6));
-                return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewAttributeElement(id2), Ast.stmt.NewNull((Ast.span)null), f, Ast.stmt.NewNull((Ast.span)null));
+                return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewAttributeElement(id2), Ast.stmt.NewNull(null), f, Ast.stmt.NewNull(null));
             }
 
             internal static readonly sm djn = new sm();
@@ -361,7 +361,7 @@ namespace Pelvazo.Mdx.Parser
                 string id2 = (string)parseState.GetInput(4);
                 Ast.stmt f = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(6));
                 Ast.stmt s = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(7));
-                return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewAttributeElement(id2), Ast.stmt.NewNull((Ast.span)null), f, s);
+                return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewAttributeElement(id2), Ast.stmt.NewNull(null), f, s);
             }
 
             internal static readonly sn djo = new sn();
@@ -387,7 +387,7 @@ namespace Pelvazo.Mdx.Parser
                 string id = (string)parseState.GetInput(3);
                 string id2 = (string)parseState.GetInput(4);
                 Ast.stmt s = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(6));
-                return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewAttributeElement(id2), s, Ast.stmt.NewNull((Ast.span)null), Ast.stmt.NewNull((Ast.span)null));
+                return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewAttributeElement(id2), s, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null));
             }
 
             internal static readonly so djp = new so();
@@ -414,7 +414,7 @@ namespace Pelvazo.Mdx.Parser
                 string id2 = (string)parseState.GetInput(4);
                 Ast.stmt f = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(6));
                 Ast.stmt s = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(7));
-                return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewAttributeElement(id2), f, Ast.stmt.NewNull((Ast.span)null), s);
+                return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewAttributeElement(id2), f, Ast.stmt.NewNull(null), s);
             }
 
             internal static readonly sp djq = new sp();
@@ -440,7 +440,7 @@ namespace Pelvazo.Mdx.Parser
                 string id2 = (string)parseState.GetInput(4);
                 Ast.stmt s = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(6));
                 Ast.stmt pick_span = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(8));
-                return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewAttributeElement(id2), s, pick_span, Ast.stmt.NewNull((Ast.span)null));
+                return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewAttributeElement(id2), s, pick_span, Ast.stmt.NewNull(null));
             }
 
             internal static readonly sq djr = new sq();
@@ -514,7 +514,7 @@ namespace Pelvazo.Mdx.Parser
                 FSharpList<Ast.stmt> s_list = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(2));
                 // The list is reversed before it is wrapped. Removing Reverse would store the
                 // items in the opposite order to the accumulated list.
-                return Ast.stmt.NewContentDefinition(Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(s_list)), Ast.stmt.NewNull((Ast.span)null), Ast.stmt.NewNull((Ast.span)null), Ast.stmt.NewNull((Ast.span)null));
+                return Ast.stmt.NewContentDefinition(Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(s_list)), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null));
             }
 
             internal static readonly st dju = new st();
@@ -539,7 +539,7 @@ namespace Pelvazo.Mdx.Parser
                 string name = (string)parseState.GetInput(4);
                 Ast.stmt id = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(6));
                 // The second and third slots stay Null, and the fourth slot takes input 6.
-                return Ast.stmt.NewContentDefinition(Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(s_list)), Ast.stmt.NewNull((Ast.span)null), Ast.stmt.NewNull((Ast.span)null), id);
+                return Ast.stmt.NewContentDefinition(Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(s_list)), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), id);
             }
 
             internal static readonly su djv = new su();
@@ -562,7 +562,7 @@ namespace Pelvazo.Mdx.Parser
             {
                 FSharpList<Ast.stmt> s_list = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(2));
                 FSharpList<Ast.stmt> items_only = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(4));
-                return Ast.stmt.NewContentDefinition(Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(s_list)), Ast.stmt.NewNull((Ast.span)null), Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(items_only)), Ast.stmt.NewNull((Ast.span)null));
+                return Ast.stmt.NewContentDefinition(Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(s_list)), Ast.stmt.NewNull(null), Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(items_only)), Ast.stmt.NewNull(null));
             }
 
             internal static readonly sv djw = new sv();
@@ -589,7 +589,7 @@ namespace Pelvazo.Mdx.Parser
                 Ast.stmt id = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(8));
                 // Both lists are reversed separately, so each keeps its own order. The second slot
                 // stays Null.
-                return Ast.stmt.NewContentDefinition(Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(s_list)), Ast.stmt.NewNull((Ast.span)null), Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(items_only)), id);
+                return Ast.stmt.NewContentDefinition(Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(s_list)), Ast.stmt.NewNull(null), Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(items_only)), id);
             }
 
             internal static readonly sw djx = new sw();
@@ -614,7 +614,7 @@ namespace Pelvazo.Mdx.Parser
                 FSharpList<Ast.stmt> layout_list = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(4));
                 // Both lists are reversed before wrapping, and the third and fourth slots are
                 // Null.
-                return Ast.stmt.NewContentDefinition(Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(s_list)), Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(layout_list)), Ast.stmt.NewNull((Ast.span)null), Ast.stmt.NewNull((Ast.span)null));
+                return Ast.stmt.NewContentDefinition(Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(s_list)), Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(layout_list)), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null));
             }
 
             internal static readonly sx djy = new sx();

@@ -108,7 +108,7 @@ namespace Pelvazo.Mdx.Parser
       /// A one-argument call: the name token is at input 1 and the argument is at input 3, past the
       /// opening bracket. vt and vu use the same shape and differ only in how the name is tagged.
       /// </summary>
-      public override object Invoke(IParseState parseState) => (object)stmt.NewFunction(stmt.NewFunctionName((string)(object)parseState.GetInput(1)), FSharpList<stmt>.Cons(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(3)), FSharpList<stmt>.Empty));
+      public override object Invoke(IParseState parseState) => (object)stmt.NewFunction(stmt.NewFunctionName(null), FSharpList<stmt>.Cons(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(3)), FSharpList<stmt>.Empty));
 
       internal static readonly object dmt = (object) new Pelvazo.Mdx.Parser.Pars.vs();
     }
@@ -121,7 +121,7 @@ namespace Pelvazo.Mdx.Parser
       {
       }
 
-      public override object Invoke(IParseState parseState) => (object)stmt.NewFunction(stmt.NewFunctionUniqueName((string)(object)parseState.GetInput(1)), FSharpList<stmt>.Cons(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(3)), FSharpList<stmt>.Empty));
+      public override object Invoke(IParseState parseState) => (object)stmt.NewFunction(stmt.NewFunctionUniqueName(null), FSharpList<stmt>.Cons(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(3)), FSharpList<stmt>.Empty));
 
       internal static readonly object dmu = (object) new Pelvazo.Mdx.Parser.Pars.vt();
     }
@@ -134,7 +134,7 @@ namespace Pelvazo.Mdx.Parser
       {
       }
 
-      public override object Invoke(IParseState parseState) => (object)stmt.NewFunction(stmt.NewFunctionUnaryOperator((string)(object)parseState.GetInput(1)), FSharpList<stmt>.Cons(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(3)), FSharpList<stmt>.Empty));
+      public override object Invoke(IParseState parseState) => (object)stmt.NewFunction(stmt.NewFunctionUnaryOperator(null), FSharpList<stmt>.Cons(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(3)), FSharpList<stmt>.Empty));
 
       internal static readonly object dmv = (object) new Pelvazo.Mdx.Parser.Pars.vu();
     }
@@ -216,7 +216,7 @@ namespace Pelvazo.Mdx.Parser
       /// same clause with the third part read from input 4. Downstream code has to treat Null as
       /// "not given" rather than expect a missing field.
       /// </summary>
-      public override object Invoke(IParseState parseState) => (object)stmt.NewUpdateCubeClause(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(1)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(3)), stmt.NewNull((object) null), false);
+      public override object Invoke(IParseState parseState) => (object)stmt.NewUpdateCubeClause(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(1)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(3)), stmt.NewNull(null), false);
 
       internal static readonly object dna = (object) new Pelvazo.Mdx.Parser.Pars.vz();
     }
@@ -420,7 +420,7 @@ namespace Pelvazo.Mdx.Parser
       /// wq fill the second part, the third part, or both, from inputs 3 and 4, and the argument
       /// position, not the input index, decides which field each one lands in.
       /// </summary>
-      public override object Invoke(IParseState parseState) => (object)stmt.NewFromSubcube(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(2)), stmt.NewNull((object) null), stmt.NewNull((object) null));
+      public override object Invoke(IParseState parseState) => (object)stmt.NewFromSubcube(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(2)), stmt.NewNull(null), stmt.NewNull(null));
 
       internal static readonly object dno = (object) new Pelvazo.Mdx.Parser.Pars.wn();
     }
@@ -433,7 +433,7 @@ namespace Pelvazo.Mdx.Parser
       {
       }
 
-      public override object Invoke(IParseState parseState) => (object)stmt.NewFromSubcube(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(2)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(3)), stmt.NewNull((object) null));
+      public override object Invoke(IParseState parseState) => (object)stmt.NewFromSubcube(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(2)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(3)), stmt.NewNull(null));
 
       internal static readonly object dnp = (object) new Pelvazo.Mdx.Parser.Pars.wo();
     }
@@ -450,7 +450,7 @@ namespace Pelvazo.Mdx.Parser
       /// Input 3 goes into the third field, not the second, because in this rule the item after the
       /// subcube is the second optional part while the first is absent.
       /// </summary>
-      public override object Invoke(IParseState parseState) => (object)stmt.NewFromSubcube(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(2)), stmt.NewNull((object) null), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(3)));
+      public override object Invoke(IParseState parseState) => (object)stmt.NewFromSubcube(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(2)), stmt.NewNull(null), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(3)));
 
       internal static readonly object dnq = (object) new Pelvazo.Mdx.Parser.Pars.wp();
     }
@@ -525,7 +525,7 @@ namespace Pelvazo.Mdx.Parser
       /// <summary>
       /// The optional trailing part of the member definition is left as Null in this rule.
       /// </summary>
-      public override object Invoke(IParseState parseState) => (object)stmt.NewWithMember(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(2)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(4)), stmt.NewNull((object) null));
+      public override object Invoke(IParseState parseState) => (object)stmt.NewWithMember(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(2)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(4)), stmt.NewNull(null));
 
       internal static readonly object dnv = (object) new Pelvazo.Mdx.Parser.Pars.wu();
     }

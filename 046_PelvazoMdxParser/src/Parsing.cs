@@ -106,7 +106,7 @@ namespace Pelvazo.Mdx.Parser
         Ast.stmt calculation = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(4));
         // Without a property list, the second slot gets an explicit Null node rather than an empty
         // list. Code reading this node must handle both Null and List in that slot.
-        return (object) Ast.stmt.NewCreateCellCalculation(calculation, Ast.stmt.NewNull((string) null));
+        return (object) Ast.stmt.NewCreateCellCalculation(calculation, Ast.stmt.NewNull(null));
       }
 
       internal static readonly Pars.mn ddq = new Pars.mn();
@@ -122,7 +122,7 @@ namespace Pelvazo.Mdx.Parser
         Ast.stmt calculation = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(4));
         // This is the same shape as the sibling rule, with the calculation at position 4. Keep
         // both in step if the node layout changes.
-        return (object) Ast.stmt.NewCreateCellCalculation(calculation, Ast.stmt.NewNull((string) null));
+        return (object) Ast.stmt.NewCreateCellCalculation(calculation, Ast.stmt.NewNull(null));
       }
 
       internal static readonly Pars.mo ddr = new Pars.mo();
@@ -209,7 +209,7 @@ namespace Pelvazo.Mdx.Parser
         // The quoted-expression node is always built with a single quote character, whatever token
         // text sits at positions 5 and 7. A formula written with other quote characters would
         // still come out single-quoted.
-        return (object) Ast.stmt.NewWithCellCalculation(target, Ast.stmt.NewQuotedExpr("'", formula), Ast.stmt.NewNull((string) null), condition);
+        return (object) Ast.stmt.NewWithCellCalculation(target, Ast.stmt.NewQuotedExpr("'", formula), Ast.stmt.NewNull(null), condition);
       }
 
       internal static readonly Pars.mt ddw = new Pars.mt();
@@ -404,7 +404,7 @@ namespace Pelvazo.Mdx.Parser
         Ast.stmt dimension = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(2));
         // Every option slot is filled with a Null node, so the node always has six children. Code
         // reading it can index slots by position without null checks on the reference itself.
-        return (object) Ast.stmt.NewDimension(dimension, Ast.stmt.NewNull((string) null), Ast.stmt.NewNull((string) null), Ast.stmt.NewNull((string) null), Ast.stmt.NewNull((string) null), Ast.stmt.NewNull((string) null));
+        return (object) Ast.stmt.NewDimension(dimension, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null));
       }
 
       internal static readonly Pars.nf dei = new Pars.nf();
@@ -422,7 +422,7 @@ namespace Pelvazo.Mdx.Parser
         Ast.stmt firstOption = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(3));
         // A single trailing option lands in the sixth slot. Which slot an option occupies depends
         // on the rule matched, not on the option's content.
-        return (object) Ast.stmt.NewDimension(dimension, Ast.stmt.NewNull((string) null), Ast.stmt.NewNull((string) null), Ast.stmt.NewNull((string) null), Ast.stmt.NewNull((string) null), firstOption);
+        return (object) Ast.stmt.NewDimension(dimension, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), firstOption);
       }
 
       internal static readonly Pars.ng dej = new Pars.ng();
@@ -440,7 +440,7 @@ namespace Pelvazo.Mdx.Parser
         Ast.stmt firstOption = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(4));
         // An option after one extra symbol goes to the fifth slot, not the sixth. This is how the
         // tree tells the two forms apart.
-        return (object) Ast.stmt.NewDimension(dimension, Ast.stmt.NewNull((string) null), Ast.stmt.NewNull((string) null), Ast.stmt.NewNull((string) null), firstOption, Ast.stmt.NewNull((string) null));
+        return (object) Ast.stmt.NewDimension(dimension, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), firstOption, Ast.stmt.NewNull(null));
       }
 
       internal static readonly Pars.nh dek = new Pars.nh();
@@ -458,7 +458,7 @@ namespace Pelvazo.Mdx.Parser
         Ast.stmt firstOption = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(4));
         Ast.stmt secondOption = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(5));
         // The fifth and sixth slots are filled here. The first three stay Null.
-        return (object) Ast.stmt.NewDimension(dimension, Ast.stmt.NewNull((string) null), Ast.stmt.NewNull((string) null), Ast.stmt.NewNull((string) null), firstOption, secondOption);
+        return (object) Ast.stmt.NewDimension(dimension, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), firstOption, secondOption);
       }
 
       internal static readonly Pars.ni del = new Pars.ni();
@@ -476,7 +476,7 @@ namespace Pelvazo.Mdx.Parser
         Ast.stmt firstOption = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(4));
         // The option at position 4 fills the fourth slot in this rule, unlike the neighbouring
         // rules that use the fifth.
-        return (object) Ast.stmt.NewDimension(dimension, Ast.stmt.NewNull((string) null), Ast.stmt.NewNull((string) null), firstOption, Ast.stmt.NewNull((string) null), Ast.stmt.NewNull((string) null));
+        return (object) Ast.stmt.NewDimension(dimension, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), firstOption, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null));
       }
 
       internal static readonly Pars.nj dem = new Pars.nj();
@@ -495,7 +495,7 @@ namespace Pelvazo.Mdx.Parser
         Ast.stmt secondOption = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(5));
         // The fourth and sixth slots are filled. The fifth stays Null, so slots are not packed to
         // the left.
-        return (object) Ast.stmt.NewDimension(dimension, Ast.stmt.NewNull((string) null), Ast.stmt.NewNull((string) null), firstOption, Ast.stmt.NewNull((string) null), secondOption);
+        return (object) Ast.stmt.NewDimension(dimension, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), firstOption, Ast.stmt.NewNull(null), secondOption);
       }
 
       internal static readonly Pars.nk den = new Pars.nk();
@@ -514,7 +514,7 @@ namespace Pelvazo.Mdx.Parser
         Ast.stmt secondOption = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(6));
         // The fourth and fifth slots are filled from positions 4 and 6. Position 5 is a symbol
         // whose value is not used.
-        return (object) Ast.stmt.NewDimension(dimension, Ast.stmt.NewNull((string) null), Ast.stmt.NewNull((string) null), firstOption, secondOption, Ast.stmt.NewNull((string) null));
+        return (object) Ast.stmt.NewDimension(dimension, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), firstOption, secondOption, Ast.stmt.NewNull(null));
       }
 
       internal static readonly Pars.nl deo = new Pars.nl();
@@ -534,7 +534,7 @@ namespace Pelvazo.Mdx.Parser
         Ast.stmt thirdOption = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(7));
         // The fourth to sixth slots are filled. The second and third slots stay Null in every rule
         // shown.
-        return (object) Ast.stmt.NewDimension(dimension, Ast.stmt.NewNull((string) null), Ast.stmt.NewNull((string) null), firstOption, secondOption, thirdOption);
+        return (object) Ast.stmt.NewDimension(dimension, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), firstOption, secondOption, thirdOption);
       }
 
       internal static readonly Pars.nm dep = new Pars.nm();
