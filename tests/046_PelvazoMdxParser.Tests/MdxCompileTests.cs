@@ -1,0 +1,51 @@
+using System.Text.RegularExpressions;
+using Pelvazo.Mdx.MdxClass;
+using Pelvazo.Mdx.Parser;
+using Xunit;
+
+namespace Pelvazo.Mdx.Parser.Tests
+{
+    public class MdxCompileTests
+    {
+        private static string Print(IMdxObject mdx)
+        {
+            var printer = new MdxPrinter();
+            mdx.AcceptVisitor(printer);
+            return Regex.Replace(printer.Result, @"\s+", " ").Trim();
+        }
+
+        [Fact]
+        public void A_select_with_a_calculated_member_two_axes_and_a_slicer_compiles_into_the_model_and_prints_back()
+        {
+            const string mdx = "WITH MEMBER [Measures].[Double] AS [Measures].[Sales] * 2 "
+                + "SELECT {[Measures].[Sales], [Measures].[Double]} ON COLUMNS, [Date].[Year].Members ON ROWS "
+                + "FROM [Sales] WHERE ([Product].[Category].&[1])";
+
+            string printed = Print(MdxParser.Compile(mdx));
+
+            Assert.Equal("WITH Member [Measures].[Double] AS [Measures].[Sales] * 2 SELECT { [Measures].[Sales] , "
+                + "[Measures].[Double] } ON AXIS (0), [Date].[Year].Members ON AXIS (1) FROM [Sales] "
+                + "WHERE ([Product].[Category].&[1])", printed);
+            Assert.Equal(printed, Print(MdxParser.Compile(printed)));
+        }
+
+        [Fact]
+        public void A_malformed_statement_is_reported_with_its_line_and_character()
+        {
+            var error = Assert.Throws<MdxParseException>(() =>
+                MdxParser.Compile("SELECT {[Measures].[Sales]} ON COLUMNS\nFROM [Sales] WHERE )"));
+
+            Assert.Equal("Error parsing MDX near line 2, character 20", error.Message);
+        }
+
+        [Fact]
+        public void Comments_are_skipped_and_functions_and_non_empty_axes_compile()
+        {
+            const string mdx = "SELECT NON EMPTY Crossjoin({[A].[B]}, [C].[D].Children) ON 0 /* rows */\n"
+                + "FROM [Sales] -- the cube\nWHERE [X].[Y]";
+
+            Assert.Equal("SELECT NON EMPTY Crossjoin( { [A].[B] }, [C].[D].Children ) ON AXIS (0) FROM [Sales] WHERE [X].[Y]",
+                Print(MdxParser.Compile(mdx)));
+        }
+    }
+}
