@@ -47,5 +47,23 @@ namespace Pelvazo.Mdx.Parser.Tests
             Assert.Equal("SELECT NON EMPTY Crossjoin( { [A].[B] }, [C].[D].Children ) ON AXIS (0) FROM [Sales] WHERE [X].[Y]",
                 Print(MdxParser.Compile(mdx)));
         }
+
+        [Fact]
+        public void A_with_clause_body_compiles_to_a_list_of_with_expressions()
+        {
+            var list = (List)MdxParser.Compile("MEMBER [Measures].[A] AS 1 SET [S] AS {[Measures].[A]}");
+
+            Assert.Equal(2, list.ExpressionList.Count);
+            Assert.All(list.ExpressionList, e => Assert.IsType<WithExpression>(e));
+        }
+
+        [Fact]
+        public void A_bare_expression_compiles_to_the_expression_itself()
+        {
+            IMdxObject expression = MdxParser.Compile("IIF([Measures].[A] > 0, [Measures].[A] / [Measures].[B], NULL)");
+
+            Assert.IsNotType<List>(expression);
+            Assert.Equal("IIf( [Measures].[A] > 0, [Measures].[A] / [Measures].[B], NULL )", Print(expression));
+        }
     }
 }
