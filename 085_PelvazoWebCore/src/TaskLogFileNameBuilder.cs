@@ -2,7 +2,7 @@ namespace Pelvazo.Web.Core;
 
 using System.Collections.Generic;
 using System.Linq;
-using Autofac.AttributeExtensions;
+using global::Autofac.AttributeExtensions;
 using GarmeFen.Core.BackgroundTasks;
 using Pelvazo.Collections;
 using Pelvazo.Text;

@@ -7,6 +7,29 @@ namespace Pelvazo.Web.Core.Controllers
     {
         None,
         Read,
-        Write
+        Write,
+
+        // Other names the controllers of the portal, the modeller and the financial dimensions use
+        // for the same three locks.
+        Nothing = None,
+        Off = None,
+        ReadOnly = Read,
+        ReadLock = Read,
+        Shared = Read,
+        AlwaysShared = Read,
+        ReadIfViewState = Read,
+        ReadWrite = Write,
+        Exclusive = Write,
+        Mutate = Write,
+        MutateReadAccess = Write,
+        State = Write,
+        Model = Write,
+        ModelUpdating = Write,
+        PipelineUpdate = Write,
+        EntireResource = Write,
+        EntireOrganization = Write,
+        Organization = Write,
+        ResourceEdit = Write,
+        ResourceSecurity = Write
     }
 }

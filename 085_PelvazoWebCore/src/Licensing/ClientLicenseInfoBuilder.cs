@@ -2,7 +2,7 @@ namespace Pelvazo.Web.Core.Licensing;
 
 using System.Collections.Generic;
 using System.Linq;
-using Autofac.AttributeExtensions;
+using global::Autofac.AttributeExtensions;
 using GarmeFen.Core.Security;
 using GarmeFen.Core.Settings.New;
 using GarmeFen.Licensing;

@@ -2,7 +2,7 @@ namespace Pelvazo.Web.Core.Localization;
 
 using System.Globalization;
 using System.Linq;
-using Autofac.AttributeExtensions;
+using global::Autofac.AttributeExtensions;
 using GarmeFen.Core.Cultures;
 using GarmeFen.Core.Security;
 using Pelvazo.Collections;

@@ -8,7 +8,7 @@ namespace Pelvazo.Web.Core.Models
 	/// <summary>
 	/// Registered as a single shared instance, so it must hold no per-request state.
 	/// </summary>
-	[Autofac.AttributeExtensions.SingleInstance(As = new[] { typeof(IResourceIconProvider) })]
+	[global::Autofac.AttributeExtensions.SingleInstance(As = new[] { typeof(IResourceIconProvider) })]
 	public class ResourceIconProvider : IResourceIconProvider
 	{
 		// Looks up icons through the per-type resource view. A type with no entry fails at the

@@ -1,7 +1,7 @@
 using System;
 using Newtonsoft.Json.Serialization;
 using Pelvazo.DependencyInjection;
-using Pelvazo.Commands;
+using Pelvazo.Web.Core.Commands;
 
 namespace Pelvazo.Web.Core.Commands.Serialization
 {

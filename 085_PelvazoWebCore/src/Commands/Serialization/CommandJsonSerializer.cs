@@ -2,7 +2,7 @@ using System;
 using System.Runtime.ExceptionServices;
 using Autofac.Core;
 using Newtonsoft.Json;
-using Pelvazo.Commands;
+using Pelvazo.Web.Core.Commands;
 
 namespace Pelvazo.Web.Core.Commands.Serialization
 {
