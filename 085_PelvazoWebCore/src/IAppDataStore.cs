@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using Pelvazo.IO.Cryptography;
 using Pelvazo.Text;
 
 namespace Pelvazo.Web.Core

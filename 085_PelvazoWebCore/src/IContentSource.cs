@@ -1,5 +1,4 @@
 using Pelvazo.Attributes;
-using Pelvazo.IO.Cryptography;
 
 namespace Pelvazo.Web.Core
 {

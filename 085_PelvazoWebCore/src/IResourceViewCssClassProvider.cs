@@ -7,7 +7,7 @@ namespace Pelvazo.Web.Core
     /// </summary>
     public interface IResourceViewCssClassProvider
     {
-        string GetClass(BI.Core.Resources.Resource resource);
+        string GetClass(GarmeFen.Core.Resources.Resource resource);
         string GetClass(IResourceView view);
     }
 }

@@ -23,6 +23,9 @@ namespace Pelvazo.Web.Core
         public override int GetHashCode() => Name?.GetHashCode() ?? 0;
         public override string ToString() => Name;
 
+        /// <summary>Where a plain name is wanted (e.g. a menu item's icon), the icon name is its text.</summary>
+        public static implicit operator string(IconName iconName) => iconName?.Name;
+
         private sealed class IconNameJsonConverter : JsonConverter
         {
             public override bool CanConvert(Type objectType) => objectType == typeof(IconName);

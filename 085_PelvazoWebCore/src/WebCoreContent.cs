@@ -1,6 +1,5 @@
 using Autofac.AttributeExtensions;
 using Pelvazo.IO;
-using Pelvazo.Web.Services;
 
 namespace Pelvazo.Web.Core
 {

@@ -24,7 +24,7 @@ namespace Pelvazo.Web.Core.Resources
         /// Adds a favorite for the current user
         /// </summary>
         /// <param name="resourceIds">resource ids to be added</param>
-        void Add(IReadOnlyList<Guid> resourceIds);
+        void Add(IEnumerable<Guid> resourceIds);
 
         /// <summary>
         /// Removes a favorite for the current user
@@ -36,7 +36,7 @@ namespace Pelvazo.Web.Core.Resources
         /// Removes a favorite for the current user
         /// </summary>
         /// <param name="resourceIds">resource ids to be removed</param>
-        void Remove(IReadOnlyList<Guid> resourceIds);
+        void Remove(IEnumerable<Guid> resourceIds);
 
         /// <summary>
         /// Removes all deleted resources from the list of favorites.

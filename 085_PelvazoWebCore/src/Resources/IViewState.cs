@@ -1,4 +1,3 @@
-using Pelvazo.Web.Core.Persistence;
 
 namespace Pelvazo.Web.Core.Resources
 {

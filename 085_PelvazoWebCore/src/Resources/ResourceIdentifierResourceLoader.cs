@@ -34,7 +34,7 @@ namespace Pelvazo.Web.Core.Resources
         // organization, an id identifier ignores it.
         public Resource GetResourceForRead(
             IResourceIdentifier identifier,
-            BI.Core.Security.IOrganization organization
+            GarmeFen.Core.Security.IOrganization organization
             )
         {
             // A path identifier needs the organization to qualify the path.
@@ -56,7 +56,7 @@ namespace Pelvazo.Web.Core.Resources
         // when a new identifier type is added.
         public ResourceProperties GetResourceProperties(
             IResourceIdentifier identifier,
-            BI.Core.Security.IOrganization organization
+            GarmeFen.Core.Security.IOrganization organization
             )
         {
             if (identifier is ResourcePathIdentifier rpi)

@@ -1,7 +1,6 @@
 using System;
 using GarmeFen.Core.Resources;
 using Pelvazo.Text;
-using Pelvazo.Web.Core.Resources.MenuExtenders;
 
 namespace Pelvazo.Web.Core.Resources {
 	/// <summary>

@@ -2,7 +2,6 @@ using Autofac.AttributeExtensions;
 using System.Collections.Generic;
 using System.Linq;
 using Pelvazo.Collections;
-using Pelvazo.Extensions;
 
 namespace Pelvazo.Web.Core.StyleSheets
 {
