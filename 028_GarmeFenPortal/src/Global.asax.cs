@@ -106,7 +106,7 @@ namespace GarmeFen.Portal
         /// </summary>
         public override void Init()
         {
-            OnExecuteRequestStep((context, step) =>
+            MonoSystemWeb.ExecuteRequestStep(this, (context, step) =>
                                  {
                                      // The request context is bound before the cultures are read,
                                      // because GetRequestCultures reads from it. When no culture
@@ -118,6 +118,15 @@ namespace GarmeFen.Portal
                                                 ? CurrentCultures.OverrideCultures(cultureSet)
                                                 : Disposable.Empty)
                                          step();
+                                 },
+                                 // Mono 6.8 has no OnExecuteRequestStep: there the same binding is held from one
+                                 // pipeline event to the next (MonoSystemWeb).
+                                 context =>
+                                 {
+                                     var contextScope = RequestContext.SetContext(context);
+                                     return new CompositeDisposable(RequestContext.GetRequestCultures() is { } cultureSet
+                                                                        ? CurrentCultures.OverrideCultures(cultureSet)
+                                                                        : Disposable.Empty, contextScope);
                                  });
 
             base.Init();
@@ -455,7 +464,7 @@ namespace GarmeFen.Portal
                 {
                     // The cookie rules run when headers are sent, so they also cover cookies that
                     // are added later in the pipeline.
-                    httpResponse.AddOnSendingHeaders(
+                    MonoSystemWeb.AddOnSendingHeaders(httpResponse, 
                         context =>
                         {
                             for (int i = 0; i < context.Response.Cookies.Count; i++)
@@ -467,7 +476,7 @@ namespace GarmeFen.Portal
                                 // inside a cross-site iframe.
                                 if (cookie != null && IFrameCookies.Any(c => cookie.Name.StartsWith(c, StringComparison.OrdinalIgnoreCase)))
                                 {
-                                    cookie.SameSite = SameSiteMode.None;
+                                    MonoSystemWeb.SetSameSiteNone(cookie);
                                     cookie.Secure = true;
                                 }
                             }

@@ -61,7 +61,7 @@ namespace GarmeFen.Portal.Owin
 
                 // Once headers are sent, the exception is swallowed here and the partial response
                 // is left as it stands.
-                if (headersSent || HttpContext.Current.Response.HeadersWritten)
+                if (headersSent || MonoSystemWeb.HeadersWritten(HttpContext.Current.Response))
                 {
                     return;
                 }
