@@ -1,0 +1,20 @@
+using Pelvazo.Query.Connections;
+
+namespace Pelvazo.Query.QueryParts
+{
+    /// <summary>
+    /// A top-level query part together with the key of the connection it is queried on.
+    /// </summary>
+    public class ConnectionQueryPart
+    {
+        public ConnectionQueryPart(ConnectionKey connectionKey, IQueryPart queryPart)
+        {
+            ConnectionKey = connectionKey;
+            QueryPart = queryPart;
+        }
+
+        public ConnectionKey ConnectionKey { get; }
+
+        public IQueryPart QueryPart { get; }
+    }
+}
