@@ -1,5 +1,4 @@
 using System; 
-using Pelvazo.Query.NameableVisitation;
 using Pelvazo.Query.QueryParts;
 
 namespace Pelvazo.Query

@@ -1,4 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
+using NotNullAttribute = System.Diagnostics.CodeAnalysis.NotNullAttribute;
 
 using GarmeFen.Core.Resources.DataSources;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using GarmeFen.Core.Resources.DataSources;
-using GarmeFen.Core.Resources.DataSources.CubeCompatibility;
 
 namespace Pelvazo.Query.CubeModel
 {

@@ -4,7 +4,6 @@ using GarmeFen.Core.Annotations;
 using GarmeFen.Core.Annotations.Configuration.ContextFilters;
 using GarmeFen.Core.Annotations.Diagnostics;
 using GarmeFen.Core.Resources.DataSources;
-using GarmeFen.Core.Resources.Problems;
 using Pelvazo.Query.QueryParts;
 
 namespace Pelvazo.Query.Filters;

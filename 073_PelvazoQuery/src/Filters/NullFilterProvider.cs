@@ -3,7 +3,6 @@ using GarmeFen.Core.Annotations;
 using GarmeFen.Core.Annotations.Configuration.ContextFilters;
 using GarmeFen.Core.Annotations.Diagnostics;
 using GarmeFen.Core.Resources.DataSources;
-using GarmeFen.Core.Resources.Problems;
 
 namespace Pelvazo.Query.Filters;
 

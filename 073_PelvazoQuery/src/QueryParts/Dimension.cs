@@ -8,7 +8,6 @@ using Pelvazo.Collections;
 using Pelvazo.Exceptions;
 using Pelvazo.Query.CubeModel;
 using Pelvazo.Query.QueryParts.ExpressionTemplates;
-using Pelvazo.Query.QueryParts.ResourceModel;
 using Pelvazo.Serialization;
 
 

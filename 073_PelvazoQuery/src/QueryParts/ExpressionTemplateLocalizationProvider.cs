@@ -3,7 +3,6 @@ using System.Linq;
 using GarmeFen.Core.Localization;
 using GarmeFen.Core.Localization.ResourceLocalization;
 using GarmeFen.Core.Resources;
-using GarmeFen.Core.Resources.HierarchicalResources;
 using Pelvazo.Collections;
 
 namespace Pelvazo.Query.QueryParts

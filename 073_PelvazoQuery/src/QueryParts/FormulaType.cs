@@ -3,8 +3,6 @@ using System.Xml.Serialization;
 using Pelvazo.Localization;
 using GarmeFen.Core.Localization;
 using GarmeFen.Core.Resources;
-using Pelvazo.Query.Serialization;
-using Pelvazo.Query.Serialization.BackwardsCompatibility.Pelvazo4;
 
 namespace Pelvazo.Query.QueryParts
 {

@@ -3,8 +3,6 @@ using System.Xml.Serialization;
 using GarmeFen.Core.Localization;
 using GarmeFen.Core.Resources;
 using Pelvazo.Collections;
-using Pelvazo.Query.Serialization;
-using Pelvazo.Query.Serialization.BackwardsCompatibility.Pelvazo4;
 
 namespace Pelvazo.Query.QueryParts
 {

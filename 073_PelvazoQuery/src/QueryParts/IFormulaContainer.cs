@@ -1,6 +1,4 @@
 using System.Xml.Serialization;
-using Pelvazo.Query.Serialization;
-using Pelvazo.Query.Serialization.BackwardsCompatibility.Pelvazo4;
 
 namespace Pelvazo.Query.QueryParts
 {

@@ -1,7 +1,5 @@
 using Pelvazo.Attributes;
 using GarmeFen.Core.Resources;
-using Pelvazo.Query.Serialization;
-using Pelvazo.Query.Serialization.BackwardsCompatibility.Pelvazo4;
 
 namespace Pelvazo.Query.QueryParts
 {

@@ -1,11 +1,8 @@
 using System.Xml.Serialization;
 using GarmeFen.Core.Resources;
-using GarmeFen.Core.Resources.DataSources.CubeCompatibility;
 using Pelvazo.Collections;
 using Pelvazo.Collections.Graphs;
 using Pelvazo.Query.CubeModel;
-using Pelvazo.Query.Serialization;
-using Pelvazo.Query.Serialization.BackwardsCompatibility.Pelvazo4;
 
 namespace Pelvazo.Query.QueryParts
 {

@@ -1,6 +1,5 @@
 using System.Linq;
 using GarmeFen.Core.Resources;
-using GarmeFen.Core.Resources.HierarchicalResources;
 
 namespace Pelvazo.Query.QueryParts
 {

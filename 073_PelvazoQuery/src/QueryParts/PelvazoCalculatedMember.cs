@@ -13,7 +13,6 @@ using Pelvazo.Collections;
 using Pelvazo.Olap;
 using Pelvazo.Query.CubeModel;
 using Pelvazo.Query.Diagnosis;
-using Pelvazo.Query.HttpSupport.DimensionalityCalculation;
 using Pelvazo.Query.QueryParts.CalculatedMembers;
 using Pelvazo.Serialization;
 using GarmeFen.Core.Resources;

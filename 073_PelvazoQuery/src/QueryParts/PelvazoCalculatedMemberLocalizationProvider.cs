@@ -2,7 +2,6 @@ using GarmeFen.Core.Localization;
 using GarmeFen.Core.Localization.ResourceLocalization;
 using GarmeFen.Core.Resources;
 using System.Collections.Generic;
-using GarmeFen.Core.Resources.HierarchicalResources;
 using Pelvazo.Collections;
 
 namespace Pelvazo.Query.QueryParts

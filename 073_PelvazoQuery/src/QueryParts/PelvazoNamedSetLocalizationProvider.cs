@@ -3,7 +3,6 @@ using GarmeFen.Core.Localization.ResourceLocalization;
 using GarmeFen.Core.Resources;
 using System.Collections.Generic;
 using System.Linq;
-using GarmeFen.Core.Resources.HierarchicalResources;
 
 namespace Pelvazo.Query.QueryParts
 {

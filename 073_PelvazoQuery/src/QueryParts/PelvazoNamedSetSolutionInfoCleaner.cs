@@ -2,7 +2,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Autofac.AttributeExtensions;
 using GarmeFen.Core.Resources;
-using GarmeFen.Core.Resources.HierarchicalResources;
 
 namespace Pelvazo.Query.QueryParts
 {

@@ -6,7 +6,6 @@ using Pelvazo.Text;
 using Pelvazo.Utilities;
 using Pelvazo.Collections;
 using Pelvazo.Query.CubeModel;
-using Pelvazo.Query.AdomdModel;
 
 namespace Pelvazo.Query.QueryParts;
 

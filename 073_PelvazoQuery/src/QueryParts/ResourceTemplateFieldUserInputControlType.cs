@@ -1,9 +1,6 @@
 using Pelvazo.Attributes;
 using Pelvazo.Collections;
 using Pelvazo.Query.QueryParts.TemplateInstances;
-using Pelvazo.Query.QueryParts.TemplateInstances.SystemTemplates;
-using Pelvazo.Query.QueryParts.TemplateInstances.UserTemplates;
-using Pelvazo.Query.Serialization;
 using Pelvazo.Localization;
 
 namespace Pelvazo.Query.QueryParts

@@ -6,7 +6,6 @@ namespace Pelvazo.Query.QueryParts
 	using System.Xml.Serialization;
 	using Pelvazo.Attributes;
 	using GarmeFen.Core;
-	using GarmeFen.Core.CodeDefinition;
 	using GarmeFen.Core.Localization;
 	using GarmeFen.Core.Resources;
 	using Pelvazo.Collections;

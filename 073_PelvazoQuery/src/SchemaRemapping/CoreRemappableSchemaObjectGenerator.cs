@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using GarmeFen.Core.Uniques;
 using Pelvazo.Query.QueryParts;
-using Pelvazo.Query.RemoteSchemas.Shared;
 
 namespace Pelvazo.Query.SchemaRemapping
 {

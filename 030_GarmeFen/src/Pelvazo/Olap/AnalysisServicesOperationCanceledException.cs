@@ -2,6 +2,7 @@ using System;
 using System.Runtime.Serialization;
 using GarmeFen.Resources.Olap;
 using GarmeFen.Resources.Query;
+using QueryText = GarmeFen.Resources.Query.QueryText;
 using Pelvazo.Query;
 
 namespace Pelvazo.Olap

@@ -2,6 +2,7 @@ namespace Pelvazo.Olap.Query
 {
     using System.Text.RegularExpressions;
     using GarmeFen.Resources.Query;
+    using QueryText = GarmeFen.Resources.Query.QueryText;
     using Pelvazo.Exceptions;
     using Pelvazo.Query;
     using Pelvazo.Text;

@@ -1,5 +1,6 @@
 using Microsoft.AnalysisServices.AdomdClient;
 using GarmeFen.Resources.Query;
+using QueryText = GarmeFen.Resources.Query.QueryText;
 using Pelvazo.Exceptions;
 using Pelvazo.Query;
 
