@@ -4,7 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using Serilog;
-using GarmeFen.Client.com.alvazo.bi.webservices.v60.resourceservice;
+using GarmeFen.Client.com.alvazo.bi.webservices.v60.resource;
 using Pelvazo.Text;
 using Pelvazo.Reflection;
 using Pelvazo.Exceptions;

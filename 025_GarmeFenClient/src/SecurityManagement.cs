@@ -189,7 +189,7 @@ namespace GarmeFen.Client
                 throw new InvalidOperationException(result.Message);
             foreach (var i in result.List)
             {
-                _traceListener.WriteLine("{0}", i);
+                _traceListener.WriteLine(string.Format("{0}", i));
             }
         }
 
@@ -200,7 +200,7 @@ namespace GarmeFen.Client
                 throw new InvalidOperationException(result.Message);
             foreach (var i in result.List)
             {
-                _traceListener.WriteLine("{0}", i);
+                _traceListener.WriteLine(string.Format("{0}", i));
             }
         }
 
@@ -214,10 +214,10 @@ namespace GarmeFen.Client
                 throw new InvalidOperationException(result.Message);
             foreach (var i in result.PermissionList)
             {
-                _traceListener.WriteLine("{0}", i.UserName);
+                _traceListener.WriteLine(string.Format("{0}", i.UserName));
                 foreach (var j in i.Roles)
                 {
-                    _traceListener.WriteLine("   {0}", j);
+                    _traceListener.WriteLine(string.Format("   {0}", j));
                 }
             }
         }

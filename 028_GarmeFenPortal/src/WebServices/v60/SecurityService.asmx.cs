@@ -31,7 +31,7 @@ namespace GarmeFen.Portal.WebServices.v60
 	/// <summary>
 	/// Security Web Service
 	/// </summary>
-	[WebService(Namespace = "http://bi.example/bi/webservices/security/")]
+	[WebService(Namespace = "http://com.alvazo/bi/webservices/security/")]
 	[WebServiceBinding(ConformsTo = WsiProfiles.BasicProfile1_1)]
 #if !NET8_0_OR_GREATER
 	[ToolboxItem(false)]
