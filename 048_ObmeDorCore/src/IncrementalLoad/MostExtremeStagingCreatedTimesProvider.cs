@@ -9,11 +9,11 @@ namespace ObmeDor.Core.IncrementalLoad;
 
 public class MostExtremeStagingCreatedTimesProvider: IMostExtremeStagingCreatedTimesProvider
 {
-    private readonly Modeller.Core.IncrementalLoad.ITimestampRetriever _timestampRetriever;
-    private readonly Modeller.Core.IncrementalLoad.IPipelineStagingTableIdsProvider _pipelineStagingTableIdsProvider;
+    private readonly ObmeDor.Core.IncrementalLoad.ITimestampRetriever _timestampRetriever;
+    private readonly ObmeDor.Core.IncrementalLoad.IPipelineStagingTableIdsProvider _pipelineStagingTableIdsProvider;
     private readonly IWarehouseCommandExecutor _commandExecutor;
-    public MostExtremeStagingCreatedTimesProvider(Modeller.Core.IncrementalLoad.ITimestampRetriever timestampRetriever,
-        Modeller.Core.IncrementalLoad.IPipelineStagingTableIdsProvider pipelineStagingTableIdsProvider,
+    public MostExtremeStagingCreatedTimesProvider(ObmeDor.Core.IncrementalLoad.ITimestampRetriever timestampRetriever,
+        ObmeDor.Core.IncrementalLoad.IPipelineStagingTableIdsProvider pipelineStagingTableIdsProvider,
         IWarehouseCommandExecutor commandExecutor)
     {
         _timestampRetriever = timestampRetriever;
@@ -32,7 +32,7 @@ public class MostExtremeStagingCreatedTimesProvider: IMostExtremeStagingCreatedT
         // Each staging table's retriever result is kept, so a failure on one table does not drop
         // the timestamps read from the others.
         var r = _pipelineStagingTableIdsProvider.GetStagingTableIds(pipeline, _commandExecutor, cancellationToken)
-            .Select(tableId => _timestampRetriever.GetTimestampsFromTable(tableId, Modeller.Core.IncrementalLoad.IncrementalLoadTimestampType.AddOnly, cancellationToken))
+            .Select(tableId => _timestampRetriever.GetTimestampsFromTable(tableId, ObmeDor.Core.IncrementalLoad.IncrementalLoadTimestampType.AddOnly, cancellationToken))
             .ToList();
         // Timestamps are returned even on failure; success is true only when every staging table
         // was read, and an empty table list yields no extremes with success true.

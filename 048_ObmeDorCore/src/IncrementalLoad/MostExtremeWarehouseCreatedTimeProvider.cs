@@ -7,7 +7,7 @@ namespace ObmeDor.Core.IncrementalLoad
 {
     public class MostExtremeWarehouseCreatedTimeProvider : IMostExtremeWarehouseCreatedTimeProvider
     {
-        private readonly Modeller.Core.IncrementalLoad.ITimestampRetriever _timestampRetriever;
+        private readonly ObmeDor.Core.IncrementalLoad.ITimestampRetriever _timestampRetriever;
         public MostExtremeWarehouseCreatedTimeProvider(ITimestampRetriever timestampRetriever)
         {
             _timestampRetriever = timestampRetriever;

@@ -25,7 +25,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines
 
 		bool CountMeasureEnabled { get; set; }
 
-		BI.Core.Localization.LocalizableString CountMeasureName { get; }
+		GarmeFen.Core.Localization.LocalizableString CountMeasureName { get; }
 
 		IDimensionAnalytics DimensionAnalytics { get; }
 

@@ -9,7 +9,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines
 	/// </summary>
 	public interface IPipelineName
 	{
-		BI.Core.Localization.LocalizableString Display { get; }
+		GarmeFen.Core.Localization.LocalizableString Display { get; }
 
 		DatabaseName Database { get; }
 
@@ -23,7 +23,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines
 		/// </summary>
 		DatabaseName SerializableDatabaseName { get; }
 
-		IPipelineName CloneAndSet(BI.Core.Localization.LocalizableString displayName);
+		IPipelineName CloneAndSet(GarmeFen.Core.Localization.LocalizableString displayName);
 
 		IPipelineName CloneAndSet(DatabaseName databaseName);
 

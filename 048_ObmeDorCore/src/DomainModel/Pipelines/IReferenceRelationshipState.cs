@@ -12,9 +12,9 @@ namespace ObmeDor.Core.DomainModel.Pipelines
 	{
 		RelationshipId Id { get; }
 
-		BI.Core.Localization.LocalizableString Name { get; set; }
+		GarmeFen.Core.Localization.LocalizableString Name { get; set; }
 
-		BI.Core.Localization.LocalizableString Description { get; }
+		GarmeFen.Core.Localization.LocalizableString Description { get; }
 
 
 

@@ -72,7 +72,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines
             }
         }
 
-        private async Task<IRelationshipState> CreateRelationship(Modeller.DataSource.Schema.SourceRelationship sourceRelationship,
+        private async Task<IRelationshipState> CreateRelationship(ObmeDor.DataSource.Schema.SourceRelationship sourceRelationship,
             IPipeline<IFromDataSourceTableLoader> pipeline, IFromDataSourcePipelineLookup fromDataSourcePipelineLookup,
             CancellationToken cancellationToken)
         {

@@ -18,9 +18,9 @@ namespace ObmeDor.Core.DomainModel.Processing;
 internal class DataMigrationRetryableOperationRunner : IDataMigrationRetryableOperationRunner
 {
     private readonly IDelayer _delayer;
-    private readonly BI.Core.Settings.New.DataSourceConnectionMaximumRetries _maximumRetries;
+    private readonly GarmeFen.Core.Settings.New.DataSourceConnectionMaximumRetries _maximumRetries;
 
-    public DataMigrationRetryableOperationRunner(IDelayer delayer, BI.Core.Settings.New.DataSourceConnectionMaximumRetries maximumRetries)
+    public DataMigrationRetryableOperationRunner(IDelayer delayer, GarmeFen.Core.Settings.New.DataSourceConnectionMaximumRetries maximumRetries)
     {
         _delayer = delayer;
         _maximumRetries = maximumRetries;

@@ -39,7 +39,7 @@ internal class ODataWarehouseSchemaRepository : IODataWarehouseSchemaRepository
     /// <summary>
     /// Returns an empty Maybe when no schema has been stored yet.
     /// </summary>
-    public Collections.Maybe<ODataDatabaseSchema> Retrieve(CancellationToken cancellationToken)
+    public Pelvazo.Collections.Maybe<ODataDatabaseSchema> Retrieve(CancellationToken cancellationToken)
     {
         return _stateRepository.Get(Id, cancellationToken);
     }
@@ -158,7 +158,7 @@ internal class ODataWarehouseSchemaRepository : IODataWarehouseSchemaRepository
             /// Type stays optional through the round trip, so a column whose DbType is unknown is
             /// stored and restored without one.
             /// </summary>
-            public required Collections.Maybe<DbType> Type { get; set; }
+            public required Pelvazo.Collections.Maybe<DbType> Type { get; set; }
             public required bool Nullable { get; set; }
         }
     }

@@ -1,6 +1,6 @@
 namespace ObmeDor.Core.DomainModel.Pipelines.Factories
 {
-    using BI.Core.Localization;
+    using GarmeFen.Core.Localization;
     using Loaders;
 
     public interface IFromPipelinePipelineFactory

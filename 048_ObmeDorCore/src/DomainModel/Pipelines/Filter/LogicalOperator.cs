@@ -1,7 +1,7 @@
 namespace ObmeDor.Core.DomainModel.Pipelines.Filter
 {
-    using Attributes;
-    using Localization;
+    using Pelvazo.Attributes;
+    using Pelvazo.Localization;
 
     [LocalizableEnum(typeof(LogicalOperatorText))]
     [JavaScriptEnum("ObmeDor.UI.Pipeline.Filter")]

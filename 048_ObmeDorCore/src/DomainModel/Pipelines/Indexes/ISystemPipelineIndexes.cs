@@ -1,6 +1,6 @@
 namespace ObmeDor.Core.DomainModel.Pipelines.Indexes
 {
-    using Attributes;
+    using Pelvazo.Attributes;
     using System.Collections.Generic;
 
     /// <summary>

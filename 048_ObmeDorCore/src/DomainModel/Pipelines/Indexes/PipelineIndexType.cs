@@ -1,7 +1,7 @@
 namespace ObmeDor.Core.DomainModel.Pipelines.Indexes
 {
-    using Attributes;
-    using Localization;
+    using Pelvazo.Attributes;
+    using Pelvazo.Localization;
 
     /// <summary>
     /// Index kind; the enum is exported to the UI as a TypeScript enum.

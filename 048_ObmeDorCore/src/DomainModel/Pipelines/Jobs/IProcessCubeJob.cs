@@ -1,6 +1,6 @@
 namespace ObmeDor.Core.DomainModel.Pipelines.Jobs
 {
-    using BI.Core.Resources.DataSources;
+    using GarmeFen.Core.Resources.DataSources;
     using ObmeDor.Core.Jobs;
     using Processing.Jobs;
     using System;

@@ -100,7 +100,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Loaders
 		/// Uses PureCalendarDateFormatter(DayOfWeek.Sunday) for the year, month and day taken from
 		/// each timestamp.
 		/// </summary>
-		private readonly Modeller.Core.Date.DateFormatters.IConventionalDateFormatter _formatter =
+		private readonly ObmeDor.Core.Date.DateFormatters.IConventionalDateFormatter _formatter =
 			new PureCalendarDateFormatter(DayOfWeek.Sunday);
 
 		private DateTime AlignToPartitionEnd(PartitionConfiguration partitionConfiguration, DateTime time)

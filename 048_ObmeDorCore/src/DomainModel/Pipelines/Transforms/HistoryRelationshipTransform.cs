@@ -10,7 +10,7 @@ using DomainModel.Pipelines.Results;
 using DomainModel.Pipelines.Steps;
 using Steps;
 using Helpers;
-using Primitives;
+using Pelvazo.Primitives;
 using Settings;
 using SqlGraph;
 using Pelvazo.Collections;

@@ -17,9 +17,9 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Transforms
 	{
 		private HistorySettings _settings;
 		private DomainModel.Pipelines.Steps.IHistoryStepProvider _historyStepProvider;
-		private BI.Licensing.ILicensedFeaturesProvider _licensedFeaturesProvider;
+		private GarmeFen.Licensing.ILicensedFeaturesProvider _licensedFeaturesProvider;
 
-		public HistoryTransform(HistorySettings settings, DomainModel.Pipelines.Steps.IHistoryStepProvider historyStepProvider, BI.Licensing.ILicensedFeaturesProvider licensedFeaturesProvider)
+		public HistoryTransform(HistorySettings settings, DomainModel.Pipelines.Steps.IHistoryStepProvider historyStepProvider, GarmeFen.Licensing.ILicensedFeaturesProvider licensedFeaturesProvider)
 		{
 			_settings = settings;
 			_historyStepProvider = historyStepProvider;

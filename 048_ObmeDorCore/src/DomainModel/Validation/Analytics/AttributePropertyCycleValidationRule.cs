@@ -14,7 +14,7 @@ namespace ObmeDor.Core.DomainModel.Validation.Analytics
     internal class AttributePropertyCycleValidationRule : IValidationRule
     {
         private readonly IAttributeDependencyCycleProvider _dependencyCycleProvider;
-        private IReadOnlyList<Modeller.Core.DomainModel.Dependencies.DependencyCycle<ColumnDependencyNode>> _dependencyCycles;
+        private IReadOnlyList<ObmeDor.Core.DomainModel.Dependencies.DependencyCycle<ColumnDependencyNode>> _dependencyCycles;
 
         public AttributePropertyCycleValidationRule(IValidationContext validationContext, IAttributeDependencyCycleProvider dependencyCycleProvider)
         {
@@ -46,7 +46,7 @@ namespace ObmeDor.Core.DomainModel.Validation.Analytics
 
         public bool? Validate()
         {
-            if (!this.ValidationContext.Pipeline.Analytics.DimensionEnabled || !this.ValidationContext.ColumnWithAnalytics.AttributeAnalytics.Enabled || this.ValidationContext.Model?.SemanticLayerType == BI.Core.Resources.DataSources.SemanticLayerType.Basic)
+            if (!this.ValidationContext.Pipeline.Analytics.DimensionEnabled || !this.ValidationContext.ColumnWithAnalytics.AttributeAnalytics.Enabled || this.ValidationContext.Model?.SemanticLayerType == GarmeFen.Core.Resources.DataSources.SemanticLayerType.Basic)
             {
                 return (bool?)null;
             }
@@ -57,7 +57,7 @@ namespace ObmeDor.Core.DomainModel.Validation.Analytics
             return this._dependencyCycles.None();
         }
 
-        private IEnumerable<Modeller.Core.DomainModel.Dependencies.DependencyCycle<ColumnDependencyNode>> GetDependencyCycles()
+        private IEnumerable<ObmeDor.Core.DomainModel.Dependencies.DependencyCycle<ColumnDependencyNode>> GetDependencyCycles()
         {
             // Only cycles that contain the current column are kept, so each column reports just
             // its own cycles.

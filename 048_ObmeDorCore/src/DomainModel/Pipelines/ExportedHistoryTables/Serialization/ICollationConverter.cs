@@ -7,10 +7,10 @@ namespace ObmeDor.Core.DomainModel.Pipelines.ExportedHistoryTables.Serialization
 	/// </summary>
 	internal interface ICollationConverter
 	{
-		[Attributes.NotNull]
-		SCollation ToSerializationModel([Attributes.NotNull] Collation domain);
+		[Pelvazo.Attributes.NotNull]
+		SCollation ToSerializationModel([Pelvazo.Attributes.NotNull] Collation domain);
 
-		[Attributes.NotNull]
-		Collation ToDomainModel([Attributes.NotNull] SCollation serialization);
+		[Pelvazo.Attributes.NotNull]
+		Collation ToDomainModel([Pelvazo.Attributes.NotNull] SCollation serialization);
 	}
 }

@@ -8,10 +8,10 @@ namespace ObmeDor.Core.DomainModel.Pipelines.ExportedHistoryTables.Serialization
 	/// </summary>
 	internal interface IDataTypeConverter
 	{
-		[Attributes.NotNull]
-		SDataType ToSerializationModel([Attributes.NotNull] SqlDataType domain);
+		[Pelvazo.Attributes.NotNull]
+		SDataType ToSerializationModel([Pelvazo.Attributes.NotNull] SqlDataType domain);
 
-		[Attributes.NotNull]
-		SqlDataType ToDomainModel([Attributes.NotNull] SDataType serialization);
+		[Pelvazo.Attributes.NotNull]
+		SqlDataType ToDomainModel([Pelvazo.Attributes.NotNull] SDataType serialization);
 	}
 }

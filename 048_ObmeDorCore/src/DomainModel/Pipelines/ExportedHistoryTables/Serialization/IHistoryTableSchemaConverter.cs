@@ -10,10 +10,10 @@ namespace ObmeDor.Core.DomainModel.Pipelines.ExportedHistoryTables.Serialization
 	/// </summary>
 	public interface IHistoryTableSchemaConverter
 	{
-		[Attributes.NotNull]
-		SHistoryTableSchema ToSerializationModel([Attributes.NotNull] HistoryTableSchema domain);
+		[Pelvazo.Attributes.NotNull]
+		SHistoryTableSchema ToSerializationModel([Pelvazo.Attributes.NotNull] HistoryTableSchema domain);
 
-		[Attributes.NotNull]
-		HistoryTableSchema ToDomainModel([Attributes.NotNull] SHistoryTableSchema serialization);
+		[Pelvazo.Attributes.NotNull]
+		HistoryTableSchema ToDomainModel([Pelvazo.Attributes.NotNull] SHistoryTableSchema serialization);
 	}
 }

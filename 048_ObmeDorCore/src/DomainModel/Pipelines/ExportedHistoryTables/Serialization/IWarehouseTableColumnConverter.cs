@@ -1,6 +1,6 @@
 namespace ObmeDor.Core.DomainModel.Pipelines.ExportedHistoryTables.Serialization
 {
-    using Attributes;
+    using Pelvazo.Attributes;
 
     /// <summary>
     /// Converts a warehouse table column between its domain form and the form written when a

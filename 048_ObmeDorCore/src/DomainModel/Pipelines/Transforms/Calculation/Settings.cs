@@ -26,8 +26,8 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Calculation
         public ColumnId OutputColumnId => settings.OutputColumnId;
         public IDatabaseObjectName Name { get => settings.Name; set => settings.Name = value; }
         public ILocalColumnReference? InputColumn { get => settings.InputColumn; set => settings.InputColumn = value; }
-        public OneOf.OneOf<InputColumnTimeZone, ParameterName, BI.Core.BclTimeZoneId> SourceTimeZoneId { get => settings.SourceTimeZoneId; set => settings.SourceTimeZoneId = value; }
-        public OneOf.OneOf<ParameterName, BI.Core.BclTimeZoneId> TargetTimeZoneId { get => settings.TargetTimeZoneId; set => settings.TargetTimeZoneId = value; }
+        public OneOf.OneOf<InputColumnTimeZone, ParameterName, GarmeFen.Core.BclTimeZoneId> SourceTimeZoneId { get => settings.SourceTimeZoneId; set => settings.SourceTimeZoneId = value; }
+        public OneOf.OneOf<ParameterName, GarmeFen.Core.BclTimeZoneId> TargetTimeZoneId { get => settings.TargetTimeZoneId; set => settings.TargetTimeZoneId = value; }
         public ColumnId? ParentColumnId { get => settings.ParentColumnId; set => settings.ParentColumnId = value; }
         public DataType? DetectedDataType { get => settings.DetectedDataType; set => settings.DetectedDataType = value; }
         public bool AnalyticsPopulated { get => settings.AnalyticsPopulated; set => settings.AnalyticsPopulated = value; }
@@ -54,19 +54,19 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Calculation
         /// The source zone can come from three places: the input column's own zone, a named
         /// parameter, or a fixed zone id. Only the fixed id resolves without looking anything up.
         /// </summary>
-        public Pelvazo.Collections.Maybe<BI.Core.BclTimeZoneId> ResolveSourceTimeZoneId(IPipelineTableSchema inputSchema, IParameterResolver parameters)
+        public Pelvazo.Collections.Maybe<GarmeFen.Core.BclTimeZoneId> ResolveSourceTimeZoneId(IPipelineTableSchema inputSchema, IParameterResolver parameters)
         {
             return SourceTimeZoneId.Match(
                 fromInputColumn => GetTimeZoneIdFromInputColumn(inputSchema, parameters),
                 parameterName => ResolveTimeZoneParameter(parameters, parameterName),
-                timeZoneId => new Pelvazo.Collections.Maybe<BI.Core.BclTimeZoneId>(timeZoneId, true));
+                timeZoneId => new Pelvazo.Collections.Maybe<GarmeFen.Core.BclTimeZoneId>(timeZoneId, true));
         }
 
-        public Pelvazo.Collections.Maybe<BI.Core.BclTimeZoneId> ResolveTargetTimeZoneId(IParameterResolver parameters)
+        public Pelvazo.Collections.Maybe<GarmeFen.Core.BclTimeZoneId> ResolveTargetTimeZoneId(IParameterResolver parameters)
         {
             return TargetTimeZoneId.Match(
                 parameterName => ResolveTimeZoneParameter(parameters, parameterName),
-                timeZoneId => (Pelvazo.Collections.Maybe<BI.Core.BclTimeZoneId>)timeZoneId);
+                timeZoneId => (Pelvazo.Collections.Maybe<GarmeFen.Core.BclTimeZoneId>)timeZoneId);
         }
 
         /// <summary>
@@ -74,12 +74,12 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Calculation
         /// zone", so the model time-zone parameter is resolved in its place. Any other value is
         /// taken as a zone id. An unresolved parameter gives an empty result.
         /// </summary>
-        private static Pelvazo.Collections.Maybe<BI.Core.BclTimeZoneId> ResolveTimeZoneParameter(IParameterResolver parameters, ParameterName parameterName)
+        private static Pelvazo.Collections.Maybe<GarmeFen.Core.BclTimeZoneId> ResolveTimeZoneParameter(IParameterResolver parameters, ParameterName parameterName)
         {
             return parameters.Resolve(parameterName).SelectMaybe(p =>
                 p.Value == UseModelTimeZoneParameter.Id
-                    ? parameters.Resolve(new ParameterName(ModelParameterNames_NonLocal.TimeZone)).Select(modelParameter => new BI.Core.BclTimeZoneId(modelParameter.Value))
-                    : (Pelvazo.Collections.Maybe<BI.Core.BclTimeZoneId>)new BI.Core.BclTimeZoneId(p.Value));
+                    ? parameters.Resolve(new ParameterName(ModelParameterNames_NonLocal.TimeZone)).Select(modelParameter => new GarmeFen.Core.BclTimeZoneId(modelParameter.Value))
+                    : (Pelvazo.Collections.Maybe<GarmeFen.Core.BclTimeZoneId>)new GarmeFen.Core.BclTimeZoneId(p.Value));
         }
 
         /// <summary>
@@ -87,14 +87,14 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Calculation
         /// schema, or when its type is not DateTimeDataType. A date-time column with no zone of its
         /// own falls back to the model time zone.
         /// </summary>
-        private Pelvazo.Collections.Maybe<BI.Core.BclTimeZoneId> GetTimeZoneIdFromInputColumn(IPipelineTableSchema inputSchema, IParameterResolver parameters)
+        private Pelvazo.Collections.Maybe<GarmeFen.Core.BclTimeZoneId> GetTimeZoneIdFromInputColumn(IPipelineTableSchema inputSchema, IParameterResolver parameters)
         {
             return InputColumn
                 .Maybe()
                 .SelectMany(inputColumn => inputColumn.Resolve(inputSchema).Maybe(), (inputColumn, resolvedColumn) => new { inputColumn, resolvedColumn = resolvedColumn })
                 .SelectMany(a => (a.resolvedColumn.DataType as DateTimeDataType).Maybe(), (a, dateTimeDataType) =>
                 {
-                    return dateTimeDataType.TimeZoneId.Maybe(tz => new BI.Core.BclTimeZoneId(tz))
+                    return dateTimeDataType.TimeZoneId.Maybe(tz => new GarmeFen.Core.BclTimeZoneId(tz))
                         .Or(() => GetReportingTimeZone(parameters));
                 });
         }
@@ -103,11 +103,11 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Calculation
         /// Throws InvalidOperationException if the model time-zone parameter cannot be resolved,
         /// rather than returning an empty result.
         /// </summary>
-        private static BI.Core.BclTimeZoneId GetReportingTimeZone(IParameterResolver parameters)
+        private static GarmeFen.Core.BclTimeZoneId GetReportingTimeZone(IParameterResolver parameters)
         {
             var modelTimeZone = parameters.Resolve(new ParameterName(ModelParameterNames_NonLocal.TimeZone));
 
-            return modelTimeZone.Select(p => new BI.Core.BclTimeZoneId(p.Value)).OrThrow(new InvalidOperationException("Model time zone parameter not found"));
+            return modelTimeZone.Select(p => new GarmeFen.Core.BclTimeZoneId(p.Value)).OrThrow(new InvalidOperationException("Model time zone parameter not found"));
         }
     }
 
@@ -123,8 +123,8 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Calculation
         }
 
         public ILocalColumnReference? InputColumn { get; set; }
-        public OneOf.OneOf<InputColumnTimeZone, ParameterName, BI.Core.BclTimeZoneId> SourceTimeZoneId { get; set; }
-        public OneOf.OneOf<ParameterName, BI.Core.BclTimeZoneId> TargetTimeZoneId { get; set; }
+        public OneOf.OneOf<InputColumnTimeZone, ParameterName, GarmeFen.Core.BclTimeZoneId> SourceTimeZoneId { get; set; }
+        public OneOf.OneOf<ParameterName, GarmeFen.Core.BclTimeZoneId> TargetTimeZoneId { get; set; }
 
         public ColumnId OutputColumnId { get; }
         public IDatabaseObjectName Name { get; set; }

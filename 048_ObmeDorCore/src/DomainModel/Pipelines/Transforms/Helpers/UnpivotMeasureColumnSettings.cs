@@ -1,6 +1,6 @@
 namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Helpers
 {
-    using Modeller.Core.Names;
+    using ObmeDor.Core.Names;
 
     using ObmeDor.Core.Relational;
 

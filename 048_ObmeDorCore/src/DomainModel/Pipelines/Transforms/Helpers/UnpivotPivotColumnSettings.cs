@@ -2,7 +2,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Helpers
 {
     using System;
 
-    using Modeller.Core.Names;
+    using ObmeDor.Core.Names;
 
     using ObmeDor.Core.Relational;
 
