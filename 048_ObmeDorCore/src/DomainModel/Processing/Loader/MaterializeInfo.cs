@@ -1,6 +1,6 @@
 using System;
 
-namespace ObmeDor.Core.DomainModel.Processing.Loader
+namespace ObmeDor.Core.DomainModel.Processing.Jobs
 {
     /// <summary>
     /// Latest copy statistics; each Update replaces both values rather than adding.

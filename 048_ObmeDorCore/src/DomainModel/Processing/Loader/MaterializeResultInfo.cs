@@ -1,6 +1,6 @@
 using ObmeDor.Core.IncrementalLoad;
 
-namespace ObmeDor.Core.DomainModel.Processing.Loader
+namespace ObmeDor.Core.DomainModel.Processing.Jobs
 {
     /// <summary>
     /// Incremental counts stay null when not set, unlike zero which means none.

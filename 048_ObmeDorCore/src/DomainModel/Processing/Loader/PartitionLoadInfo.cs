@@ -3,7 +3,7 @@ using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 using ObmeDor.Core.Jobs;
 using Pelvazo.Threading;
 
-namespace ObmeDor.Core.DomainModel.Processing.Loader
+namespace ObmeDor.Core.DomainModel.Processing.Jobs
 {
     /// <summary>
     /// Timing and state for loading one partition period, created only through the two factory

@@ -7,9 +7,9 @@ namespace ObmeDor.Core.DomainModel.Validation.DataSource;
 /// </summary>
 internal class DataSourceCodeIsUniqueValidationRule : IValidationRule
 {
-	private Source.IConfiguredDataSource dataSource;
+	private ObmeDor.Core.Source.IConfiguredDataSource dataSource;
 
-	public DataSourceCodeIsUniqueValidationRule(IValidationContext validationContext, Source.IConfiguredDataSource dataSource)
+	public DataSourceCodeIsUniqueValidationRule(IValidationContext validationContext, ObmeDor.Core.Source.IConfiguredDataSource dataSource)
 	{
 		this.dataSource = dataSource;
 		this.ValidationContext = validationContext;

@@ -6,9 +6,9 @@ namespace ObmeDor.Core.DomainModel.Validation.DataSource;
 /// </summary>
 internal class DataSourceDisplayNameNotEmptyValidationRule : NameNotEmptyValidationRule
 {
-	private Source.IConfiguredDataSource dataSource;
+	private ObmeDor.Core.Source.IConfiguredDataSource dataSource;
 
-	public DataSourceDisplayNameNotEmptyValidationRule(IValidationContext validationContext, Source.IConfiguredDataSource dataSource)
+	public DataSourceDisplayNameNotEmptyValidationRule(IValidationContext validationContext, ObmeDor.Core.Source.IConfiguredDataSource dataSource)
 		: base(validationContext)
 	{
 		this.dataSource = dataSource;

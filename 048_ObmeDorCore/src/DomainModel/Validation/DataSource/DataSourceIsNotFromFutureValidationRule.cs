@@ -6,11 +6,11 @@ namespace ObmeDor.Core.DomainModel.Validation.DataSource;
 /// </summary>
 internal class DataSourceIsNotFromFutureValidationRule : IValidationRule
 {
-	private Source.IConfiguredDataSource dataSource;
+	private ObmeDor.Core.Source.IConfiguredDataSource dataSource;
 
 	private bool isFromFuture;
 
-	public DataSourceIsNotFromFutureValidationRule(IValidationContext validationContext, Source.IConfiguredDataSource dataSource, bool isFromFuture)
+	public DataSourceIsNotFromFutureValidationRule(IValidationContext validationContext, ObmeDor.Core.Source.IConfiguredDataSource dataSource, bool isFromFuture)
 	{
 		this.dataSource = dataSource;
 		this.isFromFuture = isFromFuture;

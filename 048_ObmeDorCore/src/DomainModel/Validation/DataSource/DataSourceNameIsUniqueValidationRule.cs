@@ -6,9 +6,9 @@ namespace ObmeDor.Core.DomainModel.Validation.DataSource;
 /// </summary>
 internal class DataSourceNameIsUniqueValidationRule : IValidationRule
 {
-	private Source.IConfiguredDataSource dataSource;
+	private ObmeDor.Core.Source.IConfiguredDataSource dataSource;
 
-	public DataSourceNameIsUniqueValidationRule(IValidationContext validationContext, Source.IConfiguredDataSource dataSource)
+	public DataSourceNameIsUniqueValidationRule(IValidationContext validationContext, ObmeDor.Core.Source.IConfiguredDataSource dataSource)
 	{
 		this.dataSource = dataSource;
 		this.ValidationContext = validationContext;

@@ -2,9 +2,9 @@ namespace ObmeDor.Core.DomainModel.Validation.DataSource;
 
 public class DataSourceOAuthTokensAreFreshValidationRule : IValidationRule
 {
-	private Source.IConfiguredDataSource dataSource;
+	private ObmeDor.Core.Source.IConfiguredDataSource dataSource;
 
-	public DataSourceOAuthTokensAreFreshValidationRule(IValidationContext validationContext, Source.IConfiguredDataSource dataSource)
+	public DataSourceOAuthTokensAreFreshValidationRule(IValidationContext validationContext, ObmeDor.Core.Source.IConfiguredDataSource dataSource)
 	{
 		this.dataSource = dataSource;
 		this.ValidationContext = validationContext;

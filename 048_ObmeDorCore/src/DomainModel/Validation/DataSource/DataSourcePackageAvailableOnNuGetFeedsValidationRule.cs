@@ -6,10 +6,10 @@ namespace ObmeDor.Core.DomainModel.Validation.DataSource;
 /// </summary>
 internal class DataSourcePackageAvailableOnNuGetFeedsValidationRule : IValidationRule
 {
-	private Source.IConfiguredDataSource dataSource;
+	private ObmeDor.Core.Source.IConfiguredDataSource dataSource;
 	private bool isMissingOnNuGetFeeds;
 
-	public DataSourcePackageAvailableOnNuGetFeedsValidationRule(IValidationContext validationContext, Source.IConfiguredDataSource dataSource, bool isMissingOnNuGetFeeds)
+	public DataSourcePackageAvailableOnNuGetFeedsValidationRule(IValidationContext validationContext, ObmeDor.Core.Source.IConfiguredDataSource dataSource, bool isMissingOnNuGetFeeds)
 	{
 		this.dataSource = dataSource;
 		this.isMissingOnNuGetFeeds = isMissingOnNuGetFeeds;
