@@ -1,7 +1,6 @@
 using Autofac.AttributeExtensions;
 using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel.Parameters;
-using ObmeDor.Core.SchemaManagement;
 using Pelvazo.Text;
 
 namespace ObmeDor.Core.Analytics;

@@ -6,13 +6,10 @@ using Autofac.AttributeExtensions;
 using GarmeFen.Core.Localization;
 using Pelvazo.Collections;
 using ObmeDor.Core.Analytics;
-using ObmeDor.Core.Analytics.Localized;
 using ObmeDor.Core.Date.Columns;
 using ObmeDor.Core.Date.Columns.OrderedColumns;
 using ObmeDor.Core.DomainModel.Pipelines;
-using ObmeDor.Core.Models.TimeDimension;
 using ObmeDor.Core.Relational;
-using ObmeDor.Core.Relational.Sql.Types;
 using Pelvazo.Utilities;
 
 namespace ObmeDor.Core.Date {

@@ -1,5 +1,4 @@
 using System;
-using GarmeFen.Core.Resources.Sql.Types;
 using ObmeDor.Core.Date.Columns;
 using ObmeDor.Core.Relational;
 

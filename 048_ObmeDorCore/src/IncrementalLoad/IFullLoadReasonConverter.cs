@@ -1,5 +1,4 @@
 using System.Diagnostics.CodeAnalysis;
-using ObmeDor.Core.IncrementalLoad.SerializationModel;
 
 namespace ObmeDor.Core.IncrementalLoad
 {

@@ -1,8 +1,6 @@
 using Pelvazo.Exceptions;
 using GarmeFen.Core.Logging;
-using GarmeFen.Core.Logging.Data;
 using ObmeDor.Core.Exceptions;
-using ObmeDor.Core.Logging;
 using System.Collections.Generic;
 using System.Timers;
 using Autofac;

@@ -1,4 +1,3 @@
-using ObmeDor.SqlGraph.Grammar;
 
 namespace ObmeDor.Core.Relational
 {

@@ -3,7 +3,6 @@ using ObmeDor.Core.DomainModel.Pipelines.Steps;
 using ObmeDor.Core.DomainModel.Pipelines.Steps.Forecasting;
 using ObmeDor.Core.DomainModel.Pipelines.Steps.Rest;
 using ObmeDor.Core.DomainModel.Processing;
-using ObmeDor.Core.Import;
 using ObmeDor.Core.IncrementalLoad;
 using ObmeDor.Core.Warehouse;
 using ObmeDor.SqlGraph;

@@ -6,10 +6,8 @@ using System.Runtime.Remoting.Metadata.W3cXsd2001;
 using System.Text.RegularExpressions;
 using Autofac.AttributeExtensions;
 using GarmeFen.Core.Logging;
-using GarmeFen.Core.Logging.Data;
 using ObmeDor.SummaryModel;
 using Pelvazo.Text;
-using Pelvazo.Timing;
 
 namespace ObmeDor.Core.Relational
 {

@@ -5,11 +5,9 @@ using Pelvazo.Exceptions;
 using Autofac.AttributeExtensions;
 using System.Linq;
 using Pelvazo.Text;
-using ObmeDor.Core.VelocityFileSections.Definitions;
 using ObmeDor.Core.DomainModel;
 using Pelvazo.Serialization;
 using Pelvazo.Attributes;
-using ObmeDor.Core.Logging;
 
 /// <summary>
 /// Creates SQL literal expressions from invariant string values.

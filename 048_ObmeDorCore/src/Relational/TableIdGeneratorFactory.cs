@@ -3,7 +3,6 @@ namespace ObmeDor.Core.Relational;
 using System;
 using Autofac.AttributeExtensions;
 using GarmeFen.Core.Logging;
-using GarmeFen.Core.Logging.Data;
 using ObmeDor.Core.Warehouse;
 using ObmeDor.SqlGraph;
 

@@ -1,6 +1,5 @@
 using OneOf;
 using ObmeDor.CubeModel;
-using ObmeDor.Cubeface.Security;
 
 namespace ObmeDor.Core.Security
 {

@@ -1,4 +1,3 @@
-using ObmeDor.Cubeface.WebService;
 using ObmeDor.DataSource.Schema;
 using ObmeDor.CubeModel;
 using Pelvazo.DataSource.Api.Common.Schema;

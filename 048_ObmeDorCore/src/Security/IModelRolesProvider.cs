@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Pelvazo.Extensions;
 
 namespace ObmeDor.Core.Security
 {

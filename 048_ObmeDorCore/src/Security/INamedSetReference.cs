@@ -1,5 +1,4 @@
 using System;
-using ObmeDor.Cubeface.WebService;
 
 namespace ObmeDor.Core.Security
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ObmeDor.Cubeface.WebService;
 using ObmeDor.DataSource.Schema;
 using ObmeDor.CubeModel;
 

@@ -1,4 +1,3 @@
-using ObmeDor.Core.DataSourcesProviders;
 using System.Threading.Tasks;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.Warehouse;

@@ -1,4 +1,3 @@
-using ObmeDor.Core.DataSourcesProviders;
 using System.Collections.Generic;
 using ObmeDor.Core.DomainModel.Pipelines;
 using System.Threading;

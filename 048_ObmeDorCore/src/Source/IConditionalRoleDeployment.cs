@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
-using ObmeDor.Core.DataSourcesProviders;
-using ObmeDor.Core.DataSourcesProviders.Source;
 
 namespace ObmeDor.Core.Source
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 
 using Pelvazo.DataSource.Api.Common.Schema;
-using ObmeDor.Core.Source.Schema;
 
 namespace ObmeDor.Core.Source;
 

@@ -1,8 +1,6 @@
 using System.Diagnostics;
 using Pelvazo.Attributes;
 using Pelvazo.Collections;
-using ObmeDor.Core.DomainModel.Pipelines.NameLifecycle;
-using ObmeDor.Core.DomainModel.Pipelines.References;
 using ObmeDor.Core.Relational;
 
 namespace ObmeDor.Core.DomainModel.Pipelines;

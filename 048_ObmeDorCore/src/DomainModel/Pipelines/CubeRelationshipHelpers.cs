@@ -1,5 +1,4 @@
 using Pelvazo.Collections;
-using ObmeDor.Core.DomainModel.Pipelines.NameLifecycle;
 
 namespace ObmeDor.Core.DomainModel.Pipelines;
 

@@ -1,5 +1,4 @@
 using NodaTime;
-using ObmeDor.Core.DomainModel.Pipelines.State;
 using System.Collections.Generic;
 using ObmeDor.Core.Relational.Profiling;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ObmeDor.Core.Translations;
 
 namespace ObmeDor.Core.DomainModel.Pipelines
 {

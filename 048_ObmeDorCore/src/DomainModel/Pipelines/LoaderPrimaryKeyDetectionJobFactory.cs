@@ -1,6 +1,4 @@
-using ObmeDor.Core.DomainModel.Exceptions;
 using ObmeDor.Core.DomainModel.Pipelines.Jobs;
-using ObmeDor.Core.DomainModel.Pipelines.Models;
 using ObmeDor.Core.DomainModel.Pipelines.Updaters;
 
 namespace ObmeDor.Core.DomainModel.Pipelines;

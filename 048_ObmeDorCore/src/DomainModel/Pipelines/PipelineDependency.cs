@@ -1,4 +1,3 @@
-using ObmeDor.Core.DomainModel.Pipelines.Jobs.PostDeleteScripts;
 
 namespace ObmeDor.Core.DomainModel.Pipelines
 {

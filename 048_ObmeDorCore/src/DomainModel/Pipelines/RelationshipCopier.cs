@@ -1,5 +1,4 @@
 using System.Linq;
-using GarmeFen.DataAccess;
 using ObmeDor.Core.DomainModel.Pipelines.Filter;
 
 namespace ObmeDor.Core.DomainModel.Pipelines {

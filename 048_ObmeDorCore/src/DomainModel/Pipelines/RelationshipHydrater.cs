@@ -1,8 +1,6 @@
 namespace ObmeDor.Core.DomainModel.Pipelines
 {
-	using ObmeDor.Core.DomainModel.Pipelines.Calculations;
 	using ObmeDor.Core.DomainModel.Pipelines.Transforms.Lookup;
-	using ObmeDor.CubeModel.Calculations;
 
 	/// <summary>
 	/// Hydrates a relationship

@@ -1,5 +1,4 @@
 using System.Diagnostics;
-using ObmeDor.Core.DomainModel.Pipelines.NameLifecycle;
 
 namespace ObmeDor.Core.DomainModel.Pipelines;
 

@@ -1,7 +1,5 @@
 namespace ObmeDor.Core.DomainModel.Pipelines
 {
-	using ObmeDor.Core.DomainModel.Pipelines.Calculations;
-	using ObmeDor.Core.DomainModel.Pipelines.Structures;
 
 	/// <summary>
 	/// This is a single instance, so it must keep no per-call state. All inputs come in as

@@ -1,6 +1,5 @@
 namespace ObmeDor.Core.DomainModel.Pipelines 
 {
-	using ObmeDor.Primitives;
 
 	public class RelationshipProviderReferenceState : IRelationshipProviderReferenceState
 	{

@@ -1,11 +1,7 @@
 namespace ObmeDor.Core.DomainModel.Pipelines
 {
-	using ObmeDor.Core.DomainModel.Pipelines.Calculations;
 	using ObmeDor.Core.DomainModel.Pipelines.Filter;
-	using ObmeDor.Core.DomainModel.Pipelines.Structures;
 	using ObmeDor.Core.DomainModel.Pipelines.Transforms.Lookup;
-	using ObmeDor.CubeModel.Calculations;
-	using ObmeDor.Primitives;
 
 	/// <summary>
 	/// Hydrates a relationship into a reference

@@ -1,11 +1,8 @@
 namespace ObmeDor.Core.DomainModel.Pipelines 
 {
 	using System.Linq;
-	using ObmeDor.Core.DomainModel.Pipelines.Calculations;
 	using ObmeDor.Core.DomainModel.Pipelines.Filter;
 	using ObmeDor.Core.DomainModel.Pipelines.Transforms.Lookup;
-	using ObmeDor.CubeModel.Calculations;
-	using ObmeDor.Primitives;
 
 	public partial class RelationshipReferenceState : IRelationshipReferenceState
 	{

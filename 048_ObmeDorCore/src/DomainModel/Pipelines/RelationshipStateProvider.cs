@@ -1,7 +1,6 @@
 namespace ObmeDor.Core.DomainModel.Pipelines 
 {
 	using System.Collections.Generic;
-	using ObmeDor.Core.DomainModel.Cubes;
 
 	/// <summary>
 	/// This is a read-only view over two stores. It passes on their current lists on each access

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autofac.AttributeExtensions;
-using GarmeFen.DataAccess;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.DomainModel.Workers;

@@ -4,7 +4,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Pelvazo.DataSource.Api.Common.Schema;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
-using ObmeDor.Core.DomainModel.Pipelines.Loaders.DataSourceTable;
 using ObmeDor.Core.Relational;
 using ObmeDor.Core.Relational.Profiling;
 using ObmeDor.Core.Source;

@@ -1,4 +1,3 @@
-using ObmeDor.Core.DomainModel.Components;
 
 namespace ObmeDor.Core.DomainModel.Preview
 {

@@ -1,4 +1,3 @@
-using ObmeDor.Core.Customers;
 
 namespace ObmeDor.Core.DomainModel.Preview
 {

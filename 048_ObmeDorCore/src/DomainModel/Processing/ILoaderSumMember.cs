@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Pelvazo.Collections;
-using ObmeDor.Core.Customers;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 using ObmeDor.Core.Relational;
 

@@ -1,4 +1,3 @@
-using ObmeDor.Core.Customers;
 using ObmeDor.DataSource.Schema;
 
 namespace ObmeDor.Core.DomainModel.Processing

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ObmeDor.Core.Customers;
 
 namespace ObmeDor.Core.DomainModel.Processing
 {

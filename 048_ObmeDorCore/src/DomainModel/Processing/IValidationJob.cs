@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ObmeDor.Core.Jobs;
-using ObmeDor.Core.Validation;
 using ObmeDor.Core.DomainModel.Validation;
 
 namespace ObmeDor.Core.DomainModel.Processing

@@ -3,7 +3,6 @@ using Pelvazo.DataSource.Api.Common;
 using ObmeDor.Core.DomainModel.Merge;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Steps;
-using ObmeDor.Core.DomainModel.Pipelines.Steps.Options;
 using ObmeDor.Core.Relational;
 
 namespace ObmeDor.Core.DomainModel.Processing

@@ -8,7 +8,6 @@ using ObmeDor.Core.Date.Columns;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Factories;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
-using ObmeDor.Core.DomainModel.Pipelines.Static;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.Relational;
 

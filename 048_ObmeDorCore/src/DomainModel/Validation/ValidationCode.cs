@@ -2,7 +2,6 @@ using System.Diagnostics;
 using System.Linq;
 using Pelvazo.Attributes;
 using Pelvazo.Localization;
-using ObmeDor.Core.Localization;
 
 namespace ObmeDor.Core.DomainModel.Validation
 {

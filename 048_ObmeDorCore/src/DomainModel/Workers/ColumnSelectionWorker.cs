@@ -1,7 +1,5 @@
 using GarmeFen.Core;
-using ObmeDor.Core.DomainModel.Base;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
-using ObmeDor.Core.DomainModel.Pipelines.Providers;
 using ObmeDor.Core.Relational;
 
 namespace ObmeDor.Core.DomainModel.Workers

@@ -1,7 +1,5 @@
 using System.Threading;
 using Serilog;
-using ObmeDor.Core.DomainModel.Extensibility;
-using ObmeDor.Core.Localization;
 using ObmeDor.Core.Warehouse;
 using ObmeDor.SqlGraph;
 

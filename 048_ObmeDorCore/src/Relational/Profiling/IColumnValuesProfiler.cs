@@ -1,6 +1,5 @@
 using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel;
-using ObmeDor.Core.Extensions;
 using ObmeDor.Core.Relational.Query;
 using ObmeDor.Core.Warehouse;
 using ObmeDor.SqlGraph;

@@ -1,4 +1,3 @@
-using ObmeDor.Core.Analytics.CubeModel.Dimensions.Attributes;
 using NodaTime;
 
 namespace ObmeDor.Core.Relational.Profiling

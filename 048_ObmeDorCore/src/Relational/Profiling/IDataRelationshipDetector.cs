@@ -8,7 +8,6 @@ using Serilog;
 using ObmeDor.Core.Warehouse;
 using Pelvazo.Utilities;
 using System.Collections.Generic;
-using ObmeDor.Core.Extensions;
 using System.Threading;
 
 namespace ObmeDor.Core.Relational.Profiling

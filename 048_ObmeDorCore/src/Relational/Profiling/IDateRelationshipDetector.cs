@@ -1,7 +1,6 @@
 using ObmeDor.Core.DomainModel;
 using System.Collections.Generic;
 using ObmeDor.Core.DomainModel.Pipelines;
-using ObmeDor.Core.Extensions;
 using ObmeDor.SqlGraph;
 using Serilog;
 

@@ -1,6 +1,4 @@
 using ObmeDor.Core.DomainModel.Pipelines;
-using ObmeDor.Core.Extensions;
-using ObmeDor.Core.Models;
 using System.Collections.Generic;
 using Pelvazo.Utilities;
 

@@ -6,7 +6,6 @@ using Serilog;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
-using Pelvazo.Extensions;
 using ObmeDor.Core.Warehouse;
 
 namespace ObmeDor.Core.Relational.Profiling

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ObmeDor.Core.Analytics.CubeModel.Dimensions;
 using ObmeDor.CubeModel;
 
 namespace ObmeDor.Core.Relational.Profiling

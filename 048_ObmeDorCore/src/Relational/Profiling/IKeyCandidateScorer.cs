@@ -1,5 +1,4 @@
 using Serilog;
-using ObmeDor.Core.Models;
 
 namespace ObmeDor.Core.Relational.Profiling
 {

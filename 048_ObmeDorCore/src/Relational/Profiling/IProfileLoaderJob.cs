@@ -4,7 +4,6 @@ using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Preview;
 using ObmeDor.Core.DomainModel.Processing;
 using ObmeDor.Core.Jobs;
-using ObmeDor.Core.Localization.PipelineManagement;
 using ObmeDor.Core.Warehouse;
 
 namespace ObmeDor.Core.Relational.Profiling

@@ -1,6 +1,5 @@
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
-using ObmeDor.Core.History;
 using ObmeDor.Core.Jobs;
 using ObmeDor.Core.Warehouse;
 using System.Collections.Generic;

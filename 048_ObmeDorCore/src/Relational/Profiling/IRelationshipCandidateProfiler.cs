@@ -2,9 +2,6 @@ using System.Collections.Generic;
 using System.Threading;
 using Serilog;
 using Serilog.Context;
-using ObmeDor.Core.CommandPipelines;
-using ObmeDor.Core.DomainModel.Extensibility;
-using ObmeDor.Core.Localization;
 using ObmeDor.Core.Warehouse;
 
 namespace ObmeDor.Core.Relational.Profiling

@@ -1,5 +1,3 @@
-using ObmeDor.Core.Analytics.CubeModel.Dimensions;
-using ObmeDor.Core.Models;
 
 namespace ObmeDor.Core.Relational.Profiling
 {

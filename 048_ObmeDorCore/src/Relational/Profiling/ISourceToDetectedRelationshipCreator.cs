@@ -1,11 +1,8 @@
 using NodaTime;
 using ObmeDor.Core.DataSources;
-using ObmeDor.Core.DataSourcesProviders;
-using ObmeDor.Core.DataSourcesProviders.Source;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
-using ObmeDor.Core.Extensions;
 using ObmeDor.DataSource.Schema;
 using System.Threading;
 using System.Threading.Tasks;

@@ -1,9 +1,7 @@
 using Pelvazo.Primitives;
-using ObmeDor.Core.DomainModel.Extensibility;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Processing;
 using ObmeDor.Core.DomainModel.Validation.Model;
-using ObmeDor.Core.History;
 using ObmeDor.Core.Jobs;
 using ObmeDor.Core.Warehouse;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;

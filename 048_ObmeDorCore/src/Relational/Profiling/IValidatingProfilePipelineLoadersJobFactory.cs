@@ -4,9 +4,7 @@ using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Processing;
 using ObmeDor.Core.Warehouse;
 using System.Collections.Generic;
-using ObmeDor.Core.DomainModel.Extensibility;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
-using ObmeDor.Core.History;
 
 namespace ObmeDor.Core.Relational.Profiling
 {

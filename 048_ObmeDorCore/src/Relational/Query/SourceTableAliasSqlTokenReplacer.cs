@@ -1,6 +1,4 @@
-using ObmeDor.Core.DomainModel.Analysis;
 using Pelvazo.Primitives;
-using Pelvazo.Utility;
 
 using ObmeDor.SqlGraph;
 

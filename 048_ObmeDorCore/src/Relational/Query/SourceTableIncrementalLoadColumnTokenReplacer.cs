@@ -1,4 +1,3 @@
-using Pelvazo.Utility;
 
 using ObmeDor.SqlGraph;
 

@@ -1,7 +1,6 @@
 using ObmeDor.Core.Warehouse;
 using ObmeDor.Core.Jobs;
 using System.Reactive;
-using ObmeDor.Core.Localization.SecurityManagement;
 
 namespace ObmeDor.Core.Security.Warehouse
 {

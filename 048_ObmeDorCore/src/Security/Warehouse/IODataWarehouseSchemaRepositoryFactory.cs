@@ -1,6 +1,4 @@
-using ObmeDor.Core.Calculations;
 using ObmeDor.Core.DomainModel;
-using ObmeDor.Core.Queries;
 using ObmeDor.Core.Warehouse;
 
 namespace ObmeDor.Core.Security.Warehouse

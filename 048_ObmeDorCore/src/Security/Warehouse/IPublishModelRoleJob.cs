@@ -1,5 +1,4 @@
 using ObmeDor.Core.DomainModel;
-using ObmeDor.Core.Localization.SecurityManagement;
 using ObmeDor.Core.Warehouse;
 using ObmeDor.Core.Jobs;
 using System.Collections.Generic;

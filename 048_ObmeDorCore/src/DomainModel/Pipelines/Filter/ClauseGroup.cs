@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders.Filter;
-using ObmeDor.Core.DomainModel.Pipelines.TransformParser;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Filter
 {

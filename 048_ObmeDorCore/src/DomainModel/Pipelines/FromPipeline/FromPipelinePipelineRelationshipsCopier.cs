@@ -1,6 +1,5 @@
 using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
-using ObmeDor.Core.DomainModel.Pipelines.References;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.FromPipeline;
 

@@ -3,7 +3,6 @@ using System.Linq;
 using Autofac.AttributeExtensions;
 using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
-using ObmeDor.Core.Helpers;
 using ObmeDor.Core.Source;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Indexes

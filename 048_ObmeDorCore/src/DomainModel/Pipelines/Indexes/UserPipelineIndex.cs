@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using ObmeDor.Core.Syntax;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Indexes;
 

@@ -9,7 +9,6 @@ using Pelvazo.Collections;
 using ObmeDor.Core.Relational;
 using ObmeDor.Core.Warehouse;
 using ObmeDor.Core.Jobs;
-using ObmeDor.Exceptions;
 using ObmeDor.SqlGraph;
 using ObmeDor.SqlGraph.DataTypes;
 using ObmeDor.SqlGraph.Expressions;

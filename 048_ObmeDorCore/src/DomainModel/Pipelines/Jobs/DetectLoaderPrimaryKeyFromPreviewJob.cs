@@ -7,8 +7,6 @@ using ObmeDor.Core.DomainModel.Processing.Jobs;
 using ObmeDor.Core.DomainModel.Validation;
 using ObmeDor.Core.DomainModel.Validation.Loader;
 using ObmeDor.Core.Jobs;
-using ObmeDor.Core.Loaders;
-using ObmeDor.Core.Source.SchemaModel.DataTypes;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Jobs
 {

@@ -6,7 +6,6 @@ using Pelvazo.Attributes;
 using ObmeDor.Core.Relational;
 using ObmeDor.Core.Warehouse;
 using ObmeDor.Core.Jobs;
-using ObmeDor.Exceptions;
 using ObmeDor.Core.DomainModel.Pipelines.PublishedHistoryTables;
 using ObmeDor.Core.DomainModel.Pipelines.Steps;
 

@@ -1,5 +1,4 @@
 using Autofac.AttributeExtensions;
-using ObmeDor.Core.Filtering;
 using ObmeDor.Core.Security;
 using ObmeDor.Core.Security.Warehouse;
 using ObmeDor.Core.Warehouse;

@@ -1,5 +1,4 @@
 using ObmeDor.Core.DomainModel.Processing.Jobs;
-using ObmeDor.Core.DomainModel.Synchronization.Exporting.Caption.ColumnCaptions;
 using ObmeDor.Core.Jobs;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Jobs;

@@ -8,7 +8,6 @@ using ObmeDor.Core.DomainModel.Pipelines.Steps;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Lookup;
 using ObmeDor.Core.DomainModel.Pipelines.Updaters;
 using ObmeDor.Core.Relational;
-using ObmeDor.Core.Utilities;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Jobs
 {

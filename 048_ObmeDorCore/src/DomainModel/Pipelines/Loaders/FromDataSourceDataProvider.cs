@@ -10,7 +10,6 @@ using ObmeDor.Core.IncrementalLoad;
 using ObmeDor.Core.Relational;
 using ObmeDor.Core.Relational.Data;
 using ObmeDor.Core.Source;
-using ObmeDor.Core.Transforms;
 using ObmeDor.Core.Warehouse;
 using IClause = ObmeDor.DataSource.Filter.IClause;
 

@@ -4,7 +4,6 @@ using Autofac.AttributeExtensions;
 
 using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
-using ObmeDor.Core.DomainModel.Pipelines.Results._2014_04_01_;
 using ObmeDor.Core.Relational;
 using ObmeDor.Core.Source;
 

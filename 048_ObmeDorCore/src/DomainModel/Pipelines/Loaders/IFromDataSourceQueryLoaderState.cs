@@ -1,5 +1,4 @@
 using System.Collections.Immutable;
-using Pelvazo.Utilities.Editing;
 using ObmeDor.Core.DomainModel.Data;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Initial;
 using ObmeDor.Core.Relational;

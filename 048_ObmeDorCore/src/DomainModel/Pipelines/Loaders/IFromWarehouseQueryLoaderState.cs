@@ -1,6 +1,5 @@
 using System.Collections.Immutable;
 using ObmeDor.Core.IncrementalLoad;
-using Pelvazo.Utilities.Editing;
 using ObmeDor.Core.DomainModel.Data;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 

@@ -1,4 +1,3 @@
-using ObmeDor.Core.DomainModel.Annotations;
 using System.Threading.Tasks;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Loaders;

@@ -1,5 +1,4 @@
 using ObmeDor.Core.DomainModel.Pipelines.Jobs;
-using ObmeDor.Core.DomainModel.Pipelines.Jobs.Info;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Loaders;
 

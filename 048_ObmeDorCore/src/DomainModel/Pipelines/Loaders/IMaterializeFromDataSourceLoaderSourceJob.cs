@@ -1,5 +1,4 @@
 using ObmeDor.Core.DomainModel.Pipelines.Jobs;
-using ObmeDor.Core.DomainModel.Pipelines.Jobs.Info;
 using ObmeDor.Core.DomainModel.Source;
 using ObmeDor.Core.Source;
 using System.Diagnostics.CodeAnalysis;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Threading;
 using JetBrains.Annotations;
 using Pelvazo.Collections;
-using ObmeDor.Core.Processing.Progress;
 using ObmeDor.SqlGraph;
 using ObmeDor.Core.Warehouse;
 

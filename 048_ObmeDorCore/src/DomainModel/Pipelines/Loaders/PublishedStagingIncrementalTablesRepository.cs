@@ -7,7 +7,6 @@ using Autofac.AttributeExtensions;
 
 using Pelvazo.Attributes;
 using Pelvazo.Collections;
-using ObmeDor.Core.DomainModel.Pipelines.Results._2014_04_01_;
 using ObmeDor.Core.Relational;
 using ObmeDor.Core.Source;
 using ObmeDor.Core.Warehouse;

@@ -6,11 +6,9 @@ using Serilog;
 using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 using ObmeDor.Core.IncrementalLoad;
-using ObmeDor.Core.MaterializeCore;
 using ObmeDor.Core.Relational;
 using ObmeDor.Core.Source;
 using ObmeDor.Core.Warehouse;
-using ObmeDor.Core.Warehouse.LoadTableOperation;
 using ObmeDor.SqlGraph;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Loaders;

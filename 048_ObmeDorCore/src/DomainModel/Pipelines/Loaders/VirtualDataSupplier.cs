@@ -1,7 +1,6 @@
 using System;
 using Pelvazo.DataSource.Api.Common.Schema;
 using ObmeDor.Core.DataSources;
-using ObmeDor.Core.Schema;
 using ObmeDor.Core.Source;
 using Pelvazo.Text;
 

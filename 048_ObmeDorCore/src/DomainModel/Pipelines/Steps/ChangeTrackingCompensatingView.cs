@@ -6,12 +6,10 @@ using Autofac.AttributeExtensions;
 using Pelvazo.Collections;
 using Pelvazo.Logging;
 
-using ObmeDor.Core.DomainModel.Pipelines.Executed;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms;
 using ObmeDor.Core.DomainModel.Processing;
 using ObmeDor.Core.Relational;
-using ObmeDor.Core.ResultsDatabase;
 using ObmeDor.Core.Warehouse;
 using ObmeDor.SqlGraph;
 using ObmeDor.SqlGraph.DataTypes;

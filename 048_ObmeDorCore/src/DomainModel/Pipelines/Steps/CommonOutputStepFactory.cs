@@ -1,7 +1,6 @@
 using System;
 using Autofac.AttributeExtensions;
 using Pelvazo.Collections;
-using ObmeDor.Core.DomainModel.Pipelines.Steps.DataInfoGenerators;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms;
 using ObmeDor.Core.Relational;
 

@@ -4,7 +4,6 @@ using Newtonsoft.Json;
 
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Settings;
-using ObmeDor.CubeModel.DomainModel.SummaryToCube;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Steps;
 

@@ -2,11 +2,8 @@ using System.Linq;
 using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Calculation;
-using ObmeDor.Core.DomainModel.Pipelines.Transforms.Serialization.Mapping;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Settings;
-using ObmeDor.Core.DomainModel.Table;
 using ObmeDor.Core.Relational;
-using ObmeDor.Core.Schema;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Transforms;
 

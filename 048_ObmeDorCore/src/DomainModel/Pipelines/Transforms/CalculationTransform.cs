@@ -5,10 +5,8 @@ using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.DomainModel.Pipelines.Steps;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Calculation;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Settings;
-using ObmeDor.Core.DomainModel.Table;
 using ObmeDor.Core.IncrementalLoad;
 using ObmeDor.Core.Relational;
-using ObmeDor.Core.Schema;
 using ObmeDor.SqlGraph;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Transforms;

@@ -5,7 +5,6 @@ using Pelvazo.FeatureSwitching;
 using ObmeDor.Core.DomainModel.Parameters;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.DomainModel.Pipelines.Steps;
-using ObmeDor.Core.Feature;
 using ObmeDor.Core.Relational;
 using ObmeDor.SqlGraph;
 

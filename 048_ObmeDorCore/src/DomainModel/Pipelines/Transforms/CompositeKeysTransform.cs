@@ -5,7 +5,6 @@ using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.DomainModel.Pipelines.Steps;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Lookup;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Settings;
-using ObmeDor.Core.DomainModel.Table;
 using ObmeDor.Core.IncrementalLoad;
 using ObmeDor.Core.Relational;
 using ObmeDor.SqlGraph;

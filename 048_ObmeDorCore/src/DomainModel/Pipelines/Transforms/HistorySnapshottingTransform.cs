@@ -6,7 +6,6 @@ using Serilog;
 using Pelvazo.Collections;
 using ObmeDor.Core.Date.Columns;
 using ObmeDor.Core.DomainModel.Parameters;
-using ObmeDor.Core.DomainModel.Parameters.Pipeline;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.DomainModel.Pipelines.Steps;

@@ -4,7 +4,6 @@ using Pelvazo.Localization;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Lookup;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Settings;
-using ObmeDor.Core.DomainModel.TransformValidation;
 using ObmeDor.Core.Relational;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Transforms;

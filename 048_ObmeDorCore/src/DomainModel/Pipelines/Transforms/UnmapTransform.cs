@@ -2,17 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Pelvazo.Collections;
-using Pelvazo.Collections.Trees.Serialization.Mapping;
 using Pelvazo.Localization;
 using ObmeDor.Core.DomainModel.Parameters;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.DomainModel.Pipelines.Steps;
-using ObmeDor.Core.DomainModel.Pipelines.Transforms.Serialization.Mapping;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Settings;
-using ObmeDor.Core.DomainModel.Table;
 using ObmeDor.Core.IncrementalLoad;
 using ObmeDor.Core.Relational;
-using ObmeDor.Core.Schema;
 using ObmeDor.SqlGraph;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Transforms;

@@ -4,7 +4,6 @@ using ObmeDor.Core.DomainModel.Parameters;
 using ObmeDor.Core.DomainModel.Pipelines.Steps;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Calculation;
-using ObmeDor.Core.DomainModel.Pipelines.Transforms.DateTruncation;
 using ObmeDor.Core.DomainModel.Validation.Model;
 using ObmeDor.Core.Relational;
 using Pelvazo.Text;

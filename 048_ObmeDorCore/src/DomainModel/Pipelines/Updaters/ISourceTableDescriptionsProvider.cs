@@ -3,7 +3,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using ObmeDor.Core.Source;
 using ObmeDor.DataSource.Schema;
-using ObmeDor.DataSource.Schema.Extensions;
 using Pelvazo.DataSource.Api.Common.Schema;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Updaters

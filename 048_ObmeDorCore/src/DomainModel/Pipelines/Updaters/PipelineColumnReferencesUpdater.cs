@@ -11,7 +11,6 @@ using ObmeDor.Core.DomainModel.Pipelines.Steps.Forecasting;
 using ObmeDor.Core.DomainModel.Pipelines.Steps.Rest;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Calculation;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Lookup;
-using ObmeDor.CubeClient;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Classification;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Filter;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Helpers;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Pelvazo.Collections;
-using Pelvazo.Collections.Trees.AutofacIntegration;
 using Pelvazo.Exceptions;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Lookup;

@@ -1,6 +1,5 @@
 using Pelvazo.Attributes;
 using Pelvazo.Localization;
-using ObmeDor.Core.Localization;
 
 namespace ObmeDor.Core.DomainModel.Validation.DataGateway
 {

@@ -4,7 +4,6 @@ using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel.Parameters;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders.Filter;
-using ObmeDor.Core.DomainModel.Pipelines.Parameters;
 
 namespace ObmeDor.Core.DomainModel.Validation.Loader
 {

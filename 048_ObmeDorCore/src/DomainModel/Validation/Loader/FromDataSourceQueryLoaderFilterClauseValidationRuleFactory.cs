@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using ObmeDor.Core.DomainModel.Parameters;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders.Filter;
-using ObmeDor.Core.DomainModel.Pipelines.Loaders.Filter.RowFilter;
 using ObmeDor.Core.Source;
 
 namespace ObmeDor.Core.DomainModel.Validation.Loader;

@@ -1,7 +1,6 @@
 using System;
 using Pelvazo.Exceptions;
 using ObmeDor.Core.Analytics;
-using ObmeDor.CubeClient;
 
 namespace ObmeDor.Core.DomainModel.Validation.Model;
 

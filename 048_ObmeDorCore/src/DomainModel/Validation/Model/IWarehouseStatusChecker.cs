@@ -1,4 +1,3 @@
-using ObmeDor.Core.DomainModel.Warehouse.Structures;
 
 namespace ObmeDor.Core.DomainModel.Validation.Model
 {

@@ -1,5 +1,4 @@
 using System;
-using ObmeDor.Core.DomainModel.Validation.Model.Metadata.Common;
 using ObmeDor.Core.Warehouse;
 
 namespace ObmeDor.Core.DomainModel.Validation.Model

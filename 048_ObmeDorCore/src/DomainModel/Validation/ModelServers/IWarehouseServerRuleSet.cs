@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ObmeDor.Core.DomainModel.Warehouse;
 
 namespace ObmeDor.Core.DomainModel.Validation.ModelServers
 {

@@ -2,7 +2,6 @@ namespace ObmeDor.Core.DomainModel.Validation.Pipeline
 {
     using System;
     using System.Linq;
-    using Analytics.CubeModel;
     using Cube;
     using DomainModel.Pipelines;
     using Serilog;

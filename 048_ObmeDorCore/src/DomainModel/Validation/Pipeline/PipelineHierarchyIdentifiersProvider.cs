@@ -3,7 +3,6 @@ using ObmeDor.Core.Analytics.CubeModel;
 using ObmeDor.Core.Analytics.TabularModel;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Lookup;
-using ObmeDor.Core.DomainModel.Pipelines.Transforms.Split;
 
 namespace ObmeDor.Core.DomainModel.Validation.Pipeline;
 

@@ -25,7 +25,6 @@ using ObmeDor.Core.DomainModel.Validation.Relationship;
 using ObmeDor.Core.DomainModel.Validation.Relationship.TabularRelationships;
 using ObmeDor.Core.DomainModel.Validation.Step;
 using ObmeDor.Core.DomainModel.Validation.Transform;
-using ObmeDor.Core.DomainModel.Validation.Transform.SubValidation;
 using ObmeDor.Core.ModelServers;
 using ObmeDor.Core.Relational;
 using Pelvazo.Text;

@@ -1,4 +1,3 @@
-using ObmeDor.Core.DomainModel.Warehouses.Operations.Unpivot;
 
 
 namespace ObmeDor.Core.DomainModel.Validation.Step {

@@ -1,7 +1,6 @@
 using System;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Helpers;
-using ObmeDor.Core.DomainModel.Validation.Code;
 using ObmeDor.Core.IncrementalLoad;
 
 namespace ObmeDor.Core.DomainModel.Validation.Transform

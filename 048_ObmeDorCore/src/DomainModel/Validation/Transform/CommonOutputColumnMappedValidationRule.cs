@@ -1,6 +1,5 @@
 using System;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Settings;
-using ObmeDor.Core.DomainModel.Validation.Components;
 
 namespace ObmeDor.Core.DomainModel.Validation.Transform;
 

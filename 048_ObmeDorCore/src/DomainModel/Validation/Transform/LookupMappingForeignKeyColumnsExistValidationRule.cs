@@ -3,7 +3,6 @@ using System.Linq;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Lookup;
-using GarmeFen.Core.Column;
 using Pelvazo.Text;
 
 namespace ObmeDor.Core.DomainModel.Validation.Transform

@@ -3,7 +3,6 @@ using ObmeDor.Core.DomainModel.Parameters;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Calculation;
-using ObmeDor.Core.DomainModel.Validation.Code;
 using ObmeDor.Core.Relational.Query;
 using ObmeDor.SqlParser;
 using Pelvazo.Text;

@@ -1,4 +1,3 @@
-using ObmeDor.Core.DomainModel.Validation.Code;
 using ObmeDor.Core.Relational.Query;
 using ObmeDor.SqlParser;
 using Pelvazo.Text;

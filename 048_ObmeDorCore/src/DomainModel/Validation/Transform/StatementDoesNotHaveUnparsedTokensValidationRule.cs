@@ -1,13 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
 using Pelvazo.Collections;
-using ObmeDor.Core.DomainModel.Validation.Code;
 using ObmeDor.Core.Relational.Query;
 using ObmeDor.SqlParser;
 using ObmeDor.SqlParser.SyntaxTree;
 using ObmeDor.SqlParser.SyntaxTree.TableNodes;
 using ObmeDor.SqlParser.Visitors;
-using ObmeDor.SqlParser.Visitors.Sql;
 
 namespace ObmeDor.Core.DomainModel.Validation.Transform
 {

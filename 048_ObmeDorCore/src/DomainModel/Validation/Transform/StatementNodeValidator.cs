@@ -4,7 +4,6 @@ using Pelvazo.Collections;
 using ObmeDor.SqlParser.SyntaxTree;
 using ObmeDor.SqlParser.SyntaxTree.TableNodes;
 using ObmeDor.SqlParser.Visitors;
-using ObmeDor.SqlParser.Visitors.Sql;
 
 namespace ObmeDor.Core.DomainModel.Validation.Transform
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Helpers;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Settings;
-using ObmeDor.Core.DomainModel.SourceModel;
 using ObmeDor.Core.DomainModel.Validation;
 using ObmeDor.Core.DomainModel.Validation.Step;
 

@@ -3,8 +3,6 @@ using System.Linq;
 using Autofac.AttributeExtensions;
 using Pelvazo.DataSource.Api.Metadata;
 using Pelvazo.Logging;
-using ObmeDor.Core.Calculations.Rewriting;
-using ObmeDor.Core.Controller.ColumnModification;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.DomainModel.Pipelines.Steps;
 using ObmeDor.Core.DomainModel.Pipelines.Steps.Rest;

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using GarmeFen.Core.Result;
 using ObmeDor.CubeModel;
-using ObmeDor.CubeModel.Co;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Steps.Rest;
 

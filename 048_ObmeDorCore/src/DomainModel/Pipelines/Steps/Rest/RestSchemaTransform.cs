@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using ObmeDor.Core.DomainModel.Pipelines.Executions;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms;
 using ObmeDor.Core.Relational;

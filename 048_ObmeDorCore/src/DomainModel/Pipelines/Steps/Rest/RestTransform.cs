@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel.Parameters;
-using ObmeDor.Core.DomainModel.Pipelines.Core.States;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms;
 using ObmeDor.Core.IncrementalLoad;

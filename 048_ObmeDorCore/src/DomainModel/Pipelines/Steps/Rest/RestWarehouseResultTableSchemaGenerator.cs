@@ -5,7 +5,6 @@ using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel.Processing;
 using ObmeDor.Core.Relational;
 using ObmeDor.SqlGraph.DataTypes;
-using ObmeDor.Core.CreateTable;
 using ObmeDor.SqlGraph;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Steps.Rest;

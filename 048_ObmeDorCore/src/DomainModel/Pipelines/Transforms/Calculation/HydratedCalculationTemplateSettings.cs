@@ -7,7 +7,6 @@ using ObmeDor.Core.DomainModel.Pipelines.Transforms.Calculation.Template;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Helpers;
 using ObmeDor.Core.Relational;
 using ObmeDor.CalculationTemplates;
-using ObmeDor.SqlGraph.Interfaces;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Calculation;
 

@@ -1,26 +1,12 @@
 using System.Collections.Concurrent;
 using System.Collections.Immutable;
-using GarmeFen.Core.Planning;
-using GarmeFen.Core.Planning.Normalization;
 using Pelvazo.Collections;
 using Pelvazo.Collections.Trees;
 using Pelvazo.Cryptography;
 using Pelvazo.Exceptions;
-using ObmeDor.Core.DataflowGraphs;
-using ObmeDor.Core.DomainModel.DataSources;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
-using ObmeDor.Core.DomainModel.Pipelines.Projections;
-using ObmeDor.Core.DomainModel.Pipelines.Sources.Connections;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Helpers;
-using ObmeDor.Core.Preparation.Keys;
-using ObmeDor.Core.Preparation.Schema;
-using ObmeDor.Core.Preparation.Schema.ReferenceKeys;
-using ObmeDor.Core.Projections;
 using ObmeDor.Core.Relational;
-using ObmeDor.Core.Relational.Validation;
-using ObmeDor.Core.RelationalModel;
-using ObmeDor.Core.RelationalModel.ColumnRecipes;
-using ObmeDor.Core.Schedule;
 using ObmeDor.SqlGraph;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Helpers {

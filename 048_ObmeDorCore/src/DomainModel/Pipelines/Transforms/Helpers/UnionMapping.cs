@@ -4,7 +4,6 @@ using ObmeDor.Core.DomainModel.Pipelines.Results;
 using Pelvazo.Attributes;
 using Pelvazo.Collections;
 using ObmeDor.Core.Relational;
-using ObmeDor.Core.Relational.Query.Expressions;
 using Pelvazo.Utilities;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Helpers

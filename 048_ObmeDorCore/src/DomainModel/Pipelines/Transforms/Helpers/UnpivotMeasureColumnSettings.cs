@@ -1,6 +1,5 @@
 namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Helpers
 {
-    using ObmeDor.Core.Names;
 
     using ObmeDor.Core.Relational;
 

@@ -2,7 +2,6 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Helpers
 {
     using System;
 
-    using ObmeDor.Core.Names;
 
     using ObmeDor.Core.Relational;
 

@@ -6,8 +6,6 @@ using ObmeDor.Core.IncrementalLoad;
 using ObmeDor.Core.Relational;
 using ObmeDor.Core.Relational.Data;
 using ObmeDor.Core.Warehouse;
-using ObmeDor.Core.Warehouse._;
-using ObmeDor.Core.Warehouse.CommandExecutor;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Initial
 {

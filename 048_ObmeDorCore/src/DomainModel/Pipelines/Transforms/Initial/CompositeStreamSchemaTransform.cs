@@ -1,12 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
-using ObmeDor.Core.DomainModel.Pipelines.Loaders.Exceptions;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.Relational;
 using ObmeDor.Core.Relational.Data;
 using ObmeDor.Core.Warehouse;
-using ObmeDor.Core.Warehouse._;
-using ObmeDor.Core.Warehouse.CommandExecutor;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Initial
 {

@@ -6,7 +6,6 @@ using Serilog.Context;
 using Pelvazo.Collections;
 using Pelvazo.Exceptions;
 using Pelvazo.Logging;
-using ObmeDor.Core.Address;
 using ObmeDor.Core.DomainModel.Parameters;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;

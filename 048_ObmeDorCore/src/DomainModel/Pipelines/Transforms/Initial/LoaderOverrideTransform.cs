@@ -1,11 +1,9 @@
 using System.Collections.Generic;
-using ObmeDor.Core.DomainModel.Pipelines.Exceptions;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.Relational;
 using ObmeDor.Core.Relational.Data;
 using ObmeDor.Core.Warehouse;
-using ObmeDor.Core.Warehouse.CommandExecutor;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Initial
 {

@@ -5,7 +5,6 @@ using Autofac.AttributeExtensions;
 using OneOf;
 using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel.Parameters;
-using ObmeDor.Core.DomainModel.Pipelines.DataManagement;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.DomainModel.Pipelines.Steps;

@@ -1,6 +1,5 @@
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Helpers;
 using ObmeDor.Core.Relational;
-using ObmeDor.Core.Relational.Identifiers;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Settings;
 

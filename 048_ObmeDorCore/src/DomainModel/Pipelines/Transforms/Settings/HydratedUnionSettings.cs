@@ -1,8 +1,5 @@
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Helpers;
-using ObmeDor.Core.DomainModel.PublicationState.Pipelines;
 using ObmeDor.Core.Relational;
-using ObmeDor.Core.Services.PublicationState;
-using ObmeDor.Core.States.Pipelines.Transforms.Settings;
 using Pelvazo.Utilities;
 using System.Collections.Generic;
 using System.Linq;

@@ -3,7 +3,6 @@ using Pelvazo.Attributes;
 using ObmeDor.Core.DomainModel.Pipelines.Steps;
 using ObmeDor.Core.DomainModel.Pipelines.Steps.Forecasting;
 using ObmeDor.Core.DomainModel.Pipelines.Steps.Rest;
-using ObmeDor.Core.DomainModel.Pipelines.Transforms.State;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Settings
 {

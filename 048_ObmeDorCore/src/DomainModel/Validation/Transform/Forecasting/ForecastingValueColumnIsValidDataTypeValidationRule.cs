@@ -1,6 +1,5 @@
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.DomainModel.Pipelines.Steps.Forecasting;
-using ObmeDor.Core.DomainModel.Pipelines.Transforms.Forecasting;
 using ObmeDor.Core.Relational;
 using Pelvazo.Utilities;
 using static ObmeDor.Core.DomainModel.Pipelines.Steps.Forecasting.ForecastingSchemas.ServiceResultsTable;

@@ -3,8 +3,6 @@ using System.Linq;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.DomainModel.Pipelines.Steps.Rest;
-using ObmeDor.Core.DomainModel.Validation.Rules;
-using ObmeDor.Core.DomainModel.Validation.RuleTemplates;
 using ObmeDor.Core.Relational;
 using Pelvazo.Utilities;
 

@@ -1,7 +1,5 @@
 using System;
 using ObmeDor.Core.DomainModel.Pipelines.Steps.Rest;
-using ObmeDor.Core.DomainModel.Validation.Rules;
-using ObmeDor.Core.DomainModel.Validation.RuleTemplates;
 using Pelvazo.Text;
 
 namespace ObmeDor.Core.DomainModel.Validation.Transform.Rest

@@ -1,6 +1,4 @@
 using ObmeDor.Core.DomainModel.Pipelines.Steps.Rest;
-using ObmeDor.Core.DomainModel.Validation.Rules;
-using ObmeDor.Core.DomainModel.Validation.RuleTemplates;
 
 namespace ObmeDor.Core.DomainModel.Validation.Transform.Rest
 {

@@ -1,7 +1,5 @@
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.DomainModel.Pipelines.Steps.Rest;
-using ObmeDor.Core.DomainModel.Validation.Rules;
-using ObmeDor.Core.DomainModel.Validation.RuleTemplates;
 using ObmeDor.Core.Relational;
 using Pelvazo.Primitives;
 using Pelvazo.Utilities;

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 
-using ObmeDor.Core.DomainModel.Pipelines.Steps.StructurePublishing.Tables;
-using ObmeDor.Core.Infrastructure;
 using ObmeDor.Core.Relational;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Steps.Rest.Publishing
