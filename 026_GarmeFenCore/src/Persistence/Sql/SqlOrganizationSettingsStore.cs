@@ -41,7 +41,7 @@ namespace GarmeFen.Core.Persistence.Sql
     {
         private readonly OrganizationId _organizationId;
 
-        public CachingOrganizationSettingsStore(ICacheProvider cache, IServiceBus serviceBus, OrganizationId organizationId, SqlOrganizationSettingsStore innerStore)
+        public CachingOrganizationSettingsStore(ICacheProvider cache, IServiceBus serviceBus, OrganizationId organizationId, ISettingsStore innerStore)
             : base(cache, serviceBus, innerStore)
         {
             _organizationId = organizationId;

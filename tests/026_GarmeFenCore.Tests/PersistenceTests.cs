@@ -1,0 +1,68 @@
+using System.Data.Linq.Mapping;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using GarmeFen.Core.Persistence;
+using GarmeFen.Core.Persistence.Sql;
+using Serilog;
+using Xunit;
+
+namespace GarmeFen.Core.Tests
+{
+    public class PersistenceTests
+    {
+        private const string CreateTablesScript = "GarmeFen.Core.Persistence.Sql.UpgradeScripts.0001_CreateTables.sql";
+
+        /// <summary>
+        /// Every table and column the data context maps is created by the DbUp script the upgrader
+        /// reads (under the name UpgradeScriptsProvider looks for).
+        /// </summary>
+        [Fact]
+        public void UpgradeScriptCreatesEveryMappedTableAndColumn()
+        {
+            string script;
+            using (var stream = typeof(PelvazoDBDataContext).Assembly.GetManifestResourceStream(CreateTablesScript))
+            using (var reader = new StreamReader(stream!))
+            {
+                script = reader.ReadToEnd();
+            }
+
+            var model = new AttributeMappingSource().GetModel(typeof(PelvazoDBDataContext));
+            foreach (var table in model.GetTables())
+            {
+                var name = table.TableName.Replace("dbo.", "");
+                var create = Regex.Match(script, @"CREATE TABLE \[dbo\]\.\[" + Regex.Escape(name) + @"\] \((.*?)\n\);", RegexOptions.Singleline);
+                Assert.True(create.Success, "no CREATE TABLE for " + table.TableName);
+                foreach (var column in table.RowType.DataMembers.Where(m => m.IsPersistent && !m.IsAssociation))
+                {
+                    Assert.Contains("[" + column.MappedName + "]", create.Groups[1].Value);
+                }
+            }
+        }
+
+        [Fact]
+        public void UpgraderWithoutAConfiguredDatabaseRefusesToRun()
+        {
+            var upgrader = new SqlPersistenceUpgrader(new ConfigurationStore(), new LoggerConfiguration().CreateLogger());
+
+            Assert.Throws<DatabaseNotConfiguredException>(() => upgrader.Upgrade());
+        }
+
+        [Fact]
+        public void UpgraderReportsADatabaseThatCannotBeReached()
+        {
+            var store = new ConfigurationStore
+            {
+                DatabaseConfiguration = new DatabaseConfiguration("Data Source=127.0.0.1,1;Initial Catalog=Portal;User ID=portal;Password=x;Connect Timeout=1")
+            };
+            var upgrader = new SqlPersistenceUpgrader(store, new LoggerConfiguration().CreateLogger());
+
+            Assert.Throws<PersistenceException>(() => upgrader.Upgrade());
+        }
+
+        private class ConfigurationStore : IDatabaseConfigurationStore
+        {
+            public DatabaseConfiguration DatabaseConfiguration { get; set; }
+        }
+    }
+}
