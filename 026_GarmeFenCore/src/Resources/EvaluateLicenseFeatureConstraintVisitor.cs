@@ -14,6 +14,9 @@ namespace GarmeFen.Core.Resources
             this.licensedFeaturesProvider = licensedFeaturesProvider;
         }
 
+        // A single constraint holds when every feature it names is licensed.
+        public bool Visit(ILicenseFeatureConstraint constraint) => constraint.LicenseFeatures.All(licensedFeaturesProvider.IsLicensed);
+
         public bool Visit(ILicenseFeatureConstraintGroup constraintGroup)
         {
             switch (constraintGroup.Operator)

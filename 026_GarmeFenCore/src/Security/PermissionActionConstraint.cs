@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using GarmeFen.Core.Resources;
 using Pelvazo.Collections;
 
 namespace GarmeFen.Core.Security

@@ -80,7 +80,7 @@ namespace GarmeFen.Core.Localization.ResourceLocalization
 
         public GarmeFen.Core.Resources.IRelativeResourcePath ResourceRelativePath { get; set; }
 
-        public System.Collections.Generic.IEnumerable<GarmeFen.Core.Localization.ResourceLocalization.ILocalizableString> LocalizableItems { get; set; }
+        public System.Collections.Generic.IEnumerable<GarmeFen.Core.Localization.ILocalizableString> LocalizableItems { get; set; }
     }
 }
 
