@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace Microsoft.Web.Administration
 {
-    public class ConfigurationElement
+    public partial class ConfigurationElement
     {
         internal ConfigurationElement(ConfigurationNode node)
         {

@@ -11,7 +11,6 @@ using Serilog;
 using GarmeFen.Core.Copilot;
 using GarmeFen.Core.Resources.Serialization;
 using Pelvazo.Collections;
-using Pelvazo.Web.Core.WebSwitches;
 
 namespace Pelvazo.Web.Core.Copilot;
 
