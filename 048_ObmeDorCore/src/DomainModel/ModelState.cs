@@ -61,8 +61,8 @@ namespace ObmeDor.Core.DomainModel
             public static BclTimeZoneId DefaultTimeZoneId => new BclTimeZoneId(TimeZoneInfo.Local.Id);
 
             public static Collation DefaultCollation => Collation.DictionarySort(
-                ignoreCase: false,
-                ignoreAccents: true
+                caseSensitive: false,
+                accentSensitive: true
             );
 
             public static MeasuresHaveNamePriorityInTabular DefaultMeasuresHaveNamePriorityInTabular => new MeasuresHaveNamePriorityInTabular(true);

@@ -1,4 +1,4 @@
-namespace ObmeDor.DataSource.Collations {
+namespace ObmeDor.SqlGraph {
     public class DictionarySort : ISortMethod {
 
         public DictionarySort(bool caseSensitive, bool accentSensitive) {

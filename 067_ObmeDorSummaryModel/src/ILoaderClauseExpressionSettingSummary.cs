@@ -1,0 +1,9 @@
+namespace ObmeDor.SummaryModel
+{
+    /// <summary>
+    /// Summary of one side of a loader filter clause (a column, a literal or a parameter).
+    /// </summary>
+    public interface ILoaderClauseExpressionSettingSummary
+    {
+    }
+}
