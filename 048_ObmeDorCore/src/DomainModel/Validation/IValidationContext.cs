@@ -12,7 +12,6 @@ using ObmeDor.Core.DomainModel.Pipelines.Transforms.Calculation.Template;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Filter;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Lookup;
 using ObmeDor.Core.DomainModel.Processing.Scripts;
-using ObmeDor.Core.DomainModel.Security;
 using ObmeDor.Core.DomainModel.Source;
 using ObmeDor.Core.Relational;
 using ObmeDor.Core.Security;
