@@ -1,7 +1,7 @@
 using System;
 using Pelvazo.Query.CubeModel;
 
-namespace Pelvazo.Query.Connections
+namespace Pelvazo.Query
 {
     /// <summary>
     /// Names a cube on a database: the key stored on resources for each connection they use.

@@ -1,6 +1,6 @@
-using Pelvazo.Query.Connections;
+using Pelvazo.Query.QueryParts;
 
-namespace Pelvazo.Query.QueryParts
+namespace Pelvazo.Query
 {
     /// <summary>
     /// A top-level query part together with the key of the connection it is queried on.
