@@ -31,7 +31,7 @@ namespace ObmeDor.Ssas.Tabular
         /// </summary>
         public bool IsUsingEntraAuth()
         {
-            return IsOverridingAppAuthentication() || securityConfiguration.AuthenticationProtocol == AuthenticationProtocol.Entra;
+            return IsOverridingAppAuthentication() || securityConfiguration.AuthenticationProtocol == AuthenticationProtocol.EntraId;
         }
 
         /// <summary>

@@ -4,6 +4,8 @@ using Serilog;
 using ObmeDor.Ssas.Tabular.DomainModels;
 
 namespace ObmeDor.Ssas.Tabular.TabularModelUpdaters {
+    using DataSource = Microsoft.AnalysisServices.Tabular.DataSource;
+
     /// <summary>
     /// Applies tables, calculated tables and calculation groups to a tabular model.
     /// </summary>

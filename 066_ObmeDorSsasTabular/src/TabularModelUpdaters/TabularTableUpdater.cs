@@ -12,6 +12,8 @@ using ObmeDor.Ssas.Tabular.DomainModels;
 
 namespace ObmeDor.Ssas.Tabular.TabularModelUpdaters
 {
+    using DataSource = Microsoft.AnalysisServices.Tabular.DataSource;
+
     [SingleInstance(As = new[] { typeof(ITabularTableUpdater) })]
     public class TabularTableUpdater : ITabularTableUpdater
     {
