@@ -83,7 +83,7 @@ public static class LessCssParser
 
     private static string CleanVariable(string value) => value.NullIfEmpty() ?? "~\"\"";
 
-    public static string CompileLess(this string less, string resourceName)
+    public static string CompileLess(this string less, string resourceName = null)
     {
         // A new logger per call keeps errors from one compile out of another.
         var logger = new LessCssLogger();

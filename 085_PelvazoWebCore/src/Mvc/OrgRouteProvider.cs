@@ -4,9 +4,11 @@ using static Pelvazo.Web.Core.Mvc.RouteTokenExtensions;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web.Routing;
+using Autofac.AttributeExtensions;
 
 namespace Pelvazo.Web.Core.Mvc
 {
+    [SingleInstance(As = new[] { typeof(IOrgRouteProvider) })]
     public class OrgRouteProvider : IOrgRouteProvider
     {
         public static readonly string RouteParameter = "organization";
