@@ -1,0 +1,61 @@
+using System;
+using System.Collections.Generic;
+
+namespace GarmeFen.Core.BackgroundTasks
+{
+	/// <summary>
+	/// A background task as the task lists show it: what it works on (source), what started it
+	/// (trigger), where it stands (status and its times) and why it failed.
+	/// </summary>
+	public interface ITask
+	{
+		TaskId Id { get; }
+		Guid SourceId { get; }
+		string SourceName { get; }
+		string ResourceTypeName { get; }
+		string Trigger { get; }
+		string TriggerOptions { get; }
+		TaskStatus Status { get; }
+		DateTime QueuedTime { get; }
+		DateTime? DeferredTime { get; }
+		DateTime? StartTime { get; }
+		DateTime? EndTime { get; }
+		int? NumberOfAttempts { get; }
+		IEnumerable<ITaskFailureContext> FailureReasons { get; }
+		void MarkAsCancelled( DateTime timestamp );
+		void MarkAsCancelling();
+	}
+
+	/// <summary>
+	/// Where a background task stands; Cancelled, Failed and Succeeded are finished.
+	/// </summary>
+	public enum TaskStatus
+	{
+		Queued,
+		Running,
+		Deferred,
+		Cancelling,
+		Cancelled,
+		Failed,
+		Succeeded,
+	}
+
+	/// <summary>
+	/// What a failed task records about one failure; the failure reason provider turns it into a
+	/// message.
+	/// </summary>
+	public interface ITaskFailureContext
+	{
+	}
+
+	/// <summary>
+	/// The span a task list covers: any time, today, or the last hours or days.
+	/// </summary>
+	public enum TaskTimeRangeType
+	{
+		Any,
+		Today,
+		LastHours,
+		LastDays,
+	}
+}
