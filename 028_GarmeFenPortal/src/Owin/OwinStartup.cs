@@ -2,8 +2,6 @@ using Autofac;
 using Autofac.AttributeExtensions;
 using Microsoft.AspNet.OData;
 using Microsoft.AspNet.WebApi.Extensions.Compression.Server;
-using Microsoft.AspNet.WebApi.OutputCache.Core.Models;
-using Microsoft.AspNet.WebApi.OutputCache.Owin;
 using Microsoft.Extensions.Http.Logging;
 using Microsoft.Owin.Cors;
 using Microsoft.Owin.Infrastructure;
