@@ -4,7 +4,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Pelvazo.DataSource.Api.Common.Schema;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
-using ObmeDor.Core.DomainModel.Pipelines.Loaders.DataSourceTable;
 using ObmeDor.Core.Relational;
 using ObmeDor.Core.Relational.Profiling;
 using ObmeDor.Core.Source;
@@ -72,7 +71,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines
             }
         }
 
-        private async Task<IRelationshipState> CreateRelationship(Modeller.DataSource.Schema.SourceRelationship sourceRelationship,
+        private async Task<IRelationshipState> CreateRelationship(ObmeDor.DataSource.Schema.SourceRelationship sourceRelationship,
             IPipeline<IFromDataSourceTableLoader> pipeline, IFromDataSourcePipelineLookup fromDataSourcePipelineLookup,
             CancellationToken cancellationToken)
         {
