@@ -3,7 +3,7 @@
 // (FieldName/Caption) and, for a GridViewCommandColumn, a selection checkbox and custom buttons.
 // Selection comes back from the posted checkboxes; a header link sorts by its column (asking
 // CustomColumnSort first); a custom button posts back and raises CustomButtonCallback. Focus and
-// selection are kept in view state by visible index.
+// selection are kept in view state (focus by visible index, selection by row key).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -49,9 +49,16 @@ namespace DevExpress.Web.ASPxGridView
             set => ViewState["FocusedRowIndex"] = value;
         }
 
-        internal List<int> SelectedIndexes
+        /// <summary>The selected rows by key (KeyFieldName's value as text; the visible index without one).</summary>
+        internal List<string> SelectedKeys
         {
-            get => (List<int>)(ViewState["Selected"] ?? (ViewState["Selected"] = new List<int>()));
+            get => (List<string>)(ViewState["Selected"] ?? (ViewState["Selected"] = new List<string>()));
+        }
+
+        internal string KeyOf(int visibleIndex)
+        {
+            var row = GetRow(visibleIndex);
+            return row == null ? null : KeyFieldName == null ? visibleIndex.ToString() : Convert.ToString(DataBinder.Eval(row, KeyFieldName));
         }
 
         public int VisibleRowCount => _rows.Count;
@@ -87,7 +94,7 @@ namespace DevExpress.Web.ASPxGridView
         }
 
         public List<object> GetSelectedFieldValues(params string[] fieldNames) =>
-            SelectedIndexes.Where(i => i < _rows.Count).Select(i => GetRowValues(i, fieldNames)).ToList();
+            Enumerable.Range(0, _rows.Count).Where(i => SelectedKeys.Contains(KeyOf(i))).Select(i => GetRowValues(i, fieldNames)).ToList();
 
         public int FindVisibleIndexByKeyValue(object keyValue) =>
             _rows.FindIndex(r => Equals(DataBinder.Eval(r, KeyFieldName), keyValue));
@@ -153,8 +160,8 @@ namespace DevExpress.Web.ASPxGridView
         {
             if (postCollection[UniqueID + "$rendered"] == null)
                 return false;
-            var posted = (postCollection.GetValues(UniqueID + "$sel") ?? new string[0]).Select(int.Parse).OrderBy(i => i).ToList();
-            if (posted.SequenceEqual(SelectedIndexes))
+            var posted = (postCollection.GetValues(UniqueID + "$sel") ?? new string[0]).ToList();
+            if (posted.OrderBy(k => k).SequenceEqual(SelectedKeys.OrderBy(k => k)))
                 return false;
             ViewState["Selected"] = posted;
             return true;
@@ -222,8 +229,8 @@ namespace DevExpress.Web.ASPxGridView
                     {
                         var box = new CheckBox();
                         box.InputAttributes["name"] = UniqueID + "$sel";
-                        box.InputAttributes["value"] = visibleIndex.ToString();
-                        box.Checked = SelectedIndexes.Contains(visibleIndex);
+                        box.InputAttributes["value"] = KeyOf(visibleIndex);
+                        box.Checked = SelectedKeys.Contains(KeyOf(visibleIndex));
                         cell.Controls.Add(box);
                     }
                     foreach (var button in command.CustomButtons)
@@ -236,10 +243,10 @@ namespace DevExpress.Web.ASPxGridView
                     HtmlCommandCellPrepared?.Invoke(this, new ASPxGridViewTableCommandCellEventArgs(visibleIndex, cell));
                     break;
                 case GridViewDataDateColumn date when date.FieldName != null:
-                    cell.Text = Page.Server.HtmlEncode(DataBinder.Eval(GetRow(visibleIndex), date.FieldName, "{0:" + (date.PropertiesDateEdit.DisplayFormatString ?? "d") + "}"));
+                    cell.Text = System.Web.HttpUtility.HtmlEncode(DataBinder.Eval(GetRow(visibleIndex), date.FieldName, "{0:" + (date.PropertiesDateEdit.DisplayFormatString ?? "d") + "}"));
                     break;
                 case GridViewDataColumn data when data.FieldName != null:
-                    cell.Text = Page.Server.HtmlEncode(Convert.ToString(DataBinder.Eval(GetRow(visibleIndex), data.FieldName)));
+                    cell.Text = System.Web.HttpUtility.HtmlEncode(Convert.ToString(DataBinder.Eval(GetRow(visibleIndex), data.FieldName)));
                     break;
             }
             return cell;
@@ -288,19 +295,24 @@ namespace DevExpress.Web.ASPxGridView
         public string Text { get; set; }
     }
 
-    /// <summary>The grid's selected rows, by visible index (a key is looked up among the bound rows).</summary>
+    /// <summary>The grid's selected rows, kept by key so that they stay selected when the rows move.</summary>
     public class GridViewSelection
     {
         private readonly ASPxGridView _grid;
 
         internal GridViewSelection(ASPxGridView grid) => _grid = grid;
 
-        public bool IsRowSelected(int visibleIndex) => _grid.SelectedIndexes.Contains(visibleIndex);
-        public void SelectRow(int visibleIndex) { if (!IsRowSelected(visibleIndex)) _grid.SelectedIndexes.Add(visibleIndex); }
-        public void UnselectRow(int visibleIndex) => _grid.SelectedIndexes.Remove(visibleIndex);
-        public void UnselectAll() => _grid.SelectedIndexes.Clear();
-        public void SelectRowByKey(object keyValue) { var i = _grid.FindVisibleIndexByKeyValue(keyValue); if (i >= 0) SelectRow(i); }
-        public void UnselectRowByKey(object keyValue) => UnselectRow(_grid.FindVisibleIndexByKeyValue(keyValue));
+        public bool IsRowSelected(int visibleIndex) => _grid.SelectedKeys.Contains(_grid.KeyOf(visibleIndex));
+        public void SelectRow(int visibleIndex) => SelectKey(_grid.KeyOf(visibleIndex));
+        public void UnselectAll() => _grid.SelectedKeys.Clear();
+        public void SelectRowByKey(object keyValue) => SelectKey(Convert.ToString(keyValue));
+        public void UnselectRowByKey(object keyValue) => _grid.SelectedKeys.Remove(Convert.ToString(keyValue));
+
+        private void SelectKey(string key)
+        {
+            if (key != null && !_grid.SelectedKeys.Contains(key))
+                _grid.SelectedKeys.Add(key);
+        }
     }
 
     public class GridViewClientSideEvents : ClientSideEvents
