@@ -1,4 +1,3 @@
-using GarmeFen.Data;
 using Pelvazo.Exceptions;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Pipelines;

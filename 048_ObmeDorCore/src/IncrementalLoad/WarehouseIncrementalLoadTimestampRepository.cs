@@ -3,7 +3,6 @@ using JetBrains.Annotations;
 using Serilog;
 using Pelvazo.Collections;
 using Pelvazo.JsonSerialization;
-using ObmeDor.Core.DomainModel.Pipelines.Sources;
 using ObmeDor.Core.Relational;
 using ObmeDor.Core.Warehouse;
 using ObmeDor.SqlGraph;

@@ -1,5 +1,4 @@
 using System;
-using ObmeDor.Core.DomainModel.Dependencies.Examination;
 using ObmeDor.Core.DomainModel.Parameters;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;

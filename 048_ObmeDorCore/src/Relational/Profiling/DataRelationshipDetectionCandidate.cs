@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel.Pipelines;
-using ObmeDor.CubeModel.Schema.Columns;
-using ObmeDor.DataSource.Schema.Columns;
 using IColumn = ObmeDor.CubeModel.Schema.Columns.IColumn;
 
 namespace ObmeDor.Core.Relational.Profiling

@@ -2,22 +2,16 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using ObmeDor.Core.Source;
-using ObmeDor.CubeModel.Schema.Columns;
 using ObmeDor.DataSource.Schema;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 using Pelvazo.DataSource.Api.Common.Schema;
 using Pelvazo.Async;
-using ObmeDor.DataSource.Schema.Columns;
 using IColumn = ObmeDor.CubeModel.Schema.Columns.IColumn;
 using Serilog;
 using UnexpectedSituationException = Pelvazo.Exceptions.UnexpectedSituationException;
-using ObmeDor.DataSource.Schema.Primitives;
-using ObmeDor.CubeModel.Values;
-using ObmeDor.CubeModel.Values.Primitives;
 using System.Linq;
-using ObmeDor.CubeModel.Values.Ranges;
 
 namespace ObmeDor.Core.Relational.Profiling
 {

@@ -2,9 +2,7 @@ using NodaTime;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel;
 using System.Collections.Generic;
-using ObmeDor.Core.Analytics.CubeModel.Dimensions;
 using ObmeDor.CubeModel;
-using ObmeDor.Core.Extensions;
 
 namespace ObmeDor.Core.Relational.Profiling
 {

@@ -5,14 +5,11 @@ using Serilog;
 using Serilog.Context;
 using Pelvazo.Collections;
 using ObmeDor.CubeModel;
-using ObmeDor.Core.Analytics.CubeModel.Dimensions;
 using ObmeDor.Core.DomainModel;
-using ObmeDor.Core.DomainModel.Extensibility;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 using ObmeDor.Core.DomainModel.Preview;
 using ObmeDor.Core.Warehouse;
-using ObmeDor.DataSource.Query.TablesResolution;
 using ObmeDor.SqlGraph;
 
 namespace ObmeDor.Core.Relational.Profiling

@@ -1,10 +1,8 @@
 using Serilog;
-using ObmeDor.Core.Analytics.CubeModel.Dimensions;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Pipelines;
 using System.Collections.Generic;
 using ObmeDor.Core.DataSources;
-using ObmeDor.Core.Extensions;
 
 namespace ObmeDor.Core.Relational.Profiling
 {

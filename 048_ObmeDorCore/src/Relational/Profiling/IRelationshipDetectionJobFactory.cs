@@ -1,5 +1,4 @@
 using ObmeDor.Core.DomainModel;
-using ObmeDor.Core.Networking;
 
 namespace ObmeDor.Core.Relational.Profiling
 {

@@ -1,6 +1,5 @@
 using Pelvazo.Primitives;
 using ObmeDor.Core.DomainModel;
-using ObmeDor.Core.Networking;
 using ObmeDor.Core.Warehouse;
 
 namespace ObmeDor.Core.Relational.Profiling

@@ -2,7 +2,6 @@ using System.Threading;
 
 using Autofac.AttributeExtensions;
 
-using ObmeDor.Core.DomainModel.Analysis;
 using ObmeDor.Core.Warehouse;
 using ObmeDor.SqlGraph;
 

@@ -2,7 +2,6 @@ using Autofac.AttributeExtensions;
 using Serilog;
 using GarmeFen.Core.BackgroundTasks;
 using GarmeFen.Core.Cultures;
-using Pelvazo.DependencyInjection.Attributes;
 using Pelvazo.Text;
 
 namespace ObmeDor.Core.DomainModel.Processing.FailureReasons;

@@ -3,7 +3,6 @@ using Serilog;
 using System;
 using GarmeFen.Core.BackgroundTasks;
 using GarmeFen.Core.Cultures;
-using Pelvazo.DependencyInjection.Attributes;
 using Pelvazo.Text;
 
 namespace ObmeDor.Core.DomainModel.Processing.FailureReasons;

@@ -2,7 +2,6 @@ using GarmeFen.Core.BackgroundTasks;
 using ObmeDor.Core.Source;
 
 using SourceType = ObmeDor.Core.Source.DataSourceType;
-using ObmeDor.Core.DomainModel.Exceptions;
 
 namespace ObmeDor.Core.DomainModel.Processing.FailureReasons;
 

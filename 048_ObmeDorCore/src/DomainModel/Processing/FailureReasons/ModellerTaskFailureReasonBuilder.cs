@@ -2,7 +2,6 @@ using Autofac.AttributeExtensions;
 using Serilog;
 using GarmeFen.Core.BackgroundTasks;
 using Pelvazo.DependencyInjection;
-using Pelvazo.DependencyInjection.Attributes;
 using Pelvazo.Utilities;
 
 namespace ObmeDor.Core.DomainModel.Processing.FailureReasons;

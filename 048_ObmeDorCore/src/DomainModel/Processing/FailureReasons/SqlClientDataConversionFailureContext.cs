@@ -3,7 +3,6 @@ using ObmeDor.Core.Source;
 using System;
 
 using SourceType = ObmeDor.Core.Source.DataSourceType;
-using ObmeDor.Core.DomainModel.Exceptions;
 
 namespace ObmeDor.Core.DomainModel.Processing.FailureReasons;
 

@@ -4,7 +4,6 @@ using GarmeFen.Core.BackgroundTasks;
 using GarmeFen.Core.Cultures;
 using GarmeFen.Core.Localization;
 using Pelvazo.DependencyInjection;
-using Pelvazo.DependencyInjection.Attributes;
 using Pelvazo.Utilities;
 
 namespace ObmeDor.Core.DomainModel.Processing.FailureReasons;

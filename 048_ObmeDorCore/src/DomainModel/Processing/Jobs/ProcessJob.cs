@@ -3,7 +3,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Serilog;
 using ObmeDor.Core.Cube;
-using ObmeDor.Core.DomainModel.Processing.Jobs.Warehouse;
 using ObmeDor.Core.Jobs;
 
 namespace ObmeDor.Core.DomainModel.Processing.Jobs;

@@ -4,7 +4,6 @@ using GarmeFen.Core;
 using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Core.Settings.New;
 using ObmeDor.Core.Cube;
-using ObmeDor.Core.DomainModel.Processing.Jobs.Warehouse;
 using ObmeDor.Core.Relational;
 using ObmeDor.SqlParser;
 using Pelvazo.Primitives;

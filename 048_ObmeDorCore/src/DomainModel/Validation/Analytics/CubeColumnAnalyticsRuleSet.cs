@@ -1,12 +1,10 @@
 using System.Collections.Generic;
 using ObmeDor.Core.Analytics;
 using ObmeDor.Core.Analytics.CubeModel;
-using ObmeDor.Core.Analytics.CubeModel.Steps;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.DomainModel.Pipelines.Steps;
 using ObmeDor.Core.DomainModel.Validation.Pipeline;
-using Pelvazo.Utilities.Orderables;
 
 #pragma warning disable CS0612
 

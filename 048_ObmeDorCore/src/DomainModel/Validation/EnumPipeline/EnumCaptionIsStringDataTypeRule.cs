@@ -1,4 +1,3 @@
-using ObmeDor.Core.DomainModel.Base;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Enums;
 using ObmeDor.Core.DomainModel.Pipelines.Results;

@@ -1,7 +1,6 @@
 namespace ObmeDor.Core.DomainModel.Validation.Hierarchy
 {
     using System.Collections.Generic;
-    using Analytics.CubeModel;
     using Pipeline;
 
     public class CubeSpecificHierarchyRuleSet : ICubeSpecificHierarchyRuleSet

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Pelvazo.Analytics.Connections.Client;
 using ObmeDor.Core.DomainModel.Parameters;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
