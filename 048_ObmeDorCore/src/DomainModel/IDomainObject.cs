@@ -1,8 +1,8 @@
 namespace ObmeDor.Core.DomainModel
 {
     /// <summary>
-    /// An object of the model saved as (part of) a resource of its own, known by its domain id:
-    /// a pipeline, a data source, a process script.
+    /// An object of the model that is stored as a resource of its own (pipeline, data source, process
+    /// script), known by its domain id.
     /// </summary>
     public interface IDomainObject : IHasDomainId
     {

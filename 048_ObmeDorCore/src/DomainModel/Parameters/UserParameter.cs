@@ -1,25 +1,26 @@
 using ObmeDor.Core.Relational;
 
-namespace ObmeDor.Core.DomainModel.Parameters;
-
-/// <summary>
-/// A parameter the user defines on a model or data source: a name, a data type and a value that
-/// queries, calculations and filters refer to by name. The id is fixed when it is created.
-/// </summary>
-public class UserParameter : IParameter
+namespace ObmeDor.Core.DomainModel.Parameters
 {
-    public UserParameter(ParameterId id)
+    /// <summary>
+    /// A parameter the user (or a data source) defines on the model: its fixed id, and a name, data
+    /// type, description and value that can be changed.
+    /// </summary>
+    public class UserParameter : IParameter
     {
-        Id = id;
+        public UserParameter(ParameterId id)
+        {
+            Id = id;
+        }
+
+        public ParameterId Id { get; }
+
+        public ParameterName Name { get; set; }
+
+        public DataType DataType { get; set; }
+
+        public string Description { get; set; }
+
+        public string Value { get; set; }
     }
-
-    public ParameterId Id { get; }
-
-    public ParameterName Name { get; set; }
-
-    public DataType DataType { get; set; }
-
-    public string Value { get; set; }
-
-    public string Description { get; set; }
 }

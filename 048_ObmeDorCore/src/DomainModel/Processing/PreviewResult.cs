@@ -4,15 +4,15 @@ using ObmeDor.SqlGraph;
 namespace ObmeDor.Core.DomainModel.Processing
 {
     /// <summary>
-    /// What a finished preview job leaves behind: the staging table the preview was written to and
-    /// whether only a sample of the source rows went into it. Taken from the preview context when the
+    /// Where a finished preview can be read: the table (or view) the preview created last, and
+    /// whether it holds only a sample of the rows. Taken from the preview context when the preview
     /// job completes.
     /// </summary>
     public class PreviewResult
     {
         public PreviewResult(IPreviewContext previewContext)
         {
-            TableId = previewContext.StagingTable;
+            TableId = previewContext.LastCreatedTableId;
             IsSample = previewContext.IsSample;
         }
 

@@ -1,3 +1,4 @@
+using ObmeDor.Core.DomainModel.Processing;
 using System.Collections.Generic;
 using System.Linq;
 using GarmeFen.Core.Settings.New;

@@ -1,3 +1,4 @@
+using ObmeDor.Core.DomainModel.Processing.Loader;
 using System.Collections.Generic;
 
 namespace ObmeDor.Core.DomainModel.Processing.Jobs

@@ -1,3 +1,4 @@
+using ObmeDor.Core.DomainModel.Pipelines.Jobs;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;

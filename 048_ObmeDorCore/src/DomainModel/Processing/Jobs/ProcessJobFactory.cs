@@ -1,3 +1,5 @@
+using ObmeDor.Core.DomainModel.Pipelines;
+using ObmeDor.Core.DomainModel.Pipelines.Jobs;
 using System.Collections.Generic;
 using System.Linq;
 using GarmeFen.Core;

@@ -1,3 +1,4 @@
+using ObmeDor.Core.DomainModel.Pipelines.Jobs;
 using System.Collections.Generic;
 using ObmeDor.Core.DomainModel.Processing.Scripts;
 using ObmeDor.Core.Jobs;

@@ -1,3 +1,4 @@
+using ObmeDor.Core.DomainModel.Processing.Jobs;
 using System.Collections.Generic;
 using System.Linq;
 using ObmeDor.Core.Jobs;

@@ -42,7 +42,7 @@ public class CubeColumnAnalyticsRuleSet : ICubeColumnAnalyticsRuleSet
         IColumnWithAnalytics columnAnalytics, IReadOnlyList<IColumnWithAnalytics> columnsWithAnalytics,
         IPipelineAttributeNamesProvider attributeNamesProvider, IPipelineHierarchyNamesProvider hierarchyNamesProvider,
         ICachedDataInfoProvider dataInfoProvider, IAttributeDependencyCycleProvider dependencyCycleProvider,
-        Parameters.IParameterResolver parameterResolver)
+        DomainModel.Parameters.IParameterResolver parameterResolver)
     {
         // Every rule receives this copy of the context carrying the column under check; the
         // caller's context is not modified, since the record "with" expression produces a new

@@ -64,27 +64,27 @@ namespace ObmeDor.Core.DomainModel.Validation.Hierarchy
         /// Date, time, calendar-part and date-key reporting types all count as date types. Any enum
         /// value not listed, including one added later, gives false.
         /// </summary>
-        private static bool IsReportingTypeForDate(Analytics.ReportingType reportingType)
+        private static bool IsReportingTypeForDate(ObmeDor.Core.Analytics.ReportingType reportingType)
         {
             return reportingType switch
             {
-                Analytics.ReportingType.Date or
-                Analytics.ReportingType.DateTime or
-                Analytics.ReportingType.Month or
-                Analytics.ReportingType.MonthName or
-                Analytics.ReportingType.Year or
-                Analytics.ReportingType.Quarter or
-                Analytics.ReportingType.QuarterName or
-                Analytics.ReportingType.DateString or
-                Analytics.ReportingType.DayOfMonth or
-                Analytics.ReportingType.Time or
-                Analytics.ReportingType.TimeString or
-                Analytics.ReportingType.DayOfWeek or
-                Analytics.ReportingType.WeekNumber or
-                Analytics.ReportingType.WeekOfYear or
-                Analytics.ReportingType.MonthOfQuarter or
-                Analytics.ReportingType.MonthOfYear or
-                Analytics.ReportingType.DateKey => true,
+                ObmeDor.Core.Analytics.ReportingType.Date or
+                ObmeDor.Core.Analytics.ReportingType.DateTime or
+                ObmeDor.Core.Analytics.ReportingType.Month or
+                ObmeDor.Core.Analytics.ReportingType.MonthName or
+                ObmeDor.Core.Analytics.ReportingType.Year or
+                ObmeDor.Core.Analytics.ReportingType.Quarter or
+                ObmeDor.Core.Analytics.ReportingType.QuarterName or
+                ObmeDor.Core.Analytics.ReportingType.DateString or
+                ObmeDor.Core.Analytics.ReportingType.DayOfMonth or
+                ObmeDor.Core.Analytics.ReportingType.Time or
+                ObmeDor.Core.Analytics.ReportingType.TimeString or
+                ObmeDor.Core.Analytics.ReportingType.DayOfWeek or
+                ObmeDor.Core.Analytics.ReportingType.WeekNumber or
+                ObmeDor.Core.Analytics.ReportingType.WeekOfYear or
+                ObmeDor.Core.Analytics.ReportingType.MonthOfQuarter or
+                ObmeDor.Core.Analytics.ReportingType.MonthOfYear or
+                ObmeDor.Core.Analytics.ReportingType.DateKey => true,
                 _ => false,
             };
         }

@@ -1,3 +1,4 @@
+using ObmeDor.Core.Analytics.CubeModel;
 namespace ObmeDor.Core.DomainModel.Validation.Hierarchy
 {
     using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using ObmeDor.Core.DomainModel.Pipelines.Loaders.WriteToCsv.DataEntry;
 using System;
 using System.Linq;
 using Pelvazo.Collections;

@@ -1,3 +1,4 @@
+using ObmeDor.Core.DomainModel.Parameters;
 namespace ObmeDor.Core.DomainModel.Validation.Loader
 {
     using System.Collections.Generic;

@@ -8,7 +8,7 @@ namespace ObmeDor.Core.DomainModel.Validation.Model;
 public class CubeUsageRuleSet : ICubeUsageRuleSet
 {
     private ModelServers.ICubeServerRuleSet cubeServerRuleSet;
-    private Analytics.ICubeConnectionProvider cubeConnectionProvider;
+    private ObmeDor.Core.Analytics.ICubeConnectionProvider cubeConnectionProvider;
     private IReadOnlyModel model;
     private IWarehouseOnlyModelJudge isWarehouseOnlyModel;
     private IModelConnectionProvider modelConnectionProvider;
@@ -21,7 +21,7 @@ public class CubeUsageRuleSet : ICubeUsageRuleSet
     /// <param name="cubeServerRuleSet">The cube server rule set.</param>
     /// <param name="cubeConnectionProvider">The cube connection provider</param>
     /// <param name="isWarehouseOnlyModel">The warehouse only model judge.</param>
-    public CubeUsageRuleSet(IReadOnlyModel model, IModelConnectionProvider modelConnectionProvider, ModelServers.ICubeServerRuleSet cubeServerRuleSet, Analytics.ICubeConnectionProvider cubeConnectionProvider, IWarehouseOnlyModelJudge isWarehouseOnlyModel)
+    public CubeUsageRuleSet(IReadOnlyModel model, IModelConnectionProvider modelConnectionProvider, ModelServers.ICubeServerRuleSet cubeServerRuleSet, ObmeDor.Core.Analytics.ICubeConnectionProvider cubeConnectionProvider, IWarehouseOnlyModelJudge isWarehouseOnlyModel)
     {
         this.model = model;
         this.modelConnectionProvider = modelConnectionProvider;

@@ -8,7 +8,7 @@ namespace ObmeDor.Core.DomainModel.Validation.Pipeline
     {
         private readonly IAllMeasureNamesProvider _allMeasureNamesProvider;
         
-        private readonly Analytics.CubeModel.ISanitizingCubeIdentifiersGenerator _cubeIdentifiersGenerator;
+        private readonly ObmeDor.Core.Analytics.CubeModel.ISanitizingCubeIdentifiersGenerator _cubeIdentifiersGenerator;
         
         public Enum Code => ValidationCode.DuplicateMeasureNamesCountMeasure;
 
@@ -37,7 +37,7 @@ namespace ObmeDor.Core.DomainModel.Validation.Pipeline
         public CountMeasureNameUniqueValidationRule(
             IValidationContext validationContext,
             IAllMeasureNamesProvider allMeasureNamesProvider,
-            Analytics.CubeModel.ISanitizingCubeIdentifiersGenerator cubeIdentifiersGenerator)
+            ObmeDor.Core.Analytics.CubeModel.ISanitizingCubeIdentifiersGenerator cubeIdentifiersGenerator)
         {
             this._allMeasureNamesProvider = allMeasureNamesProvider;
             this._cubeIdentifiersGenerator = cubeIdentifiersGenerator;

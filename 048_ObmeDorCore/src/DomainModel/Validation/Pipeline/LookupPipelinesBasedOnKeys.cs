@@ -1,3 +1,4 @@
+using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Lookup;
 

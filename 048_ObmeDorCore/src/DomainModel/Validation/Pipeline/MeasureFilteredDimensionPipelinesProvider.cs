@@ -1,3 +1,6 @@
+using ObmeDor.Core.Analytics.CubeModel;
+using ObmeDor.Core.DomainModel.Pipelines;
+using ObmeDor.Core.Security;
 namespace ObmeDor.Core.DomainModel.Validation.Pipeline;
 #nullable enable
 

@@ -1,3 +1,4 @@
+using Pelvazo.Attributes;
 namespace ObmeDor.Core.DomainModel.Validation.Pipeline;
     
 /// <summary>

@@ -1,3 +1,4 @@
+using ObmeDor.Core.DomainModel.Pipelines;
 namespace ObmeDor.Core.DomainModel.Validation.Pipeline;
 
 /// <summary>

@@ -1,3 +1,6 @@
+using ObmeDor.Core.DomainModel.Parameters;
+using ObmeDor.Core.DomainModel.Validation.Relationship.TabularRelationships;
+using ObmeDor.Core.DomainModel.Pipelines;
 namespace ObmeDor.Core.DomainModel.Validation.Pipeline;
 #nullable enable
 

@@ -1,3 +1,11 @@
+using ObmeDor.Core.DomainModel.Parameters;
+using ObmeDor.Core.DomainModel.Pipelines;
+using ObmeDor.Core.DomainModel.Pipelines.Results;
+using ObmeDor.Core.DomainModel.Pipelines.Steps;
+using ObmeDor.Core.DomainModel.Pipelines.Transforms.Settings;
+using ObmeDor.Core.DomainModel.Processing;
+using ObmeDor.Core.DomainModel.Validation.Model;
+using ObmeDor.Core.DomainModel.Validation.Transform;
 namespace ObmeDor.Core.DomainModel.Validation.Pipeline;
 #nullable enable
 

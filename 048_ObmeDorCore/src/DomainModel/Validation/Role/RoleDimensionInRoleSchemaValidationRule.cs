@@ -1,3 +1,4 @@
+using ObmeDor.Core.Analytics.CubeModel;
 using System;
 using System.Collections.Generic;
 using System.Linq;

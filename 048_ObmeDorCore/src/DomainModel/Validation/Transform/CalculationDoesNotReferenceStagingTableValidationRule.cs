@@ -1,3 +1,4 @@
+using ObmeDor.Core.DomainModel.Validation.Transform.Rules;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Calculation;
 using ObmeDor.SqlParser;
 

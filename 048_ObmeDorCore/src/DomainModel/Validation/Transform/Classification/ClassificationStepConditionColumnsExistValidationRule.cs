@@ -6,7 +6,7 @@ using ObmeDor.Core.DomainModel.Pipelines.Transforms.Classification;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using Pelvazo.Text;
 using Pelvazo.Utilities;
-using DisplayName = ObmeDor.Core.DomainModel.Pipelines.DisplayName;
+using DisplayName = ObmeDor.Core.DomainModel.DisplayName;
 
 namespace ObmeDor.Core.DomainModel.Validation.Transform.Classification
 {
