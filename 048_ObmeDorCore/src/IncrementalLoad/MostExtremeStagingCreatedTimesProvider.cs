@@ -25,7 +25,7 @@ public class MostExtremeStagingCreatedTimesProvider: IMostExtremeStagingCreatedT
     /// Returns one min/max pair per staging table that yielded timestamps, plus a flag telling
     /// whether every read succeeded.
     /// </summary>
-    public (IEnumerable<(WarehouseTimeStamp createdTimeMin, WarehouseTimeStamp createdTimeMax)> extremes, bool success) MostExtremeStagingCreatedTimes(
+    public (IEnumerable<(WarehouseTimeStamp MinCreatedTime, WarehouseTimeStamp MaxCreatedTime)> mostExtremeTimes, bool combinedByGlobalOperationGroup) MostExtremeStagingCreatedTimes(
         IPipeline pipeline, 
         CancellationToken cancellationToken)
     {

@@ -17,8 +17,8 @@ namespace ObmeDor.Core.IncrementalLoad
         /// Maybe is empty when the warehouse table yields no timestamps; succeeded tells whether
         /// the read itself worked.
         /// </summary>
-        public (Maybe<( WarehouseTimeStamp createdTimeMin, WarehouseTimeStamp createdTimeMax
-            )> extremes, bool succeeded) MostExtremeWarehouseCreatedTimes(
+        public (Maybe<( WarehouseTimeStamp MinCreatedTime, WarehouseTimeStamp MaxCreatedTime
+            )> mostExtremeTimes, bool combinedByGlobalOperationGroup) MostExtremeWarehouseCreatedTimes(
                 IPipeline pipeline, 
                 CancellationToken cancellationToken)
         {

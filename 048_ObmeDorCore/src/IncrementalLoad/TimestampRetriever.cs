@@ -29,7 +29,7 @@ namespace ObmeDor.Core.IncrementalLoad
         /// The bool is false only when the query itself fails with a SQL error; an empty table or
         /// all-null column still returns true with no timestamps.
         /// </summary>
-        public (Maybe<(WarehouseTimeStamp min, WarehouseTimeStamp max)> timestamps, bool preconditionsMet) GetTimestampsFromTable(ITableId tableId, IncrementalLoadTimestampType incrementalLoadTimestampType, CancellationToken cancellationToken)
+        public (Maybe<(WarehouseTimeStamp, WarehouseTimeStamp)>, bool) GetTimestampsFromTable(ITableId tableId, IncrementalLoadTimestampType incrementalLoadTimestampType, CancellationToken cancellationToken)
         {
             string columnName = IncrementalLoadColumnName(incrementalLoadTimestampType);
             return GetTimestamps(tableId, columnName, cancellationToken);
