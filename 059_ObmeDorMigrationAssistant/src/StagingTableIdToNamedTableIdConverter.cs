@@ -8,6 +8,8 @@ using ObmeDor.MigrationAssistant.CubeXpress.Sources.Nav;
 
 namespace ObmeDor.MigrationAssistant
 {
+	using DataSource = ObmeDor.MigrationAssistant.CubeXpress.Sources.DataSource;
+
 	/// <summary>
 	/// Picks a per-source conversion from staging table ids to named table ids once, at
 	/// construction, and delegates every call to it.

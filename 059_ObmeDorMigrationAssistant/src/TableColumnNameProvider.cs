@@ -8,6 +8,8 @@ using ObmeDor.MigrationAssistant.CubeXpress.Sources.Nav;
 
 namespace ObmeDor.MigrationAssistant
 {
+	using DataSource = ObmeDor.MigrationAssistant.CubeXpress.Sources.DataSource;
+
 	/// <summary>
 	/// Maps staging column names to the names used in the new model, chosen per source type once at
 	/// construction.

@@ -1,9 +1,9 @@
 namespace ObmeDor.AnalyticEngine.AnalysisServices;
 
 using System.Collections.Generic;
-using Modeller.Core.Analytics;
+using ObmeDor.Core.Analytics;
 using GarmeFen.Core.Resources.DataSources;
-using MeasureAggregationType = Modeller.Core.Analytics.MeasureAggregationType;
+using MeasureAggregationType = ObmeDor.Core.Analytics.MeasureAggregationType;
 
 /// <summary>
 /// Describes what the multidimensional server supports. Some answers depend on the storage engine

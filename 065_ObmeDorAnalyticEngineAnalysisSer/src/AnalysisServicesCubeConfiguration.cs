@@ -1,6 +1,6 @@
 namespace ObmeDor.AnalyticEngine.AnalysisServices;
 
-using Modeller.Core.Analytics;
+using ObmeDor.Core.Analytics;
 
 /// <summary>
 /// MaxParallel is kept exactly as passed in. Zero or a negative value is not rejected here.

@@ -59,6 +59,17 @@ namespace Microsoft.AnalysisServices.Core
             }
         }
 
+        /// <summary>Runs an XMLA command on the server.</summary>
+        public XmlaResultCollection Execute(string command)
+        {
+            if (!Connected)
+            {
+                throw new ConnectionException("The server is not connected.");
+            }
+
+            return new XmlaResultCollection();
+        }
+
         public void Dispose()
         {
             Disconnect(true);

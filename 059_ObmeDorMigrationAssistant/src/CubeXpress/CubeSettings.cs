@@ -8,6 +8,8 @@ using ObmeDor.MigrationAssistant.CubeXpress.Sources;
 
 namespace ObmeDor.MigrationAssistant.CubeXpress
 {
+    using DataSource = ObmeDor.MigrationAssistant.CubeXpress.Sources.DataSource;
+
     /// <summary>
     /// Root of the settings stored on the cube. The Serializable* properties exist only so the XML
     /// serializer can read and write the internal lists.

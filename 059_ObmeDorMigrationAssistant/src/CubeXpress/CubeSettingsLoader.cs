@@ -1,10 +1,10 @@
 using System;
 using Microsoft.AnalysisServices;
 using Pelvazo.Exceptions;
-using DataSource = Microsoft.AnalysisServices.DataSource;
 
 namespace ObmeDor.MigrationAssistant.CubeXpress
 {
+    using DataSource = Microsoft.AnalysisServices.DataSource;
     /// <summary>
     /// Opens an Analysis Services connection, rejects cubes whose stored version is missing or
     /// unsupported, then deserializes the stored settings.

@@ -1,6 +1,6 @@
 using System;
 
-namespace ObmeDor.AnalyticEngine.AnalysisServices.CubeModel
+namespace ObmeDor.AnalyticEngine.AnalysisServices
 {
     /// <summary>
     /// Pairs a cube object id with its latest created time, as passed in.
