@@ -11,11 +11,12 @@ using ObmeDor.Core.Warehouse;
 using ObmeDor.SqlGraph;
 using ObmeDor.SqlGraph.DataTypes;
 using ObmeDor.Ssas.Common;
-using DataSource = ObmeDor.AnalyticEngine.AnalysisServices.CubeModel.DataSource;
 using DataSourceImpersonationInfo = ObmeDor.AnalyticEngine.AnalysisServices.CubeModel.DataSourceImpersonationInfo;
 
 namespace ObmeDor.AnalyticEngine.AnalysisServices
 {
+    using DataSource = ObmeDor.AnalyticEngine.AnalysisServices.CubeModel.DataSource;
+
     /// <summary>
     /// Checks that the server can process a cube against the warehouse by building a throwaway cube
     /// database and warehouse, processing them, and then dropping both.

@@ -8,6 +8,8 @@ using ObmeDor.SqlGraph;
 
 namespace ObmeDor.AnalyticEngine.AnalysisServices
 {
+    using DataSource = ObmeDor.AnalyticEngine.AnalysisServices.CubeModel.DataSource;
+
     /// <summary>
     /// Builds a minimal database definition with one dimension, one attribute, one DSV table and
     /// one column. It can be sent to the server to test that a warehouse table and column can be

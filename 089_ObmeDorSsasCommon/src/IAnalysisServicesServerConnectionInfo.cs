@@ -1,3 +1,5 @@
+using GarmeFen.Core;
+using GarmeFen.Core.Resources.DataSources;
 using Pelvazo.Security;
 
 namespace ObmeDor.Ssas.Common
@@ -15,7 +17,13 @@ namespace ObmeDor.Ssas.Common
 
         string Password { get; }
 
+        /// <summary>Which account the connection signs in as.</summary>
+        AnalysisServicesLoginType ConnectAsAccount { get; }
+
         IImpersonationCredentials ImpersonationCredentials { get; }
+
+        /// <summary>Multidimensional or tabular (in-memory) server.</summary>
+        StorageEngine StorageEngine { get; }
 
         int Timeout { get; }
 

@@ -100,7 +100,9 @@ public class TabularModelPublishingTests
         public string Server { get; set; }
         public string UserName => "";
         public string Password => "";
+        public GarmeFen.Core.AnalysisServicesLoginType ConnectAsAccount => GarmeFen.Core.AnalysisServicesLoginType.ApplicationPoolUser;
         public IImpersonationCredentials ImpersonationCredentials => new TransientImpersonationCredentials();
+        public GarmeFen.Core.Resources.DataSources.StorageEngine StorageEngine => default;
         public int Timeout => 0;
         public string DefaultCatalog => "";
         public bool RunQueryAsCurrentUser => false;
