@@ -1,0 +1,44 @@
+using System.Collections;
+using Pelvazo.Query.CubeModel;
+
+namespace Pelvazo.Query
+{
+    /// <summary>
+    /// The hierarchies a set or slice group ranges over, by unique name. Two dimensionalities are
+    /// equal when they name the same hierarchies, in any order.
+    /// </summary>
+    public sealed class Dimensionality : IEnumerable<string>, IEquatable<Dimensionality>
+    {
+        private const string Measures = "[Measures]";
+
+        public Dimensionality(IEnumerable<string> hierarchyUniqueNames)
+        {
+            HierarchyUniqueNames = (hierarchyUniqueNames ?? Enumerable.Empty<string>()).Distinct().ToArray();
+        }
+
+        public IReadOnlyList<string> HierarchyUniqueNames { get; }
+
+        public bool ContainsMeasures => HierarchyUniqueNames.Contains(Measures);
+
+        public bool IntersectsWith(Dimensionality other) => HierarchyUniqueNames.Intersect(other.HierarchyUniqueNames).Any();
+
+        /// <summary>
+        /// A single hierarchy that the cube marks as time.
+        /// </summary>
+        public bool IsTimeHierarchy(ICubeDefinition cubeDef) =>
+            HierarchyUniqueNames.Count == 1 && cubeDef.IsTimeHierarchy(HierarchyUniqueNames[0]);
+
+        public bool Equals(Dimensionality other) =>
+            other != null && HierarchyUniqueNames.Count == other.HierarchyUniqueNames.Count && !HierarchyUniqueNames.Except(other.HierarchyUniqueNames).Any();
+
+        public override bool Equals(object obj) => Equals(obj as Dimensionality);
+
+        public override int GetHashCode() => HierarchyUniqueNames.Aggregate(0, (hash, name) => hash ^ name.GetHashCode());
+
+        public IEnumerator<string> GetEnumerator() => HierarchyUniqueNames.GetEnumerator();
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+
+        public override string ToString() => string.Join(", ", HierarchyUniqueNames);
+    }
+}
