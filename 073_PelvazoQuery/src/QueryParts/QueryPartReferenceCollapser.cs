@@ -98,7 +98,7 @@ namespace Pelvazo.Query.QueryParts
         {
             // With the switch off, every replacement counts as external and is cloned. With it on,
             // parts already found in the collapse area are reused as they are.
-            return !BI.Core.CoreSwitch.LessDrillThroughCloning.Enabled || _collapseInsideParts.FindQueryPart(replacementQueryPart.Guid) == null;
+            return !GarmeFen.Core.CoreSwitch.LessDrillThroughCloning.Enabled || _collapseInsideParts.FindQueryPart(replacementQueryPart.Guid) == null;
         }
     }
 }

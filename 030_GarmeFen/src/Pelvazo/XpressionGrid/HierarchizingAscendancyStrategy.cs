@@ -8,7 +8,7 @@ namespace Pelvazo.XpressionGrid
     using Collections;
     using Collections.Trees;
     using System.Collections.Generic;
-    using BI.Resources.CellSets;
+    using GarmeFen.Resources.CellSets;
 
     internal static class HierarchizingAscendancyStrategy
     {

@@ -150,7 +150,7 @@ namespace Pelvazo.XpressionGrid
         public bool IsSortable { get; set; }
 
         [XmlIgnore]
-        public BI.Resources.CellSets.NodeAddress Address { get; set; }
+        public GarmeFen.Resources.CellSets.NodeAddress Address { get; set; }
 
         [XmlIgnore]
         public DateTime? Date
@@ -230,7 +230,7 @@ namespace Pelvazo.XpressionGrid
             var blankMember = CreateBlankNodeMember();
             // Marked as ordered, with an address built from its own blank member.
             var node = new PartialTupleTreeNodeInfo(blankMember) { IsOrdered = true };
-            node.Address = new BI.Resources.CellSets.NodeAddress(new PelvazoTuple(blankMember), false);
+            node.Address = new GarmeFen.Resources.CellSets.NodeAddress(new PelvazoTuple(blankMember), false);
             return node;
         }
 
@@ -248,7 +248,7 @@ namespace Pelvazo.XpressionGrid
             info.IsVirtual = IsVirtual;
             info.IsOrdered = IsOrdered;
             info.FirstLeafIndex = FirstLeafIndex;
-            info.Address = (BI.Resources.CellSets.NodeAddress)Address?.Clone();
+            info.Address = (GarmeFen.Resources.CellSets.NodeAddress)Address?.Clone();
             return info;
         }
 

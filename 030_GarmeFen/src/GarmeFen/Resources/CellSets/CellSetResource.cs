@@ -195,7 +195,7 @@ namespace GarmeFen.Resources.CellSets
         /// </summary>
         [XmlIgnore]
         [CanBeNull]
-        public override BI.Core.Resources.DataSources.ICubeConnectionInfo Connection
+        public override GarmeFen.Core.Resources.DataSources.ICubeConnectionInfo Connection
         {
             get => base.Connection;
             set

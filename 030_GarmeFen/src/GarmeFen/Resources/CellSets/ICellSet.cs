@@ -75,6 +75,6 @@ namespace GarmeFen.Resources.CellSets
     /// </summary>
     public interface IMdxGenerator
     {
-        BI.Resources.Olap.Mdx.IMdx<IPelvazoCellSet> GenerateMdx(AnalysisQuery viewQuery, IPagingRectangle page);
+        GarmeFen.Resources.Olap.Mdx.IMdx<IPelvazoCellSet> GenerateMdx(AnalysisQuery viewQuery, IPagingRectangle page);
     }
 }

@@ -116,12 +116,12 @@ namespace GarmeFen.Resources.Slicers
 		}
 
 		[XmlIgnore]
-		protected override IEnumerable<BI.Core.Uniques.IRemappableReference> SelectionQueryPartIdentifiers
+		protected override IEnumerable<GarmeFen.Core.Uniques.IRemappableReference> SelectionQueryPartIdentifiers
 		{
 			get { return QueryPartReferenceGenerator.GetQueryPartReferences(ToggledSlices); }
 		}
 
-		public override IEnumerable<BI.Core.Resources.IResourceReference> GetResourceReferences()
+		public override IEnumerable<GarmeFen.Core.Resources.IResourceReference> GetResourceReferences()
 		{
 			return ResourceReferenceFinder.GetResourceReferences(ToggledSlices);
 		}

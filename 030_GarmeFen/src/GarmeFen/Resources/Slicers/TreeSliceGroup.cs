@@ -102,17 +102,17 @@ namespace GarmeFen.Resources.Slicers
         protected override IEnumerable<IRemappableSchemaObject> AvailableSlicesSchemaObjects => RemappableSchemaObjectGenerator.GetSchemaObjects(TupleTree, SchemaObjectUsages.All);
 
         [System.Xml.Serialization.XmlIgnore]
-        protected override IEnumerable<BI.Core.Uniques.IRemappableReference> SelectionQueryPartIdentifiers =>
+        protected override IEnumerable<GarmeFen.Core.Uniques.IRemappableReference> SelectionQueryPartIdentifiers =>
             QueryPartReferenceGenerator.GetQueryPartReferences(ToggledMemberChains);
 
         [System.Xml.Serialization.XmlIgnore]
         public NTree<PartialTupleTreeNodeInfo> TupleTree { get; protected set; }
 
         [System.Xml.Serialization.XmlIgnore]
-        protected override IEnumerable<BI.Core.Uniques.IRemappableReference> AvailableSlicesQueryPartIdentifiers =>
+        protected override IEnumerable<GarmeFen.Core.Uniques.IRemappableReference> AvailableSlicesQueryPartIdentifiers =>
             QueryPartReferenceGenerator.GetQueryPartReferences(TupleTree);
 
-        public override IEnumerable<BI.Core.Resources.IResourceReference> GetResourceReferences()
+        public override IEnumerable<GarmeFen.Core.Resources.IResourceReference> GetResourceReferences()
         {
             return ResourceReferenceFinder.GetResourceReferences(ToggledMemberChains);
         }
@@ -141,12 +141,12 @@ namespace GarmeFen.Resources.Slicers
             var populatedChain = BuildPopulatedMemberChain(parentChain);
             var subTuples = RunExpandQuery(slicer, connection, populatedChain);
             // Once set, the flag stays set; a later, smaller expansion does not clear it.
-            SliceLimitExceeded = SliceLimitExceeded || subTuples.Count > BI.Core.Settings.ApplicationSettings.Current.SlicerComboBoxLimit;
+            SliceLimitExceeded = SliceLimitExceeded || subTuples.Count > GarmeFen.Core.Settings.ApplicationSettings.Current.SlicerComboBoxLimit;
             SliceTreeBuilder(Pelvazo.Query.CubeDefinitionFactory.GetCubeDef(connection)).GraftExpansionOntoBaseTree(subTuples, TupleTree);
             return MemberChainNode(populatedChain);
         }
 
-        public IReadOnlyCollection<PelvazoTuple> RunExpandQuery(Slicer slicer, BI.Core.Resources.DataSources.ICubeConnectionInfo connection, MemberChain populatedMemberChain)
+        public IReadOnlyCollection<PelvazoTuple> RunExpandQuery(Slicer slicer, GarmeFen.Core.Resources.DataSources.ICubeConnectionInfo connection, MemberChain populatedMemberChain)
         {
             // The preceding tuple is built the same way as in TreeExpansionSetsBuilder: the last
             // member of each hierarchy except the final one. The final chain member is expanded,

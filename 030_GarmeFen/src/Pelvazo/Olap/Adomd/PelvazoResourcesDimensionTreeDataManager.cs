@@ -66,7 +66,7 @@ public class PelvazoResourcesDimensionTreeDataManager : GarmeFen.Resources.Olap.
     // FormatException for a name that is not a Guid.
     if (member == null)
     {
-        var resource = BI.Core.Resources.SecureResourceService.Static.GetResourceForRead(new Guid(uniqueName), User.CurrentUser);
+        var resource = GarmeFen.Core.Resources.SecureResourceService.Static.GetResourceForRead(new Guid(uniqueName), User.CurrentUser);
         if (resource is not null)
         {
             // The description is passed where the server would put the unique name, and the level

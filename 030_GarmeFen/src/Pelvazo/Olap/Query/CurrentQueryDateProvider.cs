@@ -17,7 +17,7 @@ namespace Pelvazo.Olap.Query
 
         private static DateTime? TodayFromUserProfile
         {
-            get { return BI.Core.Security.Profile.CurrentOptions.CurrentDateOverride; }
+            get { return GarmeFen.Core.Security.Profile.CurrentOptions.CurrentDateOverride; }
         }
     }
 }

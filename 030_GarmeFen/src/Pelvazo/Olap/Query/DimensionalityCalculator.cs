@@ -57,7 +57,7 @@ public class DimensionalityCalculator
             // exception is rethrown unchanged.
             if (queryPart is TypedTemplateInstance typedTemplateInstance)
             {
-                QueryPartDiagnosis? diagnosis = BI.Resources.Query.QueryDiagnosis.QueryPartExecutionValidator.CheckForExpectedErrors(typedTemplateInstance, ex);
+                QueryPartDiagnosis? diagnosis = GarmeFen.Resources.Query.QueryDiagnosis.QueryPartExecutionValidator.CheckForExpectedErrors(typedTemplateInstance, ex);
 
                 // A recognised failure is wrapped as a diagnosis with the original exception kept
                 // as inner; otherwise the original propagates with its stack intact.
