@@ -1,6 +1,5 @@
 namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Helpers
 {
-    using Modeller.Core.Names;
 
     using ObmeDor.Core.Relational;
 
