@@ -1,7 +1,6 @@
 using System.Xml.Serialization;
 using GarmeFen.Core.Resources;
 using Pelvazo.Collections;
-using Pelvazo.Collections.Graphs;
 using Pelvazo.Query.CubeModel;
 
 namespace Pelvazo.Query.QueryParts
