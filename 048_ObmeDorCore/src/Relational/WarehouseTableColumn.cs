@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using ObmeDor.SqlGraph;
 using ObmeDor.SqlGraph.DataTypes;
 

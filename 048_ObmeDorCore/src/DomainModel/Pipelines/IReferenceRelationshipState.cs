@@ -1,7 +1,6 @@
 using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel.Pipelines.Filter;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Lookup;
-using ObmeDor.Core.Translations;
 
 namespace ObmeDor.Core.DomainModel.Pipelines
 {

@@ -6,7 +6,6 @@ using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Lookup;
 using ObmeDor.Core.Relational;
 using ObmeDor.Core.Relational.Profiling;
-using ObmeDor.Core.Translations;
 
 namespace ObmeDor.Core.DomainModel.Pipelines
 {

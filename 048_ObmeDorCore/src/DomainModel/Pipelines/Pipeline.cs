@@ -6,8 +6,6 @@ using GarmeFen.Core.Localization;
 using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel.CommonDataModel;
 using ObmeDor.Core.DomainModel.Dependencies;
-using ObmeDor.Core.DomainModel.Exceptions;
-using ObmeDor.Core.DomainModel.Pipelines.Columns;
 using ObmeDor.Core.DomainModel.Pipelines.Indexes;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 using ObmeDor.Core.DomainModel.Pipelines.Picklists;
@@ -18,7 +16,6 @@ using ObmeDor.Core.DomainModel.Processing.Scripts;
 using ObmeDor.Core.Relational;
 
 using ObmeDor.SqlGraph;
-using ObmeDor.Core.Primitives;
 using Pelvazo.Primitives;
 
 namespace ObmeDor.Core.DomainModel.Pipelines

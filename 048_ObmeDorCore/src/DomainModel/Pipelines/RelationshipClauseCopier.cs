@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Autofac.AttributeExtensions;
-using GarmeFen.DataAccess;
 using ObmeDor.Core.DomainModel.Pipelines.Filter;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Filter;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Lookup;

@@ -1,7 +1,7 @@
 using ObmeDor.Core.DomainModel.Processing.Jobs;
 using ObmeDor.Core.Source;
 
-namespace ObmeDor.Core.DomainModel.Processing;
+namespace ObmeDor.Core.DomainModel.Pipelines.Jobs;
 
 /// <summary>
 /// A constraint which controls the maximum number of parallel executions of a data source materialization

@@ -1,5 +1,4 @@
 using Pelvazo.Localization;
-using ObmeDor.Core.Localization;
 using Pelvazo.Attributes;
 
 namespace ObmeDor.Core.Relational.Profiling

@@ -3,13 +3,9 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Factories;
 using GarmeFen.Core.Localization;
 using Pelvazo.Logging;
 using ObmeDor.Core.Analytics;
-using ObmeDor.Core.Cube.CubeDevelopment.Domain.Loaders;
-using ObmeDor.Core.DataSourceReferences;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 using ObmeDor.Core.DomainModel.Pipelines.Steps;
-using ObmeDor.Core.WarehouseImports;
-using ObmeDor.SerializationModel.Translations;
 
 /// <summary>
 /// Shared pipeline creation used by the loader-specific factories: hydrate, add the initial step,

@@ -4,7 +4,6 @@ using System.Linq;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.IncrementalLoad;
 using ObmeDor.Core.Relational;
-using ObmeDor.Core.Relational.DatabaseEngines;
 using Pelvazo.Utilities;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Loaders;

@@ -4,7 +4,6 @@ using System.Threading;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 using ObmeDor.Core.DomainModel.Processing;
 using ObmeDor.Core.Relational;
-using ObmeDor.Core.Sources.DataEntry;
 using ObmeDor.Core.Warehouse;
 using ObmeDor.SqlGraph;
 using Pelvazo.Primitives;

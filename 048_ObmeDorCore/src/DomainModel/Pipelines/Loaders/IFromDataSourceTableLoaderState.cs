@@ -2,7 +2,6 @@ using System.Collections.Immutable;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Initial;
 using ObmeDor.Core.Relational;
 using ObmeDor.Core.Source;
-using Pelvazo.Utilities.Editing;
 using Pelvazo.Attributes;
 using Pelvazo.DataSource.Api.Common.Schema;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders.Filter;

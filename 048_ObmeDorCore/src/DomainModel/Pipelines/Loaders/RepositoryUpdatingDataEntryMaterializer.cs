@@ -1,10 +1,7 @@
 using System;
 using System.Threading;
 using Serilog;
-using ObmeDor.Core.DomainModel.Exceptions;
-using ObmeDor.Core.DomainModel.Pipelines.Adapters.StagingTable;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
-using ObmeDor.Core.DomainModel.Pipelines.PreviewStagingTable;
 using ObmeDor.Core.DomainModel.Processing;
 using ObmeDor.Core.DomainModel.Processing.Jobs;
 using ObmeDor.Core.IncrementalLoad;

@@ -1,4 +1,3 @@
-using ObmeDor.Core.Pipelines;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Loaders;
 

@@ -1,6 +1,4 @@
 using Autofac.AttributeExtensions;
-using ObmeDor.Core.DomainModel.Pipelines.Adapters.StagingTable;
-using ObmeDor.Core.DomainModel.Pipelines.PreviewStagingTable;
 using ObmeDor.Core.IncrementalLoad;
 using ObmeDor.Core.Warehouse;
 

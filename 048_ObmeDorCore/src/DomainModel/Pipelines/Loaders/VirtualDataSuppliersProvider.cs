@@ -6,7 +6,6 @@ using Pelvazo.Collections;
 using Pelvazo.DataSource.Api.Common.Schema;
 using ObmeDor.Core.DataSources;
 using ObmeDor.Core.Source;
-using ObmeDor.Core.System;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Loaders
 {

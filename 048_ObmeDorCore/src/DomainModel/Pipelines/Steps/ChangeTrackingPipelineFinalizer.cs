@@ -4,17 +4,12 @@ using Serilog;
 
 using Pelvazo.Collections;
 using Pelvazo.Logging;
-using ObmeDor.Core.ConfigurationEntities;
-using ObmeDor.Core.DomainModel.Pipelines.Executed;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
-using ObmeDor.Core.DomainModel.Pipelines.Steps.ImplementationTracking;
 using ObmeDor.Core.DomainModel.Processing;
 using ObmeDor.Core.DomainModel.Processing.Jobs;
-using ObmeDor.Core.Helpers;
 using ObmeDor.Core.IncrementalLoad;
 using ObmeDor.Core.Relational;
 using ObmeDor.Core.Warehouse;
-using ObmeDor.Core.Warehouse.Backends;
 using ObmeDor.SqlGraph;
 using ObmeDor.SummaryModel;
 

@@ -5,7 +5,6 @@ using System;
 using System.Linq;
 using System.Threading;
 using ObmeDor.Core.DomainModel.Parameters;
-using ObmeDor.Core.DomainModel.Pipelines.Relational;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.DomainModel.Processing;
 using ObmeDor.Core.DomainModel.Validation.Pipeline;

@@ -1,6 +1,5 @@
 using System.Collections.Immutable;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
-using ObmeDor.Core.DomainModel.Pipelines.Steps.DataInfoGenerators;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Settings;
 using ObmeDor.Core.Relational;

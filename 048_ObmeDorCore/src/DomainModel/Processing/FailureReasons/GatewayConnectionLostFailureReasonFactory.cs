@@ -1,6 +1,5 @@
 using System.Linq;
 using GarmeFen.Core.BackgroundTasks;
-using ObmeDor.Core.DomainModel.Exceptions;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.Source;
 

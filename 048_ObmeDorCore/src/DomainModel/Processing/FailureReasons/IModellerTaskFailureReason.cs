@@ -1,7 +1,5 @@
 using GarmeFen.Core.BackgroundTasks;
 using GarmeFen.Core.Cultures;
-using GarmeFen.Core.Languages;
-using ObmeDor.Core.Cultures;
 using Pelvazo.Localization;
 
 namespace ObmeDor.Core.DomainModel.Processing.FailureReasons

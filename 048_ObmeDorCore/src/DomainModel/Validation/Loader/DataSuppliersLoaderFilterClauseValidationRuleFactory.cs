@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ObmeDor.Core.DomainModel.Parameters;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders.Filter;
-using ObmeDor.Core.DomainModel.Pipelines.Loaders.Filter.RowFilter;
 
 namespace ObmeDor.Core.DomainModel.Validation.Loader;
 

@@ -3,7 +3,6 @@ using System.Collections.Immutable;
 using GarmeFen.Core.Settings;
 using GarmeFen.Core.Settings.New;
 using Pelvazo.FeatureSwitching;
-using ObmeDor.Core.DomainModel.Models;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Steps.Forecasting;
 

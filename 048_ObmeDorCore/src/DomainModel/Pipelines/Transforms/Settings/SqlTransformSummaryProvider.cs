@@ -2,7 +2,6 @@ using System.Linq;
 using ObmeDor.Core.DomainModel.Parameters;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Helpers;
-using ObmeDor.Core.Relational.Identifiers;
 using ObmeDor.SummaryModel;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Settings

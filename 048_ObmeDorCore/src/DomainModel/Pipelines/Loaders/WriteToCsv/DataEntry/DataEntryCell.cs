@@ -1,4 +1,4 @@
-namespace ObmeDor.Core.DomainModel.Pipelines.Loaders.WriteToCsv.DataEntry;
+namespace ObmeDor.Core.DomainModel.Pipelines.Loaders;
 
 using NodaTime;
 
