@@ -3,7 +3,7 @@ using Pelvazo.Primitives;
 namespace ObmeDor.Core.DomainModel.Pipelines
 {
     /// <summary>
-    /// Should the pipeline's key be enforced as unique in the warehouse?
+    /// Whether the pipeline's warehouse table is kept unique on its keys.
     /// </summary>
     public class EnforceUniqueness : TypedBool
     {

@@ -3,7 +3,8 @@ using Pelvazo.Primitives;
 namespace ObmeDor.Core.DomainModel.Pipelines
 {
     /// <summary>
-    /// Should deletes in the source be carried over to the pipeline's tables?
+    /// Whether rows deleted in the source are also deleted from the pipeline's warehouse table when
+    /// it is loaded incrementally.
     /// </summary>
     public class SynchronizeDeletes : TypedBool
     {

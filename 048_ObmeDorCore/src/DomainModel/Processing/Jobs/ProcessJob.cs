@@ -1,9 +1,9 @@
+using ObmeDor.Core.DomainModel.Pipelines.Jobs;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using Serilog;
 using ObmeDor.Core.Cube;
-using ObmeDor.Core.DomainModel.Processing.Jobs.Warehouse;
 using ObmeDor.Core.Jobs;
 
 namespace ObmeDor.Core.DomainModel.Processing.Jobs;

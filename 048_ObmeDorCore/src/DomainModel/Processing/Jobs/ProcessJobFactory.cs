@@ -1,10 +1,11 @@
+using ObmeDor.Core.DomainModel.Pipelines;
+using ObmeDor.Core.DomainModel.Pipelines.Jobs;
 using System.Collections.Generic;
 using System.Linq;
 using GarmeFen.Core;
 using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Core.Settings.New;
 using ObmeDor.Core.Cube;
-using ObmeDor.Core.DomainModel.Processing.Jobs.Warehouse;
 using ObmeDor.Core.Relational;
 using ObmeDor.SqlParser;
 using Pelvazo.Primitives;

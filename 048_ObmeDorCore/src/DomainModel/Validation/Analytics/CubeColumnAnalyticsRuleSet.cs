@@ -1,12 +1,10 @@
 using System.Collections.Generic;
 using ObmeDor.Core.Analytics;
 using ObmeDor.Core.Analytics.CubeModel;
-using ObmeDor.Core.Analytics.CubeModel.Steps;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.DomainModel.Pipelines.Steps;
 using ObmeDor.Core.DomainModel.Validation.Pipeline;
-using Pelvazo.Utilities.Orderables;
 
 #pragma warning disable CS0612
 
@@ -44,7 +42,7 @@ public class CubeColumnAnalyticsRuleSet : ICubeColumnAnalyticsRuleSet
         IColumnWithAnalytics columnAnalytics, IReadOnlyList<IColumnWithAnalytics> columnsWithAnalytics,
         IPipelineAttributeNamesProvider attributeNamesProvider, IPipelineHierarchyNamesProvider hierarchyNamesProvider,
         ICachedDataInfoProvider dataInfoProvider, IAttributeDependencyCycleProvider dependencyCycleProvider,
-        Parameters.IParameterResolver parameterResolver)
+        DomainModel.Parameters.IParameterResolver parameterResolver)
     {
         // Every rule receives this copy of the context carrying the column under check; the
         // caller's context is not modified, since the record "with" expression produces a new

@@ -1,7 +1,7 @@
+using ObmeDor.Core.Analytics.CubeModel;
 namespace ObmeDor.Core.DomainModel.Validation.Hierarchy
 {
     using System.Collections.Generic;
-    using Analytics.CubeModel;
     using Pipeline;
 
     public class CubeSpecificHierarchyRuleSet : ICubeSpecificHierarchyRuleSet
