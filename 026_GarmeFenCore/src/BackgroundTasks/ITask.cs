@@ -41,14 +41,6 @@ namespace GarmeFen.Core.BackgroundTasks
 	}
 
 	/// <summary>
-	/// What a failed task records about one failure; the failure reason provider turns it into a
-	/// message.
-	/// </summary>
-	public interface ITaskFailureContext
-	{
-	}
-
-	/// <summary>
 	/// The span a task list covers: any time, today, or the last hours or days.
 	/// </summary>
 	public enum TaskTimeRangeType

@@ -656,7 +656,7 @@ namespace GarmeFen.Core.Resources
                     // or any other mismatch, is logged as an error.
                     bool loggerEvenMessage = exception.ComparisonType == ResourceVersionComparison.VersionTooOld;
                     Log.Write(loggerEvenMessage ? LogEventLevel.Warning : LogEventLevel.Error, exception, "Failed to load resource {Resource} due to mismatched schema version", exception.ResourceName);
-                    return NullResource.MakeFromFailedXml(resourceXml.ToString(), loggerEvenMessage ? FailureReason.SchemaVersionTooOld : FailureReason.SchemaVersionTooNew, null);
+                    return NullResource.MakeFromFailedXml(resourceXml.ToString(), loggerEvenMessage ? FailureReason.ResourceFromPast : FailureReason.ResourceFromFuture, null);
                 }
                 catch (Exception exception)
                 {

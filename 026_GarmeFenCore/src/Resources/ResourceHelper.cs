@@ -148,7 +148,7 @@ namespace GarmeFen.Core.Resources
             var resourceOrganizationResolver = new ResourceOrganizationResolver(PolicyAccess.Instance, PersistenceSettings.Manager);
 
             // Falls back to the current organization when the resource's own cannot be resolved.
-            var organization = resourceOrganizationResolver.Organization(resource.Properties) ?? BI.Core.Security.Organization.Current;
+            var organization = resourceOrganizationResolver.Organization(resource.Properties) ?? GarmeFen.Core.Security.Organization.Current;
 
             // The resource itself counts as an ancestor, so the personal folders root also
             // matches.

@@ -8,6 +8,8 @@ namespace GarmeFen.Core.Resources
 		Persisted,
 		Embedded,
 		Memory,
-		System
+		System,
+		Null,
+		Local
 	}
 }

@@ -35,8 +35,8 @@ namespace GarmeFen.Core.Resources
             // Equal versions also count as Older, because only a strictly greater resource version
             // is Newer.
             var comparisonType = resourceVersion > expectedVersion 
-                ? ResourceVersionComparison.Newer 
-                : ResourceVersionComparison.Older;
+                ? ResourceVersionComparison.VersionTooNew 
+                : ResourceVersionComparison.VersionTooOld;
 
             return new ResourceVersionMismatchException(
                 ResourceXml.ResourceId(resourceXml),

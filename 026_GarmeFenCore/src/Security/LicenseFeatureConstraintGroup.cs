@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using GarmeFen.Core.Resources;
 
 namespace GarmeFen.Core.Security
 {

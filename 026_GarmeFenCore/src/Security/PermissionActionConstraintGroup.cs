@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using GarmeFen.Core.Resources;
 
 namespace GarmeFen.Core.Security
 {

@@ -176,7 +176,7 @@ namespace GarmeFen.Core.Security
         {
             // Each inner dictionary is copied, so later edits to one profile's options do not show
             // in the other.
-            AllOptions.Init(other.AllOptions.Select(ops => KeyValuePair.Create(ops.Key, new SerializableDictionary<string, object>(ops.Value))));
+            AllOptions.Init(other.AllOptions.Select(ops => new KeyValuePair<Guid, SerializableDictionary<string, object>>(ops.Key, new SerializableDictionary<string, object>(ops.Value))));
         }
 
 

@@ -352,7 +352,7 @@ namespace GarmeFen.Core.Security
                 return true;
             }
 
-            return permissionRequirements.RequiredLicensedFeatures.Accept(new EvaluateLicenseFeatureConstraintVisitor(Licensing.LicensedFeaturesProvider.Instance));
+            return permissionRequirements.RequiredLicensedFeatures.Accept(new EvaluateLicenseFeatureConstraintVisitor(GarmeFen.Licensing.LicensedFeaturesProvider.Instance));
         }
 
         static Permissions GetResourcePermissions(ResourceProperties resourceProperties, SecurityPrincipal principal)

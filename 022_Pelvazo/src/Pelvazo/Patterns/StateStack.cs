@@ -11,6 +11,13 @@ namespace Pelvazo.Patterns {
 	public class StateStack<T> {
 		private readonly ConcurrentStack<T> _states = new ConcurrentStack<T> ();
 
+		public StateStack () {
+		}
+
+		public StateStack (T defaultState) {
+			DefaultState = defaultState;
+		}
+
 		public T DefaultState { get; set; }
 
 		public T Current {

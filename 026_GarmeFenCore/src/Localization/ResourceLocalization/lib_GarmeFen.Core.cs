@@ -46,7 +46,7 @@ namespace GarmeFen.Core.Localization.ResourceLocalization
             };
 
             // Empty namespaces keep the default xsi/xsd declarations off the root element.
-            System.Xml.Linq.XElement element = Pelvazo.Serialization.SerializationExtension.Serialize(table, new System.Xml.Serialization.XmlSerializerNamespaces());
+            System.Xml.Linq.XElement element = Pelvazo.Serialization.XmlSerializationExtensions.Serialize(table, new System.Xml.Serialization.XmlSerializerNamespaces());
 
             // The XML declaration is kept and output is indented UTF-8, so the bytes can be
             // written straight to a file.
