@@ -1,3 +1,4 @@
+using Pelvazo.Attributes;
 using Pelvazo.Primitives;
 
 namespace GarmeFen.Core.Resources.Blobs

@@ -1,3 +1,4 @@
+using Pelvazo.Attributes;
 using Pelvazo.Exceptions;
 using Pelvazo.Primitives;
 
