@@ -5,8 +5,8 @@ using Microsoft.Extensions.DependencyInjection;
 using Pelvazo.FeatureSwitching;
 
 namespace GarmeFen.Core.Http {
-    [SingleInstance(As = new[] { typeof(IHttpClientFactory) })]
-    public class HttpClientFactory : IHttpClientFactory, IDisposable {
+    [SingleInstance(As = new[] { typeof(System.Net.Http.IHttpClientFactory) })]
+    public class HttpClientFactory : System.Net.Http.IHttpClientFactory, IDisposable {
         public HttpClient CreateClient(string name) {
             // With the switch off, every call gets a new unpooled client and the name is ignored.
             if (!CoreSwitch.HttpClientFactory.Enabled) {
@@ -17,8 +17,8 @@ namespace GarmeFen.Core.Http {
 
         // Both the provider and the factory are built lazily on first use with the switch on, and
         // reused afterwards.
-        private IHttpClientFactory Factory
-            => _httpClientFactory ?? (_httpClientFactory = Provider.GetRequiredService<IHttpClientFactory>());
+        private System.Net.Http.IHttpClientFactory Factory
+            => _httpClientFactory ?? (_httpClientFactory = Provider.GetRequiredService<System.Net.Http.IHttpClientFactory>());
 
         private ServiceProvider Provider => _serviceProvider ?? (_serviceProvider = CreateServiceProvider());
 
@@ -40,7 +40,7 @@ namespace GarmeFen.Core.Http {
             _serviceProvider = null;
         }
 
-        IHttpClientFactory _httpClientFactory;
+        System.Net.Http.IHttpClientFactory _httpClientFactory;
         ServiceProvider _serviceProvider;
     }
 }

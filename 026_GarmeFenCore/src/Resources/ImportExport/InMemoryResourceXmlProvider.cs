@@ -34,5 +34,10 @@ namespace GarmeFen.Core.Resources.ImportExport
 		public XElement GetResourceXml( Guid resourceId, bool includeDeleted = true ) => _resources.Get( resourceId );
 
 		public IEnumerable<XElement> ResourceXmls => _resources.Values;
+
+		public IEnumerable<XElement> GetChildResourceXml( Guid parentResourceId, bool includeDeleted = true ) =>
+			_childResources.TryGetValue( parentResourceId, out var childIds )
+				? System.Linq.Enumerable.Select( System.Linq.Enumerable.Distinct( childIds ), id => _resources[id] )
+				: System.Linq.Enumerable.Empty<XElement>();
 	}
 }
