@@ -21,7 +21,7 @@ namespace GarmeFen.Core.Resources
         public abstract ResourceUpgradeResult Upgrade(XElement resourceXml, IUpgradeMessageLogger logger, IResourceXmlProvider resourceXmlProvider);
 
         /// <inheritdoc />
-        public abstract ResourceUpgradeResult Downgrade(XElement resourceXml, ExportVersion exportVersion, IUpgradeMessageLogger logger);
+        public virtual ResourceUpgradeResult Downgrade(XElement resourceXml, ExportVersion exportVersion, IUpgradeMessageLogger logger) => throw new NotImplementedException();
 
         /// <inheritdoc />
         public virtual IEnumerable<VersionSpecificResource> Prerequisites => Enumerable.Empty<VersionSpecificResource>();
