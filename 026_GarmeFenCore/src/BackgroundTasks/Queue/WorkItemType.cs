@@ -5,6 +5,6 @@ namespace GarmeFen.Core.BackgroundTasks.Queue;
 /// </summary>
 public enum WorkItemType
 {
-    Model,
-    PublicationRule
+    ModelProcess,
+    QueuedPublication
 }

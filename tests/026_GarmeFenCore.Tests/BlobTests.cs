@@ -1,0 +1,42 @@
+using System;
+using System.Collections.Generic;
+using GarmeFen.Core.Resources;
+using System.Xml.Linq;
+using GarmeFen.Core.Resources.Blobs;
+using Xunit;
+
+namespace GarmeFen.Core.Tests
+{
+    public class BlobTests
+    {
+        /// <summary>
+        /// A blob's stored Data gives back its bytes, and its Hash is the one the hash upgrader
+        /// writes for the same Data, so upgraded and newly saved blobs compare alike.
+        /// </summary>
+        [Fact]
+        public void DataRoundTripsAndHashMatchesUpgrader()
+        {
+            ResourceTypeInfoManager.Instance = new BlobOnlyTypes();
+            var bytes = new byte[] { 1, 2, 3, 250 };
+            var blob = new Blob { Data = Convert.ToBase64String(bytes) };
+
+            var upgraded = new BlobHashInitializationUpgrader()
+                .Upgrade(new XElement("Blob", new XElement("Data", blob.Data)), null, null).UpgradedXml;
+
+            Assert.Equal(bytes, blob.BinaryData);
+            Assert.Equal((string)upgraded.Element("Hash"), blob.Hash);
+        }
+
+        private class BlobOnlyTypes : IResourceTypeInfoManager
+        {
+            public IEnumerable<Type> ResourceTypes => new[] { typeof(Blob) };
+            public ResourceTypeInfo GetTypeInfo(Type type) => new BlobTypeInfo();
+            public Type GetType(string resourceTypeName) => typeof(Blob);
+            public ResourceTypeInfo GetTypeInfo(string resourceTypeName) => new BlobTypeInfo();
+            public bool CanBeChildOf(Resource c, Resource p) => throw new NotSupportedException();
+            public bool CanBeChildOf(ResourceProperties c, ResourceProperties p) => throw new NotSupportedException();
+            public bool CanBeChildOf(ResourceProperties c, IEnumerable<ResourceProperties> p) => throw new NotSupportedException();
+            public bool CanBeDescendantOf(string c, string p) => throw new NotSupportedException();
+        }
+    }
+}
