@@ -34,6 +34,8 @@ namespace Pelvazo.Web.Core.Localization
 
         public CultureInfo CubeCulture => GoodCubeCulture.OrNull() ?? GoodContentCulture.OrNull() ?? _fallbackCultureProvider.CubeCulture;
 
+        public CultureSet CultureSet => new CultureSet { Content = ContentCulture, Formatting = FormattingCulture, Cube = CubeCulture };
+
         private Maybe<CultureInfo> GoodContentCulture => GoodCulture(p => p.ContentCulture);
 
         private Maybe<CultureInfo> GoodFormattingCulture => GoodCulture(p => p.FormattingCulture);

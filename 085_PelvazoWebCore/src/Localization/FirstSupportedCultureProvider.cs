@@ -30,6 +30,8 @@ namespace Pelvazo.Web.Core.Localization
 
         public CultureInfo CubeCulture => GetFirstSupportedContentCulture();
 
+        public CultureSet CultureSet => new CultureSet { Content = ContentCulture, Formatting = FormattingCulture, Cube = CubeCulture };
+
         private CultureInfo GetFirstSupportedContentCulture()
         {
             IReadOnlyCollection<CultureInfo> availableCultures = _cultures.Value;

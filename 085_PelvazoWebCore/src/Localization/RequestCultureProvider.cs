@@ -6,6 +6,7 @@ using Serilog;
 using GarmeFen.Core;
 using GarmeFen.Core.Cultures;
 using GarmeFen.Core.Settings;
+using IApplicationCultures = GarmeFen.Core.Cultures.IApplicationCultures;
 using Pelvazo.Collections;
 using Pelvazo.Text;
 
