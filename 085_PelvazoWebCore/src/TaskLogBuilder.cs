@@ -6,6 +6,7 @@ using System.Text;
 using System.Web.Mvc;
 using Serilog;
 using GarmeFen.Core.BackgroundTasks;
+using Pelvazo.Web.Core.Models.BackgroundTasks;
 using GarmeFen.Core.Persistence.Sql;
 using Pelvazo.Text;
 using Pelvazo.Web.Core.Controllers;

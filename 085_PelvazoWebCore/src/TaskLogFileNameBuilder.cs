@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using global::Autofac.AttributeExtensions;
 using GarmeFen.Core.BackgroundTasks;
+using Pelvazo.Web.Core.Models.BackgroundTasks;
 using Pelvazo.Collections;
 using Pelvazo.Text;
 

@@ -1,5 +1,6 @@
 using System;
 using GarmeFen.Core.BackgroundTasks;
+using TaskStatus = GarmeFen.Core.BackgroundTasks.TaskStatus;
 
 namespace Pelvazo.Web.Core.Controllers;
 

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using Pelvazo.Attributes;
 using GarmeFen.Core.BackgroundTasks;
+using TaskStatus = GarmeFen.Core.BackgroundTasks.TaskStatus;
 
 /// <summary>
 /// Marked for TypeScript use, so member names and types form the contract the web front end reads.

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 
 using GarmeFen.Core.BackgroundTasks;
+using TaskStatus = GarmeFen.Core.BackgroundTasks.TaskStatus;
 using GarmeFen.Core.Caching;
 
 using Pelvazo.Collections;
