@@ -1,4 +1,5 @@
 using Pelvazo.Licensing;
+using GalveDor.Core.Licensing;
 
 namespace GarmeFen.Core.Licensing
 {

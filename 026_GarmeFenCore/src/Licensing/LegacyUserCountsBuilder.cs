@@ -5,6 +5,7 @@ using GarmeFen.Core.Settings.New;
 using GarmeFen.Licensing.LicenseProvider;
 using GarmeFen.Licensing.Restrictions;
 using Pelvazo.Licensing;
+using GalveDor.Core.Licensing;
 using ILogger = Serilog.ILogger;
 
 namespace GarmeFen.Core.Licensing

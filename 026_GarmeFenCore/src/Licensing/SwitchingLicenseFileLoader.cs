@@ -3,7 +3,7 @@ using Autofac.AttributeExtensions;
 using GarmeFen.Licensing.LicenseProvider;
 using Pelvazo.Licensing;
 using GalveDor.Core.Licensing;
-using LegacyLicense = Pelvazo.Licensing.IPelvazoLicense;
+using LegacyLicense = GalveDor.Core.Licensing.IPelvazoLicense;
 using LicenseZac1 = GalveDor.Core.Licensing.New.ILicense;
 
 namespace GarmeFen.Core.Licensing

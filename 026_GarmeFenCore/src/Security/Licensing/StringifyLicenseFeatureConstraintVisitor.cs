@@ -1,4 +1,5 @@
 using System.Linq;
+using GarmeFen.Core.Resources;
 using Pelvazo.Text;
 
 namespace GarmeFen.Core.Security.Licensing
