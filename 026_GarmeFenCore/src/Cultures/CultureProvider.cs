@@ -20,5 +20,6 @@ namespace GarmeFen.Core.Cultures
         public CultureInfo ContentCulture { get; }
         public CultureInfo FormattingCulture { get; }
         public CultureInfo CubeCulture { get; }
+        public CultureSet CultureSet => new CultureSet { Content = ContentCulture, Formatting = FormattingCulture, Cube = CubeCulture };
     }
 }

@@ -30,6 +30,8 @@ namespace GarmeFen.Core.Cultures {
         public static CultureSet CultureSet
             => ContextCultures.Value ?? Cultures.CultureSet.Default;
 
+        public static CultureInfo DefaultCulture => ApplicationCultures.DefaultCulture;
+
         static readonly AsyncLocal<CultureSet> ContextCultures 
             = new AsyncLocal<CultureSet>(OnCulturesChanged);
 

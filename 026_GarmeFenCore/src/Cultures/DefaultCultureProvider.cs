@@ -22,4 +22,5 @@ public class DefaultCultureProvider : ICultureProvider
     public CultureInfo ContentCulture => CurrentCultures.DefaultCulture;
     public CultureInfo FormattingCulture => CurrentCultures.DefaultCulture;
     public CultureInfo CubeCulture => CurrentCultures.DefaultCulture;
+    public CultureSet CultureSet => new CultureSet { Content = ContentCulture, Formatting = FormattingCulture, Cube = CubeCulture };
 }

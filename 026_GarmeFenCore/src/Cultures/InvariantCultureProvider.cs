@@ -10,5 +10,6 @@ namespace GarmeFen.Core.Cultures
         public CultureInfo ContentCulture => CultureInfo.InvariantCulture;
         public CultureInfo FormattingCulture => CultureInfo.InvariantCulture;
         public CultureInfo CubeCulture => CultureInfo.InvariantCulture;
+        public CultureSet CultureSet => new CultureSet { Content = ContentCulture, Formatting = FormattingCulture, Cube = CubeCulture };
     }
 }

@@ -27,5 +27,6 @@ namespace GarmeFen.Core.Cultures
         public CultureInfo ContentCulture => _contentCulture.Value;
         public CultureInfo FormattingCulture => _formattingCulture.Value;
         public CultureInfo CubeCulture => _cubeCulture.Value;
+        public CultureSet CultureSet => new CultureSet { Content = ContentCulture, Formatting = FormattingCulture, Cube = CubeCulture };
     }
 }

@@ -1,4 +1,5 @@
 using System.Linq;
+using GarmeFen.Core.Resources;
 
 namespace GarmeFen.Core.Security
 {
