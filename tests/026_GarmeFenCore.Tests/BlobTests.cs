@@ -27,7 +27,7 @@ namespace GarmeFen.Core.Tests
             Assert.Equal((string)upgraded.Element("Hash"), blob.Hash);
         }
 
-        private class BlobOnlyTypes : IResourceTypeInfoManager
+        internal class BlobOnlyTypes : IResourceTypeInfoManager
         {
             public IEnumerable<Type> ResourceTypes => new[] { typeof(Blob) };
             public ResourceTypeInfo GetTypeInfo(Type type) => new BlobTypeInfo();

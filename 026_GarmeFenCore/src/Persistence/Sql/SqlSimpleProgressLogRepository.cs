@@ -53,8 +53,8 @@ namespace GarmeFen.Core.Persistence.Sql
 			{
 			    return new SimpleRecord(
 			        taskId: r.TaskId,
-			        attempt: r.Attempt ?? 0,
-			        timestamp: r.Timestamp ?? DateTimeOffset.MinValue,
+			        attempt: r.Attempt,
+			        timestamp: r.Timestamp,
 			        fullSnapshot: r.FullSnapshot, generatedLogMessage: r.GeneratedLogMessage
 			    );
 			}).ToList();
