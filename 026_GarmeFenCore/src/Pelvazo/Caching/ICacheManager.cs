@@ -11,7 +11,17 @@ namespace Pelvazo.Caching
         Sliding,
         SlidingWithAbsoluteExpiration,
         ExpireOnScheduleOrSliding,
-        Never
+        Never,
+
+        // Other names 085's callers use for the same kinds (like LockType's aliases): the item lives as long as
+        // the application and its dependency (no time-based expiry), or slides with its reads.
+        None = Never,
+        WaveApp = Never,
+        Application = Never,
+        ApplicationLifetime = Never,
+        YearLong = Never,
+        Session = Sliding,
+        Slide = Sliding
     }
 
     /// <summary>
