@@ -7,7 +7,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Web;
 using System.Text.Encodings.Web;
-using GarmeFen.Core.Resources.Serialization.JsonConverters;
 
 namespace Pelvazo.Web.Core.Mvc
 {

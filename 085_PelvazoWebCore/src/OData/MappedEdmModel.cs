@@ -1,5 +1,4 @@
 using Microsoft.OData.Edm;
-using GarmeFen.Core.Resources.Reports;
 using Pelvazo.Web.Core.OData;
 
 namespace Pelvazo.Web.Core.OData {

@@ -49,7 +49,7 @@ namespace Pelvazo.Web.Core.Resources
             SendSavedEvents(resource, SaveType.Create, resource.Id, resource.ParentId);
         }
 
-        public ResourceOperation SaveOrCreate(Resource resource, ResourceRevision revision = ResourceRevision.NewRevision)
+        public ResourceOperation SaveOrCreate(Resource resource, ResourceRevision revision = ResourceRevision.CreateNew)
         {
             ResourceOperation operation = resourceRepository.SaveOrCreate(resource, revision);
 
@@ -59,7 +59,7 @@ namespace Pelvazo.Web.Core.Resources
             return operation;
         }
 
-        public void SystemSave(Resource resource, ResourceRevision revision = ResourceRevision.NewRevision)
+        public void SystemSave(Resource resource, ResourceRevision revision = ResourceRevision.CreateNew)
         {
             resourceRepository.SystemSave(resource, revision);
             SendSavedEvents(resource, SaveType.Save, resource.Id, resource.ParentId);

@@ -1,6 +1,5 @@
 using GarmeFen.Core.Persistence.SearchFilters;
 using GarmeFen.Core.Resources;
-using GarmeFen.Core.Resources.Contents;
 
 namespace Pelvazo.Web.Core.Models.Summaries;
 

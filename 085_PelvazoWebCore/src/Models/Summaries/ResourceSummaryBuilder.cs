@@ -3,8 +3,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using GarmeFen.Core.Resources;
-using GarmeFen.Metadata;
-using GarmeFen.MetaData.Folders;
 using Pelvazo.Text;
 using Pelvazo.Web.Core.Models.Summaries.SummaryNodes;
 

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using GarmeFen.Metadata;
-using GarmeFen.MetaData.Folders;
 using Pelvazo.Web.Core.Models.Summaries.SummaryNodes;
 
 namespace Pelvazo.Web.Core.Models.Summaries

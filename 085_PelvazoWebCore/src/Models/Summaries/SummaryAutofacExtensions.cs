@@ -1,4 +1,3 @@
-using GarmeFen.Core.Resources.Groups;
 using GarmeFen.Core.Resources;
 using System;
 using Pelvazo.DependencyInjection;
