@@ -20,6 +20,14 @@ namespace Pelvazo.Web.Core.Resources {
 		/// <param name="view">The view.</param>
 		/// <returns><c>true</c> if this instance has form view; otherwise, <c>false</c>.</returns>
 		public static bool HasOwnWebFormView(this IResourceView view) => (view as IWebFormsResourceView)?.InteractiveUserControlPath.IsNotEmpty() == true;
+
+		// The view's icon, icon name and menu level for its resource type as a whole (no particular resource's
+		// properties), as the resource selection items and task lists ask for them.
+		public static ContentPath IconPath(this IResourceView view) => view.IconPath(null);
+
+		public static IconName IconName(this IResourceView view) => view.IconName(null);
+
+		public static MenuLevel MenuLevel(this IResourceView view) => view.MenuLevel(null);
 	}
 
 	public static class ResourceControlTypeExtensions {
@@ -27,6 +35,6 @@ namespace Pelvazo.Web.Core.Resources {
 		/// Design mode counts as view mode here.
 		/// </summary>
 		public static bool IsResourceViewMode(this ResourceControlType controlType) =>
-			controlType == ResourceControlType.ResourceView || controlType == ResourceControlType.Design;
+			controlType == ResourceControlType.Interact || controlType == ResourceControlType.Design;
 	}
 }

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using Pelvazo.Utilities;
+using Pelvazo.Web.Core.Services;
 
 namespace Pelvazo.Web.Core.Scripts
 {
