@@ -27,6 +27,10 @@ namespace Pelvazo.Collections
         [Pure]
         public static IEnumerable<T> Yield<T>(this T item) => item.YieldToEnumerable();
 
+        /// <summary>The items first, then the sequence.</summary>
+        [Pure]
+        public static IEnumerable<T> Prepend<T>(this IEnumerable<T> source, params T[] items) => items.Concat(source);
+
         /// <summary>No items for null, else the item alone.</summary>
         [Pure]
         public static T[] ToEnumerableOrEmpty<T>(this T? item) where T : class =>

@@ -74,7 +74,7 @@ namespace Pelvazo.Query
         /// <remarks>
         /// There are 2 special formats which can be represented by .Net formats:  Yes/No and True/False.
         /// </remarks>
-        public static NumberFormat ToNumberFormat(string mdxFormat)
+        public static NumberFormat ToNumberFormat(this string mdxFormat)
         {
             if (mdxFormat == null)
             {
@@ -114,7 +114,7 @@ namespace Pelvazo.Query
         /// <returns>
         /// A format string.
         /// </returns>
-        public static string ToMdxFormatString(NumberFormat numberFormat)
+        public static string ToMdxFormatString(this NumberFormat numberFormat)
         {
             // A null NumberFormat makes the switch value null, which matches no case and falls to
             // the default, so null yields null rather than "General Number".

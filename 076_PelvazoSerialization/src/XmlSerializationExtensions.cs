@@ -34,6 +34,20 @@ namespace Pelvazo.Serialization
 			return document.Root!;
 		}
 
+		/// <summary>
+		/// Adds value, serialized under elementName, to element (nothing for a null value) and
+		/// returns element.
+		/// </summary>
+		public static XElement AddSerializedNode<T>(this XElement element, T value, XmlSerializerNamespaces? namespaces, string elementName)
+		{
+			if (value != null)
+			{
+				element.Add(value.Serialize(namespaces, elementName));
+			}
+
+			return element;
+		}
+
 		public static T Deserialize<T>(this XElement element)
 		{
 			using var reader = element.CreateReader();

@@ -66,6 +66,13 @@ namespace GarmeFen.Core.Localization
                        ?? (culture.Parent != null ? GetValueForCulture(culture.Parent.Name) : null)
                        ?? DefaultCultureValue;
             }
+            set
+            {
+                // A text without translations changes its default value; a translated one the
+                // current culture's translation.
+                if (_resx == null && CultureStrings.Length <= 1) SetDefaultCultureValue(value);
+                else { _resx = null; ImportTranslation(CurrentCultureName, value ?? string.Empty); }
+            }
         }
 
         /// <summary>

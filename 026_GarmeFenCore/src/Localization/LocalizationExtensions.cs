@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using System.Resources;
 using Pelvazo.Localization;
@@ -44,6 +45,25 @@ public static class LocalizationExtensions
     {
         return value == null || string.IsNullOrEmpty(value.DefaultCultureValue);
     }
+
+    public static bool IsNotEmpty(this LocalizableString value) => !value.IsNullOrEmpty();
+
+    /// <summary>
+    /// Null when the text is empty, else the text itself.
+    /// </summary>
+    public static LocalizableString NullIfEmpty(this LocalizableString value) => value.IsNullOrEmpty() ? null : value;
+
+    /// <summary>
+    /// Null when the text is empty or reads as the given text (e.g. a placeholder caption).
+    /// </summary>
+    public static LocalizableString NullIfEmptyOrEquals(this LocalizableString value, string other) =>
+        value.IsNullOrEmpty() || value.Value == other ? null : value;
+
+    /// <summary>
+    /// True when every culture's text of value is the same text in other.
+    /// </summary>
+    public static bool IsSubsetOf(this LocalizableString value, LocalizableString other) =>
+        value == null || other != null && value.CultureStrings.All(c => other.GetValueForCulture(c.Culture) == c.Value);
 
     private static string LookUp(Enum value, string suffix, CultureInfo culture)
     {

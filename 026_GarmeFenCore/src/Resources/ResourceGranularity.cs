@@ -6,7 +6,10 @@ namespace GarmeFen.Core.Resources
     {
         Default,
         Elementwise,
-        Holistic
+        Holistic,
+        Organization,
+        Top,
+        Resource
     }
 
     [AttributeUsage(AttributeTargets.Class)]

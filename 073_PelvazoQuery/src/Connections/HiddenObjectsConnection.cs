@@ -78,7 +78,12 @@ public class HiddenObjectsConnection : ICubeConnectionInfoWithConfiguration
     /// <summary>
     /// Indicates if the database connection returns hidden objects, regardless of if a user has permission to them.
     /// </summary>
-    public bool DatabaseReturnsHiddenObjects => _includesHiddenObjects;
+    public bool ReturnHiddenObjects => _includesHiddenObjects;
+
+    /// <summary>
+    /// This connection, showing hidden objects.
+    /// </summary>
+    public ICubeConnectionInfo WithHiddenObjects() => _includesHiddenObjects ? this : new HiddenObjectsConnection(_innerConnection, true);
 			
     /// <summary>
     /// The name of the cube (or model in DAX terms) within the database to query.

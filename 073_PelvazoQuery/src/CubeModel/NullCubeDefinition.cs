@@ -28,7 +28,7 @@ public class NullCubeDefinition: ICubeDefinition
     /// <summary>
     /// Falls back to the multidimensional engine when no connection is given.
     /// </summary>
-    public StorageEngine                    StorageEngine               => connectionInfo?.StorageEngine ?? StorageEngine.Multidimensional;
+    public StorageEngine                    StorageEngine               => connectionInfo?.StorageEngine ?? StorageEngine.Ssas;
     public IEnumerable<string>              AllHierarchies              => Array.Empty<string>();
     public IPelvazoDimension?                   GetDimension(string uniqueName)
     {

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using GarmeFen.Core.Annotations;
-using GarmeFen.Core.Annotations.Configuration.ContextFilters;
-using GarmeFen.Core.Annotations.Diagnostics;
 using GarmeFen.Core.Resources.DataSources;
 using Pelvazo.Query.QueryParts;
 

@@ -1,7 +1,4 @@
 using System.Collections.Generic;
-using GarmeFen.Core.Annotations;
-using GarmeFen.Core.Annotations.Configuration.ContextFilters;
-using GarmeFen.Core.Annotations.Diagnostics;
 using GarmeFen.Core.Resources.DataSources;
 
 namespace Pelvazo.Query.Filters;

@@ -3,6 +3,7 @@ using System.Linq;
 using GarmeFen.Core.Localization;
 using GarmeFen.Core.Localization.ResourceLocalization;
 using GarmeFen.Core.Resources;
+using Pelvazo.Query.QueryParts.ExpressionTemplates;
 using Pelvazo.Collections;
 
 namespace Pelvazo.Query.QueryParts

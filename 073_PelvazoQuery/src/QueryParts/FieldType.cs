@@ -34,6 +34,18 @@ namespace Pelvazo.Query.QueryParts
         CalculationSetList,
         Color,
         MdxExpression,
-        DrillthroughOverrideSetList
+        DrillthroughOverrideSetList,
+        // Field kinds the templates' code reads that this list lacked; added after the others so
+        // the earlier values keep their numbers.
+        QueryMeasureSelector,
+        SingleDirectionalGeneratedSet,
+        GeneratedSet,
+        SingleDirectionalGeneratedUserInput,
+        CalculatedMember,
+        MultipleMeasureGroups,
+        SingleMeasureGroup,
+        HrtCollection,
+        GeneratedMemberPicker,
+        TimePeriod
     }
 }

@@ -14,7 +14,7 @@ namespace Pelvazo.Query.QueryParts
 	[Serializable]
 	[DebuggerDisplay("Member: {UniqueName,nq}")]
 	[PreviousTypeName("Pelvazo.Olap.Query.Member, GarmeFen.Resources")]
-	public class Member : SetComponentBase, ITemplateAugmentable, IMember
+	public class Member : SetComponentBase, ITemplateAugmentable, IMember, IHasAUniqueName, ISchemaPart
 	{
 		public string UniqueName { get; set; }
 

@@ -1,3 +1,5 @@
+using Serilog;
+
 namespace Pelvazo.Query.QueryParts;
 
 /// <summary>

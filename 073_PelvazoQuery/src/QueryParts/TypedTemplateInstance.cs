@@ -443,7 +443,7 @@ namespace Pelvazo.Query.QueryParts
 			// hold.
 			if (this.TemplateResource?.DimensionField == "[Measures]")
 			{
-				return new[] { new HierarchyDynamism("[Measures]") };
+				return new[] { new HierarchyDynamism("[Measures]", false) };
 			}
 
 			// The primary dimension field takes precedence; the secondary is used only when the
