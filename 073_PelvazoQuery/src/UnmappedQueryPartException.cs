@@ -9,6 +9,13 @@ namespace Pelvazo.Query
 
         public String QueryPartDiagnosisMessage { get; }
 
+        public UnmappedQueryPartException(Guid queryPartId, String caption)
+            : base("Unmapped query part " + queryPartId, FormatMessage(caption), FormatMessage(caption))
+        {
+            QueryPartId = queryPartId;
+            QueryPartDiagnosisMessage = FormatMessage(caption);
+        }
+
         /// <summary>
         /// Inserts the caption into the localized unmapped-query-part text.
         /// </summary>

@@ -1,4 +1,3 @@
-using JetBrains.Annotations;
 using System;
 using System.IO;
 using System.Linq;

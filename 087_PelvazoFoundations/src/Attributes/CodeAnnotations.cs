@@ -40,8 +40,8 @@ namespace Pelvazo.Attributes
         public bool RequireAwait { get; set; }
     }
 
-    /// <summary>The method has no side effects.</summary>
-    [AttributeUsage(AttributeTargets.Method)]
+    /// <summary>The method (or property getter) has no side effects.</summary>
+    [AttributeUsage(AttributeTargets.Method | AttributeTargets.Property)]
     public sealed class PureAttribute : Attribute
     {
     }

@@ -151,6 +151,10 @@ namespace Pelvazo.Text
         public static bool IsAllWhiteSpace(this string value) => string.IsNullOrWhiteSpace(value);
 
         /// <summary>Ordinal test of the start of the text; false for a null text.</summary>
+        /// <summary>string.Contains with a comparison (the framework's own overload is newer than .NET Framework).</summary>
+        public static bool Contains(this string value, string part, StringComparison comparison)
+            => value.IndexOf(part, comparison) >= 0;
+
         public static bool StartsWithOrdinal(this string value, string prefix)
             => value != null && value.StartsWith(prefix, StringComparison.Ordinal);
 
