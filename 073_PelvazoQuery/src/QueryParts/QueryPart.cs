@@ -914,7 +914,7 @@ namespace Pelvazo.Query.QueryParts
         /// The stop predicate ends the walk at the first part whose Guid matches. The returned list
         /// is assumed to start with that part.
         /// </summary>
-        public static IQueryPart FindQueryPart(IEnumerable<IQueryPart> queryParts, Guid id)
+        public static IQueryPart FindQueryPart(this IEnumerable<IQueryPart> queryParts, Guid id)
         {
             var found = false;
             var ret = queryParts.RecurseOnQueryParts(
