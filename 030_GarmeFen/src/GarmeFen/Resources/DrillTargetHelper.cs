@@ -11,7 +11,6 @@ using Pelvazo.Query;
 using Pelvazo.Query.Connections;
 using Pelvazo.Query.Filters;
 using Pelvazo.Query.QueryParts;
-using Pelvazo.Query.Visiting;
 
 namespace GarmeFen.Resources
 {

@@ -8,7 +8,6 @@ using GarmeFen.Core.Localization;
 using Pelvazo.Cryptography;
 using Pelvazo.Query;
 using Pelvazo.Query.CubeModel;
-using Pelvazo.Query.CubeModel.Extensions;
 using Pelvazo.Collections;
 using Pelvazo.Primitives;
 using Pelvazo.Text;

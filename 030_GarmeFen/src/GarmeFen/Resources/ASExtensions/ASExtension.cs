@@ -21,7 +21,6 @@ using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Core;
 using Pelvazo.Exceptions;
 using GarmeFen.Core.Resources;
-using GarmeFen.Resources.Olap.Tools;
 using Annotation = Microsoft.AnalysisServices.Annotation;
 using System;
 using System.Xml.Linq;

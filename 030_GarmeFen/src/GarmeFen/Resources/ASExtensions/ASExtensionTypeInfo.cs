@@ -1,10 +1,8 @@
 using System;
 using System.Xml.Linq;
 using System.Xml.Serialization;
-using Vixen;
 using GarmeFen.Core;
 using GarmeFen.Core.Resources;
-using GarmeFen.Core.Resources.Upgrading;
 using GarmeFen.Resources.DataSources;
 using GarmeFen.Resources.ReportingServicesReports;
 using Pelvazo.Serialization;

@@ -7,7 +7,6 @@ using Autofac.AttributeExtensions;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.Attributes;
 using GarmeFen.Core.Resources.Blobs;
-using GarmeFen.Core.Resources.Scheduling;
 using GarmeFen.Core.Security;
 using GarmeFen.Resources.Printing;
 

@@ -1,5 +1,4 @@
 using GarmeFen.Core.Resources.Blobs;
-using GarmeFen.Core.Resources.Scheduling;
 
 namespace GarmeFen.Resources.Blobs
 {

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.Blobs;
-using GarmeFen.Core.Resources.Scheduling;
 
 namespace GarmeFen.Resources.Blobs
 {

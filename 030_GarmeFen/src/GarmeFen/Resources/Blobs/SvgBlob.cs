@@ -6,7 +6,6 @@ using System.Xml.Linq;
 using Autofac.AttributeExtensions;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.Blobs;
-using GarmeFen.Core.Resources.Scheduling;
 using Pelvazo.Text;
 
 namespace GarmeFen.Resources.Blobs

@@ -8,12 +8,10 @@ using Autofac.AttributeExtensions;
 using Serilog;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.Blobs;
-using GarmeFen.Core.Resources.Scheduling;
 using Pelvazo.Collections;
 using Pelvazo.Colors;
 using Pelvazo.Text;
 using Pelvazo.Threading;
-using Pelvazo.Xaml;
 
 namespace GarmeFen.Resources.Blobs
 {

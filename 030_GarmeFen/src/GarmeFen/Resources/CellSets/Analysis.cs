@@ -9,7 +9,6 @@ using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Resources.Diagnosis;
 using GarmeFen.Resources.SchemaRemapping;
 using GarmeFen.Resources.Themes;
-using GarmeFen.Resources.Wizards;
 using Pelvazo.Collections;
 using Pelvazo.Olap.Query;
 using Pelvazo.Query;

@@ -1,4 +1,3 @@
-using GarmeFen.Core.DocumentModel.Info;
 
 namespace GarmeFen.Resources.CellSets;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Pelvazo.AdomdClientWrappers;
 using Pelvazo.Collections;
 
 namespace GarmeFen.Resources.CellSets;

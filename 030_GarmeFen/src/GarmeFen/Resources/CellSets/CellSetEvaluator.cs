@@ -14,20 +14,16 @@ namespace GarmeFen.Resources.CellSets
 	using GarmeFen.Resources.Query.QueryBuilders;
 	using Pelvazo.CubeModel;
 	using Pelvazo.Collections;
-	using Pelvazo.Diagnostics;
 	using Pelvazo.Helpers;
 	using Pelvazo.Localization;
 	using Pelvazo.Logging;
 	using Pelvazo.Olap.Adomd;
-	using Pelvazo.Olap.Action;
 	using Pelvazo.Olap.Query;
 
 	using Pelvazo.Query;
 	using Pelvazo.Query.CubeModel;
 	using Pelvazo.Query.Filters;
 	using Pelvazo.Query.Connections;
-	using Pelvazo.Query.Functions;
-	using Pelvazo.Query.MetaData;
 	using Pelvazo.Query.QueryParts;
 	using SystemResources = Pelvazo.Query.SystemResources;
 	using Tuple = Pelvazo.Query.QueryParts.Tuple;

@@ -4,7 +4,6 @@ namespace GarmeFen.Resources.CellSets
     using System.Collections.Generic;
     using System.Linq;
 
-    using Query.CubeModel;
 
     using Pelvazo.Collections;
     using Pelvazo.Collections.Trees;

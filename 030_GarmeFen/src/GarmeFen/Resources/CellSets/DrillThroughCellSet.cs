@@ -7,8 +7,6 @@ using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Core.Security;
 using GarmeFen.Core.Settings;
-using GarmeFen.Resources.CellSets.QueryCreationConverters;
-using GarmeFen.Resources.Internal;
 using GarmeFen.Resources.Query;
 using GarmeFen.Resources.Themes;
 using Pelvazo.Collections;
@@ -16,7 +14,6 @@ using Pelvazo.Olap.Query;
 using Pelvazo.Query;
 using Pelvazo.Query.CubeModel;
 using Pelvazo.Query.Filters;
-using Pelvazo.Query.MdxQueryGeneration.Compiler;
 using Pelvazo.Query.QueryParts;
 
 namespace GarmeFen.Resources.CellSets

@@ -1,7 +1,5 @@
 using System.Linq;
 using GarmeFen.Resources.Query;
-using GarmeFen.Resources.Query.Diagnostics;
-using GarmeFen.Resources.Query.Diagnostics.Evaluators;
 using Pelvazo.Collections;
 using Pelvazo.CubeModel;
 using Pelvazo.Olap.Query;

@@ -1,12 +1,8 @@
 using Autofac.AttributeExtensions;
-using GarmeFen.Core.Dimensions;
-using GarmeFen.Core.Extensions;
 using GarmeFen.Core.Localization;
 using GarmeFen.Core.Resources;
-using GarmeFen.Core.Resources.ResourceLocations;
 using GarmeFen.Core.Security;
 using GarmeFen.Core.Settings;
-using GarmeFen.Core.Utilities;
 using Pelvazo.Query.CubeModel;
 
 namespace GarmeFen.Resources.CellSets

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Pelvazo.Collections;
 using Pelvazo.CubeModel;
-using Pelvazo.Data;
 using Pelvazo.Exceptions;
 using Pelvazo.Localization;
 using Pelvazo.Olap;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GarmeFen.Core.Query.QueryCancelling;
 using GarmeFen.Core.Resources.DataSources;
 using Pelvazo.Collections.Trees;
 using Pelvazo.CubeModel;

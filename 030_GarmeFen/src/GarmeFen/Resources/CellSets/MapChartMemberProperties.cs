@@ -1,5 +1,4 @@
 using Pelvazo.Attributes;
-using GarmeFen.Core.Resources.Charts;
 using GarmeFen.Resources.Charts;
 using GarmeFen.Resources.Shapes;
 using Pelvazo.Collections;

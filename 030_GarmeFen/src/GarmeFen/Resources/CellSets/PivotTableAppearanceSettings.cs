@@ -4,7 +4,6 @@ using GarmeFen.Core.Settings;
 using Pelvazo.Collections;
 using Pelvazo.Query;
 using Pelvazo.Query.CubeModel;
-using Pelvazo.Serialization.Xml;
 using Pelvazo.Text;
 
 namespace GarmeFen.Resources.CellSets

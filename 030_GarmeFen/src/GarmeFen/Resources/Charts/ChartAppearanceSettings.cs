@@ -6,11 +6,8 @@ using Pelvazo.Attributes;
 using GarmeFen.Core.Cultures;
 using GarmeFen.Core.Localization;
 using GarmeFen.Resources.CellSets;
-using GarmeFen.Resources.Mdx;
-using GarmeFen.Resources.Patches.Formats;
 using Pelvazo.Olap;
 using Pelvazo.Reflection;
-using Pelvazo.Serialization.Serializers.Grammars;
 using Pelvazo.Text;
 
 namespace GarmeFen.Resources.Charts

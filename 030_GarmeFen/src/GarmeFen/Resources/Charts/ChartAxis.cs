@@ -1,7 +1,6 @@
 using System;
 using GarmeFen.Core.Localization;
 using Pelvazo.Olap;
-using Pelvazo.Olap.Axes;
 using Pelvazo.Attributes;
 using GarmeFen.Core.Cultures;
 using Pelvazo.Mdx;

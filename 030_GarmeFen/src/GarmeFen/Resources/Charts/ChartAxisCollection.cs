@@ -1,7 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
 using Pelvazo.Mdx;
-using Pelvazo.Mdx.CubeObjects;
 
 namespace GarmeFen.Resources.Charts
 {

@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 using Newtonsoft.Json;
 using Pelvazo.Attributes;
-using GarmeFen.Resources.Olap.Aggregation.Filters;
 using Pelvazo.Collections;
 using Pelvazo.Primitives;
 using Pelvazo.Serialization;

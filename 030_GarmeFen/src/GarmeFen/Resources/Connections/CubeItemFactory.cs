@@ -4,7 +4,6 @@ using GarmeFen.Resources.CubeConfiguration;
 using GarmeFen.Resources.DataSources;
 using Pelvazo.Query;
 using Pelvazo.Query.Connections;
-using Pelvazo.Query.MemberBrowser;
 
 namespace GarmeFen.Resources.Connections
 {

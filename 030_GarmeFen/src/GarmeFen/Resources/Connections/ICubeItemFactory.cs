@@ -1,7 +1,6 @@
 using Autofac.AttributeExtensions;
 using GarmeFen.Core.Resources.DataSources;
 using Pelvazo.Logging;
-using Pelvazo.Mdx.Parser.Antlr;
 using Pelvazo.Query;
 using Pelvazo.Query.Connections;
 using Pelvazo.Query.CubeModel;

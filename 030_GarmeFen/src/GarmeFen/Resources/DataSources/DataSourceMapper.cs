@@ -4,8 +4,6 @@ using System.Linq;
 using GarmeFen.Core.Caching;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.DataSources;
-using GarmeFen.Resources.Olap.Mapping;
-using GarmeFen.Resources.Olap.Query;
 using Pelvazo.Collections;
 using Pelvazo.Collections.Threading;
 using Pelvazo.Query;

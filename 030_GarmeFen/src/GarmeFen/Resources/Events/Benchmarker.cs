@@ -13,7 +13,6 @@ namespace GarmeFen.Resources.Events
    using Pelvazo.Cryptography;
    using Pelvazo.JsonSerialization;
    using Pelvazo.Logging;
-   using Pelvazo.Logging.AttributeExtensions;
    using Pelvazo.Threading;
    using Serilog;
 

@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Core.Resources.Events;
-using GarmeFen.Core.Resources.Query.ConceptQuery.ConceptProviders;
 using GarmeFen.Core.Security;
 using GarmeFen.Resources.Query.Filters;
 using Pelvazo.Collections;

@@ -1,7 +1,6 @@
 using System.Linq;
 using Autofac.AttributeExtensions;
 using Serilog;
-using GarmeFen.Core.Analysis;
 using GarmeFen.Core.Http;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.Events;

@@ -8,7 +8,6 @@ using GarmeFen.Core.Resources.Events;
 using GarmeFen.Core.Security;
 using GarmeFen.Core.Settings.New;
 using GarmeFen.Core.Http;
-using GarmeFen.Core.Users;
 using Pelvazo.Collections;
 using Pelvazo.Utilities;
 

@@ -1,17 +1,12 @@
 using System;
 using Autofac;
 using GarmeFen.Core;
-using GarmeFen.Core.Json;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.Events;
-using GarmeFen.Resources.MyReports.Filtering;
 using Pelvazo.Utilities;
 using GarmeFen.Core.Logging;
 using Pelvazo.Collections;
-using GarmeFen.Core.Json.New;
 using GarmeFen.Core.Security;
-using GarmeFen.Core.Models.Catalog;
-using GarmeFen.Core.Shapes;
 using ResourceReference = GarmeFen.Core.Resources.ResourceReference;
 
 namespace GarmeFen.Resources.Events

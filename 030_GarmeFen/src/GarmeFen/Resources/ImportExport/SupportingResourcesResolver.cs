@@ -3,8 +3,6 @@ namespace GarmeFen.Resources.ImportExport
    using System;
    using System.Collections.Generic;
    using System.Linq;
-   using Collections;
-   using Collections.Threading;
    using GarmeFen.Core.Caching;
    using GarmeFen.Core.Resources;
    using GarmeFen.Core.Security;

@@ -9,7 +9,6 @@ using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Resources.Olap;
 using GarmeFen.Resources.Olap.Mdx;
-using GarmeFen.Resources.Query.DomGenerators.Filters;
 using GarmeFen.Resources.Query.DomGenerators.KPI;
 using GarmeFen.Resources.Query.QueryBuilders;
 using Pelvazo.Collections;

@@ -10,7 +10,6 @@ using GarmeFen.Core.Localization;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.Attributes;
 using GarmeFen.Core.Resources.DataSources;
-using GarmeFen.Core.Resources.Forms;
 using GarmeFen.Core.Security;
 using GarmeFen.Core.Uniques;
 using GarmeFen.Resources.Events;

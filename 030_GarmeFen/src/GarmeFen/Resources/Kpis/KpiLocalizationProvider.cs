@@ -2,7 +2,6 @@ using GarmeFen.Core.Localization.ResourceLocalization;
 using GarmeFen.Core.Localization;
 using Pelvazo.Query;
 using GarmeFen.Resources.RichTextObjects;
-using GarmeFen.Resources.Query.LocalizableStrings;
 using GarmeFen.Core.Resources;
 
 namespace GarmeFen.Resources.Kpis;

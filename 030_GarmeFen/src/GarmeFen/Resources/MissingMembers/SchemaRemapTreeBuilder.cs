@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GarmeFen.Resources.Graphs;
 using GarmeFen.Resources.MissingMembers.Replacers;
 using GarmeFen.Resources.Slicers;
 using Pelvazo.Exceptions;
 using Pelvazo.Collections;
 using GarmeFen.Resources.CellSets;
-using GarmeFen.Resources.ConnectionProfiles;
 using Pelvazo.Query;
 using Pelvazo.Query.CubeModel;
 using Pelvazo.Query.SchemaRemapping;

@@ -4,7 +4,6 @@ using Serilog;
 using GarmeFen.Core.Resources.DataSources;
 using Pelvazo.Caching;
 using Pelvazo.Collections;
-using Pelvazo.Miscellaneous;
 using Pelvazo.Query;
 using Pelvazo.Text;
 using CacheDependencies = Pelvazo.Caching.CacheDependencies;

@@ -5,7 +5,6 @@ using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Core.Settings.New;
 using GarmeFen.Resources.DataSources;
 using Pelvazo.Caching;
-using Pelvazo.Caching.CacheProviders;
 using Pelvazo.Olap.Amo;
 using Pelvazo.Patterns;
 using Pelvazo.Text;

@@ -4,18 +4,11 @@ using System.Threading.Tasks;
 using GarmeFen.Core;
 using GarmeFen.Core.BackgroundTasks.Queue;
 using GarmeFen.Core.Cultures;
-using GarmeFen.Core.Documents.ResourceFactory;
 using GarmeFen.Core.Localization;
-using GarmeFen.Core.Mail;
-using GarmeFen.Core.MailNotificationTypes;
 using GarmeFen.Core.Publications;
 using GarmeFen.Core.Resources;
-using GarmeFen.Query;
 using GarmeFen.Resources.RichTextObjects;
-using GarmeFen.Resources.RichTextObjects.Legacy;
 using Pelvazo.Query.CubeModel;
-using Pelvazo.Query.MemberTrees;
-using Pelvazo.Query.Slicings.Filters;
 
 namespace GarmeFen.Resources.PublicationRules
 {

@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using GarmeFen.Core;
 using GarmeFen.Core.BackgroundTasks.Queue;
 using GarmeFen.Core.Localization;
-using GarmeFen.Core.Queries.Results;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.Blobs;
 using GarmeFen.Core.Security;

@@ -18,7 +18,6 @@ namespace GarmeFen.Resources.PublicationRules
     using GarmeFen.Core.Security;
     using GarmeFen.Core.Settings;
     using GarmeFen.Core.Uniques;
-    using GarmeFen.Resources.Charts.Charting;
     using GarmeFen.Resources.DataSources;
     using GarmeFen.Resources.Events;
     using GarmeFen.Resources.Query;
@@ -26,7 +25,6 @@ namespace GarmeFen.Resources.PublicationRules
     using GarmeFen.Resources.RichTextObjects;
     using Pelvazo.Collections;
     using Pelvazo.CubeModel;
-    using Pelvazo.Mailing;
     using Pelvazo.Olap.Adomd;
     using Pelvazo.Olap.Query;
     using Pelvazo.Query;

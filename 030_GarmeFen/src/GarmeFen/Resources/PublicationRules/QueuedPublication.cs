@@ -21,7 +21,6 @@ using Pelvazo.Collections;
 using Pelvazo.Exceptions;
 using Pelvazo.Serialization;
 using Pelvazo.Query.Filters;
-using Pelvazo.Query.Filters.Serialization;
 using Pelvazo.Attributes;
 using Pelvazo.Query;
 using Pelvazo.Text;

@@ -2,7 +2,6 @@ using Pelvazo.Attributes;
 using GarmeFen.Core.BackgroundTasks.Queue;
 using GarmeFen.Core.Resources;
 using GarmeFen.Resources.RichTextObjects;
-using Pelvazo.Primitives.Logging;
 using Pelvazo.Text;
 using System;
 using System.Linq;

@@ -1,8 +1,6 @@
 namespace GarmeFen.Resources.Query;
 
 using Autofac.AttributeExtensions;
-using Exceptions;
-using Olap.QueryTracking;
 using Pelvazo.Query.QueryParts;
 using Serilog;
 using GarmeFen.Core.Resources.DataSources;

@@ -1,14 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
-using GarmeFen.Core.Resources.CalculationContexts;
 using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Resources.Query.QueryDiagnosis;
 using Pelvazo.Query.Connections;
-using Pelvazo.Query.Maps;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Query;
 using Pelvazo.Query.Diagnosis;
-using Pelvazo.Query.QueryParts.FilterExporting;
 using Pelvazo.Query.CubeModel;
 
 namespace GarmeFen.Resources.Query {

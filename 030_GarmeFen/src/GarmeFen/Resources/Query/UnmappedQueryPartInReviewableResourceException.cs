@@ -1,7 +1,5 @@
 namespace GarmeFen.Resources.Query;
 
-using Reporting.Serialization;
-using Serialization.Invoicing;
 using GarmeFen.Core;
 using Pelvazo.Exceptions;
 using Pelvazo.Query;

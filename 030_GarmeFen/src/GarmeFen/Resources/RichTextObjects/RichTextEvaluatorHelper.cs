@@ -1,4 +1,3 @@
-using Pelvazo.Extensions;
 using System;
 using GarmeFen.Core.Localization;
 using GarmeFen.Core.Resources;

@@ -1,4 +1,3 @@
-using Pelvazo.Extensions;
 using HtmlAgilityPack;
 using System.Linq;
 using System;

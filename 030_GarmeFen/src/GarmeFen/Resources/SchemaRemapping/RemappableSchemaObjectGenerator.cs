@@ -8,9 +8,7 @@ using GarmeFen.Resources.Charts;
 using GarmeFen.Resources.CubeModel;
 using GarmeFen.Resources.MissingMembers.Replacers;
 using GarmeFen.Resources.MissingMembers.RemappableSchemaObjects;
-using GarmeFen.Resources.MissingMembers.Replacers.MemberProperties;
 using GarmeFen.Resources.Slicers;
-using Pelvazo.Cde;
 using Pelvazo.Collections;
 using Pelvazo.Collections.Trees;
 using Pelvazo.CubeModel;
@@ -20,8 +18,6 @@ using Pelvazo.Query.CubeModel;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Query.SchemaRemapping;
 using Pelvazo.XpressionGrid;
-using Pelvazo.XpressionGrid.QueryGen.DisconnectedCellSets.MemberProperties;
-using Pelvazo.XpressionGrid.StyleRules.Conditions;
 
 namespace GarmeFen.Resources.SchemaRemapping
 {

@@ -11,7 +11,6 @@ using GarmeFen.Resources.Query;
 using GarmeFen.Resources.ReportingServicesReports;
 using GarmeFen.Resources.Themes;
 using Pelvazo.Collections.Trees;
-using GarmeFen.Collections.Extensions;
 using Pelvazo.Mdx;
 using Pelvazo.Olap;
 using Pelvazo.Olap.Kpis;

@@ -4,7 +4,6 @@ using GarmeFen.Resources.Kpis;
 using GarmeFen.Resources.ReportingServicesReports;
 using System.Diagnostics.Contracts;
 using Pelvazo.Collections.Trees;
-using GarmeFen.Collections.Extensions;
 using Pelvazo.Query;
 using Pelvazo.Query.Connections;
 

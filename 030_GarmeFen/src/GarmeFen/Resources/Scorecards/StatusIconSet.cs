@@ -4,20 +4,16 @@ using System.Diagnostics.CodeAnalysis;
 using System.Diagnostics.Contracts;
 using System.Drawing.Drawing2D;
 using System.Linq;
-using Vixen;
 using Pelvazo.Attributes;
 using GarmeFen.Resources.Blobs;
 using GarmeFen.Core;
 using GarmeFen.Core.Persistence;
 using GarmeFen.Core.Resources;
-using Pelvazo.Attributes.Json;
 using GarmeFen.Core.Localization;
-using GarmeFen.Core.Resources.Upgrading;
 using GarmeFen.Resources.Themes;
 using Pelvazo.JsonSerialization;
 using Pelvazo.Serialization;
 using System.Collections.Generic;
-using GarmeFen.Core.Serialization;
 
 namespace GarmeFen.Resources.Scorecards
 {

@@ -6,7 +6,6 @@ using Pelvazo.Olap.Query;
 using Pelvazo.Query.QueryParts;
 using GarmeFen.Resources.Query;
 using GarmeFen.Resources.SchemaRemapping;
-using GarmeFen.Resources.Users;
 using Pelvazo.Collections;
 using Pelvazo.CubeModel;
 using Pelvazo.Query.CubeModel;

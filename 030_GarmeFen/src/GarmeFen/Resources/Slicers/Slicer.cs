@@ -14,7 +14,6 @@ using GarmeFen.Resources.DataSources;
 using GarmeFen.Resources.Query;
 using GarmeFen.Resources.Query.Filters;
 using GarmeFen.Resources.Slicers;
-using GarmeFen.Resources.Visualizations.Visualization;
 using Pelvazo.Collections;
 using Pelvazo.CubeModel;
 using Pelvazo.Olap.Query;

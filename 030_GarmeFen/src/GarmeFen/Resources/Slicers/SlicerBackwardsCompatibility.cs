@@ -12,7 +12,6 @@ using Pelvazo.Query.CubeModel;
 using Pelvazo.Query.Filters;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Serialization;
-using Pelvazo.Serialization.TypeResolution;
 
 namespace GarmeFen.Resources.Slicers
 {

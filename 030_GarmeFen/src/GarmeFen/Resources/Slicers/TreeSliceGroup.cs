@@ -9,7 +9,6 @@ using Pelvazo.Query.QueryParts;
 using Pelvazo.Query.SchemaRemapping;
 using GarmeFen.Resources.Query;
 using GarmeFen.Resources.SchemaRemapping;
-using GarmeFen.Resources.Slicers.Structure;
 using Pelvazo.Olap.Query;
 using Pelvazo.XpressionGrid;
 

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using GarmeFen.Core.Uniques;
-using GarmeFen.QueryEngine.TransformationRequirements;
 using Pelvazo.Mdx.MdxClass;
-using Pelvazo.Mdx.MdxClass.Abstracts;
-using GarmeFen.XpressionGrid;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Serialization;
 using System.Xml.Serialization;

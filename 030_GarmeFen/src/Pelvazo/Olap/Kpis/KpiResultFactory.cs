@@ -7,7 +7,6 @@ using System.Xml.XPath;
 using GarmeFen.Core;
 using Pelvazo.Collections;
 using Pelvazo.Exceptions;
-using Pelvazo.Mdx.Ast;
 using Pelvazo.Olap.Adomd;
 using Pelvazo.Query;
 using Pelvazo.Security;

@@ -5,10 +5,7 @@ using System.Linq;
 
 using JetBrains.Annotations;
 
-using GarmeFen.Core.Resources.Authorizations;
 using GarmeFen.Resources.Query.DomGenerators;
-using GarmeFen.Resources.Query.QueryParts;
-using Pelvazo.Extensions;
 using Pelvazo.Mdx.MdxClass;
 using Pelvazo.Query;
 using Pelvazo.Query.QueryParts;

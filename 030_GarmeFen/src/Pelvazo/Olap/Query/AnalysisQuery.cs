@@ -9,7 +9,6 @@ using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Resources.CubeModel;
 using GarmeFen.Resources.Olap.Mdx;
 using GarmeFen.Resources.Query.QueryBuilders;
-using GarmeFen.Resources.Resources;
 using Pelvazo.Collections;
 using Pelvazo.Exceptions;
 using Pelvazo.JsonSerialization;

@@ -5,7 +5,6 @@ using Pelvazo.Collections;
 using Pelvazo.Query;
 using Pelvazo.Query.CubeModel;
 using Pelvazo.Query.QueryParts;
-using Pelvazo.Scoping;
 
 namespace Pelvazo.Olap.Query
 {

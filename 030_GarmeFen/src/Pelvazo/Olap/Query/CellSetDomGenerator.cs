@@ -14,15 +14,12 @@ using Pelvazo.CubeModel;
 using Pelvazo.Exceptions;
 using Pelvazo.Mdx;
 using Pelvazo.Mdx.MdxClass;
-using Pelvazo.Mdx.MetadataServices;
 using Pelvazo.Query;
 using Pelvazo.Query.CubeModel;
 using Pelvazo.Query.Filters;
 using Pelvazo.Query.QueryParts;
-using Pelvazo.Query.QueryResources.CommandModule;
 using Pelvazo.Text;
 using Pelvazo.Utilities;
-using Pelvazo.Validation;
 using Member = Pelvazo.Mdx.MdxClass.Member;
 using Tuple = Pelvazo.Mdx.MdxClass.Tuple;
 

@@ -3,14 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.DataSources;
-using GarmeFen.Resources.Query.Diagnosis.Analyzers;
 using GarmeFen.Resources.Query.Filters;
 using GarmeFen.Resources.Query.QueryDiagnosis;
 using Pelvazo.Collections;
 using Pelvazo.Query;
 using Pelvazo.Query.Connections;
 using Pelvazo.Query.Diagnosis;
-using Pelvazo.Query.Diagnosis.Analyzers;
 using Pelvazo.Query.Filters;
 using Pelvazo.Query.QueryParts;
 

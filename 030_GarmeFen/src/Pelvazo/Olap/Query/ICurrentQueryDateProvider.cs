@@ -3,17 +3,13 @@ using NodaTime;
 using GarmeFen.Core.Persistence;
 using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Core.Uniques;
-using GarmeFen.QueryEngine;
-using GarmeFen.QueryEngine.Errors;
 using Pelvazo.Mdx;
 using Pelvazo.Mdx.MdxClass;
 using Pelvazo.Olap.Amo;
 using Pelvazo.Query;
 using Pelvazo.Query.CubeModel;
-using Pelvazo.Query.Execution;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Text;
-using Pelvazo.Xml;
 using static GarmeFen.Core.PelvazoWarehouse;
 
 namespace Pelvazo.Olap.Query

@@ -4,7 +4,6 @@ using Serilog;
 using GarmeFen.Core;
 using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Core.Uniques;
-using GarmeFen.QueryEngine;
 using Pelvazo.Collections;
 using Pelvazo.Mdx;
 using Pelvazo.Mdx.MdxClass;
@@ -12,14 +11,9 @@ using Pelvazo.Olap.Amo;
 using Pelvazo.Olap.Query.ResourceExtraction;
 using Pelvazo.Query;
 using Pelvazo.Query.CubeModel;
-using Pelvazo.Query.Execution;
-using Pelvazo.Query.ExtendedQueryProvider;
-using Pelvazo.Query.Helpers;
 using Pelvazo.Query.QueryParts;
-using Pelvazo.Query.QueryParts.Expressions;
 using Pelvazo.XpressionGrid;
 using Node = System.Collections.Generic.KeyValuePair<Pelvazo.Query.CubeModel.ICubeDefinition, Pelvazo.Serialization.SerializableUnknownType<Pelvazo.Query.QueryParts.IQueryPart>>;
-using Pelvazo.Query.Tabular;
 using static GarmeFen.Core.PelvazoWarehouse;
 
 namespace Pelvazo.Olap.Query 

@@ -4,8 +4,6 @@ using GarmeFen.Core;
 using GarmeFen.Core.Persistence;
 using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Core.Uniques;
-using GarmeFen.QueryEngine;
-using GarmeFen.QueryEngine.Errors;
 using Pelvazo.Mdx;
 using Pelvazo.Olap.Amo;
 using Pelvazo.Olap.Query.ResourceExtraction;

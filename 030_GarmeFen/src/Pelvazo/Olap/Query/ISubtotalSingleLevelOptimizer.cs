@@ -1,8 +1,6 @@
-using GarmeFen.XpressionGrid;
 using Pelvazo.Mdx.MdxClass;
 using Pelvazo.Olap.Amo;
 using Pelvazo.Query;
-using Pelvazo.Query.ExtendedQueryProvider;
 using Pelvazo.Query.QueryParts;
 
 namespace Pelvazo.Olap.Query

@@ -4,7 +4,6 @@ using Pelvazo.Query.QueryParts;
 using Pelvazo.Mdx.MdxClass;
 using Pelvazo.Mdx;
 using GarmeFen.Core.Resources.DataSources;
-using GarmeFen.QueryEngine.AttributeChains;
 
 namespace Pelvazo.Olap.Query
 {

@@ -1,13 +1,7 @@
 using Pelvazo.Olap.Adomd;
 using Pelvazo.Query;
 using Pelvazo.Query.CubeModel;
-using Pelvazo.Query.Expressions;
-using Pelvazo.Query.MdxGenerators;
-using Pelvazo.Query.Parameters;
 using Pelvazo.Query.QueryParts;
-using Pelvazo.Reporting;
-using Pelvazo.Scoping;
-using Pelvazo.Security.Attributes;
 
 namespace Pelvazo.Olap.Query
 {

@@ -2,7 +2,6 @@ using System.Linq;
 using Pelvazo.Collections;
 using Pelvazo.Query;
 using Pelvazo.Query.CubeModel;
-using Pelvazo.Query.Parameters;
 using Pelvazo.Query.QueryParts;
 
 namespace Pelvazo.Olap.Query

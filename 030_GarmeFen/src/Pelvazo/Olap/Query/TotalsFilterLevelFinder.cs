@@ -4,7 +4,6 @@ using Pelvazo.Logging;
 using Pelvazo.Primitives;
 using Pelvazo.Query;
 using Pelvazo.Query.CubeModel;
-using Pelvazo.Query.DataTransformations;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Serialization;
 using Pelvazo.Utilities;

@@ -11,9 +11,7 @@ using Pelvazo.CubeModel;
 using Pelvazo.Query;
 using Pelvazo.Query.Connections;
 using Pelvazo.Query.CubeModel;
-using Pelvazo.Query.PropertyConditions;
 using Pelvazo.Query.QueryParts;
-using Pelvazo.Query.QuerySplitting;
 
 namespace GarmeFen.Resources.CellSets.SerializationModel
 {

@@ -1,4 +1,3 @@
-using GarmeFen.Core.Resources.Serialization.Attributes;
 using GarmeFen.Core.Resources.SerializationModels;
 using GarmeFen.Resources.Charts;
 

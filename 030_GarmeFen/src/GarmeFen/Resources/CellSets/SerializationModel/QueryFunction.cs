@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.SerializationModels;
-using GarmeFen.Core.Resources.Serialization.Attributes;
 using Pelvazo.Mdx;
 
 

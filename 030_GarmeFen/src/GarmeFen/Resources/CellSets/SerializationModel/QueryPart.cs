@@ -1,6 +1,5 @@
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.SerializationModels;
-using GarmeFen.Core.Resources.Serialization.Attributes;
 using Pelvazo.Mdx;
 
 using System.Text.Json.Serialization;

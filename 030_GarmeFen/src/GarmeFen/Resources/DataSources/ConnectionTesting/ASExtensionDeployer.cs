@@ -1,5 +1,4 @@
 using GarmeFen.Core.Resources.DataSources;
-using GarmeFen.Core.Resources.DataSources.ConnectionTesting;
 using GarmeFen.Core.Security;
 using GarmeFen.Licensing;
 using GarmeFen.Resources.ASExtensions;

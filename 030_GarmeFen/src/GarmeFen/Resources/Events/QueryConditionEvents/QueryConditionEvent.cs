@@ -21,9 +21,6 @@ using GarmeFen.Core.Uniques;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.Events;
 using GarmeFen.Core.Resources.DataSources;
-using GarmeFen.Core.Resources.ModelLinking;
-using GarmeFen.Core.Resources.LocalData;
-using GarmeFen.Core.Resources.DateTableReferences;
 
 using GarmeFen.Resources.Query;
 using GarmeFen.Resources.Query.Filters;

@@ -1,7 +1,6 @@
 using Autofac;
 using Autofac.AttributeExtensions;
 
-using Pelvazo.Xml;
 
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.DataSources;

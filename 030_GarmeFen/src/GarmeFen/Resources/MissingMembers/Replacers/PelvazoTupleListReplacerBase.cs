@@ -2,8 +2,6 @@ namespace GarmeFen.Resources.MissingMembers.Replacers;
 
 using System.Collections.Generic;
 using System.Linq;
-using CubeModel;
-using Query.CubeModel;
 using Pelvazo.Collections;
 
 internal abstract class PelvazoTupleListReplacerBase<T>

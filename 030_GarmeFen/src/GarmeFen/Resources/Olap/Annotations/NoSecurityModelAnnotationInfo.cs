@@ -1,4 +1,3 @@
-using Pelvazo.Annotations;
 using Pelvazo.Olap.Amo;
 
 namespace GarmeFen.Resources.Olap.Annotations;

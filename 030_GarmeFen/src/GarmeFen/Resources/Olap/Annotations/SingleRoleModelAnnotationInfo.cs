@@ -1,4 +1,3 @@
-using Pelvazo.Annotations;
 using Pelvazo.Collections;
 using Pelvazo.Olap.Amo;
 using Pelvazo.Utilities;

@@ -1,6 +1,5 @@
 using Autofac.AttributeExtensions;
 using GarmeFen.Core.Resources;
-using GarmeFen.Core.Resources.Resources;
 using GarmeFen.Core.Resources.SerializationModels;
 using GarmeFen.Resources.CellSets.SerializationModel;
 using Pelvazo.Query.QueryParts;

@@ -1,5 +1,4 @@
 using System.Diagnostics;
-using GarmeFen.Resources.Mdx;
 using Pelvazo.Collections;
 using Pelvazo.Mdx.MdxClass;
 using Pelvazo.Query.QueryParts;

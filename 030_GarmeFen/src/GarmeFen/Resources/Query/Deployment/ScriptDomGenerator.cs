@@ -1,6 +1,4 @@
 using GarmeFen.Core;
-using GarmeFen.Core.CellSets;
-using GarmeFen.Core.Collections;
 using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Resources.DataSources;
 using GarmeFen.Resources.RichTextObjects;

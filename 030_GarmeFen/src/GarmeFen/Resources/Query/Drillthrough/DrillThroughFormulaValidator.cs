@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Pelvazo.Attributes;
-using GarmeFen.Core.Exceptions;
 using Pelvazo.Collections;
 using Pelvazo.Query;
 using Pelvazo.Query.CubeModel;

@@ -5,7 +5,6 @@ using GarmeFen.Core.Resources.DataSources;
 using Pelvazo.Collections;
 using Pelvazo.Query;
 using Pelvazo.Query.QueryParts;
-using Pelvazo.Query.QueryParts.Visitors;
 
 namespace GarmeFen.Resources.Query.Drillthrough
 {

@@ -7,8 +7,6 @@ using GarmeFen.Resources.Query.QueryBuilders;
 using Pelvazo.Collections;
 using Pelvazo.Query;
 using Pelvazo.Query.QueryParts;
-using Pelvazo.Query.QueryParts.Filters;
-using Pelvazo.Query.QueryParts.Visitors;
 
 namespace GarmeFen.Resources.Query.Drillthrough
 {

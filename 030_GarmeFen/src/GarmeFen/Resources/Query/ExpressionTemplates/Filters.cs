@@ -3,7 +3,6 @@ namespace GarmeFen.Resources.Query.ExpressionTemplates
     using System.Collections.Generic;
     using System.Linq;
     using GarmeFen.Core.Persistence.SearchFilters;
-    using GarmeFen.Resources.CalculatedMeasures;
     using Pelvazo.Query;
     using Pelvazo.Query.QueryParts;
 

@@ -5,7 +5,6 @@ using Pelvazo.Exceptions;
 using Pelvazo.Olap.Query;
 using Pelvazo.Query;
 using Pelvazo.Query.CubeModel;
-using Pelvazo.Query.Extensions;
 using Pelvazo.Query.QueryParts;
 
 namespace GarmeFen.Resources.Query.QueryBuilders {

@@ -4,11 +4,9 @@ using System.Linq;
 using GarmeFen.Core.Localization;
 using Pelvazo.Query.QueryParts.TemplateInstances;
 using GarmeFen.Core.Resources.DataSources;
-using Query.Filters;
 using Pelvazo.Olap.Query;
 using Pelvazo.Query;
 using Pelvazo.Query.QueryParts;
-using Pelvazo.Serialization.OlapSer;
 using Pelvazo.Text;
 using static Pelvazo.Collections.CollectionExtensions;
 

@@ -1,6 +1,5 @@
 using System.Linq;
 using GarmeFen.Core.Resources.DataSources;
-using GarmeFen.Resources.Properties;
 using Pelvazo.Collections;
 using Pelvazo.Olap.Query;
 using Pelvazo.Query;

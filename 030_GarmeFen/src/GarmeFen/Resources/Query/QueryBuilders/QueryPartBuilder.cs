@@ -1,22 +1,17 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GarmeFen.Core.Extensions;
 using GarmeFen.Core.Localization;
 using GarmeFen.Core.Resources.DataSources;
-using GarmeFen.Core.Resources.Pointy;
 using GarmeFen.Resources.Query.QueryDiagnosis;
 using Pelvazo.Collections;
-using Pelvazo.Diagnostics;
 using Pelvazo.Exceptions;
 using Pelvazo.Olap.Query;
 using Pelvazo.Query;
 using Pelvazo.Query.CubeModel;
-using Pelvazo.Query.Functions;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Query.QueryParts.ExpressionTemplates;
 using Pelvazo.Text;
-using Pelvazo.Text.SmartFormat;
 using Pelvazo.Utilities;
 using IQueryPart = Pelvazo.Query.QueryParts.IQueryPart;
 

@@ -5,7 +5,6 @@ using Pelvazo.Collections;
 using Pelvazo.Query;
 using Pelvazo.Query.Diagnosis;
 using Pelvazo.Query.QueryParts;
-using Pelvazo.Query.QueryParts.FilterOptions;
 using Pelvazo.Utilities;
 using Tuple = Pelvazo.Query.QueryParts.Tuple;
 

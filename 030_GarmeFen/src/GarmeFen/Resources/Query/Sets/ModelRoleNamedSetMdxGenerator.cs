@@ -1,7 +1,6 @@
 namespace GarmeFen.Resources.Query.Sets;
 
 using Autofac.AttributeExtensions;
-using Mdx;
 using Pelvazo.Mdx.MdxClass;
 using Pelvazo.Olap.Query;
 using Pelvazo.Query.QueryParts;

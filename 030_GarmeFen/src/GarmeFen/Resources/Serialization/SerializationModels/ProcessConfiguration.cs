@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text.Json.Serialization;
 using NodaTime;
-using GarmeFen.Resources.Serialization.Attributes;
 
 namespace GarmeFen.Resources.Serialization.SerializationModels;
 

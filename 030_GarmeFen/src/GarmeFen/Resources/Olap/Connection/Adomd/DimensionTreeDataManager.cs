@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autofac.AttributeExtensions;
-using GarmeFen.Core.Controls.DataSources;
 using GarmeFen.Core.Resources.DataSources;
 using Pelvazo.Collections;
 using Pelvazo.Olap.Adomd;
