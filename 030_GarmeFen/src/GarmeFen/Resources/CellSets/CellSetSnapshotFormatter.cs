@@ -237,7 +237,7 @@ namespace GarmeFen.Resources.CellSets
 
         internal abstract class NodeFormatter
         {
-            protected Query.CubeModel.ICubeDefinition CubeDefinition { get; }
+            protected Pelvazo.Query.CubeModel.ICubeDefinition CubeDefinition { get; }
 
             protected NTreeNode<PartialTupleTreeNodeInfo> Node { get; }
 
@@ -250,7 +250,7 @@ namespace GarmeFen.Resources.CellSets
             protected CellSetResource ResourceInstance { get; }
 
             protected NodeFormatter(NTreeNode<PartialTupleTreeNodeInfo> nodeToFormat, CellSetSnapshot sourceSnapshot,
-                Query.CubeModel.ICubeDefinition cubeDefinition)
+                Pelvazo.Query.CubeModel.ICubeDefinition cubeDefinition)
             {
                 Node = nodeToFormat;
                 Snapshot = sourceSnapshot;
@@ -307,7 +307,7 @@ namespace GarmeFen.Resources.CellSets
         private class HierarchyNodeFormatter : NodeFormatter
         {
             public HierarchyNodeFormatter(NTreeNode<PartialTupleTreeNodeInfo> nodeToFormat, CellSetSnapshot sourceSnapshot,
-                Query.CubeModel.ICubeDefinition cubeDefinition)
+                Pelvazo.Query.CubeModel.ICubeDefinition cubeDefinition)
                 : base(nodeToFormat, sourceSnapshot, cubeDefinition)
             {
             }
@@ -328,7 +328,7 @@ namespace GarmeFen.Resources.CellSets
             private readonly Axis _axis;
 
             public AxisNodeFormatter(NTreeNode<PartialTupleTreeNodeInfo> nodeToFormat, CellSetSnapshot sourceSnapshot,
-                int sourceAxisIndex, Query.CubeModel.ICubeDefinition cubeDefinition, IResourceProvider resourceProvider)
+                int sourceAxisIndex, Pelvazo.Query.CubeModel.ICubeDefinition cubeDefinition, IResourceProvider resourceProvider)
                 : base(nodeToFormat, sourceSnapshot, cubeDefinition)
             {
                 _axisIndex = sourceAxisIndex;

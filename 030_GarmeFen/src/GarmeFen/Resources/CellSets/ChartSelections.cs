@@ -20,7 +20,7 @@ namespace GarmeFen.Resources.CellSets
         public static ChartSelections FromDataSelections(IDataSelections dataSelections, AxisIndex majorAxis)
         {
             var majorTuples = dataSelections.ColumnTuples;
-            IEnumerable<Query.CubeModel.IPelvazoTuple> minorTuples = dataSelections.RowTuples;
+            IEnumerable<Pelvazo.Query.CubeModel.IPelvazoTuple> minorTuples = dataSelections.RowTuples;
 
             if (majorAxis == AxisIndex.YAxis)
             {
@@ -35,7 +35,7 @@ namespace GarmeFen.Resources.CellSets
         {
         }
 
-        public ChartSelections(IEnumerable<Query.CubeModel.IPelvazoTuple> majorNodes, IEnumerable<Query.CubeModel.IPelvazoTuple> minorNodes, IEnumerable<ChartCellSelection> cells)
+        public ChartSelections(IEnumerable<Pelvazo.Query.CubeModel.IPelvazoTuple> majorNodes, IEnumerable<Pelvazo.Query.CubeModel.IPelvazoTuple> minorNodes, IEnumerable<ChartCellSelection> cells)
             : this()
         {
             // The tuples are copied into new lists. Cast throws if any tuple is not a PelvazoTuple.

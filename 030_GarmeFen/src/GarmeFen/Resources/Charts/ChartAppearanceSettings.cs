@@ -155,7 +155,7 @@ namespace GarmeFen.Resources.Charts
         /// </summary>
         public ChartAxisGroup GetAxisGroup(AxisIndex index)
         {
-            return index == AxisIndex.Axis0 ? XAxes : YAxes;
+            return index == AxisIndex.X ? XAxes : YAxes;
         }
 
         /// <summary>

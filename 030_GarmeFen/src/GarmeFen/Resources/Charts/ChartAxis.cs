@@ -86,7 +86,7 @@ namespace GarmeFen.Resources.Charts
         {
             DisplayTicks = false;
             DisplayLabels = true;
-            ChartDisplayUnits = DisplayUnitType.NonCurrency;
+            ChartDisplayUnits = DisplayUnitType.None;
             // The cube's own number format is the default until the user picks another.
             ChartDisplayFormat = NumberFormat.Cube;
             ChartCurrencySymbol = CurrentCultures.Formatting.NumberFormat.CurrencySymbol;

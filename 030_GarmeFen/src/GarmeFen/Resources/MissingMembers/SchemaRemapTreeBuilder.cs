@@ -15,12 +15,12 @@ namespace GarmeFen.Resources.MissingMembers
 {
     public class SchemaRemapTreeBuilder : ISchemaRemapTreeBuilder
     {
-        private readonly Query.CubeModel.ICubeDefinition _cubeDef;
+        private readonly Pelvazo.Query.CubeModel.ICubeDefinition _cubeDef;
         private readonly ImportExport.IConnectionResourceProvider _resourceProvider;
         private readonly RepresentativeSchemaNodeFactory _representativeFactory;
-        private readonly Query.ConnectionKey _connectionKey;
+        private readonly Pelvazo.Query.ConnectionKey _connectionKey;
 
-        public SchemaRemapTreeBuilder([NotNull] Query.ConnectionKey connectionKey,[NotNull] Query.CubeModel.ICubeDefinition cubeDef, [NotNull] ImportExport.IConnectionResourceProvider resourceProvider)
+        public SchemaRemapTreeBuilder([NotNull] Pelvazo.Query.ConnectionKey connectionKey,[NotNull] Pelvazo.Query.CubeModel.ICubeDefinition cubeDef, [NotNull] ImportExport.IConnectionResourceProvider resourceProvider)
         {
             if (connectionKey == null)
                 throw new ArgumentNullException(nameof(connectionKey));

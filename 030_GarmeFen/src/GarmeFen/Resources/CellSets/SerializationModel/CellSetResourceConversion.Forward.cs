@@ -12,7 +12,7 @@ using GarmeFen.Resources.RichTextObjects;
 using GarmeFen.Resources.RichTextObjects.SerializationModel;
 using GarmeFen.Resources.Shapes;
 using GarmeFen.Resources.Themes;
-using static GarmeFen.Resources.Themes.ThemeComponents;
+using GarmeFen.Resources.Themes.ThemeComponents;
 using Pelvazo.CubeModel;
 using Pelvazo.Text;
 using Pelvazo.Text.Xml;

@@ -15,7 +15,7 @@ using Pelvazo.Collections;
 using GarmeFen.Core.Resources.SerializationModels;
 using static Pelvazo.Utilities.SafeUtils;
 using static System.Enum;
-using static GarmeFen.Resources.Themes.ThemeComponents;
+using GarmeFen.Resources.Themes.ThemeComponents;
 using GarmeFen.Core.Resources;
 using Pelvazo.Query.CubeModel;
 using Pelvazo.CubeModel;

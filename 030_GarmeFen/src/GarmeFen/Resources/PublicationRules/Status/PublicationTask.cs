@@ -1,3 +1,4 @@
+using TaskStatus = GarmeFen.Core.BackgroundTasks.TaskStatus;
 using System;
 using System.Collections.Generic;
 using GarmeFen.Core.BackgroundTasks;
