@@ -1,3 +1,4 @@
+using AxisIndex = Pelvazo.CubeModel.AxisIndex;
 using System.Collections.Generic;
 using GarmeFen.Resources.Charts;
 using Pelvazo.CubeModel;
