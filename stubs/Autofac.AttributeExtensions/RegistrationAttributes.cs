@@ -49,6 +49,16 @@ namespace Autofac.AttributeExtensions
         public override ComponentLifestyle Lifestyle => ComponentLifestyle.SingleInstance;
     }
 
+    /// <summary>One instance for the whole container, registered as <typeparamref name="TService"/> (the generic form of <c>As</c>).</summary>
+    public sealed class SingleInstanceAttribute<TService> : RegistrationAttribute
+    {
+        public SingleInstanceAttribute() : base(new[] { typeof(TService) })
+        {
+        }
+
+        public override ComponentLifestyle Lifestyle => ComponentLifestyle.SingleInstance;
+    }
+
     /// <summary>A new instance for every dependency.</summary>
     public sealed class InstancePerDependencyAttribute : RegistrationAttribute
     {

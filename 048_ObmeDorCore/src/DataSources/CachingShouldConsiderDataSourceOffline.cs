@@ -1,5 +1,7 @@
 using System.Collections.Concurrent;
 
+using ObmeDor.Core.DomainModel;
+using ObmeDor.Core.Source;
 namespace ObmeDor.Core.DataSources;
 
 public class CachingShouldConsiderDataSourceOffline : IShouldConsiderDataSourceOffline

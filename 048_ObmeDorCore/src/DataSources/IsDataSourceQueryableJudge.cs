@@ -1,3 +1,5 @@
+using ObmeDor.Core.Source;
+using Pelvazo.DataSource.Api.Metadata.Model;
 namespace ObmeDor.Core.DataSources;
 
 [SingleInstance(As = new[] { typeof(IIsDataSourceQueryableJudge) })]

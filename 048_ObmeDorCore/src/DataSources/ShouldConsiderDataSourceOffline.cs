@@ -1,3 +1,5 @@
+using ObmeDor.Core.DomainModel;
+using ObmeDor.Core.Source;
 namespace ObmeDor.Core.DataSources;
 
 public class ShouldConsiderDataSourceOffline : IShouldConsiderDataSourceOffline

@@ -1,3 +1,8 @@
+using ObmeDor.Core.DomainModel.Pipelines;
+using ObmeDor.Core.DomainModel.Pipelines.Loaders;
+using ObmeDor.Core.Relational;
+using ObmeDor.Core.Source;
+using Pelvazo.DependencyInjection;
 namespace ObmeDor.Core.DataSources
 {
     /// <summary>

@@ -1,7 +1,5 @@
 using Pelvazo.Collections;
 using ObmeDor.SqlGraph.DataTypes;
-using ObmeDor.SqlGraph.Dax.Model;
-using ObmeDor.SqlGraph.Dax.Model.Function;
 
 namespace ObmeDor.Core.Relational
 {

@@ -1,3 +1,4 @@
+using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 namespace ObmeDor.Core.Source;
 
 public class DataSourceSettingCollectionValueComparer : IDataSourceSettingCollectionValueComparer

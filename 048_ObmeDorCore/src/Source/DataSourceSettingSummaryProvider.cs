@@ -1,6 +1,7 @@
 using Autofac.AttributeExtensions;
 using ObmeDor.SerializationModel;
 
+using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 namespace ObmeDor.Core.Source;
 
 /// <summary>

@@ -1,6 +1,7 @@
 using Pelvazo.DataSource.Api.Common.Schema;
 
 
+using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 namespace ObmeDor.Core.Source
 {
     public class DataSupplier : IDataSupplier

@@ -1,5 +1,6 @@
 using Autofac.AttributeExtensions;
 
+using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 namespace ObmeDor.Core.Source;
 
 [SingleInstance(As = [typeof(IEffectiveDataSourceSettingsProvider)])]

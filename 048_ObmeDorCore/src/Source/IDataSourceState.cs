@@ -11,6 +11,7 @@ using ObmeDor.DataSource;
 using Pelvazo.DataSource.Api.Common.Schema;
 using System.Collections.Generic;
 
+using Pelvazo.Attributes;
 namespace ObmeDor.Core.Source;
 
 /// <summary>

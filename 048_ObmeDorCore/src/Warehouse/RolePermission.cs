@@ -1,4 +1,3 @@
-using ObmeDor.Core.DomainModel.Warehouse;
 using ObmeDor.SqlGraph;
 
 namespace ObmeDor.Core.Warehouse

@@ -1,3 +1,5 @@
+using GarmeFen.Core;
+using ObmeDor.Core.Source;
 namespace ObmeDor.Core.DataSources.Localization;
 
 public static class LatestDataSourceTextCollectionProviderExtensions

@@ -5,6 +5,7 @@ using ObmeDor.Core.DomainModel.Pipelines.Transforms.Lookup;
 using GarmeFen.Core.Localization;
 using ObmeDor.Core.Relational.Profiling;
 
+using ObmeDor.Core.Relational;
 namespace ObmeDor.Core.DomainModel.Pipelines
 {
     /// <summary>

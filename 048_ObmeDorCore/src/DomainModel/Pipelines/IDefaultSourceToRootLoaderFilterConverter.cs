@@ -9,5 +9,5 @@ public interface IDefaultSourceToRootLoaderFilterConverter
     /// <summary>
     /// Converts source default filters into mutable loader clauses.
     /// </summary>
-    IMutableClauseGroup<LoaderClause> Convert(ClauseGroup<IDefaultClause> clauseGroup);
+    IMutableClauseGroup<LoaderClause> Convert(ObmeDor.DataSource.Filter.ClauseGroup<IDefaultClause> clauseGroup);
 }

@@ -4,6 +4,7 @@ using ObmeDor.Core.DomainModel.Validation;
 using ObmeDor.Core.DomainModel.Workers;
 using ObmeDor.Core.Source;
 
+using GarmeFen.Core.Localization;
 namespace ObmeDor.Core.DomainModel.Pipelines
 {
     internal class PipelineNameSanitizer : IPipelineNameSanitizer

@@ -13,6 +13,7 @@ using ObmeDor.Core.DomainModel.Pipelines.Steps;
 using ObmeDor.Core.DomainModel.Processing.Scripts;
 using ObmeDor.Core.Relational;
 
+using ObmeDor.Core.DomainModel.Pipelines.Results;
 namespace ObmeDor.Core.DomainModel.Pipelines
 {
     [NoAutomaticRegistration]

@@ -1,3 +1,4 @@
+using ObmeDor.Core.DomainModel.Pipelines.Transforms.Filter;
 namespace ObmeDor.Core.DomainModel.Pipelines 
 {
 	using ObmeDor.Core.DomainModel.Pipelines.Transforms.Lookup;

@@ -1,6 +1,7 @@
 using Autofac.AttributeExtensions;
 using ObmeDor.Core.Analytics.CubeModel;
 
+using ObmeDor.Core.DomainModel.Validation.Pipeline;
 namespace ObmeDor.Core.DomainModel.Pipelines
 {
 	/// <summary>

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using JetBrains.Annotations;
+using MustUseReturnValueAttribute = Pelvazo.Attributes.MustUseReturnValueAttribute;
 
 namespace ObmeDor.Core.Relational.Data
 {

@@ -1,3 +1,4 @@
+using ObmeDor.Core.Source;
 namespace ObmeDor.Core.DomainModel.Pipelines.Factories
 {
     using GarmeFen.Core.Localization;

@@ -6,6 +6,7 @@ using ObmeDor.Core.DomainModel.Processing.Jobs;
 using ObmeDor.Core.Warehouse;
 using GarmeFen.Core.Settings.New;
 
+using ObmeDor.Core.Jobs;
 namespace ObmeDor.Core.DomainModel.Pipelines.Jobs;
 
 /// <summary>

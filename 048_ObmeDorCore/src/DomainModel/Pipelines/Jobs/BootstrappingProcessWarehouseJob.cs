@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using Serilog;
 using ObmeDor.Core.DomainModel.Processing.Jobs;
 
+using ObmeDor.Core.Jobs;
 namespace ObmeDor.Core.DomainModel.Pipelines.Jobs
 {
 

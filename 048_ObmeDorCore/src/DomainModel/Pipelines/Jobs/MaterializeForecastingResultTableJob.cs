@@ -8,6 +8,7 @@ using ObmeDor.Core.DomainModel.Processing;
 using ObmeDor.Core.DomainModel.Processing.Jobs;
 using ObmeDor.Core.Warehouse;
 
+using ObmeDor.Core.Jobs;
 namespace ObmeDor.Core.DomainModel.Pipelines.Jobs;
 
 /// <summary>

@@ -4,6 +4,7 @@ using Serilog;
 using ObmeDor.Core.DomainModel.Processing.Jobs;
 using ObmeDor.Core.Warehouse;
 
+using ObmeDor.Core.Jobs;
 namespace ObmeDor.Core.DomainModel.Pipelines.Jobs
 {
 

@@ -99,7 +99,7 @@ public class FromDataSourceQueryLoaderPreviewDataProvider : IFromDataSourceQuery
         return data;
     }
 
-    private ClauseGroup<IClause> ConvertSourceFilter(IPipeline<IFromDataSourceQueryLoader> pipeline,
+    private ObmeDor.DataSource.Filter.ClauseGroup<IClause> ConvertSourceFilter(IPipeline<IFromDataSourceQueryLoader> pipeline,
         ISourceTablePreviewDefinition previewDefinition, IParameterResolver parameterResolver)
     {
         var filterConverter = FilterConverter(previewDefinition, parameterResolver);

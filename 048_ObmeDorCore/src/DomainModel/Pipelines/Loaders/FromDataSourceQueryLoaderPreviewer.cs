@@ -82,7 +82,7 @@ public class FromDataSourceQueryLoaderPreviewer : IFromDataSourceQueryLoaderPrev
     /// The loader's own clauses and the global date filter are merged first, then converted as one
     /// group so both restrict the same query.
     /// </summary>
-    private ClauseGroup<IClause> ConvertSourceFilter(IPipeline<IFromDataSourceQueryLoader> pipeline,
+    private ObmeDor.DataSource.Filter.ClauseGroup<IClause> ConvertSourceFilter(IPipeline<IFromDataSourceQueryLoader> pipeline,
         IParameterResolver parameterResolver) => 
         FilterConverter(parameterResolver, pipeline.Loader)
             .Convert(ClauseGroup.CombineLoaderClauseGroups(pipeline.Loader.FilterSettings.RootClauseGroup,

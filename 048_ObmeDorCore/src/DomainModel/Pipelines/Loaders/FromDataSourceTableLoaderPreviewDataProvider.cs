@@ -120,7 +120,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Loaders
         /// Joins the preview's own filter with the model's global date filter for this pipeline,
         /// then converts the result into a source filter.
         /// </summary>
-        private ClauseGroup<IClause> ConvertSourceFilter(
+        private ObmeDor.DataSource.Filter.ClauseGroup<IClause> ConvertSourceFilter(
             IPipeline<IFromDataSourceTableLoader> pipeline,
             ISourceTablePreviewDefinition previewDefinition,
             IParameterResolver parameterResolver) =>

@@ -71,7 +71,7 @@ public class FromDataSourceTableLoaderPreviewer : IFromDataSourceTableLoaderPrev
             .ConfigureAwait(continueOnCapturedContext: false);
     }
 
-    private ClauseGroup<IClause> ConvertSourceFilter(IPipeline<IFromDataSourceTableLoader> pipeline, IConfiguredDataSource dataSource,
+    private ObmeDor.DataSource.Filter.ClauseGroup<IClause> ConvertSourceFilter(IPipeline<IFromDataSourceTableLoader> pipeline, IConfiguredDataSource dataSource,
         VirtualTableId tableId) 
     {
         var loader = pipeline.Loader;

@@ -1,3 +1,4 @@
+using ObmeDor.Core.DomainModel.Pipelines.Results;
 namespace ObmeDor.Core.DomainModel.Pipelines.Loaders;
 
 using Autofac.AttributeExtensions;

@@ -3,6 +3,7 @@ using ObmeDor.Core.DomainModel.Pipelines.Transforms.Initial;
 using ObmeDor.Core.IncrementalLoad;
 using ObmeDor.Core.Relational;
 
+using ObmeDor.Core.DomainModel.Pipelines.Results;
 namespace ObmeDor.Core.DomainModel.Pipelines.Loaders;
 
 /// <summary>

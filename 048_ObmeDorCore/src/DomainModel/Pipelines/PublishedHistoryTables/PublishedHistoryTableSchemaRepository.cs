@@ -3,6 +3,7 @@ using ObmeDor.Core.DomainModel.Pipelines.PublishedHistoryTables.Serialization;
 using ObmeDor.Core.Warehouse;
 using ObmeDor.SqlGraph;
 
+using ObmeDor.Core.DomainModel.Pipelines.ExportedHistoryTables.Serialization;
 namespace ObmeDor.Core.DomainModel.Pipelines.PublishedHistoryTables;
 
 internal class PublishedHistoryTableSchemaRepository : IPublishedHistoryTableSchemaRepository

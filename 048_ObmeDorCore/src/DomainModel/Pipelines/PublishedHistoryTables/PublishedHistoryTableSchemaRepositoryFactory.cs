@@ -2,6 +2,7 @@ using Autofac.AttributeExtensions;
 using ObmeDor.Core.DomainModel.Pipelines.PublishedHistoryTables.Serialization;
 using ObmeDor.Core.Warehouse;
 
+using ObmeDor.Core.DomainModel.Pipelines.ExportedHistoryTables.Serialization;
 namespace ObmeDor.Core.DomainModel.Pipelines.PublishedHistoryTables;
 
 /// <summary>

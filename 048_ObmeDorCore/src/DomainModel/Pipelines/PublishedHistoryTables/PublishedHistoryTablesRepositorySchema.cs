@@ -2,6 +2,8 @@ using System;
 using ObmeDor.Core.Relational;
 using ObmeDor.SqlGraph;
 using ObmeDor.SqlGraph.DataTypes;
+using DataType = ObmeDor.Core.Relational.DataType;
+using StringDataType = ObmeDor.Core.Relational.StringDataType;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.PublishedHistoryTables
 {

@@ -13,6 +13,7 @@ using ObmeDor.Core.Warehouse;
 using ObmeDor.Core.DomainModel.Pipelines.Jobs;
 using ObmeDor.SummaryModel;
 
+using ObmeDor.SqlGraph;
 namespace ObmeDor.Core.DomainModel.Pipelines.Steps
 {
     [InstancePerDependency]

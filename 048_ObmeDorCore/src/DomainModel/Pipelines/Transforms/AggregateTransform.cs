@@ -11,6 +11,8 @@ using ObmeDor.Core.IncrementalLoad;
 using ObmeDor.Core.Relational;
 using ObmeDor.SqlGraph;
 using ObmeDor.SqlGraph.DataTypes;
+using DataType = ObmeDor.Core.Relational.DataType;
+using IntegerDataType = ObmeDor.Core.Relational.IntegerDataType;
 using ObmeDor.SqlGraph.Expressions;
 using Pelvazo.Utilities;
 

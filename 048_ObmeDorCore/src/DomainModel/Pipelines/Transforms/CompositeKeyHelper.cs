@@ -5,6 +5,8 @@ using ObmeDor.Core.DomainModel.Pipelines.Steps;
 using ObmeDor.Core.Relational;
 using ObmeDor.SqlGraph;
 using ObmeDor.SqlGraph.DataTypes;
+using DataType = ObmeDor.Core.Relational.DataType;
+using StringDataType = ObmeDor.Core.Relational.StringDataType;
 using ObmeDor.SqlGraph.Expressions;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Transforms

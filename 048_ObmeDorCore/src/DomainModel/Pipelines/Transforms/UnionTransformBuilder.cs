@@ -1,6 +1,7 @@
 using Autofac.AttributeExtensions;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Settings;
 
+using ObmeDor.Core.DomainModel.Pipelines.Steps;
 namespace ObmeDor.Core.DomainModel.Pipelines.Transforms
 {
     [SingleInstance(As = new[] { typeof(IUnionTransformBuilder) })]

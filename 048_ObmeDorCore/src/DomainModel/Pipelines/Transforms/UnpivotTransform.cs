@@ -13,6 +13,7 @@ using ObmeDor.Core.Feature;
 using ObmeDor.Core.Relational;
 using ObmeDor.SqlGraph;
 using ObmeDor.SqlGraph.DataTypes;
+using DataType = ObmeDor.Core.Relational.DataType;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Transforms
 {

@@ -5,6 +5,7 @@ using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.Relational;
 using ObmeDor.SqlGraph;
 
+using ObmeDor.Core.DomainModel.Pipelines.Steps;
 namespace ObmeDor.Core.DomainModel.Pipelines.Transforms
 {
     public class ViewFinalizer : IViewFinalizer

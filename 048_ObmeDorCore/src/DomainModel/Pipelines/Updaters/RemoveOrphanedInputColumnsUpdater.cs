@@ -7,6 +7,7 @@ using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel.Pipelines.StepCascaders;
 using ObmeDor.Core.Relational;
 
+using ObmeDor.Core.DomainModel.Pipelines.Steps;
 namespace ObmeDor.Core.DomainModel.Pipelines.Updaters
 {
     [SingleInstance(As = new[] { typeof(IRemoveOrphanedInputColumnsUpdater) })]

@@ -1,6 +1,7 @@
 using System;
 using Autofac.AttributeExtensions;
 using ObmeDor.DataSource.DataTypes;
+using ObmeDor.Core.DomainModel.Validation.Loader;
 namespace ObmeDor.Core.DomainModel.Pipelines.Loaders.Filter;
 
 /// <summary>Default implementation of <see cref="ICanConvertSourceValueJudge"/>.</summary>

@@ -1,5 +1,6 @@
 using Autofac.AttributeExtensions;
 using ObmeDor.DataSource.DataTypes;
+using ObmeDor.Core.DomainModel.Validation.Loader;
 namespace ObmeDor.Core.DomainModel.Pipelines.Loaders.Filter;
 
 /// <summary>Default implementation of <see cref="IFriendlySourceDataTypeNameProvider"/>.</summary>

@@ -32,7 +32,7 @@ public class LoaderToSourceFilterConverter
         this.parameterListValueProvider = parameterListValueProvider;
     }
 
-    public ClauseGroup<IClause> Convert(IMutableClauseGroup<LoaderClause> clauseGroup)
+    public ObmeDor.DataSource.Filter.ClauseGroup<IClause> Convert(IMutableClauseGroup<LoaderClause> clauseGroup)
     {
         // Nested groups recurse through Convert; clauses that cannot be applied to this schema
         // come back null and NotNull removes them, so a group can end up with no children.
@@ -40,7 +40,7 @@ public class LoaderToSourceFilterConverter
 
         // The logical operator is mapped by enum member name, so both enums must keep matching
         // member names.
-        return new ClauseGroup<IClause>(clauseGroup.LogicalOperator.ConvertByName<LogicalOperator>(), placeHolderClauses.ToList());
+        return new ObmeDor.DataSource.Filter.ClauseGroup<IClause>(clauseGroup.LogicalOperator.ConvertByName<LogicalOperator>(), placeHolderClauses.ToList());
     }
 
     private IFilterNode<IClause> ConvertClause(LoaderClause clause)

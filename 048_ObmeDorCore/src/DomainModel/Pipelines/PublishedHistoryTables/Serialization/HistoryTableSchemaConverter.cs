@@ -2,6 +2,7 @@ using System.Linq;
 using Autofac.AttributeExtensions;
 using ObmeDor.SqlGraph;
 
+using ObmeDor.Core.DomainModel.Pipelines.ExportedHistoryTables.Serialization;
 namespace ObmeDor.Core.DomainModel.Pipelines.PublishedHistoryTables.Serialization
 {
     /// <summary>

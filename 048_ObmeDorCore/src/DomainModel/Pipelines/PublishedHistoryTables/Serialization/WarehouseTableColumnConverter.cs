@@ -1,6 +1,7 @@
 using Autofac.AttributeExtensions;
 using ObmeDor.Core.Relational;
 
+using ObmeDor.Core.DomainModel.Pipelines.ExportedHistoryTables.Serialization;
 namespace ObmeDor.Core.DomainModel.Pipelines.PublishedHistoryTables.Serialization
 {
     /// <summary>

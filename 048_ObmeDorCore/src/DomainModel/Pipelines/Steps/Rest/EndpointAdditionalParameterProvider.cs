@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Autofac.AttributeExtensions;
 using Pelvazo.Cryptography;
 
+using ObmeDor.Core.DomainModel.Pipelines.Steps.Rest.Client;
 namespace ObmeDor.Core.DomainModel.Pipelines.Steps.Rest
 {
     /// <summary>

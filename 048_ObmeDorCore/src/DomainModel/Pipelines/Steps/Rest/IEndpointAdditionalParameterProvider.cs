@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 
+using ObmeDor.Core.DomainModel.Pipelines.Steps.Rest.Client;
 namespace ObmeDor.Core.DomainModel.Pipelines.Steps.Rest
 {
 	/// <summary>

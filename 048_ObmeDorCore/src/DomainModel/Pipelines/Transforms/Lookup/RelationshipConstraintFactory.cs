@@ -9,6 +9,7 @@ using ObmeDor.Core.DomainModel.Pipelines.Transforms.Filter;
 using ObmeDor.Core.Relational;
 using ObmeDor.SqlGraph;
 using ObmeDor.SqlGraph.DataTypes;
+using DataType = ObmeDor.Core.Relational.DataType;
 using Pelvazo.Utilities;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Lookup
