@@ -1,5 +1,6 @@
 using System;
 using Pelvazo.Exceptions;
+using ObmeDor.Core.Persistence;
 
 namespace ObmeDor.Core.Relational;
 

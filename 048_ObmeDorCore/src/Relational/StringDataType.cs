@@ -1,6 +1,7 @@
 namespace ObmeDor.Core.Relational;
 
 using Pelvazo.Text;
+using ObmeDor.Core.Persistence;
 
 /// <summary>
 /// The string DataType.

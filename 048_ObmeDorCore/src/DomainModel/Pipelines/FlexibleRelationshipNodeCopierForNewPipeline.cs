@@ -2,11 +2,8 @@ using System;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using ObmeDor.Core.DomainModel.Pipelines.Filter;
-using ObmeDor.Core.DomainModel.Pipelines.Static;
-using ObmeDor.Core.DomainModel.Pipelines.Transforms.Clauses;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Filter;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Lookup;
-using ObmeDor.Core.DomainModel.Sinks;
 using Pelvazo.Utilities;
 
 namespace ObmeDor.Core.DomainModel.Pipelines;

@@ -1,6 +1,5 @@
 using NodaTime;
 using ObmeDor.Core.DomainModel.Pipelines.Filter;
-using ObmeDor.Core.DomainModel.Pipelines.State;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Lookup;
 using GarmeFen.Core.Localization;
 using ObmeDor.Core.Relational.Profiling;

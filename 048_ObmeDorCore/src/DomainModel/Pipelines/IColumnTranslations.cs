@@ -5,7 +5,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines;
 
 using GarmeFen.Core.Localization;
 
-using ColumnTranslations = IDictionary<ColumnId, GarmeFen.Core.Localization.LocalizableString>;
+using ColumnTranslationsDictionary = IDictionary<ColumnId, GarmeFen.Core.Localization.LocalizableString>;
 
 /// <summary>
 /// Represents column captions/descriptions for a pipeline - using the localized caption inside LocalizableString
@@ -33,5 +33,5 @@ public interface IColumnTranslations
     /// <summary>
     /// Underlying map from column id to localized text.
     /// </summary>
-    ColumnTranslations Translations { get; }
+    ColumnTranslationsDictionary Translations { get; }
 }

@@ -16,7 +16,7 @@ using ObmeDor.SqlGraph;
 
 namespace ObmeDor.Core.DomainModel.Pipelines
 {
-    public class NullPipeline : IPipeline
+    public class NullPipeline : IPipeline, IPipelineState
     {
         public IEnumerable<IPipeline> Dependencies => Array.Empty<IPipeline>();
         public DomainObjectId Id => DomainObjectId.Empty;

@@ -1,7 +1,6 @@
 namespace ObmeDor.Core.DomainModel.Pipelines 
 {
 	using ObmeDor.CubeModel;
-	using ObmeDor.Core.DomainModel.Cubes;
 	using ObmeDor.Core.DomainModel.Pipelines.Results;
 	using ObmeDor.Core.DomainModel.Pipelines;
 	using ObmeDor.Core.DomainModel.Parameters;

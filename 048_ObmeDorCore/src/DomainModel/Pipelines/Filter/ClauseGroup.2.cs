@@ -4,7 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using Pelvazo.Attributes;
 using Pelvazo.Collections;
-using ObmeDor.CubeModel.Filter;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Filter;
 

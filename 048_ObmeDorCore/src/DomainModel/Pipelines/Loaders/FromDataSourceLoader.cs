@@ -3,7 +3,6 @@ using Serilog;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders.Filter;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.DomainModel.Pipelines.Steps;
-using ObmeDor.Core.DomainModel.Pipelines.Transforms.Load;
 using ObmeDor.Core.DomainModel.Source;
 using ObmeDor.Core.IncrementalLoad;
 using ObmeDor.Core.IncrementalLoad.Auto;

@@ -1,19 +1,13 @@
 using System.Threading;
 using Pelvazo.Attributes;
 using Pelvazo.Collections;
-using ObmeDor.Core.Api;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Initial;
 using ObmeDor.Core.DomainModel.Preview;
-using ObmeDor.Core.Enums;
-using ObmeDor.Core.Generation;
-using ObmeDor.Core.Time;
 using NodaTime;
 using ObmeDor.SqlGraph;
 using ObmeDor.Core.Warehouse;
-using ObmeDor.Core.DomainModel.Pipelines.Primitives;
-using ObmeDor.Core.PipelineComponents;
 using IInitialLoaderProcessOptionsProvider = ObmeDor.Core.DomainModel.Processing.IInitialLoaderProcessOptionsProvider;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Loaders

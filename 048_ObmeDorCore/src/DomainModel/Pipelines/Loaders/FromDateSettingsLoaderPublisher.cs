@@ -4,8 +4,6 @@ using Autofac.AttributeExtensions;
 using Serilog;
 using Pelvazo.Attributes;
 using Pelvazo.Collections;
-using ObmeDor.Core.Api;
-using ObmeDor.Core.DomainModel.Pipelines.Primitives;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Initial;
@@ -13,10 +11,8 @@ using ObmeDor.Core.DomainModel.Processing;
 using ObmeDor.Core.DomainModel.Pipelines.Indexes;
 using ObmeDor.Core.IncrementalLoad;
 using ObmeDor.Core.Jobs;
-using ObmeDor.Core.PipelineComponents;
 using ObmeDor.Core.Relational;
 using ObmeDor.Core.Warehouse;
-using ObmeDor.Core.Warehouse.Extensions;
 using ObmeDor.SqlGraph;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Loaders

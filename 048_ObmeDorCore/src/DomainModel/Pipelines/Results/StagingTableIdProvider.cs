@@ -1,6 +1,5 @@
 using Autofac.AttributeExtensions;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
-using ObmeDor.Core.ServerSideGrammar.SqlParsing.Generation;
 using ObmeDor.SqlGraph;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Results

@@ -22,7 +22,7 @@ public class ChangeColumnIdStepCascader : IChangeColumnIdStepCascader
     public void CascadeChangeColumnId(
         IPipeline pipeline,
         IStep step,
-        IReadOnlyList<(ColumnId PreviousId, ColumnId NewId)> columnMappings)
+        IReadOnlyList<(ColumnId OldColumnId, ColumnId NewColumnId)> columnMappings)
     {
         var stepIterator = new StepsAfterStepIterator(pipeline, step);
         CascadeChangeColumnId(stepIterator, columnMappings);

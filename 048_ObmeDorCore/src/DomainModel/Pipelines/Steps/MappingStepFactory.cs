@@ -1,7 +1,6 @@
 using System;
 using Autofac.AttributeExtensions;
 using Pelvazo.Collections;
-using ObmeDor.Core.DomainModel.Pipelines.Steps.DataInfoGenerators;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Settings;
 using ObmeDor.Core.Relational;
@@ -9,7 +8,7 @@ using ObmeDor.Core.Relational;
 namespace ObmeDor.Core.DomainModel.Pipelines.Steps
 {
 	[SingleInstance(As = new[] { typeof(MappingStepFactory), typeof(IMappingStepFactory) })]
-	public class MappingStepFactory : IMappingStepFactory
+	public class MappingStepFactory : IMappingStepFactory, IStepFactory
 	{
 		// The interface call forwards to the typed overload, so both paths build the same state.
 		IStepState IStepFactory.CreateStep(Guid newStepId, string name, IStep previousStep) => CreateStep(newStepId, name, previousStep);

@@ -10,6 +10,7 @@ using ObmeDor.Core.DomainModel.Pipelines.Steps.Rest.Publishing;
 using ObmeDor.Core.DomainModel.Processing;
 using ObmeDor.Core.IncrementalLoad;
 using ObmeDor.Core.Warehouse;
+using IRestResultTablePublisher = ObmeDor.Core.DomainModel.Pipelines.Steps.Rest.Publishing.IRestResultTablePublisher;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Steps;
 

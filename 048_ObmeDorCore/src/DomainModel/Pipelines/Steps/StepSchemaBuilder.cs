@@ -3,7 +3,7 @@ using System.Linq;
 using Autofac.AttributeExtensions;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms;
-using IPipelineReferenceFactory = ObmeDor.Core.DomainModel.Pipelines.Results.IPipelineReferenceFactory;
+using IPipelineReferenceFactory = ObmeDor.Core.DomainModel.IPipelineReferenceFactory;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Steps
 {

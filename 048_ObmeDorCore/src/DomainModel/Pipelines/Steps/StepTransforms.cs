@@ -4,7 +4,7 @@ using Autofac.AttributeExtensions;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Settings;
-using IPipelineReferenceFactory = ObmeDor.Core.DomainModel.Pipelines.Results.IPipelineReferenceFactory;
+using IPipelineReferenceFactory = ObmeDor.Core.DomainModel.IPipelineReferenceFactory;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Steps
 {
@@ -20,7 +20,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Steps
 
         // Pairs each setting with the schema it receives as input. Throws if the step has no
         // transform settings, because Last() needs at least one.
-        public IEnumerable<(IWarehouseTransformSettings TransformSettings, IPipelineTableSchema Schema)>
+        public IEnumerable<(IWarehouseTransformSettings Settings, IPipelineTableSchema Schema)>
             PreTransformSchemas(IStep step, ICommonOutputStepTemplateReferenceHydrater outputStepTemplateReferenceHydrater)
         {
             var tss = step.TransformSettings.ToArray();
@@ -41,7 +41,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Steps
 
         // Pairs each setting with the schema after its own transforms and all earlier ones; the
         // last pair holds the step's output schema.
-        public IEnumerable<(IWarehouseTransformSettings TransformSettings, IPipelineTableSchema Schema)>
+        public IEnumerable<(IWarehouseTransformSettings Settings, IPipelineTableSchema Schema)>
             PostTransformSchemas(IStep step, ICommonOutputStepTemplateReferenceHydrater outputStepTemplateReferenceHydrater)
         {
             var schema = step.InputSchema;

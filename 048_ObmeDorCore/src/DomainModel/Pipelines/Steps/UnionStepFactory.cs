@@ -5,7 +5,7 @@ using ObmeDor.Core.DomainModel.Pipelines.Transforms;
 namespace ObmeDor.Core.DomainModel.Pipelines.Steps
 {
 	[SingleInstance(As = new[] { typeof(UnionStepFactory), typeof(IUnionStepFactory) })]
-	public class UnionStepFactory : IUnionStepFactory
+	public class UnionStepFactory : IUnionStepFactory, IStepFactory
 	{
 		IStepState IStepFactory.CreateStep(Guid newStepId, string name, IStep previousStep) => CreateStep(newStepId, name, previousStep);
 

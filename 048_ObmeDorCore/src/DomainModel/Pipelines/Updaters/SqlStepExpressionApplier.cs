@@ -13,7 +13,6 @@ using ObmeDor.Core.DomainModel.Pipelines.Steps;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Settings;
 using ObmeDor.Core.DomainModel.Validation.Pipeline;
 using ObmeDor.Core.Relational;
-using ObmeDor.Core.SqlGraphWriting;
 using ObmeDor.Core.Warehouse;
 using Pelvazo.Text;
 using Pelvazo.Utilities;

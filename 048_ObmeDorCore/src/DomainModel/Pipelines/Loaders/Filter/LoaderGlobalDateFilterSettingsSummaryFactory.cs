@@ -1,7 +1,6 @@
 using System.Globalization;
 using Autofac.AttributeExtensions;
 using Pelvazo.Attributes;
-using ObmeDor.Core.Extensions;
 using ObmeDor.SummaryModel;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Loaders.Filter

@@ -6,7 +6,6 @@ using ObmeDor.Core.DomainModel.Parameters;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Helpers;
 using ObmeDor.Core.Relational;
-using ObmeDor.Core.Serialization;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Calculation
 {

@@ -1,6 +1,5 @@
 using Autofac.AttributeExtensions;
 using NodaTime;
-using GarmeFen.Analytics;
 using ObmeDor.Core.Analytics;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms;
 using ObmeDor.Core.Relational;

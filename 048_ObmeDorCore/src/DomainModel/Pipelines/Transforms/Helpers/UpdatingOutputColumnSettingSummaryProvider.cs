@@ -1,9 +1,7 @@
 using Autofac.AttributeExtensions;
-using GarmeFen.Analytics;
 using ObmeDor.Core.Analytics;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms;
 using ObmeDor.Core.Relational;
-using ObmeDor.Core.Relational.Query.Expressions;
 using ObmeDor.SummaryModel;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Helpers

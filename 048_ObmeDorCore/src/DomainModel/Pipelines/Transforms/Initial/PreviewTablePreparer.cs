@@ -32,7 +32,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Initial
         // Reuses the published preview table when it survived publishing, has a recorded published
         // id and its stored summary still matches. Otherwise it materializes the preview again and
         // reports it as not already populated.
-        public (long? rowCount, bool previewIsAlreadyPopulated) PreparePreview(
+        public (long? totalRows, bool complete) PreparePreview(
             IStagingTablePreviewDefinition previewDefinition,
             IPreviewContext previewContext,
             IWarehouseOperationContext warehouseOperationContext,

@@ -3,11 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autofac.AttributeExtensions;
-using ObmeDor.Core.DomainModel.CategoryRecognition;
-using ObmeDor.Core.DomainModel.Entities;
-using ObmeDor.Core.DomainModel.RestOutputs;
-using ObmeDor.SerializationModel.Entities;
-using ObmeDor.SerializationModel.Entities.CategoryRecognition;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Steps.Rest.Publishing;
 

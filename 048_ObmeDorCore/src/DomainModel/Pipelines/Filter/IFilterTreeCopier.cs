@@ -1,0 +1,10 @@
+namespace ObmeDor.Core.DomainModel.Pipelines.Filter
+{
+    /// <summary>
+    /// Copies a stored filter tree (a clause group with its nested groups and clauses).
+    /// </summary>
+    public interface IFilterTreeCopier<TLeaf>
+    {
+        IClauseGroupState<TLeaf> CopyClauseGroup(IClauseGroupState<TLeaf> clauseGroup);
+    }
+}
