@@ -728,6 +728,10 @@ namespace Pelvazo.Collections
         public static TValue? Get<TKey, TValue>(this System.Collections.Concurrent.ConcurrentDictionary<TKey, TValue> dictionary, TKey key) =>
             dictionary.TryGetValue(key, out var value) ? value : default;
 
+        /// <summary>The item with the key, or the default (null) when no item has it.</summary>
+        public static TItem? Get<TKey, TItem>(this System.Collections.ObjectModel.KeyedCollection<TKey, TItem> collection, TKey key) =>
+            collection.Contains(key) ? collection[key] : default;
+
         public static TValue? GetStruct<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key) where TValue : struct =>
             dictionary.TryGetValue(key, out var value) ? value : null;
 

@@ -80,6 +80,8 @@ namespace ObmeDor.Core.Relational
     /// </summary>
     public class DataTableSchemaDuplicateColumnException : Exception
     {
+        public DataTableSchemaDuplicateColumnException(string columnName) => ColumnName = columnName;
+
         /// <summary>
         /// Gets the column name.
         /// </summary>

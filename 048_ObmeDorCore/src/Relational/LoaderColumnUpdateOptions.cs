@@ -1,16 +1,7 @@
 namespace ObmeDor.Core.Relational;
 
-using LZ4;
 using Pelvazo.Attributes;
-using ObmeDor.Core.Converter;
-using ObmeDor.Core.Derivation.Exceptions;
 using ObmeDor.Core.DomainModel;
-using ObmeDor.Core.Hjson;
-using ObmeDor.Core.JsonParsing;
-using ObmeDor.Core.Logging;
-using ObmeDor.Core.Resolver;
-using ObmeDor.Core.Resolver.Exceptions;
-using ObmeDor.Core.VelocityFileSections.Attributes;
 using ObmeDor.SqlGraph;
 using Pelvazo.Text;
 

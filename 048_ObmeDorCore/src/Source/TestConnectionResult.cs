@@ -21,7 +21,7 @@ public static class TestConnectionResultExtensions {
 	public static bool WasSuccessful(this TestConnectionResult result) {
 		// Only Error counts as failure; any other result type, including warnings, is treated as
 		// success.
-		return result.ResultType != ActionResultType.Error;
+		return result.ResultType != ActionResultType.Failed;
 	}
 
 }

@@ -22,9 +22,9 @@ public class ClauseGroup<TLeaf> : IMutableClauseGroup<TLeaf>
         children.ForEach(AddNode);
     }
 
-    public LogicalOperator? LogicalOperator { get; private set; }
+    public LogicalOperator LogicalOperator { get; private set; }
 
-    public void SetLogicalOperator(LogicalOperator? value)
+    public void SetLogicalOperator(LogicalOperator value)
     {
         LogicalOperator = value;
     }
@@ -125,8 +125,15 @@ public class ClauseGroup<TLeaf> : IMutableClauseGroup<TLeaf>
 
 public class ClauseGroupState<TLeaf> : IClauseGroupState<TLeaf> where TLeaf : IClauseNodeState<TLeaf>
 {
+    public ClauseGroupState(Guid id, IReadOnlyList<IClauseNodeState<TLeaf>> children, LogicalOperator logicalOperator = LogicalOperator.And)
+    {
+        Id = id;
+        Children = children;
+        LogicalOperator = logicalOperator;
+    }
+
     public Guid Id { get; }
-    public LogicalOperator? LogicalOperator { get; set; }
+    public LogicalOperator LogicalOperator { get; set; }
     public IReadOnlyList<IClauseNodeState<TLeaf>> Children { get; set; } = null!;
 }
 
@@ -141,7 +148,7 @@ public static class ClauseNodeStateExtensions
             rootNode.PostOrder()
                 .SelectMany(node => node.Match(
                     clause => Maybe.None<IClauseGroupState<TLeaf>>(),
-                    Maybe<IClauseGroupState<TLeaf>> (group) => group
+                    Maybe<IClauseGroupState<TLeaf>> (group) => group.Maybe()
                 ));
     }
 
