@@ -1,10 +1,10 @@
 using NodaTime;
 using ObmeDor.Core.DomainModel.Pipelines.Filter;
-using ObmeDor.Core.DomainModel.Pipelines.State;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Lookup;
 using GarmeFen.Core.Localization;
 using ObmeDor.Core.Relational.Profiling;
 
+using ObmeDor.Core.Relational;
 namespace ObmeDor.Core.DomainModel.Pipelines
 {
     /// <summary>
