@@ -1,4 +1,5 @@
 using System;
+using GarmeFen.Core.Cultures;
 using System.Text;
 using Serilog;
 

@@ -1,4 +1,5 @@
 using System.Text;
+using GarmeFen.Core.Cultures;
 using Serilog;
 using Pelvazo.Text;
 

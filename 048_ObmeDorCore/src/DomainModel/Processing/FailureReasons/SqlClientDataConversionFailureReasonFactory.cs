@@ -1,4 +1,5 @@
 using System;
+using GarmeFen.Core.Cultures;
 
 namespace ObmeDor.Core.DomainModel.Processing.FailureReasons;
 

@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+
+namespace GarmeFen.Core;
+
+/// <summary>
+/// The time zones known both to Windows (BCL ids) and to the tz database, and the conversions
+/// between the two.
+/// </summary>
+public interface ITimeZoneProvider
+{
+    IEnumerable<CommonTimeZone> TimeZones { get; }
+
+    bool Exists(BclTimeZoneId bclTimeZone);
+
+    CommonTimeZone GetTimeZoneInfo(BclTimeZoneId bclTimeZone);
+
+    NodaTime.DateTimeZone ToTzdbTimeZone(BclTimeZoneId bclTimeZone);
+
+    BclTimeZoneId ToBclTimeZone(NodaTime.DateTimeZone tzdbTimeZone);
+}
