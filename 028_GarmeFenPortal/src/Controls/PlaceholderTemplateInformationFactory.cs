@@ -141,9 +141,9 @@ public class PlaceholderTemplateInformationFactory
     /// Symbol templates carry an icon name instead of an image path.
     /// </summary>
     private static PlaceholderTemplateInformation Add => Symbol(SystemResources.Add,
-        Web.Core.IconNames.Plus);
+        Pelvazo.Web.Core.IconNames.Plus);
     private static PlaceholderTemplateInformation Subtract => Symbol(SystemResources.Subtract,
-        Web.Core.IconNames.Minus);
+        Pelvazo.Web.Core.IconNames.Minus);
     /// <summary>
     /// Word templates such as If pass a null image path, so they are shown without an image.
     /// </summary>
@@ -154,36 +154,36 @@ public class PlaceholderTemplateInformationFactory
     /// finds Multiply.
     /// </summary>
     private static PlaceholderTemplateInformation Multiply => Symbol(SystemResources.Multiply,
-        Web.Core.IconNames.Multiply, alternativeNames: ["*", "x"]);
+        Pelvazo.Web.Core.IconNames.Multiply, alternativeNames: ["*", "x"]);
     private static PlaceholderTemplateInformation Divide => Symbol(SystemResources.Divide,
-        Web.Core.IconNames.Divide);
+        Pelvazo.Web.Core.IconNames.Divide);
     private static PlaceholderTemplateInformation Then => TemplateInformation(SystemResources.Then, null);
     private static PlaceholderTemplateInformation And => TemplateInformation(SystemResources.And, null);
     private static PlaceholderTemplateInformation LessThan => Symbol(SystemResources.LessThan,
-        Web.Core.IconNames.LessThan);
+        Pelvazo.Web.Core.IconNames.LessThan);
     private static PlaceholderTemplateInformation GreaterThan => Symbol(SystemResources.GreaterThan,
-        Web.Core.IconNames.GreaterThan);
+        Pelvazo.Web.Core.IconNames.GreaterThan);
     private static PlaceholderTemplateInformation Else => TemplateInformation(SystemResources.Else, null);
     private static PlaceholderTemplateInformation Or => TemplateInformation(SystemResources.Or, null);
     private static PlaceholderTemplateInformation LessThanOrEqual => Symbol(SystemResources.LessThanEquals,
-        Web.Core.IconNames.LessThanOrEqual, alternativeNames: ["<="]);
+        Pelvazo.Web.Core.IconNames.LessThanOrEqual, alternativeNames: ["<="]);
     private static PlaceholderTemplateInformation GreaterThanOrEqual => Symbol(SystemResources.GreaterThanEquals,
-        Web.Core.IconNames.GreaterThanOrEqual, alternativeNames: [">="]);
+        Pelvazo.Web.Core.IconNames.GreaterThanOrEqual, alternativeNames: [">="]);
     private static PlaceholderTemplateInformation ElseIf => TemplateInformation(SystemResources.ElseIf, null);
     private static PlaceholderTemplateInformation Xor => TemplateInformation(SystemResources.Xor, null);
     private static PlaceholderTemplateInformation Equal => Symbol(SystemResources.Equal,
-        Web.Core.IconNames.Equal);
+        Pelvazo.Web.Core.IconNames.Equal);
     /// <summary>
     /// Both "!=" and "&lt;&gt;" map to NotEqual.
     /// </summary>
     private static PlaceholderTemplateInformation NotEqual => Symbol(SystemResources.NotEqual,
-        Web.Core.IconNames.NotEqual, alternativeNames: ["!=", "<>"]);
+        Pelvazo.Web.Core.IconNames.NotEqual, alternativeNames: ["!=", "<>"]);
     private static PlaceholderTemplateInformation EndIf => TemplateInformation(SystemResources.EndIf, null);
     private static PlaceholderTemplateInformation Not => TemplateInformation(SystemResources.Not, null);
     private static PlaceholderTemplateInformation OpenBracket => Symbol(SystemResources.OpenBracket,
-        Web.Core.IconNames.OpenParen);
+        Pelvazo.Web.Core.IconNames.OpenParen);
     private static PlaceholderTemplateInformation CloseBracket => Symbol(SystemResources.CloseBracket,
-        Web.Core.IconNames.CloseParen);
+        Pelvazo.Web.Core.IconNames.CloseParen);
     private static PlaceholderTemplateInformation NestedFormula => TemplateInformation(SystemResources.NestedFormula, null);
     private static PlaceholderTemplateInformation Null => TemplateInformation(SystemResources.Null, null);
 
@@ -220,7 +220,7 @@ public class PlaceholderTemplateInformationFactory
     /// <summary>
     /// Same as the two-argument overload, with a tooltip set after construction.
     /// </summary>
-    private static PlaceholderTemplateInformation TemplateInformation(System.Guid templateResourceId, Web.Core.ContentPath imagePath, string tooltip)
+    private static PlaceholderTemplateInformation TemplateInformation(System.Guid templateResourceId, Pelvazo.Web.Core.ContentPath imagePath, string tooltip)
     {
         var result = TemplateInformation(templateResourceId, imagePath);
         result.ToolTip = tooltip;
@@ -230,7 +230,7 @@ public class PlaceholderTemplateInformationFactory
     /// <summary>
     /// The reference holds only the template id; its second argument is passed as null.
     /// </summary>
-    private static PlaceholderTemplateInformation TemplateInformation(System.Guid templateResourceId, Web.Core.ContentPath imagePath)
+    private static PlaceholderTemplateInformation TemplateInformation(System.Guid templateResourceId, Pelvazo.Web.Core.ContentPath imagePath)
     {
         var resourceReference = new ResourceReference<ExpressionTemplate>(templateResourceId, null);
         return new PlaceholderTemplateInformation(resourceReference, imagePath);
@@ -241,7 +241,7 @@ public class PlaceholderTemplateInformationFactory
     /// name. The params array is copied into a list, and with no alternative names the list is
     /// empty rather than null.
     /// </summary>
-    private static PlaceholderTemplateInformation Symbol(System.Guid templateResourceId, Web.Core.IconName icon, params string[] alternativeNames)
+    private static PlaceholderTemplateInformation Symbol(System.Guid templateResourceId, Pelvazo.Web.Core.IconName icon, params string[] alternativeNames)
     {
         var resourceReference = new ResourceReference<ExpressionTemplate>(templateResourceId, null);
         return new PlaceholderTemplateInformation(resourceReference, null)

@@ -17,7 +17,7 @@ internal class ResourceTranslationPane : AngularBootstrapPane
 		templatePath: @"BI/Portal/Client/ResourceTranslation/ResourceTranslation.html",
 		title: ResourceTranslationText.Label_ResourceTranslation,
 		image: PortalContent.Images_Translation_svg,
-		icon: Web.Core.IconNames.Translate,
+		icon: Pelvazo.Web.Core.IconNames.Translate,
 		legacyPaneHelpTag: null,
 		parametersJson: resourceIds.PelvazoToCleanJson(),
 		angularModuleName: typeof(ResourceTranslationPane).FullName!)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Autofac.AttributeExtensions;
-using GarmeFen.Portal.Controls.DependencyInjection;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards;
 using GarmeFen.Resources.Dashboards;
 using Pelvazo.Query.Filters;

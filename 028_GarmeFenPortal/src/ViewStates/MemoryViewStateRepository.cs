@@ -1,7 +1,5 @@
 using System.Collections.Concurrent;
 using Autofac.AttributeExtensions;
-using GarmeFen.Core.DependencyInjection;
-using GarmeFen.Portal.Controls.DependencyInjection;
 using Pelvazo.Collections;
 using Pelvazo.Web.Core.Resources;
 

@@ -11,7 +11,7 @@ namespace GarmeFen.Core.Settings.New
         protected override string Serialize(TValue value)
         {
             // A null value serializes to null instead of an XML document.
-            return value == null ? null : value.Serialize();
+            return value == null ? null : value.Serialize().ToString();
         }
 
         protected override TValue Deserialize(string serializedValue)

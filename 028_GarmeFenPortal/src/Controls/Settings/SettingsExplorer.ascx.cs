@@ -261,7 +261,7 @@ namespace GarmeFen.Portal.Controls.Settings
                 _settingsControl.OnSave += SettingsControl_OnSave;
                 settingsContentPlaceHolder.Controls.Add( _settingsControl );
                 TabImagePath = PortalContent.Pages_Images_Settings_svg;
-                TabIconName = Web.Core.IconNames.Settings;
+                TabIconName = Pelvazo.Web.Core.IconNames.Settings;
             }
             else
             {
@@ -270,7 +270,7 @@ namespace GarmeFen.Portal.Controls.Settings
                 settingsControl.SettingSelected += SettingsDisplay_SettingSelected;
                 settingsContentPlaceHolder.Controls.Add( settingsControl );
                 TabImagePath = PortalContent.Pages_Images_Settings_svg;
-                TabIconName = Web.Core.IconNames.Settings;
+                TabIconName = Pelvazo.Web.Core.IconNames.Settings;
             }
         }
 

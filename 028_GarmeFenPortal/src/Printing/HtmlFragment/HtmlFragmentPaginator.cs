@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Autofac.AttributeExtensions;
 using GarmeFen.Resources.Printing;
+using GarmeFen.Portal.Printing.HtmlFragment.Scripts;
 
 namespace GarmeFen.Portal.Printing.HtmlFragment
 {

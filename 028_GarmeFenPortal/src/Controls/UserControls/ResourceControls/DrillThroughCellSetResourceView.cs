@@ -32,7 +32,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls {
       return IconNames.Drillthrough;
     }
     public MenuLevel MenuLevel(ResourceProperties resourceProperties) {
-      return Web.Core.Resources.MenuLevel.FirstLevel;
+      return Pelvazo.Web.Core.Resources.MenuLevel.FirstLevel;
     }
   }
 }

@@ -44,8 +44,8 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
             }
         }
 
-        public IconName IconName(ResourceProperties resourceProperties) => Web.Core.IconNames.Function;
+        public IconName IconName(ResourceProperties resourceProperties) => Pelvazo.Web.Core.IconNames.Function;
 
-        public MenuLevel MenuLevel(ResourceProperties resourceProperties) => Web.Core.Resources.MenuLevel.Expressions;
+        public MenuLevel MenuLevel(ResourceProperties resourceProperties) => Pelvazo.Web.Core.Resources.MenuLevel.Expressions;
     }
 }

@@ -73,7 +73,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
 		public IconName IconName(ResourceProperties resourceProperties)
 		{
 			// Every image resource gets the same icon whatever its properties.
-			return Web.Core.IconNames.Image;
+			return Pelvazo.Web.Core.IconNames.Image;
 		}
 		
 		public MenuLevel MenuLevel(ResourceProperties resourceProperties)

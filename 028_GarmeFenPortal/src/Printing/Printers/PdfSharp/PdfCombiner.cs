@@ -29,7 +29,7 @@ namespace GarmeFen.Portal.Printing.Printers.PdfSharp
                 // Page models are gathered from every input, including those whose streams were
                 // skipped as invalid, so this list can differ from the rendered pages.
                 var pages = inputResults.SelectMany(d => d.Pages).ToList();
-                return new PdfDocument(stream, pages);
+                return new global::GarmeFen.Portal.Printing.PdfDocument(stream, pages);
             }
         }
 

@@ -13,7 +13,7 @@ namespace GarmeFen.Portal.Printing.Printers.PdfSharp
         /// <summary>
         /// Default font
         /// </summary>
-        public static readonly XFont PdfFont = new XFont("Tahoma", PrintPageNumberInfo.DefaultFontSize.Value, XFontStyle.Regular);
+        public static readonly XFont PdfFont = new XFont("Tahoma", PrintPageNumberInfo.DefaultFontSize.Value, XFontStyleEx.Regular);
         private const string DefaultFontName = "Tahoma";
 
         /// <summary>
@@ -75,7 +75,7 @@ namespace GarmeFen.Portal.Printing.Printers.PdfSharp
                 switch (m_PrintPageInfo.PageNumberInfo.Alignment)
                 {
                     case PageNumbering.Left:    return XStringAlignment.Near;
-                    case PageNumbering.Center:  return XStringAlignment.Center;
+                    case PageNumbering.Centre:  return XStringAlignment.Center;
                     case PageNumbering.Right:   return XStringAlignment.Far;
                     // Unknown alignment values fall back to left-aligned.
                     default:                    return XStringAlignment.Near;

@@ -38,7 +38,7 @@ namespace GarmeFen.Portal.Printing.Resources.CellSets {
 		public PrintableCellSet Create(Size<Pixels> pageSize) {
 			var fragments = new List<IMeasuredHtmlFragment>();
 			// Stays empty when no pivot table is shown, so the caller always gets a style sheet.
-			IStyleSheet pivotTableStyle = Web.Core.StyleSheets.StyleSheet.Empty;
+			IStyleSheet pivotTableStyle = Pelvazo.Web.Core.StyleSheets.StyleSheet.Empty;
 			var titleFragment = titleFactory.Create(pageSize.Width);
 			fragments.Add(titleFragment);
 			IMeasuredHtmlFragment chartFragment = EmptyMeasuredHtmlFragment.Instance;

@@ -3,7 +3,7 @@ namespace GarmeFen.Portal.Printing.Resources.Kpis
     using System;
     using System.Collections.Generic;
     using System.IO;
-    using Web.Core.StyleSheets;
+    using Pelvazo.Web.Core.StyleSheets;
     using HtmlFragment.Scripts;
     using Portal.Models;
     using Portal.Helpers;

@@ -48,7 +48,7 @@ namespace GarmeFen.Portal.Printing.Resources.RichTexts
 			}
 			
 			PrintScriptBundles microChartScripts = FindMicroChartScripts(html);
-			var fragment = new ScriptedHtmlFragment(Styles(microChartScripts), microChartScripts, Enumerable.Empty<Web.Core.Scripts.IClientObjectBuilder>(), html);
+			var fragment = new ScriptedHtmlFragment(Styles(microChartScripts), microChartScripts, Enumerable.Empty<Pelvazo.Web.Core.Scripts.IClientObjectBuilder>(), html);
 			return wrappedHtmlFragmentFactory.Create(fragment, "rich-text");
 		}
 

@@ -53,7 +53,7 @@ namespace GarmeFen.Portal.Printing.Resources.Scorecards
 
 		private ScorecardMeasurement GetMeasurements(IScorecardPrintModel model, Size<Pixels> pageSize)
 		{
-			var pageOfThisWidth = new ScriptedHtmlFragment(Enumerable.Empty<IStyleSheet>(), PrintScriptBundles.None, Enumerable.Empty<Web.Core.Scripts.IClientObjectBuilder>(), printViewFactory.Render(model, ScorecardPrintViewPath));
+			var pageOfThisWidth = new ScriptedHtmlFragment(Enumerable.Empty<IStyleSheet>(), PrintScriptBundles.None, Enumerable.Empty<Pelvazo.Web.Core.Scripts.IClientObjectBuilder>(), printViewFactory.Render(model, ScorecardPrintViewPath));
 			return fragmentMeasurer.Measure(pageOfThisWidth, pageSize.Width);
 		}
 

@@ -78,21 +78,21 @@ internal class TemplateOptionBuilder
         return templateItems;
     }
 
-    private bool ApplyPostQueryFilter(BI.Core.Resources.Resource resource)
+    private bool ApplyPostQueryFilter(GarmeFen.Core.Resources.Resource resource)
     {
         return !IsCurrentMemberInDrillthroughOverrideSet(resource) && ShouldShowForCube(resource);
     }
 
-    private bool IsCurrentMemberInDrillthroughOverrideSet(BI.Core.Resources.Resource resource)
+    private bool IsCurrentMemberInDrillthroughOverrideSet(GarmeFen.Core.Resources.Resource resource)
     {
         // CurrentMember is dropped only for drillthrough override member placeholders.
         return _context.PlaceholderFieldType == Pelvazo.Query.QueryParts.FieldType.DrillthroughOverrideMembersValues &&
             resource.Id == Pelvazo.Query.SystemResources.CurrentMember;
     }
 
-    private bool ShouldShowForCube(BI.Core.Resources.Resource resource)
+    private bool ShouldShowForCube(GarmeFen.Core.Resources.Resource resource)
     {
-        return _context.CubeDefinition.StorageEngine != BI.Core.Resources.DataSources.StorageEngine.Tabular ||
+        return _context.CubeDefinition.StorageEngine != GarmeFen.Core.Resources.DataSources.StorageEngine.Tabular ||
             !TabularUnsupportedFunctionIds.Contains(resource.Id);
     }
 
@@ -139,7 +139,7 @@ internal class TemplateOptionBuilder
 
     private static void CheckAppliedReferenceTemplates(
         System.Collections.Generic.IEnumerable<PelvazoOptionItemBase> templateItems,
-        System.Collections.Generic.IEnumerable<BI.Core.Resources.Resource> appliedReferenceTemplates)
+        System.Collections.Generic.IEnumerable<GarmeFen.Core.Resources.Resource> appliedReferenceTemplates)
     {
         templateItems
             .TreePreorder(m => m.Items)
@@ -177,7 +177,7 @@ internal class TemplateOptionBuilder
         /// </summary>
         [Newtonsoft.Json.JsonIgnore]
         [System.Web.Script.Serialization.ScriptIgnore]
-        public BI.Core.Resources.Resource TemplateResource { get; }
+        public GarmeFen.Core.Resources.Resource TemplateResource { get; }
 
         [Newtonsoft.Json.JsonIgnore]
         [System.Web.Script.Serialization.ScriptIgnore]
@@ -188,7 +188,7 @@ internal class TemplateOptionBuilder
         {
         }
 
-        public TemplateContextMenuItem(BI.Core.Resources.Resource templateResource) : base(EventHandlerLocation.Client)
+        public TemplateContextMenuItem(GarmeFen.Core.Resources.Resource templateResource) : base(EventHandlerLocation.Client)
         {
             TemplateResource = templateResource;
             Name = typeof(OptionItemTypes.DesignPlaceholderContextMenu.Template);

@@ -27,7 +27,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets
     /// <param name="viewState">View State.</param>
     /// <param name="profile">Organization scoped profile.</param>
     ///  <param name="copilotAccess">Copilot Access Levels</param>
-    public DrillThroughOptionProvider(CellSetResource resource,IUrlResolver urlResolver,Web.Core.Resources.IViewState viewState,Core.Security.IOrganizationScopedProfile profile,Core.Copilot.ICopilotAccessLevels copilotAccess):base(resource,urlResolver,viewState,profile,copilotAccess)
+    public DrillThroughOptionProvider(CellSetResource resource,IUrlResolver urlResolver,Pelvazo.Web.Core.Resources.IViewState viewState,Core.Security.IOrganizationScopedProfile profile,Core.Copilot.ICopilotAccessLevels copilotAccess):base(resource,urlResolver,viewState,profile,copilotAccess)
     {
     }
 

@@ -174,7 +174,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards
                 // passed up so the page can include them.
                 return new ScriptedHtmlGenericControlFragment(contentDiv, contentFragment.StyleSheets, contentFragment.Scripts, contentFragment.ClientObjectBuilders);
             } else {
-                return new ScriptedHtmlGenericControlFragment(contentDiv, Enumerable.Empty<Web.Core.StyleSheets.IStyleSheet>(), PrintScriptBundles.None, Enumerable.Empty<Web.Core.Scripts.IClientObjectBuilder>());
+                return new ScriptedHtmlGenericControlFragment(contentDiv, Enumerable.Empty<Pelvazo.Web.Core.StyleSheets.IStyleSheet>(), PrintScriptBundles.None, Enumerable.Empty<Pelvazo.Web.Core.Scripts.IClientObjectBuilder>());
             }
         }
 

@@ -50,7 +50,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.DataSource
 
 		public IconName IconName(ResourceProperties resourceProperties)
 		{
-			return Web.Core.IconNames.Cube;
+			return Pelvazo.Web.Core.IconNames.Cube;
 		}
 
 		public string ThemePreviewThumbnailUrl(Guid themeId)
@@ -58,7 +58,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.DataSource
 			return null;
 		}
 
-		public MenuLevel MenuLevel(ResourceProperties resourceProperties) => Web.Core.Resources.MenuLevel.Modeling;
+		public MenuLevel MenuLevel(ResourceProperties resourceProperties) => Pelvazo.Web.Core.Resources.MenuLevel.Modeling;
 
 		public bool ConsumerViewSupported => false;
 		public bool HasReactView => false;

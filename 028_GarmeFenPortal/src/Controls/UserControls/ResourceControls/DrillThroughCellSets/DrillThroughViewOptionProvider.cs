@@ -16,7 +16,7 @@ public class DrillThroughViewOptionProvider : CellSetViewOptionProvider<DrillThr
 		// The lambda runs synchronously inside With, so optionProvider is assigned before the
 		// return; it stays null if With never invokes the callback.
 		Modules.FakeInjection.ForStatePocket(ControlStatePocket.StatePocketKey)
-			.With<Web.Core.Api.IUrlResolver, Pelvazo.Web.Core.Resources.IViewState, GarmeFen.Core.Security.IOrganizationScopedProfile, ICopilotAccessLevels>((urlResolver, viewState, profile, copilotAccess) => {
+			.With<Pelvazo.Web.Core.Api.IUrlResolver, Pelvazo.Web.Core.Resources.IViewState, GarmeFen.Core.Security.IOrganizationScopedProfile, ICopilotAccessLevels>((urlResolver, viewState, profile, copilotAccess) => {
 				optionProvider = new(Controller.ResourceInstance, urlResolver, viewState, profile, copilotAccess);
 			});
 			

@@ -17,8 +17,8 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Folders
             RibbonItem importExportGroup = new RibbonItem(EventHandlerLocation.Client)
             {
                 Name = typeof(Export),
-                Text = Web.Core.Localization.FolderText.Label_Export,
-                ToolTip = Web.Core.Localization.FolderText.ToolTip_Export,
+                Text = Pelvazo.Web.Core.Localization.FolderText.Label_Export,
+                ToolTip = Pelvazo.Web.Core.Localization.FolderText.ToolTip_Export,
                 Group = UserControlText.Group_ImportExport,
                 SortOrder = 62,
                 Enabled = false,
@@ -47,8 +47,8 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Folders
             RibbonItem btnImportExisting = new RibbonItem(EventHandlerLocation.Client)
             {
                 Name = typeof(ImportExisting),
-                Text = Web.Core.Localization.FolderText.Label_ImportExisting,
-                ToolTip = Web.Core.Localization.FolderText.ToolTip_ImportExisting,
+                Text = Pelvazo.Web.Core.Localization.FolderText.Label_ImportExisting,
+                ToolTip = Pelvazo.Web.Core.Localization.FolderText.ToolTip_ImportExisting,
                 DisplayTargets = OptionDisplayTargets.Ribbon,
                 Group = UserControlText.Group_ImportExport,
                 Size = OptionItemSize.Big,

@@ -55,7 +55,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Folders
                     IDeleteResourceMessageFactory,
                     IResourceTypeInfoManager,
                     IResourceRepository,
-                    Web.Core.Resources.IFavoritesRepository,
+                    Pelvazo.Web.Core.Resources.IFavoritesRepository,
                     IUserActionLogger,
                     Organization,
                     ResolutionPaneFactory,

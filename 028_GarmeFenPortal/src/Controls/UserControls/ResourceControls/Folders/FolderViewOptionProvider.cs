@@ -172,7 +172,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Folders
                 ToolTip = FolderText.Label_NewFolder,
                 Group = UserControlText.Menu_New,
                 SortOrder = 250,
-                IconClass = Web.Core.WebCoreContent.Images_Sprited_folder_svg.CssClass(),
+                IconClass = Pelvazo.Web.Core.WebCoreContent.Images_Sprited_folder_svg.CssClass(),
                 DisplayTargets = OptionDisplayTargets.Ribbon | OptionDisplayTargets.QuickAccess,
                 IconName = IconNames.Folder
             };

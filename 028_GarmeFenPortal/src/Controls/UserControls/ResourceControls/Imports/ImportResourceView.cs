@@ -41,12 +41,12 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Imports
 
         public IconName IconName(ResourceProperties resourceProperties)
         {
-            return Web.Core.IconNames.Import;
+            return Pelvazo.Web.Core.IconNames.Import;
         }
 
-        public Web.Core.Resources.MenuLevel MenuLevel(ResourceProperties resourceProperties)
+        public Pelvazo.Web.Core.Resources.MenuLevel MenuLevel(ResourceProperties resourceProperties)
         {
-            return Web.Core.Resources.MenuLevel.ContentManagement;
+            return Pelvazo.Web.Core.Resources.MenuLevel.ContentManagement;
         }
         
         protected override ContentPath DefaultIconPath

@@ -64,14 +64,14 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.PublicationRule
 
 		    public IconName IconName( ResourceProperties resourceProperties )
 		    {
-		      return Web.Core.IconNames.PublicationRule;
+		      return Pelvazo.Web.Core.IconNames.PublicationRule;
 		    }
 
 		    // The resource properties are not consulted; every publication rule is placed at the
 		    // second menu level.
-		    public Web.Core.Resources.MenuLevel MenuLevel(ResourceProperties resourceProperties)
+		    public Pelvazo.Web.Core.Resources.MenuLevel MenuLevel(ResourceProperties resourceProperties)
 		    {
-		      return Web.Core.Resources.MenuLevel.Second;
+		      return Pelvazo.Web.Core.Resources.MenuLevel.Second;
 		    }
         #endregion
     }

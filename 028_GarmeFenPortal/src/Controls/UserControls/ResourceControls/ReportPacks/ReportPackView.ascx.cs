@@ -221,13 +221,13 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.ReportPacks
             UpdateCurrentConnection();
             InitializePlaceholderHelper();
 
-            if (FirstTimeLoaded && DesiredViewMode == Web.Core.Resources.ResourceControlType.Edit)
+            if (FirstTimeLoaded && DesiredViewMode == Pelvazo.Web.Core.Resources.ResourceControlType.Edit)
             {
                 ValidateFiltersAndRepeatBy();
                 ControlElementStates.DesignPlaceholdersVisible = true;
             }
 
-            var editing = DesiredViewMode == Web.Core.Resources.ResourceControlType.Edit;
+            var editing = DesiredViewMode == Pelvazo.Web.Core.Resources.ResourceControlType.Edit;
             PlaceholderWrapper.Style[HtmlTextWriterStyle.Display] = editing ? "" : "none";
             divResourceDropTarget.Style[HtmlTextWriterStyle.Display] = editing ? "" : "none";
             Controller.ControlType = DesiredViewMode;

@@ -65,7 +65,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.RichTextObjects
 
 			// When a live view state exists its resource wins over the session reference, since
 			// that is what the page is editing.
-			var viewState = _statePocketViewStateProvider.GetExistingViewState( statePocket ) as Web.Core.Resources.IResourceViewState;
+			var viewState = _statePocketViewStateProvider.GetExistingViewState( statePocket ) as Pelvazo.Web.Core.Resources.IResourceViewState;
 			if( viewState != null )
 			{
 				// Evaluation locks the view state so it does not interleave with other work that

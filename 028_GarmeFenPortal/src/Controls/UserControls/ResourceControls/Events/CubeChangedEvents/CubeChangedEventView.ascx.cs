@@ -63,7 +63,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.CubeChan
         /// </summary>
         private String LastActionTime()
         {
-            var last = Web.Core.DateTimeHtmlConversion.DateTimeHtml(AmoDataManagerFactory.CreateAmoDataManager(((OlapEvent)ResourceInstance).Connection).FetchCubeLastUpdated(),Web.Core.DateTimeFormat.DateTimeShortUpper);
+            var last = Pelvazo.Web.Core.DateTimeHtmlConversion.DateTimeHtml(AmoDataManagerFactory.CreateAmoDataManager(((OlapEvent)ResourceInstance).Connection).FetchCubeLastUpdated(),Pelvazo.Web.Core.DateTimeFormat.DateTimeShortUpper);
             return last;
         }
 
@@ -146,14 +146,14 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.CubeChan
             }
         }
 
-        public Web.Core.IconName IconName(ResourceProperties resourceProperties)
+        public Pelvazo.Web.Core.IconName IconName(ResourceProperties resourceProperties)
         {
             return IconNames.CubeChangedEvent;
         }
 
         public MenuLevel MenuLevel(ResourceProperties resourceProperties)
         {
-            return Web.Core.Resources.MenuLevel.Events;
+            return Pelvazo.Web.Core.Resources.MenuLevel.Events;
         }
     }
 }

@@ -70,7 +70,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.Resource
 
         public MenuLevel MenuLevel(ResourceProperties resourceProperties)
         {
-            return Web.Core.Resources.MenuLevel.Events;
+            return Pelvazo.Web.Core.Resources.MenuLevel.Events;
         }
     }
 }

@@ -42,7 +42,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.Schedule
 			}
 		}
 
-		public IconName IconName(ResourceProperties resourceProperties) => Web.Core.IconNames.ScheduledEvent;
+		public IconName IconName(ResourceProperties resourceProperties) => Pelvazo.Web.Core.IconNames.ScheduledEvent;
 
 		public MenuLevel MenuLevel(ResourceProperties resourceProperties) => Pelvazo.Web.Core.Resources.MenuLevel.SecondAndThirdMenuLevels;
 	}

@@ -1,0 +1,17 @@
+using System;
+
+namespace GarmeFen.Portal.Controls.UserControls.ModalPopups
+{
+    /// <summary>
+    /// Raised when a modal popup closes; Action names the button or choice that closed it.
+    /// </summary>
+    public class ModalPopupClosedEventArgs : EventArgs
+    {
+        public string Action { get; set; }
+
+        public static class CommonActions
+        {
+            public const string Cancel = "Cancel";
+        }
+    }
+}

@@ -1,0 +1,44 @@
+using System;
+using System.IO;
+using GarmeFen.Core.Settings.New;
+using GarmeFen.Portal.Modules;
+using GarmeFen.Portal.Printing;
+using GarmeFen.Portal.Printing.Phantom;
+using GarmeFen.Resources.Printing;
+using Pelvazo.Phantom;
+using Pelvazo.Reflection;
+using PdfSharp.Pdf.IO;
+using Xunit;
+
+public class PrintTests
+{
+    [Fact]
+    public void HtmlFragmentIsPrintedAsALandscapePdfPage()
+    {
+        var store = new NullSettingsStore();
+        var settings = new PhantomProcessSettings(new PhantomProcessPriority(store), new MaxPhantomRuns(store), new PhantomExecutablePath(new TestBin()));
+        var apps = new PhantomPdfAppFactory(new PhantomProcessFactory(settings), new PhantomOutputParser(), new TemporaryPathGenerator(), new PhantomPrintLayoutBuilder());
+        using var pool = new PhantomPdfGeneratorApplicationResourcePool(apps, new PrintingServicePoolSize(store));
+        var page = new PageInfo();
+
+        var pdf = new PhantomHtmlToPdfConverter(pool).Print("<div><h1>Sales</h1><table><tr><td>North</td><td>1,200</td></tr></table></div>", page);
+
+        Assert.Equal(new IPrintPageInfo[] { page }, pdf.Pages);
+        using var document = PdfReader.Open(pdf.Document, PdfDocumentOpenMode.Import);
+        Assert.Equal(1, document.PageCount);
+        Assert.True(document.Pages[0].Width.Point > document.Pages[0].Height.Point);
+    }
+
+    private class TestBin : IBinPathProvider
+    {
+        public string Path => AppDomain.CurrentDomain.BaseDirectory.TrimEnd(System.IO.Path.DirectorySeparatorChar) + System.IO.Path.DirectorySeparatorChar;
+    }
+
+    private class PageInfo : IPrintPageInfo
+    {
+        public PrintPageSize PageSize => PrintPageSize.A4;
+        public PrintPageOrientation Orientation => PrintPageOrientation.Landscape;
+        public PrintMargins Margins => PrintMargins.Default;
+        public IPrintPageNumberInfo PageNumberInfo => PrintPageNumberInfo.None;
+    }
+}
