@@ -18,7 +18,7 @@ using GarmeFen.Portal.Controls.UserControls.ModalPopups;
 using GarmeFen.Portal.Helpers;
 using GarmeFen.Portal.Helpers.Branding;
 using GarmeFen.Portal.Helpers.CustomErrorHandling;
-using GarmeFen.Portal.Modules.FakeInjection;
+using GarmeFen.Portal.Modules;
 using GarmeFen.Portal.Pages;
 using GarmeFen.Resources.Events;
 using Pelvazo.Caching;

@@ -4,7 +4,7 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using GarmeFen.Core.Security;
 using GarmeFen.Portal.Helpers;
-using GarmeFen.Portal.Modules.FakeInjection;
+using GarmeFen.Portal.Modules;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Api;
 namespace GarmeFen.Portal.Controls

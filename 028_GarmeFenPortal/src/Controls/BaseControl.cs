@@ -13,7 +13,6 @@ using GarmeFen.Portal.Pages;
 using GarmeFen.Resources;
 using Pelvazo.Text;
 using Pelvazo.Threading;
-using GarmeFen.Presentation.Console;
 using System.Threading;
 
 namespace GarmeFen.Portal.Controls

@@ -6,7 +6,6 @@ using GarmeFen.Portal.Modules;
 using GarmeFen.Portal.Modules.Events;
 using GarmeFen.Portal.Modules.Query;
 using GarmeFen.Resources;
-using GarmeFen.Portal.Modules.FakeInjection;
 using Pelvazo.Web.Core;
 
 namespace GarmeFen.Portal.Controls

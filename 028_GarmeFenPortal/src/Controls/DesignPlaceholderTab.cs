@@ -8,7 +8,6 @@ using Pelvazo.Helpers;
 using GarmeFen.Portal.Modules;
 using GarmeFen.Portal.Modules.Events;
 using GarmeFen.Portal.Modules.Query;
-using GarmeFen.Portal.Modules.FakeInjection;
 using Pelvazo.Exceptions;
 using Pelvazo.Text;
 using Pelvazo.Web.Core;

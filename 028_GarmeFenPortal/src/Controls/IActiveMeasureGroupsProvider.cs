@@ -1,6 +1,5 @@
 using System.Web.UI;
 using GarmeFen.Core.Resources;
-using GarmeFen.Portal.Controls.StatePocket;
 using Pelvazo.Exceptions;
 using Pelvazo.Olap.Query;
 using Pelvazo.Query;

@@ -1,6 +1,4 @@
 using System.Web.UI;
-using GarmeFen.Portal.Controls.StatePocket;
-using Pelvazo.Reflection.SimpleTypes;
 using Pelvazo.Utilities;
 
 namespace GarmeFen.Portal.Controls

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Pelvazo.Attributes;
-using GarmeFen.Portal.Controls.StatePocket;
 using Pelvazo.Olap.Query;
 using Pelvazo.Query;
 using Pelvazo.Query.CubeModel;

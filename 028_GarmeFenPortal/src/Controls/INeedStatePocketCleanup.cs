@@ -1,5 +1,4 @@
 using System.Web;
-using GarmeFen.Portal.Controls.StatePocket;
 
 namespace GarmeFen.Portal.Controls
 {

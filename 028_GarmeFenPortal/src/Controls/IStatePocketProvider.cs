@@ -1,7 +1,5 @@
 using Pelvazo.Attributes;
-using GarmeFen.Portal.Controls.StatePocket;
 using Pelvazo.Collections;
-using Pelvazo.Web.Core.StatePocketProvider;
 
 namespace GarmeFen.Portal.Controls
 {

@@ -15,7 +15,7 @@ using GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls.Folders;
 using GarmeFen.Portal.Controls.UserControls.Resolutions;
 using GarmeFen.Portal.Helpers;
-using GarmeFen.Portal.Modules.FakeInjection;
+using GarmeFen.Portal.Modules;
 using GarmeFen.Portal.Pages;
 using Pelvazo.Exceptions;
 using Pelvazo.Text;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Web.UI;
 using Pelvazo.Reflection;
-using Pelvazo.Reflection.SimpleTypes;
 using Pelvazo.Web.Core.Reflection;
 using Pelvazo.Web.Services;
 

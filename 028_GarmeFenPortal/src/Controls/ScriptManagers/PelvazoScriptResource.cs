@@ -1,7 +1,7 @@
 using System.Web;
 using System.Web.Services;
 using GarmeFen.Portal.Controllers;
-using GarmeFen.Portal.Modules.FakeInjection;
+using GarmeFen.Portal.Modules;
 
 namespace GarmeFen.Portal.Controls.ScriptManagers
 {

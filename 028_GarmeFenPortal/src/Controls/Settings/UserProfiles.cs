@@ -12,7 +12,6 @@ using GarmeFen.Core.Settings.New;
 using GarmeFen.Licensing.LicenseProvider;
 using GarmeFen.Portal.Controls.UserControls.ModalPopups;
 using GarmeFen.Portal.Modules;
-using GarmeFen.Portal.Modules.FakeInjection;
 using Pelvazo.Text;
 
 namespace GarmeFen.Portal.Controls.Settings

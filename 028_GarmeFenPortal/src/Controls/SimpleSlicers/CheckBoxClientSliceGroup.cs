@@ -124,7 +124,7 @@ namespace GarmeFen.Portal.Controls.SimpleSlicers
 			}
 			else
 			{
-				return new PelvazoTuple(tupleKey.Split(MemberSeparator).Select(m => BI.Resources.Query.QueryHelper.GetPelvazoMember(m, cubeDef, query)));
+				return new PelvazoTuple(tupleKey.Split(MemberSeparator).Select(m => GarmeFen.Resources.Query.QueryHelper.GetPelvazoMember(m, cubeDef, query)));
 			}
 		}
 	}

@@ -1426,20 +1426,20 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
 
         private string RowHeaderBackgroundColor
         {
-            get { return _themeManager[BI.Resources.Themes.ThemeComponents.Portal.PivotTable.Header.Row.BackgroundColor].NullIfEmpty() ?? HeaderBackgroundColor; }
+            get { return _themeManager[GarmeFen.Resources.Themes.ThemeComponents.Portal.PivotTable.Header.Row.BackgroundColor].NullIfEmpty() ?? HeaderBackgroundColor; }
         }
 
         private string ColumnHeaderBackgroundColor
         {
-            get { return _themeManager[BI.Resources.Themes.ThemeComponents.Portal.PivotTable.Header.Column.BackgroundColor].NullIfEmpty() ?? HeaderBackgroundColor; }
+            get { return _themeManager[GarmeFen.Resources.Themes.ThemeComponents.Portal.PivotTable.Header.Column.BackgroundColor].NullIfEmpty() ?? HeaderBackgroundColor; }
         }
 
         private string HeaderBackgroundColor
         {
             get
             {
-                return _themeManager[BI.Resources.Themes.ThemeComponents.Portal.PivotTable.Header.Base.BackgroundColor].NullIfEmpty()
-                       ?? _themeManager[BI.Resources.Themes.ThemeComponents.Portal.PivotTable.Base.BackgroundColor];
+                return _themeManager[GarmeFen.Resources.Themes.ThemeComponents.Portal.PivotTable.Header.Base.BackgroundColor].NullIfEmpty()
+                       ?? _themeManager[GarmeFen.Resources.Themes.ThemeComponents.Portal.PivotTable.Base.BackgroundColor];
             }
         }
 
@@ -1447,7 +1447,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
         {
             get
             {
-                var value = _themeManager[BI.Resources.Themes.ThemeComponents.Portal.PivotTable.Formatting.EnableMemberLevelGradient];
+                var value = _themeManager[GarmeFen.Resources.Themes.ThemeComponents.Portal.PivotTable.Formatting.EnableMemberLevelGradient];
                 // The gradient is on only when the theme value parses as true; a missing or bad
                 // value means off.
                 return bool.TryParse(value, out var enabled) && enabled;
@@ -1480,7 +1480,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
             {
                 if (_headerMargin == null)
                 {
-                    var themeValue = _themeManager[BI.Resources.Themes.ThemeComponents.Portal.PivotTable.Header.Base.LeftMargin].NullIfEmpty() ?? _themeManager[BI.Resources.Themes.ThemeComponents.Portal.PivotTable.Base.LeftMargin].NullIfEmpty() ?? "0px";
+                    var themeValue = _themeManager[GarmeFen.Resources.Themes.ThemeComponents.Portal.PivotTable.Header.Base.LeftMargin].NullIfEmpty() ?? _themeManager[GarmeFen.Resources.Themes.ThemeComponents.Portal.PivotTable.Base.LeftMargin].NullIfEmpty() ?? "0px";
                     var unit = new System.Web.UI.WebControls.Unit(themeValue, CultureInfo.InvariantCulture);
                     // Any CSS unit is read for its number only, so "8em" counts as 8 pixels.
                     _headerMargin = (int)unit.Value;

@@ -43,9 +43,9 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
 								// Each namespace is looked up as "namespace.name". If that lookup
 								// yields null, the alternate name is tried. Namespaces that find
 								// neither are dropped.
-								var styleComponent = BI.Resources.Themes.ThemeComponents.Helper.KeyDictionary.Get(ns + "." + themeComponentName);
+								var styleComponent = GarmeFen.Resources.Themes.ThemeComponents.Helper.KeyDictionary.Get(ns + "." + themeComponentName);
 								if(styleComponent == null && alternateComponentName != null)
-									styleComponent = BI.Resources.Themes.ThemeComponents.Helper.KeyDictionary.Get(ns + "." + alternateComponentName);
+									styleComponent = GarmeFen.Resources.Themes.ThemeComponents.Helper.KeyDictionary.Get(ns + "." + alternateComponentName);
 								return styleComponent;
 							}).
 						NotNull().

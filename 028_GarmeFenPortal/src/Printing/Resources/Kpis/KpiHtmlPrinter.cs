@@ -27,7 +27,7 @@ namespace GarmeFen.Portal.Printing.Resources.Kpis
         /// The gauge is rendered at the full page size and then embedded inline, so the HTML needs
         /// no separate image request.
         /// </summary>
-        public IPrintableHtmlDocument Print(BI.Resources.Printing.Size<BI.Resources.Printing.Pixels> pageSize)
+        public IPrintableHtmlDocument Print(GarmeFen.Resources.Printing.Size<GarmeFen.Resources.Printing.Pixels> pageSize)
         {
             // Render the KPI
             var image = imageRenderer.Render(pageSize.Width.IntValue, pageSize.Height.IntValue);

@@ -1,11 +1,11 @@
 namespace GarmeFen.Portal.Printing.Resources.Kpis
 {
-    using BI.Resources.Kpis.Gauges;
+    using GarmeFen.Resources.Kpis.Gauges;
     using Portal.Controls.UserControls.ResourceControls.Kpis.Gauges;
     using Portal.Controls;
     using Portal.Models;
-    using BI.Resources.Kpis;
-    using BI.Resources.Themes;
+    using GarmeFen.Resources.Kpis;
+    using GarmeFen.Resources.Themes;
 
     public class KpiPrintImageRenderer
         : IKpiImageRenderer

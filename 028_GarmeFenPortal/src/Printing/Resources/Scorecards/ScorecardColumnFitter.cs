@@ -3,11 +3,11 @@ namespace GarmeFen.Portal.Printing.Resources.Scorecards
     using System.Collections.Generic;
     using System.Linq;
     using Autofac.AttributeExtensions;
-    using Collections;
+    using Pelvazo.Collections;
     using Pages.Printing;
     using System;
-    using BI.Resources.Scorecards;
-    using BI.Resources.Printing;
+    using GarmeFen.Resources.Scorecards;
+    using GarmeFen.Resources.Printing;
 
     [SingleInstance(As = new[] { typeof(IScorecardColumnFitter) })]
     public class ScorecardColumnFitter : IScorecardColumnFitter

@@ -9,7 +9,7 @@ namespace GarmeFen.Portal.Printing.Resources.Scorecards
     using System.Linq;
 
     using HtmlFragment.Scripts;
-    using BI.Resources.Printing;
+    using GarmeFen.Resources.Printing;
     using Printing;
 
     public class ScorecardFragmentMeasurer

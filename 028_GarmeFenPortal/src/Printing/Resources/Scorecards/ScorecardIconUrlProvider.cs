@@ -4,10 +4,10 @@ namespace GarmeFen.Portal.Printing.Resources.Scorecards
     using Portal.Controllers;
     using Portal.Controls.UserControls.ResourceControls.Scorecards;
     using Portal.Helpers;
-    using BI.Resources.Scorecards;
+    using GarmeFen.Resources.Scorecards;
     using Web.Core;
-    using Collections;
-    using Text;
+    using Pelvazo.Collections;
+    using Pelvazo.Text;
 
     public class ScorecardIconUrlProvider : IScorecardIconUrlProvider
     {

@@ -1,7 +1,7 @@
 namespace GarmeFen.Portal.Printing.Resources.Scorecards
 {
     using Portal.Models;
-    using Text;
+    using Pelvazo.Text;
     using Pages.Printing;
 
     public class ScorecardItemColumnBuilder : IScorecardItemColumnBuilder

@@ -4,7 +4,7 @@ namespace GarmeFen.Portal.Printing.Resources.Scorecards
     using System.Collections.Generic;
     using System.Linq;
     using Pages.Printing;
-    using BI.Resources.Printing;
+    using GarmeFen.Resources.Printing;
 
     using static Pelvazo.Collections.CollectionExtensions;
     

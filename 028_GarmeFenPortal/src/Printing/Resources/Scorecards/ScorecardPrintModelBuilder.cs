@@ -2,8 +2,8 @@ namespace GarmeFen.Portal.Printing.Resources.Scorecards
 {
     using System.Collections.Generic;
     using System.Linq;
-    using BI.Resources.Scorecards;
-    using Collections;
+    using GarmeFen.Resources.Scorecards;
+    using Pelvazo.Collections;
     using Pages.Printing;
     using Portal.Models.Scorecard;
     using Models;

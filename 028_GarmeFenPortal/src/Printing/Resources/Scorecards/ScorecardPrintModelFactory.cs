@@ -1,6 +1,6 @@
 namespace GarmeFen.Portal.Printing.Resources.Scorecards
 {
-    using BI.Resources.Scorecards;
+    using GarmeFen.Resources.Scorecards;
     using Collections.Trees;
     using Models;
     using Models.Scorecard;

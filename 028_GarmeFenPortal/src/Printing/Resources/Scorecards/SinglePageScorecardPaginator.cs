@@ -2,7 +2,7 @@ namespace GarmeFen.Portal.Printing.Resources.Scorecards
 {
     using System.Collections.Generic;
     using Pages.Printing;
-    using BI.Resources.Printing;
+    using GarmeFen.Resources.Printing;
 
     /// <summary>
     /// Keeps the whole scorecard on one page whatever its height; the measurements are ignored.

@@ -6,7 +6,7 @@ using System.Web;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls.Folders;
-using GarmeFen.Portal.Modules.FakeInjection;
+using GarmeFen.Portal.Modules;
 using GarmeFen.Portal.ViewStates;
 using GarmeFen.Resources;
 using GarmeFen.Resources.ImportExport;

@@ -5,7 +5,7 @@ using GarmeFen.Portal.Model;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Resources;
 using Pelvazo.Web.UI.Core;
-using GarmeFen.Portal.Modules.FakeInjection;
+using GarmeFen.Portal.Modules;
 using Pelvazo.UI.OptionItems;
 using GarmeFen.Resources.ImportExport;
 

@@ -23,7 +23,7 @@ using GarmeFen.Portal.Helpers.Attachments;
 using GarmeFen.Portal.Helpers.Email;
 using GarmeFen.Portal.Helpers.PublicationRules;
 using GarmeFen.Portal.Models.Recipients;
-using GarmeFen.Portal.Modules.FakeInjection;
+using GarmeFen.Portal.Modules;
 using GarmeFen.Portal.OptionItemTypes.Tabs;
 using GarmeFen.Portal.ViewStates;
 using GarmeFen.Presentation;

@@ -93,7 +93,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 				default:
 					throw new LocalizedException(
 							 $"Invalid query part pasted onto {context.TargetPlaceholder.FieldType} placeholder",
-							 BI.Resources.Query.QueryText.ErrorMessage_InappropriateItemForPlaceholder, QueryText.Error_Query );
+							 GarmeFen.Resources.Query.QueryText.ErrorMessage_InappropriateItemForPlaceholder, QueryText.Error_Query );
 			}
 		}
 
@@ -172,7 +172,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 				case Kpi _:
 					return QueryPartQueryPlaceholderResourcePartDrop(resource);
 				default:
-					throw new LocalizedException( "Invalid resource dropped on placeholder", BI.Resources.Query.QueryText.ErrorMessage_NotAValidResourceForThisField, QueryText.Error_Query );
+					throw new LocalizedException( "Invalid resource dropped on placeholder", GarmeFen.Resources.Query.QueryText.ErrorMessage_NotAValidResourceForThisField, QueryText.Error_Query );
 			}
 		}
 

@@ -3,7 +3,7 @@ using System.Windows;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis.Gauges
 {
-	using Attributes;
+	using Pelvazo.Attributes;
 
 	public static class Scaling
 	{
