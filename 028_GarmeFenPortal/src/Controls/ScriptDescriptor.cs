@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Web.UI;
 using Pelvazo.Reflection;
-using Pelvazo.Web.Core.Reflection;
-using Pelvazo.Web.Services;
 
 namespace GarmeFen.Portal.Controls
 {

@@ -1,4 +1,3 @@
-using Pelvazo.ArgumentChecking;
 using GarmeFen.Portal.Controls;
 using GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceholderHelpers;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets;

@@ -1,10 +1,8 @@
 using Autofac.AttributeExtensions;
 using System;
-using Pelvazo.ArgumentChecking;
 using GarmeFen.Core.Resources;
 using Pelvazo.DependencyInjection;
 using Pelvazo.Web.Core.Resources;
-using Pelvazo.Web.Core.Resources.Specializations;
 using Serilog;
 
 namespace GarmeFen.Portal.ViewStates

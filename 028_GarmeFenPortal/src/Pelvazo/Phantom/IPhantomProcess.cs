@@ -42,4 +42,13 @@ namespace Pelvazo.Phantom
     {
         public PhantomExecutionFailedException(string message) : base(message) { }
     }
+
+    /// <summary>
+    /// The browser process ended while a request was running; a new process may succeed, so
+    /// printing retries on it.
+    /// </summary>
+    public class PhantomExitedUnexpectedlyException : Exception
+    {
+        public PhantomExitedUnexpectedlyException(string message) : base(message) { }
+    }
 }

@@ -42,7 +42,12 @@ namespace Pelvazo.Phantom
                 _process.StandardInput.WriteLine(input.Replace("\r", "").Replace("\n", " "));
                 _process.StandardInput.Flush();
                 var output = _process.StandardOutput.ReadLine();
-                if (output == null) _failed = true;
+                if (output == null)
+                {
+                    _failed = true;
+                    if (_process.WaitForExit(1000))
+                        throw new PhantomExitedUnexpectedlyException("Phantom process " + ProcessId + " exited with code " + _process.ExitCode);
+                }
                 return output;
             }
             catch (Exception ex) when (ex is System.IO.IOException || ex is InvalidOperationException)

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Resources.Slicers;
 using Pelvazo.Web.Core.Resources;
-using Pelvazo.Web.Core.Resources.Specializations;
 
 namespace GarmeFen.Portal.ViewStates.Slicers
 {

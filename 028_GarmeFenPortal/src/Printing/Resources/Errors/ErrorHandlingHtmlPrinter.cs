@@ -4,6 +4,7 @@ using GarmeFen.Portal.Printing.Printers;
 using Serilog;
 using Pelvazo.Logging;
 using GarmeFen.Resources.Printing;
+using GarmeFen.Portal.Printing.HtmlFragment.Scripts;
 namespace GarmeFen.Portal.Printing.Resources.Errors
 {
 	public class ErrorHandlingHtmlPrinter : IHtmlPrinter

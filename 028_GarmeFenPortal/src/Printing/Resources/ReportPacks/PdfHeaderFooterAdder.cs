@@ -8,6 +8,8 @@ using PdfSharp.Pdf.IO;
 
 namespace GarmeFen.Portal.Printing.Resources.ReportPacks
 {
+    using PdfDocument = global::PdfSharp.Pdf.PdfDocument;
+
     [SingleInstance(As = new[] { typeof(IPdfHeaderFooterAdder) })]
     public class PdfHeaderFooterAdder : IPdfHeaderFooterAdder
     {
