@@ -29,6 +29,19 @@ public class PrintTests
         Assert.True(document.Pages[0].Width.Point > document.Pages[0].Height.Point);
     }
 
+    [Fact]
+    public void PhantomAnswersForAnotherRequestOrWithScriptErrorsAreRejected()
+    {
+        var parser = new PhantomOutputParser();
+        var id = Guid.NewGuid();
+
+        var stale = Assert.ThrowsAny<Exception>(() => parser.ParseOutput<string>($"{{\"result\":\"x\",\"CoherenceId\":\"{Guid.NewGuid()}\"}}", id, Serilog.Log.Logger));
+        Assert.StartsWith("Wrong coherence id", stale.Message);
+        var failed = Assert.Throws<PhantomExecutionFailedException>(() => parser.ParseOutput<string>(
+            $"{{\"CoherenceId\":\"{id}\",\"errors\":[{{\"message\":\"boom\",\"trace\":[{{\"line\":3,\"function\":\"render\"}}]}}]}}", id, Serilog.Log.Logger));
+        Assert.Contains("boom\nline: 3 (render)", failed.Message);
+    }
+
     private class TestBin : IBinPathProvider
     {
         public string Path => AppDomain.CurrentDomain.BaseDirectory.TrimEnd(System.IO.Path.DirectorySeparatorChar) + System.IO.Path.DirectorySeparatorChar;
