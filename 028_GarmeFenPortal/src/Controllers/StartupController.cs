@@ -34,7 +34,7 @@ public class StartupController : Controller
 
     [HttpGet]
     public JsonNetResult<bool> IsApplicationReady() => 
-        JsonNetResult.Create(_startupStatus.Status == InitializationStatus.Finished);
+        JsonNetResult.Create(_startupStatus.Status == InitializationStatus.Complete);
 
     [HttpGet]
     public JsonNetResult<InitialUpgradeProgressViewModel> ApplicationUpgradeStatus() => 

@@ -6,7 +6,7 @@ using GarmeFen.Core.Initialization;
 using Pelvazo.Collections;
 
 
-namespace GarmeFen.Portal.Initialize
+namespace GarmeFen.Portal
 {
 	[SingleInstance(As = new[]
 	{
@@ -24,7 +24,7 @@ namespace GarmeFen.Portal.Initialize
 			_logger = logger;
 			_observers = observers;
 			// Going through the setter logs the initial status and tells every observer of it.
-			Status = InitializationStatus.PelvazoNotInitialized;
+			Status = InitializationStatus.Uninitialized;
 		}
 
 		public InitializationStatus Status
@@ -45,7 +45,7 @@ namespace GarmeFen.Portal.Initialize
 		// notified of it.
 		void IDatabaseConfiguredObserver.OnNext()
 		{
-			Status = InitializationStatus.PelvazoNotInitialized;
+			Status = InitializationStatus.Uninitialized;
 		}
 	}
 }

@@ -1,6 +1,6 @@
 using System;
 
-namespace GarmeFen.Portal.Initialize
+namespace GarmeFen.Portal
 {
 	/// <summary>
 	/// Carries a fixed message pointing to the server event logs rather than to the underlying

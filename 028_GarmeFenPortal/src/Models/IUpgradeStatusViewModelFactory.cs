@@ -2,7 +2,7 @@ namespace GarmeFen.Portal.Models
 {
     public interface IUpgradeStatusViewModelFactory
     {
-        UpgradeViewModel Create(string returnUrl);
+        UpgradeViewModel Create(string returnUrl = null);
         InitialUpgradeProgressViewModel CreateInitialProgress();
     }
 }

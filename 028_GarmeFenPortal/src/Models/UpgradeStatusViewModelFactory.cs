@@ -49,7 +49,7 @@ public class UpgradeStatusViewModelFactory(
         {
             PercentComplete = _progressTracker.PercentComplete,
             Message = _progressTracker.Message,
-            IsApplicationReady = _startupStatus.Status == InitializationStatus.Initialized,
+            IsApplicationReady = _startupStatus.Status == InitializationStatus.Complete,
             HasFailed = _progressTracker.HasFailed
         };
     }

@@ -60,7 +60,7 @@ namespace GarmeFen.Portal.Owin
 
         void IAppStartupStatusObserver.OnNext(InitializationStatus status)
         {
-            if (status == InitializationStatus.Initialized)
+            if (status == InitializationStatus.Complete)
             {
                 UpdateCookieOptions();
             }

@@ -60,7 +60,7 @@ namespace GarmeFen.Portal.Owin
 
         private bool ShouldShowStartupPage(IOwinContext context)
         {
-            return _appStartupStatus.Status != InitializationStatus.Initialized
+            return _appStartupStatus.Status != InitializationStatus.Complete
                    && !_paths.IsAllowedPreStartup(context);
         }
     }

@@ -39,6 +39,10 @@ namespace Microsoft.Owin.Builder
                 case Type type:
                     _middleware.Add(next => Construct(type, next, args));
                     return this;
+                case Func<IOwinContext, Func<Task>, Task> handler:
+                    // C# 10+ binds app.Use(middleware.Invoke) here (a method group has a natural type now)
+                    // instead of to the extension Use(app, handler): the same inline middleware.
+                    return global::Owin.AppBuilderUseExtensions.Use(this, handler);
                 case Func<OwinMiddleware, OwinMiddleware> owinComponent:
                     _middleware.Add(next => ToAppFunc(owinComponent(new AppFuncMiddleware(next))));
                     return this;

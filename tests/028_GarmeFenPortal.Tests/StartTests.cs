@@ -1,0 +1,119 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Security.Claims;
+using System.Threading.Tasks;
+using System.Web;
+using System.Web.Mvc;
+using GarmeFen.Core;
+using GarmeFen.Core.Initialization;
+using GarmeFen.Core.Security;
+using GarmeFen.Core.Settings.New;
+using GarmeFen.Portal;
+using GarmeFen.Portal.Controllers;
+using GarmeFen.Portal.Helpers;
+using GarmeFen.Portal.Models;
+using GarmeFen.Portal.Modules;
+using GarmeFen.Portal.Owin;
+using GarmeFen.Portal.Pages.Diagnostics;
+using Microsoft.Owin;
+using Microsoft.Owin.Builder;
+using Moq;
+using Owin;
+using Pelvazo.DependencyInjection.Autofac;
+using Pelvazo.Reflection.Assemblies;
+using Serilog.Core;
+using Xunit;
+
+namespace GarmeFen.Portal.Tests
+{
+    public class StartTests
+    {
+        [Fact]
+        public void ContainerFromThePortalsAssembliesResolvesAController()
+        {
+            // As PortalContainerBuilderFactory builds it: the bin assemblies marked PublishedByPelvazo.
+            var assemblies = new SanitizingPelvazoAssemblyProvider(new AttributeFilteredAssemblyProvider(
+                new DirectoryAssemblyProvider(AppDomain.CurrentDomain.BaseDirectory),
+                new[] { typeof(Pelvazo.Attributes.PublishedByPelvazoAttribute), typeof(GalveDor.Core.PublishedByPelvazoAttribute) }));
+            var builder = new AutofacContainerBuilder();
+            builder.RegisterInstance(assemblies).As<IPelvazoAssemblyProvider>();
+            builder.RegisterAttributedClasses(assemblies.Assemblies.ToArray());
+            builder.DefaultRegistrations(assemblies);
+            builder.RegisterMaybe();
+            builder.RegisterModule<LoggingModule>();
+
+            var controller = builder.Build().Resolve<ProductInfoController>();
+
+            var content = (ContentResult)controller.ProductInfo();
+            Assert.Contains("<ProductInfo><Name>" + ProductInformation.Current.ProductName + "</Name>", content.Content);
+        }
+
+        [Fact]
+        public async Task StartupPageAnswersUntilTheApplicationIsInitialized()
+        {
+            var status = new AppStartupStatus(Logger.None, new IAppStartupStatusObserver[0]);
+            var renderer = new Mock<IOwinRazorRenderer>();
+            var scope = new AutofacContainerBuilder();
+            scope.RegisterInstance(Mock.Of<IUpgradeStatusViewModelFactory>()).As<IUpgradeStatusViewModelFactory>();
+            var app = new AppBuilder();
+            app.UsePelvazoMiddleware(new StartupPageMiddleware(status, renderer.Object, Mock.Of<IOwinPaths>(), Mock.Of<IDiagnosticsChecker>(), scope.Build()));
+            app.Run(c => { c.Response.StatusCode = 204; return Task.CompletedTask; });
+
+            Assert.Equal(200, (await Send(app, "/Home", null)).Response.StatusCode);
+            renderer.Verify(r => r.Render(It.IsAny<IOwinResponse>(), "~/Views/Startup/Index.cshtml", It.IsAny<UpgradeViewModel>()), Times.Once);
+
+            status.Status = InitializationStatus.Complete;
+            Assert.Equal(204, (await Send(app, "/Home", null)).Response.StatusCode);
+        }
+
+        [Fact]
+        public async Task CookieSignInRoundTrip()
+        {
+            var store = Mock.Of<ISystemSettingsStore>(s => s.GetSetting(It.IsAny<ISetting>()) == "db1");
+            var provider = new AuthenticationCookieOptionsProvider(Mock.Of<ISecurityConfiguration>(), Mock.Of<IProductInformation>(p => p.ProductName == "Garme Fen"),
+                Mock.Of<ISharedSecureKey>(k => k.StringValue == "shared secret of this portal"), new DatabaseId(store), Logger.None);
+            ((IAppStartupStatusObserver)provider).OnNext(InitializationStatus.Complete);
+            var app = new AppBuilder();
+            app.UseCookieAuthentication(provider.CookieOptions);
+            app.Run(c =>
+            {
+                if (c.Request.Path.Value == "/signin")
+                    c.Authentication.SignIn(new ClaimsIdentity(new[] { new Claim(ClaimTypes.Name, "anna") }, "ApplicationCookie"));
+                c.Response.Write(c.Authentication.User?.Identity?.Name ?? "nobody");
+                return Task.CompletedTask;
+            });
+
+            var signIn = await Send(app, "/signin", null);
+            var cookies = Http(signIn).Response.Cookies;
+            Assert.Equal("GarmeFen_db1_NotConfigured_2", cookies[0].Name);
+
+            Assert.Equal("anna", Body(await Send(app, "/home", cookies)));
+            Assert.Equal("nobody", Body(await Send(app, "/home", null)));
+        }
+
+        private static HttpContextBase Http(IOwinContext context) => context.Get<HttpContextBase>("System.Web.HttpContextBase");
+
+        private static string Body(IOwinContext context) => System.Text.Encoding.UTF8.GetString(((MemoryStream)context.Response.Body).ToArray());
+
+        private static async Task<IOwinContext> Send(AppBuilder app, string path, HttpCookieCollection cookies)
+        {
+            var http = new HttpContextWrapper(new HttpContext(new HttpRequest("", "http://localhost" + path, ""), new HttpResponse(new StringWriter())));
+            for (var i = 0; cookies != null && i < cookies.Count; i++)
+                http.Request.Cookies.Add(cookies[i]);
+            var env = new Dictionary<string, object>
+            {
+                ["owin.RequestMethod"] = "GET", ["owin.RequestScheme"] = "http", ["owin.RequestPathBase"] = "",
+                ["owin.RequestPath"] = path, ["owin.RequestQueryString"] = "",
+                ["owin.RequestHeaders"] = new Dictionary<string, string[]>(StringComparer.OrdinalIgnoreCase) { ["Host"] = new[] { "localhost" } },
+                ["owin.ResponseHeaders"] = new Dictionary<string, string[]>(StringComparer.OrdinalIgnoreCase),
+                ["owin.ResponseBody"] = new MemoryStream(),
+                ["server.OnSendingHeaders"] = new Action<Action<object>, object>((callback, state) => { }),
+                ["System.Web.HttpContextBase"] = http,
+            };
+            await ((Func<IDictionary<string, object>, Task>)app.Build(typeof(Func<IDictionary<string, object>, Task>)))(env);
+            return new OwinContext(env);
+        }
+    }
+}
