@@ -1,5 +1,4 @@
 using System;
-using Pelvazo.Diagnostics;
 
 namespace GarmeFen.Portal.Controllers
 {

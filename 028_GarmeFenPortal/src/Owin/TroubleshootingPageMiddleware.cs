@@ -11,7 +11,7 @@ using GarmeFen.Portal.Controllers;
 using GarmeFen.Portal.Helpers;
 using GarmeFen.Portal.Models;
 using GarmeFen.Portal.Pages;
-using GarmeFen.Web.Core;
+using Pelvazo.Web.Core;
 using Pelvazo.JsonSerialization;
 
 namespace GarmeFen.Portal.Owin
