@@ -54,7 +54,7 @@ namespace Pelvazo.Web.Core.Models.Summaries
 			}
 
 			// Whatever to items were never paired are added at the end.
-			var additions = remainingTo.SelectMany(differenceFactory.Added);
+			var additions = remainingTo.SelectMany(item => differenceFactory.Added(item));
 
 			foreach (var addition in additions)
 				yield return addition;
@@ -92,7 +92,7 @@ namespace Pelvazo.Web.Core.Models.Summaries
 			remainingTo.Before(nextMatch)
 			           .ToList()
 			           .TakeWhile(to => remainingFrom.All(from => comparer.IsMatch(from, to) == MatchConfidence.None) && remainingTo.Remove(to))
-			           .SelectMany(differenceFactory.Added);
+			           .SelectMany(item => differenceFactory.Added(item));
 
 		private static IEnumerable<IComparisonNode> CompareOrdered<TComparedType>(IEnumerable<TComparedType> fromItems, IEnumerable<TComparedType> toItems, IComparer<TComparedType> comparer,
 			IDifferenceFactory<TComparedType> differenceFactory)
@@ -129,7 +129,7 @@ namespace Pelvazo.Web.Core.Models.Summaries
 						var cachedResult = new RankedComparison(
 							toPosition,
 							toArray.Take(toPosition)
-							       .SelectMany(differenceFactory.Added)
+							       .SelectMany(item => differenceFactory.Added(item))
 						);
 
 						matchMatrix[0, toPosition] = cachedResult;

@@ -31,7 +31,7 @@ namespace Pelvazo.Web.Core.Models.Summaries
         {
             var changeComparer = new InnerSummaryChangeComparer(_comparer, _splitter, versionCount);
 
-            return ListComparison.CompareTo(previousChanges, nextChanges, changeComparer, changeComparer, isOrdered: true).ToList();
+            return ListComparison.CompareTo(previousChanges, nextChanges, changeComparer, changeComparer, ordered: true).ToList();
         }
 
         /// <summary>
@@ -160,7 +160,7 @@ namespace Pelvazo.Web.Core.Models.Summaries
                 var isOrdered = _comparer.AreChildrenOrdered(RepresentativeSummaryNode((fromItem ?? toItem)!));
                 // Recurses through this comparer, so children are merged with the same rules as
                 // their parents.
-                return ListComparison.CompareTo((fromItem?.Children).EmptyIfNull(), (toItem?.Children).EmptyIfNull(), comparer: this, factory: this, isOrdered)
+                return ListComparison.CompareTo((fromItem?.Children).EmptyIfNull(), (toItem?.Children).EmptyIfNull(), comparer: this, differenceFactory: this, isOrdered)
                     .ToList();
             }
         }
