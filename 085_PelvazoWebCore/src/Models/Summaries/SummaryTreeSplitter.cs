@@ -52,7 +52,7 @@ namespace Pelvazo.Web.Core.Models.Summaries
         {
             return comparison switch
             {
-                DifferenceNode n => n.Versions.ElementAtOrDefault(sourceIndex).Maybe().Select(extractedVersion =>
+                DifferenceNode n => n.Versions.ElementAtOrDefault(sourceIndex.GetOffset(n.Versions.Count)).Maybe().Select(extractedVersion =>
                 {
                     // Other slots stay null; for example source ^1, target 0 and count 3 give [v,
                     // null, null].
