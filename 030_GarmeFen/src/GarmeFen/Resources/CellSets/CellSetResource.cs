@@ -964,7 +964,7 @@ namespace GarmeFen.Resources.CellSets
                 // Otherwise the cube's default string for that header is used as the starting
                 // point.
                 format =
-                    currentFormat != null && currentFormat.FormatType == NumberFormatType.ExtremeCustom
+                    currentFormat != null && currentFormat.FormatType == NumberFormatType.Custom
                         ? currentFormat.FormatStringForCustom
                         : DefaultFormatStringFromCube(headerNode);
             }
@@ -976,9 +976,9 @@ namespace GarmeFen.Resources.CellSets
             {
                 // A header whose format matches the grid default loses its per-header entry, so it
                 // inherits the default. For custom types the custom strings must also be equal.
-                if (DefaultNumberFormat.FormatType != NumberFormatType.ExtremeCustom
+                if (DefaultNumberFormat.FormatType != NumberFormatType.Custom
                         ? parsedFormat.FormatType == DefaultNumberFormat.FormatType 
-                        : parsedFormat.FormatType == NumberFormatType.ExtremeCustom
+                        : parsedFormat.FormatType == NumberFormatType.Custom
                           && parsedFormat.CustomFormat == DefaultNumberFormat.CustomFormat)
                 {
                     MeasureFormatting.Remove(headerNode.NodeValue.Address.Tuple);
@@ -1048,7 +1048,7 @@ namespace GarmeFen.Resources.CellSets
             {
                 // With no default, or a custom default, "Custom" starts from the cube's default
                 // measure format. Otherwise it starts from the default format's own custom string.
-                format = DefaultNumberFormat == null || DefaultNumberFormat.FormatType == NumberFormatType.ExtremeCustom
+                format = DefaultNumberFormat == null || DefaultNumberFormat.FormatType == NumberFormatType.Custom
                     ? MdxFormatString.ToNumberFormat(CubeDef.DefaultMeasure?.DefaultFormat ?? string.Empty)
                                      .FormatStringForCustom
                     : DefaultNumberFormat.FormatStringForCustom;

@@ -12,7 +12,7 @@ namespace GarmeFen.Resources.CellSets.SerializationModel
     /// Non-null defaults mean two default formats compare equal; DecimalPlaces null differs from
     /// zero.
     /// </summary>
-    public DisplayUnitType Units { get; init; } = DisplayUnitType.Automatic;
+    public DisplayUnitType Units { get; init; } = DisplayUnitType.Auto;
 
     public String CustomFormat { get; init; } = String.Empty;
 

@@ -1,3 +1,4 @@
+using Pelvazo.Attributes;
 using Pelvazo.Olap.Amo;
 
 namespace GarmeFen.Resources.Olap.Annotations;

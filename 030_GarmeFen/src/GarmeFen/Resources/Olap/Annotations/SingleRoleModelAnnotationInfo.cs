@@ -1,3 +1,4 @@
+using Pelvazo.Attributes;
 using Pelvazo.Collections;
 using Pelvazo.Olap.Amo;
 using Pelvazo.Utilities;
