@@ -16,9 +16,9 @@ namespace GarmeFen.Resources.CellSets
         /// Tells which axis, X or Y, the major tuples lie on.
         /// </summary>
         AxisIndex MajorAxis { get; }
-        IEnumerable<Collections.Trees.NTreeNode<PartialTupleTreeNodeInfo>> RowHierarchies { get; }
-        IEnumerable<Collections.Trees.NTreeNode<PartialTupleTreeNodeInfo>> VisibleColumnNodes { get; }
-        IEnumerable<Collections.Trees.NTreeNode<PartialTupleTreeNodeInfo>> VisibleRowNodes { get; }
+        IEnumerable<Pelvazo.Collections.Trees.NTreeNode<PartialTupleTreeNodeInfo>> RowHierarchies { get; }
+        IEnumerable<Pelvazo.Collections.Trees.NTreeNode<PartialTupleTreeNodeInfo>> VisibleColumnNodes { get; }
+        IEnumerable<Pelvazo.Collections.Trees.NTreeNode<PartialTupleTreeNodeInfo>> VisibleRowNodes { get; }
         AxisIndex MinorAxis { get; }
         /// <summary>
         /// The size of the whole cell set, not only the visible nodes.
@@ -35,7 +35,7 @@ namespace GarmeFen.Resources.CellSets
         /// node.
         /// </summary>
         NodeSelection FindNode(NodeAddressHash nodeHash);
-        Collections.Trees.NTreeNode<PartialTupleTreeNodeInfo> FindNode(NodeSelection nodeSelection);
+        Pelvazo.Collections.Trees.NTreeNode<PartialTupleTreeNodeInfo> FindNode(NodeSelection nodeSelection);
         /// <summary>
         /// A cell is found from two node hashes.
         /// </summary>

@@ -106,11 +106,11 @@ namespace GarmeFen.Resources.Slicers
             }
 
             var currentPeriodTemplate = AddCurrentPeriodTemplateToQuery(sliceGroup, currentPeriodTemplateId.Value, availableSetQuery, cubeDef);
-            return new Olap.Query.QueryMember(QueryPart.QueryMemberUniqueName(currentPeriodTemplate), currentPeriodTemplate, availableSetQuery, cubeDef);
+            return new Pelvazo.Olap.Query.QueryMember(QueryPart.QueryMemberUniqueName(currentPeriodTemplate), currentPeriodTemplate, availableSetQuery, cubeDef);
         }
 
         private static MemberTemplateInstance AddCurrentPeriodTemplateToQuery(
-            SliceGroup sliceGroup, Guid currentPeriodTemplateId, Olap.Query.SlicerQuery availableSetQuery, ICubeDefinition cubeDef)
+            SliceGroup sliceGroup, Guid currentPeriodTemplateId, Pelvazo.Olap.Query.SlicerQuery availableSetQuery, ICubeDefinition cubeDef)
         {
             var currentPeriodTemplate = (MemberTemplateInstance)TemplateInstanceCreation.CreateTemplateInstance(currentPeriodTemplateId);
             // Single() requires the slice group to span exactly one hierarchy; a multi-hierarchy
@@ -125,7 +125,7 @@ namespace GarmeFen.Resources.Slicers
             return currentPeriodTemplate;
         }
 
-        private static SetList GetSourceSetList(SliceGroup sliceGroup, Olap.Query.SlicerQuery availableSetQuery, ICubeDefinition cubeDef)
+        private static SetList GetSourceSetList(SliceGroup sliceGroup, Pelvazo.Olap.Query.SlicerQuery availableSetQuery, ICubeDefinition cubeDef)
         {
             var sliceGroupSet = availableSetQuery.SliceGroupSets(sliceGroup.Dimensionality).SingleOrDefaultIfMore();
             // A set that already wraps a set list gets the template added to that list directly.

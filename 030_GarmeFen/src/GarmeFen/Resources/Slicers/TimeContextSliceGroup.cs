@@ -33,7 +33,7 @@ namespace GarmeFen.Resources.Slicers
         /// </summary>
         public override bool IsAffectedByFilters => !ResourceSwitch.TimeContextSlicerUnaffectedByFilters.Enabled;
 
-        public override ISet GetFilterSet(Olap.Query.SlicerQuery query, ICubeDefinition cubeDef) => SystemTemplate.TimeContextSet(new SetList(base.GetFilterSet(query, cubeDef)));
+        public override ISet GetFilterSet(Pelvazo.Olap.Query.SlicerQuery query, ICubeDefinition cubeDef) => SystemTemplate.TimeContextSet(new SetList(base.GetFilterSet(query, cubeDef)));
 
         [XmlIgnore]
         public override FilterPrecedenceType FilterPrecedenceType => FilterPrecedenceType.Core;
