@@ -6,11 +6,8 @@ using Pelvazo.Attributes;
 using GarmeFen.Core.Cultures;
 using GarmeFen.Core.Localization;
 using GarmeFen.Resources.CellSets;
-using GarmeFen.Resources.Mdx;
-using GarmeFen.Resources.Patches.Formats;
 using Pelvazo.Olap;
 using Pelvazo.Reflection;
-using Pelvazo.Serialization.Serializers.Grammars;
 using Pelvazo.Text;
 
 namespace GarmeFen.Resources.Charts
@@ -158,7 +155,7 @@ namespace GarmeFen.Resources.Charts
         /// </summary>
         public ChartAxisGroup GetAxisGroup(AxisIndex index)
         {
-            return index == AxisIndex.Axis0 ? XAxes : YAxes;
+            return index == AxisIndex.X ? XAxes : YAxes;
         }
 
         /// <summary>
