@@ -103,8 +103,8 @@ namespace GarmeFen.Portal.Controllers
         {
             var directoryAssemblyProvider = new DirectoryAssemblyProvider(Path.Combine(System.Web.HttpRuntime.AppDomainAppPath, "bin"));
             var filteredAssemblyProvider = new AttributeFilteredAssemblyProvider(directoryAssemblyProvider,
-                                                                                 typeof(Pelvazo.Attributes.PublishedByPelvazoAttribute),
-                                                                                 typeof(GalveDor.Core.PublishedByPelvazoAttribute));
+                                                                                 new[] { typeof(Pelvazo.Attributes.PublishedByPelvazoAttribute),
+                                                                                 typeof(GalveDor.Core.PublishedByPelvazoAttribute) });
             return new SanitizingPelvazoAssemblyProvider(filteredAssemblyProvider);
         }
 
@@ -134,7 +134,7 @@ namespace GarmeFen.Portal.Controllers
             public ResourceRegister(ContainerBuilder containerBuilder)
                 => _builder = containerBuilder;
 
-            public void Resource<TResource, TViewStateFactory>() where TResource : BI.Core.Resources.Resource
+            public void Resource<TResource, TViewStateFactory>() where TResource : GarmeFen.Core.Resources.Resource
                                                                  where TViewStateFactory : IResourceViewStateFactory<TResource>
                 => Resource<TResource, TViewStateFactory, EmptyModule>();
 
@@ -143,7 +143,7 @@ namespace GarmeFen.Portal.Controllers
             /// type, and the view module keyed by resource type once per interface it implements. A
             /// module with no interfaces gets no keyed registration.
             /// </summary>
-            public void Resource<TResource, TViewStateFactory, TModule>() where TResource : BI.Core.Resources.Resource
+            public void Resource<TResource, TViewStateFactory, TModule>() where TResource : GarmeFen.Core.Resources.Resource
                                                                           where TViewStateFactory : IResourceViewStateFactory<TResource>
                                                                           where TModule : IViewModule
             {
@@ -161,18 +161,18 @@ namespace GarmeFen.Portal.Controllers
         /// Adapts the typed factory to the non-generic interface. The cast throws if a resource of
         /// another type is passed, so the keyed lookup must match the resource's type.
         /// </summary>
-        private class GeneralViewStateFactory<T> : IResourceViewStateFactory where T : BI.Core.Resources.Resource
+        private class GeneralViewStateFactory<T> : IResourceViewStateFactory where T : GarmeFen.Core.Resources.Resource
         {
             private readonly IResourceViewStateFactory<T> _factory;
 
             public GeneralViewStateFactory(IResourceViewStateFactory<T> factory)
                 => _factory = factory;
 
-            public IResourceViewState Create(BI.Core.Resources.Resource resource,
+            public IResourceViewState Create(GarmeFen.Core.Resources.Resource resource,
                                              ViewStateKey viewStateKey)
                 => _factory.Create((T)resource, viewStateKey);
 
-            public IResourceViewState CreateForStatePocket(BI.Core.Resources.Resource resource,
+            public IResourceViewState CreateForStatePocket(GarmeFen.Core.Resources.Resource resource,
                                                            ViewStateKey viewStateKey,
                                                            string statePocketKey)
                 => _factory.CreateForStatePocket((T)resource, viewStateKey, statePocketKey);

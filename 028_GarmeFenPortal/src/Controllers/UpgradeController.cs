@@ -131,7 +131,7 @@ namespace GarmeFen.Portal.Controllers
             }
 
             // Runs only after any backup and settings change have completed.
-            this.applicationInitializer.InitializeIfRequired(promptForUpgrades: true);
+            this.applicationInitializer.InitializeIfRequired(initializing: true);
         }
 
         /// <summary>

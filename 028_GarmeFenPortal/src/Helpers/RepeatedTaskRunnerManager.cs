@@ -27,7 +27,7 @@ namespace GarmeFen.Portal.Helpers
         // later ones, pauses them.
         public void OnNext(InitializationStatus status)
         {
-            if (status == InitializationStatus.Ready)
+            if (status == InitializationStatus.Complete)
             {
                 _control.Continue();
             }

@@ -81,17 +81,17 @@ namespace GarmeFen.Portal.Helpers
 
             // The flag is updated after the checks above, which compare the new status against the
             // previous state.
-            _persistenceReady = status >= InitializationStatus.PersistenceReady;
+            _persistenceReady = status >= InitializationStatus.PersistenceUpgraded;
         }
 
         bool TransitioningToPersistenceReady(InitializationStatus status)
         {
-            return !_persistenceReady && !(status < InitializationStatus.PersistenceReady);
+            return !_persistenceReady && !(status < InitializationStatus.PersistenceUpgraded);
         }
 
         bool TransitioningToPersistenceNotReady(InitializationStatus status)
         {
-            return _persistenceReady && status < InitializationStatus.PersistenceReady;
+            return _persistenceReady && status < InitializationStatus.PersistenceUpgraded;
         }
 
         enum MemoryOrSql

@@ -20,7 +20,7 @@ namespace GarmeFen.Portal.Helpers
         // only this node's items are reset, leaving other nodes' work alone.
         public void OnNext(InitializationStatus status)
         {
-            if (status == InitializationStatus.Ready)
+            if (status == InitializationStatus.Complete)
             {
                 _drainingModeManager.EnableDrainingMode(false);
                 if (_webFarmEnabled.Value)

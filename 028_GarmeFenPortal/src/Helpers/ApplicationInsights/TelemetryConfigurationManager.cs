@@ -87,7 +87,7 @@ namespace GarmeFen.Portal.Helpers.ApplicationInsights
         {
             // Nothing is configured until startup reports Completed; earlier statuses and remote
             // config changes that arrive before then only record state.
-            if (_currentStatus == InitializationStatus.Completed)
+            if (_currentStatus == InitializationStatus.Complete)
             {
                 telemetryConfiguration.InstrumentationKey = appInsightsKey;
                 // Telemetry stays off when the instrumentation key is null or empty, or when

@@ -55,7 +55,7 @@ public sealed class LogActivator(
         bool wasPersistenceAvailable = _persistenceAvailable;
         // Any status at or after DBReady counts as available, so this relies on the order of the
         // InitializationStatus values.
-        bool isPersistenceAvailable = status >= InitializationStatus.DBReady;
+        bool isPersistenceAvailable = status >= InitializationStatus.PersistenceUpgraded;
 
         // Acts only when availability changes, so a repeated status on the same side never
         // rebuilds the loggers.

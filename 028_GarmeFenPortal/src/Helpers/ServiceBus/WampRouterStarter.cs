@@ -65,7 +65,7 @@ namespace GarmeFen.Portal.Helpers.ServiceBus
             // CombineLatest waits until both streams have produced a value, and after that it
             // fires again on each new value from either one.
             var persistenceCompleteStream = _appStartupStatus
-                .Where(status => status == InitializationStatus.Persisted)
+                .Where(status => status == InitializationStatus.PersistenceUpgraded)
                 .Select(_ => Unit.Default);
 
             return _owinConfigured

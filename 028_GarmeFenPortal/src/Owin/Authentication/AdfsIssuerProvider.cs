@@ -57,7 +57,7 @@ namespace GarmeFen.Portal.Owin.Authentication
 		{
 			// Resets once data access is working, so settings stored in the database can be picked
 			// up.
-			if (status == InitializationStatus.DataAccessWorking)
+			if (status == InitializationStatus.PersistenceUpgraded)
 			{
 				ResetConfigurationManager();
 			}

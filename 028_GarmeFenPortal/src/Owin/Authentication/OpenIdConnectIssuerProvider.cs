@@ -66,7 +66,7 @@ public class OpenIdConnectIssuerProvider :
     /// <inheritdoc cref="IObserver{T}.OnNext"/>
     public void OnNext(InitializationStatus status)
     {
-        if (status == InitializationStatus.Ready)
+        if (status == InitializationStatus.Complete)
             ResetConfigurationManager();
     }
 
