@@ -73,7 +73,7 @@ namespace GarmeFen.Portal.Tests
         {
             var store = Mock.Of<ISystemSettingsStore>(s => s.GetSetting(It.IsAny<ISetting>()) == "db1");
             var provider = new AuthenticationCookieOptionsProvider(Mock.Of<ISecurityConfiguration>(), Mock.Of<IProductInformation>(p => p.ProductName == "Garme Fen"),
-                Mock.Of<ISharedSecureKey>(k => k.StringValue == "shared secret of this portal"), new DatabaseId(store), Logger.None);
+                new SharedSecureKey(new SecureKeySetting(store)), new DatabaseId(store), Logger.None);
             ((IAppStartupStatusObserver)provider).OnNext(InitializationStatus.Complete);
             var app = new AppBuilder();
             app.UseCookieAuthentication(provider.CookieOptions);
