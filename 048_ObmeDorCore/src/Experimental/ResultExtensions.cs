@@ -79,7 +79,7 @@ public static class ResultExtensions
                     outList.Add(r);
                     return Maybe.None<TError>();
                 },
-                e => Maybe(e));
+                e => MaybeEx.Maybe(e));
             // Stops at the first failure, so later inputs are never evaluated and their side
             // effects never happen.
             if (error.Any())
@@ -183,7 +183,7 @@ public static class ResultExtensions
 
     public static Maybe<TResult> ToMaybe<TResult, TError>(this Result<TResult, TError> source)
     {
-        return source.Match(x => Maybe(x), x => Maybe.None<TResult>());
+        return source.Match(x => MaybeEx.Maybe(x), x => Maybe.None<TResult>());
     }
 
     /// <summary>

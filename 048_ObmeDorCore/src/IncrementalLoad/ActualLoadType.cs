@@ -6,6 +6,16 @@ namespace ObmeDor.Core.IncrementalLoad;
 public abstract class ActualLoadType
 : OneOfBase<FullLoad, AddAndUpdate, AddOnly>, IEquatable<ActualLoadType>
 {
+    // OneOf 3 takes the case as a value passed to its constructor, which a case class can't pass
+    // (itself); as with OneOf 2's parameterless constructor, the case here is the runtime type.
+    protected ActualLoadType() : base(default(OneOf<FullLoad, AddAndUpdate, AddOnly>)) { }
+
+    public new TResult Match<TResult>(Func<FullLoad, TResult> f0, Func<AddAndUpdate, TResult> f1, Func<AddOnly, TResult> f2) =>
+        this switch { FullLoad v => f0(v), AddAndUpdate v => f1(v), AddOnly v => f2(v), _ => throw new InvalidOperationException() };
+
+    public new void Switch(Action<FullLoad> f0, Action<AddAndUpdate> f1, Action<AddOnly> f2) =>
+        Match<object?>(v => { f0(v); return null; }, v => { f1(v); return null; }, v => { f2(v); return null; });
+
     public static FullLoad FullLoad => new();
     public static AddAndUpdate AddAndUpdateFrom(Warehouse.WarehouseTimeStamp lastProcess) => new(lastProcess);
     public static AddOnly AddOnlyFrom(Warehouse.WarehouseTimeStamp lastProcess) => new(lastProcess);

@@ -9,6 +9,7 @@ using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Ssas.Tabular.DomainModels;
 using ObmeDor.Core;
 using DomainModel = ObmeDor.Core.DomainModel;
+using Relationship = Microsoft.AnalysisServices.Tabular.Relationship;
 
 namespace ObmeDor.Ssas.Tabular.TabularModelUpdaters
 {

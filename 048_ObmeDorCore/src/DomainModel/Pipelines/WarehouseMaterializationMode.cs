@@ -9,6 +9,11 @@ namespace ObmeDor.Core.DomainModel.Pipelines
 
 		View,
 
-		TrackChanges
+		TrackChanges,
+
+		/// <summary>
+		/// A table laid out for reporting (the pipeline asks for it when optimizing for warehouse reporting is on).
+		/// </summary>
+		TableOptimizedForReporting
 	}
 }

@@ -1,5 +1,7 @@
 using System.Collections.Concurrent;
 using ObmeDor.Core.Relational;
+using Pelvazo.Collections;
+using Pelvazo.Text;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Steps;
 

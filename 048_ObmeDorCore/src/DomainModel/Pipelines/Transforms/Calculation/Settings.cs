@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 
+using Pelvazo.Collections;
 using Pelvazo.Cryptography;
 using ObmeDor.Core.DomainModel.Parameters;
 using ObmeDor.Core.DomainModel.Pipelines.Results;

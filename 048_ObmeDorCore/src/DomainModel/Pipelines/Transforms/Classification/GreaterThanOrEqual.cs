@@ -8,7 +8,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Classification;
 /// One column condition that holds when the column is at least Value. Value stays the invariant
 /// string form and is converted to the column's data type only when the SQL is built.
 /// </summary>
-public class GreaterThanOrEqual : ClassificationColumnClause, IEquatable<GreaterThanOrEqual>
+public record GreaterThanOrEqual : ClassificationColumnClause, IEquatable<GreaterThanOrEqual>
 {
     public GreaterThanOrEqual(ILocalColumnReference Column, bool Not, string Value) : base(Column, Not)
     {
@@ -50,10 +50,6 @@ public class GreaterThanOrEqual : ClassificationColumnClause, IEquatable<Greater
         return true;
     }
 
-    public static bool operator !=(GreaterThanOrEqual? left, GreaterThanOrEqual? right) => !(left == right);
-
-    public static bool operator ==(GreaterThanOrEqual? left, GreaterThanOrEqual? right) => ReferenceEquals(left, right) || (left is not null && left.Equals(right));
-
     /// <inheritdoc />
     public override int GetHashCode()
     {
@@ -62,31 +58,9 @@ public class GreaterThanOrEqual : ClassificationColumnClause, IEquatable<Greater
         return base.GetHashCode() * -1521134295 + EqualityComparer<string>.Default.GetHashCode(Value);
     }
 
-    /// <inheritdoc />
-    public override bool Equals(object? obj)
-    {
-        return Equals(obj as GreaterThanOrEqual);
-    }
-
-    /// <inheritdoc />
-    public sealed override bool Equals(ClassificationColumnClause? other)
-    {
-        // Routes through the object overload so that a clause of another subtype fails the type
-        // test and compares unequal.
-        return Equals((object?)other);
-    }
-
     public virtual bool Equals(GreaterThanOrEqual? other)
     {
         return ReferenceEquals(this, other) || (base.Equals(other) && EqualityComparer<string>.Default.Equals(Value, other.Value));
-    }
-
-    /// <inheritdoc />
-    public override ClassificationClause __nd4d539afbf8bbae9094ab1c6()
-    {
-        // Returns a copy that shares Column and Value with this clause; both are carried by
-        // reference, not cloned.
-        return new GreaterThanOrEqual(this);
     }
 
     protected GreaterThanOrEqual(GreaterThanOrEqual original) : base(original)

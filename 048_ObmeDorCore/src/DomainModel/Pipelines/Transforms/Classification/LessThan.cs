@@ -8,7 +8,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Classification;
 /// One column condition that holds when the column is strictly below Value. Value is converted to
 /// the column's data type only during query generation.
 /// </summary>
-public class LessThan : ClassificationColumnClause, IEquatable<LessThan>
+public record LessThan : ClassificationColumnClause, IEquatable<LessThan>
 {
     public LessThan(ILocalColumnReference Column, bool Not, string Value) : base(Column, Not)
     {
@@ -50,10 +50,6 @@ public class LessThan : ClassificationColumnClause, IEquatable<LessThan>
         return true;
     }
 
-    public static bool operator !=(LessThan? left, LessThan? right) => !(left == right);
-
-    public static bool operator ==(LessThan? left, LessThan? right) => ReferenceEquals(left, right) || (left is not null && left.Equals(right));
-
     /// <inheritdoc />
     public override int GetHashCode()
     {
@@ -62,30 +58,9 @@ public class LessThan : ClassificationColumnClause, IEquatable<LessThan>
         return base.GetHashCode() * -1521134295 + EqualityComparer<string>.Default.GetHashCode(Value);
     }
 
-    /// <inheritdoc />
-    public override bool Equals(object? obj)
-    {
-        return Equals(obj as LessThan);
-    }
-
-    /// <inheritdoc />
-    public sealed override bool Equals(ClassificationColumnClause? other)
-    {
-        // Going through the object overload makes a clause of another subtype fail the cast and
-        // return false.
-        return Equals((object?)other);
-    }
-
     public virtual bool Equals(LessThan? other)
     {
         return ReferenceEquals(this, other) || (base.Equals(other) && EqualityComparer<string>.Default.Equals(Value, other.Value));
-    }
-
-    /// <inheritdoc />
-    public override ClassificationClause __nd4d539afbf8bbae9094ab1c6()
-    {
-        // A shallow copy: Column and Value are shared with this instance.
-        return new LessThan(this);
     }
 
     protected LessThan(LessThan original) : base(original)

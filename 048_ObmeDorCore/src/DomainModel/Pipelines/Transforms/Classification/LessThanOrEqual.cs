@@ -8,7 +8,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Classification;
 /// One column condition that holds when the column is at or below Value. Negating it through Not
 /// gives a strict greater-than test.
 /// </summary>
-public class LessThanOrEqual : ClassificationColumnClause, IEquatable<LessThanOrEqual>
+public record LessThanOrEqual : ClassificationColumnClause, IEquatable<LessThanOrEqual>
 {
     public LessThanOrEqual(ILocalColumnReference Column, bool Not, string Value) : base(Column, Not)
     {
@@ -50,39 +50,16 @@ public class LessThanOrEqual : ClassificationColumnClause, IEquatable<LessThanOr
         return true;
     }
 
-    public static bool operator !=(LessThanOrEqual? left, LessThanOrEqual? right) => !(left == right);
-
-    public static bool operator ==(LessThanOrEqual? left, LessThanOrEqual? right) => ReferenceEquals(left, right) || (left is not null && left.Equals(right));
-
     /// <inheritdoc />
     public override int GetHashCode()
     {
         return base.GetHashCode() * -1521134295 + EqualityComparer<string>.Default.GetHashCode(Value);
     }
 
-    /// <inheritdoc />
-    public override bool Equals(object? obj)
-    {
-        return Equals(obj as LessThanOrEqual);
-    }
-
-    /// <inheritdoc />
-    public sealed override bool Equals(ClassificationColumnClause? other)
-    {
-        return Equals((object?)other);
-    }
-
     public virtual bool Equals(LessThanOrEqual? other)
     {
         // A null other fails inside base.Equals, so this never reads Value from null.
         return ReferenceEquals(this, other) || (base.Equals(other) && EqualityComparer<string>.Default.Equals(Value, other.Value));
-    }
-
-    /// <inheritdoc />
-    public override ClassificationClause __nd4d539afbf8bbae9094ab1c6()
-    {
-        // Copies keep Column and Value by reference; nothing deeper is cloned.
-        return new LessThanOrEqual(this);
     }
 
     protected LessThanOrEqual(LessThanOrEqual original) : base(original)

@@ -9,7 +9,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Classification;
 /// One column condition over a set of match patterns, turned into a QMatchConstraint. The patterns
 /// are never converted to the column's data type.
 /// </summary>
-public class Matches : ClassificationColumnClause, IEquatable<Matches>
+public record Matches : ClassificationColumnClause, IEquatable<Matches>
 {
     public Matches(ILocalColumnReference Column, bool Not, IEnumerable<MatchCondition> Values) : base(Column, Not)
     {
@@ -53,10 +53,6 @@ public class Matches : ClassificationColumnClause, IEquatable<Matches>
         return true;
     }
 
-    public static bool operator !=(Matches? left, Matches? right) => !(left == right);
-
-    public static bool operator ==(Matches? left, Matches? right) => ReferenceEquals(left, right) || (left is not null && left.Equals(right));
-
     /// <inheritdoc />
     public override int GetHashCode()
     {
@@ -65,27 +61,9 @@ public class Matches : ClassificationColumnClause, IEquatable<Matches>
         return base.GetHashCode() * -1521134295 + EqualityComparer<IEnumerable<MatchCondition>>.Default.GetHashCode(Values);
     }
 
-    /// <inheritdoc />
-    public override bool Equals(object? obj)
-    {
-        return Equals(obj as Matches);
-    }
-
-    /// <inheritdoc />
-    public sealed override bool Equals(ClassificationColumnClause? other)
-    {
-        return Equals((object?)other);
-    }
-
     public virtual bool Equals(Matches? other)
     {
         return ReferenceEquals(this, other) || (base.Equals(other) && EqualityComparer<IEnumerable<MatchCondition>>.Default.Equals(Values, other.Values));
-    }
-
-    /// <inheritdoc />
-    public override ClassificationClause __nd4d539afbf8bbae9094ab1c6()
-    {
-        return new Matches(this);
     }
 
     protected Matches(Matches original) : base(original)

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using ObmeDor.Core.Relational;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Helpers
@@ -84,6 +85,82 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Helpers
             DisplayName = options.NameUpdateOptions.Display;
             DatabaseOptions = options.NameUpdateOptions.DatabaseOptions;
             DataType = options.DataType;
+        }
+    }
+}
+
+namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Helpers
+{
+    public partial class UnpivotMeasureColumnSettings
+    {
+        public UnpivotMeasureColumnSettings(ColumnId columnId, IDatabaseObjectName name, DataType dataTypeOverride)
+        {
+            OutputColumnId = columnId;
+            Name = name;
+            DataTypeOverride = dataTypeOverride;
+        }
+    }
+
+    public partial class UnpivotPivotColumnSettings
+    {
+        public UnpivotPivotColumnSettings(ColumnId columnId, IDatabaseObjectName name, DataType dataType)
+        {
+            OutputColumnId = columnId;
+            Name = name;
+            DataType = dataType;
+        }
+    }
+}
+
+namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.History
+{
+    public sealed partial class HistoryCompensatingColumnSettings
+    {
+        public HistoryCompensatingColumnSettings(ColumnId columnId, IDatabaseObjectName name, DataType dataType)
+        {
+            OutputColumnId = columnId;
+            Name = name;
+            DataType = dataType;
+        }
+    }
+
+    public partial class HistorySnapshotDateColumnSettingsState
+    {
+        public HistorySnapshotDateColumnSettingsState(ColumnId columnId, IDatabaseObjectName name, IRelationshipReferenceState? dateRelationship)
+        {
+            OutputColumnId = columnId;
+            Name = name;
+            DateRelationship = dateRelationship;
+        }
+    }
+}
+
+namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Settings
+{
+    public sealed partial class HistoryRevisionDateColumnSettings
+    {
+        public HistoryRevisionDateColumnSettings(ColumnId columnId, IDatabaseObjectName name)
+        {
+            OutputColumnId = columnId;
+            Name = name;
+        }
+    }
+}
+
+namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Lookup
+{
+    public partial class LookupSettings
+    {
+        public LookupSettings(ColumnId id, IReadOnlyList<ILookupPathPartState> lookupPath, IColumnReferenceState lookupColumn,
+            IDatabaseObjectName name, DataType sourceDataType, DataType dataTypeOverride, bool isAddOnly)
+        {
+            OutputColumnId = id;
+            LookupPath = lookupPath;
+            LookupColumn = lookupColumn;
+            Name = name;
+            SourceDataType = sourceDataType;
+            DataTypeOverride = dataTypeOverride;
+            IsAddOnly = isAddOnly;
         }
     }
 }
