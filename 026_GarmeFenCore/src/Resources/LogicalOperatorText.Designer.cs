@@ -33,15 +33,15 @@ namespace GarmeFen.Core.Resources {
             }
         }
 
-        public static string And {
+        public static string LogicalOperator_And {
             get {
-                return ResourceManager.GetString("And", resourceCulture);
+                return ResourceManager.GetString("LogicalOperator_And", resourceCulture);
             }
         }
         
-        public static string Or {
+        public static string LogicalOperator_Or {
             get {
-                return ResourceManager.GetString("Or", resourceCulture);
+                return ResourceManager.GetString("LogicalOperator_Or", resourceCulture);
             }
         }
         
