@@ -7,6 +7,7 @@ using System.Text.RegularExpressions;
 using GarmeFen.Core.Security;
 using Pelvazo.Collections;
 using Pelvazo.Text;
+using Group = GarmeFen.Core.Security.Group;
 
 namespace GarmeFen.Core.Licensing
 {
