@@ -88,7 +88,7 @@ namespace GarmeFen.Core.Security
                 users.ForEach(u =>
                 {
                     policy.UserPermissionMapping.SetPermissions(u,
-                        new Permissions(ResourcePermissionAction.View));
+                        new Permissions(new Enum[] { ResourcePermissionAction.View }));
                 });
                 _policyAccess.Save(policy);
             }
