@@ -38,6 +38,11 @@ namespace GarmeFen.Core.Security
         {
         }
 
+        public PermissionActionConstraintGroup(LogicalOperator @operator, params IPermissionActionConstraint[] constraints)
+            : this(@operator, (IEnumerable<IPermissionActionConstraint>)constraints)
+        {
+        }
+
         public PermissionActionConstraintGroup(
             LogicalOperator @operator,
             IEnumerable<IPermissionActionConstraint> constraints
