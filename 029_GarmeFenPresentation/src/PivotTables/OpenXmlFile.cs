@@ -12,10 +12,10 @@ using Pelvazo.Collections;
 using Pelvazo.Localization;
 using Pelvazo.Text;
 using Pelvazo.Time.Formatting;
-using ExcelFormatProvider = GarmeFen.Presentation.Excel.ExcelFormatProvider;
-using SparklineContent = GarmeFen.Core.PivotTables.SparklineContent;
-using HyperlinkContent = GarmeFen.Core.PivotTables.HyperlinkContent;
-using KpiStatusContent = GarmeFen.Core.PivotTables.KpiStatusContent;
+using ExcelFormatProvider = GarmeFen.Presentation.PivotTables.ExcelFormatProvider;
+using SparklineContent = GarmeFen.Presentation.PivotTables.SparklineContent;
+using HyperlinkContent = GarmeFen.Presentation.PivotTables.HyperlinkContent;
+using KpiStatusContent = GarmeFen.Presentation.PivotTables.KpiStatusContent;
 
 namespace GarmeFen.Presentation.PivotTables
 {
