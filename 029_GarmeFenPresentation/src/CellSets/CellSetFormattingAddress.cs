@@ -1,5 +1,4 @@
 using System.Linq;
-using GarmeFen.Cellsets;
 
 namespace GarmeFen.Presentation.CellSets;
 
