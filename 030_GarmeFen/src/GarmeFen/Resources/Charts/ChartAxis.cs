@@ -1,7 +1,6 @@
 using System;
 using GarmeFen.Core.Localization;
 using Pelvazo.Olap;
-using Pelvazo.Olap.Axes;
 using Pelvazo.Attributes;
 using GarmeFen.Core.Cultures;
 using Pelvazo.Mdx;
@@ -87,7 +86,7 @@ namespace GarmeFen.Resources.Charts
         {
             DisplayTicks = false;
             DisplayLabels = true;
-            ChartDisplayUnits = DisplayUnitType.NonCurrency;
+            ChartDisplayUnits = DisplayUnitType.None;
             // The cube's own number format is the default until the user picks another.
             ChartDisplayFormat = NumberFormat.Cube;
             ChartCurrencySymbol = CurrentCultures.Formatting.NumberFormat.CurrencySymbol;
