@@ -1,6 +1,8 @@
 using System;
 using GarmeFen.Core.Localization;
 
+using GarmeFen.Core.Security;
+
 namespace GarmeFen.Core.Resources
 {
     public class DesignerOnlyResourceTypePermissionRequirements : ResourceTypePermissionRequirements

@@ -1,3 +1,5 @@
+using GarmeFen.Core.Security;
+
 namespace GarmeFen.Core.Resources
 {
 	public class LegacyPermissionRequirements: PermissionRequirements

@@ -2,6 +2,8 @@ using System;
 
 using GarmeFen.Core.Licensing;
 
+using GarmeFen.Core.Security;
+
 namespace GarmeFen.Core.Resources
 {
     /// <summary>

@@ -14,6 +14,10 @@ namespace GarmeFen.Core.Security
             : this(LogicalOperator.And, Enumerable.Empty<ILicenseFeatureConstraint>())
         { }
 
+        public LicenseFeatureConstraintGroup(LogicalOperator @operator, params ILicenseFeatureConstraint[] constraints)
+            : this(@operator, (IEnumerable<ILicenseFeatureConstraint>)constraints)
+        { }
+
         public LicenseFeatureConstraintGroup(
             LogicalOperator @operator,
             IEnumerable<ILicenseFeatureConstraint> constraints

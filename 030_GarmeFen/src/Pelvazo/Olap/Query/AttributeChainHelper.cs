@@ -72,7 +72,7 @@ namespace Pelvazo.Olap.Query
       // Pairs are matched by Chain equality, so the result depends on how
       // AttributeRelationshipChain defines equality. Each matching combination gives its own
       // tuple.
-      return attributesForChain1.Join(attributesForChain2, ac => ac.Chain, ac => ac.Chain, Tuple.Create).ToList();
+      return attributesForChain1.Join(attributesForChain2, ac => ac.Chain, ac => ac.Chain, System.Tuple.Create).ToList();
     }
 
     public IEnumerable<AttributeAndChain> GetAttributeAndChainPairsForLevels(IEnumerable<IPelvazoLevel> pelvazoLevels)
