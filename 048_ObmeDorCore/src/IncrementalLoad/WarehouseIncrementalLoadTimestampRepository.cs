@@ -200,7 +200,7 @@ public class WarehouseIncrementalLoadTimestampRepository : IWarehouseIncremental
             return new WarehouseIncrementalLoadTimestampRepository.WarehouseIncrementalLoadTimestamp(createdTime, modifiedTime, pipelineSettingsSummary, fullLoadReason);
         }
 
-        public IEnumerable<(QColumn Column, QLiteral Value)> CreateValueColumns(WarehouseIncrementalLoadTimestampRepository.WarehouseIncrementalLoadTimestamp value)
+        public IEnumerable<(QColumn, QLiteral)> CreateValueColumns(WarehouseIncrementalLoadTimestampRepository.WarehouseIncrementalLoadTimestamp value)
         {
             // An empty Maybe is written as null and reads back as empty, which RetrieveTimestamp
             // reports as corrupt.

@@ -111,7 +111,7 @@ public class WarehouseTableMigrationHistoryRepository : IWarehouseTableMigration
         /// Always yields both columns, so a write for one timestamp also rewrites the other with
         /// the value carried on the record.
         /// </summary>
-        public IEnumerable<(QColumn Column, QLiteral Value)> CreateValueColumns(WarehouseTableMigrationTimestamps value)
+        public IEnumerable<(QColumn, QLiteral)> CreateValueColumns(WarehouseTableMigrationTimestamps value)
         {
             yield return (
                 new QColumn(LastFullLoadTime),

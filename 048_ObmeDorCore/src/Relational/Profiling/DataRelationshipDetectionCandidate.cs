@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel.Pipelines;
-using IColumn = ObmeDor.CubeModel.Schema.Columns.IColumn;
 
 namespace ObmeDor.Core.Relational.Profiling
 {

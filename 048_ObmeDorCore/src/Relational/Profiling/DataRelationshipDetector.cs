@@ -8,7 +8,6 @@ using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 using Pelvazo.DataSource.Api.Common.Schema;
 using Pelvazo.Async;
-using IColumn = ObmeDor.CubeModel.Schema.Columns.IColumn;
 using Serilog;
 using UnexpectedSituationException = Pelvazo.Exceptions.UnexpectedSituationException;
 using System.Linq;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using Pelvazo.Attributes;
 using Newtonsoft.Json;
 using OneOf;
 using Pelvazo.JsonSerialization;

@@ -10,6 +10,6 @@ using System.Collections.Generic;
 /// </summary>
 public interface IMergeMissingColumnsProvider
 {
-    IEnumerable<DisplayName> MissingColumns(IPipelineState pipeline, IEnumerable<(ColumnId ColumnId, DisplayName DisplayName)> columns, ICommonOutputStepTemplateReferenceHydrater commonOutputStepHydrater);
+    IEnumerable<DisplayName> MissingColumns(IPipelineState pipeline, IEnumerable<(ColumnId ColumnId, DisplayName ColumnName)> columns, ICommonOutputStepTemplateReferenceHydrater commonOutputStepHydrater);
 }
 }

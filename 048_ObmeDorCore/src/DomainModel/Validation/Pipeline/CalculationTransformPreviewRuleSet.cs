@@ -40,7 +40,7 @@ namespace ObmeDor.Core.DomainModel.Validation.Pipeline
 		/// TakeWhile stops at the first calculation settings, so later non-calculation transforms
 		/// are excluded too. With no calculation transform, every pre-transform schema is included.
 		/// </summary>
-		protected override IEnumerable<(IWarehouseTransformSettings Settings, IPipelineTableSchema Schema)> PreviousTransformSettings =>
+		protected override IEnumerable<(IWarehouseTransformSettings, IPipelineTableSchema)> PreviousTransformSettings =>
 			_stepTransforms.PreTransformSchemas(_step, _commonOutputStepTemplateReferenceHydrater).TakeWhile(pts => !pts.Settings.IsCalculationSettings());
 
 		/// <summary>
