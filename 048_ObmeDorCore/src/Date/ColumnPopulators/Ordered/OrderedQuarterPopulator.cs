@@ -24,8 +24,8 @@ namespace ObmeDor.Core.Date.ColumnPopulators.Ordered
       : base(calendarName, columnIdPrefix, dateFormatter, dateCaptionFormatter, culture)
     {
       // Unlike the month populator, these quarter columns take no maximum length.
-      _orderedQuarterColumn = new OrderedQuarterColumn(calendarName, columnIdPrefix);
-      _orderedQuarterOfYearColumn = new OrderedQuarterOfYearColumn(calendarName, columnIdPrefix);
+      _orderedQuarterColumn = new OrderedQuarterColumn(calendarName, columnIdPrefix, 255);
+      _orderedQuarterOfYearColumn = new OrderedQuarterOfYearColumn(calendarName, columnIdPrefix, 255);
       _dayOfQuarterColumn = new DayOfQuarterColumn(calendarName, columnIdPrefix);
     }
 
