@@ -6,7 +6,7 @@ namespace ObmeDor.Warehouse
 {
     public interface ISqlQueryDataReader
     {
-        (IReadOnlyList<ISqlColumn> cols, IEnumerable<IDataRow> rows) ReadData(ICommandCancellingDataReader reader);
+        (IReadOnlyList<ISqlColumn> Columns, IEnumerable<IDataRow> Rows) ReadData(ICommandCancellingDataReader reader);
 
         /// <summary>
         /// Reads rows only; use ReadData when the column list is also needed.

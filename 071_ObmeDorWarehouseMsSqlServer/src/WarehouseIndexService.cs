@@ -5,7 +5,7 @@ using System.Data.SqlClient;
 using System.Threading;
 using Serilog;
 using ObmeDor.Core.DomainModel.Pipelines.Indexes;
-using ObmeDor.Core.ModellerCoreSwitch;
+using ObmeDor.Core;
 using ObmeDor.Core.Relational;
 using ObmeDor.SqlGraph;
 using Pelvazo.Text;
