@@ -20,24 +20,6 @@ public abstract class ActualLoadType
     public static AddAndUpdate AddAndUpdateFrom(Warehouse.WarehouseTimeStamp lastProcess) => new(lastProcess);
     public static AddOnly AddOnlyFrom(Warehouse.WarehouseTimeStamp lastProcess) => new(lastProcess);
 
-    // The served OneOf (3.x) has no parameterless OneOfBase constructor for unions whose cases are
-    // their own subclasses, so the case is told apart by this value's type.
-    protected ActualLoadType() : base(default)
-    {
-    }
-
-    public new TResult Match<TResult>(Func<FullLoad, TResult> fullLoad, Func<AddAndUpdate, TResult> addAndUpdate, Func<AddOnly, TResult> addOnly) =>
-        this switch
-        {
-            FullLoad x => fullLoad(x),
-            AddAndUpdate x => addAndUpdate(x),
-            AddOnly x => addOnly(x),
-            _ => throw new InvalidOperationException()
-        };
-
-    public new void Switch(Action<FullLoad> fullLoad, Action<AddAndUpdate> addAndUpdate, Action<AddOnly> addOnly) =>
-        Match<object>(x => { fullLoad(x); return null; }, x => { addAndUpdate(x); return null; }, x => { addOnly(x); return null; });
-
     /// <summary>
     /// The base rule treats two values as equal when they are of the same runtime type. FullLoad
     /// relies on this, since it carries no data.
