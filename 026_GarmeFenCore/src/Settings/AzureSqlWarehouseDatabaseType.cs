@@ -1,17 +1,15 @@
 namespace GarmeFen.Core.Settings
 {
     /// <summary>
-    /// The kind of Azure SQL database a warehouse is created as (070's command executor turns each into the
-    /// edition and service objective of CREATE DATABASE). Standard and WarehouseDatabase, which the bring-your-own
-    /// Azure SQL server of the modeller (068) passes, name the standard S1 database.
+    /// The kind of Azure SQL database a provisioned warehouse is created as (service tier, or a database in an elastic pool).
     /// </summary>
     public enum AzureSqlWarehouseDatabaseType
     {
+        Standard,
         StandardS1,
         GeneralPurpose2,
         GeneralPurpose4,
         ElasticPool,
-        Standard = StandardS1,
-        WarehouseDatabase = StandardS1
+        WarehouseDatabase,
     }
 }
