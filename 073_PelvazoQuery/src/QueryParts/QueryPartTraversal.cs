@@ -22,7 +22,7 @@ namespace Pelvazo.Query.QueryParts
             PreTraverseProcessNode preTraverseProcess, PostTraverseProcessNode postTraverseProcess, Predicate<IQueryPart> recursePredicate, out bool recursed, int depth = 0)
         {
             var found = new List<IQueryPart>();
-            recursed = queryPart != null && Walk(queryPart, findPredicate, traverseProcessQueryPart, preTraverseProcess, postTraverseProcess, recursePredicate, found, depth, out _);
+            recursed = queryPart != null && Walk(queryPart, findPredicate, traverseProcessQueryPart, preTraverseProcess, postTraverseProcess, recursePredicate, found, out _);
             return found;
         }
 
@@ -46,7 +46,7 @@ namespace Pelvazo.Query.QueryParts
             recursed = false;
             foreach (var queryPart in queryParts.Where(qp => qp != null).ToArray())
             {
-                recursed |= Walk(queryPart, findPredicate, traverseProcessQueryPart, preTraverseProcess, postTraverseProcess, recursePredicate, found, depth, out _);
+                recursed |= Walk(queryPart, findPredicate, traverseProcessQueryPart, preTraverseProcess, postTraverseProcess, recursePredicate, found, out _);
             }
             return found;
         }
@@ -114,7 +114,7 @@ namespace Pelvazo.Query.QueryParts
         }
 
         private static bool Walk(IQueryPart queryPart, Predicate<IQueryPart> findPredicate, ProcessList processList, PreTraverseProcessNode preTraverseProcess,
-            PostTraverseProcessNode postTraverseProcess, Predicate<IQueryPart> recursePredicate, List<IQueryPart> found, int depth, out bool postResult)
+            PostTraverseProcessNode postTraverseProcess, Predicate<IQueryPart> recursePredicate, List<IQueryPart> found, out bool postResult)
         {
             if (findPredicate != null && findPredicate(queryPart))
                 found.Add(queryPart);
@@ -131,7 +131,7 @@ namespace Pelvazo.Query.QueryParts
                 foreach (var child in Children(queryPart).ToArray())
                 {
                     recursed = true;
-                    Walk(child, findPredicate, processList, preTraverseProcess, postTraverseProcess, recursePredicate, found, depth + 1, out var childResult);
+                    Walk(child, findPredicate, processList, preTraverseProcess, postTraverseProcess, recursePredicate, found, out var childResult);
                     childrenResult |= childResult;
                 }
             }
