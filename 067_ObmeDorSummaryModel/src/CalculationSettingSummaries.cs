@@ -5,11 +5,21 @@ namespace ObmeDor.SummaryModel
     // Summaries of calculated columns and their template settings, built by 048's
     // CalculationSettingSummaryProvider.
 
-    public record CalculationTemplateSummary(
-        string TemplateContents,
-        IReadOnlyList<ICalculationTemplateSettingSummary> Settings,
-        CreatingOutputColumnSettingSummary Common)
-        : ICalculationSettingSummary;
+    // Not positional: the provider passes the arguments by their camel-case names.
+    public record CalculationTemplateSummary : ICalculationSettingSummary
+    {
+        public CalculationTemplateSummary(string templateContents, IReadOnlyList<ICalculationTemplateSettingSummary> settings,
+            CreatingOutputColumnSettingSummary common)
+        {
+            TemplateContents = templateContents;
+            Settings = settings;
+            Common = common;
+        }
+
+        public string TemplateContents { get; init; }
+        public IReadOnlyList<ICalculationTemplateSettingSummary> Settings { get; init; }
+        public CreatingOutputColumnSettingSummary Common { get; init; }
+    }
 
     public record SqlExpressionCalculationSettingSummary(
         IReadOnlyList<ParameterSettingSummary> Parameters,

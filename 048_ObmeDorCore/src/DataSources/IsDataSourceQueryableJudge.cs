@@ -1,3 +1,4 @@
+using Pelvazo.Collections;
 using ObmeDor.Core.Source;
 using Pelvazo.DataSource.Api.Metadata.Model;
 namespace ObmeDor.Core.DataSources;

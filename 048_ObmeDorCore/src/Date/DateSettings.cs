@@ -29,12 +29,12 @@ namespace ObmeDor.Core.Date {
 			: this(firstDay, lastDay, calendarHierarchies, cultures, DefaultLastDayIsRelative, DefaultLastDayYearOffset) {
 		}
 		public DateSettings(LocalDate firstDay, LocalDate lastDay, IEnumerable<CalendarHierarchy> calendarHierarchies, IReadOnlyList<CultureInfo> cultures, bool lastDayIsRelative, int lastDayYearOffset)
-			: this(firstDay, lastDay, calendarHierarchies, cultures, lastDayIsRelative, lastDayYearOffset, DefaultDateFormatString, SemanticLayerType.Unknown) {
+			: this(firstDay, lastDay, calendarHierarchies, cultures, lastDayIsRelative, lastDayYearOffset, DefaultDateFormatString, SemanticLayerType.Multidimensional) {
 		}
 		public DateSettings(LocalDate firstDay, LocalDate lastDay, IEnumerable<CalendarHierarchy> calendarHierarchies)
 			: this(firstDay, lastDay, calendarHierarchies, DefaultCultures, DefaultLastDayIsRelative, DefaultLastDayYearOffset) {
 		}
-		public DateSettings(SemanticLayerType semanticLayerType = SemanticLayerType.Unknown)
+		public DateSettings(SemanticLayerType semanticLayerType = SemanticLayerType.Multidimensional)
 			: this(DefaultFirstDay, DefaultLastDay, DefaultCalendarHierarchies, DefaultCultures, DefaultLastDayIsRelative, DefaultLastDayYearOffset, DefaultDateFormatString, semanticLayerType) {
 		}
 		/// <summary>
@@ -42,7 +42,7 @@ namespace ObmeDor.Core.Date {
 		/// SemanticLayerType afterwards does not swap the provider, so SupportsTabularDeployment
 		/// and the provider can disagree.
 		/// </summary>
-		public DateSettings(LocalDate firstDay, LocalDate lastDay, IEnumerable<CalendarHierarchy> calendarHierarchies, IReadOnlyList<CultureInfo> cultures, bool lastDayIsRelative, int lastDayYearOffset, string dateFormat, SemanticLayerType semanticLayerType = SemanticLayerType.Unknown) {
+		public DateSettings(LocalDate firstDay, LocalDate lastDay, IEnumerable<CalendarHierarchy> calendarHierarchies, IReadOnlyList<CultureInfo> cultures, bool lastDayIsRelative, int lastDayYearOffset, string dateFormat, SemanticLayerType semanticLayerType = SemanticLayerType.Multidimensional) {
 			SemanticLayerType = semanticLayerType;
 			_dateSettingsColumnProvider = SupportsTabularDeployment
 				? new DateSettingsOrderedColumnProvider(cultures, calendarHierarchies, dateFormat)
@@ -106,7 +106,7 @@ namespace ObmeDor.Core.Date {
 		/// Any known semantic layer counts as tabular and selects ordered columns. Only Unknown
 		/// selects captioned columns.
 		/// </summary>
-		public bool SupportsTabularDeployment => SemanticLayerType != SemanticLayerType.Unknown;
+		public bool SupportsTabularDeployment => SemanticLayerType != SemanticLayerType.Multidimensional;
 		public const string DefaultDateFormatString = "dd MMM yyyy";
 		public const int CaptionMaxLength = 255;
 		public string DateFormatString {

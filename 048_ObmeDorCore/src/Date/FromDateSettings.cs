@@ -61,7 +61,7 @@ public class FromDateSettings
     {
         // Level columns plus the date key stay enabled as attributes; every other column is
         // disabled below.
-        var levelAndDateKeyColumns = dateSettings.AllLevelColumns(true).Concat(dateSettings.DateKeyColumn);
+        var levelAndDateKeyColumns = dateSettings.AllLevelColumns(true).Append(dateSettings.DateKeyColumn);
         var allColumns = dateSettings.GetColumns().ToList();
         var notLevelColumns = allColumns.Except(levelAndDateKeyColumns);
 

@@ -109,7 +109,7 @@ namespace ObmeDor.Core.DomainModel
 
         private bool? DataSourceAlwaysFullLoads(ILoader loader)
         {
-            return loader.Match(
+            return loader.Match<bool?>(
                 dataSourceTableLoader => _dataAlwaysFullLoadsJudge.TableLoaderAlwaysFullLoads(dataSourceTableLoader),
                 dataSourceQueryLoader => _dataAlwaysFullLoadsJudge.QueryLoaderAlwaysFullLoads(dataSourceQueryLoader),
                 _ => false,

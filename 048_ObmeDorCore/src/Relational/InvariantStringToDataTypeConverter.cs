@@ -7,6 +7,7 @@ using System.Text.RegularExpressions;
 using Autofac.AttributeExtensions;
 using GarmeFen.Core.Logging;
 using ObmeDor.SummaryModel;
+using DateTimeIsNotWholeDayException = ObmeDor.SqlGraph.DataTypes.DateTimeIsNotWholeDayException;
 using Pelvazo.Text;
 
 namespace ObmeDor.Core.Relational

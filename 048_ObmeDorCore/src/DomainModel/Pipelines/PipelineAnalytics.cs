@@ -51,7 +51,7 @@ public class PipelineAnalytics : IPipelineAnalytics
 
     public void AddHierarchy(IHierarchyAnalytics hierarchy)
     {
-        DimensionAnalytics.Hierarchies.AddRange(hierarchy);
+        DimensionAnalytics.Hierarchies.Add(hierarchy);
     }
 
     public void RemoveHierarchy(HierarchyId hierarchyId)

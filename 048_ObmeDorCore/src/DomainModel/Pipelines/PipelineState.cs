@@ -30,7 +30,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines
                 Array.Empty<ILocalColumnReference>(), Array.Empty<IMutableProcessScriptReferenceState>(),
                 new CubeRelationshipsState(), new FlexibleRelationshipsState(), new ManyToManyRelationshipsState(), new ReferenceRelationshipsState(),
                 Array.Empty<IUserPipelineIndex>(),
-                ModellerCoreSwitch.AutoMaterializationMode.Enabled ? PipelineMaterializationMode.Auto : PipelineMaterializationMode.Database,
+                ModellerCoreSwitch.AutoMaterializationMode.Enabled ? PipelineMaterializationMode.Auto : PipelineMaterializationMode.Table,
                 new PipelineErrorConfiguration(),
                 new SynchronizeDeletes(false), new EnforceUniqueness ( true ), new PerformWarehouseIncrementalLoad (true ), new ForReporting(true), PicklistConfiguration.NotConfigured)
         { }

@@ -56,6 +56,14 @@ namespace ObmeDor.Core.DomainModel.Pipelines
 			return column;
 		}
 
+		/// <summary>
+		/// The clone carries only the last known column of the clause, as RemoteColumnReference's does.
+		/// </summary>
+		public IRemoteColumnReference Clone()
+		{
+			return new RemoteColumnReference(ColumnId, Name, DatabaseName);
+		}
+
 		#endregion
 	}
 }

@@ -1,11 +1,16 @@
 using ObmeDor.SqlGraph;
-using SqlCow;
 
 namespace ObmeDor.Core.Relational.Query
 {
     public class CteJoinAliasSqlTokenReplacer : SourceSqlTokenReplacer
     {
         CteJoinIdentifier _cteJoin;
+
+        public CteJoinAliasSqlTokenReplacer(CteJoinIdentifier cteJoin)
+            : base(CteToken(cteJoin))
+        {
+            _cteJoin = cteJoin;
+        }
 
         static string CteToken(CteJoinIdentifier cteJoin)
         {

@@ -1,7 +1,6 @@
 using JetBrains.Annotations;
 using ObmeDor.SqlGraph;
 using Pelvazo.Primitives;
-using SqlCow;
 
 namespace ObmeDor.Core.Relational.Query
 {

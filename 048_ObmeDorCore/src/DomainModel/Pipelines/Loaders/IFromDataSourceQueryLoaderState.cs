@@ -1,5 +1,4 @@
 using System.Collections.Immutable;
-using ObmeDor.Core.DomainModel.Data;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Initial;
 using ObmeDor.Core.Relational;
 using ObmeDor.Core.Source;

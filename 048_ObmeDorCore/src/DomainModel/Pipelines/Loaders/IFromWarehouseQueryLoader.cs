@@ -1,4 +1,3 @@
-using ObmeDor.Core.DomainModel.Data;
 using ObmeDor.Core.IncrementalLoad;
 using ObmeDor.Core.Relational;
 using ObmeDor.Core.Relational.Query;

@@ -1,6 +1,5 @@
 using System.Collections.Immutable;
 using ObmeDor.Core.IncrementalLoad;
-using ObmeDor.Core.DomainModel.Data;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Loaders;

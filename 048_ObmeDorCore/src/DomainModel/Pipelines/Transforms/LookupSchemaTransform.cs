@@ -42,6 +42,7 @@ public class LookupSchemaTransform : ISchemaTransform
             lookupSettings.OutputColumnId,
             lookupSettings.Name,
             lookupSettings.FinalDataType(),
+            parentColumnId: null,
             tooltipOverride: lookupSettings.TooltipOverride()
         );
     }

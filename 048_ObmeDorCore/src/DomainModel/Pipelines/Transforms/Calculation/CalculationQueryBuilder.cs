@@ -307,7 +307,7 @@ public class CalculationQueryBuilder : ICalculationQueryBuilder {
   }
 
   private static QExpressionColumn GenerateQColumn(IHydratedTimeZoneConversionSettings calculation, IPipelineTableSchema inputSchema, IParameterResolver parameterResolver, SqlDataType? dataType, ISelectSource fromTable) {
-    var inputColumn = calculation.InputColumn.Select(c => c.Resolve(inputSchema)).OrThrow(new InvalidOperationException("Column must exist"));
+    var inputColumn = calculation.InputColumn.Maybe().Select(c => c.Resolve(inputSchema)).OrThrow(new InvalidOperationException("Column must exist"));
     var sourceTimeZoneId = calculation.ResolveSourceTimeZoneId(inputSchema, parameterResolver).OrThrow(new InvalidOperationException("Source timezone must exist"));
     var targetTimeZoneId = calculation.ResolveTargetTimeZoneId(parameterResolver).OrThrow(new InvalidOperationException("Target timezone must exist"));
 
@@ -330,7 +330,7 @@ public class CalculationQueryBuilder : ICalculationQueryBuilder {
       .ToDictionary(
         s => s.Key,
         s => (OneOf<IExpression, KeyedTemplateExpressions[]>)
-          s.Match(
+          s.Match<OneOf<IExpression, KeyedTemplateExpressions[]>>(
             expression => new QCalculationExpression(
               expression.Expression,
               new TokensProvider(

@@ -1,6 +1,7 @@
 using System.Linq;
 
 using Autofac.AttributeExtensions;
+using Pelvazo.Collections;
 using Pelvazo.Exceptions;
 using ObmeDor.CalculationTemplates;
 using ObmeDor.Core.DomainModel.Parameters;

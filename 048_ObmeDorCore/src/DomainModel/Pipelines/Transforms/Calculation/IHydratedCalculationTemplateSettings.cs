@@ -19,7 +19,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Calculation
         /// <summary>
         /// A null groupId looks up a setting outside any array group.
         /// </summary>
-        T GetSetting<T>(string settingKey, Guid? groupId)
+        T GetSetting<T>(string settingKey, Guid? groupId = null)
             where T : IHydratedCalculationTemplateSetting;
 
         /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using Pelvazo.Collections;
+using Pelvazo.Collections.MaybeLinq;
 using Pelvazo.Cryptography;
 using ObmeDor.Core.DomainModel.Parameters;
 using ObmeDor.Core.DomainModel.Pipelines.Results;

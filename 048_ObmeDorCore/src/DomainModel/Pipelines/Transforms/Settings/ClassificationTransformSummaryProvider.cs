@@ -38,7 +38,7 @@ public class ClassificationTransformSummaryProvider : IClassificationTransformSu
     // Recurses through nested groups, so a summary's depth follows the rule's nesting.
     private static ClassificationClauseSummary CreateClauseSummary(ClassificationClause clause)
     {
-        return clause.Match(group =>
+        return clause.Match<ClassificationClauseSummary>(group =>
         {
             return new ClassificationClauseGroupSummary(
                 group.Children.Select(CreateClauseSummary).ToList(),

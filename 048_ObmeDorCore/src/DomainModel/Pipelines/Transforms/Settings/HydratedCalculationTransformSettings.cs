@@ -69,7 +69,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Settings
         /// </summary>
         private IHydratedCalculationSettings Hydrate(ICalculationSettings calculation)
         {
-            return calculation.Match(
+            return calculation.Match<IHydratedCalculationSettings>(
                 sqlExpression => new HydratedSqlExpressionCalculationSettings(sqlExpression, pipelineReferenceFactory),
                 timeZoneConversion => new HydratedTimeZoneConversionSettings(timeZoneConversion),
                 template => new HydratedCalculationTemplateSettings(template, pipelineReferenceFactory, new CalculationTemplateSettingHydrater(pipelineReferenceFactory), calculationTemplates)

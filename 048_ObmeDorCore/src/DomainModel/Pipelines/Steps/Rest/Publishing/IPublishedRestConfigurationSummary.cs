@@ -9,7 +9,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Steps.Rest.Publishing
     /// <summary>
     /// Empty marker interface so the three configuration summaries can be held under one type.
     /// </summary>
-    internal interface IPublishedRestConfigurationSummary
+    public interface IPublishedRestConfigurationSummary
     {
     }
 
