@@ -31,7 +31,7 @@ namespace ObmeDor.Core.DomainModel
         // services it needs. Table and query loaders need the data source references; pipeline and
         // warehouse-query loaders need the pipeline references; the date-settings loader needs the
         // date analytics provider.
-        public ILoader Hydrate(ILoaderState state, IPipelineReferenceFactory pipelineReferenceFactory, IDataSourceReferenceFactory dataSourceReferenceFactory) => state.Match(
+        public ILoader Hydrate(ILoaderState state, IPipelineReferenceFactory pipelineReferenceFactory, IDataSourceReferenceFactory dataSourceReferenceFactory) => state.Match<ILoader>(
             dataSourceTableLoader: dataSourceTableLoader => new FromDataSourceTableLoader(
                 dataSourceTableLoader,
                 dataSourceReferenceFactory,

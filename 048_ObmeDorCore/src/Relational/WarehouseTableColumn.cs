@@ -15,6 +15,12 @@ namespace ObmeDor.Core.Relational
             SqlDataType dataType, Collation collation) : this(name, dataType, false, true, null, collation) { }
 
         /// <summary>
+        /// The form the repository schemas call: key and nullable flags only, no key ordinal or collation.
+        /// </summary>
+        public WarehouseTableColumn(string name, SqlDataType dataType, bool isPrimaryKey = false, bool isNullable = false)
+            : this(name, dataType, isPrimaryKey, isNullable, null, null) { }
+
+        /// <summary>
         /// For example "Id (IntType) Key (Index 0) Not Null"; the type shows its runtime class name
         /// only.
         /// </summary>

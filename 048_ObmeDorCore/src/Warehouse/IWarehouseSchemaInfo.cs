@@ -5,7 +5,7 @@ namespace ObmeDor.Core.Warehouse
     /// <summary>
     /// The warehouse's schemas and how a logical table id maps to its physical schema and name.
     /// </summary>
-    public interface IWarehouseSchemaInfo
+    public interface IWarehouseSchemaInfo : INamedTableIdResolver
     {
         NamedTableId Resolve(ITableId tableId);
         string HistorySchema { get; }

@@ -18,6 +18,13 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Loaders {
         private readonly IFromDataSourceQueryLoaderState fromDataSourceQueryLoaderState;
         private readonly IFromDataSourceQueryStagingSchemaTransformer stagingSchemaTransformer;
 
+        public FromDataSourceQueryLoader(IFromDataSourceQueryLoaderState state, IDataSourceReferenceFactory dataSourceReferenceFactory,
+            IDerivedSourceLoadSettingsProvider derivedSourceLoadSettingsProvider, IFromDataSourceQueryStagingSchemaTransformer stagingSchemaTransformer)
+            : base(state, dataSourceReferenceFactory, derivedSourceLoadSettingsProvider) {
+            fromDataSourceQueryLoaderState = state;
+            this.stagingSchemaTransformer = stagingSchemaTransformer;
+        }
+
         public string ValidationMessage {
             get => fromDataSourceQueryLoaderState.ValidationMessage;
             set => fromDataSourceQueryLoaderState.ValidationMessage = value;

@@ -15,6 +15,14 @@ public class FromDataSourceTableLoader : FromDataSourceLoader, IFromDataSourceTa
 {
     private readonly IFromDataSourceTableLoaderState _state;
     private readonly IFromDataSourceTableStagingSchemaTransformer _stagingSchemaTransformer;
+
+    public FromDataSourceTableLoader(IFromDataSourceTableLoaderState state, IDataSourceReferenceFactory dataSourceReferenceFactory,
+        IDerivedSourceLoadSettingsProvider derivedSourceLoadSettingsProvider, IFromDataSourceTableStagingSchemaTransformer stagingSchemaTransformer)
+        : base(state, dataSourceReferenceFactory, derivedSourceLoadSettingsProvider)
+    {
+        _state = state;
+        _stagingSchemaTransformer = stagingSchemaTransformer;
+    }
     public ColumnSelection ColumnSelection => _state.ColumnSelection;
 
     public VirtualTableId PrimarySourceTable

@@ -10,6 +10,11 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Lookup
     /// </summary>
     public class RelationshipClauseState : IRelationshipClauseState, IClauseNodeState<IRelationshipClauseState>
     {
+        public RelationshipClauseState(Guid id)
+        {
+            Id = id;
+        }
+
         public Guid Id { get; }
         public bool Not { get; set; }
         public OperatorType Operator { get; set; }
