@@ -5,8 +5,6 @@ using Autofac.AttributeExtensions;
 using GarmeFen.Core;
 using Pelvazo.Cryptography;
 using Pelvazo.Cryptography.Bouncy;
-using Pelvazo.Cryptography.Encryption;
-using Pelvazo.Cryptography.Pads;
 using Pelvazo.Threading;
 
 namespace GarmeFen.Portal

@@ -6,7 +6,7 @@ namespace Pelvazo.Cryptography
     /// </summary>
     public static class JenkinsHash
     {
-        public static uint GetHashCodeFromString(string value)
+        public static uint GetHashCodeFromString(this string value)
         {
             uint hash = 0;
             if (value == null) return hash;

@@ -13,6 +13,35 @@ using SerilogTracing.Instrumentation;
 
 namespace SerilogTracing.Instrumentation
 {
+    /// <summary>
+    /// What an instrumentor sets on an activity for the span event the listener writes when it stops: a message
+    /// template in place of the display name, and log event properties besides the tags.
+    /// </summary>
+    public static class ActivityInstrumentation
+    {
+        private const string TemplateKey = "SerilogTracing.MessageTemplateOverride";
+        private const string PropertiesKey = "SerilogTracing.LogEventProperties";
+
+        public static void SetMessageTemplateOverride(this Activity activity, MessageTemplate messageTemplate)
+            => activity.SetCustomProperty(TemplateKey, messageTemplate);
+
+        public static void SetLogEventProperty(this Activity activity, LogEventProperty property)
+            => activity.SetLogEventProperties(property);
+
+        public static void SetLogEventProperties(this Activity activity, params LogEventProperty[] properties)
+        {
+            var all = LogEventProperties(activity);
+            foreach (var property in properties)
+                all[property.Name] = property;
+            activity.SetCustomProperty(PropertiesKey, all);
+        }
+
+        internal static MessageTemplate MessageTemplateOverride(Activity activity) => activity.GetCustomProperty(TemplateKey) as MessageTemplate;
+
+        internal static Dictionary<string, LogEventProperty> LogEventProperties(Activity activity)
+            => activity.GetCustomProperty(PropertiesKey) as Dictionary<string, LogEventProperty> ?? new Dictionary<string, LogEventProperty>();
+    }
+
     /// <summary>Adds to the activities of the diagnostic listeners it subscribes to.</summary>
     public interface IActivityInstrumentor
     {
@@ -125,9 +154,11 @@ namespace SerilogTracing
                 {
                     if (!activity.Recorded || !logger.IsEnabled(level)) return;
                     var properties = activity.TagObjects.Select(t => new LogEventProperty(t.Key, new ScalarValue(t.Value))).ToList();
+                    properties.AddRange(ActivityInstrumentation.LogEventProperties(activity).Values);
                     properties.Add(new LogEventProperty("SpanStartTimestamp", new ScalarValue(new DateTimeOffset(activity.StartTimeUtc))));
                     if (activity.ParentSpanId != default) properties.Add(new LogEventProperty("ParentSpanId", new ScalarValue(activity.ParentSpanId)));
-                    var template = new Serilog.Parsing.MessageTemplateParser().Parse(activity.DisplayName ?? activity.OperationName);
+                    var template = ActivityInstrumentation.MessageTemplateOverride(activity)
+                                   ?? new Serilog.Parsing.MessageTemplateParser().Parse(activity.DisplayName ?? activity.OperationName);
                     logger.Write(new LogEvent(new DateTimeOffset(activity.StartTimeUtc + activity.Duration), level, null, template, properties, activity.TraceId, activity.SpanId));
                 },
             };

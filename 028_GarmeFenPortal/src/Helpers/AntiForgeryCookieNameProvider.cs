@@ -26,12 +26,12 @@ namespace GarmeFen.Portal.Helpers
         // Statuses other than Success and Failure leave the cookie name as it is.
         public void OnNext(InitializationStatus status)
         {
-            if (status == InitializationStatus.Success)
+            if (status == InitializationStatus.Complete)
             {
                 UpdateCookieName();
             }
 
-            if (status == InitializationStatus.Failure)
+            if (status == InitializationStatus.Uninitialized)
             {
                 ResetCookieName();
             }

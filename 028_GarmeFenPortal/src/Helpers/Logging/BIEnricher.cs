@@ -5,7 +5,7 @@ namespace GarmeFen.Portal.Helpers.Logging
     using Owin;
     using Serilog.Core;
     using Serilog.Events;
-    using Security;
+    using Pelvazo.Security;
     using GarmeFen.Core;
     using GarmeFen.Core.Security;
     using GarmeFen.Portal.Modules;
