@@ -71,6 +71,9 @@ using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Caching;
 using Pelvazo.Web.Core.Mvc;
 using Pelvazo.Web.Core.Resources;
+using CompositeDisposable = System.Reactive.Disposables.CompositeDisposable;
+using Disposable = System.Reactive.Disposables.Disposable;
+using IThemeManagerFactory = GarmeFen.Resources.Themes.IThemeManagerFactory;
 
 namespace GarmeFen.Portal
 {
@@ -259,7 +262,7 @@ namespace GarmeFen.Portal
             EncryptDecrypt.SetAesKeyProvider(container.Resolve<IAesKeyProvider>());
             PelvazoDataProtectionProvider.Instance = container.Resolve<IPelvazoDataProtectionProvider>();
             GarmeFenAccessPoint.Instance = container.Resolve<Licensing.AccessPointProvider.IAccessPoint>();
-            StaticSettingFactory.SetGlobalScope(container);
+            StaticSettingFactory.SetGlobalScope(container.Resolve<Autofac.ILifetimeScope>());
             CacheProvider.SetDefaultCacheProvider(container.Resolve<InternalCacheProvider>());
             // This wraps the shared cache with a filter on resource dependencies, so it depends on
             // CacheProvider.Shared already being usable at this point.

@@ -5,10 +5,12 @@ using System.Net.Http;
 using System.Reflection;
 using System.Web;
 using System.Web.Http;
+using System.Web.Http.Routing;
 using System.Web.Routing;
 using System.Web.Services;
 using Autofac.AttributeExtensions;
 using GarmeFen.Core.Persistence;
+using GarmeFen.Core.Security;
 using Pelvazo.Collections;
 using Pelvazo.Reflection;
 using Pelvazo.Utilities;
@@ -120,6 +122,17 @@ namespace GarmeFen.Portal.Owin
         private bool RouteHasToken(IOwinContext context, string tokenName)
         {
             return RouteData(context.Request).HasToken(tokenName);
+        }
+
+        /// <summary>
+        /// The organization the request's route names (the "organization" value of the organization-prefixed
+        /// routes); none when the route names none or no organization has that name.
+        /// </summary>
+        public Maybe<Organization> GetOrganizationFromRequest(IOwinContext context)
+        {
+            return RouteData(context.Request).Values.TryGetValue(OrgRouteProvider.RouteParameter, out object name) && name is string organizationName
+                ? Maybe.From(_organizations.GetOrganization(organizationName))
+                : Maybe.None<Organization>();
         }
 
         public IRouteData RouteData(IOwinRequest request)
