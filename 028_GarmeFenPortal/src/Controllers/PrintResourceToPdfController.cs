@@ -7,7 +7,7 @@ using System.Web.Mvc;
 using GarmeFen.Core.Logging;
 using GarmeFen.Portal.Helpers.Compatibility;
 using GarmeFen.Portal.Printing;
-using GarmeFen.Resources;
+using GarmeFen.Core.Resources;
 using Pelvazo.DependencyInjection;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Mvc;

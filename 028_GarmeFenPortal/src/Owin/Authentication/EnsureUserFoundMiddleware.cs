@@ -8,7 +8,6 @@ using GarmeFen.Core.Settings.New;
 using GarmeFen.Portal.Pages.Diagnostics;
 using Pelvazo.Caching;
 using Pelvazo.Collections;
-using Pelvazo.CommandLine;
 using Pelvazo.Exceptions;
 using Pelvazo.Security;
 using Pelvazo.Threading;

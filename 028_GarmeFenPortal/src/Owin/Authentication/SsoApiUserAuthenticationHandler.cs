@@ -7,7 +7,6 @@ using Microsoft.Owin.Security.Infrastructure;
 using Serilog;
 using GarmeFen.Core;
 using GarmeFen.Core.ApiIntegration;
-using GarmeFen.Core.Switches;
 using Pelvazo.Text;
 
 namespace GarmeFen.Portal.Owin.Authentication

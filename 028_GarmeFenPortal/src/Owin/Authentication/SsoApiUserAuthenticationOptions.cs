@@ -1,4 +1,3 @@
-using Microsoft.AspNet.SignalR.Owin;
 using Microsoft.Owin.Infrastructure;
 using Microsoft.Owin.Security;
 using Microsoft.Owin.Security.DataHandler;
