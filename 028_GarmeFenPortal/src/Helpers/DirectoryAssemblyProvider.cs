@@ -30,7 +30,7 @@ namespace GarmeFen.Portal.Helpers
 
                 // The search includes subdirectories; Distinct collapses files that resolve to the
                 // same loaded assembly, and NotNull drops files that failed to load.
-                return Directory.EnumerateFiles(directoryPath, "Pelvazo*.dll", SearchOption.AllDirectories)
+                return Directory.EnumerateFiles(directoryPath, "*.dll", SearchOption.AllDirectories)
                                 .Select(LoadAssembly)
                                 .NotNull()
                                 .Distinct()
