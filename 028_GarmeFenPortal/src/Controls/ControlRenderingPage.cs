@@ -1,7 +1,5 @@
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
-using Pelvazo.Security.Core;
-using Pelvazo.WampAuthentication;
 
 namespace GarmeFen.Portal.Controls;
 

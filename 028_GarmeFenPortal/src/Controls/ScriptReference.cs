@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Web.UI;
-using Pelvazo.Refactoring;
 using Pelvazo.Web.Core;
 
 namespace GarmeFen.Portal.Controls

@@ -3,7 +3,6 @@ using System.Web.UI;
 using System.Collections.Generic;
 using System.Web.UI.WebControls;
 using GarmeFen.Portal.Controls.QueryDesigners;
-using GarmeFen.Resources.Olap.Parameters;
 using Pelvazo.Reflection;
 
 namespace GarmeFen.Portal.Controls

@@ -1,5 +1,4 @@
 using System;
-using GarmeFen.Portal.Controls.BasePages;
 
 namespace GarmeFen.Portal.ViewStates
 {

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using GarmeFen.PresentationServices;
-using Pelvazo.Html;
 
 namespace GarmeFen.Portal.Pages.Printing
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Pelvazo.Query.QueryParts;
-using Pelvazo.Query.QueryParts.Dynamic;
 
 namespace GarmeFen.Portal.Controls.QueryParameters.SimpleParameters
 {

@@ -1,5 +1,4 @@
 using System.Web;
-using GarmeFen.Portal.Resources.Properties;
 using Pelvazo.Web.Core.Controls.TreeViews;
 
 namespace GarmeFen.Portal.Controls.TreeViews.DimensionTrees

@@ -1,5 +1,4 @@
 using GarmeFen.Core.Resources;
-using GarmeFen.Portal.Tokens.Converters;
 
 namespace GarmeFen.Portal.Printing.Resources.RichTexts
 {
