@@ -202,7 +202,7 @@ namespace GarmeFen.Portal.Helpers
             }
         }
 
-        public static string EscapeJavascriptScriptBlock(string script)
+        public static string EscapeJavascriptScriptBlock(this string script)
         {
             //Escape </script> blocks embedded in script blocks and replace with <\/script> which won't end the script block.
             return script?.Replace(new System.Text.RegularExpressions.Regex("</script>", System.Text.RegularExpressions.RegexOptions.IgnoreCase), "<\\/script>");
