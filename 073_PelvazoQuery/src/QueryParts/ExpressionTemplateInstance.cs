@@ -63,6 +63,14 @@ namespace Pelvazo.Query.QueryParts
 		[XmlIgnore]
 		public bool CustomCalculationOrder => Template?.CustomCalculationOrder ?? false;
 
+		/// <summary>The template's place among the reference templates applied to one part (lowest first).</summary>
+		[XmlIgnore]
+		public int ReferenceOrder => Template?.ReferenceOrder ?? 0;
+
+		/// <summary>The template's summary is taken over the leaves of the axis set, not its members as shown.</summary>
+		[XmlIgnore]
+		public bool SummaryOverLeaves => Template?.SummaryOverLeaves ?? false;
+
 		[XmlIgnore]
 		public IEnumerable<KeyValuePair<string, ResourceTemplateField>> ResourceTemplateFields => TemplateFieldValues;
 

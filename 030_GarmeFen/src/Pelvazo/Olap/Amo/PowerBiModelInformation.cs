@@ -3,5 +3,5 @@ namespace Pelvazo.Olap.Amo
     /// <summary>   
     /// Contains the model name, dataset ID and workspace name.  
     /// </summary>  
-    public record PowerBiModelInformation(string Name, string datasetId, string workspaceName);
+    public record PowerBIModelInformation(string Name, string datasetId, string workspaceName);
 }

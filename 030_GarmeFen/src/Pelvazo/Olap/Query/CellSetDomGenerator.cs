@@ -18,6 +18,7 @@ using Pelvazo.Query;
 using Pelvazo.Query.CubeModel;
 using Pelvazo.Query.Filters;
 using Pelvazo.Query.QueryParts;
+using SetList = Pelvazo.Query.QueryParts.SetList;
 using Pelvazo.Text;
 using Pelvazo.Utilities;
 using Member = Pelvazo.Mdx.MdxClass.Member;
@@ -171,7 +172,7 @@ public abstract class CellSetDomGenerator : DomGenerator, ICalculatedMembersProv
             // For each axis, a calculated member holding the count of the axis set is declared and
             // selected. The axis filter is applied around this step in the same way as in GetMdx.
             IMdxObject prefixExpression =
-                new MdxFunction(FunctionName.MdxCount).PrefixMember(
+                new MdxFunction(FunctionName.Count).PrefixMember(
                     new Tuple().Member(axis.Accept<IMdxObject>(this)));
             var declareMember = new Member()
                 .Dimension(AnalysisQuery.Axes.SelectMany(a => a.Dimensionality).First())
@@ -1198,7 +1199,7 @@ public abstract class CellSetDomGenerator : DomGenerator, ICalculatedMembersProv
 
         // The summary tuple is emitted only when the axis set has at least one member. Otherwise
         // the result is an empty set, so an empty axis gets no total row.
-        var isNotEmpty = new MdxFunction(FunctionName.MdxCount).PrefixSet(new MdxSet().MdxObject(axisMdx));
+        var isNotEmpty = new MdxFunction(FunctionName.Count).PrefixSet(new MdxSet().MdxObject(axisMdx));
         IMdxObject axisOrNonEmptySet = new MdxFunction(FunctionName.IIf)
                 .Parameter(new Operation(">", isNotEmpty, new MdxString("0")))
                 .Parameter(new MdxSet().MdxObject(tuple))
@@ -1235,7 +1236,7 @@ public abstract class CellSetDomGenerator : DomGenerator, ICalculatedMembersProv
 
     private static IMemberObject DefaultMember(string hierarchy)
     {
-        return new MdxFunction(FunctionName.Default).PrefixMember(new Tuple().Member(new Member().Dimension(hierarchy)));
+        return new MdxFunction(FunctionName.DefaultMember).PrefixMember(new Tuple().Member(new Member().Dimension(hierarchy)));
     }
 
     internal bool HierarchyHasUnknownMember(string hierarchy)

@@ -4,6 +4,7 @@ using Pelvazo.Collections;
 using Pelvazo.Mdx.MdxClass;
 using Pelvazo.Query;
 using Pelvazo.Query.QueryParts;
+using SetList = Pelvazo.Query.QueryParts.SetList;
 using IMdxVisitor = Pelvazo.Mdx.MdxClass.IMdxVisitor;
 
 namespace Pelvazo.Olap.Query

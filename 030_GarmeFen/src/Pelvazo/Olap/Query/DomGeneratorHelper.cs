@@ -52,7 +52,7 @@ namespace Pelvazo.Olap.Query
 
         public static IMdxObject MdxSum(IMdxObject mdxObject)
         {
-            return new MdxFunction(FunctionName.SUM).Parameter(mdxObject);
+            return new MdxFunction(FunctionName.Sum).Parameter(mdxObject);
         }
 
         /// <summary>

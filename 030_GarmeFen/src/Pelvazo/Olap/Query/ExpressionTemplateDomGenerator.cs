@@ -932,7 +932,7 @@ public class ExpressionTemplateDomGenerator
                 tuple.Member(((IQueryPart)value).Accept(DomGen));
             }
 
-            selectExpressionObject = new MdxFunction(FunctionName.Strtomember).Parameter(tuple).Parameter(selectExpressionObject);
+            selectExpressionObject = new MdxFunction(FunctionName.StrToMember).Parameter(tuple).Parameter(selectExpressionObject);
         }
 
         return selectExpressionObject;

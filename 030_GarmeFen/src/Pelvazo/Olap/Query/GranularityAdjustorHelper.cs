@@ -5,6 +5,7 @@ using Pelvazo.Exceptions;
 using Pelvazo.Mdx.MdxClass;
 using Pelvazo.Query.CubeModel;
 using Pelvazo.Query.QueryParts;
+using Member = Pelvazo.Mdx.MdxClass.Member;
 
 namespace Pelvazo.Olap.Query
 {

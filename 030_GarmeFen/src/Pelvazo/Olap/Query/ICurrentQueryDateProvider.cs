@@ -10,7 +10,6 @@ using Pelvazo.Query;
 using Pelvazo.Query.CubeModel;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Text;
-using static GarmeFen.Core.PelvazoWarehouse;
 
 namespace Pelvazo.Olap.Query
 {

@@ -14,7 +14,6 @@ using Pelvazo.Query.CubeModel;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.XpressionGrid;
 using Node = System.Collections.Generic.KeyValuePair<Pelvazo.Query.CubeModel.ICubeDefinition, Pelvazo.Serialization.SerializableUnknownType<Pelvazo.Query.QueryParts.IQueryPart>>;
-using static GarmeFen.Core.PelvazoWarehouse;
 
 namespace Pelvazo.Olap.Query 
 {

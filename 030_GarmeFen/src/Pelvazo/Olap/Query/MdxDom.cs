@@ -24,7 +24,7 @@ namespace Pelvazo.Olap.Query
 
         public static MdxFunction Iif(IMdxObject condition, IMdxObject trueValue, IMdxObject falseValue)
         {
-            return new MdxFunction(Pelvazo.Mdx.MdxClass.FunctionName.Iif).
+            return new MdxFunction(Pelvazo.Mdx.MdxClass.FunctionName.IIf).
                 Parameter(condition).
                 Parameter(trueValue).
                 Parameter(falseValue);

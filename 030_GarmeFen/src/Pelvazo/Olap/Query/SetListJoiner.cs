@@ -9,6 +9,8 @@ using Pelvazo.Collections;
 using Pelvazo.Mdx.MdxClass;
 using Pelvazo.Query;
 using Pelvazo.Query.QueryParts;
+using SetList = Pelvazo.Query.QueryParts.SetList;
+using Tuple = Pelvazo.Mdx.MdxClass.Tuple;
 
 #endregion
 
@@ -155,7 +157,7 @@ namespace Pelvazo.Olap.Query {
 			IMdxObject known = new Operation(" * ", theTuple, secondSet);
 
 			// NonEmptyCrossjoin drops rows where the context-bound set came out empty.
-			return new MdxFunction(FunctionName.NonEmptyCrossjoin).Parameter(firstSet).Parameter(known);
+			return new MdxFunction(FunctionName.NonemptyCrossjoin).Parameter(firstSet).Parameter(known);
 		}
 
 		protected virtual IMdxObject DoCrossJoinWithoutContext(IMdxObject firstSet, IMdxObject nestedSet) {

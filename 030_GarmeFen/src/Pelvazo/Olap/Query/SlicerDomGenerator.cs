@@ -104,7 +104,7 @@ namespace Pelvazo.Olap.Query
             // limit; other axes use Head on the unfiltered set.
             if (containsTimeHierarchy)
                 DomQuery.Select(new MdxFunction(FunctionName.Tail)
-                    .Parameter(new MdxFunction(FunctionName.NonEmpty).Parameter(expression))
+                    .Parameter(new MdxFunction(FunctionName.Nonempty).Parameter(expression))
                     .Parameter(new MdxString(ApplicationSettings.Current.SlicerComboBoxLimit.ToPlainString())),
                     propertiesList);
             else

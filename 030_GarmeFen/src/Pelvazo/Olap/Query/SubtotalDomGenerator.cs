@@ -9,6 +9,7 @@ using Pelvazo.Query.CubeModel;
 using Pelvazo.Collections;
 using Pelvazo.CubeModel;
 using Pelvazo.Utilities;
+using Member = Pelvazo.Mdx.MdxClass.Member;
 using Tuple = Pelvazo.Mdx.MdxClass.Tuple;
 
 namespace Pelvazo.Olap.Query

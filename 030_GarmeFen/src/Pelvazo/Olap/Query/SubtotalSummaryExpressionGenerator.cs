@@ -7,6 +7,7 @@ using Pelvazo.Mdx.MdxClass;
 using Pelvazo.Olap.Query;
 using Pelvazo.Query;
 using Pelvazo.Query.QueryParts;
+using Member = Pelvazo.Mdx.MdxClass.Member;
 using Pelvazo.Text;
 
 namespace Pelvazo.Olap.Query

@@ -2,6 +2,7 @@ using System.Linq;
 using Pelvazo.Mdx;
 using Pelvazo.Mdx.MdxClass;
 using Pelvazo.Query.QueryParts;
+using Tuple = Pelvazo.Mdx.MdxClass.Tuple;
 using Pelvazo.Mdx.Parser;
 using Pelvazo.Olap.Query;
 

@@ -23,7 +23,7 @@ public class UniqueNameParser
     {
         _uniqueName = uniqueName;
         _i = -1;
-        Member member = [];
+        Member member = new Member();
 
         // Each pass starts after the period that ended the last element; a trailing period throws
         // because of the Eof case.
@@ -82,7 +82,7 @@ public class UniqueNameParser
 
     private MemberKeyList ParseMemberKeyList()
     {
-        MemberKeyList keyList = [];
+        MemberKeyList keyList = new MemberKeyList();
         // "&[1]&[2]" builds a key list of two keys that ends at a period or the end.
         while (_current != Period && _current != Eof)
             keyList.Add(ParseMemberKey());

@@ -1,4 +1,5 @@
 using Pelvazo.Query.QueryParts;
+using Tuple = Pelvazo.Query.QueryParts.Tuple;
 
 namespace GarmeFen.Resources.Query.QueryBuilders
 {
