@@ -208,13 +208,13 @@ namespace GarmeFen.Resources.CellSets
         }
 
         private SelectionMember BuildSelectionMember(IPelvazoMember pelvazoMember, HashSet<Guid> setComponentsInSet) {
-            var pelvazoQueryMember = pelvazoMember as Olap.Query.QueryMember;
+            var pelvazoQueryMember = pelvazoMember as Pelvazo.Olap.Query.QueryMember;
             return pelvazoQueryMember == null
                        ? BuildCubeMemberSelectionMember(pelvazoMember)
                        : BuildQueryMemberSelectionMember(pelvazoQueryMember, setComponentsInSet);
         }
 
-        private SelectionMember BuildQueryMemberSelectionMember(Olap.Query.QueryMember queryMember, HashSet<Guid> setComponentsInSet) {
+        private SelectionMember BuildQueryMemberSelectionMember(Pelvazo.Olap.Query.QueryMember queryMember, HashSet<Guid> setComponentsInSet) {
             // Summary members become a plain Member by unique name. They skip the duplicate check
             // and carry no caption.
             if (queryMember.UniqueName.IsSummaryUniqueName()) {
@@ -233,7 +233,7 @@ namespace GarmeFen.Resources.CellSets
                                        };
         }
 
-        private ISetComponent GetQueryMemberSetComponent(Olap.Query.QueryMember queryMember) {
+        private ISetComponent GetQueryMemberSetComponent(Pelvazo.Olap.Query.QueryMember queryMember) {
             var queryPart = query.FindQueryPart(queryMember.SourceQueryPartId);
             // When the found part is not itself a set component, its first ancestor is tried; if
             // that is not one either, the result is null.

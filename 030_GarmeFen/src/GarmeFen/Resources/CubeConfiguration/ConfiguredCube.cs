@@ -6,6 +6,7 @@ using GarmeFen.Core.Resources.DataSources;
 using Pelvazo.Query;
 using Pelvazo.Query.Connections;
 using Pelvazo.Query.CubeModel;
+using Pelvazo.Attributes;
 
 namespace GarmeFen.Resources.CubeConfiguration
 {

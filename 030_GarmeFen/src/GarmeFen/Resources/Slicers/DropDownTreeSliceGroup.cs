@@ -67,7 +67,7 @@ namespace GarmeFen.Resources.Slicers
             }
         }
 
-        public override ISet GetFilterSet(Olap.Query.SlicerQuery query, ICubeDefinition cubeDef)
+        public override ISet GetFilterSet(Pelvazo.Olap.Query.SlicerQuery query, ICubeDefinition cubeDef)
         {
             // Stale members are pruned before the filter is built so the query never filters on
             // members the cube no longer has.
@@ -75,7 +75,7 @@ namespace GarmeFen.Resources.Slicers
             return TreeFilters(query, cubeDef);
         }
 
-        private ISet TreeFilters(Olap.Query.SlicerQuery query, ICubeDefinition cubeDef)
+        private ISet TreeFilters(Pelvazo.Olap.Query.SlicerQuery query, ICubeDefinition cubeDef)
         {
             var sourceSliceGroupSets = query.SliceGroupSets(Dimensionality).ToList();
             // Base is unselected, so only the toggled chain's node is selected in the tree.
@@ -146,7 +146,7 @@ namespace GarmeFen.Resources.Slicers
             }
         }
 
-        public override string GetSelectedSlicesCaption(ICubeDefinition cubeDefinition, Olap.Query.SlicerQuery slicerQuery, ISliceCaptionGenerator captionGenerator)
+        public override string GetSelectedSlicesCaption(ICubeDefinition cubeDefinition, Pelvazo.Olap.Query.SlicerQuery slicerQuery, ISliceCaptionGenerator captionGenerator)
         {
             this.RemoveInvalidSelections(cubeDefinition, slicerQuery);
 
@@ -155,12 +155,12 @@ namespace GarmeFen.Resources.Slicers
                 : captionGenerator.Caption(TreeSliceGroup.MemberChainTuple(SelectedSliceMemberChain).Members.Single());
         }
 
-        public override string GetSimplifiedSelectedSlicesCaption(ICubeDefinition cubeDefinition, Olap.Query.SlicerQuery query, ISliceCaptionGenerator captionGenerator)
+        public override string GetSimplifiedSelectedSlicesCaption(ICubeDefinition cubeDefinition, Pelvazo.Olap.Query.SlicerQuery query, ISliceCaptionGenerator captionGenerator)
         {
             return GetSelectedSlicesCaption(cubeDefinition, query, captionGenerator);
         }
 
-        public override IEnumerable<string> KnownFilterCaptions(ICubeDefinition cubeDefinition, Olap.Query.SlicerQuery query, ISliceCaptionGenerator captionGenerator)
+        public override IEnumerable<string> KnownFilterCaptions(ICubeDefinition cubeDefinition, Pelvazo.Olap.Query.SlicerQuery query, ISliceCaptionGenerator captionGenerator)
         {
             this.RemoveInvalidSelections(cubeDefinition, query);
             // Invalid selections are removed before the caption is made, so a stale member shows

@@ -122,7 +122,7 @@ namespace GarmeFen.Resources.Slicers
       /// <summary>
       /// Keyed by the connection argument, which may differ from the connection this filter holds.
       /// </summary>
-      Olap.Query.SlicerQuery AvailableSetQuery( ICubeConnectionInfo connection ) 
+      Pelvazo.Olap.Query.SlicerQuery AvailableSetQuery( ICubeConnectionInfo connection ) 
          => slicer.GetAvailableSetQuery( connection.Key() );
    }
    

@@ -285,7 +285,7 @@ public class Slicer : OlapResource, IQueryPartContainer, ISchemaObjectContainer,
         var query = AvailableSetQueries.Get(connection.Key());
         if (query is not null)
         {
-            var calculator = new Olap.Query.DimensionalityCalculator(connection, query, false);
+            var calculator = new Pelvazo.Olap.Query.DimensionalityCalculator(connection, query, false);
             query.RefreshDimensionality(calculator);
         }
     }

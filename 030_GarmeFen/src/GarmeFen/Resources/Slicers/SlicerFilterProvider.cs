@@ -104,7 +104,7 @@ public class SlicerFilterProvider : IFilterProvider
         }
     }
 
-    public static ISetComponent GetSlicerMember(IPelvazoMember member, Olap.Query.SlicerQuery query) =>
+    public static ISetComponent GetSlicerMember(IPelvazoMember member, Pelvazo.Olap.Query.SlicerQuery query) =>
         GetSlicerMember(member, new SetList(query.SliceGroupSets(new Dimensionality(member.Hierarchy.ToEnumerable()))));
 
     public static ISetComponent GetSlicerMember(IPelvazoMember member, SetList sourceSets)

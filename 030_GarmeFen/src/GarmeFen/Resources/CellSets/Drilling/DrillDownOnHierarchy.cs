@@ -9,11 +9,11 @@ public class DrillDownOnHierarchy(string hierarchy) : DrillAction
 {
     #region ** methods: single ************************************************
 
-    override protected IEnumerable<QueryParts.ISet> DrillSets(IEnumerable<QueryParts.ISet> hierarchySets)
+    override protected IEnumerable<Pelvazo.Query.QueryParts.ISet> DrillSets(IEnumerable<Pelvazo.Query.QueryParts.ISet> hierarchySets)
     {
         // All incoming hierarchy sets are wrapped in one list, so exactly one drill-down set is
         // yielded.
-        yield return QueryParts.SystemTemplate.DrillDown(new QueryParts.SetList(hierarchySets));
+        yield return Pelvazo.Query.QueryParts.SystemTemplate.DrillDown(new Pelvazo.Query.QueryParts.SetList(hierarchySets));
     }
 
 

@@ -21,7 +21,7 @@ public class DrillDownOnMembers : DrillAction
     #endregion
     #region ** methods: single ************************************************
     
-    override protected IEnumerable<QueryParts.ISet> DrillSets(IEnumerable<QueryParts.ISet> hierarchySets)
+    override protected IEnumerable<Pelvazo.Query.QueryParts.ISet> DrillSets(IEnumerable<Pelvazo.Query.QueryParts.ISet> hierarchySets)
     {
         var ret = SystemTemplate.DrillDownOnMembers(new SetList(hierarchySets), MembersSets(mMembers));
         // The label lists captions in collection order, joined by ", ". Members with captions A

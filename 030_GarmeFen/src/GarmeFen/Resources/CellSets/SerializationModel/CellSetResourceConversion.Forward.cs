@@ -485,6 +485,6 @@ namespace GarmeFen.Resources.CellSets.SerializationModel
             return domain;
         }
 
-        private static List<SerializableKeyValuePair<PelvazoTuple, bool>> ToDomainOrdering(this SortedMember[] serializedSortedColumns, Olap.Query.AnalysisQuery query, DeserializationCubeDef cubeDef) => serializedSortedColumns.Select(c => new SerializableKeyValuePair<PelvazoTuple, bool>(c.Header.ToDomainTuple(query, cubeDef), c.Direction == SortDirection.Ascending)).ToList();
+        private static List<SerializableKeyValuePair<PelvazoTuple, bool>> ToDomainOrdering(this SortedMember[] serializedSortedColumns, Pelvazo.Olap.Query.AnalysisQuery query, DeserializationCubeDef cubeDef) => serializedSortedColumns.Select(c => new SerializableKeyValuePair<PelvazoTuple, bool>(c.Header.ToDomainTuple(query, cubeDef), c.Direction == SortDirection.Ascending)).ToList();
     }
 }

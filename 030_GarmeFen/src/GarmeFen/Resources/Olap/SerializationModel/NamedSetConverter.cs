@@ -3,6 +3,7 @@ using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.SerializationModels;
 using GarmeFen.Resources.CellSets.SerializationModel;
 using Pelvazo.Query.QueryParts;
+using PelvazoNamedSet = Pelvazo.Query.QueryParts.PelvazoNamedSet;
 using Pelvazo.Serialization;
 
 namespace GarmeFen.Resources.Olap.SerializationModel;

@@ -6,6 +6,7 @@ using Pelvazo.Collections;
 using Pelvazo.Mdx.MdxClass;
 using Pelvazo.Olap.Query;
 using Pelvazo.Query.QueryParts;
+using PelvazoNamedSet = Pelvazo.Query.QueryParts.PelvazoNamedSet;
 using Pelvazo.Query.CubeModel;
 using Pelvazo.Query;
 using Pelvazo.Text;

@@ -22,10 +22,10 @@ namespace GarmeFen.Resources.Query.Filters
     {
         private readonly IDataSelections _selections;
         private readonly ICellSetSnapshot _cellSetSnapshot;
-        private readonly Olap.Query.AnalysisQuery _analysisQuery;
+        private readonly Pelvazo.Olap.Query.AnalysisQuery _analysisQuery;
         private readonly ICubeConnectionInfo _connection;
 
-        public CellSelectionFilter(IDataSelections selections, ICellSetSnapshot cellSetSnapshot, Olap.Query.AnalysisQuery analysisQuery, ICubeConnectionInfo connection)
+        public CellSelectionFilter(IDataSelections selections, ICellSetSnapshot cellSetSnapshot, Pelvazo.Olap.Query.AnalysisQuery analysisQuery, ICubeConnectionInfo connection)
         {
             _analysisQuery = analysisQuery;
             _connection = connection;

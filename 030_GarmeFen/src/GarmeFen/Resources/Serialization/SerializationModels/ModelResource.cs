@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text.Json.Serialization;
 using GarmeFen.Core;
+using GarmeFen.Core.Resources.DataSources;
 
 namespace GarmeFen.Resources.Serialization.SerializationModels;
 
