@@ -6,6 +6,7 @@ using Pelvazo.Query;
 using Pelvazo.Query.CubeModel;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Utilities;
+using Tuple = Pelvazo.Query.QueryParts.Tuple;
 
 namespace GarmeFen.Resources.Query
 {

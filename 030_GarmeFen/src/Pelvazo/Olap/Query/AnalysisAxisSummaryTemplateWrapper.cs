@@ -9,6 +9,7 @@ using GarmeFen.Resources.Query.DomGenerators;
 using Pelvazo.Mdx.MdxClass;
 using Pelvazo.Query;
 using Pelvazo.Query.QueryParts;
+using Member = Pelvazo.Mdx.MdxClass.Member;
 
 #endregion
 

@@ -11,6 +11,8 @@ using Pelvazo.Query;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Text;
 using Pelvazo.Utilities;
+using SetList = Pelvazo.Query.QueryParts.SetList;
+using Tuple = Pelvazo.Query.QueryParts.Tuple;
 
 namespace Pelvazo.Olap.Query
 {

@@ -13,6 +13,8 @@ using Pelvazo.Query.CubeModel;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Text;
 using Pelvazo.Time.Formatting;
+using Member = Pelvazo.Mdx.MdxClass.Member;
+using QueryText = GarmeFen.Resources.Query.QueryText;
 
 namespace Pelvazo.Olap.Query
 {

@@ -5,6 +5,7 @@ using Pelvazo.Query;
 using Pelvazo.Query.CubeModel;
 using Pelvazo.Query.QueryParts;
 using GarmeFen.Resources.Query;
+using QueryText = GarmeFen.Resources.Query.QueryText;
 
 namespace Pelvazo.Olap.Query
 {

@@ -9,6 +9,9 @@ using Pelvazo.Query.Diagnosis;
 using Pelvazo.Query.QueryParts;
 using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Resources.Query;
+using Axis = Pelvazo.Query.QueryParts.Axis;
+using Hierarchy = Pelvazo.Query.QueryParts.Hierarchy;
+using Member = Pelvazo.Query.QueryParts.Member;
 
 namespace Pelvazo.Olap.Query;
 

@@ -292,15 +292,12 @@ namespace Pelvazo.Olap.Query
         }
 
         /// <summary>
-        /// Named sets are evaluated once for the statement (static); the declarations are put in the
-        /// order they depend on each other: sets first, then members, as they were declared.
+        /// The statement's named sets are evaluated once, before the axes (static). A WITH SET of a
+        /// SELECT is static unless declared DYNAMIC, and this generator declares none so; nothing to
+        /// rewrite here (a cube script's generator declares DYNAMIC sets itself).
         /// </summary>
         protected void ForceStaticSetEvaluation()
         {
-            var sets = ExpressionList.OfType<WithExpression>().Where(w => w.ExpressionType == ExpressionType.Set).ToList();
-            if (sets.Count == 0)
-                return;
-            // Declarations keep their order: a set declared after a member may use it.
         }
 
         /// <summary>Removes repeated declarations (same name), keeping the first.</summary>
@@ -428,6 +425,44 @@ namespace Pelvazo.Olap.Query
         {
             var mdx = queryPart.Accept(this);
             return mdx as MdxSet ?? new MdxSet().MdxObject(mdx);
+        }
+
+        private static readonly System.Text.RegularExpressions.Regex QueryParameterMarkerRegex =
+            new System.Text.RegularExpressions.Regex(@"\[QueryParameterSubstitutionMarker:(?<guid>[0-9a-fA-F-]{36})(?<key>[^\]]*)\]");
+
+        private static readonly System.Text.RegularExpressions.Regex TimeContextMarkerRegex =
+            new System.Text.RegularExpressions.Regex(@"\[ParameterSubstitutionMarker:(?<guid>[0-9a-fA-F-]{36})(?<key>[^\]]*)\]");
+
+        private static readonly System.Text.RegularExpressions.Regex CurrentMembersMarkerRegex =
+            new System.Text.RegularExpressions.Regex(@"\[CurrentMembersMarker\((?<field>[^)]*)\):(?<guid>[0-9a-fA-F-]{36})\]");
+
+        /// <summary>
+        /// Puts values back in a statement generated with <see cref="ParameterizeQuery"/> (the form kept in
+        /// the cache): each template field marker gets the field's value, each time-context marker the
+        /// current time member, each current-members marker the current members, and today's date tokens
+        /// the date.
+        /// </summary>
+        public string SubstituteParameterizedMdx(string parameterizedMdx)
+        {
+            var mdx = QueryParameterMarkerRegex.Replace(parameterizedMdx, match =>
+            {
+                var instance = (TypedTemplateInstance)Query.FindQueryPart(Guid.Parse(match.Groups["guid"].Value));
+                var value = instance.GetInstanceValue(match.Groups["key"].Value);
+                return value is IQueryPart queryPart ? queryPart.Accept(this).Print() : Convert.ToString(value, CultureInfo.InvariantCulture);
+            });
+            mdx = TimeContextMarkerRegex.Replace(mdx, match =>
+            {
+                var instance = (TypedTemplateInstance)Query.FindQueryPart(Guid.Parse(match.Groups["guid"].Value));
+                var timeMember = QueryHelper.GetDefaultedCurrentTimeMemberQueryPart(
+                    instance, GetTimeHierarchyCurrentMembers(), GetTimeContextHierarchyProvided(instance));
+                return timeMember.Accept(this).Print();
+            });
+            mdx = CurrentMembersMarkerRegex.Replace(mdx, match =>
+            {
+                var instance = (TypedTemplateInstance)Query.FindQueryPart(Guid.Parse(match.Groups["guid"].Value));
+                return new CurrentMembersBuilder(Query, Connection).GetCurrentMembersString(instance, "@" + match.Groups["field"].Value);
+            });
+            return DateTimeParameterPopulator.Populate(mdx);
         }
 
         #endregion
@@ -653,6 +688,9 @@ namespace Pelvazo.Olap.Query
         /// <summary>Exists primitives apply to sets whose hierarchies are all on the axis being generated.</summary>
         public bool ShouldApplyExists(IEnumerable<string> dimensionality) => CurrentScope.ApplyExistsPrimitives && dimensionality.Any();
 
+        /// <summary>A part that stands for another part of the query (reference set/member): generated through what it points to.</summary>
+        protected static bool IsReferencedQueryPart(IQueryPart queryPart) => queryPart is ReferenceQueryPart;
+
         protected virtual SetListJoiner GetSetListJoiner(SetList sets) => new SetListJoiner(this, sets);
 
         protected virtual List MemberPropertyMdxProperties(MemberProperty property)
@@ -666,7 +704,9 @@ namespace Pelvazo.Olap.Query
 
         public virtual IMdxObject QueryPartWrapper(QueryPartWrapper queryPartWrapper) => queryPartWrapper.QueryPart.Accept(this);
 
-        public virtual IMdxObject MdxParameter(MdxParameter parameter) => new MdxString(parameter.ParameterId);
+        // Implemented explicitly: a method named MdxParameter on the class would hide the type in subclasses
+        // (CellSetDomGenerator reads MdxParameter.ColumnStart and the like).
+        IMdxObject IQueryPartVisitor<IMdxObject>.MdxParameter(MdxParameter parameter) => new MdxString(parameter.ParameterId);
 
         public virtual IMdxObject Axis(Axis axis)
         {

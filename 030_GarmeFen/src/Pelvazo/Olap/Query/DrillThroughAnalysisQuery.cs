@@ -19,6 +19,7 @@ namespace Pelvazo.Olap.Query
     using Pelvazo.Query.Filters;
     using Pelvazo.Query.QueryParts;
     using Pelvazo.Text;
+    using Member = Pelvazo.Query.QueryParts.Member;
 
     /// <summary>
     /// Drill-through query whose column axis (axis 0) is rebuilt from the server's drill-through

@@ -18,6 +18,7 @@ using Pelvazo.Text;
 using CoreResources = Pelvazo.Query.SystemResources;
 using Member = Pelvazo.Mdx.MdxClass.Member;
 using Tuple = Pelvazo.Mdx.MdxClass.Tuple;
+using SetList = Pelvazo.Query.QueryParts.SetList;
 
 namespace Pelvazo.Olap.Query;
 

@@ -9,6 +9,7 @@ using Pelvazo.Mdx.Parser;
 using Pelvazo.Olap.Adomd;
 using Pelvazo.Query;
 using Pelvazo.Query.QueryParts;
+using Member = Pelvazo.Query.QueryParts.Member;
 using static GarmeFen.Resources.Query.QueryText;
 
 namespace Pelvazo.Olap.Query
