@@ -41,7 +41,7 @@ namespace Pelvazo.CubeModel {
             IsCalculated = AggregatorType == MeasureAggregator.Calculated;
             // Calculated measures and those with an unknown aggregator are flagged as invalid in a
             // sub-cube.
-            IsInvalidInSubCube = IsCalculated || AggregatorType == MeasureAggregator.Unknown;
+            IsInvalidInSubCube = IsCalculated || AggregatorType == MeasureAggregator.UnknownOrDax;
         }
 
         public string Name {

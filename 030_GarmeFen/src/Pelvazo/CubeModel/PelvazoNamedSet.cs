@@ -22,7 +22,7 @@ namespace Pelvazo.CubeModel
         {
             Hierarchy = hierarchy;
             DisplayFolderPath = displayFolder;
-            ObjectSource = ObjectSource.Cube;
+            ObjectSource = ObjectSource.AnalysisServices;
         }
 
         /// <summary>

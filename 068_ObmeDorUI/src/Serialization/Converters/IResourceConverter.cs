@@ -1,5 +1,5 @@
 using GarmeFen.Core.Resources;
-using Resource = GarmeFen.Resources.Serialization.SerializationModels.Resource;
+using Resource = GarmeFen.Core.Resources.SerializationModels.Resource;
 
 namespace ObmeDor.UI.Serialization.Converters;
 

@@ -26,7 +26,7 @@ public class AnalysisDiagnosticQueryEvaluator : CellSetDiagnosticQueryEvaluator
 
         // Only members sourced from the cube are checked against the cube definition; other
         // sources are kept even if the cube lacks them.
-        modifiedQuery.SignFlips.RemoveWhere(m => m.ObjectSource == ObjectSource.Cube &&
+        modifiedQuery.SignFlips.RemoveWhere(m => m.ObjectSource == ObjectSource.AnalysisServices &&
                                                  !cubeDef.ExistsInCube(m.UniqueName));
     }
 }

@@ -249,7 +249,7 @@ public class DrillThroughCustomColumnPopulator : IDrillThroughCustomColumnPopula
         {
             // Only cube measures that the cube definition still knows are kept; index still
             // advances for skipped ones so positions match the original cells.
-            if (measureColumn.ObjectSource == ObjectSource.Cube && cubeDef.GetMember(measureColumn.UniqueName) != null)
+            if (measureColumn.ObjectSource == ObjectSource.AnalysisServices && cubeDef.GetMember(measureColumn.UniqueName) != null)
             {
                 yield return new ColumnLookup
                 {

@@ -515,7 +515,7 @@ namespace Pelvazo.Olap.Adomd
                         }
 
                         IPelvazoNamedSet set = new PelvazoNamedSet(uniqueName, hierarchyUniqueName, namedSet.Name,
-                            namedSet.Caption, namedSet.Description, displayFolder, ObjectSource.Cube);
+                            namedSet.Caption, namedSet.Description, displayFolder, ObjectSource.AnalysisServices);
                         namedSets.Add(set);
                     }
                 }
@@ -586,7 +586,7 @@ namespace Pelvazo.Olap.Adomd
 
                     measures.Add(new PelvazoMeasure(measure.UniqueName, measure.Name, measure.Caption,
                         measure.Description, measureGroup, displayFolder, format, aggregator, measureCultures.Get(measure.UniqueName)
-                        , ObjectSource.Cube)
+                        , ObjectSource.AnalysisServices)
                         {
                             IsHidden = measure.Properties?.Find("MEASURE_IS_VISIBLE") is { Value: bool isVisible } && !isVisible
                         });
@@ -885,7 +885,7 @@ namespace Pelvazo.Olap.Adomd
                     row["MEASURE_CAPTION"].ToString(), row["DESCRIPTION"].ToString(),
                     row["MEASUREGROUP_NAME"].ToString(), row["MEASURE_DISPLAY_FOLDER"].ToString(),
                     row["DEFAULT_FORMAT_STRING"].ToString(), (MeasureAggregator)row["MEASURE_AGGREGATOR"],
-                    GetLanguage(uniqueName), ObjectSource.Cube)
+                    GetLanguage(uniqueName), ObjectSource.AnalysisServices)
                 {
                     IsHidden = !(bool)row["MEASURE_IS_VISIBLE"]
                 })

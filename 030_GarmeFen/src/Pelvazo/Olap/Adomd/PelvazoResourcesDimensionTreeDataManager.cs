@@ -118,7 +118,7 @@ public class PelvazoResourcesDimensionTreeDataManager : GarmeFen.Resources.Olap.
         pelvazoCalculatedMember.Name.Value, pelvazoCalculatedMember.Description.Value,
         pelvazoCalculatedMember.MeasureGroup != null ? pelvazoCalculatedMember.MeasureGroup.MeasureGroupName : string.Empty,
         pelvazoCalculatedMember.DisplayFolder?.Value, pelvazoCalculatedMember.NumberFormat is { FormatType: not NumberFormatType.None } ? pelvazoCalculatedMember.NumberFormat.FormatString : null,
-        MeasureAggregator.Unknown, null, ObjectSource.ResourceService)).OrderBy(cm => cm.Caption);
+        MeasureAggregator.UnknownOrDax, null, ObjectSource.ResourceService)).OrderBy(cm => cm.Caption);
 }
 
     /// <summary>

@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using System.Text.Json;
 using System.Text.Json.Serialization;
-using GarmeFen.Resources.Serialization.SerializationModels;
+using SerializationModels = GarmeFen.Core.Resources.SerializationModels;
 using Pelvazo.Cryptography;
 
 namespace GarmeFen.Resources.Serialization.JsonConverters;

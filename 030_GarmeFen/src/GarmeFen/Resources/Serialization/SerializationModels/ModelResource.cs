@@ -4,7 +4,7 @@ using System.Text.Json.Serialization;
 using GarmeFen.Core;
 using GarmeFen.Core.Resources.DataSources;
 
-namespace GarmeFen.Resources.Serialization.SerializationModels;
+namespace GarmeFen.Core.Resources.SerializationModels;
 
 /// <summary>
 /// Record equality compares the collection properties by reference, so separate instances with

@@ -4,7 +4,7 @@ using System.Text.Json;
 using System.Text.Json.Serialization;
 
 #nullable enable
-namespace GarmeFen.Resources.Serialization.SerializationModels;
+namespace GarmeFen.Core.Resources.SerializationModels;
 
 using PelvazoTimeZone = NodaTime.DateTimeZone;
 

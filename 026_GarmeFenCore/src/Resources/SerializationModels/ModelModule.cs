@@ -1,4 +1,4 @@
-namespace GarmeFen.Resources.Serialization.SerializationModels;
+namespace GarmeFen.Core.Resources.SerializationModels;
 
 /// <summary>
 /// Options used to serialize model modules

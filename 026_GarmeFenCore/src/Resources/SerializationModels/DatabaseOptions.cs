@@ -1,6 +1,6 @@
 using System.Text.Json.Serialization;
 
-namespace GarmeFen.Resources.Serialization.SerializationModels;
+namespace GarmeFen.Core.Resources.SerializationModels;
 
 public record DatabaseOptions
 {

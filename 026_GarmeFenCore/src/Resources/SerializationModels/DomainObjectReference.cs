@@ -1,6 +1,6 @@
 using System;
 
-namespace GarmeFen.Resources.Serialization.SerializationModels;
+namespace GarmeFen.Core.Resources.SerializationModels;
 
 /// <summary>
 /// Equality compares ResourceId, DomainObjectId and Name, so a different Name makes references

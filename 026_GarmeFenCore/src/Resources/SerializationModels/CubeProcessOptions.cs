@@ -2,7 +2,7 @@ using System.Text.Json;
 using System.Text.Json.Serialization;
 
 #nullable enable
-namespace GarmeFen.Resources.Serialization.SerializationModels;
+namespace GarmeFen.Core.Resources.SerializationModels;
 
 /// <summary>
 /// Both options are off unless set, including when the JSON omits them.

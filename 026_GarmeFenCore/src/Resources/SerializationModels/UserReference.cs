@@ -1,4 +1,4 @@
-namespace GarmeFen.Resources.Serialization.SerializationModels;
+namespace GarmeFen.Core.Resources.SerializationModels;
 
 /// <summary>
 /// Omitted members read as empty strings, not null.

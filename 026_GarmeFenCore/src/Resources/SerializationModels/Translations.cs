@@ -5,7 +5,7 @@ using System.Text.Json.Nodes;
 using System.Text.Json.Serialization;
 
 #nullable enable
-namespace GarmeFen.Resources.Serialization.SerializationModels;
+namespace GarmeFen.Core.Resources.SerializationModels;
 
 public record Translations
 {

@@ -3,7 +3,7 @@ using System.Text.Json;
 using System.Text.Json.Serialization;
 
 #nullable enable
-namespace GarmeFen.Resources.Serialization.SerializationModels;
+namespace GarmeFen.Core.Resources.SerializationModels;
 
 public abstract record Resource
 {

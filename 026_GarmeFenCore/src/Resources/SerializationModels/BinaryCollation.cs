@@ -1,4 +1,4 @@
-namespace GarmeFen.Resources.Serialization.SerializationModels;
+namespace GarmeFen.Core.Resources.SerializationModels;
 
 /// <summary>
 /// Variants used to serialize binary collated model members that do not allow for partial overrides
