@@ -18,6 +18,7 @@ using Pelvazo.Text;
 using CoreResources = Pelvazo.Query.SystemResources;
 using Member = Pelvazo.Mdx.MdxClass.Member;
 using Tuple = Pelvazo.Mdx.MdxClass.Tuple;
+using SetList = Pelvazo.Query.QueryParts.SetList;
 
 namespace Pelvazo.Olap.Query;
 
@@ -932,7 +933,7 @@ public class ExpressionTemplateDomGenerator
                 tuple.Member(((IQueryPart)value).Accept(DomGen));
             }
 
-            selectExpressionObject = new MdxFunction(FunctionName.Strtomember).Parameter(tuple).Parameter(selectExpressionObject);
+            selectExpressionObject = new MdxFunction(FunctionName.StrToMember).Parameter(tuple).Parameter(selectExpressionObject);
         }
 
         return selectExpressionObject;
