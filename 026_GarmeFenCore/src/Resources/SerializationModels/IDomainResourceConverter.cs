@@ -9,7 +9,7 @@ namespace GarmeFen.Core.Resources.SerializationModels;
 /// The domain-specific handwritten Resource type.
 /// </typeparam>
 public interface IDomainResourceConverter<in TResource>
-	where TResource : Resource
+	where TResource : GarmeFen.Core.Resources.Resource
 {
 	/// <summary>
 	/// Maps a handwritten domain resource to its generated serialized model.

@@ -15,5 +15,5 @@ public interface ISerializationResourceConverter<in TSerialized>
 	/// <summary>
 	/// Maps a generated *Serialized model back to its handwritten domain resource.
 	/// </summary>
-	Resource ToDomain(TSerialized serialized);
+	GarmeFen.Core.Resources.Resource ToDomain(TSerialized serialized);
 }
