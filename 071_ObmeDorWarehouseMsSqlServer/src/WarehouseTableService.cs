@@ -6,7 +6,6 @@ using ObmeDor.Core.Relational;
 using ObmeDor.Core.Warehouse;
 using ObmeDor.SqlGraph;
 using ObmeDor.SqlGraph.DataTypes;
-using ObmeDor.Warehouse.MsSqlServer.DataTypes;
 using Pelvazo.Text;
 
 namespace ObmeDor.Warehouse.MsSqlServer

@@ -8,7 +8,6 @@ using Pelvazo.Collections;
 using ObmeDor.Core.Relational;
 using ObmeDor.SqlGraph;
 using ObmeDor.SqlGraph.DataTypes;
-using ObmeDor.Warehouse.MsSqlServer.QueryExecution;
 using Serilog;
 
 #endregion

@@ -5,7 +5,6 @@ using System.Threading;
 using Serilog;
 using ObmeDor.Core.Relational;
 using ObmeDor.Core.SchemaGraph;
-using ObmeDor.Warehouse.DatabaseQueryExecutors;
 using Pelvazo.Text;
 
 namespace ObmeDor.Warehouse.MsSqlServer.Upgraders.V2017P3

@@ -3,7 +3,6 @@ using System.Data.SqlClient;
 using System.Threading;
 using Serilog;
 using ObmeDor.Core.SchemaGraph;
-using ObmeDor.Warehouse.DatabaseQueryExecutors;
 using Pelvazo.Text;
 
 namespace ObmeDor.Warehouse.MsSqlServer.Upgraders.V2018P1

@@ -1,7 +1,6 @@
 #region
 
 using System;
-using ObmeDor.Warehouse.MsSqlServer.QueryExecution;
 using Serilog;
 
 #endregion

@@ -2,7 +2,6 @@
 
 using System;
 using System.Data.SqlClient;
-using ObmeDor.Warehouse.MsSqlServer.QueryExecution;
 using Serilog;
 
 #endregion
