@@ -1,8 +1,8 @@
 namespace ObmeDor.Serialization.Converters.Core;
 
 using Autofac.AttributeExtensions;
-using Modeller.Core.DomainModel;
-using Modeller.Core.DomainModel.Parameters;
+using ObmeDor.Core.DomainModel;
+using ObmeDor.Core.DomainModel.Parameters;
 using Text;
 
 /// <summary>
@@ -61,13 +61,13 @@ public class ModelConverter(IModelNameConverter modelNameConverter,
     {
         // Converted by name for the same reason as on saving; a saved name with no matching member
         // cannot be mapped.
-        var semanticLayerType = serializationModel.SemanticLayerType.ConvertByName<BI.Core.Resources.DataSources.SemanticLayerType>();
+        var semanticLayerType = serializationModel.SemanticLayerType.ConvertByName<GarmeFen.Core.Resources.DataSources.SemanticLayerType>();
 
         return new ModelState(new DomainObjectId(serializationModel.Id),
                               modelNameConverter.ToDomainModel(serializationModel.Name),
                               localizableStringConverter.ToDomainModel(serializationModel.Description),
                               serializationModel.ProcessConfigurations.Select(c => processConfigurationConverter.ToDomainModel(c)),
-                              new BI.Core.BclTimeZoneId(serializationModel.TimeZoneId),
+                              new GarmeFen.Core.BclTimeZoneId(serializationModel.TimeZoneId),
                               serializationModel.DefaultCultureName,
                               serializationModel.Parameters.Select(p => parameterConverter.ToDomainModel(p)),
                               modelProcessOptionsConverter.ToDomainModel(serializationModel.ModelProcessOptions),

@@ -1,7 +1,7 @@
 namespace ObmeDor.Serialization.Converters.Core;
 
 using Autofac.AttributeExtensions;
-using Modeller.Core.DomainModel.Pipelines;
+using ObmeDor.Core.DomainModel.Pipelines;
 
 /// <summary>
 /// Registered as a single shared instance. Both key references go through the same converter, so

@@ -1,7 +1,7 @@
 namespace ObmeDor.Serialization.Converters.Core;
 
 using Autofac.AttributeExtensions;
-using Modeller.Core.DomainModel.Pipelines;
+using ObmeDor.Core.DomainModel.Pipelines;
 
 /// <summary>
 /// Keeps the source column id together with its data type, so a loaded reference carries the type

@@ -1,7 +1,7 @@
 namespace ObmeDor.Serialization.Converters.Core;
 
 using Autofac.AttributeExtensions;
-using Modeller.Core.DomainModel.Pipelines.Loaders;
+using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 
 /// <summary>
 /// Maps a statement and its tokens. The token list is copied in both directions, so neither side

@@ -1,7 +1,7 @@
 namespace ObmeDor.Serialization.Converters.Core;
 
 using Autofac.AttributeExtensions;
-using BI.Core.Resources.DataSources;
+using GarmeFen.Core.Resources.DataSources;
 using SerializationModel;
 using Text;
 

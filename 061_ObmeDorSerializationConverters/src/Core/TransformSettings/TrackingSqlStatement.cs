@@ -1,6 +1,6 @@
 namespace ObmeDor.Serialization.Converters.Core.TransformSettings;
 
-using Modeller.Core.DomainModel.Pipelines;
+using ObmeDor.Core.DomainModel.Pipelines;
 
 /// <summary>
 /// Immutable holder for a statement and its tokens, plus a flag telling whether the statement has

@@ -12,13 +12,13 @@ public class PipelineMaterializeModeConverter : IPipelineMaterializeModeConverte
     public SPipelineMaterializationMode ToSerializationModel(PipelineMaterializationMode domainModel) =>
         domainModel switch
         {
-            PipelineMaterializationMode.CompleteData => SPipelineMaterializationMode.CompleteData,
-            PipelineMaterializationMode.TransformationOnly => SPipelineMaterializationMode.TransformationOnly,
-            PipelineMaterializationMode.SqlWithTopFilter => SPipelineMaterializationMode.SqlWithTopFilter,
-            PipelineMaterializationMode.CompleteDataThenSqlWithTopFilter => SPipelineMaterializationMode
-                .CompleteDataThenSqlWithTopFilter,
-            PipelineMaterializationMode.CompleteDataIfPossibleWithWarning => SPipelineMaterializationMode
-                .CompleteDataIfPossibleWithWarning,
+            PipelineMaterializationMode.Auto => SPipelineMaterializationMode.Auto,
+            PipelineMaterializationMode.View => SPipelineMaterializationMode.View,
+            PipelineMaterializationMode.Table => SPipelineMaterializationMode.Table,
+            PipelineMaterializationMode.OptimizedForReporting => SPipelineMaterializationMode
+                .OptimizedForReporting,
+            PipelineMaterializationMode.TrackChanges => SPipelineMaterializationMode
+                .TrackChanges,
             _ => throw new ArgumentOutOfRangeException(nameof(domainModel), domainModel, null)
         };
 
@@ -27,13 +27,13 @@ public class PipelineMaterializeModeConverter : IPipelineMaterializeModeConverte
     public PipelineMaterializationMode ToDomainModel(SPipelineMaterializationMode serializationModel) =>
         serializationModel switch
         {
-            SPipelineMaterializationMode.CompleteData => PipelineMaterializationMode.CompleteData,
-            SPipelineMaterializationMode.TransformationOnly => PipelineMaterializationMode.TransformationOnly,
-            SPipelineMaterializationMode.SqlWithTopFilter => PipelineMaterializationMode.SqlWithTopFilter,
-            SPipelineMaterializationMode.CompleteDataThenSqlWithTopFilter => PipelineMaterializationMode
-                .CompleteDataThenSqlWithTopFilter,
-            SPipelineMaterializationMode.CompleteDataIfPossibleWithWarning => PipelineMaterializationMode
-                .CompleteDataIfPossibleWithWarning,
+            SPipelineMaterializationMode.Auto => PipelineMaterializationMode.Auto,
+            SPipelineMaterializationMode.View => PipelineMaterializationMode.View,
+            SPipelineMaterializationMode.Table => PipelineMaterializationMode.Table,
+            SPipelineMaterializationMode.OptimizedForReporting => PipelineMaterializationMode
+                .OptimizedForReporting,
+            SPipelineMaterializationMode.TrackChanges => PipelineMaterializationMode
+                .TrackChanges,
             _ => throw new ArgumentOutOfRangeException(nameof(serializationModel), serializationModel, null)
         };
 }

@@ -1,7 +1,7 @@
 namespace ObmeDor.Serialization.Converters.Core.TransformSettings.History;
 
 using Autofac.AttributeExtensions;
-using Modeller.Core.DomainModel.Pipelines.Transforms.Helpers;
+using ObmeDor.Core.DomainModel.Pipelines.Transforms.Helpers;
 
 /// <summary>
 /// Saves the output column id, the name and the data type of a history duration column. All three

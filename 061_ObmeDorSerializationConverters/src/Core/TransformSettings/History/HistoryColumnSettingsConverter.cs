@@ -1,7 +1,7 @@
 namespace ObmeDor.Serialization.Converters.Core.TransformSettings.History;
 
 using Autofac.AttributeExtensions;
-using Modeller.Core.DomainModel.Pipelines.Transforms.Helpers;
+using ObmeDor.Core.DomainModel.Pipelines.Transforms.Helpers;
 using Text;
 
 /// <summary>

@@ -1,7 +1,7 @@
 namespace ObmeDor.Serialization.Converters.Core.TransformSettings.History;
 
 using Autofac.AttributeExtensions;
-using Modeller.Core.DomainModel.Pipelines.Transforms.Settings;
+using ObmeDor.Core.DomainModel.Pipelines.Transforms.Settings;
 
 /// <summary>
 /// Saves the three history reporting variants in one shape: a ReportingFormat tag plus only the

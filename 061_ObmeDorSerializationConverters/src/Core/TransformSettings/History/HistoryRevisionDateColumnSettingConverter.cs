@@ -1,7 +1,7 @@
 namespace ObmeDor.Serialization.Converters.Core.TransformSettings.History;
 
 using Autofac.AttributeExtensions;
-using Modeller.Core.DomainModel.Pipelines.Transforms.Settings;
+using ObmeDor.Core.DomainModel.Pipelines.Transforms.Settings;
 
 /// <summary>
 /// Saves the revision date column as its output column id and name only; no data type is stored for

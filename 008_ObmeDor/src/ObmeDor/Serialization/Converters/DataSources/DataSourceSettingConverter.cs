@@ -17,7 +17,7 @@ namespace ObmeDor.Serialization.Converters.DataSources
         {
             // Match takes one handler per setting kind in a fixed position, so a new kind must be
             // added at the same position in both Match calls.
-            return domainModel.Match(
+            return domainModel.Match<ISDataSourceSetting>(
                 stringSetting => new SDataSourceStringSetting { Key = stringSetting.Key, Value = stringSetting.Value },
                 passwordSetting => new SDataSourcePasswordSetting { Key = passwordSetting.Key, Value = passwordSetting.Value },
                 characterSetting => new SDataSourceCharacterSetting { Key = characterSetting.Key, Value = characterSetting.Value },
