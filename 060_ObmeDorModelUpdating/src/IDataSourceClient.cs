@@ -11,8 +11,7 @@ using Pelvazo.DataSourceProcess.Api.Dto;
 using Pelvazo.DataSourceProcess.Host.Api.Proxies;
 using ObmeDor.Core.Exceptions;
 using ObmeDor.Core.Source;
-using ObmeDor.ModelUpdating.Logger;
-using ObmeDor.ModelUpdating.Source;
+using System.Diagnostics.CodeAnalysis;
 
 namespace ObmeDor.ModelUpdating
 {

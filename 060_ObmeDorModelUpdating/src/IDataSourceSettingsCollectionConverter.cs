@@ -1,6 +1,6 @@
 using Pelvazo.DataSource.Api.Common.Dto;
 using ObmeDor.Core.Source;
-using ObmeDor.ModelUpdating.Source;
+using DataSourceSettingCollection = Pelvazo.DataSource.Api.Common.Dto.DataSourceSettingCollection;
 
 namespace ObmeDor.ModelUpdating
 {

@@ -8,6 +8,6 @@ namespace ObmeDor.ModelUpdating
     /// </summary>
     public interface IDataSourceSettingsOverridesConverter
     {
-        DataSourceSettingCollection ToSerializationModel(IDataSourceSettingOverrides settings);
+        Pelvazo.DataSource.Api.Common.Dto.DataSourceSettingCollection ToSerializationModel(IDataSourceSettingOverrides settings);
     }
 }
