@@ -1,4 +1,6 @@
-using Pelvazo.Collections.Graphs;
+using System.Collections.Generic;
+using System.Linq;
+using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Pipelines;
 
@@ -14,6 +16,16 @@ namespace ObmeDor.ModelUpdating
         public DependencyFirstPipelineSorter(IReadOnlyModel model)
         {
             _model = model;
+        }
+
+        /// <summary>
+        /// Each pipeline after the pipelines it depends on (among those given); independent pipelines keep their
+        /// order. A dependency cycle throws <see cref="CyclicDependencyException"/>.
+        /// </summary>
+        public IEnumerable<IPipeline> Sort(IEnumerable<IPipeline> pipelines)
+        {
+            var list = pipelines.ToList();
+            return new TopologicalSorter<IPipeline>(list, p => p.Dependencies.Where(list.Contains)).Sort();
         }
     }
 }

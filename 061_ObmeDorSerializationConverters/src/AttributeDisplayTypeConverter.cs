@@ -1,6 +1,5 @@
 using Autofac.AttributeExtensions;
 using ObmeDor.Core.Analytics;
-using ObmeDor.Serialization.Converters.SerializationModel;
 using ObmeDor.SerializationModel;
 using Pelvazo.Text;
 

@@ -9,7 +9,6 @@ using ObmeDor.Core.DomainModel.Pipelines.Transforms;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Classification;
 using ObmeDor.Core.SystemProfile;
 using ObmeDor.Serialization.Converters.Core;
-using ObmeDor.Serialization.Converters.SerializationModel;
 using ObmeDor.SerializationModel;
 using ObmeDor.SqlGraph;
 using Pelvazo.Text;

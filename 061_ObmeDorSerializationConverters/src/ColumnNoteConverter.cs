@@ -4,7 +4,6 @@ using System.Linq;
 using ObmeDor.Core.DomainModel.Pipelines.Steps;
 using ObmeDor.Core.Relational;
 using ObmeDor.CubeModel;
-using ObmeDor.Serialization.Converters.SerializationModel;
 using ObmeDor.SerializationModel;
 
 namespace ObmeDor.Serialization.Converters

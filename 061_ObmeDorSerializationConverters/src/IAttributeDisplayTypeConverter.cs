@@ -1,7 +1,6 @@
 namespace ObmeDor.Serialization.Converters;
 
 using ObmeDor.Core.Analytics;
-using ObmeDor.Serialization.Converters.SerializationModel;
 using ObmeDor.SerializationModel;
 using Pelvazo.Text;
 

@@ -6,7 +6,6 @@ using GarmeFen.Core.Localization;
 using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.Relational;
-using ObmeDor.Serialization.Converters.SerializationModel;
 using ObmeDor.SerializationModel;
 
 /// <summary>

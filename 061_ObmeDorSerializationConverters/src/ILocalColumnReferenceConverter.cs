@@ -1,17 +1,11 @@
 namespace ObmeDor.Serialization.Converters;
 
-using System.Linq;
-using Pelvazo.Collections;
-using ObmeDor.Core.DomainModel.Parameters;
 using ObmeDor.Core.DomainModel.Pipelines;
-using ObmeDor.Core.DomainModel.Pipelines.Transforms.Calculation.Template;
-using ObmeDor.Serialization.Converters.Core;
 using ObmeDor.SerializationModel;
-using Pelvazo.Primitives;
 
 /// <summary>
-/// Converts ICalculationTemplateSetting to and from its serialization model STemplateCalculationSetting; implemented by <see cref="CalculationTemplateSettingConverter"/>.
+/// Converts ILocalColumnReference to and from its serialization model SColumnReference; implemented by <see cref="LocalColumnReferenceConverter"/>.
 /// </summary>
-public interface ILocalColumnReferenceConverter : ISerializationConverter<ICalculationTemplateSetting, STemplateCalculationSetting>
+public interface ILocalColumnReferenceConverter : ISerializationConverter<ILocalColumnReference, SColumnReference>
 {
 }

@@ -2,7 +2,7 @@ namespace ObmeDor.Serialization.Converters.Core;
 
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Parameters;
-using Text;
+using Pelvazo.Text;
 
 /// <summary>
 /// Converts IModelState to and from its serialization model SerializationModel.SModel; implemented by <see cref="ModelConverter"/>.

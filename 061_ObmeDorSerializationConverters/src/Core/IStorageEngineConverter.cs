@@ -2,7 +2,7 @@ namespace ObmeDor.Serialization.Converters.Core;
 
 using GarmeFen.Core.Resources.DataSources;
 using SerializationModel;
-using Text;
+using Pelvazo.Text;
 
 /// <summary>
 /// Converts StorageEngine to and from its serialization model SStorageEngine; implemented by <see cref="StorageEngineConverter"/>.

@@ -3,7 +3,7 @@ namespace ObmeDor.Serialization.Converters.Core;
 using Autofac.AttributeExtensions;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Parameters;
-using Text;
+using Pelvazo.Text;
 
 /// <summary>
 /// Registered as a single shared instance, so it keeps no per-call state; every collaborator it

@@ -3,7 +3,7 @@ namespace ObmeDor.Serialization.Converters.Core;
 using Autofac.AttributeExtensions;
 using GarmeFen.Core.Resources.DataSources;
 using SerializationModel;
-using Text;
+using Pelvazo.Text;
 
 /// <summary>
 /// Converts by enum member name both ways, so StorageEngine and SStorageEngine must keep identical

@@ -2,7 +2,7 @@ namespace ObmeDor.Serialization.Converters.Core.TransformSettings.History;
 
 using Autofac.AttributeExtensions;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Helpers;
-using Text;
+using Pelvazo.Text;
 
 /// <summary>
 /// Saves per-column tracking settings. The tracking type is converted by member name, so
