@@ -17,11 +17,9 @@ namespace ObmeDor.Warehouse.MsSqlServer
 
         public IEnumerable<ColumnAggregationType> SupportedColumnAggregationTypes => new[]
         {
-            ColumnAggregationType.Minimum,
-            ColumnAggregationType.Maximum,
+            ColumnAggregationType.Min,
+            ColumnAggregationType.Max,
             ColumnAggregationType.First,
-            ColumnAggregationType.Last,
-            ColumnAggregationType.Average,
             ColumnAggregationType.Sum
         };
 
