@@ -1,9 +1,9 @@
 namespace ObmeDor.Serialization.Converters.Core;
 
 using Autofac.AttributeExtensions;
-using BI.Core.Resources.DataSources;
+using GarmeFen.Core.Resources.DataSources;
 using SerializationModel;
-using Text;
+using Pelvazo.Text;
 
 /// <summary>
 /// Converts by enum member name both ways, so StorageEngine and SStorageEngine must keep identical

@@ -1,8 +1,8 @@
 namespace ObmeDor.Serialization.Converters.Core.TransformSettings.History;
 
 using Autofac.AttributeExtensions;
-using Modeller.Core.DomainModel.Pipelines.Transforms.Helpers;
-using Text;
+using ObmeDor.Core.DomainModel.Pipelines.Transforms.Helpers;
+using Pelvazo.Text;
 
 /// <summary>
 /// Saves per-column tracking settings. The tracking type is converted by member name, so
