@@ -162,5 +162,18 @@ namespace GarmeFen.Core.Persistence
         Organization GetOrganizationForProfile(Profile profile);
 
         #endregion
+
+        #region Languages
+
+        /// <summary>
+        /// The stored language of the locale, or null when none is stored.
+        /// </summary>
+        GarmeFen.Core.Localization.Language GetLanguage(string locale);
+
+        void SaveLanguage(GarmeFen.Core.Localization.Language language);
+
+        void CreateLanguage(GarmeFen.Core.Localization.Language language);
+
+        #endregion
     }
 }

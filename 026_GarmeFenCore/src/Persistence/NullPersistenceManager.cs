@@ -513,5 +513,18 @@ namespace GarmeFen.Core.Persistence
             // Zero elements, never null.
             return new XElement[] {};
         }
+
+        /// <summary>
+        /// No languages are stored: null.
+        /// </summary>
+        public GarmeFen.Core.Localization.Language GetLanguage(string locale) => null;
+
+        public void SaveLanguage(GarmeFen.Core.Localization.Language language)
+        {
+        }
+
+        public void CreateLanguage(GarmeFen.Core.Localization.Language language)
+        {
+        }
     }
 }

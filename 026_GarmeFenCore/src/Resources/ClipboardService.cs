@@ -185,7 +185,7 @@ namespace GarmeFen.Core.Resources
       copyResourceTransaction.Process(allItems, destination, conflictResolution);
 
       // A copy may succeed in part. The excluded items are returned so they can be reported.
-      return new PasteResult(ignoredResult.Any() ? InsertionResult.PartiallySuccessful : InsertionResult.Successful)
+      return new PasteResult(ignoredResult.Any() ? InsertionResult.SuccessfulWithExcludedResources : InsertionResult.Successful)
              {
                ExcludedResources = ignoredResult.Select(r => r.Properties).ToList()
              };

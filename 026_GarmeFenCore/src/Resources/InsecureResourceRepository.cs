@@ -27,7 +27,7 @@ namespace GarmeFen.Core.Resources
         public void Delete(Resource resource)
         {
             // Uses the global persistence manager rather than the injected service.
-            PersistenceSettings.Manager.DeleteResource(resource);
+            PersistenceSettings.Manager.DeleteResource(resource, Security.User.CurrentUser?.UserId);
         }
     }
 }

@@ -9,6 +9,14 @@ namespace GarmeFen.Core.Resources
     [Serializable]
     public class InvalidResourceTypeException : Exception
     {
+        public InvalidResourceTypeException(Guid id, Type expectedType, Type actualType)
+            : base(GenerateMessage(id, expectedType, actualType))
+        {
+            Id = id;
+            ExpectedType = expectedType;
+            ActualType = actualType;
+        }
+
         #region Properties
 
         public Guid Id { get; private set; }

@@ -66,6 +66,11 @@ namespace GarmeFen.Core.Resources
 
         public DateTime? LastSaved { get; set; }
 
+        /// <summary>
+        /// When the resource was made as a copy of another (ClipboardService sets it); null otherwise.
+        /// </summary>
+        public DateTime? CopiedOn { get; set; }
+
         [XmlIgnore]
         public User CreatedBy { get; set; }
 

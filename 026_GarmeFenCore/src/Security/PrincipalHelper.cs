@@ -1,4 +1,6 @@
+using System;
 using System.DirectoryServices.AccountManagement;
+using System.Net.NetworkInformation;
 
 namespace GarmeFen.Core.Security
 {
@@ -13,6 +15,78 @@ namespace GarmeFen.Core.Security
         public static PrincipalContext GetContext(ContextType contextType, string name)
         {
             return new PrincipalContext(contextType, name);
+        }
+
+        /// <summary>
+        /// The DNS domain this machine belongs to (empty when it belongs to none).
+        /// </summary>
+        public static string CurrentDomainName => IPGlobalProperties.GetIPGlobalProperties().DomainName;
+
+        /// <summary>
+        /// Whether the domain of this machine can be reached as the process's account.
+        /// </summary>
+        public static bool IsOnDomain()
+        {
+            try
+            {
+                using (new PrincipalContext(ContextType.Domain)) return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Whether the domain refuses the process's account (as opposed to not being reachable).
+        /// </summary>
+        public static bool PermissionToADDenied()
+        {
+            try
+            {
+                using (new PrincipalContext(ContextType.Domain)) return false;
+            }
+            catch (UnauthorizedAccessException)
+            {
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// The directory principal the id names, wrapped; null when the id names no context or the
+        /// directory has no such principal.
+        /// </summary>
+        public static IPrincipal FindPrincipal(PrincipalId principalId)
+        {
+            if (principalId.ContextType == null) return null;
+            var context = GetContext(principalId.ContextType.Value, principalId.ContextName);
+            var principal = principalId.IdentityType == null
+                ? Principal.FindByIdentity(context, principalId.Identity)
+                : Principal.FindByIdentity(context, principalId.IdentityType.Value, principalId.Identity);
+            return principal == null ? null : ToSyncedPrincipal(principal);
+        }
+
+        /// <summary>
+        /// The principal behind a wrapper that serializes its reads: users and groups get their own
+        /// wrappers, any other principal (e.g. a computer) the plain one.
+        /// </summary>
+        public static IPrincipal ToSyncedPrincipal(Principal principal)
+        {
+            return principal switch
+            {
+                UserPrincipal user => new SyncedUserPrincipal(user),
+                GroupPrincipal group => new SyncedGroupPrincipal(group),
+                _ => new SyncedOtherPrincipal(principal)
+            };
+        }
+
+        private sealed class SyncedOtherPrincipal : SyncedPrincipal
+        {
+            public SyncedOtherPrincipal(Principal principal) : base(principal) { }
         }
     }
 }

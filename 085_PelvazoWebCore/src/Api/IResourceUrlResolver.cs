@@ -1,6 +1,5 @@
 using System;
 using GarmeFen.Core.Persistence;
-using GarmeFen.Core.Persistence.Sql;
 using GarmeFen.Core.Resources;
 
 namespace Pelvazo.Web.Core.Api

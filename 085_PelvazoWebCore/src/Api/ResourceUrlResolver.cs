@@ -2,7 +2,6 @@ using Autofac.AttributeExtensions;
 using Pelvazo.Attributes;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Persistence;
-using GarmeFen.Core.Persistence.Sql;
 
 namespace Pelvazo.Web.Core.Api;
 

@@ -9,7 +9,6 @@ using Pelvazo.Text;
 namespace GarmeFen.Core.Persistence.SearchFilters;
 
 public class CachedResourceTypeFilter<T> : CachedResourceTypeFilter
-  where T : Resource
 {
   public CachedResourceTypeFilter() : base(ResourceTypeManager.GetResourceTypeName(typeof(T))) { }
 }

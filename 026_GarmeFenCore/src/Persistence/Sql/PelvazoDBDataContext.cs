@@ -34,5 +34,6 @@ namespace GarmeFen.Core.Persistence.Sql
         public Table<SimpleLog> SimpleLogs => GetTable<SimpleLog>();
         public Table<PicklistStore> PicklistStores => GetTable<PicklistStore>();
         public Table<WatchHistory> WatchHistories => GetTable<WatchHistory>();
+        public Table<PublicationHistory> PublicationHistories => GetTable<PublicationHistory>();
     }
 }

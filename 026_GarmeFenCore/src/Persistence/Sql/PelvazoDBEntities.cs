@@ -111,4 +111,30 @@ namespace GarmeFen.Core.Persistence.Sql
             }
         }
     }
+
+    /// <summary>
+    /// Mapped entity for one delivery of a publication to one recipient: when, its status (the
+    /// PublicationStatus value) and the publication result as XML.
+    /// </summary>
+    [Table(Name = "dbo.PublicationHistory")]
+    public class PublicationHistory
+    {
+        [Column(DbType = "Int NOT NULL IDENTITY", IsPrimaryKey = true, IsDbGenerated = true)]
+        public int PublicationHistoryId { get; set; }
+
+        [Column(DbType = "UniqueIdentifier NOT NULL")]
+        public Guid PublicationId { get; set; }
+
+        [Column(DbType = "NVarChar(MAX)")]
+        public string Recipient { get; set; }
+
+        [Column(DbType = "DateTime NOT NULL")]
+        public DateTime Timestamp { get; set; }
+
+        [Column(DbType = "Int NOT NULL")]
+        public int Status { get; set; }
+
+        [Column(DbType = "Xml", UpdateCheck = UpdateCheck.Never)]
+        public XElement Details { get; set; }
+    }
 }

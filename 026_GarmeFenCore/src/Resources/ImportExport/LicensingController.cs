@@ -60,7 +60,7 @@ namespace GarmeFen.Core.Resources.ImportExport
         public static void LicenseProtectResources(IEnumerable<Resource> resources, string solutionName, string publisherName, bool license)
         {
             // Checked before anything is changed, so a caller without permission changes nothing.
-            if (!AuthorizedPermissions.CanPerform(OrganizationPermissionAction.LicenseSolution))
+            if (!Permissions.AuthorizedPermissions.CanPerform(OrganizationPermissionAction.LicenseSolution))
                 throw new SecurityException("Current user does not have permission to license resources",
                     SecurityText.NoPermissionToLicenseResources);
 

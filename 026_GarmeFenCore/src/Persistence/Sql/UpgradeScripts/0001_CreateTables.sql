@@ -228,3 +228,15 @@ CREATE TABLE [dbo].[DeletedResourceHistory] (
     CONSTRAINT [PK_DeletedResourceHistory] PRIMARY KEY ([DeletedResourceHistoryId])
 );
 
+
+-- PublicationHistory
+IF OBJECT_ID(N'[dbo].[PublicationHistory]') IS NULL
+CREATE TABLE [dbo].[PublicationHistory] (
+    [PublicationHistoryId] INT NOT NULL IDENTITY(1,1),
+    [PublicationId] UniqueIdentifier NOT NULL,
+    [Recipient] NVarChar(MAX) NULL,
+    [Timestamp] DateTime NOT NULL,
+    [Status] Int NOT NULL,
+    [Details] Xml NULL,
+    CONSTRAINT [PK_PublicationHistory] PRIMARY KEY ([PublicationHistoryId])
+);
