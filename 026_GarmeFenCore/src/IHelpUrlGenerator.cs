@@ -11,6 +11,11 @@ namespace GarmeFen.Core
         /// <summary>
         /// Returns the generic help URL for the specified context.
         /// </summary>
+        /// <summary>
+        /// The base address of the online help (the client builds its help links on it).
+        /// </summary>
+        string LearningHubBaseUrl { get; }
+
         string Url(string context);
 
         /// <summary>

@@ -20,6 +20,15 @@ public static class LocalizationExtensions
         return args == null || args.Length == 0 ? text : string.Format(CultureInfo.CurrentCulture, text, args);
     }
 
+    /// <summary>
+    /// Every value of the enum type by name (Key) with its localized text (Value), in declaration order.
+    /// </summary>
+    public static System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<string, string>> GetLocalized(this Type enumType)
+    {
+        return Enum.GetNames(enumType).Select(name =>
+            new System.Collections.Generic.KeyValuePair<string, string>(name, ((Enum)Enum.Parse(enumType, name)).GetLocalized()));
+    }
+
     public static string GetLocalizedInCulture(this Enum value, CultureInfo culture)
     {
         return LookUp(value, string.Empty, culture) ?? value.ToString();

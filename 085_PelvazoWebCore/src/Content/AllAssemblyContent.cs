@@ -7,7 +7,7 @@ namespace Pelvazo.Web.Core.Content
 {
     public static class AllAssemblyContent
     {
-        public static IReadOnlyList<T> GetContent<T>(IPelvazoAssemblyProvider pelvazoAssemblyProvider, IAssemblyContentProvider<T> contentProvider)
+        public static IReadOnlyList<T> GetContent<T>(this IPelvazoAssemblyProvider pelvazoAssemblyProvider, IAssemblyContentProvider<T> contentProvider)
         {
             return pelvazoAssemblyProvider.Assemblies.SelectMany(contentProvider.GetAllContent).ToList();
         }
@@ -16,7 +16,7 @@ namespace Pelvazo.Web.Core.Content
         /// Picks resources by suffix, case-sensitively. The extension is given without its dot, for
         /// example "svg".
         /// </summary>
-        public static IEnumerable<T> GetAssemblyContent<T>(Assembly assembly, string fileExtension, IAssemblyContentFactory<T> contentFactory)
+        public static IEnumerable<T> GetAssemblyContent<T>(this Assembly assembly, string fileExtension, IAssemblyContentFactory<T> contentFactory)
         {
             return
                 assembly.GetManifestResourceNames()

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using Pelvazo.Utilities;
@@ -15,8 +16,33 @@ namespace Pelvazo.Web.Core.Licensing
             FailureDetail = failureDetail;
         }
 
+        /// <summary>
+        /// For the builders, which fill the status members below one by one.
+        /// </summary>
+        public ClientLicenseInfo()
+        {
+        }
+
+        [JsonProperty("exists")]
+        public bool Exists { get; set; }
+
+        [JsonProperty("isLicensed")]
+        public bool IsLicensed { get; set; }
+
+        [JsonProperty("isLicensedForGuestUser")]
+        public bool IsLicensedForGuestUser { get; set; }
+
+        [JsonProperty("error")]
+        public string Error { get; set; }
+
+        [JsonProperty("failureReason")]
+        public string FailureReason { get; set; }
+
+        [JsonProperty("licenseKey")]
+        public Guid LicenseKey { get; set; }
+
         [JsonProperty("licenseRestrictions")]
-        public IReadOnlyList<ClientLicenseRestrictionInfo> Restrictions { get; }
+        public IReadOnlyCollection<ClientLicenseRestrictionInfo> Restrictions { get; set; }
         
         /// <summary>
         /// Explains why the licence check failed.

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using GalveDor.Core.Licensing;
 using GarmeFen.Core.Security;
 using GarmeFen.Core.Settings.New;
 using GarmeFen.Licensing;

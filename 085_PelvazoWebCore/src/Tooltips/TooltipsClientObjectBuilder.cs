@@ -28,7 +28,7 @@ namespace Pelvazo.Web.Core.Tooltips
         /// though it otherwise lives for the application lifetime.
         /// </summary>
         public PelvazoCacheDependency? CacheDependency => CacheDependencies.Language;
-        public CacheExpireType CacheExpireType => Caching.CacheExpireType.ApplicationLifetime;
+        public CacheExpireType CacheExpireType => Pelvazo.Caching.CacheExpireType.ApplicationLifetime;
         /// <summary>
         /// Keyed by culture name so each content culture gets its own cached tooltip set.
         /// </summary>

@@ -14,5 +14,10 @@ namespace GarmeFen.Core.BackgroundTasks.Queue
 		public int Id { get; }
 
 		public TaskId TaskId { get; }
+
+		/// <summary>
+		/// Whether the item got a queue record (record ids start at 1).
+		/// </summary>
+		public bool Success => Id > 0;
 	}
 }

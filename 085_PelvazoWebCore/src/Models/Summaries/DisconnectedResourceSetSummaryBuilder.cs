@@ -73,7 +73,7 @@ namespace Pelvazo.Web.Core.Models.Summaries
         private static IResourceSummaryNode CreateSummaryNode(IDisconnectedResourceSetSummary export, IEnumerable<ISummaryNode> summary)
         {
             return new ResourceSummaryNode(
-                new ResourceDetails(IO.GetFileNameWithoutExtension(export.FileName), export.FileName, export.TypeName, export.IconUrl),
+                new ResourceDetails(System.IO.Path.GetFileNameWithoutExtension(export.FileName), export.FileName, export.TypeName, export.IconUrl),
                 summary);
         }
     }

@@ -44,8 +44,8 @@ namespace Pelvazo.Web.Core.Resources.DataSource {
 				StorageEngine = connectionDetails.StorageEngine,
 				DefaultCatalog = connectionDetails.DefaultCatalog,
 				ShowHiddenObjects = connectionDetails.ShowHiddenObjects,
-				DefaultQueryTimeout = QueryTimeoutRestrictor.DefaultQueryTimeout,
-				CustomTimeoutDaysToReset = QueryTimeoutRestrictor.GracePeriodDaysLeft()
+				DefaultQueryTimeout = QueryTimeoutProvider.DefaultQueryTimeout,
+				CustomTimeoutDaysToReset = QueryTimeoutProvider.GracePeriodDaysLeft()
 			};
 
 		/// <summary>
@@ -106,7 +106,7 @@ namespace Pelvazo.Web.Core.Resources.DataSource {
 		/// A missing warehouse result counts as Error; the overall status is the larger of the two
 		/// enum values.
 		/// </summary>
-		public Status OverallStatus => new[] { WarehouseResult?.OverallStatus ?? Status.Error, CubeServerResult.OverallStatus }.Max();
+		public Status OverallStatus => new[] { WarehouseResult?.OverallStatus ?? Status.Fail, CubeServerResult.OverallStatus }.Max();
 
 		public static TestConnectionsResult Pass => new TestConnectionsResult {
 			CubeServerResult = new AnalysisServicesTestConnectionResult(),
