@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using GarmeFen.Core.Resources;
+using GarmeFen.Core.Resources.DataSources;
 using Pelvazo.Collections;
 using Pelvazo.Query.Connections;
 

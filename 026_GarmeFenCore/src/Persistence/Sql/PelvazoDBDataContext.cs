@@ -35,5 +35,6 @@ namespace GarmeFen.Core.Persistence.Sql
         public Table<PicklistStore> PicklistStores => GetTable<PicklistStore>();
         public Table<WatchHistory> WatchHistories => GetTable<WatchHistory>();
         public Table<PublicationHistory> PublicationHistories => GetTable<PublicationHistory>();
+        public Table<Queue> Queues => GetTable<Queue>();
     }
 }

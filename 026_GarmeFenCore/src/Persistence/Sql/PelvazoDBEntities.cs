@@ -137,4 +137,33 @@ namespace GarmeFen.Core.Persistence.Sql
         [Column(DbType = "Xml", UpdateCheck = UpdateCheck.Never)]
         public XElement Details { get; set; }
     }
+
+    /// <summary>
+    /// Mapped entity for one queued background work item: the item as XML, when it is next due,
+    /// the resource it must not run beside (ResourceId), its task, its kind and how often it ran.
+    /// </summary>
+    [Table(Name = "dbo.Queue")]
+    public class Queue
+    {
+        [Column(DbType = "Int NOT NULL IDENTITY", IsPrimaryKey = true, IsDbGenerated = true)]
+        public int QueueId { get; set; }
+
+        [Column(DbType = "Xml NOT NULL", CanBeNull = false, UpdateCheck = UpdateCheck.Never)]
+        public XElement QueueData { get; set; }
+
+        [Column(DbType = "DateTime NOT NULL")]
+        public DateTime Timestamp { get; set; }
+
+        [Column(DbType = "UniqueIdentifier")]
+        public Guid? ResourceId { get; set; }
+
+        [Column(DbType = "UniqueIdentifier NOT NULL")]
+        public Guid TaskId { get; set; }
+
+        [Column(DbType = "NVarChar(200) NOT NULL", CanBeNull = false)]
+        public string WorkItemType { get; set; }
+
+        [Column(DbType = "Int NOT NULL")]
+        public int Attempts { get; set; }
+    }
 }

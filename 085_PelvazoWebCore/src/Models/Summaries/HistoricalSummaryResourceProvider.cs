@@ -1,6 +1,5 @@
 using GarmeFen.Core.Persistence.SearchFilters;
 using GarmeFen.Core.Resources;
-using GarmeFen.Core.Resources.Contents;
 using GarmeFen.Core.Resources.History;
 using GarmeFen.Core.Security;
 using Pelvazo.Collections;

@@ -240,3 +240,16 @@ CREATE TABLE [dbo].[PublicationHistory] (
     [Details] Xml NULL,
     CONSTRAINT [PK_PublicationHistory] PRIMARY KEY ([PublicationHistoryId])
 );
+
+-- Queue
+IF OBJECT_ID(N'[dbo].[Queue]') IS NULL
+CREATE TABLE [dbo].[Queue] (
+    [QueueId] INT NOT NULL IDENTITY(1,1),
+    [QueueData] Xml NOT NULL,
+    [Timestamp] DateTime NOT NULL,
+    [ResourceId] UniqueIdentifier NULL,
+    [TaskId] UniqueIdentifier NOT NULL,
+    [WorkItemType] NVarChar(200) NOT NULL,
+    [Attempts] Int NOT NULL,
+    CONSTRAINT [PK_Queue] PRIMARY KEY ([QueueId])
+);
