@@ -60,7 +60,7 @@ public class ResourceLinkBuilder : IResourceLinkBuilder
     public string ResourceLink(ResourceProperties resourceProperties)
     {
         string resourceType = resourceProperties.ResourceType;
-        IPortalResourceView view = resourceViews[resourceProperties.ResourceType];
+        IResourceView view = resourceViews[resourceProperties.ResourceType];
         ContentPath iconPath = view.IconPath(resourceProperties);
 
         if (CoreSwitch.CopilotFullLinksInChat.Enabled)
@@ -85,7 +85,7 @@ public class ResourceLinkBuilder : IResourceLinkBuilder
     public string TemporaryResource(string resourceKey, ResourceProperties resourceProperties)
     {
         string resourceType = resourceProperties.ResourceType;
-        IPortalResourceView view = resourceViews[resourceProperties.ResourceType];
+        IResourceView view = resourceViews[resourceProperties.ResourceType];
         ContentPath iconPath = view.IconPath(resourceProperties);
 
         if (CoreSwitch.CopilotFullLinksInChat.Enabled)
