@@ -66,7 +66,7 @@ namespace Pelvazo.Web.Core.Content
         private InstalledContentId AlreadyInstalledContentId(ContentWithLatestVersionMetadata content)
         {
             var logger = _logger.ForContext("ContentKey", content.ContentMetadata.ContentKey).ForContext("ContentVersionId", content.LatestVersionMetadata.Id);
-            if (content.LatestVersionMetadata.ApprovalStatus == ContentVersionApproval.Testing)
+            if (content.LatestVersionMetadata.ApprovalStatus == ContentVersionApprovalStatus.Testing)
             {
                 logger.Information(
                     "Ignore checking for existing content because latest version is in testing: {ContentKey} ({ContentVersionId})",
