@@ -4,7 +4,7 @@ namespace GarmeFen.Core.Resources.DataSources {
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.
     ///   (written for the names 030's connection infos read: the reasons a cube or database connection
-    ///   is invalid; its .resx is not in the tree)
+    ///   is invalid; its .resx ships beside it)
     /// </summary>
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
