@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace ObmeDor.CubeModel;
 
-public class CLocalizedString
+public class CLocalizedString : ICLocalizedString
 {
     public CLocalizedString(string defaultValue, IEnumerable<CTranslation> translations)
     {

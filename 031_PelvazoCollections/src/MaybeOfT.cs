@@ -49,6 +49,13 @@ namespace Pelvazo.Collections
             return HasValue ? some(_value) : none();
         }
 
+        /// <summary>The value when it is a TResult; none otherwise (what LINQ's OfType does for a sequence of one).</summary>
+        [Pure]
+        public Maybe<TResult> OfType<TResult>()
+        {
+            return HasValue && _value is TResult result ? MaybeEx.Maybe(result) : Collections.Maybe.None<TResult>();
+        }
+
         [Pure]
         public Maybe<TResult> Select<TResult>([InstantHandle] Func<T, TResult> select)
         {

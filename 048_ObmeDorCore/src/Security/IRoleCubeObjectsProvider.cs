@@ -1,8 +1,6 @@
-using ObmeDor.Core.Analytics.CubeModel.Dimensions;
 using System.Collections.Generic;
 using Pelvazo.Utilities;
 using ObmeDor.Core.Analytics.CubeModel;
-using ObmeDor.Core.Analytics.CubeModel.Dimensions.Attributes;
 using ObmeDor.CubeModel;
 using ObmeDor.Core.DomainModel;
 

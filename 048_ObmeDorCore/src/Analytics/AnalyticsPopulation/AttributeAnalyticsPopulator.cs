@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autofac.AttributeExtensions;
+using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 using ObmeDor.Core.DomainModel.Pipelines.Steps;

@@ -34,7 +34,7 @@ namespace ObmeDor.Core.Analytics.AnalyticsPopulation
             var enabled = ShouldAddMeasure(column, dataInfo, cubeRelationships, analytics);
             // Every column gets measure analytics, enabled or not, so later checks can read
             // MeasureAnalytics without a null test. Aggregation is always Sum.
-            analytics[column.Id].MeasureAnalytics = new MeasureAnalytics(enabled, MeasureAggregationType.Sum, GetMeasureFormatForDataType(column));
+            analytics[column.Id].MeasureAnalytics = new MeasureAnalytics(enabled, MeasureAggregationType.Sum, GetMeasureFormatForDataType(column), false, null);
         }
 
         // Keys, relationship foreign keys and columns whose names carry an identifier suffix are

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using Autofac.AttributeExtensions;
 using GarmeFen.Core.Localization;
 using Pelvazo.Collections;

@@ -11,7 +11,7 @@ namespace ObmeDor.Core.DomainModel.Processing;
 /// Warehouse error for a duplicate key; DuplicateValue may be null, in which case the value is read
 /// from the message.
 /// </summary>
-public class DuplicateKeyException : WarehouseException
+public partial class DuplicateKeyException : WarehouseException
 {
     public string DuplicateValue { get; }
 

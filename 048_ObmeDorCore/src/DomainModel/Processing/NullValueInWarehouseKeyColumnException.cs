@@ -11,7 +11,7 @@ namespace ObmeDor.Core.DomainModel.Processing;
 /// Reports a null written into a warehouse key column. The pipeline's default-culture display name
 /// goes into the failure context.
 /// </summary>
-public class NullValueInWarehouseKeyColumnException : WarehouseException
+public partial class NullValueInWarehouseKeyColumnException : WarehouseException
 {
     public string? ColumnName { get; }
     

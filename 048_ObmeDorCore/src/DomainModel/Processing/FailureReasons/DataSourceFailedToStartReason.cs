@@ -43,10 +43,10 @@ namespace ObmeDor.Core.DomainModel.Processing.FailureReasons
 
             // The reason is itself a resource key, looked up in turn, and goes on its own line
             // below the main message.
-            if (exn.Reason.IsNotEmpty())
+            if (exn.FailureMode.IsNotEmpty())
             {
                 builder.AppendLine();
-                builder.AppendFormat(Resources("DataSourceProcessFailedReason_Message"), Resources(exn.Reason));
+                builder.AppendFormat(Resources("DataSourceProcessFailedReason_Message"), Resources(exn.FailureMode));
             }
 
             return builder.ToString();

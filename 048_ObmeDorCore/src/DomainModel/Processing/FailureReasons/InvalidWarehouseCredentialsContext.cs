@@ -1,7 +1,6 @@
 using GarmeFen.Core.BackgroundTasks;
 using ObmeDor.Core.Source;
 
-using SourceType = ObmeDor.Core.Source.DataSourceType;
 
 namespace ObmeDor.Core.DomainModel.Processing.FailureReasons;
 

@@ -2,7 +2,6 @@ using GarmeFen.Core.BackgroundTasks;
 using ObmeDor.Core.Source;
 using System;
 
-using SourceType = ObmeDor.Core.Source.DataSourceType;
 
 namespace ObmeDor.Core.DomainModel.Processing.FailureReasons;
 

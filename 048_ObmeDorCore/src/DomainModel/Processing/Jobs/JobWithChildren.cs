@@ -12,7 +12,7 @@ namespace ObmeDor.Core.DomainModel.Processing.Jobs
     /// <summary>
     /// Group job whose State is derived purely from StartTime and EndTime.
     /// </summary>
-    public abstract class JobWithChildren : IJobGroup
+    public abstract class JobWithChildren : IJobGroup, IJob
     {
         /// <summary>
         /// Gets called by JobWithChildren when cancellation has been requested before at least parts of RunAsync could have been executed.

@@ -1,4 +1,3 @@
-using ObmeDor.Core.DomainModel.Pipelines.Loaders.WriteToCsv.DataEntry;
 using System;
 using System.Linq;
 using Pelvazo.Collections;

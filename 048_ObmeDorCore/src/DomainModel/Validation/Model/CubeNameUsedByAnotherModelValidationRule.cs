@@ -1,6 +1,7 @@
 using System;
 using Pelvazo.Exceptions;
 using ObmeDor.Core.Analytics;
+using ObmeDor.CubeClient;
 
 namespace ObmeDor.Core.DomainModel.Validation.Model;
 

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using GarmeFen.Core;
 using GarmeFen.Core.Cultures;
 using GarmeFen.Core.Licensing;
+using IAllModelsLimitInfoManager = ObmeDor.Core.Warehouse.IWarehouseStorageLimitEnforcer;
 
 namespace ObmeDor.Core.DomainModel.Validation.Model;
 

@@ -1,5 +1,6 @@
 using System;
 using GarmeFen.Core.Licensing;
+using IAllModelsLimitInfoManager = ObmeDor.Core.Warehouse.IWarehouseStorageLimitEnforcer;
 
 namespace ObmeDor.Core.DomainModel.Validation.Model;
 

@@ -12,7 +12,7 @@ using Pelvazo.Primitives;
 namespace ObmeDor.Core.DomainModel.Validation.Transform
 {
     [SingleInstance(As = new[] { typeof(IStrictFlexibleToCubeRelationshipConverter) })]
-    public class StrictFlexibleToCubeRelationshipConverter : IStrictFlexibleToCubeRelationshipConverter
+    public partial class StrictFlexibleToCubeRelationshipConverter : IStrictFlexibleToCubeRelationshipConverter
     {
         // Collects clauses whose primary key side is a column, walking nested groups only while
         // each level is joined by AND.

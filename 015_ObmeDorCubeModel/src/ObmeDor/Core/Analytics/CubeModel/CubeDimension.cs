@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using ObmeDor.CubeModel;
 
-namespace ObmeDor.Core.Analytics.CubeModel
+namespace ObmeDor.CubeModel
 {
     /// <summary>
     /// Record equality compares Modules with the list's own Equals, so equal module contents alone

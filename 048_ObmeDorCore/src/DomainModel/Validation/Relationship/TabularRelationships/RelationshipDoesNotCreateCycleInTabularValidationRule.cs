@@ -1,3 +1,4 @@
+using Pelvazo.Collections;
 using ObmeDor.Core.Analytics.TabularModel;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ValidationRulePipeline = ObmeDor.Core.DomainModel.Pipelines.IPipeline;

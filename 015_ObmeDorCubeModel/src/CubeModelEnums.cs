@@ -1,0 +1,83 @@
+namespace ObmeDor.CubeModel;
+
+/// <summary>
+/// How a dimension attribute is shown in the cube (the cube generator maps it to usage and
+/// visibility; role rules look for the parent-child parent and the security attribute).
+/// </summary>
+public enum AttributeDisplayType
+{
+    Regular,
+    Calculated,
+    Translated,
+    Disabled,
+    DimensionKey,
+    PCHierarchyParent,
+    Security
+}
+
+/// <summary>
+/// Whether members of an attribute are ordered by key or by name.
+/// </summary>
+public enum OrderBy
+{
+    Key,
+    Name
+}
+
+/// <summary>
+/// The kind of a cube dimension (regular or date).
+/// </summary>
+public enum AnalyticsDimensionType
+{
+    Regular,
+    Date
+}
+
+/// <summary>
+/// The attribute type written to the cube. The modeller's reporting types convert to it by name,
+/// so it has the same members.
+/// </summary>
+public enum AttributeType
+{
+    Regular,
+    Date,
+    DayOfMonth,
+    DayOfQuarter,
+    DayOfWeek,
+    DayOfYear,
+    FiscalDate,
+    FiscalDayOfMonth,
+    FiscalDayOfQuarter,
+    FiscalDayOfWeek,
+    FiscalDayOfYear,
+    FiscalHalfYears,
+    FiscalHalfYearOfYear,
+    FiscalMonths,
+    FiscalMonthOfQuarter,
+    FiscalMonthOfYear,
+    FiscalQuarters,
+    FiscalQuarterOfYear,
+    FiscalWeeks,
+    FiscalWeekOfYear,
+    FiscalYears,
+    HalfYears,
+    HalfYearOfYear,
+    Months,
+    MonthOfQuarter,
+    MonthOfYear,
+    Quarters,
+    QuarterOfYear,
+    WeekOfYear,
+    Weeks,
+    Years,
+    GeoCentroidX,
+    GeoCentroidY,
+    Address,
+    AddressZip,
+    City,
+    County,
+    StateOrProvince,
+    Country,
+    Company,
+    Link
+}
