@@ -47,7 +47,7 @@ public class ValidationTaskFailureContextGenerator : IValidationTaskFailureConte
             case DataGatewayValidationCode.DataGatewayNotConnected:
                 // The first message argument is taken as the gateway detail and may be null when
                 // no arguments are present.
-                return new NoGatewayConnectionFailureContext(error.MessageArguments.FirstOrDefault()?.ToString());
+                return new NoGatewayConnectionFailureContext(error.MessageArguments.FirstOrDefault()?.ToString(), null);
             case ValidationCode.WarehouseStorageProcessLimitExceeded:
                 return new BreachingProcessesLimitHasReachedContext(error.MessageArguments.FirstOrDefault()?.ToString());
             default:

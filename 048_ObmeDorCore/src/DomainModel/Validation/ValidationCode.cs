@@ -584,6 +584,44 @@ namespace ObmeDor.Core.DomainModel.Validation
         /// </summary>
         PipelineHasNoKeyColumnsForChangeTracking,
         PipelineHasNoTimestampColumnForChangeTracking,
-        ChangeTrackingDimensionIsNotMeasureGroup
+        ChangeTrackingDimensionIsNotMeasureGroup,
+
+        /// <summary>
+        /// Codes the rules and the modeller's screens use that the list above lacked; placed last
+        /// so that existing members keep their numbers.
+        /// </summary>
+        CalculationSettingsInvalid,
+        CalculationSettingsTemplateInvalid,
+        CanConnectToTableau,
+        DataSourceSettingIsDeprecated,
+        DataTypesIncompatible,
+        EnumCaptionIsStringDataType,
+        EnumCaptionKeyIsResolvable,
+        EnumPipelineNoAdditionalKeys,
+        EnumPipelinePrimaryKey,
+        EnumValueIsSupportedDataType,
+        HistoryRevisionKeyIsPipelineKey,
+        MergeKeysDoNotMatch,
+        MergeModelCodeMustBeUniqueWithinSolutionFolder,
+        MergePipelineColumnNotFound,
+        MergePipelineColumnsMissing,
+        MergePipelineDoesNotExist,
+        MergeTargetDoesNotHaveKeys,
+        MergingWithinModel,
+        ModelDoesNotExist,
+        ModelMergeHasNoPrimary,
+        ModelMergePipelineAdditionalColumnNotFound,
+        PartitioningIncrementalMissingStagingKey,
+        PicklistCaptionColumnIsNotConfigured,
+        PicklistCaptionIsResolvable,
+        PicklistPipelineAdditionalKeysExist,
+        PicklistPipelineHasNoMembers,
+        PicklistPipelineMaxMembersIssue,
+        PicklistPipelineNoPrimaryKeyDefined,
+        PicklistPipelineRefreshFailed,
+        PicklistPipelineRefreshTimeout,
+        PicklistRefreshHasTimedOut,
+        PicklistRefreshWasSuccessful,
+        WarehouseStorageLimitExceeded
     }
 }

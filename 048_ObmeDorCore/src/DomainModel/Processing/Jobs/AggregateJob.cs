@@ -24,7 +24,7 @@ public abstract class AggregateJob : JobWithChildren
     {
         // Once Result is no longer Unset, every later child gets an already-cancelled token, so it
         // still runs but sees cancellation at once.
-        return Result is JobResult.Unset
+        return Result is JobResult.Success
             ? cancellationToken
             : new CancellationToken(canceled: true);
     }

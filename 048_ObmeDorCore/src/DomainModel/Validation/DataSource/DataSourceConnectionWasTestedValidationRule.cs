@@ -1,3 +1,4 @@
+using Pelvazo.Collections;
 using ObmeDor.Core.DataSources;
 
 namespace ObmeDor.Core.DomainModel.Validation.DataSource;
