@@ -69,6 +69,10 @@ namespace ObmeDor.Core.DomainModel.Processing
             Pipelines = pipelines;
         }
 
+        public WarehouseOperationNodes(IReadOnlyList<IDataScript> dataScripts) : this(dataScripts, Array.Empty<IPipeline>())
+        {
+        }
+
         public IReadOnlyList<IDataScript> DataScripts { get; }
         public IReadOnlyList<IPipeline> Pipelines { get; }
     }

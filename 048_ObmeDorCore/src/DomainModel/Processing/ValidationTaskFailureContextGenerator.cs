@@ -59,7 +59,7 @@ public class ValidationTaskFailureContextGenerator : IValidationTaskFailureConte
     {
         // Both the code value and its assembly-qualified type name without version are stored, so
         // the code can be resolved again. A null message argument would throw here.
-        return new ValidationErrorDetails(error.Code.ToString(), error.Code.GetType().GetAssemblyQualifiedNameWithoutVersionInformation(),
+        return new ValidationErrorDetails(error.Code.ToString(), error.Code.GetType().SerializationSafeTypeName(),
                                           error.MessageArguments.Select(a => a.ToString()!).ToList());
     }
 }

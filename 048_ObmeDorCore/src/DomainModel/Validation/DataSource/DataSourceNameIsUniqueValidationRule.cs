@@ -1,3 +1,4 @@
+using Pelvazo.Text;
 using Pelvazo.Collections;
 namespace ObmeDor.Core.DomainModel.Validation.DataSource;
 

@@ -1,3 +1,4 @@
+using Pelvazo.Collections;
 using ObmeDor.Core.Security;
 
 namespace ObmeDor.Core.DomainModel.Validation.Role;

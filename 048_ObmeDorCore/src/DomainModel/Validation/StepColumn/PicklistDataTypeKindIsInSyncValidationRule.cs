@@ -1,5 +1,6 @@
 using System;
 using GarmeFen.Core.Persistence;
+using ObmeDor.Core.Persistence;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Picklists;
 using ObmeDor.Core.Relational;
