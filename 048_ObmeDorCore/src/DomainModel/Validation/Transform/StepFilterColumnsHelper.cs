@@ -39,7 +39,7 @@ namespace ObmeDor.Core.DomainModel.Validation.Transform
 
         private static Boolean ClauseFiltersColumnToSingleValue(Clause clause)
         {
-            if (clause.Operator == FilterOperatorType.EqualTo &&  !clause.Not)
+            if (clause.Operator == OperatorType.Equal &&  !clause.Not)
             {
                 // Only the first value-expression case counts as not pinning the column; a missing
                 // expression is treated the same way.

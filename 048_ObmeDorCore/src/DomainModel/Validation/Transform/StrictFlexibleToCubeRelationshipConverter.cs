@@ -64,7 +64,7 @@ namespace ObmeDor.Core.DomainModel.Validation.Transform
         // key is excluded.
         private static Boolean IsPrimaryKeyConvertibleToColumn(IRelationshipClauseState relationshipClause) =>
            relationshipClause.PrimaryKeyExpressionState?.IsColumn() == true
-            && relationshipClause.Operator == FilterOperatorType.EqualTo
+            && relationshipClause.Operator == OperatorType.Equal
             && !relationshipClause.Not;
     }
 }
