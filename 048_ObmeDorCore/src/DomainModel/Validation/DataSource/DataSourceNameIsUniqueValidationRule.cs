@@ -1,3 +1,5 @@
+using Pelvazo.Text;
+using Pelvazo.Collections;
 namespace ObmeDor.Core.DomainModel.Validation.DataSource;
 
 /// <summary>
