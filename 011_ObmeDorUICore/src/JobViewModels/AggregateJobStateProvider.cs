@@ -27,14 +27,14 @@ namespace ObmeDor.UICore.JobViewModels
                     return JobStateViewModel.Finished;
                 }
 
-                if (_jobGroup.Jobs.All(c => c.State == JobState.Created))
+                if (_jobGroup.Jobs.All(c => c.State == JobState.Pending))
                 {
                     return JobStateViewModel.Pending;
                 }
 
                 // Unlike the parallel provider, a job not yet started keeps the group Running;
                 // there is no Waiting state.
-                if (_jobGroup.Jobs.Any(c => c.State == JobState.Created || c.State == JobState.Running))
+                if (_jobGroup.Jobs.Any(c => c.State == JobState.Pending || c.State == JobState.Running))
                 {
                     return JobStateViewModel.Running;
                 }

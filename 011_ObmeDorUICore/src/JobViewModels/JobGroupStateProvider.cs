@@ -23,16 +23,16 @@ namespace ObmeDor.UICore.JobViewModels
                 // over Canceled. Otherwise the result is Success, even while jobs are still
                 // running.
                 if (Job.Jobs.Any(
-                        c => c.State == JobState.Stopped &&
+                        c => c.State == JobState.Finished &&
                              c.Result == JobResult.Error &&
-                             c.ErrorBehavior == JobErrorBehavior.Ignore))
+                             c.ErrorBehavior == JobErrorBehavior.Continue))
                 {
                     return JobResultViewModel.Error;
                 }
                 else if (Job.Jobs.Any(
-                             c => c.State == JobState.Stopped &&
+                             c => c.State == JobState.Finished &&
                                   c.Result == JobResult.Canceled &&
-                                  c.ErrorBehavior == JobErrorBehavior.Ignore))
+                                  c.ErrorBehavior == JobErrorBehavior.Continue))
                 {
                     return JobResultViewModel.Canceled;
                 }

@@ -14,7 +14,7 @@ namespace ObmeDor.UICore.JobViewModels
         /// <summary>
         /// A job that has not started shows no time rather than zero.
         /// </summary>
-        public override string ElapsedTime => Job.State == JobState.Created ?
+        public override string ElapsedTime => Job.State == JobState.Pending ?
             null :
             TimeFormatter.GetLongFormattedTime(ElapsedTimeSpan);
 

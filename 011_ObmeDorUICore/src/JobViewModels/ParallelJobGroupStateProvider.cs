@@ -30,14 +30,14 @@ namespace ObmeDor.UICore.JobViewModels
                     return JobStateViewModel.Finished;
                 }
 
-                if (_jobGroup.Jobs.All(c => c.State == JobState.Created))
+                if (_jobGroup.Jobs.All(c => c.State == JobState.Pending))
                 {
                     return JobStateViewModel.Pending;
                 }
 
                 // This must follow the all-Created check. Some jobs still to start while none is
                 // running shows as Waiting, not Running.
-                if (_jobGroup.Jobs.Any(c => c.State == JobState.Created) &&
+                if (_jobGroup.Jobs.Any(c => c.State == JobState.Pending) &&
                     _jobGroup.Jobs.None(c => c.State == JobState.Running))
                 {
                     return JobStateViewModel.Waiting;

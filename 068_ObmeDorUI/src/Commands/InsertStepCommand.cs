@@ -40,7 +40,7 @@ public class InsertStepCommand : ICommand
     private readonly RestStepFactory restStepFactory;
     private readonly ForecastingStepFactory forecastingStepFactory;
     private readonly IValidationRunner validationRunner;
-    private readonly BI.Licensing.ILicensedFeaturesProvider licensedFeaturesProvider;
+    private readonly GarmeFen.Licensing.ILicensedFeaturesProvider licensedFeaturesProvider;
 
     public InsertStepCommand(
         IPipeline pipeline,
@@ -56,7 +56,7 @@ public class InsertStepCommand : ICommand
         RestStepFactory restStepFactory,
         ForecastingStepFactory forecastingStepFactory,
         IValidationRunner validationRunner,
-        BI.Licensing.ILicensedFeaturesProvider licensedFeaturesProvider)
+        GarmeFen.Licensing.ILicensedFeaturesProvider licensedFeaturesProvider)
     {
         this.pipeline = pipeline;
         this.stepAdder = stepAdder;
@@ -257,10 +257,10 @@ public class ConfiguredUnpivotStepFactory : IStepFactory
     /// Keeps the source type when no key-valid type is found, including when no model server is
     /// available.
     /// </summary>
-    private Modeller.Core.Relational.DataType GetDataTypeValidForKey(Modeller.Core.Relational.DataType sourceDataType) =>
+    private ObmeDor.Core.Relational.DataType GetDataTypeValidForKey(ObmeDor.Core.Relational.DataType sourceDataType) =>
         GetValidDataTypeForPrimaryKey(sourceDataType) ?? sourceDataType;
 
-    private Modeller.Core.Relational.DataType? GetValidDataTypeForPrimaryKey(Modeller.Core.Relational.DataType dataType) =>
+    private ObmeDor.Core.Relational.DataType? GetValidDataTypeForPrimaryKey(ObmeDor.Core.Relational.DataType dataType) =>
         modelConnectionProvider.ModelServer.Safe(ms =>
             ms.Warehouse.Capabilities.SupportedPrimaryKeyDataTypeJudge.GetValidDataTypeForPrimaryKey(dataType));
 

@@ -90,7 +90,7 @@ namespace ObmeDor.UI.Controllers
         }
 
         private async Task<IEnumerable<DataSourceSummaryViewModel>> DataSourceSummaries(
-            Modeller.UI.Resources.IModelResource modelResource,
+            ObmeDor.UI.Resources.IModelResource modelResource,
             CancellationToken cancellationToken) =>
             await _modelSubResourcePropertiesProvider.DataSources.Select(
                     properties => _dataSourceSummaryViewModelFactory.Create(modelResource, properties, cancellationToken))

@@ -23,7 +23,7 @@ namespace ObmeDor.UI.Controllers
     public record PicklistPipelineViewModel(
         string Name,
         Guid PipelineId,
-        BI.Core.Persistence.PicklistKind PicklistKind
+        GarmeFen.Core.Persistence.PicklistKind PicklistKind
     );
 
     [UsedInTypeScript]
@@ -45,12 +45,12 @@ namespace ObmeDor.UI.Controllers
         private readonly IPipelineProvider           pipelineProvider;
         private readonly IBackgroundPicklistMemberRefresher picklistMemberRefresher;
         private readonly IPicklistRefreshStatusStore picklistRefreshStatusStore;
-        private readonly BI.Core.Persistence.IPicklistRepository picklistRepository;
+        private readonly GarmeFen.Core.Persistence.IPicklistRepository picklistRepository;
         private readonly IValidator                  validator;
         private readonly IPipelineWithDependenciesRuleSet pipelineIsHealthyRuleSet;
         private readonly PicklistRefreshTimeoutSeconds picklistRefreshTimeoutSeconds;
 
-        public PicklistController(IModelResource model, IModelSubResourcePropertiesProvider modelSubResourcePropertiesProvider, IPipelineProvider pipelineProvider, IBackgroundPicklistMemberRefresher picklistMemberRefresher, IPicklistRefreshStatusStore picklistRefreshStatusStore, BI.Core.Persistence.IPicklistRepository picklistRepository, IValidator validator, IPipelineWithDependenciesRuleSet pipelineIsHealthyRuleSet, PicklistRefreshTimeoutSeconds picklistRefreshTimeoutSeconds)
+        public PicklistController(IModelResource model, IModelSubResourcePropertiesProvider modelSubResourcePropertiesProvider, IPipelineProvider pipelineProvider, IBackgroundPicklistMemberRefresher picklistMemberRefresher, IPicklistRefreshStatusStore picklistRefreshStatusStore, GarmeFen.Core.Persistence.IPicklistRepository picklistRepository, IValidator validator, IPipelineWithDependenciesRuleSet pipelineIsHealthyRuleSet, PicklistRefreshTimeoutSeconds picklistRefreshTimeoutSeconds)
         {
             this.model = model; this.modelSubResourcePropertiesProvider=modelSubResourcePropertiesProvider; this.pipelineProvider=pipelineProvider; this.picklistMemberRefresher=picklistMemberRefresher; this.picklistRefreshStatusStore=picklistRefreshStatusStore; this.picklistRepository=picklistRepository; this.validator=validator; this.pipelineIsHealthyRuleSet=pipelineIsHealthyRuleSet; this.picklistRefreshTimeoutSeconds=picklistRefreshTimeoutSeconds;
         }
@@ -70,7 +70,7 @@ namespace ObmeDor.UI.Controllers
             );
         }
 
-        private static PicklistViewModel? CreatePicklistViewModel(BI.Core.Resources.ResourceProperties pipeline, IReadOnlyList<BI.Core.Persistence.UserPicklist> picklists)
+        private static PicklistViewModel? CreatePicklistViewModel(GarmeFen.Core.Resources.ResourceProperties pipeline, IReadOnlyList<GarmeFen.Core.Persistence.UserPicklist> picklists)
         {
             var pipelineViewModel = CreatePicklistPipelineViewModel(pipeline);
             if(pipelineViewModel == null) return null;
@@ -103,14 +103,14 @@ namespace ObmeDor.UI.Controllers
                .Safe(CreatePicklistPipelineViewModel)
         );
 
-        private static PicklistPipelineViewModel? CreatePicklistPipelineViewModel(BI.Core.Resources.ResourceProperties pipeline) =>
+        private static PicklistPipelineViewModel? CreatePicklistPipelineViewModel(GarmeFen.Core.Resources.ResourceProperties pipeline) =>
             PicklistInfo(pipeline).Safe(i => new PicklistPipelineViewModel(pipeline.Name.DefaultCultureValue, pipeline.GetDomainObjectId(), i.Kind));
 
         /// <summary>
         /// NotNull here assumes the extended properties are always pipeline properties;
         /// PicklistInfo then becomes null when the pipeline is not a picklist.
         /// </summary>
-        private static PicklistInfo? PicklistInfo(BI.Core.Resources.ResourceProperties properties) =>
+        private static PicklistInfo? PicklistInfo(GarmeFen.Core.Resources.ResourceProperties properties) =>
             properties.ExtendedProperties.As<PipelineResourceProperties>().NotNull().PicklistInfo.OrNull();
 
         /// <summary>

@@ -21,12 +21,12 @@ namespace ObmeDor.UI.Controllers
     {
         private readonly ColumnProfilingGenerator _profilingGenerator;
         private readonly IClearColumnDataInfoUpdater _clearColumnDataInfoUpdater;
-        private readonly Modeller.Core.DomainModel.Pipelines.IPipeline _pipeline;
+        private readonly ObmeDor.Core.DomainModel.Pipelines.IPipeline _pipeline;
 
         public ProfilingController(
             ColumnProfilingGenerator profilingGenerator,
             IClearColumnDataInfoUpdater clearColumnDataInfoUpdater,
-            Modeller.Core.DomainModel.Pipelines.IPipeline pipeline)
+            ObmeDor.Core.DomainModel.Pipelines.IPipeline pipeline)
         {
             _profilingGenerator = profilingGenerator;
             _clearColumnDataInfoUpdater = clearColumnDataInfoUpdater;

@@ -39,7 +39,7 @@ namespace ObmeDor.UI.Controllers
 				.Safe(CreateConnectionSettingsViewModel));
 		}
 		private static ProvisionedCubeConnectionInfoViewModel CreateConnectionSettingsViewModel(
-			BI.Core.Settings.ProvisionedCubeConnectionInfo connectionInfo)
+			GarmeFen.Core.Settings.ProvisionedCubeConnectionInfo connectionInfo)
 		{
 			return new ProvisionedCubeConnectionInfoViewModel(connectionInfo);
 		}

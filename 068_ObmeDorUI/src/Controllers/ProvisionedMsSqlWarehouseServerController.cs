@@ -38,7 +38,7 @@ namespace ObmeDor.UI.Controllers
 				.Safe(CreateConnectionSettingsViewModel));
 		}
 		private static ProvisionedMsSqlWarehouseConnectionInfoViewModel CreateConnectionSettingsViewModel(
-			BI.Core.Settings.ProvisionedWarehouseConnectionInfo connectionInfo)
+			GarmeFen.Core.Settings.ProvisionedWarehouseConnectionInfo connectionInfo)
 		{
 			return new ProvisionedMsSqlWarehouseConnectionInfoViewModel(connectionInfo);
 		}

@@ -7,13 +7,13 @@ namespace ObmeDor.UI.Controllers
     public class RemoteModelInfoBuilder : IRemoteModelInfoBuilder
     {
         private readonly Processing.IFindPublishedModelResource _publishedModelResourceFinder;
-        private readonly BI.Core.BackgroundTasks.ITaskFailureReasonBuilder _failureReasonBuilder;
-        private readonly BI.Core.Resources.IInsecureResourceService _insecureResourceService;
+        private readonly GarmeFen.Core.BackgroundTasks.ITaskFailureReasonBuilder _failureReasonBuilder;
+        private readonly GarmeFen.Core.Resources.IInsecureResourceService _insecureResourceService;
         private readonly Core.DataSources.IIsLicensedForDataSource _licensedForDataSource;
 
         public RemoteModelInfoBuilder(Processing.IFindPublishedModelResource publishedModelResourceFinder,
-            BI.Core.BackgroundTasks.ITaskFailureReasonBuilder failureReasonBuilder,
-            BI.Core.Resources.IInsecureResourceService insecureResourceService,
+            GarmeFen.Core.BackgroundTasks.ITaskFailureReasonBuilder failureReasonBuilder,
+            GarmeFen.Core.Resources.IInsecureResourceService insecureResourceService,
             Core.DataSources.IIsLicensedForDataSource licensedForDataSource)
         {
             _publishedModelResourceFinder = publishedModelResourceFinder;

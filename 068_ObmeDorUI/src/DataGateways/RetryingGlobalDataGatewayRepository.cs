@@ -6,7 +6,7 @@ namespace ObmeDor.UI.DataGateways
     using System.Data.SqlClient;
     using Core.DataGateways;
     using Core.Source;
-    using BI.Core.Persistence.Sql;
+    using GarmeFen.Core.Persistence.Sql;
     using Utilities;
 
     /// <summary>

@@ -12,7 +12,7 @@ namespace ObmeDor.UI.DataSource
         public DataSourceDefaultNameProvider(
             ILatestDataSourceMetadataProvider dataSourceMetadataProvider,
             IHasCustomDefaultNameClient dataSourceClient,
-            Modeller.ModelUpdating.IDataSourceSettingsCollectionConverter dataSourceSettingsCollectionConverter)
+            ObmeDor.ModelUpdating.IDataSourceSettingsCollectionConverter dataSourceSettingsCollectionConverter)
         {
             _dataSourceMetadataProvider = dataSourceMetadataProvider;
             _dataSourceClient = dataSourceClient;
@@ -57,7 +57,7 @@ namespace ObmeDor.UI.DataSource
 
         private readonly ILatestDataSourceMetadataProvider _dataSourceMetadataProvider;
         private readonly IHasCustomDefaultNameClient _dataSourceClient;
-        private readonly Modeller.ModelUpdating.IDataSourceSettingsCollectionConverter
+        private readonly ObmeDor.ModelUpdating.IDataSourceSettingsCollectionConverter
             _dataSourceSettingsCollectionConverter;
     }
 }

@@ -1,10 +1,10 @@
 namespace ObmeDor.UI.DataSource;
 
 using Autofac.AttributeExtensions;
-using BI.Core.OAuthTokens;
+using GarmeFen.Core.OAuthTokens;
 using Core.DataSources.OAuth;
 using Serilog;
-using OAuthTokens = BI.Core.OAuthTokens.OAuthTokens;
+using OAuthTokens = GarmeFen.Core.OAuthTokens.OAuthTokens;
 
 [SingleInstance(As = new[] { typeof(IDataSourceRefreshTokenValidator) })]
 public class DataSourceRefreshTokenValidator : IDataSourceRefreshTokenValidator

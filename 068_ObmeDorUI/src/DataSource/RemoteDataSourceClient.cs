@@ -12,7 +12,7 @@ namespace ObmeDor.UI.DataSource
     using DataSourceProcess.Api.Dto;
     using DataSourceProcess.Api.Proxies;
     using DataSourceProcess.Host.Api.Proxies;
-    using Modeller.Core.Source;
+    using ObmeDor.Core.Source;
     using Nito.AsyncEx;
     using Serilog;
     using Threading;

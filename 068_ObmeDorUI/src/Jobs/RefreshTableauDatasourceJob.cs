@@ -106,7 +106,7 @@ namespace ObmeDor.UI.Jobs
         private async Task RefreshDataSource(
             Serilog.ILogger logger,
             ITableauDatasource datasource,
-            Modeller.Tableau.ConnectionInfo connection,
+            ObmeDor.Tableau.ConnectionInfo connection,
             CancellationToken cancellationToken)
         {
             // The repository and refresher are keyed by the repository id, so a datasource without

@@ -23,7 +23,7 @@ public class ModelRoleModelPermissionsResolver : IModelRoleModelPermissionsResol
     public ModelRoleModelPermissionsResolver(
         IRoleCubeObjectsProvider roleCubeObjectsProvider,
         IReadOnlyModel model,
-        BI.Core.Resources.IUserResourceService resourceService,
+        GarmeFen.Core.Resources.IUserResourceService resourceService,
         Query.IModelRoleNamedSetMdxGenerator mdxGenerator,
         Serilog.ILogger logger,
         Web.Core.IThreadWebContext context,
@@ -164,7 +164,7 @@ public class ModelRoleModelPermissionsResolver : IModelRoleModelPermissionsResol
 
     private readonly IRoleCubeObjectsProvider roleCubeObjectsProvider;
     private readonly IReadOnlyModel model;
-    private readonly BI.Core.Resources.IUserResourceService resourceService;
+    private readonly GarmeFen.Core.Resources.IUserResourceService resourceService;
     private readonly Query.IModelRoleNamedSetMdxGenerator mdxGenerator;
     private readonly Serilog.ILogger logger;
     private readonly Web.Core.IThreadWebContext context;

@@ -6,8 +6,8 @@ using Pelvazo.Attributes;
 using GarmeFen.Core.Resources;
 using ObmeDor.UI.Resources;
 using ModelServers;
-using BI.Core.Resources.DataSources;
-using BI.Core.Security;
+using GarmeFen.Core.Resources.DataSources;
+using GarmeFen.Core.Security;
 using Core.DomainModel;
 using Pelvazo.Utilities;
 

@@ -2,10 +2,10 @@ namespace ObmeDor.UI.Models;
 
 using ApplicationCommon.Extensions;
 using Autofac;
-using BI.Core.Persistence;
-using BI.Core.Persistence.SearchFilters;
-using BI.Core.Resources;
-using BI.Core.Security;
+using GarmeFen.Core.Persistence;
+using GarmeFen.Core.Persistence.SearchFilters;
+using GarmeFen.Core.Resources;
+using GarmeFen.Core.Security;
 using Collections;
 using Core.Analytics;
 using Processing;

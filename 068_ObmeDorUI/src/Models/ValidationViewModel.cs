@@ -3,7 +3,7 @@ namespace ObmeDor.UI.Models;
 using System.Collections.Generic;
 using System.Linq;
 using Core.DomainModel.Validation;
-using Modeller.UI.Helper;
+using ObmeDor.UI.Helper;
 
 public class ValidationViewModel
 {

@@ -59,7 +59,7 @@ namespace ObmeDor.UI.Modules
         /// module.
         /// </summary>
         private static void RegisterModellerResource<TResource, TResourceViewModule>(IResourceRegister register)
-            where TResource : BI.Core.Resources.Resource
+            where TResource : GarmeFen.Core.Resources.Resource
             where TResourceViewModule : IViewModule
         {
             register.Resource<TResource, ModellerResourceViewStateFactory<TResource>, TResourceViewModule>();

@@ -34,7 +34,7 @@ namespace ObmeDor.UI.NuGet
             _logger = logger;
         }
 
-        public Task<IReadOnlyList<global::NuGet.IPackage>> FindLatestPackages(Modeller.NuGet.IPackageConstraint constraint,
+        public Task<IReadOnlyList<global::NuGet.IPackage>> FindLatestPackages(ObmeDor.NuGet.IPackageConstraint constraint,
             CancellationToken cancellationToken) =>
             _keyedCircuitBreaker.ExecuteAsync(CreateKey(_nuGetFeeds.Repository),
                 ct => _cachingPackageSearchService.FindLatestPackages(_nuGetFeeds.Repository, constraint, ct)
@@ -43,7 +43,7 @@ namespace ObmeDor.UI.NuGet
                             _nuGetFeeds.Repository.PackageSource.OriginalString)),
                 cancellationToken);
 
-        public Task<IReadOnlyList<global::NuGet.IPackage>> FindLatestPackagesOnHotFix(Modeller.NuGet.IPackageConstraint constraints,
+        public Task<IReadOnlyList<global::NuGet.IPackage>> FindLatestPackagesOnHotFix(ObmeDor.NuGet.IPackageConstraint constraints,
             CancellationToken cancellationToken) =>
             _keyedCircuitBreaker.ExecuteAsync(CreateKey(_nuGetFeeds.HotFixRepository),
                 ct => _packageSearchService

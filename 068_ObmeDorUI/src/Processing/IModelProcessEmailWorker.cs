@@ -7,5 +7,5 @@ public interface IModelProcessEmailWorker
     /// <summary>
     /// Sends a notification e-mail about a work item with the status given.
     /// </summary>
-    void SendProcessNotification(ModelProcessWorkItem item, BI.Core.BackgroundTasks.TaskStatus status);
+    void SendProcessNotification(ModelProcessWorkItem item, GarmeFen.Core.BackgroundTasks.TaskStatus status);
 }

@@ -5,6 +5,6 @@ public interface IColumnLocalizationProvider
     /// <summary>
     /// Collects the localizable strings of a column within its pipeline.
     /// </summary>
-    IEnumerable<BI.Core.Localization.LocalizableString> LocalizableStrings(
+    IEnumerable<GarmeFen.Core.Localization.LocalizableString> LocalizableStrings(
         Core.DomainModel.Pipelines.IPipeline pipeline, Core.Relational.IColumn column);
 }

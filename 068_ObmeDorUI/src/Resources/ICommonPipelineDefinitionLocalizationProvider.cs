@@ -7,5 +7,5 @@ public interface ICommonPipelineDefinitionLocalizationProvider
     /// <summary>
     /// Collects the localizable strings of a common pipeline definition.
     /// </summary>
-    IEnumerable<BI.Core.Localization.LocalizableString> LocalizableStrings(ICommonPipelineDefinitionState commonPipelineDefinition);
+    IEnumerable<GarmeFen.Core.Localization.LocalizableString> LocalizableStrings(ICommonPipelineDefinitionState commonPipelineDefinition);
 }

@@ -9,7 +9,7 @@ public interface ICommonPipelineDefinitionResource
     /// </summary>
     ICommonPipelineDefinitionState Data { get; }
 
-    BI.Core.Localization.LocalizableString Name { get; }
+    GarmeFen.Core.Localization.LocalizableString Name { get; }
 
     Guid Id { get; }
 }

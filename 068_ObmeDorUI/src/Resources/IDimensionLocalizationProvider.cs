@@ -7,5 +7,5 @@ internal interface IDimensionLocalizationProvider
     /// <summary>
     /// Collects the localizable strings of a dimension.
     /// </summary>
-    IEnumerable<BI.Core.Localization.LocalizableString> LocalizableStrings(IDimensionAnalytics dimension);
+    IEnumerable<GarmeFen.Core.Localization.LocalizableString> LocalizableStrings(IDimensionAnalytics dimension);
 }

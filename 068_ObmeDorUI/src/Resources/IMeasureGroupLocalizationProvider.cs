@@ -7,5 +7,5 @@ internal interface IMeasureGroupLocalizationProvider
     /// <summary>
     /// Collects the localizable strings of a measure group.
     /// </summary>
-    IEnumerable<BI.Core.Localization.LocalizableString> LocalizableStrings(IMeasureGroupAnalytics measureGroup);
+    IEnumerable<GarmeFen.Core.Localization.LocalizableString> LocalizableStrings(IMeasureGroupAnalytics measureGroup);
 }

@@ -18,9 +18,9 @@ public interface IModelResource : IModelResourceBase,IResource,IPersistedObject
     /// </summary>
     void RemoveModule(string moduleName);
 
-    IReadOnlyList<BI.Core.Security.User> ModelOwners { get; }
+    IReadOnlyList<GarmeFen.Core.Security.User> ModelOwners { get; }
 
-    void AddModelOwner(BI.Core.Security.User modelOwner);
+    void AddModelOwner(GarmeFen.Core.Security.User modelOwner);
     /// <summary>
     /// Owners are added as users but removed by name.
     /// </summary>

@@ -14,6 +14,6 @@ namespace ObmeDor.UI.Resources
         /// <summary>
         /// Gives an empty Maybe when the package supplies no icon.
         /// </summary>
-        Task<Maybe<BI.Core.Resources.Icon>> GetIcon(DataSourcePackageId packageId, CancellationToken cancellationToken);
+        Task<Maybe<GarmeFen.Core.Resources.Icon>> GetIcon(DataSourcePackageId packageId, CancellationToken cancellationToken);
     }
 }

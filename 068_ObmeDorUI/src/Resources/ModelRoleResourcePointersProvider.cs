@@ -23,7 +23,7 @@ namespace ObmeDor.UI.Resources
         /// </summary>
         /// <param name="role">model role resource pointer</param>
         /// <returns>list with resource pointers</returns>
-        public IEnumerable<BI.Core.Resources.IResourcePointer> GetAllReferences(IModelRoleState role)
+        public IEnumerable<GarmeFen.Core.Resources.IResourcePointer> GetAllReferences(IModelRoleState role)
         {
             // Pipeline pointers come first, followed by the named-set references from the other
             // provider; duplicates are not removed.

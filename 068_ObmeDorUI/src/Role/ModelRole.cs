@@ -14,10 +14,10 @@ namespace ObmeDor.UI.Role
         private readonly IModelRoleResource resource;
         private readonly IModelRoleModelPermissionsHydrater _modelPermissionsHydrater;
         private readonly IModelRoleWarehouseOptionsHydrater _warehouseOptionsHydrater;
-        private readonly Modeller.Core.DomainModel.IPipelineReferenceFactory _pipelineReferenceFactory;
+        private readonly ObmeDor.Core.DomainModel.IPipelineReferenceFactory _pipelineReferenceFactory;
 
 
-        public ModelRole(IModelRoleResource state, IModelRoleModelPermissionsHydrater modelPermissionsHydrater, IModelRoleWarehouseOptionsHydrater warehouseOptionsHydrater, Modeller.Core.DomainModel.IPipelineReferenceFactory pipelineReferenceFactory)
+        public ModelRole(IModelRoleResource state, IModelRoleModelPermissionsHydrater modelPermissionsHydrater, IModelRoleWarehouseOptionsHydrater warehouseOptionsHydrater, ObmeDor.Core.DomainModel.IPipelineReferenceFactory pipelineReferenceFactory)
         {
             this.resource = state;
             this._modelPermissionsHydrater = modelPermissionsHydrater;

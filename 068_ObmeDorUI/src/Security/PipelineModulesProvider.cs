@@ -30,7 +30,7 @@ namespace ObmeDor.UI.Security
             return modelSubResourcePropertiesProvider.Pipelines.ToDictionarySafe(p => PipelineId(p), p => (IReadOnlyList<ModuleName>)tagsProvider.Tags(p).Select(t => new ModuleName(t)).ToArray());
         }
 
-        private static DomainObjectId PipelineId(BI.Core.Resources.ResourceProperties pipelineResourceProperties)
+        private static DomainObjectId PipelineId(GarmeFen.Core.Resources.ResourceProperties pipelineResourceProperties)
         {
             // Assumes pipeline resource properties always carry PipelineResourceProperties; any
             // other kind makes this cast throw.

@@ -31,7 +31,7 @@ namespace ObmeDor.UI.Controllers.Helper
     public class DataSourceConnectionTester : IDataSourceConnectionTester
     {
         private readonly IDataGatewayRepository gateways;
-        private readonly BI.Core.Security.IOrganization organization;
+        private readonly GarmeFen.Core.Security.IOrganization organization;
         private readonly IDataSourceConnectionClient dataSourceClient;
         private readonly ModelUpdating.IDataSourceSettingsCollectionConverter dataSourceSettingsCollectionConverter;
         private readonly IDataGatewayStatusRefresher gatewayRefresher;
@@ -41,7 +41,7 @@ namespace ObmeDor.UI.Controllers.Helper
         public DataSourceConnectionTester(
             IDataGatewayRepository gateways,
             IDataGatewayStatusRefresher gatewayRefresher,
-            BI.Core.Security.IOrganization organization,
+            GarmeFen.Core.Security.IOrganization organization,
             IDataSourceConnectionClient dataSourceClient,
             ITestConnectionResultConverter testConnectionResultConverter,
             ModelUpdating.IDataSourceSettingsCollectionConverter dataSourceSettingsCollectionConverter,

@@ -46,7 +46,7 @@ public class PowerBIInfoProvider : IPowerBIInfoProvider
         return dataset?.WebUrl ?? string.Empty;
     }
 
-    private static BI.Core.OAuthTokens.OAuthTokenId GetTokenId(IConfiguredAzureAnalysisServicesCubeServer c)
+    private static GarmeFen.Core.OAuthTokens.OAuthTokenId GetTokenId(IConfiguredAzureAnalysisServicesCubeServer c)
     {
         return c.GetOAuthTokenId();
     }

@@ -49,7 +49,7 @@ namespace ObmeDor.UI.Copilot.PipelineSummary
 
             public bool IsValid => true;
 
-            public BI.Core.Localization.LocalizableString Name => this._state.Name;
+            public GarmeFen.Core.Localization.LocalizableString Name => this._state.Name;
 
             public System.Guid ResourceId => this._state.Id;
         }

@@ -17,7 +17,7 @@ namespace ObmeDor.UI.DataLimits.ProcessingTimeLimits
 			return triggerType is TriggerType.Scheduled or TriggerType.Manual;
 		}
 
-		public static TimeSpan? LicensedProcessingDurationLimit(BI.Licensing.LicenseProvider.ILicenseWrapper license)
+		public static TimeSpan? LicensedProcessingDurationLimit(GarmeFen.Licensing.LicenseProvider.ILicenseWrapper license)
 		{
 			if (license.ProcessingTimeHours is not { } hours)
 				return null;
@@ -25,7 +25,7 @@ namespace ObmeDor.UI.DataLimits.ProcessingTimeLimits
 			return TimeSpan.FromHours(hours);
 		}
 
-		public static DateTime? ModelProcessRecoveryDate(BI.Licensing.LicenseProvider.ILicenseWrapper licenseWrapper, ModelProcessingTimeDetails[] details)
+		public static DateTime? ModelProcessRecoveryDate(GarmeFen.Licensing.LicenseProvider.ILicenseWrapper licenseWrapper, ModelProcessingTimeDetails[] details)
 		{
 			var licensedLimit = LicensedProcessingDurationLimit(licenseWrapper);
 

@@ -29,7 +29,7 @@ namespace ObmeDor.UI.DataSource.OAuth
 		/// original ReceivedTime so the expiry seconds still count from when the tokens were
 		/// issued.
 		/// </summary>
-		public static OAuthTokens ToDataSourceApi(this BI.Core.OAuthTokens.OAuthTokens newOAuthTokens)
+		public static OAuthTokens ToDataSourceApi(this GarmeFen.Core.OAuthTokens.OAuthTokens newOAuthTokens)
 		{
 			return new OAuthTokens
 			{

@@ -156,7 +156,7 @@ namespace ObmeDor.UI.DataSource.OAuth
 		/// RefreshId is a fresh GUID per attempt, so all log events of one refresh can be grouped
 		/// together.
 		/// </summary>
-		private static IDisposable AddLoggingContext(string tokenName, BI.Core.OAuthTokens.OAuthTokens tokens, string dataSourceName)
+		private static IDisposable AddLoggingContext(string tokenName, GarmeFen.Core.OAuthTokens.OAuthTokens tokens, string dataSourceName)
 		{
 			return LogContext.Push(
 				new PropertyEnricher("TokenName", tokenName),

@@ -75,7 +75,7 @@ public class OAuthMultipleAccessTokenStoreProxy : IOAuthMultipleAccessTokenStore
         return new BI.Core.OAuthTokens.OAuthTokens(tokens.AccessToken, tokens.AccessTokenExpiresInSeconds, tokens.RefreshToken, tokens.RefreshTokenExpiresInSeconds, tokens.ReceivedTime).ToDataSourceApi();
     }
 
-    private (BI.Core.OAuthTokens.OAuthTokens? Tokens, Guid TokenId)? GetNamedToken(string tokenName)
+    private (GarmeFen.Core.OAuthTokens.OAuthTokens? Tokens, Guid TokenId)? GetNamedToken(string tokenName)
     {
         // Two tokens sharing a name count as none, so an ambiguous name fails the same way as an
         // unknown one.
@@ -87,14 +87,14 @@ public class OAuthMultipleAccessTokenStoreProxy : IOAuthMultipleAccessTokenStore
         return null;
     }
 
-    private bool IsExpired(BI.Core.OAuthTokens.OAuthTokens tokens)
+    private bool IsExpired(GarmeFen.Core.OAuthTokens.OAuthTokens tokens)
     {
         // A null lifetime is treated as never expiring. Renewal starts 30 seconds early: received
         // 10:00:00 with 3600 seconds counts as expired from 10:59:30 on.
         return tokens.AccessTokenExpiresInSeconds != null && tokens.ReceivedTime + TimeSpan.FromSeconds(tokens.AccessTokenExpiresInSeconds.Value) - TimeSpan.FromSeconds(30) < clock.UtcNow;
     }
 
-    private async Task<BI.Core.OAuthTokens.OAuthTokens?> Refresh(BI.Core.OAuthTokens.OAuthTokens tokensToRefresh, string tokenName, DataSourceSettingCollection settings, CancellationToken cancellationToken)
+    private async Task<GarmeFen.Core.OAuthTokens.OAuthTokens?> Refresh(GarmeFen.Core.OAuthTokens.OAuthTokens tokensToRefresh, string tokenName, DataSourceSettingCollection settings, CancellationToken cancellationToken)
     {
         using var context = AddLoggingContext(tokenName, tokensToRefresh);
 
@@ -106,7 +106,7 @@ public class OAuthMultipleAccessTokenStoreProxy : IOAuthMultipleAccessTokenStore
         return await oAuthTokenRefreshQueue.Refresh(tokensToRefresh, oAuthTokenId, async (ct) => await GetRefreshedTokens(tokensToRefresh, settings, ct), cancellationToken);
     }
 
-    private IDisposable AddLoggingContext(string tokenName, BI.Core.OAuthTokens.OAuthTokens tokens)
+    private IDisposable AddLoggingContext(string tokenName, GarmeFen.Core.OAuthTokens.OAuthTokens tokens)
     {
         // A configured data source is logged under its own name; otherwise the token name stands
         // in.
@@ -134,7 +134,7 @@ public class OAuthMultipleAccessTokenStoreProxy : IOAuthMultipleAccessTokenStore
         return null;
     }
 
-    private async Task<BI.Core.OAuthTokens.OAuthTokens> GetRefreshedTokens(BI.Core.OAuthTokens.OAuthTokens tokensToRefresh, DataSourceSettingCollection settings, CancellationToken cancellationToken)
+    private async Task<GarmeFen.Core.OAuthTokens.OAuthTokens> GetRefreshedTokens(GarmeFen.Core.OAuthTokens.OAuthTokens tokensToRefresh, DataSourceSettingCollection settings, CancellationToken cancellationToken)
     {
         var refreshToken = tokensToRefresh.RefreshToken;
         // With any data gateway id set, renewal goes through the gateway; otherwise it is done in

@@ -15,7 +15,7 @@ namespace ObmeDor.UI.ModelServers.DeployToCube
     /// </summary>
     [InstancePerDependency]
     public class ClearUserReportingCalculationsJob
-        : Modeller.Core.DomainModel.Processing.Jobs.Job,
+        : ObmeDor.Core.DomainModel.Processing.Jobs.Job,
           IClearUserReportingCalculationsJob,
           IJob
     {

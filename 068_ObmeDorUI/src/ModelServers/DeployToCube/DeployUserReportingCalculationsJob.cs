@@ -25,7 +25,7 @@ namespace ObmeDor.UI.ModelServers.DeployToCube
     /// </summary>
     [InstancePerDependency]
     public class DeployUserReportingCalculationsJob
-        : Modeller.Core.DomainModel.Processing.Jobs.Job,
+        : ObmeDor.Core.DomainModel.Processing.Jobs.Job,
           IDeployUserReportingCalculationsJob,
           IJob
     {

@@ -20,7 +20,7 @@ namespace ObmeDor.UI.ModelServers.DeployToCube
     /// </summary>
     [InstancePerDependency]
     public class SyncSystemReportingCalculationsJob
-        : Modeller.Core.DomainModel.Processing.Jobs.Job,
+        : ObmeDor.Core.DomainModel.Processing.Jobs.Job,
           ISyncSystemReportingCalculationsJob,
           IJob
     {

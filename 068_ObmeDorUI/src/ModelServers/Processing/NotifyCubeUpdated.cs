@@ -15,10 +15,10 @@ namespace ObmeDor.UI.ModelServers.Processing
     {
         private readonly IModelCubeConnectionInfoProvider _cubeServerConnectionInfoProvider;
         private readonly IServiceBus _serviceBus;
-        private readonly Modeller.UI.Resources.IModelResource _modelResource;
+        private readonly ObmeDor.UI.Resources.IModelResource _modelResource;
 
         public NotifyCubeUpdated( IModelCubeConnectionInfoProvider cubeServerConnectionInfoProvider,
-            IServiceBus serviceBus, Modeller.UI.Resources.IModelResource modelResource )
+            IServiceBus serviceBus, ObmeDor.UI.Resources.IModelResource modelResource )
         {
             _cubeServerConnectionInfoProvider = cubeServerConnectionInfoProvider;
             _serviceBus = serviceBus;

@@ -49,7 +49,7 @@ public class DataSourcePropertiesSummaryBuilder(ITimeZoneProvider timeZoneProvid
     /// Rows come out in display order: time zone, column name, comparison operator, last-value
     /// expression.
     /// </summary>
-    private IEnumerable<PropertyRowNode> SourceIncrementalSettings(BclTimeZoneId sourceTimeZone, Modeller.Core.IncrementalLoad.IncrementalLoadTimestampColumnSettings incrementalLoadSettings)
+    private IEnumerable<PropertyRowNode> SourceIncrementalSettings(BclTimeZoneId sourceTimeZone, ObmeDor.Core.IncrementalLoad.IncrementalLoadTimestampColumnSettings incrementalLoadSettings)
     {
         yield return new PropertyRowNode(ModelText.SourceTimeZone,
         [
@@ -107,7 +107,7 @@ public class DataSourcePropertiesSummaryBuilder(ITimeZoneProvider timeZoneProvid
     /// Draws from two setting objects: the row count from the preview settings, and the flags from
     /// the profile settings.
     /// </summary>
-    private static IEnumerable<PropertyRowNode> PreviewSettings(Modeller.Core.DomainModel.Preview.PreviewSettings previewSettings, ProfileSettings profileSettings)
+    private static IEnumerable<PropertyRowNode> PreviewSettings(ObmeDor.Core.DomainModel.Preview.PreviewSettings previewSettings, ProfileSettings profileSettings)
     {
         yield return new PropertyRowNode(DataSourceText.PreviewSettings_NumberOfPreviewRows,
             [new ValueNode(previewSettings.NumberOfRows.ToPlainString())]);

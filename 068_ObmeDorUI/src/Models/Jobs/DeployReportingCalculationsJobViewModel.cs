@@ -75,10 +75,10 @@ namespace ObmeDor.UI.Models.Jobs
     /// </summary>
     public class DeployedReportingCalculationPlaceholderJobViewModel : IJobViewModelTreeNode
     {
-        private BI.Core.Localization.LocalizableString _name;
+        private GarmeFen.Core.Localization.LocalizableString _name;
         private readonly Int32 _number;
 
-        public DeployedReportingCalculationPlaceholderJobViewModel(BI.Core.Localization.LocalizableString name, Int32 number)
+        public DeployedReportingCalculationPlaceholderJobViewModel(GarmeFen.Core.Localization.LocalizableString name, Int32 number)
         {
             _name = name;
             _number = number;

@@ -100,7 +100,7 @@ namespace ObmeDor.UI.Models.Jobs
         /// exception node.
         /// </summary>
         private IJobMessageViewModelTreeNode CreateExceptionLogMessage(
-            Modeller.Core.Warehouse.WarehouseException exception)
+            ObmeDor.Core.Warehouse.WarehouseException exception)
         {
             switch(exception)
             {

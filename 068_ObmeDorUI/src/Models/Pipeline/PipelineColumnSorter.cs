@@ -13,7 +13,7 @@ internal class PipelineColumnSorter : IPipelineColumnSorter
     // Columns are ordered by five keys: the group whose master is the primary key first, then by
     // master display name, master id, the master before its followers, and finally by the column's
     // own name.
-    public IEnumerable<ColumnWithMasterId> Sort(Modeller.Core.DomainModel.Pipelines.IPipeline pipeline, IReadOnlyList<Modeller.Core.Relational.IColumn> columns)
+    public IEnumerable<ColumnWithMasterId> Sort(ObmeDor.Core.DomainModel.Pipelines.IPipeline pipeline, IReadOnlyList<ObmeDor.Core.Relational.IColumn> columns)
     {
         var keyManager = new MasterColumnManager(columns, pipeline.Analytics, pipeline.Keys);
         return columns.Select(c => new ColumnWithMasterId(c, keyManager.GetMasterId(c.Id)))

@@ -34,7 +34,7 @@ public class PipelineDatabaseOptionSummaryBuilder : IPipelineDatabaseOptionSumma
 
     // Any materialization mode not listed here throws, so a new mode needs a case added before its
     // summary can be built.
-    private static string GetMaterializationModeFriendlyName(Modeller.Core.DomainModel.PipelineMaterializationMode mode)
+    private static string GetMaterializationModeFriendlyName(ObmeDor.Core.DomainModel.PipelineMaterializationMode mode)
     {
         return mode switch
                    {

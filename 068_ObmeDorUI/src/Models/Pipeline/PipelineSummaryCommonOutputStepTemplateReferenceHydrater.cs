@@ -68,7 +68,7 @@ namespace ObmeDor.UI.Models.Pipeline
 
             public bool IsValid => Resolve().Any();
 
-            public BI.Core.Localization.LocalizableString Name => _state.Name;
+            public GarmeFen.Core.Localization.LocalizableString Name => _state.Name;
             public Guid ResourceId => _state.ResourceId;
         }
     }

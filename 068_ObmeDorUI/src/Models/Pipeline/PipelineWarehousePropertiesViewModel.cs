@@ -23,7 +23,7 @@ public class PipelineWarehousePropertiesViewModel
     /// </summary>
     public string? LastProcessTime => _pipelineWarehouseProperties.LastProcessTime.Select(ToLocalTime).Select(FormatAsString).OrNull();
 
-    private static DateTime ToLocalTime(Modeller.Core.Warehouse.WarehouseTimeStamp value)
+    private static DateTime ToLocalTime(ObmeDor.Core.Warehouse.WarehouseTimeStamp value)
     {
         return value.ToDateTimeUtc().ToLocalTime();
     }

@@ -66,15 +66,15 @@ public enum StepType
     /// <summary>
     /// Sql, Unpivot and History are available only when the licensed feature is present.
     /// </summary>
-    [BI.Licensing.LicensedFeature("Feature.AdvancedPipelineSteps")]
+    [GarmeFen.Licensing.LicensedFeature("Feature.AdvancedPipelineSteps")]
     Sql,
 
     Aggregate,
 
-    [BI.Licensing.LicensedFeature("Feature.AdvancedPipelineSteps")]
+    [GarmeFen.Licensing.LicensedFeature("Feature.AdvancedPipelineSteps")]
     Unpivot,
 
-    [BI.Licensing.LicensedFeature("Feature.AdvancedPipelineSteps")]
+    [GarmeFen.Licensing.LicensedFeature("Feature.AdvancedPipelineSteps")]
     History,
 
     CommonOutput,

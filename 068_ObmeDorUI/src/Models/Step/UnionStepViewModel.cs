@@ -11,7 +11,7 @@ namespace ObmeDor.UI.Models.Step
     [UsedInTypeScript]
     public class UnionStepViewModel : StepViewModel
     {
-        private readonly Modeller.Core.DomainModel.Pipelines.Transforms.Settings.IHydratedUnionSettings _settings;
+        private readonly ObmeDor.Core.DomainModel.Pipelines.Transforms.Settings.IHydratedUnionSettings _settings;
 
         public UnionStepViewModel(IUnionStep step) : base(step)
         {

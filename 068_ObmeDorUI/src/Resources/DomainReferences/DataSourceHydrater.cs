@@ -18,7 +18,7 @@ namespace ObmeDor.UI.Resources.DomainReferences
         private readonly IDataSourceSettingComparer dataSourceSettingsComparer;
         private readonly DataSourceOAuthSettingsCollectionComparer dataSourceSettingsCollectionComparer;
         private readonly IDataSourceSupportsDataGatewaysJudge supportsDataGatewaysJudge;
-        private readonly BI.Core.OAuthTokens.ICachingOAuthTokensRepository oAuthTokensRepository;
+        private readonly GarmeFen.Core.OAuthTokens.ICachingOAuthTokensRepository oAuthTokensRepository;
         private readonly IDataSourceSettingCollectionSerializationConverter dataSourceSettingCollectionSerializationConverter;
         private readonly IDataSourceModelSchemaProvider dataSourceModelSchemaProvider;
         private readonly IDataSourceLicenseUsageProvider dataSourceLicenseUsageProvider;
@@ -30,7 +30,7 @@ namespace ObmeDor.UI.Resources.DomainReferences
             DataSourceOAuthSettingsCollectionComparer dataSourceSettingsCollectionComparer,
             IDataSourceSupportsDataGatewaysJudge supportsDataGatewaysJudge,
             IDataSourceLicenseUsageProvider dataSourceLicenseUsageProvider,
-            BI.Core.OAuthTokens.ICachingOAuthTokensRepository oAuthTokensRepository,
+            GarmeFen.Core.OAuthTokens.ICachingOAuthTokensRepository oAuthTokensRepository,
             IDataSourceSettingCollectionSerializationConverter dataSourceSettingCollectionSerializationConverter,
             IDataSourceModelSchemaProvider dataSourceModelSchemaProvider)
         {

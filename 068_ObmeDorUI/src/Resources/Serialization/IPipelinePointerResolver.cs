@@ -9,6 +9,6 @@ namespace ObmeDor.UI.Resources.Serialization
     /// </summary>
     public interface IPipelinePointerResolver
     {
-        BI.Core.Resources.IResourcePointer Resolve(IPipelineReference pipeline);
+        GarmeFen.Core.Resources.IResourcePointer Resolve(IPipelineReference pipeline);
     }
 }

@@ -2,16 +2,16 @@ namespace ObmeDor.UI.Resources.Serialization
 {
     using System;
     using System.IO.Compression;
-    using BI.Core.Resources;
+    using GarmeFen.Core.Resources;
     using JsonSerialization;
-    using Modeller.Core.DomainModel;
-    using Modeller.Core.DomainModel.Pipelines;
-    using Modeller.Core.Source;
-    using Modeller.Serialization.Converters;
-    using Modeller.Serialization.Converters.Core;
-    using Modeller.UI.Resources.Serialization.Converters;
+    using ObmeDor.Core.DomainModel;
+    using ObmeDor.Core.DomainModel.Pipelines;
+    using ObmeDor.Core.Source;
+    using ObmeDor.Serialization.Converters;
+    using ObmeDor.Serialization.Converters.Core;
+    using ObmeDor.UI.Resources.Serialization.Converters;
     using SerializationModel;
-    using SModel = Modeller.SerializationModel.SModel;
+    using SModel = ObmeDor.SerializationModel.SModel;
 
     /// <summary>
     /// Base for the serializers that store a domain model through its serialization model.
@@ -155,11 +155,11 @@ namespace ObmeDor.UI.Resources.Serialization.Converters
 {
     using System;
     using System.Linq;
-    using BI.Core.Resources.DataSources;
-    using Modeller.Core.DomainModel.CommonDataModel;
-    using Modeller.Serialization.Converters;
-    using Modeller.Serialization.Converters.Core;
-    using Modeller.SerializationModel;
+    using GarmeFen.Core.Resources.DataSources;
+    using ObmeDor.Core.DomainModel.CommonDataModel;
+    using ObmeDor.Serialization.Converters;
+    using ObmeDor.Serialization.Converters.Core;
+    using ObmeDor.SerializationModel;
     using Pelvazo.Security;
 
     /// <summary>
@@ -467,11 +467,11 @@ namespace ObmeDor.UI.Resources.Serialization.Converters
     /// </summary>
     [Autofac.AttributeExtensions.SingleInstance(As = new[] {typeof(IModelRoleWarehouseOptionsConverter) })]
     public class ModelRoleWarehouseOptionsConverter :
-        ReferenceTypeConverter<Modeller.Core.Security.IModelRoleWarehouseOptionsState,
-        Modeller.SerializationModel.SRoleWarehouseOptions>, IModelRoleWarehouseOptionsConverter
+        ReferenceTypeConverter<ObmeDor.Core.Security.IModelRoleWarehouseOptionsState,
+        ObmeDor.SerializationModel.SRoleWarehouseOptions>, IModelRoleWarehouseOptionsConverter
     {
-        protected override Modeller.SerializationModel.SRoleWarehouseOptions ToSerializationModelWhenNotNull(
-            Modeller.Core.Security.IModelRoleWarehouseOptionsState domainModel)
+        protected override ObmeDor.SerializationModel.SRoleWarehouseOptions ToSerializationModelWhenNotNull(
+            ObmeDor.Core.Security.IModelRoleWarehouseOptionsState domainModel)
         {
             // The SQL-user settings are flattened into fields on the stored model. CreateAdUsers
             // stays a separate flag beside them.
@@ -486,8 +486,8 @@ namespace ObmeDor.UI.Resources.Serialization.Converters
             };
         }
 
-        protected override Modeller.Core.Security.IModelRoleWarehouseOptionsState ToDomainModelWhenNotNull(
-            Modeller.SerializationModel.SRoleWarehouseOptions serializationModel)
+        protected override ObmeDor.Core.Security.IModelRoleWarehouseOptionsState ToDomainModelWhenNotNull(
+            ObmeDor.SerializationModel.SRoleWarehouseOptions serializationModel)
         {
             // Rebuilds the SQL-user part from the four flat fields, in the order create, use role
             // name, custom name, password, and then adds the AD-user flag.

@@ -47,7 +47,7 @@ public abstract class ModelSummaryBuilder<TModelResource> : AsyncResourceSummary
         IReadOnlyCollection<JsonResource<IMutableProcessScriptState>?> processScripts,
         IReadOnlyCollection<JsonResource<IModelRoleState>?> modelRoles,
         IReadOnlyCollection<JsonResource<ICommonPipelineDefinitionState>?> commonPipelineDefinitions,
-        IReadOnlyCollection<BI.Core.Resources.Resource> reportingCalculations,
+        IReadOnlyCollection<GarmeFen.Core.Resources.Resource> reportingCalculations,
         CancellationToken cancellationToken)
     {
         return this.resourceNodeFactory.Create(

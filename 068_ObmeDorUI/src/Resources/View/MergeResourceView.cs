@@ -11,7 +11,7 @@ namespace ObmeDor.UI.Resources.View
         /// </summary>
         protected override ResourceSelectionDisplayTargets DisplayTargets => ResourceSelectionDisplayTargets.None;
 
-        protected override EmbeddedImage EmbeddedIcon(BI.Core.Resources.ResourceProperties resourceProperties)
+        protected override EmbeddedImage EmbeddedIcon(GarmeFen.Core.Resources.ResourceProperties resourceProperties)
         {
             return new EmbeddedImage(GetType().Assembly, "ObmeDor.UI.Images.Merge.svg");
         }
@@ -19,7 +19,7 @@ namespace ObmeDor.UI.Resources.View
         /// <summary>
         /// The named icon and the embedded SVG both represent a merge and should be kept in step.
         /// </summary>
-        public override IconName IconName(BI.Core.Resources.ResourceProperties resourceProperties)
+        public override IconName IconName(GarmeFen.Core.Resources.ResourceProperties resourceProperties)
         {
             return IconNames.Merge;
         }

@@ -8,9 +8,9 @@ namespace ObmeDor.UI.Resources.View
     /// Every solution folder view, published or not, shares the same embedded SVG icon.
     /// </summary>
     public abstract class SolutionFolderResourceView<T> : ModellerResourceView<T>
-        where T : BI.Core.Resources.JsonResource<ISolutionFolderState>
+        where T : GarmeFen.Core.Resources.JsonResource<ISolutionFolderState>
     {
-        protected override EmbeddedImage EmbeddedIcon(BI.Core.Resources.ResourceProperties resourceProperties)
+        protected override EmbeddedImage EmbeddedIcon(GarmeFen.Core.Resources.ResourceProperties resourceProperties)
         {
             return new EmbeddedImage(GetType().Assembly, "ObmeDor.UI.Images.SolutionFolder.svg");
         }

@@ -49,7 +49,7 @@ public class PipelineResourceConverter : IDomainResourceConverter<PipelineResour
     /// Builds the stored form of a pipeline. Which measures and attributes get written depends on
     /// the output schema of the last step, not only on the analytics settings.
     /// </summary>
-    public BI.Core.Resources.SerializationModels.Resource ToSerialized(PipelineResource pipeline)
+    public GarmeFen.Core.Resources.SerializationModels.Resource ToSerialized(PipelineResource pipeline)
     {
         var p = pipeline.Data;
         // The output schema comes from the final step. Last() throws on an empty step list, so a
@@ -92,7 +92,7 @@ public class PipelineResourceConverter : IDomainResourceConverter<PipelineResour
     /// Names and descriptions are built once and shared between the resource and its pipeline
     /// state, so both carry the same values.
     /// </summary>
-    public BI.Core.Resources.Resource ToDomain(SerializationModels.PipelineResource pipeline)
+    public GarmeFen.Core.Resources.Resource ToDomain(SerializationModels.PipelineResource pipeline)
     {
         var name        = TranslationsConverter.ToLocalizableString(pipeline.Name, pipeline.NameTranslations);
         var description = TranslationsConverter.ToLocalizableString(pipeline.Description, pipeline.DescriptionTranslations);

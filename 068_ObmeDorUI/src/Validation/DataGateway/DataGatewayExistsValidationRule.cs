@@ -2,7 +2,7 @@ namespace ObmeDor.UI.Validation.DataGateway
 {
     using System;
     using System.Threading;
-    using BI.Core.Security;
+    using GarmeFen.Core.Security;
     using Collections;
     using Core.DomainModel.Validation;
     using Core.DomainModel.Validation.DataGateway;

@@ -1,7 +1,7 @@
 namespace ObmeDor.UI.Validation.Model;
 
-using BI.Core;
-using BI.Core.Resources.Conflicts;
+using GarmeFen.Core;
+using GarmeFen.Core.Resources.Conflicts;
 using Core.DomainModel.Validation;
 using Core.DomainModel.Validation.Model;
 using Resources;

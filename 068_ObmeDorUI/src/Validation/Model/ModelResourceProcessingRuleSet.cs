@@ -1,8 +1,8 @@
 namespace ObmeDor.UI.Validation.Model;
 
-using BI.Core;
-using BI.Core.Resources;
-using BI.Core.Resources.Conflicts;
+using GarmeFen.Core;
+using GarmeFen.Core.Resources;
+using GarmeFen.Core.Resources.Conflicts;
 using Collections;
 using Core.DomainModel.Validation;
 using Core.DomainModel.Validation.Model;

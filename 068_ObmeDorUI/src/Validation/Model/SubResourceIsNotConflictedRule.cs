@@ -1,6 +1,6 @@
 namespace ObmeDor.UI.Validation.Model;
 
-using BI.Core.Resources;
+using GarmeFen.Core.Resources;
 using Core.DomainModel.Validation.Model;
 using Core.DomainModel.Validation;
 using Primitives;

@@ -21,8 +21,8 @@ namespace ObmeDor.UI.Controllers.Helper.Solution
         private readonly IQueryContainerCubeObjects _queryContainerCubeObjects;
         private readonly Loader.LoaderDataSourceReferenceFinder _loaderDataSourceReferenceFinder;
         private readonly IPipelineHydrater _pipelineHydrater;
-        private readonly Modeller.Core.DomainModel.Pipelines.IPipelineDependenciesProvider _pipelineDependenciesProvider;
-        private readonly Modeller.Core.DomainModel.Pipelines.Steps.ICommonOutputStepProvider _commonOutputStepProvider;
+        private readonly ObmeDor.Core.DomainModel.Pipelines.IPipelineDependenciesProvider _pipelineDependenciesProvider;
+        private readonly ObmeDor.Core.DomainModel.Pipelines.Steps.ICommonOutputStepProvider _commonOutputStepProvider;
         private readonly IPipelineReferenceFactory _pipelineReferenceFactory;
         private readonly IQueryPartPipelineCubeObjectsProvider _queryPartPipelineCubeObjectsProvider;
         private readonly IPipelineCreatesCubeObjectsJudge _pipelineCreatesCubeObjectsJudge;
@@ -38,8 +38,8 @@ namespace ObmeDor.UI.Controllers.Helper.Solution
             IQueryContainerCubeObjects queryContainerCubeObjects,
             Loader.LoaderDataSourceReferenceFinder loaderDataSourceReferenceFinder,
             IPipelineHydrater pipelineHydrater,
-            Modeller.Core.DomainModel.Pipelines.IPipelineDependenciesProvider pipelineDependenciesProvider,
-            Modeller.Core.DomainModel.Pipelines.Steps.ICommonOutputStepProvider commonOutputStepProvider,
+            ObmeDor.Core.DomainModel.Pipelines.IPipelineDependenciesProvider pipelineDependenciesProvider,
+            ObmeDor.Core.DomainModel.Pipelines.Steps.ICommonOutputStepProvider commonOutputStepProvider,
             IPipelineReferenceFactory pipelineReferenceFactory,
             IQueryPartPipelineCubeObjectsProvider queryPartPipelineCubeObjectsProvider,
             IPipelineCreatesCubeObjectsJudge pipelineCreatesCubeObjectsJudge,

@@ -7,7 +7,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders
     /// </summary>
     public class GuidGenerator : IGuidGenerator
     {
-        public System.Guid NewGuid()
+        public global::System.Guid NewGuid()
             => System.Guid.NewGuid();
     }
 }

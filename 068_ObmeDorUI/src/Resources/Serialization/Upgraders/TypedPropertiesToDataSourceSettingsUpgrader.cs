@@ -36,9 +36,9 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders
         /// The version range comes from the reader, so one adapter class serves any data source
         /// type.
         /// </summary>
-        public System.Version FromVersion => this.dataSourceSettingsUpgrader.FromVersion;
+        public global::System.Version FromVersion => this.dataSourceSettingsUpgrader.FromVersion;
 
-        public System.Version ToVersion => this.dataSourceSettingsUpgrader.ToVersion;
+        public global::System.Version ToVersion => this.dataSourceSettingsUpgrader.ToVersion;
 
         public void Upgrade(JsonObject json, IUpgradeMessageLogger logger)
         {
@@ -77,9 +77,9 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders
             this.dataSourceSettingsUpgrader = dataSourceSettingsUpgrader;
         }
 
-        public System.Version FromVersion => this.dataSourceSettingsUpgrader.FromVersion;
+        public global::System.Version FromVersion => this.dataSourceSettingsUpgrader.FromVersion;
 
-        public System.Version ToVersion => this.dataSourceSettingsUpgrader.ToVersion;
+        public global::System.Version ToVersion => this.dataSourceSettingsUpgrader.ToVersion;
 
         public void Upgrade(JsonObject json, IUpgradeMessageLogger logger)
         {

@@ -6,7 +6,7 @@ namespace ObmeDor.UI.DataSource.RemoteDataSourceCommon.Dto.Converters
     [SingleInstance(As = new[] { typeof(IAnalyticsRequestColumnConverter)})]
     public class AnalyticsRequestColumnConverter : IAnalyticsRequestColumnConverter
     {
-        public AnalyticsRequestColumn ToSerializationModel(Modeller.DataSource.AnalyticsRequestColumn requestColumn)
+        public AnalyticsRequestColumn ToSerializationModel(ObmeDor.DataSource.AnalyticsRequestColumn requestColumn)
         {
             return new AnalyticsRequestColumn
             {

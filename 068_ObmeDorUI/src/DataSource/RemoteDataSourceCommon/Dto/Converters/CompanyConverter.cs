@@ -7,12 +7,12 @@ namespace ObmeDor.UI.DataSource.RemoteDataSourceCommon.Dto.Converters
 {
     public class CompanyConverter : ICompanyConverter
     {
-        public Modeller.DataSource.Schema.Company FromSerializationModel(Company company)
+        public ObmeDor.DataSource.Schema.Company FromSerializationModel(Company company)
         {
             return new Modeller.DataSource.Schema.Company(company.Caption, new CompanyValue(company.Value));
         }
 
-        public Company ToSerializationModel(Modeller.DataSource.Schema.Company company)
+        public Company ToSerializationModel(ObmeDor.DataSource.Schema.Company company)
         {
             return new Company
             {

@@ -11,7 +11,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2015P0R3
     /// </summary>
     public class FromV2015P0R3MoveFirstStepMappingSettingsToLoaderUpgrader : IJObjectUpgrader, IJObjectUpgradeTransform
     {
-        public System.Version FromVersion
+        public global::System.Version FromVersion
         {
             get
             {
@@ -19,7 +19,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2015P0R3
             }
         }
 
-        public System.Version ToVersion
+        public global::System.Version ToVersion
         {
             get
             {

@@ -12,7 +12,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2015P0R4
     /// </summary>
     public class FromV2015P0R4InitialStepTypeUpgrader : IJObjectUpgrader, IJObjectUpgradeTransform
     {
-        public System.Version FromVersion
+        public global::System.Version FromVersion
         {
             get
             {
@@ -20,7 +20,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2015P0R4
             }
         }
 
-        public System.Version ToVersion
+        public global::System.Version ToVersion
         {
             get
             {

@@ -14,7 +14,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2015P0R5
         private static string OldClassName { get => "ObmeDor.Core.Source.EmptyDataSourceTableSettings, ObmeDor.Source"; }
         private static string NewClassName { get => "ObmeDor.Source.EmptyDataSourceTableSettings, ObmeDor.Source"; }
 
-        public System.Version FromVersion
+        public global::System.Version FromVersion
         {
             get
             {
@@ -22,7 +22,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2015P0R5
             }
         }
 
-        public System.Version ToVersion
+        public global::System.Version ToVersion
         {
             get
             {

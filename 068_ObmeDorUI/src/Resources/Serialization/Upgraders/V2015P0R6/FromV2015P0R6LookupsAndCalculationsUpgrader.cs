@@ -15,7 +15,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2015P0R6
         private const string OldDatabaseNamePropertyName = @"DatabaseName";
         private const string ShouldUseDisplayForDatabasePropertyName = @"ShouldUseDisplayForDatabase";
 
-        public System.Version FromVersion
+        public global::System.Version FromVersion
         {
             get
             {
@@ -23,7 +23,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2015P0R6
             }
         }
 
-        public System.Version ToVersion
+        public global::System.Version ToVersion
         {
             get
             {

@@ -17,8 +17,8 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2015P0R7
         private const string OldDatabaseNamePropertyName = @"DatabaseName";
         private const string ShouldUseDisplayForDatabasePropertyName = @"ShouldUseDisplayForDatabase";
 
-        public System.Version FromVersion => LegacyModellerVersion.V2015P0R7;
-        public System.Version ToVersion => LegacyModellerVersion.V2015P0R8;
+        public global::System.Version FromVersion => LegacyModellerVersion.V2015P0R7;
+        public global::System.Version ToVersion => LegacyModellerVersion.V2015P0R8;
 
         public void Upgrade(JsonObject json, IUpgradeMessageLogger logger)
         {

@@ -21,12 +21,12 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R06
             get { return "ObmeDor.DataSource.SQLite.SQLiteDataSource, ObmeDor.DataSource.SQLite"; }
             }
 
-        public System.Version FromVersion
+        public global::System.Version FromVersion
             {
             get { return LegacyModellerVersion.V2016P0R05; }
             }
 
-        public System.Version ToVersion
+        public global::System.Version ToVersion
             {
             get { return LegacyModellerVersion.V2016P0R06; }
             }

@@ -16,12 +16,12 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R07
     /// </summary>
     public class FromV2016P0R06MultipleDataSourceSettingsUpgrader : IJObjectUpgrader, IJObjectUpgradeTransform
         {
-        public System.Version FromVersion
+        public global::System.Version FromVersion
             {
             get { return LegacyModellerVersion.V2016P0R06; }
             }
 
-        public System.Version ToVersion
+        public global::System.Version ToVersion
             {
             get { return LegacyModellerVersion.V2016P0R07; }
             }

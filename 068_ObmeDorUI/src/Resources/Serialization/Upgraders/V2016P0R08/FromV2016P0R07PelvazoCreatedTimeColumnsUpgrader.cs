@@ -14,12 +14,12 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R08
         {
         private const string ColumnIdAndName = "Pelvazo_CreatedTime";
 
-        public System.Version FromVersion
+        public global::System.Version FromVersion
             {
             get { return LegacyModellerVersion.V2016P0R07; }
             }
 
-        public System.Version ToVersion
+        public global::System.Version ToVersion
             {
             get { return LegacyModellerVersion.V2016P0R08; }
             }

@@ -21,12 +21,12 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R10
             get { return "ObmeDor.DataSource.Db2.Db2DataSource, ObmeDor.DataSource.Db2"; }
             }
 
-        public System.Version FromVersion
+        public global::System.Version FromVersion
             {
             get { return LegacyModellerVersion.V2016P0R09; }
             }
 
-        public System.Version ToVersion
+        public global::System.Version ToVersion
             {
             get { return LegacyModellerVersion.V2016P0R10; }
             }

@@ -17,12 +17,12 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R16
             get { return "ObmeDor.DataSource.DynamicsMarketing.DynamicsMarketingDataSource, ObmeDor.DataSource.DynamicsMarketing"; }
         }
 
-        public System.Version FromVersion
+        public global::System.Version FromVersion
         {
             get { return LegacyModellerVersion.V2016P0R15; }
         }
 
-        public System.Version ToVersion
+        public global::System.Version ToVersion
         {
             get { return LegacyModellerVersion.V2016P0R16; }
         }

@@ -10,14 +10,14 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R30
         /// <summary>
         /// Names of settings whose change means the last connection test is out of date.
         /// </summary>
-        public System.Collections.Generic.IEnumerable<string> TestConnectionSettings()
+        public global::System.Collections.Generic.IEnumerable<string> TestConnectionSettings()
         {
             yield return "Database";
         }
         /// <summary>
         /// Names of settings whose change means the schema has to be refreshed.
         /// </summary>
-        public System.Collections.Generic.IEnumerable<string> RefreshSchemaSettings()
+        public global::System.Collections.Generic.IEnumerable<string> RefreshSchemaSettings()
         {
             yield return "Database";
         }
@@ -26,7 +26,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R30
     public class TogglSettingSummaryDefinition : IDataSourceSettingsSummaryDefinition
     {
         public string DataSourceTypeName => "ObmeDor.DataSource.Toggl.TogglDataSource, ObmeDor.DataSource.Toggl";
-        public System.Collections.Generic.IEnumerable<string> TestConnectionSettings()
+        public global::System.Collections.Generic.IEnumerable<string> TestConnectionSettings()
         {
             yield return "ApiToken";
             yield return "StartDate";
@@ -35,7 +35,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R30
         /// <summary>
         /// An empty list means changing a setting never calls for a schema refresh on this source.
         /// </summary>
-        public System.Collections.Generic.IEnumerable<string> RefreshSchemaSettings()
+        public global::System.Collections.Generic.IEnumerable<string> RefreshSchemaSettings()
         {
             return new System.Collections.Generic.List<string>();
         }
@@ -44,7 +44,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R30
     public class VerticaSettingSummaryDefinition : IDataSourceSettingsSummaryDefinition
     {
         public string DataSourceTypeName => "ObmeDor.DataSource.Vertica.VerticaDataSource, ObmeDor.DataSource.Vertica";
-        public System.Collections.Generic.IEnumerable<string> TestConnectionSettings()
+        public global::System.Collections.Generic.IEnumerable<string> TestConnectionSettings()
         {
             yield return "Server";
             yield return "Database";
@@ -58,7 +58,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R30
         /// Only where data lives matters here; credentials and port affect the connection test
         /// alone.
         /// </summary>
-        public System.Collections.Generic.IEnumerable<string> RefreshSchemaSettings()
+        public global::System.Collections.Generic.IEnumerable<string> RefreshSchemaSettings()
         {
             yield return "Database";
             yield return "Server";
@@ -69,13 +69,13 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R30
     public class ZendeskSettingSummaryDefinition : IDataSourceSettingsSummaryDefinition
     {
         public string DataSourceTypeName => "ObmeDor.DataSource.Zendesk.ZendeskDataSource, ObmeDor.DataSource.Zendesk";
-        public System.Collections.Generic.IEnumerable<string> TestConnectionSettings()
+        public global::System.Collections.Generic.IEnumerable<string> TestConnectionSettings()
         {
             yield return "Domain";
             yield return "UserName";
             yield return "Password";
         }
-        public System.Collections.Generic.IEnumerable<string> RefreshSchemaSettings()
+        public global::System.Collections.Generic.IEnumerable<string> RefreshSchemaSettings()
         {
             return new System.Collections.Generic.List<string>();
         }

@@ -16,12 +16,12 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R54
 
         public abstract string DataSourceTypeName { get; }
 
-        public System.Version FromVersion
+        public global::System.Version FromVersion
         {
             get { return LegacyModellerVersion.V2016P0R53; }
         }
 
-        public System.Version ToVersion
+        public global::System.Version ToVersion
         {
             get { return LegacyModellerVersion.V2016P0R54; }
         }

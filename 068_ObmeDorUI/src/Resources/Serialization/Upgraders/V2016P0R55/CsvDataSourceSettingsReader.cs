@@ -10,9 +10,9 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R55
     {
         public string DataSourceTypeName => "ObmeDor.DataSource.Csv.CsvDataSource, ObmeDor.DataSource.Csv";
 
-        public System.Version FromVersion => ObmeDor.Core.LegacyModellerVersion.V2016P0R54;
+        public global::System.Version FromVersion => ObmeDor.Core.LegacyModellerVersion.V2016P0R54;
 
-        public System.Version ToVersion => ObmeDor.Core.LegacyModellerVersion.V2016P0R55;
+        public global::System.Version ToVersion => ObmeDor.Core.LegacyModellerVersion.V2016P0R55;
 
         public IEnumerable<string> SettingsToUpgrade => new[] { "Lcid", "Delimiter" };
     }

@@ -9,9 +9,9 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R55
     {
         public string DataSourceTypeName => "ObmeDor.Source.Odbc.OdbcDataSource, ObmeDor.Source.Odbc";
 
-        public System.Version FromVersion => ObmeDor.Core.LegacyModellerVersion.V2016P0R54;
+        public global::System.Version FromVersion => ObmeDor.Core.LegacyModellerVersion.V2016P0R54;
 
-        public System.Version ToVersion => ObmeDor.Core.LegacyModellerVersion.V2016P0R55;
+        public global::System.Version ToVersion => ObmeDor.Core.LegacyModellerVersion.V2016P0R55;
 
         public IEnumerable<string> SettingsToUpgrade => new[] { "RowsLimitPosition" };
     }

@@ -11,9 +11,9 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R56
     {
         public string DataSourceTypeName => "ObmeDor.DataSource.DynamicsAx5.DynamicsAx5DataSource, ObmeDor.DataSource.DynamicsAx5";
 
-        public System.Version FromVersion => ObmeDor.Core.LegacyModellerVersion.V2016P0R55;
+        public global::System.Version FromVersion => ObmeDor.Core.LegacyModellerVersion.V2016P0R55;
 
-        public System.Version ToVersion => ObmeDor.Core.LegacyModellerVersion.V2016P0R56;
+        public global::System.Version ToVersion => ObmeDor.Core.LegacyModellerVersion.V2016P0R56;
 
         public IEnumerable<string> SettingsToUpgrade
         {

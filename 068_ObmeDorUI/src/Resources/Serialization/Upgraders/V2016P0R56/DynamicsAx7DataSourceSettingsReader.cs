@@ -15,12 +15,12 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R56
             get { return "ObmeDor.DataSource.DynamicsAx7.DynamicsAx7DataSource, ObmeDor.DataSource.DynamicsAx7"; }
         }
 
-        public System.Version FromVersion
+        public global::System.Version FromVersion
         {
             get { return LegacyModellerVersion.V2016P0R55; }
         }
 
-        public System.Version ToVersion
+        public global::System.Version ToVersion
         {
             get { return LegacyModellerVersion.V2016P0R56; }
         }

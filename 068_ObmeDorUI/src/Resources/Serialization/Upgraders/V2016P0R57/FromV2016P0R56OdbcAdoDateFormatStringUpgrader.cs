@@ -20,14 +20,14 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R57
 
         private const string DateTimeFormatStringKey = "DateTimeFormatString";
 
-        public System.Version FromVersion
+        public global::System.Version FromVersion
         {
             get {
                 return LegacyModellerVersion.V2016P0R56;
             }
         }
 
-        public System.Version ToVersion
+        public global::System.Version ToVersion
         {
             get {
                 return LegacyModellerVersion.V2016P0R57;

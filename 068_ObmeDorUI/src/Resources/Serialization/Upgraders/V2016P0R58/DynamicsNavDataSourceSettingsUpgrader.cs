@@ -32,12 +32,12 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R58
             get { return "ObmeDor.DataSource.DynamicsNav.DynamicsNavDataSource, ObmeDor.DataSource.DynamicsNav"; }
         }
 
-        public System.Version FromVersion
+        public global::System.Version FromVersion
         {
             get { return LegacyModellerVersion.V2016P0R57; }
         }
 
-        public System.Version ToVersion
+        public global::System.Version ToVersion
         {
             get { return LegacyModellerVersion.V2016P0R58; }
         }

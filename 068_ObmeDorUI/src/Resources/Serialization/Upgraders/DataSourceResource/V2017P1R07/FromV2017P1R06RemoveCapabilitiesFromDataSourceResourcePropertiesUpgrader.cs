@@ -1,7 +1,7 @@
 namespace ObmeDor.UI.Resources.Serialization.Upgraders.DataSourceResource.V2017P1R07
 {
     using System;
-    using System.Xml.Linq;
+    using global::System.Xml.Linq;
     using GarmeFen.Core.Persistence;
     using GarmeFen.Core.Resources;
     using ObmeDor.UI.Resources.TypeInfo;

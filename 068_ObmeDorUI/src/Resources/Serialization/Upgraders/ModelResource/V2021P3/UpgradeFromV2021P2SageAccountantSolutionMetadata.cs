@@ -1,7 +1,7 @@
 namespace ObmeDor.UI.Resources.Serialization.Upgraders.ModelResource.V2021P3
 {
     using System;
-    using System.Xml.Linq;
+    using global::System.Xml.Linq;
     using GarmeFen.Core.Resources;
     using ObmeDor.UI.Resources.TypeInfo;
     using Pelvazo.Serialization;

@@ -1,9 +1,9 @@
 namespace ObmeDor.UI.Resources.Serialization.Upgraders.PipelineResource.V2016P1R06
 {
     using System;
-    using System.Collections.Generic;
-    using System.Linq;
-    using System.Xml.Linq;
+    using global::System.Collections.Generic;
+    using global::System.Linq;
+    using global::System.Xml.Linq;
 
     using GarmeFen.Core.Persistence;
     using GarmeFen.Core.Resources;

@@ -59,7 +59,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.PipelineResource.V2017P1R
             throw new System.NotImplementedException();
         }
 
-        public System.Version FromVersion => PipelineResourceVersion.V2017P1R02;
-        public System.Version ToVersion => PipelineResourceVersion.V2017P1R03;
+        public global::System.Version FromVersion => PipelineResourceVersion.V2017P1R02;
+        public global::System.Version ToVersion => PipelineResourceVersion.V2017P1R03;
     }
 }

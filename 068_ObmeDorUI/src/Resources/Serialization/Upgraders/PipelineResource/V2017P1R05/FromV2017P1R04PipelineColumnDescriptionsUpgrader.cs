@@ -1,8 +1,8 @@
 namespace ObmeDor.UI.Resources.Serialization.Upgraders.PipelineResource.V2017P1R05
 {
     using System;
-    using System.Collections.Generic;
-    using System.Linq;
+    using global::System.Collections.Generic;
+    using global::System.Linq;
     using GarmeFen.Core.Resources;
     using Pelvazo.Collections;
     using ObmeDor.UI.Resources.TypeInfo;

@@ -1,7 +1,7 @@
 namespace ObmeDor.UI.Resources.Serialization.Upgraders.PipelineResource.V2017P1R06
 {
     using System;
-    using System.Linq;
+    using global::System.Linq;
     using GarmeFen.Core.Resources;
     using ObmeDor.UI.Resources.TypeInfo;
     using Pelvazo.Serialization;

@@ -54,7 +54,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.PipelineResource.V2017P1R
             throw new System.NotImplementedException();
         }
 
-        public System.Version FromVersion => PipelineResourceVersion.V2017P1R06;
-        public System.Version ToVersion => PipelineResourceVersion.V2017P1R07;
+        public global::System.Version FromVersion => PipelineResourceVersion.V2017P1R06;
+        public global::System.Version ToVersion => PipelineResourceVersion.V2017P1R07;
     }
 }

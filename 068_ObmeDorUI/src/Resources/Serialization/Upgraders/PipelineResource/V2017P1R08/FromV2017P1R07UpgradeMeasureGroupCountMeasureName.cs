@@ -82,7 +82,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.PipelineResource.V2017P1R
             throw new System.NotImplementedException();
         }
 
-        public System.Version FromVersion => PipelineResourceVersion.V2017P1R07;
-        public System.Version ToVersion => PipelineResourceVersion.V2017P1R08;
+        public global::System.Version FromVersion => PipelineResourceVersion.V2017P1R07;
+        public global::System.Version ToVersion => PipelineResourceVersion.V2017P1R08;
     }
 }

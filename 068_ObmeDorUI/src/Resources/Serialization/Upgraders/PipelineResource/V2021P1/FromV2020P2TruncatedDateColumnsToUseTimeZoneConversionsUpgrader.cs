@@ -17,9 +17,9 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.PipelineResource.V2021P1
 	/// </summary>
 	public class FromV2020P2TruncatedDateColumnsToUseTimeZoneConversionsUpgrader : IJObjectUpgrader, IJObjectUpgradeTransform
 	{
-		public System.Version FromVersion => PipelineResourceVersion.V2020P2;
+		public global::System.Version FromVersion => PipelineResourceVersion.V2020P2;
 
-		public System.Version ToVersion => PipelineResourceVersion.V2021P1;
+		public global::System.Version ToVersion => PipelineResourceVersion.V2021P1;
 
 		public void Upgrade(JsonObject json, IUpgradeMessageLogger logger)
 		{
