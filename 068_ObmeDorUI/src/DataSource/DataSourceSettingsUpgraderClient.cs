@@ -1,4 +1,5 @@
 using System.Threading;
+using DataSourceSettingCollection = Pelvazo.DataSource.Api.Common.Dto.DataSourceSettingCollection;
 using System.Threading.Tasks;
 using Autofac.AttributeExtensions;
 using Pelvazo.DataSource.Api.Common.Dto;

@@ -1,4 +1,5 @@
 using System;
+using DataSourceSettingCollection = Pelvazo.DataSource.Api.Common.Dto.DataSourceSettingCollection;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;

@@ -1,4 +1,5 @@
 using Autofac.AttributeExtensions;
+using DataSourceSettingCollection = Pelvazo.DataSource.Api.Common.Dto.DataSourceSettingCollection;
 using Pelvazo.DataSource.Api.Common.Dto;
 using Pelvazo.DataSourceProcess.Api.Dto;
 using Pelvazo.DataSourceProcess.Api.Proxies;

@@ -1,5 +1,6 @@
 #nullable enable
 using System;
+using DataSourceSettingCollection = Pelvazo.DataSource.Api.Common.Dto.DataSourceSettingCollection;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using DataSourceSettingCollection = Pelvazo.DataSource.Api.Common.Dto.DataSourceSettingCollection;
 using System.Threading;
 using System.Threading.Tasks;
 using Serilog;

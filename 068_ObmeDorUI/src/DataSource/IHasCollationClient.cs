@@ -1,4 +1,5 @@
 using System.Threading;
+using DataSourceSettingCollection = Pelvazo.DataSource.Api.Common.Dto.DataSourceSettingCollection;
 using System.Threading.Tasks;
 using Pelvazo.DataSource.Api.Common.Dto;
 using Pelvazo.DataSourceProcess.Api.Dto.Collations;

@@ -1,4 +1,5 @@
 using Pelvazo.DataSource.Api.Common.Dto;
+using DataSourceSettingCollection = Pelvazo.DataSource.Api.Common.Dto.DataSourceSettingCollection;
 using Pelvazo.DataSourceProcess.Api.Dto;
 using Pelvazo.DataSourceProcess.Api.Dto.Filter;
 using ObmeDor.Core.Source;

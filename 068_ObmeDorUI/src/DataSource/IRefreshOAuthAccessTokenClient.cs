@@ -1,4 +1,5 @@
 using Pelvazo.DataSource.Api.Common.Dto;
+using DataSourceSettingCollection = Pelvazo.DataSource.Api.Common.Dto.DataSourceSettingCollection;
 using ObmeDor.Core.Source;
 
 namespace ObmeDor.UI.DataSource;

@@ -1,6 +1,7 @@
 namespace ObmeDor.UI.DataSource;
 
 using Autofac.AttributeExtensions;
+using DataSourceSettingCollection = Pelvazo.DataSource.Api.Common.Dto.DataSourceSettingCollection;
 using Pelvazo.DataSource.Api.Common.Dto;
 using Pelvazo.DataSourceProcess.Api.Proxies;
 using ObmeDor.Core.Source;

@@ -1,4 +1,5 @@
 using Autofac;
+using DataSourceSettingCollection = Pelvazo.DataSource.Api.Common.Dto.DataSourceSettingCollection;
 using Autofac.AttributeExtensions;
 using Pelvazo.DataSource.Api.Common.Dto;
 using Pelvazo.DataSourceProcess.Api.Dto;

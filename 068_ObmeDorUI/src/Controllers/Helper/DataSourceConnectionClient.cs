@@ -1,6 +1,7 @@
 namespace ObmeDor.UI.Controllers.Helper
 {
     using System;
+    using DataSourceSettingCollection = Pelvazo.DataSource.Api.Common.Dto.DataSourceSettingCollection;
     using System.Collections.Generic;
     using System.Threading;
     using System.Threading.Tasks;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using DataSourceSettingCollection = Pelvazo.DataSource.Api.Common.Dto.DataSourceSettingCollection;
 using Pelvazo.DataSourceProcess.Api.Dto;
 using ObmeDor.DataSource.Security;
 using ObmeDor.UI.Security;

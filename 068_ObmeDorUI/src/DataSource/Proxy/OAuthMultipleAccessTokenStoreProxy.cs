@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using DataSourceSettingCollection = Pelvazo.DataSource.Api.Common.Dto.DataSourceSettingCollection;
 using Newtonsoft.Json.Linq;
 using Serilog.Context;
 using GarmeFen.Core.OAuthTokens;

@@ -5,7 +5,7 @@ using ObmeDor.Core.DomainModel.Pipelines.Steps;
 using ObmeDor.Core.DomainModel.Pipelines.StepCascaders;
 using ObmeDor.Core.DomainModel.Pipelines.Updaters;
 using ObmeDor.Core.Relational;
-using ObmeDor.UI.Models.DataType;
+using ObmeDor.UI.Models.Shared;
 
 namespace ObmeDor.UI.Models.OutColumn
 {

@@ -1,4 +1,4 @@
-using ObmeDor.UI.Models.DataType;
+using ObmeDor.UI.Models.Shared;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Steps;

@@ -1,6 +1,6 @@
 using System;
 using Pelvazo.Attributes;
-using ObmeDor.UI.Models.DataType;
+using ObmeDor.UI.Models.Shared;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Steps;

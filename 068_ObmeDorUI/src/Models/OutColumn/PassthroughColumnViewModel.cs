@@ -1,5 +1,5 @@
 using System;
-using ObmeDor.UI.Models.DataType;
+using ObmeDor.UI.Models.Shared;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Steps;

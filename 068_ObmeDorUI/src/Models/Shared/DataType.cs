@@ -8,7 +8,7 @@ namespace ObmeDor.UI.Models.Shared
     /// This UI enum is separate from the core relational DataType; keep the numbers stable for the
     /// client.
     /// </summary>
-    [JavaScriptEnum(nameof(Pelvazo) + "." + nameof(Modeller) + "." + nameof(UI))]
+    [JavaScriptEnum(nameof(ObmeDor) + "." + nameof(UI))]
     [LocalizableEnum(typeof(DataTypeText))]
     public enum DataType
     {

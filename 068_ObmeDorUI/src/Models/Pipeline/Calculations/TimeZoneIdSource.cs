@@ -7,7 +7,7 @@ using ObmeDor.Core.DomainModel.Pipelines.Transforms.Calculation;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Helpers;
 using ObmeDor.Core.Relational;
 using ObmeDor.UI.Models;
-using ObmeDor.UI.Models.DataType;
+using ObmeDor.UI.Models.Shared;
 
 namespace ObmeDor.UI.Models.Pipeline.Calculations
 {

@@ -1,0 +1,40 @@
+using System.Xml.Linq;
+using GarmeFen.Core.Resources;
+using ObmeDor.UI.Resources.Serialization.Upgraders.DataSourceResource.V2022P4;
+using ObmeDor.UI.Resources.Serialization.Upgraders.DataSourceResource.V2022P5;
+using Pelvazo.Serialization;
+using Xunit;
+
+namespace ObmeDor.UI.Tests
+{
+    public class DataSourceResourceUpgradeTests
+    {
+        private const string OldDataSource =
+            "{\"$type\":\"ObmeDor.SerializationModel.SDataSource, ObmeDor.SerializationModel\",\"PackageId\":\"PACKAGE\"}";
+
+        private static JsonObject Upgrade(string packageId)
+        {
+            var resource = new XElement("Resource", new XElement("JsonString", OldDataSource.Replace("PACKAGE", packageId)));
+            IJObjectUpgrader[] upgraders = { new FromV2022P3DataSourceRetryDefaultsUpgrader(), new FromV2022P4AdjustMinimumDataSourceRetryUpgrader() };
+            foreach (var upgrader in upgraders)
+            {
+                new JObjectUpgraderAdapter(upgrader).Upgrade(resource, null, null);
+            }
+
+            return new JsonObjectSerializer().Deserialize(resource.Element("JsonString").Value);
+        }
+
+        [Fact]
+        public void An_old_data_source_gets_the_retry_settings_of_its_package()
+        {
+            var xero = Upgrade("Pelvazo.DataSource.Xero");
+            Assert.Equal(true, xero.ValueAs<bool>("PipelineRetriesEnabled"));
+            Assert.Equal(5, xero.ValueAs<int>("MinutesBetweenRetries"));
+            Assert.Equal(2, xero.ValueAs<int>("NumberOfRetries"));
+
+            var sql = Upgrade("Pelvazo.DataSource.MsSqlServer");
+            Assert.Equal(false, sql.ValueAs<bool>("PipelineRetriesEnabled"));
+            Assert.Equal(2, sql.ValueAs<int>("NumberOfRetries"));
+        }
+    }
+}
