@@ -67,7 +67,7 @@ namespace ObmeDor.UI.Controllers
         /// </summary>
         public async Task<JsonNetResult<IEnumerable<DataSourceSummaryViewModel>>> DataSources(CancellationToken cancellationToken)
         {
-            Modeller.UI.Resources.IModelResource modelResource = _modelResourceProvider.FindModelResource();
+            ObmeDor.UI.Resources.IModelResource modelResource = _modelResourceProvider.FindModelResource();
             IEnumerable<DataSourceSummaryViewModel> dataSources = await DataSourceSummaries(modelResource, cancellationToken);
 
             // Null when the model has no primary data source; the ordering below then treats every

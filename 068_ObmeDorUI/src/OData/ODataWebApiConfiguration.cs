@@ -67,7 +67,7 @@ namespace ObmeDor.UI.OData
                     builder.AddService<MappedEdmModel>(ServiceLifetime.Scoped, sp =>
                     {
                         var accessor = sp.GetRequiredService<ODataRequestMessageAccessor>();
-                        var publishedModel = (Modeller.UI.Resources.PublishedModelResource)accessor.Request.Properties["ODataPublishedModel"];
+                        var publishedModel = (ObmeDor.UI.Resources.PublishedModelResource)accessor.Request.Properties["ODataPublishedModel"];
                         // If there is no OWIN context or no authenticated principal, the request
                         // gets an empty model rather than an error, so no entity sets are exposed.
                         return accessor.Request.GetOwinContext().Maybe()

@@ -435,7 +435,7 @@ public class ModelResource : ModellerResource<IModelState>, IModelResource, IMod
 	/// Gets the current name of the model server, or an unknown name if the model server could not be found.
 	/// </summary>
 	[XmlIgnore]
-	public LocalizableString CurrentModelServerName => ModelServerResourceReference?.Name ?? new LocalizableString( Modeller.UI.Localization.ModellerText.Unknown );
+	public LocalizableString CurrentModelServerName => ModelServerResourceReference?.Name ?? new LocalizableString( ObmeDor.UI.Localization.ModellerText.Unknown );
 
 	/// <summary>
 	/// Gets or sets the underlying ResourceReference for the ModelServer.

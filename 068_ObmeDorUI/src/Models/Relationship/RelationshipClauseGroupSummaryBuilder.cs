@@ -75,7 +75,7 @@ namespace ObmeDor.UI.Models.Relationship
         private static string GetOperatorString(IRelationshipClauseState clause)
         {
             var opString = clause.Operator.GetLocalized();
-            return clause.Not ? Modeller.UI.Localization.PipelineText.Relationships_Not + " " + opString : opString;
+            return clause.Not ? ObmeDor.UI.Localization.PipelineText.Relationships_Not + " " + opString : opString;
         }
     }
 }

@@ -41,23 +41,23 @@ namespace ObmeDor.UI.Models.Step.SummaryBuilders
 
         private static IEnumerable<ISummaryNode> Build(SqlExpressionCalculationSettings columnSettings)
         {
-            yield return new PropertyNode(Modeller.UI.Client.PipelineResource.Calculations.EditCalculationText.CalculationType, new[] { new ValueNode(CalculationType.SqlExpression.GetLocalized()) });
+            yield return new PropertyNode(ObmeDor.UI.Client.PipelineResource.Calculations.EditCalculationText.CalculationType, new[] { new ValueNode(CalculationType.SqlExpression.GetLocalized()) });
 
             IEnumerable<string> inputs = GetDependencyNamesFormatted(columnSettings.Dependencies);
 
             // Dependencies fill the expression's {n} placeholders by position, so the list order
             // has to match the indexes. Too few dependencies throws FormatException.
-            yield return new IndentedNode(new[] { new PropertyNode(Modeller.UI.Localization.ColumnText.Tab_Calculation, new[] { new StringNode(string.Format(columnSettings.Expression, inputs.ToArray())) }) });
+            yield return new IndentedNode(new[] { new PropertyNode(ObmeDor.UI.Localization.ColumnText.Tab_Calculation, new[] { new StringNode(string.Format(columnSettings.Expression, inputs.ToArray())) }) });
         }
 
         private static IEnumerable<ISummaryNode> Build(TimeZoneConversionSettings columnSettings)
         {
-            yield return new PropertyNode(Modeller.UI.Client.PipelineResource.Calculations.EditCalculationText.CalculationType, new[] { new ValueNode(CalculationType.TimeZoneConversion.GetLocalized()) });
+            yield return new PropertyNode(ObmeDor.UI.Client.PipelineResource.Calculations.EditCalculationText.CalculationType, new[] { new ValueNode(CalculationType.TimeZoneConversion.GetLocalized()) });
 
             yield return new IndentedNode(new ISummaryNode[] { 
-                new PropertyNode(Modeller.UI.Client.PipelineResource.Calculations.TimeZoneConversionCalculationText.InputColumn, new[] { new StringNode(columnSettings.InputColumn?.Name ?? string.Empty) }), 
-                new PropertyNode(Modeller.UI.Client.PipelineResource.Calculations.TimeZoneConversionCalculationText.SourceTimeZone, new[] { GetSourceTimeZone(columnSettings) }), 
-                new PropertyNode(Modeller.UI.Client.PipelineResource.Calculations.TimeZoneConversionCalculationText.TargetTimeZone, new[] { GetTargetTimeZone(columnSettings) }) 
+                new PropertyNode(ObmeDor.UI.Client.PipelineResource.Calculations.TimeZoneConversionCalculationText.InputColumn, new[] { new StringNode(columnSettings.InputColumn?.Name ?? string.Empty) }), 
+                new PropertyNode(ObmeDor.UI.Client.PipelineResource.Calculations.TimeZoneConversionCalculationText.SourceTimeZone, new[] { GetSourceTimeZone(columnSettings) }), 
+                new PropertyNode(ObmeDor.UI.Client.PipelineResource.Calculations.TimeZoneConversionCalculationText.TargetTimeZone, new[] { GetTargetTimeZone(columnSettings) }) 
             });
         }
 
@@ -66,7 +66,7 @@ namespace ObmeDor.UI.Models.Step.SummaryBuilders
             CalculationTemplateMetadataModel? metadata = _calculationTemplates.GetMetadata(columnSettings.TemplateId);
 
             // An unknown template id still yields a calculation type entry, labelled "Unknown".
-            yield return new PropertyNode(Modeller.UI.Client.PipelineResource.Calculations.EditCalculationText.CalculationType, new[] { new ValueNode(metadata.Safe(m => _templateTextProvider.Get(m.NameLabelKey)) ?? "Unknown") });
+            yield return new PropertyNode(ObmeDor.UI.Client.PipelineResource.Calculations.EditCalculationText.CalculationType, new[] { new ValueNode(metadata.Safe(m => _templateTextProvider.Get(m.NameLabelKey)) ?? "Unknown") });
 
             // Without metadata the settings cannot be labelled or matched, so only the type line
             // is produced.
