@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Microsoft.AnalysisServices.AdomdClient;
+using Pelvazo.Query.UI.DimensionTree;
 
 namespace Pelvazo.CubeModel
 {
@@ -18,16 +19,6 @@ namespace Pelvazo.CubeModel
         string Name { get;}
         string Caption { get; }
         CubeType Type { get; }
-    }
-    /// <summary>
-    /// None is the zero value, so a default DisplayFolderType reads as None.
-    /// </summary>
-    public enum DisplayFolderType
-    {
-        None = 0,
-        Measures = 1,
-        Hierarchies = 2,
-        SetsAndCalculatedMeasures = 3
     }
     public interface IPelvazoDisplayFolder
     {

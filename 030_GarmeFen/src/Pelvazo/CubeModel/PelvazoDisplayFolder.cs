@@ -2,6 +2,7 @@ namespace Pelvazo.CubeModel {
     using System;
     using System.Linq;
     using Pelvazo.Query.CubeModel;
+    using Pelvazo.Query.UI.DimensionTree;
     using Pelvazo.Text;
 
     /// <summary>
