@@ -52,6 +52,8 @@ cp -r "$PORTAL_BIN/." "$SITE/bin/"
 for out in "$ROOT"/[0-9][0-9][0-9]_*/bin/"$CONFIGURATION"/net48; do
     cp -rn "$out/." "$SITE/bin/"
 done
+# Mono has no System.DirectoryServices.AccountManagement (the parts compile against the framework's): its stand-in.
+cp "$ROOT/stubs/System.DirectoryServices.AccountManagement/bin/$CONFIGURATION/net48/System.DirectoryServices.AccountManagement.dll" "$SITE/bin/"
 echo "$(ls "$SITE/bin"/*.dll | wc -l) assemblies in $SITE/bin"
 fi
 [ "$SERVE" = 1 ] || exit 0

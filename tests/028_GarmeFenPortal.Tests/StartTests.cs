@@ -30,8 +30,7 @@ namespace GarmeFen.Portal.Tests
 {
     public class StartTests
     {
-        [Fact]
-        public void ContainerFromThePortalsAssembliesResolvesAController()
+        private static Pelvazo.DependencyInjection.IContainer PortalContainer()
         {
             // As PortalContainerBuilderFactory builds it: the bin assemblies marked PublishedByPelvazo.
             var assemblies = new SanitizingPelvazoAssemblyProvider(new AttributeFilteredAssemblyProvider(
@@ -43,11 +42,26 @@ namespace GarmeFen.Portal.Tests
             builder.DefaultRegistrations(assemblies);
             builder.RegisterMaybe();
             builder.RegisterModule<LoggingModule>();
+            return builder.Build();
+        }
 
-            var controller = builder.Build().Resolve<ProductInfoController>();
+        [Fact]
+        public void ContainerFromThePortalsAssembliesResolvesAController()
+        {
+            var controller = PortalContainer().Resolve<ProductInfoController>();
 
             var content = (ContentResult)controller.ProductInfo();
             Assert.Contains("<ProductInfo><Name>" + ProductInformation.Current.ProductName + "</Name>", content.Content);
+        }
+
+        [Fact]
+        public void PrincipalHelperFindsNoDomain()
+        {
+            // GarmeFen.Core's directory code uses System.DirectoryServices.AccountManagement, which Mono lacks: the
+            // stand-in laid out in bin is a machine on no domain.
+            var helper = PortalContainer().Resolve<IPrincipalHelper>();
+            Assert.False(helper.IsOnDomain());
+            Assert.Null(helper.FindByIdentity(helper.GetContext(System.DirectoryServices.AccountManagement.ContextType.Machine, Environment.MachineName), "anna"));
         }
 
         [Fact]
