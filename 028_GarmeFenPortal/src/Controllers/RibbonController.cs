@@ -16,9 +16,9 @@ namespace GarmeFen.Portal.Controllers
     /// </summary>
     public class RibbonController : Controller
     {
-        readonly PageKey pageKey;
+        readonly Pelvazo.Web.Core.PageKey pageKey;
 
-        public RibbonController(PageKey pageKey)
+        public RibbonController(Pelvazo.Web.Core.PageKey pageKey)
         {
             this.pageKey = pageKey;
         }

@@ -34,6 +34,8 @@ namespace GarmeFen.Portal.Controls
             _control = control;
         }
 
+        protected override string ClientOwnerId => _control?.ClientID;
+
         // Nothing is handled until a control is bound for this request.
         public bool HandlesPostbackAction(Type type)
         {

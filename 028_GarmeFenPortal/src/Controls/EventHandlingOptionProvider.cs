@@ -1,15 +1,9 @@
-using GarmeFen.Portal.Controls.Dto;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls;
-using GarmeFen.Portal.ExceptionHandling;
-using GarmeFen.Portal.Models.Options;
-using GarmeFen.Portal.Models.Options.Callbacks;
 using GarmeFen.Resources;
 using Pelvazo.Reflection;
 using Pelvazo.Security;
 using Pelvazo.UI.OptionItems;
 using Pelvazo.Web.Core;
-using Pelvazo.Web.Controls;
-using Pelvazo.Web.Ioc;
 using Newtonsoft.Json;
 using Serilog;
 using System;
@@ -20,7 +14,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
-using Pelvazo.Pooling.LifetimeProviders;
 
 namespace GarmeFen.Portal.Controls
 {

@@ -15,7 +15,7 @@ public static class OptionItemHelper
 		foreach (var item in items) {
 			// Only default-size items longer than eleven characters that contain a space are
 			// wrapped.
-			if (item.Size == PelvazoOptionItemSize.Default && item.Text.IsNotEmpty()
+			if (item.Size == default(OptionItemSize) && item.Text.IsNotEmpty()
 			                                           && item.Text.Length > 11 && item.Text.Contains(' ')) {
 				item.Text = Wrap(item.Text);
 			}

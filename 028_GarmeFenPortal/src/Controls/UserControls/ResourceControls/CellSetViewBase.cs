@@ -358,11 +358,6 @@ public partial class CellSetView<T>
     readonly List<string> _initialVisiblePlaceholders = new List<string>();
 }
 
-public class DebugMdxException : Exception
-{
-    public DebugMdxException(string mdx) : base(mdx) { }
-}
-
 public partial class CellSetView<T>
 {
     /// <summary>
