@@ -3,17 +3,12 @@ using Microsoft.Owin;
 using Microsoft.Owin.Security;
 using System.Web;
 using System.Web.Routing;
-using Pelvazo.AspNet;
-using Pelvazo.AspNet.Security;
-using Pelvazo.Authentication;
 using GarmeFen.Core.Security;
-using GarmeFen.Portal.Authentication;
 using GarmeFen.Portal.Helpers.Branding;
 using GarmeFen.Portal.Helpers.Compatibility;
 using Pelvazo.DependencyInjection;
 using Pelvazo.Text;
 using Pelvazo.Web.Core;
-using Pelvazo.Web.Core.Security;
 
 namespace GarmeFen.Portal.Modules
 {
