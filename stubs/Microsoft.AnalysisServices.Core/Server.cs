@@ -22,6 +22,10 @@ namespace Microsoft.AnalysisServices.Core
         public string SupportedCompatibilityLevels { get; set; } = string.Empty;
         public int DefaultCompatibilityLevel { get; set; }
 
+        /// <summary>The token sent instead of a user name/password; OnAccessTokenExpired gives the next one.</summary>
+        public Microsoft.AnalysisServices.AccessToken AccessToken { get; set; }
+        public Func<Microsoft.AnalysisServices.AccessToken, Microsoft.AnalysisServices.AccessToken> OnAccessTokenExpired { get; set; }
+
         public void Connect(string connectionString)
         {
             Connect(connectionString, null);

@@ -9,6 +9,9 @@ namespace Pelvazo.Caching
     /// </summary>
     public interface IDecayingCache
     {
+        /// <summary>The value needs no service (ThrottledCubeUpdateTimes, CachingOnlineContentWebService, ...).</summary>
+        T GetOrAdd<T>(string key, PelvazoCacheDependency dependency, Func<T> create, Duration decayDuration);
+
         T GetOrAdd<TService, T>(string key, PelvazoCacheDependency dependency, Func<TService, T> create, Duration decayDuration);
 
         T GetOrAdd<TService, T>(string key, PelvazoCacheDependency dependency, Func<TService, T> create, Func<TService, T> createInitialValue, Duration decayDuration);

@@ -6,6 +6,9 @@ namespace Pelvazo.Caching
 {
     public class NullDecayingCache : IDecayingCache
     {
+        /// <summary>Holds nothing: the value is made on every call.</summary>
+        public T GetOrAdd<T>(string key, PelvazoCacheDependency dependency, Func<T> create, Duration decayDuration) { return create(); }
+
         public T GetOrAdd<TService, T>(string key, PelvazoCacheDependency dependency, Func<TService, T> create, Duration decayDuration) { return default; }
 
         public T GetOrAdd<TService, T>(string key, PelvazoCacheDependency dependency, Func<TService, T> create,

@@ -3,6 +3,7 @@ using Microsoft.AnalysisServices.AdomdClient;
 using Microsoft.AnalysisServices.Core;
 using GarmeFen.Core.OAuthTokens;
 using GarmeFen.Core.Resources.DataSources;
+using AccessToken = Microsoft.AnalysisServices.AdomdClient.AccessToken;
 
 namespace GarmeFen.Resources.DataSources;
 

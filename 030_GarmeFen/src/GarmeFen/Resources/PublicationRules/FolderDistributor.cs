@@ -1,4 +1,5 @@
 #nullable enable
+using System.Collections.Generic;
 using Autofac.AttributeExtensions;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.Blobs;
@@ -16,6 +17,15 @@ namespace GarmeFen.Resources.PublicationRules
         public FolderDistributor(IResourceRepository resourceRepository)
         {
             this.resourceRepository = resourceRepository;
+        }
+
+        /// <summary>
+        /// Creates each published file in the repository, under the folder its Parent names.
+        /// </summary>
+        public void Distribute(IEnumerable<Blob> resources)
+        {
+            foreach (var resource in resources)
+                resourceRepository.Create(resource);
         }
     }
 }
