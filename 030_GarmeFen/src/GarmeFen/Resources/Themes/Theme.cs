@@ -64,7 +64,7 @@ namespace GarmeFen.Resources.Themes
 		/// The hash joins each key with its value in dictionary order, so equal contents added in a
 		/// different order can produce a different hash.
 		/// </summary>
-		public string Hash() => _components.Select((key, value) => key + value).Join(string.Empty);
+		public string Hash() => _components.Select(component => component.Key + component.Value).Join(string.Empty);
 
 		public bool ContainsComponent(Enum key) => _components.ContainsKey(ThemeComponents.Helper.EnumKeyToStringKey(key));
 

@@ -4,6 +4,7 @@ using System.Linq;
 
 using Serilog;
 using Pelvazo.Attributes;
+using Pelvazo.Collections;
 using Pelvazo.Reflection;
 using GarmeFen.Core;
 using GarmeFen.Core.Persistence.SearchFilters;
