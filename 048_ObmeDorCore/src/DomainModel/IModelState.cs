@@ -5,7 +5,6 @@ using GarmeFen.Core.Localization;
 using GarmeFen.Core.Resources.DataSources;
 using ObmeDor.Core.DomainModel.Parameters;
 using ObmeDor.Core.DomainModel.Pipelines;
-using ObmeDor.Core.DomainModel.Pipelines.Transforms.Sync;
 using ObmeDor.Core.DomainModel.Processing;
 using ObmeDor.Core.DomainModel.Processing.Scripts;
 using ObmeDor.Core.Jobs;

@@ -3,6 +3,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Serilog;
 using GarmeFen.Core.Licensing;
+using IAllModelsLimitInfoManager = ObmeDor.Core.Warehouse.IWarehouseStorageLimitEnforcer;
 using Pelvazo.Collections;
 using ObmeDor.Core.DataSources;
 using ObmeDor.Core.DomainModel.Processing;
