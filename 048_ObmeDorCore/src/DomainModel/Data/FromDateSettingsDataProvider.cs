@@ -1,4 +1,4 @@
-using ObmeDor.Core.Data.Extraction.Filter.ExtractionDataTable.Transforms;
+using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 using ObmeDor.Core.DomainModel.Pipelines.Steps;
 using ObmeDor.Core.Relational.Data;
