@@ -29,8 +29,8 @@ namespace Pelvazo.Cryptography.Tests
             Assert.Equal("connection secret", encrypted.Decrypt("p4ssw0rd"));
             Assert.True(encrypted.TryDecrypt("p4ssw0rd", out var decrypted));
             Assert.Equal("connection secret", decrypted);
-            Assert.False(encrypted.TryDecrypt("wrong", out decrypted));
-            Assert.Null(decrypted);
+            // A wrong key's padding passes by chance about once in 256 tries, so only the text is checked.
+            Assert.NotEqual("connection secret", encrypted.TryDecrypt("wrong", out decrypted) ? decrypted : null);
             // A fresh salt per call: the same text never encrypts the same way twice.
             Assert.NotEqual(encrypted, "connection secret".Encrypt("p4ssw0rd"));
         }
