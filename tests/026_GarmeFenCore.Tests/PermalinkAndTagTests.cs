@@ -13,20 +13,10 @@ namespace GarmeFen.Core.Tests
 {
     public class PermalinkAndTagTests
     {
-        private class MemoryStore : IPermalinkStore
-        {
-            public readonly Dictionary<string, PermalinkRecord> Links = new();
-            public PermalinkRecord Get(string linkId) => Links.TryGetValue(linkId, out var l) ? l : null;
-            public void Set(PermalinkRecord link) => Links[link.LinkId] = link;
-            public void Remove(string linkId) => Links.Remove(linkId);
-            public IReadOnlyCollection<PermalinkRecord> LinksForResource(Guid resourceId) => Links.Values.Where(l => l.ResourceId == resourceId).ToList();
-            public void RemoveLinksForResource(Guid resourceId) { }
-        }
-
         [Fact]
         public void A_permalink_is_kept_with_its_slug_and_creator_and_changed_through_the_repository()
         {
-            var store = new MemoryStore();
+            var store = new MemoryPermalinkStore();
             var repository = new PermalinksRepository(store);
             var resource = new ResourceProperties { Id = Guid.NewGuid(), Name = new LocalizableString("Sales & Margin 2024") };
             var user = new User("Ann", "Ann", @"CORP\ann", "ann");

@@ -11,21 +11,11 @@ namespace GarmeFen.Core.Tests
 {
     public class PermalinkAuthenticationTests
     {
-        private class MemoryStore : IPermalinkStore
-        {
-            public readonly Dictionary<string, PermalinkRecord> Links = new();
-            public PermalinkRecord Get(string linkId) => Links.TryGetValue(linkId, out var l) ? l : null;
-            public void Set(PermalinkRecord link) => Links[link.LinkId] = link;
-            public void Remove(string linkId) => Links.Remove(linkId);
-            public IReadOnlyCollection<PermalinkRecord> LinksForResource(Guid resourceId) => Links.Values.Where(l => l.ResourceId == resourceId).ToList();
-            public void RemoveLinksForResource(Guid resourceId) { }
-        }
-
         [Fact]
         public void A_known_link_signs_in_as_a_permalink_user_of_its_resource_and_other_identities_get_none()
         {
             var resourceId = Guid.NewGuid();
-            var store = new MemoryStore();
+            var store = new MemoryPermalinkStore();
             store.Set(new PermalinkRecord { LinkId = "abcd2345", Slug = "sales", ResourceId = resourceId });
             var authentication = new PermalinkAuthentication(new PermalinksRepository(store));
 
