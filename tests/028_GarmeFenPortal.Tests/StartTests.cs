@@ -30,12 +30,14 @@ namespace GarmeFen.Portal.Tests
 {
     public class StartTests
     {
+        // As PortalContainerBuilderFactory builds it: the bin assemblies marked PublishedByPelvazo.
+        private static IPelvazoAssemblyProvider PortalAssemblies() => new SanitizingPelvazoAssemblyProvider(new AttributeFilteredAssemblyProvider(
+            new DirectoryAssemblyProvider(AppDomain.CurrentDomain.BaseDirectory),
+            new[] { typeof(Pelvazo.Attributes.PublishedByPelvazoAttribute), typeof(GalveDor.Core.PublishedByPelvazoAttribute) }));
+
         private static Pelvazo.DependencyInjection.IContainer PortalContainer()
         {
-            // As PortalContainerBuilderFactory builds it: the bin assemblies marked PublishedByPelvazo.
-            var assemblies = new SanitizingPelvazoAssemblyProvider(new AttributeFilteredAssemblyProvider(
-                new DirectoryAssemblyProvider(AppDomain.CurrentDomain.BaseDirectory),
-                new[] { typeof(Pelvazo.Attributes.PublishedByPelvazoAttribute), typeof(GalveDor.Core.PublishedByPelvazoAttribute) }));
+            var assemblies = PortalAssemblies();
             var builder = new AutofacContainerBuilder();
             builder.RegisterInstance(assemblies).As<IPelvazoAssemblyProvider>();
             builder.RegisterAttributedClasses(assemblies.Assemblies.ToArray());
@@ -52,6 +54,15 @@ namespace GarmeFen.Portal.Tests
 
             var content = (ContentResult)controller.ProductInfo();
             Assert.Contains("<ProductInfo><Name>" + ProductInformation.Current.ProductName + "</Name>", content.Content);
+        }
+
+        [Fact]
+        public void PortalsServicesRegisterAfterItsControllersWereScanned()
+        {
+            // The controller scan loads every type of the portal; under Mono, whose System.Web has no HtmlIframe, that
+            // failed WebpageView's load, the portal's assembly then no longer listed its types and the container left it out.
+            Assert.NotEmpty(new ControllerDescriptorProvider(PortalAssemblies()).ControllerDescriptors);
+            Assert.IsType<ControllerDescriptorProvider>(PortalContainer().Resolve<Pelvazo.Web.Core.Api.IControllerDescriptorProvider>());
         }
 
         [Fact]

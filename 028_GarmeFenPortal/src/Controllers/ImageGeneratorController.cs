@@ -19,6 +19,7 @@ using Pelvazo.Text;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Controllers;
 using Pelvazo.Web.Core.Routing;
+using UrlParameter = Pelvazo.Web.Core.UrlParameter;
 
 namespace GarmeFen.Portal.Controllers
 {
@@ -155,7 +156,7 @@ namespace GarmeFen.Portal.Controllers
             var assembly = resourceName.GetAssemblyForResource();
             if (assembly == null) return null;
 
-            return EmbeddedImageRenderer.Current.Render(new Web.Core.StyleSheets.EmbeddedImage(assembly, resourceName), args);
+            return EmbeddedImageRenderer.Current.Render(new Pelvazo.Web.Core.StyleSheets.EmbeddedImage(assembly, resourceName), args);
         }
     }
 

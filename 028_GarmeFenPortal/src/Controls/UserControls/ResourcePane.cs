@@ -10,7 +10,6 @@ using Pelvazo.Helpers;
 using Pelvazo.Olap;
 using Pelvazo.Olap.Amo;
 using GarmeFen.Core.Security;
-using GarmeFen.Modules;
 using GarmeFen.Portal.Modules;
 using Pelvazo.Query;
 using Pelvazo.Query.Connections;

@@ -12,6 +12,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Webpages
 
 		protected global::System.Web.UI.HtmlControls.HtmlGenericControl divViewControls;
 
-		protected global::System.Web.UI.HtmlControls.HtmlIframe UrlContent;
+		// The iframe's common base: .NET's parser makes it an HtmlIframe, which Mono's System.Web lacks (an HtmlGenericControl there).
+		protected global::System.Web.UI.HtmlControls.HtmlContainerControl UrlContent;
 	}
 }

@@ -1,8 +1,7 @@
 using GarmeFen.Core;
 using GarmeFen.Core.Resources;
-using Pelvazo.Web.Core.Resources;
 
-namespace GarmeFen.Portal.ViewStates
+namespace Pelvazo.Web.Core.Resources
 {
     /// <summary>
     /// The view state of one open resource of type T: the resource being viewed, the key the state

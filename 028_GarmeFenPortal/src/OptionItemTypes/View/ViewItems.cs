@@ -1,0 +1,11 @@
+namespace GarmeFen.Portal.OptionItemTypes.View;
+
+// Marker names of the View tab's items read as OptionItemTypes.View.X; ViewOptions.cs holds the others.
+
+internal class FreezePanes;
+
+internal class PageRows;
+
+internal class XAxisOnly;
+
+internal class YAxisOnly;
