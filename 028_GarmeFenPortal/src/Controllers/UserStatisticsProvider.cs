@@ -1,7 +1,6 @@
 using System.Linq;
 using GarmeFen.Licensing.AccessPointProvider;
 using GarmeFen.Licensing.LicenseProvider;
-using GarmeFen.Portal.Core;
 
 namespace GarmeFen.Portal.Controllers;
 

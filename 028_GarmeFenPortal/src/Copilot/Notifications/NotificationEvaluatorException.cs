@@ -1,5 +1,4 @@
 using Pelvazo.Exceptions;
-using GarmeFen.DataObjects;
 
 namespace GarmeFen.Portal.Copilot.Notifications
 {

@@ -1,7 +1,4 @@
 using System.Collections.Generic;
-using GarmeFen.PresentationServices;
-using GarmeFen.Utilities;
-using Pelvazo.Utilities.Html;
 
 namespace GarmeFen.Portal.Pages.Printing
 {
