@@ -13,6 +13,7 @@ using Pelvazo.Query;
 using Pelvazo.UI.OptionItems;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.StyleSheets;
+using IStyleSheet = Pelvazo.Web.Core.StyleSheets.IStyleSheet;
 
 namespace GarmeFen.Portal.Controls
 {

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Web.UI;
 using GarmeFen.Portal.OptionItemTypes.Tabs;
 using Pelvazo.Web.Core.StyleSheets;
+using IStyleSheet = Pelvazo.Web.Core.StyleSheets.IStyleSheet;
 
 namespace GarmeFen.Portal.Controls
 {

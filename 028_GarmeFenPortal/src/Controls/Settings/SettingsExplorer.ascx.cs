@@ -9,6 +9,7 @@ using GarmeFen.Portal.Controls.UserControls;
 using GarmeFen.Portal.Controls.UserControls.ModalPopups;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.StyleSheets;
+using IStyleSheet = Pelvazo.Web.Core.StyleSheets.IStyleSheet;
 using Pelvazo.Text;
 using Pelvazo.Web.Core.Settings;
 
