@@ -25,33 +25,33 @@ namespace GarmeFen.Portal.Controllers
 	{
 		private readonly BrandingSettingsViewState _viewState;
 		private readonly IThemingCache _themingCache;
-		private readonly BI.Core.Security.ISecurityService _securityService;
+		private readonly GarmeFen.Core.Security.ISecurityService _securityService;
 		private readonly IBrandingResourceRepository _brandingResourceRepository;
 		private readonly IImageValidator _imageValidator;
 		private readonly DefaultBranding _defaultBranding;
 		private readonly IDownloadNotifier _downloadNotifier;
 		private readonly BrandingParameters _systemBranding;
 		private readonly ISystemSettingsStore _systemSettingsStore;
-		private readonly BI.Core.Security.IOrganization _organization;
-		private readonly BI.Core.Security.IUserProvider _user;
-		private readonly BI.Core.Resources.Blobs.IBlobFactory _blobFactory;
-		private readonly BI.Licensing.ILicensedFeaturesProvider _licensedFeaturesProvider;
+		private readonly GarmeFen.Core.Security.IOrganization _organization;
+		private readonly GarmeFen.Core.Security.IUserProvider _user;
+		private readonly GarmeFen.Core.Resources.Blobs.IBlobFactory _blobFactory;
+		private readonly GarmeFen.Licensing.ILicensedFeaturesProvider _licensedFeaturesProvider;
 
 
 		public BrandingSettingsController(
 			BrandingSettingsViewState viewState,
 			IThemingCache themingCache,
-			BI.Core.Security.ISecurityService securityService,
+			GarmeFen.Core.Security.ISecurityService securityService,
 			IBrandingResourceRepository brandingResourceRepository,
 			IImageValidator imageValidator,
 			DefaultBranding defaultBranding,
 			IDownloadNotifier downloadNotifier,
 			BrandingParameters systemBranding,
 			ISystemSettingsStore systemSettingsStore,
-			BI.Core.Security.IOrganization organization,
-			BI.Core.Security.IUserProvider user,
-			BI.Core.Resources.Blobs.IBlobFactory blobFactory,
-			BI.Licensing.ILicensedFeaturesProvider licensedFeaturesProvider)
+			GarmeFen.Core.Security.IOrganization organization,
+			GarmeFen.Core.Security.IUserProvider user,
+			GarmeFen.Core.Resources.Blobs.IBlobFactory blobFactory,
+			GarmeFen.Licensing.ILicensedFeaturesProvider licensedFeaturesProvider)
 		{
 			_viewState = viewState;
 			_themingCache = themingCache;

@@ -165,7 +165,7 @@ namespace GarmeFen.Portal.Controllers
         /// With a null theme, Maybe yields an empty array and the manager is created from the
         /// organization alone.
         /// </summary>
-        private byte[] GetThemeStyle(BI.Core.ITheme? theme)
+        private byte[] GetThemeStyle(GarmeFen.Core.ITheme? theme)
         {
             byte[]? data = null;
             var themeManager = this.themeManagerFactory.Create(

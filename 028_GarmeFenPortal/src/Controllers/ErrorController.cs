@@ -129,7 +129,7 @@ namespace GarmeFen.Portal.Controllers
             }
             else if (message.Contains("token", StringComparison.InvariantCultureIgnoreCase))
             {
-                exception = new BI.Core.TokenExpiredException();
+                exception = new GarmeFen.Core.TokenExpiredException();
             }
             else if (message.Contains("diagnostic", StringComparison.InvariantCultureIgnoreCase))
             {

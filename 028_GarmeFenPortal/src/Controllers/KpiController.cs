@@ -14,13 +14,13 @@ namespace GarmeFen.Portal.Controllers
         private readonly IKpiViewModelBuilder _viewModelBuilder;
         private readonly IKpiImageRenderer _imageRenderer;
         private readonly IKpiLegendRenderer _legendRenderer;
-        private readonly ResourceViewState<BI.Resources.Kpis.Kpi> _viewState;
+        private readonly ResourceViewState<GarmeFen.Resources.Kpis.Kpi> _viewState;
         private readonly IQueryStringFilterer _queryStringFilterer;
 
         public KpiController(IKpiViewModelBuilder viewModelBuilder,
                              IKpiImageRenderer imageRenderer,
                              IKpiLegendRenderer legendRenderer,
-                             ResourceViewState<BI.Resources.Kpis.Kpi> viewState,
+                             ResourceViewState<GarmeFen.Resources.Kpis.Kpi> viewState,
                              IQueryStringFilterer queryStringFilterer)
         {
             _viewModelBuilder = viewModelBuilder;

@@ -129,7 +129,7 @@ namespace GarmeFen.Portal.Controllers
             );
         }
 
-        Web.Core.Models.Summaries.IResourceSummaryReference CreateResourceSetFromFile(IFile file)
+        Pelvazo.Web.Core.Models.Summaries.IResourceSummaryReference CreateResourceSetFromFile(IFile file)
         {
             var set = disconnectedResourceSetFactory.Create(file.Data);
             // Re-parents every supporting resource to the package's supporting folder, so the

@@ -10,9 +10,9 @@ namespace GarmeFen.Portal.Copilot
     using Core.Copilot;
     using Core.Resources.DataSources;
 
-    using Web.Core.Copilot;
+    using Pelvazo.Web.Core.Copilot;
     using Autofac.AttributeExtensions;
-    using BI.Core.Security;
+    using GarmeFen.Core.Security;
     using Microsoft.Extensions.AI;
     using Olap;
     using Olap.Adomd;

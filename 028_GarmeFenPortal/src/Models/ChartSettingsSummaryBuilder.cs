@@ -14,6 +14,7 @@ using PelvazoChartText = GarmeFen.Portal.Controls.UserControls.UserControlText;
 using CellSetResource = GarmeFen.Resources.CellSets.CellSetResource;
 using IPelvazoTuple = Pelvazo.Query.CubeModel.IPelvazoTuple;
 using IPelvazoMember = Pelvazo.Query.CubeModel.IPelvazoMember;
+using Web = Pelvazo.Web;
 
 namespace GarmeFen.Portal.Models;
 

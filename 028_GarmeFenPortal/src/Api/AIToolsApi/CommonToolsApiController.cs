@@ -59,7 +59,7 @@ namespace GarmeFen.Portal.Api.AIToolsApi {
 			// An unknown tool, or one not offered for this user and context, becomes a 404 before
 			// the body is read.
 			var tool = tools.GetAIFunction(toolName, ApiRequestContext);
-			if (tool == null) throw new Web.Core.Api.ApiException(System.Net.HttpStatusCode.NotFound, "Tool not found.");
+			if (tool == null) throw new Pelvazo.Web.Core.Api.ApiException(System.Net.HttpStatusCode.NotFound, "Tool not found.");
 
 			try {
 				var jsonBody = await Request.Content.ReadAsStringAsync().ConfigureAwait(false);
@@ -70,18 +70,18 @@ namespace GarmeFen.Portal.Api.AIToolsApi {
 
 				var result = await tool.InvokeAsync(arguments, cancellationToken).ConfigureAwait(false);
 
-				var content = JsonSerializer.Serialize(result, BI.Core.Resources.Serialization.JsonSerializationOptions.ForCopilot);
+				var content = JsonSerializer.Serialize(result, GarmeFen.Core.Resources.Serialization.JsonSerializationOptions.ForCopilot);
 
 				return ResponseMessage(new System.Net.Http.HttpResponseMessage(System.Net.HttpStatusCode.OK) { Content = new System.Net.Http.StringContent(content, System.Text.Encoding.UTF8, "application/json") });
 			}
-			catch (BI.Core.Copilot.InvalidToolUsageException e) {
-				throw new Web.Core.Api.ApiException(System.Net.HttpStatusCode.BadRequest, e.Message);
+			catch (GarmeFen.Core.Copilot.InvalidToolUsageException e) {
+				throw new Pelvazo.Web.Core.Api.ApiException(System.Net.HttpStatusCode.BadRequest, e.Message);
 			}
 			catch (ArgumentException e) {
-				throw new Web.Core.Api.ApiException(System.Net.HttpStatusCode.BadRequest, e.Message);
+				throw new Pelvazo.Web.Core.Api.ApiException(System.Net.HttpStatusCode.BadRequest, e.Message);
 			}
 			catch (JsonException e) {
-				throw new Web.Core.Api.ApiException(System.Net.HttpStatusCode.BadRequest, e.Message);
+				throw new Pelvazo.Web.Core.Api.ApiException(System.Net.HttpStatusCode.BadRequest, e.Message);
 			}
 
 		}
@@ -90,7 +90,7 @@ namespace GarmeFen.Portal.Api.AIToolsApi {
 
 			// The JSON schema is exposed as "inputSchema"; other names follow the Copilot
 			// serializer options.
-			var jsonString = JsonSerializer.Serialize(tools.AIFunctionsForRequest(ApiRequestContext).Select(t => new { t.Name, t.Description, inputSchema = t.JsonSchema, t.ReturnJsonSchema }).ToList(), BI.Core.Resources.Serialization.JsonSerializationOptions.ForCopilot);
+			var jsonString = JsonSerializer.Serialize(tools.AIFunctionsForRequest(ApiRequestContext).Select(t => new { t.Name, t.Description, inputSchema = t.JsonSchema, t.ReturnJsonSchema }).ToList(), GarmeFen.Core.Resources.Serialization.JsonSerializationOptions.ForCopilot);
 
 			return ResponseMessage(new System.Net.Http.HttpResponseMessage(System.Net.HttpStatusCode.OK) { Content = new System.Net.Http.StringContent(jsonString, System.Text.Encoding.UTF8, "application/json") });
 
