@@ -12,7 +12,6 @@ using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.Relational;
 using ObmeDor.SqlGraph;
-using ObmeDor.SqlGraph.Descriptions;
 using Pelvazo.Utilities;
 using AttributeDisplayType = ObmeDor.Core.Analytics.AttributeDisplayType;
 

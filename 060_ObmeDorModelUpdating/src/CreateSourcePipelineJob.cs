@@ -34,7 +34,7 @@ namespace ObmeDor.ModelUpdating
             TableId = tableId;
         }
 
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.AbortJobOnNonFatalError;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
         protected override async Task PerformActionAsync(ILogger logger, CancellationToken cancellationToken)
         {
@@ -44,7 +44,7 @@ namespace ObmeDor.ModelUpdating
                 // The pipeline is added to the model before it is configured, so a failure during
                 // configuration leaves it in the model even though Pipeline stays null.
                 _model.AddPipeline(pipeline);
-                pipeline.OverrideMaterializationMode(PipelineMaterializationMode.Fixed);
+                pipeline.OverrideMaterializationMode(PipelineMaterializationMode.Table);
                 await _pipelineFactory.ConfigurePipeline(pipeline, true, true, cancellationToken).ConfigureAwait(false);
                 // Assigned only after configuration finishes, so Pipeline is non-null only on
                 // success.

@@ -49,8 +49,8 @@ namespace ObmeDor.ModelUpdating
             => _dataSourceClient.Get<TOut, TProxy>(
                 connectionInfo,
                 proxyCall,
-                cancellationToken,
-                proxyTimeout
+                proxyTimeout,
+                cancellationToken
             );
 
         public Task<TOut> Get<TOut>(
@@ -62,10 +62,10 @@ namespace ObmeDor.ModelUpdating
         )
             => _dataSourceClient.Get<TOut, TProxy>(
                 connectionInfo,
-                logger,
                 proxyCall,
-                cancellationToken,
-                proxyTimeout
+                proxyTimeout,
+                logger,
+                cancellationToken
             );
 
         /// <summary>
@@ -81,10 +81,10 @@ namespace ObmeDor.ModelUpdating
         )
             => _dataSourceClient.Get<TOut, TProxy>(
                 connectionInfo,
-                logger,
                 proxyCall,
-                cancellationToken,
-                proxyTimeout
+                proxyTimeout,
+                logger,
+                cancellationToken
             );
 
         /// <summary>
@@ -102,11 +102,11 @@ namespace ObmeDor.ModelUpdating
         )
             => _dataSourceClient.GetEnumerable<TOut, TProxy>(
                 connectionInfo,
-                logger,
                 prepare,
                 moveNextBatch,
                 finish,
-                proxyTimeout
+                proxyTimeout,
+                logger
             );
     }
 }

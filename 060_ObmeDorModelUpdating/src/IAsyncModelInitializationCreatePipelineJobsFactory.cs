@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Pelvazo.DataSource.Api.Common.Schema;
-using ObmeDor.Core.Build;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Jobs;
 using ObmeDor.Core.Exceptions;

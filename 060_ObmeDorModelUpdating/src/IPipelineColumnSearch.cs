@@ -1,5 +1,3 @@
-using ObmeDor.Core.CLR;
-using ObmeDor.Core.Datasource.Model;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Lookup;

@@ -48,7 +48,7 @@ public class ModelInitializationJob : AsyncBootstrappingJob, IModelInitializatio
 
     protected override IEnumerable<IJob> BootstrappedChildren => CreatePipelineJobs;
 
-    public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Retry;
+    public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
     /// <summary>
     /// Jobs that have not produced a pipeline are left out.

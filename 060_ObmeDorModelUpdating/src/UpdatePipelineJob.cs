@@ -22,7 +22,7 @@ public class UpdatePipelineJob : AsyncJob
 
     public IPipeline Pipeline { get; private set; }
 
-    public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Retry;
+    public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
     /// <summary>
     /// Pipeline is not passed here, because the updater was built for this pipeline.

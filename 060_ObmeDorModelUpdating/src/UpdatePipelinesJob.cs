@@ -35,5 +35,5 @@ public class UpdatePipelinesJob : AggregateJob
             }
         }
     }
-    public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Retry;
+    public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 }

@@ -172,7 +172,7 @@ namespace ObmeDor.Warehouse
         {
             // Another owner's schemas are present, so nothing is created or stamped in their
             // database.
-            if (GetWarehouseOwnershipStatus(CancellationToken.None) == WarehouseOwnershipStatus.DatabaseIsInUse)
+            if (GetWarehouseOwnershipStatus(CancellationToken.None) == WarehouseOwnershipStatus.Occupied)
             {
                 return;
             }
@@ -392,7 +392,7 @@ namespace ObmeDor.Warehouse
         {
             if (!DatabaseExists(cancellationToken))
             {
-                return WarehouseOwnershipStatus.WarehouseCanBeCreated;
+                return WarehouseOwnershipStatus.CanOwn;
             }
 
             var existingSchemas = GetSchemas(cancellationToken);
@@ -402,29 +402,29 @@ namespace ObmeDor.Warehouse
             {
                 if (UserTableExists(cancellationToken))
                 {
-                    return WarehouseOwnershipStatus.WarehouseExists;
+                    return WarehouseOwnershipStatus.HasExternalData;
                 }
 
-                return WarehouseOwnershipStatus.WarehouseCanBeCreated;
+                return WarehouseOwnershipStatus.CanOwn;
             }
 
             // Some expected schemas exist, but at least one is recorded for a different owner or
             // not recorded at all.
             if (!HasSchemaOwnership(existingSchemas, cancellationToken))
             {
-                return WarehouseOwnershipStatus.DatabaseIsInUse;
+                return WarehouseOwnershipStatus.Occupied;
             }
 
             // This owner holds every present expected schema. Creation can safely proceed or
             // repeat.
-            return WarehouseOwnershipStatus.WarehouseCanBeCreated;
+            return WarehouseOwnershipStatus.CanOwn;
         }
 
         public WarehouseStatus GetWarehouseStatus(CancellationToken cancellationToken)
         {
             if (!DatabaseExists(cancellationToken))
             {
-                return new WarehouseStatus(WarehouseOwnershipStatus.WarehouseCanBeCreated, false, null);
+                return new WarehouseStatus(WarehouseOwnershipStatus.CanOwn, false, null);
             }
 
             var existingSchemas = GetSchemas(cancellationToken);
@@ -434,7 +434,7 @@ namespace ObmeDor.Warehouse
                 // are still read, and either may be false or null.
                 if (!UserTableExists(cancellationToken))
                 {
-                    return new WarehouseStatus(WarehouseOwnershipStatus.WarehouseCanBeCreated,
+                    return new WarehouseStatus(WarehouseOwnershipStatus.CanOwn,
                         IsWarehouseInitialized(existingSchemas, cancellationToken),
                         UncheckedLoadWarehouseVersion(cancellationToken));
                 }
@@ -447,7 +447,7 @@ namespace ObmeDor.Warehouse
                 return WarehouseStatus.Occupied;
             }
 
-            return new WarehouseStatus(WarehouseOwnershipStatus.WarehouseCanBeCreated,
+            return new WarehouseStatus(WarehouseOwnershipStatus.CanOwn,
                 IsWarehouseInitialized(existingSchemas, cancellationToken),
                 UncheckedLoadWarehouseVersion(cancellationToken));
         }
@@ -1062,7 +1062,7 @@ namespace ObmeDor.Warehouse
             }
 
             CreateTable(tableName, tableSchema, logger, cancellationToken);
-            return TableCreationStatus.TableCreated;
+            return TableCreationStatus.NewlyCreated;
         }
 
         public TableCreationStatus CreateOrRecreateTable(ITableId tableName, WarehouseTableSchema tableSchema,
@@ -1075,7 +1075,7 @@ namespace ObmeDor.Warehouse
                 .Or(() =>
                 {
                     CreateTable(tableName, tableSchema, logger, cancellationToken);
-                    return TableCreationStatus.TableCreated;
+                    return TableCreationStatus.NewlyCreated;
                 });
         }
 
@@ -1120,7 +1120,7 @@ namespace ObmeDor.Warehouse
             // handle any difference.
             if (_tableSchemaComparer.AreEquivalent(existingSchema, tableSchema))
             {
-                return TableCreationStatus.NoChange;
+                return TableCreationStatus.ExistsNotDropped;
             }
 
             return TryModifyTable(tableId, tableSchema, logger, existingSchema, cancellationToken);

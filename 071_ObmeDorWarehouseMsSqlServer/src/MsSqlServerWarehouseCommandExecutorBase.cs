@@ -825,18 +825,18 @@ WHERE [DEST]." + keys.First() + @" IS NULL";
             if (columnstoreIndexChange || hasColumnAdditions || !nonDestructiveChanges)
             {
                 RecreateTable(tableId, tableSchema, logger);
-                return TableCreationStatus.RecreatedExisting;
+                return TableCreationStatus.ExistsRecreated;
             }
             try
             {
                 _warehouseTableService.AlterTable(tableId, tableSchema, existingSchema, logger, cancellationToken);
-                return TableCreationStatus.UpdatedExisting;
+                return TableCreationStatus.ExistsNotDropped;
             }
             catch (SqlException ex)
             {
                 logger.Information(ex, "Update primary key failed, recreating table");
                 RecreateTable(tableId, tableSchema, logger);
-                return TableCreationStatus.RecreatedExisting;
+                return TableCreationStatus.ExistsRecreated;
             }
         }
 

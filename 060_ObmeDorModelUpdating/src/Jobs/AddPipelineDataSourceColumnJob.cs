@@ -24,7 +24,7 @@ public class AddPipelineDataSourceColumnJob : PipelineJob, IAddPipelineDataSourc
         _pipeline = pipeline;
     }
 
-    public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Retry;
+    public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
     protected override Task PerformActionForPipeline(ILogger logger, CancellationToken cancellationToken)
     {

@@ -1,4 +1,3 @@
-using ObmeDor.Core.Relational.Keys.Improvements;
 
 namespace ObmeDor.ModelUpdating.Jobs
 {

@@ -42,6 +42,6 @@ namespace ObmeDor.ModelUpdating.Jobs
         public IEnumerable<IJobConstraint> Constraints => Array.Empty<IJobConstraint>();
 
         /// <inheritdoc/>
-        public JobErrorBehavior ParallelErrorBehavior => JobErrorBehavior.Cancel;
+        public JobErrorBehavior ParallelErrorBehavior => JobErrorBehavior.Fail;
     }
 }

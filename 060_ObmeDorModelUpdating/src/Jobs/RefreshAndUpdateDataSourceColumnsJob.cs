@@ -43,7 +43,7 @@ namespace ObmeDor.ModelUpdating.Jobs
 
 
         /// <inheritdoc/>
-        public override Core.Jobs.JobErrorBehavior ErrorBehavior => Core.Jobs.JobErrorBehavior.Cancel;
+        public override Core.Jobs.JobErrorBehavior ErrorBehavior => Core.Jobs.JobErrorBehavior.Fail;
 
         /// <inheritdoc/>
         protected override void CreateChildren(ILogger logger)

@@ -37,7 +37,7 @@ namespace ObmeDor.ModelUpdating.Jobs
         /// A failure in one pipeline stops the others, because the step-schema jobs of every group
         /// are handed to each other as constraints.
         /// </summary>
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.FailAllJobs;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
         protected override IEnumerable<IParallelJobDefinition> Children
         {

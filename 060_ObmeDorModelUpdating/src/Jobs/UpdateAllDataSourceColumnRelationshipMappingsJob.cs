@@ -43,7 +43,7 @@ namespace ObmeDor.ModelUpdating.Jobs
         }
 
         /// <inheritdoc/>
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Cancel;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
         /// <inheritdoc/>
         protected override void CreateChildren(ILogger logger)

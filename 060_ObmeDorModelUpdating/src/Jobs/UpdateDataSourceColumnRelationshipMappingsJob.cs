@@ -37,7 +37,7 @@ namespace ObmeDor.ModelUpdating.Jobs
         }
 
         /// <inheritdoc/>
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Cancel;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
         /// <inheritdoc/>
         protected override Task PerformActionForPipeline(ILogger logger, CancellationToken cancellationToken)

@@ -26,7 +26,7 @@ namespace ObmeDor.ModelUpdating.Jobs
         /// <summary>
         /// A failure here fails all jobs, matching the aggregate job.
         /// </summary>
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.FailAllJobs;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
         /// <summary>
         /// Runs synchronously and returns an already completed task.
