@@ -7,7 +7,6 @@ using ObmeDor.Core.DomainModel.Pipelines.Filter;
 using ObmeDor.Core.DomainModel.Pipelines.Steps;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Classification;
-using ObmeDor.Core.SystemProfile;
 using ObmeDor.Serialization.Converters.Core;
 using ObmeDor.SerializationModel;
 using ObmeDor.SqlGraph;

@@ -1,6 +1,5 @@
 using Autofac.AttributeExtensions;
 using System.Linq;
-using GarmeFen.CalculationGraph.Metadata;
 using GarmeFen.Core.Localization;
 using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel.Pipelines;

@@ -1,6 +1,5 @@
 using Autofac.AttributeExtensions;
 using ObmeDor.Core.DomainModel.Pipelines;
-using ObmeDor.Core.DomainModel.Pipelines.Milestones;
 using ObmeDor.Core.DomainModel.Pipelines.Picklists;
 using ObmeDor.CubeModel;
 using ObmeDor.SerializationModel;

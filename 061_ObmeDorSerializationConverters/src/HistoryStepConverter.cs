@@ -1,7 +1,6 @@
 using Autofac.AttributeExtensions;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.DomainModel.Pipelines.Steps;
-using ObmeDor.Core.SourceModelling;
 using ObmeDor.SerializationModel;
 using ObmeDor.Serialization.Converters.Core.TransformSettings.History;
 using ObmeDor.Serialization.Converters.Core;

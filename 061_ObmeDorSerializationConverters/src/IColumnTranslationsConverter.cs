@@ -1,7 +1,6 @@
 namespace ObmeDor.Serialization.Converters;
 
 using System.Linq;
-using GarmeFen.CalculationGraph.Metadata;
 using GarmeFen.Core.Localization;
 using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel.Pipelines;

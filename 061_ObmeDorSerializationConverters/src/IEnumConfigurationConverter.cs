@@ -1,7 +1,6 @@
 namespace ObmeDor.Serialization.Converters;
 
 using ObmeDor.Core.DomainModel.Pipelines;
-using ObmeDor.Core.DomainModel.Pipelines.Milestones;
 using ObmeDor.Core.DomainModel.Pipelines.Picklists;
 using ObmeDor.CubeModel;
 using ObmeDor.SerializationModel;

@@ -1,7 +1,6 @@
 namespace ObmeDor.Serialization.Converters;
 
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
-using ObmeDor.Core.DomainModel.Pipelines.Transforms.Column.Calculate;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Lookup;
 using ObmeDor.Core.Relational;
 using ObmeDor.SerializationModel;

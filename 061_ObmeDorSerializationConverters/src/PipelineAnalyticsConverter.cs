@@ -7,13 +7,10 @@ using System.Linq;
 
 using ObmeDor.Core.Analytics;
 using ObmeDor.Core.DomainModel.Pipelines;
-using ObmeDor.Core.DomainModel.Pipelines.Analytics;
-using ObmeDor.Core.DomainModel.Pipelines.Extractors;
 using ObmeDor.Core.DomainModel.Pipelines.Filter;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms;
-using ObmeDor.Core.DomainModel.Pipelines.Transforms.Columns;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Filter;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Helpers;
 using ObmeDor.Core.Relational;

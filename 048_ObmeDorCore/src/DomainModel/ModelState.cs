@@ -45,10 +45,53 @@ namespace ObmeDor.Core.DomainModel
                 new OptimizeForWarehouse(false),
                 new DeployCalculations(false),
                 new EnableOData(false), ODataUserCredentials.Create(passwordGenerator),
-                SemanticLayerType.TabularModel,
+                SemanticLayerType.Tabular,
                 sourceDimensionsVersion,
                 ModelDefaults.DefaultMeasuresHaveNamePriorityInTabular
                 ) { }
+
+        /// <summary>
+        /// The full constructor the others chain to; the model converters (061 ModelConverter, 068
+        /// ModelResourceConverter) call it with their arguments in this order.
+        /// </summary>
+        public ModelState(DomainObjectId id,
+                          IModelName name,
+                          LocalizableString description,
+                          IEnumerable<ProcessConfiguration> processConfigurations,
+                          BclTimeZoneId timeZoneId,
+                          string defaultCultureName,
+                          IEnumerable<UserParameter> parameters,
+                          ModelProcessOptions processOptions,
+                          ForceWarehouseOnly forceWarehouseOnly,
+                          ModelProfileOptions profileOptions,
+                          Collation lastKnownCollation,
+                          OptimizeForWarehouse optimizeForWarehouseReporting,
+                          DeployCalculations deployCalculations,
+                          EnableOData enableOData,
+                          ODataUserCredentials oDataUserCredentials,
+                          SemanticLayerType semanticLayerType,
+                          int sourceDimensionsVersion,
+                          MeasuresHaveNamePriorityInTabular measuresHaveNamePriorityInTabular)
+        {
+            Id = id;
+            Name = name;
+            Description = description;
+            _processConfigurations = processConfigurations.ToList();
+            TimeZoneId = timeZoneId;
+            DefaultCultureName = defaultCultureName;
+            _parameters = parameters.ToList();
+            ProcessOptions = processOptions;
+            ForceWarehouseOnly = forceWarehouseOnly;
+            ProfileOptions = profileOptions;
+            LastKnownCollation = lastKnownCollation;
+            OptimizeForWarehouseReporting = optimizeForWarehouseReporting;
+            DeployCalculations = deployCalculations;
+            EnableOData = enableOData;
+            ODataUserCredentials = oDataUserCredentials;
+            SemanticLayerType = semanticLayerType;
+            SourceDimensionsVersion = sourceDimensionsVersion;
+            MeasuresHaveNamePriorityInTabular = measuresHaveNamePriorityInTabular;
+        }
        
         public static class ModelDefaults
         {

@@ -1,6 +1,5 @@
 namespace ObmeDor.Serialization.Converters.Core;
 
-using ObmeDor.Serialization.Converters.Helpers;
 using SM = ObmeDor.Core.Tableau;
 using SDM = ObmeDor.SerializationModel;
 

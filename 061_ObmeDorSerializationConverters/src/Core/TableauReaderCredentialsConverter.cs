@@ -1,5 +1,4 @@
 using Autofac.AttributeExtensions;
-using ObmeDor.Serialization.Converters.Helpers;
 using SM = ObmeDor.Core.Tableau;
 using SDM = ObmeDor.SerializationModel;
 
