@@ -22,7 +22,7 @@ public class CubeDimensionGenerator(ICubeModelIdentifiersGenerator cubeModelIden
         // The empty array stands for a pipeline with no security modules, so the dimension is
         // never given null.
         var modules = pipelineModulesProvider.Modules(pipeline.Id)?.Select(m => new ModuleName(m)).ToArray() ?? [];
-        return new CubeDimension(dimension, id, name, caption, description, modules, HasAnyVisibleAttributesOrHierarchies(dimension));
+        return new CubeDimension(dimension, id, name, caption, modules, description, HasAnyVisibleAttributesOrHierarchies(dimension));
     }
 
     public CubeDimension Generate(IReadOnlyModel model, IResolvedReportingRelationship cubeRelationship)
@@ -38,7 +38,7 @@ public class CubeDimensionGenerator(ICubeModelIdentifiersGenerator cubeModelIden
         var caption = localizedStringGenerator.Generate(cubeRelationship.Name);
         var description = localizedStringGenerator.Generate(cubeRelationship.Description);
         var modules = pipelineModulesProvider.Modules(pipeline.Id)?.Select(m => new ModuleName(m)).ToArray() ?? [];
-        return new CubeDimension(dimension, id, name, caption, description, modules, HasAnyVisibleAttributesOrHierarchies(dimension));
+        return new CubeDimension(dimension, id, name, caption, modules, description, HasAnyVisibleAttributesOrHierarchies(dimension));
     }
 
     public CubeDimension Generate(IReadOnlyModel model, ResolvedReferenceRelationship relationship)
@@ -54,7 +54,7 @@ public class CubeDimensionGenerator(ICubeModelIdentifiersGenerator cubeModelIden
         var caption = localizedStringGenerator.Generate(relationship.Name);
         var description = localizedStringGenerator.Generate(relationship.Description);
         var modules = pipelineModulesProvider.Modules(pipeline.Id)?.Select(m => new ModuleName(m)).ToArray() ?? [];
-        return new CubeDimension(dimension, id, name, caption, description, modules, HasAnyVisibleAttributesOrHierarchies(dimension));
+        return new CubeDimension(dimension, id, name, caption, modules, description, HasAnyVisibleAttributesOrHierarchies(dimension));
     }
 
     /// <summary>
@@ -69,7 +69,7 @@ public class CubeDimensionGenerator(ICubeModelIdentifiersGenerator cubeModelIden
         var caption = relationship.Caption;
         var description = relationship.Description;
         var modules = pipelineModulesProvider.Modules(relationship.DimensionPipeline.Id)?.Select(m => new ModuleName(m)).ToArray() ?? [];
-        return new CubeDimension(dimension, id, name, caption, description, modules, HasAnyVisibleAttributesOrHierarchies(dimension));
+        return new CubeDimension(dimension, id, name, caption, modules, description, HasAnyVisibleAttributesOrHierarchies(dimension));
     }
 
     public CubeDimension Generate(IReadOnlyModel model, SmartReferenceRelationship relationship)
@@ -80,7 +80,7 @@ public class CubeDimensionGenerator(ICubeModelIdentifiersGenerator cubeModelIden
         var caption = relationship.Caption;
         var description = relationship.Description;
         var modules = pipelineModulesProvider.Modules(relationship.ReferencedDimensionPipeline.Id)?.Select(m => new ModuleName(m)).ToArray() ?? [];
-        return new CubeDimension(dimension, id, name, caption, description, modules, HasAnyVisibleAttributesOrHierarchies(dimension));
+        return new CubeDimension(dimension, id, name, caption, modules, description, HasAnyVisibleAttributesOrHierarchies(dimension));
     }
 
     /// <summary>

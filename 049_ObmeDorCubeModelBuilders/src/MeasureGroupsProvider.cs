@@ -50,14 +50,14 @@ namespace ObmeDor.CubeModelBuilders
 			return pipelines
 				.Where(p => p.Analytics.MeasureGroupEnabled)
 				.Select(p => new MeasureGroup(
-					pipeline: p,
-					cubeTableId: this.identifiersGenerator.GenerateTableId(p),
-					id: this.identifiersGenerator.GenerateMeasureGroupId(p),
-					name: this.identifiersGenerator.GenerateMeasureGroupName(p),
-					modules: this.pipelineModulesProvider.Modules(p.Id)?.Select(m=> new ModuleName((string)m)).ToArray() ?? Array.Empty<ModuleName>(),
-					displayName: this.localizedStringGenerator.Generate(p.DerivedPipelineName.Display),
-					description: this.localizedStringGenerator.Generate(p.Description),
-					measures: this.Measures(
+					Pipeline: p,
+					TableId: this.identifiersGenerator.GenerateTableId(p),
+					Id: this.identifiersGenerator.GenerateMeasureGroupId(p),
+					Name: this.identifiersGenerator.GenerateMeasureGroupName(p),
+					Modules: this.pipelineModulesProvider.Modules(p.Id)?.Select(m=> new ModuleName((string)m)).ToArray() ?? Array.Empty<ModuleName>(),
+					Caption: this.localizedStringGenerator.Generate(p.DerivedPipelineName.Display),
+					Description: this.localizedStringGenerator.Generate(p.Description),
+					Measures: this.Measures(
 						p,
 						useBareDisplayNamesForMeasures)))
 				.ToArray();
