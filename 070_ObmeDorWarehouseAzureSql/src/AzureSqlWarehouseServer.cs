@@ -2,7 +2,6 @@ using Autofac.AttributeExtensions;
 using GarmeFen.Core.Settings;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.Warehouse;
-using ObmeDor.Core.Warehouse.IdentifierBased;
 using ObmeDor.SqlGraph;
 
 namespace ObmeDor.Warehouse.AzureSql

@@ -1,7 +1,6 @@
 using System.Data.SqlClient;
 using Autofac.AttributeExtensions;
 using Pelvazo.Collections;
-using ObmeDor.Core.DomainModel.Validation.Database;
 using ObmeDor.Core.Warehouse;
 using ObmeDor.SqlGraph;
 using Pelvazo.Security;

@@ -1,7 +1,6 @@
 using System.Data.SqlClient;
 using System.Security;
 using Microsoft.SqlServer.Server;
-using ObmeDor.Core.Database;
 
 namespace ObmeDor.Warehouse.MsSqlServer
 {

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Security.Principal;
 using System.Threading;
 using Pelvazo.Collections;
-using ObmeDor.Core.DomainModel.Validation.Database;
 using ObmeDor.Core.Warehouse;
 using ObmeDor.SqlGraph;
 using Pelvazo.Primitives;

@@ -58,7 +58,7 @@ namespace ObmeDor.Warehouse.MsSqlServer
             }
             else
             {
-                return index.IndexType == PipelineIndexType.NonClusteredUnique
+                return index.IndexType == PipelineIndexType.Unique
                     ? "UNIQUE "
                     : "";
             }
@@ -66,7 +66,7 @@ namespace ObmeDor.Warehouse.MsSqlServer
 
         private static string GetColumnStore(MsSqlServerWarehouseIndex index)
         {
-            return (ModellerCoreSwitch.ColumnarIndexOption.Enabled && index.IndexType == PipelineIndexType.NonClusteredColumnstore)
+            return (ModellerCoreSwitch.ColumnarIndexOption.Enabled && index.IndexType == PipelineIndexType.ColumnStore)
                 ? "COLUMNSTORE "
                 : "";
         }
@@ -115,17 +115,17 @@ ORDER BY [ic].[key_ordinal]";
                 var unique = (bool)l.First()[isUniqueOrdinal];
                 var columns = l.Select(c => (string)c[columnNameOrdinal]).ToArray();
 
-                var indexType = PipelineIndexType.NonClusteredNonUnique;
+                var indexType = PipelineIndexType.Default;
 
                 // INDEXPROPERTY yields an int. Columnstore takes precedence over uniqueness when
                 // the type is chosen.
                 if ((int)l.First()[isColumnStoreOrdinal] == 1)
                 {
-                    indexType = PipelineIndexType.NonClusteredColumnstore;
+                    indexType = PipelineIndexType.ColumnStore;
                 }
                 else if (unique)
                 {
-                    indexType = PipelineIndexType.NonClusteredUnique;
+                    indexType = PipelineIndexType.Unique;
                 }
 
                 return new MsSqlServerWarehouseIndex(

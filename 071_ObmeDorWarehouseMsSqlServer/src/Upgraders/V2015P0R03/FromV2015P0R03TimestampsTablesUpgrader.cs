@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Serilog;
 using Pelvazo.Attributes;
-using ObmeDor.Core.Pipelines;
 using ObmeDor.Core.Relational;
 using ObmeDor.Core.Warehouse;
-using ObmeDor.Core.Warehouse.Modelling;
 using ObmeDor.SqlGraph;
 using ObmeDor.SqlGraph.DataTypes;
 
@@ -28,25 +26,31 @@ namespace ObmeDor.Warehouse.MsSqlServer.Upgraders.V2015P0R03
 			executorContext.WarehouseCommandExecutor.CreateOrRecreateTable(
 				new NamedTableId("Staging", "Pelvazo_DataSourceTimestamps"),
 				CurrentIncrementalLoadTimestampRepositorySchema.TableSchema,
-				logger);
+				logger,
+CurrentIncrementalLoadTimestampRepositorySchema.TableSchema,
+				default);
 
 			// WarehouseTimestamps
 			executorContext.WarehouseCommandExecutor.CreateOrRecreateTable(
 				new NamedTableId("Staging", "Pelvazo_WarehouseTimestamps"),
 				CurrentIncrementalLoadTimestampRepositorySchema.TableSchema,
-				logger);
+				logger,
+CurrentIncrementalLoadTimestampRepositorySchema.TableSchema,
+				default);
 
 			// WarehouseTableMigrationHistory
 			executorContext.WarehouseCommandExecutor.CreateOrRecreateTable(
 				new NamedTableId("Staging", "Pelvazo_WarehouseTableMigrationHistory"),
 				TableMigrationStateRepositorySchema.TableSchema,
-				logger);
+				logger,
+				default);
 
 			// PreviewHashes
 			executorContext.WarehouseCommandExecutor.CreateOrRecreateTable(
 				new NamedTableId("Staging", "Pelvazo_PreviewHashes"),
 				PreviewHashRepositorySchema.TableSchema,
-				logger);
+				logger,
+				default);
 		}
 
 		/// <summary>

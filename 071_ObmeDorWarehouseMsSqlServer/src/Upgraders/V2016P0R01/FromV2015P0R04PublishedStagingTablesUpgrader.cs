@@ -5,14 +5,10 @@ using System.Linq;
 using Serilog;
 using Pelvazo.Attributes;
 using Pelvazo.Collections;
-using ObmeDor.Core.Mapping;
-using ObmeDor.Core.Pipelines;
 using ObmeDor.Core.Relational;
 using ObmeDor.Core.Warehouse;
-using ObmeDor.Core.Warehouse.Modelling;
 using ObmeDor.SqlGraph;
 using ObmeDor.SqlGraph.DataTypes;
-using ObmeDor.SqlGraph.Functional;
 
 namespace ObmeDor.Warehouse.MsSqlServer.Upgraders.V2016P0R01
 {
@@ -34,7 +30,7 @@ namespace ObmeDor.Warehouse.MsSqlServer.Upgraders.V2016P0R01
 			CreatePublishedWarehouseTableRepository(executorContext.WarehouseCommandExecutor, existingPublishedTables, logger);
 			CreatePublishedStagingTablesRepository(executorContext.WarehouseCommandExecutor, existingPublishedTables, logger);
 			DropPublishedStagingTables(executorContext.WarehouseCommandExecutor, existingPublishedTables);
-			executorContext.WarehouseCommandExecutor.DropTable(OldPipelinePublishedTableRepositorySchema.TableId);
+			executorContext.WarehouseCommandExecutor.DropTable(OldPipelinePublishedTableRepositorySchema.TableId, default);
 		}
 
 		/// <summary>
@@ -48,7 +44,7 @@ namespace ObmeDor.Warehouse.MsSqlServer.Upgraders.V2016P0R01
 			// Selects every row and column of the old repository; the ordinals looked up later
 			// depend on its column names, not on their positions.
 			QSelect qSelect = new QSelect(OldPipelinePublishedTableRepositorySchema.TableId);
-			IDataTable dataTable = executor.ExecuteTableQuery(qSelect);
+			IDataTable dataTable = executor.ExecuteTableQuery(qSelect, default);
 			// Copies the rows into a list so the three passes below can each enumerate them after
 			// the source table starts being changed and finally dropped.
 			return new ObmeDor.Core.Relational.DataTable(dataTable.Schema, dataTable.Rows.ToList());
@@ -61,7 +57,8 @@ namespace ObmeDor.Warehouse.MsSqlServer.Upgraders.V2016P0R01
 			executor.CreateOrRecreateTable(
 				NewPipelinePublishedWarehouseTableRepositorySchema.TableId,
 				NewPipelinePublishedWarehouseTableRepositorySchema.TableSchema,
-				logger);
+				logger,
+				default);
 
 			// The pipeline id column is named "PipelineId" in both the old and the new repository,
 			// so the current schema constant serves to look it up in the old rows.
@@ -86,7 +83,7 @@ namespace ObmeDor.Warehouse.MsSqlServer.Upgraders.V2016P0R01
 					qInsert.AddColumnValuePair(new QColumn(NewPipelinePublishedWarehouseTableRepositorySchema.WarehouseSchemaNameColumn), new QLiteral(CurrentPipelineStateRepositorySchema.PropertyValueDataType, warehouseSchemaName));
 					qInsert.AddColumnValuePair(new QColumn(NewPipelinePublishedWarehouseTableRepositorySchema.WarehouseTableNameColumn), new QLiteral(CurrentPipelineStateRepositorySchema.PropertyValueDataType, warehouseTableName));
 
-					executor.ExecuteNonQuery(qInsert);
+					executor.ExecuteNonQuery(qInsert, default);
 				}
 			});
 		}
@@ -98,7 +95,8 @@ namespace ObmeDor.Warehouse.MsSqlServer.Upgraders.V2016P0R01
 			executor.CreateOrRecreateTable(
 				NewPipelinePublishedStagingTablesRepositorySchema.TableId,
 				NewPipelinePublishedStagingTablesRepositorySchema.TableSchema,
-				logger);
+				logger,
+				default);
 
 			var pipelineIdOrdinal = existingPublishedTables.Schema.Ordinal(CurrentPipelineStateRepositorySchema.PipelineIdColumn);
 			var previewStagingSchemaOrdinal = existingPublishedTables.Schema.Ordinal(OldPipelinePublishedTableRepositorySchema.PreviewStagingSchemaNameColumn);
@@ -141,7 +139,7 @@ namespace ObmeDor.Warehouse.MsSqlServer.Upgraders.V2016P0R01
 						new QColumn(NewPipelinePublishedStagingTablesRepositorySchema.PreviewStagingTableColumnName),
 						new QLiteral(NewPipelineDataSupplierRepositorySchema.PropertyValueDataType, previewStagingTableName));
 					
-					executor.ExecuteNonQuery(qInsert);
+					executor.ExecuteNonQuery(qInsert, default);
 				}
 			});
 		}
@@ -167,7 +165,7 @@ namespace ObmeDor.Warehouse.MsSqlServer.Upgraders.V2016P0R01
 					executor.DropTable(
 						new NamedTableId(
 							(string)stagingSchemaName,
-							(string)stagingTableName));
+							(string)stagingTableName), default);
 				}
 			});
 		}

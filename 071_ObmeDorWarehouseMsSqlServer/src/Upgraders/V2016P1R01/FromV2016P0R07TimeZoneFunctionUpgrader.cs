@@ -36,7 +36,7 @@ public class FromV2016P0R07TimeZoneFunctionUpgrader : IWarehouseUpgrader
     {
         // ProductVersion is a dotted string such as "13.0.1601.5". A format Version cannot parse
         // throws here.
-        return new Version((string) executor.ExecuteScalar(new QTextQuery("SELECT SERVERPROPERTY('ProductVersion')")));
+        return new Version((string) executor.ExecuteScalar(new QTextQuery("SELECT SERVERPROPERTY('ProductVersion')"), default));
     }
 
     private string ReadQuery(string filename)

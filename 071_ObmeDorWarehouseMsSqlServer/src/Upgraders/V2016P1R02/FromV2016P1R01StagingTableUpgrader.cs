@@ -38,7 +38,7 @@ WHERE [DataSourceId] <> ''
     AND [SourceTableId] <> ''
     AND [SourceTableId] NOT LIKE '_@_%' 
     AND [StagingSchemaName] IS NOT NULL
-    AND [StagingTableName] IS NOT NULL"));
+    AND [StagingTableName] IS NOT NULL"), default);
     }
 
     private static void UpdateSourceTableWithSchema(

@@ -31,5 +31,13 @@ namespace ObmeDor.Warehouse.MsSqlServer.Upgraders.V2017P1R01
         {
             return qualifiedClassName == "ObmeDor.SummaryModel.NamedColumnUpdateSettingSummary, ObmeDor.SummaryModel";
         }
+
+        /// <summary>
+        /// Downgrading is not supported and always throws, as in the other warehouse upgrade transforms.
+        /// </summary>
+        public void Downgrade(JsonObject json, IUpgradeMessageLogger logger)
+        {
+            throw new System.NotImplementedException();
+        }
     }
 }

@@ -39,7 +39,7 @@ public class FromV2016P1R02TimestampsTableSummariesUpgrader : IWarehouseUpgrader
         IWarehouseCommandExecutor executor)
     {
         return executor.ExecuteTableQuery(new QTextQuery("SELECT [" + SchemaColumn + "], [" + TableColumn + "], [" + LoaderSettingsColumn + "] FROM [Pelvazo].[DataSourceTimestamps]" + "\r\n" +
-                                                         @"WHERE [Timestamp] IS NOT NULL"));
+                                                         @"WHERE [Timestamp] IS NOT NULL"), default);
     }
 
     private static void UpdateLoaderSummary(

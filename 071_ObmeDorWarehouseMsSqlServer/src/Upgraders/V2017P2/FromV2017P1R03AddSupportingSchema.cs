@@ -2,7 +2,6 @@ using System;
 using System.Data.SqlClient;
 using System.Threading;
 using Serilog;
-using ObmeDor.Core.SchemaGraph;
 using Pelvazo.Text;
 
 namespace ObmeDor.Warehouse.MsSqlServer.Upgraders.V2017P2

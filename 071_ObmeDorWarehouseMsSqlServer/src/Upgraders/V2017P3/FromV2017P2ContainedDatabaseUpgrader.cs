@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading;
 using Serilog;
 using ObmeDor.Core.Relational;
-using ObmeDor.Core.SchemaGraph;
 using Pelvazo.Text;
 
 namespace ObmeDor.Warehouse.MsSqlServer.Upgraders.V2017P3

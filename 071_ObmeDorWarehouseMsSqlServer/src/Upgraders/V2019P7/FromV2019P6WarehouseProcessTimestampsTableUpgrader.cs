@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Serilog;
+using ObmeDor.Core.Experimental;
 using ObmeDor.Core.Relational;
 using ObmeDor.SqlGraph;
 using ObmeDor.SqlGraph.DataTypes;
@@ -16,7 +17,7 @@ namespace ObmeDor.Warehouse.MsSqlServer.Upgraders.V2019P7
     {
         public void Upgrade(IWarehouseUpgraderContext executorContext, ILogger logger)
         {
-            executorContext.WarehouseCommandExecutor.CreateTable(InitialWarehouseProcessTimestampsSchema.TableId, InitialWarehouseProcessTimestampsSchema.TableSchema, logger);
+            executorContext.WarehouseCommandExecutor.CreateTable(InitialWarehouseProcessTimestampsSchema.TableId, InitialWarehouseProcessTimestampsSchema.TableSchema, logger, default);
         }
 
         public Version FromVersion => WarehouseVersion.V2019P6;
