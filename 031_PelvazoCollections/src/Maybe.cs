@@ -303,6 +303,12 @@ namespace Pelvazo.Collections
             return maybeValues.SelectMany(maybe => maybe);
         }
 
+        /// <summary>
+        /// The values of the given maybes, in order, empty ones left out (071's diagnostics list its lines so).
+        /// </summary>
+        [Pure]
+        public static IEnumerable<T> Values<T>(params Maybe<T>[] maybeValues) => maybeValues.Values();
+
         //
         // WhenAll
         //

@@ -129,7 +129,7 @@ namespace ObmeDor.Warehouse.MsSqlServer
                 {
                     // Removes trailing zero bytes only. Zero bytes in the middle or at the start
                     // are kept, so { 1, 0, 2, 0, 0 } becomes { 1, 0, 2 }.
-                    return ((byte[])value).Reverse().SkipWhile(b => b == 0).Reverse().ToArray();
+                    return ((byte[])value).AsEnumerable().Reverse().SkipWhile(b => b == 0).Reverse().ToArray();
                 }
                 else if (sqlDataTypeName == "datetimeoffset")
                 {

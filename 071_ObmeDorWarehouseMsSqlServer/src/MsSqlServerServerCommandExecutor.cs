@@ -97,7 +97,7 @@ END";
             // statement is assembled and run with EXEC; quotes are doubled so names with
             // apostrophes stay valid literals.
             return $@"
-DECLARE @databaseName sysname = {_querySqlGenerator.GenerateSql(new QLiteral(SqlDataTypes.SqlStringDataType.Default,
+DECLARE @databaseName sysname = {_querySqlGenerator.GenerateSql(new QLiteral(SqlGraph.DataTypes.SqlStringDataType.Default,
  databaseName))};
 DECLARE @fileName nvarchar(max) = @databaseName + '_history';
 DECLARE @filePath nvarchar(max);

@@ -46,7 +46,7 @@ namespace ObmeDor.Warehouse.MsSqlServer.Upgraders
 		}
 
 		private static UpgradeOperation CreateUpgradeUnit(Version fromVersion, Version toVersion,
-			IReadOnlyDictionary<Version, IReadOnlyList<IWarehouseUpgrader>> groupedUpgraders)
+			IDictionary<Version, ICollection<IWarehouseUpgrader>> groupedUpgraders)
 		{
 			return new UpgradeOperation(fromVersion, toVersion,
 				groupedUpgraders.TryGetValue(fromVersion, out var upgraders) ? upgraders : Array.Empty<IWarehouseUpgrader>());
