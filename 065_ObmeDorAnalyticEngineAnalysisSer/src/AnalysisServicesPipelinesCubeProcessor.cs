@@ -25,6 +25,7 @@ using ObmeDor.SqlGraph;
 using ObmeDor.Ssas.Common;
 using Pelvazo.Primitives;
 using Pelvazo.Text;
+using DataSourceView = ObmeDor.AnalyticEngine.AnalysisServices.CubeModel.Dsv.DataSourceView;
 
 namespace ObmeDor.AnalyticEngine.AnalysisServices;
 

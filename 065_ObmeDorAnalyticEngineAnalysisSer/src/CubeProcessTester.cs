@@ -12,6 +12,7 @@ using ObmeDor.SqlGraph;
 using ObmeDor.SqlGraph.DataTypes;
 using ObmeDor.Ssas.Common;
 using DataSourceImpersonationInfo = ObmeDor.AnalyticEngine.AnalysisServices.CubeModel.DataSourceImpersonationInfo;
+using Database = Microsoft.AnalysisServices.Database;
 
 namespace ObmeDor.AnalyticEngine.AnalysisServices
 {

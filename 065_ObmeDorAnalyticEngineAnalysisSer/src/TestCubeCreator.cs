@@ -5,6 +5,8 @@ using ObmeDor.AnalyticEngine.AnalysisServices.CubeModel.Dsv;
 using ObmeDor.Core.Relational;
 using ObmeDor.CubeModel;
 using ObmeDor.SqlGraph;
+using Dimension = ObmeDor.AnalyticEngine.AnalysisServices.CubeModel.Dimensions.Dimension;
+using DimensionAttribute = ObmeDor.AnalyticEngine.AnalysisServices.CubeModel.Dimensions.DimensionAttribute;
 
 namespace ObmeDor.AnalyticEngine.AnalysisServices
 {

@@ -8,8 +8,11 @@ using Microsoft.AnalysisServices.Tabular;
 using Pelvazo.Collections;
 using Pelvazo.Query;
 using Pelvazo.Query.QueryParts;
+using Pelvazo.Query.QueryParts.TemplateInstances;
 using Pelvazo.Text;
 using Tuple = Pelvazo.Query.QueryParts.Tuple;
+using Hierarchy = Microsoft.AnalysisServices.Tabular.Hierarchy;
+using Level = Microsoft.AnalysisServices.Tabular.Level;
 
 namespace ObmeDor.Ssas.Tabular;
 

@@ -213,11 +213,11 @@ namespace Microsoft.AnalysisServices
         public DataSet Schema { get; set; } = new DataSet();
     }
 
-    public class Cube : MajorObject
+    public partial class Cube : MajorObject
     {
     }
 
-    public class Dimension : MajorObject
+    public partial class Dimension : MajorObject
     {
     }
 }

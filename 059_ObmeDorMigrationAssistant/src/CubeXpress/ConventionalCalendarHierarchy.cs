@@ -1,5 +1,6 @@
 using System;
 using System.Xml.Serialization;
+using ObmeDor.Core.Date;
 
 namespace ObmeDor.MigrationAssistant.CubeXpress
 {

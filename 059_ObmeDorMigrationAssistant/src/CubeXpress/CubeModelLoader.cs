@@ -9,7 +9,6 @@ using ObmeDor.MigrationAssistant.CubeModel;
 using ObmeDor.MigrationAssistant.CubeSettings;
 using Pelvazo.Text;
 using AmoOrderBy = Microsoft.AnalysisServices.OrderBy;
-using AttributeType = ObmeDor.Core.Analytics.AttributeType;
 using Database = Microsoft.AnalysisServices.Database;
 using DataColumn = System.Data.DataColumn;
 using DataType = ObmeDor.Core.Relational.DataType;

@@ -1,3 +1,5 @@
+using ObmeDor.Core.Date;
+
 namespace ObmeDor.MigrationAssistant.CubeXpress
 {
 	/// <summary>

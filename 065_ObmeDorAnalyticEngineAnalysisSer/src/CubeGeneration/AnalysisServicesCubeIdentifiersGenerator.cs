@@ -12,6 +12,7 @@ using ObmeDor.Core.Analytics;
 using ObmeDor.AnalyticEngine.AnalysisServices.CubeGeneration.Dsv;
 using ObmeDor.Core.Relational;
 using ObmeDor.Core.DomainModel;
+using HierarchyId = ObmeDor.CubeModel.HierarchyId;
 
 namespace ObmeDor.AnalyticEngine.AnalysisServices.CubeGeneration
 {

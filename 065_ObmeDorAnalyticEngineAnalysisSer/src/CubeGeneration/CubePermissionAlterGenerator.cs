@@ -4,6 +4,7 @@ using ObmeDor.AnalyticEngine.AnalysisServices.CubeModel;
 using ObmeDor.AnalyticEngine.AnalysisServices.CubeModel.Cubes;
 using ObmeDor.Core.Security;
 using ObmeDor.CubeModel;
+using CubeDimension = ObmeDor.CubeModel.CubeDimension;
 
 namespace ObmeDor.AnalyticEngine.AnalysisServices.CubeGeneration
 {

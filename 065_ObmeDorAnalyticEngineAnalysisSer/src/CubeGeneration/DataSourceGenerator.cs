@@ -8,13 +8,13 @@ using System.Linq;
 using Autofac.AttributeExtensions;
 using GarmeFen.Core.Resources.DataSources;
 using Pelvazo.JsonSerialization;
-using Pelvazo.Data;
 using ObmeDor.Core;
 using ObmeDor.AnalyticEngine.AnalysisServices.CubeModel;
 using ObmeDor.AnalyticEngine.AnalysisServices.Serialization;
 using ObmeDor.Serialization.Converters;
 using GarmeFen.Core.Resources;
 using Pelvazo.FeatureSwitching;
+using DataSource = ObmeDor.AnalyticEngine.AnalysisServices.CubeModel.DataSource;
 
 namespace ObmeDor.AnalyticEngine.AnalysisServices.CubeGeneration
 {

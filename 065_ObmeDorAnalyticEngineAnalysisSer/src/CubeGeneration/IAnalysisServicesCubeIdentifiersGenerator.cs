@@ -6,6 +6,7 @@ using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.Relational;
 using ObmeDor.Core.Security;
+using HierarchyId = ObmeDor.CubeModel.HierarchyId;
 
 namespace ObmeDor.AnalyticEngine.AnalysisServices.CubeGeneration
 {

@@ -4,6 +4,7 @@ using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Processing;
 using ObmeDor.Core.Security;
 using ObmeDor.Ssas.Common;
+using DataSource = ObmeDor.AnalyticEngine.AnalysisServices.CubeModel.DataSource;
 
 namespace ObmeDor.AnalyticEngine.AnalysisServices.CubeGeneration
 {

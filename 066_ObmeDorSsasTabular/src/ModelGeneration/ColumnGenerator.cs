@@ -4,7 +4,6 @@ using Microsoft.AnalysisServices.Tabular;
 using Pelvazo.Collections;
 using ObmeDor.Core.Analytics;
 using ObmeDor.Core.Analytics.TabularModel;
-using ObmeDor.Core.Analytics.Translation;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Results;

@@ -10,6 +10,8 @@ using System.Threading;
 using GarmeFen.Core.Security;
 using Pelvazo.Text;
 
+using ModelRoleMember = Microsoft.AnalysisServices.Tabular.ModelRoleMember;
+
 namespace ObmeDor.Ssas.Tabular.TabularModelUpdaters;
 
 public class TabularRoleUpdater : ITabularRoleUpdater

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using Pelvazo.Collections;
+using Pelvazo.Serialization;
 
 namespace ObmeDor.MigrationAssistant.CubeXpress.Sources
 {

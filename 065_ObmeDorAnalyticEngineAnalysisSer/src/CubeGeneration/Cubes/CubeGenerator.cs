@@ -10,7 +10,6 @@ using ObmeDor.Core.Analytics;
 using ObmeDor.Core.Analytics.CubeModel;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.Security;
-using ObmeDor.Core.SourceModel.DataSources;
 using ObmeDor.CubeModel;
 
 namespace ObmeDor.AnalyticEngine.AnalysisServices.CubeGeneration.Cubes

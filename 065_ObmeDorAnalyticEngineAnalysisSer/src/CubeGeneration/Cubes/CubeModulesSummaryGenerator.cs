@@ -18,7 +18,7 @@ namespace ObmeDor.AnalyticEngine.AnalysisServices.CubeGeneration.Cubes
             m_DimensionBrowserModulesProvider = dimensionBrowserModulesProvider;
         }
 
-        public IReadOnlyList<BI.Core.Resources.DataSources.ModuleSummary> Generate(IReadOnlyList<CubeDimension> cubeDimensions, IReadOnlyList<MeasureGroup> measureGroups)
+        public IReadOnlyList<GarmeFen.Core.Resources.DataSources.ModuleSummary> Generate(IReadOnlyList<CubeDimension> cubeDimensions, IReadOnlyList<MeasureGroup> measureGroups)
         {
             // Turned into a set so the membership check below runs once per module without
             // rescanning the provider's list.
@@ -44,9 +44,9 @@ namespace ObmeDor.AnalyticEngine.AnalysisServices.CubeGeneration.Cubes
         /// Scans every dimension and measure group again for each module, so the cost grows with
         /// the number of modules times the number of items.
         /// </summary>
-        private BI.Core.Resources.DataSources.ModuleSummary CreateModuleSummary(ModuleName moduleName, bool showInDimensionBrowser, IReadOnlyList<CubeDimension> cubeDimensions, IReadOnlyList<MeasureGroup> measureGroups)
+        private GarmeFen.Core.Resources.DataSources.ModuleSummary CreateModuleSummary(ModuleName moduleName, bool showInDimensionBrowser, IReadOnlyList<CubeDimension> cubeDimensions, IReadOnlyList<MeasureGroup> measureGroups)
         {
-            return new BI.Core.Resources.DataSources.ModuleSummary(
+            return new GarmeFen.Core.Resources.DataSources.ModuleSummary(
                     moduleName.Value,
                     cubeDimensions.Where(dim => dim.Modules.Contains(moduleName))
                         .Select(SanitizedCubeDimensionId).OrderBy(dimId => dimId).ToList(),

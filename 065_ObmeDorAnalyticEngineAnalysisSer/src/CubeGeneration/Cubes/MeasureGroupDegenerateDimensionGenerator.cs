@@ -3,6 +3,7 @@ using System.Linq;
 using Autofac.AttributeExtensions;
 using ObmeDor.AnalyticEngine.AnalysisServices.CubeModel.Cubes;
 using ObmeDor.CubeModel;
+using CubeDimension = ObmeDor.CubeModel.CubeDimension;
 
 namespace ObmeDor.AnalyticEngine.AnalysisServices.CubeGeneration.Cubes
 {

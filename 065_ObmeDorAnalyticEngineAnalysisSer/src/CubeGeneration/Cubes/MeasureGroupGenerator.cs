@@ -12,6 +12,7 @@ using ObmeDor.Core.Cube;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Pipelines;
 using MeasureGroup = ObmeDor.AnalyticEngine.AnalysisServices.CubeModel.Cubes.MeasureGroup;
+using CubeDimension = ObmeDor.CubeModel.CubeDimension;
 
 namespace ObmeDor.AnalyticEngine.AnalysisServices.CubeGeneration.Cubes;
 

@@ -8,6 +8,7 @@ using ObmeDor.Core.Cube;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.CubeModel;
 using Pelvazo.Text;
+using CubeDimension = ObmeDor.CubeModel.CubeDimension;
 
 namespace ObmeDor.AnalyticEngine.AnalysisServices.CubeGeneration.Cubes
 {

@@ -1,5 +1,6 @@
 using ObmeDor.AnalyticEngine.AnalysisServices.CubeModel.Dimensions;
 using ObmeDor.CubeModel;
+using DimensionAttribute = ObmeDor.CubeModel.DimensionAttribute;
 
 namespace ObmeDor.AnalyticEngine.AnalysisServices.CubeGeneration.Dimensions
 {

@@ -1,0 +1,50 @@
+namespace ObmeDor.MigrationAssistant.CubeXpress.StagingModel
+{
+    /// <summary>
+    /// A staging column's SQL Server data type, as the CubeXpress cube settings XML names it (by member name).
+    /// </summary>
+    public enum SqlDataType
+    {
+        None,
+        BigInt,
+        Binary,
+        Bit,
+        Char,
+        DateTime,
+        Decimal,
+        Float,
+        Image,
+        Int,
+        Money,
+        NChar,
+        NText,
+        NVarChar,
+        NVarCharMax,
+        Real,
+        SmallDateTime,
+        SmallInt,
+        SmallMoney,
+        Text,
+        Timestamp,
+        TinyInt,
+        UniqueIdentifier,
+        UserDefinedDataType,
+        UserDefinedType,
+        VarBinary,
+        VarBinaryMax,
+        VarChar,
+        VarCharMax,
+        Variant,
+        Xml,
+        SysName,
+        Numeric,
+        Date,
+        Time,
+        DateTimeOffset,
+        DateTime2,
+        UserDefinedTableType,
+        HierarchyId,
+        Geometry,
+        Geography,
+    }
+}
