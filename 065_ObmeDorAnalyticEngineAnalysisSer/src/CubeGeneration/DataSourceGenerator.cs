@@ -14,10 +14,11 @@ using ObmeDor.AnalyticEngine.AnalysisServices.Serialization;
 using ObmeDor.Serialization.Converters;
 using GarmeFen.Core.Resources;
 using Pelvazo.FeatureSwitching;
-using DataSource = ObmeDor.AnalyticEngine.AnalysisServices.CubeModel.DataSource;
 
 namespace ObmeDor.AnalyticEngine.AnalysisServices.CubeGeneration
 {
+    using DataSource = ObmeDor.AnalyticEngine.AnalysisServices.CubeModel.DataSource;
+
 	[SingleInstance(As = new[] { typeof(IDataSourceGenerator) })]
 	class DataSourceGenerator : IDataSourceGenerator
 	{

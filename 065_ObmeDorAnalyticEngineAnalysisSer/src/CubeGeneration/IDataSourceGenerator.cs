@@ -4,10 +4,11 @@ using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Processing;
 using ObmeDor.Core.Security;
 using ObmeDor.Ssas.Common;
-using DataSource = ObmeDor.AnalyticEngine.AnalysisServices.CubeModel.DataSource;
 
 namespace ObmeDor.AnalyticEngine.AnalysisServices.CubeGeneration
 {
+    using DataSource = ObmeDor.AnalyticEngine.AnalysisServices.CubeModel.DataSource;
+
     /// <summary>
     /// Builds the data source of a database.
     /// </summary>
