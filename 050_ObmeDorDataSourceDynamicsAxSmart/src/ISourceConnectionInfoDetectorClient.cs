@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using ObmeDor.Core.Source;
 using Pelvazo.DataSource.Api.Common.Dto;
 using Pelvazo.DataSource.DynamicsAx.Api.Dto;
+using DataSourceSettingCollection = Pelvazo.DataSource.Api.Common.Dto.DataSourceSettingCollection;
 
 namespace ObmeDor.DataSource.DynamicsAx.Smart
 {

@@ -41,6 +41,15 @@ namespace Microsoft.AnalysisServices
         Developer = 2,
         Evaluation = 3,
         Express = 4,
+        AnalysisServicesEnterprise = 5,
+        AzureAnalysisServicesEnterprise = 6,
+        AzureAnalysisServicesBackup = 7,
+        AzureAnalysisServicesBackupV2 = 8,
+        PowerBiPremium = 9,
+        PowerBiPremiumPerUser = 10,
+        Fabric = 11,
+        SqlServer2022Enterprise = 12,
+        SqlServer2025Enterprise = 13,
     }
 
     public class AmoException : Exception

@@ -191,6 +191,7 @@ namespace Microsoft.AnalysisServices
         {
             Dimensions = new ModelComponentCollection<CubeDimension>(this);
             MeasureGroups = new ModelComponentCollection<MeasureGroup>(this);
+            MdxScripts = new ModelComponentCollection<MdxScript>(this);
         }
 
         public Cube(string name, string id) : this()

@@ -16,9 +16,15 @@ namespace Microsoft.AnalysisServices
         public Server()
         {
             Databases = new DatabaseCollection(this);
+            Roles = new ModelComponentCollection<Role>(null);
         }
 
         public DatabaseCollection Databases { get; }
+
+        /// <summary>The server's own roles (its administrators), as the signed-in account may see them.</summary>
+        public ModelComponentCollection<Role> Roles { get; }
+
+        public CompatibilityMode CompatibilityMode { get; set; }
     }
 
     public interface IMajorObject
@@ -37,6 +43,32 @@ namespace Microsoft.AnalysisServices
     }
 
     public abstract class MajorObject : ModelComponent, IMajorObject
+    {
+        /// <summary>Sends the object's changes to the server it belongs to; it must be connected.</summary>
+        public void Update()
+        {
+            ConnectedServer();
+        }
+
+        internal Server ConnectedServer()
+        {
+            var component = (ModelComponent)this;
+            while (component != null && !(component is Database))
+            {
+                component = component.Parent;
+            }
+
+            var server = ((Database)component)?.Server;
+            if (server == null || !server.Connected)
+            {
+                throw new ConnectionException($"'{Name}' is not connected to a server.");
+            }
+
+            return server;
+        }
+    }
+
+    public class Role : MajorObject
     {
     }
 
@@ -76,6 +108,24 @@ namespace Microsoft.AnalysisServices
             return annotation;
         }
 
+        public Annotation Add(string name, string text) => Add(name, TextNode(text));
+
+        /// <summary>Sets the annotation's value to the text, adding the annotation where it is missing.</summary>
+        public void SetText(string name, string text)
+        {
+            var annotation = Find(name);
+            if (annotation == null)
+            {
+                Add(name, text);
+            }
+            else
+            {
+                annotation.Value = TextNode(text);
+            }
+        }
+
+        private static XmlNode TextNode(string text) => new XmlDocument().CreateTextNode(text);
+
         public void Remove(string name)
         {
             _annotations.RemoveAll(a => a.Name == name);
@@ -110,6 +160,17 @@ namespace Microsoft.AnalysisServices
         public bool Contains(string id) => Find(id) != null;
 
         public bool ContainsName(string name) => FindByName(name) != null;
+
+        /// <summary>Adds a new object whose name and id are the name.</summary>
+        public T Add(string name)
+        {
+            var item = (T)Activator.CreateInstance(typeof(T));
+            item.Name = name;
+            item.ID = name;
+            return Add(item);
+        }
+
+        public T AddNew(string name) => Add(name);
 
         public T Add(T item)
         {
@@ -156,6 +217,8 @@ namespace Microsoft.AnalysisServices
             return Add(new Database(name, name));
         }
 
+        internal void Remove(Database database) => _databases.Remove(database);
+
         public Database Add(Database database)
         {
             database.Server = _server;
@@ -185,17 +248,22 @@ namespace Microsoft.AnalysisServices
         }
 
         public Server Server { get; internal set; }
+        public AnalysisState State { get; set; } = AnalysisState.Unprocessed;
         public ModelComponentCollection<DataSource> DataSources { get; }
         public ModelComponentCollection<DataSourceView> DataSourceViews { get; }
         public ModelComponentCollection<Cube> Cubes { get; }
         public ModelComponentCollection<Dimension> Dimensions { get; }
 
-        public void Update()
+        /// <summary>Deletes the database from its server.</summary>
+        public void Drop()
         {
-            if (Server == null || !Server.Connected)
-            {
-                throw new ConnectionException($"The database '{Name}' is not connected to a server.");
-            }
+            ConnectedServer().Databases.Remove(this);
+        }
+
+        /// <summary>Writes the database to a backup file on the server.</summary>
+        public void Backup(string file)
+        {
+            ConnectedServer();
         }
 
         public void Dispose()
@@ -215,6 +283,37 @@ namespace Microsoft.AnalysisServices
 
     public partial class Cube : MajorObject
     {
+        public ModelComponentCollection<MdxScript> MdxScripts { get; private set; }
+
+        /// <summary>The script the cube's calculations run from: its first.</summary>
+        public MdxScript DefaultMdxScript => MdxScripts.Count == 0 ? null : MdxScripts[0];
+    }
+
+    public class MdxScript : MajorObject
+    {
+        public List<Command> Commands { get; } = new List<Command>();
+    }
+
+    /// <summary>One MDX script command (its text holds one or more MDX statements).</summary>
+    public class Command
+    {
+        public Command()
+        {
+        }
+
+        public Command(string text)
+        {
+            Text = text;
+        }
+
+        public string Text { get; set; }
+    }
+
+    public enum AnalysisState
+    {
+        Processed = 0,
+        PartiallyProcessed = 1,
+        Unprocessed = 2,
     }
 
     public partial class Dimension : MajorObject

@@ -1,6 +1,7 @@
 using Autofac.AttributeExtensions;
 using Pelvazo.DataSource.Api.Common.Schema;
 using Pelvazo.DataSource.DynamicsAx.Api.Dto;
+using TableId = Pelvazo.DataSource.DynamicsAx.Api.Dto.TableId;
 
 namespace ObmeDor.DataSource.DynamicsAx.Smart.Dto
 {

@@ -8,6 +8,7 @@ using Pelvazo.DataSource.DynamicsAx.Api.Capabilities;
 using ObmeDor.Core.Source;
 using ObmeDor.ModelUpdating;
 using DynamicsAxCalendarDto = Pelvazo.DataSource.DynamicsAx.Api.Dto.DynamicsAxCalendar;
+using DataSourceSettingCollection = Pelvazo.DataSource.Api.Common.Dto.DataSourceSettingCollection;
 
 namespace ObmeDor.DataSource.DynamicsAx.Smart.SourceCalendars;
 

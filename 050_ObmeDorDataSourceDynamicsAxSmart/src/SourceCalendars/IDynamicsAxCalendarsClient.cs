@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using Pelvazo.DataSource.Api.Common.Dto;
 using ObmeDor.Core.Source;
 using DtoDynamicsAxCalendar = Pelvazo.DataSource.DynamicsAx.Api.Dto.DynamicsAxCalendar;
+using DataSourceSettingCollection = Pelvazo.DataSource.Api.Common.Dto.DataSourceSettingCollection;
 
 namespace ObmeDor.DataSource.DynamicsAx.Smart.SourceCalendars
 {

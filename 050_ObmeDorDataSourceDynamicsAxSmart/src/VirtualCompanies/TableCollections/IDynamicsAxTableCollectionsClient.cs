@@ -5,6 +5,7 @@ using Pelvazo.DataSource.Api.Common.Dto;
 using Pelvazo.DataSource.DynamicsAx.Api.Dto;
 using ObmeDor.Core.Source;
 using DtoTableCollection = Pelvazo.DataSource.DynamicsAx.Api.Dto.TableCollection;
+using DataSourceSettingCollection = Pelvazo.DataSource.Api.Common.Dto.DataSourceSettingCollection;
 
 namespace ObmeDor.DataSource.DynamicsAx.Smart.VirtualCompanies.TableCollections
 {

@@ -65,14 +65,14 @@ namespace Pelvazo
 
 namespace ObmeDor.DataSource.DynamicsAx.Smart
 {
-    public class AxCompanyId : Primitives.CaseInsensitiveTypedString
+    public class AxCompanyId : Pelvazo.Primitives.CaseInsensitiveTypedString
     {
         public AxCompanyId(string value) : base(value)
         {
         }
     }
 
-    public class AxTableId : Primitives.TypedInt
+    public class AxTableId : Pelvazo.Primitives.TypedInt
     {
         public AxTableId(int id) : base(id)
         {
