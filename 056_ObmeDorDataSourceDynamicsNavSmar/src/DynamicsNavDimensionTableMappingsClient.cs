@@ -8,6 +8,7 @@ using Pelvazo.DataSource.DynamicsNav.Api.Dto;
 using Pelvazo.DataSource.DynamicsNav.Api.ReportingDimensions.FinancialDimensions;
 using ObmeDor.Core.Source;
 using ObmeDor.ModelUpdating;
+using DataSourceSettingCollection = Pelvazo.DataSource.Api.Common.Dto.DataSourceSettingCollection;
 
 namespace ObmeDor.DataSource.DynamicsNav.Smart
 {

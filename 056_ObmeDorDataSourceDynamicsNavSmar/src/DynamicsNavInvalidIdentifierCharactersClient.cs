@@ -6,6 +6,7 @@ using Pelvazo.DataSource.Api.Common.Dto;
 using Pelvazo.DataSource.DynamicsNav.Api.Capabilities;
 using ObmeDor.Core.Source;
 using ObmeDor.ModelUpdating;
+using DataSourceSettingCollection = Pelvazo.DataSource.Api.Common.Dto.DataSourceSettingCollection;
 
 namespace ObmeDor.DataSource.DynamicsNav.Smart
 {

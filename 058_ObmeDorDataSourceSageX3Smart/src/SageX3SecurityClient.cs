@@ -6,6 +6,7 @@ using Pelvazo.DataSource.Api.Common.Dto;
 using Pelvazo.DataSource.SageX3.Api.Capabilities;
 using ObmeDor.Core.Source;
 using ObmeDor.ModelUpdating;
+using DataSourceSettingCollection = Pelvazo.DataSource.Api.Common.Dto.DataSourceSettingCollection;
 
 namespace ObmeDor.DataSource.SageX3.Smart
 {

@@ -51,6 +51,45 @@ public class TabularModelPublishingTests
         Assert.Equal("Regular", table.DataCategory);
     }
 
+    private static ModellerDataColumn Key(string id) =>
+        new("CustomerKey", DataType.Int64, "", id, "CustomerKey", ColumnDataCategory.Regular, true,
+            Maybe.None<string>(), AggregateFunction.None, false, true);
+
+    private static ModellerQueryTable Customer() =>
+        new("Customer", "p2", "Customers", false, "SELECT * FROM [dbo].[Customer]", TableDataCategory.Regular,
+            new IModellerColumn[] { Key("c4") }, new ModellerMeasure[0], new ModellerHierarchy[0],
+            new Dictionary<string, GarmeFen.Core.Resources.DataSources.DeepLinkAnnotation>());
+
+    private static Model PublishTwoTables(params ModellerRelationship[] relationships)
+    {
+        var model = new Model();
+        TableUpdater().CreateOrUpdateModelTables(new IModellerTable[] { Sales(Key("c3")), Customer() }, model,
+            new ProviderDataSource { Name = "Data Hub" }, Logger.None);
+        new TabularRelationshipUpdater(new TabularAnnotator()).CreateOrUpdateModelRelationships(relationships, model, Logger.None);
+        return model;
+    }
+
+    [Fact]
+    public void A_relationship_between_two_pipelines_joins_their_tables_many_to_one()
+    {
+        var model = PublishTwoTables(new ModellerRelationship("Sales Customer", "r1", "Sales", "CustomerKey", "Customer",
+            "CustomerKey", ObmeDor.Core.DomainModel.Pipelines.RelationshipCardinality.ManyToOne, true, false));
+
+        var relationship = (SingleColumnRelationship)model.Relationships.Single();
+        Assert.Same(model.Tables["Sales"].Columns["CustomerKey"], relationship.FromColumn);
+        Assert.Same(model.Tables["Customer"].Columns["CustomerKey"], relationship.ToColumn);
+        Assert.Equal((RelationshipEndCardinality.Many, RelationshipEndCardinality.One, true),
+            (relationship.FromCardinality, relationship.ToCardinality, relationship.IsActive));
+        Assert.Equal(new[] { "Amount" }, model.Tables["Sales"].Measures.Select(m => m.Name));
+    }
+
+    [Fact]
+    public void A_relationship_to_a_missing_column_fails_the_publish()
+    {
+        Assert.Throws<ObmeDor.Core.Analytics.CubePublishingException>(() => PublishTwoTables(new ModellerRelationship("Sales Region",
+            "r2", "Sales", "CustomerKey", "Customer", "RegionKey", null, true, false)));
+    }
+
     [Fact]
     public void Republishing_removes_only_the_objects_the_product_created()
     {

@@ -7,6 +7,7 @@ using Pelvazo.DataSource.DynamicsAx.Api.Capabilities;
 using Pelvazo.DataSource.DynamicsAx.Api.Dto;
 using ObmeDor.ModelUpdating;
 using ObmeDor.Core.Source;
+using DataSourceSettingCollection = Pelvazo.DataSource.Api.Common.Dto.DataSourceSettingCollection;
 
 namespace ObmeDor.DataSource.DynamicsAx6And7Common.Smart.CurrencyConversion
 {

@@ -22,7 +22,6 @@ using ObmeDor.Core.Relational;
 using ObmeDor.Core.Relational.Profiling;
 using ObmeDor.Core.Source;
 using ObmeDor.ModelUpdating;
-using ObmeDor.Resources;
 using Pelvazo.Primitives;
 
 namespace ObmeDor.DataSource.DynamicsAx6And7Common.Smart.ReportingDimensions.FinancialDimensions;

@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using Pelvazo.DataSource.Api.Common.Dto;
 using Pelvazo.DataSource.DynamicsAx.Api.Dto;
 using ObmeDor.Core.Source;
+using DataSourceSettingCollection = Pelvazo.DataSource.Api.Common.Dto.DataSourceSettingCollection;
 
 namespace ObmeDor.DataSource.DynamicsAx6And7Common.Smart.ReportingDimensions.OrgHierarchies
 {

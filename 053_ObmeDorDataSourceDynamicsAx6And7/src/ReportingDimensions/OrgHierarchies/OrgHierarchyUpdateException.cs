@@ -1,5 +1,4 @@
 using System;
-using ObmeDor.Resources;
 using Pelvazo.Text;
 
 namespace ObmeDor.DataSource.DynamicsAx6And7Common.Smart.ReportingDimensions.OrgHierarchies;

@@ -2,6 +2,7 @@ namespace ObmeDor.DataSource.DynamicsNav.Smart.Dto.Converters;
 
 using Pelvazo.DataSource.Api.Common.Schema;
 using Pelvazo.DataSource.DynamicsNav.Api.Dto;
+using TableId = Pelvazo.DataSource.DynamicsNav.Api.Dto.TableId;
 
 public interface IVirtualTableIdConverter
 {

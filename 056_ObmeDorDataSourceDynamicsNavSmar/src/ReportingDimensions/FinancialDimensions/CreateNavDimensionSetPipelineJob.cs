@@ -17,7 +17,7 @@ using ObmeDor.Core.DomainModel.Pipelines.Transforms.Lookup;
 using ObmeDor.Core.DomainModel.Processing.Jobs;
 using ObmeDor.Core.Exceptions;
 using ObmeDor.Core.Jobs;
-using ObmeDor.Core.ModellerCoreSwitch;
+using ObmeDor.Core;
 using ObmeDor.Core.Relational;
 using ObmeDor.Core.Source;
 using ObmeDor.ModelUpdating;

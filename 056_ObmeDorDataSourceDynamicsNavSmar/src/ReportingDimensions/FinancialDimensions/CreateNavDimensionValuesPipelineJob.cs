@@ -12,7 +12,7 @@ using ObmeDor.Core.DomainModel.Pipelines.Loaders.Filter;
 using ObmeDor.Core.DomainModel.Processing.Jobs;
 using ObmeDor.Core.Exceptions;
 using ObmeDor.Core.Jobs;
-using ObmeDor.Core.ModellerCoreSwitch;
+using ObmeDor.Core;
 using ObmeDor.Core.Source;
 using ObmeDor.ModelUpdating;
 using ILogger = Serilog.ILogger;

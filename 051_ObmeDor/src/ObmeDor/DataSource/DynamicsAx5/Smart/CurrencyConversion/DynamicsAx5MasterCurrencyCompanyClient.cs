@@ -7,6 +7,7 @@ using Pelvazo.DataSource.DynamicsAx.Api.Capabilities;
 using Pelvazo.DataSource.DynamicsAx.Api.Dto;
 using ObmeDor.Core.Source;
 using ObmeDor.ModelUpdating;
+using DataSourceSettingCollection = Pelvazo.DataSource.Api.Common.Dto.DataSourceSettingCollection;
 
 namespace ObmeDor.DataSource.DynamicsAx5.Smart.CurrencyConversion
 {

@@ -7,6 +7,7 @@ using Pelvazo.DataSource.DynamicsAx.Api.Capabilities;
 using ObmeDor.Core.Source;
 using ObmeDor.ModelUpdating;
 using DynamicsAx5DimensionDto = Pelvazo.DataSource.DynamicsAx.Api.Dto.DynamicsAx5Dimension;
+using DataSourceSettingCollection = Pelvazo.DataSource.Api.Common.Dto.DataSourceSettingCollection;
 
 namespace ObmeDor.DataSource.DynamicsAx5.Smart.ReportingDimensions.FinancialDimensions;
 

@@ -9,6 +9,7 @@ using Pelvazo.DataSource.Api.Common.Dto;
 using Pelvazo.DataSource.DynamicsAx.Api.Capabilities;
 using ObmeDor.Core.Source;
 using ObmeDor.ModelUpdating;
+using DataSourceSettingCollection = Pelvazo.DataSource.Api.Common.Dto.DataSourceSettingCollection;
 
 namespace ObmeDor.DataSource.DynamicsAx6.Smart.ReportingDimensions.FinancialDimensions
 {

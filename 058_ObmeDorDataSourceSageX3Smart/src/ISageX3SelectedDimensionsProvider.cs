@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using ObmeDor.Core.DomainModel;
+using ObmeDor.Core.Source;
+
+
+namespace ObmeDor.DataSource.SageX3.Smart
+{
+    /// <summary>
+    /// What SageX3SelectedDimensionsProvider offers its callers (written from it).
+    /// </summary>
+    public interface ISageX3SelectedDimensionsProvider
+    {
+        Task<IEnumerable<SageX3Dimension>> GetSelectedDimensions(IConfiguredDataSource dataSource, CancellationToken cancellationToken);
+    }
+}
