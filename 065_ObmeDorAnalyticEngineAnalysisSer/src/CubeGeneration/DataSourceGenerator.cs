@@ -8,7 +8,6 @@ using System.Linq;
 using Autofac.AttributeExtensions;
 using GarmeFen.Core.Resources.DataSources;
 using Pelvazo.JsonSerialization;
-using Pelvazo.Data;
 using ObmeDor.Core;
 using ObmeDor.AnalyticEngine.AnalysisServices.CubeModel;
 using ObmeDor.AnalyticEngine.AnalysisServices.Serialization;
@@ -18,6 +17,8 @@ using Pelvazo.FeatureSwitching;
 
 namespace ObmeDor.AnalyticEngine.AnalysisServices.CubeGeneration
 {
+    using DataSource = ObmeDor.AnalyticEngine.AnalysisServices.CubeModel.DataSource;
+
 	[SingleInstance(As = new[] { typeof(IDataSourceGenerator) })]
 	class DataSourceGenerator : IDataSourceGenerator
 	{

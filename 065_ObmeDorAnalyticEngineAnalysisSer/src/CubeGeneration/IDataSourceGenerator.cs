@@ -7,6 +7,8 @@ using ObmeDor.Ssas.Common;
 
 namespace ObmeDor.AnalyticEngine.AnalysisServices.CubeGeneration
 {
+    using DataSource = ObmeDor.AnalyticEngine.AnalysisServices.CubeModel.DataSource;
+
     /// <summary>
     /// Builds the data source of a database.
     /// </summary>
