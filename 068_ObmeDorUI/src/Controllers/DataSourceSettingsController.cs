@@ -18,7 +18,7 @@ namespace ObmeDor.UI.Controllers
 	/// </summary>
 	[TypeScriptService]
 	[ResourceController]
-	[Web.Core.Lock(Web.Core.Controllers.LockType.ReadLock)]
+	[Pelvazo.Web.Core.Lock(Pelvazo.Web.Core.Controllers.LockType.ReadLock)]
 	public class DataSourceSettingsController : Controller
 	{
 		private readonly IConfiguredDataSource _dataSource;

@@ -16,7 +16,7 @@ namespace ObmeDor.UI.Controllers
 	/// </summary>
 	[TypeScriptService]
 	[ResourceController]
-	[Web.Core.Lock(Web.Core.Controllers.LockType.ReadLock)]
+	[Pelvazo.Web.Core.Lock(Pelvazo.Web.Core.Controllers.LockType.ReadLock)]
 	public class GlobalDateFilterSettingsController : Controller
 	{
 		/// <summary>

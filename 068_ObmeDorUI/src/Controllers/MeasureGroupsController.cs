@@ -21,7 +21,7 @@ namespace ObmeDor.UI.Controllers
 	/// <summary>
 	/// Provides list of measure groups.
 	/// </summary>
-	[Web.Core.Lock(Web.Core.Controllers.LockType.ReadLock)]
+	[Pelvazo.Web.Core.Lock(Pelvazo.Web.Core.Controllers.LockType.ReadLock)]
 	[ResourceController]
 	public class MeasureGroupsController : Controller
 	{

@@ -11,7 +11,7 @@ namespace ObmeDor.UI.Controllers
 	/// Provides access to the ProvisionedCubeServerController information.
 	/// </summary>
 	[TypeScriptService]
-	[Web.Core.Lock(Web.Core.Controllers.LockType.None)]
+	[Pelvazo.Web.Core.Lock(Pelvazo.Web.Core.Controllers.LockType.None)]
 	public class ProvisionedCubeServerController : Controller
 	{
 		/// <summary>

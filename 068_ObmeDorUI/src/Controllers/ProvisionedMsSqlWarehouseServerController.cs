@@ -10,7 +10,7 @@ namespace ObmeDor.UI.Controllers
 	/// Provides access to the ProvisionedMsSqlWarehouseServerController information.
 	/// </summary>
 	[TypeScriptService]
-	[Web.Core.Lock(Web.Core.Controllers.LockType.None)]
+	[Pelvazo.Web.Core.Lock(Pelvazo.Web.Core.Controllers.LockType.None)]
 	public class ProvisionedMsSqlWarehouseServerController : Controller
 	{
 		/// <summary>

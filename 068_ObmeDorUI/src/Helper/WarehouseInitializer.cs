@@ -11,9 +11,9 @@ namespace ObmeDor.UI.Helper
         private Resources.IModelResourceBase modelResource;
         private Core.DomainModel.IReadOnlyModel model;
         private Core.DomainModel.IWarehouseOperationContext warehouseOperationContext;
-        private Web.Core.IClientMessageSender clientMessageSender;
+        private Pelvazo.Web.Core.IClientMessageSender clientMessageSender;
 
-        public WarehouseInitializer(Warehouse.IInitializeWarehouseJobFactory initializeWarehouseJobFactory, IWarehouseInitializationResultFactory warehouseInitializationResultFactory, Resources.IModelResourceBase modelResource, Core.DomainModel.IReadOnlyModel model, Core.DomainModel.IWarehouseOperationContext warehouseOperationContext, Web.Core.IClientMessageSender clientMessageSender)
+        public WarehouseInitializer(Warehouse.IInitializeWarehouseJobFactory initializeWarehouseJobFactory, IWarehouseInitializationResultFactory warehouseInitializationResultFactory, Resources.IModelResourceBase modelResource, Core.DomainModel.IReadOnlyModel model, Core.DomainModel.IWarehouseOperationContext warehouseOperationContext, Pelvazo.Web.Core.IClientMessageSender clientMessageSender)
         {
             this.initializeWarehouseJobFactory = initializeWarehouseJobFactory;
             this.warehouseInitializationResultFactory = warehouseInitializationResultFactory;

@@ -3,7 +3,7 @@ using Autofac.AttributeExtensions;
 using System.Linq;
 using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
-using Add = ObmeDor.Core.DomainModel.Processing.Jobs.JobExtensions;
+using Add = ObmeDor.Core.Jobs.JobExtensions;
 
 namespace ObmeDor.UI.Jobs {
     /// <summary>

@@ -1,7 +1,7 @@
 using System.Linq;
 using System.Threading.Tasks;
 using Autofac.AttributeExtensions;
-using Add = ObmeDor.Core.DomainModel.Processing.Jobs.JobExtensions;
+using Add = ObmeDor.Core.Jobs.JobExtensions;
 
 namespace ObmeDor.UI.Jobs {
     /// <summary>

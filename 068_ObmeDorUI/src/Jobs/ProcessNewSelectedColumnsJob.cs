@@ -1,5 +1,5 @@
 using Core = ObmeDor.Core;
-using Add = ObmeDor.Core.DomainModel.Processing.Jobs.JobExtensions;
+using Add = ObmeDor.Core.Jobs.JobExtensions;
 
 namespace ObmeDor.UI.Jobs {
     /// <summary>

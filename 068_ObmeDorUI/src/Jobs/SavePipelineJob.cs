@@ -2,7 +2,7 @@ using System;
 using System.Threading;
 using Core = ObmeDor.Core;
 using Autofac.AttributeExtensions;
-using Add = ObmeDor.Core.DomainModel.Processing.Jobs.JobExtensions;
+using Add = ObmeDor.Core.Jobs.JobExtensions;
 
 using UICore = ObmeDor.UICore;
 

@@ -6,7 +6,7 @@ using Serilog;
 using Core = ObmeDor.Core;
 using ObmeDor.Core.DomainModel.Processing.Jobs;
 using Autofac.AttributeExtensions;
-using Add = ObmeDor.Core.DomainModel.Processing.Jobs.JobExtensions;
+using Add = ObmeDor.Core.Jobs.JobExtensions;
 
 namespace ObmeDor.UI.Jobs
 {

@@ -1,6 +1,6 @@
 using System.Threading;
 using Autofac.AttributeExtensions;
-using Add = ObmeDor.Core.DomainModel.Processing.Jobs.JobExtensions;
+using Add = ObmeDor.Core.Jobs.JobExtensions;
 
 namespace ObmeDor.UI.Jobs {
     /// <summary>

@@ -26,7 +26,7 @@ public class ModelRoleModelPermissionsResolver : IModelRoleModelPermissionsResol
         GarmeFen.Core.Resources.IUserResourceService resourceService,
         Query.IModelRoleNamedSetMdxGenerator mdxGenerator,
         Serilog.ILogger logger,
-        Web.Core.IThreadWebContext context,
+        Pelvazo.Web.Core.IThreadWebContext context,
         ITableProvider tableProvider)
     {
         this.roleCubeObjectsProvider = roleCubeObjectsProvider;
@@ -167,6 +167,6 @@ public class ModelRoleModelPermissionsResolver : IModelRoleModelPermissionsResol
     private readonly GarmeFen.Core.Resources.IUserResourceService resourceService;
     private readonly Query.IModelRoleNamedSetMdxGenerator mdxGenerator;
     private readonly Serilog.ILogger logger;
-    private readonly Web.Core.IThreadWebContext context;
+    private readonly Pelvazo.Web.Core.IThreadWebContext context;
     private readonly ITableProvider tableProvider;
 }

@@ -2,7 +2,7 @@ using ObmeDor.Core.Actions;
 using ObmeDor.Core.Analytics;
 using ObmeDor.Core.Analytics.CubeModel;
 using ObmeDor.Core.DomainModel;
-using ObmeDor.Core.DomainModel.Jobs;
+using ObmeDor.Core.Jobs;
 using ObmeDor.Core.DomainModel.Validation.Model;
 
 namespace ObmeDor.UI.ModelServers

@@ -3,7 +3,7 @@ namespace ObmeDor.UI.Models;
 using Localization;
 using Summaries;
 using Summaries.SummaryNodes;
-using Web.Core.Models.Summaries.SummaryNodes;
+using Pelvazo.Web.Core.Models.Summaries.SummaryNodes;
 
 [SingleInstance(As = new[] { typeof(ICalendarHierarchySummaryBuilder) })]
 public class CalendarHierarchySummaryBuilder : ICalendarHierarchySummaryBuilder

@@ -1,6 +1,6 @@
 namespace ObmeDor.UI.Models;
 
-using Web.Core.Models.Summaries;
+using Pelvazo.Web.Core.Models.Summaries;
 
 public class CalendarInlineListNodeComparer : SummaryNodeComparer<CalendarInlineListNode>
 {

@@ -7,7 +7,7 @@ using Core.Analytics;
 using Core.DomainModel.Pipelines.Results;
 using Localization;
 using GarmeFen.Core.Localization;
-using Web.Core.Models.Summaries.SummaryNodes;
+using Pelvazo.Web.Core.Models.Summaries.SummaryNodes;
 
 /// <summary>
 /// Stateless, so one shared instance serves every request.

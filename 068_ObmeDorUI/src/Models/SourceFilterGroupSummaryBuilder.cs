@@ -5,7 +5,7 @@ using Shared;
 using Step.Filter;
 using Summaries;
 using Summaries.SummaryNodes;
-using Web.Core.Models.Summaries.SummaryNodes;
+using Pelvazo.Web.Core.Models.Summaries.SummaryNodes;
 
 /// <summary>
 /// Registered once and resolved through ISourceFilterGroupSummaryBuilder.

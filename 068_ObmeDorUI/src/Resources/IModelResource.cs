@@ -26,7 +26,7 @@ public interface IModelResource : IModelResourceBase,IResource,IPersistedObject
     /// </summary>
     void RemoveModelOwner(string name);
 
-    List<ResourceReference<Query.QueryParts.PelvazoCalculatedMember>> ReferencedCalculations { get; }
+    List<ResourceReference<Pelvazo.Query.QueryParts.PelvazoCalculatedMember>> ReferencedCalculations { get; }
     /// <summary>
     /// Calculation references are added and removed by calculation id.
     /// </summary>

@@ -1,3 +1,5 @@
+using ObmeDor.UI.Models.Pipeline;
+
 namespace ObmeDor.UI.Resources;
 
 /// <summary>

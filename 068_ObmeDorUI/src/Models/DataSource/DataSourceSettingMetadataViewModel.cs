@@ -2,8 +2,6 @@ using System.Linq;
 using Pelvazo.Attributes;
 using Pelvazo.Collections;
 using Pelvazo.DataSource.Api.Metadata.Model;
-using ObmeDor.Serialization.Model.DataSource;
-using ObmeDor.Serialization.Model.DataSource.Conditionals;
 
 namespace ObmeDor.UI.Models.DataSource
 {

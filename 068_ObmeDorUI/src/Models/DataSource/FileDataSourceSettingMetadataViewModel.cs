@@ -1,7 +1,6 @@
 using System;
 using Pelvazo.Attributes;
 using Pelvazo.DataSource.Api.Metadata.Model;
-using ObmeDor.Serialization.Model.DataSource;
 
 namespace ObmeDor.UI.Models.DataSource
 {

@@ -6,7 +6,7 @@ namespace ObmeDor.UI.Models.OutColumn
     /// The namespace string is built from nameof, so renaming those identifiers moves the enum in
     /// the JavaScript output.
     /// </summary>
-    [JavaScriptEnum(nameof(Pelvazo) + "." + nameof(Modeller) + "." + nameof(UI))]
+    [JavaScriptEnum(nameof(ObmeDor) + "." + nameof(UI))]
     public enum ColumnSettingsType
     {
         /// <summary>

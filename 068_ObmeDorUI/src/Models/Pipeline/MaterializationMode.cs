@@ -7,7 +7,7 @@ namespace ObmeDor.UI.Models.Pipeline
     /// Localized and exported to JavaScript, so new members need a text entry and a fresh number.
     /// </summary>
     [LocalizableEnum(typeof(MaterializationModeText))]
-    [JavaScriptEnum(nameof(Pelvazo) + "." + nameof(Modeller) + "." + nameof(UI) + "." + nameof(Pipeline))]
+    [JavaScriptEnum(nameof(ObmeDor) + "." + nameof(UI) + "." + nameof(Pipeline))]
     public enum MaterializationMode
     {
         /// <summary>

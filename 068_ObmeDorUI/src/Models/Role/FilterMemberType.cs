@@ -5,7 +5,7 @@ namespace ObmeDor.UI.Models.Role
     /// <summary>
     /// Exported to JavaScript under the Role namespace.
     /// </summary>
-    [JavaScriptEnum(nameof(Pelvazo) + "." + nameof(Modeller) + "." + nameof(UI) + "." + nameof(Role))]
+    [JavaScriptEnum(nameof(ObmeDor) + "." + nameof(UI) + "." + nameof(Role))]
     public enum FilterMemberType
     {
         /// <summary>

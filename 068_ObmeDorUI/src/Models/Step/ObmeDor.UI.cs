@@ -16,7 +16,7 @@ public interface IColumnDataInfoViewModelFactory
 /// Shape shared with the TypeScript client, so renaming or removing members changes the client
 /// contract.
 /// </summary>
-[Attributes.UsedInTypeScript]
+[Pelvazo.Attributes.UsedInTypeScript]
 public interface IColumnViewModel
 {
     string Id { get; }
@@ -53,8 +53,8 @@ public interface IStepFilterViewModelFactory
 /// <summary>
 /// Serialized to JavaScript by name, so reordering or renaming members changes the client contract.
 /// </summary>
-[Localization.LocalizableEnum(typeof(StepText))]
-[Attributes.JavaScriptEnum("ObmeDor.UI")]
+[Pelvazo.Localization.LocalizableEnum(typeof(StepText))]
+[Pelvazo.Attributes.JavaScriptEnum("ObmeDor.UI")]
 public enum StepType
 {
     Initial,

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Pelvazo.Annotations;
+using Pelvazo.Attributes;
 using GarmeFen.Core;
 using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Core.Resources.SerializationModels;

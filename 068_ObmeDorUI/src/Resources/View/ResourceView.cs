@@ -150,7 +150,7 @@ namespace ObmeDor.UI.Resources.View
 
     public override IconName IconName(ResourceProperties resourceProperties)
     {
-      return Web.Core.IconNames.UnifiedLayer;
+      return Pelvazo.Web.Core.IconNames.UnifiedLayer;
     }
   }
 
@@ -258,7 +258,7 @@ namespace ObmeDor.UI.Resources.View
 
     public override IconName IconName(ResourceProperties resourceProperties)
     {
-      return Web.Core.IconNames.ModelServer;
+      return Pelvazo.Web.Core.IconNames.ModelServer;
     }
   }
 
@@ -286,7 +286,7 @@ namespace ObmeDor.UI.Resources.View
 
     public override IconName IconName(ResourceProperties resourceProperties)
     {
-        return Web.Core.IconNames.Roles;
+        return Pelvazo.Web.Core.IconNames.Roles;
     }
   }
 
@@ -305,7 +305,7 @@ namespace ObmeDor.UI.Resources.View
 
     public override IconName IconName(ResourceProperties resourceProperties)
     {
-      return Web.Core.IconNames.Model;
+      return Pelvazo.Web.Core.IconNames.Model;
     }
 
     // Model wizard resources can never be saved through this view.
@@ -319,7 +319,7 @@ namespace ObmeDor.UI.Resources.View
 
     public override MenuLevel MenuLevel(ResourceProperties resourceProperties)
     {
-      return Web.Core.Resources.MenuLevel.Root;
+      return Pelvazo.Web.Core.Resources.MenuLevel.Root;
     }
   }
 
@@ -333,7 +333,7 @@ namespace ObmeDor.UI.Resources.View
 
     public override IconName IconName(ResourceProperties resourceProperties)
     {
-      return Web.Core.IconNames.Model;
+      return Pelvazo.Web.Core.IconNames.Model;
     }
   }
 
@@ -406,7 +406,7 @@ namespace ObmeDor.UI.Resources.View
 
     public override IconName IconName(ResourceProperties resourceProperties)
     {
-      return Web.Core.IconNames.Script;
+      return Pelvazo.Web.Core.IconNames.Script;
     }
   }
 
@@ -430,7 +430,7 @@ namespace ObmeDor.UI.Resources.View
 
     public override IconName IconName(ResourceProperties resourceProperties)
     {
-      return Web.Core.IconNames.Install;
+      return Pelvazo.Web.Core.IconNames.Install;
     }
 
     // Solutions are listed only in the data manager and home, and they also allow save as.

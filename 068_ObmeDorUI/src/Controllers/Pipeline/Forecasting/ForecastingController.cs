@@ -15,7 +15,7 @@ namespace ObmeDor.UI.Controllers.Pipeline.Forecasting
     /// Controller for forecasting-related endpoints (calendar options for quantile node configuration).
     /// </summary>
     [ResourceController]
-    [Lock(Web.Core.Controllers.LockType.PipelineUpdate)]
+    [Lock(Pelvazo.Web.Core.Controllers.LockType.PipelineUpdate)]
     [TypeScriptService]
     public class ForecastingController : Controller
     {

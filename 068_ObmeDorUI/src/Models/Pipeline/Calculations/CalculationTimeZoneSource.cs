@@ -7,7 +7,7 @@ namespace ObmeDor.UI.Models.Pipeline.Calculations
     /// Exported with the TypeScript enum attribute rather than the JavaScript one; keep the numbers
     /// stable.
     /// </summary>
-    [TypeScriptEnum(nameof(Pelvazo) + "." + nameof(Modeller) + "." + nameof(UI))]
+    [TypeScriptEnum(nameof(ObmeDor) + "." + nameof(UI))]
     [LocalizableEnum(typeof(CalculationTimeZoneSourceText))]
     public enum CalculationTimeZoneSource
     {

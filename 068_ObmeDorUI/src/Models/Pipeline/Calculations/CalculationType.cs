@@ -6,7 +6,7 @@ namespace ObmeDor.UI.Models.Pipeline.Calculations
     /// <summary>
     /// Numbers are shared with the client, so do not reorder.
     /// </summary>
-    [TypeScriptEnum(nameof(Pelvazo) + "." + nameof(Modeller) + "." + nameof(UI))]
+    [TypeScriptEnum(nameof(ObmeDor) + "." + nameof(UI))]
     [LocalizableEnum(typeof(CalculationTypeText))]
     public enum CalculationType
     {

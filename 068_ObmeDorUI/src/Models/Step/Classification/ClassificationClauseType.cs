@@ -1,6 +1,6 @@
 namespace ObmeDor.UI.Models.Step.Classification;
 
-[Attributes.JavaScriptEnum("ObmeDor.UI")]
+[Pelvazo.Attributes.JavaScriptEnum("ObmeDor.UI")]
 public enum ClassificationClauseType
 {
     Equals,

@@ -1,7 +1,7 @@
 namespace ObmeDor.UI.Models.Step.Forecasting;
 
-[Localization.LocalizableEnum(typeof(ForecastingGranularityViewModelText))]
-[Attributes.JavaScriptEnum("ObmeDor.UI")]
+[Pelvazo.Localization.LocalizableEnum(typeof(ForecastingGranularityViewModelText))]
+[Pelvazo.Attributes.JavaScriptEnum("ObmeDor.UI")]
 public enum ForecastingGranularityViewModel
 {
     Year,

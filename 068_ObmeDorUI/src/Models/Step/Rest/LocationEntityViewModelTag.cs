@@ -1,7 +1,7 @@
 namespace ObmeDor.UI.Models.Step.Rest;
 
-[Localization.LocalizableEnum(typeof(LocationEntityViewModelTagText))]
-[Attributes.JavaScriptEnum("ObmeDor.UI.Pipeline.Rest")]
+[Pelvazo.Localization.LocalizableEnum(typeof(LocationEntityViewModelTagText))]
+[Pelvazo.Attributes.JavaScriptEnum("ObmeDor.UI.Pipeline.Rest")]
 public enum LocationEntityViewModelTag
 {
     Structural,

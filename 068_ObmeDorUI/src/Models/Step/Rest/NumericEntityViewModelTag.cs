@@ -1,7 +1,7 @@
 namespace ObmeDor.UI.Models.Step.Rest;
 
-[Localization.LocalizableEnum(typeof(NumericEntityViewModelTagText))]
-[Attributes.JavaScriptEnum("ObmeDor.UI.Pipeline.Rest")]
+[Pelvazo.Localization.LocalizableEnum(typeof(NumericEntityViewModelTagText))]
+[Pelvazo.Attributes.JavaScriptEnum("ObmeDor.UI.Pipeline.Rest")]
 public enum NumericEntityViewModelTag
 {
     Age,

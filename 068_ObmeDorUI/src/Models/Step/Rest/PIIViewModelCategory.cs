@@ -1,7 +1,7 @@
 namespace ObmeDor.UI.Models.Step.Rest;
 
-[Localization.LocalizableEnum(typeof(PIIViewModelCategoryText))]
-[Attributes.JavaScriptEnum("ObmeDor.UI.Pipeline.Rest")]
+[Pelvazo.Localization.LocalizableEnum(typeof(PIIViewModelCategoryText))]
+[Pelvazo.Attributes.JavaScriptEnum("ObmeDor.UI.Pipeline.Rest")]
 public enum PIIViewModelCategory
 {
     Person,

@@ -1,6 +1,6 @@
 namespace ObmeDor.UI.Models.Step.Rest;
 
-[Attributes.JavaScriptEnum("ObmeDor.UI.Pipeline.Rest")]
+[Pelvazo.Attributes.JavaScriptEnum("ObmeDor.UI.Pipeline.Rest")]
 public enum QueryValueType
 {
     Literal,

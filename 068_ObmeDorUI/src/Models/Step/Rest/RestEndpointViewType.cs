@@ -1,7 +1,7 @@
 namespace ObmeDor.UI.Models.Step.Rest;
 
-[Localization.LocalizableEnum(typeof(RestEndpointViewTypeText))]
-[Attributes.JavaScriptEnum("ObmeDor.UI.Pipeline.Rest")]
+[Pelvazo.Localization.LocalizableEnum(typeof(RestEndpointViewTypeText))]
+[Pelvazo.Attributes.JavaScriptEnum("ObmeDor.UI.Pipeline.Rest")]
 public enum RestEndpointViewType
 {
     Geocoding,

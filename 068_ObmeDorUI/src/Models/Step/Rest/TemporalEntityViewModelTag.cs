@@ -1,7 +1,7 @@
 namespace ObmeDor.UI.Models.Step.Rest;
 
-[Localization.LocalizableEnum(typeof(TemporalEntityViewModelTagText))]
-[Attributes.JavaScriptEnum("ObmeDor.UI.Pipeline.Rest")]
+[Pelvazo.Localization.LocalizableEnum(typeof(TemporalEntityViewModelTagText))]
+[Pelvazo.Attributes.JavaScriptEnum("ObmeDor.UI.Pipeline.Rest")]
 public enum TemporalEntityViewModelTag
 {
     Date,

@@ -401,7 +401,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2015P0R8
             throw new NotSupportedException();
         }
 
-        private class ColumnId : Primitives.TypedString
+        private class ColumnId : Pelvazo.Primitives.TypedString
         {
             public ColumnId(string value)
                 : base(value)
@@ -444,7 +444,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2015P0R8
             public bool ShouldUseDisplayForDatabase { get; set; }
         }
 
-        private class DisplayName : Primitives.TypedString
+        private class DisplayName : Pelvazo.Primitives.TypedString
         {
             public DisplayName(string value)
                 : base(value)
@@ -452,7 +452,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2015P0R8
             }
         }
 
-        private class DatabaseName : Primitives.TypedString
+        private class DatabaseName : Pelvazo.Primitives.TypedString
         {
             public DatabaseName(string value)
                 : base(value)

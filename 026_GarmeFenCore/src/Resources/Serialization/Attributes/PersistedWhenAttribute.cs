@@ -1,0 +1,22 @@
+namespace GarmeFen.Core.Resources.Serialization.Attributes
+{
+    using System;
+
+    /// <summary>
+    /// Marks a serialized property that is written only while the named sibling property holds
+    /// <see cref="Value"/> (true unless given), e.g. <c>[PersistedWhen(nameof(IsPicklist))]</c>.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field, Inherited = true)]
+    public sealed class PersistedWhenAttribute : Attribute
+    {
+        public PersistedWhenAttribute(string propertyName, bool value = true)
+        {
+            PropertyName = propertyName;
+            Value = value;
+        }
+
+        public string PropertyName { get; }
+
+        public bool Value { get; }
+    }
+}
