@@ -1,4 +1,3 @@
-using ObmeDor.Core.Dispatcher;
 using Pelvazo.Web.Core;
 
 namespace ObmeDor.UI.ClientMessaging;

@@ -2,8 +2,6 @@ using Pelvazo.Attributes;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Updaters;
 using ObmeDor.UI.Models;
-using ObmeDor.UI.ViewModels.Pipeline;
-using ObmeDor.UI.ViewModels.Step;
 using ObmeDor.UICommon.Validation;
 using Pelvazo.Web.Core.Commands;
 

@@ -8,7 +8,6 @@ using GarmeFen.Core.Localization;
 using ObmeDor.Core.DomainModel.Parameters;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
-using ObmeDor.Core.DomainModel.Pipelines.Transformers;
 using ObmeDor.Core.DomainModel.Workers;
 using ObmeDor.Core.Relational;
 using ObmeDor.UI.Helper;

@@ -1,4 +1,3 @@
-using GarmeFen.Core.Business.Sync;
 using ObmeDor.Core.DomainModel.Validation;
 using Pelvazo.Web.Core.Api;
 

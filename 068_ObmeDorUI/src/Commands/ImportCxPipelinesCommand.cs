@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using Pelvazo.DataSource.Api.Common.Model.Co;
 using Pelvazo.DataSource.Api.Common.Schema;
 using ObmeDor.UI.Jobs;
-using ObmeDor.UI.ModellerView.Layout.MainAreas.ImportCxPipelines.ImportPackageDetails;
 using ObmeDor.UICore;
 using Pelvazo.Threading;
 using Pelvazo.Web.Core.Commands;

@@ -1,7 +1,6 @@
 using Pelvazo.Attributes;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Updaters;
-using ObmeDor.UI.ViewModels.Step;
 using ObmeDor.UICommon.Validation;
 using ObmeDor.Core.Relational;
 using Pelvazo.Web.Core.Commands;

@@ -10,7 +10,6 @@ using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Merge;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.Relational;
-using ObmeDor.Core.VisualParadigm;
 using ObmeDor.UI.Models;
 using ObmeDor.UI.Resources;
 using ObmeDor.UI.Resources.DomainReferences;

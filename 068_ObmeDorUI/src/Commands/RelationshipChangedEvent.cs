@@ -3,7 +3,6 @@ using ObmeDor.UI.Controllers.Helper;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Pipelines;
 using Pelvazo.Attributes;
-using ObmeDor.UI.Events;
 
 namespace ObmeDor.UI.Commands;
 

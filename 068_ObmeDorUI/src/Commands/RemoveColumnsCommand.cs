@@ -9,7 +9,6 @@ using ObmeDor.Core.DomainModel.Pipelines.Updaters;
 using ObmeDor.UICommon.Validation;
 using ObmeDor.UI.Models.Step;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
-using ObmeDor.Core.DomainModel.Pipelines.Transformers;
 using Pelvazo.Web.Core.Commands;
 
 namespace ObmeDor.UI.Commands 

@@ -1,4 +1,3 @@
-using ObmeDor.UI.Models.Resource;
 using ObmeDor.UICommon.Commands;
 using ObmeDor.UICommon.Validation;
 using GarmeFen.Core.Resources;

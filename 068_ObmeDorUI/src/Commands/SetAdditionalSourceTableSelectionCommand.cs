@@ -6,7 +6,6 @@ using Pelvazo.DataSource.Api.Common.Schema;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 using ObmeDor.UI.DataSourceMetadata;
-using ObmeDor.UI.DataSourceMetadata.QueryGraph;
 using ObmeDor.UICommon.Validation;
 using Pelvazo.Web.Core.Commands;
 

@@ -6,7 +6,6 @@ using ObmeDor.Core.DomainModel.Pipelines.Steps;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Calculation;
 using ObmeDor.Core.Relational;
 using ObmeDor.UICommon.Validation;
-using ObmeDor.UICommon.Validation.Exceptions;
 using Pelvazo.Web.Core.Commands;
 
 namespace ObmeDor.UI.Commands;

@@ -7,7 +7,6 @@ using ObmeDor.Core.Source;
 using ObmeDor.UI.Controllers.Helper;
 using ObmeDor.UI.DataSource;
 using ObmeDor.UI.DataSourceMetadata;
-using ObmeDor.UI.ModellerView.Layout.Overlays.Data.General.Connections.Update;
 using ObmeDor.UI.Resources;
 using ObmeDor.UICommon.Validation;
 using Pelvazo.Web.Core.Commands;

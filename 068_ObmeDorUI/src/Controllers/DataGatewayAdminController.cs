@@ -16,7 +16,6 @@ using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Api;
 using Pelvazo.Web.Core.Controllers;
 using Pelvazo.Web.Core.Mvc;
-using Pelvazo.Web.Core.ResourceSecurity;
 using Pelvazo.Web.Core.Routing;
 
 namespace ObmeDor.UI.Controllers

@@ -13,7 +13,6 @@ using Pelvazo.DependencyInjection;
 using ObmeDor.Core.DataGateways;
 using ObmeDor.Core.Source;
 using ObmeDor.UI.Controllers.Helper;
-using ObmeDor.UI.Controllers.Mappers.DataSource;
 using ObmeDor.UI.DataGateways;
 using ObmeDor.UI.Helper;
 using ObmeDor.UI.Models.DataSource;

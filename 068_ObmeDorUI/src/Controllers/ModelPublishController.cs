@@ -8,7 +8,6 @@ using Pelvazo.Attributes;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;
 using ObmeDor.Core.DomainModel;
-using ObmeDor.Serialization.Converters.DomainModel;
 using ObmeDor.UI.Controllers.Helper;
 using ObmeDor.UI.Localization;
 using ObmeDor.UI.Processing;

@@ -18,7 +18,6 @@ using Pelvazo.Web.Core.Api;
 using Pelvazo.Web.Core.Controllers;
 using Pelvazo.Web.Core.Models;
 using Pelvazo.Web.Core.Mvc;
-using Pelvazo.Web.Core.ResourceSecurity;
 using Pelvazo.Web.Core.Routing;
 
 namespace ObmeDor.UI.Controllers

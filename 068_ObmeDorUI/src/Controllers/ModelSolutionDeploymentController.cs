@@ -11,7 +11,6 @@ using GarmeFen.Core.Security;
 using Pelvazo.Collections;
 using ObmeDor.UI.Controllers.Helper.Solution;
 using ObmeDor.UI.Models;
-using ObmeDor.UI.Models.ContentModels;
 using Pelvazo.Utilities;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.OnlineContent;

@@ -4,7 +4,6 @@ using GarmeFen.Core.Security;
 using ObmeDor.Core.DataGateways;
 using ObmeDor.Core.DataSources;
 using ObmeDor.Core.DomainModel.Validation;
-using ObmeDor.Core.DomainModel.Validation.Bespoke;
 using ObmeDor.Core.DomainModel.Validation.DataSource;
 using ObmeDor.Core.Source;
 using ObmeDor.UI.Validation.DataGateway;

@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using ObmeDor.Core.Source;
-using ObmeDor.Start.DataSource;
 using ObmeDor.UI.DataSourceMetadata;
 
 namespace ObmeDor.UI.DataSource

@@ -6,7 +6,6 @@ using ObmeDor.Core.Source;
 using ObmeDor.UI.Helper;
 using ObmeDor.UI.Resources;
 using Autofac.AttributeExtensions;
-using GarmeFen.Core.Containers;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;

@@ -5,7 +5,6 @@ using System.Linq;
 using ObmeDor.Core.DataSources;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.Source;
-using ObmeDor.Core.Source.Archive;
 using ObmeDor.DataSource.Options;
 
 namespace ObmeDor.UI.DataSourceMetadata

@@ -5,7 +5,6 @@ using Pelvazo.Collections;
 using ObmeDor.Core.Exceptions;
 using ObmeDor.Core.Experimental;
 using ObmeDor.Core.Source;
-using ObmeDor.Core.Source.Archive;
 using ObmeDor.DataSource.Options;
 using Pelvazo.Web.Core.WebFarm;
 

@@ -1,4 +1,3 @@
-using GarmeFen.Core.Jobs;
 using ObmeDor.UI.Jobs;
 using ObmeDor.UI.Models.Jobs;
 using ObmeDor.UICore;

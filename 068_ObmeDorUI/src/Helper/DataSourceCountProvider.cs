@@ -9,10 +9,8 @@ using GarmeFen.Core.Licensing;
 using GarmeFen.Core.Resources;
 using Pelvazo.Caching;
 using Pelvazo.Collections;
-using ObmeDor.Core.Extensions;
 using ObmeDor.Core.Source;
 using ObmeDor.UI.DataSourceMetadata;
-using ObmeDor.UI.Extensions;
 using ObmeDor.UI.Resources;
 
 namespace ObmeDor.UI.Helper;

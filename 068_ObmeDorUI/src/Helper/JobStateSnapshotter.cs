@@ -6,7 +6,6 @@ using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
 using Serilog;
 using GarmeFen.Core.Logging;
-using GarmeFen.Core.Time;
 using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel.Validation;
 using ObmeDor.UI.Models;

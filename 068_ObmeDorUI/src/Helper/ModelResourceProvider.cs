@@ -2,7 +2,6 @@ using System;
 using GarmeFen.Core.Persistence;
 using GarmeFen.Core.Resources;
 using Pelvazo.Collections;
-using ObmeDor.UI.Models.Build;
 using ObmeDor.UI.Resources;
 
 namespace ObmeDor.UI.Helper

@@ -5,7 +5,6 @@ using GarmeFen.Core.Persistence.SearchFilters;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Core.Security;
-using ObmeDor.UI.Models.Warehouses;
 using ObmeDor.UI.ModelServers;
 using ObmeDor.UI.Resources;
 using Pelvazo.Security;

@@ -2,7 +2,6 @@ using System.Diagnostics.CodeAnalysis;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;
 using Pelvazo.Collections;
-using Pelvazo.Extensions;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.UI.Resources;

@@ -4,8 +4,6 @@ using GarmeFen.Licensing.LicenseProvider;
 using Pelvazo.Collections;
 using ObmeDor.Core.DataSources;
 using ObmeDor.Core.Source;
-using ObmeDor.DataSource.MYOB.Smart;
-using ObmeDor.DataSource.Xero.Smart;
 
 
 namespace ObmeDor.UI.Helper

@@ -8,7 +8,6 @@ using Pelvazo.Primitives;
 using Pelvazo.Reflection;
 using Pelvazo.Serialization;
 using Pelvazo.Text;
-using Pelvazo.Xml;
 using GarmeFen.Core.Persistence.Sql;
 using System.Text.Json.Serialization;
 using ObmeDor.UI.Resources;

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using ObmeDor.Core.DataSources.Upgrading;
 using ObmeDor.Core.Jobs;
-using ObmeDor.Core.Sql;
 using ObmeDor.UICore;
 using ObmeDor.UICore.JobViewModels;
 using Pelvazo.Time.Formatting.TimeFormatter;

@@ -9,14 +9,10 @@ namespace ObmeDor.UI.Localization
     using ObmeDor.Core.DomainModel.Validation;
     using ObmeDor.Core.Relational.Profiling;
     using ObmeDor.UI.Client.DataGatewayManagement;
-    using ObmeDor.UI.Client.DataSource;
-    using ObmeDor.UI.Client.DataSource.Preview;
     using ObmeDor.UI.Client.ModelResource.Collation;
     using ObmeDor.UI.Client.PipelineResource.Calculations;
     using ObmeDor.UI.Client.PipelineResource.Indexes;
-    using ObmeDor.UI.Client.PipelineResource.Preview;
     using ObmeDor.UI.Client.PipelineResource.TaskPane;
-    using ObmeDor.UI.Client.Preview;
     using ObmeDor.UI.Client.RoleResource;
     using ObmeDor.UI.Client.SolutionUpgrade;
     using ObmeDor.UI.Localization.Tooltips;

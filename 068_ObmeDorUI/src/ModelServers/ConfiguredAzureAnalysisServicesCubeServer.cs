@@ -1,4 +1,3 @@
-using GarmeFen.Core.Annotations;
 using GarmeFen.Core.OAuthTokens;
 using GarmeFen.Core.Resources.DataSources;
 using ObmeDor.AnalyticEngine.AnalysisServices;

@@ -1,7 +1,6 @@
 using JetBrains.Annotations;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Validation;
-using ObmeDor.Core.DomainModel.Warehouse.Validation;
 using ObmeDor.Core.Relational;
 using ObmeDor.Core.Warehouse;
 using ObmeDor.SqlGraph;

@@ -1,4 +1,3 @@
-using ObmeDor.UI.State;
 
 namespace ObmeDor.UI.ModelServers
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Web;
 using ObmeDor.UI.Resources;
 using GarmeFen.Core;
-using GarmeFen.Core.Email;
 using GarmeFen.Core.Settings.New;
 using Pelvazo.Threading;
 using ObmeDor.UI.Processing;

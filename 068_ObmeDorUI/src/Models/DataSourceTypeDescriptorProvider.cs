@@ -12,7 +12,6 @@ using Pelvazo.Collections;
 using Pelvazo.DataSource.Api.Metadata.Model;
 using ObmeDor.Core.DataSources;
 using ObmeDor.Core.Source;
-using ObmeDor.DataSource.Xero.Smart;
 using ObmeDor.UI.DataSource;
 using ObmeDor.UI.DataSourceMetadata;
 using ObmeDor.UI.Helper;

@@ -9,7 +9,6 @@ using Pelvazo.Collections;
 using ObmeDor.Core.Analytics;
 using ObmeDor.UI.Helper;
 using ObmeDor.UI.Processing;
-using Pelvazo.Tasks;
 
 /// <summary>
 /// Each step logs a warning naming the model and rethrows, so the first failure stops the remaining

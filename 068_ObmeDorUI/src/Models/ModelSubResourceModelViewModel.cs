@@ -3,7 +3,6 @@ namespace ObmeDor.UI.Models
     using System;
     using Pelvazo.Attributes;
     using GarmeFen.Core.Resources.DataSources;
-    using GarmeFen.Core.Resources.DataSources.Metadata;
     using GarmeFen.Core.Security;
     using ObmeDor.Core.DomainModel;
     using ObmeDor.UI.Controllers.SolutionUpgrade;

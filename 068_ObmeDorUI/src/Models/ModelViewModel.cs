@@ -11,7 +11,6 @@ namespace ObmeDor.UI.Models
     using GarmeFen.Core.Localization;
     using GarmeFen.Core.Security;
     using Pelvazo.Collections;
-    using Pelvazo.Collections.FSharp;
     using ObmeDor.Core.DomainModel;
     using ObmeDor.Core.DomainModel.Processing;
     using ObmeDor.SqlGraph;

@@ -1,7 +1,4 @@
 using GarmeFen.Core.Resources;
-using Pelvazo.Collections.Validation;
-using Pelvazo.Collections.Validation.Results;
-using Pelvazo.Collections.Validation.Validators;
 using Pelvazo.DependencyInjection;
 using ObmeDor.Core.DataSources;
 using ObmeDor.Core.DomainModel;
@@ -10,26 +7,17 @@ using ObmeDor.Core.DomainModel.Validation;
 using ObmeDor.Core.DomainModel.Validation.DataSource;
 using ObmeDor.Core.Source;
 using ObmeDor.UI.Commands;
-using ObmeDor.UI.Commands.Processors;
-using ObmeDor.UI.Controllers.Help;
 using ObmeDor.UI.DataSource;
 using ObmeDor.UI.DataSourceMetadata;
 using ObmeDor.UI.DataSourceMetadata.Validation;
 using ObmeDor.UI.Helper;
-using ObmeDor.UI.Jobs.Configuration;
 using ObmeDor.UI.Models;
-using ObmeDor.UI.Repository;
 using ObmeDor.UI.Resources;
 using ObmeDor.UI.Resources.DomainReferences;
-using ObmeDor.UI.Resources.Metadata;
-using ObmeDor.UI.Resources.Metadata.Delegation;
 using ObmeDor.UI.Resources.Repository;
 using ObmeDor.UI.Resources.Validation;
 using ObmeDor.UI.Resources.View;
-using ObmeDor.UI.TableEditor.Dialect.Detection;
-using ObmeDor.UI.TableEditor.Validation;
 using ObmeDor.UI.Validation;
-using ObmeDor.Validation.UpgradeChecking.ModelVersionChecking;
 using Pelvazo.Web.Core.Resources;
 
 namespace ObmeDor.UI.Modules

@@ -1,19 +1,12 @@
 using System.Reactive.Subjects;
 using Pelvazo.DependencyInjection;
-using GarmeFen.Core.Auditing;
-using GarmeFen.Core.DataAccess;
 using ObmeDor.Core;
-using ObmeDor.Core.Database;
-using ObmeDor.Core.DataProviders;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Processing;
 using ObmeDor.Core.DomainModel.Validation.Pipeline;
-using ObmeDor.UI.Auditing;
-using ObmeDor.UI.Controllers.Helper.Model;
 using ObmeDor.UI.Resources;
 using ObmeDor.Core.Warehouse;
 using ObmeDor.Core.DataSources;
-using ObmeDor.Core.Language;
 
 namespace ObmeDor.UI.Modules
 {

@@ -1,5 +1,4 @@
 using GarmeFen.Core.Resources;
-using Pelvazo.Data.Core.Schema;
 using Pelvazo.DependencyInjection;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Parameters;

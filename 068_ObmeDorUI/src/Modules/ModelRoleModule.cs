@@ -1,7 +1,4 @@
 using GarmeFen.Core.Resources;
-using Pelvazo.Collections.Validation;
-using Pelvazo.Collections.Validation.Results;
-using Pelvazo.Collections.Validation.Validators;
 using Pelvazo.DependencyInjection;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.Security;

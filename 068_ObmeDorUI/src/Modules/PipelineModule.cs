@@ -1,5 +1,4 @@
 using Pelvazo.DependencyInjection;
-using ObmeDor.Core.Cube.Loading;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Parameters;
 using ObmeDor.Core.DomainModel.Pipelines;
@@ -20,9 +19,6 @@ using ObmeDor.UI.Resources.DomainReferences;
 using ObmeDor.UI.Resources.Repository;
 using ObmeDor.UI.Resources.View;
 using ObmeDor.UI.Validation;
-using ObmeDor.UI.Validation.Pipeline;
-using ObmeDor.UICore.SqlGraphModeller;
-using ObmeDor.UICore.SqlGraphModeller.FromDataSource;
 using Pelvazo.NuGet.Signing;
 using Pelvazo.Web.Core.Resources;
 

@@ -1,4 +1,3 @@
-using Pelvazo.Collections.Lists;
 using Pelvazo.DependencyInjection;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Processing.Scripts;

@@ -1,26 +1,15 @@
 using GarmeFen.Core.Resources;
 using Pelvazo.Collections;
-using Pelvazo.Collections.Enumerables;
 using Pelvazo.DependencyInjection;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.UI.Commands;
-using ObmeDor.UI.Repository;
-using ObmeDor.Validation.UpgradeChecking.ModelVersionChecking;
 using ObmeDor.UI.Resources.DomainReferences;
-using ObmeDor.UI.Resources.Metadata;
-using ObmeDor.UI.Resources.Metadata.Delegation;
 using ObmeDor.UI.Resources.Repository;
-using ObmeDor.UI.Resources.Repository.Collections;
 using ObmeDor.UI.Resources.SummaryBuilders;
-using ObmeDor.UI.Validation.ModelVersion;
 using Pelvazo.Web.Core.Models.Summaries;
 using Pelvazo.Web.Core.Resources;
-using ObmeDor.UI.Commands.Processors;
 using ObmeDor.UI.Resources;
-using ObmeDor.UI.Validation.Api;
-using Pelvazo.DotNetUtilities.IsAssignable;
 using ObmeDor.UI.Resources.Validation;
-using ObmeDor.UI.Security.Processors;
 
 namespace ObmeDor.UI.Modules
 {

@@ -8,8 +8,6 @@ using System.Web.Http.Routing;
 using Pelvazo.Collections;
 using Pelvazo.Web.Core.Mvc;
 using Pelvazo.Web.Core.OData;
-using Pelvazo.Web.Core.OData.Metadata;
-using Pelvazo.Web.Core.Rendering;
 
 namespace ObmeDor.UI.OData;
 

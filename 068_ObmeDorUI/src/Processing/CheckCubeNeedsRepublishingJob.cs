@@ -8,7 +8,6 @@ namespace ObmeDor.UI.Processing
     using ObmeDor.Core.DomainModel.Processing;
     using ObmeDor.Core.DomainModel.Processing.Jobs;
     using ObmeDor.Core.Jobs;
-    using ObmeDor.Resources;
 
     /// <summary>
     /// Stops a process-only run when the cube must be republished first, since processing alone

@@ -1,5 +1,4 @@
 using Pelvazo.Collections;
-using ObmeDor.NuGet.DataSourcePackages;
 using OneOf;
 
 namespace ObmeDor.UI.Processing;

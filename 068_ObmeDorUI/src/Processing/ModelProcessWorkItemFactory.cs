@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Autofac.AttributeExtensions;
 using Serilog;
-using GarmeFen.Core.Repositories;
 using GarmeFen.Core.Security;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Processing.Scripts;

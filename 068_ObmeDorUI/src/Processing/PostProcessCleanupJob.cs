@@ -4,7 +4,6 @@ using System.Threading;
 using Serilog;
 using ObmeDor.Core.DomainModel.Processing.Jobs;
 using ObmeDor.Core.Jobs;
-using GarmeFen.Core.Exceptions;
 using GarmeFen.Core.Persistence.Sql;
 
 namespace ObmeDor.UI.Processing

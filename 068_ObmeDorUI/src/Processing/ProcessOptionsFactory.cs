@@ -5,7 +5,6 @@ using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Processing;
 using ObmeDor.Core.DomainModel.Processing.Scripts;
 using ObmeDor.DataSource.Schema;
-using ObmeDor.UI.Processing.ProcessOptions;
 using ObmeDor.UI.Resources;
 using ProcessConfiguration = ObmeDor.Core.DomainModel.Processing.ProcessOptions;
 

@@ -7,8 +7,6 @@ using ObmeDor.Core.DomainModel.Processing;
 using ObmeDor.Core.DomainModel.Processing.Scripts;
 
 using ObmeDor.DataSource.Schema;
-using ObmeDor.UI.Workflow.Publication;
-using ObmeDor.UI.Workflow.Publication.Roles;
 
 namespace ObmeDor.UI.Processing
 {

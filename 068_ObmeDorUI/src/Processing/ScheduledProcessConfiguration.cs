@@ -2,12 +2,10 @@ using System.Collections.Generic;
 using System.Linq;
 
 using ObmeDor.Core.DomainModel;
-using ObmeDor.Core.DomainModel.Hierarchies;
 using ObmeDor.Core.DomainModel.Processing;
 using ObmeDor.Core.DomainModel.Processing.Scripts;
 
 using ObmeDor.DataSource.Schema;
-using ObmeDor.UI.Workflow.Publication.Roles;
 
 namespace ObmeDor.UI.Processing
 {

@@ -3,7 +3,6 @@ using System.Linq;
 using System;
 using Serilog;
 using Autofac.AttributeExtensions;
-using ObmeDor.UI.Client.Processing.TechnicalProcessLog.SimpleLogs;
 using ObmeDor.UI.Models;
 using ObmeDor.UICore.JobViewModels;
 using GarmeFen.Core.Localization;

@@ -1,9 +1,7 @@
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.DataSources;
-using GarmeFen.Core.Resources.Warehouse.DataSources;
 using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel.Pipelines;
-using ObmeDor.UI.Publishing;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Serialization;
 using System.Collections.Generic;

@@ -1,6 +1,4 @@
 using GarmeFen.Core.Resources;
-using GarmeFen.Core.Resources.Indexing;
-using Pelvazo.DataSource.Api.Common.Types.Connections;
 using ObmeDor.UI.Serialization.Converters;
 using Pelvazo.Security;
 using Resource = GarmeFen.Core.Resources.Resource;

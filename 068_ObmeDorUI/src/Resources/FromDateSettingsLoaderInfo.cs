@@ -1,4 +1,3 @@
-using ObmeDor.Core.DomainModel.Pipelines.Date;
 
 namespace ObmeDor.UI.Resources;
 

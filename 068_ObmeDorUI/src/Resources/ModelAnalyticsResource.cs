@@ -5,7 +5,6 @@ using System.Reflection;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.Blobs;
 using ObmeDor.Core;
-using ObmeDor.Ssas.MultiDimensional;
 using ObmeDor.UI.Resources.Serialization;
 using Pelvazo.Utilities;
 

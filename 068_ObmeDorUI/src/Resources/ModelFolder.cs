@@ -1,6 +1,5 @@
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;
-using GarmeFen.Core.Validation;
 using ObmeDor.UI.Resources.TypeInfo;
 using System;
 

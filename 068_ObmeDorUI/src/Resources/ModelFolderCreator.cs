@@ -2,7 +2,6 @@ using System.Linq;
 using GarmeFen.Core.Localization;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;
-using ObmeDor.UI.Factories;
 
 namespace ObmeDor.UI.Resources
 {

@@ -2,7 +2,6 @@ using Autofac.AttributeExtensions;
 using GarmeFen.Core.Resources;
 using Pelvazo.Collections;
 using Pelvazo.Cryptography.Bouncy;
-using ObmeDor.Core.DataFlow.Process;
 using ObmeDor.Core.DomainModel;
 
 namespace ObmeDor.UI.Resources

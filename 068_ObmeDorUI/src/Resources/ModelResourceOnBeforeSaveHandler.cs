@@ -1,6 +1,5 @@
 using Autofac.AttributeExtensions;
 using GarmeFen.Core.Resources;
-using ObmeDor.UI.Views.Resources.Other;
 using Pelvazo.Web.Core.Resources;
 
 namespace ObmeDor.UI.Resources

@@ -1,14 +1,9 @@
 using System;
 using GalveDor.Core;
-using ObmeDor.Core.Annotations;
 using ObmeDor.Core.DomainModel.Pipelines;
-using ObmeDor.Core.DomainModel.Pipelines.Expressions;
 using ObmeDor.Core.DomainModel.Pipelines.Steps;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Settings;
 using ObmeDor.Core.DomainModel.Processing;
-using ObmeDor.Core.DomainModel.Shared;
-using ObmeDor.Core.Extensions;
-using ObmeDor.Core.Query.Validation;
 
 namespace ObmeDor.UI.Resources
 {

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using GarmeFen.Core.Resources;
-using ObmeDor.Core.DataFlow.Process;
-using ObmeDor.Core.DataSource;
 using ObmeDor.Core.Security;
 using ObmeDor.UI.DataSource;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using GarmeFen.Core.Resources;
-using Pelvazo.DataSource.Api.Common.Types.Connections;
 using ObmeDor.UI.Serialization.Converters;
 using Pelvazo.Security;
 using Resource = GarmeFen.Core.Resources.Resource;

@@ -1,6 +1,5 @@
 using Pelvazo.Attributes;
 using GarmeFen.Core.Contents;
-using GarmeFen.Core.Contents.XmlSerialization;
 using Pelvazo.Query.ModelLinking;
 using System;
 using System.Collections.Generic;

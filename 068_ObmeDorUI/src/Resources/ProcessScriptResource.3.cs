@@ -4,14 +4,9 @@ using System.Linq;
 using Pelvazo.Attributes;
 using GarmeFen.Core.Persistence;
 using GarmeFen.Core.Resources;
-using ObmeDor.Core.Collections;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Processing.Scripts;
-using ObmeDor.UI.Resources.GuidPointers;
-using ObmeDor.UI.Resources.PipelinePointers;
 using ObmeDor.UI.Resources.Serialization;
-using ObmeDor.UI.SubResourceState;
-using Pelvazo.Query.SqlGraph;
 
 namespace ObmeDor.UI.Resources
 {

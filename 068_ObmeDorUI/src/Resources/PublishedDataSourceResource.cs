@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.Linq;
 using GarmeFen.Core.Cloning;
 using Pelvazo.Collections;
-using ObmeDor.Core.DomainModel.Mappings;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.UI.Models.Pipeline;
 using Pelvazo.Serialization;

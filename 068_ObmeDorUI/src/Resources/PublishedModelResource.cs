@@ -18,7 +18,6 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Xml.Serialization;
-using GarmeFen.Core.Contents.XmlSerialization;
 using GarmeFen.Core.Contents;
 
 namespace ObmeDor.UI.Resources;

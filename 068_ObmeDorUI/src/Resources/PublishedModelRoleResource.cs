@@ -6,10 +6,8 @@ using GarmeFen.Core.Resources;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.Security;
 using ObmeDor.UI.Models.Pipeline;
-using ObmeDor.UI.Resources.GuidPointers;
 using ObmeDor.UI.Resources.Serialization;
 using ObmeDor.UI.Resources.TypeInfo;
-using ObmeDor.UI.SubResourceState;
 
 namespace ObmeDor.UI.Resources
 {

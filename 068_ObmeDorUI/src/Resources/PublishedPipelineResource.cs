@@ -8,7 +8,6 @@ using ObmeDor.CalculationTemplates.Metadata;
 using ObmeDor.Core.DomainModel.Pipelines.Steps;
 using ObmeDor.Core.DomainModel.Pipelines.Steps.Rest;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Calculation;
-using ObmeDor.Core.DomainModel.Pipelines.Commands.Transforms.PipelineDependent;
 using ObmeDor.UI.Models.Pipeline;
 
 namespace ObmeDor.UI.Resources

@@ -4,10 +4,8 @@ using GarmeFen.Core.Persistence;
 using GarmeFen.Core.Resources;
 using ObmeDor.Core.DomainModel.Processing.Scripts;
 using ObmeDor.UI.Models.Pipeline;
-using ObmeDor.UI.Resources.GuidPointers;
 using ObmeDor.UI.Resources.Serialization;
 using ObmeDor.UI.Resources.TypeInfo;
-using ObmeDor.UI.SubResourceState;
 
 namespace ObmeDor.UI.Resources
 {

@@ -12,8 +12,6 @@ using ObmeDor.Core;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Merge;
 using ObmeDor.Core.DomainModel.Pipelines;
-using ObmeDor.Core.DomainModel.Reporting;
-using ObmeDor.Core.DomainModel.Visualisations;
 using ObmeDor.Core.Experimental;
 using ObmeDor.Core.Relational;
 using ObmeDor.UI.Helper;

@@ -3,7 +3,6 @@ using System.Linq;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
-using ObmeDor.Core.Extensions;
 using ObmeDor.UI.Loader;
 using ObmeDor.UI.Models.Pipeline;
 using ObmeDor.UICommon.Validation;

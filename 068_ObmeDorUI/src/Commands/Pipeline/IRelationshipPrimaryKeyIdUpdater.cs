@@ -1,6 +1,5 @@
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Pipelines;
-using ObmeDor.Core.DomainModel.Pipelines.Targets;
 
 namespace ObmeDor.UI.Commands.Pipeline
 {

@@ -6,7 +6,6 @@ using ObmeDor.Core.DataGateways;
 using ObmeDor.UI.Client.DataGatewayManagement;
 using ObmeDor.UI.DataGateways;
 using ObmeDor.UI.DataSource;
-using ObmeDor.UI.Models.DataGateway;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;
 using GarmeFen.Core.Settings.New;

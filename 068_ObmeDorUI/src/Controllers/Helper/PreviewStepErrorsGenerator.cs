@@ -5,7 +5,6 @@ using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel.Preview;
 using ObmeDor.Core.Jobs;
 using ObmeDor.Core.Warehouse;
-using ObmeDor.DataSource.Execution;
 
 namespace ObmeDor.UI.Controllers.Helper
 {

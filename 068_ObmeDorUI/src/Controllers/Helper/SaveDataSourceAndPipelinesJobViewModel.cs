@@ -1,6 +1,5 @@
 using System;
 
-using ObmeDor.Core.DomainModel.Resources.Jobs;
 using ObmeDor.UICore.JobViewModels;
 using Pelvazo.Time.Formatting.TimeFormatter;
 

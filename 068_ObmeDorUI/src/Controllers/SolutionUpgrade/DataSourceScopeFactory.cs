@@ -1,6 +1,5 @@
 #nullable enable
 using Pelvazo.DependencyInjection;
-using ObmeDor.Core.Calculation.Parameters.Context;
 using ObmeDor.Core.DomainModel.Parameters;
 using ObmeDor.Core.DomainModel.Validation.DataSource;
 using ObmeDor.Core.Source;
@@ -12,7 +11,6 @@ using ObmeDor.UI.Resources;
 using ObmeDor.UI.Resources.DomainReferences;
 using ObmeDor.UI.Resources.Repository;
 using ObmeDor.UI.Resources.View;
-using ObmeDor.UI.SessionStorage;
 using ObmeDor.UI.Validation;
 using Pelvazo.Web.Core.Resources;
 

@@ -3,14 +3,11 @@ using Serilog;
 using Pelvazo.Collections;
 using GarmeFen.Core.Persistence;
 using GarmeFen.Core.Resources;
-using GarmeFen.Core.Resources.BlobAdjutants;
-using GarmeFen.Core.Resources.Services;
 using GarmeFen.Licensing;
 using GarmeFen.Core.Security;
 using ObmeDor.UI.Helper;
 using ObmeDor.UI.Resources;
 using GarmeFen.Core;
-using static GarmeFen.Core.Resources.BlobAdjutants.ICanUpdateModelResource;
 
 namespace ObmeDor.UI.Controllers.SolutionUpgrade;
 

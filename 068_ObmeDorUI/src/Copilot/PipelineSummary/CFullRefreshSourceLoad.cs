@@ -1,5 +1,3 @@
-using ObmeDor.Core.BaseTypes;
-using ObmeDor.ModelUpdating.PipelineDescriptions;
 
 namespace ObmeDor.UI.Copilot.PipelineSummary;
 

@@ -1,6 +1,5 @@
 using System.Reflection;
 using Autofac.AttributeExtensions;
-using Pelvazo.DataSource.Api.CustomUI;
 using Pelvazo.DataSource.Api.Metadata.Model;
 
 namespace ObmeDor.UI.DataSource.DataSourceProcess

@@ -6,7 +6,6 @@ using Pelvazo.DataSourceProcess.Startup.Api;
 
 namespace ObmeDor.UI.DataSource.DataSourceProcess
 {
-    using Pelvazo.Wamp.Client;
 
     [SingleInstance(As = new[] { typeof(IDataSourceProcessApiPackages) })]
     public class DataSourceProcessApiPackages : IDataSourceProcessApiPackages

@@ -1,5 +1,4 @@
 using Autofac.AttributeExtensions;
-using Pelvazo.DataSource.Api.Metadata.Filter;
 using Pelvazo.DataSource.Api.Metadata.Model;
 using ObmeDor.UI.DataSourceMetadata;
 

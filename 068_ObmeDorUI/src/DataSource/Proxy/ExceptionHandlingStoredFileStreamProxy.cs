@@ -1,6 +1,5 @@
 using Pelvazo.DataSourceProcess.Host.Api.Proxies;
 using Pelvazo.Wamp;
-using static Pelvazo.DataSource.Api.Exceptions.DataSourceExceptionSerializationLogic;
 
 namespace ObmeDor.UI.DataSource.Proxy;
 

@@ -1,7 +1,5 @@
 #nullable enable
 using ObmeDor.CubeModel;
-using ObmeDor.UI.DataSource.Information;
-using ObmeDor.UI.DataSource.Information.Models;
 
 namespace ObmeDor.UI.DataSource.Proxy;
 

@@ -2,7 +2,6 @@ using Serilog;
 
 using WampSharp.V2;
 
-using Pelvazo.DataSource.PelvazoDataSource.Api;
 using Pelvazo.DataSourceProcess.Host.Api.Proxies;
 using Pelvazo.DependencyInjection;
 using ObmeDor.Core.Source;

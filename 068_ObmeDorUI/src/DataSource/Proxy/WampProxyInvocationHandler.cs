@@ -11,7 +11,6 @@ using Pelvazo.Logging;
 using Pelvazo.Threading.Tasks;
 using Pelvazo.Utilities;
 using Pelvazo.Wamp;
-using Pelvazo.Wamp.Serialization;
 using WampSharp.V2;
 using WampSharp.V2.Client;
 using WampSharp.V2.Core.Contracts;

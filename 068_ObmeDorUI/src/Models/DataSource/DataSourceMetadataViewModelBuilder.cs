@@ -1,7 +1,6 @@
 using System.Threading;
 using System.Threading.Tasks;
 using GarmeFen.Core.Cultures;
-using GarmeFen.Core.Text;
 using ObmeDor.Core.Source;
 using ObmeDor.UI.DataSource;
 using ObmeDor.UI.DataSource.DataSourceProcess;

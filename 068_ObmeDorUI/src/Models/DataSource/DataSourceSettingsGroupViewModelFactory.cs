@@ -1,5 +1,4 @@
 using Pelvazo.DataSource.Api.Metadata.Model;
-using Pelvazo.DataSource.Api.Metadata.ValueCollections.TextCollection;
 using GarmeFen.Core.Cultures;
 using GarmeFen.Core;
 

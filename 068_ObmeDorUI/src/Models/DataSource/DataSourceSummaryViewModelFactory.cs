@@ -4,14 +4,12 @@ using System.Threading;
 using System.Threading.Tasks;
 using GarmeFen.Core.Resources;
 using ObmeDor.Core.DataSources;
-using ObmeDor.Core.DomainModel.SourceQuery;
 using ObmeDor.Core.Source;
 using ObmeDor.UI.DataSource;
 using ObmeDor.UI.DataSource.DataSourceProcess;
 using ObmeDor.UI.DataSourceMetadata;
 using ObmeDor.UI.Helper;
 using ObmeDor.UI.Resources;
-using ObmeDor.UI.Source.QueryBuilder;
 using Pelvazo.Web.Core.Models;
 
 namespace ObmeDor.UI.Models.DataSource

@@ -1,7 +1,6 @@
 using System;
 using ObmeDor.Core.Jobs;
 using ObmeDor.UI.Controllers.Helper.Solution;
-using ObmeDor.UI.Controllers.Jobs;
 using ObmeDor.UI.Jobs;
 using ObmeDor.UICore.JobViewModels;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ObmeDor.UICore.Jobs;
 using ObmeDor.UICore.JobViewModels;
 using ObmeDor.UI.Jobs;
 using ObmeDor.Core.DomainModel.Pipelines.Jobs;

@@ -6,7 +6,6 @@ using System.Runtime.CompilerServices;
 using System.Threading;
 using NodaTime;
 using GarmeFen.Core.Cultures;
-using GarmeFen.Core.Resources.Localization;
 using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Pipelines;

@@ -3,7 +3,6 @@ using GarmeFen.Core.Localization;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 using ObmeDor.Core.IncrementalLoad;
-using ObmeDor.Core.Settings;
 using ObmeDor.Core.Source;
 using Pelvazo.Web.Core.Models.Summaries.SummaryNodes;
 using ObmeDor.UI.Localization;

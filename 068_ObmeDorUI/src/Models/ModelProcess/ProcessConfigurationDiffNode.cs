@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using DiffMatchPatch;
 using Newtonsoft.Json;
 using Pelvazo.Attributes;
-using ObmeDor.Core.DomainModel.ModelPackaging;
 using Pelvazo.Web.Core.Models.Summaries.DifferenceNodes;
 using Pelvazo.Web.Core.Models.Summaries.SummaryNodes;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Pelvazo.Attributes;
-using ObmeDor.Core.DomainModel.ModelPackaging;
 using Pelvazo.Web.Core.Models.Summaries;
 using Pelvazo.Web.Core.Models.Summaries.DifferenceNodes;
 using Pelvazo.Web.Core.Models.Summaries.SummaryNodes;

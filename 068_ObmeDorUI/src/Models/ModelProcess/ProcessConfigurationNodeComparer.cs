@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ObmeDor.Core.DomainModel.ModelPackaging;
 using ObmeDor.Core.IncrementalLoad;
 using Pelvazo.Utilities;
 using Pelvazo.Web.Core.Models.Summaries;

@@ -4,7 +4,6 @@ using Autofac.AttributeExtensions;
 using GarmeFen.Core.Localization;
 using Pelvazo.Collections;
 using Pelvazo.Cryptography;
-using ObmeDor.Core.Extensions;
 using ObmeDor.Tableau.Server;
 using ObmeDor.UI.Localization;
 using Pelvazo.Web.Core.Models.Summaries.SummaryNodes;

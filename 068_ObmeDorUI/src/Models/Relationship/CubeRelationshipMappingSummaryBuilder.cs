@@ -1,5 +1,4 @@
 using Autofac.AttributeExtensions;
-using Pelvazo.Web.Core.Metadata;
 using Pelvazo.Web.Core.Models.Summaries.SummaryNodes;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Pipelines;

@@ -4,7 +4,6 @@ using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.UI.Commands.Pipeline;
-using Pelvazo.Web.Core.Metadata;
 using Pelvazo.Web.Core.Models.Summaries;
 using Pelvazo.Web.Core.Models.Summaries.SummaryNodes;
 using ObmeDor.Core.DomainModel.Pipelines.Updaters;

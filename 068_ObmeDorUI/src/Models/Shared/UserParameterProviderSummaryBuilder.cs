@@ -1,5 +1,4 @@
 using Autofac.AttributeExtensions;
-using ObmeDor.Core.DomainModel.Models;
 using ObmeDor.Core.DomainModel.Parameters;
 using ObmeDor.UI.Localization;
 using Pelvazo.Web.Core.Models.Summaries.SummaryNodes;

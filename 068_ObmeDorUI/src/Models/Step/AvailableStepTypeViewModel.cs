@@ -1,6 +1,5 @@
 using Pelvazo.Attributes;
 using GarmeFen.Core.Localization;
-using ObmeDor.Core.Localization;
 
 namespace ObmeDor.UI.Models.Step;
 

@@ -1,15 +1,11 @@
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.UI.Resources.Repository;
-using ObmeDor.Core.DomainModel.Transforms;
-using ObmeDor.Core.DomainModel.Pipelines.OutputTags;
 
 
-using ObmeDor.Core.DomainModel.Processing.DataSources;
 
 using ObmeDor.Core.DomainModel.Processing;
 
-using ObmeDor.Core.DomainModel.Processing.Steps;
 
 namespace ObmeDor.UI.Resources.DomainReferences
 {

@@ -1,7 +1,6 @@
 using System;
 using GarmeFen.Core.Persistence;
 using ObmeDor.Core.DomainModel;
-using ObmeDor.Core.DomainModel.Datasets;
 using ObmeDor.Core.DomainModel.Pipelines;
 
 namespace ObmeDor.UI.Resources.Repository

@@ -6,7 +6,6 @@ using GarmeFen.Core.Cultures;
 using ObmeDor.UI.Resources.Serialization.Converters;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Persistence;
-using GarmeFen.Core.Retention;
 using Pelvazo.Reflection.Assemblies;
 
 namespace ObmeDor.UI.Resources.Serialization

@@ -7,7 +7,6 @@ using ObmeDor.UI.Resources.Serialization.Upgraders.ModelServerResource.V2018P2;
 using ObmeDor.UI.Resources.Serialization.Upgraders.ModelServerResource.V2024P1;
 using ObmeDor.UI.Resources.Serialization.Upgraders.V2015P0R17;
 using ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R26;
-using ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R26.SerializationModel;
 using ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R29;
 using ObmeDor.UI.Resources.Serialization.Upgraders.V2016P1R07;
 using static ObmeDor.UI.Resources.TypeInfo.MicrosoftModelServerResourceVersion;

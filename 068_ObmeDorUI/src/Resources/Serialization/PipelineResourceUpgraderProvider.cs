@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using GarmeFen.Core.Localization;
 using GarmeFen.Core.Resources;
-using Pelvazo.Collections.Generic;
 using ObmeDor.UI.Resources.Serialization;
 using ObmeDor.UI.Resources.Serialization.Upgraders;
 using ObmeDor.UI.Resources.Serialization.Upgraders.PipelineResource.V2016P1R02;

@@ -6,17 +6,14 @@ using GarmeFen.Core.Localization;
 using GarmeFen.Core.Persistence;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;
-using GarmeFen.Core.Species;
 using Pelvazo.Collections;
 using ObmeDor.Core;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Merge;
 using ObmeDor.Core.DomainModel.Pipelines;
-using ObmeDor.Core.ModellerData;
 using ObmeDor.Core.Relational;
 using ObmeDor.UI.Localization;
 using ObmeDor.UI.Resources.DomainReferences;
-using ObmeDor.UI.Resources.Pipeline;
 using Pelvazo.Text;
 using static ObmeDor.UI.Helper.ResourceHelper;
 

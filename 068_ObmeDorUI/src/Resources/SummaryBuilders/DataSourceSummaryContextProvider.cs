@@ -11,7 +11,6 @@ using ObmeDor.Core.Source;
 using ObmeDor.UI.DataSource;
 using ObmeDor.UI.DataSource.DataSourceProcess;
 using ObmeDor.UI.DataSourceMetadata;
-using ObmeDor.UI.Resources.Queries;
 using Pelvazo.Web.Core.Models.Summaries;
 using Pelvazo.Threading.Tasks;
 

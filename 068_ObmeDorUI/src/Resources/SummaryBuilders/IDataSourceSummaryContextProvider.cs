@@ -2,7 +2,6 @@ using System.Globalization;
 using System.Threading;
 using System.Threading.Tasks;
 using GarmeFen.Core.Resources;
-using GarmeFen.Core.Resources.Resolvers;
 using Pelvazo.Web.Core.Models.Summaries;
 
 namespace ObmeDor.UI.Resources.SummaryBuilders

@@ -17,8 +17,6 @@ using ObmeDor.Core.DomainModel.Processing.Scripts;
 using ObmeDor.Core.DomainModel.Validation;
 using ObmeDor.Core.Security;
 using ObmeDor.Core.Source;
-using ObmeDor.UI.Common;
-using ObmeDor.UI.Common.ResourceSummaryBuilders;
 using ObmeDor.UI.Localization;
 using ObmeDor.UI.Models;
 using ObmeDor.UI.Models.ModelProcess;

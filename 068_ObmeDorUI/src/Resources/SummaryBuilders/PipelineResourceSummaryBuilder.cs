@@ -7,8 +7,6 @@ using ObmeDor.UI.Models.Relationship;
 using ObmeDor.UI.Models.Step.SummaryBuilders;
 using ObmeDor.UI.ModelServers;
 using ObmeDor.UI.Processing;
-using ObmeDor.UI.Resources.SummaryBuilders.Properties;
-using ObmeDor.UI.Resources.SummaryBuilders.Properties.States;
 using Pelvazo.Web.Core.Models;
 using Pelvazo.Web.Core.Models.Summaries;
 using Pelvazo.Web.Core.Models.Summaries.SummaryNodes;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Pelvazo.Attributes;
 using ObmeDor.UI.Models.ProcessScript;
 using ObmeDor.UI.Resources.DomainReferences;
-using ObmeDor.UI.Resources.SummaryBuilders.Properties;
 using Pelvazo.Web.Core.Models;
 using Pelvazo.Web.Core.Models.Summaries;
 using Pelvazo.Web.Core.Models.Summaries.SummaryNodes;

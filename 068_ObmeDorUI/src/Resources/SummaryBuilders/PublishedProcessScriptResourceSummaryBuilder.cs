@@ -3,7 +3,6 @@ using Pelvazo.Attributes;
 using ObmeDor.Core.DomainModel.Processing.Scripts;
 using ObmeDor.UI.Models.ProcessScript;
 using ObmeDor.UI.Resources.DomainReferences;
-using ObmeDor.UI.Resources.SummaryBuilders.Properties;
 using Pelvazo.Web.Core.Models;
 using Pelvazo.Web.Core.Models.Summaries;
 using Pelvazo.Web.Core.Models.Summaries.SummaryNodes;

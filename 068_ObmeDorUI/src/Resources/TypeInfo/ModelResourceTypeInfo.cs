@@ -6,10 +6,7 @@ namespace ObmeDor.UI.Resources.TypeInfo
   using System.Xml.Linq;
   using GarmeFen.Core.Resources;
   using Pelvazo.Collections;
-  using ObmeDor.Core.CommonDataModelSerialization;
   using ObmeDor.Core.DomainModel;
-  using ObmeDor.Ssas.Common.Serialization;
-  using ObmeDor.Ssas.MultiDimensional;
   using ObmeDor.UI.Resources.Serialization;
   using Pelvazo.Query.QueryParts;
   using Pelvazo.Serialization;

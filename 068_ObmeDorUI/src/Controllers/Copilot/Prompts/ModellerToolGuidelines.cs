@@ -1,11 +1,7 @@
 #nullable enable
 using Autofac.AttributeExtensions;
-using ObmeDor.Core.DomainModel.Pipelines.Templates;
-using ObmeDor.UI.Controllers.CalculationTemplates;
 using ObmeDor.UI.Controllers.Copilot.Tools;
-using ObmeDor.UI.Controllers.DataSource;
 using ObmeDor.UI.Controllers.Pipeline;
-using ObmeDor.UI.Controllers.Pipeline.Steps;
 
 namespace ObmeDor.UI.Controllers.Copilot.Prompts;
 

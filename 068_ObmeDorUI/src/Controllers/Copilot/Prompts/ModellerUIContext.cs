@@ -2,8 +2,6 @@
 using Autofac.AttributeExtensions;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.UI.Resources;
-using ObmeDor.UI.Resources.Pipeline;
-using ObmeDor.UI.Resources.Pipeline.Enums;
 
 namespace ObmeDor.UI.Controllers.Copilot.Prompts;
 

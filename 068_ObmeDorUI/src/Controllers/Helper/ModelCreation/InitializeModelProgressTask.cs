@@ -1,7 +1,6 @@
 using ObmeDor.UI.Models.Jobs.ModelCreation;
 using ObmeDor.UI.Models.Jobs.Processing;
 using ObmeDor.UICore;
-using ObmeDor.UICore.JobProgress;
 using ObmeDor.UICore.JobViewModels;
 using Pelvazo.Time.Formatting.TimeFormatter;
 

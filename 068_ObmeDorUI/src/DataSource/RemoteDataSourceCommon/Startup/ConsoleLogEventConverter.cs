@@ -4,7 +4,6 @@ using Serilog.Parsing;
 using System.Linq;
 using Pelvazo.Collections;
 using Pelvazo.DataSourceProcess.Startup.Api.Dto;
-using ObmeDor.Start.DataSource.Startup;
 using Pelvazo.Utilities;
 
 namespace ObmeDor.UI.DataSource.RemoteDataSourceCommon.Startup

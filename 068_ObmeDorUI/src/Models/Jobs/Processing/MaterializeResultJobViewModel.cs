@@ -1,7 +1,5 @@
 using NodaTime;
 using Pelvazo.Collections;
-using Pelvazo.Extensions;
-using ObmeDor.Core.DomainModel.LogMessages;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Jobs;
 using ObmeDor.Core.DomainModel.Processing;

@@ -1,7 +1,5 @@
 using GarmeFen.Core.Localization;
 using Pelvazo.Collections;
-using Pelvazo.Extensions;
-using ObmeDor.Core.DomainModel.LogMessages;
 using ObmeDor.Core.DomainModel.Pipelines.Jobs;
 using ObmeDor.Core.DomainModel.Pipelines.Steps.Forecasting;
 using ObmeDor.Core.DomainModel.Pipelines.Steps.Rest.Client;

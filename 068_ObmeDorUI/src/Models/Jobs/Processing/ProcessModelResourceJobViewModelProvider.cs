@@ -6,7 +6,6 @@ using ObmeDor.Core.DomainModel.Validation.Model;
 using ObmeDor.UI.Processing;
 using ObmeDor.UICore;
 using ObmeDor.UICore.JobViewModels;
-using ObmeDor.UICore.ValidationMessagesViewModel;
 using TimeFormatter = Pelvazo.Time.Formatting.TimeFormatter;
 
 namespace ObmeDor.UI.Models.Jobs.Processing

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ObmeDor.Core.DomainModel.Pipelines.Jobs;
 using ObmeDor.Core.DomainModel.Validation;
 using ObmeDor.UI.Jobs;
-using ObmeDor.UI.Processing.Jobs.Catalog;
 using ObmeDor.UICore.JobViewModels;
 
 namespace ObmeDor.UI.Models.Jobs.Processing;

@@ -1,7 +1,6 @@
 using Pelvazo.Attributes;
 using GarmeFen.Core.Resources;
 using Pelvazo.Collections;
-using Pelvazo.Enums;
 using ObmeDor.Serialization.Converters;
 using ObmeDor.UI.Resources;
 

@@ -8,7 +8,6 @@ using ObmeDor.Core.DomainModel.Pipelines.Filter;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Filter;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Lookup;
-using ObmeDor.Core.DomainModel.Factories.Pipelines;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.Relational;
 using Pelvazo.Primitives;

@@ -4,14 +4,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 using Pelvazo.Attributes;
 using GarmeFen.Core;
-using Pelvazo.Localization.Forms;
 using ObmeDor.ModelUpdating;
-using ObmeDor.UI.Components.DatabaseObjectName;
-using ObmeDor.UI.Components.Forms;
-using ObmeDor.UI.Components.StructuredQuery;
-using ObmeDor.UI.Components.WorkflowEditor.Steps;
-using ObmeDor.UI.Components.WorkflowEditor.Steps.Data;
-using ObmeDor.UI.Model.Workflow;
 using ObmeDor.UICore;
 
 namespace ObmeDor.UI.Models.Step.Rest;

@@ -6,7 +6,6 @@ using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Pipelines.Steps;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Helpers;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Settings;
-using ObmeDor.Core.Queries.Forecasting.Settings;
 using ObmeDor.UI.Client.PipelineResource.TaskPane;
 using ObmeDor.UI.Localization;
 using ObmeDor.UI.Models.Step.Rest;

@@ -1,4 +1,3 @@
-using ObmeDor.Core.FiscalCalendars;
 using ObmeDor.Core.Relational;
 using ObmeDor.SqlGraph;
 

@@ -1,7 +1,6 @@
 namespace ObmeDor.UI.DataSource.RemoteDataSourceCommon.Dto.Converters;
 
 using Autofac.AttributeExtensions;
-using ObmeDor.DataSource.Names;
 using ObmeDor.DataSource.Schema;
 using ObmeDor.DataSource.Security;
 using Pelvazo.Primitives;

@@ -3,7 +3,6 @@ namespace ObmeDor.UI.DataSource.RemoteDataSourceCommon.Dto.Converters;
 using System.Linq;
 using Autofac.AttributeExtensions;
 using ObmeDor.DataSource.Analytics;
-using ObmeDor.DataSource.Names;
 using ObmeDor.DataSource.Schema;
 using Pelvazo.Utilities;
 

@@ -1,5 +1,4 @@
 using Autofac.AttributeExtensions;
-using ObmeDor.DataSource.Names;
 using ObmeDor.DataSource.Schema;
 
 namespace ObmeDor.UI.DataSource.RemoteDataSourceCommon.Dto.Converters;

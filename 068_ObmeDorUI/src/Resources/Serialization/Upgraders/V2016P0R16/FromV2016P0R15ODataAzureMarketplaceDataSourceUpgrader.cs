@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Pelvazo.Collections;
-using Pelvazo.Extensions;
 using GarmeFen.Core.Resources;
 using ObmeDor.Core;
 using Pelvazo.Serialization;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Pelvazo.Extensions;
 using GarmeFen.Core.Resources;
 using ObmeDor.Core;
 using Pelvazo.Serialization;

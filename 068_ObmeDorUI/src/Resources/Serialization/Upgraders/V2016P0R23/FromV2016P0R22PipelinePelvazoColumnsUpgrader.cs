@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using GarmeFen.Core.Resources;
 using Pelvazo.Collections;
-using Pelvazo.Functional;
 using ObmeDor.Core;
 using ObmeDor.UI.Localization;
 using Pelvazo.Serialization;

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Text.RegularExpressions;
 using GarmeFen.Core.Resources;
-using ObmeDor.CalculationTemplates.Support;
 using Pelvazo.Serialization;
 using Pelvazo.Text;
 using Pelvazo.Utilities;

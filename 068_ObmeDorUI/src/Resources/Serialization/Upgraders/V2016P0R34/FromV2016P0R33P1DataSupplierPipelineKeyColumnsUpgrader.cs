@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using ObmeDor.Core;
-using ObmeDor.UI.Resources.Serialization.Model;
 using GarmeFen.Core.Resources;
 using Pelvazo.Serialization;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Xml.Linq;
 using ObmeDor.Core;
 using GarmeFen.Core.Resources;
-using ObmeDor.UI.Resources.Serialization.Model;
 using Pelvazo.Serialization;
 
 namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R35

@@ -2,7 +2,6 @@ using System;
 using System.Xml.Linq;
 using GarmeFen.Core.Resources;
 using ObmeDor.Core;
-using ObmeDor.UI.Resources.Serialization.Model;
 using Pelvazo.Serialization;
 
 namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R36

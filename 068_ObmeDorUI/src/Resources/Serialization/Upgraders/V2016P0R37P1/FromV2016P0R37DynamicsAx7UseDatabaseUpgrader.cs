@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using ObmeDor.UI.Resources.Serialization.Model;
 using GarmeFen.Core.Resources;
 using ObmeDor.Core;
 using Pelvazo.Serialization;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using GarmeFen.Core.Resources;
 using ObmeDor.Core;
-using ObmeDor.DataSource.MsSqlServer;
 using Pelvazo.Serialization;
 
 namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R48

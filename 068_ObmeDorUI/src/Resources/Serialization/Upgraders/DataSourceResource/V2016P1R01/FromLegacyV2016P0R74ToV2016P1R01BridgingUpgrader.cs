@@ -2,7 +2,6 @@ using System;
 using System.Xml.Linq;
 using GarmeFen.Core.Persistence;
 using GarmeFen.Core.Resources;
-using ObmeDor.DataSource.Versioning;
 using ObmeDor.Core;
 
 namespace ObmeDor.UI.Resources.Serialization.Upgraders.DataSourceResource.V2016P1R01

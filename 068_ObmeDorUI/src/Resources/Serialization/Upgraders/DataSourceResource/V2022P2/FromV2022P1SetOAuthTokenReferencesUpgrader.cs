@@ -4,7 +4,6 @@ using System.Linq;
 using System.Xml.Linq;
 using GarmeFen.Core.Persistence;
 using GarmeFen.Core.Resources;
-using ObmeDor.DataSource.Versioning;
 using ObmeDor.UI.Resources.TypeInfo;
 using ObmeDor.UI.Resources.Serialization.Upgraders.System;
 

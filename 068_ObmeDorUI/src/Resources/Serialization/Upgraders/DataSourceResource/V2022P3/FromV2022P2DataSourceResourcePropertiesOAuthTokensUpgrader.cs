@@ -5,7 +5,6 @@ using System.Xml.Linq;
 using System.Xml.Serialization;
 using GarmeFen.Core.Persistence;
 using GarmeFen.Core.Resources;
-using ObmeDor.DataSource.Versioning;
 using ObmeDor.UI.Resources.TypeInfo;
 
 namespace ObmeDor.UI.Resources.Serialization.Upgraders.DataSourceResource.V2022P3

@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Linq;
-using GarmeFen.Core.Resources.Xml.IO;
 using ObmeDor.UI.Resources.TypeInfo;
 using Pelvazo.Serialization;
 
