@@ -1,3 +1,5 @@
+using ObmeDor.Core.DomainModel.Pipelines;
+using Pelvazo.Attributes;
 using System;
 using System. Collections. Generic;
 using System. Linq;

@@ -1,3 +1,4 @@
+using ObmeDor.UI.DataSource;
 using System.Linq;
 using Autofac.AttributeExtensions;
 using ObmeDor.Core.Analytics;

@@ -1,3 +1,4 @@
+using Pelvazo.Attributes;
 using System. Linq;
 using System. Threading;
 using System. Threading. Tasks;

@@ -1,3 +1,4 @@
+using Pelvazo.Attributes;
 using System. Collections. Generic;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel. Pipelines;

@@ -1,3 +1,4 @@
+using ObmeDor.UICommon;
 using GarmeFen.Core;
 using Pelvazo.DataSource.Api.Metadata.Model;
 using Pelvazo.JsonSerialization;

@@ -1,3 +1,4 @@
+using ObmeDor.UICore.JobViewModels;
 using System.Threading.Tasks;
 using GarmeFen.Core.Resources.DataSources;
 using ObmeDor.Core.Cube;

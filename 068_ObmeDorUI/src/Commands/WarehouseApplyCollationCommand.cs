@@ -1,3 +1,4 @@
+using ObmeDor.UICore.JobViewModels;
 using System.Threading.Tasks;
 using Pelvazo.Attributes;
 using ObmeDor.Core.DomainModel;

@@ -1,3 +1,4 @@
+using Pelvazo.Attributes;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;

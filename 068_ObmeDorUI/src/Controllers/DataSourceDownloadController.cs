@@ -1,3 +1,4 @@
+using Pelvazo.Web.Core.Api.Controllers;
 using System;
 using System.IO;
 using System.Threading;

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Web.Mvc;
 using System.Web.SessionState;
 using Autofac.AttributeExtensions;
-using JetBrains.Annotations;
 using Pelvazo.Attributes;
 using ObmeDor.Core.Source;
 using ObmeDor.UI.Models.DataSource;

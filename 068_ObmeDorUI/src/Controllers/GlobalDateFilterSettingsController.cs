@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Web.Mvc;
 using Autofac.AttributeExtensions;
-using JetBrains.Annotations;
 using Pelvazo.Attributes;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;

@@ -1,3 +1,4 @@
+using Pelvazo.Web.Core;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,3 +1,4 @@
+using ObmeDor.UI.Helper;
 using System;
 using System.Collections.Generic;
 using System.Linq;

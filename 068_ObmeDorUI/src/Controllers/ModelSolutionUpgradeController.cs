@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using System.Web.Mvc;
-using JetBrains.Annotations;
 using Pelvazo.Attributes;
 using GarmeFen.Core.Security;
 using ObmeDor.UI.Controllers.Helper.Solution;

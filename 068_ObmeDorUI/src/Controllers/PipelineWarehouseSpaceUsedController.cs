@@ -1,3 +1,4 @@
+using ObmeDor.UI.DataSources.ViewModels;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.UI.Controllers.Helper;
 using System.Web.Mvc;

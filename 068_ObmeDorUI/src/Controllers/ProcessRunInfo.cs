@@ -1,3 +1,4 @@
+using GalveDor.Core.ContentModels.V1;
 using ObmeDor.UI.Resources;
 using Pelvazo.Web.Core.Models;
 

@@ -1,3 +1,4 @@
+using Pelvazo.Web.Core;
 namespace ObmeDor.UI.DataGateways
 {
     using System;

@@ -1,3 +1,4 @@
+using Pelvazo.Utilities;
 namespace ObmeDor.UI.DataGateways
 {
     using System;

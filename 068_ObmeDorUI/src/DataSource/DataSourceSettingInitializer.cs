@@ -1,3 +1,4 @@
+using ObmeDor.UICommon;
 using System;
 using System.Collections.Generic;
 using System.Linq;

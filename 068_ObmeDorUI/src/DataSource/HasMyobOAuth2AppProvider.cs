@@ -1,3 +1,4 @@
+using GalveDor.Core;
 using System;
 using System.Threading;
 using System.Threading.Tasks;

@@ -1,3 +1,4 @@
+using Pelvazo.DataSourceProcess.Api.Dto;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;

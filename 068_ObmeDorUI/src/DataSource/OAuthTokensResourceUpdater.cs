@@ -1,3 +1,5 @@
+using ObmeDor.UI.Helper;
+using Pelvazo.DataSourceProcess.Api.Dto;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;

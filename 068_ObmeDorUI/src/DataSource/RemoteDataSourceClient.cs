@@ -1,3 +1,6 @@
+using Pelvazo.DataSourceProcess.Api.Dto;
+using Pelvazo.DataSourceProcess.Host.Api.Proxies;
+using Pelvazo.Wamp;
 #nullable enable
 namespace ObmeDor.UI.DataSource
 {

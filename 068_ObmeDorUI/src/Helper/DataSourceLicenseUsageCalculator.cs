@@ -1,3 +1,4 @@
+using ObmeDor.Core.DataSources;
 using Autofac.AttributeExtensions;
 using GarmeFen.Core.Persistence.Sql;
 using ObmeDor.Core.Source;

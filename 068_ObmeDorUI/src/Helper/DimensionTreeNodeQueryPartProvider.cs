@@ -1,3 +1,4 @@
+using ObmeDor.UI.Controllers.Helper;
 using System;
 using System.Collections.Generic;
 using GarmeFen.Core.Resources.DataSources;

@@ -1,3 +1,5 @@
+using ObmeDor.UI.Controllers;
+using ObmeDor.UI.Controllers.Helper;
 using System;
 using System.Collections.Generic;
 using System.Linq;

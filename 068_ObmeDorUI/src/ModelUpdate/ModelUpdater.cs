@@ -1,3 +1,4 @@
+using GalveDor.Core.ContentModels.V1;
 using System.Threading.Tasks;
 using Serilog;
 using GarmeFen.Core.Resources;

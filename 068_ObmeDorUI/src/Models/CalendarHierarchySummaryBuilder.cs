@@ -1,8 +1,10 @@
+using ObmeDor.Core.Date;
+using ObmeDor.UI.Models.Loader;
 namespace ObmeDor.UI.Models;
 
 using Localization;
-using Summaries;
-using Summaries.SummaryNodes;
+using Pelvazo.Web.Core.Models.Summaries;
+using Pelvazo.Web.Core.Models.Summaries.SummaryNodes;
 using Pelvazo.Web.Core.Models.Summaries.SummaryNodes;
 
 [SingleInstance(As = new[] { typeof(ICalendarHierarchySummaryBuilder) })]

@@ -1,3 +1,5 @@
+using Pelvazo.Attributes;
+using Pelvazo.Web.Core.Models.Summaries.SummaryNodes;
 namespace ObmeDor.UI.Models;
 
 [UsedInTypeScript]

@@ -1,3 +1,7 @@
+using ObmeDor.Core.DomainModel;
+using ObmeDor.Core.Source;
+using ObmeDor.UI.Helper;
+using ObmeDor.UI.Models.Loader;
 namespace ObmeDor.UI.Models;
 
 /// <summary>

@@ -1,3 +1,4 @@
+using ObmeDor.UI.Models.Loader;
 namespace ObmeDor.UI.Models;
 
 public class DefaultDataSourceTablesViewModelFilter : IDataSourceTablesViewModelFilter

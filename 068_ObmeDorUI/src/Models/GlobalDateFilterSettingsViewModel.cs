@@ -1,3 +1,6 @@
+using ObmeDor.Core.DomainModel;
+using ObmeDor.UI.Models.Loader;
+using Pelvazo.Attributes;
 namespace ObmeDor.UI.Models;
 
 /// <summary>

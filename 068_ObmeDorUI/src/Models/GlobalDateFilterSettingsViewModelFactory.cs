@@ -1,3 +1,4 @@
+using ObmeDor.Core.DomainModel;
 namespace ObmeDor.UI.Models;
 
 /// <summary>

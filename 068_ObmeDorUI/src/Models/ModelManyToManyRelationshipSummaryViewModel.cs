@@ -1,3 +1,4 @@
+using ObmeDor.UI.Models.Relationship;
 using System;
 using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel.Pipelines;

@@ -6,7 +6,7 @@ using GarmeFen.Core.Persistence;
 using GarmeFen.Core.Persistence.SearchFilters;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;
-using Collections;
+using Pelvazo.Collections;
 using Core.Analytics;
 using Processing;
 using Resources;

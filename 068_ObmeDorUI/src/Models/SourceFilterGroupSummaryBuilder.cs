@@ -1,10 +1,13 @@
+using ObmeDor.Core.DomainModel.Pipelines.Filter;
+using ObmeDor.Core.DomainModel.Pipelines.Loaders.Filter;
+using ObmeDor.UI.Models.Loader;
 namespace ObmeDor.UI.Models;
 
 using Loader.Filter;
 using Shared;
 using Step.Filter;
-using Summaries;
-using Summaries.SummaryNodes;
+using Pelvazo.Web.Core.Models.Summaries;
+using Pelvazo.Web.Core.Models.Summaries.SummaryNodes;
 using Pelvazo.Web.Core.Models.Summaries.SummaryNodes;
 
 /// <summary>

@@ -1,3 +1,11 @@
+using GarmeFen.Core.Resources;
+using ObmeDor.Core.Source;
+using ObmeDor.UI.Controllers.Helper;
+using ObmeDor.UI.DataSource;
+using ObmeDor.UI.Models.Pipeline;
+using Pelvazo.Attributes;
+using Pelvazo.Web.Core.Api;
+using Pelvazo.Web.Core.Resources;
 namespace ObmeDor.UI.Resources;
 
 [ResourceTypeInfo(typeof(DataSourceResourceTypeInfo))]

@@ -1,3 +1,8 @@
+using ObmeDor.Core.Source;
+using ObmeDor.UI.DataSource.DataSourceProcess;
+using ObmeDor.UI.DataSourceMetadata;
+using Pelvazo.Attributes;
+using Pelvazo.DataSource.Api.Metadata.Model;
 namespace ObmeDor.UI.Resources;
 
 [ImplementationFor(typeof(DataSourceResource))]

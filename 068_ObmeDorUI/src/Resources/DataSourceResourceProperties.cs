@@ -1,3 +1,4 @@
+using ObmeDor.Core.Source;
 namespace ObmeDor.UI.Resources;
 
 public class DataSourceResourceProperties : IModellerResourceProperties

@@ -1,3 +1,4 @@
+using GalveDor.Core.ContentModels.V1;
 using GarmeFen.Core.Resources;
 using Pelvazo.Collections;
 

@@ -1,3 +1,7 @@
+using GarmeFen.Core.Resources;
+using GarmeFen.Core.Security;
+using ObmeDor.UI.ModelServers;
+using Pelvazo.Attributes;
 namespace ObmeDor.UI.Resources;
 
 [Serializable]

@@ -1,3 +1,4 @@
+using GarmeFen.Core.Resources;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,3 +1,4 @@
+using GalveDor.Core.ContentModels.V1;
 namespace ObmeDor.UI.Resources
 {
     using System;
@@ -14,7 +15,7 @@ namespace ObmeDor.UI.Resources
     using ObmeDor.Core.Source;
     using Controllers.Helper;
     using Localization;
-    using Collections;
+    using Pelvazo.Collections;
     using Serilog;
     using Pelvazo.Attributes;
     using ModelServers;

@@ -2,7 +2,7 @@ namespace ObmeDor.UI.Resources
 {
     using System;
     using System.Linq;
-    using Collections;
+    using Pelvazo.Collections;
     using GarmeFen.Core.Persistence;
     using ObmeDor.Core.DomainModel;
     using ObmeDor.Core.DomainModel.Pipelines;

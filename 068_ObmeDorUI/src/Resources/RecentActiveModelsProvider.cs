@@ -1,3 +1,4 @@
+using GalveDor.Core.Licensing;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,3 +1,4 @@
+using ObmeDor.UI.DataSources.ViewModels;
 using System;
 using System.Linq;
 using Autofac.AttributeExtensions;

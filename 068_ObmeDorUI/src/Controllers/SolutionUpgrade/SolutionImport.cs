@@ -1,3 +1,4 @@
+using GalveDor.Core.ContentModels.V1;
 using System;
 using System.Collections.Generic;
 using System.Linq;

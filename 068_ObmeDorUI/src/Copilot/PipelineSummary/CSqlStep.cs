@@ -1,3 +1,4 @@
+using ObmeDor.CubeModel;
 using GarmeFen.Core.Resources.Serialization.Attributes;
 using ObmeDor.SerializationModel;
 

@@ -1,3 +1,4 @@
+using ObmeDor.CubeModel;
 using ObmeDor.SerializationModel;
 using Pelvazo.Utilities;
 

@@ -1,3 +1,4 @@
+using ObmeDor.CubeModel;
 namespace ObmeDor.UI.Copilot.PipelineSummary;
 
 using System;

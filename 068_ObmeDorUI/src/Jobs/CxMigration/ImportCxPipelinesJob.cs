@@ -1,3 +1,5 @@
+using ObmeDor.Core.Jobs;
+using ObmeDor.Core.Source;
 using System;
 using System.Collections.Generic;
 using System.Linq;

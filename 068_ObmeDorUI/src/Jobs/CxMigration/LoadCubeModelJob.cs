@@ -1,3 +1,4 @@
+using ObmeDor.Core.Jobs;
 using System;
 using System.Threading;
 using Serilog;

@@ -1,3 +1,4 @@
+using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 using System;
 using System.Collections.Generic;
 using ObmeDor.Core.DomainModel.Pipelines.Jobs;

@@ -1,3 +1,5 @@
+using ObmeDor.Core.DomainModel.Pipelines.Loaders.Filter;
+using Pelvazo.Attributes;
 namespace ObmeDor.UI.Models.Loader;
 
 /// <summary>

@@ -1,3 +1,4 @@
+using ObmeDor.Core.DomainModel;
 using System.Collections.Generic;
 using System.Linq;
 using Pelvazo.Attributes;

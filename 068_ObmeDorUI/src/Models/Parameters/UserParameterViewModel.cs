@@ -1,3 +1,4 @@
+using ObmeDor.UI.Models.DataSource;
 using System;
 using Pelvazo.Attributes;
 using ObmeDor.Core.DomainModel.Parameters;

@@ -1,3 +1,4 @@
+using ObmeDor.UI.Models.Pipeline.Summary.DiffView;
 using ObmeDor.Core.Relational;
 
 namespace ObmeDor.UI.Models.Pipeline

@@ -1,3 +1,4 @@
+using ObmeDor.UI.Models.Pipeline;
 using System;
 using Pelvazo.Attributes;
 using ObmeDor.UI.Models.Loader;

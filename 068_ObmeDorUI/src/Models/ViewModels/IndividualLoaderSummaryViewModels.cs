@@ -1,3 +1,4 @@
+using ObmeDor.UI.Models.Pipeline;
 using ObmeDor.UI.Models.Loader;
 using ObmeDor.UI.Resources;
 

@@ -1,3 +1,4 @@
+using GalveDor.Core.ContentModels.V1;
 using Autofac.AttributeExtensions;
 using Pelvazo.Cache;
 using Pelvazo.Collections;

@@ -1,3 +1,4 @@
+using GalveDor.Core.ContentModels.V1;
 using GarmeFen.Core.Analysis.DataSources;
 using Pelvazo.Collections;
 using ObmeDor.Core.Analytics.CubeModel;

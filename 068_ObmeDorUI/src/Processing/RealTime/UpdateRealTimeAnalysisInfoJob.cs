@@ -1,3 +1,4 @@
+using GalveDor.Core.ContentModels.V1;
 using Pelvazo.Attributes;
 using GarmeFen.Core.Persistence;
 using GarmeFen.Core.Resources;

@@ -1,3 +1,4 @@
+using ObmeDor.UI.Commands;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,3 +1,18 @@
+using GarmeFen.Core;
+using GarmeFen.Core.Cultures;
+using GarmeFen.Core.Resources;
+using ObmeDor.Core.DomainModel;
+using ObmeDor.Core.DomainModel.CommonDataModel;
+using ObmeDor.Core.DomainModel.Pipelines;
+using ObmeDor.Core.DomainModel.Processing.Scripts;
+using ObmeDor.Core.DomainModel.Validation;
+using ObmeDor.Core.Security;
+using ObmeDor.Core.Source;
+using ObmeDor.UI.Models;
+using ObmeDor.UI.Models.ModelProcess;
+using ObmeDor.UI.Models.Shared;
+using Pelvazo.Web.Core.Models.Summaries;
+using Pelvazo.Web.Core.Models.Summaries.SummaryNodes;
 namespace ObmeDor.UI.Resources.SummaryBuilders;
 
 public abstract class ModelSummaryBuilder<TModelResource> : AsyncResourceSummaryBuilder<TModelResource>

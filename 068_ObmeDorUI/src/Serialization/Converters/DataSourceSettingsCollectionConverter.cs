@@ -12,7 +12,7 @@ using SerializedOptionedCharacter = ObmeDor.UI.Resources.SerializationModels.Dat
 
 namespace ObmeDor.UI.Serialization.Converters
 {
-    using static Collections.CollectionExtensions;
+    using static Pelvazo.Collections.CollectionExtensions;
 
     /// <summary>
     /// Maps data-source setting overrides between the domain model and the saved project form; each

@@ -3,7 +3,7 @@ namespace ObmeDor.UI.Validation.DataGateway
     using System;
     using System.Threading;
     using GarmeFen.Core.Security;
-    using Collections;
+    using Pelvazo.Collections;
     using Core.DomainModel.Validation;
     using Core.DomainModel.Validation.DataGateway;
     using Core.Source;

@@ -3,7 +3,7 @@ namespace ObmeDor.UI.Validation.Model;
 using GarmeFen.Core;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.Conflicts;
-using Collections;
+using Pelvazo.Collections;
 using Core.DomainModel.Validation;
 using Core.DomainModel.Validation.Model;
 using Resources;

@@ -2,7 +2,7 @@ namespace ObmeDor.UI.Validation.ModelServer
 {
     using System.Collections.Generic;
     using System.Linq;
-    using Collections;
+    using Pelvazo.Collections;
     using Core.DomainModel;
     using Core.DomainModel.Validation;
     using Core.DomainModel.Validation.ModelServers;

@@ -1,3 +1,5 @@
+using ObmeDor.UI.Copilot.PipelineSummary;
+using Pelvazo.Web.Core.Copilot;
 using Pelvazo.Collections;
 using GarmeFen.Core.Copilot;
 using GarmeFen.Core.Resources;

@@ -1,3 +1,4 @@
+using GalveDor.Core.ContentModels.V1;
 using Serilog;
 using System;
 using System.Linq;

@@ -1,3 +1,4 @@
+using ObmeDor.Core.Source;
 using System.Collections.Generic;
 using Serilog;
 using Pelvazo.Collections;

@@ -1,3 +1,4 @@
+using ObmeDor.Serialization.Converters;
 using System.Linq;
 using JetBrains.Annotations;
 using Pelvazo.Collections;

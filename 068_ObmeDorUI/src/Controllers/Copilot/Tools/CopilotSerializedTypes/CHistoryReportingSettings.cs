@@ -1,3 +1,4 @@
+using ObmeDor.CubeModel;
 using ObmeDor.SerializationModel;
 
 namespace ObmeDor.UI.Controllers.Copilot.Tools.CopilotSerializedTypes

@@ -1,3 +1,4 @@
+using ObmeDor.CubeModel;
 using System.Collections.Generic;
 
 namespace ObmeDor.UI.Controllers.Copilot.Tools.CopilotSerializedTypes

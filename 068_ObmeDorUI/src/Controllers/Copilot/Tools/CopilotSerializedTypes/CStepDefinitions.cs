@@ -1,3 +1,4 @@
+using ObmeDor.CubeModel;
 using System;
 using System.Collections.Generic;
 using ObmeDor.SerializationModel;

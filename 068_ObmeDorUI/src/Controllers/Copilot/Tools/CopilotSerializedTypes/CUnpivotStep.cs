@@ -1,3 +1,4 @@
+using ObmeDor.CubeModel;
 namespace ObmeDor.UI.Controllers.Copilot.Tools.CopilotSerializedTypes;
 
 public record CUnpivotStep(

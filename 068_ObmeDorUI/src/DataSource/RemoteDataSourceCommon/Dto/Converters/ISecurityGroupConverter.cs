@@ -1,3 +1,4 @@
+using Pelvazo.DataSourceProcess.Api.Dto;
 using ObmeDor.DataSource.Security;
 
 namespace ObmeDor.UI.DataSource.RemoteDataSourceCommon.Dto.Converters;

@@ -1,3 +1,4 @@
+using Pelvazo.DataSourceProcess.Api.Dto;
 namespace ObmeDor.UI.DataSource.RemoteDataSourceCommon.Dto.Converters;
 
 using Autofac.AttributeExtensions;

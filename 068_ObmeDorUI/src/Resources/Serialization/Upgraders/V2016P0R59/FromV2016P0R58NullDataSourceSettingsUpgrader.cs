@@ -414,6 +414,9 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R59
             return jsonObject;
         }
 
+        // One-way, like the other upgraders: the null settings it fills in are not taken out again.
+        public void Downgrade(JsonObject json, IUpgradeMessageLogger logger) => throw new NotSupportedException();
+
         public bool CanUpgrade(string qualifiedClassName)
         {
             // Only serialized SDataSource objects go through this upgrader.

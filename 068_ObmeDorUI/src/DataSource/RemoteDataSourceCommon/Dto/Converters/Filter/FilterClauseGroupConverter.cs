@@ -1,3 +1,4 @@
+using ObmeDor.Serialization.Converters;
 using System;
 using System.Linq;
 using Pelvazo.Collections;
