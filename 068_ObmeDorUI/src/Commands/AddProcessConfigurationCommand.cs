@@ -1,3 +1,4 @@
+using ObmeDor.UI.Processing;
 using System;
 using ObmeDor.UI.Localization;
 using ObmeDor.UICommon.Validation;

@@ -1,3 +1,4 @@
+using ObmeDor.UI.Models.Step;
 using Pelvazo.Attributes;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.Relational;

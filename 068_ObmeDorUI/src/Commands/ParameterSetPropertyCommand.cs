@@ -1,3 +1,4 @@
+using ObmeDor.UI.Models.Parameters;
 using System;
 using ObmeDor.UI.Helper;
 using ObmeDor.UI.Models.DataSource;

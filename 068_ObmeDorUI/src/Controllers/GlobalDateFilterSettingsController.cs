@@ -1,3 +1,4 @@
+using ObmeDor.UI.Models;
 using System.Linq;
 using System.Web.Mvc;
 using Autofac.AttributeExtensions;

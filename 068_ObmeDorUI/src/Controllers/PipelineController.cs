@@ -1,3 +1,4 @@
+using ObmeDor.UI.Models.Step;
 using Autofac.AttributeExtensions;
 using NodaTime;
 using System.Collections.Generic;

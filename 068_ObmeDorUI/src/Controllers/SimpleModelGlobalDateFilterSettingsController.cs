@@ -1,3 +1,4 @@
+using ObmeDor.UI.Models;
 using System.Web.Mvc;
 using Pelvazo.Attributes;
 using ObmeDor.Core.DomainModel.Pipelines;

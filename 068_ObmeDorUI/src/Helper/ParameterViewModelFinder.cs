@@ -1,3 +1,4 @@
+using ObmeDor.UI.Models.Parameters;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Parameters;
 using ObmeDor.UI.Models;

@@ -1,3 +1,4 @@
+using ObmeDor.UI.Controllers.Helper;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using NodaTime;

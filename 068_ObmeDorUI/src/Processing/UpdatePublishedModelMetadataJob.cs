@@ -1,3 +1,4 @@
+using ObmeDor.UI.DataLimits;
 namespace ObmeDor.UI.Processing
 {
     using System;

@@ -1,3 +1,7 @@
+using Autofac.AttributeExtensions;
+using GarmeFen.Core.Localization;
+using System.Xml.Serialization;
+using ObmeDor.UI.Resources.TypeInfo;
 using GarmeFen.Core.Resources;
 using ObmeDor.Core.Source;
 using ObmeDor.UI.Controllers.Helper;

@@ -1,3 +1,4 @@
+using ObmeDor.UI.Resources.TypeInfo;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;
 using ObmeDor.UI.ModelServers;

@@ -1,3 +1,4 @@
+using ObmeDor.UI.DataLimits;
 using GarmeFen.Core.Licensing;
 
 namespace ObmeDor.UI.Controllers.Helper

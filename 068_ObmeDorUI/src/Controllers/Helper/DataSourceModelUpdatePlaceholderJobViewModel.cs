@@ -1,3 +1,4 @@
+using ObmeDor.UI.Jobs;
 using System;
 using ObmeDor.Core.Jobs;
 using ObmeDor.UICore.JobViewModels;

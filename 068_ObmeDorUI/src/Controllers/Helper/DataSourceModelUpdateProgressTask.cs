@@ -1,3 +1,4 @@
+using ObmeDor.UI.Jobs;
 using ObmeDor.Core.Jobs;
 using ObmeDor.UICore;
 using ObmeDor.UICore.JobViewModels;

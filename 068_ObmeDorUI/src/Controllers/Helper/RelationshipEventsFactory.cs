@@ -1,3 +1,4 @@
+using ObmeDor.UI.Jobs;
 using Core = ObmeDor.Core;
 using UI = ObmeDor.UI;
 using Autofac;

@@ -1,3 +1,4 @@
+using ObmeDor.UI.Models.Step;
 using System.Collections.Generic;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.Relational;

@@ -1,3 +1,4 @@
+using ObmeDor.UI.Models.Pipeline;
 using System.Collections.Generic;
 using System.Linq;
 using Autofac.AttributeExtensions;

@@ -1,3 +1,4 @@
+using ObmeDor.UI.Controllers.Helper;
 using Autofac.AttributeExtensions;
 using System;
 using System.Linq;
