@@ -4,9 +4,9 @@ using ObmeDor.SqlGraph;
 namespace ObmeDor.Ssas.Common
 {
     /// <summary>
-    /// How an Analysis Services server reaches the warehouse a cube reads from: the connection strings for a
-    /// multidimensional data source, a tabular data source and a Power BI data source, the managed provider the data
-    /// source names, the account it connects as, and how the warehouse names its tables.
+    /// How Analysis Services (multidimensional, tabular or Power BI) reaches a model's warehouse: the
+    /// connection strings and provider it puts into its data sources, the account it impersonates,
+    /// and the warehouse's schema names.
     /// </summary>
     public interface IWarehouseConnectionInfo
     {

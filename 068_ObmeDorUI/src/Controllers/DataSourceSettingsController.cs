@@ -3,7 +3,6 @@ using System.Linq;
 using System.Web.Mvc;
 using System.Web.SessionState;
 using Autofac.AttributeExtensions;
-using JetBrains.Annotations;
 using Pelvazo.Attributes;
 using ObmeDor.Core.Source;
 using ObmeDor.UI.Models.DataSource;
@@ -18,7 +17,7 @@ namespace ObmeDor.UI.Controllers
 	/// </summary>
 	[TypeScriptService]
 	[ResourceController]
-	[Web.Core.Lock(Web.Core.Controllers.LockType.ReadLock)]
+	[Pelvazo.Web.Core.Lock(Pelvazo.Web.Core.Controllers.LockType.ReadLock)]
 	public class DataSourceSettingsController : Controller
 	{
 		private readonly IConfiguredDataSource _dataSource;

@@ -1,7 +1,7 @@
+using ObmeDor.UI.Models;
 using System.Linq;
 using System.Web.Mvc;
 using Autofac.AttributeExtensions;
-using JetBrains.Annotations;
 using Pelvazo.Attributes;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
@@ -16,7 +16,7 @@ namespace ObmeDor.UI.Controllers
 	/// </summary>
 	[TypeScriptService]
 	[ResourceController]
-	[Web.Core.Lock(Web.Core.Controllers.LockType.ReadLock)]
+	[Pelvazo.Web.Core.Lock(Pelvazo.Web.Core.Controllers.LockType.ReadLock)]
 	public class GlobalDateFilterSettingsController : Controller
 	{
 		/// <summary>

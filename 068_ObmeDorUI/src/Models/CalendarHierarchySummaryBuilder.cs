@@ -1,9 +1,11 @@
+using ObmeDor.Core.Date;
+using ObmeDor.UI.Models.Loader;
 namespace ObmeDor.UI.Models;
 
 using Localization;
-using Summaries;
-using Summaries.SummaryNodes;
-using Web.Core.Models.Summaries.SummaryNodes;
+using Pelvazo.Web.Core.Models.Summaries;
+using Pelvazo.Web.Core.Models.Summaries.SummaryNodes;
+using Pelvazo.Web.Core.Models.Summaries.SummaryNodes;
 
 [SingleInstance(As = new[] { typeof(ICalendarHierarchySummaryBuilder) })]
 public class CalendarHierarchySummaryBuilder : ICalendarHierarchySummaryBuilder
