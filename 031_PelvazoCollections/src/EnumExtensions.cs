@@ -20,6 +20,14 @@ namespace Pelvazo.Collections
         public static TTarget ConvertByText<TSource, TTarget>(this TSource value) where TTarget : struct =>
             (TTarget)Enum.Parse(typeof(TTarget), value!.ToString());
 
+        /// <summary>
+        /// True when value has at least one of the flags set (a zero flag counts as set, as with
+        /// Enum.HasFlag).
+        /// </summary>
+        [Pure]
+        public static bool HasAnyFlag<TEnum>(this TEnum value, params TEnum[] flags) where TEnum : Enum =>
+            flags.Any(flag => value.HasFlag(flag));
+
         /// <summary>Parses a value's name (case-sensitive) or number text.</summary>
         public static bool TryParseEnum<TEnum>(string text, out TEnum value) where TEnum : struct =>
             Enum.TryParse(text, false, out value);

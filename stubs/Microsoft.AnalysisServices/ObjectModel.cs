@@ -149,6 +149,9 @@ namespace Microsoft.AnalysisServices
 
         public Database FindByName(string name) => _databases.FirstOrDefault(d => d.Name == name);
 
+        public Database GetByName(string name) =>
+            FindByName(name) ?? throw new AmoException($"The database '{name}' was not found on the server.");
+
         public bool ContainsName(string name) => FindByName(name) != null;
 
         public Database Add(string name)
@@ -215,6 +218,18 @@ namespace Microsoft.AnalysisServices
 
     public class Cube : MajorObject
     {
+        public Cube()
+        {
+            Perspectives = new ModelComponentCollection<Perspective>(this);
+        }
+
+        /// <summary>The cube's perspectives (named views of it); each one's Parent is this cube.</summary>
+        public ModelComponentCollection<Perspective> Perspectives { get; }
+    }
+
+    public class Perspective : MajorObject
+    {
+        public new Cube Parent => (Cube)base.Parent;
     }
 
     public class Dimension : MajorObject

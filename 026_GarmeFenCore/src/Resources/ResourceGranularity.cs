@@ -9,7 +9,17 @@ namespace GarmeFen.Core.Resources
         Holistic,
         Organization,
         Top,
-        Resource
+        Resource,
+        // Named by 030's resources (written for a later enum); appended so the numbers above stay.
+        Object,
+        GrandAndIndividual,
+        Coarse,
+        PerResource,
+        Cube,
+        PerReportPack,
+        Root,
+        FolderType,
+        Kpi
     }
 
     [AttributeUsage(AttributeTargets.Class)]

@@ -10,6 +10,9 @@ namespace GarmeFen.Core.Resources
 		Memory,
 		System,
 		Null,
-		Local
+		Local,
+		// Named by 030's ThemeReference (a theme taken from the parent folder); appended so the
+		// numbers above stay.
+		InheritFromParentFolder
 	}
 }

@@ -21,7 +21,9 @@ namespace Pelvazo.Caching
         ApplicationLifetime = Never,
         YearLong = Never,
         Session = Sliding,
-        Slide = Sliding
+        Slide = Sliding,
+        // 030's cube cache: items stay while they keep being read (extended on each read).
+        ExtendTime = Sliding
     }
 
     /// <summary>
@@ -50,13 +52,9 @@ namespace Pelvazo.Caching
     /// <summary>
     /// One user's items, kept in a shared cache under keys prefixed with the user's cache key.
     /// </summary>
-    public interface IUserCache
+    // (030's ADOMD connection factory keeps a pool in either this or the shared cache, as an ICacheManager.)
+    public interface IUserCache : ICacheManager
     {
-        object this[string key] { get; }
-        void Insert(string key, object value, PelvazoCacheDependency dependency);
-        void Insert(string key, object value, PelvazoCacheDependency dependency, CacheExpireType expireType);
-        void Insert(string key, object value, PelvazoCacheDependency dependency, CacheExpireType expireType, TimeSpan timeoutOverride);
-        void Remove(string key);
         /// <summary>Drops every item of this user.</summary>
         void Clear();
         /// <summary>Refreshes the user's cache entry; false when it is gone.</summary>
@@ -95,6 +93,24 @@ namespace Pelvazo.Caching
         {
             _keys[key] = 0;
             _cache.Insert(Key(key), value, dependency, expireType, timeoutOverride);
+        }
+
+        public void Insert(string key, object value, PelvazoCacheDependency dependency, CacheExpireType expireType, CacheItemRemovedCallback callback)
+        {
+            _keys[key] = 0;
+            _cache.Insert(Key(key), value, dependency, expireType, callback);
+        }
+
+        public void Insert(string key, object value, PelvazoCacheDependency dependency, CacheExpireType expireType, TimeSpan timeoutOverride, CacheItemRemovedCallback callback)
+        {
+            _keys[key] = 0;
+            _cache.Insert(Key(key), value, dependency, expireType, timeoutOverride, callback);
+        }
+
+        public void Insert(string key, object value, PelvazoCacheDependency dependency, CacheExpireType expireType, TimeSpan timeoutOverride, CacheItemRemovedCallback callback, CacheItemPriority priority)
+        {
+            _keys[key] = 0;
+            _cache.Insert(Key(key), value, dependency, expireType, timeoutOverride, callback, priority);
         }
 
         public void Remove(string key)

@@ -6,6 +6,15 @@ namespace GarmeFen.Core.Resources.Attributes
 	public enum DisplayTarget
 	{
 		Dashboard,
-		SharePoint
+		SharePoint,
+		// Named by 030's resources (written for a later enum); appended so the numbers above stay.
+		All,
+		Browser,
+		Navigation,
+		Published,
+		ScorecardTab,
+		SideMenu,
+		DashboardItems,
+		Server
 	}
 }

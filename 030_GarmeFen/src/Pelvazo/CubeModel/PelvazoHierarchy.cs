@@ -25,7 +25,7 @@ namespace Pelvazo.CubeModel {
 
         public PelvazoHierarchy(string uniqueName, string name, string caption, string description, string displayFolder, string dimensionUniqueName,
                             PelvazoHierarchyOrigin hierarchyOrigin, string defaultMember,
-                            bool isTimeDimension, bool hasCustomRollup, bool hasAllLevel, int levelCount, string orderByProperty,  string orderByAttribute) : base(uniqueName, caption, description) {
+                            bool isTimeDimension, bool hasCustomRollup, bool hasAllLevel, int levelCount, string orderByProperty,  string orderByAttribute = null) : base(uniqueName, caption, description) {
             Name = name;
             DisplayFolder = displayFolder;
             DimensionUniqueName = dimensionUniqueName;

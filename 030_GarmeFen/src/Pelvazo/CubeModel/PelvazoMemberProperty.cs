@@ -33,7 +33,7 @@ namespace Pelvazo.CubeModel
         }
 
         public PelvazoMemberProperty(string levelUniqueName, string propertyName, string caption = "", string description = "") :
-            this(levelUniqueName, propertyName, PropertyType.String, caption, description)
+            this(levelUniqueName, propertyName, PropertyType.Regular, caption, description)
         {
 
         }

@@ -50,6 +50,12 @@ namespace Pelvazo.Query.CubeModel
         }
 
         /// <summary>
+        /// The translation stored for the current cube culture itself, or null when it has none
+        /// (no fall back to the neutral or default culture, unlike Value).
+        /// </summary>
+        public string CurrentCultureValue => GetValueForCulture( CurrentCultureName );
+
+        /// <summary>
         /// Returns a LocalizableCubeString, so the copy keeps resolving translations against the
         /// cube culture.
         /// </summary>

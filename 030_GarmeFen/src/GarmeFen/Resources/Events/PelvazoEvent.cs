@@ -7,7 +7,7 @@ using Pelvazo.Utilities;
 using GarmeFen.Core.Logging;
 using Pelvazo.Collections;
 using GarmeFen.Core.Security;
-using ResourceReference = GarmeFen.Core.Resources.ResourceReference;
+using ResourceReference = GarmeFen.Core.Resources.SerializationModels.ResourceReference;
 
 namespace GarmeFen.Resources.Events
 {

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Xml.Serialization;
 using GarmeFen.Core.Localization;
 using GarmeFen.Core.Resources;
+using GarmeFen.Core.Resources.Attributes;
 using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Core.Security;
 using GarmeFen.Core.Uniques;
@@ -44,7 +45,7 @@ namespace GarmeFen.Resources.Scorecards
         public List<string> VisibleColumns
         {
             get { return _visibleColumns; }
-            [Attributes.ForXmlSerializationOnly]
+            [Pelvazo.Attributes.ForXmlSerializationOnly]
             set { _visibleColumns = value; }
         }
 
@@ -289,7 +290,7 @@ namespace GarmeFen.Resources.Scorecards
             get { return _itemTree; }
             // The setter resets parent links after deserialization, so Parent navigation such as
             // in RemoveItem and filter provider rebuilding works on a loaded tree.
-            [Attributes.ForXmlSerializationOnly]
+            [Pelvazo.Attributes.ForXmlSerializationOnly]
             set
             {
                 _itemTree = value;

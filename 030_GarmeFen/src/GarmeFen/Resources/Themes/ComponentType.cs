@@ -11,6 +11,12 @@ namespace GarmeFen.Resources.Themes
     Color,
     Image,
     FontFace,
-    Boolean
+    Boolean,
+    // Named by callers of a later version (appended, so the numbers above stay): BuiltinColor is
+    // what Helper gives members with no ComponentTypeAttribute; 028 asks for LayoutComponent
+    // (pivot table CSS) and Font (style sheet quoting).
+    BuiltinColor,
+    LayoutComponent,
+    Font
   }
 }

@@ -46,7 +46,7 @@ namespace Pelvazo.CubeModel.Factory
             }
 
             // Measures and levels are forced to zero children whatever the server reports.
-            newMember.ChildCount = newMember.Type == PelvazoMemberType.Measure || newMember.Type == PelvazoMemberType.Level ? 0 : Convert.ToInt32(member.ChildCount);
+            newMember.ChildCount = newMember.Type == PelvazoMemberType.Measure || newMember.Type == PelvazoMemberType.Formula ? 0 : Convert.ToInt32(member.ChildCount);
             newMember.PopulateProperties(GetMemberProperties(member));
 
             // Only fully populated members go back into the cube definition, so a partial member

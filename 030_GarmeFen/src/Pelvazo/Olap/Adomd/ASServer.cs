@@ -44,13 +44,13 @@ namespace Pelvazo.Olap.Adomd
                 _amoServer = new Server();
                 _tomServer = new Tabular.Server();
                 _analysisServicesAccessTokenPopulator.WithAccessTokenAuth(_amoServer, _connectionInfo.ServerConnectionInfo);
-                if (StorageEngine == StorageEngine.AnalysisServices)
+                if (StorageEngine == StorageEngine.Tabular)
                 {
                     _analysisServicesAccessTokenPopulator.WithAccessTokenAuth(_tomServer, _connectionInfo.ServerConnectionInfo);
                 }
                 // Tabular connections always use per-user cube security, whatever the constructor
                 // flag says.
-                var connectionUserCubeSecurity = _connectionUserCubeSecurity || StorageEngine == StorageEngine.AnalysisServices;
+                var connectionUserCubeSecurity = _connectionUserCubeSecurity || StorageEngine == StorageEngine.Tabular;
                 Log.Logger.Verbose("making new Amo connection to: {Server}/{DatabaseName}", _connectionInfo.Server,
                     _connectionInfo.DatabaseName);
                 var connectionString =
@@ -59,7 +59,7 @@ namespace Pelvazo.Olap.Adomd
                 // so RefreshIfStale will try again on a later call.
                 if (connectionString is not null)
                 {
-                    if (StorageEngine == StorageEngine.AnalysisServices)
+                    if (StorageEngine == StorageEngine.Tabular)
                     {
                         _tomServer.Connect(connectionString);
                     }
@@ -95,7 +95,7 @@ namespace Pelvazo.Olap.Adomd
         {
             // Only the server in use is disposed; Connect then replaces both fields with new
             // objects.
-            if (_connectionInfo.StorageEngine == StorageEngine.AnalysisServices)
+            if (_connectionInfo.StorageEngine == StorageEngine.Tabular)
             {
                 DisposeServer(_tomServer);
             }
@@ -110,7 +110,7 @@ namespace Pelvazo.Olap.Adomd
 
         #region Connection Objects
 
-        public Microsoft.AnalysisServices.Core.Server Server => StorageEngine == StorageEngine.AnalysisServices ? TomServer : AmoServer;
+        public Microsoft.AnalysisServices.Core.Server Server => StorageEngine == StorageEngine.Tabular ? TomServer : AmoServer;
         public Server AmoServer => _amoServer;
 
         public Tabular.Server TomServer => _tomServer;

@@ -419,13 +419,13 @@ namespace Pelvazo.Olap.Adomd
             switch (hierarchy.HierarchyOrigin)
             {
                 case Microsoft.AnalysisServices.AdomdClient.HierarchyOrigin.UserHierarchy:
-                    return Pelvazo.Query.CubeModel.PelvazoHierarchyOrigin.UserDefined;
+                    return Pelvazo.Query.CubeModel.PelvazoHierarchyOrigin.UserHierarchy;
 
                 case Microsoft.AnalysisServices.AdomdClient.HierarchyOrigin.AttributeHierarchy:
                     return Pelvazo.Query.CubeModel.PelvazoHierarchyOrigin.AttributeHierarchy;
 
                 case Microsoft.AnalysisServices.AdomdClient.HierarchyOrigin.ParentChildHierarchy:
-                    return Pelvazo.Query.CubeModel.PelvazoHierarchyOrigin.CalculationIndicator;
+                    return Pelvazo.Query.CubeModel.PelvazoHierarchyOrigin.ParentChildHierarchy;
 
                 default:
                     throw new ArgumentOutOfRangeException(nameof(hierarchy));
@@ -555,7 +555,7 @@ namespace Pelvazo.Olap.Adomd
                     string measureGroup = string.Empty;
                     string displayFolder = string.Empty;
                     string format = string.Empty;
-                    MeasureAggregator aggregator = MeasureAggregator.NotSpecified;
+                    MeasureAggregator aggregator = MeasureAggregator.UnknownOrDax;
 
                     if (measure.Properties != null)
                     {

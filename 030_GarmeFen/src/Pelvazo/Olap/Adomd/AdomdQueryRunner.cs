@@ -168,7 +168,7 @@ public class AdomdQueryRunner: IAdomdQueryRunner
                 case "3239837706":
                     throw new QueryCanceledException();
                 case "3238789169":
-                    throw new QueryTimedOutException("Query timed out. Error code: " + errorCode + ". Description: " + description, OlapText.QueryFailure_Timeout, OlapText.QueryFailure_Timeout) {ErrorCode = OlapErrorCode.QueryTimeout};
+                    throw new QueryTimedOutException("Query timed out. Error code: " + errorCode + ". Description: " + description, OlapText.QueryFailure_Timeout, OlapText.QueryFailure_Timeout) {ErrorCode = OlapErrorCode.XmlaResultTimeout};
                 case "3238002688":
                     throw new OlapException("Internal server error: " + description, OlapText.InternalAnalysisServicesError.FormatLocal(description), OlapText.InternalAnalysisServicesErrorSimple);
                 case "3238658208":
