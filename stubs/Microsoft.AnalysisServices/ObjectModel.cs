@@ -216,20 +216,8 @@ namespace Microsoft.AnalysisServices
         public DataSet Schema { get; set; } = new DataSet();
     }
 
-    public class Cube : MajorObject
+    public partial class Cube : MajorObject
     {
-        public Cube()
-        {
-            Perspectives = new ModelComponentCollection<Perspective>(this);
-        }
-
-        /// <summary>The cube's perspectives (named views of it); each one's Parent is this cube.</summary>
-        public ModelComponentCollection<Perspective> Perspectives { get; }
-    }
-
-    public class Perspective : MajorObject
-    {
-        public new Cube Parent => (Cube)base.Parent;
     }
 
     public class Dimension : MajorObject

@@ -28,7 +28,6 @@ using Pelvazo.Text;
 using Pelvazo.Threading;
 using Pelvazo.Utilities;
 using static GarmeFen.Core.Resources.DataSources.StorageEngine;
-using AdomdChildMember = Pelvazo.Olap.Adomd.AdomdChildMember;
 using AttributeRelationshipChain = Pelvazo.Query.CubeModel.AttributeRelationshipChain;
 using LocalizableCubeString = Pelvazo.Query.CubeModel.LocalizableCubeString;
 using PelvazoHierarchyOrigin = Pelvazo.Query.CubeModel.PelvazoHierarchyOrigin;
@@ -824,7 +823,7 @@ namespace Pelvazo.CubeModel
 
         #region Measures
 
-        private readonly GarmeFen.Core.SafeLazy<MeasureCollection> _measures;
+        private readonly SafeLazy<MeasureCollection> _measures;
         private readonly Dictionary<string, List<IPelvazoMeasure>> _measureGroupMeasures = new Dictionary<string, List<IPelvazoMeasure>>();
         private bool _measureGroupMeasuresPopulated;
 

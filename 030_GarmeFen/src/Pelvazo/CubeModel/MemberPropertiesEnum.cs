@@ -1,8 +1,8 @@
 namespace Pelvazo.CubeModel
 {
     /// <summary>
-    /// Names of the member properties (the MDSCHEMA_MEMBERS columns) that PelvazoMember keeps in
-    /// its Properties dictionary, keyed by these names as text.
+    /// Names of the intrinsic member properties the server returns with each member, as the keys
+    /// of PelvazoMember.Properties. Written from PelvazoMember, which reads these three.
     /// </summary>
     public enum MemberPropertiesEnum
     {

@@ -43,6 +43,7 @@ using Pelvazo.Serialization;
 using Pelvazo.Text;
 using Pelvazo.XpressionGrid;
 using Tuple = Pelvazo.Query.QueryParts.Tuple;
+using AxisIndex = Pelvazo.CubeModel.AxisIndex;
 
 namespace GarmeFen.Resources.CellSets
 {

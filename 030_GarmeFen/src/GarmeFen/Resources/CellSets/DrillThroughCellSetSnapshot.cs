@@ -52,7 +52,7 @@ public class DrillThroughCellSetSnapshot : CellSetSnapshot
 	private static NTreeNode<PartialTupleTreeNodeInfo> GetTopLevelNode(NTreeNode<PartialTupleTreeNodeInfo> node)
 		=> node.Iterate(n => n.Parent).Last(n => n.HasMember());
 
-	public override Helpers.Size FullPageableSize
+	public override Pelvazo.Helpers.Size FullPageableSize
 	{
 		get
 		{

@@ -131,7 +131,7 @@ namespace GarmeFen.Resources.ImportExport
 		}
 
 		private CubeConnectionInfo CreateConnectionForMapping(string databaseName, string cubeId,
-			Query.ConnectionKey oldConnectionKey, IServerConnectionInfo serverConnectionInfo)
+			Pelvazo.Query.ConnectionKey oldConnectionKey, IServerConnectionInfo serverConnectionInfo)
 		{
 			var connectionInfo =
 				(CubeConnectionInfo)CubeConnectionInfoFactory.CreateStatically(serverConnectionInfo, databaseName, cubeId);

@@ -23,6 +23,7 @@ using Pelvazo.Olap.Kpis;
 using Pelvazo.Olap.Query;
 using Pelvazo.Query;
 using Pelvazo.Query.CubeModel;
+using Pelvazo.Query.Connections;
 using Pelvazo.Query.Diagnosis;
 using Pelvazo.Query.Filters;
 using Pelvazo.Query.QueryParts;

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Xml.Serialization;
 using JetBrains.Annotations;
 using Pelvazo.Attributes;
+using NotNullAttribute = Pelvazo.Attributes.NotNullAttribute;
 using Pelvazo.Collections;
 using Pelvazo.Collections.Trees;
 using Pelvazo.Query.CubeModel;

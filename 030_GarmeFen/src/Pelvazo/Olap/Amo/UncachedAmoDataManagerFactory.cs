@@ -23,7 +23,7 @@ public class UncachedAmoDataManagerFactory : IUncachedAmoDataManagerFactory
     {
         // Returns null when there is no server connection info; tabular databases get a TOM
         // manager and all others an AMO manager.
-        return ServerConnectionInfo.IsNull(connectionInfo.ServerConnectionInfo) ? null : connectionInfo.StorageEngine == StorageEngine.AnalysisServices
+        return ServerConnectionInfo.IsNull(connectionInfo.ServerConnectionInfo) ? null : connectionInfo.StorageEngine == StorageEngine.Tabular
             ? new TomDataManager(connectionInfo, _connectionFactory)
             : new AmoDataManager(connectionInfo, _connectionFactory, _annotationFactory);
     }

@@ -4,6 +4,7 @@ using GarmeFen.Core.Resources.SerializationModels;
 using GarmeFen.Resources.CellSets.SerializationModel;
 using Pelvazo.Query.QueryParts;
 using PelvazoNamedSet = Pelvazo.Query.QueryParts.PelvazoNamedSet;
+using Resource = GarmeFen.Core.Resources.SerializationModels.Resource;
 using Pelvazo.Serialization;
 
 namespace GarmeFen.Resources.Olap.SerializationModel;
