@@ -1,6 +1,3 @@
-using System;
-using System.Collections.Generic;
-using GarmeFen.Core.Resources;
 using GarmeFen.Resources.Themes;
 using GarmeFen.Resources.Themes.ThemeComponents;
 using GarmeFen.Resources.Themes.ThemeComponents.CommonComponents;
@@ -12,20 +9,7 @@ namespace GarmeFen.Resources.Tests
     // in brackets, and a theme stacked later overrides the one below it.
     public class ThemeTests
     {
-        // The portal's container hands out the resource type registry; here it knows themes only.
-        public ThemeTests() => ResourceTypeInfoManager.Instance = new ThemeTypes();
-
-        private class ThemeTypes : IResourceTypeInfoManager
-        {
-            public IEnumerable<Type> ResourceTypes => new[] { typeof(Theme) };
-            public ResourceTypeInfo GetTypeInfo(Type type) => new ThemeTypeInfo();
-            public Type GetType(string resourceTypeName) => typeof(Theme);
-            public ResourceTypeInfo GetTypeInfo(string resourceTypeName) => new ThemeTypeInfo();
-            public bool CanBeChildOf(Resource c, Resource p) => throw new NotSupportedException();
-            public bool CanBeChildOf(ResourceProperties c, ResourceProperties p) => throw new NotSupportedException();
-            public bool CanBeChildOf(ResourceProperties c, IEnumerable<ResourceProperties> p) => throw new NotSupportedException();
-            public bool CanBeDescendantOf(string c, string p) => throw new NotSupportedException();
-        }
+        public ThemeTests() => ResourceTypeInfoManagerTests.Install();
 
         [Fact]
         public void A_reference_resolves_through_the_stacked_themes_and_the_upper_theme_wins()
