@@ -101,6 +101,8 @@ namespace Microsoft.AnalysisServices.Tabular
         public CompatibilityMode CompatibilityMode { get; set; } = CompatibilityMode.AnalysisServices;
         public StorageEngineUsed StorageEngineUsed { get; set; }
         public long EstimatedSize { get; set; }
+        public DateTime LastProcessed { get; set; }
+        public DateTime LastUpdate { get; set; }
         public Server Server { get; internal set; }
 
         public Model Model

@@ -7,6 +7,7 @@ using GarmeFen.Core.Resources.DataSources;
 using Pelvazo.Olap.Adomd;
 using Pelvazo.Olap.Amo;
 using GarmeFen.Resources.Olap;
+using Pelvazo.Collections;
 using Pelvazo.CubeModel;
 using Pelvazo.JsonSerialization;
 using Pelvazo.Pooling;
@@ -241,7 +242,7 @@ public class TomDataManager : IAmoDataManager
         // The sort-by column, when set, names the ordering hierarchy and switches the sort mode
         // from "MEMBER_VALUE" to "Caption"; otherwise the column orders by itself.
         return new PelvazoHierarchy(BuildHierarchyUniqueName(cubeDimension, attribute.Name), attribute.Name, fullName, attribute.Description, string.Empty,
-            "[" + cubeDimension.Name + "]", PelvazoHierarchyOrigin.Composite, string.Empty, cubeDimension.DataCategory == "Time", false, otherHierarchy,
+            "[" + cubeDimension.Name + "]", PelvazoHierarchyOrigin.AttributeHierarchy, string.Empty, cubeDimension.DataCategory == "Time", false, otherHierarchy,
             otherHierarchy ? 2 : 1, attribute.SortByColumn is null ? "MEMBER_VALUE" : "Caption",
             BuildHierarchyUniqueName(cubeDimension, attribute.SortByColumn?.Name ?? attribute.Name));
     }
@@ -398,7 +399,7 @@ public class TomDataManager : IAmoDataManager
         var pelvazoHierarchy = cuebDef.GetHierarchy(uniqueName);
         // Composite hierarchies are never treated as valid for a dimension type, apart from the
         // Time case handled above.
-        if (pelvazoHierarchy is null || pelvazoHierarchy.HierarchyOrigin == PelvazoHierarchyOrigin.Composite)
+        if (pelvazoHierarchy is null || pelvazoHierarchy.HierarchyOrigin == PelvazoHierarchyOrigin.AttributeHierarchy)
         {
             return false;
         }
@@ -560,4 +561,67 @@ public class TomDataManager : IAmoDataManager
     /// In a tabular model an attribute is treated as its own key.
     /// </summary>
     public IReadOnlyList<string> GetKeyAttributesForAttribute(string attributeUniqueName) => new[] { attributeUniqueName };
+
+    // A tabular model's tables have names only: the name stands for the id, as FetchMeasureGroupRelationships keys
+    // measure groups by table name.
+    public IReadOnlyDictionary<string, string> FetchAllDimensionIds()
+    {
+        using var server = this._amoConnectionFactory.GetServerContextForUser(this._connectionInfo);
+        return server.Resource.Model.Tables.ToDictionary(t => t.Name, t => t.Name);
+    }
+
+    public string? GetMeasureGroupId(string measureGroupUniqueName)
+    {
+        using var server = this._amoConnectionFactory.GetServerContextForUser(this._connectionInfo);
+        return FindMeasureGroup(measureGroupUniqueName, server.Resource)?.Name;
+    }
+
+    public string? GetDimensionId(string dimensionName)
+    {
+        using var server = this._amoConnectionFactory.GetServerContextForUser(this._connectionInfo);
+        return GetCubeDimension(server.Resource, dimensionName)?.Name;
+    }
+
+    // The dimension type is a table's DataCategory, as in ValidateHierarchyForDimensionType; several tables of the
+    // type give no default.
+    public string? GetDefaultDimensionForDimensionType(string dimensionType)
+    {
+        if (dimensionType == null)
+            throw new ArgumentNullException(nameof(dimensionType));
+
+        using var server = this._amoConnectionFactory.GetServerContextForUser(this._connectionInfo);
+        var table = server.Resource.Model.Tables.SingleOrDefaultIfMore(t => t.DataCategory == dimensionType);
+        return table is null ? null : "[" + table.Name + "]";
+    }
+
+    // Only a table with a single hierarchy has a default one.
+    public string? GetDefaultHierarchyForDimensionType(string dimensionType)
+    {
+        if (dimensionType == null)
+            throw new ArgumentNullException(nameof(dimensionType));
+
+        using var server = this._amoConnectionFactory.GetServerContextForUser(this._connectionInfo);
+        var table = server.Resource.Model.Tables.SingleOrDefaultIfMore(t => t.DataCategory == dimensionType);
+        var hierarchy = table?.Hierarchies.SingleOrDefaultIfMore();
+        return hierarchy is null ? null : BuildHierarchyUniqueName(table, hierarchy.Name);
+    }
+
+    // The level whose column's DataCategory is of the time attribute type, e.g. "[Date].[Calendar].[Month]".
+    public string? GetHierarchyLevelForTimeAttributeType(string hierarchyUniqueName, TimeAttributeType attributeType)
+    {
+        if (hierarchyUniqueName == null)
+            throw new ArgumentNullException(nameof(hierarchyUniqueName));
+
+        var cubeDef = CubeDefinitionFactory.GetCubeDef(this._cubeConnectionInfo);
+        var pelvazoHierarchy = cubeDef.GetHierarchy(hierarchyUniqueName);
+        var pelvazoDimension = pelvazoHierarchy is null ? null : cubeDef.GetDimension(pelvazoHierarchy.DimensionUniqueName);
+        if (pelvazoDimension is null)
+            return null;
+
+        using var server = this._amoConnectionFactory.GetServerContextForUser(this._connectionInfo);
+        var table = GetCubeDimension(server.Resource, pelvazoDimension.Name);
+        var level = table?.Hierarchies.Find(pelvazoHierarchy!.Name)?.Levels
+            .FirstOrDefault(l => l.Column?.DataCategory.ToEnumOrDefault<AttributeType>().ToTimeAttributeType() == attributeType);
+        return level is null ? null : $"[{table!.Name}].[{level.Hierarchy.Name}].[{level.Name}]";
+    }
 }
