@@ -13,7 +13,7 @@ public class GaugeStyleTypeInfo : ResourceTypeInfo
     public override Version MinimumUpgradableSchemaVersion => new(1, 0);
     public override string LocalizedName => ResourceText.TypeName_GaugeStyle;
 
-    public override UpgradeVersion[] ResourceUpgraders => [
-        new UpgradeVersion(new Version(1, 0), (xml, messages) => LocalizableStringBackwardsCompatibility.UpgradeLocalizableStrings(xml)),
+    public override IEnumerable<IResourceUpgrade> Upgrades => [
+        new BasicResourceUpgrade(new Version(1, 0), new Version(2, 0), (xml, messages) => LocalizableStringBackwardsCompatibility.UpgradeLocalizableStrings(xml), (_, _) => throw new NotSupportedException()),
         ];
 }
