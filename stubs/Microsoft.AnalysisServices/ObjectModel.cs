@@ -210,6 +210,9 @@ namespace Microsoft.AnalysisServices
 
         public Database FindByName(string name) => _databases.FirstOrDefault(d => d.Name == name);
 
+        public Database GetByName(string name) =>
+            FindByName(name) ?? throw new AmoException($"The database '{name}' was not found on the server.");
+
         public bool ContainsName(string name) => FindByName(name) != null;
 
         public Database Add(string name)
