@@ -4,7 +4,7 @@ namespace Pelvazo.JsonSerialization
 {
     public static class JsonComparer
     {
-        public static bool JsonEqual(string persistedJson1, string persistedJson2)
+        public static bool JsonEqual(this string persistedJson1, string persistedJson2)
         {
             if (persistedJson1 is null && persistedJson2 is null)
             {

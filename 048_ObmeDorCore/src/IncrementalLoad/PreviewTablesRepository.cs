@@ -93,7 +93,7 @@ public class PreviewTablesRepository : IPreviewTablesRepository
             // null becomes "".
             yield return (
                 new QColumn(PreviewSizeColumn),
-                new QLiteral(TableStateRepositorySchema.PropertyValueFormattingDataType, value.PreviewSize.Maybe(s => s.ToPlainString()).Or(string.Empty)));
+                new QLiteral(TableStateRepositorySchema.PropertyValueFormattingDataType, value.PreviewSize.Maybe().Select(s => s.ToPlainString()).Or(string.Empty)));
         }
 
         /// <summary>

@@ -7,4 +7,4 @@ namespace ObmeDor.Core.IncrementalLoad;
 /// </summary>
 public record StoredTablePreviewSummary(string Summary, int? PreviewSize);
 
-public record PropertyColumn(string Name, int? Length);
+public record PropertyColumn(string Name, int? Length = null);

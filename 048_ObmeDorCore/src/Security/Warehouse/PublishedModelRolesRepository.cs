@@ -63,7 +63,7 @@ internal class PublishedModelRolesRepository : IPublishedModelRolesRepository
     {
         // Each stored row becomes one role. No order is imposed here.
         return _stateRepository.GetAll(cancellationToken)
-            .Select(FromRepository);
+            .Select(pair => FromRepository(pair.Key, pair.Value));
     }
 
     private record PublishedRoleValue(string RoleName, string SqlUserName);

@@ -28,7 +28,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Loaders
         /// Date cells become unspecified-kind DateTime values so that no time zone conversion is
         /// applied. The final case maps to null, so that cell type loads as a database null.
         /// </summary>
-        private static object DataTableCell(DataEntryCell c) => c.Match(
+        private static object DataTableCell(DataEntryCell c) => c.Match<object>(
             cell => cell.Value,
             cell => cell.Date.ToDateTimeUnspecified(),
             cell => cell.Value,

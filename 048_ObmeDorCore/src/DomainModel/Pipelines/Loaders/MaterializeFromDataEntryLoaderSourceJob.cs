@@ -20,6 +20,18 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Loaders
         private Processing.ModelProcessOptions _processOptions;
         public MaterializeDataEntryInfo MaterializeInfo { get; }
 
+        public MaterializeFromDataEntryLoaderSourceJob(IPipeline<IFromDataEntryLoader> pipeline,
+            IRepositoryUpdatingDataEntryMaterializer repositoryUpdatingDataEntryMaterializer,
+            IStagingTableMaterializationDefinition stagingTableMaterializationDefinition,
+            Processing.ModelProcessOptions processOptions) : base(pipeline)
+        {
+            _pipeline = pipeline;
+            _repositoryUpdatingDataEntryMaterializer = repositoryUpdatingDataEntryMaterializer;
+            _stagingTableMaterializationDefinition = stagingTableMaterializationDefinition;
+            _processOptions = processOptions;
+            MaterializeInfo = new MaterializeDataEntryInfo();
+        }
+
         protected override ILogger GetConfiguredLogger(ILogger logger) => logger;
 
         /// <summary>

@@ -22,6 +22,19 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Loaders
 
         public MaterializeDateInfo MaterializeInfo { get; }
 
+        public MaterializeFromDateSettingsLoaderSourceJob(IPipeline<IFromDateSettingsLoader> pipeline,
+            IRepositoryUpdatingDateSettingsMaterializer repositoryUpdatingDateSettingsMaterializer,
+            ProcessOptions processOptions, ISourceLoadRepository sourceLoadRepository,
+            IStagingTableMaterializationDefinition materializationDefinition) : base(pipeline)
+        {
+            _pipeline = pipeline;
+            _repositoryUpdatingDateSettingsMaterializer = repositoryUpdatingDateSettingsMaterializer;
+            _processOptions = processOptions;
+            _sourceLoadRepository = sourceLoadRepository;
+            _materializationDefinition = materializationDefinition;
+            MaterializeInfo = new MaterializeDateInfo();
+        }
+
         protected override ILogger GetConfiguredLogger(ILogger logger) => logger;
 
         public override T Accept<T>(IMaterializeSourceJobVisitor<T> visitor) => visitor.Visit(this);
