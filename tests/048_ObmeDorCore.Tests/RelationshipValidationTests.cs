@@ -52,5 +52,25 @@ namespace ObmeDor.Core.Tests
             Assert.Equal(Severity.Error, result.Severity);
             Assert.Equal(new object[] { "Customer" }, result.MessageArguments);
         }
+            private class LogProperties : IValidationLogPropertiesBuilder
+        {
+            public string GetFormattedMessage(IValidationResult result) => result.MessageCode.ToString();
+            public string GetValidationContextJson(IValidationContext validationContext) => "{}";
+        }
+
+        [Fact]
+        public void ValidationJobFailsWithTheBrokenRelationshipAsItsError()
+        {
+            var rules = new ReferenceRelationshipRuleSet().GetRules(new ValidationContext(), new ReferenceRelationship()).ToArray();
+            var validator = new Validator(Serilog.Core.Logger.None, null, new DegreeOfParallelismSetting(new SettingsStore()));
+            var factory = new ObmeDor.Core.DomainModel.Processing.ValidationJobFactory(new LogProperties(), validator,
+                new ObmeDor.Core.DomainModel.Processing.ValidationTaskFailureContextGenerator());
+
+            var job = factory.CreateValidationJob(new RuleSet(rules));
+            job.RunAsync(Serilog.Core.Logger.None, CancellationToken.None).Wait();
+
+            Assert.Equal(ObmeDor.Core.Jobs.JobResult.Error, job.Result);
+            Assert.Equal(ValidationCode.IntermediateRelationshipDoesNotExist, Assert.Single(job.Errors).MessageCode);
+        }
     }
 }

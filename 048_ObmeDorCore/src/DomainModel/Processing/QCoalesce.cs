@@ -25,7 +25,7 @@ internal class QCoalesce : IExpression
     }
 
     [SuppressMessage("Security", "CA1062:Validate arguments of public methods", Justification = "Error throught to caller rather that early detection")]
-    public SqlDataType DataType => m_outer.DataType.ToModellerType().GetCommonDataType(m_inner.DataType.ToModellerType()).ToSqlDataType();
+    public SqlDataType DataType => Relational.DataTypeExtensions.ToModellerType(m_outer.DataType).GetCommonDataType(Relational.DataTypeExtensions.ToModellerType(m_inner.DataType)).ToSqlDataType();
 
     string OuterAlias { get; }
 
