@@ -5,7 +5,6 @@ using ObmeDor.Core.Date.Columns;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 using ObmeDor.Core.Relational;
-using ReferenceType = ObmeDor.Core.DomainModel.Pipelines.ReferenceType;
 
 
 namespace ObmeDor.Core.DomainModel.TabularConverters

@@ -31,7 +31,7 @@ public abstract class FromDataSourceLoaderState : LoaderState,
         PartitionConfiguration = PartitionConfiguration.Default;
         
         ConfiguredWarehouseIncrementalSettings = new ConfiguredWarehouseAndCubeIncrementalSettings(
-            defaultIncrementalType: IncrementalLoadType.AddAndUpdate, quickIncrementalType: IncrementalLoadType.Add);
+            IncrementalLoadType.AddAndUpdate, IncrementalLoadType.Add);
     }
     /// <summary>
     /// Restoring constructor; sourceSchema may be null, in which case SourceTableSchema falls back
