@@ -1,3 +1,4 @@
+using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel.Pipelines;
 namespace ObmeDor.Core.DomainModel.Validation.Pipeline;
 #nullable enable

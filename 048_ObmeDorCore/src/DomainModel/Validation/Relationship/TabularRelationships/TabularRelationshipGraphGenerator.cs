@@ -248,7 +248,7 @@ public static class TabularRelationshipGraphGenerator
         // Paths are grouped by End; a group of two or more means distinct routes from one start
         // reach the same table.
         var groupByPathEnds = pathList.ToGroupedDictionary(p => p.End).Values;
-        return groupByPathEnds.Where(r => r.Count > 1);
+        return groupByPathEnds.Where(r => r.Count > 1).Select(r => r.ToList());
     }
 
     private static IEnumerable<PipelineNode> GetRelationshipDestinationPipelines(IPipeline pipeline)
