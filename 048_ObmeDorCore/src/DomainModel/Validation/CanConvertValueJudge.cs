@@ -2,6 +2,7 @@ using System;
 using System.Runtime.Remoting;
 using Autofac.AttributeExtensions;
 using ObmeDor.Core.Relational;
+using DateTimeIsNotWholeDayException = ObmeDor.SqlGraph.DataTypes.DateTimeIsNotWholeDayException;
 
 namespace ObmeDor.Core.DomainModel.Validation
 {

@@ -33,7 +33,7 @@ namespace ObmeDor.Core.DomainModel.Validation.Transform.Calculation
         {
             get
             {
-                return (DataType.Select(c => c is DateDataType)).Or(defaultValue: false)
+                return (DataType.Select(c => c is DateDataType)).Or(false)
                     ? Severity.Warning
                     : Severity.Error;
             }

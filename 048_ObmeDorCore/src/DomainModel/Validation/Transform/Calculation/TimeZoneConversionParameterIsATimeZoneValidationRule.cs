@@ -43,7 +43,7 @@ namespace ObmeDor.Core.DomainModel.Validation.Transform.Calculation
             var localParameter = parameter.Select(p => p.Value == UseModelTimeZoneParameter.Id
                                                          ?  _parameterResolver.Resolve(new ParameterName(ModelParameterNames_NonLocal.TimeZone))
                                                                               .Select(modelTimeZone => _timeZones.Exists(new BclTimeZoneId(modelTimeZone.Value)))
-                                                                              .Or(defaultValue: false)
+                                                                              .Or(false)
                                                          : _timeZones.Exists(new BclTimeZoneId(p.Value)));
 
             return localParameter.OrNullable();
