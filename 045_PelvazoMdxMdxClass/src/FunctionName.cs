@@ -253,6 +253,9 @@ namespace Pelvazo.Mdx.MdxClass
 		Val,
 		Weekday,
 		Year,
+		// Read by 030's generators (a later version of this list); appended so earlier values keep their numbers.
+		Null,
+		Parents,
 	}
 
 

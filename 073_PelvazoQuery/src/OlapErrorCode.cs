@@ -25,6 +25,12 @@ namespace Pelvazo.Query
         CannotCombineMemberAndCalculatedMemberInFilterSet,
         ContextDateDoesNotExistInCube,
         AS2008R2ContextBug,
-        XmlaResultTimeout
+        XmlaResultTimeout,
+        // Read by 030's MDX generators and query code; appended so earlier values keep their numbers.
+        MissingField,
+        GroupDoesNotExist,
+        Extendable,
+        FieldIdNotFound,
+        CubeQueryTimeout
     }
 }

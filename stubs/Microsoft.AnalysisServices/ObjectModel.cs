@@ -213,7 +213,7 @@ namespace Microsoft.AnalysisServices
         public DataSet Schema { get; set; } = new DataSet();
     }
 
-    public class Cube : MajorObject
+    public partial class Cube : MajorObject
     {
     }
 

@@ -71,6 +71,13 @@ namespace Pelvazo.Query.QueryParts
 		[XmlIgnore]
 		public bool SummaryOverLeaves => Template?.SummaryOverLeaves ?? false;
 
+		/// <summary>The template's format string, or the key of the field whose value gives the format.</summary>
+		[XmlIgnore]
+		public string FormatString => Template?.FormatString;
+
+		[XmlIgnore]
+		public string FormatField => Template?.FormatField;
+
 		[XmlIgnore]
 		public IEnumerable<KeyValuePair<string, ResourceTemplateField>> ResourceTemplateFields => TemplateFieldValues;
 

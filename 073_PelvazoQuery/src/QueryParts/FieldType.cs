@@ -46,6 +46,16 @@ namespace Pelvazo.Query.QueryParts
         SingleMeasureGroup,
         HrtCollection,
         GeneratedMemberPicker,
-        TimePeriod
+        TimePeriod,
+        // Read by 030's MDX generators and query code (another version's field kinds); appended.
+        NumericList,
+        NumericWildcard,
+        NumericDimensionalityWildcard,
+        SetOfHierarchies,
+        HideInUi,
+        SetLarge,
+        FloatReference,
+        MemberWithContext,
+        MemberLargeWithContext
     }
 }

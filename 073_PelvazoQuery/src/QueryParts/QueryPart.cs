@@ -839,7 +839,7 @@ namespace Pelvazo.Query.QueryParts
             queryPart.Dimensionality.Add("[Measures]");
         }
 
-        public static bool HasOppositeAxisSnapshots(TypedTemplateInstance templateInstance)
+        public static bool HasOppositeAxisSnapshots(this TypedTemplateInstance templateInstance)
         {
             return (new[] { TemplateTokens.OppositeAxis, TemplateTokens.OppositeAxisPostOrder, TemplateTokens.OppositeAxisPreAxisFilters }).Any(token => templateInstance.GetInstanceValue(token) != null);
         }

@@ -69,6 +69,20 @@ namespace Pelvazo.Query.QueryParts
                 .ToArray();
 
         /// <summary>
+        /// Collects the resource references of each part a walk visits (as a pre-traverse
+        /// process; MdxQuery.GetResourceReferences walks its query with it).
+        /// </summary>
+        public class GetResourceReferencesContainer
+        {
+            private readonly List<IResourceReference> _references = new List<IResourceReference>();
+
+            public IReadOnlyList<IResourceReference> References => _references;
+
+            public void PreTraverseProcessNode(IQueryPart queryPart) =>
+                _references.AddRange(ResourceReferencesOf(queryPart).Where(r => r != null));
+        }
+
+        /// <summary>
         /// The parts enclosing the part with the given id, nearest first; empty when no part has it.
         /// </summary>
         public static IEnumerable<IQueryPart> GetAncestry(this IMdxQuery query, Guid queryPartId) => GetAncestry(query.QueryParts, queryPartId);

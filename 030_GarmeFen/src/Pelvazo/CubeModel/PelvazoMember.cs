@@ -47,7 +47,7 @@ namespace Pelvazo.CubeModel
         {
             // Members that come from the cube and are calculated always report zero children,
             // whatever count was stored.
-            get { return ObjectSource == ObjectSource.AnalysisServices && Type == PelvazoMemberType.Calculated ? 0 : _childCount; }
+            get { return ObjectSource == ObjectSource.AnalysisServices && Type == PelvazoMemberType.Formula ? 0 : _childCount; }
             set { _childCount = value; }
         }
 
@@ -81,7 +81,7 @@ namespace Pelvazo.CubeModel
         public bool IsCalculated
         {
             get {
-                return Type == PelvazoMemberType.Calculated;
+                return Type == PelvazoMemberType.Formula;
             }
         }
 
@@ -138,7 +138,7 @@ namespace Pelvazo.CubeModel
             LNum = lnum;
             // Names that contain the query token mark the member as anonymous instead of coming
             // from the cube.
-            ObjectSource = asUniqueName.Contains(QueryConstants.PelvazoToken) ? ObjectSource.Anonymous : ObjectSource.AnalysisServices;
+            ObjectSource = asUniqueName.Contains(QueryConstants.PelvazoToken) ? ObjectSource.Pelvazo : ObjectSource.AnalysisServices;
         }
 
         public PelvazoMember(string uniqueName, string hierarchy) : this()

@@ -2,6 +2,8 @@ using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Resources.Olap.Mdx;
 using Pelvazo.Caching;
 using System.Web;
+using Pelvazo.Olap;
+using Pelvazo.Olap.Query;
 
 namespace GarmeFen.Resources.Olap
 {

@@ -225,6 +225,8 @@ namespace Pelvazo.Olap.Query
             }
         }
 
+        public IQueryPart FindQueryPart(AxisEnum axis, Guid id) => FindQueryPart((int)axis, id);
+
         public IQueryPart FindQueryPart(int axis, Guid id)
         {
             // Returns null when the axis index is beyond the axes present, rather than throwing.

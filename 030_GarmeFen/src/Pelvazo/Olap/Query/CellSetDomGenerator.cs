@@ -256,7 +256,7 @@ public abstract class CellSetDomGenerator : DomGenerator, ICalculatedMembersProv
             return true;
         }
 
-        return queryPart is FormulaMember or PelvazoCalculatedMemberInstance;
+        return queryPart is Pelvazo.Query.QueryParts.FormulaMember or PelvazoCalculatedMemberInstance;
     }
 
     protected IMdxObject GetCalculationsMdx(AnalysisQuery analysisQuery, bool includeConditionalFormatting)
@@ -348,7 +348,7 @@ public abstract class CellSetDomGenerator : DomGenerator, ICalculatedMembersProv
             return System.Array.Empty<IPelvazoMember>();
         }
 
-        return analysisQuery.SignFlips.Where(m => m.ObjectSource == ObjectSource.CubeObject).ToArray();
+        return analysisQuery.SignFlips.Where(m => m.ObjectSource == ObjectSource.AnalysisServices).ToArray();
     }
 
     private IEnumerable<SetList> CalculationSets(SetTemplateInstance set)
@@ -557,14 +557,14 @@ public abstract class CellSetDomGenerator : DomGenerator, ICalculatedMembersProv
         }
 
         var calcStatement = new CellCalculationBodyClause(
-            new MemberElement("Calculation" + mdxCalculationIndex.ToString(Cultures.CurrentCultures.Formatting)), new QuotedExpression("'", forStatement),
+            new MemberElement("Calculation" + mdxCalculationIndex.ToString(GarmeFen.Core.Cultures.CurrentCultures.Formatting)), new QuotedExpression("'", forStatement),
             new QuotedExpression("'", asFunction), new List());
 
         if (calculation.Condition != null)
         {
             using (NewDomGeneratorScope(usePropertyInsteadOfFunctionIfScalar: true, treatMeasuresAsMembers: true))
             {
-                calcStatement.PropertyList.AddExpression(
+                ((List)calcStatement.PropertyList).AddExpression(
                     new MdxProperty("condition", GetMdx(calculation.Condition)));
             }
         }
@@ -573,7 +573,7 @@ public abstract class CellSetDomGenerator : DomGenerator, ICalculatedMembersProv
             if (calcTemplateInstance.ConditionExpression.IsNotEmpty())
             {
                 IMdxObject conditionExpression = CompileAndInfiniteRecursionProtect(calcTemplateInstance.ConditionExpression);
-                calcStatement.PropertyList.AddExpression(new MdxProperty("condition", conditionExpression));
+                ((List)calcStatement.PropertyList).AddExpression(new MdxProperty("condition", conditionExpression));
             }
         }
 
@@ -589,7 +589,7 @@ public abstract class CellSetDomGenerator : DomGenerator, ICalculatedMembersProv
             bool quotedProperty = calcTemplateInstance!.Fields.Any(f =>
                   f.Value.PropertyName == keyValuePair.Key && f.Value.QuotedProperty);
             var propertyMdx = GetPropertyMdx(calcTemplateInstance, keyValuePair, quotedProperty);
-            calcStatement.PropertyList.AddExpression(new MdxProperty(keyValuePair.Key, propertyMdx));
+            ((List)calcStatement.PropertyList).AddExpression(new MdxProperty(keyValuePair.Key, propertyMdx));
         }
 
         if (calculation.Properties.None(kv =>kv.Key.Equals("Calculation_Pass_Number",StringComparison.OrdinalIgnoreCase)))
@@ -599,7 +599,7 @@ public abstract class CellSetDomGenerator : DomGenerator, ICalculatedMembersProv
             //for each calculation, but for some reason that didn't work in all cases.
             IMdxObject passNumberValue =
                 new MdxString((StartingPassNumber + queryCalculationIndex * 10).ToPlainString());
-            calcStatement.PropertyList.AddExpression(new MdxProperty("Calculation_Pass_Number", passNumberValue));
+            ((List)calcStatement.PropertyList).AddExpression(new MdxProperty("Calculation_Pass_Number", passNumberValue));
         }
 
         return new SelectCellCalculationStatement(calcStatement);
@@ -1403,14 +1403,14 @@ public abstract class CellSetDomGenerator : DomGenerator, ICalculatedMembersProv
         var lastAxis = GetQueryPartAxis(queryPart);
         if (lastAxis == null)
         {
-            return AxisEnum.Unknown;
+            return AxisEnum.None;
         }
         // Parts that are on neither the columns axis nor the rows axis are reported as Unknown.
         if (!lastAxis.Equals(AnalysisQuery.ColumnsAxis))
         {
             if (!lastAxis.Equals(AnalysisQuery.RowsAxis))
             {
-                return AxisEnum.Unknown;
+                return AxisEnum.None;
             }
             
             return AxisEnum.Rows;

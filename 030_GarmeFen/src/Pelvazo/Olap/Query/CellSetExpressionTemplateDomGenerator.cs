@@ -20,6 +20,9 @@ namespace Pelvazo.Olap.Query
     {
         private CellSetDomGenerator _cellSetDomGenerator;
 
+        public CellSetExpressionTemplateDomGenerator(CellSetDomGenerator cellSetDomGenerator, MdxUserParameterPopulator userParameterPopulator)
+            : base(cellSetDomGenerator, userParameterPopulator) => _cellSetDomGenerator = cellSetDomGenerator;
+
         /// <summary>
         /// Drill-through queries only get the final opposite-axis token replaced; sign flipping and
         /// the other opposite-axis tokens are skipped for them.

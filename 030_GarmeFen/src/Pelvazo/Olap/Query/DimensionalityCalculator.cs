@@ -12,6 +12,7 @@ using GarmeFen.Resources.Query;
 using Axis = Pelvazo.Query.QueryParts.Axis;
 using Hierarchy = Pelvazo.Query.QueryParts.Hierarchy;
 using Member = Pelvazo.Query.QueryParts.Member;
+using Pelvazo.Utilities;
 
 namespace Pelvazo.Olap.Query;
 
@@ -78,14 +79,14 @@ public class DimensionalityCalculator
 
         // An empty first axis means the part spans no hierarchy, so an empty list is returned
         // instead of indexing position 0.
-        if (!cellSet.Axes[0].Positions.Any())
+        if (cellSet.Axes[0].Positions.Count == 0)
             return new List<string>();
 
-        string GetHierarchyUniqueName(Member member) => member.MemberProperties["HIERARCHY_UNIQUE_NAME"].Value.ToString();
+        string GetHierarchyUniqueName(Microsoft.AnalysisServices.AdomdClient.Member member) => member.MemberProperties["HIERARCHY_UNIQUE_NAME"].Value.ToString();
 
         // One member per hierarchy on the first position gives the dimensionality; later positions
         // repeat the same hierarchies and are not read.
-        return cellSet.Axes[0].Positions[0].Members.Cast<Member>().Select(GetHierarchyUniqueName).ToList();
+        return cellSet.Axes[0].Positions[0].Members.Cast<Microsoft.AnalysisServices.AdomdClient.Member>().Select(GetHierarchyUniqueName).ToList();
     }
 
     public static string GetTestMdx(IQueryPart queryPart, ICubeConnectionInfo connectionInfo,
@@ -171,7 +172,7 @@ public class DimensionalityCalculator
         DomGenerator domGenerator;
         if (query is AnalysisQuery analysisQuery)
         {
-            domGenerator = new AnalysisDomGenerator(CubeDefinitionFactory.GetCubeDef(connectionInfo), analysisQuery, connectionInfo: connectionInfo);
+            domGenerator = new AnalysisDomGenerator(CubeDefinitionFactory.GetCubeDef(connectionInfo), analysisQuery, connection: connectionInfo);
         }
         else
             domGenerator = new DomGenerator(CubeDefinitionFactory.GetCubeDef(connectionInfo), query, connectionInfo);
@@ -188,12 +189,12 @@ public class DimensionalityCalculator
                                                           IQueryPart oppositeAxisSetList)
     {
         AnalysisQuery analysisQueryClone = new AnalysisQuery();
-        analysisQueryClone.Axes.Add(new Axis(AxisEnum.Column));
-        analysisQueryClone.Axes.Add(new Axis(AxisEnum.Row));
+        analysisQueryClone.Axes.Add(new Axis(AxisEnum.Columns));
+        analysisQueryClone.Axes.Add(new Axis(AxisEnum.Rows));
 
         // If the referencing part's set list is named after the column axis, the opposite axis is
         // treated as the row axis (index 1); any other name maps to the column axis (index 0).
-        int oppositeAxisIndex = oppositeAxisSetList.Name?.Value == AxisEnum.Column.ToString() ? 1 : 0;
+        int oppositeAxisIndex = oppositeAxisSetList.Name?.Value == AxisEnum.Columns.ToString() ? 1 : 0;
         int currentAxisIndex = oppositeAxisIndex == 1 ? 0 : 1;
 
         // The opposite axis's set list is placed first on the current axis, ahead of the part's
@@ -212,7 +213,7 @@ public class DimensionalityCalculator
         else
         {
             // A part that is not a set is wrapped in a container set so it can sit on an axis.
-            analysisQueryClone.Axes[currentAxisIndex].Sets.Sets.Add(new SetComponentContainerSet(queryPart!));
+            analysisQueryClone.Axes[currentAxisIndex].Sets.Sets.Add(new SetComponentContainerSet((ISetComponent)queryPart!));
         }
 
         // When the real query has no sets on the other axis, a hierarchy that the query's known

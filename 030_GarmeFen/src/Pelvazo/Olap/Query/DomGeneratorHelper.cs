@@ -50,6 +50,17 @@ namespace Pelvazo.Olap.Query
             return set;
         }
 
+        // The forms SubtotalDomGenerator calls: the parts one by one.
+        public static IMdxObject AggregateWithCrossJoin(params IMdxObject[] mdxObjects) => AggregateWithCrossJoin((IEnumerable<IMdxObject>)mdxObjects);
+
+        public static IMdxObject AggregateWithAnd(params IMdxObject[] mdxObjects) => AggregateWithAnd((IEnumerable<IMdxObject>)mdxObjects);
+
+        public static IMdxObject AggregateWithOr(params IMdxObject[] mdxObjects) => AggregateWithOr((IEnumerable<IMdxObject>)mdxObjects);
+
+        public static MdxSet AggregateWithConcat(params IMdxObject[] parts) => AggregateWithConcat((IEnumerable<IMdxObject>)parts);
+
+        public static IMdxObject MdxExtract(this IMdxObject axisMdx, params string[] innerSummaryHierarchies) => MdxExtract(axisMdx, (IEnumerable<string>)innerSummaryHierarchies);
+
         public static IMdxObject MdxSum(IMdxObject mdxObject)
         {
             return new MdxFunction(FunctionName.Sum).Parameter(mdxObject);

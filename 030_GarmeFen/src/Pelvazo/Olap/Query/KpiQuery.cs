@@ -59,6 +59,8 @@ namespace Pelvazo.Olap.Query
 			return generator.GetMdx(cubeName, kpiName);
 		}
 
+		public override DomGenerator CreateDomGenerator(ICubeConnectionInfo connection) => CreateDomGenerator(connection, KpiComponents.None);
+
 		private KpiDomGenerator CreateDomGenerator(ICubeConnectionInfo connectionInfo, KpiComponents kpiComponents)
 		{
 			return new KpiDomGenerator(connectionInfo, this, kpiComponents);

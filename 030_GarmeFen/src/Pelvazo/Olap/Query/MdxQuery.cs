@@ -52,6 +52,7 @@ namespace Pelvazo.Olap.Query
                                                          PostTraverseProcessNode postTraverseProcessNode,
                                                          Predicate<IQueryPart> doNotRecurseOnPredicate);
         public abstract DomGenerator CreateDomGenerator(ICubeConnectionInfo connection);
+        public List<IQueryPart> RecurseOnQuery(Predicate<IQueryPart> findPredicate) => RecurseOnQuery(findPredicate, null, null, null, null);
 
         public ICollection<IFilterProvider> ExternalFilterProviders { get { return _externalFilterProviders; } }
 
@@ -297,10 +298,10 @@ namespace Pelvazo.Olap.Query
 
         public IReadOnlyList<IQueryPart> RecurseOnQueryPartReferences(IQueryPart queryPart,
                                                                        Predicate<IQueryPart> findPredicate,
-                                                                       ProcessList processList,
-                                                                       PreTraverseProcessNode preTraverseProcessNode,
-                                                                       PostTraverseProcessNode postTraverseProcessNode,
-                                                                       Predicate<IQueryPart> doNotRecurseOnPredicate)
+                                                                       ProcessList processList = null,
+                                                                       PreTraverseProcessNode preTraverseProcessNode = null,
+                                                                       PostTraverseProcessNode postTraverseProcessNode = null,
+                                                                       Predicate<IQueryPart> doNotRecurseOnPredicate = null)
         {
             var childrenPostProcessResult = false;
             return RecurseOnReferenceQueryPart(queryPart, 
@@ -726,7 +727,7 @@ namespace Pelvazo.Olap.Query
                     format = GetFormat(calculatedMember.CalculatedMemberResource.ResourceForRead.Formula, cubeDef, query);
                     // The resource's own number format, when set, overrides any format found on
                     // its formula, with single quotes doubled for MDX.
-                    if (calculatedMember.CalculatedMemberResource.ResourceForRead.NumberFormat.FormatType != NumberFormatType.None)
+                    if (calculatedMember.CalculatedMemberResource.ResourceForRead.NumberFormat.FormatType != NumberFormatType.Unknown)
                     {
                         var value = MdxFormatString.ToMdxFormatString(calculatedMember.CalculatedMemberResource.ResourceForRead.NumberFormat);
                         if (value != null)
