@@ -31,6 +31,9 @@ namespace Pelvazo.Collections
         [Pure]
         public static IEnumerable<T> Prepend<T>(this IEnumerable<T> source, params T[] items) => items.Concat(source);
 
+        /// <summary>The items after the source, in order (030's PropertyListDomGenerator appends two at once).</summary>
+        public static IEnumerable<T> Append<T>(this IEnumerable<T> source, params T[] items) => source.Concat(items);
+
         /// <summary>No items for null, else the item alone.</summary>
         [Pure]
         public static T[] ToEnumerableOrEmpty<T>(this T? item) where T : class =>

@@ -31,6 +31,11 @@ namespace Pelvazo.Query
         GroupDoesNotExist,
         Extendable,
         FieldIdNotFound,
-        CubeQueryTimeout
+        CubeQueryTimeout,
+        AxisDimensionalityClash,
+        MustUseAxisForOpposite,
+        MultipleHierarchiesUsed,
+        ExpressionTemplateNotExecutable,
+        ResourceNotFound
     }
 }

@@ -7,6 +7,9 @@ namespace Pelvazo.Query.CubeModel
     {
         UserHierarchy = 1,
         AttributeHierarchy,
-        ParentChildHierarchy
+        ParentChildHierarchy,
+        // Read by 030\'s MDX generators (another version\'s origins); appended.
+        Query,
+        TimeIntelligence
     }
 }

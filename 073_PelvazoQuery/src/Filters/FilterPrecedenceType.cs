@@ -8,6 +8,10 @@ namespace Pelvazo.Query.Filters
         Regular,
         Slicer,
         PreFiltered,
-        TimeContext
+        TimeContext,
+        // Read by 030\'s query code (another version\'s kinds); appended.
+        CellSelection,
+        DefaultFormulaFilter,
+        UserQueryPreFilter
     }
 }

@@ -78,7 +78,7 @@ namespace Pelvazo.Query.QueryParts
         /// Updates the attribute's name to reflect the name of the current cube object, if it exists
         /// </summary>
         /// <param name="cubeDef">The cube schema which contains the current schema</param>
-        public override void UpdateName(ICubeDefinition cubeDef, IEnumerable<IQueryPart> queryParts)
+        public override void UpdateName(ICubeDefinition cubeDef, IEnumerable<IQueryPart> queryParts = null)
         {
             var hierarchy = cubeDef.GetHierarchy(UniqueName);
             // Leaves the caption unchanged when the cube no longer holds this hierarchy.

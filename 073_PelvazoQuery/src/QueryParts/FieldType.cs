@@ -56,6 +56,13 @@ namespace Pelvazo.Query.QueryParts
         SetLarge,
         FloatReference,
         MemberWithContext,
-        MemberLargeWithContext
+        MemberLargeWithContext,
+        Set,
+        Formula,
+        MeasureOrHierarchy,
+        Attribute,
+        MemberTemplateOrMember,
+        MemberTemplate,
+        NumericExpression
     }
 }

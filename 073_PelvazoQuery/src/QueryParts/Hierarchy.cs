@@ -16,7 +16,7 @@ namespace Pelvazo.Query.QueryParts
     [Serializable]
     [DebuggerDisplay("Hierarchy: {UniqueName,nq}")]
     [PreviousTypeName("Pelvazo.Olap.Query.Hierarchy, GarmeFen.Resources")]
-    public class Hierarchy : SetComponentBase, IHierarchy
+    public class Hierarchy : SetComponentBase, IHierarchy, IMember
     {
         public string UniqueName { get; set; }
 

@@ -766,7 +766,7 @@ namespace Pelvazo.Query.QueryParts
         /// formula holding exactly one numeric template instance are all of them replaced by that
         /// instance; otherwise the list is left as it is.
         /// </summary>
-        public static IReadOnlyList<IQueryPart> UnwrapPastReferencedQueryParts(this IReadOnlyList<IQueryPart> queryParts, bool ignoreReferenceTemplates)
+        public static IReadOnlyList<IQueryPart> UnwrapPastReferencedQueryParts(this IReadOnlyList<IQueryPart> queryParts, bool ignoreReferenceTemplates = false)
         {
             queryParts = queryParts.UnwrapSetComponents(ignoreReferenceTemplates);
             return queryParts

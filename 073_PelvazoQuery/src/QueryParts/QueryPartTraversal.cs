@@ -69,6 +69,28 @@ namespace Pelvazo.Query.QueryParts
                 .ToArray();
 
         /// <summary>
+        /// RecurseOnQuery with every step optional and no recursed flag (the form 030's
+        /// drill-through code calls, by position or by name).
+        /// </summary>
+        public static List<IQueryPart> RecurseOnQueryPart(this IQueryPart queryPart, Predicate<IQueryPart> predicate = null,
+            ProcessList processList = null, PreTraverseProcessNode preTraverseProcessNode = null,
+            PostTraverseProcessNode postTraverseProcessNode = null, Predicate<IQueryPart> doNotRecurseOnPredicate = null) =>
+            RecurseOnQuery(queryPart, predicate, processList, preTraverseProcessNode, postTraverseProcessNode, doNotRecurseOnPredicate, out _);
+
+        /// <summary>RecurseOnQuery without the recursed flag (the five-step form 030's query helpers call).</summary>
+        public static List<IQueryPart> RecurseOnQuery(this IQueryPart queryPart, Predicate<IQueryPart> findPredicate, ProcessList processList,
+            PreTraverseProcessNode preTraverseProcessNode, PostTraverseProcessNode postTraverseProcessNode, Predicate<IQueryPart> doNotRecurseOnPredicate) =>
+            RecurseOnQuery(queryPart, findPredicate, processList, preTraverseProcessNode, postTraverseProcessNode, doNotRecurseOnPredicate, out _);
+
+        /// <summary>True for a reference template (a template instance applied to the part that holds it), which a walk may leave unentered.</summary>
+        public static bool DoNotRecurseOnReferenceTemplates(this IQueryPart queryPart) =>
+            queryPart is TypedTemplateInstance typedTemplateInstance && typedTemplateInstance.TemplateInstance?.IsReferenceTemplate == true;
+
+        /// <summary>The parts of a query the predicate matches, in walk order (the one-argument form 030's generators call).</summary>
+        public static List<IQueryPart> RecurseOnQuery(this IMdxQuery query, Predicate<IQueryPart> findPredicate) =>
+            query.RecurseOnQuery(findPredicate, null, null, null, null);
+
+        /// <summary>
         /// Collects the resource references of each part a walk visits (as a pre-traverse
         /// process; MdxQuery.GetResourceReferences walks its query with it).
         /// </summary>
@@ -95,7 +117,7 @@ namespace Pelvazo.Query.QueryParts
 
         public static IEnumerable<IQueryPart> GetAncestryWithSelf(this IQueryPart root, IQueryPart queryPart) => GetAncestryWithSelf(new[] { root }, queryPart.Guid);
 
-        public static bool DoNotRecurseOnNamedSetOrCalcMember(IQueryPart queryPart) => queryPart is PelvazoNamedSetInstance || queryPart is PelvazoCalculatedMemberInstance;
+        public static bool DoNotRecurseOnNamedSetOrCalcMember(this IQueryPart queryPart) => queryPart is PelvazoNamedSetInstance || queryPart is PelvazoCalculatedMemberInstance;
 
         public static bool DoNotRecurseOnMissingResource(this IQueryPart queryPart) => queryPart.MissingResources;
 

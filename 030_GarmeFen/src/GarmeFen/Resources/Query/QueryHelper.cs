@@ -174,13 +174,13 @@ namespace GarmeFen.Resources.Query
             {
                 // References are collapsed in place, without cloning, and then guids are
                 // refreshed. This keeps the collapsed parts from sharing guids with their sources.
-                new[] { filter }.CollapseReferenceQueryPartsWithoutCloning(new[] { filter });
+                QueryPartReferenceCollapser.CollapseReferenceQueryPartsWithoutCloning(new[] { filter }, new[] { filter });
                 QueryPart.UpdateGuids(new IQueryPart[] { filter });
             }
 
             // Measure objects are removed. Recursion continues only through parts whose
             // dimensionality does not include measures.
-            filter.SafeRemove(QueryPart.IsMeasureObject, qp => !qp.Dimensionality.Contains(MeasuresDimension));
+            MdxQuery.SafeRemove(filter, QueryPart.IsMeasureObject, qp => !qp.Dimensionality.Contains(MeasuresDimension));
 
             // Dimensionality is recalculated after the removals so that it matches what is left.
             // The empty-set pass comes after that, and it runs only on the filter passed in.
@@ -197,7 +197,7 @@ namespace GarmeFen.Resources.Query
                 // The axis is cloned before references are collapsed, so the query's own axis is
                 // left unchanged.
                 var axisLeafClone = analysisQuery.Axes[oppositeAxis].Clone();
-                analysisQuery.QueryParts.ToList().CollapseAndCloneReferenceQueryParts(axisLeafClone.ToEnumerable());
+                QueryPartReferenceCollapser.CollapseAndCloneReferenceQueryParts(analysisQuery.QueryParts.ToList(), axisLeafClone.ToEnumerable().ToList());
 
                 RemoveAxisNullFromISets(axisLeafClone);
                 // The summary axis count template is always stripped; other summary templates are
@@ -250,9 +250,9 @@ namespace GarmeFen.Resources.Query
             // throws if the hierarchy has no levels.
             var lastLevel = cubeDef.GetLevels(timeHierarchyUniqueName).Last().TimeAttributeType;
             var resourceId = lastLevel == null ? SystemResources.CurrentDate :
-                             lastLevel == TimeAttributeType.Year ? SystemResources.CurrentYear :
-                             lastLevel == TimeAttributeType.Day ? SystemResources.CurrentDate :
-                             lastLevel.Value == TimeAttributeType.Month ? SystemResources.CurrentMonth :
+                             lastLevel == TimeAttributeType.Years ? SystemResources.CurrentYear :
+                             lastLevel == TimeAttributeType.Days ? SystemResources.CurrentDate :
+                             lastLevel.Value == TimeAttributeType.Months ? SystemResources.CurrentMonth :
                              SystemResources.CurrentDate;
 
             var defaultTimeHierarchyCurrentMember = (MemberTemplateInstance)TemplateInstanceCreation.CreateTemplateInstance(resourceId);
@@ -351,7 +351,7 @@ namespace GarmeFen.Resources.Query
 
             // Wrapping the set in Head with a count of 1 means the test query returns at most one
             // tuple, which keeps the check cheap.
-            analysisQuery.ColumnsAxis.Sets.AddToSetListWithoutValidation(WrapInHeadTemplate(flattenedSetList));
+            QueryPartBuilder.AddToSetListWithoutValidation(analysisQuery.ColumnsAxis.Sets, WrapInHeadTemplate(flattenedSetList));
 
             var cubeName = "[" + connection.CubeName + "]";
             var adomdDataManager = StaticAdomdDataManagerFactory.CreateAdomdDataManager(connection);

@@ -7,6 +7,7 @@ using Pelvazo.Attributes;
 using GarmeFen.Core.Localization;
 using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Resources.CubeModel;
+using GarmeFen.Resources.Olap;
 using GarmeFen.Resources.Olap.Mdx;
 using GarmeFen.Resources.Query.QueryBuilders;
 using Pelvazo.Collections;

@@ -92,7 +92,7 @@ namespace Pelvazo.Olap.Query
             // first-cross-join flag.
             if (_shouldApplyExistsToPrimitives)
             {
-                return new MdxFunction(FunctionName.Exists).Parameter(set).Parameter(null)
+                return new MdxFunction(FunctionName.Exists).Parameter(set).Parameter((IMdxObject)null)
                     .Parameter(DomGeneratorHelper.AsDoubleQuotedExpression(DomGenerator.MeasureGroupNames.First()));
             }
             set = ShouldWrapInNonEmptyFilter

@@ -145,8 +145,8 @@ namespace Pelvazo.Olap.Query
                 TimeAttributeType.Date => cubeDef.StorageEngine == StorageEngine.Tabular
                     ? CurrentDate().FormatWithSafeInvariant(DateDimensionKeyFormatProvider.TabularDateFormat)
                     : CurrentDateKey(),
-                TimeAttributeType.Month => CurrentMonthKey(),
-                TimeAttributeType.Year => CurrentYearKey(),
+                TimeAttributeType.Months => CurrentMonthKey(),
+                TimeAttributeType.Years => CurrentYearKey(),
                 _ => throw new CurrentPeriodException($"No known date format for lowest level of {hierarchy} hierarchy, whose lowest level is {period} type")
             };
         }
@@ -320,7 +320,7 @@ namespace Pelvazo.Olap.Query
             // A fresh Guid per declaration keeps aliases distinct when several current-period
             // tokens in one query each declare a set.
             var alias = new Member().Dimension(DomName, DomGenerator.ToBracketedString(Guid.NewGuid()));
-            domGenerator.AddToDeclarationExpressions(ExpressionType.DynamicSet, alias, LoggingMdxParser.Compile(mdx));
+            domGenerator.AddToDeclarationExpressions(ExpressionType.Set, alias, LoggingMdxParser.Compile(mdx));
             return alias.Print();
         }
 

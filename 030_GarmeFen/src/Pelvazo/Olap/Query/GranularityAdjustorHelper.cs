@@ -24,7 +24,7 @@ namespace Pelvazo.Olap.Query
                 var adjustor = new Member().Dimension(UniqueNameHelper.JoinTrimmedParts(summarizable) + SummarySetGranularityAdjustor.GranularityAdjustorToken);
                 var parsedAttributes = new UniqueNameParser().Parse(summarizable);
                 var expression = DomGeneratorHelper.BuildMembers(GetLastLevelMdx(parsedAttributes));
-                cellSetDomGenerator.AddToDeclarationExpressions(ExpressionType.Calculate, adjustor, expression);
+                cellSetDomGenerator.AddToDeclarationExpressions(ExpressionType.Member, adjustor, expression);
 
                 yield return adjustor;
             }

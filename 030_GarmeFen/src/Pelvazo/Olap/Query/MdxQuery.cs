@@ -52,7 +52,6 @@ namespace Pelvazo.Olap.Query
                                                          PostTraverseProcessNode postTraverseProcessNode,
                                                          Predicate<IQueryPart> doNotRecurseOnPredicate);
         public abstract DomGenerator CreateDomGenerator(ICubeConnectionInfo connection);
-        public List<IQueryPart> RecurseOnQuery(Predicate<IQueryPart> findPredicate) => RecurseOnQuery(findPredicate, null, null, null, null);
 
         public ICollection<IFilterProvider> ExternalFilterProviders { get { return _externalFilterProviders; } }
 

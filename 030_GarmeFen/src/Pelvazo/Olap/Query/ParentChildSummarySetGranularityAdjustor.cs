@@ -36,7 +36,7 @@ namespace Pelvazo.Olap.Query
                 .Intersect(filterDimensionality)
                 .Select(h => CubeDef.GetHierarchy(h))
                 .NotNull()
-                .Where(h => h?.HierarchyOrigin == PelvazoHierarchyOrigin.DimensionAttribute)
+                .Where(h => h?.HierarchyOrigin == PelvazoHierarchyOrigin.AttributeHierarchy)
                 .Select(h => h.DimensionUniqueName)
                 .Select(d => CubeDef.GetDimensionKeyAttribute(d))
                 .NotNull()

@@ -1,6 +1,7 @@
 using System.Linq;
 using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Resources.CubeModel;
+using Pelvazo.Query;
 using Pelvazo.CubeModel;
 using Pelvazo.Query.CubeModel;
 using Pelvazo.Query.QueryParts;

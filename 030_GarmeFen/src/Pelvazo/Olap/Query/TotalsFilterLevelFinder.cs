@@ -90,7 +90,7 @@ namespace Pelvazo.Olap.Query
 
                 // A template bound to a time attribute resolves straight to that time level. This
                 // check takes precedence over the system-template checks below.
-                if (setTemplateInstance.TemplateResource.TimeAttributeType != TimeAttributeType.None)
+                if (setTemplateInstance.TemplateResource.TimeAttributeType != TimeAttributeType.Other)
                 {
                     return TimeLevel(setTemplateInstance.TemplateResource.TimeAttributeType);
                 }
@@ -150,7 +150,7 @@ namespace Pelvazo.Olap.Query
                     return LevelResult.Unknown;
                 }
 
-                if (memberTemplateInstance.TemplateResource.TimeAttributeType != TimeAttributeType.None)
+                if (memberTemplateInstance.TemplateResource.TimeAttributeType != TimeAttributeType.Other)
                 {
                     return TimeLevel(memberTemplateInstance.TemplateResource.TimeAttributeType);
                 }

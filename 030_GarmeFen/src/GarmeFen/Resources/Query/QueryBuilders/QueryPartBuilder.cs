@@ -52,7 +52,7 @@ namespace GarmeFen.Resources.Query.QueryBuilders {
         /// Adds a specified Query part/object to the Components collection of a given formula. 
         /// </summary>
         /// <returns>The query part added to the formula.</returns>
-        public IQueryPart AddToFormula(Formula formula, bool wrapNumericTemplatesInFormulaMembers, IQueryPart queryPart, int index) {
+        public IQueryPart AddToFormula(Formula formula, bool wrapNumericTemplatesInFormulaMembers, IQueryPart queryPart, int index = -1) {
             EnsureValidQueryPartForFormula(formula, queryPart);
 
             var queryPartWrapper = new QueryPartWrapper(queryPart);
@@ -219,7 +219,7 @@ namespace GarmeFen.Resources.Query.QueryBuilders {
         /// Adds the specified query part without doing the dimensionality validation that
         /// typically occurs before adding a set to another set.
         /// </summary>
-        public static int AddToSetListWithoutValidation(SetList setList, ISet set, int index) {
+        public static int AddToSetListWithoutValidation(SetList setList, ISet set, int index = -1) {
             // Out-of-range indexes are put at the end. The grouping and conflict rules still
             // apply; only the opposite-axis check and the diagnosis are skipped.
             if (index < 0 || index >= setList.Sets.Count)

@@ -53,11 +53,11 @@ namespace GarmeFen.Resources.Query.QueryDiagnosis
 		public void Diagnose(IEnumerable<IQueryPart> queryParts)
 		{
 			queryParts.RecurseOnQueryParts(
-				condemn: null,
-				processList: null,
-				preTraverseProcessNode: PreTraverseProcess,
-				postTraverseProcessNode: PostTraverseProcess,
-				doNotRecurse: ShouldNotRecurse
+				findPredicate: null,
+				traverseProcessQueryPart: null,
+				preTraverseProcess: PreTraverseProcess,
+				postTraverseProcess: PostTraverseProcess,
+				recursePredicate: ShouldNotRecurse
 			);
 		}
 
@@ -79,11 +79,11 @@ namespace GarmeFen.Resources.Query.QueryDiagnosis
 		public void Diagnose(IMdxQuery query)
 		{
 			query.RecurseOnQuery(
-				condemn: null,
+				findPredicate: null,
 				processList: null,
 				preTraverseProcessNode: PreTraverseProcess,
 				postTraverseProcessNode: PostTraverseProcess,
-				doNotRecurse: ShouldNotRecurse
+				doNotRecurseOnPredicate: ShouldNotRecurse
 			);
 		}
 

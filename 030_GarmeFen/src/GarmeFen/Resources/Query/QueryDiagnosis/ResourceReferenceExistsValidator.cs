@@ -4,6 +4,7 @@ using Pelvazo.Query.Diagnosis;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Query.QueryParts.TemplateInstances;
 using Pelvazo.Text;
+using PelvazoNamedSet = Pelvazo.Query.QueryParts.PelvazoNamedSet;
 
 
 #nullable enable

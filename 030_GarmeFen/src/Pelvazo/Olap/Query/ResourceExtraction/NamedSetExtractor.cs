@@ -7,6 +7,7 @@ using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Resources.Query.QueryBuilders;
 using Pelvazo.Query.QueryParts;
+using PelvazoNamedSet = Pelvazo.Query.QueryParts.PelvazoNamedSet;
 
 namespace Pelvazo.Olap.Query.ResourceExtraction;
 

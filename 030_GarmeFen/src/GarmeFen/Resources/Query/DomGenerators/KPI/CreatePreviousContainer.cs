@@ -25,11 +25,11 @@ namespace GarmeFen.Resources.Query.DomGenerators.KPI
         private static readonly Dictionary<ParallelLevel, TimeAttributeType> _parallelLevelTypes =
             new Dictionary<ParallelLevel, TimeAttributeType>
             {
-                { ParallelLevel.Year, TimeAttributeType.Year },
-                { ParallelLevel.HalfYear, TimeAttributeType.HalfYear },
-                { ParallelLevel.Quarter, TimeAttributeType.Quarter },
-                { ParallelLevel.Month, TimeAttributeType.Month },
-                { ParallelLevel.Week, TimeAttributeType.Week }
+                { ParallelLevel.Year, TimeAttributeType.Years },
+                { ParallelLevel.HalfYear, TimeAttributeType.HalfYears },
+                { ParallelLevel.Quarter, TimeAttributeType.Quarters },
+                { ParallelLevel.Month, TimeAttributeType.Months },
+                { ParallelLevel.Week, TimeAttributeType.Weeks }
             };
 
         private readonly int m_lag;
