@@ -256,6 +256,7 @@ namespace Pelvazo.Mdx.MdxClass
 		// Read by 030's generators (a later version of this list); appended so earlier values keep their numbers.
 		Null,
 		Parents,
+		SpecifyErrorCodeMembersSets,
 	}
 
 

@@ -36,6 +36,9 @@ namespace Pelvazo.Query
         MustUseAxisForOpposite,
         MultipleHierarchiesUsed,
         ExpressionTemplateNotExecutable,
-        ResourceNotFound
+        ResourceNotFound,
+        QueryPartParityFailure,
+        UnclassifiedCellError,
+        QueryTimeout
     }
 }

@@ -25,6 +25,8 @@ namespace Pelvazo.Query.CubeModel
         FirstNonEmpty,
         LastNonEmpty,
         ByAccount,
-        Calculated = 127
+        Calculated = 127,
+        // Read by 030 (CubeDefinitionExtensions: the calculated kinds run from Calculated to DistinctCalculated); appended.
+        DistinctCalculated
     }
 }

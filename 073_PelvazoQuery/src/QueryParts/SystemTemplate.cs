@@ -425,13 +425,13 @@ namespace Pelvazo.Query.QueryParts
         /// Changes the given set in place by adding a StaticSet template, and returns that same
         /// object so the call can be chained.
         /// </summary>
-        public static TSet StaticSet<TSet>(TSet set) where TSet : ISet
+        public static TSet StaticSet<TSet>(this TSet set) where TSet : ISet
         {
             set.TemplateInstances.Add(TemplateInstanceCreation.CreateTemplateInstance(SystemResources.StaticSet));
             return set;
         }
 
-        public static MemberTemplateInstance FirstUnconditional(SetList set) => (MemberTemplateInstance)TemplateInstance(
+        public static MemberTemplateInstance FirstUnconditional(this SetList set) => (MemberTemplateInstance)TemplateInstance(
             SystemResources.FirstUnconditional,
             set.Dimensionality.Take(1),
             new Fields { { "@Set", set } });

@@ -7,7 +7,7 @@ namespace Pelvazo.Query.QueryParts
 
 	public static class TemplateInstanceCreation
 	{
-		public static TypedTemplateInstance CreateTemplateInstance(Guid id)
+		public static TypedTemplateInstance CreateTemplateInstance(this Guid id)
 		{
 			// This is a bit ugly. Used this path because InsecureResourceService has ResourceForRead not GetResourceFromId
 			// The expression template is used to create and instantiate the instance.

@@ -49,6 +49,9 @@ namespace Pelvazo.Query.CubeModel
             ImportTranslation( CurrentCultureName, value );
         }
 
+        /// <summary>The translation stored for the current cube culture; null when there is none (030's cube objects read it).</summary>
+        public string CurrentCultureValue => GetValueForCulture( CurrentCultureName );
+
         /// <summary>
         /// Returns a LocalizableCubeString, so the copy keeps resolving translations against the
         /// cube culture.

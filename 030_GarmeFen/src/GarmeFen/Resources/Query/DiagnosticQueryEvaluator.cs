@@ -7,6 +7,8 @@ using GarmeFen.Core.Resources.DataSources;
 using Pelvazo.Olap;
 using Pelvazo.Olap.Query;
 using Pelvazo.Query;
+using Pelvazo.Text;
+using GarmeFen.Resources.Olap.QueryTracking;
 
 [SingleInstance(As = new[] { typeof(IDiagnosticQueryEvaluator) })]
 public class DiagnosticQueryEvaluator : IDiagnosticQueryEvaluator
@@ -71,7 +73,7 @@ public class DiagnosticQueryEvaluator : IDiagnosticQueryEvaluator
 
 			// Wraps the unmapped part as a diagnosable failure so callers handle both exception
 			// kinds the same way.
-			userQuery.LastDiagnosableException = new QueryPartDiagnosisException(ex.QueryPartId, ex.LogMessage, ex.QueryPartDiagnosisMessage, QueryText.Error_Query);
+			userQuery.LastDiagnosableException = new QueryPartDiagnosisException(ex.QueryPartId, ex.LogMessage, ex.QueryPartDiagnosisMessage, Pelvazo.Query.QueryText.Error_Query);
 
 			if (userQuery.FindQueryPart(ex.QueryPartId) == null) // Only if the query part was removed by the diagnostic should we reset the query.
 			{

@@ -231,7 +231,7 @@ namespace GarmeFen.Resources.Query {
         /// </summary>
         /// <param name="set">Filter set member page.</param>
         private static bool IsMeasureFilter(ISet set) {
-            return QueryPart.UnwrapSets(set, unwrapDoNotExplode: true) is Measure;
+            return QueryPart.UnwrapSets(set) is Measure;
         }
 
         /// <summary>

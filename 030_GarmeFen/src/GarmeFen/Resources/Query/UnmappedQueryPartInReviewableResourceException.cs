@@ -18,9 +18,16 @@ public class UnmappedQueryPartInReviewableResourceException : LocalizedException
 	/// </summary>
 	public Guid ResourceId { get; }
 
+	/// <summary>Carries the unmapped part's messages, with the owning resource's id for the client.</summary>
+	public UnmappedQueryPartInReviewableResourceException(UnmappedQueryPartException unmappedQueryPartException, Guid resourceId)
+		: base(unmappedQueryPartException.LogMessage, unmappedQueryPartException.AdvancedErrorMessage, unmappedQueryPartException.SimpleErrorMessage, unmappedQueryPartException)
+	{
+		ResourceId = resourceId;
+	}
+
 	/// <summary>
 	/// Builds a new dictionary on each read; the key is taken from the SaveInvoice property name so
 	/// client code finds it under "ResourceId".
 	/// </summary>
-	public Dictionary<string, string> ClientData => new() { [nameof(SaveInvoice.ResourceId)] = ResourceId.ToString() };
+	public Dictionary<string, string> ClientData => new() { [nameof(ResourceId)] = ResourceId.ToString() };
 }

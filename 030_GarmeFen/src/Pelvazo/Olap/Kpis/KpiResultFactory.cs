@@ -256,7 +256,7 @@ namespace Pelvazo.Olap.Kpis
                 // If the cube sends no formatted value, the raw number is formatted with the
                 // current formatting culture.
                 var formattedValue = cellNode.SelectSingleNode("xamd:FmtValue", XmlaNamespaceManager)?.Value ??
-                                     parsedCellValue.ToString(Cultures.CurrentCultures.Formatting);
+                                     parsedCellValue.ToString(GarmeFen.Core.Cultures.CurrentCultures.Formatting);
                 var formatString = cellNode.SelectSingleNode("xamd:FormatString", XmlaNamespaceManager)?.Value;
                 var language = cellNode.SelectSingleNode("xamd:Language", XmlaNamespaceManager)?.Value;
 

@@ -277,7 +277,7 @@ namespace Pelvazo.Olap.Query
         }
 
         /// <summary>Parts whose hierarchies depend on others (dynamic dimensionality) take them before generation.</summary>
-        protected void ResolveDynamicDimensionality()
+        public void ResolveDynamicDimensionality()
         {
             if (Query == null)
                 return;

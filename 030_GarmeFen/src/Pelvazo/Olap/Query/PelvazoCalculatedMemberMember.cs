@@ -21,7 +21,7 @@ namespace Pelvazo.Olap.Query
             this.DisplayFolderPath = pelvazoCalculatedMember.DisplayFolder?.Value;
             // ChildCount is the number of the calculated member's child resource properties.
             this.ChildCount = pelvazoCalculatedMember.GetChildResourceProperties().Count();
-            this.ObjectSource = ObjectSource.ServerQuery;
+            this.ObjectSource = ObjectSource.Pelvazo;
         }
 
         public string DisplayFolderPath { get; set; }

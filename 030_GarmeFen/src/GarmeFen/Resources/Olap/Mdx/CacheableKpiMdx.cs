@@ -11,6 +11,11 @@ namespace GarmeFen.Resources.Olap.Mdx
 	/// </summary>
 	public class CacheableKpiMdx : CacheableMdx<IKpiResult>, IKpiMdx
 	{
+		public CacheableKpiMdx(string mdx, NumberFormat desiredFormat, IQueryCache cache) : base(mdx, cache)
+		{
+			DesiredFormat = desiredFormat;
+		}
+
 		public NumberFormat DesiredFormat { get; }
 
 		/// <summary>

@@ -19,7 +19,7 @@ namespace GarmeFen.Resources.Query.Drillthrough
     {
       // Processing happens after the children, so nested custom formulas are emptied before their
       // parent checks whether they are empty.
-      filters.RecurseOnQueryParts(postTraverseProcessNode: (qp, cr) => RemoveContext(qp, queryPartsToBeRemoved));
+      filters.RecurseOnQueryParts(null, null, null, postTraverseProcess: (qp, cr) => RemoveContext(qp, queryPartsToBeRemoved), null);
     }
 
     private static bool RemoveContext(IQueryPart queryPart, List<Guid> queryPartsToBeRemoved)

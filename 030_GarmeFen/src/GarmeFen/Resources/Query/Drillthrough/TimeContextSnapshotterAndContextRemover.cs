@@ -108,12 +108,12 @@ namespace GarmeFen.Resources.Query.Drillthrough
             public List<Guid> LegacySnapshot(IEnumerable<IQueryPart> queryPartsInWhichToSnapshot)
             {
                 var queryPartsToBeRemoved = new List<Guid>();
-                queryPartsInWhichToSnapshot.RecurseOnQueryParts(
-                    postTraverseProcessNode: (qp, _) =>
+                queryPartsInWhichToSnapshot.RecurseOnQueryParts(null, null, null,
+                    postTraverseProcess: (qp, _) =>
                         {
                             queryPartsToBeRemoved.AddRange(this.SnapshotTimeContextForFunctionAndMarkForRemoval(qp));
                             return false;
-                        });
+                        }, null);
                 return queryPartsToBeRemoved;
             }
 
@@ -167,7 +167,7 @@ namespace GarmeFen.Resources.Query.Drillthrough
                 }
 
                 // MEMBERREFERENCE in TIME_CONTEXT slot is to be treated the same as a MEMBER
-                if (currentContextValue is not (Member or MemberTemplateInstance))
+                if (currentContextValue is not (Pelvazo.Query.QueryParts.Member or MemberTemplateInstance))
                 {
                     // Snapshot the context member into the function and remove the context member from the filter.
                     var timeContextProvidingMember = SetTimeContextFieldValueOrReplaceContextPeriodWithValue(

@@ -13,7 +13,7 @@ namespace GarmeFen.Resources.Query.Filters
 {
     public class SetListFilter : IFilter
     {
-        public SetListFilter([NotNull] SetList setList, [CanBeNull] MdxQuery sourceQuery)
+        public SetListFilter([NotNull] SetList setList, [CanBeNull] MdxQuery sourceQuery = null)
         {
             bll = sourceQuery;
             Sets = setList;

@@ -51,7 +51,7 @@ namespace GarmeFen.Resources.Query.QueryBuilders {
 
 			// Only members whose source is the cube and whose type is calculated are refused;
 			// calculated members that do not come from the cube pass.
-			if (set.RecurseOnQuery(qp => qp is Member queryMember && (member = cubeDefinition.GetMember(queryMember.UniqueName)).ObjectSource == ObjectSource.AnalysisServices && member.Type == PelvazoMemberType.CalculatedMember, null, null, null, null, out affected).Count > 0)
+			if (set.RecurseOnQuery(qp => qp is Member queryMember && (member = cubeDefinition.GetMember(queryMember.UniqueName)).ObjectSource == ObjectSource.AnalysisServices && member.Type == PelvazoMemberType.Formula, null, null, null, null, out affected).Count > 0)
 				throw new FilterByCalculationException(CalculationFilterErrorCode.CubeCalculatedMember, "Drillthrough on cube calculated member", QueryText.Error_CannotDrillthroughOrFilterOnACubeCalculatedMember);
 		}
 

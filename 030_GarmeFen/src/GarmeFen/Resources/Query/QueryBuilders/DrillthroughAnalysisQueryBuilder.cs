@@ -1,5 +1,6 @@
 using GarmeFen.Core.Resources.DataSources;
 using Pelvazo.Olap.Query;
+using Pelvazo.Query;
 using Pelvazo.Query.QueryParts;
 
 namespace GarmeFen.Resources.Query.QueryBuilders {

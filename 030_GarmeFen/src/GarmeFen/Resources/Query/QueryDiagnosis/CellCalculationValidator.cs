@@ -123,7 +123,7 @@ namespace GarmeFen.Resources.Query.QueryDiagnosis
 					// -1056309167 indicates a failure to parse due to calling of an unrecognized function.
 					return new QueryPartDiagnosis(
 						calculation,
-						logMessage: "Execution failed for calculation - calls an MDX function that does not exist",
+						technicalMessage: "Execution failed for calculation - calls an MDX function that does not exist",
 						QueryText.Error_ExpressionTemplateXContainsCallsAFunctionThatDoesNotExists.FormatWith(calcName),
 						errorCode: OlapErrorCode.ExpressionTemplateNotExecutable
 					);
@@ -132,7 +132,7 @@ namespace GarmeFen.Resources.Query.QueryDiagnosis
 				{
 					return new QueryPartDiagnosis(
 						calculation,
-						logMessage: "Execution failed for calculation - contains malformed MDX",
+						technicalMessage: "Execution failed for calculation - contains malformed MDX",
 						QueryText.Error_ExpressionTemplateXContainsMalformedMdx_HasASResponse.FormatWith(calcName, ex.Message),
 						errorCode: OlapErrorCode.ExpressionTemplateNotExecutable
 					);

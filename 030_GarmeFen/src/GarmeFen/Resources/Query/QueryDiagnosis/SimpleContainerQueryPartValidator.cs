@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Pelvazo.Query.Diagnosis;
 using Pelvazo.Query.QueryParts;
+using Tuple = Pelvazo.Query.QueryParts.Tuple;
 
 namespace GarmeFen.Resources.Query.QueryDiagnosis {
     /// <summary>
