@@ -49,7 +49,10 @@ namespace Pelvazo.Query.CubeModel
             ImportTranslation( CurrentCultureName, value );
         }
 
-        /// <summary>The translation stored for the current cube culture; null when there is none (030's cube objects read it).</summary>
+        /// <summary>
+        /// The translation stored for the current cube culture itself, or null when it has none
+        /// (no fall back to the neutral or default culture, unlike Value).
+        /// </summary>
         public string CurrentCultureValue => GetValueForCulture( CurrentCultureName );
 
         /// <summary>
