@@ -26,7 +26,7 @@ namespace GarmeFen.Presentation.Charts {
     }
     
     [global::Pelvazo.Attributes.UsedInTypeScriptAttribute]
-    public interface IFormattedChartNode : global::GarmeFen.Resources.Charts.IChartNode, global::Pelvazo.Collections.Trees.ITreeNode<GarmeFen.Presentation.Charts.IFormattedChartNode> {
+    public interface IFormattedChartNode : global::GarmeFen.Presentation.Charts.IChartNode, global::Pelvazo.Collections.Trees.ITreeNode<GarmeFen.Presentation.Charts.IFormattedChartNode> {
         /// <summary>
         /// The axis ids are nullable and settable after creation, so a node may not yet be bound to
         /// an axis.
@@ -51,8 +51,8 @@ namespace GarmeFen.Presentation.Charts {
         int MinWidth { get; }
         int MinHeight { get; }
         string Title { get; }
-        IEnumerable<global::GarmeFen.Resources.Charts.IChartNode> RepeatXNodes { get; }
-        IEnumerable<global::GarmeFen.Resources.Charts.IChartNode> RepeatYNodes { get; }
+        IEnumerable<global::GarmeFen.Presentation.Charts.IChartNode> RepeatXNodes { get; }
+        IEnumerable<global::GarmeFen.Presentation.Charts.IChartNode> RepeatYNodes { get; }
         global::GarmeFen.Presentation.Charts.IFormattedChartTree MajorTree { get; }
         global::GarmeFen.Presentation.Charts.IFormattedChartTree MinorTree { get; }
         bool UsePivotTableFormatting { get; }
@@ -540,7 +540,7 @@ namespace GarmeFen.Presentation.PivotTables.Styling {
     /// parameter.
     /// </summary>
     public interface IExpressionSetter<in TSource> {
-        global::Pelvazo.Globalization.QualifiedNameKey Key { get; }
+        global::GarmeFen.Presentation.PivotTables.Styling.QualifiedNameKey Key { get; }
         /// <summary>
         /// Two overloads: one takes only the style, the other also takes an explicit string value
         /// for the property identified by Key.

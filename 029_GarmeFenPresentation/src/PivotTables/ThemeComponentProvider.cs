@@ -17,5 +17,8 @@ namespace GarmeFen.Presentation.PivotTables
             _themeManager = themeManager;
             _componentValueCache = new ConcurrentDictionary<string, string>();
         }
+
+        /// <summary>The theme's value for a component value (a theme reference evaluated once per key, then cached).</summary>
+        public string Get(string key) => _componentValueCache.GetOrAdd(key, _themeManager.EvaluateComponentValue);
     }
 }
