@@ -44,8 +44,9 @@ namespace Pelvazo.Olap.Query
 
         /// <summary>A member of the result (its properties as the server gave them) bound to the part it came from.</summary>
         public QueryMember(IPelvazoMember resultMember, IQueryPart sourceQueryPart)
-            : base(resultMember.UniqueName, resultMember.Caption, resultMember.LNum)
+            : base(resultMember.UniqueName, resultMember.Description, resultMember.LNum)
         {
+            Caption = resultMember.Caption;
             PopulateProperties(resultMember.Properties);
             ObjectSource = ObjectSource.Pelvazo;
             SourceQueryPartId = sourceQueryPart.Guid;
