@@ -63,6 +63,7 @@ namespace Pelvazo.Query.QueryParts
         Attribute,
         MemberTemplateOrMember,
         MemberTemplate,
-        NumericExpression
+        NumericExpression,
+        Expression
     }
 }

@@ -69,7 +69,7 @@ internal class DrillThroughFormulaValidator : IDrillThroughFormulaValidator
         return (component switch
         {
             PelvazoCalculatedMemberInstance pelvazoCalcMember => pelvazoCalcMember.CalculatedMemberResource.ResourceForRead.CalculationOrder,
-            _ => null
+            _ => (uint?)null
         }) ?? 0;
     }
 
@@ -85,7 +85,7 @@ internal class DrillThroughFormulaValidator : IDrillThroughFormulaValidator
         {
             PelvazoCalculatedMemberInstance pelvazoCalcMember => pelvazoCalcMember.CalculatedMemberResource.ResourceForRead.DrillthroughOverrideSet != null
                                                         && pelvazoCalcMember.CalculatedMemberResource.ResourceForRead.DrillthroughOverrideSet.Sets.Any(),
-            _ => null
+            _ => (bool?)null
         }) ?? false;
     }
 
@@ -114,7 +114,7 @@ internal class DrillThroughFormulaValidator : IDrillThroughFormulaValidator
             !formula.Components
                     .RecurseOnQueryParts(
                          qp => QueryHelper.HasCurrentMemberApplied(qp),
-                         cacheHitProcessor: null!, preTraverseProcessNode: null!, postTraverseProcessNode: null!,
+                         null!, null!, null!,
                          qp => qp is IFormulaContainer)
                     .Any())
             return;
@@ -132,10 +132,10 @@ internal class DrillThroughFormulaValidator : IDrillThroughFormulaValidator
                   .RecurseOnQueryParts(
                        qp => qp is not OperatorTemplateInstance
                              && !QueryPart.IsMeasuresOnly(qp.Dimensionality),
-                       cacheHitProcessor: null!,
-                       preTraverseProcessNode: null!,
-                       postTraverseProcessNode: null!,
-                       predicate: null!)
+                       null!,
+                       null!,
+                       null!,
+                       null!)
                   .None();
 
     /// <summary>

@@ -253,7 +253,7 @@ namespace GarmeFen.Resources.Query.Drillthrough
         {
             var onlyExpandableFormiulaField =
                 from nameAndField
-                in sourceTemplateInstance.Fields.Where((k, v) => v.FieldType == FieldType.Expression && !analogue.Fields.ContainsKey(k))
+                in sourceTemplateInstance.Fields.Where(kv => kv.Value.FieldType == FieldType.Expression && !analogue.Fields.ContainsKey(kv.Key))
                 select nameAndField;
 
             if (onlyExpandableFormiulaField.Any())
