@@ -26,7 +26,7 @@ namespace Pelvazo.Query
         ///     - Yes/No   ("#;;No" changes to "Yes;;No")
         ///     - True/False   ("#;;False" changes to "True;;False")
         /// </remarks>
-        public static string ConvertToDotNetFormatString(string mdxFormat)
+        public static string ConvertToDotNetFormatString(this string mdxFormat)
         {
             // A missing format is treated as general number formatting rather than an error.
             if (mdxFormat == null)

@@ -19,6 +19,16 @@ namespace Pelvazo.Query.Tests
 		}
 
 		[Fact]
+		public void DisplayUnitIsWrittenAfterEachSectionOfACustomFormatOnly()
+		{
+			var format = "#,##0;(#,##0)".AddDisplayUnitsToFormatString("K");
+
+			Assert.Equal("(1,500)K", (-1500.0).ToString(format, System.Globalization.CultureInfo.InvariantCulture));
+			// A standard format cannot carry the literal and stays as it is.
+			Assert.Equal("n", "n".AddDisplayUnitsToFormatString("K"));
+		}
+
+		[Fact]
 		public void DisplayFormatIsSavedAsAttributesAndReadBack()
 		{
 			var format = new NumberFormat { FormatType = NumberFormatType.Currency, NumberDecimalDigits = 1, CurrencySymbol = "€", DisplayUnits = DisplayUnitType.Thousands, HasRedNegatives = true };

@@ -21,7 +21,9 @@ namespace Pelvazo.Caching
         ApplicationLifetime = Never,
         YearLong = Never,
         Session = Sliding,
-        Slide = Sliding
+        Slide = Sliding,
+        // 030's cube cache: items stay while they keep being read (extended on each read).
+        ExtendTime = Sliding
     }
 
     /// <summary>

@@ -108,7 +108,7 @@ public static class FormattedNumberFactory
 
 		//OverridenFormatSupportsDisplayUnits = Is there an override and does the overridden FormatType support displayunits?
 		bool overridenFormatSupportsDisplayUnits = DisplayUnit.NumberFormatSupportsDisplayUnits(otherNumberFormat.FormatType) &&
-			(desiredFormat.DisplayUnits != DisplayUnitType.Absolute);
+			(desiredFormat.DisplayUnits != DisplayUnitType.None);
 
 		// CalculationCurrencySetting is specified and desired formatted value for cube is in another currency
 		if (parsedCubeCulture != null)

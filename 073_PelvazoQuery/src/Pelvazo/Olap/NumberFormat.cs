@@ -36,6 +36,12 @@ namespace Pelvazo.Olap
 		public bool HasRedNegatives { get; set; }
 
 		/// <summary>
+		/// The unit text shown after a number scaled by DisplayUnits (see DisplayUnit.StringValue).
+		/// </summary>
+		[XmlIgnore]
+		public string DisplayUnitString => DisplayUnit.StringValue(DisplayUnits);
+
+		/// <summary>
 		/// The cube's own format (the format string the server sends).
 		/// </summary>
 		public static NumberFormat Cube => new NumberFormat { FormatType = NumberFormatType.Cube };

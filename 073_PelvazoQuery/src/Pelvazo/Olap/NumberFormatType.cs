@@ -24,5 +24,9 @@ namespace Pelvazo.Olap
         Percent,
         Scientific,
         Inherit,
+        /// <summary>
+        /// A date, formatted with the current formatting culture (FormattedNumberFactory).
+        /// </summary>
+        DateTime,
     }
 }

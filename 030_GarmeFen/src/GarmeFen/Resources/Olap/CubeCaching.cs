@@ -191,7 +191,7 @@ namespace GarmeFen.Resources.Olap
 			// Anything that is not a boxed double becomes NaN, so ints and decimals format as NaN.
 			var argDouble = (arg as double?).GetValueOrDefault(double.NaN);
 
-			return string.Format(formatProvider: GarmeFen.Core.Cultures.CurrentCultures.Formatting, format: "{0:"+format+"}", argDouble);
+			return string.Format(provider: GarmeFen.Core.Cultures.CurrentCultures.Formatting, format: "{0:"+format+"}", argDouble);
 		}
 	}
 }
