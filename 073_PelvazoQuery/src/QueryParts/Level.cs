@@ -16,7 +16,7 @@ namespace Pelvazo.Query.QueryParts
     [Serializable]
     [DebuggerDisplay("Level: {UniqueName,nq}")]
     [PreviousTypeName("Pelvazo.Olap.Query.Level, GarmeFen.Resources")]
-    public class Level : BaseSet, IHasAUniqueName, ISchemaPart
+    public class Level : BaseSet, IHasAUniqueName, ISchemaPart, IPrimitiveSet
     {
         public string UniqueName { get; set; }
 

@@ -9,7 +9,7 @@ namespace Pelvazo.Query.QueryParts
 {
 	[Serializable]
 	[PreviousTypeName( "Pelvazo.Olap.Query.MeasureGroup, GarmeFen.Resources" )]
-	public class MeasureGroup : BaseSet, ISchemaPart
+	public class MeasureGroup : BaseSet, ISchemaPart, IPrimitiveSet
 	{
 		public string MeasureGroupName { get; set; }
 

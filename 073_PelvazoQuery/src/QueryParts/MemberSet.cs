@@ -14,7 +14,7 @@ namespace Pelvazo.Query.QueryParts
 	[Serializable]
 	[DebuggerDisplay("{Members.Count} members")]
 	[PreviousTypeName("Pelvazo.Olap.Query.MemberSet, GarmeFen.Resources")]
-	public class MemberSet : BaseSet, IReferenceableSet
+	public class MemberSet : BaseSet, IReferenceableSet, IPrimitiveSet
 	{
 		private SerializableUnknownTypeList<ISetComponent> _members = new SerializableUnknownTypeList<ISetComponent>();
 		public SerializableUnknownTypeList<ISetComponent> Members
