@@ -25,6 +25,20 @@ namespace Pelvazo.Query
         CannotCombineMemberAndCalculatedMemberInFilterSet,
         ContextDateDoesNotExistInCube,
         AS2008R2ContextBug,
-        XmlaResultTimeout
+        XmlaResultTimeout,
+        // Read by 030's MDX generators and query code; appended so earlier values keep their numbers.
+        MissingField,
+        GroupDoesNotExist,
+        Extendable,
+        FieldIdNotFound,
+        CubeQueryTimeout,
+        AxisDimensionalityClash,
+        MustUseAxisForOpposite,
+        MultipleHierarchiesUsed,
+        ExpressionTemplateNotExecutable,
+        ResourceNotFound,
+        QueryPartParityFailure,
+        UnclassifiedCellError,
+        QueryTimeout
     }
 }
