@@ -107,6 +107,23 @@ namespace GarmeFen.Portal.Tests
             Assert.Equal("nobody", Body(await Send(app, "/home", null)));
         }
 
+        [Fact]
+        public async Task UnconfiguredAuthenticationSendsToItsSetupPage()
+        {
+            var security = new Mock<ISecurityConfiguration>();
+            var paths = Mock.Of<IOwinPaths>(p => p.IsAnonymousAllowed(It.IsAny<IOwinContext>()) == false);
+            var app = new AppBuilder();
+            app.UsePelvazoMiddleware(new GarmeFen.Portal.Owin.Authentication.RedirectToAuthenticationSetupMiddleware(security.Object, paths));
+            app.Run(c => { c.Response.StatusCode = 204; return Task.CompletedTask; });
+
+            var response = (await Send(app, "/Home", null)).Response;
+            Assert.Equal(302, response.StatusCode);
+            Assert.StartsWith("/Admin/Authentication?returnUrl=", response.Headers["Location"]);
+
+            security.Setup(s => s.AuthenticationProtocol).Returns(AuthenticationProtocol.Windows);
+            Assert.Equal(204, (await Send(app, "/Home", null)).Response.StatusCode);
+        }
+
         private static HttpContextBase Http(IOwinContext context) => context.Get<HttpContextBase>("System.Web.HttpContextBase");
 
         private static string Body(IOwinContext context) => System.Text.Encoding.UTF8.GetString(((MemoryStream)context.Response.Body).ToArray());

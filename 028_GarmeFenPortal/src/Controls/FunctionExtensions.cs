@@ -45,7 +45,7 @@ namespace GarmeFen.Portal.Controls
                     return DimensionTreeImagePathProvider.Level3ImagePath;
                 case FieldType.Measure:
                     return DimensionTreeImagePathProvider.MeasureImagePath;
-                case FieldType.Attribute:
+                case FieldType.DimensionAttribute:
                     return DimensionTreeImagePathProvider.AttributeImagePath;
                 case FieldType.MeasureGroup:
                     return DimensionTreeImagePathProvider.MeasureGroupImagePath;
@@ -53,7 +53,7 @@ namespace GarmeFen.Portal.Controls
                     return DimensionTreeImagePathProvider.MemberPropertyImagePath;
                 case FieldType.Member:
                     return DimensionTreeImagePathProvider.MemberImagePath;
-                case FieldType.MemberReference:
+                case FieldType.ReferenceMember:
                     return DimensionTreeImagePathProvider.MemberReferenceImagePath;
                 case FieldType.Tuple:
                     return DimensionTreeImagePathProvider.TupleImagePath;
@@ -85,11 +85,11 @@ namespace GarmeFen.Portal.Controls
                 case FieldType.Hierarchy:
                 case FieldType.Level:
                 case FieldType.Measure:
-                case FieldType.Attribute:
+                case FieldType.DimensionAttribute:
                 case FieldType.MeasureGroup:
                 case FieldType.MemberProperty:
                 case FieldType.Member:
-                case FieldType.MemberReference:
+                case FieldType.ReferenceMember:
                     return true;
                 default:
                     return false;

@@ -46,6 +46,12 @@ namespace Pelvazo.Query.QueryParts
         SingleMeasureGroup,
         HrtCollection,
         GeneratedMemberPicker,
-        TimePeriod
+        TimePeriod,
+        // Read by 028's FunctionExtensions (icons and generated fields of the function templates).
+        FormulaSetList,
+        ListGenerator,
+        MemberList,
+        TupleGenerator,
+        MemberSelect
     }
 }

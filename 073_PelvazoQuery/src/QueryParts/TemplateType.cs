@@ -24,6 +24,10 @@ namespace Pelvazo.Query.QueryParts
         Column,
         Operator,
         KpiPin,
-        Calculation
+        Calculation,
+        // Read by 028's FunctionExtensions (the templates' icons).
+        FormulaSet,
+        CalculatedMember,
+        BooleanOperator
     }
 }

@@ -8,8 +8,6 @@ using SerilogTracing;
 using Microsoft.IdentityModel.Tokens;
 using Microsoft.Owin.Security;
 using System.Net;
-using Pelvazo.Extensions;
-using GarmeFen.Portal.Helpers.RestApi.EntraSso;
 
 namespace GarmeFen.Portal.Owin.Authentication
 {
@@ -120,7 +118,7 @@ namespace GarmeFen.Portal.Owin.Authentication
                                                                 MicrosoftAppTokenType tokenType)
         {
             _logger.Debug("Getting authentication ticket from successfully validated token");
-            return _userAuthenticator.AuthenticationTicketFromTokenValidationResult(tokenValidationResult, tokenType);
+            return _userAuthenticator.AuthenticationTicketFromTokenValidationResult(tokenValidationResult, tokenType, Request.CallCancelled);
         }
     }
 

@@ -25,7 +25,7 @@ namespace GarmeFen.Portal.Owin.Authentication
         /// </summary>
         public override Task Invoke(IOwinContext context)
         {
-            if (_appStartupStatus.Status == InitializationStatus.Initializing) return Next.Invoke(context);
+            if (_appStartupStatus.Status == InitializationStatus.PersistenceUpgrading) return Next.Invoke(context);
             // The provider is asked again on every request, so a change to the configured protocol
             // applies without a restart.
             var middleware = _middlewareProvider.GetMiddleware(_app, Next);

@@ -73,7 +73,7 @@ public class EnsureUserAuthorizedMiddleware : IPelvazoOwinMiddleware
             .ForContext("IsSettingUpNewUser", owinPaths.IsSettingUpNewUser(context))
             .ForContext("IsUserAuthorized", user is not null && isUserAuthorized)
             .ForContext("UserBestOrganization", user is not null && IsConnectedToDatabase
-                ? user.GetBestOrganization()?.Name.Value
+                ? Profile.GetBestOrganization(user)?.Name.Value
                 : null);
 
         if (authorized)

@@ -19,7 +19,7 @@ namespace GarmeFen.Portal.Owin.Authentication
         {
             // Until an authentication protocol is configured, every path not allowed for anonymous
             // access is sent to authentication setup, with a return URL.
-            if (!_paths.IsAnonymousAllowed(context) && _securityConfiguration.AuthenticationProtocol == AuthenticationProtocol.NotSet)
+            if (!_paths.IsAnonymousAllowed(context) && _securityConfiguration.AuthenticationProtocol == AuthenticationProtocol.NotConfigured)
             {
                 context.RedirectToAppPath("/Admin/Authentication", context.Request.CreateReturnUrlQueryString());
             }

@@ -1,6 +1,5 @@
 using System;
 using Autofac.AttributeExtensions;
-using GarmeFen.Portal.Resources.Properties;
 using Pelvazo.Web.Core;
 
 namespace GarmeFen.Portal.Controls.TreeViews.DimensionTrees
