@@ -48,7 +48,7 @@ namespace GarmeFen.Portal
 
         public bool IsAvailable => Context != null;
         public bool IsFakeHttpContext => _bound.Value == null && HttpContext.Current != null;
-        public IRequest Request => Context is { } c ? new AmbientRequest(c) : null;
+        public IRequest Request => Context is { } c ? new Request(c.Request) : null;
         public IResponse Response => Context is { } c ? new AmbientResponse(c.Response) : null;
         public HttpSessionStateBase Session => Context?.Session;
         public IDictionary Items => Context?.Items;
@@ -72,30 +72,6 @@ namespace GarmeFen.Portal
             private Action _restore = restore;
 
             public void Dispose() => Interlocked.Exchange(ref _restore, null)?.Invoke();
-        }
-
-        private sealed class AmbientRequest(HttpContextBase context) : IRequest
-        {
-            private const string IdKey = "GarmeFen.Portal.RequestId";
-            private HttpRequestBase R => context.Request;
-
-            public string Id => (string)(context.Items[IdKey] ??= Guid.NewGuid().ToString("N"));
-            public string Method => R.HttpMethod;
-            public string Path => R.Path;
-            public string ApplicationPath => R.ApplicationPath;
-            public string UserAgent => R.UserAgent;
-            public RequestContext RequestContext => R.RequestContext;
-            public string RawUrl => R.RawUrl;
-            public Uri Url => R.Url;
-            public NameValueCollection QueryString => R.QueryString;
-            public NameValueCollection Form => R.Form;
-            public NameValueCollection Headers => R.Headers;
-            public IEnumerable<string> UserLanguages => R.UserLanguages ?? [];
-            public bool IsLocal => R.IsLocal;
-            public string UserHostAddress => R.UserHostAddress;
-            public IPrincipal User => context.User;
-            public IEnumerable<string> AcceptTypes => R.AcceptTypes ?? [];
-            public bool IsAjaxRequest => R.IsAjaxRequest();
         }
 
         private sealed class AmbientResponse(HttpResponseBase response) : IResponse, ICachePolicy

@@ -1,6 +1,7 @@
 using System;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.StyleSheets;
+using GarmeFen.Portal.Helpers;
 
 namespace GarmeFen.Portal
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using GarmeFen.Core.Security;
-using Pelvazo.Web.Core.Security.AppRoles;
 using Pelvazo.DependencyInjection;
 
 namespace GarmeFen.Portal.Modules

@@ -34,7 +34,7 @@ namespace GarmeFen.Portal.Modules
             builder.Register((c) => c.Resolve<IRequestContext>().Response).As<IResponse>();
             // PageKey comes from RequestViewStateInfo, so this resolve fails in any scope where
             // that type is not registered.
-            builder.Register((c) => c.Resolve<RequestViewStateInfo>().PageKey).As<PageKey>();
+            builder.Register((c) => c.Resolve<RequestViewStateInfo>().PageKey).As<Pelvazo.Web.Core.PageKey>();
             builder.Register((c) => c.Resolve<UserAgentFactory>().Create()).As<IUserAgent>();
             RegisterAuthenticationMechanisms(builder);
             RegisterBranding(builder);

@@ -1,7 +1,6 @@
 using GarmeFen.Portal.Models;
 using Pelvazo.DependencyInjection;
 using Pelvazo.Query.Connections;
-using Pelvazo.Query.DataSources;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Models.DataSource;
 using Pelvazo.Web.Core.Resources;

@@ -5,7 +5,6 @@ using GarmeFen.Portal.Modules;
 using Pelvazo.DependencyInjection;
 using GarmeFen.Core.Persistence.Sql;
 using GarmeFen.Core.Security;
-using Pelvazo.Performance.Monitoring;
 
 namespace GarmeFen.Portal.Modules
 {

@@ -1,5 +1,4 @@
 using Pelvazo.Collections;
-using GarmeFen.Core.Presentation.Styles;
 using GarmeFen.Portal.Helpers;
 using Pelvazo.DependencyInjection;
 

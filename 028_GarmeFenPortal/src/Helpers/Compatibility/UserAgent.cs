@@ -50,8 +50,8 @@ namespace GarmeFen.Portal.Helpers.Compatibility
 				{
 					case KnownBrowser.IosApp:
 					case KnownBrowser.MobileSafari:
-					case KnownBrowser.AndroidChrome:
-					case KnownBrowser.IosChrome:
+					case KnownBrowser.MobileAndroidChrome:
+					case KnownBrowser.MobileIosChrome:
 						return true;
 				}
 
