@@ -13,7 +13,6 @@ using GarmeFen.Core.Settings.New;
 using GarmeFen.Portal.Pages.Diagnostics;
 using Serilog;
 using GarmeFen.Core;
-using GarmeFen.Core.Resources.Folders;
 using GarmeFen.Resources.Olap.Connection.Adomd;
 using Pelvazo.Collections;
 

@@ -5,6 +5,7 @@ using Pelvazo.Web.Core.Api;
 using Pelvazo.Web.Core.Scripts;
 using GarmeFen.Portal.ActivityLogging;
 using GarmeFen.Portal.Filters.Attributes;
+using GarmeFen.Portal.Helpers.Authentication;
 using GarmeFen.Portal.Models;
 using Pelvazo.DependencyInjection;
 

@@ -10,9 +10,9 @@ namespace GarmeFen.Portal.Helpers.Authentication
 	{
 		private readonly IUserProvider _user;
 		private readonly IUrlResolver _urlResolver;
-		private readonly BI.Portal.Helpers.Authentication.IAuthenticationMechanism _authenticationMechanism;
+		private readonly GarmeFen.Portal.Helpers.Authentication.IAuthenticationMechanism _authenticationMechanism;
 
-		public UnauthorizedUserMessageBuilder(IUserProvider user, IUrlResolver urlResolver, BI.Portal.Helpers.Authentication.IAuthenticationMechanism authenticationMechanism)
+		public UnauthorizedUserMessageBuilder(IUserProvider user, IUrlResolver urlResolver, GarmeFen.Portal.Helpers.Authentication.IAuthenticationMechanism authenticationMechanism)
 		{
 			_user = user;
 			_urlResolver = urlResolver;
