@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Pelvazo.Web.Core.Login;
 using Pelvazo.Web.Core.Scripts;
 using Pelvazo.Web.Core.ScriptLoaders;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Web.Mvc;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;
-using GarmeFen.Core.Serialization;
 using Pelvazo.Collections;
 using Pelvazo.Web.Core.Api;
 using Pelvazo.Web.Core.Mvc;

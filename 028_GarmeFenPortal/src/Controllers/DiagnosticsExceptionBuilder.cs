@@ -1,8 +1,6 @@
 using System;
 using System.Web;
-using GarmeFen.Licensing.Exceptions;
 using GarmeFen.Portal.Pages.Diagnostics;
-using GarmeFen.Portal.Pages.Diagnostics.DiagnosticExceptions;
 using Pelvazo.Threading;
 
 namespace GarmeFen.Portal.Controllers

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Web.Mvc;
 using System.Web.SessionState;
 using Pelvazo.Attributes;
-using GarmeFen.Portal.Controllers.Filters;
-using GarmeFen.Security;
 using Pelvazo.Web.Core.Mvc;
 
 namespace GarmeFen.Portal.Controllers

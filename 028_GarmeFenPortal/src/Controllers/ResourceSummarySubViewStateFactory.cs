@@ -1,7 +1,6 @@
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Api;
 using Pelvazo.Web.Core.Models.Summaries;
-using Pelvazo.Web.Core.Querying;
 using Pelvazo.Web.Core.Resources;
 
 namespace GarmeFen.Portal.Controllers

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Web.Mvc;
-using Pelvazo.Annotations;
 using Pelvazo.Attributes;
 using Pelvazo.Web.Core.Api;
 using Pelvazo.Web.Core.Mvc;

@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using System.Web.Mvc;
-using Pelvazo.Annotations;
 using Pelvazo.Attributes;
 using GarmeFen.Core.Persistence;
 using GarmeFen.Core.Security;

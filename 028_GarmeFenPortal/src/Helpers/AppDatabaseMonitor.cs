@@ -10,8 +10,6 @@ using Serilog;
 using GarmeFen.Core;
 using GarmeFen.Core.Persistence;
 using Pelvazo.Collections;
-using Pelvazo.Data.Exceptions;
-using Pelvazo.Diagnostics;
 using Pelvazo.Exceptions;
 
 namespace GarmeFen.Portal.Helpers

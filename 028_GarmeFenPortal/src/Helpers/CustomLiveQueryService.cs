@@ -5,7 +5,6 @@ using Autofac.AttributeExtensions;
 using Serilog;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;
-using GarmeFen.Core.Services.Simple;
 using Pelvazo.Caching;
 using Pelvazo.Web.Core.Api;
 

@@ -4,7 +4,6 @@ using System.Drawing.Text;
 using System.Linq;
 using Autofac.AttributeExtensions;
 using GarmeFen.Core.Fonts;
-using GarmeFen.Portal.Switches;
 
 namespace GarmeFen.Portal.Helpers
 {

@@ -1,10 +1,8 @@
 using System.Linq;
 using Autofac.AttributeExtensions;
 using GarmeFen.Core;
-using GarmeFen.Core.Database.Persistence;
 using Pelvazo.Caching;
 using Pelvazo.Collections;
-using Pelvazo.Configuration;
 using Pelvazo.ServiceBus.Api;
 
 namespace GarmeFen.Portal.Helpers

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using GarmeFen.Core;
-using GarmeFen.Core.IO;
 using GarmeFen.Core.Resources;
 using GarmeFen.Portal.Controls;
 

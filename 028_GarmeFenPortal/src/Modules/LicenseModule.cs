@@ -1,4 +1,3 @@
-using Pelvazo.Configuration;
 using Pelvazo.DependencyInjection;
 
 namespace GarmeFen.Portal.Modules

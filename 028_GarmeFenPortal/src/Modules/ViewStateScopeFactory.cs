@@ -1,8 +1,6 @@
 using System;
 using Autofac.AttributeExtensions;
 using System.Web.Routing;
-using Pelvazo.AspNet;
-using Pelvazo.Configuration;
 using GarmeFen.Core.Resources;
 using Pelvazo.DependencyInjection;
 using Pelvazo.Logging;

@@ -1,5 +1,4 @@
 using System.Linq;
-using GarmeFen.Allocation;
 using GarmeFen.Core;
 using GarmeFen.Core.Security;
 using Serilog;

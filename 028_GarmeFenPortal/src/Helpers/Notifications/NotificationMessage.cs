@@ -1,4 +1,3 @@
-using GarmeFen.Presentation.Communication;
 
 namespace GarmeFen.Portal.Helpers.Notifications
 {

@@ -1,5 +1,4 @@
 using Autofac.AttributeExtensions;
-using GarmeFen.Presentation.Communication;
 using Pelvazo.ServiceBus.Api;
 using Pelvazo.Web.Core;
 

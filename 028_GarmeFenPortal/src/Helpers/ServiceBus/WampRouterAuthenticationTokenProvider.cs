@@ -2,7 +2,6 @@ using System;
 using Autofac.AttributeExtensions;
 using Pelvazo.Attributes;
 using GarmeFen.Core.Settings.New;
-using GarmeFen.Portal.Wamp;
 using Pelvazo.Web.Core;
 
 namespace GarmeFen.Portal.Helpers.ServiceBus

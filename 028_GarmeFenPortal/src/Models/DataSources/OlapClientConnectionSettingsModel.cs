@@ -1,10 +1,7 @@
-using GarmeFen.Core.Data.Sources;
-using GarmeFen.Portal.Controls.UserControls.DataSouceSettingsControls;
 using Pelvazo.Query.Connections;
 using Pelvazo.Web.Core;
 
 using Pelvazo.Web.Core.Models.DataSource;
-using Pelvazo.Web.Core.Requests;
 
 namespace GarmeFen.Portal.Models.DataSources
 {

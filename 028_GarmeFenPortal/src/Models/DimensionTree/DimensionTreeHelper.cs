@@ -1,5 +1,4 @@
 using GarmeFen.Core.Resources.DataSources;
-using GarmeFen.Portal.Services.DimensionTrees;
 using GarmeFen.Presentation;
 using Pelvazo.Query.Connections;
 using Pelvazo.Query.CubeModel;

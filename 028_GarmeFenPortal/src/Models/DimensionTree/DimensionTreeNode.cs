@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Pelvazo.Collections.Trees;
 using Pelvazo.Attributes;
-using GarmeFen.Portal.Services.DimensionTrees;
 using Pelvazo.Query.UI.DimensionTree;
 
 namespace GarmeFen.Portal.Models.DimensionTree

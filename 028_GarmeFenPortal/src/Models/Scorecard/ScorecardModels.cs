@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GarmeFen.Presentation.Scorecards;
 using GarmeFen.Resources.Scorecards;
 
 namespace GarmeFen.Portal.Models.Scorecard
