@@ -64,6 +64,12 @@ namespace Pelvazo.Query.QueryParts
         MemberTemplateOrMember,
         MemberTemplate,
         NumericExpression,
-        Expression
+        Expression,
+        // Read by 028's FunctionExtensions (icons and generated fields of the function templates).
+        FormulaSetList,
+        ListGenerator,
+        MemberList,
+        TupleGenerator,
+        MemberSelect
     }
 }
