@@ -71,7 +71,7 @@ namespace Microsoft.AnalysisServices
         public string TableID { get; set; }
     }
 
-    public class DataItem
+    public partial class DataItem
     {
         public DataItem()
         {
@@ -126,7 +126,7 @@ namespace Microsoft.AnalysisServices
         public DataSourceView DataSourceView { get; set; }
     }
 
-    public class DimensionAttribute : ModelComponent
+    public partial class DimensionAttribute : ModelComponent
     {
         public DimensionAttribute()
         {
@@ -148,7 +148,7 @@ namespace Microsoft.AnalysisServices
         public TranslationCollection Translations { get; } = new TranslationCollection();
     }
 
-    public class Hierarchy : ModelComponent
+    public partial class Hierarchy : ModelComponent
     {
         public Hierarchy()
         {
@@ -207,7 +207,7 @@ namespace Microsoft.AnalysisServices
     }
 
     /// <summary>A database dimension as it is used in one cube.</summary>
-    public class CubeDimension : ModelComponent
+    public partial class CubeDimension : ModelComponent
     {
         public CubeDimension()
         {
@@ -269,7 +269,7 @@ namespace Microsoft.AnalysisServices
     }
 
     /// <summary>How a measure group relates to one of its cube's dimensions.</summary>
-    public abstract class MeasureGroupDimension : ModelComponent
+    public abstract partial class MeasureGroupDimension : ModelComponent
     {
         public new MeasureGroup Parent => (MeasureGroup)base.Parent;
         public string CubeDimensionID { get; set; }
@@ -293,7 +293,7 @@ namespace Microsoft.AnalysisServices
         public ModelComponentCollection<MeasureGroupAttribute> Attributes { get; }
     }
 
-    public class MeasureGroupAttribute : ModelComponent
+    public partial class MeasureGroupAttribute : ModelComponent
     {
         public MeasureGroupAttribute()
         {

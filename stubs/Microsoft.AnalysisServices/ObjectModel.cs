@@ -11,7 +11,7 @@ using System.Xml;
 
 namespace Microsoft.AnalysisServices
 {
-    public class Server : Microsoft.AnalysisServices.Core.Server
+    public partial class Server : Microsoft.AnalysisServices.Core.Server
     {
         public Server()
         {
@@ -68,7 +68,7 @@ namespace Microsoft.AnalysisServices
         }
     }
 
-    public class Role : MajorObject
+    public partial class Role : MajorObject
     {
     }
 
@@ -137,7 +137,7 @@ namespace Microsoft.AnalysisServices
     }
 
     /// <summary>Objects of one kind held by a parent, found by position, id or name.</summary>
-    public class ModelComponentCollection<T> : IEnumerable<T> where T : ModelComponent
+    public partial class ModelComponentCollection<T> : IEnumerable<T> where T : ModelComponent
     {
         private readonly List<T> _items = new List<T>();
         private readonly ModelComponent _parent;
@@ -234,7 +234,7 @@ namespace Microsoft.AnalysisServices
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public class Database : MajorObject, IDisposable
+    public partial class Database : MajorObject, IDisposable
     {
         public Database()
         {

@@ -12,7 +12,7 @@ namespace Microsoft.AnalysisServices
     }
 
     /// <summary>A named view of a cube; its parent is the cube.</summary>
-    public class Perspective : MajorObject
+    public partial class Perspective : MajorObject
     {
         public new Cube Parent => (Cube)base.Parent;
     }

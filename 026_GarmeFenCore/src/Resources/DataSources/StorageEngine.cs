@@ -16,4 +16,6 @@ public enum StorageEngine
 	Ssas,
 	Tabular,
 	Vertica,
+	// A Power Pivot / Power BI model served over XMLA (030's AmoDataManager, 028's DimensionTreePresenter); appended.
+	PowerPivot,
 }

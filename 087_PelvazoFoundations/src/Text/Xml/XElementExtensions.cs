@@ -26,6 +26,15 @@ namespace Pelvazo.Text.Xml
         public static IEnumerable<XElement> GetElementsSafe(this XContainer parent, string localName)
             => parent == null ? Enumerable.Empty<XElement>() : parent.GetElements(localName);
 
+        /// <summary>Walks down the path: at each step the first child with that name; null once a step finds none.</summary>
+        public static XElement Element(this XContainer parent, params XName[] path)
+        {
+            XContainer current = parent;
+            foreach (var name in path)
+                current = current?.Element(name);
+            return current as XElement;
+        }
+
         /// <summary>The attribute with the local name, or null.</summary>
         public static XAttribute GetAttribute(this XElement element, string localName)
             => element?.Attributes().FirstOrDefault(a => a.Name.LocalName == localName);

@@ -228,7 +228,7 @@ namespace Pelvazo.Olap.Amo
 				// Under PowerPivot no dimension is classed as degenerate, so those dimensions fall
 				// through into the normal group instead.
 				var degenerateMeasureGroupDimensions =
-					_connectionInfo.StorageEngine == StorageEngine.Powerpivot
+					_connectionInfo.StorageEngine == StorageEngine.PowerPivot
 						? Array.Empty<DegenerateMeasureGroupDimension>()
 						: regularMeasureGroupDimensions.OfType<DegenerateMeasureGroupDimension>().ToArray();
 
@@ -598,7 +598,7 @@ namespace Pelvazo.Olap.Amo
 
 			// Attribute hierarchies are never accepted here. A null hierarchy passes this check
 			// and then reaches the DimensionUniqueName access below.
-			if (hier is { HierarchyOrigin: PelvazoHierarchyOrigin.Attribute })
+			if (hier is { HierarchyOrigin: PelvazoHierarchyOrigin.AttributeHierarchy })
 			{
 				return false;
 			}
@@ -690,7 +690,7 @@ namespace Pelvazo.Olap.Amo
 			var pelvazoServer = pelvazoServerContext.Resource;
 			var cubeDef = CubeDefinitionFactory.GetCubeDef(_cubeConnectionInfo);
 			var hier = cubeDef.GetHierarchy(hierarchyUniqueName);
-			if (hier is { HierarchyOrigin: PelvazoHierarchyOrigin.Attribute })
+			if (hier is { HierarchyOrigin: PelvazoHierarchyOrigin.AttributeHierarchy })
 			{
 				return null;
 			}
@@ -906,7 +906,7 @@ namespace Pelvazo.Olap.Amo
 				, attribute.Description
 				, string.Empty
 				, "[" + cubeDimension.Name + "]"
-				, PelvazoHierarchyOrigin.Attribute
+				, PelvazoHierarchyOrigin.AttributeHierarchy
 				, string.Empty
 				, cubeDimension.Dimension.Type == DimensionType.Time,
 				false,
@@ -982,7 +982,7 @@ namespace Pelvazo.Olap.Amo
 			}
 
 			if (cubeDim.Dimension.Attributes.FindByName(hierarchy.Name) != null
-			    && hierarchy.HierarchyOrigin == PelvazoHierarchyOrigin.Attribute)
+			    && hierarchy.HierarchyOrigin == PelvazoHierarchyOrigin.AttributeHierarchy)
 			{
 				return hierarchy.UniqueName;
 			}
@@ -1113,7 +1113,7 @@ namespace Pelvazo.Olap.Amo
 			}
 
 			using var pelvazoServerContext = _amoConnectionFactory.GetServerContextForUser(_connectionInfo);
-			if (hierarchyOrLevel is { HierarchyOrigin: PelvazoHierarchyOrigin.Attribute })
+			if (hierarchyOrLevel is { HierarchyOrigin: PelvazoHierarchyOrigin.AttributeHierarchy })
 			{
 				// It's an attribute, so we only need to return anything if it has an hierarchy associated with it.
 				var cubeAttribute =
@@ -1168,7 +1168,7 @@ namespace Pelvazo.Olap.Amo
 
 			// Attribute hierarchies share the dimension-wide All member name. User hierarchies
 			// each carry their own.
-			string allMember = hierarchy.HierarchyOrigin == PelvazoHierarchyOrigin.Attribute
+			string allMember = hierarchy.HierarchyOrigin == PelvazoHierarchyOrigin.AttributeHierarchy
 				? cubeDimension.Dimension.AttributeAllMemberName
 				: cubeDimension.Dimension.Hierarchies.FindByName(hierarchy.Name)?.AllMemberName;
 
