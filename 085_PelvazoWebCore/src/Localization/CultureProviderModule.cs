@@ -67,8 +67,8 @@ namespace Pelvazo.Web.Core.Localization
             var availableCultures = StaticSettingFactory.GetSystemSetting<New.AvailableCultures>();
 
             goodCultureProviders.Add(new RequestCultureProvider(
-                new Web.Core.Localization.Request(httpContext.Request), 
-                new GarmeFen.Core.Settings.ApplicationCultures()));
+                new Request(httpContext.Request), 
+                new GarmeFen.Core.Cultures.ApplicationCultures()));
 
             if (profile is not null && organization is not null)
                 goodCultureProviders.Add(new ProfileLastCultureProvider(profile, organization.TypedId));
@@ -91,7 +91,7 @@ namespace Pelvazo.Web.Core.Localization
 
             goodCultureProviders.Add(new Web.Core.Localization.RequestCultureProvider(
                 new Request(httpContext.Request),
-                new ApplicationCultures()));
+                new GarmeFen.Core.Cultures.ApplicationCultures()));
 
             return new LazyCultureProvider(
                 new BestCultureProvider(
