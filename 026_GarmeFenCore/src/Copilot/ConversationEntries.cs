@@ -96,7 +96,7 @@ public static class ConversationEntries
         Error = message,
     };
 
-    public static ConversationEntry UnexpectedError(string messageId, DateTime created, string message) => new()
+    public static ConversationEntry UnexpectedError(string messageId, DateTime created, string message = null) => new()
     {
         MessageId = messageId,
         Created = created,
