@@ -21,12 +21,12 @@ public class FromDataEntryLoaderConverter : ReferenceTypeConverter<FromDataEntry
 	private IStepDataInfoConverter						stepDataInfoConverter;
 	private IFromSourceLoaderOverrideSettingsConverter	overrideSettingsConverter;
 	private ILocalColumnReferenceConverter				localColumnReferenceConverter;
-	private Core.IColumnDataTypeConverter				dataTypeConverter;
+	private IColumnDataTypeConverter				dataTypeConverter;
 
 	public FromDataEntryLoaderConverter(IStepDataInfoConverter				  stepDataInfoConverter, 
 										IFromSourceLoaderOverrideSettingsConverter overrideSettingsConverter,
 										ILocalColumnReferenceConverter			  localColumnReferenceConverter,
-										Core.IColumnDataTypeConverter			  dataTypeConverter)
+										IColumnDataTypeConverter			  dataTypeConverter)
 	{
 		this.stepDataInfoConverter         = stepDataInfoConverter;
 		this.overrideSettingsConverter     = overrideSettingsConverter;

@@ -13,11 +13,11 @@ namespace ObmeDor.Serialization.Converters
     [SingleInstance(As = new[] { typeof(ILoaderColumnUpdateOptionsConverter) })]
     public class LoaderColumnUpdateOptionsConverter : ReferenceTypeConverter<LoaderColumnUpdateOptions, SLoaderColumnUpdateOptions>, ILoaderColumnUpdateOptionsConverter
     {
-        private Core.IColumnDataTypeConverter fc;
+        private IColumnDataTypeConverter fc;
         private IDatabaseObjectNameConverter fd;
 
         public LoaderColumnUpdateOptionsConverter(
-          Core.IColumnDataTypeConverter columnDataTypeConverter,
+          IColumnDataTypeConverter columnDataTypeConverter,
           IDatabaseObjectNameConverter nameConverter)
         {
             this.fc = columnDataTypeConverter;

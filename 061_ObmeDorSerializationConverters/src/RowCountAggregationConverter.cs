@@ -12,10 +12,10 @@ namespace ObmeDor.Serialization.Converters
     public class RowCountAggregationConverter : ReferenceTypeConverter<RowCountAggregationColumnSettings, SRowCountAggregation>, IRowCountAggregationConverter
     {
         private readonly IColumnIdConverter columnIdConverter;
-        private readonly Core.IColumnDataTypeConverter dataTypeConverter;
+        private readonly IColumnDataTypeConverter dataTypeConverter;
         private readonly IDatabaseObjectNameConverter databaseObjectNameConverter;
 
-        public RowCountAggregationConverter(IColumnIdConverter columnIdConverter, Core.IColumnDataTypeConverter dataTypeConverter, IDatabaseObjectNameConverter databaseObjectNameConverter)
+        public RowCountAggregationConverter(IColumnIdConverter columnIdConverter, IColumnDataTypeConverter dataTypeConverter, IDatabaseObjectNameConverter databaseObjectNameConverter)
         {
             this.columnIdConverter = columnIdConverter;
             this.dataTypeConverter = dataTypeConverter;

@@ -13,7 +13,7 @@ namespace ObmeDor.Serialization.Converters {
         // These three converters cover the mapping's column id, name and data type in both
         // directions.
         private readonly IColumnIdConverter columnIdConverter;
-        private readonly Core.IColumnDataTypeConverter dataTypeConverter;
+        private readonly IColumnDataTypeConverter dataTypeConverter;
         private readonly IDatabaseObjectNameConverter databaseObjectNameConverter;
 
         /// <summary>
@@ -21,7 +21,7 @@ namespace ObmeDor.Serialization.Converters {
         /// </summary>
         public UnionSideOnlyUnionMappingConverter(
             IColumnIdConverter columnIdConverter,
-            Core.IColumnDataTypeConverter dataTypeConverter,
+            IColumnDataTypeConverter dataTypeConverter,
             IDatabaseObjectNameConverter databaseObjectNameConverter) {
             this.columnIdConverter = columnIdConverter;
             this.dataTypeConverter = dataTypeConverter;

@@ -2,22 +2,22 @@ namespace ObmeDor.Serialization.Converters
 {
     using System;
     using ObmeDor.SerializationModel;
-    using ObmeDor.SqlGraph.DataTypes;
+    using ObmeDor.Core.Relational;
 
     /// <summary>
     /// Maps column data types both ways; each domain type class gets a Visit method that builds its
     /// serialized form through double dispatch.
     /// </summary>
     public class ColumnDataTypeConverter : ReferenceTypeConverter<DataType, SDataType>,
-        IColumnDataTypeConverter,
-        IDataTypeVisitor<SDataType>
+        IColumnDataTypeConverter
     {
         /// <summary>
         /// Null input is handled by the base class, so this is only reached with a non-null value.
         /// </summary>
         protected override SDataType ToSerializationModelWhenNotNull(DataType domainModel)
         {
-            return domainModel.Accept(this);
+            return domainModel.Match<SDataType>(Visit, Visit, Visit, Visit, Visit, Visit, Visit,
+                picklist => throw new ArgumentOutOfRangeException("domainModel"));
         }
 
         protected override DataType ToDomainModelWhenNotNull(SDataType serializationModel)

@@ -2,7 +2,7 @@ namespace ObmeDor.Serialization.Converters;
 
 using System;
 using ObmeDor.SerializationModel;
-using ObmeDor.SqlGraph.DataTypes;
+using ObmeDor.Core.Relational;
 
 /// <summary>
 /// Converts DataType to and from its serialization model SDataType; implemented by <see cref="gets"/>.

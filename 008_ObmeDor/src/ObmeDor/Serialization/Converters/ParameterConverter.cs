@@ -34,7 +34,7 @@ namespace ObmeDor.Serialization.Converters
         {
             // The id is passed to the constructor rather than set afterwards, keeping the saved
             // identity on load.
-            return new UserParameter(serializationModel.Id)
+            return new UserParameter(new ParameterId(serializationModel.Id))
             {
                 DataType = m_columnDataTypeConverter.ToDomainModel(serializationModel.DataType),
                 Name = new ParameterName(serializationModel.Name),
