@@ -32,6 +32,12 @@ namespace GarmeFen.Portal
         {
         }
 
+        /// <summary>The themes of a sequence (RequestScopeFactory hands the base theme as one).</summary>
+        public PortalThemeManager(IEnumerable<ITheme> themes)
+            : base(themes)
+        {
+        }
+
         /// <summary>Set at start from the container.</summary>
         public static IThemeManagerFactory Factory { get; set; }
 

@@ -6,6 +6,7 @@ using System.Web.UI;
 using GarmeFen.Portal.Helpers.StyleSheets;
 using Pelvazo.Web.Core.Resources;
 using Pelvazo.Web.Core.StyleSheets;
+using IStyleSheet = Pelvazo.Web.Core.StyleSheets.IStyleSheet;
 
 namespace GarmeFen.Portal.Helpers
 {

@@ -19,6 +19,7 @@ using Pelvazo.ArchitectureExtensions.MultiTenancy;
 using Pelvazo.DependencyInjection;
 using GarmeFen.Resources.Themes;
 using Pelvazo.Web.Core;
+using Pelvazo.Collections;
 
 namespace GarmeFen.Portal.Modules
 {
@@ -57,7 +58,7 @@ namespace GarmeFen.Portal.Modules
             // to one do not reach other consumers.
             builder.Register(c =>
                 {
-                    return new PortalThemeManager(new ValueHolder<ITheme>(BaseThemeBuilder.BuildBaseTheme()));
+                    return new PortalThemeManager(new Box<ITheme>(BaseThemeBuilder.BuildBaseTheme()));
                 }).As<IThemeManager>().AsSelf()
                    .InstancePerDependency();
 
