@@ -1,5 +1,6 @@
 using GarmeFen.Portal.Controllers;
 using GarmeFen.Resources.Themes;
+using ThemeComponents = GarmeFen.Resources.Themes.ThemeComponents;
 using GarmeFen.Portal.Helpers;
 using GarmeFen.Core;
 using GarmeFen.Portal.Controls.UserControls.RichTextEditor;

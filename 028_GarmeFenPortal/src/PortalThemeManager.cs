@@ -3,12 +3,15 @@ using System.Linq;
 using System.Text;
 using System.Web;
 using System.Web.UI;
+using GarmeFen.Core;
 using GarmeFen.Core.Security;
 using GarmeFen.Portal.Controllers;
 using GarmeFen.Portal.Helpers;
 using GarmeFen.Portal.Helpers.StyleSheets;
 using GarmeFen.Resources.Themes;
 using Pelvazo.Web.Core.StyleSheets;
+using IStyleSheet = Pelvazo.Web.Core.StyleSheets.IStyleSheet;
+using IThemeManagerFactory = GarmeFen.Portal.Helpers.IThemeManagerFactory;
 
 namespace GarmeFen.Portal
 {
