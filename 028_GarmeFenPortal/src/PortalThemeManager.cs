@@ -3,12 +3,15 @@ using System.Linq;
 using System.Text;
 using System.Web;
 using System.Web.UI;
+using GarmeFen.Core;
 using GarmeFen.Core.Security;
 using GarmeFen.Portal.Controllers;
 using GarmeFen.Portal.Helpers;
 using GarmeFen.Portal.Helpers.StyleSheets;
 using GarmeFen.Resources.Themes;
 using Pelvazo.Web.Core.StyleSheets;
+using IStyleSheet = Pelvazo.Web.Core.StyleSheets.IStyleSheet;
+using IThemeManagerFactory = GarmeFen.Portal.Helpers.IThemeManagerFactory;
 
 namespace GarmeFen.Portal
 {
@@ -28,6 +31,12 @@ namespace GarmeFen.Portal
         private static readonly object CurrentKey = typeof(PortalThemeManager);
 
         public PortalThemeManager(params ITheme[] themes)
+            : base(themes)
+        {
+        }
+
+        /// <summary>The themes of a sequence (RequestScopeFactory hands the base theme as one).</summary>
+        public PortalThemeManager(IEnumerable<ITheme> themes)
             : base(themes)
         {
         }

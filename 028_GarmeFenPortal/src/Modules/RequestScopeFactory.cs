@@ -1,24 +1,17 @@
 using System.Web.Routing;
 using GarmeFen.Core;
 using GarmeFen.Core.Logging;
-using GarmeFen.Core.Resources.Drillthrough;
 using GarmeFen.Core.Resources;
-using GarmeFen.Core.Resources.ExternalReferences;
 using GarmeFen.Core.Security;
 using GarmeFen.Core.Settings;
-using GarmeFen.Models.Drillthrough;
-using GarmeFen.Portal.Controls.TreeView.Nodes.StoredQueryParts;
-using GarmeFen.Portal.FreeThreadStart;
 using GarmeFen.Portal.Models;
 using GarmeFen.Portal.Printing.Resources.Scorecards;
 using GarmeFen.Resources;
 using GarmeFen.Resources.DataSources;
-using GarmeFen.Resources.Printing.Scorecards;
-using GarmeFen.Resources.QueryParts.DrillthroughActions.ContextParameters;
-using Pelvazo.ArchitectureExtensions.MultiTenancy;
 using Pelvazo.DependencyInjection;
 using GarmeFen.Resources.Themes;
 using Pelvazo.Web.Core;
+using Pelvazo.Collections;
 
 namespace GarmeFen.Portal.Modules
 {
@@ -57,7 +50,7 @@ namespace GarmeFen.Portal.Modules
             // to one do not reach other consumers.
             builder.Register(c =>
                 {
-                    return new PortalThemeManager(new ValueHolder<ITheme>(BaseThemeBuilder.BuildBaseTheme()));
+                    return new PortalThemeManager(new Box<ITheme>(BaseThemeBuilder.BuildBaseTheme()));
                 }).As<IThemeManager>().AsSelf()
                    .InstancePerDependency();
 
