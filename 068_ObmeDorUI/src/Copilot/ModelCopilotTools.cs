@@ -35,7 +35,6 @@ using ObmeDor.UI.Resources;
 using ObmeDor.UI.Resources.Repository;
 using ObmeDor.UI.Resources.Validation;
 using ObmeDor.UICore;
-using ObmeDor.UICore.Processing;
 using Pelvazo.Utilities;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.ClientMessaging;

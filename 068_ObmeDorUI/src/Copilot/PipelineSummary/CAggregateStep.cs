@@ -1,5 +1,4 @@
 using GarmeFen.Core.Resources.Serialization.Attributes;
-using ObmeDor.Core.Pipeline;
 using ObmeDor.SerializationModel;
 using System;
 

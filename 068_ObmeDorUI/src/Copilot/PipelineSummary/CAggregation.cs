@@ -1,6 +1,4 @@
 using GarmeFen.Core.Resources.Serialization.Attributes;
-using ObmeDor.Core.Pipeline;
-using ObmeDor.Core.Pipeline.Aggregation;
 using ObmeDor.SerializationModel;
 
 namespace ObmeDor.UI.Copilot.PipelineSummary;

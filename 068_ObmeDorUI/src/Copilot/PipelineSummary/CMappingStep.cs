@@ -1,4 +1,3 @@
-using ObmeDor.Core.Pipeline;
 using ObmeDor.SerializationModel;
 using System;
 

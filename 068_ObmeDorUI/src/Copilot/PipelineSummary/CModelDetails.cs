@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
-using GarmeFen.Admin.WarehouseInterop;
 using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Core.Resources.Serialization.Attributes;
 using ObmeDor.Core.DomainModel;

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using GarmeFen.Core.Resources.Serialization.Attributes;
 using ObmeDor.Core.DomainModel;
-using ObmeDor.Core.Pipeline.Steps;
 
 namespace ObmeDor.UI.Copilot.PipelineSummary;
 

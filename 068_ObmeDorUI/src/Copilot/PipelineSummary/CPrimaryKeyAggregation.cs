@@ -1,5 +1,4 @@
 using GarmeFen.Core.Resources.Serialization.Attributes;
-using ObmeDor.Core.Pipeline.Aggregation;
 
 namespace ObmeDor.UI.Copilot.PipelineSummary;
 

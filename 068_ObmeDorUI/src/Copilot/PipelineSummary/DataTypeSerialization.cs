@@ -2,7 +2,6 @@ using GarmeFen.Core.Copilot;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.Relational;
 using ObmeDor.SerializationModel;
-using ObmeDor.UI.DataModel;
 using ObmeDor.UI.Resources;
 using Pelvazo.Text;
 namespace ObmeDor.UI.Copilot.PipelineSummary;

@@ -1,8 +1,5 @@
 using ObmeDor.CubeModel;
 using GarmeFen.Core.Resources.Serialization.Attributes;
-using Pelvazo.Core.Common;
-using ObmeDor.Core.DomainModel.Combinations;
-using ObmeDor.Core.DomainModel.Entities;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Serialization.Converters;
 using ObmeDor.SerializationModel;

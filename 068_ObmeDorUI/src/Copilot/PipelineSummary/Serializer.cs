@@ -12,11 +12,9 @@ using ObmeDor.Core.DomainModel.Pipelines.Steps;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Lookup;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Settings;
 using ObmeDor.Core.Relational;
-using ObmeDor.Core.Relational.PhysicalModel;
 using ObmeDor.Core.Relational.Profiling;
 using ObmeDor.Serialization.Converters.Core;
 using ObmeDor.SerializationModel;
-using ObmeDor.UI.Dialogs.TemplateSharing;
 using Pelvazo.Text;
 
 namespace ObmeDor.UI.Copilot.PipelineSummary
@@ -215,7 +213,7 @@ namespace ObmeDor.UI.Copilot.PipelineSummary
 
                 // A default relationship is stored with a null name; a non-default one with no
                 // name gets an empty string, which keeps it non-default when serialized back.
-                var name = updatedRelationship.IsDefaultRelationship ? null : new BI.Core.Localization.LocalizableString(updatedRelationship.Name ?? string.Empty);
+                var name = updatedRelationship.IsDefaultRelationship ? null : new GarmeFen.Core.Localization.LocalizableString(updatedRelationship.Name ?? string.Empty);
                 // Names are compared by their default-culture value, so assigning a new name drops
                 // any other culture values only when the default text actually changes.
                 if (relationship.Name?.DefaultCultureValue != name?.DefaultCultureValue)
@@ -244,11 +242,11 @@ namespace ObmeDor.UI.Copilot.PipelineSummary
                     m.PrimaryKeyColumnId == null ? new NullRemoteColumnReference() : new RemoteColumnReference(new ColumnId(m.PrimaryKeyColumnId), null, null)))
                 .ToArray();
 
-            var name = update.IsDefaultRelationship ? null : new BI.Core.Localization.LocalizableString(update.Name ?? string.Empty);
+            var name = update.IsDefaultRelationship ? null : new GarmeFen.Core.Localization.LocalizableString(update.Name ?? string.Empty);
 
             // Relationships created from a summary are always marked as originating from the
             // assistant.
-            var relationship = new CubeRelationshipState(update.Id, name, new BI.Core.Localization.LocalizableString(update.Description), primaryKeyPipelineId, mappings, RelationshipOrigin.Copilot);
+            var relationship = new CubeRelationshipState(update.Id, name, new GarmeFen.Core.Localization.LocalizableString(update.Description), primaryKeyPipelineId, mappings, RelationshipOrigin.Copilot);
             pipeline.CubeRelationshipsState.AddCubeRelationship(relationship);
         }
 
@@ -291,7 +289,7 @@ namespace ObmeDor.UI.Copilot.PipelineSummary
                     relationship.Description.SetDefaultCultureValue(updatedRelationship.Description);
                 }
 
-                var name = updatedRelationship.IsDefaultRelationship ? null : new BI.Core.Localization.LocalizableString(updatedRelationship.Name ?? string.Empty);
+                var name = updatedRelationship.IsDefaultRelationship ? null : new GarmeFen.Core.Localization.LocalizableString(updatedRelationship.Name ?? string.Empty);
                 if (relationship.Name?.DefaultCultureValue != name?.DefaultCultureValue)
                 {
                     relationship.Name = name;
@@ -313,11 +311,11 @@ namespace ObmeDor.UI.Copilot.PipelineSummary
         private static void AddFlexibleRelationship(IPipelineState pipeline, CFlexibleRelationship update, IPipelineReferenceStateFactory pipelineReferenceStateFactory)
         {
             IPipelineReferenceState? primaryKeyPipelineId = update.PrimaryKeyPipelineId != null ? pipelineReferenceStateFactory.CreateReferenceState(update.PrimaryKeyPipelineId) : null;
-            var name = update.IsDefaultRelationship ? null : new BI.Core.Localization.LocalizableString(update.Name ?? string.Empty);
+            var name = update.IsDefaultRelationship ? null : new GarmeFen.Core.Localization.LocalizableString(update.Name ?? string.Empty);
             IClauseGroupState<IRelationshipClauseState> joinCondition = RelationshipClauseSerialization.Parse(update.JoinCondition);
             // New flexible relationships are marked as created by the assistant and given a weight
             // of 1.
-            var relationship = new FlexibleRelationshipState(update.Id, name, new BI.Core.Localization.LocalizableString(update.Description), primaryKeyPipelineId, joinCondition, RelationshipOrigin.Copilot, 1d);
+            var relationship = new FlexibleRelationshipState(update.Id, name, new GarmeFen.Core.Localization.LocalizableString(update.Description), primaryKeyPipelineId, joinCondition, RelationshipOrigin.Copilot, 1d);
             pipeline.FlexibleRelationshipsState.AddFlexibleRelationship(relationship);
         }
     }

@@ -1,6 +1,5 @@
 using Autofac.AttributeExtensions;
 using GarmeFen.Core.Copilot;
-using GarmeFen.Core.Copilot.Prompts;
 using ObmeDor.Core.DomainModel;
 
 namespace ObmeDor.UI.Controllers.Copilot.Prompts;

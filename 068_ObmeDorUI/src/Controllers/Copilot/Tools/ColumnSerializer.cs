@@ -1,6 +1,4 @@
 using ObmeDor.SerializationModel;
-using ObmeDor.Core.UpdateOptions.SourceData;
-using ObmeDor.CalculationTemplates.CalculationModel;
 
 namespace ObmeDor.UI.Controllers.Copilot.Tools;
 

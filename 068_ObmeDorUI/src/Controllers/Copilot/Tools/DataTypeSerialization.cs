@@ -1,7 +1,6 @@
 using Serilog;
 using Pelvazo.Text;
 using ObmeDor.Core.DomainModel;
-using ObmeDor.Core.DomainModel.Columns;
 using ObmeDor.Core.Relational;
 using ObmeDor.SerializationModel;
 using ObmeDor.UI.Controllers.Copilot.Tools.CopilotSerializedTypes;

@@ -5,7 +5,6 @@ using GarmeFen.Core.Copilot;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;
 using ObmeDor.Core.DomainModel;
-using ObmeDor.Core.DomainModel.DataSources;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.Relational;
