@@ -1,5 +1,4 @@
 using System;
-using System.Text.Json.Serialization;
 
 namespace ObmeDor.UI.Copilot.PipelineSummary;
 
@@ -9,15 +8,8 @@ namespace ObmeDor.UI.Copilot.PipelineSummary;
 public record CPipeline : CPipelineDetails;
 
 /// <summary>
-/// Where a pipeline loads from. The "sourceType" tag names the kind of source.
+/// Where a pipeline loads from.
 /// </summary>
-[JsonPolymorphic(TypeDiscriminatorPropertyName = "sourceType", IgnoreUnrecognizedTypeDiscriminators = true)]
-[JsonDerivedType(typeof(CDataSourceTableSource), "data source table")]
-[JsonDerivedType(typeof(CDataSourceQuerySource), "data source query")]
-[JsonDerivedType(typeof(CDateSettingsSource), "date settings")]
-[JsonDerivedType(typeof(CDataEntrySource), "data entry")]
-[JsonDerivedType(typeof(CPipelineLoaderSource), "pipeline")]
-[JsonDerivedType(typeof(CWarehouseQuerySource), "warehouse query")]
 public abstract record CPipelineSource;
 
 public record CDataSourceTableSource : CPipelineSource
