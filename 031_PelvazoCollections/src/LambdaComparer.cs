@@ -1,26 +1,17 @@
 using System;
-using System.Collections.Generic;
 
 namespace Pelvazo.Collections
 {
     /// <summary>
-    /// An equality comparer made of the callers' equality (and optionally hash) functions. Without a
-    /// hash function every item hashes alike, so hashing collections fall back to the equality
-    /// function (the callers' Distinct/Contains/Except uses).
+    /// A <see cref="GenericEqualityComparer{T}"/> whose hash function is optional: without one every item
+    /// hashes alike, so hashing collections fall back to the equality function (the callers'
+    /// Distinct/Contains/Except uses).
     /// </summary>
-    public class LambdaComparer<T> : IEqualityComparer<T>
+    public class LambdaComparer<T> : GenericEqualityComparer<T>
     {
-        private readonly Func<T, T, bool> _equals;
-        private readonly Func<T, int> _hash;
-
         public LambdaComparer(Func<T, T, bool> equals, Func<T, int> hash = null)
+            : base(equals, hash ?? (_ => 0))
         {
-            _equals = equals;
-            _hash = hash;
         }
-
-        public bool Equals(T x, T y) => _equals(x, y);
-
-        public int GetHashCode(T obj) => _hash == null ? 0 : _hash(obj);
     }
 }
