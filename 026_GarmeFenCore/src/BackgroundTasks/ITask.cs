@@ -49,5 +49,7 @@ namespace GarmeFen.Core.BackgroundTasks
 		Today,
 		LastHours,
 		LastDays,
+		/// <summary>The last days, and the tasks still running whenever they started (the task list's default).</summary>
+		LastDaysAndActive,
 	}
 }

@@ -75,7 +75,7 @@ public abstract record class CopilotJsonSchema
     /// Gets or initializes the description for the node. Provides a human-readable explanation of the schema's purpose or structure.
     /// </summary>
     [UsedImplicitly]
-    public string? Description { get; init; }
+    public string? Description { get; set; }
 
     /// <summary>
     /// Gets a value indicating whether a default value is defined for the schema.
@@ -84,19 +84,19 @@ public abstract record class CopilotJsonSchema
     /// If false, <see cref="DefaultValue"/> is ignored during serialization.
     /// </remarks>
     [UsedImplicitly]
-    public bool HasDefaultValue { get; init; }
+    public bool HasDefaultValue { get; set; }
 
     /// <summary>
     /// Gets the default value to apply when the node is missing from input, if defined.
     /// </summary>
     [UsedImplicitly]
-    public JsonNode? DefaultValue { get; init; }
+    public JsonNode? DefaultValue { get; set; }
 
     /// <summary>
     /// Gets a value indicating whether the schema allows the value to also be null.
     /// </summary>
     [UsedImplicitly]
-    public bool IsNullable { get; init; }
+    public bool IsNullable { get; set; }
 }
 
 /// <summary>
@@ -130,7 +130,7 @@ public abstract record class TypedSchema(params string[] Types) : CopilotJsonSch
 /// </summary>
 public record ScalarSchema(
     [UsedImplicitly] string Type,
-    [UsedImplicitly] string? Format
+    [UsedImplicitly] string? Format = null
 ) : TypedSchema(Type)
 {
     protected override JsonObject BuildJsonSchema(JsonSchemaContext context)

@@ -10,6 +10,7 @@ using Autofac.AttributeExtensions;
 
 using GarmeFen.Core.Copilot.JsonPatching;
 using GarmeFen.Core.Resources.Serialization;
+using GarmeFen.Core.Resources.Serialization.Attributes;
 using Pelvazo.Collections;
 using Pelvazo.Collections.Trees;
 using Pelvazo.Primitives;

@@ -14,5 +14,12 @@ public enum MessageContentType
     ToolResponse,
     Error,
     UnexpectedError,
-    Cancellation
+    Cancellation,
+
+    // The same kinds under the names the conversation state provider reads.
+    Prompt = UserPrompt,
+    ModelResponse = Text,
+    ToolCall = ToolRequest,
+    ToolOutput = ToolResponse,
+    ExceptionRaised = UnexpectedError
 }

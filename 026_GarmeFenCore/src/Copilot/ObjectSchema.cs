@@ -4,7 +4,7 @@ using System.Text.Json.Nodes;
 
 namespace GarmeFen.Core.Copilot {
     public record ObjectSchema(IReadOnlyDictionary<string, CopilotJsonSchema> Properties,
-                               SchemaKey? ReferenceKey) : TypedSchema {
+                               SchemaKey? ReferenceKey = null) : TypedSchema("object") {
         protected override JsonObject BuildJsonSchema(JsonSchemaContext context) {
             var schema = base.BuildJsonSchema(context);
             // With no properties, "properties" and "required" are left out, but extras stay

@@ -23,6 +23,11 @@ namespace GarmeFen.Core.Settings
         public string Model { get; set; }
         public string ReasoningEffort { get; set; }
         public int? MaxTokens { get; set; }
+        /// <summary>
+        /// The base address of the provider's chat-completions host (e.g. "https://host/v1/"); null takes the
+        /// provider's public address where it has one.
+        /// </summary>
+        public string Endpoint { get; set; }
     }
 
     /// <summary>

@@ -3,7 +3,7 @@ using Pelvazo.Attributes;
 namespace Pelvazo.Web.Core.Copilot
 {
     [RegisterAllImplementations]
-    public interface ICopilotToolSource
+    public interface ICopilotToolSource : GarmeFen.Core.Copilot.IToolSource
     {
         /// <summary>
         /// The tools contributed by this source; the tool provider collects them from every

@@ -7,6 +7,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Web;
 using System.Text.Encodings.Web;
+using GarmeFen.Core.Resources.Serialization;
 
 namespace Pelvazo.Web.Core.Mvc
 {

@@ -26,5 +26,10 @@ public enum VersionIndex
 	/// <summary>
 	/// The version that will be exported (and become the Base if exported unmerged)
 	/// </summary>
-	Final
+	Final,
+
+	/// <summary>
+	/// The resource's own history line, outside any conflict (summaries of a saved revision)
+	/// </summary>
+	Head
 }

@@ -33,7 +33,7 @@ namespace Pelvazo.Web.Core.Models.BackgroundTasks {
             // ones by start time, then by queue time.
             return _secureTaskRepository.GetTasks(timeRange)
                 .OrderByDescending((ITask t) => t.EndTime ?? DateTime.MaxValue)
-                .ThenBy((ITask t) => t.Status != TaskStatus.Active ? 1 : 0)
+                .ThenBy((ITask t) => t.Status != TaskStatus.Running ? 1 : 0)
                 .ThenBy((ITask t) => t.StartTime ?? DateTime.MaxValue)
                 .ThenBy((ITask t) => t.QueuedTime)
                 .AsParallelOrderedInContext((IEvaluationContext)WebContext.Current)

@@ -5,7 +5,7 @@ using System.Text.Json;
 using System.Text.Json.Serialization;
 using Pelvazo.Primitives;
 
-namespace Pelvazo.Web.Core.Mvc
+namespace GarmeFen.Core.Resources.Serialization
 {
     /// <summary>
     /// System.Text.Json counterpart of the typed primitives' own Json.NET converters: a TypedString,
