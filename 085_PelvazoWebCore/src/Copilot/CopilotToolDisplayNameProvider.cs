@@ -40,7 +40,7 @@ public class CopilotToolDisplayNameProvider : ICopilotToolDisplayNameProvider
 
             // Only tools not yet cached are gathered; two providers returning the same tool name
             // make ToDictionary throw.
-            var toolDisplayNames = toolProviders.SelectMany(t => t.GetTools(context))
+            var toolDisplayNames = toolProviders.SelectMany(t => t.AIFunctionsForRequest(context))
                                                 .Where(t => !_toolDisplayNames.ContainsKey(t.Name))
                                                 .Select(t =>
                                                 {

@@ -52,7 +52,7 @@ public class CopilotToolMetadataProvider(IEnumerable<ICopilotToolProvider> toolP
 
             // A miss loads every tool the providers return for this context, not just the
             // requested one, and skips names that are already cached.
-            var metadata = toolProviders.SelectMany(t => t.GetTools(context))
+            var metadata = toolProviders.SelectMany(t => t.AIFunctionsForRequest(context))
                 .Where(t => !_toolMetadata.ContainsKey(t.Name))
                 .Select(t =>
                 {

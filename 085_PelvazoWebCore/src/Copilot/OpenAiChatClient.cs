@@ -158,9 +158,11 @@ public sealed class OpenAiChatClient : IChatClient
             contents.Add(new FunctionCallContent(call.Id, call.Function.Name, arguments));
         }
 
-        return new ChatResponse(new ChatMessage(ChatRole.Assistant, contents))
+        // The reply's arrival stands as its time; its id names the message it holds.
+        return new ChatResponse(new ChatMessage(ChatRole.Assistant, contents) { MessageId = response.Id })
         {
             ResponseId = response.Id,
+            CreatedAt = DateTimeOffset.UtcNow,
             ModelId = model,
             FinishReason = choice.FinishReason switch
             {

@@ -36,5 +36,7 @@ namespace GarmeFen.Core.Persistence.Sql
         public Table<WatchHistory> WatchHistories => GetTable<WatchHistory>();
         public Table<PublicationHistory> PublicationHistories => GetTable<PublicationHistory>();
         public Table<Queue> Queues => GetTable<Queue>();
+        public Table<AINotificationConfig> AINotificationConfigs => GetTable<AINotificationConfig>();
+        public Table<AINotificationEvaluation> AINotificationEvaluations => GetTable<AINotificationEvaluation>();
     }
 }

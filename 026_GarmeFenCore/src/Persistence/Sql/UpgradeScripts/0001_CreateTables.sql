@@ -253,3 +253,32 @@ CREATE TABLE [dbo].[Queue] (
     [Attempts] Int NOT NULL,
     CONSTRAINT [PK_Queue] PRIMARY KEY ([QueueId])
 );
+
+-- AI notifications (Teams): configurations and their evaluation runs (SqlAINotificationRepository)
+IF OBJECT_ID(N'[dbo].[AINotificationConfig]') IS NULL
+CREATE TABLE [dbo].[AINotificationConfig] (
+    [Id] UniqueIdentifier NOT NULL,
+    [TeamsConversationId] NVarChar(400) NOT NULL,
+    [UserId] NVarChar(400) NOT NULL,
+    [ResourceId] UniqueIdentifier NOT NULL,
+    [Created] DateTimeOffset NOT NULL,
+    [LastChecked] DateTimeOffset NULL,
+    [Disabled] DateTimeOffset NULL,
+    [Environment] NVarChar(50) NOT NULL,
+    [ConditionType] NVarChar(50) NOT NULL,
+    [ConditionPrompt] NVarChar(MAX) NOT NULL,
+    [Schedule] NVarChar(200) NULL,
+    [TimeZoneId] NVarChar(200) NOT NULL,
+    CONSTRAINT [PK_AINotificationConfig] PRIMARY KEY ([Id])
+);
+
+IF OBJECT_ID(N'[dbo].[AINotificationEvaluation]') IS NULL
+CREATE TABLE [dbo].[AINotificationEvaluation] (
+    [EvaluationId] INT NOT NULL IDENTITY(1,1),
+    [ConfigId] UniqueIdentifier NOT NULL,
+    [RunAt] DateTimeOffset NOT NULL,
+    [ConditionMet] Bit NULL,
+    [Error] NVarChar(MAX) NULL,
+    CONSTRAINT [PK_AINotificationEvaluation] PRIMARY KEY ([EvaluationId]),
+    CONSTRAINT [FK_AINotificationEvaluation_AINotificationConfig] FOREIGN KEY ([ConfigId]) REFERENCES [dbo].[AINotificationConfig] ([Id]) ON DELETE CASCADE
+);
