@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -11,6 +12,7 @@ using GarmeFen.Core.Copilot.JsonPatching;
 using GarmeFen.Core.Security;
 using GarmeFen.Core.Settings;
 using Microsoft.Extensions.AI;
+using Pelvazo.Time;
 using Pelvazo.Web.Core.Copilot;
 using Xunit;
 
@@ -43,6 +45,17 @@ namespace Pelvazo.Web.Core.Tests
                 ModelProvider = CopilotModelProvider.Generic,
                 Generic = new CopilotModelProviderConfiguration { ApiKey = "test-key", Model = "test-model", Endpoint = endpoint },
             };
+        }
+
+        private class Conversation : IChatMessageRepository
+        {
+            public readonly List<ConversationEntry> Stored = new();
+            public IReadOnlyList<ChatSession> GetUserSessions(User user) => [];
+            public IReadOnlyList<ConversationEntry> GetEntries(User user, Guid conversationId) => Stored;
+            public bool MessageExists(User user, Guid conversationId, string messageId) => false;
+            public void AppendMessages(User user, Guid conversationId, IReadOnlyList<ConversationEntry> messages) => Stored.AddRange(messages);
+            public void CreateBranch(User user, Guid conversationId, ConversationEntry message) { }
+            public void UpdateSessionPin(User user, Guid conversationId, bool pinned) { }
         }
 
         /// <summary>A language-model host on 127.0.0.1 that answers one request with a canned reply.</summary>
@@ -84,14 +97,16 @@ namespace Pelvazo.Web.Core.Tests
             """;
 
         [Fact]
-        public async Task The_prompt_and_tools_go_to_the_configured_host_and_its_tool_call_patches_the_model()
+        public async Task The_prompt_and_tools_go_to_the_configured_host_its_stored_tool_call_patches_the_model()
         {
             var reports = new ReportTools();
             var tools = new CopilotToolProvider([reports]);
             var context = new CopilotContext { User = new User("Ann", "Ann", "ann", "ann") };
             var prompts = new AgentSystemPrompts("You edit reports.", string.Empty);
             using var host = new CannedHost(ToolCallReply);
-            var client = new CopilotClientProvider(new Configured(host.Endpoint)).ForChat();
+            var conversation = new Conversation();
+            var client = new CopilotStorage(conversation, tools, new Clock()).ConversationStorage(
+                new CopilotClientProvider(new Configured(host.Endpoint)).ForChat(), context with { StoredConversationId = Guid.NewGuid() });
 
             var response = await client.GetResponseAsync([new ChatMessage(ChatRole.User, "Rename the report to Q2")],
                 new ChatOptions { Instructions = prompts.SystemPrompt, Tools = [.. tools.AIFunctionsForRequest(context)] });
@@ -111,6 +126,7 @@ namespace Pelvazo.Web.Core.Tests
             var call = response.Messages.SelectMany(m => m.Contents).OfType<FunctionCallContent>().Single();
             Assert.Equal("OK", (await tools.GetAIFunction(call.Name, context)!.InvokeAsync(new AIFunctionArguments(call.Arguments)))!.ToString());
             Assert.Equal("Q2", reports.Current.Title);
+            Assert.Equal("Patch", conversation.Stored.Single(e => e.ContentType == MessageContentType.ToolRequest).ToolDisplayName);
         }
 
         [Fact]

@@ -68,16 +68,28 @@ public sealed class OpenAiChatClient : IChatClient
     }
 
     /// <summary>
-    /// The host is asked for the whole reply at once; it is handed on as the updates it is made of.
+    /// The host is asked for the whole reply at once; it is handed on as one update (its contents and usage), stamped
+    /// with the reply's message id and time like every streamed update.
     /// </summary>
     public async IAsyncEnumerable<ChatResponseUpdate> GetStreamingResponseAsync(IEnumerable<ChatMessage> messages, ChatOptions? options = null,
         [EnumeratorCancellation] CancellationToken cancellationToken = default)
     {
         var response = await GetResponseAsync(messages, options, cancellationToken).ConfigureAwait(false);
-        foreach (var update in response.ToChatResponseUpdates())
+        var message = response.Messages[0];
+        var contents = new List<AIContent>(message.Contents);
+        if (response.Usage != null)
         {
-            yield return update;
+            contents.Add(new UsageContent(response.Usage));
         }
+
+        yield return new ChatResponseUpdate(message.Role, contents)
+        {
+            MessageId = message.MessageId,
+            ResponseId = response.ResponseId,
+            CreatedAt = response.CreatedAt,
+            FinishReason = response.FinishReason,
+            ModelId = response.ModelId,
+        };
     }
 
     public object? GetService(Type serviceType, object? serviceKey = null)
@@ -159,10 +171,11 @@ public sealed class OpenAiChatClient : IChatClient
         }
 
         // The reply's arrival stands as its time; its id names the message it holds.
-        return new ChatResponse(new ChatMessage(ChatRole.Assistant, contents) { MessageId = response.Id })
+        var received = DateTimeOffset.UtcNow;
+        return new ChatResponse(new ChatMessage(ChatRole.Assistant, contents) { MessageId = response.Id, CreatedAt = received })
         {
             ResponseId = response.Id,
-            CreatedAt = DateTimeOffset.UtcNow,
+            CreatedAt = received,
             ModelId = model,
             FinishReason = choice.FinishReason switch
             {
