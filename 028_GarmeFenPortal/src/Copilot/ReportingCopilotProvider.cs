@@ -10,6 +10,7 @@ using GarmeFen.Portal.ViewStates;
 using GarmeFen.Resources.CellSets;
 using Pelvazo.Connections;
 using Pelvazo.Web.Core.Copilot;
+using ICopilotProvider = Pelvazo.Web.Core.Copilot.ICopilotProvider;
 using Pelvazo.Web.Core.Resources;
 
 namespace GarmeFen.Portal.Copilot;
@@ -85,7 +86,7 @@ public class ReportingCopilotProvider(CopilotResponseGuidelines responseGuidelin
     /// <summary>
     /// Evaluated on every read, so CreateConfiguration runs each time.
     /// </summary>
-    public CopilotConfiguration Default => copilotConfigurationHelpers.CreateConfiguration(CopilotModelProvider.OpenAI, new()
+    public CopilotConfiguration Default => copilotConfigurationHelpers.CreateConfiguration(CopilotModelProvider.OpenAi, new()
     {
         Model = "gpt-5",
         ReasoningEffort = "low",

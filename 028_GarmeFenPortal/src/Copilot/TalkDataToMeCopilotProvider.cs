@@ -5,6 +5,7 @@ using GarmeFen.Core.Security;
 using GarmeFen.Core.Settings;
 using GarmeFen.Portal.Copilot.ReportingPrompts;
 using Pelvazo.Web.Core.Copilot;
+using ICopilotProvider = Pelvazo.Web.Core.Copilot.ICopilotProvider;
 using Pelvazo.Web.Core.Resources;
 
 namespace GarmeFen.Portal.Copilot;
@@ -38,7 +39,7 @@ public class TalkDataToMeCopilotProvider : ICopilotProvider
 	/// are fixed here rather than read from settings.
 	/// </summary>
 	public CopilotConfiguration Default =>
-		_copilotConfigurationHelpers.CreateConfiguration(CopilotModelProvider.OpenAI, new CopilotModelProviderConfiguration
+		_copilotConfigurationHelpers.CreateConfiguration(CopilotModelProvider.OpenAi, new CopilotModelProviderConfiguration
 		{
 			Model = "gpt-5",
 			ReasoningEffort = "low",

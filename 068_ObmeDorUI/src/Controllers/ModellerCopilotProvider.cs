@@ -11,6 +11,7 @@ using ObmeDor.UI.Helper;
 using ObmeDor.UI.Resources;
 using Pelvazo.Utilities;
 using Pelvazo.Web.Core.Copilot;
+using ICopilotProvider = Pelvazo.Web.Core.Copilot.ICopilotProvider;
 using Pelvazo.Web.Core.Resources;
 
 namespace ObmeDor.UI.Controllers;

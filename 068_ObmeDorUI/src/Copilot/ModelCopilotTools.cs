@@ -40,6 +40,8 @@ using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.ClientMessaging;
 using Pelvazo.Web.Core.Copilot;
 using Pelvazo.Web.Core.Resources;
+using IContainer = Pelvazo.DependencyInjection.IContainer;
+using JsonPatching = GarmeFen.Core.Copilot.JsonPatching;
 
 namespace ObmeDor.UI.Copilot;
 

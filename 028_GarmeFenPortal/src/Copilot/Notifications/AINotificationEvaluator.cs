@@ -47,7 +47,7 @@ namespace GarmeFen.Portal.Copilot.Notifications
          IUserDirectory users,
          IAmoDataManagerFactory amoDataManagerFactory,
          IAINotificationRepository notificationRepository,
-         ICopilotClientProvider copilotClient,
+         Pelvazo.Web.Core.Copilot.ICopilotClientProvider copilotClient,
          IAnalysisCopilotTools analysisTools,
          ISecureResourceService resourceService,
          ICopilotAccessLevels copilotAccess,
@@ -512,7 +512,7 @@ namespace GarmeFen.Portal.Copilot.Notifications
       readonly IUserDirectory users;
       readonly IAmoDataManagerFactory amoDataManagerFactory;
       readonly IAINotificationRepository notificationRepository;
-      readonly ICopilotClientProvider copilotClient;
+      readonly Pelvazo.Web.Core.Copilot.ICopilotClientProvider copilotClient;
       readonly IAnalysisCopilotTools analysisTools;
       readonly ISecureResourceService resourceService;
       readonly ICopilotAccessLevels copilotAccess;

@@ -5,6 +5,7 @@ using GarmeFen.Core.Settings;
 using GarmeFen.Core.Security;
 using Autofac.AttributeExtensions;
 using Pelvazo.Web.Core.Copilot;
+using ICopilotProvider = Pelvazo.Web.Core.Copilot.ICopilotProvider;
 using Pelvazo.Web.Core.Resources;
 
 namespace GarmeFen.Portal.Copilot.TeamsBot;
@@ -32,7 +33,7 @@ public class TeamsBotCopilotProvider : ICopilotProvider
         m_copilotConfigurationHelpers = copilotConfigurationHelpers;
     }
     
-    public CopilotConfiguration Default => m_copilotConfigurationHelpers.CreateConfiguration(CopilotModelProvider.ChatGpt, new CopilotModelProviderConfiguration()
+    public CopilotConfiguration Default => m_copilotConfigurationHelpers.CreateConfiguration(CopilotModelProvider.OpenAi, new CopilotModelProviderConfiguration()
     {
         Model = "gpt-5",
         ReasoningEffort = "low",
