@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Security.Claims;
 using System.Security.Principal;
+using System.Threading;
 using System.Threading.Tasks;
 using Autofac.AttributeExtensions;
 using Microsoft.Graph.Models;
@@ -25,45 +26,45 @@ namespace GarmeFen.Core.Security
 
 		#region IDirectoryAccess
 
-		public async Task<IEnumerable<User>> FindAllUsers()
+		public async Task<IEnumerable<User>> FindAllUsers(CancellationToken cancellationToken)
 		{
-			IEnumerable<GraphUser> allUsers = await _graph.FindAllUsersAsync(null).ConfigureAwait(false);
+			IEnumerable<GraphUser> allUsers = await _graph.FindAllUsersAsync(null, cancellationToken).ConfigureAwait(false);
 			return allUsers.Select(ToPelvazoUser);
 		}
 
-		public async Task<IEnumerable<User>> FindPelvazoUsersByName(string searchFilter)
+		public async Task<IEnumerable<User>> FindPelvazoUsersByName(string searchFilter, CancellationToken cancellationToken)
 		{
-			IEnumerable<GraphUser> users = await _graph.FindAllUsersAsync(searchFilter).ConfigureAwait(false);
+			IEnumerable<GraphUser> users = await _graph.FindAllUsersAsync(searchFilter, cancellationToken).ConfigureAwait(false);
 			return users.Select(ToPelvazoUser);
 		}
 
-		public async Task<IEnumerable<User>> GetAllUsersInGroup(Group group)
+		public async Task<IEnumerable<User>> GetAllUsersInGroup(Group group, CancellationToken cancellationToken)
 		{
-			var azGroup = await GetAzureGroup(group.Id).ConfigureAwait(false);
+			var azGroup = await GetAzureGroup(group.Id, cancellationToken).ConfigureAwait(false);
 			// An unknown group yields an empty list rather than null.
 			if (azGroup == null)
 				return new List<User>();
-			return (await _graph.GetAllGroupMembersAsync(azGroup).ConfigureAwait(false)).Select(ToPelvazoUser);
+			return (await _graph.GetAllGroupMembersAsync(azGroup, cancellationToken).ConfigureAwait(false)).Select(ToPelvazoUser);
 		}
 
-		public async Task<IEnumerable<Group>> GetAllSubgroups(Group group)
+		public async Task<IEnumerable<Group>> GetAllSubgroups(Group group, CancellationToken cancellationToken)
 		{
-			var azGroup = await GetAzureGroup(group.Id).ConfigureAwait(false);
+			var azGroup = await GetAzureGroup(group.Id, cancellationToken).ConfigureAwait(false);
 			if (azGroup != null)
-				return (await _graph.GetAllSubGroupsAsync(azGroup).ConfigureAwait(false)).Select(ToPelvazoGroup);
+				return (await _graph.GetAllSubGroupsAsync(azGroup, cancellationToken).ConfigureAwait(false)).Select(ToPelvazoGroup);
 			return Enumerable.Empty<Group>();
 		}
 
-		public async Task<User> GetPelvazoUser(string userName)
+		public async Task<User> GetPelvazoUser(string userName, CancellationToken cancellationToken)
 		{
 			// Null or empty names return null without querying the directory.
 			if (userName.IsNullOrEmpty())
 				return null;
-			var azureUser = await _graph.GetUserByNameAsync(userName).ConfigureAwait(false);
+			var azureUser = await _graph.GetUserByNameAsync(userName, cancellationToken).ConfigureAwait(false);
 			return azureUser == null ? null : ToPelvazoUser(azureUser);
 		}
 
-		public async Task<User> GetPelvazoUser(IIdentity userId)
+		public async Task<User> GetPelvazoUser(IIdentity userId, CancellationToken cancellationToken)
 		{
 			if (userId is ClaimsIdentity claimsIdentity)
 			{
@@ -73,16 +74,16 @@ namespace GarmeFen.Core.Security
 					// that comes back empty.
 					var id = claimsIdentity.ObjectId().NullIfEmpty() ??
 					         claimsIdentity.Claims.FirstOrDefault(c => c.Type == "oid")?.Value;
-					var user = await _graph.GetUserByIdAsync(id).ConfigureAwait(false);
+					var user = await _graph.GetUserByIdAsync(id, cancellationToken).ConfigureAwait(false);
 					// When no user is found by object id, the lookup falls back to the identity
 					// name.
-					return user != null ? ToPelvazoUser(user): await GetPelvazoUser(userId.Name).ConfigureAwait(false);
+					return user != null ? ToPelvazoUser(user): await GetPelvazoUser(userId.Name, cancellationToken).ConfigureAwait(false);
 				}
 			}
-			return await GetPelvazoUser(userId.Name).ConfigureAwait(false);
+			return await GetPelvazoUser(userId.Name, cancellationToken).ConfigureAwait(false);
 		}
 
-        public async Task<bool> IsInGroup(SecurityPrincipal principal, Group group)
+        public async Task<bool> IsInGroup(SecurityPrincipal principal, Group group, CancellationToken cancellationToken)
 		{
             // Only claims-based principals and groups with an object id can match; anything else
             // is reported as not a member.
@@ -92,43 +93,43 @@ namespace GarmeFen.Core.Security
 	            // With group caching on, membership is checked against the user's cached group
 	            // list instead of a per-call directory query.
 	            return CoreSwitch.CacheAzureADGroups.Enabled
-		            ? (await _graph.GroupsAsync(claimsId.ObjectId).ConfigureAwait(false)).Contains(groupId.ObjectId)
-		            : await _graph.IsInGroupAsync(claimsId.ObjectId, groupId.ObjectId).ConfigureAwait(false);
+		            ? (await _graph.GroupsAsync(claimsId.ObjectId, cancellationToken).ConfigureAwait(false)).Contains(groupId.ObjectId)
+		            : await _graph.IsInGroupAsync(claimsId.ObjectId, groupId.ObjectId, cancellationToken).ConfigureAwait(false);
             }
             return false;
         }
 
-		public async Task<IEnumerable<Group>> FindGroupsByName(string filter)
+		public async Task<IEnumerable<Group>> FindGroupsByName(string filter, CancellationToken cancellationToken)
 		{
-			IEnumerable<Microsoft.Graph.Models.Group> allGroups = await _graph.FindAllGroupsAsync(filter).ConfigureAwait(false);
+			IEnumerable<Microsoft.Graph.Models.Group> allGroups = await _graph.FindAllGroupsAsync(filter, cancellationToken).ConfigureAwait(false);
 			return allGroups.Select(ToPelvazoGroup);
 		}
 
-		public async Task<IEnumerable<Group>> FindAllGroups()
+		public async Task<IEnumerable<Group>> FindAllGroups(CancellationToken cancellationToken)
 		{
-			IEnumerable<Microsoft.Graph.Models.Group> allGroups = await _graph.FindAllGroupsAsync(null).ConfigureAwait(false);
+			IEnumerable<Microsoft.Graph.Models.Group> allGroups = await _graph.FindAllGroupsAsync(null, cancellationToken).ConfigureAwait(false);
 			return allGroups.Select(ToPelvazoGroup);
 		}
 
-		public async Task<Group> GetGroup(object groupId)
+		public async Task<Group> GetGroup(object groupId, CancellationToken cancellationToken)
 		{
-			var azureGroup = await GetAzureGroup(groupId).ConfigureAwait(false);
+			var azureGroup = await GetAzureGroup(groupId, cancellationToken).ConfigureAwait(false);
 			return azureGroup == null ? null : ToPelvazoGroup(azureGroup);
 		}
 
 		/// <summary>
 		///     Tries to retrieve an Azure AD oject from a string or ClaimsId
 		/// </summary>
-		private async Task<Microsoft.Graph.Models.Group> GetAzureGroup(object groupId)
+		private async Task<Microsoft.Graph.Models.Group> GetAzureGroup(object groupId, CancellationToken cancellationToken)
 		{
 			// A ClaimsId is looked up by object id, a string by display name; any other type gives
 			// null.
 			switch (groupId)
 			{
 				case ClaimsId claimsId:
-					return await _graph.GetGroupByIdAsync(claimsId.ObjectId).ConfigureAwait(false);
+					return await _graph.GetGroupByIdAsync(claimsId.ObjectId, cancellationToken).ConfigureAwait(false);
 				case string displayName:
-					return await _graph.GetGroupByDisplayNameAsync(displayName).ConfigureAwait(false);
+					return await _graph.GetGroupByDisplayNameAsync(displayName, cancellationToken).ConfigureAwait(false);
 				default:
 					return null;
 			}

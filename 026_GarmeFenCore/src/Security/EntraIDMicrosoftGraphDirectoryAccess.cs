@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Security.Claims;
 using System.Security.Principal;
+using System.Threading;
 using System.Threading.Tasks;
 using Autofac.AttributeExtensions;
 using Pelvazo.Text;
@@ -28,15 +29,15 @@ namespace GarmeFen.Core.Security
         /// <summary>
         /// A null filter asks the graph access for every user rather than a filtered subset.
         /// </summary>
-        public async Task<IEnumerable<User>> FindAllUsers()
+        public async Task<IEnumerable<User>> FindAllUsers(CancellationToken cancellationToken)
         {
-            var users = await graph.FindAllUsersAsync(null).ConfigureAwait(false);
+            var users = await graph.FindAllUsersAsync(null, cancellationToken).ConfigureAwait(false);
             return users.Select<Microsoft.Graph.Models.User, User>(ToPelvazoUser);
         }
 
-        public async Task<IEnumerable<User>> FindPelvazoUsersByName(string searchFilter)
+        public async Task<IEnumerable<User>> FindPelvazoUsersByName(string searchFilter, CancellationToken cancellationToken)
         {
-            var users = await graph.FindAllUsersAsync(searchFilter).ConfigureAwait(false);
+            var users = await graph.FindAllUsersAsync(searchFilter, cancellationToken).ConfigureAwait(false);
             return users.Select<Microsoft.Graph.Models.User, User>(ToPelvazoUser);
         }
 
@@ -44,38 +45,38 @@ namespace GarmeFen.Core.Security
         /// An unresolvable group id yields an empty list instead of an exception, so callers can
         /// enumerate the result without a null check.
         /// </summary>
-        public async Task<IEnumerable<User>> GetAllUsersInGroup(Group group)
+        public async Task<IEnumerable<User>> GetAllUsersInGroup(Group group, CancellationToken cancellationToken)
         {
-            var azureGroup = await GetAzureGroup(group.Id).ConfigureAwait(false);
+            var azureGroup = await GetAzureGroup(group.Id, cancellationToken).ConfigureAwait(false);
             if (azureGroup == null)
                 return new List<User>();
-            var members = await graph.GetAllGroupMembersAsync(azureGroup).ConfigureAwait(false);
+            var members = await graph.GetAllGroupMembersAsync(azureGroup, cancellationToken).ConfigureAwait(false);
             return members.Select<Microsoft.Graph.Models.User, User>(ToPelvazoUser);
         }
 
-        public async Task<IEnumerable<Group>> GetAllSubgroups(Group group)
+        public async Task<IEnumerable<Group>> GetAllSubgroups(Group group, CancellationToken cancellationToken)
         {
-            var azureGroup = await GetAzureGroup(group.Id).ConfigureAwait(false);
+            var azureGroup = await GetAzureGroup(group.Id, cancellationToken).ConfigureAwait(false);
             if (azureGroup == null)
                 return Enumerable.Empty<Group>();
-            var groups = await graph.GetAllSubGroupsAsync(azureGroup).ConfigureAwait(false);
+            var groups = await graph.GetAllSubGroupsAsync(azureGroup, cancellationToken).ConfigureAwait(false);
             return groups.Select<Microsoft.Graph.Models.Group, Group>(ToPelvazoGroup);
         }
 
         /// <summary>
         /// Null or empty names short-circuit to null without a directory call.
         /// </summary>
-        public async Task<User> GetPelvazoUser(string userName)
+        public async Task<User> GetPelvazoUser(string userName, CancellationToken cancellationToken)
         {
             if (userName.IsNullOrEmpty())
                 return null;
-            var user = await graph.GetUserByNameAsync(userName).ConfigureAwait(false);
+            var user = await graph.GetUserByNameAsync(userName, cancellationToken).ConfigureAwait(false);
             if (user == null)
                 return null;
             return ToPelvazoUser(user);
         }
 
-        public async Task<User> GetPelvazoUser(IIdentity userId)
+        public async Task<User> GetPelvazoUser(IIdentity userId, CancellationToken cancellationToken)
         {
             // Claims identities are looked up by object id first; anything else, or an identity
             // lacking an object id claim, falls back to lookup by name.
@@ -88,20 +89,20 @@ namespace GarmeFen.Core.Security
                     // fallback, because the HasClaim check above accepts either claim type.
                     string userObjectId = claimsUser.ObjectId().NullIfEmpty()
                                           ?? claimsUser.Claims.FirstOrDefault(c => c.Type == "oid")?.Value;
-                    var user = await graph.GetUserByIdAsync(userObjectId).ConfigureAwait(false);
+                    var user = await graph.GetUserByIdAsync(userObjectId, cancellationToken).ConfigureAwait(false);
                     // When the object id is not found, the name lookup is tried before giving up
                     // and returning null.
-                    return user != null ? ToPelvazoUser(user) : await GetPelvazoUser(userId.Name).ConfigureAwait(false);
+                    return user != null ? ToPelvazoUser(user) : await GetPelvazoUser(userId.Name, cancellationToken).ConfigureAwait(false);
                 }
             }
-            return await GetPelvazoUser(userId.Name).ConfigureAwait(false);
+            return await GetPelvazoUser(userId.Name, cancellationToken).ConfigureAwait(false);
         }
 
         /// <summary>
         /// Only claims-based principals and groups with a non-null object id can match; every other
         /// combination returns false.
         /// </summary>
-        public async Task<bool> IsInGroup(SecurityPrincipal principal, Group group)
+        public async Task<bool> IsInGroup(SecurityPrincipal principal, Group group, CancellationToken cancellationToken)
         {
             if (principal.Id is ClaimsId principalId
                 && group.Id is ClaimsId groupId && (groupId.ObjectId != null))
@@ -109,30 +110,30 @@ namespace GarmeFen.Core.Security
                 // With the switch on, membership is checked against the principal's group list
                 // from the graph access; otherwise a direct membership query is made per call.
                 if (CoreSwitch.CacheAzureADGroups.Enabled)
-                    return (await graph.GroupsAsync(principalId.ObjectId).ConfigureAwait(false))
+                    return (await graph.GroupsAsync(principalId.ObjectId, cancellationToken).ConfigureAwait(false))
                         .Contains(groupId.ObjectId);
 
-                return await graph.IsInGroupAsync(principalId.ObjectId, groupId.ObjectId).ConfigureAwait(false);
+                return await graph.IsInGroupAsync(principalId.ObjectId, groupId.ObjectId, cancellationToken).ConfigureAwait(false);
             }
 
             return false;
         }
 
-        public async Task<IEnumerable<Group>> FindGroupsByName(string filter)
+        public async Task<IEnumerable<Group>> FindGroupsByName(string filter, CancellationToken cancellationToken)
         {
-            var groups = await graph.FindAllGroupsAsync(filter).ConfigureAwait(false);
+            var groups = await graph.FindAllGroupsAsync(filter, cancellationToken).ConfigureAwait(false);
             return groups.Select<Microsoft.Graph.Models.Group, Group>(ToPelvazoGroup);
         }
 
-        public async Task<IEnumerable<Group>> FindAllGroups()
+        public async Task<IEnumerable<Group>> FindAllGroups(CancellationToken cancellationToken)
         {
-            var groups = await graph.FindAllGroupsAsync(null).ConfigureAwait(false);
+            var groups = await graph.FindAllGroupsAsync(null, cancellationToken).ConfigureAwait(false);
             return groups.Select<Microsoft.Graph.Models.Group, Group>(ToPelvazoGroup);
         }
 
-        public async Task<Group> GetGroup(object groupId)
+        public async Task<Group> GetGroup(object groupId, CancellationToken cancellationToken)
         {
-            var group = await GetAzureGroup(groupId).ConfigureAwait(false);
+            var group = await GetAzureGroup(groupId, cancellationToken).ConfigureAwait(false);
             return group != null ? ToPelvazoGroup(group) : null;
         }
 
@@ -140,15 +141,15 @@ namespace GarmeFen.Core.Security
         /// A ClaimsId resolves by object id and a string by display name; any other id type returns
         /// null, which callers treat as "no such group".
         /// </summary>
-        private async Task<Microsoft.Graph.Models.Group> GetAzureGroup(object groupId)
+        private async Task<Microsoft.Graph.Models.Group> GetAzureGroup(object groupId, CancellationToken cancellationToken)
         {
             switch (groupId)
             {
                 case ClaimsId claimsId:
-                    var group = await graph.GetGroupByIdAsync(claimsId.ObjectId).ConfigureAwait(false);
+                    var group = await graph.GetGroupByIdAsync(claimsId.ObjectId, cancellationToken).ConfigureAwait(false);
                     return group;
                 case string groupName:
-                    return await graph.GetGroupByDisplayNameAsync(groupName).ConfigureAwait(false);
+                    return await graph.GetGroupByDisplayNameAsync(groupName, cancellationToken).ConfigureAwait(false);
                 default:
                     return null;
             }

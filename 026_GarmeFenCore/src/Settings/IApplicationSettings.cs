@@ -18,5 +18,8 @@ namespace GarmeFen.Core.Settings
         Int32 NamedSetCellLimit { get; }
         Int32 SlicerComboBoxLimit { get; }
         Int32 MaxConnectionPoolSize { get; }
+        Int32 DatabaseCommandTimeoutSeconds { get; }
+        /// <summary>Comma-separated names of the servers that run background tasks.</summary>
+        String BackgroundTaskServers { get; }
     }
 }

@@ -40,5 +40,11 @@ namespace GarmeFen.Core.Settings
 
         [ApplicationScopedSetting, DefaultSettingValue("20")]
         public Int32 MaxConnectionPoolSize => (Int32)this[nameof(MaxConnectionPoolSize)];
+
+        [ApplicationScopedSetting, DefaultSettingValue("1500")]
+        public Int32 DatabaseCommandTimeoutSeconds => (Int32)this[nameof(DatabaseCommandTimeoutSeconds)];
+
+        [ApplicationScopedSetting, DefaultSettingValue("")]
+        public String BackgroundTaskServers => (String)this[nameof(BackgroundTaskServers)];
     }
 }

@@ -18,5 +18,7 @@ namespace GarmeFen.Core.Settings
         public Int32 NamedSetCellLimit { get; set; }
         public Int32 SlicerComboBoxLimit { get; set; }
         public Int32 MaxConnectionPoolSize { get; set; }
+        public Int32 DatabaseCommandTimeoutSeconds { get; set; }
+        public String BackgroundTaskServers { get; set; }
     }
 }
