@@ -83,6 +83,7 @@ public class QSelect : IQuerySql
     public void AddColumn(QColumnBase column) => _columns.Add(column);
 
     public void AddColumns(IEnumerable<QColumnBase> columns) => _columns.AddRange(columns);
+    public void AddColumns(params QColumnBase[] columns) => _columns.AddRange(columns);
 
     public void AddJoinStatement(QJoin join) => _joinStatements.Add(join);
 

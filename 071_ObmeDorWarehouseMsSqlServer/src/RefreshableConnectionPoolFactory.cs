@@ -6,12 +6,12 @@ namespace ObmeDor.Warehouse.MsSqlServer
     /// Builds refreshable SqlConnection pools wired to the injected connection factory and
     /// driver-pool clearer.
     /// </summary>
-    public class RefreshableConnectionPoolFactory : IRefreshableConnectionPoolFactory<SqlConnection>
+    public class RefreshableConnectionPoolFactory : IRefreshableConnectionPoolFactory
     {
-        private IConnectionFactory<SqlConnection> _serverConnectionFactory;
+        private IConnectionFactory _serverConnectionFactory;
         private ICanClearDriverConnectionPool _canClearDriverConnectionPool;
 
-        public RefreshableConnectionPoolFactory(IConnectionFactory<SqlConnection> serverConnectionFactory,
+        public RefreshableConnectionPoolFactory(IConnectionFactory serverConnectionFactory,
                                                 ICanClearDriverConnectionPool canClearDriverConnectionPool)
         {
             _serverConnectionFactory = serverConnectionFactory;
@@ -23,10 +23,10 @@ namespace ObmeDor.Warehouse.MsSqlServer
         /// connection factory and the driver-pool clearer are shared by every pool this factory
         /// creates.
         /// </summary>
-        public IRefreshableConnectionPool<SqlConnection> CreateConnectionPool()
+        public IRefreshableConnectionPool CreateConnectionPool()
         {
-            return new RefreshableConnectionPool<SqlConnection>(_serverConnectionFactory,
-                                                                new DbConnectionPoolConfiguration<SqlConnection>(),
+            return new RefreshableConnectionPool(_serverConnectionFactory,
+                                                                new DbConnectionPoolConfiguration(),
                                                                 _canClearDriverConnectionPool);
         }
     }

@@ -46,9 +46,9 @@ public static class WarehouseProcessTimestampsRepositorySchema
             new WarehouseTableColumn(
                 IncrementalLoadTypeColumn, 
                 TableStateRepositorySchema.PropertyValueFormattingDataType, 
-                isNullable: false, 
-                isPrimaryKeyColumn: false, 
-                collation: Collation.BinarySort
+                false, 
+                false, null,
+                Collation.BinarySort
             )
         ]);
 }

@@ -44,7 +44,7 @@ public static class PublishedStagingIncrementalTablesRepositorySchema
     /// written. The third argument is set for the three id key columns but not VirtualTableId, and
     /// the value columns alone pass true in the fourth, so they alone may hold null.
     /// </summary>
-    public static readonly WarehouseTableSchema TableSchema = new(
+    public static readonly WarehouseTableSchema TableSchema = new(new[] {
         new WarehouseTableColumn(PipelineIdColumn, PipelineIdDataType, true, false, null, Collation.BinarySort),
         new WarehouseTableColumn(DataSourceIdColumn, DataSourceIdDataType, true, false, null, Collation.BinarySort),
         new WarehouseTableColumn(SourceTableIdColumn, SourceTableIdColumnDataType, true, false, null, Collation.BinarySort),
@@ -52,5 +52,5 @@ public static class PublishedStagingIncrementalTablesRepositorySchema
         new WarehouseTableColumn(IncrementalLoadSchemaColumnName, PropertyValueDataType, false, true, null, Collation.BinarySort),
         new WarehouseTableColumn(IncrementalLoadTableColumnName, PropertyValueDataType, false, true, null, Collation.BinarySort),
         new WarehouseTableColumn(IncrementalDeletesSchemaColumnName, PropertyValueDataType, false, true, null, Collation.BinarySort),
-        new WarehouseTableColumn(IncrementalDeletesTableColumnName, PropertyValueDataType, false, true, null, Collation.BinarySort));
+        new WarehouseTableColumn(IncrementalDeletesTableColumnName, PropertyValueDataType, false, true, null, Collation.BinarySort) });
 }

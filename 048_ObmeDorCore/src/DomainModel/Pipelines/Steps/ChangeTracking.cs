@@ -53,8 +53,8 @@ public static class ChangeTracking
                 RevisionStartColumn,
                 RevisionEndColumn
             ],
-            disableCompression: !processOptions.ColumnarStoreTablesEnabled(),
-            disableColumnarStore: processOptions.ColumnarStoreTablesEnabled());
+            Array.Empty<WarehouseTableUniqueConstraint>(), true,
+            !processOptions.ColumnarStoreTablesEnabled());
     }
 
     public static (QSelect Select, WarehouseTableSchema TableSchema) GenerateSourceQuery(IPipeline pipeline, ITableId sourceTable, ChangeTrackingColumns columns, ModelProcessOptions processOptions)
@@ -65,8 +65,8 @@ public static class ChangeTracking
             GenerateSourceQuery(columns, new QTable(sourceTable), false),
             new WarehouseTableSchema(
                 TrackedSourceColumns(pipeline, columns).ToArray(),
-                disableCompression: !processOptions.ColumnarStoreTablesEnabled(),
-                disableColumnarStore: processOptions.ColumnarStoreTablesEnabled()));
+                Array.Empty<WarehouseTableUniqueConstraint>(), true,
+                !processOptions.ColumnarStoreTablesEnabled()));
     }
 
     public static QSelect GenerateSourceQueryForIncremental(ISelectSource selectSource, ChangeTrackingColumns columns)
@@ -89,8 +89,8 @@ public static class ChangeTracking
     private static WarehouseTableColumn RevisionIdColumn(IEnumerable<WarehouseTableColumn> sourceColumns) => new(
         RevisionIdColumnName,
         RevisionIdDataType,
-        isKey: true,
-        keyOrdinal: sourceColumns.Max(k => k.KeyOrdinal) + 1);
+        true, false,
+        sourceColumns.Max(k => k.KeyOrdinal) + 1, null);
 
     private static WarehouseTableColumn RevisionStartColumn => new(
         RevisionStartColumnName,
@@ -156,7 +156,7 @@ public static class ChangeTracking
             column.Name.Database,
             column.DataType.ToSqlDataType(),
             isKey,
-            notNull: !isKey,
-            keyOrdinal: isKey ? pipeline.Keys.IndexOf(column.Id) : null);
+            isKey,
+            isKey ? pipeline.Keys.IndexOf(column.Id) : null, null);
     }
 }

@@ -150,7 +150,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Steps
 			// The revision id becomes the key after the data keys; with two key columns at
 			// ordinals 0 and 1 it gets ordinal 2. Max throws if there are no regular columns at
 			// all.
-			revisionIdColumn.KeyOrdinal = regularColumns.Max(c => c.KeyOrdinal) + 1;
+			revisionIdColumn = revisionIdColumn with { KeyOrdinal = regularColumns.Max(c => c.KeyOrdinal) + 1 };
 
 			return allDataColumns
 				.Append(revisionIdColumn)

@@ -1,3 +1,4 @@
+using Pelvazo.Collections;
 using Autofac.AttributeExtensions;
 using ObmeDor.Core.Analytics;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Settings;

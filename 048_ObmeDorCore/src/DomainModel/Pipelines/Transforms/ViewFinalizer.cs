@@ -1,3 +1,4 @@
+using Pelvazo.Collections;
 using System.Collections.Generic;
 using Serilog;
 using ObmeDor.Core.DomainModel.Parameters;

@@ -1,3 +1,4 @@
+using Pelvazo.Collections;
 using Autofac.AttributeExtensions;
 using ObmeDor.Core.Relational;
 

@@ -1,3 +1,4 @@
+using Pelvazo.Collections;
 using ObmeDor.Core.Relational;
 using ObmeDor.Core.Relational.Data;
 using ObmeDor.Core.Warehouse;

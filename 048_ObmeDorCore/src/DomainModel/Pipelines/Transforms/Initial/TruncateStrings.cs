@@ -1,3 +1,4 @@
+using Pelvazo.Collections;
 using Serilog;
 using ObmeDor.Core.Relational;
 using ObmeDor.Core.Relational.Data;
