@@ -13,7 +13,7 @@ namespace ObmeDor.Core.Warehouse
             Reserved = reserved;
             Used = used;
             Data = data;
-            IndexSize = indexSize;
+            Indexes = indexSize;
         }
 
         public static WarehouseSpaceUsed None { get; } = new WarehouseSpaceUsed(
@@ -22,13 +22,13 @@ namespace ObmeDor.Core.Warehouse
         public SizeInKilobytes Reserved { get; }
         public SizeInKilobytes Used { get; }
         public SizeInKilobytes Data { get; }
-        public SizeInKilobytes IndexSize { get; }
+        public SizeInKilobytes Indexes { get; }
 
         public static WarehouseSpaceUsed operator +(WarehouseSpaceUsed a, WarehouseSpaceUsed b)
             => new WarehouseSpaceUsed(
                 new SizeInKilobytes(checked(a.Reserved.Value + b.Reserved.Value)),
                 new SizeInKilobytes(checked(a.Used.Value + b.Used.Value)),
                 new SizeInKilobytes(checked(a.Data.Value + b.Data.Value)),
-                new SizeInKilobytes(checked(a.IndexSize.Value + b.IndexSize.Value)));
+                new SizeInKilobytes(checked(a.Indexes.Value + b.Indexes.Value)));
     }
 }
