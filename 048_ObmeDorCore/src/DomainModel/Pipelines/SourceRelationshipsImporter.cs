@@ -1,3 +1,4 @@
+using Pelvazo.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;

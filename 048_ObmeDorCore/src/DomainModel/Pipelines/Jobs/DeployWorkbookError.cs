@@ -9,9 +9,14 @@ public abstract class DeployWorkbookError : OneOfBase<
         DeployWorkbookError.CouldNotFindDatasourceMapping,
         DeployWorkbookError.DatasourceDoesNotHaveRepositoryLocation>
 {
-    protected DeployWorkbookError()
+    // OneOf 3 takes the case as a value passed to its constructor, which a case class can't pass
+    // (itself); as with OneOf 2's parameterless constructor, the case is the runtime type (as ActualLoadType).
+    protected DeployWorkbookError() : base(default(OneOf<CouldNotFindDatasourceMapping, DatasourceDoesNotHaveRepositoryLocation>))
     {
     }
+
+    public new TResult Match<TResult>(System.Func<CouldNotFindDatasourceMapping, TResult> f0, System.Func<DatasourceDoesNotHaveRepositoryLocation, TResult> f1) =>
+        this switch { CouldNotFindDatasourceMapping v => f0(v), DatasourceDoesNotHaveRepositoryLocation v => f1(v), _ => throw new System.InvalidOperationException() };
 
     public class DatasourceDoesNotHaveRepositoryLocation : DeployWorkbookError
     {

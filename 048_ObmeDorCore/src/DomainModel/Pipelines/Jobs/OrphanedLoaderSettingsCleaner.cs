@@ -68,6 +68,6 @@ internal class OrphanedLoaderSettingsCleaner : IOrphanedLoaderSettingsCleaner
         // change Options while iterating; a null value is how an override is cleared.
         loaderOverrideSettings.Options.Keys.Where(c => stagingSchema[new ColumnId(c)] == null)
            .ToList()
-           .ForEach(c => loaderOverrideSettings.SetOverride(new ColumnId(c), (string?)null));
+           .ForEach(c => loaderOverrideSettings.SetOverride(new ColumnId(c), (LoaderColumnUpdateOptions?)null));
     }
 }

@@ -38,7 +38,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Loaders
                 // several rules fail.
                 if (rule.Validate() == false)
                 {
-                    return GetRuleMessage(rule.Code, incrementalLoadSettings.ColumnName);
+                    return GetRuleMessage((ValidationCode)rule.Code, incrementalLoadSettings.ColumnName);
                 }
             }
 

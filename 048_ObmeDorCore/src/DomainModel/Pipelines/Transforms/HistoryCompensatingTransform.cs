@@ -13,6 +13,7 @@ using ObmeDor.Core.Relational;
 using ObmeDor.SqlGraph;
 using ObmeDor.SqlGraph.DataTypes;
 using ObmeDor.SqlGraph.Expressions;
+using DateDataType = ObmeDor.Core.Relational.DateDataType;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Transforms;
 

@@ -11,6 +11,7 @@ using ObmeDor.Core.IncrementalLoad;
 using ObmeDor.Core.Relational;
 using ObmeDor.SqlGraph;
 using ObmeDor.SqlGraph.DataTypes;
+using DateDataType = ObmeDor.Core.Relational.DateDataType;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Transforms
 {

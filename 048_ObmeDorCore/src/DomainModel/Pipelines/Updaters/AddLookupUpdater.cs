@@ -142,7 +142,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Updaters
                 var uniqueName = uniqueNameGenerator.MakeUniqueWithSpaces(s.Name.Display, names);
                 if (s.Name.Display != uniqueName)
                 {
-                    s.Name = s.Name.CloneAndSet(new(uniqueName));
+                    s.Name = s.Name.CloneAndSet(new DisplayName(uniqueName));
                 }
                 // Each accepted name joins the set, so two lookups in the same batch with the same
                 // name get different names.

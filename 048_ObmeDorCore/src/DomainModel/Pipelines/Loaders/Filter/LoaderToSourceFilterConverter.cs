@@ -8,6 +8,7 @@ using ObmeDor.Core.Source;
 using ObmeDor.DataSource.Filter;
 using Pelvazo.Text;
 using Pelvazo.Utilities;
+using LogicalOperator = ObmeDor.DataSource.Filter.LogicalOperator;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Loaders.Filter;
 

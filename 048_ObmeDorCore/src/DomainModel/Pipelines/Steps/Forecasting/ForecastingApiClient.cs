@@ -32,7 +32,7 @@ public class ForecastingApiClient : IForecastingApiClient
         );
 
         // Because it's a secure string setting we can't inject it straight into the HttpClient config but just get it in code. 
-        httpRequest.Headers.Add("x-functions-key", (string)_forecastingServiceApiKey.Value);
+        httpRequest.Headers.Add("x-functions-key", _forecastingServiceApiKey.Value.Value);
 
         // The request posts to the configured URL with "/forecast" appended, so the setting is
         // expected to have no trailing slash.

@@ -10,6 +10,7 @@ using ObmeDor.Core.Relational;
 using ObmeDor.SqlGraph;
 using ObmeDor.SqlGraph.DataTypes;
 using DataType = ObmeDor.Core.Relational.DataType;
+using ParameterNotFoundException = ObmeDor.Core.DomainModel.Parameters.ParameterNotFoundException;
 using Pelvazo.Utilities;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Lookup
