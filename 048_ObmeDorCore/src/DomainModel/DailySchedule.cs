@@ -7,6 +7,16 @@ using NodaTime.Extensions;
 namespace ObmeDor.Core.DomainModel {
     public class DailySchedule : IProcessSchedule {        
 		/// <summary>
+		/// Lost constructor, as the factory and the converters call it: the enabled days (Sunday
+		/// first), the time of day and the time zone.
+		/// </summary>
+		public DailySchedule(BitArray days, LocalTime time, DateTimeZone timeZone) {
+			Days = days;
+			Time = time;
+			TimeZone = timeZone;
+		}
+
+		/// <summary>
 		/// Fires once the first enabled day-and-time strictly after the last trigger has been
 		/// reached, compared in the schedule's time zone.
 		/// </summary>

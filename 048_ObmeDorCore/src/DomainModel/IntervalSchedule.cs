@@ -7,6 +7,16 @@ namespace ObmeDor.Core.DomainModel {
 		public LocalTime Start { get; set; }
 		public LocalTime End { get; set; }
 		public DateTimeZone TimeZone { get; set; }
+
+		/// <summary>
+		/// Lost constructor, as the factory and the converters call it.
+		/// </summary>
+		public IntervalSchedule(int interval, LocalTime start, LocalTime end, DateTimeZone timeZone) {
+			Interval = interval;
+			Start = start;
+			End = end;
+			TimeZone = timeZone;
+		}
 		
 		/// <summary>
 		/// Interval is in minutes. Equal Start and End mean no window: fire once Interval minutes

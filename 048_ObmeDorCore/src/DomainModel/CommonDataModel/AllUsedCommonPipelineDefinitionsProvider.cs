@@ -25,7 +25,7 @@ namespace ObmeDor.Core.DomainModel.CommonDataModel
         {
             // Only common output steps contribute, and only when their template resolves. The same
             // definition is listed once per step that uses it, because duplicates are not removed.
-            return model.AllPipelines.SelectMany(p => p.Steps).SelectMany(s => s.MatchSpecific(none: _ => Maybe.None<ICommonPipelineDefinition>(),
+            return model.AllPipelines.SelectMany(p => p.Steps).SelectMany(s => s.MatchSpecific(fallback: _ => Maybe.None<ICommonPipelineDefinition>(),
                     commonOutput: co => co.CommonOutputTransformSettings.Template.SelectMaybe(t => t.Resolve()))).ToList();
         }
 

@@ -81,7 +81,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Jobs
 			selectColumns.AddRange(keyCols.Select(k => new QColumn(k.Name.Database!) { Table = historyTable }));
 			// The revision start is reduced to a date string, short for daily or short month for
 			// monthly, so all revisions of one key in the same period share a partition.
-			selectColumns.Add(new QExpressionColumn(new QDateFormat(revStartCol, Period == CompactHistoryPeriod.Daily ? DateFormat.Short : DateFormat.ShortMonth), "part"));
+			selectColumns.Add(new QExpressionColumn(new QDateFormat(revStartCol, Period == CompactHistoryPeriod.Day ? DateFormat.Short : DateFormat.ShortMonth), "part"));
 			IReadOnlyList<QColumnBase> partitionBy = selectColumns;
 
 			// The record copy keeps the ordering column bound to the history table alias.
