@@ -51,11 +51,11 @@ namespace ObmeDor.Serialization.Converters
             return new MappingStepState(
                 id: serializationModel.Id,
                 name: serializationModel.Name,
-                columnMapping: columnMappingTransformSettingsConverter.ToDomainModel(serializationModel.ColumnMapping),
-                calculationTransforms: CalculationTransformSettingsConverter.ToDomainModel(GetCalculationOperationGroup(serializationModel)),
-                lookupTransforms: LookupTransformSettingsConverter.ToDomainModel(GetLookupOperationGroup(serializationModel)),
+                columnMappingTransformSettings: columnMappingTransformSettingsConverter.ToDomainModel(serializationModel.ColumnMapping),
+                calculationTransformSettings: CalculationTransformSettingsConverter.ToDomainModel(GetCalculationOperationGroup(serializationModel)),
+                lookupTransformSettings: LookupTransformSettingsConverter.ToDomainModel(GetLookupOperationGroup(serializationModel)),
                 unmapTransformSettings: UnmapTransformSettingsConverter.ToDomainModel(serializationModel.Unmap),      
-                filter: FilterSettingsConverter.ToDomainModel(serializationModel.FilterSettings),  
+                filterSettings: FilterSettingsConverter.ToDomainModel(serializationModel.FilterSettings),  
                 inputSchema: (IMutablePipelineTableSchema)pipelineTableSchemaConverter.ToDomainModel(serializationModel.InputSchema),      
                 dataInfo: stepDataInfoConverter.ToDomainModel(serializationModel.DataInfo),
                 columnNotes: columnNoteConverter.ToDomainModel(serializationModel.ColumnNotes)

@@ -62,7 +62,7 @@ namespace ObmeDor.Serialization.Converters.Core
         protected override IFromDataSourceTableLoaderState ToDomainModelWhenNotNull(SFromDataSourceTableLoader serializationModel)
             => new FromDataSourceTableLoaderState(
                     dataSource: _persistedDataSourceReferenceConverter.ToDomainModel(serializationModel.DataSourceReference),
-                    dataSourceSettingsOverrides: _dataSourceSettingOverridesSerializationConverter.ToDomainModel(serializationModel.DataSourceSettingsOverrides),
+                    serializableDataSourceSettings: _dataSourceSettingOverridesSerializationConverter.ToDomainModel(serializationModel.DataSourceSettingsOverrides),
                     primarySourceTable: _namedTableIdConverter.ToDomainModel(serializationModel.SourceTable),
                     additionalSourceTables: _additionalTablesSelectionConverter.ToDomainModel(serializationModel.AdditionalSourceTables),
                     sourceSchema: _schemaConverter.ToDomainModel(serializationModel.SourceSchema),
@@ -70,22 +70,22 @@ namespace ObmeDor.Serialization.Converters.Core
                     columnSelection: _columnSelectionConverter.ToDomainModel(serializationModel.ColumnSelection),
                     dataInfo: _stepDataInfoConverter.ToDomainModel(serializationModel.DataInfo),
                     filterSettings: _filterSettingsConverter.ToDomainModel(serializationModel.FilterSettings),
-                    globalFilterSettings: _loaderGlobalDateFilterSettingsConverter.ToDomainModel(serializationModel.GlobalDateFilterSettings),
+                    globalDateFilterSettings: _loaderGlobalDateFilterSettingsConverter.ToDomainModel(serializationModel.GlobalDateFilterSettings),
                     overrideSourceIncrementalSettings: serializationModel.OverrideDataSourceIncrementalSettings,
                     configuredSourceIncrementalSettings: new ConfiguredSourceIncrementalSettings(_incrementalLoadTimestampColumnSettingsConverter.ToDomainModel(serializationModel.IncrementalLoadSettings)),
                     bulkIncrementalPartitionConfiguration: _bulkIncrementalPartitionConfigurationConverter.ToDomainModel(serializationModel.BulkIncrementalPartitionConfiguration),
                     autoLoadSettings: _autoLoadSettingsConverter.ToDomainModel(serializationModel.AutoLoadSettings),
                     overrideWarehouseIncrementalSettings: serializationModel.OverrideWarehouseIncrementalSettings,
-                    configuredWarehouseIncrementalSettings: new ConfiguredWarehouseAndCubeIncrementalSettings(defaultIncrementalType: serializationModel.DefaultIncrementalType.ConvertByName<IncrementalLoadType>(), quickIncrementalType: serializationModel.QuickIncrementalType.ConvertByName<IncrementalLoadType>()),
+                    configuredWarehouseIncrementalSettings: new ConfiguredWarehouseAndCubeIncrementalSettings(DefaultIncrementalType: serializationModel.DefaultIncrementalType.ConvertByName<IncrementalLoadType>(), QuickIncrementalType: serializationModel.QuickIncrementalType.ConvertByName<IncrementalLoadType>()),
                     overrideDataSourceSettings: serializationModel.OverrideDataSourceSettings,
                     lastSourceSchemaSettingSummary: _fromDataSourceTableLoaderSettingSummaryConverter.ToDomainModel(serializationModel.LastSourceTableSchemaSettingSummary),
-                    primaryKeyColumnReference: _localColumnReferenceConverter.ToDomainModel(serializationModel.PrimaryKeyColumnReference),
-                    additionalKeyColumnReferences: serializationModel.AdditionalKeyReferences.Select(_localColumnReferenceConverter.ToDomainModel),
+                    primaryKeyColumn: _localColumnReferenceConverter.ToDomainModel(serializationModel.PrimaryKeyColumnReference),
+                    additionalKeys: serializationModel.AdditionalKeyReferences.Select(_localColumnReferenceConverter.ToDomainModel),
                     includeTablesFromAdditionalDataSources: serializationModel.IncludeTablesFromAdditionalDataSources,
-                    dataSupplierSourceTablesSchemas: _dataSupplierSourceTableSchemasConverter.ToDomainModel(serializationModel.DataSupplierSourceTableSchemas),
+                    dataSupplierSourceTableSchemas: _dataSupplierSourceTableSchemasConverter.ToDomainModel(serializationModel.DataSupplierSourceTableSchemas),
                     sourceLoadType: serializationModel.SourceLoadType.ConvertByName<SourceLoadType>(),
                     captureSourceDeletes: serializationModel.CaptureSourceDeletes,
-                    partitionConfiguration: new PartitionConfiguration(partitionColumnName: serializationModel.PartitionColumnName, activePartitions: serializationModel.ActivePartitions, partitionSize: serializationModel.PartitionSize, partitionPeriod: serializationModel.PartitionPeriod.ConvertByName<PartitionPeriod>(), bulkLoadEmptyPartitionThreshold: serializationModel.BulkLoadEmptyPartitionThreshold, startOfYear: serializationModel.StartOfYear.ConvertByName<PartitioningStartOfYear>()));
+                    partitionConfiguration: new PartitionConfiguration(PartitionColumnName: serializationModel.PartitionColumnName, ActivePartitions: serializationModel.ActivePartitions, PartitionSize: serializationModel.PartitionSize, PartitionPeriod: serializationModel.PartitionPeriod.ConvertByName<PartitionPeriod>(), BulkLoadEmptyPartitionThreshold: serializationModel.BulkLoadEmptyPartitionThreshold, StartOfYear: serializationModel.StartOfYear.ConvertByName<PartitioningStartOfYear>()));
 
         protected override SFromDataSourceTableLoader ToSerializationModelWhenNotNull(IFromDataSourceTableLoaderState domainModel)
             => new SFromDataSourceTableLoader
