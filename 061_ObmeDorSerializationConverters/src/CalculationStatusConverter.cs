@@ -13,8 +13,8 @@ namespace ObmeDor.Serialization.Converters
 			new()
 			{
 				Type = domainModel.Match(
-					_ => SCalculationStatusType.Ok,
-					_ => SCalculationStatusType.Unknown,
+					_ => SCalculationStatusType.Valid,
+					_ => SCalculationStatusType.Untested,
 					invalid => GetInvalidStatus( invalid )
 				),
 				ErrorMessage = domainModel.AsErrorOrNone().Select( e => e.Message ).OrNull()
@@ -25,8 +25,8 @@ namespace ObmeDor.Serialization.Converters
 		protected override CalculationStatus ToDomainModelWhenNotNull( SCalculationStatus serializationModel ) =>
 			serializationModel.Type switch
 			{
-				SCalculationStatusType.Ok => CalculationStatus.Valid,
-				SCalculationStatusType.Unknown => CalculationStatus.Untested,
+				SCalculationStatusType.Valid => CalculationStatus.Valid,
+				SCalculationStatusType.Untested => CalculationStatus.Untested,
 				SCalculationStatusType.WarehouseError => CalculationError.FromWarehouse( serializationModel.ErrorMessage! ),
 				SCalculationStatusType.DependencyError => CalculationError.FromDependency( serializationModel.ErrorMessage! ),
 				SCalculationStatusType.UnknownError => CalculationError.FromUnhandledException( serializationModel.ErrorMessage! ),

@@ -26,7 +26,7 @@ namespace ObmeDor.Serialization.Converters
                 },
                 timeZoneId => new SCalculationTimeZoneSource
                 {
-                    Type = SCalculationTimeZoneSourceType.TimeZone,
+                    Type = SCalculationTimeZoneSourceType.TimeZoneId,
                     Value = (string)(TypedString)timeZoneId
                 });
         }
@@ -44,7 +44,7 @@ namespace ObmeDor.Serialization.Converters
                     return new InputColumnTimeZone();
                 case SCalculationTimeZoneSourceType.Parameter:
                     return new ParameterName(serializationModel.Value);
-                case SCalculationTimeZoneSourceType.TimeZone:
+                case SCalculationTimeZoneSourceType.TimeZoneId:
                     return new BclTimeZoneId(serializationModel.Value);
             }
 

@@ -29,7 +29,7 @@ namespace ObmeDor.Serialization.Converters
         protected override IDimensionAnalytics ToDomainModelWhenNotNull(SDimensionAnalytics serializationModel)
         {
             return new DimensionAnalytics(
-                isEnabled: serializationModel.Enabled,
+                enabled: serializationModel.Enabled,
                 dimensionType: _analyticsDimensionTypeConverter.ToDomainModel(serializationModel.DimensionType),
                 hierarchies: serializationModel.Hierarchies.Select(h => _hierarchyAnalyticsConverter.ToDomainModel(h)),
                 liteMode: serializationModel.LiteMode);

@@ -81,10 +81,10 @@ namespace ObmeDor.Serialization.Converters
 
             // Saved Name becomes the output column name, matching how it was written.
             return new LookupSettings(
-                outputColumnId: columnIdConverter.ToDomainModel(serializationModel.Id),
+                id: columnIdConverter.ToDomainModel(serializationModel.Id),
                 lookupPath: domainPath,
                 lookupColumn: lookupColumn,
-                outputColumnName: databaseObjectNameConverter.ToDomainModel(serializationModel.Name),
+                name: databaseObjectNameConverter.ToDomainModel(serializationModel.Name),
                 sourceDataType: dataTypeConverter.ToDomainModel(serializationModel.SourceDataType),
                 dataTypeOverride: dataTypeConverter.ToDomainModel(serializationModel.DataTypeOverride),
                 isAddOnly: serializationModel.IsAddOnly

@@ -24,8 +24,8 @@ namespace ObmeDor.Serialization.Converters
         {
             return new MeasureAnalytics(
                 enabled: serializationModel.Enabled,
-                aggregationType: aggregationTypeConverter.ToDomainModel(serializationModel.AggregationType),
-                formatString: serializationModel.FormatString,
+                measureAggregationType: aggregationTypeConverter.ToDomainModel(serializationModel.AggregationType),
+                format: serializationModel.FormatString,
                 isHidden: serializationModel.IsHidden,
                 name: serializationModel.Name
             );

@@ -29,10 +29,10 @@ namespace ObmeDor.Serialization.Converters
             // The constructor takes source before result, the reverse of the saving order. Named
             // arguments keep the two values from being swapped.
             return new ModelProcessOptions(
-                maxParallelMaterializeSource: serializationModel.MaxParallelMaterializeSource,
-                maxParallelMaterializeResult: serializationModel.MaxParallelMaterializeResult,
-                skipOfflineDataSourcesWhenProcessing: serializationModel.SkipOfflineDataSourcesWhenProcessing,
-                compatibilityMode: new Version(serializationModel.CompatibilityMode)
+                MaxParallelMaterializeSource: serializationModel.MaxParallelMaterializeSource,
+                MaxParallelMaterializeResult: serializationModel.MaxParallelMaterializeResult,
+                SkipOfflineDataSourcesWhenProcessing: serializationModel.SkipOfflineDataSourcesWhenProcessing,
+                CompatibilityMode: new Version(serializationModel.CompatibilityMode)
             );
         }
     }

@@ -124,7 +124,7 @@ namespace ObmeDor.Serialization.Converters.Core
         protected override ICalculationSettings ToDomainModelWhenNotNull(SCalculation serializationModel)
         {
             // As with saving, the argument order must follow the cases of the saved union.
-            return serializationModel.Match(ToDomainModel, ToDomainModel, ToDomainModel);
+            return serializationModel.Match<ICalculationSettings>(ToDomainModel, ToDomainModel, ToDomainModel);
         }
 
         private SqlExpressionCalculationSettings ToDomainModel(SSqlExpressionCalculation serializationModel)

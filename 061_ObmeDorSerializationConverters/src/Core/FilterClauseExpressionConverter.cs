@@ -29,7 +29,7 @@ namespace ObmeDor.Serialization.Converters.Core
         {
             // Each case goes to the converter for its own type, so a column always saves as a
             // column expression and reads back as one.
-            return domainModel.Match
+            return domainModel.Match<SClauseExpression>
             (
                 column => _columnClauseExpressionConverter.ToSerializationModel(column),
                 literal => _literalClauseExpressionConverter.ToSerializationModel(literal),
@@ -41,7 +41,7 @@ namespace ObmeDor.Serialization.Converters.Core
         // handler here cannot be loaded.
         protected override IFilterClauseExpression ToDomainModelWhenNotNull(SClauseExpression serializationModel)
         {
-            return serializationModel.Match
+            return serializationModel.Match<IFilterClauseExpression>
             (
                 column => _columnClauseExpressionConverter.ToDomainModel(column),
                 literal => _literalClauseExpressionConverter.ToDomainModel(literal),

@@ -30,7 +30,7 @@ namespace ObmeDor.Serialization.Converters.Core
         // reading decides that.
         protected override SClauseExpression ToSerializationModelWhenNotNull(IFlexibleRelationshipForeignKeyClauseExpression domainModel)
         {
-            return domainModel.Match
+            return domainModel.Match<SClauseExpression>
             (
                 column => _foreignKeyColumnClauseExpressionConverter.ToSerializationModel(column),
                 literal => _literalClauseExpressionConverter.ToSerializationModel(literal),
@@ -43,7 +43,7 @@ namespace ObmeDor.Serialization.Converters.Core
             // Each case is rebuilt by the foreign-key-specific converter for that case. The result
             // can only be an IFlexibleRelationshipForeignKeyClauseExpression, whatever context the
             // saved union was written from.
-            return serializationModel.Match
+            return serializationModel.Match<IFlexibleRelationshipForeignKeyClauseExpression>
             (
                 column => _foreignKeyColumnClauseExpressionConverter.ToDomainModel(column),
                 literal => _literalClauseExpressionConverter.ToDomainModel(literal),

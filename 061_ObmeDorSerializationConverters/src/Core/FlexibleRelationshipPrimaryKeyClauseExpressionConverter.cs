@@ -30,7 +30,7 @@ namespace ObmeDor.Serialization.Converters.Core
         // primary-key clause is told apart only by which converter reads it back.
         protected override SClauseExpression ToSerializationModelWhenNotNull(IFlexibleRelationshipPrimaryKeyClauseExpressionState domainModel)
         {
-            return domainModel.Match
+            return domainModel.Match<SClauseExpression>
             (
                 column => _primaryKeyColumnClauseExpressionConverter.ToSerializationModel(column),
                 literal => _literalClauseExpressionConverter.ToSerializationModel(literal),
@@ -42,7 +42,7 @@ namespace ObmeDor.Serialization.Converters.Core
         // literal or parameter each goes to its matching primary-key converter.
         protected override IFlexibleRelationshipPrimaryKeyClauseExpressionState ToDomainModelWhenNotNull(SClauseExpression serializationModel)
         {
-            return serializationModel.Match
+            return serializationModel.Match<IFlexibleRelationshipPrimaryKeyClauseExpressionState>
             (
                 column => _primaryKeyColumnClauseExpressionConverter.ToDomainModel(column),
                 literal => _literalClauseExpressionConverter.ToDomainModel(literal),

@@ -45,7 +45,7 @@ public class DurationColumnSettingConverter
     /// </summary>
     protected override DurationColumnSettings ToDomainModelWhenNotNull(SerializationModel.SHistoryDurationColumnSettings serializationModel)
     {
-        return new DurationColumnSettings(outputColumnId: _ColumnIdConverter.ToDomainModel(serializationModel.ColumnId),
+        return new DurationColumnSettings(columnId: _ColumnIdConverter.ToDomainModel(serializationModel.ColumnId),
                                           name: _DatabaseObjectNameConverter.ToDomainModel(serializationModel.Name),
                                           dataType: _DataTypeConverter.ToDomainModel(serializationModel.DataType));
     }

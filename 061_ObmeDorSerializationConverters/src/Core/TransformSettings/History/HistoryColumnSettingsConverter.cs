@@ -38,8 +38,8 @@ public class HistoryColumnSettingsConverter
     /// </summary>
     protected override HistoryColumnSettings ToDomainModelWhenNotNull(SerializationModel.SColumnTrackingTypes serializationModel)
     {
-        return new HistoryColumnSettings(outputColumnId: _ColumnIdConverter.ToDomainModel(serializationModel.ColumnId),
+        return new HistoryColumnSettings(columnId: _ColumnIdConverter.ToDomainModel(serializationModel.ColumnId),
                                          columnTrackingType: serializationModel.TrackingType.ConvertByName<ColumnTrackingType>(),
-                                         columnUpdateOptions: _ColumnUpdateOptionsConverter.ToDomainModel(serializationModel.Options));
+                                         options: _ColumnUpdateOptionsConverter.ToDomainModel(serializationModel.Options));
     }
 }

@@ -39,7 +39,7 @@ public class HistoryRevisionDateColumnSettingConverter
     protected override HistoryRevisionDateColumnSettings ToDomainModelWhenNotNull(
         SerializationModel.SHistoryRevisionDateColumnSettings serializationModel)
     {
-        return new HistoryRevisionDateColumnSettings(outputColumnId: _ColumnIdConverter.ToDomainModel(serializationModel.ColumnId),
+        return new HistoryRevisionDateColumnSettings(columnId: _ColumnIdConverter.ToDomainModel(serializationModel.ColumnId),
                                                      name: _DatabaseObjectNameConverter.ToDomainModel(serializationModel.Name));
     }
 }
