@@ -51,7 +51,7 @@ namespace ObmeDor.Serialization.Converters
         // last.
         protected override SForecastingStep ToSerializationModelWhenNotNull(ForecastingStepState domainModel)
         {
-            SForecastingStep result = new SForecastingStep();
+            SForecastingStep result = new SForecastingStep { ForecastingSettings = ToSerializationModelForecastingSettings(domainModel.ForecastingSettings) };
             ((SStep)result).Id = ((StepState)domainModel).Id;
             ((SStep)result).Name = ((StepState)domainModel).Name;
             ((SStep)result).StepOperationGroups = (IList<SStepOperationGroup>)CreateOperationGroups(domainModel);
@@ -61,7 +61,6 @@ namespace ObmeDor.Serialization.Converters
             ((SStep)result).DataInfo = _stepDataInfoConverter.ToSerializationModel(((StepState)domainModel).DataInfo);
             ((SStep)result).ColumnNotes = _columnNoteConverter.ToSerializationModel(((StepState)domainModel).ColumnNotes);
 
-            result.ForecastingSettings = ToSerializationModelForecastingSettings(domainModel.ForecastingSettings);
             return result;
         }
 

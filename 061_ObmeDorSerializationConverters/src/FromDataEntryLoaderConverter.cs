@@ -45,15 +45,15 @@ public class FromDataEntryLoaderConverter : ReferenceTypeConverter<FromDataEntry
 			Data	= domainModel.Data
 							 .Select(r => r.Select(ConvertCell).ToList()).ToList(),
 			Columns = domainModel.Columns
-								 .Select(ConvertColumn).ToList()
+								 .Select(ConvertColumn).ToList(),
+			OverrideSettings             = overrideSettingsConverter.ToSerializationModel(domainModel.OverrideSettings),
+			// Incremental load types are matched by enum member name, not by numeric value, so
+			// renaming a member on either side breaks loading of saved definitions.
+			DefaultIncrementalType       = domainModel.DefaultIncrementalType.ConvertByName<SIncrementalLoadType>(),
+			QuickIncrementalType         = domainModel.QuickIncrementalType.ConvertByName<SIncrementalLoadType>()
 		};
 
 		serializationModel.DataInfo                     = stepDataInfoConverter.ToSerializationModel(domainModel.DataInfo);
-		serializationModel.OverrideSettings             = overrideSettingsConverter.ToSerializationModel(domainModel.OverrideSettings);
-		// Incremental load types are matched by enum member name, not by numeric value, so
-		// renaming a member on either side breaks loading of saved definitions.
-		serializationModel.DefaultIncrementalType       = domainModel.DefaultIncrementalType.ConvertByName<SIncrementalLoadType>();
-		serializationModel.QuickIncrementalType         = domainModel.QuickIncrementalType.ConvertByName<SIncrementalLoadType>();
 		serializationModel.PrimaryKeyColumnReference    = localColumnReferenceConverter.ToSerializationModel(domainModel.PrimaryKeyColumnReference);
 		// Additional keys keep their order; an empty list stays empty rather than becoming null.
 		serializationModel.AdditionalKeyReferences      = domainModel.AdditionalKeyColumnReferences.Select(k => localColumnReferenceConverter.ToSerializationModel(k)).ToList();

@@ -49,11 +49,11 @@ namespace ObmeDor.Serialization.Converters
                 dateSettings: _dateSettingsConverter.ToDomainModel(serializationModel.DateSettings),
                 dataInfo: _stepDataInfoConverter.ToDomainModel(serializationModel.DataInfo),
                 overrideSettings: _overrideSettingsConverter.ToDomainModel(serializationModel.OverrideSettings),
-                additionalKeyColumnReferences: serializationModel.AdditionalKeyReferences.Select(k => _localColumnReferenceConverter.ToDomainModel(k)),
-                primaryKeyColumnReference: _localColumnReferenceConverter.ToDomainModel(serializationModel.PrimaryKeyColumnReference),
+                keys: serializationModel.AdditionalKeyReferences.Select(k => _localColumnReferenceConverter.ToDomainModel(k)),
+                primaryKeyColumn: _localColumnReferenceConverter.ToDomainModel(serializationModel.PrimaryKeyColumnReference),
                 defaultIncrementalType: serializationModel.DefaultIncrementalType.ConvertByName<IncrementalLoadType>(),
                 quickIncrementalType: serializationModel.QuickIncrementalType.ConvertByName<IncrementalLoadType>(),
-                globalDateFilterSettings: _globalDateFilterSettingsConverter.ToDomainModel(serializationModel.GlobalDateFilterSettings));
+                globalFilterSettings: _globalDateFilterSettingsConverter.ToDomainModel(serializationModel.GlobalDateFilterSettings));
         }
 
         protected override SFromDateSettingsLoader ToSerializationModelWhenNotNull(IFromDateSettingsLoaderState domainModel)

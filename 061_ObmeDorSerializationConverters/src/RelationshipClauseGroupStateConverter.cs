@@ -39,7 +39,7 @@ namespace ObmeDor.Serialization.Converters
         // Nested groups recurse through this converter's own ToSerializationModel, so depth is
         // limited only by the stack.
         private SFilterNode CreateSerializationModelChildNode(IClauseNodeState<IRelationshipClauseState> domainNode)
-            => domainNode.Match<SFilterNode>(clause => relationshipClauseConverter.ToSerializationModel(clause), group => ToSerializationModel(group));
+            => domainNode.Match<IRelationshipClauseState, SFilterNode>(clause => relationshipClauseConverter.ToSerializationModel(clause), group => ToSerializationModel(group));
 
         protected override IClauseGroupState<IRelationshipClauseState> ToDomainModelWhenNotNull(SClauseGroup serializationModel)
         {
