@@ -35,13 +35,13 @@ public class HistoryReportingSettingsConverter
         return domainModel
            .Match(scdSettings => new SerializationModel.SHistoryReportingSettings
                                  {
-                                     ReportingFormat = SerializationModel.SHistoryReportingFormat.RevisionRange,
+                                     ReportingFormat = SerializationModel.SHistoryReportingFormat.None,
                                      RevisionDateColumnSettings =
                                          _HistoryRevisionDateColumnSettingConverter.ToSerializationModel(scdSettings.RevisionDateColumnSettings)
                                  },
                   compensatingSettings => new SerializationModel.SHistoryReportingSettings
                                           {
-                                              ReportingFormat = SerializationModel.SHistoryReportingFormat.CompensatingMeasureTimeline,
+                                              ReportingFormat = SerializationModel.SHistoryReportingFormat.Compensating,
                                               CompensatingColumnSettings = _CompensatingColumnSettingConverter
                                                   .ToSerializationModel(compensatingSettings.CompensatingColumnSettings),
                                               RevisionDateColumnSettings =
@@ -50,7 +50,7 @@ public class HistoryReportingSettingsConverter
                                           },
                   snapshottingSettingsState => new SerializationModel.SHistoryReportingSettings
                                                {
-                                                   ReportingFormat = SerializationModel.SHistoryReportingFormat.Snapshot,
+                                                   ReportingFormat = SerializationModel.SHistoryReportingFormat.Snapshotting,
                                                    SnapshotDateColumnSettings = _ReportingDateColumnSettingConverter
                                                        .ToSerializationModel(snapshottingSettingsState.SnapshotDateColumnSettings)
                                                });
@@ -66,18 +66,18 @@ public class HistoryReportingSettingsConverter
 
         return reportingFormat switch
                {
-                   SerializationModel.SHistoryReportingFormat.RevisionRange => new HistoryScdSettingsState(_HistoryRevisionDateColumnSettingConverter
+                   SerializationModel.SHistoryReportingFormat.None => new HistoryScdSettingsState(_HistoryRevisionDateColumnSettingConverter
                                                                                                        .ToDomainModel(serializationModel
                                                                                                             .RevisionDateColumnSettings) ??
                                                                                                    HistoryRevisionDateColumnSettings
                                                                                                       .CreateDefault()),
-                   SerializationModel.SHistoryReportingFormat.CompensatingMeasureTimeline => new
+                   SerializationModel.SHistoryReportingFormat.Compensating => new
                        HistoryCompensatingSettingsState(_CompensatingColumnSettingConverter.ToDomainModel(serializationModel
                                                             .CompensatingColumnSettings),
                                                         _HistoryRevisionDateColumnSettingConverter
                                                            .ToDomainModel(serializationModel.RevisionDateColumnSettings) ??
                                                         HistoryRevisionDateColumnSettings.CreateDefault()),
-                   SerializationModel.SHistoryReportingFormat.Snapshot => new
+                   SerializationModel.SHistoryReportingFormat.Snapshotting => new
                        HistorySnapshottingSettingsState(_ReportingDateColumnSettingConverter.ToDomainModel(serializationModel
                                                             .SnapshotDateColumnSettings)),
                    _ => throw new ArgumentOutOfRangeException()
@@ -92,10 +92,10 @@ public class HistoryReportingSettingsConverter
     {
         // Both conditions are required; a compensating record that does have its settings keeps
         // its format.
-        if (serializationModel.ReportingFormat == SerializationModel.SHistoryReportingFormat.CompensatingMeasureTimeline &&
+        if (serializationModel.ReportingFormat == SerializationModel.SHistoryReportingFormat.Compensating &&
             serializationModel.CompensatingColumnSettings == null)
         {
-            return SerializationModel.SHistoryReportingFormat.RevisionRange;
+            return SerializationModel.SHistoryReportingFormat.None;
         }
 
         return serializationModel.ReportingFormat;
