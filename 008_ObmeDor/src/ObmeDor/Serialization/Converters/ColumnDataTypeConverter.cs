@@ -1,6 +1,7 @@
 namespace ObmeDor.Serialization.Converters
 {
     using System;
+    using Autofac.AttributeExtensions;
     using ObmeDor.SerializationModel;
     using ObmeDor.Core.Relational;
 
@@ -8,6 +9,7 @@ namespace ObmeDor.Serialization.Converters
     /// Maps column data types both ways; each domain type class gets a Visit method that builds its
     /// serialized form through double dispatch.
     /// </summary>
+    [SingleInstance(As = new[] { typeof(IColumnDataTypeConverter) })]
     public class ColumnDataTypeConverter : ReferenceTypeConverter<DataType, SDataType>,
         IColumnDataTypeConverter
     {
