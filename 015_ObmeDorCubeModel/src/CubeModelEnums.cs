@@ -12,7 +12,22 @@ public enum AttributeDisplayType
     Disabled,
     DimensionKey,
     PCHierarchyParent,
-    Security
+    Security,
+    // The analytics display types (ObmeDor.Core.Analytics.AttributeDisplayType), by the same names: 049's key
+    // attribute generator converts one into the other by member name ("the two enums must stay aligned").
+    Attribute,
+    Level,
+    Hierarchy,
+    MemberProperty,
+    ParentChildHierarchy,
+    Drillthrough,
+    // Set by 049's generators: attributes of a natural hierarchy (its levels, and the structure attribute, not
+    // hierarchy-ordered), the lite-mode key attribute, and attributes that don't count as visible.
+    NaturalHierarchyLevel,
+    NaturalHierarchyStructure,
+    TextBox,
+    NotVisible,
+    NotSorted
 }
 
 /// <summary>

@@ -33,7 +33,7 @@ namespace ObmeDor.CubeModelBuilders
         {
             // Tabular databases have no cube dimensions, so this returns an empty list before any
             // pipeline work.
-            if (model != null && model.StorageEngine == StorageEngine.TabularDatabase)
+            if (model != null && model.StorageEngine == StorageEngine.Tabular)
             {
                 return Array.Empty<CubeDimension>();
             }

@@ -268,7 +268,7 @@ namespace ObmeDor.CubeModelBuilders
 			protected override bool GetIsOrdered()
 			{
 				return _primaryKeyAnalytics.AttributeAnalytics.AttributeDisplayType !=
-					   Core.Analytics.AttributeDisplayType.Image;
+					   Core.Analytics.AttributeDisplayType.MemberProperty;
 			}
 			
 			/// <summary>

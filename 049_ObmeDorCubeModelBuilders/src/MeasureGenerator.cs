@@ -95,7 +95,7 @@ namespace ObmeDor.CubeModelBuilders
             // Change-tracked pipelines always get a compensated count over a fixed warehouse
             // column, whatever history step the pipeline has; the history check below is reached
             // only for other modes.
-            if (pipeline.MaterializationMode == PipelineMaterializationMode.ChangeTracking)
+            if (pipeline.MaterializationMode == PipelineMaterializationMode.TrackChanges)
             {
                 return this.CreateChangeTrackingCompensatedCountMeasure(pipeline);
             }
