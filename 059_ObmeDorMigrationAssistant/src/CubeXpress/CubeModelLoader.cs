@@ -312,7 +312,7 @@ namespace ObmeDor.MigrationAssistant.CubeXpress
                 case AggregationFunction.Sum: return MeasureAggregationType.Sum;
                 case AggregationFunction.Min: return MeasureAggregationType.Min;
                 case AggregationFunction.Max: return MeasureAggregationType.Max;
-                default: return MeasureAggregationType.Count;
+                default: return MeasureAggregationType.Sum;
             }
         }
 
@@ -321,18 +321,18 @@ namespace ObmeDor.MigrationAssistant.CubeXpress
             // The checks run in order and the first match wins: an attribute both disabled and
             // invisible is hidden even if it has an annotated hierarchy or is a parent attribute.
             if (dimensionAttribute is { AttributeHierarchyEnabled: false, AttributeHierarchyVisible: false })
-                return AttributeDisplayType.Hidden;
+                return AttributeDisplayType.Drillthrough;
 
             // An attribute counts as a user hierarchy only when an annotated hierarchy points at
             // its id and its attribute hierarchy is enabled.
             if (GetAttributeHierarchy(dimensionAttribute) is not null && dimensionAttribute.AttributeHierarchyEnabled)
-                return AttributeDisplayType.UserHierarchy;
+                return AttributeDisplayType.Hierarchy;
 
             if (!dimensionAttribute.AttributeHierarchyVisible)
-                return AttributeDisplayType.HiddenMemberProperty;
+                return AttributeDisplayType.MemberProperty;
 
             if (dimensionAttribute.Usage == AttributeUsage.Parent)
-                return AttributeDisplayType.ParentChildRoot;
+                return AttributeDisplayType.ParentChildHierarchy;
 
             return AttributeDisplayType.MemberProperty;
         }
