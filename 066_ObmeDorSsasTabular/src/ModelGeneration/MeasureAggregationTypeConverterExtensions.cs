@@ -13,9 +13,9 @@ namespace ObmeDor.Ssas.Tabular.ModelGeneration
         {
             switch (aggregationType)
             {
-                case MeasureAggregationType.Maximum:
+                case MeasureAggregationType.Max:
                     return AggregateFunction.Max;
-                case MeasureAggregationType.Minimum:
+                case MeasureAggregationType.Min:
                     return AggregateFunction.Min;
                 case MeasureAggregationType.DistinctCount:
                     return AggregateFunction.DistinctCount;

@@ -15,7 +15,7 @@ namespace ObmeDor.Ssas.Tabular.ModelGeneration
 			{
 				case PipelineReportingType.Regular:
 					return TableDataCategory.Regular;
-				case PipelineReportingType.Time:
+				case PipelineReportingType.Date:
 					return TableDataCategory.Time;
 				default:
 					// Every pipeline reporting type other than Regular and Time is rejected.
@@ -28,7 +28,7 @@ namespace ObmeDor.Ssas.Tabular.ModelGeneration
 			ColumnDataCategory result;
 
 			// NotSet has no column category of its own, so it becomes Regular.
-			if (reportingType == ReportingType.NotSet)
+			if (reportingType == ReportingType.Regular)
 			{
 				result = ColumnDataCategory.Regular;
 			}
