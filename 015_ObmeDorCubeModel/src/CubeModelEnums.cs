@@ -94,5 +94,15 @@ public enum AttributeType
     StateOrProvince,
     Country,
     Company,
-    Link
+    Link,
+    // Another version's attribute types, appended: set by 049's key attribute generator (its General, MonthYear,
+    // Year, Week, Month, WeekDay, Quarter, QuarterMonth are Regular, Months, Years, Weeks, MonthOfYear, DayOfWeek,
+    // Quarters, MonthOfQuarter above); Value and DayMonth are the appended reporting types converted by name.
+    Key,
+    DateTime,
+    Time,
+    Day,
+    Minute,
+    Value,
+    DayMonth
 }

@@ -194,7 +194,7 @@ namespace ObmeDor.CubeModelBuilders
                 new AttributeName(attributeName),
                 localizedStringGenerator.Generate(derivedColumnTranslations.Get(column.Id)),
                 localizedStringGenerator.Generate(pipeline.ColumnDescriptions.Get(column.Id)),
-                analytics.OrderBy.ConvertByText<Core.Analytics.OrderBy, OrderBy>(),
+                analytics.OrderBy.ConvertByText<Core.Analytics.OrderBy, CubeModel.OrderBy>(),
                 attributeDisplayType.ConvertByText<AttributeDisplayType, CubeModel.AttributeDisplayType>(),
                 attributeKeys,
                 GenerateNameColumn(pipeline, schema, column, analytics),

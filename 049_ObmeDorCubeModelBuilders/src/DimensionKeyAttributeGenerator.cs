@@ -13,6 +13,7 @@ using ObmeDor.CubeModel;
 using Pelvazo.Utilities;
 using AttributeDisplayType = ObmeDor.CubeModel.AttributeDisplayType;
 using OrderBy = ObmeDor.CubeModel.OrderBy;
+using AnalyticsDimensionType = ObmeDor.Core.Analytics.AnalyticsDimensionType;
 
 namespace ObmeDor.CubeModelBuilders
 {
@@ -172,9 +173,9 @@ namespace ObmeDor.CubeModelBuilders
 				GenerateNameColumn(),
 				GetValueColumn(),
 				GetAttributeType(),
-				orderByAttribute: GenerateOrderByAttributeId(),
-				translate: true,
-				isOrdered: GetIsOrdered()
+				OrderByAttribute: GenerateOrderByAttributeId(),
+				Translate: true,
+				IsHierarchyOrdered: GetIsOrdered()
 			);
 
 			/// <summary>
@@ -183,7 +184,7 @@ namespace ObmeDor.CubeModelBuilders
 			/// </summary>
 			private CColumn GetValueColumn()
 			{
-				if (Pipeline.Analytics.DimensionType == AnalyticsDimensionType.Time)
+				if (Pipeline.Analytics.DimensionType == AnalyticsDimensionType.Date)
 				{
 					// Reads PrimaryKeyColumnId without a null check. The normal path has already
 					// checked it, but lite mode for a time dimension has not.
@@ -278,7 +279,7 @@ namespace ObmeDor.CubeModelBuilders
 			/// </summary>
 			protected override AttributeType GetAttributeType()
 			{
-				if (Pipeline.Analytics.DimensionType == AnalyticsDimensionType.Time)
+				if (Pipeline.Analytics.DimensionType == AnalyticsDimensionType.Date)
 				{
 					return AttributeType.Date;
 				}
@@ -291,32 +292,32 @@ namespace ObmeDor.CubeModelBuilders
 							return AttributeType.Date;
 						case ReportingType.DateTime:
 							return AttributeType.DateTime;
-						case ReportingType.Month:
-							return AttributeType.MonthYear;
+						case ReportingType.Months:
+							return AttributeType.Months;
 						case ReportingType.Time:
 							return AttributeType.Time;
-						case ReportingType.Year:
-							return AttributeType.Year;
+						case ReportingType.Years:
+							return AttributeType.Years;
 						case ReportingType.Day:
 							return AttributeType.Day;
-						case ReportingType.Week:
-							return AttributeType.Week;
+						case ReportingType.Weeks:
+							return AttributeType.Weeks;
 						// DayMonth maps to Month, not to a day-based type, and WeekDay maps to
 						// WeekDay, not Week.
 						case ReportingType.DayMonth:
-							return AttributeType.Month;
-						case ReportingType.WeekDay:
-							return AttributeType.WeekDay;
-						case ReportingType.Quarter:
-							return AttributeType.Quarter;
-						case ReportingType.QuarterMonth:
-							return AttributeType.QuarterMonth;
+							return AttributeType.MonthOfYear;
+						case ReportingType.DayOfWeek:
+							return AttributeType.DayOfWeek;
+						case ReportingType.Quarters:
+							return AttributeType.Quarters;
+						case ReportingType.MonthOfQuarter:
+							return AttributeType.MonthOfQuarter;
 						case ReportingType.Minute:
 							return AttributeType.Minute;
 					}
 				}
 				
-				return AttributeType.General;
+				return AttributeType.Regular;
 			}
 			
 			/// <summary>
@@ -393,7 +394,7 @@ namespace ObmeDor.CubeModelBuilders
 				return false;
 			}
 
-			protected override AttributeType GetAttributeType() => AttributeType.General;
+			protected override AttributeType GetAttributeType() => AttributeType.Regular;
 
 			/// <summary>
 			/// Single() throws unless there is exactly one key column. The outer check rules out

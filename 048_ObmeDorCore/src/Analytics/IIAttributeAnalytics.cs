@@ -59,7 +59,17 @@ public enum ReportingType
   StateOrProvince,
   Country,
   Company,
-  Link
+  Link,
+  // Another version's reporting types, appended (no value renumbered); read by 049's attribute generators
+  // (a value column, the key attribute's type). Its Month/Year/Quarter/Week/WeekDay/QuarterMonth are
+  // Months/Years/Quarters/Weeks/DayOfWeek/MonthOfQuarter above.
+  Value,
+  CalendarDateTimeStructure,
+  DateTime,
+  Time,
+  Day,
+  DayMonth,
+  Minute
 }
 
 [LocalizableEnum(typeof(AttributeDisplayTypeText))]
@@ -71,7 +81,11 @@ public enum AttributeDisplayType
   Hierarchy,
   MemberProperty,
   ParentChildHierarchy,
-  Drillthrough
+  Drillthrough,
+  // Another version's kinds, appended: set by 049's attribute generator on the attributes of a natural
+  // hierarchy (its levels; the structure attribute, not hierarchy-ordered).
+  NaturalHierarchyLevel,
+  NaturalHierarchyStructure
 }
 
 [LocalizableEnum(typeof(OrderByText))]
