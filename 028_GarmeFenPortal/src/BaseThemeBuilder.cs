@@ -41,9 +41,9 @@ namespace GarmeFen.Portal
       // Trees.Hover.Background refers to Menus.HoverItem.Background, which refers to
       // InputFieldTextActive, which refers to BrandHighlight. Changing the light highlight colour
       // therefore recolours tree hover, menu hover and button backgrounds together.
-      theme000elem[ThemeComponents.Branding.DefaultBrand] = DefaultDarkBrandColor;
-      theme000elem[ThemeComponents.Branding.BrandHighlight] = DefaultLightHighlightColor;
-      theme000elem[ThemeComponents.Branding.BrandHighlight2] = DefaultDarkHighlightColor;
+      theme000elem[ThemeComponents.Branding.DarkBrandColor] = DefaultDarkBrandColor;
+      theme000elem[ThemeComponents.Branding.LightHighlightColor] = DefaultLightHighlightColor;
+      theme000elem[ThemeComponents.Branding.DarkHighlightColor] = DefaultDarkHighlightColor;
 
       theme000elem[ThemeComponents.BaseComponent.InputFieldDisabledBackground] = "#DFE3E8";
       // A negative amount with Contrast. Grid active borders, the gauge needle, selected tree
@@ -51,20 +51,20 @@ namespace GarmeFen.Portal
       // change here spreads to all of them.
       theme000elem[ThemeComponents.BaseComponent.InputFieldBorder]
         = ThemeComponents.Helper.ComponentReference(
-            ThemeComponents.Branding.BrandHighlight,
+            ThemeComponents.Branding.LightHighlightColor,
             -10,
-            AdjustmentType.Contrast);
+            AdjustmentType.Default);
       // ComponentReference is given only a key and never sees the theme, so it cannot read the
       // target's value here. That is why this can point at ActiveText before ActiveText is
       // assigned further down. Assignment order only matters where a value is read directly from
       // the theme, as in the HtmlEditor toolbar section.
       theme000elem[ThemeComponents.BaseComponent.InputFieldText] = ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.ActiveText);
       theme000elem[ThemeComponents.BaseComponent.InputFieldTextActive]
-        = ThemeComponents.Helper.ComponentReference(ThemeComponents.Branding.BrandHighlight);
+        = ThemeComponents.Helper.ComponentReference(ThemeComponents.Branding.LightHighlightColor);
       // InputFieldBackgroundActive follows the dark highlight, and UI.TextActive.Color refers to
       // it. Text shown in the active state therefore takes the background highlight colour.
       theme000elem[ThemeComponents.BaseComponent.InputFieldBackgroundActive]
-        = ThemeComponents.Helper.ComponentReference(ThemeComponents.Branding.BrandHighlight2);
+        = ThemeComponents.Helper.ComponentReference(ThemeComponents.Branding.DarkHighlightColor);
       // These literal base colours are the anchors most references resolve to. InactiveBackground
       // in particular is darkened by 5, 10, 15, 20 and 30 to derive grid, pivot, report-pack and
       // step-selector shades. Changing it moves every one of those shades together.
@@ -76,7 +76,7 @@ namespace GarmeFen.Portal
       theme000elem[ThemeComponents.BaseComponent.InactiveBackground] = "#FFFFFF";
       theme000elem[ThemeComponents.BaseComponent.InactiveHighlight] = "#F3F3F3";
       theme000elem[ThemeComponents.BaseComponent.InactiveText] = "#666666";
-      theme000elem[ThemeComponents.BaseComponent.NormalFont] = "Verdana";
+      theme000elem[ThemeComponents.BaseComponent.NormalFontFace] = "Verdana";
       theme000elem[ThemeComponents.BaseComponent.CodeFont] = "Verdana";
       // The six series colours feed the chart series colours one for one, and NormalSeries1 also
       // feeds the gauge data colour. NormalSeries6 is darkened by 40 for the step selector title.
@@ -88,17 +88,17 @@ namespace GarmeFen.Portal
       theme000elem[ThemeComponents.BaseComponent.NormalSeries6] = "#e9746a";
       // Good and bad colours drive the gauge high and low values and the import step completion
       // colours.
-      theme000elem[ThemeComponents.BaseComponent.GoodComponent] = "#63c45a";
-      theme000elem[ThemeComponents.BaseComponent.BadComponent] = "#e65353";
+      theme000elem[ThemeComponents.BaseComponent.GoodColor] = "#63c45a";
+      theme000elem[ThemeComponents.BaseComponent.BadColor] = "#e65353";
       theme000elem[ThemeComponents.BaseComponent.ReversedText] = "#FFFFFF";
       theme000elem[ThemeComponents.BaseComponent.Black] = "#000000";
       // These keys hold CSS text-decoration keywords. "line-through" is the CSS spelling for
       // strike-through.
       theme000elem[ThemeComponents.TextDecoration.None] = "none";
       theme000elem[ThemeComponents.TextDecoration.Underline] = "underline";
-      theme000elem[ThemeComponents.TextDecoration.Overline] = "overline";
-      theme000elem[ThemeComponents.TextDecoration.Strikethrough] = "line-through";
-      theme000elem[ThemeComponents.UI.NormalText.Color]
+      theme000elem[ThemeComponents.TextDecoration.OverLine] = "overline";
+      theme000elem[ThemeComponents.TextDecoration.LineThrough] = "line-through";
+      theme000elem[ThemeComponents.UI.NormalText.FontColor]
         = ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.ActiveText);
       // UI.NormalText sizes and fonts are referenced by form labels and tree items. Changing them
       // resizes or re-fonts those parts too.
@@ -107,53 +107,53 @@ namespace GarmeFen.Portal
       theme000elem[ThemeComponents.UI.NormalText.FontWeight] = "normal";
       // A CSS font-family list: quoted names for families with spaces, and a generic sans-serif as
       // the final fallback.
-      theme000elem[ThemeComponents.UI.NormalText.FontFamily]
+      theme000elem[ThemeComponents.UI.NormalText.FontFace]
         = "\"Open Sans\", \"Segoe UI\", Helvetica, Tahoma, sans-serif";
-      theme000elem[ThemeComponents.UI.Title.Color] = "#5c5c5c";
+      theme000elem[ThemeComponents.UI.Title.FontColor] = "#5c5c5c";
       theme000elem[ThemeComponents.UI.Title.FontSize] = "13pt";
       theme000elem[ThemeComponents.UI.Title.FontWeight] = "300";
-      theme000elem[ThemeComponents.UI.Subtitle.Color] = ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.ActiveText);
+      theme000elem[ThemeComponents.UI.Subtitle.FontColor] = ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.ActiveText);
       theme000elem[ThemeComponents.UI.Subtitle.FontSize] = "12pt";
       theme000elem[ThemeComponents.UI.Subtitle.FontWeight] = "300";
-      theme000elem[ThemeComponents.UI.Link.Color] = "#2a6496";
-      theme000elem[ThemeComponents.UI.Link.Decoration] = "none";
+      theme000elem[ThemeComponents.UI.Link.FontColor] = "#2a6496";
+      theme000elem[ThemeComponents.UI.Link.FontDecoration] = "none";
       // Link hover colour follows normal text colour, which in turn follows ActiveText. The link's
       // own colour is a separate literal.
-      theme000elem[ThemeComponents.UI.Link.HighlightColor] = ThemeComponents.Helper.ComponentReference(ThemeComponents.UI.NormalText.Color);
-      theme000elem[ThemeComponents.UI.Link.HighlightDecoration] = "underline";
-      theme000elem[ThemeComponents.UI.FlatTab.Color] = "#777777";
-      theme000elem[ThemeComponents.UI.FlatTab.HighlightColor] = "#008ad0";
+      theme000elem[ThemeComponents.UI.Link.HoverColor] = ThemeComponents.Helper.ComponentReference(ThemeComponents.UI.NormalText.FontColor);
+      theme000elem[ThemeComponents.UI.Link.HoverDecoration] = "underline";
+      theme000elem[ThemeComponents.UI.FlatTab.FontColor] = "#777777";
+      theme000elem[ThemeComponents.UI.FlatTab.ActiveFontColor] = "#008ad0";
       theme000elem[ThemeComponents.UI.FlatTab.FontWeight] = "300";
       theme000elem[ThemeComponents.UI.FlatTab.FontSize] = "11pt";
       theme000elem[ThemeComponents.UI.FlatTab.SelectedBackground] = "#f0f0f0";
-      theme000elem[ThemeComponents.UI.TextActive.Color]
+      theme000elem[ThemeComponents.UI.TextActive.FontColor]
         = ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.InputFieldBackgroundActive);
-      theme000elem[ThemeComponents.UI.FormLabel.Color] = ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.InactiveBorder);
+      theme000elem[ThemeComponents.UI.FormLabel.FontColor] = ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.InactiveBorder);
       theme000elem[ThemeComponents.UI.FormLabel.FontSize] = ThemeComponents.Helper.ComponentReference(ThemeComponents.UI.NormalText.FontSize);
       theme000elem[ThemeComponents.UI.FormLabel.FontWeight] = "normal";
-      theme000elem[ThemeComponents.UI.FormLabel.FontFamily] = ThemeComponents.Helper.ComponentReference(ThemeComponents.UI.NormalText.FontFamily);
-      theme000elem[ThemeComponents.UI.InputText.FontColor] = ThemeComponents.Helper.ComponentReference(ThemeComponents.UI.NormalText.Color);
+      theme000elem[ThemeComponents.UI.FormLabel.FontFace] = ThemeComponents.Helper.ComponentReference(ThemeComponents.UI.NormalText.FontFace);
+      theme000elem[ThemeComponents.UI.InputText.FontColor] = ThemeComponents.Helper.ComponentReference(ThemeComponents.UI.NormalText.FontColor);
       theme000elem[ThemeComponents.UI.InputText.FontSize] = "10pt";
       theme000elem[ThemeComponents.UI.InputText.SuperScriptFontSize] = "8.5pt";
-      theme000elem[ThemeComponents.UI.InputText.FontFamily] = ThemeComponents.Helper.ComponentReference(ThemeComponents.UI.NormalText.FontFamily);
+      theme000elem[ThemeComponents.UI.InputText.FontFace] = ThemeComponents.Helper.ComponentReference(ThemeComponents.UI.NormalText.FontFace);
       // Code input keeps the input text size through a reference but sets its own monospace
       // family.
       theme000elem[ThemeComponents.UI.CodeInput.FontSize]
         = ThemeComponents.Helper.ComponentReference(ThemeComponents.UI.InputText.FontSize);
-      theme000elem[ThemeComponents.UI.CodeInput.FontFamily] = "Consolas, monospace";
+      theme000elem[ThemeComponents.UI.CodeInput.FontFace] = "Consolas, monospace";
       theme000elem[ThemeComponents.Content.NormalText.FontColor]
         = ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.ActiveText);
-      theme000elem[ThemeComponents.Content.NormalText.FontFamily] = "Verdana";
+      theme000elem[ThemeComponents.Content.NormalText.FontFace] = "Verdana";
       theme000elem[ThemeComponents.Content.NormalText.FontSize] = "10px";
 
       // White ("#FFFFFF") darkened by 20 with the Increase direction. This is the base background
       // that dashboard cell hover borders refer to.
-      theme000elem[ThemeComponents.CommonComponents.Base.Background] =
+      theme000elem[ThemeComponents.CommonComponents.Base.BackgroundColor] =
         ThemeComponents.Helper.ComponentReference(
           ThemeComponents.BaseComponent.InactiveBackground, 20, AdjustmentType.Darken, AdjustmentDirection.Increase);
-      theme000elem[ThemeComponents.CommonComponents.Base.Border] =
+      theme000elem[ThemeComponents.CommonComponents.Base.BorderColor] =
         ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.ActiveBorder);
-      theme000elem[ThemeComponents.CommonComponents.Base.Text] =
+      theme000elem[ThemeComponents.CommonComponents.Base.ForegroundColor] =
         ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.ActiveText);
 
       theme000elem[ThemeComponents.CommonComponents.NormalText.FontColor] =
@@ -163,7 +163,7 @@ namespace GarmeFen.Portal
       theme000elem[ThemeComponents.CommonComponents.NormalText.FontStyle] = "normal";
       // Disabled text is derived from ActiveText darkened by 40. The import step text refers to
       // this key.
-      theme000elem[ThemeComponents.CommonComponents.NormalText.DisabledFontColor] =
+      theme000elem[ThemeComponents.CommonComponents.NormalText.DisabledColor] =
         ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.ActiveText, 40, AdjustmentType.Darken);
 
       theme000elem[ThemeComponents.CommonComponents.HeadingText.FontColor] = ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.InactiveBorder);
@@ -190,7 +190,7 @@ namespace GarmeFen.Portal
       theme000elem[ThemeComponents.CommonComponents.Heading3.FontColor] =
         ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.InactiveBorder);
 
-      theme000elem[ThemeComponents.CommonComponents.Caption.FontFamily] =
+      theme000elem[ThemeComponents.CommonComponents.Caption.FontFace] =
         ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.CodeFont);
       theme000elem[ThemeComponents.CommonComponents.Caption.FontSize] = "11px";
       theme000elem[ThemeComponents.CommonComponents.Caption.FontWeight] = "normal";
@@ -200,12 +200,12 @@ namespace GarmeFen.Portal
       theme000elem[ThemeComponents.CommonComponents.Caption.FontColor] =
         ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.TopLevelBackground, 50, AdjustmentType.Darken);
 
-      theme000elem[ThemeComponents.CommonComponents.Button.Text] =
-        ThemeComponents.Helper.ComponentReference(ThemeComponents.UI.NormalText.Color);
+      theme000elem[ThemeComponents.CommonComponents.Button.FontColor] =
+        ThemeComponents.Helper.ComponentReference(ThemeComponents.UI.NormalText.FontColor);
       // Button hover is the active border colour darkened by 5.
-      theme000elem[ThemeComponents.CommonComponents.Button.Hover] =
+      theme000elem[ThemeComponents.CommonComponents.Button.HoverColor] =
         ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.ActiveBorder, 5, AdjustmentType.Darken);
-      theme000elem[ThemeComponents.CommonComponents.Button.Background] =
+      theme000elem[ThemeComponents.CommonComponents.Button.BackgroundColor] =
         ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.InputFieldTextActive);
 
       theme000elem[ThemeComponents.CommonComponents.Grids.Base.BorderWidth] = "1px";
@@ -219,8 +219,8 @@ namespace GarmeFen.Portal
       theme000elem[ThemeComponents.CommonComponents.Grids.Base.BorderStyle] = "solid";
       theme000elem[ThemeComponents.CommonComponents.Grids.Base.MajorBorderStyle] = "solid";
 
-      theme000elem[ThemeComponents.CommonComponents.Grids.Item.FontFamily] =
-        ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.NormalFont);
+      theme000elem[ThemeComponents.CommonComponents.Grids.Item.FontFace] =
+        ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.NormalFontFace);
       // Header and group font sizes refer to this value, so grid text sizes change together.
       theme000elem[ThemeComponents.CommonComponents.Grids.Item.FontSize] = "7pt";
       theme000elem[ThemeComponents.CommonComponents.Grids.Item.FontStyle] =
@@ -230,7 +230,7 @@ namespace GarmeFen.Portal
       theme000elem[ThemeComponents.CommonComponents.Grids.Item.Border] = "none";
       theme000elem[ThemeComponents.CommonComponents.Grids.Item.FontColor] =
         ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.NormalText.FontColor);
-      theme000elem[ThemeComponents.CommonComponents.Grids.Item.Background] =
+      theme000elem[ThemeComponents.CommonComponents.Grids.Item.BackgroundColor] =
         ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.InactiveBackground);
       theme000elem[ThemeComponents.CommonComponents.Grids.Item.WhiteSpace] = "normal";
       theme000elem[ThemeComponents.CommonComponents.Grids.Item.ActiveFontColor] =
@@ -243,11 +243,11 @@ namespace GarmeFen.Portal
       // InactiveBackground through Item.Background.
       theme000elem[ThemeComponents.CommonComponents.Grids.AltItem.FontColor] =
         ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Grids.Item.FontColor);
-      theme000elem[ThemeComponents.CommonComponents.Grids.AltItem.Background] =
-        ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Grids.Item.Background, 5,
+      theme000elem[ThemeComponents.CommonComponents.Grids.AltItem.BackgroundColor] =
+        ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Grids.Item.BackgroundColor, 5,
           AdjustmentType.Darken);
-      theme000elem[ThemeComponents.CommonComponents.Grids.Header.FontFamily] =
-        ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Grids.Item.FontFamily);
+      theme000elem[ThemeComponents.CommonComponents.Grids.Header.FontFace] =
+        ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Grids.Item.FontFace);
       theme000elem[ThemeComponents.CommonComponents.Grids.Header.FontSize] =
         ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Grids.Item.FontSize);
       theme000elem[ThemeComponents.CommonComponents.Grids.Header.FontColor] =
@@ -255,13 +255,13 @@ namespace GarmeFen.Portal
       theme000elem[ThemeComponents.CommonComponents.Grids.Header.FontWeight] = "bold";
       theme000elem[ThemeComponents.CommonComponents.Grids.Header.FontStyle] =
         ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.HeadingText.FontStyle);
-      theme000elem[ThemeComponents.CommonComponents.Grids.Header.Background] =
+      theme000elem[ThemeComponents.CommonComponents.Grids.Header.BackgroundColor] =
         ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.InputFieldDisabledBackground);
 
       // Group rows mirror every Item setting by reference. Overriding an Item key also changes
       // group rows unless the group key is overridden as well.
-      theme000elem[ThemeComponents.CommonComponents.Grids.Group.FontFamily] =
-        ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Grids.Item.FontFamily);
+      theme000elem[ThemeComponents.CommonComponents.Grids.Group.FontFace] =
+        ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Grids.Item.FontFace);
       theme000elem[ThemeComponents.CommonComponents.Grids.Group.FontSize] =
         ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Grids.Item.FontSize);
       theme000elem[ThemeComponents.CommonComponents.Grids.Group.FontColor] =
@@ -272,8 +272,8 @@ namespace GarmeFen.Portal
         ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Grids.Item.FontWeight);
       theme000elem[ThemeComponents.CommonComponents.Grids.Group.Border] =
         ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Grids.Item.Border);
-      theme000elem[ThemeComponents.CommonComponents.Grids.Group.Background] =
-        ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Grids.Item.Background);
+      theme000elem[ThemeComponents.CommonComponents.Grids.Group.BackgroundColor] =
+        ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Grids.Item.BackgroundColor);
       theme000elem[ThemeComponents.CommonComponents.Grids.Group.RightPadding] =
       ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Grids.Item.RightPadding);
 
@@ -290,14 +290,14 @@ namespace GarmeFen.Portal
         ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.InputFieldBorder);
       theme000elem[ThemeComponents.CommonComponents.Kpis.Gauge.NeedleBorderColor] =
         ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.InputFieldBorder, 50, AdjustmentType.Darken);
-      theme000elem[ThemeComponents.CommonComponents.Kpis.Gauge.LabelFontColor] =
+      theme000elem[ThemeComponents.CommonComponents.Kpis.Gauge.LabelColor] =
         ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.InactiveText);
       theme000elem[ThemeComponents.CommonComponents.Kpis.Gauge.DataColor] =
         ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.NormalSeries1);
       theme000elem[ThemeComponents.CommonComponents.Kpis.Gauge.HighValue] =
-        ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.GoodComponent);
+        ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.GoodColor);
       theme000elem[ThemeComponents.CommonComponents.Kpis.Gauge.LowValue] =
-        ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.BadComponent);
+        ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.BadColor);
       // Gauge sizes are unitless number strings, unlike the CSS values elsewhere that carry "px"
       // or "pt".
       theme000elem[ThemeComponents.CommonComponents.Kpis.Gauge.Thickness] = "8";
@@ -307,7 +307,7 @@ namespace GarmeFen.Portal
       theme000elem[ThemeComponents.CommonComponents.Kpis.Gauge.LegendIconHeight] = "2";
       theme000elem[ThemeComponents.CommonComponents.Kpis.Gauge.LegendIconWidth] = "1";
       // Stores the enum member name as text, so renaming the member changes the stored value.
-      theme000elem[ThemeComponents.CommonComponents.Kpis.Gauge.LegendPlacement] = GarmeFen.Resources.LegendPlacement.DockBottom.ToString();
+      theme000elem[ThemeComponents.CommonComponents.Kpis.Gauge.LegendPlacement] = GarmeFen.Resources.LegendPlacement.BottomCenter.ToString();
 
       theme000elem[ThemeComponents.CommonComponents.Kpis.NumericIndicator.Background] =
         ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.ActiveBackground);
@@ -337,22 +337,22 @@ namespace GarmeFen.Portal
       theme000elem[ThemeComponents.CommonComponents.Events.DropAreaBorderImage.BottomRight] =
         ContentUrlResolver.Instance.Create(PortalContent.Pages_Images_DragArea_BottomRight_jpg);
 
-      theme000elem[ThemeComponents.CommonComponents.Dashboards.Header.FontFamily] =
+      theme000elem[ThemeComponents.CommonComponents.Dashboards.Header.Font] =
         ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.CodeFont);
       // Dashboard header colour is the common text colour with contrast raised by 10.
-      theme000elem[ThemeComponents.CommonComponents.Dashboards.Header.Color] =
-        ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Base.Text, 10, AdjustmentType.Contrast, AdjustmentDirection.Increase);
+      theme000elem[ThemeComponents.CommonComponents.Dashboards.Header.FontColor] =
+        ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Base.ForegroundColor, 10, AdjustmentType.Default, AdjustmentDirection.Increase);
       theme000elem[ThemeComponents.CommonComponents.Dashboards.Header.FontSize] =
         ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.NormalText.FontSize, 120, AdjustmentType.Darken);
       theme000elem[ThemeComponents.CommonComponents.Dashboards.Header.FontWeight] = "bold";
-      theme000elem[ThemeComponents.CommonComponents.Dashboards.Header.TextAlign] = "center";
+      theme000elem[ThemeComponents.CommonComponents.Dashboards.Header.TextAlignment] = "center";
       theme000elem[ThemeComponents.CommonComponents.Dashboards.Header.TextDecoration] = "none";
       theme000elem[ThemeComponents.CommonComponents.Dashboards.Header.LineHeight] = "24px";
       // "transparent" is a CSS keyword. HoverBackground below refers to this key, so it also
       // resolves to transparent unless Cell.Border is overridden.
       theme000elem[ThemeComponents.CommonComponents.Dashboards.Cell.Border] = "transparent";
       theme000elem[ThemeComponents.CommonComponents.Dashboards.Cell.HoverBorder] = 
-        ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Base.Background);
+        ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Base.BackgroundColor);
       theme000elem[ThemeComponents.CommonComponents.Dashboards.Cell.BorderWidth] = "1px";
       theme000elem[ThemeComponents.CommonComponents.Dashboards.Cell.BorderStyle] = "dashed";
       theme000elem[ThemeComponents.CommonComponents.Dashboards.Cell.HoverBackground] =
@@ -374,7 +374,7 @@ namespace GarmeFen.Portal
       theme000elem[ThemeComponents.CommonComponents.Dashboards.Cell.ReportFilter] = ContentUrlResolver.Instance.Create(PortalContent.Controls_TreeViews_Images_Filter_svg);
       theme000elem[ThemeComponents.CommonComponents.Dashboards.Container.VerticalPadding] = "6px";
       theme000elem[ThemeComponents.CommonComponents.Dashboards.Container.HorizontalPadding] = "6px";
-      theme000elem[ThemeComponents.CommonComponents.Dashboards.Container.Background] = "transparent";
+      theme000elem[ThemeComponents.CommonComponents.Dashboards.Container.BackgroundColor] = "transparent";
 
       theme000elem[ThemeComponents.CommonComponents.Dashboards.Splitter.Color] = "#DDDDDD";
       // The splitter image size and colour are fixed in the URL parameters, so they do not follow
@@ -397,12 +397,12 @@ namespace GarmeFen.Portal
       theme000elem[ThemeComponents.CommonComponents.Dashboards.ToolBar.Height] = "5px";
       theme000elem[ThemeComponents.CommonComponents.Dashboards.ToolBar.ImageSize] = "21px";
 
-      theme000elem[ThemeComponents.CommonComponents.ReportPacks.ListItem.Background]
+      theme000elem[ThemeComponents.CommonComponents.ReportPacks.ListItem.BackgroundColor]
         = ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.InactiveBackground, 10, AdjustmentType.Darken);
       theme000elem[ThemeComponents.CommonComponents.ReportPacks.ListItem.FontColor] =
         ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.NormalText.FontColor);
-      theme000elem[ThemeComponents.CommonComponents.ReportPacks.ListItem.FontFamily] =
-        ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.NormalFont);
+      theme000elem[ThemeComponents.CommonComponents.ReportPacks.ListItem.FontFace] =
+        ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.NormalFontFace);
       theme000elem[ThemeComponents.CommonComponents.ReportPacks.ListItem.FontSize]
         = ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.NormalText.FontSize);
       theme000elem[ThemeComponents.CommonComponents.ReportPacks.ListItem.FontStyle] =
@@ -435,31 +435,31 @@ namespace GarmeFen.Portal
       // InputFieldDisabledBackground.
       theme000elem[ThemeComponents.CommonComponents.Scorecards.Header.BackgroundImage] =
         PredefinedImages.MakeGradientRectangleImage("29px", "4px",
-                ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Grids.Header.Background, 30, AdjustmentType.Darken),
-                ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Grids.Header.Background), true);
+                ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Grids.Header.BackgroundColor, 30, AdjustmentType.Darken),
+                ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Grids.Header.BackgroundColor), true);
           
       theme000elem[ThemeComponents.CommonComponents.Menus.Image.MenuIcon] = ContentUrlResolver.Instance.Create(PortalContent.Controls_ContextMenu_Images_mnuGroup_gif);
-      theme000elem[ThemeComponents.CommonComponents.Menus.Image.MenuCheck] = ContentUrlResolver.Instance.Create(PortalContent.Controls_ContextMenu_Images_check_gif);
-      theme000elem[ThemeComponents.CommonComponents.Menus.Image.MenuCheckGray] = ContentUrlResolver.Instance.Create(PortalContent.Controls_ContextMenu_Images_greyedCheck_gif);
+      theme000elem[ThemeComponents.CommonComponents.Menus.Image.Check] = ContentUrlResolver.Instance.Create(PortalContent.Controls_ContextMenu_Images_check_gif);
+      theme000elem[ThemeComponents.CommonComponents.Menus.Image.GrayCheck] = ContentUrlResolver.Instance.Create(PortalContent.Controls_ContextMenu_Images_greyedCheck_gif);
       theme000elem[ThemeComponents.CommonComponents.Menus.Image.MenuArrow] = ContentUrlResolver.Instance.Create(PortalContent.Controls_UserControls_Images_ArrowRight_svg);
 
       theme000elem[ThemeComponents.CommonComponents.Menus.MenuItem.FontSize] = "11px";
       theme000elem[ThemeComponents.CommonComponents.Menus.MenuItem.FontColor] =
         ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.ActiveText);
-      theme000elem[ThemeComponents.CommonComponents.Menus.MenuItem.Background] =
+      theme000elem[ThemeComponents.CommonComponents.Menus.MenuItem.BackgroundColor] =
         ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.InactiveBackground);
       // Menu borders and separators derive from the menu background darkened by 5 and by 40.
-      theme000elem[ThemeComponents.CommonComponents.Menus.MenuItem.Border] =
-        ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Menus.MenuItem.Background, 5, AdjustmentType.Darken);
+      theme000elem[ThemeComponents.CommonComponents.Menus.MenuItem.BorderColor] =
+        ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Menus.MenuItem.BackgroundColor, 5, AdjustmentType.Darken);
       theme000elem[ThemeComponents.CommonComponents.Menus.HoverItem.FontColor] =
         ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Menus.MenuItem.FontColor);
-      theme000elem[ThemeComponents.CommonComponents.Menus.HoverItem.Background] =
+      theme000elem[ThemeComponents.CommonComponents.Menus.HoverItem.BackgroundColor] =
         ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.InputFieldTextActive);
       // Disabled menu colour passes an amount of 50 without an adjustment type.
-      theme000elem[ThemeComponents.CommonComponents.Menus.DisabledItem.Color] =
+      theme000elem[ThemeComponents.CommonComponents.Menus.DisabledItem.FontColor] =
         ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Menus.MenuItem.FontColor, 50);
-      theme000elem[ThemeComponents.CommonComponents.Menus.MenuBreak.Background] =
-        ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Menus.MenuItem.Background, 40, AdjustmentType.Darken);
+      theme000elem[ThemeComponents.CommonComponents.Menus.MenuBreak.BackgroundColor] =
+        ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Menus.MenuItem.BackgroundColor, 40, AdjustmentType.Darken);
 
       // This reads the value stored under ActiveText right now and copies it, instead of storing a
       // ComponentReference. So it depends on ActiveText being assigned earlier (it is, as
@@ -507,7 +507,7 @@ namespace GarmeFen.Portal
                     sizeParam,
                     color
                     );
-      theme000elem[ThemeComponents.CommonComponents.HtmlEditor.ToolBarImage.FillColor]
+      theme000elem[ThemeComponents.CommonComponents.HtmlEditor.ToolBarImage.BackgroundColor]
         = ImageGeneratorUrlHelper.GetContentUrl(
                   "GarmeFen.Portal.Controls.UserControls.Images.FormattingFillColor.xaml",
                   sizeParam,
@@ -519,7 +519,7 @@ namespace GarmeFen.Portal
                   sizeParam,
                   color
                   );
-      theme000elem[ThemeComponents.CommonComponents.HtmlEditor.ToolBarImage.PageBreak]
+      theme000elem[ThemeComponents.CommonComponents.HtmlEditor.ToolBarImage.InsertPageBreak]
                 = ContentUrlResolver.Instance.Create(PortalContent.Controls_UserControls_RichTextEditor_InsertPageBreak_png);
       theme000elem[ThemeComponents.CommonComponents.HtmlEditor.ToolBarImage.Spriteburner]
         = ContentUrlResolver.Instance.Create(PortalContent.Images_Sprited_image_svg);
@@ -533,22 +533,22 @@ namespace GarmeFen.Portal
         = ContentUrlResolver.Instance.Create(PortalContent.Controls_TreeViews_DimensionTrees_Images_Tuple_svg);
       theme000elem[ThemeComponents.CommonComponents.HtmlEditor.ToolBarImage.PelvazoTupleInput]
         = ContentUrlResolver.Instance.Create(PortalContent.Controls_UserControls_Images_Properties_svg);
-      theme000elem[ThemeComponents.CommonComponents.HtmlEditor.ToolBarImage.CutHtml]
+      theme000elem[ThemeComponents.CommonComponents.HtmlEditor.ToolBarImage.Cut]
         = ImageGeneratorUrlHelper.GetContentUrl(
                       "GarmeFen.Portal.Controls.UserControls.Images.FormattingCut.xaml",
                       sizeParam,
                       color
                       );
-      theme000elem[ThemeComponents.CommonComponents.HtmlEditor.ToolBarImage.CopyHtml] =
+      theme000elem[ThemeComponents.CommonComponents.HtmlEditor.ToolBarImage.Copy] =
         ContentUrlResolver.Instance.Create(PortalContent.Controls_UserControls_Images_Copy_svg);
-      theme000elem[ThemeComponents.CommonComponents.HtmlEditor.ToolBarImage.PasteHtml]
+      theme000elem[ThemeComponents.CommonComponents.HtmlEditor.ToolBarImage.Paste]
         = ContentUrlResolver.Instance.Create(PortalContent.Controls_UserControls_Images_Paste_svg);
 
-      theme000elem[ThemeComponents.CommonComponents.HtmlEditor.ToolBarImage.AlignLeft] =
+      theme000elem[ThemeComponents.CommonComponents.HtmlEditor.ToolBarImage.LeftAlign] =
         ContentUrlResolver.Instance.Create(PortalContent.Controls_UserControls_Images_FormattingHorizLeft_svg);
-      theme000elem[ThemeComponents.CommonComponents.HtmlEditor.ToolBarImage.AlignRight] =
+      theme000elem[ThemeComponents.CommonComponents.HtmlEditor.ToolBarImage.RightAlign] =
         ContentUrlResolver.Instance.Create(PortalContent.Controls_UserControls_Images_FormattingHorizRight_svg);
-      theme000elem[ThemeComponents.CommonComponents.HtmlEditor.ToolBarImage.AlignCenter] =
+      theme000elem[ThemeComponents.CommonComponents.HtmlEditor.ToolBarImage.CenterAlign] =
         ContentUrlResolver.Instance.Create(PortalContent.Controls_UserControls_Images_FormattingHorizCenter_svg);
       theme000elem[ThemeComponents.CommonComponents.HtmlEditor.ToolBarImage.Indent] =
         ContentUrlResolver.Instance.Create(PortalContent.Controls_UserControls_Images_FormattingIndentIncrease_svg);
@@ -558,13 +558,13 @@ namespace GarmeFen.Portal
         ContentUrlResolver.Instance.Create(PortalContent.Controls_UserControls_Images_FormattingSubscript_svg);
       theme000elem[ThemeComponents.CommonComponents.HtmlEditor.ToolBarImage.Superscript] =
         ContentUrlResolver.Instance.Create(PortalContent.Controls_UserControls_Images_FormattingSuperscript_svg);
-      theme000elem[ThemeComponents.CommonComponents.HtmlEditor.ToolBarImage.NumberedList] =
+      theme000elem[ThemeComponents.CommonComponents.HtmlEditor.ToolBarImage.Numbering] =
         ContentUrlResolver.Instance.Create(PortalContent.Controls_UserControls_Images_FormattingNumbering_svg);
-      theme000elem[ThemeComponents.CommonComponents.HtmlEditor.ToolBarImage.BulletedList] =
+      theme000elem[ThemeComponents.CommonComponents.HtmlEditor.ToolBarImage.BulletPoint] =
         ContentUrlResolver.Instance.Create(PortalContent.Controls_UserControls_Images_FormattingBulletPoints_svg);
       theme000elem[ThemeComponents.CommonComponents.HtmlEditor.ToolBarImage.InlineHTML] =
         ContentUrlResolver.Instance.Create(PortalContent.Controls_UserControls_Images_FormattingHtml_svg);
-      theme000elem[ThemeComponents.CommonComponents.HtmlEditor.ToolBarImage.Justify] =
+      theme000elem[ThemeComponents.CommonComponents.HtmlEditor.ToolBarImage.JustifyAlign] =
         ContentUrlResolver.Instance.Create(PortalContent.Controls_UserControls_Images_FormattingHorizJustify_svg);
       theme000elem[ThemeComponents.CommonComponents.HtmlEditor.ToolBarImage.ClearFormatting] =
         ContentUrlResolver.Instance.Create(PortalContent.Controls_UserControls_Images_FormattingClear_svg);
@@ -572,17 +572,17 @@ namespace GarmeFen.Portal
       // Token text comes from the rich text editor resource strings, not from a colour or URL.
       theme000elem[ThemeComponents.CommonComponents.HtmlEditor.TokenText.PageBreak] = RichTextEditorText.Token_PageBreak;
 
-      theme000elem[ThemeComponents.CommonComponents.Trees.Item.FontFamily]
-        = ThemeComponents.Helper.ComponentReference(ThemeComponents.UI.NormalText.FontFamily);
+      theme000elem[ThemeComponents.CommonComponents.Trees.Item.FontFace]
+        = ThemeComponents.Helper.ComponentReference(ThemeComponents.UI.NormalText.FontFace);
       theme000elem[ThemeComponents.CommonComponents.Trees.Item.FontColor]
-        = ThemeComponents.Helper.ComponentReference(ThemeComponents.UI.NormalText.Color);
+        = ThemeComponents.Helper.ComponentReference(ThemeComponents.UI.NormalText.FontColor);
       theme000elem[ThemeComponents.CommonComponents.Trees.Item.FontSize]
         = ThemeComponents.Helper.ComponentReference(ThemeComponents.UI.NormalText.FontSize);
       theme000elem[ThemeComponents.CommonComponents.Trees.Item.FontStyle]
         = ThemeComponents.Helper.ComponentReference(ThemeComponents.UI.NormalText.FontStyle);
       theme000elem[ThemeComponents.CommonComponents.Trees.Item.FontWeight]
         = ThemeComponents.Helper.ComponentReference(ThemeComponents.UI.NormalText.FontWeight);
-      theme000elem[ThemeComponents.CommonComponents.Trees.Item.Background]
+      theme000elem[ThemeComponents.CommonComponents.Trees.Item.BackgroundColor]
         = ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.ActiveBackground);
       theme000elem[ThemeComponents.CommonComponents.Trees.Item.Border]
         = ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.ActiveBackground);
@@ -596,16 +596,16 @@ namespace GarmeFen.Portal
         = ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Trees.Item.FontWeight);
       // Selected tree items take InputFieldBorder as their background, which is derived from the
       // light highlight.
-      theme000elem[ThemeComponents.CommonComponents.Trees.SelectedItem.Background]
+      theme000elem[ThemeComponents.CommonComponents.Trees.SelectedItem.BackgroundColor]
         = ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.InputFieldBorder);
-      theme000elem[ThemeComponents.CommonComponents.Trees.Hover.Background]
-              = ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Menus.HoverItem.Background);
+      theme000elem[ThemeComponents.CommonComponents.Trees.Hover.BackgroundColor]
+              = ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Menus.HoverItem.BackgroundColor);
       theme000elem[ThemeComponents.CommonComponents.Trees.Hover.FontColor]
         = ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Trees.Item.FontColor);
 
-      theme000elem[ThemeComponents.CommonComponents.Tabs.Active.Background]
+      theme000elem[ThemeComponents.CommonComponents.Tabs.Active.BackgroundColor]
         = ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.InactiveBackground);
-      theme000elem[ThemeComponents.CommonComponents.Tabs.Inactive.Background]
+      theme000elem[ThemeComponents.CommonComponents.Tabs.Inactive.BackgroundColor]
         = ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.InactiveBackground);
 
       theme000elem[ThemeComponents.CommonComponents.StepSelector.BackgroundColor.Selected]
@@ -620,19 +620,19 @@ namespace GarmeFen.Portal
       theme000elem[ThemeComponents.CommonComponents.StepSelector.Title.FontColor]
         = ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.NormalSeries6, 40, AdjustmentType.Darken);
 
-      theme000elem[ThemeComponents.CommonComponents.DevExImage.LineFirst]
+      theme000elem[ThemeComponents.CommonComponents.DevExImage.TreeLineFirst]
         = ContentUrlResolver.Instance.Create(PortalContent.Controls_DevExpressResources_Images_TreeLineFirst_gif);
-      theme000elem[ThemeComponents.CommonComponents.DevExImage.LineMiddle]
+      theme000elem[ThemeComponents.CommonComponents.DevExImage.TreeLineMiddle]
         = ContentUrlResolver.Instance.Create(PortalContent.Controls_DevExpressResources_Images_TreeLineMiddle_gif);
-      theme000elem[ThemeComponents.CommonComponents.DevExImage.LineLast]
+      theme000elem[ThemeComponents.CommonComponents.DevExImage.TreeLineLast]
         = ContentUrlResolver.Instance.Create(PortalContent.Controls_DevExpressResources_Images_TreeLineLast_gif);
-      theme000elem[ThemeComponents.CommonComponents.DevExImage.LineRoot]
+      theme000elem[ThemeComponents.CommonComponents.DevExImage.TreeLineRoot]
         = ContentUrlResolver.Instance.Create(PortalContent.Controls_DevExpressResources_Images_TreeLineRoot_gif);
 
       // Ribbon text is a literal white rather than a reference to ReversedText, so changing
       // ReversedText leaves it as is.
       theme000elem[ThemeComponents.Portal.Ribbon.Font] = "#FFFFFF";
-      theme000elem[ThemeComponents.Portal.Ribbon.Background] = ThemeComponents.Helper.ComponentReference(ThemeComponents.Branding.DefaultBrand);
+      theme000elem[ThemeComponents.Portal.Ribbon.Background] = ThemeComponents.Helper.ComponentReference(ThemeComponents.Branding.DarkBrandColor);
       theme000elem[ThemeComponents.Portal.NavigationPane.Image.Arrow] = ContentUrlResolver.Instance.Create(PortalContent.Controls_UserControls_Images_ArrowDown_svg);
       theme000elem[ThemeComponents.Portal.NavigationPane.Image.ShowArrow] = ContentUrlResolver.Instance.Create(PortalContent.Controls_UserControls_Images_ArrowLeft_svg);
 
@@ -640,7 +640,7 @@ namespace GarmeFen.Portal
       theme000elem[ThemeComponents.Portal.NavigationPane.Tree.SelectedColor]
         = ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Trees.SelectedItem.FontColor);
       theme000elem[ThemeComponents.Portal.NavigationPane.Tree.HoverColor]
-        = ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Trees.Hover.Background);
+        = ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Trees.Hover.BackgroundColor);
       theme000elem[ThemeComponents.Portal.ResourceExplorer.Image.LoadingImage] = ContentUrlResolver.Instance.Create(PortalContent.Controls_TreeViews_Images_populating_gif);
       // The status ribbon colours are literals. "#3B3B3B" matches ActiveText's value but does not
       // follow it.
@@ -670,7 +670,7 @@ namespace GarmeFen.Portal
       theme000elem[ThemeComponents.Portal.ColorPicker.Hex] = ContentUrlResolver.Instance.Create(PortalContent.Controls_UserControls_ColorPicker_Images_Hex_png);
 
       theme000elem[ThemeComponents.Portal.Slicer.FontColor]
-        = ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Base.Text, 40, AdjustmentType.Darken);
+        = ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Base.ForegroundColor, 40, AdjustmentType.Darken);
       theme000elem[ThemeComponents.Portal.Slicer.FontWeight] = "bold";
       
       // Stored as the text "False", not a bool, because every theme value is a string.
@@ -763,8 +763,8 @@ namespace GarmeFen.Portal
                      );
 
 
-      theme000elem[ThemeComponents.Portal.PivotTable.Base.FontFamily]
-        = ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.NormalFont);
+      theme000elem[ThemeComponents.Portal.PivotTable.Base.FontFace]
+        = ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.NormalFontFace);
       theme000elem[ThemeComponents.Portal.PivotTable.Base.FontSize] = "9pt";
       theme000elem[ThemeComponents.Portal.PivotTable.Base.FontColor]
         = ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.NormalText.FontColor);
@@ -775,7 +775,7 @@ namespace GarmeFen.Portal
       theme000elem[ThemeComponents.Portal.PivotTable.Base.TextDecoration] = "none";
       theme000elem[ThemeComponents.Portal.PivotTable.Base.SubtotalBackgroundColor] = "transparent";
       theme000elem[ThemeComponents.Portal.PivotTable.Base.Padding] = "8px";
-      theme000elem[ThemeComponents.Portal.PivotTable.Base.AlignH] = "right";
+      theme000elem[ThemeComponents.Portal.PivotTable.Base.TextAlign] = "right";
       // Border widths are "0px" and the m-prefixed entries are "none". The drill-through base
       // takes the widths and colours from here by reference but sets its own "none" entries
       // literally.
@@ -806,14 +806,14 @@ namespace GarmeFen.Portal
       theme000elem[ThemeComponents.Portal.PivotTable.Header.ParentRow.FontWeight]
         = ThemeComponents.Helper.ComponentReference(ThemeComponents.Portal.PivotTable.Items.Parent.FontWeight);
       theme000elem[ThemeComponents.Portal.PivotTable.Items.MicroChart.DefaultWidth] = "150px";
-      theme000elem[ThemeComponents.Portal.PivotTable.Items.MicroChart.MicroChartLineHeight] = "25px";
-      theme000elem[ThemeComponents.Portal.PivotTable.Items.MicroChart.MicroChartLineWidth] = "8px";
-      theme000elem[ThemeComponents.Portal.PivotTable.Header.Column.AlignV] = "middle";
+      theme000elem[ThemeComponents.Portal.PivotTable.Items.MicroChart.SparkLineHeight] = "25px";
+      theme000elem[ThemeComponents.Portal.PivotTable.Items.MicroChart.SparkLineWidth] = "8px";
+      theme000elem[ThemeComponents.Portal.PivotTable.Header.Column.VerticalAlign] = "middle";
 
-      theme000elem[ThemeComponents.Portal.PivotTable.Header.Column.AlignH] = "center";
-      theme000elem[ThemeComponents.Portal.PivotTable.Header.Row.AlignV] = "top";
+      theme000elem[ThemeComponents.Portal.PivotTable.Header.Column.TextAlign] = "center";
+      theme000elem[ThemeComponents.Portal.PivotTable.Header.Row.VerticalAlign] = "top";
 
-      theme000elem[ThemeComponents.Portal.PivotTable.Header.Row.AlignH] = "left";
+      theme000elem[ThemeComponents.Portal.PivotTable.Header.Row.TextAlign] = "left";
       theme000elem[ThemeComponents.Portal.PivotTable.Header.SummaryColumn.FontWeight] = "bold";
       theme000elem[ThemeComponents.Portal.PivotTable.Header.SummaryRow.FontWeight] = "bold";
       theme000elem[ThemeComponents.Portal.PivotTable.Header.SubtotalColumn.FontWeight] = "bold";
@@ -856,38 +856,38 @@ namespace GarmeFen.Portal
       theme000elem[ThemeComponents.Portal.Chart.FontFamily] = "Verdana";
       theme000elem[ThemeComponents.Portal.Chart.FontSize] = "11.5px";
       theme000elem[ThemeComponents.Portal.Chart.ActiveFontColor]
-        = ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Base.Text, 40, AdjustmentType.Darken);
+        = ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Base.ForegroundColor, 40, AdjustmentType.Darken);
       theme000elem[ThemeComponents.Portal.Chart.ActiveFontWeight] = "bold";
       theme000elem[ThemeComponents.Portal.Chart.InactiveFontColor]
-        = ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Base.Text);
+        = ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Base.ForegroundColor);
       // Chart line colours are the common border colour darkened by 12, 18, 25 and 50. The common
       // border follows ActiveBorder (white).
-      theme000elem[ThemeComponents.Portal.Chart.GridLineColor]
-        = ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Base.Border, 18, AdjustmentType.Darken);
+      theme000elem[ThemeComponents.Portal.Chart.AxisMajorGridLineColor]
+        = ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Base.BorderColor, 18, AdjustmentType.Darken);
       theme000elem[ThemeComponents.Portal.Chart.AxisLineColor]
-        = ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Base.Border, 12, AdjustmentType.Darken);
-      theme000elem[ThemeComponents.Portal.Chart.MinorGridLineColor]
-        = ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Base.Border, 50, AdjustmentType.Darken);
+        = ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Base.BorderColor, 12, AdjustmentType.Darken);
+      theme000elem[ThemeComponents.Portal.Chart.AxisMinorGridLineColor]
+        = ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Base.BorderColor, 50, AdjustmentType.Darken);
       theme000elem[ThemeComponents.Portal.Chart.FontColor]
-        = ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Base.Text);
+        = ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Base.ForegroundColor);
       theme000elem[ThemeComponents.Portal.Chart.TitleFontColor]
-        = ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Base.Text);
+        = ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Base.ForegroundColor);
       theme000elem[ThemeComponents.Portal.Chart.LegendFontColor]
-        = ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Base.Text);
-      theme000elem[ThemeComponents.Portal.Chart.SeriesColour1]
+        = ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Base.ForegroundColor);
+      theme000elem[ThemeComponents.Portal.Chart.Series1]
         = ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.NormalSeries1);
-      theme000elem[ThemeComponents.Portal.Chart.SeriesColour2]
+      theme000elem[ThemeComponents.Portal.Chart.Series2]
         = ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.NormalSeries2);
-      theme000elem[ThemeComponents.Portal.Chart.SeriesColour3]
+      theme000elem[ThemeComponents.Portal.Chart.Series3]
         = ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.NormalSeries3);
-      theme000elem[ThemeComponents.Portal.Chart.SeriesColour4]
+      theme000elem[ThemeComponents.Portal.Chart.Series4]
         = ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.NormalSeries4);
-      theme000elem[ThemeComponents.Portal.Chart.SeriesColour5]
+      theme000elem[ThemeComponents.Portal.Chart.Series5]
         = ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.NormalSeries5);
-      theme000elem[ThemeComponents.Portal.Chart.SeriesColour6]
+      theme000elem[ThemeComponents.Portal.Chart.Series6]
         = ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.NormalSeries6);
       theme000elem[ThemeComponents.Portal.Chart.PlotBorderColour]
-        = ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Base.Border, 25, AdjustmentType.Darken);
+        = ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Base.BorderColor, 25, AdjustmentType.Darken);
       // The chart background follows ReversedText and the contrast colour follows Black.
       theme000elem[ThemeComponents.Portal.Chart.BackgroundColour]
         = ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.ReversedText);
@@ -895,10 +895,10 @@ namespace GarmeFen.Portal
         = ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.Black);
       theme000elem[ThemeComponents.Portal.Chart.NoDataImage] =
         ContentUrlResolver.Instance.Create(PortalContent.Controls_UserControls_ResourceControls_Images_IconWarning_png);
-      theme000elem[ThemeComponents.Portal.Import.Steps.Text] = ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.NormalText.DisabledFontColor);
-      theme000elem[ThemeComponents.Portal.Import.Steps.Complete] = ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.GoodComponent);
+      theme000elem[ThemeComponents.Portal.Import.Steps.Text] = ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.NormalText.DisabledColor);
+      theme000elem[ThemeComponents.Portal.Import.Steps.Complete] = ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.GoodColor);
       // Completed step border is the good colour with contrast raised by 20.
-      theme000elem[ThemeComponents.Portal.Import.Steps.CompleteBorder] = ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.GoodComponent, -20, AdjustmentType.Contrast, AdjustmentDirection.Increase);
+      theme000elem[ThemeComponents.Portal.Import.Steps.CompleteBorder] = ThemeComponents.Helper.ComponentReference(ThemeComponents.BaseComponent.GoodColor, -20, AdjustmentType.Default, AdjustmentDirection.Increase);
       // A unitless number string.
       theme000elem[ThemeComponents.Portal.InterfaceHeight.Default] = "20";
       return theme000elem;

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Linq;
 
 using GarmeFen.Resources.Themes;
+using ThemeComponents = GarmeFen.Resources.Themes.ThemeComponents;
 using Pelvazo.Web.Core;
 using GarmeFen.Resources.Themes.ThemeComponents;
 
@@ -15,21 +16,18 @@ namespace GarmeFen.Portal
 		/// </summary>
 		static readonly List<System.Enum> ClientSideComponents = new List<System.Enum>
 		{
-            CommonComponents.Control.Backdrop.Base,
-            CommonComponents.Control.TextBox.Base,
+            // 030's theme components have no Control.Backdrop/TextBox, Popup or Layout.Header.Banner
+            // groups; the other entries point at 030's members of the same parts.
+            BaseComponent.PageBackground,
+			BaseComponent.Background,
+            ThemeComponents.Portal.Ribbon.Background,
+            ThemeComponents.Portal.Ribbon.TabBackground,
 
-            BaseComponent.Page,
-			BaseComponent.Body,
-            BaseComponent.Layout.Ribbon.Base,
-            BaseComponent.Layout.Ribbon.Tabs.Tab,
-            BaseComponent.Popup.Base,
+            ThemeComponents.CommonComponents.Base.BorderColor,
+            ThemeComponents.CommonComponents.Base.BackgroundColor,
+            ThemeComponents.CommonComponents.Base.ForegroundColor,
 
-            BaseComponent.Layout.Header.Banner.LogoUrl,
-            BaseComponent.Layout.Header.Banner.LogoUrl.ControlParentPaddingCorrection,
-
-            CommonComponents.Base,
-
-            ThemeComponents.Portal.Ribbon
+            ThemeComponents.Portal.Ribbon.Font
         };
 
         public static System.Drawing.Color AsColor(this GarmeFen.Resources.Themes.ComponentValueInfo component)

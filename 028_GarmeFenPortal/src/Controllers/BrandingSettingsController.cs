@@ -11,6 +11,7 @@ using GarmeFen.Portal.Helpers.Branding;
 using GarmeFen.Portal.ViewStates;
 using GarmeFen.Portal.WebServices.v60;
 using GarmeFen.Resources.Themes;
+using ThemeComponents = GarmeFen.Resources.Themes.ThemeComponents;
 using Pelvazo.Collections;
 using Pelvazo.Text;
 using Pelvazo.Web.Core;

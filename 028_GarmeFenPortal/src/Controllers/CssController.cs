@@ -148,7 +148,7 @@ namespace GarmeFen.Portal.Controllers
 			if (group.IsNotEmpty() && stylesheetGroups.TryGetValue(group, out var stylesheetGroup))
 			{
 				// Group sheets use the CustomStyles expiry, unlike the fixed page-area sheets.
-				return Css(cachingStyleSheetCompiler.CachedOrCompileToCss(stylesheetGroup.StyleSheets, CacheExpireType.CustomStyles));
+				return Css(cachingStyleSheetCompiler.CachedOrCompileToCss(stylesheetGroup.StyleSheets, CacheExpireType.Sliding));
 			}
 			
 			return Css(string.Empty);

@@ -9,6 +9,7 @@ using GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis.Gauges;
 using GarmeFen.Resources.Kpis;
 using GarmeFen.Resources.Kpis.Gauges;
 using GarmeFen.Resources.Themes;
+using ThemeComponents = GarmeFen.Resources.Themes.ThemeComponents;
 using Pelvazo.Caching;
 using Pelvazo.Data;
 using Pelvazo.Olap;

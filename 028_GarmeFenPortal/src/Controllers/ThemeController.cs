@@ -5,6 +5,7 @@ using Pelvazo.Attributes;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;
 using GarmeFen.Resources.Themes;
+using ThemeComponents = GarmeFen.Resources.Themes.ThemeComponents;
 using Pelvazo.Collections;
 using Pelvazo.JsonSerialization;
 using Pelvazo.Web.Core;

@@ -7,6 +7,7 @@ using Pelvazo.Web.Core.Resources;
 using GarmeFen.Portal.Controls.Panes;
 using GarmeFen.Portal.Helpers.Branding;
 using GarmeFen.Resources.Themes;
+using ThemeComponents = GarmeFen.Resources.Themes.ThemeComponents;
 using GarmeFen.Portal.ViewStates;
 
 /// <summary>

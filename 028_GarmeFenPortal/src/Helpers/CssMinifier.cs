@@ -1,6 +1,5 @@
 using Autofac.AttributeExtensions;
 using Microsoft.Ajax.Utilities;
-using Pelvazo.Web.Core.Minification;
 
 namespace GarmeFen.Portal.Helpers
 {

@@ -8,6 +8,7 @@ using GarmeFen.Core.Localization;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls.Charts;
 using GarmeFen.Resources.Charts;
 using GarmeFen.Resources.Themes;
+using ThemeComponents = GarmeFen.Resources.Themes.ThemeComponents;
 using Pelvazo.Text;
 using Enum = System.Enum;
 using PelvazoChartText = GarmeFen.Portal.Controls.UserControls.UserControlText;

@@ -49,7 +49,7 @@ namespace GarmeFen.Portal.Models
         /// shared, since it is user specific.
         /// </summary>
         public PelvazoCacheDependency CacheDependency { get { return null; } }
-        public CacheExpireType CacheExpireType { get { return CacheExpireType.Default; } }
+        public CacheExpireType CacheExpireType { get { return default(CacheExpireType); } }
         public string CacheKey { get { return string.Empty; } }
         public bool OverridesExisting { get { return true; } }
 
@@ -82,7 +82,7 @@ namespace GarmeFen.Portal.Models
         {
             // A user mapped in neither the global nor the organization policy is a viewer, unless
             // they are a support user.
-            return !PolicyHelper.Static.IsUserMappedInGlobalOrOrgPolicy(user.User, organization) && !user.User.IsSupportUser();
+            return !PolicyHelper.Static.IsUserMappedInGlobalOrOrgPolicy(user.User, organization) && !user.User.IsSupport;
         }
 
         private Homepage GetHomepage()

@@ -4,6 +4,7 @@ using GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards;
 using GarmeFen.Portal.ViewStates;
 using GarmeFen.Resources.Dashboards;
 using GarmeFen.Resources.Themes;
+using ThemeComponents = GarmeFen.Resources.Themes.ThemeComponents;
 
 namespace GarmeFen.Portal.Models;
 

@@ -5,6 +5,7 @@ using GarmeFen.Resources.Kpis;
 using GarmeFen.Resources.Kpis.Gauges;
 using GarmeFen.Resources.Query;
 using GarmeFen.Resources.Themes;
+using ThemeComponents = GarmeFen.Resources.Themes.ThemeComponents;
 using Pelvazo.Query;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Text;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Pelvazo.Collections;
 using GarmeFen.Core.Resources;
-using GarmeFen.Core.Resources.Catalog;
 using Pelvazo.Web.Core;
 using Pelvazo.Text;
 

@@ -1,6 +1,5 @@
 using System.Linq;
 using GarmeFen.Portal.Helpers.StyleSheets;
-using GarmeFen.Portal.Helpers.WebViewScriptModules.Factories;
 using Pelvazo.Collections;
 using Pelvazo.Web.Core.StyleSheets;
 

@@ -6,6 +6,7 @@ using GarmeFen.Core.Localization;
 using GarmeFen.Core.Resources;
 using GarmeFen.Resources.Scorecards;
 using GarmeFen.Resources.Themes;
+using ThemeComponents = GarmeFen.Resources.Themes.ThemeComponents;
 using GarmeFen.Resources.Themes.ThemeComponents;
 using GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Kpis;
 using Pelvazo.Olap;

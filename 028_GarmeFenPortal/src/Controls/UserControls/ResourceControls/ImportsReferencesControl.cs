@@ -3,6 +3,7 @@ using GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis;
 using GarmeFen.Resources;
 using GarmeFen.Resources.Kpis;
 using GarmeFen.Resources.Themes;
+using ThemeComponents = GarmeFen.Resources.Themes.ThemeComponents;
 using Pelvazo.Olap.Kpis;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls

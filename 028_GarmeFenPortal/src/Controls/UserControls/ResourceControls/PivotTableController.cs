@@ -32,6 +32,7 @@ using GarmeFen.Resources;
 using GarmeFen.Resources.CellSets;
 using GarmeFen.Resources.CellSets.ExpandCollapses;
 using GarmeFen.Resources.Themes;
+using ThemeComponents = GarmeFen.Resources.Themes.ThemeComponents;
 using GarmeFen.Resources.Themes.ThemeComponents.Portal;
 using Pelvazo.Collections;
 using Pelvazo.Collections.Trees;

@@ -16,6 +16,7 @@ using GarmeFen.Portal.Controls.UserControls.ResourceControls.PivotTables;
 using GarmeFen.Resources;
 using GarmeFen.Resources.CellSets;
 using GarmeFen.Resources.Themes;
+using ThemeComponents = GarmeFen.Resources.Themes.ThemeComponents;
 using Pelvazo.Collections;
 using Pelvazo.Collections.Trees;
 using Pelvazo.Colors;

@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using GarmeFen.Resources;
 using Pelvazo.Collections;
+using ThemeComponents = GarmeFen.Resources.Themes.ThemeComponents;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
 {

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using GarmeFen.Resources.Themes.ThemeComponents;
 using Pelvazo.Collections;
 using Pelvazo.Text;
+using ThemeComponents = GarmeFen.Resources.Themes.ThemeComponents;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
 {

@@ -6,6 +6,7 @@ using GarmeFen.Portal.Controllers;
 using GarmeFen.Portal.RequiredProperties;
 using GarmeFen.Resources;
 using GarmeFen.Resources.Themes;
+using ThemeComponents = GarmeFen.Resources.Themes.ThemeComponents;
 using GarmeFen.Resources.Themes.ThemeComponents;
 using GarmeFen.Portal.Helpers;
 using GarmeFen.Core.Localization;

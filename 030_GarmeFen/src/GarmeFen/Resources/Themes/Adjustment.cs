@@ -157,6 +157,10 @@ namespace GarmeFen.Resources.Themes
 					return color.SetLightness(Constrain(color.GetLightness() + (amount/100f), 0, 1));
 				case AdjustmentType.Alpha:
 					return color.SetOpacity(Constrain(color.GetOpacity() + (amount/100f), 0, 1));
+				case AdjustmentType.Darken:
+					return amount >= 0 ? color.Darken(Constrain(amount, 0, 100)) : color.Lighten(Constrain(-amount, 0, 100));
+				case AdjustmentType.Lighten:
+					return amount >= 0 ? color.Lighten(Constrain(amount, 0, 100)) : color.Darken(Constrain(-amount, 0, 100));
 			}
 
 			return color;

@@ -6,6 +6,9 @@ namespace GarmeFen.Resources.Themes
   public enum AdjustmentDirection
   {
     Relative = 0,
-    Absolute
+    Absolute,
+    // Named by 028's BaseThemeBuilder (another version); appended, so the numbers above stay.
+    // Written like Relative (a signed amount).
+    Increase
   }
 }

@@ -8,6 +8,11 @@ namespace GarmeFen.Resources.Themes
     Default = 0,
     Saturation,
     Lightness,
-    Alpha
+    Alpha,
+    // Named by 028's BaseThemeBuilder (another version); appended, so the numbers above stay.
+    // A relative lightness change by a percentage (Color.Darken/Lighten); a negative amount turns
+    // one into the other.
+    Darken,
+    Lighten
   }
 }

@@ -16,6 +16,10 @@ namespace GarmeFen.Resources.Themes
 					return "L";
 				case AdjustmentType.Saturation:
 					return "S";
+				case AdjustmentType.Darken:
+					return "D";
+				case AdjustmentType.Lighten:
+					return "B";
 				default:
 					return string.Empty;
 			}
@@ -32,6 +36,10 @@ namespace GarmeFen.Resources.Themes
 					return AdjustmentType.Lightness;
 				case "A":
 					return AdjustmentType.Alpha;
+				case "D":
+					return AdjustmentType.Darken;
+				case "B":
+					return AdjustmentType.Lighten;
 				default:
 					return AdjustmentType.Default;
 			}

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using GarmeFen.Core;
 using GarmeFen.Resources.Dashboards;
 using GarmeFen.Resources.Themes;
+using ThemeComponents = GarmeFen.Resources.Themes.ThemeComponents;
 using Pelvazo.Text;
 using ComponentsCollection = GarmeFen.Resources.Themes.ThemeComponents.CommonComponents;
 

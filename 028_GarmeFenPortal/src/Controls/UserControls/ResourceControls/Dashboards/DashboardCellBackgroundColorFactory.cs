@@ -1,5 +1,6 @@
 using GarmeFen.Resources.Dashboards;
 using GarmeFen.Resources.Themes;
+using ThemeComponents = GarmeFen.Resources.Themes.ThemeComponents;
 using Pelvazo.Colors;
 using Autofac.AttributeExtensions;
 using ComponentsCollection = GarmeFen.Resources.Themes.ThemeComponents.CommonComponents;

@@ -26,6 +26,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards
 	using GarmeFen.Resources;
 	using GarmeFen.Resources.Dashboards;
 	using GarmeFen.Resources.Themes;
+	using ThemeComponents = GarmeFen.Resources.Themes.ThemeComponents;
 	using Pelvazo.Collections;
 	using Pelvazo.Text;
 	using Pelvazo.Web.Core;

@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Web.UI.WebControls;
 
 using GarmeFen.Resources.Themes;
+using ThemeComponents = GarmeFen.Resources.Themes.ThemeComponents;
 using Pelvazo.Text;
 using Pelvazo.Utilities;
 

@@ -2,6 +2,7 @@ using GarmeFen.Portal.Printing.HtmlFragment.Scripts;
 using GarmeFen.Resources.Dashboards;
 using Pelvazo.Web.Core;
 using GarmeFen.Resources.Themes;
+using ThemeComponents = GarmeFen.Resources.Themes.ThemeComponents;
 using GarmeFen.Resources.Printing;
 using Pelvazo.Text;
 using System.Web.UI;

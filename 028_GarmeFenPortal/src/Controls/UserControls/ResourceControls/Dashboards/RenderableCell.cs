@@ -7,6 +7,7 @@ using GarmeFen.Resources.Printing;
 using GarmeFen.Resources.Query.ArrangementOperations;
 using GarmeFen.Resources.Query.ArrangementOperations.Results;
 using GarmeFen.Resources.Themes;
+using ThemeComponents = GarmeFen.Resources.Themes.ThemeComponents;
 using Pelvazo.Web.Core;
 using System.Linq;
 using Pelvazo.Collections;

@@ -7,6 +7,7 @@ using GarmeFen.Resources.Common.Resources;
 using GarmeFen.Resources.Kpis;
 using GarmeFen.Resources.Kpis.Gauges;
 using GarmeFen.Resources.Themes;
+using ThemeComponents = GarmeFen.Resources.Themes.ThemeComponents;
 using GarmeFen.Resources.Themes.ThemeComponents;
 using Pelvazo.Query.Connections;
 using Pelvazo.Text;

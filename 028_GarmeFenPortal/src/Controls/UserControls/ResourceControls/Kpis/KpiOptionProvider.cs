@@ -8,6 +8,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis
     using GarmeFen.Resources;
     using GarmeFen.Resources.Kpis;
     using GarmeFen.Resources.Themes;
+    using ThemeComponents = GarmeFen.Resources.Themes.ThemeComponents;
     using GarmeFen.Resources.Themes.ThemeComponents;
     using GarmeFen.Core.Resources;
     using GarmeFen.Portal.OptionItemTypes.Data;

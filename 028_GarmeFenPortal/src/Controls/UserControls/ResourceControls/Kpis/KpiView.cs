@@ -9,6 +9,7 @@ using Pelvazo.Olap;
 using Pelvazo.Query;
 using Pelvazo.Text;
 using Pelvazo.UI.OptionItems;
+using ThemeComponents = GarmeFen.Resources.Themes.ThemeComponents;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis;
 

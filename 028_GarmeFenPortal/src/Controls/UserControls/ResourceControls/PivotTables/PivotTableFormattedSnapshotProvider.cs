@@ -2,6 +2,7 @@ using GarmeFen.Portal.Helpers.ExportCellLimits;
 using GarmeFen.Presentation.PivotTables;
 using GarmeFen.Resources.CellSets;
 using GarmeFen.Resources.Themes;
+using ThemeComponents = GarmeFen.Resources.Themes.ThemeComponents;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.PivotTables
 {

@@ -13,6 +13,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards
     using GarmeFen.Resources.Kpis;
     using GarmeFen.Resources.Scorecards;
     using GarmeFen.Resources.Themes;
+    using ThemeComponents = GarmeFen.Resources.Themes.ThemeComponents;
     using Pelvazo.Collections;
     using Pelvazo.Collections.Trees;
     using Pelvazo.Helpers;

@@ -12,6 +12,7 @@ using GarmeFen.Portal.ClientControls.Menus;
 using GarmeFen.Portal.OptionItemTypes.ScorecardContextMenu;
 using System.Web;
 using GarmeFen.Resources.Themes;
+using ThemeComponents = GarmeFen.Resources.Themes.ThemeComponents;
 using GarmeFen.Portal.Controllers;
 using GarmeFen.Portal.Modules;
 using Pelvazo.Text;

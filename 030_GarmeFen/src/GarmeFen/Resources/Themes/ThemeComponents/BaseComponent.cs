@@ -39,6 +39,28 @@ namespace GarmeFen.Resources.Themes.ThemeComponents
     [ColorComponent] TextHighlightColor,
     [ColorComponent] SelectionFontColor,
     [ColorComponent] White,
-    [ColorComponent] Black
+    [ColorComponent] Black,
+    // Named by 028's BaseThemeBuilder (another version); appended, so the numbers above stay.
+    [ColorComponent] ActiveBackground,
+    [ColorComponent] ActiveBorder,
+    [ColorComponent] ActiveText,
+    [FontFaceComponent] CodeFont,
+    [ColorComponent] InactiveBackground,
+    [ColorComponent] InactiveBorder,
+    [ColorComponent] InactiveHighlight,
+    [ColorComponent] InactiveText,
+    [ColorComponent] InputFieldBackgroundActive,
+    [ColorComponent] InputFieldBorder,
+    [ColorComponent] InputFieldDisabledBackground,
+    [ColorComponent] InputFieldText,
+    [ColorComponent] InputFieldTextActive,
+    [ColorComponent] NormalSeries1,
+    [ColorComponent] NormalSeries2,
+    [ColorComponent] NormalSeries3,
+    [ColorComponent] NormalSeries4,
+    [ColorComponent] NormalSeries5,
+    [ColorComponent] NormalSeries6,
+    [ColorComponent] ReversedText,
+    [ColorComponent] TopLevelBackground
   }
 }

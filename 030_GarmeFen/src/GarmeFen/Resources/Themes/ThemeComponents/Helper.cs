@@ -145,7 +145,7 @@ namespace GarmeFen.Resources.Themes.ThemeComponents
         /// Parses what ComponentReference builds, e.g. "[Font.Size+s10]"; the pattern's spaces are
         /// ignored because of IgnorePatternWhitespace.
         /// </summary>
-        public static readonly Regex ThemeComponentReferenceRegex = new Regex(@"\[(?<component>[\w\.]+)(?:    (?<sign>[\+:-])    (?<adjustmentType>[sla])?    (?<adjustment>\d+))?\]", RegexOptions.IgnoreCase | RegexOptions.Compiled  | RegexOptions.IgnorePatternWhitespace);
+        public static readonly Regex ThemeComponentReferenceRegex = new Regex(@"\[(?<component>[\w\.]+)(?:    (?<sign>[\+:-])    (?<adjustmentType>[sladb])?    (?<adjustment>\d+))?\]", RegexOptions.IgnoreCase | RegexOptions.Compiled  | RegexOptions.IgnorePatternWhitespace);
 
 		/// <summary>
 		/// Gets a localized label to be used when showing a theme to an end user.

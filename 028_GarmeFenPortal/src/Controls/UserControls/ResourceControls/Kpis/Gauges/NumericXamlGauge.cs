@@ -9,6 +9,7 @@ using GarmeFen.Resources.Kpis;
 using Pelvazo.Colors;
 using GarmeFen.Resources.Kpis.Gauges;
 using GarmeFen.Resources.Themes;
+using ThemeComponents = GarmeFen.Resources.Themes.ThemeComponents;
 using GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Kpis;
 using Pelvazo.Exceptions;
 using Pelvazo.Text;

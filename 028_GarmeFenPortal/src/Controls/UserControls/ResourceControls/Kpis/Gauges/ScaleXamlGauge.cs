@@ -12,6 +12,7 @@ using GarmeFen.Resources;
 using GarmeFen.Resources.Kpis;
 using GarmeFen.Resources.Kpis.Gauges;
 using GarmeFen.Resources.Themes;
+using ThemeComponents = GarmeFen.Resources.Themes.ThemeComponents;
 using Pelvazo.Collections;
 using Pelvazo.Colors;
 using Pelvazo.Olap.Kpis;

@@ -36,6 +36,18 @@ namespace GarmeFen.Resources.Themes.ThemeComponents.Portal
     [ColorComponent] DarkDataLabelColor,
 
     // Warning Icon
-    [ImageComponent] WarningIcon
+    [ImageComponent] WarningIcon,
+    // Named by 028's BaseThemeBuilder (another version); appended, so the numbers above stay.
+    [ColorComponent] ActiveFontColor,
+    ActiveFontWeight,
+    [ColorComponent] BackgroundColour,
+    [ColorComponent] ContrastColour,
+    [ColorComponent] FontColor,
+    [FontFaceComponent] FontFamily,
+    [LengthComponent] FontSize,
+    [ColorComponent] InactiveFontColor,
+    [ImageComponent] NoDataImage,
+    [ColorComponent] PlotBorderColour,
+    [ColorComponent] TitleFontColor
   }
 }

@@ -5,6 +5,8 @@ namespace GarmeFen.Resources.Themes.ThemeComponents.Portal
     /// <summary>
     /// Height of the status bar.
     /// </summary>
-    StatusBar
+    StatusBar,
+    // Named by 028's BaseThemeBuilder (another version); appended, so the numbers above stay.
+    Default
   }
 }

@@ -6,6 +6,8 @@ namespace GarmeFen.Resources.Themes.ThemeComponents.Portal
     /// Colors of the ribbon and its tabs.
     /// </summary>
     [ColorComponent] Background,
-    [ColorComponent] TabBackground
+    [ColorComponent] TabBackground,
+    // Named by 028's BaseThemeBuilder (another version); appended, so the numbers above stay.
+    [ColorComponent] Font
   }
 }

@@ -6,6 +6,9 @@ namespace GarmeFen.Resources.Themes.ThemeComponents.Portal
     /// Slicer header; HeaderFontWeight has no component attribute.
     /// </summary>
     [ColorComponent] HeaderFontColor,
-    HeaderFontWeight
+    HeaderFontWeight,
+    // Named by 028's BaseThemeBuilder (another version); appended, so the numbers above stay.
+    [ColorComponent] FontColor,
+    FontWeight
   }
 }

@@ -6,6 +6,8 @@ namespace GarmeFen.Resources.Themes.ThemeComponents.Portal
     /// Colors of the status ribbon.
     /// </summary>
     [ColorComponent] Background,
-    [ColorComponent] FontColor
+    [ColorComponent] FontColor,
+    // Named by 028's BaseThemeBuilder (another version); appended, so the numbers above stay.
+    [ColorComponent] Font
   }
 }

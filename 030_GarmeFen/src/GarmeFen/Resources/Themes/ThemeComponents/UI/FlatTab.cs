@@ -13,6 +13,8 @@ namespace GarmeFen.Resources.Themes.ThemeComponents.UI
         [ColorComponent]
         ActiveFontColor = 3,
         [ColorComponent]
-        LineColor = 4
+        LineColor = 4,
+        // Named by 028's BaseThemeBuilder (another version); appended, so the numbers above stay.
+        [ColorComponent] SelectedBackground
     }
 }

@@ -11,6 +11,8 @@ namespace GarmeFen.Resources.Themes.ThemeComponents.UI
         [ColorComponent]
         FontColor = 2,
         [FontFaceComponent]
-        FontFace = 3
+        FontFace = 3,
+        // Named by 028's BaseThemeBuilder (another version); appended, so the numbers above stay.
+        [LengthComponent] SuperScriptFontSize
     }
 }

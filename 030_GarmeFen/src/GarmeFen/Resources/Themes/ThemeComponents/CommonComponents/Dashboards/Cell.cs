@@ -26,6 +26,21 @@ namespace GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Dashboards
     [ImageComponent] InsertResourceGuideImage,
     [ImageComponent] AddDrillAcrossGuideImage,
     [ImageComponent] SlicerGuideImage,
-    [ImageComponent] SlicedGuideImage
+    [ImageComponent] SlicedGuideImage,
+    // Named by 028's BaseThemeBuilder (another version); appended, so the numbers above stay.
+    [ImageComponent] AddColumnLeft,
+    [ImageComponent] AddColumnRight,
+    [ImageComponent] AddRowDown,
+    [ImageComponent] AddRowUp,
+    [ColorComponent] Border,
+    [LengthComponent] HorizontalSpacing,
+    [ColorComponent] HoverBackground,
+    [ColorComponent] HoverBorder,
+    [ImageComponent] Palette,
+    [ColorComponent] PlaceholderBorder,
+    [ImageComponent] ReportFilter,
+    [ImageComponent] ReportLink,
+    [ImageComponent] TextFilter,
+    [LengthComponent] VerticalSpacing
   }
 }

@@ -7,6 +7,9 @@ namespace GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Dashboards
     /// <summary>
     /// Has no component attribute, unlike the offsets.
     /// </summary>
-    BackgroundColor
+    BackgroundColor,
+    // Named by 028's BaseThemeBuilder (another version); appended, so the numbers above stay.
+    [LengthComponent] HorizontalPadding,
+    [LengthComponent] VerticalPadding
   }
 }

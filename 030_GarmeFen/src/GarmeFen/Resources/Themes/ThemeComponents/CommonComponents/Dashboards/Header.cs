@@ -11,6 +11,9 @@ namespace GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Dashboards
     FontWeight,
     TextAlignment,
     TextTransform,
-    [LengthComponent] Height // Only used for vertical header text, which is rotated 90 deg. This is the width before rotation, or the height after.
+    [LengthComponent] Height, // Only used for vertical header text, which is rotated 90 deg. This is the width before rotation, or the height after.
+    // Named by 028's BaseThemeBuilder (another version); appended, so the numbers above stay.
+    [LengthComponent] LineHeight,
+    TextDecoration
   }
 }

@@ -7,6 +7,10 @@ namespace GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Dashboards
     /// </summary>
     [ColorComponent] BackgroundColor,
     [ImageComponent] RowSplitterImage,
-    [ImageComponent] ColumnSplitterImage
+    [ImageComponent] ColumnSplitterImage,
+    // Named by 028's BaseThemeBuilder (another version); appended, so the numbers above stay.
+    [ColorComponent] Color,
+    [ImageComponent] HorzSplitter,
+    [ImageComponent] VertSplitter
   }
 }

@@ -10,6 +10,13 @@ namespace GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Grids
     [ColorComponent] VerticalBorderColor,
     [ColorComponent] HorizontalBorderColor,
     VerticalBorderStyle,
-    HorizontalBorderStyle
+    HorizontalBorderStyle,
+    // Named by 028's BaseThemeBuilder (another version); appended, so the numbers above stay.
+    [ColorComponent] BorderColor,
+    BorderStyle,
+    [LengthComponent] BorderWidth,
+    [ColorComponent] MajorBorderColor,
+    MajorBorderStyle,
+    [LengthComponent] MajorBorderWidth
   }
 }

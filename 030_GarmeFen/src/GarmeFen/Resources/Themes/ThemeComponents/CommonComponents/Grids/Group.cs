@@ -19,6 +19,9 @@ namespace GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Grids
     [ColorComponent] FontColor,
     [ColorComponent] BackgroundColor,
     [LengthComponent] Margin,
-    TextAlign
+    TextAlign,
+    // Named by 028's BaseThemeBuilder (another version); appended, so the numbers above stay.
+    Border,
+    [LengthComponent] RightPadding
   }
 }

@@ -22,6 +22,12 @@ namespace GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Grids
     [ColorComponent] SelectedFontColor,
     [ColorComponent] SelectedBackgroundColor,
     [LengthComponent] Margin,
-    TextAlign
+    TextAlign,
+    // Named by 028's BaseThemeBuilder (another version); appended, so the numbers above stay.
+    [ColorComponent] ActiveBorder,
+    [ColorComponent] ActiveFontColor,
+    Border,
+    [LengthComponent] RightPadding,
+    WhiteSpace
   }
 }

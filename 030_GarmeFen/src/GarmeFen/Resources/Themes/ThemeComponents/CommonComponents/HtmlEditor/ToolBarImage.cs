@@ -33,6 +33,14 @@ namespace GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.HtmlEditor
     [ImageComponent] Superscript,
     [ImageComponent] Subscript,
     [ImageComponent] Strikethrough,
-    [ImageComponent] Underline
+    [ImageComponent] Underline,
+    // Named by 028's BaseThemeBuilder (another version); appended, so the numbers above stay.
+    [ImageComponent] InlineHTML,
+    [ImageComponent] PelvazoCalcMeasure,
+    [ImageComponent] PelvazoNamedSet,
+    [ImageComponent] PelvazoReportLink,
+    [ImageComponent] PelvazoTupleInput,
+    [ImageComponent] PelvazoTuples,
+    [ImageComponent] Spriteburner
   }
 }

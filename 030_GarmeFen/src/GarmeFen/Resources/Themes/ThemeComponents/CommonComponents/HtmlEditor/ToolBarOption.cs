@@ -7,6 +7,10 @@ namespace GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.HtmlEditor
     /// </summary>
     [ColorComponent] ToolBarButtonColor,
     [ColorComponent] ToolBarBackColor,
-    [LengthComponent] ButtonSize
+    [LengthComponent] ButtonSize,
+    // Named by 028's BaseThemeBuilder (another version); appended, so the numbers above stay.
+    [ColorComponent] Background,
+    [ColorComponent] Color,
+    [LengthComponent] PicturePadding
   }
 }

@@ -25,6 +25,22 @@ namespace GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Kpis
     MinorTickMarks,
     DecimalDigits,
     ZoomFactor,
-    LegendPlacement
+    LegendPlacement,
+    // Named by 028's BaseThemeBuilder (another version); appended, so the numbers above stay.
+    [ColorComponent] Background,
+    [ColorComponent] DataColor,
+    [ColorComponent] GradientEndColor,
+    [ColorComponent] GradientStartColor,
+    [ColorComponent] HighValue,
+    LegendBorderPadding,
+    LegendBorderRadius,
+    LegendBorderWidth,
+    LegendIconHeight,
+    LegendIconWidth,
+    [ColorComponent] LowValue,
+    [ColorComponent] NeedleBorderColor,
+    [ColorComponent] NeedleColor,
+    Thickness,
+    [ColorComponent] TitleFontColor
   }
 }

@@ -7,6 +7,10 @@ namespace GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Kpis
     /// </summary>
     [ColorComponent] BackgroundColor1,
     [ColorComponent] BackgroundColor2,
-    [ColorComponent] DigitColor
+    [ColorComponent] DigitColor,
+    // Named by 028's BaseThemeBuilder (another version); appended, so the numbers above stay.
+    [ColorComponent] Background,
+    [ColorComponent] Border,
+    [ColorComponent] Text
   }
 }

@@ -8,6 +8,9 @@ namespace GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Menus
     [ImageComponent] SideImage,
     [ImageComponent] Check,
     [ImageComponent] GrayCheck,
-    [ImageComponent] Expandable
+    [ImageComponent] Expandable,
+    // Named by 028's BaseThemeBuilder (another version); appended, so the numbers above stay.
+    [ImageComponent] MenuArrow,
+    [ImageComponent] MenuIcon
   }
 }

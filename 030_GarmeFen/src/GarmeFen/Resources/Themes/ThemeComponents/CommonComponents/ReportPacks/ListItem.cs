@@ -10,6 +10,8 @@ namespace GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.ReportPacks
     FontWeight,
     [ColorComponent] FontColor,
     [ColorComponent] BackgroundColor,
-    [LengthComponent] Height
+    [LengthComponent] Height,
+    // Named by 028's BaseThemeBuilder (another version); appended, so the numbers above stay.
+    FontStyle
   }
 }

@@ -10,6 +10,9 @@ namespace GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.ReportPacks
     BorderStyle,
     BorderWidth,
     FontWeight,
-    [ColorComponent] FontColor
+    [ColorComponent] FontColor,
+    // Named by 028's BaseThemeBuilder (another version); appended, so the numbers above stay.
+    [ColorComponent] HeaderColor,
+    HeaderFontWeight
   }
 }

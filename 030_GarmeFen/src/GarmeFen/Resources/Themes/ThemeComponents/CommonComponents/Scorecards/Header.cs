@@ -5,6 +5,8 @@ namespace GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Scorecards
     /// <summary>
     /// Center image of a scorecard header.
     /// </summary>
-    [ImageComponent] CenterImage
+    [ImageComponent] CenterImage,
+    // Named by 028's BaseThemeBuilder (another version); appended, so the numbers above stay.
+    [ImageComponent] BackgroundImage
   }
 }

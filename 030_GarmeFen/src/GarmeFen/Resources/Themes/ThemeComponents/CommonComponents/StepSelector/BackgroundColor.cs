@@ -8,6 +8,10 @@ namespace GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.StepSelecto
     [ColorComponent] Unselected,
     [ColorComponent] Selected,
     [ColorComponent] Adding,
-    [ColorComponent] Deleting
+    [ColorComponent] Deleting,
+    // Named by 028's BaseThemeBuilder (another version); appended, so the numbers above stay.
+    [ColorComponent] Disabled,
+    [ColorComponent] Hover,
+    [ColorComponent] Normal
   }
 }

@@ -5,6 +5,8 @@ namespace GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.StepSelecto
     /// <summary>
     /// Border color when a step title is hovered.
     /// </summary>
-    [ColorComponent] HoverBorderColor
+    [ColorComponent] HoverBorderColor,
+    // Named by 028's BaseThemeBuilder (another version); appended, so the numbers above stay.
+    [ColorComponent] FontColor
   }
 }

@@ -11,6 +11,8 @@ namespace GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Trees
     FontStyle,
     [ColorComponent] FontColor,
     [ColorComponent] BackgroundColor,
-    [ColorComponent] AlternateBackgroundColor
+    [ColorComponent] AlternateBackgroundColor,
+    // Named by 028's BaseThemeBuilder (another version); appended, so the numbers above stay.
+    [ColorComponent] Border
   }
 }

@@ -10,6 +10,10 @@ namespace GarmeFen.Resources.Themes.ThemeComponents.Portal.Import
     /// </summary>
     [ColorComponent] Color,
     [ColorComponent] ActiveColor,
-    [ColorComponent] VisitedColor
+    [ColorComponent] VisitedColor,
+    // Named by 028's BaseThemeBuilder (another version); appended, so the numbers above stay.
+    [ColorComponent] Complete,
+    [ColorComponent] CompleteBorder,
+    [ColorComponent] Text
   }
 }

@@ -6,6 +6,9 @@ namespace GarmeFen.Resources.Themes.ThemeComponents.Portal.NavigationPane
     /// Buttons that expand or collapse the navigation pane.
     /// </summary>
     [ImageComponent] ExpandButton,
-    [ImageComponent] CollapseButton
+    [ImageComponent] CollapseButton,
+    // Named by 028's BaseThemeBuilder (another version); appended, so the numbers above stay.
+    [ImageComponent] Arrow,
+    [ImageComponent] ShowArrow
   }
 }

@@ -6,6 +6,9 @@ namespace GarmeFen.Resources.Themes.ThemeComponents.Portal.NavigationPane
     /// Colors of the navigation pane tree.
     /// </summary>
     [ColorComponent] FontColor,
-    [ColorComponent] HoverBackgroundColor
+    [ColorComponent] HoverBackgroundColor,
+    // Named by 028's BaseThemeBuilder (another version); appended, so the numbers above stay.
+    [ColorComponent] HoverColor,
+    [ColorComponent] SelectedColor
   }
 }

@@ -36,6 +36,21 @@ namespace GarmeFen.Resources.Themes.ThemeComponents.Portal.PivotTable
     TopBorderStyle,
     LeftBorderStyle,
     VerticalBorderStyle,
-    HorizontalBorderStyle
+    HorizontalBorderStyle,
+    // Named by 028's BaseThemeBuilder (another version); appended, so the numbers above stay.
+    [ColorComponent] BorderColor,
+    [ColorComponent] BorderColorMajorMaster,
+    [ColorComponent] BorderColorMaster,
+    [LengthComponent] BorderWid2,
+    [LengthComponent] BorderWid3,
+    [LengthComponent] BorderWid4,
+    [LengthComponent] BorderWth,
+    [ColorComponent] MajorBorderColor,
+    [LengthComponent] Padding,
+    [ColorComponent] SubtotalBackgroundColor,
+    mWid2,
+    mWid3,
+    mWid4,
+    mWth
   }
 }

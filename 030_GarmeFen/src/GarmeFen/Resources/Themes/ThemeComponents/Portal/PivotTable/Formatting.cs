@@ -20,6 +20,11 @@ namespace GarmeFen.Resources.Themes.ThemeComponents.Portal.PivotTable
     /// </summary>
     TableBorderStyle,
     [ColorComponent] TableBorderColor,
-    [LengthComponent] TableBorderWidth
+    [LengthComponent] TableBorderWidth,
+    // Named by 028's BaseThemeBuilder (another version); appended, so the numbers above stay.
+    [ColorComponent] Background,
+    [LengthComponent] SortButtonMargin,
+    TextDecoration,
+    ToBeDefaultFormatted
   }
 }

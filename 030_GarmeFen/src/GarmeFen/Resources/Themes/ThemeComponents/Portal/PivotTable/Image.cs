@@ -39,6 +39,24 @@ namespace GarmeFen.Resources.Themes.ThemeComponents.Portal.PivotTable
         [ImageComponent]
         RowHeaderHighlight = 15,
         [ImageComponent]
-        ColumnHeaderHighlight = 16
+        ColumnHeaderHighlight = 16,
+        // Named by 028's BaseThemeBuilder (another version); appended, so the numbers above stay.
+        [ImageComponent] ColorTile,
+        [ImageComponent] HorizBorder,
+        [ImageComponent] PelvazoCommentIcon,
+        [ImageComponent] PelvazoDrillAdd,
+        [ImageComponent] PelvazoDrillLeft,
+        [ImageComponent] PelvazoDrillLeftHover,
+        [ImageComponent] PelvazoDrillLeftPressed,
+        [ImageComponent] PelvazoDrillNoneIcon,
+        [ImageComponent] PelvazoDrillRemove,
+        [ImageComponent] PelvazoDrillUp,
+        [ImageComponent] PelvazoDrillUpHover,
+        [ImageComponent] PelvazoDrillUpPressed,
+        [ImageComponent] PivotTableDropArrowDown,
+        [ImageComponent] PivotTableDropArrowLeft,
+        [ImageComponent] PivotTableDropArrowRight,
+        [ImageComponent] PivotTableDropArrowUp,
+        [ImageComponent] ThinBorder
     }
 }

@@ -12,6 +12,11 @@ namespace GarmeFen.Resources.Themes.ThemeComponents.Portal.QueryPlaceHolders
         [ColorComponent]
         ActiveTabFontColor = 2,
         [ColorComponent]
-        LineColor = 3
+        LineColor = 3,
+        // Named by 028's BaseThemeBuilder (another version); appended, so the numbers above stay.
+        [ColorComponent] Background,
+        [ColorComponent] BackgroundHover,
+        [ColorComponent] Border,
+        [LengthComponent] Text
     }
 }

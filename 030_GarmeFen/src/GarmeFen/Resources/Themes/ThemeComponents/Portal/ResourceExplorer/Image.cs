@@ -6,6 +6,8 @@ namespace GarmeFen.Resources.Themes.ThemeComponents.Portal.ResourceExplorer
     public enum Image :int
     {
         [ImageComponent]
-        LoadingTooltipIndicator = 0
+        LoadingTooltipIndicator = 0,
+        // Named by 028's BaseThemeBuilder (another version); appended, so the numbers above stay.
+        [ImageComponent] LoadingImage
     }
 }

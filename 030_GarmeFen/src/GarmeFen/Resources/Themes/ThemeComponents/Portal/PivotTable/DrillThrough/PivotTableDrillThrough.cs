@@ -43,7 +43,21 @@ namespace GarmeFen.Resources.Themes.ThemeComponents.Portal.PivotTable.DrillThrou
         TopBorderStyle = 17,
         LeftBorderStyle = 18,
         VerticalBorderStyle = 19,
-        HorizontalBorderStyle = 20
+        HorizontalBorderStyle = 20,
+        // Named by 028's BaseThemeBuilder (another version); appended, so the numbers above stay.
+        [ColorComponent] BorderColor,
+        [ColorComponent] BorderColorMajorMaster,
+        [ColorComponent] BorderColorMaster,
+        [LengthComponent] BorderWid2,
+        [LengthComponent] BorderWid3,
+        [LengthComponent] BorderWid4,
+        [LengthComponent] BorderWth,
+        [ColorComponent] MajorBorderColor,
+        [LengthComponent] Padding,
+        mWid2,
+        mWid3,
+        mWid4,
+        mWth
     }
     /// <summary>
     /// Settings for the border drawn round the whole drill-through table.
@@ -54,7 +68,11 @@ namespace GarmeFen.Resources.Themes.ThemeComponents.Portal.PivotTable.DrillThrou
         [ColorComponent]
         TableBorderColor = 1,
         [LengthComponent]
-        TableBorderWidth = 2
+        TableBorderWidth = 2,
+        // Named by 028's BaseThemeBuilder (another version); appended, so the numbers above stay.
+        [ColorComponent] Background,
+        [LengthComponent] Size,
+        TextDecoration
     }
     public enum Header :int
     {
@@ -92,7 +110,11 @@ namespace GarmeFen.Resources.Themes.ThemeComponents.Portal.PivotTable.DrillThrou
         TopBorderStyle = 18,
         LeftBorderStyle = 19,
         VerticalBorderStyle = 20,
-        HorizontalBorderStyle = 21
+        HorizontalBorderStyle = 21,
+        // Named by 028's BaseThemeBuilder (another version); appended, so the numbers above stay.
+        [ColorComponent] BorderColor,
+        BorderStyle,
+        [LengthComponent] BorderWidth
     }
     /// <summary>
     /// This enum declares no underlying type, so it takes the default int.
@@ -102,6 +124,8 @@ namespace GarmeFen.Resources.Themes.ThemeComponents.Portal.PivotTable.DrillThrou
         [ColorComponent]
         BackgroundColor = 0,
         [ColorComponent]
-        AlternateRowBackgroundColor = 1
+        AlternateRowBackgroundColor = 1,
+        // Named by 028's BaseThemeBuilder (another version); appended, so the numbers above stay.
+        [ColorComponent] Selected
     }
 }

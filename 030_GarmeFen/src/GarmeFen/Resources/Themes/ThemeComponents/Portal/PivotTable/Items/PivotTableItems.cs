@@ -25,7 +25,9 @@ namespace GarmeFen.Resources.Themes.ThemeComponents.Portal.PivotTable.Items
         [LengthComponent]
         SparkLineHeight = 1,
         [LengthComponent]
-        StatusHeight = 2
+        StatusHeight = 2,
+        // Named by 028's BaseThemeBuilder (another version); appended, so the numbers above stay.
+        [LengthComponent] DefaultWidth
     }
     /// <summary>
     /// Same fifteen-value layout as the parent, subtotal and summary header enums.
