@@ -15,6 +15,8 @@ namespace Pelvazo.Web.Core
         ShortDate = 4,
         LongDate = 5,
         ShortTime = 6,
-        LongTime = 7
+        LongTime = 7,
+        // Named by 028's ResourcePane (another version; the client formats by this name); appended.
+        LongWithoutTimeZone = 8
     }
 }

@@ -18,4 +18,6 @@ public enum StorageEngine
 	Vertica,
 	// A Power Pivot / Power BI model served over XMLA (030's AmoDataManager, 028's DimensionTreePresenter); appended.
 	PowerPivot,
+	// A relational (SQL) source, which has no cube roles (028's ResourcePane); appended.
+	Relational,
 }

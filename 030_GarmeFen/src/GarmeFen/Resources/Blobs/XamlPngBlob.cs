@@ -12,6 +12,7 @@ using Pelvazo.Collections;
 using Pelvazo.Colors;
 using Pelvazo.Text;
 using Pelvazo.Threading;
+using Pelvazo.Xaml;
 
 namespace GarmeFen.Resources.Blobs
 {
