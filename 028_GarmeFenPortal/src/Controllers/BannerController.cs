@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Web.Mvc;
+using Controller = System.Web.Mvc.Controller;
 
 using NodaTime;
 using Pelvazo.Attributes;

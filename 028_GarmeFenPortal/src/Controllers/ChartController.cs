@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web.Mvc;
+using Controller = System.Web.Mvc.Controller;
 using Pelvazo.Attributes;
 using GarmeFen.Portal.Helpers.Attachments;
 using GarmeFen.Portal.Models;

@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Web.Mvc;
+using Controller = System.Web.Mvc.Controller;
 using GarmeFen.Portal.Controls;
 using GarmeFen.Resources.CellSets;
 using GarmeFen.Resources.Events.QueryConditionEvents;

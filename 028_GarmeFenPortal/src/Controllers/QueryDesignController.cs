@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceholderHelpers;
 using System.Linq;
 using System.Web.Mvc;
+using Controller = System.Web.Mvc.Controller;
 using GarmeFen.Portal.Controls;
 using Pelvazo.Collections;
 using GarmeFen.Portal.Models.DimensionTree;

@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Web.Mvc;
+using Controller = System.Web.Mvc.Controller;
 using Pelvazo.Attributes;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;

@@ -2,6 +2,7 @@ using System;
 using System.Threading.Tasks;
 using System.Web;
 using System.Web.Mvc;
+using Controller = System.Web.Mvc.Controller;
 using System.Xml;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.ImportExport;

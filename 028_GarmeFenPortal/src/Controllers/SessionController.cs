@@ -1,6 +1,7 @@
 using System;
 using System.Web;
 using System.Web.Mvc;
+using Controller = System.Web.Mvc.Controller;
 using System.Web.SessionState;
 using GarmeFen.Portal.Controls;
 using Pelvazo.Attributes;

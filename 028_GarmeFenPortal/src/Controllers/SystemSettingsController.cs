@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Web.Mvc;
+using Controller = System.Web.Mvc.Controller;
 using System.Web.SessionState;
 using GarmeFen.Portal.Controls;
 using Pelvazo.Attributes;

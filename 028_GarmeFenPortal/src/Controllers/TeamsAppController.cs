@@ -4,6 +4,7 @@ using System.Linq;
 using System.Security.Claims;
 using System.Web;
 using System.Web.Mvc;
+using Controller = System.Web.Mvc.Controller;
 using System.Web.SessionState;
 
 using Microsoft.IdentityModel.JsonWebTokens;

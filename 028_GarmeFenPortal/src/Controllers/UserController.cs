@@ -5,6 +5,7 @@ using System.Security.Principal;
 using System.Threading.Tasks;
 using System.Web;
 using System.Web.Mvc;
+using Controller = System.Web.Mvc.Controller;
 using System.Web.SessionState;
 using System.Web.UI;
 using DevExpress.Utils.Extensions;
