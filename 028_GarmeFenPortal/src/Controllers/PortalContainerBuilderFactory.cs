@@ -18,6 +18,8 @@ using Pelvazo.Reflection.Assemblies;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Resources;
 using GalveDor.Core;
+// Rename leftover: the client's namespace was reached relatively from the old root namespace.
+using UpgradeService = Pelvazo.UpgradeService;
 
 namespace GarmeFen.Portal.Controllers
 {
