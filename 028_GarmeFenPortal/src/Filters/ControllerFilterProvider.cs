@@ -1,0 +1,35 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Web.Mvc;
+using Autofac.AttributeExtensions;
+using GarmeFen.Portal.Controllers;
+using Pelvazo.DependencyInjection;
+
+namespace GarmeFen.Portal.Filters
+{
+    /// <summary>
+    /// Gives MVC the <see cref="IControllerFilter"/>s of the controller's lifetime scope (the one
+    /// PortalControllerFactory made it in and keeps in the <see cref="IControllerScopeStore"/>); a controller made
+    /// elsewhere has none. Registered into MVC's filter providers at the start (MvcInitializer).
+    /// </summary>
+    [SingleInstance]
+    public class ControllerFilterProvider : IFilterProvider
+    {
+        private readonly IControllerScopeStore _scopes;
+
+        public ControllerFilterProvider(IControllerScopeStore scopes)
+        {
+            _scopes = scopes;
+        }
+
+        public IEnumerable<Filter> GetFilters(ControllerContext controllerContext, ActionDescriptor actionDescriptor)
+        {
+            ILifetimeScope scope = controllerContext.Controller == null ? null : _scopes.Get(controllerContext.Controller);
+            if (scope == null)
+                return Enumerable.Empty<Filter>();
+            return scope.Resolve<IEnumerable<IControllerFilter>>()
+                        .Select(f => new Filter(f, FilterScope.Global, order: null))
+                        .ToArray();
+        }
+    }
+}
