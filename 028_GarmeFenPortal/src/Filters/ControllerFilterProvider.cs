@@ -9,8 +9,8 @@ namespace GarmeFen.Portal.Filters
 {
     /// <summary>
     /// Gives MVC the <see cref="IControllerFilter"/>s of the controller's lifetime scope (the one
-    /// PortalControllerFactory made it in and keeps in the <see cref="IControllerScopeStore"/>); a controller made
-    /// elsewhere has none. Registered into MVC's filter providers at the start (MvcInitializer).
+    /// PortalControllerFactory made it in and keeps in the <see cref="IControllerScopeStore"/>); a controller the
+    /// store doesn't know has none. Registered into MVC's filter providers at the start (MvcInitializer).
     /// </summary>
     [SingleInstance]
     public class ControllerFilterProvider : IFilterProvider
@@ -24,9 +24,15 @@ namespace GarmeFen.Portal.Filters
 
         public IEnumerable<Filter> GetFilters(ControllerContext controllerContext, ActionDescriptor actionDescriptor)
         {
-            ILifetimeScope scope = controllerContext.Controller == null ? null : _scopes.Get(controllerContext.Controller);
-            if (scope == null)
+            ILifetimeScope scope;
+            try
+            {
+                scope = _scopes.Get(controllerContext.Controller);
+            }
+            catch (KeyNotFoundException)
+            {
                 return Enumerable.Empty<Filter>();
+            }
             return scope.Resolve<IEnumerable<IControllerFilter>>()
                         .Select(f => new Filter(f, FilterScope.Global, order: null))
                         .ToArray();

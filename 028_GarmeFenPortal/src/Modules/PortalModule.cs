@@ -9,6 +9,7 @@ using Microsoft.AspNet.SignalR.Infrastructure;
 using NodaTime;
 using GarmeFen.Core.Initialization;
 using GarmeFen.Portal.Helpers.Admin;
+using GarmeFen.Portal.Helpers.Authentication;
 using Pelvazo.Collections;
 using Pelvazo.Primitives;
 using Pelvazo.Reflection;
