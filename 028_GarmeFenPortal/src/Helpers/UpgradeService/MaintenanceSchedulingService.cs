@@ -5,6 +5,7 @@ using NodaTime.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Pelvazo.Time;
+using IClock = Pelvazo.Time.IClock;
 using Pelvazo.UpgradeService.V3.Models;
 using Pelvazo.UpgradeService.V3;
 using Pelvazo.Text;
