@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using GarmeFen.Portal.Controls.UserControls.ResourceControls.RichTextObjects;
 using GarmeFen.Portal.Helpers;
 using GarmeFen.Portal.Helpers.StyleSheets;
 using GarmeFen.Portal.Pages.Printing;
