@@ -3,7 +3,6 @@ using System.Web.SessionState;
 using Pelvazo.Attributes;
 using GarmeFen.Portal.Helpers.Admin.Database;
 using GarmeFen.Portal.Models.Admin.Database;
-using Pelvazo.Extensions;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Api;
 using Pelvazo.Web.Core.Mvc;

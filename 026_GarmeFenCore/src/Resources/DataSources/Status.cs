@@ -11,4 +11,6 @@ public enum Status
 	Pass,
 	Warning,
 	Fail,
+	// Appended (the database setup's connection check: passed, with something to point out).
+	Notice,
 }

@@ -6,6 +6,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Pelvazo.Time;
 using IClock = Pelvazo.Time.IClock;
+using TenantInfo = Pelvazo.UpgradeService.V3.Models.TenantInfo;
 using Pelvazo.UpgradeService.V3.Models;
 using Pelvazo.UpgradeService.V3;
 using Pelvazo.Text;

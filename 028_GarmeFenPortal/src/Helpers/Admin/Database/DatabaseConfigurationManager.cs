@@ -89,7 +89,7 @@ namespace GarmeFen.Portal.Helpers.Admin.Database
                 ServerConfig = new ServerConfig
                 {
                     Server = "localhost",
-                    ConnectAs = ConnectAsAccount.Default,
+                    ConnectAs = ConnectAsAccount.AppPoolServiceAccount,
                     AppPoolServiceAccount = _applicationPoolUser.UserName,
                 },
                 DatabaseName = brandingParameters.ApplicationName,

@@ -163,9 +163,9 @@ namespace GarmeFen.Portal.Helpers.Admin.Database
 		{
 			switch (creationResult.ErrorCode)
 			{
-				case DatabaseCreationErrorCode.AccessDenied:
+				case DatabaseCreationErrorCode.PermissionDeniedOnObject:
 					return InitializationText.Validation_NoPermissionToCreateDatabase;
-				case DatabaseCreationErrorCode.NotEnoughSpaceOnDiskDrive:
+				case DatabaseCreationErrorCode.InsufficientDiskSpace:
 					return InitializationText.Validation_NotEnoughSpaceToCreateDatabase;
 				default:
 					return InitializationText.Validation_CannotCreateDatabase.FormatWith(creationResult.FailureMessage);
@@ -184,7 +184,7 @@ namespace GarmeFen.Portal.Helpers.Admin.Database
 
 			// Windows integrated sign-in stores no credentials; SQL sign-in stores the password
 			// encrypted.
-			DatabaseConfiguration newDatabaseConfiguration = databaseConfig.ServerConfig.ConnectAs == Web.Core.Models.ConnectAsAccount.WindowsIntegrated
+			DatabaseConfiguration newDatabaseConfiguration = databaseConfig.ServerConfig.ConnectAs == Pelvazo.Web.Core.Models.ConnectAsAccount.AppPoolServiceAccount
 				? new DatabaseConfiguration(databaseConfig.ServerConfig.Server, databaseConfig.DatabaseName, productInformation.ProductName)
 				: new DatabaseConfiguration(databaseConfig.ServerConfig.Server, databaseConfig.DatabaseName, databaseConfig.ServerConfig.UserName, new EncryptedString(EncryptionSettingsProvider.KeyProvider, databaseConfig.ServerConfig.Password), productInformation.ProductName);
 
@@ -292,14 +292,14 @@ namespace GarmeFen.Portal.Helpers.Admin.Database
 			// Any other ConnectAs value leaves the owner unchanged.
 			switch (serverConfig.ConnectAs)
 			{
-				case Web.Core.Models.ConnectAsAccount.WindowsIntegrated:
+				case Pelvazo.Web.Core.Models.ConnectAsAccount.AppPoolServiceAccount:
 					// Windows sign-in makes the application pool's SQL login the owner for that
 					// server.
 					var appPoolSqlLoginName = appPoolSqlLoginNameProvider.GetAppPoolSqlLoginName(serverConfig.Server);
 					sqlConnectionManager.SetDatabaseOwnerToWindowsUser(appPoolSqlLoginName, elevatedDatabaseConnectionInfo);
 					break;
 
-				case Web.Core.Models.ConnectAsAccount.SqlServer:
+				case Pelvazo.Web.Core.Models.ConnectAsAccount.SqlUser:
 					sqlConnectionManager.SetDatabaseOwnerToSqlUser(serverConfig.UserName, serverConfig.Password, elevatedDatabaseConnectionInfo);
 					break;
 			}

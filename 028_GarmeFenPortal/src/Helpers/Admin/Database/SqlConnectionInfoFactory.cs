@@ -35,7 +35,7 @@ namespace GarmeFen.Portal.Helpers.Admin.Database
                 : new SqlServerConnectionInfo
                   {
                       Server = configuration.ServerConfig.Server,
-                      ConnectionAuthenticationMethod = ConnectionAuthenticationMethod.WindowsAuthIntegratedSecurityImpersonated,
+                      ConnectionAuthenticationMethod = ConnectionAuthenticationMethod.ImpersonateWindowsUser,
                       UserName = configuration.ElevatedCredentials.DomainUserName,
                       Password = configuration.ElevatedCredentials.Password,
                   };
@@ -47,18 +47,18 @@ namespace GarmeFen.Portal.Helpers.Admin.Database
             // sends the username and password. Any other value throws.
             switch (configuration.ServerConfig.ConnectAs)
             {
-                case Web.Core.Models.ConnectAsAccount.Default:
+                case Pelvazo.Web.Core.Models.ConnectAsAccount.AppPoolServiceAccount:
                     return new SqlServerConnectionInfo()
                     {
                         Server = configuration.ServerConfig.Server,
-                        ConnectionAuthenticationMethod = ConnectionAuthenticationMethod.WindowsAuthentication,
+                        ConnectionAuthenticationMethod = ConnectionAuthenticationMethod.AppPoolServiceAccount,
                         UserName = configuration.ServerConfig.AppPoolServiceAccount
                     };
-                case Web.Core.Models.ConnectAsAccount.Custom:
+                case Pelvazo.Web.Core.Models.ConnectAsAccount.SqlUser:
                     return new SqlServerConnectionInfo()
                     {
                         Server = configuration.ServerConfig.Server,
-                        ConnectionAuthenticationMethod = ConnectionAuthenticationMethod.UserNamePassword,
+                        ConnectionAuthenticationMethod = ConnectionAuthenticationMethod.SqlUser,
                         UserName = configuration.ServerConfig.UserName,
                         Password = configuration.ServerConfig.Password,
                     };

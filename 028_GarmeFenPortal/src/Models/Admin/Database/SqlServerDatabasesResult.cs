@@ -10,7 +10,7 @@ namespace GarmeFen.Portal.Models.Admin.Database
 		public Status Status => status;
 		public string Message => message;
 
-		public static readonly SqlServerConnectionResult Pass = new (Status.OK, string.Empty);
+		public static readonly SqlServerConnectionResult Pass = new (Status.Pass, string.Empty);
 	}
 
 	[UsedInTypeScript]
@@ -18,7 +18,7 @@ namespace GarmeFen.Portal.Models.Admin.Database
 	{
 		public SqlServerDatabasesResult(Status status, string message) : base(status, message) { }
 
-		public SqlServerDatabasesResult(IEnumerable<SqlDatabaseOption> databases) : this(Status.OK, string.Empty)
+		public SqlServerDatabasesResult(IEnumerable<SqlDatabaseOption> databases) : this(Status.Pass, string.Empty)
 		{
 			Databases = databases;
 		}
