@@ -1,11 +1,12 @@
 using System;
 using System.Collections.Generic;
+using GarmeFen.Core.Settings;
 using GarmeFen.Core.Settings.New;
 using Xunit;
 
 namespace GarmeFen.Portal.Tests
 {
-    public class LegacyFeaturesUpgraderTests
+    public class SettingsUpgradersTests
     {
         private class Store : ISystemSettingsStore
         {
@@ -32,6 +33,21 @@ namespace GarmeFen.Portal.Tests
             Assert.True(features.LegacyKpis.Value);
             Assert.True(features.LegacyDeployToCube.Value);
             Assert.False(features.LegacySlicers.Value);
+        }
+
+        [Fact]
+        public void Older_settings_are_carried_into_system_settings_that_hold_no_value()
+        {
+            var store = new Store();
+            var drillThrough = new DrillThroughRowLimit(store);
+            var namedSet = new NamedSetCellLimit(store);
+            store.ChangeSettings(w => namedSet.WriteTo(w, 70));
+            var old = new SimpleApplicationSettings { DrillThroughRowLimit = 900, NamedSetCellLimit = 40 };
+
+            new SettingsUpgrader(old, new IVisibleSystemSetting[] { drillThrough, namedSet }, store).Upgrade();
+
+            Assert.Equal(900u, drillThrough.Value);
+            Assert.Equal(70, namedSet.Value);
         }
     }
 }
