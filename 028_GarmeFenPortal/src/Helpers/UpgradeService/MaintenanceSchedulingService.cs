@@ -5,6 +5,8 @@ using NodaTime.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Pelvazo.Time;
+using IClock = Pelvazo.Time.IClock;
+using TenantInfo = Pelvazo.UpgradeService.V3.Models.TenantInfo;
 using Pelvazo.UpgradeService.V3.Models;
 using Pelvazo.UpgradeService.V3;
 using Pelvazo.Text;
