@@ -2,6 +2,7 @@ using System;
 using ObmeDor.Core.DomainModel.Validation;
 using ObmeDor.UICore.JobViewModels;
 using ObmeDor.ModelUpdating;
+using Pelvazo.Time.Formatting.TimeFormatter;
 
 namespace ObmeDor.FinancialDimensionsUI
 {
@@ -15,6 +16,12 @@ namespace ObmeDor.FinancialDimensionsUI
         /// again on every access, so a rename made after construction shows up in later captions.
         /// </summary>
         private readonly UpdatePipelineJob _updatePipelineJob;
+
+        public UpdatePipelineJobViewModel(UpdatePipelineJob updatePipelineJob, ITimeFormatter timeFormatter)
+            : base(updatePipelineJob, timeFormatter)
+        {
+            _updatePipelineJob = updatePipelineJob;
+        }
 
         /// <summary>
         /// Gets a unique identifier for this viewmodel.  It is entirely possible to have multiple pipelines in any given

@@ -27,6 +27,13 @@ namespace ObmeDor.FinancialDimensionsUI
         /// </summary>
         private readonly ITimeFormatter _timeFormatter;
 
+        public UpdatePipelinesJobViewModel(UpdatePipelinesJob updatePipelinesJob, ITimeFormatter timeFormatter)
+            : base(updatePipelinesJob, timeFormatter)
+        {
+            _updatePipelinesJob = updatePipelinesJob;
+            _timeFormatter = timeFormatter;
+        }
+
         /// <summary>
         /// Gets the type name identifying this viewmodel.
         /// </summary>

@@ -1,6 +1,6 @@
 using System.Threading;
 using Pelvazo.Attributes;
-using ObmeDor.Core.DomainModel.Warehouse;
+using ObmeDor.Core.Warehouse;
 using ObmeDor.Core.Exceptions;
 using ObmeDor.Core.Source;
 using ObmeDor.UICore;

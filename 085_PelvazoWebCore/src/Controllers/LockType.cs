@@ -30,6 +30,12 @@ namespace Pelvazo.Web.Core.Controllers
         EntireOrganization = Write,
         Organization = Write,
         ResourceEdit = Write,
-        ResourceSecurity = Write
+        ResourceSecurity = Write,
+        // The ERP connectors' controllers (connection details, virtual companies, org hierarchies and
+        // their refresh) all change the data source or the model.
+        Table = Write,
+        Properties = Write,
+        View = Write,
+        Action = Write
     }
 }
