@@ -66,7 +66,7 @@ public class CreateDimensionFinancialTagPipelineJob : AsyncJob, ICreatePipelineJ
         this.stepAdder = stepAdder;
     }
 
-    public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.DoNotContinue;
+    public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
     protected override async Task PerformActionAsync(ILogger logger, CancellationToken cancellationToken)
     {

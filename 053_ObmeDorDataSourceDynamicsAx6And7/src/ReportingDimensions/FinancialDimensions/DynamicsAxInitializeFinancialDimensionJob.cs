@@ -42,7 +42,7 @@ namespace ObmeDor.DataSource.DynamicsAx6And7Common.Smart.ReportingDimensions.Fin
             _financialDimensionInitializer.InitializeFinancialDimension(_dataSource, DimensionPipeline, _dimension);
         }
 
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.CriticalIfFails;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
         public string EncodedDimensionId => _dimension.Code.Encode();
         public IPipeline DimensionPipeline { get; private set; }
         public string DimensionName => _dimension.Name;

@@ -1,10 +1,7 @@
 using Pelvazo.FeatureSwitching;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.Source;
-using ObmeDor.Core.Views;
-using ObmeDor.DataSource.DynamicsAx.Smart.Features;
 using ObmeDor.DataSource.DynamicsAx.Smart.ReportingDimensions.FinancialDimensions;
-using ObmeDor.DataSource.DynamicsAx.Smart.Views;
 
 namespace ObmeDor.DataSource.DynamicsAx6And7Common.Smart.ReportingDimensions.FinancialDimensions
 {

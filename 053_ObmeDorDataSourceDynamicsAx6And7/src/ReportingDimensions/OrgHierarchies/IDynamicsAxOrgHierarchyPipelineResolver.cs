@@ -1,9 +1,6 @@
 using Pelvazo.FeatureSwitching;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.Source;
-using ObmeDor.Core.Views;
-using ObmeDor.DataSource.DynamicsAx.Smart.Features;
-using ObmeDor.DataSource.DynamicsAx.Smart.Views;
 
 namespace ObmeDor.DataSource.DynamicsAx6And7Common.Smart.ReportingDimensions.OrgHierarchies
 {

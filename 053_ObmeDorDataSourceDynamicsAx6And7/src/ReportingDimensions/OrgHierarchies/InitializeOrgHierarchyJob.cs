@@ -48,7 +48,7 @@ namespace ObmeDor.DataSource.DynamicsAx6And7Common.Smart.ReportingDimensions.Org
         /// <summary>
         /// A failure in this job does not void results from other jobs.
         /// </summary>
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.DoNotVoidResults;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Continue;
         public string EncodedDimensionId => orgHierarchy.Code.Encode();
         public string DimensionName => orgHierarchy.Name;
         public IPipeline DimensionPipeline { get; private set; }

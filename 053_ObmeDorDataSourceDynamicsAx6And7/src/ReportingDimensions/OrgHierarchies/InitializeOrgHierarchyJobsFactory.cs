@@ -57,7 +57,7 @@ public class InitializeOrgHierarchyJobsFactory : IInitializeDimensionJobsFactory
     /// </summary>
     private class NoMetadataJob : Job, ILoadMetadataJob
     {
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.DoNotContinue;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
         protected override void PerformAction(ILogger logger, CancellationToken cancellationToken)
         {

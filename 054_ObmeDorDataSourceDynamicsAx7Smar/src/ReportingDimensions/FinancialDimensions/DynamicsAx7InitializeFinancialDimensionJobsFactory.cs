@@ -68,7 +68,7 @@ namespace ObmeDor.DataSource.DynamicsAx7.Smart.ReportingDimensions.FinancialDime
         /// </summary>
         private class NoMetadataJob : Job, ILoadMetadataJob
         {
-            public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.IgnoreError;
+            public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Continue;
 
             protected override void PerformAction(ILogger logger, CancellationToken cancellationToken)
             {

@@ -57,7 +57,7 @@ namespace ObmeDor.DataSource.DynamicsNav.Smart.ReportingDimensions.FinancialDime
 
         // A new refresher is created on every call because the message sender is supplied per call
         // rather than injected.
-        public void RefreshSourceDimensions(IConfiguredDataSource dataSource, Web.Core.ClientMessaging.IViewStateMessageSender messageSender)
+        public void RefreshSourceDimensions(IConfiguredDataSource dataSource, Pelvazo.Web.Core.ClientMessaging.IViewStateMessageSender messageSender)
         {
             new DynamicsNavFinancialDimensionsRefresher(messageSender, dimensionsRefresher).RefreshFinancialDimensions(dataSource);
         }

@@ -58,5 +58,5 @@ internal class DynamicsNavInitializeFinancialDimensionJob : Job, IInitializeDime
 	/// A failure here ends this job and every queued job, so no later job can run against a
 	/// dimension pipeline that was never built.
 	/// </summary>
-	public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.EndCurrentAndAllQueuedJobs;
+	public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 }

@@ -41,7 +41,7 @@ namespace ObmeDor.DataSource.SageX3.Smart.ReportingDimensions.FinancialDimension
         /// A failure is raised to the caller rather than swallowed, so DimensionPipeline is never
         /// left null without an error.
         /// </summary>
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.ThrowError;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
         [JsonProperty(PropertyName = "DimensionId")]
         public string EncodedDimensionId => (string)(TypedString)dimension.Code;

@@ -105,7 +105,7 @@ public class DynamicsAx5AddFinancialDimensionsJobFactory(IModel model,
             /// <summary>
             /// Failures are captured on the job rather than rethrown.
             /// </summary>
-            public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.CaptureException;
+            public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Continue;
 
             protected override void PerformAction(ILogger logger, System.Threading.CancellationToken cancellationToken)
             {
