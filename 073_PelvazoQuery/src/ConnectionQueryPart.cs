@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Pelvazo.Query.QueryParts;
 
 namespace Pelvazo.Query
@@ -16,5 +18,9 @@ namespace Pelvazo.Query
         public ConnectionKey ConnectionKey { get; }
 
         public IQueryPart QueryPart { get; }
+
+        /// <summary>Each of the query parts on the same connection (the form 030's resources build their lists in).</summary>
+        public static IEnumerable<ConnectionQueryPart> CreateMany(ConnectionKey connectionKey, IEnumerable<IQueryPart> queryParts) =>
+            queryParts.Select(queryPart => new ConnectionQueryPart(connectionKey, queryPart));
     }
 }

@@ -21,6 +21,38 @@ namespace Pelvazo.Serialization
             return attributes.Select(attribute => attribute.Value);
         }
 
+        public static IEnumerable<string> Values(this IEnumerable<XElement> elements)
+        {
+            return elements.Select(element => element.Value);
+        }
+
+        /// <summary>The child element's value, or null when the element has no such child (030's upgraders).</summary>
+        public static string ElementValue(this XElement element, XName name)
+        {
+            return element.Element(name)?.Value;
+        }
+
+        /// <summary>
+        /// Every element at the end of the path: at each step all children with that name of every element the
+        /// step before found (030's upgraders walk stored resource XML so; a single name is XContainer.Elements).
+        /// </summary>
+        public static IEnumerable<XElement> Elements(this XContainer parent, XName first, params XName[] rest)
+        {
+            var current = parent.Elements(first);
+            foreach (var name in rest)
+                current = current.Elements(name);
+            return current;
+        }
+
+        /// <summary>The same path walk from each of several elements.</summary>
+        public static IEnumerable<XElement> Elements(this IEnumerable<XElement> source, XName first, params XName[] rest)
+        {
+            var current = source.Elements(first);
+            foreach (var name in rest)
+                current = current.Elements(name);
+            return current;
+        }
+
         /// <summary>
         /// The element name XmlSerializer uses for a type: its name, and for a generic type the name without its
         /// arity followed by "Of" and its arguments' names (List&lt;Folder&gt; gives "ListOfFolder").

@@ -84,6 +84,12 @@ namespace Microsoft.AnalysisServices
             Value = value;
         }
 
+        /// <summary>An annotation whose value is the text.</summary>
+        public Annotation(string name, string text)
+            : this(name, new XmlDocument().CreateTextNode(text))
+        {
+        }
+
         public string Name { get; set; }
         public XmlNode Value { get; set; }
     }
@@ -109,6 +115,12 @@ namespace Microsoft.AnalysisServices
         }
 
         public Annotation Add(string name, string text) => Add(name, TextNode(text));
+
+        public Annotation Add(Annotation annotation)
+        {
+            _annotations.Add(annotation);
+            return annotation;
+        }
 
         /// <summary>Sets the annotation's value to the text, adding the annotation where it is missing.</summary>
         public void SetText(string name, string text)

@@ -19,6 +19,12 @@ namespace GarmeFen.Core.Resources
             _parts = parts.ToList();
         }
 
+        /// <summary>The form 030's resource type infos call: the parts listed one by one.</summary>
+        public CompositePermissionRequirements(params PermissionRequirements[] parts)
+            : this((IEnumerable<PermissionRequirements>)parts)
+        {
+        }
+
         private IPermissionActionConstraint All(Func<PermissionRequirements, IPermissionActionConstraint> constraint) =>
             new PermissionActionConstraintGroup(_parts.Select(constraint).ToList());
 

@@ -89,6 +89,17 @@ namespace Pelvazo.Query.CubeModel
         City = 273,
         Country = 291,
         County = 292,
-        StateOrProvince = 689
+        StateOrProvince = 689,
+
+        // Appended: the geographic names 030's MapChartMemberProperties reads (another version's names). Where the
+        // kind above is the same thing they stand for it; the rest get values of their own after the last one.
+        Longitude = GeoCentroidX,
+        Latitude = GeoCentroidY,
+        Street = AddressStreet,
+        State = StateOrProvince,
+        Postal_Code = AddressZip,
+        International_Address = 690,
+        Continent = 691,
+        Region = 692
     }
 }

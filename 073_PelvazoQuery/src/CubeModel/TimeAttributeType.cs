@@ -16,6 +16,7 @@ namespace Pelvazo.Query.CubeModel
         Date,
         Days,
         Weeks,
+        FourWeeks,
         Months,
         Quarters,
         HalfYears,

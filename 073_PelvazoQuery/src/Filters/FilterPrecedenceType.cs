@@ -12,6 +12,16 @@ namespace Pelvazo.Query.Filters
         // Read by 030\'s query code (another version\'s kinds); appended.
         CellSelection,
         DefaultFormulaFilter,
-        UserQueryPreFilter
+        UserQueryPreFilter,
+        // Appended likewise (030's slicers, drill slicers, measure-group and dashboard filters).
+        Pivot,
+        SafeFilter,
+        Normal,
+        Flexible,
+        Core,
+        Static,
+        Dashboard,
+        ExternalNatural,
+        GeneralFilter
     }
 }

@@ -19,12 +19,12 @@ namespace Pelvazo.Query.ModelLinking
         /// <summary>
         /// Gets the pipeline resource id for a cube connection info and measure group unique name
         /// </summary>
-        (Guid pipelineResourceId, string cubeIdentifier)? GetMeasureGroupId(ICubeConnectionInfo cubeConnectionInfo, string measureGroupUniqueName);
+        (Guid modelId, string cubeId)? GetMeasureGroupId(ICubeConnectionInfo cubeConnectionInfo, string measureGroupUniqueName);
 
         /// <summary>
         /// Gets the pipeline resource id for a cube connection info and dimension unique name
         /// </summary>
-        (Guid pipelineResourceId, string cubeIdentifier)? GetDimensionId(ICubeConnectionInfo cubeConnectionInfo, string dimensionUniqueName);
+        (Guid modelId, string cubeId)? GetDimensionId(ICubeConnectionInfo cubeConnectionInfo, string dimensionUniqueName);
 
         /// <summary>
         /// Gets the Power BI PowerBI url for a PelvazoCubeConnectionInfo

@@ -28,6 +28,8 @@ namespace Pelvazo.Query.QueryParts
         // Read by 028's FunctionExtensions (the templates' icons).
         FormulaSet,
         CalculatedMember,
-        BooleanOperator
+        BooleanOperator,
+        // Read by 030's PositioningHelper (the axis-order templates); appended.
+        Order
     }
 }

@@ -16,7 +16,22 @@ namespace Pelvazo.Query.SchemaRemapping
         None = 0,
         Query = 1,
         Layout = 2,
-        All = 3
+        All = 3,
+
+        // Appended (earlier values keep their numbers): the usages 030's resources and 028's missing-member
+        // screens give schema objects (another version's finer kinds), each its own bit.
+        Appearance = 4,
+        CubeMetadataOnly = 8,
+        CubeModel = 16,
+        Formatting = 32,
+        Hiding = 64,
+        MdxParameterName = 128,
+        Measure = 256,
+        Normal = 512,
+        Selection = 1024,
+        Show = 2048,
+        Tuple = 4096,
+        TuplePart = 8192
     }
 
     /// <summary>

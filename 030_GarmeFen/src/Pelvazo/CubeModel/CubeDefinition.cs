@@ -14,6 +14,7 @@ using GarmeFen.Resources.DataSources;
 using GarmeFen.Resources.Olap;
 using GarmeFen.Resources.Query;
 using Pelvazo.Caching;
+using Pelvazo.Collections;
 using Pelvazo.CubeModel.Factory;
 using Pelvazo.Mdx;
 using Pelvazo.Olap;
@@ -459,7 +460,7 @@ namespace Pelvazo.CubeModel
 
         public bool IsAttributeHierarchy(string hierarchyUniqueName)
         {
-            return GetHierarchy(hierarchyUniqueName).Safe(h => h.HierarchyOrigin == PelvazoHierarchyOrigin.Attribute);
+            return GetHierarchy(hierarchyUniqueName).Safe(h => h.HierarchyOrigin == PelvazoHierarchyOrigin.AttributeHierarchy);
         }
 
         public bool IsTimeHierarchy(string hierarchyUniqueName)
@@ -557,7 +558,7 @@ namespace Pelvazo.CubeModel
 
         private static IEnumerable<DateTime?> ParseResult(LeafValueResult result)
         {
-            var parsed = result.FirstLeafValues.Select(x => new { StringValue = x, DateValue = ParseDate(x, Cultures.CurrentCultures.Cube) }).ToArray();
+            var parsed = result.FirstLeafValues.Select(x => new { StringValue = x, DateValue = ParseDate(x, GarmeFen.Core.Cultures.CurrentCultures.Cube) }).ToArray();
             // A reparse is triggered when any non-empty value fails to parse, or when the first
             // leaf and its next sibling parse more than a day apart, which suggests day and month
             // were swapped.
@@ -567,7 +568,7 @@ namespace Pelvazo.CubeModel
                 // Leaf values are reparsed with the other common day/month order: when the cube
                 // culture shares the en-GB month-day pattern, en-US is used, otherwise en-GB. For
                 // example "04/05/2019" read as 4 May is retried as 5 April.
-                var culture = Cultures.CurrentCultures.Cube.DateTimeFormat.MonthDayPattern == new CultureInfo("en-GB").DateTimeFormat.MonthDayPattern ? new CultureInfo("en-US") : new CultureInfo("en-GB");
+                var culture = GarmeFen.Core.Cultures.CurrentCultures.Cube.DateTimeFormat.MonthDayPattern == new CultureInfo("en-GB").DateTimeFormat.MonthDayPattern ? new CultureInfo("en-US") : new CultureInfo("en-GB");
                 return parsed.Select(d => ParseDate(d.StringValue, culture));
             }
             return parsed.Select(d => d.DateValue);
@@ -576,7 +577,7 @@ namespace Pelvazo.CubeModel
         private static bool DatesRequireReadjusting(DateTime? firstDate, LeafValueResult result)
         {
             // check the next direct sibling is one day later
-            var secondResult = ParseDate(result.FirstLeafNextSiblingValue, Cultures.CurrentCultures.Cube);
+            var secondResult = ParseDate(result.FirstLeafNextSiblingValue, GarmeFen.Core.Cultures.CurrentCultures.Cube);
             if (!firstDate.HasValue || !secondResult.HasValue)
             {
                 return false;
@@ -1285,7 +1286,7 @@ namespace Pelvazo.CubeModel
             // Only the date part is in the key, so two times on the same day share one entry; the
             // fetch itself still receives the full value, which FormatDate reduces to a date
             // string anyway.
-            return _membersForDates.GetOrAdd(Tuple.Create(level, date.Date), _ => new SafeLazy<IPelvazoMember?>(() => FetchMemberForDate(level, date))).Value;
+            return _membersForDates.GetOrAdd(System.Tuple.Create(level, date.Date), _ => new SafeLazy<IPelvazoMember?>(() => FetchMemberForDate(level, date))).Value;
         }
 
         private IPelvazoMember? FetchMemberForDate(IPelvazoLevel level, DateTime date)

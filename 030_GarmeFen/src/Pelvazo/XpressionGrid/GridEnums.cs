@@ -8,6 +8,8 @@ namespace Pelvazo.XpressionGrid
 		Default,
 		First,
 		Last,
+		/// <summary>Appended: no aggregate row/column at all (CellSetEvaluator adds the aggregate template unless Exclude).</summary>
+		Exclude,
 	}
 
 	/// <summary>

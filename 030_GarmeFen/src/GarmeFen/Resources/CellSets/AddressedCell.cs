@@ -37,7 +37,7 @@ public class AddressedCell : IAddressedCell
 
     public string CubeFormatString => Cell.CubeFormatString;
 
-    public FormattedNumber? Content => Cell.Content;
+    public FormattedNumber Content => Cell.Content;
 
     public string? ErrorMessage => Cell.ErrorMessage;
 

@@ -12,6 +12,7 @@ using GarmeFen.Resources.Themes;
 using Pelvazo.Collections;
 using Pelvazo.Olap.Query;
 using Pelvazo.Query;
+using Pelvazo.Query.Connections;
 using Pelvazo.Query.CubeModel;
 using Pelvazo.Query.Diagnosis;
 using Pelvazo.Query.Filters;

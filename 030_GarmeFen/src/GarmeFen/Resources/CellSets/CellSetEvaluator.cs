@@ -283,7 +283,7 @@ namespace GarmeFen.Resources.CellSets
 			// then removes calculated-member instances whose parent is a collapsed member or one
 			// of its descendants, since those are not reached through the Descendants step.
 			ApplySetListModification(queryCopy, ResourceInstance.Connection, axisIndex, SystemResources.Except, collapsesMembers,
-				ms => SystemTemplate.Descendants(new SetList(ms), DescendantsFlag.WithoutSelf));
+				ms => SystemTemplate.Descendants(new SetList(ms), DescendantsFlag.After));
 			var descendantCalculatedMemberInstances = GetDescendantCalculatedMemberInstances(queryCopy, collapsesMembers);
 			ApplySetListModification(queryCopy, ResourceInstance.Connection, axisIndex, SystemResources.Except, descendantCalculatedMemberInstances, ms=>ms);
 		}
@@ -537,7 +537,7 @@ namespace GarmeFen.Resources.CellSets
 				overrideCellValue.SetInstanceValue("@For", new SetList(new SetComponentContainerSet(topLeftCellTuple)));
 				// Fixes the top-left corner cell, where both header-formatting tuples meet, to the
 				// value 1.
-				overrideCellValue.SetInstanceValue("@As", new FormulaMember(DefaultFormulaType.ValueFormula, QueryPart.ToQueryPart(1.0)));
+				overrideCellValue.SetInstanceValue("@As", new FormulaMember(FormulaType.Numeric, QueryPart.ToQueryPart(1.0)));
 				query.Calculations.Add(overrideCellValue);
 			}
 
@@ -570,14 +570,14 @@ namespace GarmeFen.Resources.CellSets
 
 		private void ApplyHierarchize(AnalysisQuery queryToHierarchize)
 		{
-			if (ResourceInstance.AggregatePosition != XpressionGrid.AggregatePosition.Exclude)
+			if (ResourceInstance.AggregatePosition != Pelvazo.XpressionGrid.AggregatePosition.Exclude)
 			{
 				foreach (Axis axis in queryToHierarchize.Axes)
 				{
 					var templateInstance = TemplateInstanceCreation.CreateTemplateInstance(SystemResources.HierarchizeAxis);
 					// @Post is 0 when aggregates go first and 1 otherwise, so subtotals are placed
 					// before or after their children.
-					templateInstance.SetInstanceValue("@Post", ResourceInstance.AggregatePosition == XpressionGrid.AggregatePosition.First?0:1);
+					templateInstance.SetInstanceValue("@Post", ResourceInstance.AggregatePosition == Pelvazo.XpressionGrid.AggregatePosition.First?0:1);
 					axis.TemplateInstances.Add(templateInstance);
 				}
 			}
@@ -601,7 +601,7 @@ namespace GarmeFen.Resources.CellSets
 				var sortOnTuple = CellSetResource.CreateQueryTupleFromPelvazoTuple(orderPair.Key, queryToSort);
 
 				var orderFormulaOn = TemplateInstanceCreation.CreateTemplateInstance(SystemResources.AxisOrder);
-				orderFormulaOn.SetInstanceValue("@Formula", new FormulaMember(DefaultFormulaType.ValueFormula, sortOnTuple));
+				orderFormulaOn.SetInstanceValue("@Formula", new FormulaMember(FormulaType.Numeric, sortOnTuple));
 
 				// Produces ASC, DESC, BASC or BDESC; the B prefix is added when BreakHierarchy is
 				// set.
@@ -634,7 +634,7 @@ namespace GarmeFen.Resources.CellSets
 			// else an empty second axis is appended, so callers can always index two axes.
 			if (cellSet.AxesReturned == 1 && cellSet.Axes[1].Tuples.Count == 0)
 			{
-				var member = XpressionGrid.PartialTupleTreeNodeInfo.PlaceholderMember;
+				var member = Pelvazo.XpressionGrid.PartialTupleTreeNodeInfo.PlaceholderMember;
 				cellSet.Axes[1].Tuples.Add(new PelvazoTuple(member));
 			}
 			else if (cellSet.Axes.Count == 1)
@@ -662,7 +662,7 @@ namespace GarmeFen.Resources.CellSets
 			var headFunction = (SetTemplateInstance)TemplateInstanceCreation.CreateTemplateInstance(SystemResources.AxisHead);
 			var builder = new TemplateInstanceQueryBuilder(query, headFunction, connection);
 			// Caps the chosen axis at count tuples by means of an AxisHead template.
-			builder.InternalAddToFormula(DefaultFormulaType.ValueFormula, "@Count", QueryPart.ToQueryPart(count));
+			builder.InternalAddToFormula(FormulaType.Numeric, "@Count", QueryPart.ToQueryPart(count));
 			query.Axes[(int)axis].TemplateInstances.Add(headFunction);
 		}
 	}

@@ -386,9 +386,9 @@ namespace GarmeFen.Resources.CellSets
 
             // Columns must be added first, then rows, so that axis index 0 is columns and 1 is
             // rows, matching AxisIndex.
-            Query.Axes.Add(new Axis(AxisEnum.COLUMNS));
+            Query.Axes.Add(new Axis(AxisEnum.Columns));
 
-            Query.Axes.Add(new Axis(AxisEnum.ROWS));
+            Query.Axes.Add(new Axis(AxisEnum.Rows));
 
             EnsureLists();
             
@@ -465,7 +465,7 @@ namespace GarmeFen.Resources.CellSets
         {
             get
             {
-                return Filters.ConnectionKeyedTopLevelQueryParts
+                return Filters.ConnectionKeyedTopLevelQueryParts()
                     .Concat(Slicers.ConnectionKeyedTopLevelQueryParts)
                     .Concat(ConnectionQueryPart.CreateMany(Connection.Key(), Query.QueryParts));
             }
@@ -485,7 +485,7 @@ namespace GarmeFen.Resources.CellSets
                         .GetSchemaObjects(schemaObjectFactory)
                 select axis)
                 .Concat(GetNonQuerySchemaObjects())
-                .Concat(Filters.ConnectionKeyedTopLevelQueryParts
+                .Concat(Filters.ConnectionKeyedTopLevelQueryParts()
                      .GetSchemaObjects(connectionKey, schemaObjectFactory))
                 .Concat(Slicers.GetSchemaObjects(connectionKey, schemaObjectFactory));
         }
@@ -903,7 +903,7 @@ namespace GarmeFen.Resources.CellSets
         /// Returns the existing format for the given header node. Returns null iff no format exists.
         /// </summary>
         [CanBeNull]
-        public NumberFormat FindExistingNumberFormatting(NTreeNode<PartialTupleTreeNodeInfo> headerNode, bool createNewFormat)
+        public NumberFormat FindExistingNumberFormatting(NTreeNode<PartialTupleTreeNodeInfo> headerNode, bool createNewFormat = false)
         {
             NumberFormat result;
 
@@ -1302,7 +1302,7 @@ namespace GarmeFen.Resources.CellSets
 
             if (existingSort != null)
             {
-                if (direction == SortOrder.None)
+                if (direction == SortOrder.Default)
                 {
                     OrderBy[(int)axis].Remove(existingSort);
                 }
@@ -1311,7 +1311,7 @@ namespace GarmeFen.Resources.CellSets
                     OrderBy[(int)axis].Replace(existingSort, new SerializableKeyValuePair<PelvazoTuple, bool>(sortBy, direction == SortOrder.Ascending));
                 }
             }
-            else if (direction != SortOrder.None)
+            else if (direction != SortOrder.Default)
             {
                 // A new sort is inserted first, so it becomes the primary key, ahead of sorts
                 // added earlier.
@@ -1386,7 +1386,7 @@ namespace GarmeFen.Resources.CellSets
         {
             //Ideally we'd just use ChildParts, but the AAS server will crash if we ask it for siblings of the all nieces+cousins, even if they're elsewhere in the formulaGrid with a specific wich
             //That is to say, we have to send a set with MyHierarchy.Children on it to the server.
-            ISet set = drillMembers.Select(m => (ISetComponent)new Member(m.UniqueName)).CreateSetComponentsSet();
+            ISet set = QueryPartBuilder.CreateSetComponentsSet(drillMembers.Select(m => (ISetComponent)new Member(m.UniqueName)));
             // Adding Children asks the server for the drill members' children.
             set.TemplateInstances.Add(SystemResources.Children.CreateTemplateInstance());
             return set;
@@ -1424,9 +1424,9 @@ namespace GarmeFen.Resources.CellSets
                 // applying to the wrong axis.
                 Query.Axes.Move(0, 1);
                 Query.Axes[0].Sets.Name =
-                    Query.Axes[0].Name = new LocalizableString(AxisEnum.COLUMNS.ToString());
+                    Query.Axes[0].Name = new LocalizableString(AxisEnum.Columns.ToString());
                 Query.Axes[1].Sets.Name =
-                    Query.Axes[1].Name = new LocalizableString(AxisEnum.ROWS.ToString());
+                    Query.Axes[1].Name = new LocalizableString(AxisEnum.Rows.ToString());
             }
             Positioning.Move(0, 1);
             CollapsedMembers.Move(0, 1);

@@ -416,7 +416,7 @@ public class CellSetSnapshot : ICellSetSnapshot, ICellSetResults {
 	}
 
 	public IFormattedCell? CellByMajorMinor(IPelvazoTuple majorTuple, IPelvazoTuple minorTuple) {
-		return MajorAxis == AxisIndex.Columns ? Cell(majorTuple, minorTuple) : Cell(minorTuple, majorTuple);
+		return MajorAxis == AxisIndex.XAxis ? Cell(majorTuple, minorTuple) : Cell(minorTuple, majorTuple);
 	}
 
 	public void OverrideCellValue(NTreeNode<PartialTupleTreeNodeInfo> colNode, NTreeNode<PartialTupleTreeNodeInfo> rowNode, 

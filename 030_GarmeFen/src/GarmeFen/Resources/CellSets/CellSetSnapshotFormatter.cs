@@ -177,14 +177,14 @@ namespace GarmeFen.Resources.CellSets
             {
                 var qm = info.Member as PelvazoCalculatedMemberInstanceMember;
 
-                if (qm?.CalculatedMember?.ResourceForRead is Query.QueryParts.PelvazoCalculatedMember calcMember)
+                if (qm?.CalculatedMember?.ResourceForRead is Pelvazo.Query.QueryParts.PelvazoCalculatedMember calcMember)
                 {
                     var format = calcMember.NumberFormat;
 
                     // A format with type None is still returned when cube formats are not ignored,
                     // which lets first-axis calculated members override the fallback with their
                     // own possibly empty format.
-                    if (format.FormatType != NumberFormatType.None || !ignoreCubeFormat)
+                    if (format.FormatType != NumberFormatType.Unknown || !ignoreCubeFormat)
                     {
                         return format;
                     }
@@ -208,7 +208,7 @@ namespace GarmeFen.Resources.CellSets
                 .Cast<double>()
                 .ToArray();
 
-            var maxDisplayUnits = DisplayUnitType.Number;
+            var maxDisplayUnits = DisplayUnitType.None;
 
             if (nodes.Any())
             {
@@ -220,9 +220,10 @@ namespace GarmeFen.Resources.CellSets
                 // LastOrDefault yields the enum's zero value.
                 maxDisplayUnits = Enum.GetValues(typeof(DisplayUnitType))
                     .Cast<DisplayUnitType>()
-                    .Except(new[] { DisplayUnitType.None })
+                    .Except(new[] { DisplayUnitType.None, DisplayUnitType.Auto })
                     .Where(unit => (int)unit < average)
-                    .LastOrDefault();
+                    .DefaultIfEmpty(DisplayUnitType.None)
+                    .Last();
             }
 
             // The format is cloned before DisplayUnits is set, because the same NumberFormat

@@ -35,6 +35,16 @@ namespace GarmeFen.Resources.Charts
         Maps,
         Shapes,
         ColumnWaterfall,
-        BarWaterfall
+        BarWaterfall,
+
+        // Appended for ChartTypeHelper (another version's names). Aliases where a kind above is the same chart:
+        // normalized = 100% stacked; the two map-shape kinds are Maps and Shapes. HistogramNegativeAllowed names
+        // the last of the leading axis kinds (StackedArea, before Pie), which HasAxes compares against.
+        NormalizedStackedArea = StackedArea100,
+        NormalizedStackedBar = StackedBar100,
+        FixedPolyLine = Maps,
+        Polygon = Shapes,
+        HistogramNegativeAllowed = StackedArea,
+        Combination = 27
     }
 }

@@ -330,9 +330,9 @@ namespace GarmeFen.Resources.Dashboards {
             get
             {
                 return
-                    GlobalFilters.ConnectionKeyedTopLevelQueryParts
+                    GlobalFilters.ConnectionKeyedTopLevelQueryParts()
                         .Concat(GlobalSlicer.ResourceForWrite.ConnectionKeyedTopLevelQueryParts)
-                        .Concat(CellFilters.SelectMany(f => f.ConnectionKeyedTopLevelQueryParts))
+                        .Concat(CellFilters.SelectMany(f => f.ConnectionKeyedTopLevelQueryParts()))
                         .Concat(CellSlicers.SelectMany(s => s.ResourceForWrite.ConnectionKeyedTopLevelQueryParts))
                         .Concat(EmbeddedCellQueryPartContainers.SelectMany(qpc => qpc.ConnectionKeyedTopLevelQueryParts));
             }
@@ -346,12 +346,12 @@ namespace GarmeFen.Resources.Dashboards {
             // Collects schema objects from global filters, cell filters, embedded cell contents,
             // the global slicer and the cell slicers, in that order.
             return CoreRemappableSchemaObjectGenerator
-                .GetSchemaObjects(GlobalFilters.ConnectionKeyedTopLevelQueryParts, connectionKey, schemaObjectFactory)
+                .GetSchemaObjects(GlobalFilters.ConnectionKeyedTopLevelQueryParts(), connectionKey, schemaObjectFactory)
                 .Concat(CellFilters
                     .SelectMany(
                         f =>
                             CoreRemappableSchemaObjectGenerator.GetSchemaObjects(
-                                f.ConnectionKeyedTopLevelQueryParts,
+                                f.ConnectionKeyedTopLevelQueryParts(),
                                 connectionKey,
                                 schemaObjectFactory
                             )))
@@ -419,8 +419,8 @@ namespace GarmeFen.Resources.Dashboards {
             get
             {
                 return
-                    GlobalFilters.ConnectionKeyedTopLevelQueryParts.GetQueryPartReferences()
-                        .Concat(CellFilters.SelectMany(f => f.ConnectionKeyedTopLevelQueryParts.GetQueryPartReferences()))
+                    GlobalFilters.ConnectionKeyedTopLevelQueryParts().GetQueryPartReferences()
+                        .Concat(CellFilters.SelectMany(f => f.ConnectionKeyedTopLevelQueryParts().GetQueryPartReferences()))
                         .Concat(EmbeddedCellQueryPartContainers.SelectMany(qpc => qpc.ConnectionKeyedTopLevelQueryParts).GetQueryPartReferences())
                         .Concat(this.GlobalSlicer.ResourceForWrite.RemappableReferences)
                         .Concat(CellSlicers.SelectMany(s => s.ResourceForWrite.RemappableReferences));

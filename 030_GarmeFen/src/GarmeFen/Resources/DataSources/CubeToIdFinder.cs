@@ -39,7 +39,7 @@ namespace GarmeFen.Resources.DataSources
 
 		// Both the model annotation and the measure group must be found, otherwise the result is
 		// null.
-		public (Guid ModelId, string MeasureGroupId)? GetMeasureGroupId(ICubeConnectionInfo cubeConnectionInfo, string measureGroupUniqueName)
+		public (Guid modelId, string cubeId)? GetMeasureGroupId(ICubeConnectionInfo cubeConnectionInfo, string measureGroupUniqueName)
 			{
 			var amo = AmoDataManagerFactory.CreateAmoDataManager(cubeConnectionInfo);
 
@@ -54,7 +54,7 @@ namespace GarmeFen.Resources.DataSources
 			return (modelId.Value, measureGroupId);
 			}
 
-		public (Guid ModelId, string DimensionId)? GetDimensionId(ICubeConnectionInfo cubeConnectionInfo, string dimensionUniqueName)
+		public (Guid modelId, string cubeId)? GetDimensionId(ICubeConnectionInfo cubeConnectionInfo, string dimensionUniqueName)
 			{
 			// The cube definition is read first because the dimension is looked up by its name in
 			// that definition, not by its unique name.

@@ -82,7 +82,7 @@ namespace GarmeFen.Resources.DataSources
 		/// When the new key already exists, its entry is merged with the moved one instead of being
 		/// overwritten.
 		/// </summary>
-		public static void UpdateConnectionDictionary<TValue>(IDictionary<ConnectionKey, TValue> dictionary, ConnectionKey oldKey, ConnectionKey newKey)
+		public static void UpdateConnectionDictionary<TValue>(this IDictionary<ConnectionKey, TValue> dictionary, ConnectionKey oldKey, ConnectionKey newKey)
 			where TValue : IMergable<TValue>
 		{
 			// move the old connection key view state to the new connection key

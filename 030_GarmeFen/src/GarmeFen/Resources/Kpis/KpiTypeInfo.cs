@@ -24,7 +24,7 @@ public class KpiTypeInfo : ResourceTypeInfo
     /// KPIs show only while the LegacyKpis system setting is on.
     /// </summary>
     public override bool IsVisible => StaticSettingFactory.GetSystemSetting<LegacyKpis>().Value;
-    public override UpgradeVersion[] ResourceUpgraders => [
-        new UpgradeVersion(new Version(8, 0), (xml, messages) => LocalizableStringBackwardsCompatibility.UpgradeLocalizableStrings(xml)),
+    public override IEnumerable<IResourceUpgrade> Upgrades => [
+        new BasicResourceUpgrade(new Version(8, 0), new Version(10, 0), (xml, messages) => LocalizableStringBackwardsCompatibility.UpgradeLocalizableStrings(xml), (_, _) => throw new NotSupportedException()),
         ];
 }

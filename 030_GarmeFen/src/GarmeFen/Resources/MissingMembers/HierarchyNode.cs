@@ -43,7 +43,7 @@ namespace GarmeFen.Resources.MissingMembers
 			}
 		}
 
-		private string ParsedDimensionUniqueName => Query.QueryParts.UniqueNameHelper.GuessDimensionFromHierarchyUniqueName(UniqueName);
+		private string ParsedDimensionUniqueName => Pelvazo.Query.QueryParts.UniqueNameHelper.GuessDimensionFromHierarchyUniqueName(UniqueName);
 
 		protected override RemappedUniqueNames RemapUniqueNames(string oldUniqueNamePrefix, string newUniqueNamePrefix, string newHierarchy)
 		{

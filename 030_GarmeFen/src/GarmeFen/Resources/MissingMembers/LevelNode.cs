@@ -48,8 +48,8 @@ namespace GarmeFen.Resources.MissingMembers
 			{
 				// With three or more parts the first two name the hierarchy; with two parts only
 				// the first one is used; one part gives no parent.
-				var nameParts = Query.QueryParts.UniqueNameHelper.SplitUniqueName(UniqueName).ToList();
-				if (nameParts.CountExceeds(2)) return Query.QueryParts.UniqueNameHelper.JoinUniqueNameParts(nameParts.Take(2));
+				var nameParts = Pelvazo.Query.QueryParts.UniqueNameHelper.SplitUniqueName(UniqueName).ToList();
+				if (nameParts.CountExceeds(2)) return Pelvazo.Query.QueryParts.UniqueNameHelper.JoinUniqueNameParts(nameParts.Take(2));
 				if (nameParts.CountExceeds(1)) return nameParts.First();
 				return null;
 			}

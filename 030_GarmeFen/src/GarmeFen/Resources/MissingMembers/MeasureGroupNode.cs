@@ -96,13 +96,13 @@ namespace GarmeFen.Resources.MissingMembers
 			return new List<SchemaRemapNode>();
 		}
 
-		public override bool ApplyMappingTo(Query.SchemaRemapping.IRemappableSchemaObject schemaObject, ICubeDefinition cubeDef)
+		public override bool ApplyMappingTo(Pelvazo.Query.SchemaRemapping.IRemappableSchemaObject schemaObject, ICubeDefinition cubeDef)
 		{
 			// Unmapped nodes never touch the schema object and report false.
 			return IsMapped && schemaObject.RemapMeasureGroup(_measureGroupName, _mappedMeasureGroupName, cubeDef);
 		}
 
-		public override bool ApplyRemoveTo(Query.SchemaRemapping.IRemappableSchemaObject schemaObject)
+		public override bool ApplyRemoveTo(Pelvazo.Query.SchemaRemapping.IRemappableSchemaObject schemaObject)
 		{
 			return schemaObject.RemoveMeasureGroup(_measureGroupName);
 		}

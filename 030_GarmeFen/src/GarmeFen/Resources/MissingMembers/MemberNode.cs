@@ -39,14 +39,14 @@ namespace GarmeFen.Resources.MissingMembers
 				if (_hierarchyUniqueName.IsNotEmpty()) return new HierarchyNode(_hierarchyUniqueName, null);
 				// Four or more parts: dropping the last gives a level, e.g. four parts yield a
 				// level from the first three.
-				if (UniqueNameParts.CountExceeds(3)) return new LevelNode(Query.QueryParts.UniqueNameHelper.JoinUniqueNameParts(UniqueNameParts.SkipLast(1)), null);
+				if (UniqueNameParts.CountExceeds(3)) return new LevelNode(Pelvazo.Query.QueryParts.UniqueNameHelper.JoinUniqueNameParts(UniqueNameParts.SkipLast(1)), null);
 				// Two or three parts: dropping the last part names the hierarchy instead.
-				if (UniqueNameParts.CountExceeds(1)) return new HierarchyNode(Query.QueryParts.UniqueNameHelper.JoinUniqueNameParts(UniqueNameParts.SkipLast(1)), null);
+				if (UniqueNameParts.CountExceeds(1)) return new HierarchyNode(Pelvazo.Query.QueryParts.UniqueNameHelper.JoinUniqueNameParts(UniqueNameParts.SkipLast(1)), null);
 				return null;
 			}
 		}
 
-		private IEnumerable<string> UniqueNameParts => Query.QueryParts.UniqueNameHelper.SplitUniqueName(UniqueName);
+		private IEnumerable<string> UniqueNameParts => Pelvazo.Query.QueryParts.UniqueNameHelper.SplitUniqueName(UniqueName);
 
 		protected override IUniqueNameCubeObject GetCubeObject(ICubeDefinition cubeDef, string mappedUniqueName)
 			=> cubeDef.GetMember(mappedUniqueName);

@@ -124,13 +124,13 @@ namespace GarmeFen.Resources.MissingMembers
 			return list;
 		}
 
-		public override bool ApplyMappingTo(Query.SchemaRemapping.IRemappableSchemaObject schemaObject, ICubeDefinition cubeDef)
+		public override bool ApplyMappingTo(Pelvazo.Query.SchemaRemapping.IRemappableSchemaObject schemaObject, ICubeDefinition cubeDef)
 		{
 			// Unmapped nodes never touch the schema object and report false.
 			return IsMapped && schemaObject.RemapMemberProperty(_levelUniqueName, _memberPropertyName, _mappedLevelUniqueName, _mappedMemberPropertyName, cubeDef);
 		}
 
-		public override bool ApplyRemoveTo(Query.SchemaRemapping.IRemappableSchemaObject schemaObject)
+		public override bool ApplyRemoveTo(Pelvazo.Query.SchemaRemapping.IRemappableSchemaObject schemaObject)
 		{
 			return schemaObject.RemoveMemberProperty(_levelUniqueName, _memberPropertyName);
 		}

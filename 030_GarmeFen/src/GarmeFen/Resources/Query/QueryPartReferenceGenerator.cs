@@ -57,7 +57,7 @@ namespace GarmeFen.Resources.Query
       Func<TValue, TValue, TValue> mergeValues)
     {
       // Keys are not passed through Distinct here, since dictionary keys are already unique.
-      return QueryMembers(dictionary.Keys).Select<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>((Func<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>) (member => new RemappableQueryMember(member, (IMemberReplacer) new DictionaryKeyReplacer<IPelvazoMember, TValue>(dictionary, mergeValues))));
+      return QueryMembers(dictionary.Keys).Select<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>((Func<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>) (member => new RemappableQueryMember(member, (IElementReplacer<IPelvazoMember>) new DictionaryKeyReplacer<IPelvazoMember, TValue>(dictionary, mergeValues))));
     }
 
     public static IEnumerable<IRemappableReference> GetQueryPartReferences(
@@ -65,7 +65,7 @@ namespace GarmeFen.Resources.Query
     {
       // Each Guid gets a replacer tied to the list it came from, so the same Guid in two lists
       // yields two references. The member keys of this dictionary are not yielded.
-      return dictionary.Values.SelectMany<List<Guid>, RemappableGuid>((Func<List<Guid>, IEnumerable<RemappableGuid>>) (l => l.Select<Guid, RemappableGuid>((Func<Guid, RemappableGuid>) (guid => new RemappableGuid(guid, (IMemberReplacer) new CollectionElementReplacer<Guid>(l))))));
+      return dictionary.Values.SelectMany<List<Guid>, RemappableGuid>((Func<List<Guid>, IEnumerable<RemappableGuid>>) (l => l.Select<Guid, RemappableGuid>((Func<Guid, RemappableGuid>) (guid => new RemappableGuid(guid, (IElementReplacer<Guid>) new CollectionElementReplacer<Guid>(l))))));
     }
 
     public static IEnumerable<IRemappableReference> GetQueryPartReferences<TValue>(
@@ -75,52 +75,52 @@ namespace GarmeFen.Resources.Query
       // A member shared by several cell addresses is yielded once because of Distinct, and its
       // replacer covers every key in the dictionary that uses it. For example, keys (A,B) and
       // (A,C) yield A, B and C.
-      return QueryMembers(dictionary.Keys.SelectMany<CellAddress, IPelvazoMember>((Func<CellAddress, IEnumerable<IPelvazoMember>>) (cellAddress => cellAddress.Members)).Distinct<IPelvazoMember>()).Select<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>((Func<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>) (member => new RemappableQueryMember(member, (IMemberReplacer) new CellAddressKeyDictionaryReplacer<TValue>(dictionary, mergeValues))));
+      return QueryMembers(dictionary.Keys.SelectMany<CellAddress, IPelvazoMember>((Func<CellAddress, IEnumerable<IPelvazoMember>>) (cellAddress => cellAddress.Members)).Distinct<IPelvazoMember>()).Select<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>((Func<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>) (member => new RemappableQueryMember(member, (IElementReplacer<IPelvazoMember>) new CellAddressKeyDictionaryReplacer<TValue>(dictionary, mergeValues))));
     }
 
     public static IEnumerable<IRemappableReference> GetQueryPartReferences<TValue>(
       this IDictionary<NodeAddress, TValue> dictionary,
       Func<TValue, TValue, TValue> mergeValues)
     {
-      return QueryMembers(dictionary.Keys.SelectMany<NodeAddress, IPelvazoMember>((Func<NodeAddress, IEnumerable<IPelvazoMember>>) (nodeAddress => nodeAddress.Tuple.Members)).Distinct<IPelvazoMember>()).Select<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>((Func<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>) (member => new RemappableQueryMember(member, (IMemberReplacer) new NodeAddressKeyDictionaryReplacer<TValue>(dictionary, mergeValues))));
+      return QueryMembers(dictionary.Keys.SelectMany<NodeAddress, IPelvazoMember>((Func<NodeAddress, IEnumerable<IPelvazoMember>>) (nodeAddress => nodeAddress.Tuple.Members)).Distinct<IPelvazoMember>()).Select<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>((Func<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>) (member => new RemappableQueryMember(member, (IElementReplacer<IPelvazoMember>) new NodeAddressKeyDictionaryReplacer<TValue>(dictionary, mergeValues))));
     }
 
     public static IEnumerable<IRemappableReference> GetQueryPartReferences<TValue>(
       this IDictionary<IPelvazoTuple, TValue> dictionary,
       Func<TValue, TValue, TValue> mergeValues)
     {
-      return QueryMembers(dictionary.Keys.SelectMany<IPelvazoTuple, IPelvazoMember>((Func<IPelvazoTuple, IEnumerable<IPelvazoMember>>) (tuple => tuple.Members)).Distinct<IPelvazoMember>()).Select<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>((Func<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>) (member => new RemappableQueryMember(member, (IMemberReplacer) new PelvazoTupleInterfaceKeyDictionaryReplacer<TValue>(dictionary, mergeValues))));
+      return QueryMembers(dictionary.Keys.SelectMany<IPelvazoTuple, IPelvazoMember>((Func<IPelvazoTuple, IEnumerable<IPelvazoMember>>) (tuple => tuple.Members)).Distinct<IPelvazoMember>()).Select<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>((Func<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>) (member => new RemappableQueryMember(member, (IElementReplacer<IPelvazoMember>) new PelvazoTupleInterfaceKeyDictionaryReplacer<TValue>(dictionary, mergeValues))));
     }
 
     public static IEnumerable<IRemappableReference> GetQueryPartReferences<TValue>(
       this IDictionary<PelvazoTuple, TValue> dictionary,
       Func<TValue, TValue, TValue> mergeValues)
     {
-      return QueryMembers(dictionary.Keys.SelectMany<PelvazoTuple, IPelvazoMember>((Func<PelvazoTuple, IEnumerable<IPelvazoMember>>) (tuple => tuple.Members)).Distinct<IPelvazoMember>()).Select<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>((Func<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>) (member => new RemappableQueryMember(member, (IMemberReplacer) new PelvazoTupleKeyDictionaryReplacer<TValue>(dictionary, mergeValues))));
+      return QueryMembers(dictionary.Keys.SelectMany<PelvazoTuple, IPelvazoMember>((Func<PelvazoTuple, IEnumerable<IPelvazoMember>>) (tuple => tuple.Members)).Distinct<IPelvazoMember>()).Select<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>((Func<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>) (member => new RemappableQueryMember(member, (IElementReplacer<IPelvazoMember>) new PelvazoTupleKeyDictionaryReplacer<TValue>(dictionary, mergeValues))));
     }
 
     public static IEnumerable<IRemappableReference> GetQueryPartReferences(
       this IList<PelvazoTuple> tupleList)
     {
-      return QueryMembers(tupleList.SelectMany<PelvazoTuple, IPelvazoMember>((Func<PelvazoTuple, IEnumerable<IPelvazoMember>>) (tuple => tuple.Members)).Distinct<IPelvazoMember>()).Select<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>((Func<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>) (member => new RemappableQueryMember(member, (IMemberReplacer) new PelvazoTupleListReplacer(tupleList))));
+      return QueryMembers(tupleList.SelectMany<PelvazoTuple, IPelvazoMember>((Func<PelvazoTuple, IEnumerable<IPelvazoMember>>) (tuple => tuple.Members)).Distinct<IPelvazoMember>()).Select<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>((Func<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>) (member => new RemappableQueryMember(member, (IElementReplacer<IPelvazoMember>) new PelvazoTupleListReplacer(tupleList))));
     }
 
     public static IEnumerable<IRemappableReference> GetQueryPartReferences(
       this IList<IPelvazoTuple> tupleList)
     {
-      return QueryMembers(tupleList.SelectMany<IPelvazoTuple, IPelvazoMember>((Func<IPelvazoTuple, IEnumerable<IPelvazoMember>>) (tuple => tuple.Members)).Distinct<IPelvazoMember>()).Select<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>((Func<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>) (member => new RemappableQueryMember(member, (IMemberReplacer) new PelvazoTupleInterfaceListReplacer(tupleList))));
+      return QueryMembers(tupleList.SelectMany<IPelvazoTuple, IPelvazoMember>((Func<IPelvazoTuple, IEnumerable<IPelvazoMember>>) (tuple => tuple.Members)).Distinct<IPelvazoMember>()).Select<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>((Func<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>) (member => new RemappableQueryMember(member, (IElementReplacer<IPelvazoMember>) new PelvazoTupleInterfaceListReplacer(tupleList))));
     }
 
     public static IEnumerable<IRemappableReference> GetQueryPartReferences(
       this HashSet<PelvazoTuple> hashSet)
     {
-      return QueryMembers(hashSet.SelectMany<PelvazoTuple, IPelvazoMember>((Func<PelvazoTuple, IEnumerable<IPelvazoMember>>) (tuple => tuple.Members)).Distinct<IPelvazoMember>()).Select<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>((Func<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>) (member => new RemappableQueryMember(member, (IMemberReplacer) new PelvazoTupleHashSetReplacer(hashSet))));
+      return QueryMembers(hashSet.SelectMany<PelvazoTuple, IPelvazoMember>((Func<PelvazoTuple, IEnumerable<IPelvazoMember>>) (tuple => tuple.Members)).Distinct<IPelvazoMember>()).Select<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>((Func<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>) (member => new RemappableQueryMember(member, (IElementReplacer<IPelvazoMember>) new PelvazoTupleHashSetReplacer(hashSet))));
     }
 
     public static IEnumerable<IRemappableReference> GetQueryPartReferences(
       this HashSet<MemberChain> hashSet)
     {
-      return QueryMembers(hashSet.SelectMany<MemberChain, IPelvazoMember>((Func<MemberChain, IEnumerable<IPelvazoMember>>) (memberChain => memberChain.Members)).Distinct<IPelvazoMember>()).Select<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>((Func<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>) (member => new RemappableQueryMember(member, (IMemberReplacer) new MemberChainHashSetReplacer(hashSet))));
+      return QueryMembers(hashSet.SelectMany<MemberChain, IPelvazoMember>((Func<MemberChain, IEnumerable<IPelvazoMember>>) (memberChain => memberChain.Members)).Distinct<IPelvazoMember>()).Select<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>((Func<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>) (member => new RemappableQueryMember(member, (IElementReplacer<IPelvazoMember>) new MemberChainHashSetReplacer(hashSet))));
     }
 
     public static IEnumerable<IRemappableReference> GetQueryPartReferences(
@@ -128,7 +128,7 @@ namespace GarmeFen.Resources.Query
     {
       // Duplicate members are yielded once, but the replacer is given the whole list, so every
       // occurrence is rewritten.
-      return QueryMembers(collection.Distinct<IPelvazoMember>()).Select<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>((Func<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>) (member => new RemappableQueryMember(member, (IMemberReplacer) new CollectionElementReplacer<IPelvazoMember>((IList<IPelvazoMember>) collection))));
+      return QueryMembers(collection.Distinct<IPelvazoMember>()).Select<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>((Func<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>) (member => new RemappableQueryMember(member, (IElementReplacer<IPelvazoMember>) new CollectionElementReplacer<IPelvazoMember>(collection))));
     }
 
     public static IEnumerable<IRemappableReference> GetQueryPartReferences(
@@ -136,7 +136,7 @@ namespace GarmeFen.Resources.Query
     {
       // No Distinct is applied here, so two expansions on the same member yield two references to
       // that member.
-      return QueryMembers(collection.Select<GarmeFen.Resources.CellSets.ExpandCollapses.IExpansion, Pelvazo.Query.CubeModel.IUniqueNameCubeObject>((Func<GarmeFen.Resources.CellSets.ExpandCollapses.IExpansion, Pelvazo.Query.CubeModel.IUniqueNameCubeObject>) (expansion => expansion.UniqueNameCubeObject))).Select<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>((Func<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>) (member => new RemappableQueryMember(member, (IMemberReplacer) new ExpansionCollectionReplacer(collection))));
+      return QueryMembers(collection.Select<GarmeFen.Resources.CellSets.ExpandCollapses.IExpansion, Pelvazo.Query.CubeModel.IUniqueNameCubeObject>((Func<GarmeFen.Resources.CellSets.ExpandCollapses.IExpansion, Pelvazo.Query.CubeModel.IUniqueNameCubeObject>) (expansion => expansion.UniqueNameCubeObject))).Select<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>((Func<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>) (member => new RemappableQueryMember(member, (IElementReplacer<IPelvazoMember>) new ExpansionCollectionReplacer(collection))));
     }
 
     public static IEnumerable<IRemappableReference> GetQueryPartReferences<TValue>(
@@ -144,7 +144,7 @@ namespace GarmeFen.Resources.Query
     {
       // Keys are pair tuples; because a list may hold repeated tuples, Distinct is applied to
       // their members.
-      return QueryMembers(keyValuePairs.SelectMany<SerializableKeyValuePair<PelvazoTuple, TValue>, IPelvazoMember>((Func<SerializableKeyValuePair<PelvazoTuple, TValue>, IEnumerable<IPelvazoMember>>) (pair => pair.Key.Members)).Distinct<IPelvazoMember>()).Select<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>((Func<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>) (member => new RemappableQueryMember(member, (IMemberReplacer) new SerializableKeyValuePairListPelvazoTupleReplacer<TValue>(keyValuePairs))));
+      return QueryMembers(keyValuePairs.SelectMany<SerializableKeyValuePair<PelvazoTuple, TValue>, IPelvazoMember>((Func<SerializableKeyValuePair<PelvazoTuple, TValue>, IEnumerable<IPelvazoMember>>) (pair => pair.Key.Members)).Distinct<IPelvazoMember>()).Select<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>((Func<Pelvazo.Olap.Query.QueryMember, RemappableQueryMember>) (member => new RemappableQueryMember(member, (IElementReplacer<IPelvazoMember>) new SerializableKeyValuePairListPelvazoTupleReplacer<TValue>(keyValuePairs))));
     }
 
     public static IEnumerable<IRemappableReference> GetQueryPartReferences(
@@ -156,7 +156,7 @@ namespace GarmeFen.Resources.Query
         return Enumerable.Empty<IRemappableReference>();
       // Only nodes holding a QueryMember are yielded; each replacer is bound to its own node, so a
       // remap rewrites that node alone.
-      return (IEnumerable<IRemappableReference>) partialTupleTree.PreOrder.Where<NTreeNode<PartialTupleTreeNodeInfo>>((Func<NTreeNode<PartialTupleTreeNodeInfo>, bool>) (node => node.HasMember() && node.NodeValue.Member is Pelvazo.Olap.Query.QueryMember)).Select<NTreeNode<PartialTupleTreeNodeInfo>, RemappableQueryMember>((Func<NTreeNode<PartialTupleTreeNodeInfo>, RemappableQueryMember>) (node => new RemappableQueryMember((Pelvazo.Olap.Query.QueryMember) node.NodeValue.Member, (IMemberReplacer) new PartialTupleTreeNodeInfoReplacer(node))));
+      return (IEnumerable<IRemappableReference>) partialTupleTree.PreOrder.Where<NTreeNode<PartialTupleTreeNodeInfo>>((Func<NTreeNode<PartialTupleTreeNodeInfo>, bool>) (node => node.HasMember() && node.NodeValue.Member is Pelvazo.Olap.Query.QueryMember)).Select<NTreeNode<PartialTupleTreeNodeInfo>, RemappableQueryMember>((Func<NTreeNode<PartialTupleTreeNodeInfo>, RemappableQueryMember>) (node => new RemappableQueryMember((Pelvazo.Olap.Query.QueryMember) node.NodeValue.Member, (IElementReplacer<IPelvazoMember>) new PartialTupleTreeNodeInfoReplacer(node))));
     }
 
     /// <summary>
@@ -169,9 +169,9 @@ namespace GarmeFen.Resources.Query
       // The setter casts the remapped member to PelvazoMember, so a replacer that supplies any
       // other IPelvazoMember type throws InvalidCastException here.
       if (dateRangeSliceGroup.FromDate is Pelvazo.Olap.Query.QueryMember fromDate)
-        yield return (IRemappableReference) new RemappableQueryMember(fromDate, (IMemberReplacer) new ReferenceReplacer<IPelvazoMember>((Action<IPelvazoMember>) (remapped => dateRangeSliceGroup.FromDate = (PelvazoMember) remapped)));
+        yield return (IRemappableReference) new RemappableQueryMember(fromDate, (IElementReplacer<IPelvazoMember>) new ReferenceReplacer<IPelvazoMember>((Action<IPelvazoMember>) (remapped => dateRangeSliceGroup.FromDate = (PelvazoMember) remapped)));
       if (dateRangeSliceGroup.ToDate is Pelvazo.Olap.Query.QueryMember toDate)
-        yield return (IRemappableReference) new RemappableQueryMember(toDate, (IMemberReplacer) new ReferenceReplacer<IPelvazoMember>((Action<IPelvazoMember>) (remapped => dateRangeSliceGroup.ToDate = (PelvazoMember) remapped)));
+        yield return (IRemappableReference) new RemappableQueryMember(toDate, (IElementReplacer<IPelvazoMember>) new ReferenceReplacer<IPelvazoMember>((Action<IPelvazoMember>) (remapped => dateRangeSliceGroup.ToDate = (PelvazoMember) remapped)));
     }
 
     /// <summary>

@@ -59,7 +59,7 @@ namespace GarmeFen.Resources.RichTextObjects
         {
             // Collects classes from every culture's content, so a reference used in any one
             // language is kept.
-            return content.GetAllCultureValues().SelectMany(UsedReferenceClasses).Distinct();
+            return content.GetAllCultureValues().Select(cultureString => cultureString.Value).SelectMany(UsedReferenceClasses).Distinct();
         }
 
         IEnumerable<string> UsedReferenceClasses(string contentHtml)

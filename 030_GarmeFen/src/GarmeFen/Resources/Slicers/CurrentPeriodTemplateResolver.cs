@@ -25,7 +25,7 @@ namespace GarmeFen.Resources.Slicers
                 ? null
                 : IsAttributeLevel(lowestLevel)
                     ? (Guid?) null
-                    : CurrentPeriodTemplateId(lowestLevel.TimeAttributeType ?? TimeAttributeType.None);
+                    : CurrentPeriodTemplateId(lowestLevel.TimeAttributeType ?? TimeAttributeType.Other);
         }
 
         private bool IsAttributeLevel(IPelvazoLevel lowestLevel)
@@ -49,8 +49,8 @@ namespace GarmeFen.Resources.Slicers
             // and DefaultIfEmpty keeps Min from throwing when no selection carries a time type.
             return sliceGroupSets.RecurseOnQueryParts(HasAssociatedAttributeType, HasAssociatedAttributeType)
                 .Select(AssociatedTimeAttributeType)
-                .Where(t => t != TimeAttributeType.None)
-                .DefaultIfEmpty(TimeAttributeType.None)
+                .Where(t => t != TimeAttributeType.Other)
+                .DefaultIfEmpty(TimeAttributeType.Other)
                 .Min();
         }
 
@@ -59,7 +59,7 @@ namespace GarmeFen.Resources.Slicers
             // Members and levels always take part, while template instances take part only when
             // their template has a time type.
             return qp is Member || qp is Level || qp.IfIs<TypedTemplateInstance>(ti =>
-                       ti.TemplateResource.TimeAttributeType != TimeAttributeType.None);
+                       ti.TemplateResource.TimeAttributeType != TimeAttributeType.Other);
         }
 
         private TimeAttributeType AssociatedTimeAttributeType(IQueryPart queryPart)
@@ -68,18 +68,18 @@ namespace GarmeFen.Resources.Slicers
             return queryPart.IfIs<Member, TimeAttributeType?>(MemberTimeAttributeType) ??
                    queryPart.IfIs<Level, TimeAttributeType?>(LevelTimeAttributeType) ??
                    queryPart.IfIs<TypedTemplateInstance, TimeAttributeType?>(TemplateInstanceTimeAttributeType) ??
-                   TimeAttributeType.None;
+                   TimeAttributeType.Other;
         }
 
         private TimeAttributeType? MemberTimeAttributeType(Member member)
         {
             return cubeDefinition.GetLevelForMember(cubeDefinition.GetMember(member.UniqueName))
-                .Safe(l => l.TimeAttributeType ?? TimeAttributeType.None);
+                .Safe(l => l.TimeAttributeType ?? TimeAttributeType.Other);
         }
 
         private TimeAttributeType? LevelTimeAttributeType(Level level)
         {
-            return cubeDefinition.GetLevel(level.UniqueName).Safe(l => l.TimeAttributeType ?? TimeAttributeType.None);
+            return cubeDefinition.GetLevel(level.UniqueName).Safe(l => l.TimeAttributeType ?? TimeAttributeType.Other);
         }
 
         private static TimeAttributeType? TemplateInstanceTimeAttributeType(TypedTemplateInstance ti)
@@ -98,8 +98,8 @@ namespace GarmeFen.Resources.Slicers
         {
             // With no time type among the selections, fall back to the first level of the
             // hierarchy that has one.
-            return timeAttributeType == TimeAttributeType.None
-                ? cubeDefinition.GetLevels(hierarchy).FirstOrDefault(l => l.TimeAttributeType != TimeAttributeType.None)
+            return timeAttributeType == TimeAttributeType.Other
+                ? cubeDefinition.GetLevels(hierarchy).FirstOrDefault(l => l.TimeAttributeType != TimeAttributeType.Other)
                 : cubeDefinition.GetLevel(hierarchy, timeAttributeType);
         }
 
@@ -107,15 +107,15 @@ namespace GarmeFen.Resources.Slicers
         {
             switch (timeAttributeType)
             {
-                case TimeAttributeType.Day:
+                case TimeAttributeType.Days:
                     return SystemResources.CurrentDate;
-                case TimeAttributeType.DayOfFiscalWeek:
+                case TimeAttributeType.Weeks:
                     return SystemResources.CurrentWeek;
-                case TimeAttributeType.Month:
+                case TimeAttributeType.Months:
                     return SystemResources.CurrentMonth;
-                case TimeAttributeType.Quarter:
+                case TimeAttributeType.Quarters:
                     return SystemResources.CurrentQuarter;
-                case TimeAttributeType.Year:
+                case TimeAttributeType.Years:
                     return SystemResources.CurrentYear;
                 // Any other time type has no current-period template.
                 default:

@@ -156,7 +156,7 @@ class MultiSelectTreeSlicerFilterBuilder : TreeSlicerFilterBuilder
     {
         // These flags keep the node and the levels around the target distance, so children that
         // were not taken out stay inside the set.
-        const DescendantsFlag flag = DescendantsFlag.SELF_AND_BEFORE | DescendantsFlag.SELF | DescendantsFlag.AFTER;
+        const DescendantsFlag flag = DescendantsFlag.SelfAndBefore | DescendantsFlag.Self | DescendantsFlag.After;
         return new SetList(SystemTemplate.DescendantsToDistance(
             new SetList(QueryPart.ToSet(ascendant)),
             (uint)distance,

@@ -72,9 +72,9 @@ namespace GarmeFen.Resources.Slicers
 			var intersectedSet = SystemTemplate.Intersect(
 				new SetList(SystemTemplate.Ascendants(new SetList(SystemTemplate.StartsWith(
 					new SetList(SystemTemplate.Descendants(
-						new SetList(groupSets), DescendantsFlag.SELF_AND_BEFORE)), searchText)))),
+						new SetList(groupSets), DescendantsFlag.SelfAndBefore)), searchText)))),
 				new SetList(SystemTemplate.Descendants(
-					new SetList(groupSets), DescendantsFlag.SELF_AND_BEFORE)));
+					new SetList(groupSets), DescendantsFlag.SelfAndBefore)));
 			var groupQuery = GetGroupQuery(
 				new[] { (ISet)intersectedSet },
 				System.Array.Empty<ISet>(),
@@ -122,7 +122,7 @@ namespace GarmeFen.Resources.Slicers
 		private static IReadOnlyList<ISet> ReplaceMemberTemplateInstancesWithPlaceholders(
 			IReadOnlyList<ISet> groupSets)
 		{
-			var result = groupSets.Select(Clone).ToList();
+			var result = groupSets.Select(set => set.Clone()).ToList();
 			foreach (var setComponentContainerSet in TopLevelMemberTemplates(result)
 				.OfType<SetComponentContainerSet>())
 			{
@@ -164,7 +164,7 @@ namespace GarmeFen.Resources.Slicers
 		private static ISet ExtraSetsSeparatorTuple(IReadOnlyList<string> dimensionality)
 		{
 			return new SetList(ExtraSetsSeparatorMember(dimensionality.First()).ToEnumerable()
-				.Concat(DefaultMembers(dimensionality.Skip(1))).Select(ToSet)).WrapInCustomSet();
+				.Concat(DefaultMembers(dimensionality.Skip(1))).Select(member => member.ToSet())).WrapInCustomSet();
 		}
 
 		private static ISetComponent ExtraSetsSeparatorMember(string hierarchy)
@@ -212,7 +212,7 @@ namespace GarmeFen.Resources.Slicers
 			IEnumerable<string> dimensionality)
 		{
 			var result =
-				(SetTemplateInstance)CreateTemplateInstance(SystemResources.ExceptUnknownChildren);
+				(SetTemplateInstance)TemplateInstanceCreation.CreateTemplateInstance(SystemResources.ExceptUnknownChildren);
 			result.SetInstanceValue("@Set", new SetList(sets));
 			result.SetInstanceValue("@Hierarchy", new Hierarchy(hierarchy));
 			result.Dimensionality.AddRange(dimensionality);
@@ -224,7 +224,7 @@ namespace GarmeFen.Resources.Slicers
 		{
 			var dimensionality = slicesToLimit.First().Dimensionality;
 			var result =
-				(SetTemplateInstance)CreateTemplateInstance(
+				(SetTemplateInstance)TemplateInstanceCreation.CreateTemplateInstance(
 					KeepTailEndOfSlices(originalSliceSets.ToList()) ? Tail : Head);
 			result.SetInstanceValue("@Set", new SetList(slicesToLimit));
 			result.SetInstanceValue("@Count", new FormulaMember(CreateSliceLimitConstant()));

@@ -58,6 +58,15 @@ namespace GarmeFen.Resources.Slicers {
         ///Value &apos;{3}&apos; has components from: {4}.
         ///.
         /// </summary>
+        /// <summary>
+        ///   The caption of a filter with no hierarchies (FilterMembersProvider); added, read by name like the others.
+        /// </summary>
+        public static string Label_EmptyFilter {
+            get {
+                return ResourceManager.GetString("Label_EmptyFilter", resourceCulture);
+            }
+        }
+        
         public static string Error_MultiHierarchySet {
             get {
                 return ResourceManager.GetString("Error_MultiHierarchySet", resourceCulture);

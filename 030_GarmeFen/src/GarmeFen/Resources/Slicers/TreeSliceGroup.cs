@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Pelvazo.Attributes;
 using Pelvazo.Collections;
 using Pelvazo.Collections.Trees;
 using Pelvazo.Query.CubeModel;

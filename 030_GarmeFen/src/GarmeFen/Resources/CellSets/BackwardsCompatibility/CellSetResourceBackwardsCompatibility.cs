@@ -24,6 +24,7 @@ using Pelvazo.Serialization;
 using Pelvazo.Text.Xml;
 using Pelvazo.XpressionGrid;
 using GarmeFen.Core;
+using GarmeFen.Core.Settings.New;
 
 namespace GarmeFen.Resources.CellSets.BackwardsCompatibility
 {

@@ -8,6 +8,7 @@ using GarmeFen.Core.Resources;
 using Pelvazo.Collections;
 using Pelvazo.Exceptions;
 using Pelvazo.Serialization;
+using Pelvazo.Text.Xml;
 
 namespace GarmeFen.Resources.CellSets.BackwardsCompatibility;
 

@@ -6,6 +6,7 @@ using Pelvazo.Collections;
 using Pelvazo.Olap.Query;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Utilities;
+using PelvazoNamedSet = Pelvazo.Query.QueryParts.PelvazoNamedSet;
 
 namespace GarmeFen.Resources.CellSets.ExpandCollapses;
 

@@ -40,7 +40,7 @@ namespace GarmeFen.Resources.CellSets.ExpandCollapses
 
         private bool RemoveExplicitlyExpandedMember()
         {
-            return Expansions.RemoveAll(expansion => expansion.UniqueNameCubeObject.Equals(Member)).Count > 0;
+            return Expansions.RemoveAll(expansion => expansion.UniqueNameCubeObject.Equals(Member)) > 0;
         }
     }
 }

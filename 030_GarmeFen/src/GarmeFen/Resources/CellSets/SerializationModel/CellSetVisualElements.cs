@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using GarmeFen.Core.Resources.Serialization.Attributes;
 
 using GarmeFen.Core.Resources.SerializationModels;
 using GarmeFen.Resources.Charts;

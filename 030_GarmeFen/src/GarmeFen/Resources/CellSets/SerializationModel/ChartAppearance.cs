@@ -1,4 +1,5 @@
 using GarmeFen.Core.Resources.SerializationModels;
+using GarmeFen.Core.Resources.Serialization.Attributes;
 using GarmeFen.Resources.Charts;
 
 namespace GarmeFen.Resources.CellSets.SerializationModel    

@@ -1,4 +1,5 @@
 using System;
+using GarmeFen.Core.Resources.Serialization.Attributes;
 using System.Collections.Generic;
 
 using GarmeFen.Core.Resources;

@@ -1,4 +1,5 @@
 using GarmeFen.Core.Resources;
+using GarmeFen.Core.Resources.Serialization.Attributes;
 using GarmeFen.Core.Resources.SerializationModels;
 using Pelvazo.Mdx;
 

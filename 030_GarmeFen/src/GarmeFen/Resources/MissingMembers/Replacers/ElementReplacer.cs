@@ -22,8 +22,8 @@ namespace GarmeFen.Resources.MissingMembers.Replacers
         {
             SerializableDictionary<StyleProperty, string> mergedStyles = new SerializableDictionary<StyleProperty, string>();
 
-            newStyles.ForEach((k, v) => mergedStyles[k] = v);
-            oldStyles.ForEach((k, v) => mergedStyles[k] = v);
+            newStyles.ForEach(kv => mergedStyles[kv.Key] = kv.Value);
+            oldStyles.ForEach(kv => mergedStyles[kv.Key] = kv.Value);
 
             return mergedStyles;
         }

@@ -21,6 +21,7 @@ using Microsoft.AnalysisServices.AdomdClient;
 using Serilog;
 using GarmeFen.Core.Resources;
 using Pelvazo.Mdx.MdxClass;
+using PelvazoNamedSet = Pelvazo.Query.QueryParts.PelvazoNamedSet;
 
 namespace GarmeFen.Resources.Query.Deployment
 {

@@ -13,6 +13,7 @@ using Pelvazo.Query.QueryParts;
 using Pelvazo.Text;
 using Pelvazo.Utilities;
 using Autofac.AttributeExtensions;
+using PelvazoNamedSet = Pelvazo.Query.QueryParts.PelvazoNamedSet;
 
 namespace GarmeFen.Resources.Query.Deployment
 {

@@ -11,6 +11,7 @@ using System;
 using Autofac.AttributeExtensions;
 using Serilog;
 using GarmeFen.Core.Resources;
+using PelvazoNamedSet = Pelvazo.Query.QueryParts.PelvazoNamedSet;
 
 namespace GarmeFen.Resources.Query.Deployment
 {

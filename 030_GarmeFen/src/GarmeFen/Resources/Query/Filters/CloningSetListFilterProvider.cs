@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using GarmeFen.Core.Resources.DataSources;
 using Pelvazo.Query.Connections;
 using Pelvazo.Query.QueryParts;
 

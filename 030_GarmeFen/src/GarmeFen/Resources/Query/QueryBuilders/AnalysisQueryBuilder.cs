@@ -53,7 +53,7 @@ namespace GarmeFen.Resources.Query.QueryBuilders
         /// <param name="axisIndex">The index of the axis.  0 will be the Columns, anything else will be Rows.</param>
         /// <param name="index">Index to insert at.  -1 will put at end of Axis.</param>
         /// <returns>IndexOf inserted sets.</returns>
-        public int AddAxisSets(SetList sets, int axisIndex, int index)
+        public int AddAxisSets(SetList sets, int axisIndex, int index = -1)
         {
             if (axisIndex == (int)AxisEnum.Columns)
             {

@@ -159,7 +159,7 @@ namespace GarmeFen.Resources.Query.QueryBuilders
         /// outside 0..Count-1 appends: with 3 components, index 3 or -1 both append.
         /// </summary>
         public TemplateInstanceQueryBuilder InternalAddToFormula(FormulaType type, string key,
-            IQueryPart formulaComponent, int index)
+            IQueryPart formulaComponent, int index = -1)
         {
             if (!(TemplateInstance.GetInstanceValue(key) is FormulaMember))
             {
