@@ -20,6 +20,9 @@ namespace Pelvazo.Query
 
         public bool ContainsMeasures => HierarchyUniqueNames.Contains(Measures);
 
+        /// <summary>No hierarchies (030's SlicerFilterProvider turns such sets into sub-cube filters).</summary>
+        public bool IsEmpty => HierarchyUniqueNames.Count == 0;
+
         public bool IntersectsWith(Dimensionality other) => HierarchyUniqueNames.Intersect(other.HierarchyUniqueNames).Any();
 
         /// <summary>

@@ -38,7 +38,7 @@ namespace GarmeFen.Resources
                 // Works on a clone so the wrapped filter's own sets stay unchanged.
                 var setList = _filter.Sets.Clone();
 
-                var formulaContainers = QueryHelper.GetTopLevelFormulaContainerGuids(setList, new string[0], setList, explodeAll: true);
+                var formulaContainers = QueryHelper.GetTopLevelFormulaContainerGuids(new[] { setList }, new string[0], new[] { setList }, explodeAll: true);
 
                 QueryHelper.ReplaceNumericFunctionsInSetLists(_connection, setList, formulaContainers);
 
@@ -82,7 +82,7 @@ namespace GarmeFen.Resources
                     .SlicerSets
                     .Sets
                     .GroupByDimensionality()
-                    .Where(g => QueryHelper.GetTopLevelFormulaContainerGuids(new SetList(g), new string[0], _filter.SlicerSets, explodeAll: true).None())
+                    .Where(g => QueryHelper.GetTopLevelFormulaContainerGuids(new[] { new SetList(g) }, new string[0], new[] { _filter.SlicerSets }, explodeAll: true).None())
                     .Flatten();
 
                 // Any dimensionality group whose slicer sets contain calculations is dropped

@@ -94,7 +94,7 @@ namespace Pelvazo.XpressionGrid
                 var parent = tree.Root;
                 foreach (var member in tuple.Members)
                 {
-                    parent = groupWithSibling.GroupWithSibling(parent, member);
+                    parent = groupWithSibling.GroupWithSibling(parent, (PelvazoMember)member);
                 }
             }
             return tree;

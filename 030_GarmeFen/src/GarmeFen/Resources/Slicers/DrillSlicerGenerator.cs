@@ -153,7 +153,7 @@ namespace GarmeFen.Resources.Slicers
             if (cellSet.Axes.Count >= 2 &&
                 cellSet.Axes[1].Positions.Count == 1 &&
                 cellSet.Axes[1].Positions[0].Members.Count == 1 &&
-                !IsPelvazoMemberUniqueName(cellSet.Axes[1].Positions[0].Members[0].UniqueName))
+                !QueryPart.IsPelvazoMemberUniqueName(cellSet.Axes[1].Positions[0].Members[0].UniqueName))
             {
                 return new Member(cellSet.Axes[1].Positions[0].Members[0].UniqueName);
             }

@@ -136,7 +136,7 @@ class MultiSelectTreeSlicerFilterBuilder : TreeSlicerFilterBuilder
     {
         var query = (SetTemplateInstance)TemplateInstanceCreation.CreateTemplateInstance(SystemResources.LevelByIndex);
         query.SetInstanceValue("@Hierarchy", new Hierarchy(member.Hierarchy));
-        query.SetInstanceValue("@Index", new FormulaMember(new Formula(FormulaType.MdxMember, QueryPart.ToQueryPart(member.LNum))));
+        query.SetInstanceValue("@Index", new FormulaMember(new Formula(FormulaType.Numeric, QueryPart.ToQueryPart(member.LNum))));
         query.Dimensionality.Add(member.Hierarchy);
         return new SetList(query);
     }

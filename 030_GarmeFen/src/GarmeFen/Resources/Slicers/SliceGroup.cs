@@ -81,7 +81,7 @@ namespace GarmeFen.Resources.Slicers
                     hier = cubeDef.GetKeyAttribute(h);
                     if (hier == null)
                     {
-                        hier = new PelvazoHierarchy { UniqueName = h, HierarchyOrigin = PelvazoHierarchyOrigin.KeyAttribute };
+                        hier = new PelvazoHierarchy { UniqueName = h, HierarchyOrigin = PelvazoHierarchyOrigin.AttributeHierarchy };
                     }
                 }
                 return hier;
@@ -188,7 +188,7 @@ namespace GarmeFen.Resources.Slicers
             if (sourceCalculatedMemberResourceId != null)
             {
                 return query == null
-                       || !query.FindCalculatedMemberInstances(sourceCalculatedMemberResourceId.Value).Any();
+                       || !query.FindCalculatedMemberInstances(new[] { sourceCalculatedMemberResourceId.Value }).Any();
             }
             return true;
         }

@@ -57,7 +57,7 @@ namespace GarmeFen.Resources.Slicers
         private static bool ShouldRunGroupQuery(IEnumerable<ISet> groupSets, [NotNull] SliceGroup oldSliceGroup, bool forceQuery)
         {
             return forceQuery
-                || oldSliceGroup.SliceGroupType == SliceGroupType.CumulativeRefresh
+                || oldSliceGroup.SliceGroupType == SliceGroupTypes.CumulativeRefresh
                 || AnyGroupSetsHaveBeenModified(groupSets);
         }
 

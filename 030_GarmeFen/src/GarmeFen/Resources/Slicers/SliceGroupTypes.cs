@@ -19,6 +19,8 @@ namespace GarmeFen.Resources.Slicers
     CheckBox = 0x2,
     DateRange = 0x4,
     TimeContext = 0x8,
-    CheckBoxDropDownTree = 0x10
+    CheckBoxDropDownTree = 0x10,
+    // Appended: a group whose query always runs again (SliceGroupEvaluator; another version's kind).
+    CumulativeRefresh = 0x20
   }
 }

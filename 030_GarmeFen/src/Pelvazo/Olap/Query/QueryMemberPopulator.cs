@@ -17,9 +17,9 @@ namespace Pelvazo.Olap.Query
     public class QueryMemberPopulator : IQueryMemberPopulator
     {
         private readonly ICubeConnectionInfo _connection;
-        private readonly AnalysisQuery _query;
+        private readonly MdxQuery _query;
 
-        public QueryMemberPopulator(ICubeConnectionInfo connection, AnalysisQuery query)
+        public QueryMemberPopulator(ICubeConnectionInfo connection, MdxQuery query)
         {
             _connection = connection;
             _query = query;

@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using GarmeFen.Core.Resources.DataSources;
+using GarmeFen.Resources.CubeModel;
 using Pelvazo.Attributes;
+using Pelvazo.Collections;
 using Pelvazo.Query;
 using Pelvazo.Query.QueryParts;
 
@@ -14,7 +16,7 @@ namespace Pelvazo.Olap.Query
     /// SlicerFilterProvider, QueryDiagnosisContainerFactory), in the shape of KpiQuery beside it.
     /// </summary>
     [Serializable]
-    public class SlicerQuery : MdxQuery
+    public class SlicerQuery : MdxQuery, IMergable<SlicerQuery>
     {
         private SetList _layers = new SetList();
 
@@ -31,6 +33,23 @@ namespace Pelvazo.Olap.Query
         public override DomGenerator CreateDomGenerator(ICubeConnectionInfo connection)
         {
             return new SlicerDomGenerator(CubeDefinitionFactory.GetCubeDef(connection), this, connection);
+        }
+
+        /// <summary>
+        /// When two connections of a slicer become one (Slicer.UpdateConnectionCatalogs), their queries become one:
+        /// this query with the layers of both (SetList's merge).
+        /// </summary>
+        public SlicerQuery MergeWith(SlicerQuery other)
+        {
+            var merged = (SlicerQuery)MemberwiseClone();
+            merged._layers = _layers.MergeWith(other.Layers);
+            return merged;
+        }
+
+        /// <summary>Turns the result members made by this query back into query members (SliceGroupQueryEvaluator).</summary>
+        public IQueryMemberPopulator QueryMemberPopulator(ICubeConnectionInfo connection)
+        {
+            return new QueryMemberPopulator(connection, this);
         }
 
         public override void CopyFrom(MdxQuery copyQuery)
