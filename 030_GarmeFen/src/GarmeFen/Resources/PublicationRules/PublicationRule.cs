@@ -405,7 +405,7 @@ namespace GarmeFen.Resources.PublicationRules
             query.ExternalFilterProviders.Add(Filters);
             // Schema parts that no longer exist in the slicing cube are removed first, so a
             // renamed or deleted member does not fail the whole query.
-            query.ColumnsAxis.SafeRemove(QueryPartIsMissing);
+            MdxQuery.SafeRemove(query.ColumnsAxis, QueryPartIsMissing);
 
             // Setup CellSet
             IPelvazoCellSet result = null;
@@ -534,7 +534,7 @@ namespace GarmeFen.Resources.PublicationRules
             // is swallowed and the publisher is never notified.
             try
             {
-                resourceRepository.SystemSave(this, ResourceRevision.Current);
+                resourceRepository.SystemSave(this, ResourceRevision.Amend);
             }
             catch (Exception)
             {
@@ -677,7 +677,7 @@ namespace GarmeFen.Resources.PublicationRules
         {
             // Each member whose conditions were met becomes its own recipient group.
             var groups = triggerDetails.MemberConditionsMet
-                                .Select(TriggeredRecipientGroup)
+                                .Select(condition => TriggeredRecipientGroup(condition.Key, condition.Value))
                                 .ToList();
 
             Publisher.Publish(this, Organization, groups);
@@ -701,7 +701,7 @@ namespace GarmeFen.Resources.PublicationRules
             try
             {
                 //Using the system save in order to update properties
-                resourceRepository.SystemSave(this, ResourceRevision.Current);
+                resourceRepository.SystemSave(this, ResourceRevision.Amend);
                 return true;
             }
             catch (Exception e)
@@ -872,7 +872,7 @@ namespace GarmeFen.Resources.PublicationRules
             // evaluated against every connection.
             if (cubeConnectionInfo.EqualsConnection(RecipientSlicingConnection))
             {
-                RecipientsSlicer.CalculateDimensionality(cubeConnectionInfo);
+                DimensionalityCalculator.CalculateDimensionality(RecipientsSlicer, cubeConnectionInfo);
             }
         }
         #endregion IPopulatingDimensionalityCalculatable

@@ -54,7 +54,7 @@ namespace GarmeFen.Resources.PublicationRules {
         }
 
         private string MessageBody(IRichTextEvaluatorFactory evaluatorFactory) {
-            return evaluatorFactory.Create(PublicationMessage, CommonData.Publication, generatingMessageForSchedule: true).Evaluate();
+            return evaluatorFactory.Create(PublicationMessage, CommonData.Publication, embedImages: true).Evaluate();
         }
 
         /// <summary>

@@ -82,7 +82,7 @@ namespace GarmeFen.Resources.PublicationRules.Status
                 }
                 if (this.IsComplete())
                 {
-                    return TaskStatus.Complete;
+                    return TaskStatus.Succeeded;
                 }
                 if (_isCancelling)
                 {
