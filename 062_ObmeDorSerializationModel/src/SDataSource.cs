@@ -5,6 +5,9 @@ namespace ObmeDor.SerializationModel
 	/// </summary>
 	public class SDataSource
 	{
+		/// <summary>The stored type name (068's data-source upgraders match and write it).</summary>
+		public const string ClassName = "ObmeDor.SerializationModel.SDataSource, ObmeDor.SerializationModel";
+
 		public Guid Id { get; set; }
 		public SProcessorArchitecture ProcessorArchitecture { get; set; }
 		public SSourceTables SourceTables { get; set; }

@@ -9,6 +9,9 @@ namespace ObmeDor.SerializationModel
     /// </summary>
     public class SDataSourcePasswordSetting : ISDataSourceSetting
     {
+        /// <summary>The stored type name (068's data-source upgraders match and write it).</summary>
+        public const string ClassName = "ObmeDor.SerializationModel.SDataSourcePasswordSetting, ObmeDor.SerializationModel";
+
         public string Key { get; set; } = null!;
 
         [JsonIgnore] public string? Value { get; set; }

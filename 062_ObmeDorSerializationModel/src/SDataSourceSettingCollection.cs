@@ -7,6 +7,9 @@ namespace ObmeDor.SerializationModel
     /// </summary>
     public class SDataSourceSettingCollection
     {
+        /// <summary>The stored type name (068's data-source upgraders match and write it).</summary>
+        public const string ClassName = "ObmeDor.SerializationModel.SDataSourceSettingCollection, ObmeDor.SerializationModel";
+
         public string? Version { get; set; }
 
         public List<ISDataSourceSetting> Settings { get; set; } = null!;

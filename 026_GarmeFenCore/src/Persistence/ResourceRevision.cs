@@ -18,6 +18,11 @@ namespace GarmeFen.Core.Persistence
         /// <summary>
         /// Set after a normal save.
         /// </summary>
-        Amend
+        Amend,
+
+        /// <summary>
+        /// A save that names no revision (068's Repository default).
+        /// </summary>
+        NoRevision
     }
 }

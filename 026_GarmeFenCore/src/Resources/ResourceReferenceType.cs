@@ -13,6 +13,8 @@ namespace GarmeFen.Core.Resources
 		Local,
 		// Named by 030's ThemeReference (a theme taken from the parent folder); appended so the
 		// numbers above stay.
-		InheritFromParentFolder
+		InheritFromParentFolder,
+		// Named by 068's ModelResourceCubeConnectionInfo (the model read through the reference); appended.
+		ForRead
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using GarmeFen.Core.BackgroundTasks;
+using TaskStatus = GarmeFen.Core.BackgroundTasks.TaskStatus;
 
 namespace ObmeDor.UI.Processing
 {

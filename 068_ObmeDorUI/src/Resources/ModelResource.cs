@@ -199,7 +199,7 @@ public class ModelResource : ModellerResource<IModelState>, IModelResource, IMod
 	/// otherwise takes the newest visible server. Returns null when none are visible.
 	/// </summary>
 	private static Guid? GetDefaultModelServerId() {
-		var allVisibleModelServers = new ModelServersProvider( CurrentUserResourceService.Static )
+		var allVisibleModelServers = new ObmeDor.UI.Helper.ModelServersProvider( CurrentUserResourceService.Static )
 			.FindAllVisibleModelServerProperties( Organization.Current.TypedId );
 
 		return GetUsersLastSelectedModelServerId( allVisibleModelServers ) ??

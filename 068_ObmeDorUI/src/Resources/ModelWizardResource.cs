@@ -5,7 +5,7 @@ namespace ObmeDor.UI.Resources
     using System.Diagnostics.CodeAnalysis;
     using System.Threading;
     using GarmeFen.Core.Cloning;
-    using GarmeFen.Core.GlobalScope;
+    using GarmeFen.Core;
     using GarmeFen.Core.Localization;
     using GarmeFen.Core.Resources;
     using GarmeFen.Core.Security;
@@ -77,7 +77,7 @@ namespace ObmeDor.UI.Resources
             {
                 // Blocks synchronously on the async builder. A package id makes the wizard start
                 // at table selection instead of job selection.
-                this.DataSourceResource = GlobalContainer.GlobalContainer.Resolve<IDataSourceResourceBuilder>().CreateDataSourceResource(new DataSourcePackageId(RequestedDatasourcePackageId), CancellationToken.None).Result;
+                this.DataSourceResource = GlobalScope.GlobalContainer.Resolve<IDataSourceResourceBuilder>().CreateDataSourceResource(new DataSourcePackageId(RequestedDatasourcePackageId), CancellationToken.None).Result;
             }
 
             // An existing model already counts as created.

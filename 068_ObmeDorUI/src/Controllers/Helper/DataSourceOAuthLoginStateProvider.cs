@@ -3,6 +3,7 @@ using System.Text;
 using Pelvazo.Cryptography;
 using Pelvazo.Web.Core.Resources;
 using ObmeDor.Core.Source;
+using GarmeFen.Core.OAuthTokens;
 using Pelvazo.JsonSerialization;
 
 namespace ObmeDor.UI.Controllers.Helper

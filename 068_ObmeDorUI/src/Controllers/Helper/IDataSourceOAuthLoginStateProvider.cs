@@ -1,5 +1,6 @@
 using System;
 using ObmeDor.Core.Source;
+using GarmeFen.Core.OAuthTokens;
 using Pelvazo.Web.Core.Resources;
 
 namespace ObmeDor.UI.Controllers.Helper

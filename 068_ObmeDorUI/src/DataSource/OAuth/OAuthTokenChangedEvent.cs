@@ -1,4 +1,5 @@
 using ObmeDor.Core.Source;
+using GarmeFen.Core.OAuthTokens;
 using Pelvazo.ServiceBus.Api;
 
 namespace ObmeDor.UI.DataSource.OAuth

@@ -3,7 +3,7 @@ namespace ObmeDor.UI.Resources.Serialization
     using System;
     using System.IO.Compression;
     using GarmeFen.Core.Resources;
-    using JsonSerialization;
+    using Pelvazo.JsonSerialization;
     using ObmeDor.Core.DomainModel;
     using ObmeDor.Core.DomainModel.Pipelines;
     using ObmeDor.Core.Source;

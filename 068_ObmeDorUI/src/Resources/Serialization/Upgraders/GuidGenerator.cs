@@ -8,6 +8,6 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders
     public class GuidGenerator : IGuidGenerator
     {
         public global::System.Guid NewGuid()
-            => System.Guid.NewGuid();
+            => global::System.Guid.NewGuid();
     }
 }

@@ -61,7 +61,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders
         /// </summary>
         public void Downgrade(JsonObject json, IUpgradeMessageLogger logger)
         {
-            throw new System.NotSupportedException();
+            throw new global::System.NotSupportedException();
         }
     }
 
@@ -95,7 +95,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders
 
         public void Downgrade(JsonObject json, IUpgradeMessageLogger logger)
         {
-            throw new System.NotSupportedException();
+            throw new global::System.NotSupportedException();
         }
     }
 }

@@ -6,9 +6,9 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2014P0R80
 {
     public class FromV2014P0R80P1SourceSchemaAssemblyQualifiedNameUpgrader : IJObjectUpgrader, IJObjectUpgradeTransform
     {
-        public Version FromVersion => Modeller.Core.LegacyModellerVersion.V2014P0R80P1;
+        public Version FromVersion => ObmeDor.Core.LegacyModellerVersion.V2014P0R80P1;
 
-        public Version ToVersion => Modeller.Core.LegacyModellerVersion.V2015P0R1;
+        public Version ToVersion => ObmeDor.Core.LegacyModellerVersion.V2015P0R1;
 
         /// <summary>
         /// Only the exact old type name is replaced. Objects without TypeProperties or with any

@@ -9,9 +9,9 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2015P0R11
 {
     public class FromV2015P0R11PipelineResourcePropertiesUpgrader : LegacyPipelineResourcePropertiesUpgrader
     {
-        public override Version FromVersion => Modeller.Core.LegacyModellerVersion.V2015P0R11;
+        public override Version FromVersion => ObmeDor.Core.LegacyModellerVersion.V2015P0R11;
 
-        public override Version ToVersion => Modeller.Core.LegacyModellerVersion.V2015P0R12;
+        public override Version ToVersion => ObmeDor.Core.LegacyModellerVersion.V2015P0R12;
 
         /// <summary>
         /// Returns early when the element is already present, so running twice does not add a

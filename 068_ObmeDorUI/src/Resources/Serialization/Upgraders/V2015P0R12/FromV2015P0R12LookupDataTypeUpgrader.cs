@@ -10,9 +10,9 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2015P0R12
         private const string OldDataTypePropertyName = "DataType";
         private const string NewDataTypePropertyName = "SourceDataType";
 
-        public Version FromVersion => Modeller.Core.LegacyModellerVersion.V2015P0R12;
+        public Version FromVersion => ObmeDor.Core.LegacyModellerVersion.V2015P0R12;
 
-        public Version ToVersion => Modeller.Core.LegacyModellerVersion.V2015P0R13;
+        public Version ToVersion => ObmeDor.Core.LegacyModellerVersion.V2015P0R13;
 
         public void Upgrade(JsonObject json, IUpgradeMessageLogger logger)
         {

@@ -39,7 +39,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2015P0R3
 
         public void Downgrade(JsonObject json, IUpgradeMessageLogger logger)
         {
-            throw new System.NotImplementedException();
+            throw new global::System.NotImplementedException();
         }
     }
 }

@@ -70,7 +70,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2015P0R4
 
         public void Downgrade(JsonObject json, IUpgradeMessageLogger logger)
         {
-            throw new System.NotImplementedException();
+            throw new global::System.NotImplementedException();
         }
     }
 }

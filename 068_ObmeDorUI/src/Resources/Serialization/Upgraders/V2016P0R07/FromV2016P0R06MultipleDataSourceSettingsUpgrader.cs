@@ -110,7 +110,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R07
         /// </summary>
         public void Downgrade(JsonObject json, IUpgradeMessageLogger logger)
             {
-            throw new System.NotSupportedException();
+            throw new global::System.NotSupportedException();
             }
         }
     }

@@ -37,7 +37,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R30
         /// </summary>
         public global::System.Collections.Generic.IEnumerable<string> RefreshSchemaSettings()
         {
-            return new System.Collections.Generic.List<string>();
+            return new global::System.Collections.Generic.List<string>();
         }
     }
 
@@ -77,7 +77,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R30
         }
         public global::System.Collections.Generic.IEnumerable<string> RefreshSchemaSettings()
         {
-            return new System.Collections.Generic.List<string>();
+            return new global::System.Collections.Generic.List<string>();
         }
     }
 }

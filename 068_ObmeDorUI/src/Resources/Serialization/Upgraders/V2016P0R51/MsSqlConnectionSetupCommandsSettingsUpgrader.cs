@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using ObmeDor.Core;
-using ObmeDor.DataSource.AzureSql;
-using ObmeDor.DataSource.MsSqlServer;
 using ObmeDor.UI.Resources.Serialization.Upgraders.Legacy;
 using Pelvazo.Serialization;
 
@@ -10,7 +8,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R51
 {
   public class MsSqlConnectionSetupCommandsSettingsUpgrader : ILegacyNewDataSourceSettingsUpgrader
   {
-    private const string SetupCommandsKey = nameof(MsSqlConnectionInfo.SetupCommands);
+    private const string SetupCommandsKey = "SetupCommands"; // MsSqlConnectionInfo.SetupCommands of the SQL Server connector package (not in this tree)
     
     public Version FromVersion => LegacyModellerVersion.V2016P0R50;
     public Version ToVersion => LegacyModellerVersion.V2016P0R51;

@@ -43,5 +43,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R55
         {
             return qualifiedClassName == AssemblyQualifiedNameOrigin;
         }
+
+        public void Downgrade(JsonObject json, IUpgradeMessageLogger logger) => throw new global::System.NotImplementedException();
     }
 }

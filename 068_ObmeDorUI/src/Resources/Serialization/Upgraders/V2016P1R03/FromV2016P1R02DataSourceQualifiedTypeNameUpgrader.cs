@@ -40,5 +40,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P1R03
             // unknown names have to pass through unchanged.
             return qualifiedClassName == "ObmeDor.SerializationModel.STypeProperties, ObmeDor.SerializationModel";
         }
+
+        public void Downgrade(JsonObject json, IUpgradeMessageLogger logger) => throw new global::System.NotImplementedException();
     }
 }

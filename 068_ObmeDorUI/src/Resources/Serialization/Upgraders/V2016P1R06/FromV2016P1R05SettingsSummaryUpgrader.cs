@@ -67,5 +67,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P1R06
         {
             return qualifiedClassName == "ObmeDor.SerializationModel.SDataSource, ObmeDor.SerializationModel";
         }
+
+        public void Downgrade(JsonObject json, IUpgradeMessageLogger logger) => throw new global::System.NotImplementedException();
     }
 }

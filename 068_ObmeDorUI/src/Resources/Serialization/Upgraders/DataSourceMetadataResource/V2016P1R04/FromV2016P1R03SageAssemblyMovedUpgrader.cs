@@ -58,5 +58,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.DataSourceMetadataResourc
             return _renameMap.Keys.Any(renameMapping => qualifiedClassName.Contains(renameMapping)) ||
                    qualifiedClassName == "ObmeDor.SerializationModel.STypeProperties, ObmeDor.SerializationModel";
         }
+
+        public void Downgrade(JsonObject json, IUpgradeMessageLogger logger) => throw new global::System.NotImplementedException();
     }
 }

@@ -44,5 +44,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.DataSourceMetadataResourc
         {
             return qualifiedClassName == "ObmeDor.SerializationModel.SDataSourceMetadata, ObmeDor.SerializationModel";
         }
+
+        public void Downgrade(JsonObject json, IUpgradeMessageLogger logger) => throw new global::System.NotImplementedException();
     }
 }

@@ -53,5 +53,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.DataSourceMetadataResourc
             // members are left in place.
             typeProperties.ValueAs<JsonObject>("Properties")["$values"] = new JsonArray();
         }
+
+        public void Downgrade(JsonObject json, IUpgradeMessageLogger logger) => throw new global::System.NotImplementedException();
     }
 }

@@ -30,5 +30,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.DataSourceOAuthTokensReso
             return qualifiedClassName ==
                    "ObmeDor.SerializationModel.SOAuthTokensResourceState, ObmeDor.SerializationModel";
         }
+
+        public void Downgrade(JsonObject json, IUpgradeMessageLogger logger) => throw new global::System.NotImplementedException();
     }
 }

@@ -40,5 +40,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.DataSourceOAuthTokensReso
             return qualifiedClassName ==
                    "ObmeDor.SerializationModel.SOAuthTokens, ObmeDor.SerializationModel";
         }
+
+        public void Downgrade(JsonObject json, IUpgradeMessageLogger logger) => throw new global::System.NotImplementedException();
     }
 }

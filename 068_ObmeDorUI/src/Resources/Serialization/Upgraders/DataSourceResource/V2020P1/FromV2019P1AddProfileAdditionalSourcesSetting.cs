@@ -27,5 +27,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.DataSourceResource.V2020P
         {
             return qualifiedClassName == "ObmeDor.SerializationModel.SProfileSettings, ObmeDor.SerializationModel";
         }
+
+        public void Downgrade(JsonObject json, IUpgradeMessageLogger logger) => throw new global::System.NotImplementedException();
     }
 }

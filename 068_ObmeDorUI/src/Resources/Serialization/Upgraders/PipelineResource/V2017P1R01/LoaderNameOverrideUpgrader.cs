@@ -159,5 +159,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.PipelineResource.V2017P1R
 
             public bool ShouldUseDisplayForDatabase { get; }
         }
+
+        public void Downgrade(JsonObject json, IUpgradeMessageLogger logger) => throw new global::System.NotImplementedException();
     }
 }

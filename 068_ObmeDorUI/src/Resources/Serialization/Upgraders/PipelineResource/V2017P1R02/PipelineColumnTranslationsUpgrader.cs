@@ -111,5 +111,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.PipelineResource.V2017P1R
         #endregion
 
         private StringToLocalizableStringUpgrader err;
+
+        public void Downgrade(JsonObject json, IUpgradeMessageLogger logger) => throw new global::System.NotImplementedException();
     }
 }

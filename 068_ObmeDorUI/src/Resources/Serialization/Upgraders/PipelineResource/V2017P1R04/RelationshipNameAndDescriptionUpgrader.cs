@@ -61,7 +61,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.PipelineResource.V2017P1R
 
         public void Downgrade(JsonObject json, IUpgradeMessageLogger logger)
         {
-            throw new System.NotImplementedException();
+            throw new global::System.NotImplementedException();
         }
 
         public global::System.Version FromVersion => PipelineResourceVersion.V2017P1R03;

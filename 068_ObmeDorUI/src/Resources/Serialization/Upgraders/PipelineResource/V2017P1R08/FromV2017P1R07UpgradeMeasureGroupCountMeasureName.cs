@@ -35,13 +35,13 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.PipelineResource.V2017P1R
             RemoveCountMeasureNameOverrideElements(measureGroupAnalytics);
         }
 
-        private void AddCountMeasureName(JsonObject measureGroupAnalytics, System.Func<string> getPipelineName)
+        private void AddCountMeasureName(JsonObject measureGroupAnalytics, global::System.Func<string> getPipelineName)
         {
             string currentCountMeasureName = GetCurrentCountMeasureName(measureGroupAnalytics, getPipelineName);
             measureGroupAnalytics["CountMeasureName"] = this.stringToLocalizableStringUpgrader.SLocalizableJsonFromValue(currentCountMeasureName);
         }
 
-        static string GetCurrentCountMeasureName(JsonObject measureGroupAnalytics, System.Func<string> getPipelineName)
+        static string GetCurrentCountMeasureName(JsonObject measureGroupAnalytics, global::System.Func<string> getPipelineName)
         {
             // Example: with the flag set and a default pipeline name "Sales", the count measure
             // becomes "Sales Count".
@@ -79,7 +79,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.PipelineResource.V2017P1R
 
         public void Downgrade(JsonObject json, IUpgradeMessageLogger logger)
         {
-            throw new System.NotImplementedException();
+            throw new global::System.NotImplementedException();
         }
 
         public global::System.Version FromVersion => PipelineResourceVersion.V2017P1R07;

@@ -33,6 +33,8 @@ public partial class FromV2017P2R10AddForReporting : IJObjectUpgrader
     public Version ToVersion => PipelineResourceVersion.V2017P3;
 
     #endregion
+
+    public void Downgrade(JsonObject json, IUpgradeMessageLogger logger) => throw new global::System.NotImplementedException();
 }
 
 }

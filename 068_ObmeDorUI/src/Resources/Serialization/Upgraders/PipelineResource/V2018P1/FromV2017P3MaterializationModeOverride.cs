@@ -34,6 +34,8 @@ public partial class FromV2017P3MaterializationModeOverride : IJObjectUpgrader
     public Version ToVersion => PipelineResourceVersion.V2018P1;
 
     #endregion
+
+    public void Downgrade(JsonObject json, IUpgradeMessageLogger logger) => throw new global::System.NotImplementedException();
 }
 
 }

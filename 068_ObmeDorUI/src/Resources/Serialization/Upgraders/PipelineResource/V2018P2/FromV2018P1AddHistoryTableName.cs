@@ -2,7 +2,6 @@ using System;
 using Pelvazo.Serialization;
 using ObmeDor.UI.Resources.TypeInfo;
 using System.Linq;
-using Pelvazo.Extensions;
 using Pelvazo.Text;
 using GarmeFen.Core.Resources;
 
@@ -46,6 +45,8 @@ public partial class FromV2018P1AddHistoryTableName : IJObjectUpgrader
     public Version ToVersion => PipelineResourceVersion.V2018P2;
 
     #endregion
+
+    public void Downgrade(JsonObject json, IUpgradeMessageLogger logger) => throw new global::System.NotImplementedException();
 }
 
 }

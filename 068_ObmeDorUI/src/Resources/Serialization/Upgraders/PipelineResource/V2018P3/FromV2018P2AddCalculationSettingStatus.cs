@@ -65,6 +65,8 @@ public partial class FromV2018P2AddCalculationSettingStatus : IJObjectUpgrader
     public Version ToVersion => PipelineResourceVersion.V2018P3;
 
     #endregion
+
+    public void Downgrade(JsonObject json, IUpgradeMessageLogger logger) => throw new global::System.NotImplementedException();
 }
 
 }

@@ -30,6 +30,8 @@ public partial class FromV2018P3RenameCalculationType : IJObjectUpgrader
     public Version ToVersion => PipelineResourceVersion.V2018P4;
 
     #endregion
+
+    public void Downgrade(JsonObject json, IUpgradeMessageLogger logger) => throw new global::System.NotImplementedException();
 }
 
 }

@@ -54,5 +54,7 @@ public partial class FromV2018P4RelationshipDefaultHistoryRevisionColumn : IJObj
     }
 
     #endregion
+
+    public void Downgrade(JsonObject json, IUpgradeMessageLogger logger) => throw new global::System.NotImplementedException();
 }
 }

@@ -45,5 +45,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.PipelineResource.V2019P10
 		}
 		
 		#endregion
+
+		public void Downgrade(JsonObject json, IUpgradeMessageLogger logger) => throw new global::System.NotImplementedException();
 	}
 }

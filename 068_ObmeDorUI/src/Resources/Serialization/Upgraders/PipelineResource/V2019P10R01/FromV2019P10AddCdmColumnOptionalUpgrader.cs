@@ -24,5 +24,6 @@ public partial class FromV2019P10AddCdmColumnOptionalUpgrader : IJObjectUpgrader
         return qualifiedClassName == "ObmeDor.SerializationModel.SCdmColumn, ObmeDor.SerializationModel";
     }
 
+    public void Downgrade(JsonObject json, IUpgradeMessageLogger logger) => throw new global::System.NotImplementedException();
 }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using GarmeFen.Core.Resources;
-using Pelvazo.Extensions;
 using ObmeDor.UI.Resources.TypeInfo;
 using ObmeDor.UI.Localization;
 using Pelvazo.Serialization;
@@ -132,5 +131,6 @@ public partial class FromV2019P1AddDateBoundaryColumnsUpgrader : IJObjectUpgrade
 
     #endregion
 
+    public void Downgrade(JsonObject json, IUpgradeMessageLogger logger) => throw new global::System.NotImplementedException();
 }
 }

@@ -44,5 +44,7 @@ public partial class FromV2019P2CdmColumnIdUpgrader : IJObjectUpgrader
     }
 
     #endregion
+
+    public void Downgrade(JsonObject json, IUpgradeMessageLogger logger) => throw new global::System.NotImplementedException();
 }
 }

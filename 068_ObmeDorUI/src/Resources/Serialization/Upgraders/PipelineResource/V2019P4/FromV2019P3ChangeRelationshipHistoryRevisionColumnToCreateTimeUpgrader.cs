@@ -55,5 +55,7 @@ public partial class FromV2019P3ChangeRelationshipHistoryRevisionColumnToCreateT
     }
 
     #endregion
+
+    public void Downgrade(JsonObject json, IUpgradeMessageLogger logger) => throw new global::System.NotImplementedException();
 }
 }

@@ -40,5 +40,7 @@ public partial class FromV2019P5CdmConsolidateColumnNamesUpgrader : IJObjectUpgr
         return qualifiedClassName == "ObmeDor.SerializationModel.SCdmColumn, ObmeDor.SerializationModel";
     }
     #endregion
+
+    public void Downgrade(JsonObject json, IUpgradeMessageLogger logger) => throw new global::System.NotImplementedException();
 }
 }

@@ -137,5 +137,7 @@ public partial class FromV2019P7SwitchToPrimaryKeyColumnReferenceUpgrader : IJOb
     }
 
     #endregion
+
+    public void Downgrade(JsonObject json, IUpgradeMessageLogger logger) => throw new global::System.NotImplementedException();
 }
 }

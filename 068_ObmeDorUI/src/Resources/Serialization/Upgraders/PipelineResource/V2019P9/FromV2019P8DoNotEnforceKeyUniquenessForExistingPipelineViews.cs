@@ -42,5 +42,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.PipelineResource.V2019P9
 		}
 		
 		#endregion
+
+		public void Downgrade(JsonObject json, IUpgradeMessageLogger logger) => throw new global::System.NotImplementedException();
 	}
 }

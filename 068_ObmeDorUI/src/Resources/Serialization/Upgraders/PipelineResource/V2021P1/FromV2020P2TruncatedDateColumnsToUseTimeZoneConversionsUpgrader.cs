@@ -214,7 +214,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.PipelineResource.V2021P1
 
 		public void Downgrade(JsonObject json, IUpgradeMessageLogger logger)
 		{
-			throw new System.NotImplementedException();
+			throw new global::System.NotImplementedException();
 		}
 	}
 }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
 using JetBrains.Annotations;
-using Pelvazo.Annotations;
+using InjectAttribute = Pelvazo.Attributes.InjectAttribute;
 using GarmeFen.Core.Persistence;
 using GarmeFen.Core.Resources;
 using ObmeDor.UI.Resources.Serialization.Upgraders.PipelineResource.V2017P2R01;

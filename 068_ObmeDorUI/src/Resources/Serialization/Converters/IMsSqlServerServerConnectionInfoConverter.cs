@@ -1,0 +1,15 @@
+using Autofac.AttributeExtensions;
+using System.Runtime.CompilerServices;
+using ObmeDor.Serialization.Converters;
+using ObmeDor.SerializationModel;
+using ObmeDor.Warehouse.MsSqlServer;
+
+namespace ObmeDor.UI.Resources.Serialization.Converters
+{
+    /// <summary>
+    /// Converts MsSqlServerServerConnectionInfo to and from its serialization model SMsSqlServerConnectionInfo; implemented by MsSqlServerServerConnectionInfoConverter.
+    /// </summary>
+    public interface IMsSqlServerServerConnectionInfoConverter : ISerializationConverter<MsSqlServerServerConnectionInfo, SMsSqlServerConnectionInfo>
+    {
+    }
+}
