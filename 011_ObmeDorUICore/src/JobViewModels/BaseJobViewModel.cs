@@ -5,7 +5,7 @@ using ObmeDor.Core.DomainModel.Validation;
 
 namespace ObmeDor.UICore.JobViewModels
 {
-    public abstract class BaseJobViewModel : JobViewModelTreeNode, IIdentifiedJobViewModelTreeNode
+    public abstract class BaseJobViewModel : JobViewModelTreeNode, IIdentifiedJobViewModelTreeNode, IJobViewModelTreeNode
     {
         protected BaseJobViewModel(IJobStateProvider jobStateProvider)
             : base(jobStateProvider)

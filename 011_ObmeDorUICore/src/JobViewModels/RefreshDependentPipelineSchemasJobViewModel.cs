@@ -9,6 +9,16 @@ public class RefreshDependentPipelineSchemasJobViewModel : JobGroupViewModel, IP
 	private readonly string parentId;
     private readonly IValidatingRefreshPipelineInputSchemaMessagesProvider refreshMessagesProvider;
 
+    public RefreshDependentPipelineSchemasJobViewModel(RefreshDependentPipelineSchemasJobGroup refreshDependentPipelineSchemasJobGroup,
+        Pelvazo.Time.Formatting.TimeFormatter.ITimeFormatter timeFormatter, string parentId,
+        IValidatingRefreshPipelineInputSchemaMessagesProvider refreshMessagesProvider)
+        : base(new AggregateJobStateProvider(refreshDependentPipelineSchemasJobGroup), timeFormatter)
+    {
+        this.refreshDependentPipelineSchemasJobGroup = refreshDependentPipelineSchemasJobGroup;
+        this.parentId = parentId;
+        this.refreshMessagesProvider = refreshMessagesProvider;
+    }
+
     public override Enum Code => CoreJobCode.RefreshDependentPipelineSchemas;
 
     /// <summary>

@@ -15,6 +15,21 @@ public class RefreshDependentPipelinesSchemasJobViewModel : ParallelAggregateJob
     private readonly ITimeFormatter _timeFormatter;
     private readonly IValidatingRefreshPipelineInputSchemaMessagesProvider _refreshMessagesProvider;
 
+    /// <summary>
+    /// 068's callers pass the job, formatter and pass number; the messages provider (for the children's
+    /// input-schema validation messages) is given where a caller has one.
+    /// </summary>
+    public RefreshDependentPipelinesSchemasJobViewModel(DependencyCycleCheckingRefreshDependencyPipelineSchemasJob job,
+        ITimeFormatter timeFormatter, int passNumber,
+        IValidatingRefreshPipelineInputSchemaMessagesProvider refreshMessagesProvider = null)
+        : base(job, timeFormatter)
+    {
+        this.job = job;
+        this.passNumber = passNumber;
+        _timeFormatter = timeFormatter;
+        _refreshMessagesProvider = refreshMessagesProvider;
+    }
+
     public override Enum Code => CoreJobCode.RefreshDependentPipelinesSchemas;
 
     /// <summary>

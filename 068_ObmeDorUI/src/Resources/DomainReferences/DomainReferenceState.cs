@@ -10,6 +10,14 @@ namespace ObmeDor.UI.Resources.DomainReferences
 	/// </summary>
 	public abstract class DomainReferenceState : IDomainReferenceState, IResourcePointer
 	{
+		/// <summary>The constructor the three reference states (pipeline, data source, process script) call.</summary>
+		protected DomainReferenceState(DomainObjectId id, Guid resourceId, string name)
+		{
+			Id = id;
+			ResourceId = resourceId;
+			Name = name;
+		}
+
 		public DomainObjectId Id { get; set; }
 
 		LocalizableString IResourcePointer.Name => new LocalizableString(Name);
