@@ -1,3 +1,4 @@
+using Autofac.AttributeExtensions;
 using ObmeDor.Core.Date;
 using ObmeDor.UI.Models.Loader;
 namespace ObmeDor.UI.Models;

@@ -1,3 +1,4 @@
+using Autofac.AttributeExtensions;
 using ObmeDor.Core.DomainModel;
 namespace ObmeDor.UI.Models;
 

@@ -1,3 +1,4 @@
+using Autofac.AttributeExtensions;
 using ObmeDor.Core.DomainModel.Pipelines.Filter;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders.Filter;
 using ObmeDor.UI.Models.Loader;

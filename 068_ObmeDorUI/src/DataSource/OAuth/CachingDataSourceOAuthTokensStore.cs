@@ -7,6 +7,7 @@ using Pelvazo.Caching;
 using ObmeDor.Core.DataSources.OAuth;
 using ObmeDor.Core.DomainModel.Validation;
 using ObmeDor.Core.Source;
+using GarmeFen.Core.OAuthTokens;
 using Pelvazo.ServiceBus.Api;
 
 namespace ObmeDor.UI.DataSource.OAuth

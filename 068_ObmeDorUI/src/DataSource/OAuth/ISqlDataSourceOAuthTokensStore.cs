@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using NodaTime;
 using ObmeDor.Core.DataSources.OAuth;
 using ObmeDor.Core.Source;
+using GarmeFen.Core.OAuthTokens;
 
 namespace ObmeDor.UI.DataSource.OAuth;
 
