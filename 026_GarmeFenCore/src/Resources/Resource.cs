@@ -83,7 +83,7 @@ namespace GarmeFen.Core.Resources
         /// The type checks run first so a bad type fails with an ArgumentException and never
         /// reaches Activator.
         /// </summary>
-        public static Resource CreateDefault(Type type, IOrganizationScopedProfile userProfile, object args)
+        public static Resource CreateDefault(Type type, IOrganizationScopedProfile userProfile, object args = null)
         {
             if (type == null)
             {
