@@ -30,7 +30,7 @@ public class AnalysisServicesCubeCapabilities :
     /// The storage engine is read on each access, so the answer follows the current server rather
     /// than the value at construction.
     /// </summary>
-    public bool SupportsMultipleDistinctCountMeasures => _serverEditionProvider.StorageEngine == StorageEngine.Olap;
+    public bool SupportsMultipleDistinctCountMeasures => _serverEditionProvider.StorageEngine == StorageEngine.Ssas;
 
     public bool SupportsOfflineProcess => true;
 

@@ -218,7 +218,7 @@ class AnalysisServicesPipelinesCubeProcessor : IAnalysisServicesCubeProcessor
                 var latestTimestamp = lastProcessedCreatedTimesFromCube.GetDimensionTime(dim.Id);
                 var processTypeAndReason = _cubeObjectProcessTypeJudge.DimensionIncrementalProcessType(dim, pipeline, processDataLoadType, latestTimestamp, latestCreatedTimesFromWarehouse);
 
-                if (pipeline.MaterializationMode == PipelineMaterializationMode.ChangeTracking
+                if (pipeline.MaterializationMode == PipelineMaterializationMode.TrackChanges
                     && processTypeAndReason != null
                     && processTypeAndReason.Reason == "Using configured process type")
                 {
@@ -331,7 +331,7 @@ class AnalysisServicesPipelinesCubeProcessor : IAnalysisServicesCubeProcessor
                     // As we've no way to know if the new TT is set from a conversion or not, so we
                     // need to override the TT whatever the configured value is in some specific
                     // situations
-                    if (pipeline.MaterializationMode == PipelineMaterializationMode.ChangeTracking
+                    if (pipeline.MaterializationMode == PipelineMaterializationMode.TrackChanges
                         && processTypeAndReason != null
                         && processTypeAndReason.Reason == "Using configured process type")
                     {
@@ -467,7 +467,7 @@ class AnalysisServicesPipelinesCubeProcessor : IAnalysisServicesCubeProcessor
             var latestTimestamp = lastProcessedCreatedTimesFromCube.GetDimensionTime(dim.Id);
             var processTypeAndReason = _cubeObjectProcessTypeJudge.DimensionIncrementalProcessType(dim, pipeline, processDataLoadType, latestTimestamp, latestCreatedTimesFromWarehouse);
 
-            if (pipeline.MaterializationMode == PipelineMaterializationMode.ChangeTracking
+            if (pipeline.MaterializationMode == PipelineMaterializationMode.TrackChanges
                 && processTypeAndReason != null
                 && processTypeAndReason.Reason == "Using configured process type")
             {
@@ -545,7 +545,7 @@ class AnalysisServicesPipelinesCubeProcessor : IAnalysisServicesCubeProcessor
             // As we've no way to know if the new TT is set from a conversion or not, so we
             // need to override the TT whatever the configured value is in some specific
             // situations
-            if (pipeline.MaterializationMode == PipelineMaterializationMode.ChangeTracking
+            if (pipeline.MaterializationMode == PipelineMaterializationMode.TrackChanges
                 && processTypeAndReason != null
                 && processTypeAndReason.Reason == "Using configured process type")
             {
@@ -707,7 +707,7 @@ class AnalysisServicesPipelinesCubeProcessor : IAnalysisServicesCubeProcessor
     /// </summary>
     (NamedTableId, IReadOnlyList<WarehouseTableColumn>) TableInfo(IPipeline pipeline, IPipelineTableSchema pipelineSchema)
     {
-        if (pipeline.MaterializationMode == PipelineMaterializationMode.ChangeTracking)
+        if (pipeline.MaterializationMode == PipelineMaterializationMode.TrackChanges)
         {
             return (_warehouseConnectionInfo.SchemaInfo.Resolve(_tableIdGenerator.CreateChangeTrackingViewId(pipeline)), _changeTrackingCompensatingView.GetFinalSchema(pipeline, pipelineSchema));
         }

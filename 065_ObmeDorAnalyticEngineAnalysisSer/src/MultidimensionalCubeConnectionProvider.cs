@@ -74,5 +74,5 @@ internal class AnalysisServicesCubeConnectionProvider
             databaseAnnotator);
     }
 
-    public StorageEngine StorageEngine => StorageEngine.MultiDimensional;
+    public StorageEngine StorageEngine => StorageEngine.Ssas;
 }

@@ -19,9 +19,9 @@ public static class AggregateExtensions
                 AggregateFunction.Min,
             CMeasureAggregationType.Max =>
                 AggregateFunction.Max,
-            CMeasureAggregationType.Avg =>
+            CMeasureAggregationType.Average =>
                 throw new NotImplementedException("Average function not implemented in Analysis Services"),
-            CMeasureAggregationType.Distinct =>
+            CMeasureAggregationType.DistinctCount =>
                 AggregateFunction.DistinctCount,
             CMeasureAggregationType.LastNonEmpty =>
                 AggregateFunction.LastNonEmpty,

@@ -39,7 +39,7 @@ namespace ObmeDor.AnalyticEngine.AnalysisServices.CubeGeneration.Cubes
                 DimensionId = identifiersGenerator.SanitizeDimensionId(cubeDimension.Dimension.Id),
                 Attributes = cubeDimension.Dimension.Attributes.Select(attributeGenerator.Generate).ToArray(),
                 Hierarchies = cubeDimension.Dimension.Hierarchies.Select(hierarchyGenerator.Generate).ToArray(),
-                Translations = translationGenerator.GenerateTranslations(cubeDimension.Caption, cubeDimension.Description),
+                Translations = translationGenerator.GenerateTranslations((CLocalizedString)cubeDimension.Caption, (CLocalizedString)cubeDimension.Description),
                 Visible = cubeDimension.Visible ? null : "false"
             };
         }

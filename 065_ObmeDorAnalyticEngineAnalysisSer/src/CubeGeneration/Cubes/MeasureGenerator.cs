@@ -89,6 +89,6 @@ namespace ObmeDor.AnalyticEngine.AnalysisServices.CubeGeneration.Cubes
         /// counted distinctly still gives 42, so only then is the measure type overridden.
         /// </summary>
         private static AnalysisServicesDataType GetMeasureDataType(CColumnMeasure measure, CubeDataType dataType) =>
-            measure.AggregationType == CMeasureAggregationType.CountDistinct ? AnalysisServicesDataType.Integer : dataType.DataType;
+            measure.AggregationType == CMeasureAggregationType.DistinctCount ? AnalysisServicesDataType.Integer : dataType.DataType;
     }
 }

@@ -39,7 +39,7 @@ namespace ObmeDor.AnalyticEngine.AnalysisServices.CubeGeneration.Cubes
       };
     }
 
-    private IEnumerable<MeasureGroupAttribute> GenerateDimensionAttributes(Dimension dimension)
+    private IEnumerable<MeasureGroupAttribute> GenerateDimensionAttributes(IDimension dimension)
     {
       // Key attributes go to the key-attribute generator and all others to the plain one; the cast
       // gives both branches the common MeasureGroupAttribute type.

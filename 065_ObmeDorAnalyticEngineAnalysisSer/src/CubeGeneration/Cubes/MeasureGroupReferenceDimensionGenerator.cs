@@ -102,7 +102,7 @@ namespace ObmeDor.AnalyticEngine.AnalysisServices.CubeGeneration.Cubes
             return md;
         }
 
-        IEnumerable<MeasureGroupAttribute> GenerateDimensionAttributes(Dimension dimension)
+        IEnumerable<MeasureGroupAttribute> GenerateDimensionAttributes(IDimension dimension)
         {
             // Key attributes go to the dedicated key attribute generator and all others to the
             // general one; attribute order is kept. The result is lazy until the callers call

@@ -104,7 +104,7 @@ namespace ObmeDor.AnalyticEngine.AnalysisServices.CubeGeneration.Cubes
             return dim;
         }
 
-        private IEnumerable<MeasureGroupAttribute> GenerateDimensionAttributes(IPipeline pipeline, IResolvedReportingRelationship relationship, Dimension dimension)
+        private IEnumerable<MeasureGroupAttribute> GenerateDimensionAttributes(IPipeline pipeline, IResolvedReportingRelationship relationship, IDimension dimension)
         {
             // Key relationships join on the dimension key. Attribute relationships join on some
             // other attribute and expose only what hangs below it.
@@ -157,7 +157,7 @@ namespace ObmeDor.AnalyticEngine.AnalysisServices.CubeGeneration.Cubes
             return dependents;
         }
 
-        private IEnumerable<MeasureGroupAttribute> GenerateDimensionAttributes(SmartRegularRelationship relationship, Dimension dimension)
+        private IEnumerable<MeasureGroupAttribute> GenerateDimensionAttributes(SmartRegularRelationship relationship, IDimension dimension)
         {
             return dimension.Attributes.Select(a => a.IsKey ? dimensionPelvazoKeyAttributeGenerator.Generate(relationship, a) : dimensionAttributeGenerator.Generate(a));
         }

@@ -78,7 +78,7 @@ internal class DataSourceViewXsSchemaGenerator : IDataSourceViewXsSchemaGenerato
         IPipelineTableSchema pipelineSchema, IWarehouseConnectionInfo warehouseConnectionInfo) {
         // Change-tracking pipelines are read through their change-tracking view, with that view's
         // final schema, and not the warehouse table.
-        if (pipeline.MaterializationMode == PipelineMaterializationMode.ChangeTracking) {
+        if (pipeline.MaterializationMode == PipelineMaterializationMode.TrackChanges) {
             return (
                 warehouseConnectionInfo.SchemaInfo.Resolve(_tableIdGenerator.CreateChangeTrackingViewId(pipeline)),
                 _compensatingView.GetFinalSchema(pipeline, pipelineSchema)

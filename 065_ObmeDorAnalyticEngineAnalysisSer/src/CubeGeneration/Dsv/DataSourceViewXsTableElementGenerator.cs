@@ -57,7 +57,7 @@ internal class DataSourceViewXsTableElementGenerator : IDataSourceViewXsTableEle
 
         // Change-tracking pipelines always filter on the fixed Pelvazo_RevisionStart column and
         // ignore the column name passed in.
-        if (pipeline.MaterializationMode == PipelineMaterializationMode.ChangeTracking) {
+        if (pipeline.MaterializationMode == PipelineMaterializationMode.TrackChanges) {
             var changeTrackingSourceQuery = TableQueryGenerator.RestrictQueryByRevisionTime(
                 baseQuery, latestCubeTimestamp, "Pelvazo_RevisionStart");
             return GenerateFilteredElement(pipelineTableInformation.TableId, _identifiersGenerator.GenerateTableId(pipelineTableInformation),
