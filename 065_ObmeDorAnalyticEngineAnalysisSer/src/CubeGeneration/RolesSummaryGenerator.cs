@@ -37,17 +37,17 @@ namespace ObmeDor.AnalyticEngine.AnalysisServices.CubeGeneration
                 modelRole.IncludesEveryone,
                 users: modelRole.Members.Select(m => m.UserName).ToArray(),
                 modules: modelRole.Modules.Select(m => m.Value).ToArray(),
-                configuredDimensions: modelRole.CubeDimensionPermissions
+                dimensions: modelRole.CubeDimensionPermissions
                     .Where(p => p.AllowAccess)
                     .Select(SanitizedCubeDimensionId)
                     .OrderBy(dimId => dimId)
                     .ToArray(),
-                dynamicDimensions: modelRole.CubeDimensionPermissions
+                dimensionsWithDynamicPermissions: modelRole.CubeDimensionPermissions
                     .Where(p => p.IsDynamic)
                     .Select(SanitizedCubeDimensionId)
                     .OrderBy(dimId => dimId)
                     .ToArray(),
-                configuredMeasureGroups: modelRole.MeasureGroupPermissions
+                measureGroups: modelRole.MeasureGroupPermissions
                     .Select(SanitizedMeasureGroupId)
                     .OrderBy(mgId => mgId)
                     .ToArray()

@@ -36,7 +36,7 @@ namespace ObmeDor.AnalyticEngine.AnalysisServices.CubeModel
                 ImpersonationMode = ImpersonationMode.ImpersonateAccount;
                 Account = context.UserName;
                 // The cast relies on a conversion defined on the Password type of the context.
-                Password = (string)context.Password;
+                Password = context.Password.Value;
             }
             else
             {

@@ -118,7 +118,7 @@ namespace ObmeDor.AnalyticEngine.AnalysisServices.CubeGeneration.Cubes
 
         // Every attribute of the dimension is emitted. Only the key attribute gets the
         // relationship's fact-side columns.
-        private IEnumerable<MeasureGroupAttribute> GenerateKeyRelationshipDimensionAttributes(IPipeline pipeline, IResolvedReportingRelationship relationship, Dimension dimension)
+        private IEnumerable<MeasureGroupAttribute> GenerateKeyRelationshipDimensionAttributes(IPipeline pipeline, IResolvedReportingRelationship relationship, IDimension dimension)
         {
             return dimension.Attributes.Select(a => a.IsKey ? dimensionPelvazoKeyAttributeGenerator.Generate(pipeline, relationship, a) : dimensionAttributeGenerator.Generate(a));
         }
@@ -126,7 +126,7 @@ namespace ObmeDor.AnalyticEngine.AnalysisServices.CubeGeneration.Cubes
         // The granularity attribute is taken from the first mapping's primary key alone, so an
         // attribute relationship is assumed to target a single attribute. First throws if there
         // are no mappings or no matching attribute.
-        private IEnumerable<MeasureGroupAttribute> GenerateAttributeRelationshipDimensionAttributes(IPipeline pipeline, IResolvedReportingRelationship relationship, Dimension dimension)
+        private IEnumerable<MeasureGroupAttribute> GenerateAttributeRelationshipDimensionAttributes(IPipeline pipeline, IResolvedReportingRelationship relationship, IDimension dimension)
         {
             AttributeId         targetAttributeId = cubeModelIdentifiersGenerator.GenerateAttributeId(relationship.Mappings.First().PrimaryKey);
             DimensionAttribute  targetAttribute   = dimension.Attributes.First(a => a.Id == targetAttributeId);

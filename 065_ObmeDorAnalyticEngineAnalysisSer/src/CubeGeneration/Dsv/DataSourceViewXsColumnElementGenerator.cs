@@ -44,7 +44,7 @@ internal class DataSourceViewXsColumnElementGenerator : IDataSourceViewXsColumnE
         // The expression's data type is first mapped to a SQL type, so calculated and stored
         // columns share one conversion to schema types.
         var xsDataType = _xsDataTypeConverter.ToXsDataType(column.ExpressionDataType.ToSqlDataType());
-        return new DataSourceViewXsColumnElement(isKey: true) {
+        return new DataSourceViewXsColumnElement(isMandatory: true) {
             Name = _identifiersGenerator.GenerateColumnId(column),
             DbColumnName = column.Name,
             FriendlyName = column.Name,
