@@ -2,6 +2,7 @@ namespace ObmeDor.AnalyticEngine.AnalysisServices;
 
 using Microsoft.AnalysisServices;
 using System;
+using System.Linq;
 using GarmeFen.Core.Resources.DataSources;
 using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel;

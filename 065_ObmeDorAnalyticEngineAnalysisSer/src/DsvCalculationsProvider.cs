@@ -24,7 +24,7 @@ namespace ObmeDor.AnalyticEngine.AnalysisServices
         public IReadOnlyList<CalculatedColumn> DsvCalculations(IPipeline pipeline)
         {
             return pipeline.Match(
-                loader: dataSourceTableLoader =>
+                dataSourceTableLoader: dataSourceTableLoader =>
                 {
                     var dataSource = dataSourceTableLoader.Loader.DataSource.Resolve();
 
