@@ -35,7 +35,7 @@ public static class FormattedNumberFactory
 	/// Formats with NullFormatProvider, so the result does not follow the current culture;
 	/// 'General' uses the General format strings but keeps the desired display units.
 	/// </summary>
-	public static FormattedNumber Create(double? value, NumberFormat desiredFormat, string cubeFormatString)
+	public static FormattedNumber Create(double? value, NumberFormat desiredFormat, string cubeFormatString = null)
 	{
 		NumberFormat cubeNumberFormat = cubeFormatString.ToNumberFormat();
 		if (desiredFormat.FormatType == NumberFormatType.General)

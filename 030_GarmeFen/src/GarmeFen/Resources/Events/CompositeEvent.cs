@@ -52,7 +52,7 @@ public class CompositeEvent : ICondition, IFilterable, IHasCubeConnections
         {
             // Unusable references are skipped in this and the next two filters, so a broken
             // reference fits no category.
-            return Conditions.Where(c => c.IsUsable && c.ResourceForRead.Behavior == ConditionBehavior.RootTransition);
+            return Conditions.Where(c => c.IsUsable && c.ResourceForRead.Behavior == ConditionBehavior.Transition);
         }
     }
 

@@ -62,8 +62,8 @@ namespace GarmeFen.Resources.Events
                 // state check.
                 switch (ConditionType)
                 {
-                    case ConditionType.ChangeToAbove:
-                    case ConditionType.ChangeToBelow:
+                    case ConditionType.RisesAbove:
+                    case ConditionType.FallsBelow:
                         return true;
                 }
                 return false;
@@ -143,7 +143,7 @@ namespace GarmeFen.Resources.Events
             {
                 // Crossing conditions fire only on a change; state conditions are checked again on
                 // every run.
-                return IsTransitional ? ConditionBehavior.Triggered : ConditionBehavior.ContinuallyScheduled;
+                return IsTransitional ? ConditionBehavior.Transition : ConditionBehavior.State;
             }
         }
 
@@ -248,8 +248,8 @@ namespace GarmeFen.Resources.Events
         {
             // Fires only on a crossing. For ChangeToAbove, previous 3 against 5 and current 6
             // against 5 fires; previous 6 and current 7 does not.
-            bool priorCondition = (ConditionType == ConditionType.ChangeToAbove) ? (previousNeedle > previousTriggerPoint) : (previousNeedle < previousTriggerPoint);
-            bool currentCondition = (ConditionType == ConditionType.ChangeToAbove) ? (currentNeedle > currentTriggerPoint) : (currentNeedle < currentTriggerPoint);
+            bool priorCondition = (ConditionType == ConditionType.RisesAbove) ? (previousNeedle > previousTriggerPoint) : (previousNeedle < previousTriggerPoint);
+            bool currentCondition = (ConditionType == ConditionType.RisesAbove) ? (currentNeedle > currentTriggerPoint) : (currentNeedle < currentTriggerPoint);
             return !priorCondition && currentCondition;
         }
 

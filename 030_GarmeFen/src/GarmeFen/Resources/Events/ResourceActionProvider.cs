@@ -40,5 +40,5 @@ public class ResourceActionProvider : IActionProvider
     /// <summary>
     /// Only resources whose type derives from IAction are searched, one organization at a time.
     /// </summary>
-    private IEnumerable<Resource> GetEvents(Organization o) => persistence.SearchAllResources(o.Id, PersistenceLogLevel.MustLog, new DerivedResourceTypesFilter(typeof(IAction)));
+    private IEnumerable<Resource> GetEvents(Organization o) => persistence.SearchAllResources(o.Id, PersistenceLogLevel.Information, new DerivedResourceTypesFilter(typeof(IAction)));
 }

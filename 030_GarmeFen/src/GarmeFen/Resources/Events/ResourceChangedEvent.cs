@@ -35,7 +35,7 @@ namespace GarmeFen.Resources.Events
 
         public override ConditionBehavior Behavior
         {
-            get { return ConditionBehavior.Triggered; }
+            get { return ConditionBehavior.Transition; }
         }
 
         /// <summary>

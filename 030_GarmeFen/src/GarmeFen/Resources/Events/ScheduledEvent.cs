@@ -67,7 +67,7 @@ namespace GarmeFen.Resources.Events
 
         public override ConditionBehavior Behavior
         {
-            get { return ConditionBehavior.Scheduled; }
+            get { return ConditionBehavior.Time; }
         }
 
         /// <summary>

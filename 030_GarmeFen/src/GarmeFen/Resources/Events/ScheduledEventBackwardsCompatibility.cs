@@ -31,7 +31,7 @@ namespace GarmeFen.Resources.Events
 		static void ConvertDateTimeToLocalDateTime(DateTimeZone zone, XElement xElement, string newName)
 		{
 			var serializedLocalDateTime = ElementTimeLocal(zone, xElement).Serialize();
- 			var newElement = XElement.Parse(serializedLocalDateTime);
+ 			var newElement = XElement.Parse(serializedLocalDateTime.ToString());
 			xElement.Value = newElement.Value;
 			xElement.Name = newName;
 		}
@@ -40,7 +40,7 @@ namespace GarmeFen.Resources.Events
 		{
  			var localDateTime = ElementTimeLocal(zone, xElement);
 			var serializedLocalDate = localDateTime.Date.Serialize();
-			var newElement = XElement.Parse(serializedLocalDate);
+			var newElement = XElement.Parse(serializedLocalDate.ToString());
 			xElement.Value = newElement.Value;
 			xElement.Name = newName;
 		}

@@ -207,7 +207,7 @@ namespace GarmeFen.Resources.Kpis
             // Experience will tell us whether we need to revisit this decision.
 
             //Only adding autoanchor if there are pins and boundaries
-            IEnumerable<KpiPinTemplateInstance> kpiPin = queryToMdx.Pins.Where(pin => pin.Type == PinType.AnchorPin);
+            IEnumerable<KpiPinTemplateInstance> kpiPin = queryToMdx.Pins.Where(pin => pin.Type == PinType.Anchor);
             IEnumerable<ISet> kpiBoundaries = queryToMdx.Boundaries.Sets;
             Boolean conditionalFormattingPresent = kpiBoundaries.Any();
 
@@ -235,7 +235,7 @@ namespace GarmeFen.Resources.Kpis
             // Get the index->Pin dictionary
             IDictionary<string, KpiPinTemplateInstance> pins = kpi.Query
                 .Pins
-                .Where(pin => pin.Type == PinType.OtherPin)
+                .Where(pin => pin.Type == PinType.Other)
                 .Select((pin, index) => new {index, pin })
                 .ToDictionary(pair => pair.index.ToPlainString(), pair => pair.pin);
 

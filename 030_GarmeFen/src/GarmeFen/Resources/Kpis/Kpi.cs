@@ -18,6 +18,7 @@ using GarmeFen.Resources.Query.Filters;
 using GarmeFen.Resources.RichTextObjects;
 using GarmeFen.Resources.Themes;
 using Pelvazo.Collections;
+using Pelvazo.Text;
 using Pelvazo.Olap;
 using Pelvazo.Olap.Kpis;
 using Pelvazo.Olap.Query;
@@ -259,7 +260,7 @@ namespace GarmeFen.Resources.Kpis
 
     public void ResetTheme() => ResourceTheme.Clear();
 
-    public IEnumerable<ConditionalEvent> DependentConditionalEvents => GetDependentResourcesAsSystem().OfType<ConditionalEvent>().ToList();
+    public IEnumerable<ConditionalEvent> DependentConditionalEvents => GetDependentResourcesAsSystem(false).OfType<ConditionalEvent>().ToList();
 
     public ResourceReference<RichTextObject> Title { get; set; }
 

@@ -20,7 +20,7 @@ namespace GarmeFen.Resources.PublicationRules
             {
                 return new PermissionActionConstraintGroup(
                 base.ManageResources,
-                ActionConstraint(ResourceDesignPermissionAction.Create));
+                new PermissionActionConstraint(ResourceDesignPermissionAction.Create));
             }
         }
 

@@ -182,7 +182,7 @@ public abstract class QueuedPublication : IAttemptTrackingWorkItem, IQueuedPubli
 	/// <summary>
 	/// Always reports success.
 	/// </summary>
-	private PublicationStatus LicensingStatus => PublicationStatus.Success;
+	private PublicationStatus LicensingStatus => PublicationStatus.None;
 
 	protected string PublicationPath(IResourcePathFactory resourcePathFactory)
 	{

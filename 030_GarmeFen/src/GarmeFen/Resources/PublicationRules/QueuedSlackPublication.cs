@@ -67,7 +67,7 @@ namespace GarmeFen.Resources.PublicationRules
     /// </summary>
     private string MessageBody(IRichTextEvaluatorFactory evaluatorFactory)
     {
-      Publication publication = this.CommonData.Publication;
+      PublicationRule publication = this.CommonData.Publication;
       return evaluatorFactory.Create(this.PublicationMessage, publication, true, 0, false).Evaluate();
     }
 

@@ -11,6 +11,7 @@ namespace GarmeFen.Resources.PublicationRules.Status
         void CompletedPublication(Guid messageId, DateTime timestamp);
         void MarkAsRunning(DateTime timestamp);
         void MarkHasFailure();
+        void MarkAsFailed(DateTime timestamp);
         void UpdateTotalPublications(int totalPublications);
     }
 }

@@ -115,6 +115,6 @@ public class KpiQueryBuilder : QueryBuilder
   /// <summary>
   /// Layers are never validated and adding one does not refresh dimensionality.
   /// </summary>
-  public int AddLayerSet(ISet set, int index)
+  public int AddLayerSet(ISet set, int index = -1)
     => AddToSetListWithoutValidation(KpiQuery.Layers, set, index);
 }

@@ -58,9 +58,9 @@ namespace GarmeFen.Resources.Query.DomGenerators.KPI
                 // generator can generate for example {{ Lag(6, []) } * { YTD(Month) }
 
                 if (templateInstance != null
-                    && queryPart.TemplateInstances.None (ti => ti.TemplateResource.Id == templateInstance.TemplateResource.Id)) {
+                    && ((ITemplateAugmentable) queryPart).TemplateInstances.None (ti => ti.TemplateResource.Id == templateInstance.TemplateResource.Id)) {
 
-                    queryPart.TemplateInstances.Add (templateInstance);
+                    ((ITemplateAugmentable) queryPart).TemplateInstances.Add (templateInstance);
                 }
             }
         }

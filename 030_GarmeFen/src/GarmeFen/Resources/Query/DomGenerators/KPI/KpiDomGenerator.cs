@@ -42,6 +42,15 @@ namespace GarmeFen.Resources.Query.DomGenerators.KPI
 
 		#endregion
 
+		// The query's constructor (KpiQuery.CreateDomGenerator); the cube definition comes from the connection.
+		public KpiDomGenerator(ICubeConnectionInfo connection, KpiQuery kpiQuery, KpiComponents components)
+			: base(CubeDefinitionFactory.GetCubeDef(connection), kpiQuery, connection)
+		{
+			_connection = connection;
+			_kpiQuery = kpiQuery;
+			_components = components;
+		}
+
 		#region Properties
 
 		/// <inheritdoc/>
@@ -249,7 +258,7 @@ namespace GarmeFen.Resources.Query.DomGenerators.KPI
 			{
 				KpiPinTemplateInstance varianceFormula = (KpiPinTemplateInstance) TemplateInstanceCreation.CreateTemplateInstance(SystemResources.Variance);
 
-				varianceFormula.Type = PinType.Needle;
+				varianceFormula.Type = PinType.Variance;
 				varianceFormula.SetInstanceValue("@Actual", new ReferencePin(anchorPin));
 
 				// The variance pin is added to the query's own pin list, so the pin loops below
@@ -303,10 +312,10 @@ namespace GarmeFen.Resources.Query.DomGenerators.KPI
 		{
 			// The Efv index counts only Efv pins, so the names look like "Efv 0:{guid}" or
 			// "Target:{guid}". Other pin types use the bare type name.
-			int efvIndex = _kpiQuery.Pins.Where(othersPin => othersPin.Type == PinType.Efv)
+			int efvIndex = _kpiQuery.Pins.Where(othersPin => othersPin.Type == PinType.Other)
 				.IndexOf(othersPin => othersPin.Guid == pin.Guid);
 			return
-				(pin.Type == PinType.Efv ? string.Format("{0} {1}", pin.Type, efvIndex.ToPlainString()) : pin.Type.ToString()) +
+				(pin.Type == PinType.Other ? string.Format("{0} {1}", pin.Type, efvIndex.ToPlainString()) : pin.Type.ToString()) +
 				":{" + pin.Guid + "}";
 		}
 
@@ -323,8 +332,8 @@ namespace GarmeFen.Resources.Query.DomGenerators.KPI
 				case PinType.Anchor:
 					_anchor = pinValue;
 					break;
-				case PinType.Needle:
-				case PinType.Efv:
+				case PinType.Variance:
+				case PinType.Other:
 					break;
 				default:
 					// Any new PinType has to be handled here, or pin generation throws.
@@ -378,10 +387,10 @@ namespace GarmeFen.Resources.Query.DomGenerators.KPI
 				pinValue.AddMeasuresDimensionality();
 				IQueryPart needle = (IQueryPart)pin.GetInstanceValue("@Needle");
 				List last = needle != null
-					? CreateCalculatedMemberProperties(needle, CalculationOrder.GetValueOrDefault(3000u))
+					? CreateCalculatedMemberProperties(needle as NumericTemplateInstance, CalculationOrder.GetValueOrDefault(3000u))
 					: new List();
 
-				AddToDeclarationExpressions(ExpressionType.Calculate, pinMdx,
+				AddToDeclarationExpressions(ExpressionType.CalculatedMember, pinMdx,
 					pinValue.Accept<IMdxObject>(this), last);
 
 				setOverride = new MdxSet().Member(pinMdx);
@@ -436,7 +445,7 @@ namespace GarmeFen.Resources.Query.DomGenerators.KPI
 			using (this.NewDomGeneratorScope(disableFormatString: true))
 			{
 				AddToDeclarationExpressions(
-					ExpressionType.Calculate, 
+					ExpressionType.CalculatedMember, 
 					previousPinMdx,
 					parsedPreviousOrNull.Accept<IMdxObject>(this));
 			}
@@ -530,7 +539,7 @@ namespace GarmeFen.Resources.Query.DomGenerators.KPI
 			using (NewDomGeneratorScope(disableFormatString: false))
 			{
 				AddToDeclarationExpressions(
-					ExpressionType.Calculate,
+					ExpressionType.CalculatedMember,
 					firstMember,
 					textPinValue.Accept<IMdxObject>(this));
 			}
@@ -688,7 +697,7 @@ namespace GarmeFen.Resources.Query.DomGenerators.KPI
 			}
 
 			AddToDeclarationExpressions(
-				ExpressionType.Calculate,
+				ExpressionType.CalculatedMember,
 				pinMdx,
 				pin.Accept<IMdxObject>(this));
 
@@ -749,7 +758,7 @@ namespace GarmeFen.Resources.Query.DomGenerators.KPI
 				{
 					foreach (KeyValuePair<string, ExpressionTemplateField> boundaryField in numericBoundaryTemplateInstance.Fields)
 					{
-						if (boundaryField.Value.FieldType == FieldType.Numerics)
+						if (boundaryField.Value.FieldType == FieldType.GeneratedNumeric)
 						{
 							object min = numericBoundaryTemplateInstance.GetInstanceValue(boundaryField.Key);
 							// A Numerics field stands for numbered fields, so a count of 3 on
@@ -763,7 +772,7 @@ namespace GarmeFen.Resources.Query.DomGenerators.KPI
 								CrossMultiplyFieldByFilter(numericBoundaryTemplateInstance, fieldKey);
 							}
 						}
-						else if (boundaryField.Value.FieldType == FieldType.Number)
+						else if (boundaryField.Value.FieldType == FieldType.Numeric)
 						{
 							CrossMultiplyFieldByFilter(numericBoundaryTemplateInstance, boundaryField.Key);
 						}
