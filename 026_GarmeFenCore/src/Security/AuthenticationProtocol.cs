@@ -50,5 +50,8 @@ public enum AuthenticationProtocol
 	/// <summary>
 	/// OKTA based SAML SSO
 	/// </summary>
-	Okta
+	Okta,
+
+	// Analysis Services' own sign-in (030's CubeCustomDataStringBuilder sends the SID only under it); appended.
+	NativeAnalysisServices
 }

@@ -50,7 +50,7 @@ namespace Pelvazo.Olap
         /// Falls back to NullConfiguredCube.Instance, so CubeConfiguration is never null even
         /// without a configured cube reference.
         /// </summary>
-        public virtual IConfiguredCube CubeConfiguration => ConfiguredCubeReference?.ResourceForRead ?? NullConfiguredCube.Instance;
+        public virtual IConfiguredCube CubeConfiguration => (IConfiguredCube) ConfiguredCubeReference?.ResourceForRead ?? NullConfiguredCube.Instance;
 
         public virtual void RefreshCubeConfiguration() => ConfiguredCubeReference?.RefreshFromPersistence();
 
@@ -72,7 +72,7 @@ namespace Pelvazo.Olap
         public CubeConnectionInfo(IServerConnectionInfo serverConnectionInfo, string database, ConfiguredCube cubeConfiguration)
             : this(serverConnectionInfo, database, cubeConfiguration.Connection.CubeName)
         {
-            ConfiguredCubeReference = new ResourceReference<ConfiguredCube>(cubeConfiguration, ResourceReferenceType.Default);
+            ConfiguredCubeReference = new ResourceReference<ConfiguredCube>(cubeConfiguration, ResourceReferenceType.Persisted);
             DatabaseCaption = cubeConfiguration.Connection.DatabaseCaption;
             CubeCaption = cubeConfiguration.Connection.CubeCaption;
         }

@@ -50,7 +50,7 @@ namespace Pelvazo.Olap
         {
             // Tabular (Bism) engines support the effective user name whenever the switch is on,
             // whatever the authentication protocol; otherwise only Windows authentication does.
-            if (CoreSwitch.TabularUserSecurity.Enabled && connectionInfo.StorageEngine == StorageEngine.Bism)
+            if (CoreSwitch.TabularUserSecurity.Enabled && connectionInfo.StorageEngine == StorageEngine.Tabular)
                 return true;
 
             return _securityConfiguration.AuthenticationProtocol == AuthenticationProtocol.Windows;

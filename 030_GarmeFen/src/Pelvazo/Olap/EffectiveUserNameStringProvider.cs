@@ -11,7 +11,7 @@ namespace Pelvazo.Olap
         {
             // tabular storage identifies the user by email, if available
             var userName = CoreSwitch.TabularUserSecurity.Enabled
-                           && storageEngine == StorageEngine.Bism
+                           && storageEngine == StorageEngine.Tabular
                            && !string.IsNullOrEmpty(queryUser.Email)
                 ? queryUser.Email
                 : queryUser.UserName;

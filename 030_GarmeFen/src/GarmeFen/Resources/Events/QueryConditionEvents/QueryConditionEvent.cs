@@ -34,7 +34,7 @@ namespace GarmeFen.Resources.Events.QueryConditionEvents
 	/// </summary>
     [Serializable]
     [ResourceTypeInfo(typeof(QueryConditionEventTypeInfo))]
-    public class QueryConditionEvent : OlapEvent, IFilterable, IDiagnosable, IQueryCondition, ISchemaObjectContainer, IHasCubeConnections, IUniquesContainer
+    public class QueryConditionEvent : OlapEvent, IFilterable, IDiagnosable, IQueryCondition, ISchemaObjectContainer, IHasCubeConnections, IUniquesContainer, IQueryPartContainer
         {
         #region Fields
         private Formula leftFormula = new(FormulaType.Numeric);
@@ -89,7 +89,7 @@ namespace GarmeFen.Resources.Events.QueryConditionEvents
 		/// <summary>
 		/// Transitional conditions map to Static and all others to Dynamic.
 		/// </summary>
-		public override ConditionBehavior Behavior => IsTransitional ? ConditionBehavior.Static : ConditionBehavior.Dynamic;
+		public override ConditionBehavior Behavior => IsTransitional ? ConditionBehavior.Transition : ConditionBehavior.State;
         #endregion
 
         #region IDiagnosable Members
@@ -169,7 +169,7 @@ namespace GarmeFen.Resources.Events.QueryConditionEvents
 		[XmlIgnore]
         public List<IFilterProvider> FilterProviders { get; } = new();
 
-		public IConditionalEvent CloneEvent() => Clone();
+		public IConditionalEvent CloneEvent() => (IConditionalEvent) Clone();
 		#endregion
 
         /// <summary>
