@@ -17,9 +17,9 @@ namespace GarmeFen.Portal.Controllers
     using Pelvazo.Caching;
     using GarmeFen.Portal.Helpers;
     using GarmeFen.Core.Settings.New;
-    using Exceptions;
-    using Collections;
-    using Text;
+    using Pelvazo.Exceptions;
+    using Pelvazo.Collections;
+    using Pelvazo.Text;
 
     [PelvazoRoute(AllowAnonymous = true)]
     [SessionState(System.Web.SessionState.SessionStateBehavior.Disabled)]

@@ -6,6 +6,7 @@ using GarmeFen.Portal.Pages;
 using GarmeFen.Portal.Pages.Diagnostics;
 using GarmeFen.Resources;
 using GarmeFen.Portal.Helpers;
+using GarmeFen.Portal.Helpers.Authentication;
 using Pelvazo.Exceptions;
 using Pelvazo.Text;
 using Pelvazo.Web.Core;

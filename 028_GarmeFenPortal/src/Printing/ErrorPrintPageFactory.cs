@@ -45,7 +45,7 @@ namespace GarmeFen.Portal.Printing
 
         public string Create(IScriptedHtmlFragment fragment, Pixels pageWidth)
         {
-            var script = scriptBuilder.BuildScript(PrintScriptBundles.Error);
+            var script = scriptBuilder.BuildScript(PrintScriptBundles.Error, Enumerable.Empty<Pelvazo.Web.Core.Scripts.IClientObjectBuilder>());
             var printModel = new PrintModel
             {
                 Script = HtmlSanitizer.EscapeJavascriptScriptBlock(script),

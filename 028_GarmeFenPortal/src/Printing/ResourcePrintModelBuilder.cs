@@ -63,9 +63,9 @@ namespace GarmeFen.Portal.Printing
 
 		public string Id { get { return "ThemeManagerConfig"; } }
 
-		public Caching.PelvazoCacheDependency CacheDependency { get { return Caching.CacheDependencies.Manual; } }
+		public Pelvazo.Caching.PelvazoCacheDependency CacheDependency { get { return Pelvazo.Caching.CacheDependencies.Manual; } }
 
-		public Caching.CacheExpireType CacheExpireType { get { return Caching.CacheExpireType.AttributeCreationTime; } }
+		public Pelvazo.Caching.CacheExpireType CacheExpireType { get { return Pelvazo.Caching.CacheExpireType.AttributeCreationTime; } }
 
 		public string CacheKey { get { return string.Empty; } }
 

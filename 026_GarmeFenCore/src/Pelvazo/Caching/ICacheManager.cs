@@ -23,7 +23,9 @@ namespace Pelvazo.Caching
         Session = Sliding,
         Slide = Sliding,
         // 030's cube cache: items stay while they keep being read (extended on each read).
-        ExtendTime = Sliding
+        ExtendTime = Sliding,
+        // 028's print styles and client objects: the item expires a fixed time after it was created.
+        AttributeCreationTime = Absolute
     }
 
     /// <summary>

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Pelvazo.Attributes;
 using GarmeFen.Portal.Helpers.StyleSheets;
-using GarmeFen.Portal.Helpers.WebViewScriptModules.Factories;
 using Pelvazo.Collections;
 using Pelvazo.Web.Core.StyleSheets;
 

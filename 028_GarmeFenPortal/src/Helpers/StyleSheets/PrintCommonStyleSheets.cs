@@ -1,8 +1,6 @@
 using Autofac;
 using Autofac.AttributeExtensions;
 using GarmeFen.Portal.Helpers.StyleSheets;
-using GarmeFen.Portal.Helpers.WebViewScriptModules.Factories;
-using GarmeFen.Resources.Themes.Default;
 using Pelvazo.Collections;
 using Pelvazo.Web.Core.StyleSheets;
 
