@@ -125,7 +125,7 @@ namespace GarmeFen.Portal.Helpers
 
         #endregion
 
-        public static string Sanitize(string input)
+        public static string Sanitize(this string input)
         {
             // Null and empty input both give an empty string.
             if (input.IsNullOrEmpty()) return string.Empty;

@@ -1,0 +1,20 @@
+using GarmeFen.Core.Resources;
+using GarmeFen.Portal.Controls;
+
+namespace GarmeFen.Portal.Modules;
+
+/// <summary>
+/// The resource a state pocket (a resource view's slot in the session) shows is kept in the pocket
+/// under <see cref="ResourceReferenceSessionKey"/>; print pages and view states find it from the
+/// pocket's key.
+/// </summary>
+public static class ResourceSessionExtensions
+{
+	public const string ResourceReferenceSessionKey = "ResourceReference";
+
+	/// <summary>The pocket's resource, or null when the session holds no such pocket or resource.</summary>
+	public static IResourceReference GetResourceReferenceFromSession(string statePocketKey)
+	{
+		return StaticStatePocketProvider.GetSafe(statePocketKey)[ResourceReferenceSessionKey] as IResourceReference;
+	}
+}
