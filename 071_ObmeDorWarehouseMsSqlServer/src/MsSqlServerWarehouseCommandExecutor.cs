@@ -25,14 +25,14 @@ namespace ObmeDor.Warehouse.MsSqlServer
 		private readonly IMsSqlServerServerCommandExecutor _serverCommandExecutor;
 		private readonly IWarehouseTableService _warehouseTableService;
 
-		public MsSqlServerWarehouseCommandExecutor(
-			IMsSqlServerServerCommandExecutor serverCommandExecutor,
-			IWarehouseTableService warehouseTableService,
-			IDatabaseQueryExecutor databaseQueryExecutor,
-			WarehouseDatabaseName warehouseDatabaseName,
-			IMsSqlServerWarehouseQuerySqlGenerator msSqlServerWarehouseQuerySqlGenerator,
-			IMsSqlServerQueryDataTypeNameGenerator dataTypeNameGenerator)
-			: base(warehouseDatabaseName, databaseQueryExecutor, msSqlServerWarehouseQuerySqlGenerator, dataTypeNameGenerator)
+		public MsSqlServerWarehouseCommandExecutor(WarehouseDatabaseName warehouseDatabaseName, int bulkCopySize, IWarehouseSchemaInfo schemaInfo,
+			IMsSqlServerQueryDataTypeNameGenerator dataTypeNameGenerator, Guid ownerId, IMsSqlServerSchemaDataTypeConverter schemaDataTypeConverter,
+			IMsSqlServerServerCommandExecutor serverCommandExecutor, Upgraders.ICompositeWarehouseUpgrader upgrader, ISqlServerCollationParser collationParser,
+			IDatabaseQueryExecutor databaseQueryExecutor, IWarehouseTableService warehouseTableService, IWarehouseHistoryService historyService,
+			IWarehouseIndexService indexService, IMsSqlBulkCopier bulkCopier, SqlCommonModifySqlGenerator modifySqlGenerator,
+			ObmeDor.Core.DomainModel.Pipelines.Steps.Rest.IRestResultTableIdProvider restResultTableIdProvider, WarehouseIdentifier warehouseIdentifier)
+			: base(bulkCopySize, schemaInfo, dataTypeNameGenerator, ownerId, schemaDataTypeConverter, upgrader, collationParser, databaseQueryExecutor,
+				warehouseTableService, historyService, indexService, bulkCopier, modifySqlGenerator, restResultTableIdProvider, warehouseIdentifier)
 		{
 			_serverCommandExecutor = serverCommandExecutor;
 			_warehouseDatabaseName = warehouseDatabaseName;

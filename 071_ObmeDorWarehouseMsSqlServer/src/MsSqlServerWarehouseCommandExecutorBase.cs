@@ -43,6 +43,19 @@ namespace ObmeDor.Warehouse.MsSqlServer
         private readonly IWarehouseTableService _warehouseTableService;
         private readonly IWarehouseTableSchemaComparer _tableSchemaComparer;
 
+        protected MsSqlServerWarehouseCommandExecutorBase(int bulkCopySize, IWarehouseSchemaInfo schemaInfo, IMsSqlServerQueryDataTypeNameGenerator dataTypeNameGenerator,
+            Guid ownerId, IMsSqlServerSchemaDataTypeConverter sqlServerDataTypeConverter, ICompositeWarehouseUpgrader upgrader, ISqlServerCollationParser collationParser,
+            IDatabaseQueryExecutor databaseExecutor, IWarehouseTableService warehouseTableService, IWarehouseHistoryService warehouseHistoryService,
+            IWarehouseIndexService warehouseIndexService, IMsSqlBulkCopier msSqlBulkCopier, SqlCommonModifySqlGenerator modifySqlGenerator,
+            ObmeDor.Core.DomainModel.Pipelines.Steps.Rest.IRestResultTableIdProvider restResultTableIdProvider, WarehouseIdentifier warehouseIdentifier)
+            : base(schemaInfo, dataTypeNameGenerator, modifySqlGenerator, new DatabaseColumnWarehouseSchemaBuilder(), databaseExecutor, ownerId,
+                warehouseTableService, restResultTableIdProvider, warehouseIdentifier)
+        {
+            (_bulkCopySize, _queryDataTypeNameGenerator, _sqlServerDataTypeConverter, _upgrader, _collationParser) = (bulkCopySize, dataTypeNameGenerator, sqlServerDataTypeConverter, upgrader, collationParser);
+            (_warehouseTableService, _warehouseHistoryService, _warehouseIndexService, _msSqlBulkCopier) = (warehouseTableService, warehouseHistoryService, warehouseIndexService, msSqlBulkCopier);
+            _tableSchemaComparer = new WarehouseTableSchemaComparer(new WarehouseColumnComparer(dataTypeNameGenerator));
+        }
+
         protected abstract override void DropDatabaseIfRequired();
 
         protected abstract override void RenameExistingDatabase(string newName);

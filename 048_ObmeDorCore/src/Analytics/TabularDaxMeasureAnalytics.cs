@@ -7,6 +7,9 @@ namespace ObmeDor.Core.Analytics;
 /// </summary>
 public class TabularDaxMeasureAnalytics : ITabularDaxMeasureAnalytics
 {
+    public TabularDaxMeasureAnalytics(DaxMeasureId id, DisplayName measureName, string expression, string formatString, bool enabled)
+        => (Id, MeasureName, Expression, FormatString, Enabled) = (id, measureName, expression, formatString, enabled);
+
     public DaxMeasureId Id
     {
         get;

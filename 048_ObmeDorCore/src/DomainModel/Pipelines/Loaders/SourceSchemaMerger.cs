@@ -3,6 +3,7 @@ using System.Collections.Immutable;
 using System.Linq;
 using Autofac;
 using Autofac.AttributeExtensions;
+using ObmeDor.Core.Relational;
 using ObmeDor.Core.Source;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Loaders;

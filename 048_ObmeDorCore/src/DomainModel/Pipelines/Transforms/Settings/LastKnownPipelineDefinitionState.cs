@@ -11,6 +11,9 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Settings;
 /// </summary>
 public class CommonOutputStepTemplateReferenceState : ICommonOutputStepTemplateReferenceState, IResourcePointer
 {
+    public CommonOutputStepTemplateReferenceState(LocalizableString name, Guid resourceId, ILastKnownPipelineDefinitionState lastKnownTemplateState)
+        => (Name, ResourceId, LastKnownTemplateState) = (name, resourceId, lastKnownTemplateState);
+
     public Guid ResourceId { get; private set; }
 
     /// <summary>
