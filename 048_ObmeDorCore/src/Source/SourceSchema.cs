@@ -5,7 +5,7 @@ namespace ObmeDor.Core.Source;
 
 /// <summary>
 /// A source table's or query's columns, looked up by exact name (what the loaders, the schema merger
-/// and 061's converter build from a column list). GetColumn expects the column to be there.
+/// and 061's converter build from a column list). GetColumn gives null for a missing column (the schema merger and the filter converter test for null).
 /// </summary>
 public class SourceSchema : ISourceSchema
 {
@@ -25,5 +25,5 @@ public class SourceSchema : ISourceSchema
 
     public bool HasColumn(string columnName) => Columns.Any(c => c.Name == columnName);
 
-    public SourceSchemaColumn GetColumn(string columnName) => Columns.First(c => c.Name == columnName);
+    public SourceSchemaColumn GetColumn(string columnName) => Columns.FirstOrDefault(c => c.Name == columnName);
 }
