@@ -65,7 +65,7 @@ public class SolutionUpgradeController : Controller
     [Lock(LockType.Organization)]
     public async Task<JsonNetResult<ISolutionUpgradeResponse>> DeployLicensedSolutions()
     {
-        var forceUpgrade = new ForceUpgrade(ModellerSwitch.ValriRiaApiForceUpgrade.Enabled);
+        var forceUpgrade = new ForceUpgrade(ValriRiaSwitch.ValriRiaApiForceUpgrade.Enabled);
         // Only error responses are kept; success results from individual solutions are dropped,
         // and any single error turns the whole reply into an error.
         var errors = (await _licensedSolutionDeployer.DeployLicensedSolutions(forceUpgrade, _organization, _userProvider.User))

@@ -7,6 +7,18 @@ namespace ObmeDor.UI.ModelServers;
 public partial class AnalysisServicesCubeServerState : IAnalysisServicesCubeServerState
 {
     /// <summary>
+    /// Connection info, the summary it was last tested with, then the last test result (the
+    /// converter's order).
+    /// </summary>
+    public AnalysisServicesCubeServerState(AnalysisServicesServerConnectionInfo connectionInfo,
+        AnalysisServicesServerConnectionInfoSettingSummary lastCubeTestConnectionSettingSummary, ActionResult lastKnownConnectionStatus)
+    {
+        ConnectionInfo = connectionInfo;
+        LastCubeTestConnectionSettingSummary = lastCubeTestConnectionSettingSummary;
+        LastKnownConnectionStatus = lastKnownConnectionStatus;
+    }
+
+    /// <summary>
     /// Starts with empty connection state, default options and the organization's default query
     /// timeout; the last two arguments start as null.
     /// </summary>

@@ -8,6 +8,18 @@ public partial class AzureAnalysisServicesCubeServerState :
     IAzureAnalysisServicesCubeServerState
 {
     /// <summary>
+    /// Connection info, the summary it was last tested with, then the last test result (the
+    /// converter's order).
+    /// </summary>
+    public AzureAnalysisServicesCubeServerState(AzureAnalysisServicesServerConnectionInfo connectionInfo,
+        AnalysisServicesServerConnectionInfoSettingSummary? lastCubeTestConnectionSettingSummary, ActionResult? lastKnownConnectionStatus)
+    {
+        ConnectionInfo = connectionInfo;
+        LastCubeTestConnectionSettingSummary = lastCubeTestConnectionSettingSummary;
+        LastKnownConnectionStatus = lastKnownConnectionStatus;
+    }
+
+    /// <summary>
     /// Starts with default query options, empty server details and default state, whose login type
     /// is AppManagedIdentity. The two nulls fill the remaining constructor arguments.
     /// </summary>

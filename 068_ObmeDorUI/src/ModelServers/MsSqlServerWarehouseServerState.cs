@@ -7,6 +7,15 @@ namespace ObmeDor.UI.ModelServers
     public partial class MsSqlServerWarehouseServerState : IMsSqlServerWarehouseServerState
     {
         /// <summary>
+        /// A state not tested yet: connection info and bulk-copy batch size only.
+        /// </summary>
+        public MsSqlServerWarehouseServerState(MsSqlServerServerConnectionInfo connectionInfo, int bulkCopyBatchSize)
+        {
+            ConnectionInfo = connectionInfo;
+            BulkCopyBatchSize = bulkCopyBatchSize;
+        }
+
+        /// <summary>
         /// Restores persisted state, including the last test result and the summary it was tested
         /// with.
         /// </summary>

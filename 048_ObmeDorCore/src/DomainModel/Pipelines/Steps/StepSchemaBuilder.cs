@@ -24,7 +24,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Steps
         // input schema is returned unchanged.
         public IPipelineTableSchema GetSchema(IStepState step, ICommonOutputStepTemplateReferenceHydrater commonOutputStepTemplateReferenceHydrater)
         {
-            var unmappedSchema = step.InputSchema;
+            IPipelineTableSchema unmappedSchema = step.InputSchema;
             return SchemaTransforms(step, commonOutputStepTemplateReferenceHydrater)
                 .Aggregate(unmappedSchema, 
                     (current, transform) => transform.GetSchema(current));
@@ -34,7 +34,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Steps
         // schema T would see. If no T is present this equals GetSchema.
         public IPipelineTableSchema GetPreTransformSchema<T>(IStepState step, ICommonOutputStepTemplateReferenceHydrater commonOutputStepTemplateReferenceHydrater) where T : ISchemaTransform
         {
-            var unmappedSchema = step.InputSchema;
+            IPipelineTableSchema unmappedSchema = step.InputSchema;
             return SchemaTransforms(step, commonOutputStepTemplateReferenceHydrater)
                 .TakeWhile(transform => transform is not T)
                 .Aggregate(unmappedSchema,

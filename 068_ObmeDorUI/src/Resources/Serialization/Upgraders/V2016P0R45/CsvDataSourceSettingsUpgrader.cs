@@ -20,22 +20,22 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R45
       // ConnectionInfo is required here: if it is missing or repeated, Single throws and the CSV
       // source cannot be upgraded.
       var connectionInfo = typeProperties.Single(t => t.ValueAs<string>("Key") == "ConnectionInfo").ValueAs<JsonObject>("Value");
-      yield return new DataSourceSetting(nameof(CsvConnectionInfo.FileLocation), connectionInfo.SafeValueAs<string>(nameof(CsvConnectionInfo.FileLocation)));
-      yield return new DataSourceSetting(nameof(CsvConnectionInfo.UserName), connectionInfo.SafeValueAs<string>(nameof(CsvConnectionInfo.UserName)));
+      yield return new DataSourceSetting("FileLocation", connectionInfo.SafeValueAs<string>("FileLocation"));
+      yield return new DataSourceSetting("UserName", connectionInfo.SafeValueAs<string>("UserName"));
       // The password stays encrypted; a Password object without EncryptedValue gives null, but a
       // missing Password object is not tolerated.
-      yield return new DataSourceSetting(nameof(CsvConnectionInfo.Password), connectionInfo.ValueAs<JsonObject>(nameof(CsvConnectionInfo.Password)).SafeValueAs<string>(nameof(TypeValue.EncryptedValue)));
+      yield return new DataSourceSetting("Password", connectionInfo.ValueAs<JsonObject>("Password").SafeValueAs<string>(nameof(TypeValue.EncryptedValue)));
       // Only SkipRows is read tolerantly; Lcid, FirstRowIsHeaders, FilesFilter, SingleTable,
       // Delimiter, Quote, Escape and Comment are read with ValueAs.
-      yield return new DataSourceSetting(nameof(CsvConnectionInfo.Lcid), connectionInfo.ValueAs<int>(nameof(CsvConnectionInfo.Lcid)));
-      yield return new DataSourceSetting(nameof(CsvConnectionInfo.FirstRowIsHeaders), connectionInfo.ValueAs<bool>(nameof(CsvConnectionInfo.FirstRowIsHeaders)));
-      yield return new DataSourceSetting(nameof(CsvConnectionInfo.SkipRows), connectionInfo.SafeValueAs<int>(nameof(CsvConnectionInfo.SkipRows)));
-      yield return new DataSourceSetting(nameof(CsvConnectionInfo.FilesFilter), connectionInfo.ValueAs<string>(nameof(CsvConnectionInfo.FilesFilter)));
-      yield return new DataSourceSetting(nameof(CsvConnectionInfo.SingleTable), connectionInfo.ValueAs<bool>(nameof(CsvConnectionInfo.SingleTable)));
-      yield return new DataSourceSetting(nameof(CsvConnectionInfo.Delimiter), connectionInfo.ValueAs<string>(nameof(CsvConnectionInfo.Delimiter)));
-      yield return new DataSourceSetting(nameof(CsvConnectionInfo.Quote), connectionInfo.ValueAs<string>(nameof(CsvConnectionInfo.Quote)));
-      yield return new DataSourceSetting(nameof(CsvConnectionInfo.Escape), connectionInfo.ValueAs<string>(nameof(CsvConnectionInfo.Escape)));
-      yield return new DataSourceSetting(nameof(CsvConnectionInfo.Comment), connectionInfo.ValueAs<string>(nameof(CsvConnectionInfo.Comment)));
+      yield return new DataSourceSetting("Lcid", connectionInfo.ValueAs<int>("Lcid"));
+      yield return new DataSourceSetting("FirstRowIsHeaders", connectionInfo.ValueAs<bool>("FirstRowIsHeaders"));
+      yield return new DataSourceSetting("SkipRows", connectionInfo.SafeValueAs<int>("SkipRows"));
+      yield return new DataSourceSetting("FilesFilter", connectionInfo.ValueAs<string>("FilesFilter"));
+      yield return new DataSourceSetting("SingleTable", connectionInfo.ValueAs<bool>("SingleTable"));
+      yield return new DataSourceSetting("Delimiter", connectionInfo.ValueAs<string>("Delimiter"));
+      yield return new DataSourceSetting("Quote", connectionInfo.ValueAs<string>("Quote"));
+      yield return new DataSourceSetting("Escape", connectionInfo.ValueAs<string>("Escape"));
+      yield return new DataSourceSetting("Comment", connectionInfo.ValueAs<string>("Comment"));
     }
   }
 }

@@ -20,11 +20,11 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R47
     /// </summary>
     public IEnumerable<DataSourceSetting> GetSettings(IReadOnlyList<JsonObject> typeProperties, IUpgradeMessageLogger logger)
     {
-      yield return new DataSourceSetting(nameof(RssConnectionSettings.Url), typeProperties.Single(t => t.ValueAs<string>("Key") == "Url").SafeValueAs<string>("Value"));
-      yield return new DataSourceSetting(nameof(RssConnectionSettings.UserName), typeProperties.Single(t => t.ValueAs<string>("Key") == "UserName").SafeValueAs<string>("Value"));
+      yield return new DataSourceSetting("Url", typeProperties.Single(t => t.ValueAs<string>("Key") == "Url").SafeValueAs<string>("Value"));
+      yield return new DataSourceSetting("UserName", typeProperties.Single(t => t.ValueAs<string>("Key") == "UserName").SafeValueAs<string>("Value"));
       // The password stays encrypted; a Password entry without EncryptedValue gives a null
       // setting.
-      yield return new DataSourceSetting(nameof(RssConnectionSettings.Password), typeProperties.Single(t => t.ValueAs<string>("Key") == "Password").ValueAs<JsonObject>("Value").SafeValueAs<string>("EncryptedValue"));
+      yield return new DataSourceSetting("Password", typeProperties.Single(t => t.ValueAs<string>("Key") == "Password").ValueAs<JsonObject>("Value").SafeValueAs<string>("EncryptedValue"));
     }
   }
 }

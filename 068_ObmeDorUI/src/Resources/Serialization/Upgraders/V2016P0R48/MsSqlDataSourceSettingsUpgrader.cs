@@ -21,13 +21,13 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R48
       var connectionInfo = typeProperties
                           .SingleOrDefault(t => t.ValueAs<string>("Key") == "ConnectionInfo")
                           ?.SafeValueAs<JsonObject>("Value");
-      yield return new DataSourceSetting(nameof(MsSqlConnectionInfo.Server), connectionInfo?.SafeValueAs<string>(nameof(MsSqlConnectionInfo.Server)));
-      yield return new DataSourceSetting(nameof(MsSqlConnectionInfo.Database), connectionInfo?.SafeValueAs<string>(nameof(MsSqlConnectionInfo.Database)));
-      yield return new DataSourceSetting(nameof(MsSqlConnectionInfo.UserName), connectionInfo?.SafeValueAs<string>(nameof(MsSqlConnectionInfo.UserName)));
+      yield return new DataSourceSetting("Server", connectionInfo?.SafeValueAs<string>("Server"));
+      yield return new DataSourceSetting("Database", connectionInfo?.SafeValueAs<string>("Database"));
+      yield return new DataSourceSetting("UserName", connectionInfo?.SafeValueAs<string>("UserName"));
       // Password must be an object when ConnectionInfo exists; its encrypted text is copied as is.
-      yield return new DataSourceSetting(nameof(MsSqlConnectionInfo.Password), connectionInfo?.ValueAs<JsonObject>(nameof(MsSqlConnectionInfo.Password)).ValueAs<string>("EncryptedValue"));
-      yield return new DataSourceSetting(nameof(MsSqlConnectionInfo.Authentication), connectionInfo?.ValueAs<string>(nameof(MsSqlConnectionInfo.Authentication)));
-      yield return new DataSourceSetting(nameof(MsSqlConnectionInfo.SetupCommands), connectionInfo?.SafeValueAs<string>(nameof(MsSqlConnectionInfo.SetupCommands)));
+      yield return new DataSourceSetting("Password", connectionInfo?.ValueAs<JsonObject>("Password").ValueAs<string>("EncryptedValue"));
+      yield return new DataSourceSetting("Authentication", connectionInfo?.ValueAs<string>("Authentication"));
+      yield return new DataSourceSetting("SetupCommands", connectionInfo?.SafeValueAs<string>("SetupCommands"));
     }
   }
 }

@@ -23,12 +23,12 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R49
       IUpgradeMessageLogger logger)
     {
       // A missing URL or user value becomes an empty string rather than null.
-      yield return new DataSourceSetting(nameof(DynamicsCrmConnectionSettings.CrmUrl), typeProperties.Single(t => t.ValueAs<string>("Key") == "CrmUrl").SafeValueAs<string>("Value") ?? string.Empty);
-      yield return new DataSourceSetting(nameof(DynamicsCrmConnectionSettings.User), typeProperties.Single(t => t.ValueAs<string>("Key") == "User").SafeValueAs<string>("Value") ?? string.Empty);
+      yield return new DataSourceSetting("CrmUrl", typeProperties.Single(t => t.ValueAs<string>("Key") == "CrmUrl").SafeValueAs<string>("Value") ?? string.Empty);
+      yield return new DataSourceSetting("User", typeProperties.Single(t => t.ValueAs<string>("Key") == "User").SafeValueAs<string>("Value") ?? string.Empty);
       // The password is carried over still encrypted; only the EncryptedValue text is copied,
       // never decrypted.
-      yield return new DataSourceSetting(nameof(DynamicsCrmConnectionSettings.Password), typeProperties.Single(t => t.ValueAs<string>("Key") == "Password").ValueAs<JsonObject>("Value").ValueAs<string>("EncryptedValue"));
-      yield return new DataSourceSetting(nameof(DynamicsCrmConnectionSettings.CaptionLanguage), typeProperties.Single(t => t.ValueAs<string>("Key") == nameof(DynamicsCrmConnectionSettings.CaptionLanguage)).ValueAs<int>("Value"));
+      yield return new DataSourceSetting("Password", typeProperties.Single(t => t.ValueAs<string>("Key") == "Password").ValueAs<JsonObject>("Value").ValueAs<string>("EncryptedValue"));
+      yield return new DataSourceSetting("CaptionLanguage", typeProperties.Single(t => t.ValueAs<string>("Key") == "CaptionLanguage").ValueAs<int>("Value"));
     }
   }
 }
