@@ -14,4 +14,9 @@ public enum ProcessorArchitecture
     /// X64 architecture.
     /// </summary>
     X64,
+
+    /// <summary>
+    /// Either architecture (what a data source that could not be found reports; 068's NullDataSource).
+    /// </summary>
+    Anycpu,
 }

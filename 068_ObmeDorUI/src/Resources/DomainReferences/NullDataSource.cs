@@ -25,6 +25,14 @@ namespace ObmeDor.UI.Resources.DomainReferences
     public class NullDataSource : IConfiguredDataSource
     {
         /// <summary>
+        /// Stands in for the data source of that name, which could not be found.
+        /// </summary>
+        public NullDataSource(string name)
+        {
+            Name = name;
+        }
+
+        /// <summary>
         /// Collections and settings below are new empty objects on every get, so anything added to
         /// them is dropped.
         /// </summary>
@@ -33,7 +41,7 @@ namespace ObmeDor.UI.Resources.DomainReferences
 
         public ProfileSettings ProfileSettings
         {
-            get => new ProfileSettings(enableProfile: true, enableGraph: true);
+            get => new ProfileSettings(DetectDataRelationships: true, ProfileAdditionalSources: true);
             set { }
         }
 
@@ -254,7 +262,7 @@ namespace ObmeDor.UI.Resources.DomainReferences
             }
         }
 
-        public ProcessSettings ProcessSettings => new(numThreads: 5);
+        public ProcessSettings ProcessSettings => new(MaxParallelMaterializeSource: 5);
 
         /// <inheritdoc/>
         public DataSourceCode Code { get; set; }
@@ -300,8 +308,8 @@ namespace ObmeDor.UI.Resources.DomainReferences
             /// <inheritdoc />
             public ITableDescriptionCapabilities TableDescriptions { get; } = new TableDescriptionCapabilities
                 (
-                    valueDescriptions: false,
-                    tableDescriptions: false
+                    suppliedWithTableList: false,
+                    suppliedOnDemand: false
                 );
 
             /// <summary>

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using GarmeFen.Core.Localization;
 using GarmeFen.Core.Resources;
+using ObmeDor.Core.Experimental;
 using ObmeDor.UI.Resources.Serialization;
 using ObmeDor.UI.Resources.Serialization.Upgraders;
 using ObmeDor.UI.Resources.Serialization.Upgraders.PipelineResource.V2016P1R02;

@@ -39,7 +39,7 @@ namespace ObmeDor.UI.Resources.TypeInfo
             get { yield return typeof(Folder); }
         }
 
-        protected override IEnumerable<Type> AllowedChildrenTypes
+        public override IEnumerable<Type> AllowedChildrenTypes
         {
             get
             {

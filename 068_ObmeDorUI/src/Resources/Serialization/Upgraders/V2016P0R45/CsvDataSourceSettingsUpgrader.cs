@@ -24,7 +24,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R45
       yield return new DataSourceSetting("UserName", connectionInfo.SafeValueAs<string>("UserName"));
       // The password stays encrypted; a Password object without EncryptedValue gives null, but a
       // missing Password object is not tolerated.
-      yield return new DataSourceSetting("Password", connectionInfo.ValueAs<JsonObject>("Password").SafeValueAs<string>(nameof(TypeValue.EncryptedValue)));
+      yield return new DataSourceSetting("Password", connectionInfo.ValueAs<JsonObject>("Password").SafeValueAs<string>("EncryptedValue"));
       // Only SkipRows is read tolerantly; Lcid, FirstRowIsHeaders, FilesFilter, SingleTable,
       // Delimiter, Quote, Escape and Comment are read with ValueAs.
       yield return new DataSourceSetting("Lcid", connectionInfo.ValueAs<int>("Lcid"));

@@ -53,6 +53,6 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.DataSourceOAuthTokensReso
                    "ObmeDor.SerializationModel.SOAuthTokensResourceState, ObmeDor.SerializationModel";
         }
 
-        public void Downgrade(JsonObject json, IUpgradeMessageLogger logger) => throw new global::System.NotImplementedException();
+        public void Downgrade(Pelvazo.Serialization.JsonObject json, IUpgradeMessageLogger logger) => throw new global::System.NotImplementedException();
     }
 }

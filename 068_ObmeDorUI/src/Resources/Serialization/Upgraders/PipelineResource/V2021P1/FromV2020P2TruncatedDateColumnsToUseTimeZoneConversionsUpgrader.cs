@@ -152,9 +152,9 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.PipelineResource.V2021P1
 				calculation["SourceTimeZoneId"] = GetCalculationTimeZoneParameter(
 					useSourceTimeZone ?
 						SourceTimeZone :
-						TimeZone);
+						ObmeDor.Core.DomainModel.ModelParameterNames_NonLocal.TimeZone);
 
-				calculation["TargetTimeZoneId"] = GetCalculationTimeZoneParameter(TimeZone);
+				calculation["TargetTimeZoneId"] = GetCalculationTimeZoneParameter(ObmeDor.Core.DomainModel.ModelParameterNames_NonLocal.TimeZone);
 			}
 		}
 
