@@ -6,6 +6,8 @@ namespace GarmeFen.Resources.Tests
 {
     public class ConditionalEventTests
     {
+        public ConditionalEventTests() => ResourceTypeInfoManagerTests.Install();
+
         // Crossing conditions wait for a change (Transition); state conditions are checked on every run (State).
         [Theory]
         [InlineData(ConditionType.RisesAbove, ConditionBehavior.Transition)]
