@@ -38,14 +38,11 @@ namespace Pelvazo.Serialization
         /// </summary>
         public static IEnumerable<XElement> Elements(this XContainer parent, XName first, params XName[] rest)
         {
-            var current = parent.Elements(first);
-            foreach (var name in rest)
-                current = current.Elements(name);
-            return current;
+            return new[] { parent }.Elements(first, rest);
         }
 
         /// <summary>The same path walk from each of several elements.</summary>
-        public static IEnumerable<XElement> Elements(this IEnumerable<XElement> source, XName first, params XName[] rest)
+        public static IEnumerable<XElement> Elements<T>(this IEnumerable<T> source, XName first, params XName[] rest) where T : XContainer
         {
             var current = source.Elements(first);
             foreach (var name in rest)
