@@ -8,7 +8,6 @@ using GarmeFen.Portal.Helpers.DataSources;
 using GarmeFen.Resources.Connections;
 using Pelvazo.DependencyInjection;
 using Pelvazo.Query.Connections;
-using Pelvazo.Query.Interfaces;
 using Pelvazo.Web.Core.Models.DataSource;
 
 namespace GarmeFen.Portal.Modules;

@@ -221,20 +221,6 @@ namespace GarmeFen.Presentation.DataSources {
     }
 }
 
-namespace GarmeFen.Presentation.DimensionTree {
-    public interface IDimensionTreeConnectionManager {
-        /// <summary>
-        /// Connections are looked up by an integer hash code.
-        /// </summary>
-        global::GarmeFen.Core.Resources.DataSources.ICubeConnectionInfo CubeConnection(int hashCode);
-        /// <summary>
-        /// Usage is released per owner key and hash code, so each owner must deregister the hash
-        /// codes it registered under its own key.
-        /// </summary>
-        void DeregisterConnectionUsage(string ownerKey, int hashCode);
-    }
-}
-
 namespace GarmeFen.Presentation.PivotTables {
     /// <summary>
     /// Not a flags enum: the values run 0 to 4, so a cell carries exactly one decoration and OR-ing

@@ -5,11 +5,9 @@ using System.Web;
 using System.Linq;
 using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Portal.Pages;
-using GarmeFen.Portal.Resources.DataSources;
 using Pelvazo.Helpers;
 using Pelvazo.Query;
 using Pelvazo.Query.CubeModel;
-using Pelvazo.Query.MetaModel;
 using Pelvazo.Query.UI.DimensionTree;
 using Pelvazo.Text;
 using GarmeFen.Presentation.DimensionTree;
@@ -109,10 +107,11 @@ namespace GarmeFen.Portal.Controls.TreeViews.DimensionTrees
                 throw new ArgumentException("Could not parse level from nodeId.", "nodeId");
             }
 
-            // The leading and trailing dots make empty first and last entries. Int32.Parse throws
-            // FormatException on those, which is different from the ArgumentException thrown for
-            // the other fields.
-            string[] unparsedGroups = nodeComponents[3].Split(NodeTokenDivider);
+            // The leading and trailing dots make empty first and last entries; they are skipped, so
+            // the groups BuildNodeId wrote are read back. A group that isn't a number throws
+            // FormatException, which is different from the ArgumentException thrown for the other
+            // fields.
+            string[] unparsedGroups = nodeComponents[3].Split(new[] { NodeTokenDivider }, StringSplitOptions.RemoveEmptyEntries);
             _measureGroups = new int[unparsedGroups.Length];
             for (int i = 0; i < unparsedGroups.Length; i++)
             {

@@ -1,9 +1,7 @@
 using System;
 using GarmeFen.Core.Localization;
-using GarmeFen.Portal.AdministrationMenu;
 using GarmeFen.Resources.MissingMembers;
 using Pelvazo.Query;
-using Pelvazo.Extensions;
 using Pelvazo.Query.SchemaRemapping;
 using Pelvazo.Query.UI.DimensionTree;
 using Pelvazo.Text;

@@ -10,19 +10,15 @@ using GarmeFen.Resources.DataSources;
 using GarmeFen.Resources.ImportExport;
 using GarmeFen.Resources.MissingMembers;
 using GarmeFen.Resources.Resolutions;
-using GarmeFen.WampApplication.RemoteServices;
 using Pelvazo.Collections;
 using Pelvazo.Collections.Trees;
 using Pelvazo.Query;
 using Pelvazo.Query.CubeModel;
-using Pelvazo.Query.Queries;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Query.UI.DimensionTree;
 using GarmeFen.Core.Caching;
 using GarmeFen.Core.Resources.DataSources;
-using GarmeFen.Portal.Models.ResourceTreeModel.ResourceAccessModel;
 using Pelvazo.Query.Connections;
-using Pelvazo.Query.Queries.QueryResults;
 using Pelvazo.Query.SchemaRemapping;
 
 namespace GarmeFen.Portal.Controls.UserControls.Resolutions

@@ -3,9 +3,7 @@ using System.Web;
 using GarmeFen.Portal.Modules;
 using GarmeFen.Resources;
 using GarmeFen.Resources.Resolutions;
-using GarmeFen.Resources.SchemaObjectValidation;
 using Pelvazo.Query.UI.DimensionTree;
-using Pelvazo.Query.UI.SchemaObjectValidation;
 using Pelvazo.Web.Core;
 
 namespace GarmeFen.Portal.Controls.UserControls.Resolutions
@@ -21,7 +19,7 @@ namespace GarmeFen.Portal.Controls.UserControls.Resolutions
 
 		public MissingMembersController(string statePocketKey) : base(statePocketKey)
 		{
-			Construct.With((MissingMembersContextFactory missingMemberContextFactory) =>
+			FakeInjection.Construct.With((MissingMembersContextFactory missingMemberContextFactory) =>
 				_missingMemberContextFactory = missingMemberContextFactory);
 		}
 

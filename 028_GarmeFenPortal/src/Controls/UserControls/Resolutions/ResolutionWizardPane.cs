@@ -11,9 +11,7 @@ using GarmeFen.Portal.Helpers;
 using GarmeFen.Portal.Modules;
 using GarmeFen.Resources;
 using GarmeFen.Resources.Resolutions;
-using GarmeFen.Resources.SchemaObjectValidation;
 using Pelvazo.JsonSerialization;
-using Pelvazo.Query.UI.SchemaObjectValidation;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Resources;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Pelvazo.Base;
 using GarmeFen.Core.Localization;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;
@@ -24,7 +23,7 @@ namespace GarmeFen.Portal.Controls.UserControls.Resolutions
 
 		public ResourceValidationController(string statePocketKey) : base(statePocketKey)
 		{
-			Construct.With((IInsecureResourceService insecureResourceService,
+			FakeInjection.Construct.With((IInsecureResourceService insecureResourceService,
 						   IResourceErrorCheckerFactory errorCheckerFactory,
 						   IValidatingResourceTreeBuilder validatingResourceTreeBuilder) =>
 			{

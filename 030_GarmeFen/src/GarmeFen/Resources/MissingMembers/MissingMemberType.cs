@@ -24,6 +24,12 @@ namespace GarmeFen.Resources.MissingMembers
         /// <summary>
         /// Members whose hierarchy can no longer be found.
         /// </summary>
-        OrphanedMemberHierarchy
+        OrphanedMemberHierarchy,
+        // The names 028's MissingMemberTreeNode (another version) reads: Attribute is this enum's
+        // DimensionAttribute; the cube, calculation measures and text rows are kinds no tree builder here makes.
+        Cube,
+        CalculationMeasure,
+        Text,
+        Attribute = DimensionAttribute
     }
 }
