@@ -6,6 +6,9 @@ namespace Pelvazo.Query.CubeModel
     public enum ObjectSource
     {
         AnalysisServices,
-        Pelvazo
+        Pelvazo,
+        // 028's DimensionTreeNodeSpecifierFactory (another version) names the portal's own calculated
+        // resources this way.
+        PelvazoCalculatedResource = Pelvazo
     }
 }

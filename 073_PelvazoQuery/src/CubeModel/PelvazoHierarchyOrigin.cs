@@ -10,6 +10,8 @@ namespace Pelvazo.Query.CubeModel
         ParentChildHierarchy,
         // Read by 030\'s MDX generators (another version\'s origins); appended.
         Query,
-        TimeIntelligence
+        TimeIntelligence,
+        // Read by 028's DimensionTreeNodeSpecifierFactory (another version's origin); appended.
+        PelvazoOrphanAttribute
     }
 }

@@ -1,7 +1,6 @@
 using Autofac.AttributeExtensions;
 using System;
 using GarmeFen.Core.Resources;
-using GarmeFen.Portal.Services.DimensionTrees;
 using Serilog;
 using Pelvazo.Query.CubeModel;
 using Pelvazo.Query.UI.DimensionTree;

@@ -5,6 +5,11 @@ namespace Pelvazo.Query.UI.DimensionTree
     /// </summary>
     public record HierarchyNodeSpecifier(string UniqueName) : DimensionTreeNodeSpecifier
     {
+        /// <summary>
+        /// The kind of hierarchy (a user hierarchy, or an attribute one for the derived attribute node).
+        /// </summary>
+        public virtual NodeType NodeType => NodeType.Hierarchy;
+
         public override T Accept<T>(IDimensionTreeNodeVisitor<T> visitor) => visitor.Hierarchy(this);
     }
 }

@@ -3,7 +3,8 @@ namespace Pelvazo.Query.UI.DimensionTree
     /// <summary>
     /// The kind of a dimension tree node as the client names it: the node the tree looks for
     /// (028's DimensionTreeController maps the kinds with a node specifier, the rest find nothing)
-    /// and the node a missing schema object may be mapped onto (028's MissingMemberTreeNode).
+    /// and the node a missing schema object may be mapped onto (028's MissingMemberTreeNode);
+    /// a hierarchy node tells a user hierarchy from an attribute one (AttributeHierarchy).
     /// Unknown is the zero value.
     /// </summary>
     public enum NodeType
@@ -23,6 +24,7 @@ namespace Pelvazo.Query.UI.DimensionTree
         Attribute,
         NamedSet,
         MemberProperty,
-        NotApplicable
+        NotApplicable,
+        AttributeHierarchy
     }
 }
