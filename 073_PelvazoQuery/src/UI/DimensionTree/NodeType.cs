@@ -25,6 +25,10 @@ namespace Pelvazo.Query.UI.DimensionTree
         NamedSet,
         MemberProperty,
         NotApplicable,
-        AttributeHierarchy
+        AttributeHierarchy,
+        // The kinds 028's copilot writes into its cube:// node links by name.
+        CubeNamedSet,
+        PortalNamedSet,
+        CalculatedMember
     }
 }
