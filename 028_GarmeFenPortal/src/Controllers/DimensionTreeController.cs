@@ -11,6 +11,7 @@ using GarmeFen.Portal.Models.DimensionTree;
 using Pelvazo.Query;
 using Pelvazo.Query.Connections;
 using Pelvazo.Query.ModelLinking;
+using ICubeObjectToModellerResourceLocator = Pelvazo.Query.ModelLinking.ICubeObjectToModellerResourceLocator;
 using Pelvazo.Query.UI.DimensionTree;
 using Pelvazo.Utilities;
 using Pelvazo.Web.Core.Mvc;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using GarmeFen.Portal.Controls.UserControls.Resolutions;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Localization;
-using Pelvazo.Web.Core.ScriptResources;
 
 namespace GarmeFen.Portal.Controls
 {

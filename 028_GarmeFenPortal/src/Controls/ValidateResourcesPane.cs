@@ -4,7 +4,6 @@ using GarmeFen.Portal.ClientControls;
 using GarmeFen.Resources.Resolutions;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Localization;
-using Pelvazo.Web.Core.ScriptResources;
 
 namespace GarmeFen.Portal.Controls
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Web;
 using System.Web.UI;
-using GarmeFen.Core.Permissions;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;
 using GarmeFen.Portal.ClientControls;
@@ -26,7 +25,7 @@ namespace GarmeFen.Portal.Controls.UserControls.Resolutions
 		/// JSON serialized list of resource ids that indicates which resources should be validated.
 		/// </param>
 		public ResolutionWizardPane(string resourceIdsJson, ViewStateKey viewStateKey)
-			: base(ResolutionWizard(resourceIdsJson, viewStateKey), /*header*/ImportText.Label_ResolutionWizard, PortalContent.Images_ReviewAnalytics_svg)
+			: base(ResolutionWizard(resourceIdsJson, viewStateKey), /*header*/ImportText.Label_ResolutionWizard, PortalContent.Images_ReviewAnalytics_svg, IconNames.Check)
 		{
 		}
 
