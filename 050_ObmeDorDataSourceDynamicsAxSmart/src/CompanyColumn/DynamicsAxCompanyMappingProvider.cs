@@ -6,7 +6,6 @@ using Pelvazo.DataSource.DynamicsAx.Api.VirtualCompanies;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
-using ObmeDor.Core.Orchestration;
 using ObmeDor.Core.Relational;
 using ObmeDor.Core.Source;
 using ObmeDor.DataSource.DynamicsAx.Smart.VirtualCompanies.TableCollections;

@@ -3,7 +3,6 @@ using System.Linq;
 using Pelvazo.DataSource.DynamicsAx.Api.CompanyColumn;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Pipelines;
-using ObmeDor.Core.DomainModel.Pipelines.Helpers;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 using ObmeDor.Core.Relational;
 using Pelvazo.Utilities;

@@ -1,7 +1,6 @@
 using System.Linq;
 using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel.Pipelines;
-using ObmeDor.Core.DomainModel.Pipelines.Helpers;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Lookup;
 using ObmeDor.Core.Relational;
 using ObmeDor.Core.Source;

@@ -17,6 +17,15 @@ namespace ObmeDor.DataSource.DynamicsAx.Smart.Models
         private readonly IRefreshDataSourcePipelinesRefreshJobViewModelFactory<DependencyCycleCheckingRefreshPipelinesSchemasJob> _refreshSchemasJobViewModelFactory;
         private readonly ITimeFormatter _timeFormatter;
 
+        public RefreshVirtualCompaniesJobViewModel(RefreshVirtualCompaniesJob refreshVirtualCompaniesJob, ITimeFormatter timeFormatter,
+            IRefreshDataSourcePipelinesRefreshJobViewModelFactory<DependencyCycleCheckingRefreshPipelinesSchemasJob> refreshSchemasJobViewModelFactory)
+            : base(refreshVirtualCompaniesJob, timeFormatter)
+        {
+            _refreshVirtualCompaniesJob = refreshVirtualCompaniesJob;
+            _timeFormatter = timeFormatter;
+            _refreshSchemasJobViewModelFactory = refreshSchemasJobViewModelFactory;
+        }
+
         public override Enum Code => RefreshVirtualCompaniesJobCode.RefreshVirtualCompanies;
 
         public override string Id => GetType().ToString();

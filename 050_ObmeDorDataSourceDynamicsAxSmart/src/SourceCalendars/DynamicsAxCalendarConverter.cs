@@ -30,10 +30,10 @@ public class DynamicsAxCalendarConverter : IDynamicsAxCalendarConverter
     {
         switch ( domainModel )
         {
-            case ReportingTypeDto.Named:
-                return ReportingTypeSch.Named;
-            case ReportingTypeDto.Year:
-                return ReportingTypeSch.Year;
+            case ReportingTypeDto.Regular:
+                return ReportingTypeSch.Regular;
+            case ReportingTypeDto.Years:
+                return ReportingTypeSch.Years;
             default:
                 throw new ArgumentOutOfRangeException( nameof( domainModel ), domainModel, null );
         }

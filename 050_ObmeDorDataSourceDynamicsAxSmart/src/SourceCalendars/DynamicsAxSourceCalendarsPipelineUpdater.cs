@@ -343,7 +343,7 @@ public partial class DynamicsAxSourceCalendarsPipelineUpdater : IDynamicsAxSourc
         ReportingType reportingType)
     {
         analytics.Enabled = true;
-        analytics.AttributeDisplayType = AttributeDisplayType.SlowlyChangingAttribute;
+        analytics.AttributeDisplayType = AttributeDisplayType.Attribute;
         analytics.ReportingType = reportingType;
     }
 

@@ -21,7 +21,7 @@ internal class CompanyMappingAdder : ICompanyMappingAdder
         {
             ForeignKeyExpression = new FlexibleRelationshipForeignKeyColumnClauseExpression(
                 new LocalColumnReference(companyMapping.ForeignKey)),
-            Operator = OperatorType.Equals,
+            Operator = OperatorType.Equal,
             PrimaryKeyExpressionState = new FlexibleRelationshipPrimaryKeyColumnClauseExpressionState(
                 new ColumnReferenceState(companyMapping.PrimaryKey))
         };

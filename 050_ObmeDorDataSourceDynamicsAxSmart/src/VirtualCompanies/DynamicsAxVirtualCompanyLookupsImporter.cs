@@ -1,6 +1,5 @@
 using System.Threading;
 using System.Threading.Tasks;
-using ObmeDor.Core.Dimensions;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Filter;

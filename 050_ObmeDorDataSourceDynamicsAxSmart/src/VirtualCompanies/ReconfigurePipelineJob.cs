@@ -31,7 +31,7 @@ namespace ObmeDor.DataSource.DynamicsAx.Smart.VirtualCompanies
             this.sourceLookupsImporter = sourceLookupsImporter;
         }
 
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.ContinueWithRemainingJobs;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Continue;
         protected override async Task PerformActionAsync(ILogger logger, CancellationToken cancellationToken)
         {
             // Source lookups are imported before the company refresh, which works on the pipeline

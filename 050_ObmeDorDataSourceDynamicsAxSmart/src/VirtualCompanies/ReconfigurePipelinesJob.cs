@@ -18,6 +18,6 @@ namespace ObmeDor.DataSource.DynamicsAx.Smart.VirtualCompanies
         }
 
         protected override IEnumerable<IJob> Children => reconfigurePipelineJobs;
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.BreakOnError;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
     }
 }

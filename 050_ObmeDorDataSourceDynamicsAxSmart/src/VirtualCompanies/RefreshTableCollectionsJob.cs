@@ -25,7 +25,7 @@ namespace ObmeDor.DataSource.DynamicsAx.Smart.VirtualCompanies
         /// <summary>
         /// Any failure fails this job instead of being collected with other errors.
         /// </summary>
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.FailOnError;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
         protected override void PerformAction(ILogger logger, CancellationToken cancellationToken)
         {

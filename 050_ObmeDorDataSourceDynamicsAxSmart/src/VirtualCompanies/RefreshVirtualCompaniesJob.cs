@@ -42,7 +42,7 @@ namespace ObmeDor.DataSource.DynamicsAx.Smart.VirtualCompanies
             }
         }
 
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.AggregateErrors;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Continue;
 
         /// <summary>
         /// Only pipelines changed by the schema refresh are reported here; reconfiguration adds

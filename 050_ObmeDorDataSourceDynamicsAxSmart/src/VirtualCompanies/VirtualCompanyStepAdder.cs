@@ -18,6 +18,31 @@ namespace ObmeDor.DataSource.DynamicsAx.Smart.VirtualCompanies
             this.stepsChanger = stepsChanger;
         }
 
+        /// <summary>
+        /// A lookup through one of the relationships can't read a foreign key looked up in the same step:
+        /// when the first step holds both, the relationship lookups move to a new step after it.
+        /// </summary>
+        public void MoveLookedUpForeignKeyIfNecessary(IPipeline pipeline, IEnumerable<ColumnId> foreignKeys, IEnumerable<RelationshipId> relationships)
+        {
+            var relationshipIds = relationships.ToList();
+            if (FindLookupsOnFirstStep(pipeline, foreignKeys).None() || !HasLookupUsingRelationship(pipeline.Steps.First(), relationshipIds))
+            {
+                return;
+            }
+
+            var firstStep = pipeline.Steps.First();
+            var firstStepState = pipeline.State.Steps.First();
+            var moved = firstStep.LookupTransformSettings.ColumnSettings
+                .Where(s => LookupUsesRelationship(relationshipIds, s))
+                .Select(s => firstStepState.LookupTransformSettings.GetColumnSettings(s.OutputColumnId))
+                .ToList();
+            moved.ForEach(s => firstStepState.LookupTransformSettings.RemoveSettings(s.OutputColumnId));
+
+            var newStep = new MappingStepState(Guid.NewGuid(), "Company lookups", pipeline.Steps[IndexOf(pipeline, firstStep.Id)].GetSchema());
+            moved.ForEach(newStep.LookupTransformSettings.AddSettings);
+            stepsChanger.InsertStep(pipeline, firstStep.Id, newStep);
+        }
+
         private static int IndexOf(IPipeline pipeline, Guid stepId) =>
             pipeline.Steps.IndexOf(s => s.Id == stepId);
 

@@ -20,7 +20,9 @@ namespace ObmeDor.DataSource.DynamicsAx.Smart.VirtualCompanies.SourceLookups
             return new SourceLookup(
                 this.sourceRelationshipConverter.FromSerializationModel(virtualCompanyLookup.Relationship), 
                 new SourceColumnName(virtualCompanyLookup.SourceColumnName), 
-                virtualCompanyLookup.TargetColumn);
+                new SourceLookupTarget(
+                    new[] { new FixedSourceLookupTargetNamePart(virtualCompanyLookup.TargetColumn) },
+                    new[] { new FixedSourceLookupTargetNamePart(virtualCompanyLookup.TargetColumn) }));
         }
     }
 }

@@ -11,6 +11,7 @@ using ObmeDor.DataSource.DynamicsAx.Smart.Dto;
 using ObmeDor.ModelUpdating;
 using Pelvazo.Threading.Tasks;
 using Pelvazo.Utilities;
+using DataSourceSettingCollection = Pelvazo.DataSource.Api.Common.Dto.DataSourceSettingCollection;
 
 namespace ObmeDor.DataSource.DynamicsAx.Smart.VirtualCompanies.TableCollections
 {
