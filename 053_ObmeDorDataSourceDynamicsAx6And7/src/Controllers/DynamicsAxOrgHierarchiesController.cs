@@ -6,6 +6,7 @@ using ObmeDor.Core.Source;
 using ObmeDor.DataSource.DynamicsAx6And7Common.Smart.Models;
 using ObmeDor.DataSource.DynamicsAx6And7Common.Smart.ReportingDimensions.OrgHierarchies;
 using ObmeDor.UICore;
+using ObmeDor.FinancialDimensionsUI;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Api;
 using Pelvazo.Web.Core.Controllers;
@@ -42,10 +43,10 @@ namespace ObmeDor.DataSource.DynamicsAx6And7Common.Smart.Controllers
         /// The view models are built without a cancellation token, so an aborted request does not
         /// stop the build.
         /// </summary>
-        public Task<JsonNetResult<IEnumerable<OrgHierarchyViewModel>>> AvailableOrgHierarchies()
+        public Task<JsonNetResult<IReadOnlyList<DimensionViewModel>>> AvailableOrgHierarchies()
         {
-            var viewModelBuilder = new OrgHierarchyViewModelBuilder(_orgHierarchiesProvider, _orgHierarchyPipelineResolver, _dataSource);
-            return JsonNetResult.Create(viewModelBuilder.Build(CancellationToken.None));
+            var viewModelBuilder = new OrgHierarchyViewModelBuilder(_orgHierarchiesProvider, _orgHierarchyPipelineResolver);
+            return JsonNetResult.Create(viewModelBuilder.Build(_dataSource, CancellationToken.None));
         }
 
         /// <summary>

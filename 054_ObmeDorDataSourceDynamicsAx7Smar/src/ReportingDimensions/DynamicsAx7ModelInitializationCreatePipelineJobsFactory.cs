@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ObmeDor.Core.DomainModel.References;
 using ObmeDor.Core.Source;
 using Pelvazo.DataSource.DynamicsAx.Api.VirtualTables;
 using ObmeDor.DataSource.DynamicsAx6And7Common.Smart.ReportingDimensions.FinancialDimensions;

@@ -201,7 +201,7 @@ namespace ObmeDor.DataSource.DynamicsAx6And7Common.Smart.ReportingDimensions.Cha
             return new CubeRelationshipState(pipelineReferenceStateFactory.CreateReferenceState(pkPipeline), columns.Select(c =>
             {
                 return CreateCubeRelationshipMapping(fkSchema, pkSchema, c.fk, c.pk);
-            }));
+            }), null);
         }
 
         private static RelationshipMapping CreateCubeRelationshipMapping(IPipelineTableSchema fkSchema, IPipelineTableSchema pkSchema, ColumnId fkId, ColumnId pkId)

@@ -85,11 +85,11 @@ public class CreateDimensionFinancialTagPipelineJob : AsyncJob, ICreatePipelineJ
             // setup below can resolve the other pipelines against it.
             model.AddPipeline(pipeline);
 
-            pipeline.OverrideMaterializationMode(PipelineMaterializationMode.Cached);
+            pipeline.OverrideMaterializationMode(PipelineMaterializationMode.Table);
 
             // Relationships must be included here, because the category lookup below expects
             // exactly one relationship to the category pipeline.
-            await pipelineFactory.ConfigurePipeline(pipeline, includeRelationships: true, includeFilters: true, cancellationToken)
+            await pipelineFactory.ConfigurePipeline(pipeline, importSourceLookups: true, importSourceRelationships: true, cancellationToken)
                                  .ConfigureAwait(false);
 
             var categoryPipeline = FindPipeline(DynamicsAxDimensionAttributeDirCategoryTable.TableId);
@@ -199,7 +199,7 @@ public class CreateDimensionFinancialTagPipelineJob : AsyncJob, ICreatePipelineJ
                                              new LocalizableString(DynamicsAxDimensionAttributeValueTable.TableName),
                                              pipelineReferenceStateFactory.CreateReferenceState(attributeValuePipeline),
                                              expressionState,
-                                             RelationshipOrigin.Automatic,
+                                             RelationshipOrigin.FromDataSource,
                                              1d);
     }
 

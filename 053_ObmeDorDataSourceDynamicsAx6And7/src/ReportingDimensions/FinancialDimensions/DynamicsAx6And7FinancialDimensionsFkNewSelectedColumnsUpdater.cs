@@ -122,7 +122,7 @@ namespace ObmeDor.DataSource.DynamicsAx6And7Common.Smart.ReportingDimensions.Fin
             var columnOnWhichToLinkToDimensions = this.pipelineColumnSearch.GetColumn(candidate.Pipeline, "DEFAULTDIMENSION");
             // Relates DEFAULTDIMENSION to RECID of the value-set pipeline; the lookups added later
             // read through this relationship.
-            var providerRelationship = relationshipImporter.Import(candidate.Pipeline, new CubeRelationshipState(pipelineReferenceStateFactory.CreateReferenceState(dimensionLookupPipeline), new RelationshipMapping(new LocalColumnReference(columnOnWhichToLinkToDimensions), new RemoteColumnReference(this.pipelineColumnSearch.GetColumn(dimensionLookupPipeline, "RECID"))).ToEnumerable()));
+            var providerRelationship = relationshipImporter.Import(candidate.Pipeline, new CubeRelationshipState(pipelineReferenceStateFactory.CreateReferenceState(dimensionLookupPipeline), new RelationshipMapping(new LocalColumnReference(columnOnWhichToLinkToDimensions), new RemoteColumnReference(this.pipelineColumnSearch.GetColumn(dimensionLookupPipeline, "RECID"))).ToEnumerable(), null));
             return await LinkToDimensions(candidate, dataSource, selectedDimensions, dimensionLookupPipeline, providerRelationship, cancellationToken).ConfigureAwait(false);
         }
 
@@ -134,7 +134,7 @@ namespace ObmeDor.DataSource.DynamicsAx6And7Common.Smart.ReportingDimensions.Fin
             var columnOnWhichToLinkToDimensions = this.pipelineColumnSearch.GetColumn(candidate.Pipeline, "LEDGERDIMENSION");
             // Same as the value-set path, but LEDGERDIMENSION is related to RECID of the
             // value-combination pipeline.
-            var providerRelationship = relationshipImporter.Import(candidate.Pipeline, new CubeRelationshipState(pipelineReferenceStateFactory.CreateReferenceState(dimensionLookupPipeline), new RelationshipMapping(new LocalColumnReference(columnOnWhichToLinkToDimensions), new RemoteColumnReference(this.pipelineColumnSearch.GetColumn(dimensionLookupPipeline, "RECID"))).ToEnumerable()));
+            var providerRelationship = relationshipImporter.Import(candidate.Pipeline, new CubeRelationshipState(pipelineReferenceStateFactory.CreateReferenceState(dimensionLookupPipeline), new RelationshipMapping(new LocalColumnReference(columnOnWhichToLinkToDimensions), new RemoteColumnReference(this.pipelineColumnSearch.GetColumn(dimensionLookupPipeline, "RECID"))).ToEnumerable(), null));
             return await LinkToDimensions(candidate, dataSource, selectedDimensions, dimensionLookupPipeline, providerRelationship, cancellationToken).ConfigureAwait(false);
         }
 
@@ -219,7 +219,7 @@ namespace ObmeDor.DataSource.DynamicsAx6And7Common.Smart.ReportingDimensions.Fin
 
         async Task CreateDimensionRelationship(IPipeline pipeline, IConfiguredDataSource dataSource, IPipeline dimensionPipeline, ICubeRelationshipMapping dimensionColumnMapping, CancellationToken cancellationToken)
         {
-            var cubeRelationship = new CubeRelationshipState(pipelineReferenceStateFactory.CreateReferenceState(dimensionPipeline));
+            var cubeRelationship = new CubeRelationshipState(RelationshipId.CreateNew(), pipelineReferenceStateFactory.CreateReferenceState(dimensionPipeline));
             cubeRelationship.AddMapping(dimensionColumnMapping);
 
             var dataAreaIdProvider = companyMappingProviderFactory.Create(dataSource);

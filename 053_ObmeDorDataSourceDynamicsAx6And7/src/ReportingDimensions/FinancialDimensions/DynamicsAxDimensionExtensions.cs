@@ -1,5 +1,6 @@
 using System;
 using Pelvazo.DataSource.DynamicsAx.Api;
+using VirtualTables = Pelvazo.DataSource.DynamicsAx.Api.VirtualTables;
 
 namespace ObmeDor.DataSource.DynamicsAx6And7Common.Smart.ReportingDimensions.FinancialDimensions
 {

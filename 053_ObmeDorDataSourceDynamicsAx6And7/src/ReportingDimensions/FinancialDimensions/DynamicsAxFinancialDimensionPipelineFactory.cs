@@ -6,6 +6,7 @@ using GarmeFen.Core.Localization;
 using Pelvazo.Collections;
 using Pelvazo.DataSource.Api.Common.Schema;
 using Pelvazo.DataSource.DynamicsAx.Api;
+using VirtualTables = Pelvazo.DataSource.DynamicsAx.Api.VirtualTables;
 using ObmeDor.Core.Relational.Profiling;
 using ObmeDor.Core;
 using ObmeDor.Core.DomainModel;
@@ -86,7 +87,7 @@ namespace ObmeDor.DataSource.DynamicsAx6And7Common.Smart.ReportingDimensions.Fin
             // that point at other model pipelines are imported.
             _model.AddPipeline(pipeline);
 
-            pipeline.OverrideMaterializationMode(PipelineMaterializationMode.ReferenceTable);
+            pipeline.OverrideMaterializationMode(PipelineMaterializationMode.Table);
             pipeline.Description.SetDefaultCultureValue(string.Format(DynamicsAxSmartText.FinancialDimensions_Description, dimension.Name));
 
             await _pipelineFactory.ConfigurePipeline(
@@ -138,7 +139,7 @@ namespace ObmeDor.DataSource.DynamicsAx6And7Common.Smart.ReportingDimensions.Fin
 
             _model.AddPipeline(pipeline);
 
-            pipeline.OverrideMaterializationMode(PipelineMaterializationMode.ReferenceTable);
+            pipeline.OverrideMaterializationMode(PipelineMaterializationMode.Table);
             pipeline.Description.SetDefaultCultureValue(DynamicsAxSmartText.FinancialDimensions_Description.FormatWith(dimension.Name));
 
             _fromPipelineConfigurator.ConfigurePipeline(pipeline);
@@ -167,7 +168,7 @@ namespace ObmeDor.DataSource.DynamicsAx6And7Common.Smart.ReportingDimensions.Fin
             pipeline.Steps.First().FilterSettings.RootClauseGroup.AddNode(new Clause
             {
                 Column = new LocalColumnReference(_pipelineColumnSearch.GetColumn(pipeline, "DIMENSIONATTRIBUTENAME")),
-                Operator = OperatorType.Equals,
+                Operator = OperatorType.Equal,
                 ValueExpression = new FilterLiteralClauseExpression(dimension.Name)
             });
 
@@ -189,7 +190,7 @@ namespace ObmeDor.DataSource.DynamicsAx6And7Common.Smart.ReportingDimensions.Fin
                 ForeignKeyExpression = new FlexibleRelationshipForeignKeyColumnClauseExpression(new LocalColumnReference(_pipelineColumnSearch.GetColumn(pipeline, "RECID"))),
                 PrimaryKeyExpressionState = new FlexibleRelationshipPrimaryKeyColumnClauseExpressionState(
                     new ColumnReferenceState(_pipelineColumnSearch.GetColumn(dimAttributeValuePipeline, "ENTITYINSTANCE"))),
-                    Operator = OperatorType.Equals
+                    Operator = OperatorType.Equal
             };
 
             var secondComposite = new RelationshipClauseState(Guid.NewGuid())
@@ -197,7 +198,7 @@ namespace ObmeDor.DataSource.DynamicsAx6And7Common.Smart.ReportingDimensions.Fin
                 ForeignKeyExpression = new FlexibleRelationshipForeignKeyLiteralClauseExpression(dimensionName),
                 PrimaryKeyExpressionState = new FlexibleRelationshipPrimaryKeyColumnClauseExpressionState(
                     new ColumnReferenceState(_pipelineColumnSearch.GetColumn(dimAttributeValuePipeline, "DIMENSIONATTRIBUTENAME"))),
-                    Operator = OperatorType.Equals
+                    Operator = OperatorType.Equal
             };
 
             var compositeRelationshipState = new FlexibleRelationshipState(
@@ -206,7 +207,7 @@ namespace ObmeDor.DataSource.DynamicsAx6And7Common.Smart.ReportingDimensions.Fin
                 new LocalizableString(VirtualTables.DynamicsAxDimensionAttributeValueTable.TableName),
                 _pipelineReferenceStateFactory.CreateReferenceState(dimAttributeValuePipeline),
                 new ClauseGroupState<IRelationshipClauseState>(Guid.NewGuid(), new[] { firstComposite, secondComposite }, LogicalOperator.And),
-                RelationshipOrigin.Smart,
+                RelationshipOrigin.FromDataSource,
                 1);
 
             return _relationshipImporter.Import(pipeline, compositeRelationshipState);

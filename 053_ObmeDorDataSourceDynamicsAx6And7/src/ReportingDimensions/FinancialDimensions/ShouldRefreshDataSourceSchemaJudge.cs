@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Pelvazo.DataSource.DynamicsAx.Api;
+using VirtualTables = Pelvazo.DataSource.DynamicsAx.Api.VirtualTables;
 using ObmeDor.Core.Source;
 
 namespace ObmeDor.DataSource.DynamicsAx6And7Common.Smart.ReportingDimensions.FinancialDimensions

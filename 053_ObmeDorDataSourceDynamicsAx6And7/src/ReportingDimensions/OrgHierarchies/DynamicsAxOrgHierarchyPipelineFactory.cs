@@ -56,7 +56,7 @@ namespace ObmeDor.DataSource.DynamicsAx6And7Common.Smart.ReportingDimensions.Org
         private void SetupAnalytics(IPipeline hierarchyPipeline)
         {
             hierarchyPipeline.Analytics.DimensionAnalytics.Enabled = true;
-            hierarchyPipeline.Analytics.DimensionAnalytics.DimensionType = AnalyticsDimensionType.Conformed;
+            hierarchyPipeline.Analytics.DimensionAnalytics.DimensionType = AnalyticsDimensionType.Regular;
 
             SetKeyNameColumn(hierarchyPipeline);
             SetParentChildAttribute(hierarchyPipeline);
@@ -92,7 +92,7 @@ namespace ObmeDor.DataSource.DynamicsAx6And7Common.Smart.ReportingDimensions.Org
 
             var attributeAnalytics = hierarchyPipeline.Analytics[childKeyColumn.Id].AttributeAnalytics;
             attributeAnalytics.Enabled = true;
-            attributeAnalytics.AttributeDisplayType = AttributeDisplayType.ParentChild;
+            attributeAnalytics.AttributeDisplayType = AttributeDisplayType.ParentChildHierarchy;
         }
 
         private IPipeline<IFromPipelineLoader> CreateDimensionPipeline(DynamicsAxOrgHierarchy hierarchy, IConfiguredDataSource dataSource)
@@ -107,7 +107,7 @@ namespace ObmeDor.DataSource.DynamicsAx6And7Common.Smart.ReportingDimensions.Org
             // filter are set.
             model.AddPipeline(dimensionPipeline);
 
-            dimensionPipeline.OverrideMaterializationMode(PipelineMaterializationMode.Materialize);
+            dimensionPipeline.OverrideMaterializationMode(PipelineMaterializationMode.Table);
             dimensionPipeline.Description.SetDefaultCultureValue(
                 DynamicsAxOrgHierarchiesText.OrgHierarchies_Description.FormatWith(hierarchy.Name));
                 

@@ -19,6 +19,7 @@ using ObmeDor.SqlGraph.DataTypes;
 using ObmeDor.SqlGraph.Expressions;
 using Pelvazo.DataSource.Api.Common.Schema;
 using Pelvazo.DataSource.DynamicsAx.Api.VirtualTables;
+using BooleanDataType = ObmeDor.Core.Relational.BooleanDataType;
 
 namespace ObmeDor.DataSource.DynamicsAx7.Smart.ReportingDimensions.FinancialDimensions
 {
@@ -200,7 +201,7 @@ namespace ObmeDor.DataSource.DynamicsAx7.Smart.ReportingDimensions.FinancialDime
         private static void ConfigureReporting(IPipeline pipeline)
         {
             pipeline.Analytics.DimensionAnalytics.Enabled = true;
-            pipeline.Analytics.DimensionAnalytics.DimensionType = AnalyticsDimensionType.Financial;
+            pipeline.Analytics.DimensionAnalytics.DimensionType = AnalyticsDimensionType.Regular;
             // Throws or fails if the analytics have no VALUE column; SetupKeys has already
             // required this column.
             pipeline.Analytics[new ColumnId("VALUE")].AttributeAnalytics.Enabled = true;

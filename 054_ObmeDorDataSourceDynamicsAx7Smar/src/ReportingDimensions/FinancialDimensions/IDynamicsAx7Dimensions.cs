@@ -20,7 +20,7 @@ namespace ObmeDor.DataSource.DynamicsAx7.Smart.ReportingDimensions.FinancialDime
     /// <summary>
     /// What CachingDynamicsAx7Dimensions offers its callers (written from it).
     /// </summary>
-    public interface IDynamicsAx7Dimensions
+    public interface IDynamicsAx7Dimensions : IDynamicsAxDimensions<DynamicsAx7Dimension>, IDynamicsAxDimensionsRefresher
     {
         Task<IReadOnlyList<DynamicsAx7Dimension>> GetDimensions(IConfiguredDataSource dataSource, CancellationToken cancellationToken);
         void RefreshFinancialDimensions(IConfiguredDataSource dataSource);
