@@ -5,7 +5,6 @@ using ObmeDor.Core.Analytics.CubeModel;
 using ObmeDor.Core.Cube;
 using ObmeDor.Core.Source;
 using ObmeDor.CubeModelBuilders;
-using ObmeDor.CubeModelBuilders.Dimensions;
 using ObmeDor.CubeModel;
 using ObmeDor.DataSource.DynamicsNav.Smart.Metadata;
 using ObmeDor.DataSource.DynamicsNav.Smart.ReportingDimensions.FinancialDimensions;

@@ -1,6 +1,5 @@
 using Autofac.AttributeExtensions;
 using Pelvazo.Collections;
-using ObmeDor.Core.Diagnostics;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.Source;
 using ObmeDor.UICore;
@@ -13,7 +12,6 @@ using System;
 using ObmeDor.Core;
 using System.Linq;
 using System.Threading;
-using ObmeDor.DataSource.DynamicsNav.Smart.Metadata.TableListManagement;
 
 namespace ObmeDor.DataSource.DynamicsNav.Smart
 {

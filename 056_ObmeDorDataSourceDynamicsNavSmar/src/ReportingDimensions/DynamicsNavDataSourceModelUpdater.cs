@@ -4,7 +4,6 @@ using ObmeDor.Core.DataSources;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
-using ObmeDor.Core.Solutions.Dimensions;
 using ObmeDor.Core.Source;
 using ObmeDor.DataSource.DynamicsNav.Smart.Metadata;
 using ObmeDor.DataSource.DynamicsNav.Smart.ReportingDimensions.FinancialDimensions;

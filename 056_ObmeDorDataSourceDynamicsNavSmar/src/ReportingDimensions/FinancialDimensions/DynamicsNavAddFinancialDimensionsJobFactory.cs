@@ -1,5 +1,4 @@
 using ObmeDor.Core.DomainModel;
-using ObmeDor.Core.DomainModel.Includes;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Updaters;
 using ObmeDor.Core.DomainModel.Processing.Jobs;
@@ -13,8 +12,6 @@ using Pelvazo.Utilities;
 using Autofac.AttributeExtensions;
 using Serilog;
 using Pelvazo.JsonSerialization;
-using ObmeDor.Core.Validation;
-using ObmeDor.DataSource.DynamicsNav.Smart.ReportingDimensions.FinancialDimensions.Analysis;
 
 namespace ObmeDor.DataSource.DynamicsNav.Smart.ReportingDimensions.FinancialDimensions;
 

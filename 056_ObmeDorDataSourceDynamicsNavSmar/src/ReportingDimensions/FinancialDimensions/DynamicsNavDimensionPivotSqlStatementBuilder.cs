@@ -45,6 +45,28 @@ public class DynamicsNavDimensionPivotSqlStatementBuilder : IDynamicsNavDimensio
         this.dimensionColumnNameResolver = dimensionColumnNameResolver;
     }
 
+    /// <summary>
+    /// One row per key (the rows of a dimension set read from @IN), with a column per dimension holding
+    /// its value code and the warehouse change markers of the rows merged into it.
+    /// </summary>
+    public string Build(IEnumerable<string> keys, IEnumerable<IDynamicsNavDimension> dimensions)
+    {
+        var select = new QSelect(new QSourceTable());
+        foreach (var key in keys)
+        {
+            select.AddColumn(CreateColumn(key));
+            select.AddGroupBy(CreateColumn(key));
+        }
+
+        foreach (var dimension in dimensions)
+        {
+            select.AddColumn(CreateDimensionColumn(dimension));
+        }
+
+        select.AddColumns(WarehouseIncrementalColumns);
+        return sqlGenerator.GenerateSql(select, true);
+    }
+
     private static QColumn CreateColumn(string name)
     {
         return new QColumn(name);

@@ -1,24 +1,15 @@
-using ObmeDor.Core.Compression;
 using ObmeDor.Core.DomainModel;
-using ObmeDor.Core.DomainModel.Includes;
-using ObmeDor.Core.DomainModel.Metadata;
 using ObmeDor.Core.DomainModel.Pipelines;
-using ObmeDor.Core.DomainModel.Pipelines.Dependencies;
 using ObmeDor.Core.DomainModel.Processing.Jobs;
 using ObmeDor.Core.Jobs;
 using ObmeDor.Core.Source;
-using ObmeDor.Core.Validation;
 using ObmeDor.DataSource.DynamicsNav.Smart.Metadata;
-using ObmeDor.DataSource.DynamicsNav.Smart.ReportingDimensions.FinancialDimensions.Analysis;
 using ObmeDor.FinancialDimensions;
 using Pelvazo.Utilities;
 using Autofac.AttributeExtensions;
 using Newtonsoft.Json;
 using Serilog;
 using Pelvazo.JsonSerialization;
-using ObmeDor.Core.DomainModel.Compression;
-using ObmeDor.Core.DomainModel.Pipelines.Tables;
-using ObmeDor.DataSource.Api.Metadata;
 
 namespace ObmeDor.DataSource.DynamicsNav.Smart.ReportingDimensions.FinancialDimensions;
 

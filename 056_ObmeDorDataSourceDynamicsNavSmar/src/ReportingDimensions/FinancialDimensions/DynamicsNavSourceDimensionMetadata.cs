@@ -1,6 +1,5 @@
 using System.IO.Compression;
 using Pelvazo.Exceptions;
-using ObmeDor.Core.Compression;
 using Pelvazo.Text;
 
 namespace ObmeDor.DataSource.DynamicsNav.Smart.ReportingDimensions.FinancialDimensions;
