@@ -186,7 +186,7 @@ public class DynamicsNavCubeModel : ISmartDataSourceCubeModel
 				if (dimensionPipeline.Analytics.DimensionAnalytics.LiteMode)
 					continue;
 
-				if (dimensionPipeline.MaterializationMode == PipelineMaterializationMode.None)
+				if (dimensionPipeline.MaterializationMode == PipelineMaterializationMode.Auto)
 					continue;
 
 				var dimensionPipelineSchema = dimensionPipeline.Schema;
@@ -204,13 +204,13 @@ public class DynamicsNavCubeModel : ISmartDataSourceCubeModel
 				var cCubeDimensionForeignKeyColumns = new[]
 				{
 					(
-					  _columnGenerator.Generate (pipeline,fkDimensionSetColumn,ColumnType.PrimaryKey)
-					 ,_columnGenerator.Generate (dimensionPipeline,pkDimensionSetColumn,ColumnType.ForeignKey)
+					  _columnGenerator.Generate (pipeline,fkDimensionSetColumn,ColumnType.Pk)
+					 ,_columnGenerator.Generate (dimensionPipeline,pkDimensionSetColumn,ColumnType.Fk)
 					)
 				   ,
 					(
-					  _columnGenerator.Generate (pipeline,fkCompanyColumn,ColumnType.PrimaryKey)
-					 ,_columnGenerator.Generate (dimensionPipeline,pkCompanyColumn,ColumnType.ForeignKey)
+					  _columnGenerator.Generate (pipeline,fkCompanyColumn,ColumnType.Pk)
+					 ,_columnGenerator.Generate (dimensionPipeline,pkCompanyColumn,ColumnType.Fk)
 					)
 				};
 

@@ -6,9 +6,8 @@ using System.Threading.Tasks;
 using GarmeFen.Core;
 using Pelvazo.Collections;
 using Pelvazo.DataSource.Api.Common;
-using Pelvazo.DataSource.Api.Common.Configuration;
-using Pelvazo.DataSource.Api.Common.ExistingDimensions;
 using Pelvazo.DataSource.DynamicsNav.Api;
+using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.Source;
 using ObmeDor.DataSource.DynamicsNav.Smart.Metadata;
 using ObmeDor.DataSource.DynamicsNav.Smart.ReportingDimensions.FinancialDimensions;
@@ -27,8 +26,10 @@ namespace ObmeDor.DataSource.DynamicsNav.Smart
         private readonly IDataSourceSettingsSummaryBuilder _dataSourceSettingsSummaryBuilder;
         private readonly IDynamicsNavDimensions _dimensionsProvider;
         private readonly IDynamicsNavFinancialDimensionPipelineResolver _financialDimensionPipelineResolver;
+        private readonly IReadOnlyModel _model;
 
         public DynamicsNavDataSourceSummaryDetailsBuilder(
+            IReadOnlyModel model,
             IDataSourceSettingsSummaryBuilder dataSourceSettingsSummaryBuilder,
             IDynamicsNavDimensions dimensionsProvider,
             IDynamicsNavFinancialDimensionPipelineResolver financialDimensionPipelineResolver)
@@ -36,6 +37,7 @@ namespace ObmeDor.DataSource.DynamicsNav.Smart
             _dataSourceSettingsSummaryBuilder = dataSourceSettingsSummaryBuilder;
             _dimensionsProvider = dimensionsProvider;
             _financialDimensionPipelineResolver = financialDimensionPipelineResolver;
+            _model = model;
         }
 
         public IEnumerable<DataSourcePackageId> AppliesTo
@@ -134,6 +136,7 @@ namespace ObmeDor.DataSource.DynamicsNav.Smart
             {
                 // Built per call from the injected services rather than held as a field.
                 var dimensionsProvider = new DynamicsNavExistingDimensionsProvider(
+                    _model,
                     _dimensionsProvider,
                     _financialDimensionPipelineResolver);
 

@@ -1,5 +1,6 @@
 using System.Threading;
 using System.Threading.Tasks;
+using Autofac.AttributeExtensions;
 using Pelvazo.DataSource.DynamicsNav.Api;
 using ObmeDor.Core.Source;
 using ANameGenerator = Pelvazo.DataSource.DynamicsNav.Api.DynamicsNavDatabaseNameGenerator;
@@ -10,6 +11,7 @@ namespace ObmeDor.DataSource.DynamicsNav.Smart
     /// Removes the characters that this data source reports as invalid before names are delegated
     /// to the shared generator.
     /// </summary>
+    [InstancePerLifetimeScope(As = new[] { typeof(IDynamicsNavDatabaseNameGenerator) })]
     public class DynamicsNavDatabaseNameGenerator : IDynamicsNavDatabaseNameGenerator
     {
         private IDynamicsNavInvalidIdentifierCharactersProvider _invalidIdentifierCharactersProvider;

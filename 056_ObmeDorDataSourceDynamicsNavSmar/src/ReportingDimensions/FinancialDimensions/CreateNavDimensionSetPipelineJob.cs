@@ -61,7 +61,7 @@ namespace ObmeDor.DataSource.DynamicsNav.Smart.ReportingDimensions.FinancialDime
 
         public override JobErrorBehavior ErrorBehavior
         {
-            get { return JobErrorBehavior.Halt; }
+            get { return JobErrorBehavior.Fail; }
         }
 
         protected override async Task PerformActionAsync(ILogger logger, CancellationToken cancellationToken)
@@ -88,7 +88,7 @@ namespace ObmeDor.DataSource.DynamicsNav.Smart.ReportingDimensions.FinancialDime
                 pipeline.Analytics.DimensionEnabled = false;
                 pipeline.Analytics.MeasureGroupEnabled = false;
                 pipeline.Analytics.DimensionAnalytics.LiteMode = false;
-                pipeline.OverrideMaterializationMode(PipelineMaterializationMode.Materialize);
+                pipeline.OverrideMaterializationMode(PipelineMaterializationMode.Table);
 
                 Pipeline = pipeline;
             }
@@ -110,7 +110,7 @@ namespace ObmeDor.DataSource.DynamicsNav.Smart.ReportingDimensions.FinancialDime
                 columnAnalytics.AttributeAnalytics.Enabled = false;
             }
 
-            pipeline.Analytics[new ColumnId(DynamicsNavSchema.DimensionSetEntry.Columns.DimensionSetId)].AttributeAnalytics.AttributeDisplayType = AttributeDisplayType.OmitName;
+            pipeline.Analytics[new ColumnId(DynamicsNavSchema.DimensionSetEntry.Columns.DimensionSetId)].AttributeAnalytics.AttributeDisplayType = AttributeDisplayType.Attribute;
             var analytics = pipeline.Analytics[new ColumnId(DynamicsNavSchema.DimensionSetEntry.Columns.DimensionValueCode)].AttributeAnalytics;
             analytics.Enabled = true;
 

@@ -38,7 +38,7 @@ namespace ObmeDor.DataSource.DynamicsNav.Smart.ReportingDimensions.FinancialDime
 
         public override JobErrorBehavior ErrorBehavior
         {
-            get { return JobErrorBehavior.Halt; }
+            get { return JobErrorBehavior.Fail; }
         }
 
         protected override async Task PerformActionAsync(ILogger logger, CancellationToken cancellationToken)
@@ -61,7 +61,7 @@ namespace ObmeDor.DataSource.DynamicsNav.Smart.ReportingDimensions.FinancialDime
                 pipeline.Analytics.DimensionEnabled = false;
                 pipeline.Analytics.MeasureGroupEnabled = false;
                 pipeline.Analytics.DimensionAnalytics.LiteMode = false;
-                pipeline.OverrideMaterializationMode(PipelineMaterializationMode.Materialize);
+                pipeline.OverrideMaterializationMode(PipelineMaterializationMode.Table);
 
                 Pipeline = pipeline;
             }

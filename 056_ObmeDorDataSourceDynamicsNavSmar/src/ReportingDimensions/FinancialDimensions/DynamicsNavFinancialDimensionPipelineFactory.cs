@@ -78,7 +78,7 @@ public class DynamicsNavFinancialDimensionPipelineFactory : IDynamicsNavFinancia
                                                                     rootPipeline);
         _model.AddPipeline(dimensionPipeline);
         // Each dimension pipeline is always materialized, whatever the default mode is.
-        dimensionPipeline.OverrideMaterializationMode(PipelineMaterializationMode.Always);
+        dimensionPipeline.OverrideMaterializationMode(PipelineMaterializationMode.Table);
         dimensionPipeline.Description.SetDefaultCultureValue(DynamicsNavText.FinancialDimensions_Description.FormatWith(dimension.Name));
         _pipelineConfigurator.ConfigurePipeline(dimensionPipeline);
         return dimensionPipeline;
@@ -112,7 +112,7 @@ public class DynamicsNavFinancialDimensionPipelineFactory : IDynamicsNavFinancia
     private void ConfigureReporting(IPipeline pipeline, IConfiguredDataSource dataSource)
     {
         pipeline.Analytics.DimensionAnalytics.Enabled           = true;
-        pipeline.Analytics.DimensionAnalytics.DimensionType     = AnalyticsDimensionType.Crosstab;
+        pipeline.Analytics.DimensionAnalytics.DimensionType     = AnalyticsDimensionType.Regular;
 
         // Attribute analytics is first switched off on every column, then turned on only for the
         // set id and the value code. Reversing the order would undo those two.
@@ -120,7 +120,7 @@ public class DynamicsNavFinancialDimensionPipelineFactory : IDynamicsNavFinancia
         // The set id shows names only, while the value column below shows values only.
         var primaryKeyColumnAnalytics   = pipeline.Analytics[new ColumnId(DimensionSetEntry.Columns.DimensionSetId)];
         primaryKeyColumnAnalytics.AttributeAnalytics.Enabled                = true;
-        primaryKeyColumnAnalytics.AttributeAnalytics.AttributeDisplayType   = AttributeDisplayType.NameOnly;
+        primaryKeyColumnAnalytics.AttributeAnalytics.AttributeDisplayType   = AttributeDisplayType.Attribute;
 
         var rootPipeline = FindPipeline(DimensionSetEntry.TableId, dataSource);
 
@@ -132,7 +132,7 @@ public class DynamicsNavFinancialDimensionPipelineFactory : IDynamicsNavFinancia
         // pipeline must carry the same column id.
         var dimensionValueColumnAnalytics   = pipeline.Analytics[dimensionValueColumn.Id];
         dimensionValueColumnAnalytics.AttributeAnalytics.Enabled            = true;
-        dimensionValueColumnAnalytics.AttributeAnalytics.AttributeDisplayType = AttributeDisplayType.ValueOnly;
+        dimensionValueColumnAnalytics.AttributeAnalytics.AttributeDisplayType = AttributeDisplayType.Attribute;
 
         // The caption calculation is optional. Without it, the value column shows codes and has no
         // name column.
@@ -161,7 +161,7 @@ public class DynamicsNavFinancialDimensionPipelineFactory : IDynamicsNavFinancia
         var dimensionPipeline = _pipelineFactory.CreatePipeline(new(dimension.Name),
                                                                 dimensionValuesPipeline);
         _model.AddPipeline(dimensionPipeline);
-        dimensionPipeline.OverrideMaterializationMode(PipelineMaterializationMode.Always);
+        dimensionPipeline.OverrideMaterializationMode(PipelineMaterializationMode.Table);
         dimensionPipeline.Description.SetDefaultCultureValue(DynamicsNavText.FinancialDimensions_Description.FormatWith(dimension.Name));
         _pipelineConfigurator.ConfigurePipeline(dimensionPipeline);
         return dimensionPipeline;
@@ -202,7 +202,7 @@ public class DynamicsNavFinancialDimensionPipelineFactory : IDynamicsNavFinancia
     private void ConfigureLegacyReporting(IPipeline pipeline)
     {
         pipeline.Analytics.DimensionAnalytics.Enabled           = true;
-        pipeline.Analytics.DimensionAnalytics.DimensionType     = AnalyticsDimensionType.Crosstab;
+        pipeline.Analytics.DimensionAnalytics.DimensionType     = AnalyticsDimensionType.Regular;
 
         pipeline.Analytics.ColumnAnalytics.Values.ForEach(c => c.AttributeAnalytics.Enabled = false);
         var primaryKeyColumnAnalytics   = pipeline.Analytics[new ColumnId(DimensionValues.Columns.Code)];

@@ -168,7 +168,7 @@ public class DynamicsNavFinancialDimensionPipelineResolver : IDynamicsNavFinanci
         // A clause matches only as a plain equality on the dimension code column; a negated clause
         // or any other operator means the pipeline does not load just this dimension.
         if (clause.Column?.ColumnId == dimensionCodeColumnId &&
-            clause.Operator == OperatorType.Equals &&
+            clause.Operator == OperatorType.Equal &&
             clause.Not == false)
         {
             // Only a literal value counts; a column or parameter on the right side is never

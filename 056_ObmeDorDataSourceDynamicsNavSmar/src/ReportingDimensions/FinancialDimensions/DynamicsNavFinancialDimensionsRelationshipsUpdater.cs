@@ -151,7 +151,7 @@ namespace ObmeDor.DataSource.DynamicsNav.Smart.ReportingDimensions.FinancialDime
             {
                 PrimaryKeyExpressionState = new FlexibleRelationshipPrimaryKeyColumnClauseExpressionState(new ColumnReferenceState(column)),
                 ForeignKeyExpression = foreignKeyExpression,
-                Operator = OperatorType.Equals
+                Operator = OperatorType.Equal
             };
         }
 
@@ -239,7 +239,7 @@ namespace ObmeDor.DataSource.DynamicsNav.Smart.ReportingDimensions.FinancialDime
                 return;
 
             _relationshipImporter.Import(pipeline, new CubeRelationshipState(_pipelineReferenceStateFactory.CreateReferenceState(dimensionPipeline),
-                DimensionRelationshipMappings(lookupColumn, dimensionCodeColumn, companyColumn, companyInPipeline)));
+                DimensionRelationshipMappings(lookupColumn, dimensionCodeColumn, companyColumn, companyInPipeline), null));
         }
 
         /// <summary>
@@ -268,7 +268,7 @@ namespace ObmeDor.DataSource.DynamicsNav.Smart.ReportingDimensions.FinancialDime
         private IRelationshipState AddLookupRelationship(IPipeline pipeline, IReadOnlyList<IRelationshipClauseState> clauses, IPipeline lookupPipeline) =>
             _relationshipImporter.Import(pipeline, new FlexibleRelationshipState(RelationshipId.CreateNew(), null, null, _pipelineReferenceStateFactory.CreateReferenceState(lookupPipeline),
                 new ClauseGroupState<IRelationshipClauseState>(Guid.NewGuid(), clauses),
-                RelationshipOrigin.CreatedByPelvazo));
+                RelationshipOrigin.FromDataSource, 1d));
 
         /// <summary>
         /// True when the code column exists and, if the dimension side has a company column, the

@@ -74,7 +74,7 @@ internal class DynamicsNavInitializeFinancialDimensionJobsFactory : IInitializeD
     /// </summary>
     private sealed class NoMetadataJob : Job, ILoadMetadataJob
     {
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Raise;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
         protected override void PerformAction(ILogger logger, CancellationToken cancellationToken) {}
 
         public string? Metadata => null;
@@ -90,7 +90,7 @@ internal class DynamicsNavInitializeFinancialDimensionJobsFactory : IInitializeD
             _dataSource = dataSource;
         }
         
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Raise;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
         
         protected override async Task PerformActionAsync(ILogger logger, CancellationToken cancellationToken)
         {

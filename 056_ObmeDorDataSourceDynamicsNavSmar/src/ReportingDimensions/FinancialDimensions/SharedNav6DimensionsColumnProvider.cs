@@ -16,6 +16,7 @@ using ObmeDor.Core.Source;
 using ObmeDor.ModelUpdating;
 using Pelvazo.Text;
 using Pelvazo.Utilities;
+using IDynamicsNavDatabaseNameGenerator = ObmeDor.DataSource.DynamicsNav.Smart.IDynamicsNavDatabaseNameGenerator;
 
 /// <summary>
 /// Finds the key column in an entry table's pipeline that links to a shared dimension table, using

@@ -110,7 +110,7 @@ namespace ObmeDor.DataSource.DynamicsNav.Smart.ReportingDimensions.FinancialDime
                     pipeline.Steps.Last().Id,
                     new SqlStepFactory(),
                     newStepId: PivotStepId,
-                    stepName: "Pivot");
+                    name: "Pivot");
             }
 
             // Looked up again by id so the same step object is returned whether it already existed
