@@ -23,7 +23,7 @@ public class OptionalFieldsProvider(
     private readonly ITableIdConverter _tableIdConverter = tableIdConverter;
     private readonly IDataSourceSettingsCollectionConverter _dataSourceSettingsCollectionConverter = dataSourceSettingsCollectionConverter;
 
-    public Task<IEnumerable<string>> GetOptionalFields(Modeller.Core.Source.IConfiguredDataSource dataSource, VirtualTableId tableId, CancellationToken cancellationToken)
+    public Task<IEnumerable<string>> GetOptionalFields(ObmeDor.Core.Source.IConfiguredDataSource dataSource, VirtualTableId tableId, CancellationToken cancellationToken)
     {
         var dataSourceSettingsDto = _dataSourceSettingsCollectionConverter.ToSerializationModel(dataSource.Settings);
         var tableIdDto = _tableIdConverter.ToSerializationModel(tableId);

@@ -31,7 +31,7 @@ internal class Sage300OptionalFieldsLookupPipelineStepUpdater (
         // Settings are rebuilt from scratch each run, so columns dropped from the input schema
         // leave no stale settings.
         step.AggregateSettings.ClearSettings();
-        step.AggregateSettings.Template = AggregationTemplate.Analytics;
+        step.AggregateSettings.Template = AggregationTemplate.Default;
         foreach (var column in step.InputSchema.Columns)
         {
             var aggregationForColumn = AggregationForColumn(column, keyColumns);
@@ -56,7 +56,7 @@ internal class Sage300OptionalFieldsLookupPipelineStepUpdater (
     {
         if (keyColumns.Contains(column.Id))
         {
-            return new AggregationColumnSettings(column.Id, ColumnAggregationType.Key);
+            return new AggregationColumnSettings(column.Id, ColumnAggregationType.Group);
         }
 
         if (_optionalFields.Any(o => o == column.Id.Value))

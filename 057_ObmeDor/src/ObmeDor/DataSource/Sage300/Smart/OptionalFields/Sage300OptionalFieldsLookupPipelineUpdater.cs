@@ -145,7 +145,7 @@ internal class Sage300OptionalFieldsLookupPipelineUpdater(
 
             // A no-op cascader keeps template set-up from changing other steps while this step is
             // still being created.
-            _setAggregateStepTemplateUpdater.SetTemplate(_pipeline, hydratedStep, AggregationTemplate.Analytics, new NullAddAndUpdateColumnStepCascader());
+            _setAggregateStepTemplateUpdater.SetTemplate(_pipeline, hydratedStep, AggregationTemplate.Default, new NullAddAndUpdateColumnStepCascader());
 
             return stepState;
         }
