@@ -39,5 +39,12 @@ namespace ObmeDor.Core.IncrementalLoad
         public static bool IsWarehouseModifiedTimeColumn(this WarehouseTableColumn column) => column.Name == WarehouseModifiedTimeColumnName;
 
         public static bool IsWarehouseCreatedTimeColumn(this WarehouseTableColumn column) => column.Name == WarehouseCreatedTimeColumnName;
+
+        /// <summary>
+        /// The schema's warehouse modified/created time column, null when it has none (or there is no schema).
+        /// </summary>
+        public static IColumn? GetWarehouseModifiedTimeColumn(this DomainModel.Pipelines.Results.IPipelineTableSchema? schema) => schema?[WarehouseModifiedTimeColumnId];
+
+        public static IColumn? GetWarehouseCreatedTimeColumn(this DomainModel.Pipelines.Results.IPipelineTableSchema? schema) => schema?[WarehouseCreatedTimeColumnId];
     }
 }

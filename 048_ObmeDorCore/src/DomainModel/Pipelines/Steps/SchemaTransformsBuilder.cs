@@ -32,58 +32,58 @@ public class SchemaTransformsBuilder : ISchemaTransformsBuilder
     {
         // Match has one handler per settings kind, so a new kind of settings needs a handler here.
         var transforms = settings.Match<IEnumerable<ISchemaTransform>>(
-            aggregate: aggregateSettings => 
+            aggregateSettings: aggregateSettings => 
                 [
                     new AggregateTransform(aggregateSettings),
                 ],
 
-            columnMapping: columnMappingTransformSettings => 
+            mappingSettings: columnMappingTransformSettings => 
                 [
                     new ColumnMappingTransform(columnMappingTransformSettings)
                 ],
-            filters: _ =>
+            filterSettings: _ =>
             [
                 new FilterSchemaTransform()
             ],
-            history: historySettings =>
+            historySettings: historySettings =>
             [
                 new HistorySchemaTransform(historySettings)
             ],
 
-            calculation: calculationTransformSettings =>
+            calculationTransformSettings: calculationTransformSettings =>
                 [
                     new CalculationSchemaTransform(calculationTransformSettings, calculationSchemaColumnGenerator)
                 ],
-            historyCompensating: historyCompensatingSettings =>
+            historyCompensatingSettings: historyCompensatingSettings =>
             [
                 new HistoryCompensatingTransform(historyCompensatingSettings)
             ],
-            historyScd: historyScdSettings =>
+            historyScdSettings: historyScdSettings =>
             [
                 new HistoryScdTransform(historyScdSettings)
             ],
-            historySnapshotting: historySnapshottingSettings =>
+            historySnapshottingSettings: historySnapshottingSettings =>
             [
                 new HistorySnapshottingSchemaTransform(historySnapshottingSettings)
             ],
-            lookup: lookupTransformSettings =>
+            lookupTransformSettings: lookupTransformSettings =>
                 [
                     new LookupSchemaTransform(lookupTransformSettings)
                 ],
-            sql: SqlTransforms,
-            union: unionSettings =>
+            sqlStatementSettings: SqlTransforms,
+            unionSettings: unionSettings =>
             [
                 new UnionSchemaTransform(unionSettings),
             ],
-            unmap: unmapTransformSettings =>
+            unmapSettings: unmapTransformSettings =>
             [
                 new UnmapTransform(unmapTransformSettings)
             ],
-            unpivot: unpivotSettings =>
+            unpivotSettings: unpivotSettings =>
             [
                 new UnpivotSchemaTransform(unpivotSettings)
             ],
-            commonOutputTransformSettingsState:
+            commonOutputTransformSettings:
             commonOutputTransformSettings =>
                 [
                     new CommonOutputSchemaTransform(commonOutputTransformSettings, commonOutputStepTemplateReferenceHydrater)
@@ -96,7 +96,7 @@ public class SchemaTransformsBuilder : ISchemaTransformsBuilder
                 [
                     new RestSchemaTransform(restSettings, this.restSchemaProvider)
                 ],
-            forecastSettings:forecastSettings =>
+            forecastingSettings:forecastSettings =>
             [
                 new ForecastingTransform(forecastSettings),
             ]

@@ -54,7 +54,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Steps.Forecasting
                 column.Name.Database.Value,
                 column.DataType.ToSqlDataType(),
                 keyOrdinal.HasValue,
-                Technical: false,
+                IsNullable: !keyOrdinal.HasValue,
                 KeyOrdinal: keyOrdinal,
                 Collation: null);
         }

@@ -86,8 +86,9 @@ public static class ForecastingSchemas
             column.Name.Database!,
             column.DataType.ToSqlDataType(),
             IsKey: keyOrdinal != null,
-            IsAggregatedValue: false,
-            KeyOrdinal: keyOrdinal
+            IsNullable: keyOrdinal == null,
+            KeyOrdinal: keyOrdinal,
+            Collation: null
         );
     }
 
