@@ -12,6 +12,10 @@ namespace Pelvazo.Text
             return ToEnum<TEnum>(value.ToString());
         }
 
+        /// <summary>The member of <typeparamref name="TEnum"/> named as <paramref name="value"/>, or <paramref name="defaultValue"/> when there is none.</summary>
+        public static TEnum ConvertByName<TEnum>(this Enum value, TEnum defaultValue) where TEnum : struct
+            => value != null && Enum.TryParse(value.ToString(), false, out TEnum result) && IsDefinedOrFlags(result) ? result : defaultValue;
+
         /// <summary>The member of <typeparamref name="TEnum"/> with the given name (case-sensitive); throws when there is none.</summary>
         public static TEnum ToEnum<TEnum>(string name) where TEnum : struct
         {

@@ -64,14 +64,14 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Loaders
 			var result = previewPreparer.PreparePreview(definition, previewContext, warehouseOperationContext, prepareOptions, cancellationToken);
 			// Marks the preview as a sample when the result is already populated, when no total
 			// row count is known, or when the total reaches the row limit for this preview size.
-			if (result.IsPopulated ||
-				result.TotalRowCount is not {} totalRowCount ||
+			if (result.TablePopulated ||
+				result.RowCount is not {} totalRowCount ||
 				totalRowCount >= previewSettings.NumberOfRowsToUseFor(previewContext.PreviewSize))
 			{
 				previewContext.MarkAsSample();
 			}
 			// The view is added whether or not the preview was marked as a sample.
-			previewContext.AddView(result.ViewTableId);
+			previewContext.AddView(result.PreviewTableId);
 		}
 	}
 }

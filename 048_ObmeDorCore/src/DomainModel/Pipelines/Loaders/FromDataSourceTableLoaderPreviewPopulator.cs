@@ -12,6 +12,7 @@ using ObmeDor.Core.DomainModel.Pipelines.Transforms.Initial;
 using ObmeDor.Core.DomainModel.Preview;
 using ObmeDor.Core.IncrementalLoad;
 using ObmeDor.Core.Relational;
+using ObmeDor.Core.Source;
 using ObmeDor.Core.Warehouse;
 using ObmeDor.SqlGraph;
 

@@ -8,7 +8,6 @@ using ObmeDor.Core.DomainModel.Preview;
 using NodaTime;
 using ObmeDor.SqlGraph;
 using ObmeDor.Core.Warehouse;
-using IInitialLoaderProcessOptionsProvider = ObmeDor.Core.DomainModel.Processing.IInitialLoaderProcessOptionsProvider;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Loaders
 {
@@ -82,16 +81,16 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Loaders
                 stagingTablePreviewDefinition,
                 previewContext: previewContext,
                 warehouseOperationContext: warehouseOperationContext,
-                previewOptions: previewOptions,
+                options: previewOptions,
                 cancellationToken: cancellationToken
             );
             // The preview is treated as a sample when it must be regenerated, when its row count
             // is unknown, or when it reached the row count used for this preview size, since it
             // may then be cut short.
-            if (result.regenerationNeeded || !result.numberOfRows.HasValue || result.numberOfRows >= previewSettings.NumberOfRowsToUseFor(previewContext.PreviewSize))
+            if (result.TablePopulated || !result.RowCount.HasValue || result.RowCount >= previewSettings.NumberOfRowsToUseFor(previewContext.PreviewSize))
                 previewContext.MarkAsSample();
             // The view is added whether or not the preview was marked as a sample.
-            previewContext.AddView(result.viewName);
+            previewContext.AddView(result.PreviewTableId);
         }
     }
 
