@@ -5,12 +5,9 @@ using ObmeDor.Core.DomainModel.Parameters;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms;
 using ObmeDor.Core.DomainModel.Preview;
-using ObmeDor.Core.Logging;
-using ObmeDor.Core.ModelRunner.Preview.WarehouseQuery.Transforms;
-using ObmeDor.Core.PipeJobs.Loaders;
-using ObmeDor.Core.Relational.Query;
-using ObmeDor.Core.Relational.Table;
-using ObmeDor.Core.Warehouse;
+using ObmeDor.Core.DomainModel;
+using ObmeDor.Core.DomainModel.Pipelines;
+using ObmeDor.Core.DomainModel.Pipelines.Updaters;
 
 namespace ObmeDor.Core.ModelRunner {
     /// <summary>
