@@ -22,6 +22,9 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Filter
         /// input order; null groups are skipped, and an empty or all-null input gives an empty
         /// group.
         /// </summary>
+        public static ClauseGroup<LoaderClause> CombineLoaderClauseGroups(params IMutableClauseGroup<LoaderClause>[] filterClauseGroups)
+            => CombineLoaderClauseGroups((IEnumerable<IMutableClauseGroup<LoaderClause>>)filterClauseGroups);
+
         public static ClauseGroup<LoaderClause> CombineLoaderClauseGroups(IEnumerable<IMutableClauseGroup<LoaderClause>> filterClauseGroups)
         {
             var loaderClauseGroup = CreateClauseGroup<LoaderClause>(Guid.NewGuid());

@@ -19,4 +19,7 @@ public enum DataSourceMigrationSkipReason
     /// The load is refused because warehouse storage is over its limit, not because of the source.
     /// </summary>
     WarehouseStorageLimitExceeded,
+    // Read by MaterializeFromDataSourceLoaderSourceJob (skips that count as errors); nothing sets them yet.
+    NumberOfBuilds,
+    WaitTimeOut,
 }

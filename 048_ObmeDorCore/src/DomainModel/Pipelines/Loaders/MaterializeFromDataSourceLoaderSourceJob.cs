@@ -20,6 +20,25 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Loaders
     public abstract class MaterializeFromDataSourceLoaderSourceJob :
             MaterializeSourceJob, IMaterializeFromDataSourceLoaderSourceJob
     {
+        // Lost constructor (written from FromDataSourceQuerySourceJobsFactory's call of the query job): the data source is
+        // the one the job reads (the loader's, or the data supplier's); the materialize info starts empty and is filled in
+        // as the load runs.
+        protected MaterializeFromDataSourceLoaderSourceJob(IPipeline<IFromDataSourceLoader> pipeline,
+            ISourceTableMaterializationDefinition pipelineDefinition, ISourceLoadPlanResolver sourceLoadPlanResolver,
+            ModelProcessOptions modelProcessOptions, ProcessOptions processOptions,
+            IRepositoryUpdatingDataSourceMaterializer dataSourceMaterializer, IConfiguredDataSource dataSource)
+            : base(pipeline)
+        {
+            _pipeline = pipeline;
+            _pipelineDefinition = pipelineDefinition;
+            _sourceLoadPlanResolver = sourceLoadPlanResolver;
+            _modelProcessOptions = modelProcessOptions;
+            _processOptions = processOptions;
+            _dataSourceMaterializer = dataSourceMaterializer;
+            DataSource = dataSource;
+            MaterializeInfo = new MaterializeSourceInfo();
+        }
+
         protected override ILogger GetConfiguredLogger(ILogger logger) =>
             logger.ForContext("DataSourceName", DataSource.Name);
 

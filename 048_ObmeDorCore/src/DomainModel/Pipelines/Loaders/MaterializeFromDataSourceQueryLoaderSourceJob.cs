@@ -12,6 +12,17 @@ public class MaterializeFromDataSourceQueryLoaderSourceJob : MaterializeFromData
 {
     private readonly IDataSourceParameterResolverFactory factory;
 
+    public MaterializeFromDataSourceQueryLoaderSourceJob(IPipeline<IFromDataSourceQueryLoader> pipeline,
+        ISourceTableMaterializationDefinition materializationDefinition, ISourceLoadPlanResolver sourceLoadPlanResolver,
+        Processing.ModelProcessOptions modelProcessOptions, Processing.ProcessOptions processOptions,
+        IRepositoryUpdatingDataSourceMaterializer dataSourceMaterializer, IDataSourceParameterResolverFactory factory)
+        : base(pipeline, materializationDefinition, sourceLoadPlanResolver, modelProcessOptions, processOptions,
+            dataSourceMaterializer, pipeline.Loader.DataSource.Resolve())
+    {
+        Pipeline = pipeline;
+        this.factory = factory;
+    }
+
     public IPipeline<IFromDataSourceQueryLoader> Pipeline { get; }
 
     public override T Accept<T>(IMaterializeSourceJobVisitor<T> visitor)

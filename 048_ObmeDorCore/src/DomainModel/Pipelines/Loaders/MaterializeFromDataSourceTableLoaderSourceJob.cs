@@ -28,6 +28,25 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Loaders
 
         private readonly ISourceTableMaterializationDefinition _materializationDefinition;
 
+        // Lost constructor (nothing in the tree builds this job yet): one data supplier of the table loader.
+        public MaterializeFromDataSourceTableLoaderSourceJob(IPipeline<IFromDataSourceTableLoader> pipeline,
+            IDataSupplier dataSupplier, IReadOnlyModel readOnlyModel,
+            ISourceTableMaterializationDefinition materializationDefinition, ISourceLoadPlanResolver sourceLoadPlanResolver,
+            Processing.ModelProcessOptions modelProcessOptions, Processing.ProcessOptions processOptions,
+            IRepositoryUpdatingDataSourceMaterializer dataSourceMaterializer,
+            IDataSupplierParameterResolverFactory dataSupplierParameterResolverFactory,
+            IDerivedSourceLoadSettingsProvider derivedSourceLoadSettingsProvider)
+            : base(pipeline, materializationDefinition, sourceLoadPlanResolver, modelProcessOptions, processOptions,
+                dataSourceMaterializer, dataSupplier.DataSource)
+        {
+            _pipeline = pipeline;
+            DataSupplier = dataSupplier;
+            _readOnlyModel = readOnlyModel;
+            _materializationDefinition = materializationDefinition;
+            _dataSupplierParameterResolverFactory = dataSupplierParameterResolverFactory;
+            _derivedSourceLoadSettingsProvider = derivedSourceLoadSettingsProvider;
+        }
+
         /// <summary>
         /// Staging key columns come from the materialization definition's schemas, not from the
         /// source table.
