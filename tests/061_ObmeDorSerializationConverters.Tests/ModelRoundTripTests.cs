@@ -69,15 +69,10 @@ namespace ObmeDor.Serialization.Converters.Tests
         {
             var builder = new ContainerBuilder();
             builder.RegisterAttributedClasses(typeof(ColumnDataTypeConverter).Assembly, typeof(PipelineConverter).Assembly);
-            // Implemented in 068 (the resource layer, not built yet) or kept out waiting on 048 constructors;
-            // the model here holds no process schedule, script, user index, common-output step or DAX measure.
+            // Implemented in 068 (the resource layer, not built yet); the model here holds no process script.
             builder.RegisterType<ReferenceConverter>().As<IPersistedPipelineReferenceConverter>();
             builder.RegisterType<DataSourceReferenceConverter>().As<IPersistedDataSourceReferenceConverter>();
             builder.RegisterInstance(Mock.Of<IPersistedProcessScriptReferenceConverter>());
-            builder.RegisterInstance(Mock.Of<IPipelineIndexConverter>());
-            builder.RegisterInstance(Mock.Of<IProcessScheduleConverter>());
-            builder.RegisterInstance(Mock.Of<ICommonOutputStepTemplateReferenceConverter>());
-            builder.RegisterInstance(Mock.Of<ITabularDaxMeasureAnalyticsConverter>());
             return builder.Build();
         }
 
