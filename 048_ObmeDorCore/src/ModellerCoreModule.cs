@@ -2,7 +2,9 @@ using System;
 using Pelvazo.DependencyInjection;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Jobs;
+using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 using ObmeDor.Core.DomainModel.Processing;
+using ObmeDor.Core.ModelRunner;
 using ObmeDor.Core.Source;
 namespace ObmeDor.Core
 {
@@ -28,6 +30,7 @@ namespace ObmeDor.Core
             }).As<IRelationshipNameGenerator>();
             builder.RegisterGeneric(typeof(Pipeline<>)).As(typeof(IPipeline<>));
             builder.RegisterType<RefreshPipelineInputSchemaJobFactory>().As<IRefreshPipelineInputSchemaJobFactory>();
+            builder.RegisterType<LoaderSchemaRefresherFactory>().As<ILoaderSchemaRefresherFactory>();
             // One lookup per lifetime scope, so callers within a scope share its state.
             builder.RegisterType<ScriptsModifyingPipelinesLookup>().As<IScriptsModifyingPipelinesLookup>().InstancePerLifetimeScope();
         }
