@@ -28,6 +28,11 @@ namespace GarmeFen.Core.Persistence
         public DateTimeOffset CreatedAt { get; }
         public string CreatedBy { get; }
         public string RunAs { get; }
+
+        /// <summary>
+        /// Whom the link's queries run as: its run-as user, else the user who made it.
+        /// </summary>
+        public string EffectiveRunAs => string.IsNullOrEmpty(RunAs) ? CreatedBy : RunAs;
         public bool SlicersEnabled { get; }
         public bool ExplorationEnabled { get; }
     }

@@ -12,6 +12,7 @@ namespace GarmeFen.Core.Resources
 		MergeWithConflicts,
 		MergeAndSkip,
 		MergeAndRename,
-		RenameRoot
+		RenameRoot,
+		Abort
 	}
 }

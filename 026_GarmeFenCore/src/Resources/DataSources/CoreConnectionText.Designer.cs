@@ -45,6 +45,10 @@ namespace GarmeFen.Core.Resources.DataSources {
             get { return ResourceManager.GetString("Connection_NoDataSource", resourceCulture); }
         }
 
+        public static string Connection_NoDatabase {
+            get { return ResourceManager.GetString("Connection_NoDatabase", resourceCulture); }
+        }
+
         public static string Connection_NoServer {
             get { return ResourceManager.GetString("Connection_NoServer", resourceCulture); }
         }

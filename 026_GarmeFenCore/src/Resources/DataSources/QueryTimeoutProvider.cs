@@ -46,7 +46,19 @@ public static class QueryTimeoutProvider
         return Math.Max(0, (GracePeriodStart.Value + CustomTimeoutGracePeriod - DateTime.UtcNow.Date).Days);
     }
 
-    private static bool ShouldRestrictQueryTimeout()
+    /// <summary>
+    /// A data source's timeout once the default limit is enforced: no limit (0) or a longer one gives the default
+    /// (030's OlapServerConnectionInfo, 068's connection wrappers call it as QueryTimeoutRestrictor).
+    /// </summary>
+    public static int GetDerivedTimeout(IAnalysisServicesConnectionDetailsStore dataSource)
+    {
+        var defaultTimeout = DefaultQueryTimeout.Value;
+        return ShouldEnforceDefaultTimeout() && (dataSource.Timeout <= 0 || dataSource.Timeout > defaultTimeout)
+            ? defaultTimeout
+            : dataSource.Timeout;
+    }
+
+    public static bool ShouldRestrictQueryTimeout()
     {
         // Both the switch and the cloud setting must hold; on-premises installs are never
         // restricted.

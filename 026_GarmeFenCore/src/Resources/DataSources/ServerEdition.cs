@@ -32,5 +32,7 @@ public enum ServerEdition
 	/// <summary>SQL Server Enterprise Core Edition (32-bit).</summary>
 	EnterpriseCore,
 	/// <summary>SQL Server Enterprise Core Edition (64-bit).</summary>
-	EnterpriseCore64
+	EnterpriseCore64,
+	/// <summary>An edition the server reports that none of the above names (030's AmoServerDataManager); appended.</summary>
+	Unknown
 }

@@ -24,7 +24,7 @@ namespace GarmeFen.Resources
             {
                 // References are rewritten along with each id, so links between items in the
                 // package still resolve.
-                disconnectedResourceSet.AllResources.UpdateIdAndReferences(resource, Guid.NewGuid());
+                ResourceHelper.UpdateIdAndReferences(disconnectedResourceSet.AllResources, resource, Guid.NewGuid());
             }
 
             // Upgrading runs after ids are replaced, and the removed items travel with the import

@@ -30,7 +30,7 @@ namespace Pelvazo.Olap
             }
 
             // An unknown principal gives no related names and therefore the empty-role hash.
-            var userPrincipal = PrincipalHelper.FindPrincipal(queryUser.UserName) as IUserPrincipal;
+            var userPrincipal = PrincipalHelper.FindPrincipal(PrincipalId.FromUserName(queryUser.UserName)) as IUserPrincipal;
 
             // Roles reached through several groups repeat here; the hash removes duplicates.
             var roles = RelatedPrincipalNames(userPrincipal).Intersect(securityMembers.Keys)

@@ -4,6 +4,8 @@ using GarmeFen.Resources.Olap.Annotations;
 using Pelvazo.Olap.Amo;
 using Pelvazo.Query;
 using Pelvazo.Text;
+using NoSecurityModelAnnotationInfo = GarmeFen.Resources.Olap.Annotations.NoSecurityModelAnnotationInfo;
+using SingleRoleModelAnnotationInfo = GarmeFen.Resources.Olap.Annotations.SingleRoleModelAnnotationInfo;
 
 namespace Pelvazo.Olap
 {

@@ -33,7 +33,7 @@ namespace GarmeFen.Resources.CellSets
         protected override IEnumerable<ISet> CreateDrillTemplateInstance(IEnumerable<ISet> sets)
         {
             // Yields one set, built from all the given sets together.
-            yield return CreateDrillBuilderForSets(sets).TemplateInstance;
+            yield return (ISet) CreateDrillBuilderForSets(sets).TemplateInstance;
         }
     }
 }

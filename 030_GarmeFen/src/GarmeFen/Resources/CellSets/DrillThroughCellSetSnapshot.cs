@@ -58,7 +58,7 @@ public class DrillThroughCellSetSnapshot : CellSetSnapshot
 		{
 			var baseSize = base.FullPageableSize;
 			// The pageable height never exceeds MaxRows, even when more rows were fetched.
-			return new Helpers.Size(baseSize.Width, Math.Min(baseSize.Height, (int)MaxRows));
+			return new Pelvazo.Helpers.Size(baseSize.Width, Math.Min(baseSize.Height, (int)MaxRows));
 		}
 	}
 

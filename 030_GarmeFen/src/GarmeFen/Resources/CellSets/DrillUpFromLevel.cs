@@ -45,7 +45,7 @@ public class DrillUpFromLevel
     protected override IEnumerable<ISet> CreateDrillTemplateInstance(IEnumerable<ISet> sets)
     {
         // Binds the chosen level, with its hierarchy, to the drill-up template's @Level part.
-        yield return CreateDrillBuilderForSets(sets)
+        yield return (ISet) CreateDrillBuilderForSets(sets)
             .AssignQueryPart("@Level", new Level(level.UniqueName, level.HierarchyUniqueName))
             .TemplateInstance;
     }

@@ -250,7 +250,7 @@ namespace GarmeFen.Resources.Connections
 
         private IEnumerable<ICubeItem> GetCubes(IServerConnectionInfo serverConnectionInfo, string databaseName, bool requiresNativeCube, Guid organizationId)
         {
-            return _cubeProviderFactory.GetCubeProvider(organizationId, serverConnectionInfo, databaseName, requiresNativeCube: requiresNativeCube).Cubes;
+            return _cubeProviderFactory.GetCubeProvider(organizationId, serverConnectionInfo, databaseName, nativeCubesOnly: requiresNativeCube).Cubes;
         }
 
         public bool IsCubeConnectionValid(Guid organizationId, [CanBeNull] ICubeConnectionInfo cubeConnectionInfo, bool requiresNativeCube)
@@ -261,7 +261,7 @@ namespace GarmeFen.Resources.Connections
                 return false;
             }
 
-            IEnumerable<ICubeItem> cubes = _cubeProviderFactory.GetCubeProvider(organizationId, cubeConnectionInfo.ServerConnectionInfo, cubeConnectionInfo.DatabaseName, requiresNativeCube: requiresNativeCube).GetMatchingCubes(cubeConnectionInfo.CubeName);
+            IEnumerable<ICubeItem> cubes = _cubeProviderFactory.GetCubeProvider(organizationId, cubeConnectionInfo.ServerConnectionInfo, cubeConnectionInfo.DatabaseName, nativeCubesOnly: requiresNativeCube).GetMatchingCubes(cubeConnectionInfo.CubeName);
 
             // Because of the short-circuit, the matching cubes are only checked when the
             // connection can be queried.

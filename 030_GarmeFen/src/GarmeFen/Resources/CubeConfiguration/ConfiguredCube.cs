@@ -64,7 +64,7 @@ namespace GarmeFen.Resources.CubeConfiguration
 		{
 			// Passing this instance lets the connection carry the configuration, which
 			// ConfiguredCubeItem.MatchesConnectionCube later compares by Id.
-			return new Olap.CubeConnectionInfo(serverConnectionInfo, database, this);
+			return new Pelvazo.Olap.CubeConnectionInfo(serverConnectionInfo, database, this);
 		}
 
 		/// <inheritdoc />

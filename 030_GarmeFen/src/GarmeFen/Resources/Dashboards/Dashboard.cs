@@ -183,7 +183,7 @@ namespace GarmeFen.Resources.Dashboards {
         /// </summary>        
         public IEnumerable<IResourceReference> GetRequiredCellResourcesReferences()
         {
-            return CellInformation.Values.Select(i => i.ResourceReference)
+            return CellInformation.Values.Select(i => (IResourceReference) i.ResourceReference)
                 .Concat(CellInformation.Values.Select(i => i.Slicers)) // Dodgy, but works (All cell slicers have to be saved)
                 .Concat(CellInformation.Values.Select(i => i.Filters).NotNull().SelectMany(f => f.GetResourceReferences()))
                 .Concat(CellInformation.Values.Select(i => i.ColorScheme).Select(t => t.Reference))
@@ -466,7 +466,7 @@ namespace GarmeFen.Resources.Dashboards {
                 MissingResourceRelationship.DrillTarget);
 
             return missingComponentIds
-                .Concat(missingLinkedResources)
+                .Concat<ResourceDiagnosis>(missingLinkedResources)
                 .Concat(QueryDiagnosableHelper.DiagnoseConnections(this.AccessibleConnections, ConnectionKeyedTopLevelQueryParts));
         }
 

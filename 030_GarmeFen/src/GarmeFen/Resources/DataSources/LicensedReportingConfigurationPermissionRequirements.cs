@@ -14,7 +14,7 @@ public class LicensedReportingConfigurationPermissionRequirements : DesignerOnly
     /// </summary>
     public override ILicenseFeatureConstraint RequiredLicensedFeatures =>
         new LicenseFeatureConstraintGroup(
-            LogicalOperator.AND,
+            LogicalOperator.And,
             new ILicenseFeatureConstraint[]
             {
                 base.RequiredLicensedFeatures,

@@ -49,9 +49,9 @@ namespace GarmeFen.Resources.DataSources
 		public string Server => DataSource.Server;
 
 		/// <summary>
-		/// The stored timeout is passed through QueryTimeoutRestrictor rather than used directly.
+		/// The stored timeout is passed through QueryTimeoutProvider rather than used directly.
 		/// </summary>
-		public int Timeout => QueryTimeoutRestrictor.GetDerivedTimeout(DataSource);
+		public int Timeout => QueryTimeoutProvider.GetDerivedTimeout(DataSource);
 
 		public string ConnectionString
 		{

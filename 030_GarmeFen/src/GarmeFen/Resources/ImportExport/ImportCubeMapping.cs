@@ -165,7 +165,7 @@ namespace GarmeFen.Resources.ImportExport
 			DataSourceMapper.MapConnections(AssociatedResources, CurrentConnectionKey.QueryConnectionKey, newConnection);
 			// Replaces the whole server set with the single server of the new connection, so
 			// MappedConnection resolves to it afterwards.
-			ServerConnectionInfos.Init(newConnection.ServerConnectionInfo);
+			ServerConnectionInfos.Init([newConnection.ServerConnectionInfo]);
 		}
 	}
 }

@@ -54,18 +54,18 @@ namespace GarmeFen.Resources.ImportExport
 			// then read-only folder, then missing import privilege.
 			if (destination.IsSystemContent)
 			{
-				return new TryImportResult(InsertionResult.CannotImportInSystemFolder);
+				return new TryImportResult(InsertionResult.DestinationIsSystemContent);
 			}
 
 			// Support and system users may still import into read-only folders.
 			if (destination.IsReadOnly && !User.IsSupportOrSystemUser(User.CurrentUser))
 			{
-				return new TryImportResult(InsertionResult.CannotImportInReadOnlyFolder);
+				return new TryImportResult(InsertionResult.DestinationIsReadOnlyContent);
 			}
 
-			if (!destination.CanImport(User.CurrentUser))
+			if (!SecurityService.CanImport(destination, User.CurrentUser))
 			{
-				return new TryImportResult(InsertionResult.CannotImportInAFolderWithoutUserImportPrivileges);
+				return new TryImportResult(InsertionResult.NoRequiredPermissions);
 			}
 
 			using (ResourceReferenceService.UseProvider(new CachedResourceReferenceProvider()))
@@ -76,13 +76,13 @@ namespace GarmeFen.Resources.ImportExport
 
 				if (disconnectedResourceSet.GetConflicts(destination).Any())
 				{
-					return new TryImportResult(InsertionResult.IncompatibleResourceExistsInFolder);
+					return new TryImportResult(InsertionResult.ResourcesExistWithSameName);
 				}
 
 				// Abort is used because conflicts have already been ruled out above.
 				var importResult = Import(disconnectedResourceSet, destination, ConflictResolution.Abort);
 
-				return new TryImportResult(InsertionResult.Success, importResult.ImportedResources);
+				return new TryImportResult(InsertionResult.Successful, importResult.ImportedResources);
 			}
 		}
 

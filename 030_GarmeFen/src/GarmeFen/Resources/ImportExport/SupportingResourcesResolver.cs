@@ -6,6 +6,7 @@ namespace GarmeFen.Resources.ImportExport
    using GarmeFen.Core.Caching;
    using GarmeFen.Core.Resources;
    using GarmeFen.Core.Security;
+   using Pelvazo.Collections.Threading;
    using Pelvazo.Text;
    using Collections = System.Collections;
    using Security = GarmeFen.Core.Security;
@@ -93,7 +94,7 @@ namespace GarmeFen.Resources.ImportExport
       {
          // The walk starts at the destination folder, and ".." steps go up through
          // ParentProperties.
-         var root = searchFolder.Properties.ToEnumerable();
+         IEnumerable<ResourceProperties> root = searchFolder.Properties.ToEnumerable();
 
          var intermediatePath = path.SkipLast(1);
          // The last part names the resource itself and is matched together with the type; the

@@ -11,7 +11,7 @@ using Pelvazo.Query.CubeModel;
 namespace GarmeFen.Resources.Query {
     public static class QueryDiagnosableHelper {
         public static IEnumerable<QueryPartDiagnosis> DiagnoseConnections(
-            IEnumerable<ICubeConnectionInfo> accessibleConnections, IEnumerable<ConnectionQueryPart> queryPartsByConnection) {
+            this IEnumerable<ICubeConnectionInfo> accessibleConnections, IEnumerable<ConnectionQueryPart> queryPartsByConnection) {
                 
             List<QueryPartDiagnosis> diagnoses = [];
 

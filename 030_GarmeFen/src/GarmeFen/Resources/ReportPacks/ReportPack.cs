@@ -224,7 +224,7 @@ namespace GarmeFen.Resources.ReportPacks
             // Repeat-by dimensionality is calculated only for the connection it belongs to.
             if (cubeConnectionInfo.EqualsConnection(RepeatByConnection))
             {
-                RepeatBy.CalculateDimensionality(cubeConnectionInfo);
+                DimensionalityCalculator.CalculateDimensionality(RepeatBy, cubeConnectionInfo);
             }
         }
         

@@ -4,6 +4,7 @@ using System.Linq;
 
 using GarmeFen.Core.Caching;
 using GarmeFen.Core.Resources;
+using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Resources.ImportExport;
 using GarmeFen.Resources.Query.QueryDiagnosis;
 using Pelvazo.Collections;

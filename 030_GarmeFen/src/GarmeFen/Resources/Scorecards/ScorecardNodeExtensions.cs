@@ -228,7 +228,7 @@ namespace GarmeFen.Resources.Scorecards
                 // AssociatedTuple must not be null here; its parts are joined by '|'.
                 var tuple = new Pelvazo.Query.QueryParts.Tuple(node.NodeValue.AssociatedTuple.Split("|")); // nodeValue.AssociatedTuple is the serialized tuple for this slice
                 tuple.Name = new LocalizableString(node.GetCaption()); // Since we looking on the UI, we want the caption as translated for the current user
-                tuple.CalculateDimensionality(slice.Connection, slice.Query);
+                MdxQuery.CalculateDimensionality(tuple, slice.Connection, slice.Query);
                 filters.Add(new SetListFilterProvider(new SetList(new SetComponentContainerSet(tuple)), slice.Connection));
                 filters.Add(node.Parent.NodeValue);  // Add the parent's filters as the 2nd to last provider so that our local definitions take precedence
             }

@@ -123,7 +123,7 @@ namespace GarmeFen.Resources.Scorecards
             if (boundaryLimits.Count < 2 || !value.IsRealNumber)
                 return null;
 
-            var statusColors = Old.Metrics.ColorHandler.GetColorsBetween(worstColor, bestColor,
+            var statusColors = Pelvazo.Old.Metrics.ColorHandler.GetColorsBetween(worstColor, bestColor,
                                                                      boundaryLimits.Count - 1).ToList();
 
             // When less is better, the order is flipped so that low values get the best colour.

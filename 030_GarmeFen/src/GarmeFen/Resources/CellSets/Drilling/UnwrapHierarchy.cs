@@ -18,7 +18,7 @@ namespace GarmeFen.Resources.CellSets.Drilling
         {
             // Expects exactly one set, a template instance whose default field holds a SetList. It
             // returns the inner sets in place of the wrapper.
-            return ((Pelvazo.Query.QueryParts.SetList)((Pelvazo.Query.QueryParts.SetTemplateInstance)hierarchySets.Single()).DefaultFieldInstanceValue).Sets;
+            return ((Pelvazo.Query.QueryParts.SetList)((Pelvazo.Query.QueryParts.TemplateInstances.SetTemplateInstance)hierarchySets.Single()).DefaultFieldInstanceValue).Sets;
         }
     }
 }

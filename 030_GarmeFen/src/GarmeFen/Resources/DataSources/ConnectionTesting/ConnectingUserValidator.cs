@@ -23,14 +23,14 @@ namespace GarmeFen.Resources.DataSources.ConnectionTesting
       // skipped because impersonation needs a domain account.
       if (!isInCloud.Value && !PrincipalHelper.IsOnDomain())
       {
-        connectionResult.Add(new AnalysisServicesConnectionStatusDetails(CubeServerText.Domain, Tier.Primary)
+        connectionResult.Add(new AnalysisServicesConnectionStatusDetails(CubeServerText.Domain, Tier.WebServer)
           { Status = Status.Warning, Details = CubeServerText.NotConnectedToDomain_Detail, Description = CubeServerText.NotConnectedToDomain_Description });
       }
       else
       {
         // The admin check runs only when queries run as the current user and the engine is not
         // Xmla; otherwise no connecting-user finding is added.
-        if (serverConnectionInfo.RunQueryAsCurrentUser && serverConnectionInfo.StorageEngine != StorageEngine.Xmla)
+        if (serverConnectionInfo.RunQueryAsCurrentUser && serverConnectionInfo.StorageEngine != StorageEngine.PowerPivot)
         {
           connectionResult.Add(CheckConnectingUserIsASServerAdmin(serverConnectionInfo, serverConnectionInfo.Server));
         }
@@ -46,15 +46,15 @@ namespace GarmeFen.Resources.DataSources.ConnectionTesting
       using (serverConnectionInfo.CreateConnectionImpersonationContext())
       {
         return AccountHasASServerAdmin(server)
-          ? new AnalysisServicesConnectionStatusDetails(CubeServerText.ConnectingUser, Tier.Secondary)
+          ? new AnalysisServicesConnectionStatusDetails(CubeServerText.ConnectingUser, Tier.AnalysisServices)
           {
-            Status = Status.Ok,
+            Status = Status.Pass,
             Details = CubeServerText.ConnectingUserIsServerAdministratorDetails,
             Description = CubeServerText.ConnectingUserIsServerAdministratorDescription
           }
-          : new AnalysisServicesConnectionStatusDetails(CubeServerText.ConnectingUser, Tier.Secondary)
+          : new AnalysisServicesConnectionStatusDetails(CubeServerText.ConnectingUser, Tier.AnalysisServices)
           {
-            Status = Status.Error,
+            Status = Status.Fail,
             Details = CubeServerText.ConnectingUserIsNotServerAdministratorDetails,
             Description = CubeServerText.ConnectingUserIsNotServerAdministratorDescription
           };

@@ -53,18 +53,18 @@ namespace GarmeFen.Resources.DataSources.ConnectionTesting
       {
         Serilog.Log.Warning(exception, "An error occurred in {TypeName}", GetType().Name);
 
-        connectionResult.Add(new AnalysisServicesConnectionStatusDetails(OlapText.ConnectionError, Tier.Secondary)
+        connectionResult.Add(new AnalysisServicesConnectionStatusDetails(OlapText.ConnectionError, Tier.AnalysisServices)
             {
-                Status = Status.Error, Details = exception.Message, Description = exception.InnerException?.GetText(ExceptionTextFormatting.Html, "<br/>") ?? string.Empty
+                Status = Status.Fail, Details = exception.Message, Description = exception.InnerException?.GetText(ExceptionTextFormatting.Html, "<br/>") ?? string.Empty
             });
       }
       catch (Exception exception)
       {
         Serilog.Log.Warning(exception, "An error occurred in {TypeName}", GetType().Name);
 
-        connectionResult.Add(new AnalysisServicesConnectionStatusDetails(OlapText.ConnectionError, Tier.Primary)
+        connectionResult.Add(new AnalysisServicesConnectionStatusDetails(OlapText.ConnectionError, Tier.WebServer)
         {
-          Status = Status.Error,
+          Status = Status.Fail,
           Details = exception.Message,
           Description = OlapText.DataSourceConnectionFailedUnknownReason
         });

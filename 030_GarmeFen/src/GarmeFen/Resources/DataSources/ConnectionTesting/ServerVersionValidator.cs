@@ -25,9 +25,9 @@ namespace GarmeFen.Resources.DataSources.ConnectionTesting
       // Only older versions add an entry; a supported version adds nothing.
       if (amoServerDataManager.GetServerVersion(serverConnectionInfo) < SqlServer2008R2)
       {
-        connectionResult.Add(new AnalysisServicesConnectionStatusDetails(OlapText.ConnectionError, Tier.Secondary)
+        connectionResult.Add(new AnalysisServicesConnectionStatusDetails(OlapText.ConnectionError, Tier.AnalysisServices)
             {
-                Status = Status.Error, Details = OlapText.SQLServerVersion, Description = OlapText.SQLServerVersionDescription
+                Status = Status.Fail, Details = OlapText.SQLServerVersion, Description = OlapText.SQLServerVersionDescription
             });
       }
     }

@@ -40,7 +40,7 @@ namespace GarmeFen.Resources.DataSources.ConnectionTesting
       }
       catch (PelvazoExtensionsNotSupportedException ex)
       {
-        connectionResult.Add(new AnalysisServicesConnectionStatusDetails(OlapText.DeploymentWarning, Tier.Secondary)
+        connectionResult.Add(new AnalysisServicesConnectionStatusDetails(OlapText.DeploymentWarning, Tier.AnalysisServices)
         {
           Status = Status.Warning,
           Details = OlapText.DataSourceConnectionFailedSystemExtensionsDeployWithReason.FormatWith(
@@ -51,7 +51,7 @@ namespace GarmeFen.Resources.DataSources.ConnectionTesting
       {
         Serilog.Log.Warning(exception, "An error occurred in {TypeName}", GetType().Name);
 
-        connectionResult.Add(new AnalysisServicesConnectionStatusDetails(OlapText.DeploymentWarning, Tier.Secondary)
+        connectionResult.Add(new AnalysisServicesConnectionStatusDetails(OlapText.DeploymentWarning, Tier.AnalysisServices)
           { Status = Status.Warning, Details = OlapText.DataSourceConnectionFailedSystemExtensionsDeploy.FormatWith(serverConnectionInfo.Server) });
       }
     }

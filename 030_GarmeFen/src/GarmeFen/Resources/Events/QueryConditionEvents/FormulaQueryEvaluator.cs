@@ -84,11 +84,11 @@ namespace GarmeFen.Resources.Events.QueryConditionEvents
 			{
 				Axes =
 				{
-					new Axis(AxisEnum.Unspecified)
+					new Axis(AxisEnum.Columns)
 				}
 			};
 			// Skips set validation, since the formula was already checked against the connection.
-			query.Axes[0].Sets.AddToSetListWithoutValidation(QueryPart.ToSet(new FormulaMember(formula)), -1);
+			QueryPartBuilder.AddToSetListWithoutValidation(query.Axes[0].Sets, QueryPart.ToSet(new FormulaMember(formula)), -1);
 			query.ExternalFilterProviders.AddRange(externalFilters);
 			return query;
 		}
@@ -97,7 +97,7 @@ namespace GarmeFen.Resources.Events.QueryConditionEvents
 		{
 			CacheableCellSetMdx mdx = query.GetMdx(connection, Array.Empty<string>(), PagingRectangle.None);
 			//We catch the exception and returns a PelvazoCell instead
-			return StaticAdomdDataManagerFactory.CreateAdomdDataManager(connection).Execute(mdx);
+			return StaticAdomdDataManagerFactory.CreateAdomdDataManager(connection).Execute(mdx, null);
 		}
 
 		private static void RunDiagnostics(AnalysisQuery query, ICubeConnectionInfo connection)

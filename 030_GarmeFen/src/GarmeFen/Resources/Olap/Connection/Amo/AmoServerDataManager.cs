@@ -85,7 +85,7 @@ namespace GarmeFen.Resources.Olap.Connection.Amo
             }
 
             // Any mode other than Tabular is reported as Multidimensional.
-            return serverMode == ServerMode.Tabular ? StorageEngine.Tabular : StorageEngine.Multidimensional;
+            return serverMode == ServerMode.Tabular ? StorageEngine.Tabular : StorageEngine.Ssas;
         }
 
         public ServerEdition GetServerEdition(ISimpleServerConnectionInfo serverConnectionInfo)
