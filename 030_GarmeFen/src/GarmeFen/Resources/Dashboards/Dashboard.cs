@@ -123,7 +123,7 @@ namespace GarmeFen.Resources.Dashboards {
             // SlicerInstanceIds that the tree walk reads from. Each pair found removes only the
             // link from the key cell to the value cell, which breaks that loop. Only layout leaves
             // are walked, so the background cell is never checked here.
-            CollectionEqualityHelper.EnumerateShallowCopy(
+            Pelvazo.Collections.CollectionExtensions.EnumerateShallowCopy(
                 from c in Layout.RootNode.Leaves().Select(n => n.Cell.AsTreeNode(
                         cell => cell.SlicerInstanceIds.Select(GetCell).NotNull()))
                 from cr in c.FindCircularReferences()

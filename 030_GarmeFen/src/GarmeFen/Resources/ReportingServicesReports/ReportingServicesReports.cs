@@ -142,7 +142,7 @@ namespace GarmeFen.Resources.ReportingServicesReports
         /// </summary>
         public IEnumerable<ResourceDiagnosis> DiagnoseForValidation(IQueryDiagnosisContainerFactory diagnosisContainerFactory)
         {
-            var queryContainer = QueryDiagnosis.QueryDiagnosisContainer.ForResourceValidation(Connection.GetCubeDef());
+            var queryContainer = Query.QueryDiagnosis.QueryDiagnosisContainer.ForResourceValidation(Connection.GetCubeDef());
             queryContainer.Diagnose(FilterSets);
 
             return this.DiagnoseTitle().Concat(queryContainer.Diagnoses);

@@ -42,7 +42,7 @@ namespace GarmeFen.Resources.Slicers
                 .AvailableSetQueries
                 .Values
                 .SelectMany(query => query.Layers.Sets)
-                 .Select(set => set.UnwrapPastReferencedQueryPart(predicateAlwaysTrue:true))
+                 .Select(set => set.UnwrapPastReferencedQueryPart())
                  .OfType<TypedTemplateInstance>()
                 .SelectMany(SliceGroupCaption);
         }

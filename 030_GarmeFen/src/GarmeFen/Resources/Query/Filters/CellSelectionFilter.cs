@@ -40,7 +40,7 @@ namespace GarmeFen.Resources.Query.Filters
 
         public IEnumerable<string> Dimensionality => new SetList[] { Sets, SlicerSets }.Dimensionality();
 
-        public FilterPrecedenceType FilterPrecedenceType => FilterPrecedenceType.HigherPrecedence;
+        public FilterPrecedenceType FilterPrecedenceType => FilterPrecedenceType.CellSelection;
 
         public Guid VisibilityGroup { get; set; }
 
@@ -131,8 +131,7 @@ namespace GarmeFen.Resources.Query.Filters
             return !sets.RecurseOnQueryParts(qp =>
             {
                 if (qp is not IFormulaContainer formulaContainer) return false;
-                return formulaContainer.Formula
-                    .FormulaTuples()
+                return Drillthrough.DrillThroughFormulaValidator.FormulaTuples(formulaContainer.Formula)
                     .Any(tuple => !tuple.IsSingular() && tuple
                         .Any(QueryPart.IsFormulaContainerWithSingleNumericTemplateInstance)
                     );

@@ -13,7 +13,7 @@ public class ModelRoleNamedSetMdxGenerator : IModelRoleNamedSetMdxGenerator
 	public string GetMdx(PelvazoNamedSet pelvazoNamedSet)
 	{
 		var query = new AnalysisQuery();
-		query.Axes.Add(new Axis(AxisEnum.COLUMNS));
+		query.Axes.Add(new Axis(AxisEnum.Columns));
 		// The named set is placed on a single columns axis only so the generator has a query to
 		// build the set from.
 		query.ColumnsAxis.Sets.Sets.AddRange(pelvazoNamedSet.SetList.Sets);
