@@ -12,6 +12,7 @@ using Pelvazo.Query.CubeModel;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.XpressionGrid;
 using ISet = Pelvazo.Query.QueryParts.ISet;
+using QueryText = GarmeFen.Resources.Query.QueryText;
 
 namespace GarmeFen.Resources.CellSets
 {
@@ -135,7 +136,7 @@ namespace GarmeFen.Resources.CellSets
         private static bool IsValidSelectionSetTuple(IPelvazoTuple tuple) {
             // Placeholder members pass this check, while any other blank member rejects the whole
             // tuple.
-            return tuple.Members.None(m => m.UniqueName.IsBlankMember() && !m.UniqueName.IsPlaceholderMember());
+            return tuple.Members.None(m => PartialTupleTreeNodeInfo.IsBlankMember(m.UniqueName) && !PartialTupleTreeNodeInfo.IsPlaceholderMember(m.UniqueName));
         }
 
         private SelectionSetList BuildSelectionSetList(IEnumerable<IPelvazoMember> members) {
@@ -177,9 +178,9 @@ namespace GarmeFen.Resources.CellSets
         }
 
         private static SelectionMember GetQueryMemberForSummary(Axis axis, string hierarchy) {
-            return new SelectionMember(new SetList(new ISet[] {
+            return new SelectionMember(SystemTemplate.SummaryTotal(new SetList(new ISet[] {
                                                SystemTemplate.ExtractHierarchy(axis.Sets, new Hierarchy(hierarchy))
-                                           }).SummaryTotal(hierarchy.ToEnumerable()).ToSetComponent()
+                                           }), hierarchy.ToEnumerable()).ToSetComponent()
         );
         }
 
@@ -202,7 +203,7 @@ namespace GarmeFen.Resources.CellSets
         private SetTemplateInstance CreateSelectionCustomSet(SelectionSetList selection) {
             // Time context is snapshotted only for external use with the switch enabled; otherwise
             // the set list is wrapped as is.
-            return selection.SetList.WrapInCustomSet(ForExternalUse && ResourceSwitch.ProvideTimeContextOnDrillThrough.Enabled
+            return Pelvazo.Query.QueryParts.QueryPart.WrapInCustomSet(ForExternalUse && ResourceSwitch.ProvideTimeContextOnDrillThrough.Enabled
                                                          ? QueryHelper.TrySnapshotContextAndExpandFiltersForDrillThrough(connection, selection.SetList)
                                                          : selection.SetList, new Core.Localization.LocalizableString(selection.Caption));
         }
@@ -330,7 +331,7 @@ namespace GarmeFen.Resources.CellSets
         }
 
         private static bool IsBlank(IPelvazoMember m) {
-            return m.UniqueName.IsBlankMember();
+            return PartialTupleTreeNodeInfo.IsBlankMember(m.UniqueName);
         }
 
         public void PopulateSelections(IDataSelections selections) {
