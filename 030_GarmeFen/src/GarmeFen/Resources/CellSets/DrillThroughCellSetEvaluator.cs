@@ -85,7 +85,7 @@ public class DrillThroughCellSetEvaluator : CellSetEvaluator
 				var tuple = CellSetResource.CreateQueryTupleFromPelvazoTuple(sort.Key, queryToSort);
 
 				templateInstance = TemplateInstanceCreation.CreateTemplateInstance(SystemResources.AxisOrder);
-				templateInstance.SetInstanceValue("@Formula", new FormulaMember(FormulaType.Named, tuple));
+				templateInstance.SetInstanceValue("@Formula", new FormulaMember(FormulaType.Numeric, tuple));
 				templateInstance.SetInstanceValue("@OrderType", sort.Value ? "BASC" : "BDESC");
 			}
 

@@ -83,7 +83,7 @@ public class DrillThroughCustomColumnPopulator : IDrillThroughCustomColumnPopula
             .ColumnsAxis
             .Sets
             .Sets
-            .Select(qp =>
+            .Select(IQueryPart (qp) =>
             {
                 if (qp is SetComponentContainerSet applyToSet)
                 {
