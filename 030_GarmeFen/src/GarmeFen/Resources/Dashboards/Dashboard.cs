@@ -123,7 +123,7 @@ namespace GarmeFen.Resources.Dashboards {
             // SlicerInstanceIds that the tree walk reads from. Each pair found removes only the
             // link from the key cell to the value cell, which breaks that loop. Only layout leaves
             // are walked, so the background cell is never checked here.
-            CollectionEqualityHelper.EnumerateShallowCopy(
+            Pelvazo.Collections.CollectionExtensions.EnumerateShallowCopy(
                 from c in Layout.RootNode.Leaves().Select(n => n.Cell.AsTreeNode(
                         cell => cell.SlicerInstanceIds.Select(GetCell).NotNull()))
                 from cr in c.FindCircularReferences()
@@ -183,7 +183,7 @@ namespace GarmeFen.Resources.Dashboards {
         /// </summary>        
         public IEnumerable<IResourceReference> GetRequiredCellResourcesReferences()
         {
-            return CellInformation.Values.Select(i => i.ResourceReference)
+            return CellInformation.Values.Select(i => (IResourceReference) i.ResourceReference)
                 .Concat(CellInformation.Values.Select(i => i.Slicers)) // Dodgy, but works (All cell slicers have to be saved)
                 .Concat(CellInformation.Values.Select(i => i.Filters).NotNull().SelectMany(f => f.GetResourceReferences()))
                 .Concat(CellInformation.Values.Select(i => i.ColorScheme).Select(t => t.Reference))
@@ -466,7 +466,7 @@ namespace GarmeFen.Resources.Dashboards {
                 MissingResourceRelationship.DrillTarget);
 
             return missingComponentIds
-                .Concat(missingLinkedResources)
+                .Concat<ResourceDiagnosis>(missingLinkedResources)
                 .Concat(QueryDiagnosableHelper.DiagnoseConnections(this.AccessibleConnections, ConnectionKeyedTopLevelQueryParts));
         }
 
