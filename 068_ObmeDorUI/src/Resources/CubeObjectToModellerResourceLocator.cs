@@ -6,7 +6,6 @@ using Autofac.AttributeExtensions;
 using GarmeFen.Core.Persistence.SearchFilters;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;
-using Pelvazo.DataSource.Api.Common.Types.Connections;
 using ObmeDor.AnalyticEngine.AnalysisServices.CubeGeneration;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.UI.Helper;

@@ -8,20 +8,20 @@ namespace ObmeDor.UI.Resources
 {
     public interface IResolvedSolutionFolderMerge
     {
-        (IModelResourceBase, IModellerResource<IPipelineState>) MergeTarget { get; }
+        (IModelResourceBase primaryModelResource, IModellerResource<IPipelineState> primaryPipeline) MergeTarget { get; }
 
         /// <summary>
         /// Column id and display name pairs used to match rows in the merge.
         /// </summary>
-        IReadOnlyList<(ColumnId, DisplayName)> MatchColumns { get; }
+        IReadOnlyList<(ColumnId columnId, DisplayName displayName)> MatchColumns { get; }
         /// <summary>
         /// Column id and display name pairs that get mapped in the merge.
         /// </summary>
-        IReadOnlyList<(ColumnId, DisplayName)> MapColumns { get;}
+        IReadOnlyList<(ColumnId columnId, DisplayName displayName)> MapColumns { get;}
         /// <summary>
         /// Each entry pairs a published model and pipeline with two column maps, each keyed by
         /// column id and giving the target column id and display name.
         /// </summary>
-        IReadOnlyList<(PublishedModelResource, PublishedPipelineResource, ImmutableDictionary<ColumnId, (ColumnId, DisplayName)>, ImmutableDictionary<ColumnId, (ColumnId, DisplayName)>)> AdditionalPipelines { get; }
+        IReadOnlyList<(PublishedModelResource publishedModel, PublishedPipelineResource publishedPipeline, ImmutableDictionary<ColumnId, (ColumnId columnId, DisplayName displayName)> columns, ImmutableDictionary<ColumnId, (ColumnId columnId, DisplayName displayName)> measures)> AdditionalPipelines { get; }
     }
 }

@@ -38,7 +38,7 @@ namespace ObmeDor.UI.Resources
 		/// Yields None if any step fails: no solution folder, no model by id or name, no pipeline
 		/// id from the repository, or no readable pipeline resource.
 		/// </summary>
-		public Maybe<(IModelState modelResource, IPipelineState pipelineResource, ICommonOutputStepTemplateReferenceHydrater hydrater)>
+		public Maybe<(IModelState ModelState, IPipelineState PipelineState, ICommonOutputStepTemplateReferenceHydrater StepTemplateHydrator)>
 			ResolveReference(IModelPipelineReferenceState reference) =>
 			from solutionFolder in _solutionFolderResourceProvider.FindSolutionFolderResource()
 			from model in _modelReferenceResolver.ResolveReference(reference.ModelReference, solutionFolder)

@@ -7,6 +7,7 @@ using ObmeDor.Core.DomainModel.Pipelines.Transforms.Settings;
 using ObmeDor.Core.DomainModel.Pipelines.Updaters;
 using ObmeDor.Core.Relational;
 using ObmeDor.UI.Models.Shared;
+using DataType = ObmeDor.Core.Relational.DataType;
 
 namespace ObmeDor.UI.Models.OutColumn
 {

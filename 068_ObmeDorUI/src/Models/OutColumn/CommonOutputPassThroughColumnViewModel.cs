@@ -6,6 +6,7 @@ using ObmeDor.Core.DomainModel.Pipelines.StepCascaders;
 using ObmeDor.Core.DomainModel.Pipelines.Updaters;
 using ObmeDor.Core.Relational;
 using ObmeDor.UI.Models.Shared;
+using DataType = ObmeDor.Core.Relational.DataType;
 
 namespace ObmeDor.UI.Models.OutColumn
 {

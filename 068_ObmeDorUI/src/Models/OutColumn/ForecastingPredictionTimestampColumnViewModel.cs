@@ -5,6 +5,7 @@ using ObmeDor.Core.DomainModel.Pipelines.Steps;
 using ObmeDor.Core.DomainModel.Pipelines.StepCascaders;
 using ObmeDor.Core.DomainModel.Pipelines.Updaters;
 using ObmeDor.Core.Relational;
+using DataType = ObmeDor.Core.Relational.DataType;
 
 namespace ObmeDor.UI.Models.OutColumn
 {

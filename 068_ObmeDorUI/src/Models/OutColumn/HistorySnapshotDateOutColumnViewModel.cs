@@ -8,6 +8,7 @@ using ObmeDor.Core.DomainModel.Pipelines.Transforms.Helpers;
 using ObmeDor.Core.DomainModel.Pipelines.StepCascaders;
 using ObmeDor.Core.DomainModel.Pipelines.Updaters;
 using ObmeDor.Core.Relational;
+using DataType = ObmeDor.Core.Relational.DataType;
 
 namespace ObmeDor.UI.Models.OutColumn
 {

@@ -4,6 +4,7 @@ using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Steps;
 using ObmeDor.Core.Relational;
 using ObmeDor.UI.Models.Shared;
+using DataType = ObmeDor.Core.Relational.DataType;
 
 namespace ObmeDor.UI.Models.OutColumn;
 

@@ -3,6 +3,7 @@ using ObmeDor.Core.Relational;
 using ObmeDor.Core.Source;
 using ObmeDor.UI.Models.Shared;
 using Pelvazo.Primitives;
+using DataType = ObmeDor.Core.Relational.DataType;
 
 namespace ObmeDor.UI.Models.Step;
 

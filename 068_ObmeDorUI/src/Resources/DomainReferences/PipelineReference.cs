@@ -2,19 +2,10 @@ using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Pipelines;
 using System;
 using System.Diagnostics;
-using ObmeDor.Core.DomainModel.Pipelines.DataSources;
 using ObmeDor.UI.Localization;
 using GarmeFen.Core.Resources;
-using GarmeFen.Core.Services;
-using Pelvazo.PropertyInterfaces;
-using Pelvazo.Query.InterfaceProperties;
-using ObmeDor.Core.DomainModel.Transforms;
-using ObmeDor.Core.DomainModel.Pipelines.OutputTags;
 
-using Pelvazo.Externals;
 using ObmeDor.Core.DomainModel.Processing;
-using ObmeDor.Core.DomainModel.Processing.DataSources;
-using ObmeDor.Core.DomainModel.Processing.Steps;
 
 namespace ObmeDor.UI.Resources.DomainReferences
 {
@@ -23,7 +14,7 @@ namespace ObmeDor.UI.Resources.DomainReferences
     /// state into a full pipeline on demand.
     /// </summary>
     [DebuggerDisplay("Reference to pipeline: {Name}")]
-    public class PipelineReference<T> : IPipelineReference, IHasStateReference<IPipelineReferenceState> where T : ModellerResource<IPipelineState>
+    public class PipelineReference<T> : IPipelineReference, IHasStateReference<IPipelineReferenceState>, IResourcePointer where T : ModellerResource<IPipelineState>
     {
         private readonly PersistedPipelineReference<T> _persistedPipelineReference;
         private readonly IPipelineHydrater _pipelineHydrater;

@@ -12,7 +12,7 @@ namespace ObmeDor.UI.Resources.DomainReferences
     /// hydrating the script on demand.
     /// </summary>
     [DebuggerDisplay("Reference to process script: {Name}")]
-    public class ProcessScriptReference<T> : IMutableProcessScriptReference where T : ModellerResource<IMutableProcessScriptState>
+    public class ProcessScriptReference<T> : IMutableProcessScriptReference, IResourcePointer where T : ModellerResource<IMutableProcessScriptState>
     {
         private readonly PersistedProcessScriptReference<T> _persistedPipelineReference;
         private readonly IProcessScriptHydrater _hydrater;

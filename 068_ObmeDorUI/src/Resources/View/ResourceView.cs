@@ -9,9 +9,7 @@ namespace ObmeDor.UI.Resources.View
     using GarmeFen.Licensing;
     using ObmeDor.Core.DomainModel.CommonDataModel;
     using ObmeDor.Core.DomainModel.Pipelines;
-    using ObmeDor.Core.DomainModel.ProcessDataModel;
     using ObmeDor.Core.DomainModel.Processing.Scripts;
-    using ObmeDor.Core.SerializationModel.ModelServer;
     using ObmeDor.Core.Security;
     using ObmeDor.Core.Source;
     using ObmeDor.UI.Helper;

@@ -2,9 +2,7 @@ using ObmeDor.Core.Actions;
 using ObmeDor.Serialization.Converters;
 using ObmeDor.Serialization.Converters.Core;
 using ObmeDor.SerializationModel;
-using ObmeDor.Ssas.MultiDimensional;
 using ObmeDor.UI.ModelServers;
-using ObmeDor.UI.ModelServers.Wizard.ModelServerWizard;
 
 namespace ObmeDor.UI.Resources.Serialization.Converters
 {

@@ -2,7 +2,6 @@ using ObmeDor.Serialization.Converters;
 using ObmeDor.Serialization.Converters.Core;
 using ObmeDor.SerializationModel;
 using ObmeDor.UI.ModelServers;
-using ObmeDor.UI.ModelServers.Wizard.ModelServerWizard;
 using Pelvazo.Security;
 
 namespace ObmeDor.UI.Resources.Serialization.Converters

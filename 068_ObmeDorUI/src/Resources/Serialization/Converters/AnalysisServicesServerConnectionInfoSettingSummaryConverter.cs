@@ -1,7 +1,6 @@
 using ObmeDor.Serialization.Converters;
 using ObmeDor.SerializationModel;
 using ObmeDor.UI.ModelServers;
-using ObmeDor.UI.ModelServers.Wizard.ModelServerWizard;
 
 namespace ObmeDor.UI.Resources.Serialization.Converters
 {

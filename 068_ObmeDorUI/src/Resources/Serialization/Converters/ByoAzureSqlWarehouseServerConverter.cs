@@ -1,4 +1,3 @@
-using GarmeFen.Core.Resources.Converters;
 using ObmeDor.Core.Actions;
 using ObmeDor.Serialization.Converters;
 using ObmeDor.SerializationModel;

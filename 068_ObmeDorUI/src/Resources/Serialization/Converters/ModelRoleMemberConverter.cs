@@ -1,6 +1,5 @@
 using Autofac.AttributeExtensions;
 using ObmeDor.Core.DomainModel;
-using ObmeDor.Core.DomainModel.Administration;
 using ObmeDor.Core.Security;
 using ObmeDor.Serialization.Converters;
 using ObmeDor.SerializationModel;

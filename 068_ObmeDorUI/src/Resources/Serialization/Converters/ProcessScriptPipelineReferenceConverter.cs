@@ -1,9 +1,5 @@
-using GarmeFen.Core.CalcEngine;
-using GarmeFen.Core.Function;
 using GarmeFen.Core.Localization;
-using GarmeFen.Core.Metadata;
 using GarmeFen.Core.Resources;
-using ObmeDor.Core.CalculationsTemplates;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Processing;

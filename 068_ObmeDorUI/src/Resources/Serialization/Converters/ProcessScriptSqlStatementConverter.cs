@@ -1,11 +1,7 @@
 using System.Linq;
 
-using GarmeFen.Core.CalcEngine;
-using GarmeFen.Core.Function;
 using GarmeFen.Core.Localization;
-using GarmeFen.Core.Metadata;
 using GarmeFen.Core.Resources;
-using ObmeDor.Core.CalculationsTemplates;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Processing;
 using ObmeDor.Core.DomainModel.Processing.Scripts;
