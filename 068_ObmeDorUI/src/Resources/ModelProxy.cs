@@ -17,6 +17,8 @@ using ObmeDor.UI.Resources.DomainReferences;
 using ObmeDor.UI.Resources.Repository;
 using Pelvazo.Serialization;
 using Pelvazo.Web.Core;
+using StructureScriptAdapter = ObmeDor.Core.DomainModel.Processing.Scripts.StructureScriptAdapter;
+using DataScriptAdapter = ObmeDor.Core.DomainModel.Processing.Scripts.DataScriptAdapter;
 
 namespace ObmeDor.UI.Resources
 {
@@ -197,7 +199,7 @@ namespace ObmeDor.UI.Resources
         /// scripts added directly. Scripts added through AddProcessScript also pass through this
         /// filter, because ProcessScripts includes them.
         /// </summary>
-        public IReadOnlyList<IStructureScript> StructureScripts => ProcessScripts.Where(p => IsEnabledAndOfType(p, ScriptType.EventfulStructure))
+        public IReadOnlyList<IStructureScript> StructureScripts => ProcessScripts.Where(p => IsEnabledAndOfType(p, ScriptType.Structure))
             .Select(p => new StructureScriptAdapter(p)).Concat(_addedStructureScripts).ToList();
 
         /// <summary>

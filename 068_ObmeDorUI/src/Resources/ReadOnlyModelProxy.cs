@@ -14,6 +14,8 @@ using ObmeDor.Core.DomainModel.Processing.Scripts;
 using ObmeDor.Core.Source;
 using ObmeDor.SqlGraph;
 using ObmeDor.UI.Resources.DomainReferences;
+using StructureScriptAdapter = ObmeDor.Core.DomainModel.Processing.Scripts.StructureScriptAdapter;
+using DataScriptAdapter = ObmeDor.Core.DomainModel.Processing.Scripts.DataScriptAdapter;
 
 namespace ObmeDor.UI.Resources
 {

@@ -40,7 +40,7 @@ namespace ObmeDor.UI.Copilot.PipelineSummary
             /// </summary>
             public Maybe<ICommonPipelineDefinition> Resolve()
             {
-                return new CommonPipelineDefinition(this._state.Name, this._state.Id, new CommonPipelineDefinitionState(this._state.LastKnownTemplateState.Columns));
+                return new CommonPipelineDefinition(this._state.Name, this._state.Id, new CommonPipelineDefinitionState { Columns = this._state.LastKnownTemplateState.Columns });
             }
 
             public ILastKnownPipelineDefinitionState LastKnownState => this._state.LastKnownTemplateState;

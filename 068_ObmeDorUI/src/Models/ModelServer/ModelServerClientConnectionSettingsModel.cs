@@ -5,6 +5,8 @@ using ObmeDor.Warehouse.AzureSql;
 using ObmeDor.Warehouse.MsSqlServer;
 using Pelvazo.Web.Core.Models;
 using Pelvazo.Web.Core.Models.DataSource;
+using CubeServerType = ObmeDor.UI.ModelServers.CubeServerType;
+using WarehouseServerType = ObmeDor.UI.ModelServers.WarehouseServerType;
 
 namespace ObmeDor.UI.Models.ModelServer
 {

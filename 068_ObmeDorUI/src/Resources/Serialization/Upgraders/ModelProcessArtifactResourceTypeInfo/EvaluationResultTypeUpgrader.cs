@@ -23,7 +23,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.ModelProcessArtifactResou
             var datetime = configurationTimes.Deserialize<SerializableUnknownType<DateTime>>().Value
                                    .ToUniversalTime();
             configurationTimes.Remove();
-            configurationTimes = XElement.Parse(new SerializableUnknownType<Instant>(Instant.FromDateTimeUtc(datetime)).Serialize());
+            configurationTimes = new SerializableUnknownType<Instant>(Instant.FromDateTimeUtc(datetime)).Serialize();
             configurationTimes.Name = "EvaluationResult";
             resourceXml.Add(configurationTimes);
         }

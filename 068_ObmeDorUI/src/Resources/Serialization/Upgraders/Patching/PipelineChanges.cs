@@ -178,7 +178,7 @@ public class PipelineChanges
 
             public Maybe<ICommonPipelineDefinition> Resolve()
             {
-                return new CommonPipelineDefinition(_state.Name, _state.Id, new CommonPipelineDefinitionState(_state.LastKnownTemplateState.Columns));
+                return new CommonPipelineDefinition(_state.Name, _state.Id, new CommonPipelineDefinitionState { Columns = _state.LastKnownTemplateState.Columns });
             }
 
             public ILastKnownPipelineDefinitionState LastKnownState => _state.LastKnownTemplateState;

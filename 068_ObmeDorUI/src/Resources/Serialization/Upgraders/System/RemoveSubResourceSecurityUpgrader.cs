@@ -39,7 +39,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.System
         private void UpgradeOrganizationResources(Organization organization)
         {
             _persistence.SearchAllResourceProperties(organization.Id,
-                    new CachedResourceTypeFilter<ModelResource>())
+                    new CachedResourceTypeFilter<global::ObmeDor.UI.Resources.ModelResource>())
                 .ForEach(ClearDescendantSecurity);
         }
 

@@ -56,13 +56,13 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2015P0R8
                 UpgradeSqlSettings(sqlSettings, inputPipelineSchema);
             }
 
-            var unpivotSettings = step.SafeValueAs<JsonObject>(nameof(SStep.UnpivotSettings));
+            var unpivotSettings = step.SafeValueAs<JsonObject>("UnpivotSettings");
             if (unpivotSettings != null)
             {
                 UpgradeUnpivotSettings(unpivotSettings, inputPipelineSchema);
             }
 
-            var aggregateSettings = step.SafeValueAs<JsonObject>(nameof(SStep.AggregateSettings));
+            var aggregateSettings = step.SafeValueAs<JsonObject>("AggregateSettings");
             if (aggregateSettings != null)
             {
                 UpgradeAggregateSettings(aggregateSettings, inputPipelineSchema);
@@ -75,7 +75,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2015P0R8
 
             foreach (JsonObject columnAggregation in columnAggregations)
             {
-                var columnId = new ColumnId(columnAggregation.ValueAs<JsonObject>(nameof(SColumnAggregation.ColumnId)).ValueAs<string>("Value"));
+                var columnId = new ColumnId(columnAggregation.ValueAs<JsonObject>("ColumnId").ValueAs<string>("Value"));
                 // The indexer throws KeyNotFoundException if the aggregated column is not in the
                 // step's input schema.
                 var prevName = schema[columnId];
@@ -90,7 +90,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2015P0R8
 
             foreach (JsonObject unpivotPassThroughSetting in passThroughColumnSettings)
             {
-                var columnId = new ColumnId(unpivotPassThroughSetting.ValueAs<JsonObject>(nameof(SUnpivotPassThroughColumnSetting.ColumnId)).ValueAs<string>("Value"));
+                var columnId = new ColumnId(unpivotPassThroughSetting.ValueAs<JsonObject>("ColumnId").ValueAs<string>("Value"));
                 // The indexer throws KeyNotFoundException if the pass-through column is not in the
                 // step's input schema.
                 var prevName = schema[columnId];
@@ -101,7 +101,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2015P0R8
 
         private static void UpgradeUnionSettings(JsonObject unionSettings, IReadOnlyDictionary<ColumnId, DbObjName> schema)
         {
-            var unionMappings = (List<object>)unionSettings.ValueAs<JsonObject>(nameof(SUnionSettings.Mappings)).ValueAs<JsonArray>("$values");
+            var unionMappings = (List<object>)unionSettings.ValueAs<JsonObject>("Mappings").ValueAs<JsonArray>("$values");
 
             foreach (JsonObject unionMapping in unionMappings)
             {
@@ -111,7 +111,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2015P0R8
                     continue;
                 }
 
-                var columnId = new ColumnId(unionMapping.ValueAs<JsonObject>(nameof(SUnionMapping.InColumnId)).ValueAs<string>("Value"));
+                var columnId = new ColumnId(unionMapping.ValueAs<JsonObject>("InColumnId").ValueAs<string>("Value"));
                 // The indexer throws KeyNotFoundException if the input column is not in the step's
                 // input schema.
                 var prevName = schema[columnId];
@@ -141,7 +141,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2015P0R8
 
         private static void UpgradeMappingSettings(JsonObject columnMapping, IReadOnlyDictionary<ColumnId, DbObjName> schema)
         {
-            var columnSettings = columnMapping.ValueAs<JsonObject>(nameof(SMapColumnsSettings.Options));
+            var columnSettings = columnMapping.ValueAs<JsonObject>("Options");
             var columnOptions = columnSettings.ValueAs<JsonArray>("$values");
 
             foreach (JsonObject columnOption in columnOptions.Values<JsonObject>())
@@ -152,7 +152,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2015P0R8
 
         private static void UpgradeColumnMapping(IReadOnlyDictionary<ColumnId, DbObjName> schema, JsonObject mapping)
         {
-            var columnId = new ColumnId(mapping.ValueAs<JsonObject>(nameof(SColumnMapping.ColumnId)).ValueAs<string>("Value"));
+            var columnId = new ColumnId(mapping.ValueAs<JsonObject>("ColumnId").ValueAs<string>("Value"));
 
             // Options for columns absent from the schema are skipped rather than failing the
             // upgrade.
@@ -180,7 +180,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2015P0R8
                 return;
             }
 
-            var columnOptions = overrideSettings.ValueAs<JsonObject>(nameof(SAdvancedColumnOptions.Options));
+            var columnOptions = overrideSettings.ValueAs<JsonObject>("Options");
             var options = columnOptions.ValueAs<JsonArray>("$values");
 
             // Loader options refer to columns by database name, not by id. Options that match no
@@ -214,9 +214,9 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2015P0R8
             // Any option missing from the old settings falls back to the column's previous name.
             // An option object that sets nothing therefore yields a name equal to the previous
             // one, and no "DatabaseOptions" entry is added.
-            var prevDisplayName = options.SafeValueAs<string>(nameof(SObjectNameUpdateOptions.DisplayName));
-            var prevDatabaseName = options.SafeValueAs<string>(nameof(SObjectNameUpdateOptions.DatabaseName));
-            var prevShouldUseDisplayForDatabase = options.SafeValueAs<bool?>(nameof(SObjectNameUpdateOptions.ShouldUseDisplayForDatabase));
+            var prevDisplayName = options.SafeValueAs<string>("DisplayName");
+            var prevDatabaseName = options.SafeValueAs<string>("DatabaseName");
+            var prevShouldUseDisplayForDatabase = options.SafeValueAs<bool?>("ShouldUseDisplayForDatabase");
 
             var displayName = new DisplayName(prevDisplayName ?? (string)prevName.Display);
             var databaseName = new DatabaseName(prevDatabaseName ?? (string)prevName.Database);
@@ -253,8 +253,8 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2015P0R8
 
             // The old keys are always removed, whether or not "DatabaseOptions" was written.
             // "DisplayName" is left in place.
-            options.Remove(nameof(SObjectNameUpdateOptions.DatabaseName));
-            options.Remove(nameof(SObjectNameUpdateOptions.ShouldUseDisplayForDatabase));
+            options.Remove("DatabaseName");
+            options.Remove("ShouldUseDisplayForDatabase");
         }
 
         /// <summary>
@@ -303,7 +303,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2015P0R8
         private static IReadOnlyDictionary<ColumnId, DbObjName> GetColumnObjectNamesFromPipelineTableSchema(JsonObject pipelineTableSchema)
         {
             return pipelineTableSchema
-                .ValueAs<JsonObject>(nameof(STableSchema.Columns))
+                .ValueAs<JsonObject>("Columns")
                 .ValueAs<JsonArray>("$values")
                 .Values<JsonObject>()
                 .ToDictionary(
@@ -314,9 +314,9 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2015P0R8
 
         private static DbObjName CreateObjectNameFromColumn(JsonObject column)
         {
-            var shouldUseDisplayForDatabase = column.ValueAs<JsonObject>(nameof(SColumn.Name)).ValueAs<bool>(nameof(SObjectName.ShouldUseDisplayForDatabase));
-            var display = column.ValueAs<JsonObject>(nameof(SColumn.Name)).ValueAs<string>(nameof(SObjectName.Display));
-            var database = column.ValueAs<JsonObject>(nameof(SColumn.Name)).ValueAs<string>(nameof(SObjectName.Database));
+            var shouldUseDisplayForDatabase = column.ValueAs<JsonObject>(nameof(SColumn.Name)).ValueAs<bool>("ShouldUseDisplayForDatabase");
+            var display = column.ValueAs<JsonObject>(nameof(SColumn.Name)).ValueAs<string>("Display");
+            var database = column.ValueAs<JsonObject>(nameof(SColumn.Name)).ValueAs<string>("Database");
 
             var displayName = new DisplayName(display);
             var databaseName = new DatabaseName(database);

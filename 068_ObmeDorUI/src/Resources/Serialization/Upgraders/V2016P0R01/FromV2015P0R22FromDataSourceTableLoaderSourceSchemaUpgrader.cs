@@ -58,8 +58,8 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R01
         {
             // SourceTable and DataSourceReference are read with ValueAs, not SafeValueAs, and are
             // expected to exist whenever SourceSchema does.
-            var sourceTableClone = json.ValueAs<JsonObject>(nameof(SFromDataSourceTable.SourceTable)).CloneAndClearIds();
-            var dataSourceReferenceClone = json.ValueAs<JsonObject>(nameof(SDataSupplierReference.DataSourceReference)).CloneAndClearIds();
+            var sourceTableClone = json.ValueAs<JsonObject>("SourceTable").CloneAndClearIds();
+            var dataSourceReferenceClone = json.ValueAs<JsonObject>("DataSourceReference").CloneAndClearIds();
             var sourceSchemaClone = rawSourceSchema.CloneAndClearIds();
             // Argument order follows the template: {0} is the data source reference, {1} the
             // source table, {2} the schema.

@@ -5,6 +5,7 @@ using GarmeFen.Core.Resources;
 using ObmeDor.Core;
 using Pelvazo.Serialization;
 using Pelvazo.Text;
+using Pelvazo.Collections;
 
 namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R17
 {

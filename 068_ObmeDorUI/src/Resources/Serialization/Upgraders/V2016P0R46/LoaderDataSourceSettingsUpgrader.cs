@@ -21,10 +21,10 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R46
     {
       // The old settings are read before being removed, then written back by the shared upgrader
       // under the overrides property, so the loader ends up with overrides only.
-      var dataSourceSettingsJson = json.ValueAs<JsonObject>(nameof(SFromDataSourceLoader.DataSourceSettings));
-      json.Remove(nameof(SFromDataSourceLoader.DataSourceSettings));
+      var dataSourceSettingsJson = json.ValueAs<JsonObject>("DataSourceSettings");
+      json.Remove("DataSourceSettings");
 
-      new TypedPropertiesToDictionaryDataSourceSettingsUpgrader(this).Upgrade(dataSourceSettingsJson, json, nameof(SFromDataSourceLoader.DataSourceSettingsOverrides), logger);
+      new TypedPropertiesToDictionaryDataSourceSettingsUpgrader(this).Upgrade(dataSourceSettingsJson, json, "DataSourceSettingsOverrides", logger);
     }
 
     public IEnumerable<DataSourceSetting> GetSettings(IReadOnlyList<JsonObject> typeProperties, IUpgradeMessageLogger logger)

@@ -56,7 +56,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R50
       {
         get
         {
-          var decryptedValue = Cryptography.RijndaelEncryptDecrypt.Decrypt(EncryptedValue, Password);
+          var decryptedValue = Pelvazo.Cryptography.RijndaelEncryptDecrypt.Decrypt(EncryptedValue, Password);
           if (!decryptedValue.Any())
           {
             return null;
@@ -72,7 +72,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R50
           // value keeps its existing ciphertext.
           if (EncryptedValue == null || value != Value)
           {
-            EncryptedValue = Cryptography.RijndaelEncryptDecrypt.Encrypt((value == null ? "" : "_" + value), Password);
+            EncryptedValue = Pelvazo.Cryptography.RijndaelEncryptDecrypt.Encrypt((value == null ? "" : "_" + value), Password);
           }
         }
       }

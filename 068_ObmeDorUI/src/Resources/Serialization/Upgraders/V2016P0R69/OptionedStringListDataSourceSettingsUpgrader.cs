@@ -39,13 +39,13 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R69
 
             // The replacement keeps the same Key. Its Value becomes a typed list of
             // SSettingOptionCaption instead of plain strings.
-            var newListSetting = @"{
+            var newListSetting = (@"{
         ""Key"": """ + dataSourceSettingKey + @""",
         ""Value"": {
           ""$type"": ""System.Collections.Generic.List`1[[ObmeDor.SerializationModel.SSettingOptionCaption, ObmeDor.SerializationModel]], mscorlib"",
           ""$values"": []
         }
-      }".ParseJsonObject();
+      }").ParseJsonObject();
 
             // Each old string becomes one option with identical Caption and Value, in the original
             // order. For example, ["A1","B2"] becomes

@@ -5,6 +5,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.ModelResource.V2021P3
     using GarmeFen.Core.Resources;
     using ObmeDor.UI.Resources.TypeInfo;
     using Pelvazo.Serialization;
+    using Pelvazo.Text.Xml;
 
     public class UpgradeFromV2021P2SageAccountantSolutionMetadata : ModelResourcePropertiesUpgrader
     {
