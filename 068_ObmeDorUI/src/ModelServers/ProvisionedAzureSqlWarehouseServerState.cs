@@ -14,6 +14,12 @@ namespace ObmeDor.UI.ModelServers
         {
         }
 
+        // The batch size its converter and ConfiguredWarehouseServerFactory pass (the parameterless form chains here).
+        public ProvisionedAzureSqlWarehouseServerState(int bulkCopyBatchSize)
+        {
+            BulkCopyBatchSize = bulkCopyBatchSize;
+        }
+
         /// <summary>
         /// Intentionally empty: this state holds no credentials to clear.
         /// </summary>

@@ -11,6 +11,12 @@ internal partial class ProvisionedMsSqlServerWarehouseServerState : IProvisioned
     {
     }
 
+    // The batch size its converter and ConfiguredWarehouseServerFactory pass (the parameterless form chains here).
+    public ProvisionedMsSqlServerWarehouseServerState(int bulkCopyBatchSize)
+    {
+        BulkCopyBatchSize = bulkCopyBatchSize;
+    }
+
     /// <summary>
     /// Holds no password, so there is nothing to clear.
     /// </summary>
