@@ -30,6 +30,12 @@ public record Dimension(
     IReadOnlyList<CHierarchy> Hierarchies) : IDimension
 {
     public DimensionAttribute KeyAttribute => System.Linq.Enumerable.FirstOrDefault(Attributes, a => a.IsKey);
+
+    /// <summary>
+    /// The link templates of the dimension's attributes by attribute name (published as the dimension's annotation).
+    /// </summary>
+    public IReadOnlyDictionary<string, GarmeFen.Core.Resources.DataSources.DeepLinkAnnotation> LinkAttributes { get; init; } =
+        new Dictionary<string, GarmeFen.Core.Resources.DataSources.DeepLinkAnnotation>();
 }
 
 /// <summary>

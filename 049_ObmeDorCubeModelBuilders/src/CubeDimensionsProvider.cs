@@ -49,7 +49,7 @@ namespace ObmeDor.CubeModelBuilders
             // Otherwise the reference would point at a dimension that is never generated.
             var referenceRelationships = allMeasureGroups
                 .SelectMany(mg => mg.ReferenceRelationships.SelectMany(r => _reportingRelationshipResolver.Resolve(mg, r)))
-                .Where(r => r.IntermediateRelationship.PrimaryKey.MaterializationMode != PipelineMaterializationMode.Excluded && r.IntermediateRelationship.PrimaryKey.Analytics.DimensionAnalytics is { Enabled: true, LiteMode: false } && r.DimensionRelationship.PrimaryKey.MaterializationMode != PipelineMaterializationMode.Excluded && r.DimensionRelationship.PrimaryKey.Analytics.DimensionAnalytics is { Enabled: true, LiteMode: false })
+                .Where(r => r.IntermediateRelationship.PrimaryKey.MaterializationMode != PipelineMaterializationMode.Lookup && r.IntermediateRelationship.PrimaryKey.Analytics.DimensionAnalytics is { Enabled: true, LiteMode: false } && r.DimensionRelationship.PrimaryKey.MaterializationMode != PipelineMaterializationMode.Lookup && r.DimensionRelationship.PrimaryKey.Analytics.DimensionAnalytics is { Enabled: true, LiteMode: false })
                 .ToList();
             var smartRelationships = model.AllPipelines.SelectMany(p => _smartRelationshipsProvider.SmartRelationships(p)).ToList();
 

@@ -13,7 +13,7 @@ public class AnalysisServicesCubeConfiguration : ICubeConfiguration
         MaxParallel = maxParallel;
     }
 
-    public StorageMode StorageMode => StorageMode.Proactive;
+    public StorageMode StorageMode => StorageMode.Molap; // MOLAP with proactive caching (the dimensions and partitions carry the ProactiveCaching settings)
 
     public int MaxParallel { get; }
 }

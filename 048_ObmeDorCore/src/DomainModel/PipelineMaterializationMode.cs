@@ -10,4 +10,5 @@ public enum PipelineMaterializationMode
     Table,
     OptimizedForReporting,
     TrackChanges,
+    Lookup,
 }

@@ -31,6 +31,7 @@ namespace ObmeDor.UI.Modules
                 yield return new DataSourceModule();
                 yield return new SummaryModule();
                 yield return new CubeModelBuildersModule();
+                yield return new ObmeDor.AnalyticEngine.AnalysisServices.AnalysisServicesCubeGenerationModule();
                 yield return new CommonPipelineDefinitionModule();
             }
 		}
