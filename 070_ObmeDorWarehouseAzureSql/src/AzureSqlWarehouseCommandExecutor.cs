@@ -6,6 +6,7 @@ using System.Threading;
 using System.Threading.Tasks;
 
 using Serilog;
+using IAllModelsLimitInfoManager = ObmeDor.Core.Warehouse.IWarehouseStorageLimitEnforcer;
 using Serilog.Core;
 
 using GarmeFen.Core;
@@ -43,9 +44,25 @@ namespace ObmeDor.Warehouse.AzureSql
     private bool _instanceConnectionOnly;
 
     internal AzureSqlWarehouseCommandExecutor(
-      IWarehouseTableService warehouseTableService,
-      IWarehouseNativeSqlUserCommandExecutor warehouseNativeSqlUserCommandExecutor)
-        : base(warehouseTableService, warehouseNativeSqlUserCommandExecutor) { }
+      WarehouseDatabaseName warehouseDatabaseName, int bulkCopySize, IWarehouseSchemaInfo schemaInfo,
+      IMsSqlServerQueryDataTypeNameGenerator dataTypeNameGenerator, SupportsAutoIncreaseMaxSize supportsAutoIncreaseMaxSize,
+      Guid ownerId, IMsSqlServerSchemaDataTypeConverter schemaDataTypeConverter, IAzureSqlServerCommandExecutor azureSqlServerCommandExecutor,
+      ObmeDor.Warehouse.MsSqlServer.Upgraders.ICompositeWarehouseUpgrader upgrader, ISqlServerCollationParser collationParser,
+      IDatabaseQueryExecutor databaseQueryExecutor, IWarehouseTableService warehouseTableService, IWarehouseHistoryService historyService,
+      IWarehouseIndexService indexService, IIdentifierSqlGenerator identifierSqlGenerator, SqlCommonModifySqlGenerator modifySqlGenerator,
+      IAllModelsLimitInfoManager allModelsLimitInfoManager, ProvisionedAzureWarehouseSizeBufferGB provisionedAzureWarehouseSizeBufferGb,
+      IAzureSqlWarehouseDefaultSizeCalculator azureSqlWarehouseDefaultSizeCalculator, IMsSqlBulkCopier bulkCopier, IDelayer delayer,
+      ObmeDor.Core.DomainModel.Pipelines.Steps.Rest.IRestResultTableIdProvider restResultTableIdProvider, WarehouseIdentifier warehouseIdentifier,
+      bool instanceConnectionOnly)
+        : base(bulkCopySize, schemaInfo, dataTypeNameGenerator, ownerId, schemaDataTypeConverter, upgrader, collationParser, databaseQueryExecutor,
+            warehouseTableService, historyService, indexService, bulkCopier, modifySqlGenerator, restResultTableIdProvider, warehouseIdentifier)
+    {
+      (_warehouseDatabaseName, _supportsAutoIncreaseMaxSize, _azureSqlServerCommandExecutor, _warehouseTableService) =
+        (warehouseDatabaseName, supportsAutoIncreaseMaxSize, azureSqlServerCommandExecutor, warehouseTableService);
+      (this.identifierSqlGenerator, this.allModelsLimitInfoManager, _provisionedAzureWarehouseSizeBufferGb, _azureSqlWarehouseDefaultSizeCalculator) =
+        (identifierSqlGenerator, allModelsLimitInfoManager, provisionedAzureWarehouseSizeBufferGb, azureSqlWarehouseDefaultSizeCalculator);
+      (_delayer, _instanceConnectionOnly, _autoIncreaseMaxSizeLock) = (delayer, instanceConnectionOnly, new object());
+    }
 
     public override string GetWarehouseInitializationScript(Collation collation)
     {

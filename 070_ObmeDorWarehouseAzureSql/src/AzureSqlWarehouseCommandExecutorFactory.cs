@@ -2,6 +2,7 @@ namespace ObmeDor.Warehouse.AzureSql;
 
 using System;
 using Autofac.AttributeExtensions;
+using IAllModelsLimitInfoManager = ObmeDor.Core.Warehouse.IWarehouseStorageLimitEnforcer;
 using GarmeFen.Core.Licensing;
 using GarmeFen.Core.Settings.New;
 using ObmeDor.Core.DomainModel.Pipelines.Steps.Rest;

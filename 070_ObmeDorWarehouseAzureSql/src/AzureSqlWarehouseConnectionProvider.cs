@@ -1,4 +1,5 @@
 using System;
+using IAllModelsLimitInfoManager = ObmeDor.Core.Warehouse.IWarehouseStorageLimitEnforcer;
 using GarmeFen.Core.Licensing;
 using GarmeFen.Core.Settings;
 using ObmeDor.Core.Warehouse;

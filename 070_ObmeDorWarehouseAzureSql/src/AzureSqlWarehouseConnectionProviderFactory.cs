@@ -1,6 +1,7 @@
 namespace ObmeDor.Warehouse.AzureSql;
 
 using Autofac.AttributeExtensions;
+using IAllModelsLimitInfoManager = ObmeDor.Core.Warehouse.IWarehouseStorageLimitEnforcer;
 using GarmeFen.Core.Licensing;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.Warehouse;

@@ -153,7 +153,7 @@ namespace ObmeDor.Warehouse.MsSqlServer
                         @level1type = N'TABLE',
                         @level1name = @" + table.ParameterName + @";");
             var addStatements = value
-                .Batch(ExtendedPropertyValueMaxLength)
+                .Split(ExtendedPropertyValueMaxLength)
                 .Select(v => string.Concat(v))
                 .Select((v, i) => @"
                     EXEC sys.sp_addextendedproperty
@@ -555,7 +555,7 @@ AND OBJECT_DEFINITION([referenced_id]) IS NOT NULL
             // columnar index never counts as equal, so it is always dropped and created again.
             return existingIndex.IsUnique == newIndex.IsUnique &&
                    existingIndex.Columns.SequenceEqual(newIndex.Columns) &&
-                    newIndex.IndexType != PipelineIndexType.Columnar;
+                    newIndex.IndexType != PipelineIndexType.ColumnStore;
         }
 
         private static bool IsPelvazoIndex(MsSqlServerWarehouseIndex index)
@@ -959,7 +959,7 @@ AND v.name LIKE N'%{idString}'";
 
             queries.Add(new QTruncate(trackingTable));
 
-            queries.AddRange(materialization.sqlCommand);
+            queries.AddRange(materialization.sql);
 
             //Enable indexes at the end of the materialization
             queries.AddRange(indexes
@@ -971,7 +971,7 @@ AND v.name LIKE N'%{idString}'";
             string materializeTruncateInsertQuery = WrapQueryInTransaction(GenerateNonQuery(queryCommand));
 
             // The materialization's parameters are passed along with the combined batch.
-            return ExecuteNonQuery(materializeTruncateInsertQuery, logger, cancellationToken, materialization.Parameters.ToArray());
+            return ExecuteNonQuery(materializeTruncateInsertQuery, logger, cancellationToken, materialization.parameters.ToArray());
         }
 
         public override long MaterializeChangeTrackingUpdates(ITableId trackingTable, HistoryTableSchema schema, ITableId updates, WarehouseTimeStamp timestamp, ILogger logger, CancellationToken cancellationToken)
@@ -979,10 +979,10 @@ AND v.name LIKE N'%{idString}'";
             // The update commands run in one transaction, so the tracking table is not left partly
             // merged.
             var materialization = _warehouseHistoryService.ChangeTrackingMaterializeUpdates(trackingTable, schema, updates, timestamp);
-            var queryCommands = materialization.sqlCommand.ToArray();
+            var queryCommands = materialization.sql.ToArray();
             string materializeMergeQuery = WrapQueryInTransaction(GenerateNonQuery(queryCommands));
 
-            return ExecuteNonQuery(materializeMergeQuery, logger, cancellationToken, materialization.Parameters.ToArray());
+            return ExecuteNonQuery(materializeMergeQuery, logger, cancellationToken, materialization.parameters.ToArray());
         }
 
         protected Maybe<SqlUserName> CreateNativeSqlUser(SqlUser sqlUser, CancellationToken cancellationToken)
