@@ -420,7 +420,7 @@ IF NOT EXISTS(
             .ForContext("CompactData", compactData)
             .Debug("Shrinking database");
 
-      string query = GenerateShrinkDatabaseSql(identifierSqlGenerator.GenerateSql(_warehouseDatabaseName.Value), targetFreeSpacePercent, compactData);
+      string query = GenerateShrinkDatabaseSql(identifierSqlGenerator.GenerateSql(_warehouseDatabaseName.Value), targetFreeSpacePercent, compactData, handleDeadlock: false);
       ExecuteNonQuery(query, logger, cancellationToken);
     }
 
