@@ -37,9 +37,8 @@ namespace ObmeDor.AnalyticEngine.AnalysisServices
             // A new generator is built on every call, so no generator state carries over between
             // publishes. The server version is passed through so the generated XML can match what
             // that server supports.
-            return alterGeneratorBuilder.BuildDatabaseAlterGenerator()
-                                        .Generate(model, modelVersionProvider, security, cubeServerVersion, cubeLastProcessedTimestamps, updatedTimestamps, cubeConfiguration, warehouseConnectionInfo)
-                                        .Serialize();
+            return SerializationHelper.Serialize(alterGeneratorBuilder.BuildDatabaseAlterGenerator()
+                                        .Generate(model, modelVersionProvider, security, cubeServerVersion, cubeLastProcessedTimestamps, updatedTimestamps, cubeConfiguration, warehouseConnectionInfo));
         }
     }
 }

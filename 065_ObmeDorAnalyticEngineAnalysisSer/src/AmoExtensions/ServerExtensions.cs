@@ -46,7 +46,7 @@ namespace ObmeDor.AnalyticEngine.AnalysisServices.AmoExtensions
             return new XmlTextWriter(stringWriter) { Formatting = Formatting.Indented };
         }
 
-        public static string GetParallelXmla(IReadOnlyList<string> parallelItems)
+        public static string GetParallelXmla(this IReadOnlyList<string> parallelItems)
         {
             var sb = new StringBuilder();
             using (var sw = new StringWriter(sb, CultureInfo.InvariantCulture))
@@ -63,7 +63,7 @@ namespace ObmeDor.AnalyticEngine.AnalysisServices.AmoExtensions
             return sb.ToString().FormatWith(parallelItems.Join(Environment.NewLine));
         }
 
-        public static string GetParallelWithMaxXmla(IReadOnlyList<string> parallelItems, int maxParallel)
+        public static string GetParallelWithMaxXmla(this IReadOnlyList<string> parallelItems, int maxParallel)
         {
             var sb = new StringBuilder();
             using (var sw = new StringWriter(sb, CultureInfo.InvariantCulture))
