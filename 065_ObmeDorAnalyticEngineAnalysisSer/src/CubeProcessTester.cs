@@ -165,7 +165,7 @@ namespace ObmeDor.AnalyticEngine.AnalysisServices
         {
             try
             {
-                warehouseExecutor.CreateOrRecreateTable(GetTestWarehouseTableId(warehouseConnectionInfo), new WarehouseTableSchema(TestWarehouseColumn), Log.Logger, CancellationToken.None);
+                warehouseExecutor.CreateOrRecreateTable(GetTestWarehouseTableId(warehouseConnectionInfo), new WarehouseTableSchema(new[] { TestWarehouseColumn }), Log.Logger, CancellationToken.None);
                 return true;
             }
             catch (Exception e)

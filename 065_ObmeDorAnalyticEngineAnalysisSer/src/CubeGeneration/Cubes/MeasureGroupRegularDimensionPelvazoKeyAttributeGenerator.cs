@@ -93,7 +93,7 @@ namespace ObmeDor.AnalyticEngine.AnalysisServices.CubeGeneration.Cubes
         // the fact table rather than to the dimension table.
         private DataItem GenerateReferenceColumn(IPipeline referencingPipeline, ResolvedReportingRelationshipMapping mapping)
         {
-            return columnGenerator.GenerateReferenceColumn(cubeModelColumnGenerator.Generate(referencingPipeline, mapping.ForeignKey, CubeModelBuilders.ColumnType.AtomicNon));
+            return columnGenerator.GenerateReferenceColumn(cubeModelColumnGenerator.Generate(referencingPipeline, mapping.ForeignKey, CubeModelBuilders.ColumnType.Fk));
         }
 
         // Only the duplicated column is used; the referenced column served just to find the match.
