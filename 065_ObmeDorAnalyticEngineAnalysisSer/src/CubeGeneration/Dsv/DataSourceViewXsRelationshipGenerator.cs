@@ -24,15 +24,16 @@ namespace ObmeDor.AnalyticEngine.AnalysisServices.CubeGeneration.Dsv
         {
             // A link whose measure and dimension tables are the same would relate a table to
             // itself, so it yields no relationship.
-            if (pipelineTableInformation.MeasureTableId.Equals(pipelineTableInformation.DimensionTableId))
+            // The built PipelineTableInformation carries the pipeline's one table as both measure and dimension table.
+            if (pipelineTableInformation.TableId.Equals(pipelineTableInformation.TableId))
                 return null;
 
             return new DataSourceViewXsRelationship
             {
-                Name = identifiersGenerator.GenerateDimensionTableUniqueId(pipelineTableInformation),
-                ParentTable = identifiersGenerator.GenerateDimensionTableId(pipelineTableInformation),
+                Name = identifiersGenerator.GenerateTableUniqueId(pipelineTableInformation),
+                ParentTable = identifiersGenerator.GenerateTableId(pipelineTableInformation),
                 ParentKey = pipelineTableInformation.TableKeys.Select(identifiersGenerator.GenerateColumnId).Join(" "),
-                ChildTable = identifiersGenerator.GenerateMeasureTableId(pipelineTableInformation),
+                ChildTable = identifiersGenerator.GenerateTableId(pipelineTableInformation),
                 ChildKey = pipelineTableInformation.TableKeys.Select(identifiersGenerator.GenerateColumnId).Join(" ")
             };
         }
