@@ -1,6 +1,5 @@
 using System;
 using GarmeFen.Resources.CellSets;
-using Pelvazo.Actions;
 using Pelvazo.Analyzers;
 using Pelvazo.Helpers;
 using Pelvazo.Olap.Query;

@@ -1,21 +1,8 @@
 using Microsoft.AnalysisServices.AdomdClient;
 using System.Linq;
 using Autofac;
-using GarmeFen.Presentation.Primitives;
-using GarmeFen.Resources.OLAP;
 using GarmeFen.Presentation.CellSets;
-using GarmeFen.Presentation.CellSets.Formatting;
 using GarmeFen.Resources.CellSets;
-using GarmeFen.Presentation.Tiles;
-using GarmeFen.Presentation.AO.Core;
-using GarmeFen.Presentation.Maps;
-using GarmeFen.Presentation.Reports;
-using GarmeFen.Presentation.Grids;
-using GarmeFen.Resources.Grids;
-using GarmeFen.Presentation.Gauges;
-using GarmeFen.Presentation.Gauges.Formatting;
-using GarmeFen.Resources.Gauges;
-using GarmeFen.Presentation.Grids.Formatting;
 using GarmeFen.Presentation.Charts;
 using GarmeFen.Resources.Charts;
 

@@ -1,3 +1,6 @@
+using GarmeFen.Resources.CellSets;
+using Pelvazo.Olap.Query;
+
 namespace GarmeFen.Presentation.CellSets.Snapshots;
 
 public class SnapshotRepository : ISnapshotRepository

@@ -2,7 +2,6 @@ using System;
 using GarmeFen.Presentation.PivotTables.Styling;
 using GarmeFen.Resources;
 using GarmeFen.Resources.CellSets;
-using Pelvazo.Extensions;
 
 namespace GarmeFen.Presentation.PivotTables.CellFormatting;
 
