@@ -587,6 +587,19 @@ namespace Pelvazo.Collections
                 action(item, index++);
         }
 
+        /// <summary>Runs action on each item of a grid given as rows, with the item's row and column index.</summary>
+        public static void ForEach<T>([InstantHandle] this IEnumerable<IEnumerable<T>> rows, [InstantHandle] Action<T, int, int> action)
+        {
+            var rowIndex = 0;
+            foreach (var row in rows)
+            {
+                var columnIndex = 0;
+                foreach (var item in row)
+                    action(item, rowIndex, columnIndex++);
+                rowIndex++;
+            }
+        }
+
         public static void ForEach<T1, T2>([InstantHandle] this IEnumerable<Tuple<T1, T2>> source, [InstantHandle] Action<T1, T2> action)
         {
             foreach (var pair in source)

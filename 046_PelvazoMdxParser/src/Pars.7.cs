@@ -177,7 +177,7 @@ akh.ebh, aki.ebi, akj.ebj, akk.ebk, akl.ebl, akm.ebm, akn.ebn, ako.ebo, akp.ebp,
 akr.ebr, aks.ebs, akt.ebt, aku.ebu, akv.ebv, akw.ebw, akx.ebx, aky.eby, akz.ebz, ala.eca,
 alb.Instance, alc.Instance, ald.Instance, ale.Instance, alf.Instance, alg.Instance, alh.Instance, ali.Instance, alj.Instance, alk.Instance,
 all.Instance, alm.Instance, aln.Instance, alo.Instance, alp.Instance, alq.Instance, alr.Instance, als.Instance, alt.Instance, alu.Instance,
-alv.Instance};
+alv.Instance, CellPropertyItemAltRule.Instance, CellPropertyItemAltRule.Instance};
 }
 /// <summary>
 /// Builds a fresh parser table set on every call, so each parse gets its own Tables instance and no

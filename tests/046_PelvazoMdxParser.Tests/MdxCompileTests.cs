@@ -65,5 +65,17 @@ namespace Pelvazo.Mdx.Parser.Tests
             Assert.IsNotType<List>(expression);
             Assert.Equal("IIf( [Measures].[A] > 0, [Measures].[A] / [Measures].[B], NULL )", Print(expression));
         }
+
+        [Fact]
+        public void Cell_properties_that_are_keywords_compile_as_030_generates_them()
+        {
+            const string mdx = "SELECT {[Measures].[Sales]} ON 0 FROM [Sales] "
+                + "CELL PROPERTIES back_color, format_string, language, value, formatted_value";
+
+            string printed = Print(MdxParser.Compile(mdx));
+
+            Assert.EndsWith("FROM [Sales] CELL PROPERTIES back_color, format_string, language, value, formatted_value", printed);
+            Assert.Equal(printed, Print(MdxParser.Compile(printed)));
+        }
     }
 }

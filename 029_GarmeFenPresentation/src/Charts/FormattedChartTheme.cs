@@ -67,12 +67,12 @@ namespace GarmeFen.Presentation.Charts
         /// </summary>
         private IEnumerable<String> GenerateAdjustedAccents(int adjustment)
         {
-            yield return themeManager.AdjustComponent(ThemeComponents.Portal.Chart.Accent1, AdjustmentType.Lightness, adjustment);
-            yield return themeManager.AdjustComponent(ThemeComponents.Portal.Chart.Accent2, AdjustmentType.Lightness, adjustment);
-            yield return themeManager.AdjustComponent(ThemeComponents.Portal.Chart.Accent3, AdjustmentType.Lightness, adjustment);
-            yield return themeManager.AdjustComponent(ThemeComponents.Portal.Chart.Accent4, AdjustmentType.Lightness, adjustment);
-            yield return themeManager.AdjustComponent(ThemeComponents.Portal.Chart.Accent5, AdjustmentType.Lightness, adjustment);
-            yield return themeManager.AdjustComponent(ThemeComponents.Portal.Chart.Accent6, AdjustmentType.Lightness, adjustment);
+            yield return themeManager.AdjustComponent(ThemeComponents.Portal.Chart.Series1, AdjustmentType.Lightness, adjustment);
+            yield return themeManager.AdjustComponent(ThemeComponents.Portal.Chart.Series2, AdjustmentType.Lightness, adjustment);
+            yield return themeManager.AdjustComponent(ThemeComponents.Portal.Chart.Series3, AdjustmentType.Lightness, adjustment);
+            yield return themeManager.AdjustComponent(ThemeComponents.Portal.Chart.Series4, AdjustmentType.Lightness, adjustment);
+            yield return themeManager.AdjustComponent(ThemeComponents.Portal.Chart.Series5, AdjustmentType.Lightness, adjustment);
+            yield return themeManager.AdjustComponent(ThemeComponents.Portal.Chart.Series6, AdjustmentType.Lightness, adjustment);
         }
 
         private IThemeManager themeManager;

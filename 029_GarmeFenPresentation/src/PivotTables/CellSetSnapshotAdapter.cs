@@ -99,7 +99,7 @@ namespace GarmeFen.Presentation.PivotTables {
 			return _snapshot.ResourceInstance.CreateResourceFilterProviders().SelectMany(p => p.GetFiltersApplicableToCatalog(Connection.DatabaseName));
 		}
 		private static PelvazoCalculatedMember GetCurrentMembersResource() {
-			return (PelvazoCalculatedMember) SystemResourceService.Static.GetSystemResourceForRead( Query.SystemResources.CurrentMembersCalculated ).Clone();
+			return (PelvazoCalculatedMember) SystemResourceService.Static.GetSystemResourceForRead( Pelvazo.Query.SystemResources.CurrentMembersCalculated ).Clone();
 		}
 	}
 }

@@ -223,7 +223,7 @@ namespace GarmeFen.Presentation.PivotTables
 
         private static string EnsureDisplayValueFormattingMatchesBI(string formatString, DisplayUnitType displayUnit)
         {
-            if (displayUnit == DisplayUnitType.MillionThousand || displayUnit == DisplayUnitType.ThousandHundred)
+            if (!Enum.IsDefined(typeof(DisplayUnitType), displayUnit)) // the composite units (MillionThousand, ThousandHundred) are not in this version's DisplayUnitType
             {
                 // Unsupported by analysis services
                 return formatString;
@@ -239,15 +239,15 @@ namespace GarmeFen.Presentation.PivotTables
             string separator;
             switch (displayUnit)
             {
-                case DisplayUnitType.Thousand:
+                case DisplayUnitType.Thousands:
 
                     separator = ",";
                     break;
-                case DisplayUnitType.Million:
+                case DisplayUnitType.Millions:
 
                     separator = ",,";
                     break;
-                case DisplayUnitType.Billion:
+                case DisplayUnitType.Billions:
 
                     separator = ",,,";
                     break;

@@ -67,20 +67,20 @@ namespace GarmeFen.Presentation.PivotTables {
 
 		public CellBorder TableBorder() {
 			return new CellBorder {
-				Color = CellColor.FromString( _themeManager[ ThemeComponents.Portal.PivotTable.Formatting.Color ] ?? String.Empty ),
-				Style = CellStyleBuilder.ConvertToEnum<BorderStyle>( _themeManager[ ThemeComponents.Portal.PivotTable.Formatting.Style ] ?? String.Empty ),
-				Width = CellStyleBuilder.ConvertToInt( _themeManager[ ThemeComponents.Portal.PivotTable.Formatting.Width ] ?? String.Empty )
+				Color = CellColor.FromString( _themeManager[ ThemeComponents.Portal.PivotTable.Formatting.TableBorderColor ] ?? String.Empty ),
+				Style = CellStyleBuilder.ConvertToEnum<BorderStyle>( _themeManager[ ThemeComponents.Portal.PivotTable.Formatting.TableBorderStyle ] ?? String.Empty ),
+				Width = CellStyleBuilder.ConvertToInt( _themeManager[ ThemeComponents.Portal.PivotTable.Formatting.TableBorderWidth ] ?? String.Empty )
 			};
 		}
 
 		public CellHorizontalAlignment CellTextAlignment {
-			get { return ParseEnumOrDefault<CellHorizontalAlignment>( ThemeComponents.Portal.PivotTable.Base.Alignment, CellHorizontalAlignment.Right ); }
+			get { return ParseEnumOrDefault<CellHorizontalAlignment>( ThemeComponents.Portal.PivotTable.Base.TextAlign, CellHorizontalAlignment.Right ); }
 		}
 		public CellHorizontalAlignment ColumnHeaderTextAlignment {
-			get { return ParseEnumOrDefault<CellHorizontalAlignment>( ThemeComponents.Portal.PivotTable.Header.Column.Alignment, CellHorizontalAlignment.Center ); }
+			get { return ParseEnumOrDefault<CellHorizontalAlignment>( ThemeComponents.Portal.PivotTable.Header.Column.TextAlign, CellHorizontalAlignment.Center ); }
 		}
 		public CellHorizontalAlignment RowHeaderTextAlignment {
-			get { return ParseEnumOrDefault<CellHorizontalAlignment>( ThemeComponents.Portal.PivotTable.Header.Row.Alignment, CellHorizontalAlignment.Center ); }
+			get { return ParseEnumOrDefault<CellHorizontalAlignment>( ThemeComponents.Portal.PivotTable.Header.Row.TextAlign, CellHorizontalAlignment.Center ); }
 		}
 
 		/// <summary>

@@ -72,6 +72,9 @@ namespace Pelvazo.Text
         /// <summary>Puts <paramref name="surround"/> before and after the text.</summary>
         public static string SurroundWith(this string value, string surround) => surround + value + surround;
 
+        /// <summary>The text with every match of <paramref name="regex"/> taken out.</summary>
+        public static string Remove(this string value, Regex regex) => regex.Replace(value, string.Empty);
+
         /// <summary>Puts <paramref name="prefix"/> before and <paramref name="suffix"/> after the text.</summary>
         public static string SurroundWith(this string value, string prefix, string suffix) => prefix + value + suffix;
 

@@ -82,7 +82,7 @@ namespace Pelvazo.Colors {
 		/// A cube colour is a decimal number with red in the low byte. Null or empty input throws,
 		/// and unparsable input returns an empty string.
 		/// </summary>
-		public static string GetHtmlColorFromCubeColor (string cubeColor) {
+		public static string GetHtmlColorFromCubeColor (this string cubeColor) {
 			if (string.IsNullOrEmpty (cubeColor))
 				throw new ArgumentNullException ("cubeColor");
 

@@ -1,3 +1,4 @@
+using Pelvazo.Collections;
 using GarmeFen.Resources.CellSets;
 using Pelvazo.Olap.Query;
 

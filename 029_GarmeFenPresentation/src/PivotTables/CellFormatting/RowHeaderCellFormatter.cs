@@ -10,6 +10,17 @@ internal class RowHeaderCellFormatter : AxisHeaderCellFormatter
     private CellSetSnapshot snapshot;
     private int memberLevel;
 
+    /// <summary>
+    /// The row header of a content row: rowIndex (the row's place in the table) picks the primary or
+    /// alternate row colour, as for the row's content cells.
+    /// </summary>
+    public RowHeaderCellFormatter(CellSetSnapshot snapshot, IPivotTableNode item, int horizontalSpan, int verticalSpan, int rowIndex)
+        : base(snapshot.ResourceInstance.PivotTableAppearance, item, horizontalSpan, verticalSpan)
+    {
+        this.snapshot = snapshot;
+        memberLevel = rowIndex;
+    }
+
     private int _userIndents;
     /// <summary>
     /// Indents is the item's own indent plus the user indent, which is set only in FormatHeader, so

@@ -34,27 +34,27 @@ namespace GarmeFen.Presentation.PivotTables.Styling
             // mappings below fill them from the vertical and horizontal theme settings.
             StylePropertyMapping = new PivotTableStyleDictionary.StylePropertyMapping
             {
-                { StyleProperty.FontFace, x => x.Font.FamilyName },
+                { StyleProperty.FontFamily, x => x.Font.FamilyName },
                 { StyleProperty.FontSize, x => x.Font.Size },
                 { StyleProperty.FontWeight, x => x.Font.Weight },
                 { StyleProperty.FontStyle, x => x.Font.Style },
-                { StyleProperty.FontColor, x => x.ForeColor },
+                { StyleProperty.ForeColor, x => x.ForeColor },
                 { StyleProperty.BackgroundColor, x => x.BackgroundColor },
                 { StyleProperty.TextDecoration, x => x.Font.Decoration },
-                { StyleProperty.TopBorderWidth, x => x.Borders.Top.Width },
-                { StyleProperty.LeftBorderWidth, x => x.Borders.Left.Width },
-                { StyleProperty.RightBorderWidth, x => x.Borders.Right.Width },
-                { StyleProperty.BottomBorderWidth, x => x.Borders.Bottom.Width },
-                { StyleProperty.TopBorderColor, x => x.Borders.Top.Color },
-                { StyleProperty.LeftBorderColor, x => x.Borders.Left.Color },
-                { StyleProperty.RightBorderColor, x => x.Borders.Right.Color },
-                { StyleProperty.BottomBorderColor, x => x.Borders.Bottom.Color },
-                { StyleProperty.TopBorderStyle, x => x.Borders.Top.Style },
-                { StyleProperty.LeftBorderStyle, x => x.Borders.Left.Style },
-                { StyleProperty.RightBorderStyle, x => x.Borders.Right.Style },
-                { StyleProperty.BottomBorderStyle, x => x.Borders.Bottom.Style },
+                { StyleProperty.BorderTopWidth, x => x.Borders.Top.Width },
+                { StyleProperty.BorderLeftWidth, x => x.Borders.Left.Width },
+                { StyleProperty.BorderRightWidth, x => x.Borders.Right.Width },
+                { StyleProperty.BorderBottomWidth, x => x.Borders.Bottom.Width },
+                { StyleProperty.BorderTopColor, x => x.Borders.Top.Color },
+                { StyleProperty.BorderLeftColor, x => x.Borders.Left.Color },
+                { StyleProperty.BorderRightColor, x => x.Borders.Right.Color },
+                { StyleProperty.BorderBottomColor, x => x.Borders.Bottom.Color },
+                { StyleProperty.BorderTopStyle, x => x.Borders.Top.Style },
+                { StyleProperty.BorderLeftStyle, x => x.Borders.Left.Style },
+                { StyleProperty.BorderRightStyle, x => x.Borders.Right.Style },
+                { StyleProperty.BorderBottomStyle, x => x.Borders.Bottom.Style },
                 { StyleProperty.Margin, x => x.Padding },
-                { StyleProperty.TextAlign, x => x.HorizontalAlignment }
+                { StyleProperty.Alignment, x => x.HorizontalAlignment }
             };
 
             // Mapping
