@@ -613,16 +613,20 @@ namespace Pelvazo.Collections
                 action(pair.Item1, pair.Item2);
         }
 
-        /// <summary>Runs action for every pair of items, with their positions.</summary>
+        /// <summary>
+        /// Runs action for every pair of items, with their positions as x and y of a grid whose rows are the
+        /// source items: the other item's position first (x), then the source item's (y), as 029's pivot
+        /// table content grid (rows x columns) reads them.
+        /// </summary>
         public static void ForEachCombinationWith<T1, T2>([InstantHandle] this IEnumerable<T1> source, [InstantHandle] IEnumerable<T2> other, [InstantHandle] Action<T1, T2, int, int> action)
         {
             var otherItems = other.ToList();
-            var x = 0;
+            var y = 0;
             foreach (var item in source)
             {
-                for (var y = 0; y < otherItems.Count; y++)
-                    action(item, otherItems[y], x, y);
-                x++;
+                for (var x = 0; x < otherItems.Count; x++)
+                    action(item, otherItems[x], x, y);
+                y++;
             }
         }
 
