@@ -28,5 +28,33 @@ namespace GarmeFen.Core.Tests
             Assert.Equal(CopilotModelProvider.Anthropic, read.ModelProvider);
             Assert.Equal("m", read.Anthropic.Model);
         }
+
+        [Fact]
+        public void The_copilot_is_usable_only_for_a_signed_in_user_once_a_provider_with_a_key_is_configured()
+        {
+            var store = new InMemorySystemSettingsStore();
+            var setting = new CopilotConfigurationSetting(store);
+            var user = new SignedIn { UserAvailable = true };
+            var access = new CopilotAccessLevels(setting, user);
+            Assert.False(access.CanUseCopilot);
+
+            var stored = new CopilotConfiguration { IsCustomConfiguration = true, ModelProvider = CopilotModelProvider.Gemini,
+                OpenAi = new CopilotModelProviderConfiguration { ApiKey = "k" }, Gemini = new CopilotModelProviderConfiguration() };
+            store.ChangeSettings(w => w.Set(setting, stored));
+            Assert.False(access.CanUseCopilot);
+
+            stored.Gemini.ApiKey = "g";
+            store.ChangeSettings(w => w.Set(setting, stored));
+            Assert.True(access.CanUseCopilot && access.CanAccessData);
+
+            user.UserAvailable = false;
+            Assert.False(access.CanAccessData || access.HasFullAccess);
+        }
+
+        private sealed class SignedIn : GarmeFen.Core.Security.IUserProvider
+        {
+            public bool UserAvailable { get; set; }
+            public GarmeFen.Core.Security.User User => null;
+        }
     }
 }
