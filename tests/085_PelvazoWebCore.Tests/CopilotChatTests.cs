@@ -59,7 +59,7 @@ namespace Pelvazo.Web.Core.Tests
         }
 
         /// <summary>A language-model host on 127.0.0.1 that answers one request with a canned reply.</summary>
-        private sealed class CannedHost : IDisposable
+        internal sealed class CannedHost : IDisposable
         {
             private readonly HttpListener _listener = new();
             public readonly string Endpoint;
