@@ -19,21 +19,37 @@ namespace GarmeFen.Presentation.Tests
         [Fact]
         public void A_cell_set_is_laid_out_as_a_pivot_table_and_exported_to_csv()
         {
-            var years = Tree(null, Tree("2023"), Tree("2024"));
-            var measures = Tree(null, Tree("Sales"));
-            var values = new Dictionary<string, double> { ["2023"] = 1500, ["2024"] = 20 };
-            var adapter = new Adapter(years, measures, values);
-            var factory = new FormattedPivotTableSnapshotFactory(new PivotTableMatrixFormatterFactory(
-                new FormattedCellFactory(new ThemeComponentProvider(new ThemeManager()), new CellContentBuilder(), new XmlCellReader()),
-                new ThemeManager()));
-
-            var snapshot = factory.Create(adapter, PivotTableSettings.IncludeRowHeaders | PivotTableSettings.IncludeColumnHeaders);
-            var csv = new CsvFile(snapshot, new CsvFormatProvider());
+            var csv = new CsvFile(LaidOut(), new CsvFormatProvider());
 
             Assert.Equal("Sales.csv", csv.FileName);
             Assert.Equal(new[] { "\"Year\",\"Sales\"", "\"2023\",\"1500\"", "\"2024\",\"20\"" },
                 Encoding.UTF8.GetString(csv.Data).Split(new[] { System.Environment.NewLine }, System.StringSplitOptions.None));
         }
+
+        [Fact]
+        public void The_pivot_table_exports_to_an_excel_sheet_with_numbers_kept_as_numbers()
+        {
+            var data = new OpenXmlFile(LaidOut(PivotTableSettings.Styled), null, new ExcelFormatProvider()).Data;
+
+            using var package = new OfficeOpenXml.ExcelPackage(new System.IO.MemoryStream(data));
+            var sheet = package.Workbook.Worksheets["Sales"];
+            Assert.Equal(new object[] { "Year", "Sales", "2023", 1500.0, "2024", 20.0 },
+                new[] { sheet.Cells[1, 1], sheet.Cells[1, 2], sheet.Cells[2, 1], sheet.Cells[2, 2], sheet.Cells[3, 1], sheet.Cells[3, 2] }.Select(c => c.Value));
+            Assert.NotNull(package.Workbook.Worksheets["Info"]);
+        }
+
+        private static FormattedPivotTableSnapshot LaidOut(PivotTableSettings styled = PivotTableSettings.None)
+        {
+            var years = Tree(null, Tree("2023"), Tree("2024"));
+            var measures = Tree(null, Tree("Sales"));
+            var values = new Dictionary<string, double> { ["2023"] = 1500, ["2024"] = 20 };
+            var factory = new FormattedPivotTableSnapshotFactory(new PivotTableMatrixFormatterFactory(
+                new FormattedCellFactory(new ThemeComponentProvider(new ThemeManager()), new CellContentBuilder(), new XmlCellReader()),
+                new ThemeManager()));
+            return factory.Create(new Adapter(years, measures, values), PivotTableSettings.IncludeRowHeaders | PivotTableSettings.IncludeColumnHeaders | styled);
+        }
+
+        private static void Arial(CellStyleBuilder styleBuilder) => (styleBuilder.Style.Font.FamilyName, styleBuilder.Style.Font.Size) = ("Arial", 10);
 
         private static Node Tree(string caption, params Node[] children) => new Node { Caption = caption, HasMember = caption != null, HierarchyName = "Year", Children = children };
 
@@ -58,7 +74,7 @@ namespace GarmeFen.Presentation.Tests
             public int Indents => 0;
             public int HorizontalSpan => horizontalSpan;
             public int VerticalSpan => verticalSpan;
-            public void FormatHeader(IPivotTableFormatter pivotTableFormatter, CellStyleBuilder styleBuilder) { }
+            public void FormatHeader(IPivotTableFormatter pivotTableFormatter, CellStyleBuilder styleBuilder) => Arial(styleBuilder);
         }
 
         private sealed class Content(IFormattedCell value) : IContentCellFormatter
@@ -66,7 +82,7 @@ namespace GarmeFen.Presentation.Tests
             public IFormattedCell Value => value;
             public bool IsSummaryCellStyled => false;
             public LocalizableString GetAnnotation() => null;
-            public void FormatCell(IPivotTableFormatter pivotTableFormatter, CellStyleBuilder styleBuilder) { }
+            public void FormatCell(IPivotTableFormatter pivotTableFormatter, CellStyleBuilder styleBuilder) => Arial(styleBuilder);
         }
 
         private sealed class Node : IPivotTableNode

@@ -5,8 +5,8 @@ using Pelvazo.Text;
 namespace GarmeFen.Presentation.PivotTables;
 
 /// <summary>
-/// Holds the color as text; None is the default with a null value, so hashing or ToString on None
-/// throws.
+/// Holds the color as text; None is the default with a null value (it hashes as 0, as the Excel
+/// export counts the colours of unstyled cells); ToString on None throws.
 /// </summary>
 public struct CellColor
 {
@@ -47,7 +47,7 @@ public struct CellColor
 
     public override int GetHashCode()
     {
-        return _value.GetHashCode();
+        return _value?.GetHashCode() ?? 0;
     }
 
     public override bool Equals(object obj)

@@ -146,7 +146,7 @@ namespace GarmeFen.Presentation.PivotTables
 			// Reserves room for the ellipsis, so the truncated text plus "…" stays within Excel's
 			// 32767-character cell limit.
 			infoSheet.AddInfo(PivotTablePresentationText.Label_CurrentMembers, _snapshot.CurrentMembers.TruncateAndAppendTail(MaxCellLength - "…".Length, "…"));
-			infoSheet.AddInfo(PivotTablePresentationText.Label_ExecutedOn, _snapshot.ExecutedOn.LocalTimeString("f", Cultures.CurrentCultures.Formatting));
+			infoSheet.AddInfo(PivotTablePresentationText.Label_ExecutedOn, _snapshot.ExecutedOn.LocalTimeString("f", GarmeFen.Core.Cultures.CurrentCultures.Formatting));
 			infoSheet.AddMessages(_snapshot.Messages);
 			infoSheet.AutoFitColumns();
 		}
