@@ -53,7 +53,7 @@ namespace GarmeFen.Presentation.Charts
 
 		public LegendPlacement LegendPlacement
 		{
-			get { return LegendPlacement.Top; }
+			get { return LegendPlacement.TopCenter; }
 		}
 	}
 

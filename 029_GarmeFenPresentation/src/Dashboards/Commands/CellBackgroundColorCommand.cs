@@ -11,7 +11,7 @@ namespace GarmeFen.Presentation.Dashboards.Commands
         /// </summary>
         /// <param name="viewState">The view state of the dashboard.</param>
         public CellBackgroundColorCommand(IWebFormsDashboardViewState viewState)
-            : base(viewState, global::GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Dashboards.Cell.BackColor)
+            : base(viewState, global::GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Dashboards.Cell.BackgroundColor)
         {
         }
     }

@@ -13,7 +13,7 @@ namespace GarmeFen.Presentation.Dashboards.Commands
         /// </summary>
         /// <param name="viewState">State of the view.</param>
         public CellForegroundColorCommand(IWebFormsDashboardViewState viewState)
-            : base(viewState, Base.ForeColor)
+            : base(viewState, Base.ForegroundColor)
         {
         }
     }
