@@ -9,8 +9,8 @@ namespace GarmeFen.Presentation.Charts.Commands
         private Core.Localization.LocalizableString _previousTitle;
         private bool _previousDisplayLabels;
         private bool _previousDisplayTicks;
-        private Olap.DisplayUnitType _previousChartDisplayUnits;
-        private Olap.NumberFormat _previousChartDisplayFormat;
+        private Pelvazo.Olap.DisplayUnitType _previousChartDisplayUnits;
+        private Pelvazo.Olap.NumberFormat _previousChartDisplayFormat;
         private int _previousChartDecimalPlaces;
         private string _previousChartCurrencySymbol;
         private bool _previousIsOpposite;
