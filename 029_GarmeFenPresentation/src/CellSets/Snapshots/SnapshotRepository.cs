@@ -1,3 +1,7 @@
+using Pelvazo.Collections;
+using GarmeFen.Resources.CellSets;
+using Pelvazo.Olap.Query;
+
 namespace GarmeFen.Presentation.CellSets.Snapshots;
 
 public class SnapshotRepository : ISnapshotRepository

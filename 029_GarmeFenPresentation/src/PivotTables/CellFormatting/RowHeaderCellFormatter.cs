@@ -2,7 +2,6 @@ using System;
 using GarmeFen.Presentation.PivotTables.Styling;
 using GarmeFen.Resources;
 using GarmeFen.Resources.CellSets;
-using Pelvazo.Extensions;
 
 namespace GarmeFen.Presentation.PivotTables.CellFormatting;
 
@@ -10,6 +9,17 @@ internal class RowHeaderCellFormatter : AxisHeaderCellFormatter
 {
     private CellSetSnapshot snapshot;
     private int memberLevel;
+
+    /// <summary>
+    /// The row header of a content row: rowIndex (the row's place in the table) picks the primary or
+    /// alternate row colour, as for the row's content cells.
+    /// </summary>
+    public RowHeaderCellFormatter(CellSetSnapshot snapshot, IPivotTableNode item, int horizontalSpan, int verticalSpan, int rowIndex)
+        : base(snapshot.ResourceInstance.PivotTableAppearance, item, horizontalSpan, verticalSpan)
+    {
+        this.snapshot = snapshot;
+        memberLevel = rowIndex;
+    }
 
     private int _userIndents;
     /// <summary>
