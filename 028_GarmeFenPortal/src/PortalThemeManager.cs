@@ -11,7 +11,7 @@ using GarmeFen.Portal.Helpers.StyleSheets;
 using GarmeFen.Resources.Themes;
 using Pelvazo.Web.Core.StyleSheets;
 using IStyleSheet = Pelvazo.Web.Core.StyleSheets.IStyleSheet;
-using IThemeManagerFactory = GarmeFen.Portal.Helpers.IThemeManagerFactory;
+using IThemeManagerFactory = GarmeFen.Resources.Themes.IThemeManagerFactory;
 
 namespace GarmeFen.Portal
 {

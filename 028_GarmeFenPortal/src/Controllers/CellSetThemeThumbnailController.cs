@@ -8,6 +8,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using GarmeFen.Resources.Themes;
+using IThemeManagerFactory = GarmeFen.Resources.Themes.IThemeManagerFactory;
 using ThemeComponents = GarmeFen.Resources.Themes.ThemeComponents;
 using Pelvazo.Caching;
 using Pelvazo.Collections;

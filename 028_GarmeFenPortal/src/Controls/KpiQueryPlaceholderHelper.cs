@@ -82,9 +82,9 @@ namespace GarmeFen.Portal.Controls
         /// </summary>
         private static void SetOthersPinDefaults(PlaceholderHelper helper, KpiPinTemplateInstance pin) {
             var existingOthers = ((KpiQueryPlaceholderHelper) helper).KpiQuery.Pins
-                .Where(p => p.Type == PinType.Others).Select(p => p.Name.Value);
+                .Where(p => p.Type == PinType.Other).Select(p => p.Name.Value);
             pin.Name = new(Kpi.ReturnKpiPinName(existingOthers, UserControls.ResourceControls.Kpis.KpiText.Label_Other));
-            pin.Type = PinType.Others;
+            pin.Type = PinType.Other;
         }
 
         /// <summary>
@@ -181,7 +181,7 @@ namespace GarmeFen.Portal.Controls
         /// Gets the <see cref="KpiPinTemplateInstance"/> for the others pins of the KPI from the <see cref="KpiQuery"/>.
         /// </summary>
         private static List<KpiPinTemplateInstance> GetOthersDataSource(PlaceholderHelper helper, MdxQuery query) =>
-            ((KpiQuery) query).Pins.FindAll(pin => pin.Type == PinType.Others);
+            ((KpiQuery) query).Pins.FindAll(pin => pin.Type == PinType.Other);
 
         /// <summary>
         /// Gets the boundaries of the KPI from the <see cref="KpiQuery"/>.

@@ -5,7 +5,7 @@ using GarmeFen.Resources.Themes;
 
 namespace GarmeFen.Portal.Helpers;
 
-internal class NullThemeManagerFactory : IThemeManagerFactory
+internal class NullThemeManagerFactory : GarmeFen.Resources.Themes.IThemeManagerFactory
 {
     /// <summary>
     /// Ignores all arguments, including the extra themes, and always returns the empty manager.

@@ -8,8 +8,8 @@ using Pelvazo.Utilities;
 
 namespace GarmeFen.Portal.Helpers;
 
-[InstancePerDependency(As = [typeof(IThemeManagerFactory)])]
-public class ThemeManagerFactory : IThemeManagerFactory
+[InstancePerDependency(As = [typeof(GarmeFen.Resources.Themes.IThemeManagerFactory)])]
+public class ThemeManagerFactory : GarmeFen.Resources.Themes.IThemeManagerFactory
 {
     /// <summary>
     /// The base theme is built once per process and shared by every factory instance.

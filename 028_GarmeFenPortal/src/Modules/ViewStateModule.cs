@@ -4,6 +4,7 @@ using GarmeFen.Presentation.Commands;
 using Pelvazo.DependencyInjection;
 using Pelvazo.Web.Core.Resources;
 using GarmeFen.Resources.Themes;
+using IThemeManagerFactory = GarmeFen.Resources.Themes.IThemeManagerFactory;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.DataSources;
 using Pelvazo.Query;

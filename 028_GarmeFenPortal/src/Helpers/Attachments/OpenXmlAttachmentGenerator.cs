@@ -14,14 +14,14 @@ namespace GarmeFen.Portal.Helpers.Attachments
     /// </summary>
     public class OpenXmlAttachmentGenerator : IOpenXmlAttachmentGenerator
     {
-        private readonly IThemeManagerFactory themeManagerFactory;
+        private readonly GarmeFen.Resources.Themes.IThemeManagerFactory themeManagerFactory;
         private readonly ResourceTitleAsImageProvider titleProvider;
         private readonly IUserProvider userProvider;
         private readonly IFormattedPivotTableSnapshotProvider formattedPivotTableSnapshotProvider;
         private readonly ExcelFormatProvider excelFormatProvider;
 
         public OpenXmlAttachmentGenerator(
-            IThemeManagerFactory themeManagerFactory,
+            GarmeFen.Resources.Themes.IThemeManagerFactory themeManagerFactory,
             ResourceTitleAsImageProvider titleProvider,
             IUserProvider userProvider,
             IFormattedPivotTableSnapshotProvider formattedPivotTableSnapshotProvider,

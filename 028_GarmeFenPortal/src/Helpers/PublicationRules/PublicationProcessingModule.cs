@@ -20,7 +20,7 @@ public class PublicationProcessingModule(IMessengerFactory messengerFactory, IQu
 	protected override void Load(ContainerBuilder builder) {
 		// Registered as a delegate, so the organization and its theme are loaded only when
 		// IThemeManager is first resolved.
-		builder.Register(c => c.Resolve<IThemeManagerFactory>().Create(c.Resolve<IOrganizations>().GetOrganization((Guid)publication.OrganizationId))).As<IThemeManager>();
+		builder.Register(c => c.Resolve<GarmeFen.Resources.Themes.IThemeManagerFactory>().Create(c.Resolve<IOrganizations>().GetOrganization((Guid)publication.OrganizationId))).As<IThemeManager>();
 		// Messages are bound to this publication's task, so progress reports go to the right task.
 		builder.RegisterInstance(messengerFactory.ForTask(publication.TaskId)).As<IMessenger>();
 		// Resources are accessed under the security context built from the publication, not the

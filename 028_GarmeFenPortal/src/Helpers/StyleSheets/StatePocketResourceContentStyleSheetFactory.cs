@@ -12,7 +12,7 @@ namespace GarmeFen.Portal.Helpers.StyleSheets
     public class StatePocketResourceContentStyleSheetFactory
     {
         public StatePocketResourceContentStyleSheetFactory(
-            IResourceContentStyleSheetFactory styleSheetFactory, IThemeManagerFactory themeManagerFactory,
+            IResourceContentStyleSheetFactory styleSheetFactory, GarmeFen.Resources.Themes.IThemeManagerFactory themeManagerFactory,
             IStatePocketViewStateProvider viewStateProvider, IStatePocketProvider statePocketProvider)
         {
             this.styleSheetFactory = styleSheetFactory;
@@ -24,7 +24,7 @@ namespace GarmeFen.Portal.Helpers.StyleSheets
         private const string CssClassPrefix = "id";
 
         private readonly IResourceContentStyleSheetFactory styleSheetFactory;
-        private readonly IThemeManagerFactory themeManagerFactory;
+        private readonly GarmeFen.Resources.Themes.IThemeManagerFactory themeManagerFactory;
         private readonly IStatePocketViewStateProvider viewStateProvider;
         private readonly IStatePocketProvider statePocketProvider;
 

@@ -33,6 +33,7 @@ using GarmeFen.Resources.PublicationRules;
 using GarmeFen.Resources.Query;
 using GarmeFen.Resources.RichTextObjects;
 using GarmeFen.Resources.Themes;
+using IThemeManagerFactory = GarmeFen.Resources.Themes.IThemeManagerFactory;
 using Pelvazo.Collections;
 using Pelvazo.Exceptions;
 using Pelvazo.Helpers;
