@@ -1,3 +1,4 @@
+using GarmeFen.Core;
 using GarmeFen.Core.Resources;
 using GarmeFen.Portal.Controls;
 
@@ -12,9 +13,18 @@ public static class ResourceSessionExtensions
 {
 	public const string ResourceReferenceSessionKey = "ResourceReference";
 
+	/// <summary>The slot of a pocket holding the theme its view shows over the resource's own (an <see cref="ITheme"/>).</summary>
+	public const string ThemeOverridesSessionKey = "ThemeOverrides";
+
 	/// <summary>The pocket's resource, or null when the session holds no such pocket or resource.</summary>
 	public static IResourceReference GetResourceReferenceFromSession(string statePocketKey)
 	{
 		return StaticStatePocketProvider.GetSafe(statePocketKey)[ResourceReferenceSessionKey] as IResourceReference;
+	}
+
+	/// <summary>The theme kept in the pocket over the resource's own; an empty theme when the pocket holds none.</summary>
+	public static ITheme GetThemeOverrides(this IStatePocket statePocket)
+	{
+		return statePocket[ThemeOverridesSessionKey] as ITheme ?? new EmptyTheme();
 	}
 }
