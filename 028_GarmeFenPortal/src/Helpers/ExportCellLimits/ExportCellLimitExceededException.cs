@@ -1,6 +1,6 @@
 namespace GarmeFen.Portal.Helpers.ExportCellLimits
 {
-    using Text;
+    using Pelvazo.Text;
     using GarmeFen.Core;
     using GarmeFen.Core.BackgroundTasks.Queue;
     using Pelvazo.Web.Core;

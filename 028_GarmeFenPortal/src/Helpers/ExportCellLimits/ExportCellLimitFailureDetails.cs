@@ -1,7 +1,7 @@
 namespace GarmeFen.Portal.Helpers.ExportCellLimits
 {
     using System;
-    using Text;
+    using Pelvazo.Text;
     using Pelvazo.Attributes;
     using GarmeFen.Core;
     using Pelvazo.Web.Core;
