@@ -15,6 +15,14 @@ namespace GarmeFen.Portal.Helpers.ExportCellLimits
         private readonly int columns;
         private readonly int exportLimit;
 
+        public ExportCellLimitExceededException(string resourceName, int rows, int columns, int exportLimit)
+        {
+            this.resourceName = resourceName;
+            this.rows = rows;
+            this.columns = columns;
+            this.exportLimit = exportLimit;
+        }
+
         public override IFailureDetails FailureDetails => new ExportCellLimitFailureDetails(this.resourceName, this.rows, this.columns, this.exportLimit);
     }
 }

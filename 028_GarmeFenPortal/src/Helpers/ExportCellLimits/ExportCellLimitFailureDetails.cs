@@ -24,7 +24,7 @@ namespace GarmeFen.Portal.Helpers.ExportCellLimits
             Message = ExportCellLimitText.LogMessage_ResultExceedsLimit.FormatWith(resourceName, rows * columns, rows, columns, exportLimit) + Environment.NewLine + ExportCellLimitText.Message_HowToResolveCellLimit;
         }
 
-        public DownloadFailureKind Kind => DownloadFailureKind.ExportCellLimitReached;
+        public DownloadFailureKind Kind => DownloadFailureKind.ExportCellLimitExceeded;
         public string ResourceName { get; }
         public int Rows { get; }
         public int Columns { get; }
