@@ -3,16 +3,11 @@ using System.Linq;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using Resources;
 using GarmeFen.Core.Resources;
-using GarmeFen.Portal.Content;
-using GarmeFen.Portal.Controls.UserControls.Actions;
 using GarmeFen.Portal.Modules;
-using GarmeFen.Resources.Notifications;
 using Pelvazo.Query.UI.DimensionTree;
 using Pelvazo.Text;
 using Pelvazo.Utilities;
-using Pelvazo.Web.Assets;
 using Pelvazo.Web.Core.Controls.TreeViews;
 
 namespace GarmeFen.Portal.Controls.TreeViews {
