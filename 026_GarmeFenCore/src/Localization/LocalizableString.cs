@@ -76,6 +76,22 @@ namespace GarmeFen.Core.Localization
         }
 
         /// <summary>
+        /// The name of the culture whose translation Value gives: its own, its neutral culture's,
+        /// else the default.
+        /// </summary>
+        [XmlIgnore]
+        public string ValueCultureName
+        {
+            get
+            {
+                var culture = CurrentCulture;
+                if (GetValueForCulture(culture.Name) != null) return culture.Name;
+                if (culture.Parent != null && GetValueForCulture(culture.Parent.Name) != null) return culture.Parent.Name;
+                return DefaultCultureName;
+            }
+        }
+
+        /// <summary>
         /// What a listing shows: the current culture's value.
         /// </summary>
         [XmlIgnore]

@@ -8,8 +8,8 @@ namespace GarmeFen.Portal.Helpers
     /// <summary>
     /// One instance per lifetime scope, so the user read from IUserProvider belongs to that scope.
     /// </summary>
-    [InstancePerLifetimeScope(As = new[] { typeof(IResourceContentUrlHelper) })]
-    public class ResourceContentUrlHelper : IResourceContentUrlHelper
+    [InstancePerLifetimeScope(As = new[] { typeof(IResourceContentUrlHelper), typeof(Pelvazo.Web.Core.IResourceBlobUrlResolver) })]
+    public class ResourceContentUrlHelper : IResourceContentUrlHelper, Pelvazo.Web.Core.IResourceBlobUrlResolver
     {
         private readonly IAbsoluteUrlResolver m_AbsoluteUrlResolver;
         private readonly IUrlResolver m_UrlResolver;
@@ -48,6 +48,8 @@ namespace GarmeFen.Portal.Helpers
 
             return url + "&linkId=" + id.LinkId;
         }
+
+        string Pelvazo.Web.Core.IResourceBlobUrlResolver.GetContentUrl(Guid resourceId) => GetContentUrl(resourceId);
 
         public string GetContentUrlWithStatePocketKey(string statePocketKey, Guid resourceId)
         {

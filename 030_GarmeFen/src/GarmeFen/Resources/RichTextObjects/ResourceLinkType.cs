@@ -6,6 +6,7 @@ namespace GarmeFen.Resources.RichTextObjects
   public enum ResourceLinkType
   {
     Viewer,
-    Portal
+    Portal,
+    OpenResource
   }
 }

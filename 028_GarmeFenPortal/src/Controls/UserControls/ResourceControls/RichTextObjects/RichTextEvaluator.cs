@@ -103,7 +103,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.RichTextObjects
 
             // With any parse error, or with no token nodes, the sanitized but unevaluated html is
             // returned.
-            if (doc.ParseErrors.Count == 0)
+            if (doc.ParseErrors.None())
             {
                 // All of our BI tokens will have the "Pelvazo" prefix.
                 var nodes = doc.DocumentNode.SelectNodes("//*[starts-with(@class, 'Pelvazo')]");

@@ -11,6 +11,7 @@ using GarmeFen.Portal.Pages;
 using GarmeFen.Resources.Blobs;
 using GarmeFen.Resources.Printing;
 using GarmeFen.Resources.RichTextObjects;
+using Pelvazo.Collections;
 using Pelvazo.Text;
 using Pelvazo.Utilities;
 
@@ -50,7 +51,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.RichTextObjects
 
             // If parsing fails nothing is replaced, yet the parsed document's html is still
             // returned.
-            if (doc.ParseErrors.Count == 0)
+            if (doc.ParseErrors.None())
             {
                 var nodes = doc.DocumentNode.SelectNodes("//img");
                 if (nodes != null)
