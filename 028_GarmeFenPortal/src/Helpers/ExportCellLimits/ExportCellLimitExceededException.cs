@@ -1,6 +1,6 @@
 namespace GarmeFen.Portal.Helpers.ExportCellLimits
 {
-    using Text;
+    using Pelvazo.Text;
     using GarmeFen.Core;
     using GarmeFen.Core.BackgroundTasks.Queue;
     using Pelvazo.Web.Core;
@@ -14,6 +14,14 @@ namespace GarmeFen.Portal.Helpers.ExportCellLimits
         private readonly int rows;
         private readonly int columns;
         private readonly int exportLimit;
+
+        public ExportCellLimitExceededException(string resourceName, int rows, int columns, int exportLimit)
+        {
+            this.resourceName = resourceName;
+            this.rows = rows;
+            this.columns = columns;
+            this.exportLimit = exportLimit;
+        }
 
         public override IFailureDetails FailureDetails => new ExportCellLimitFailureDetails(this.resourceName, this.rows, this.columns, this.exportLimit);
     }
