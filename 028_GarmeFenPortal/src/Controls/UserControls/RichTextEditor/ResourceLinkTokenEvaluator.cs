@@ -43,7 +43,7 @@ namespace GarmeFen.Portal.Controls.UserControls.RichTextEditor
 			// the consumer page. The class attribute must be present, or this throws.
 			var linkType = pelvazoTokenNode.Attributes["class"].Value.Contains("portal-link")
 				? ResourceLinkType.Portal
-				: ResourceLinkType.ConsumerPage;
+				: ResourceLinkType.Viewer;
 
 			// A reference whose resource no longer exists is shown as a broken link rather than
 			// being dropped.
