@@ -2,6 +2,7 @@ namespace GarmeFen.Resources.CellSets.SerializationModel {
     using System.Linq;
 
     using GarmeFen.Resources.Themes;
+    using ThemeComponents = GarmeFen.Resources.Themes.ThemeComponents;
     using Pelvazo.Collections;
 
     /// <summary>

@@ -9,16 +9,16 @@ using GarmeFen.Resources.Printing;
 /// </summary>
 public static class PrintOptionsConverter {
     public static T WithPrintOptions<T> ( this T summary, PrintOptions options ) where T : PrintSettings {
-        T result = (T) ( (PrintSettings) summary with { } );         // clone via record copy
-        result.Orientation = options.Orientation;
-        result.PageSize    = options.PageSize;
+        T result = (T) ( (PrintSettings) summary with {         // clone via record copy
+        Orientation = options.Orientation,
+        PageSize    = options.PageSize,
         // A new margins object keeps the result from sharing a margins instance with the options.
-        result.Margins     = new PrintMargins {
+        Margins     = new PrintMargins {
             Top    = options.Margins.Top,
             Right  = options.Margins.Right,
             Bottom = options.Margins.Bottom,
             Left   = options.Margins.Left,
-        };
+        } } );
         return result;
     }
 }
