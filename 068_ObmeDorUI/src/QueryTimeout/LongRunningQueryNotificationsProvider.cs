@@ -28,7 +28,7 @@ namespace ObmeDor.UI.QueryTimeout
         {
             // Notices are shown only while the restriction and switch are on, and only to users
             // who may design cubes in this organisation.
-            if (!QueryTimeoutRestrictor.ShouldRestrictQueryTimeout() || !CoreSwitch.NotifyLongRunningCubeQueries.Enabled ||
+            if (!QueryTimeoutProvider.ShouldRestrictQueryTimeout() || !CoreSwitch.NotifyLongRunningCubeQueries.Enabled ||
                 !_securityService.CanPerform(_organization, ResourceDesignPermissionAction.DesignCubes, user))
             {
                 return Array.Empty<NotificationEvent>();
@@ -39,7 +39,7 @@ namespace ObmeDor.UI.QueryTimeout
 
         private IEnumerable<NotificationEvent> GetNotificationForLongRunningQueries()
         {
-            var gracePeriodDaysLeft = QueryTimeoutRestrictor.GracePeriodDaysLeft();
+            var gracePeriodDaysLeft = QueryTimeoutProvider.GracePeriodDaysLeft();
 
             // No start date yet, or a final warning already recorded, hides the notices, matching
             // the point where emails stop.
@@ -61,7 +61,7 @@ namespace ObmeDor.UI.QueryTimeout
         private static string GetFormattedResourceDetails(ResourceLongRunningQueryDetails details, int gracePeriodDaysLeft)
         {
             // Joins the resource line and the days-left line with the platform newline.
-            return string.Join(Environment.NewLine, string.Format(LongRunningQueryText.Notification_LongRunningQueriesResourceInfo, details.ResourceName, details.QueryDurationSeconds), string.Format(LongRunningQueryText.Notification_DaysLeftToResolveResource, gracePeriodDaysLeft, QueryTimeoutRestrictor.DefaultQueryTimeout));
+            return string.Join(Environment.NewLine, string.Format(LongRunningQueryText.Notification_LongRunningQueriesResourceInfo, details.ResourceName, details.QueryDurationSeconds), string.Format(LongRunningQueryText.Notification_DaysLeftToResolveResource, gracePeriodDaysLeft, QueryTimeoutProvider.DefaultQueryTimeout));
         }
     }
 }

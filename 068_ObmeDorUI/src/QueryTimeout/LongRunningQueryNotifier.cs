@@ -34,7 +34,7 @@ namespace ObmeDor.UI.QueryTimeout
         // Runs synchronously and returns a completed task; the cancellation token is not observed.
         public Task Run(System.Threading.CancellationToken cancellationToken)
         {
-            if (QueryTimeoutRestrictor.ShouldRestrictQueryTimeout() && CoreSwitch.NotifyLongRunningCubeQueries.Enabled)
+            if (QueryTimeoutProvider.ShouldRestrictQueryTimeout() && CoreSwitch.NotifyLongRunningCubeQueries.Enabled)
             {
                 InnerRun();
             }
@@ -58,7 +58,7 @@ namespace ObmeDor.UI.QueryTimeout
             // returns null and makes the throw below fire.
             InitializeCustomTimeoutGracePeriod();
 
-            return QueryTimeoutRestrictor.GracePeriodDaysLeft() ?? throw new InvalidOperationException("Grace period days left cannot be null. Ensure the custom timeout start date is set.");
+            return QueryTimeoutProvider.GracePeriodDaysLeft() ?? throw new InvalidOperationException("Grace period days left cannot be null. Ensure the custom timeout start date is set.");
         }
 
         private void InitializeCustomTimeoutGracePeriod()

@@ -319,7 +319,7 @@ namespace ObmeDor.UI.Resources
 			/// Timeout passes through QueryTimeoutRestrictor rather than the stored value, so the
 			/// string and the Timeout property report the same limited number.
 			/// </summary>
-			public int Timeout => QueryTimeoutRestrictor.GetDerivedTimeout(_cubeServerResource);
+			public int Timeout => QueryTimeoutProvider.GetDerivedTimeout(_cubeServerResource);
 
 			public bool CacheQueryResults => _cubeServerResource.CacheQueryResults;
 
@@ -361,7 +361,7 @@ namespace ObmeDor.UI.Resources
 
 			public bool RunQueryAsCurrentUser => _cubeServerResource.RunQueryAsCurrentUser;
 
-			public int Timeout => QueryTimeoutRestrictor.GetDerivedTimeout(_cubeServerResource);
+			public int Timeout => QueryTimeoutProvider.GetDerivedTimeout(_cubeServerResource);
 
 			public bool CacheQueryResults => _cubeServerResource.CacheQueryResults;
 
@@ -416,7 +416,7 @@ namespace ObmeDor.UI.Resources
 
 			public bool RunQueryAsCurrentUser => _provisionedConnectionDetailsStore.RunQueryAsCurrentUser;
 
-			public int Timeout => QueryTimeoutRestrictor.GetDerivedTimeout(_provisionedConnectionDetailsStore);
+			public int Timeout => QueryTimeoutProvider.GetDerivedTimeout(_provisionedConnectionDetailsStore);
 
 			public bool CacheQueryResults => _provisionedConnectionDetailsStore.CacheQueryResults;
 
