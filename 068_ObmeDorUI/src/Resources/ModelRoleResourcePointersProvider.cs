@@ -27,7 +27,7 @@ namespace ObmeDor.UI.Resources
         {
             // Pipeline pointers come first, followed by the named-set references from the other
             // provider; duplicates are not removed.
-            return role.Permissions.SchemaPermissions.Pipelines.Select(p => p.Pipeline).AsEnumerable<BI.Core.Resources.IResourcePointer>().Concat(_resourceReferencesProvider.GetAllReferences(role));
+            return role.Permissions.SchemaPermissions.Pipelines.Select(p => p.Pipeline).AsEnumerable<GarmeFen.Core.Resources.IResourcePointer>().Concat(_resourceReferencesProvider.GetAllReferences(role));
         }
     }
 }

@@ -138,9 +138,9 @@ namespace ObmeDor.UI.Resources
                 .Resolve(pipeline.Schema)?
                 .DataType
                 .MatchSupportedEnumValueTypes(
-                    _ => BI.Core.Persistence.PicklistKind.Id,
-                    _ => BI.Core.Persistence.PicklistKind.String,
-                    () => (BI.Core.Persistence.PicklistKind?) null);
+                    _ => GarmeFen.Core.Persistence.PicklistKind.Id,
+                    _ => GarmeFen.Core.Persistence.PicklistKind.String,
+                    () => (GarmeFen.Core.Persistence.PicklistKind?) null);
 
         /// <summary>
         /// Only the eighth specific step case counts as a history step. The last handler returns

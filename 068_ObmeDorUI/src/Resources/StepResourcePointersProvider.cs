@@ -104,7 +104,7 @@ public class StepResourcePointersProvider : IStepResourcePointersProvider
                     new Core.DomainModel.CommonDataModel.CommonPipelineDefinition(
                         _state.Name,
                         _state.Id,
-                        new Core.DomainModel.CommonDataModel.CommonPipelineDefinitionState(_state.LastKnownTemplateState.Columns)));
+                        new Core.DomainModel.CommonDataModel.CommonPipelineDefinitionState { Columns = _state.LastKnownTemplateState.Columns }));
             }
 
             public ILastKnownPipelineDefinitionState LastKnownState => _state.LastKnownTemplateState;
