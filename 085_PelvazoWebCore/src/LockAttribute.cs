@@ -17,7 +17,7 @@ namespace Pelvazo.Web.Core;
 [AttributeUsage(AttributeTargets.Class | AttributeTargets.Method)]
 public class LockAttribute : FilterAttribute, IActionFilter, ILockInfo
 {
-    private static readonly Dictionary<string, Gate> Gates = new();
+    private static readonly Dictionary<string, ReaderWriterGate> Gates = new();
     private readonly object _heldKey = new();
 
     public LockAttribute() : this(LockType.Write) { }
@@ -42,14 +42,14 @@ public class LockAttribute : FilterAttribute, IActionFilter, ILockInfo
 
     public void OnActionExecuted(ActionExecutedContext filterContext)
     {
-        if (filterContext.HttpContext.Items[_heldKey] is Gate gate)
+        if (filterContext.HttpContext.Items[_heldKey] is ReaderWriterGate gate)
         {
             filterContext.HttpContext.Items.Remove(_heldKey);
             gate.Exit(LockType == LockType.Write);
         }
     }
 
-    private static Gate GateFor(ControllerContext context)
+    private static ReaderWriterGate GateFor(ControllerContext context)
     {
         var values = context.RouteData.Values;
         var target = values["resourcePath"] ?? values["viewStateKey"] ?? values["id"];
@@ -57,36 +57,8 @@ public class LockAttribute : FilterAttribute, IActionFilter, ILockInfo
         lock (Gates)
         {
             if (!Gates.TryGetValue(key, out var gate))
-                Gates[key] = gate = new Gate();
+                Gates[key] = gate = new ReaderWriterGate();
             return gate;
-        }
-    }
-
-    /// <summary>A readers/writer gate without thread affinity, since an async action may end on another thread.</summary>
-    private sealed class Gate
-    {
-        private int _readers;
-        private bool _writer;
-
-        public void Enter(bool write)
-        {
-            lock (this)
-            {
-                while (_writer || (write && _readers > 0))
-                    Monitor.Wait(this);
-                if (write) _writer = true;
-                else _readers++;
-            }
-        }
-
-        public void Exit(bool write)
-        {
-            lock (this)
-            {
-                if (write) _writer = false;
-                else _readers--;
-                Monitor.PulseAll(this);
-            }
         }
     }
 }

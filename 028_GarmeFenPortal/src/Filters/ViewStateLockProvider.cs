@@ -54,32 +54,9 @@ namespace GarmeFen.Portal.Filters
                 gate.Users--;
         }
 
-        private sealed class Gate
+        private sealed class Gate : Pelvazo.Web.Core.ReaderWriterGate
         {
             public int Users;
-            private int _readers;
-            private bool _writer;
-
-            public void Enter(bool write)
-            {
-                lock (this)
-                {
-                    while (_writer || (write && _readers > 0))
-                        Monitor.Wait(this);
-                    if (write) _writer = true;
-                    else _readers++;
-                }
-            }
-
-            public void Exit(bool write)
-            {
-                lock (this)
-                {
-                    if (write) _writer = false;
-                    else _readers--;
-                    Monitor.PulseAll(this);
-                }
-            }
         }
 
         private sealed class Held : IDisposable
