@@ -34,7 +34,8 @@ public abstract class CustomizablePrompt : ICustomizablePrompt
 }
 
 /// <summary>
-/// Users' own texts for customizable prompts, by user id and prompt key, for the life of the process.
+/// Users' own texts for customizable prompts, by user id and prompt key, for the life of the process (no file in the
+/// tree writes one yet, so every prompt keeps its default text).
 /// </summary>
 [SingleInstance]
 public class PromptOverrideStore
@@ -43,13 +44,4 @@ public class PromptOverrideStore
 
     public string GetOverride(string userId, string promptKey) =>
         userId != null && _overrides.TryGetValue((userId, promptKey), out var text) ? text : null;
-
-    /// <summary>Stores the user's text for the prompt; null or empty removes it.</summary>
-    public void SetOverride(string userId, string promptKey, string text)
-    {
-        if (string.IsNullOrEmpty(text))
-            _overrides.TryRemove((userId, promptKey), out _);
-        else
-            _overrides[(userId, promptKey)] = text;
-    }
 }
