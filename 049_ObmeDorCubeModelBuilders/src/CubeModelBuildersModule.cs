@@ -12,6 +12,7 @@ namespace ObmeDor.CubeModelBuilders
         protected override void Load(ContainerBuilder builder)
         {
             builder.RegisterType<CubeDimensionsProvider>().As<ICubeDimensionsProvider>();
+            builder.RegisterType<CubeDimensionGenerator>().As<ICubeDimensionGenerator>();
             builder.RegisterType<MeasureGroupsProvider>().As<IMeasureGroupsProvider>();
         }
     }

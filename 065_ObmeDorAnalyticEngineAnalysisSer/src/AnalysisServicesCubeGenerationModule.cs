@@ -43,6 +43,7 @@ namespace ObmeDor.AnalyticEngine.AnalysisServices
             builder.RegisterType<DataSourceViewGenerator>().As<IDataSourceViewGenerator>();
             builder.RegisterType<DataSourceViewSchemaGenerator>().As<IDataSourceViewSchemaGenerator>();
             builder.RegisterType<DataSourceViewXsSchemaGenerator>().As<IDataSourceViewXsSchemaGenerator>();
+            builder.RegisterType<DsvCalculationsProvider>().AsSelf();
 
             builder.RegisterType<CubeDimensionCanonicalizer>().As<ICubeDimensionCanonicalizer>();
             builder.RegisterType<DimensionCanonicalizer>().As<IDimensionCanonicalizer>();

@@ -19,7 +19,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines
                 case WarehouseMaterializationMode.Table:
                     // In Auto mode a keyed table merges and an unkeyed one reloads. Otherwise the
                     // explicit setting decides, and it must be set or this throws.
-                    return pipeline.MaterializationMode == MaterializationMode.Auto ? pipeline.Keys.Any() : pipeline.PerformWarehouseIncrementalLoad!.Value;
+                    return pipeline.MaterializationMode == PipelineMaterializationMode.Auto ? pipeline.Keys.Any() : pipeline.PerformWarehouseIncrementalLoad!.Value;
                 case WarehouseMaterializationMode.View:
                     // Views and change-tracked outputs are not loaded into a table, so they
                     // neither merge nor full-load.
@@ -40,7 +40,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines
                 case WarehouseMaterializationMode.Table:
                     // Mirrors the Table branch of the merge check, so for tables the two methods
                     // always disagree.
-                    return pipeline.MaterializationMode == MaterializationMode.Auto ? pipeline.Keys.None() : !pipeline.PerformWarehouseIncrementalLoad!.Value;
+                    return pipeline.MaterializationMode == PipelineMaterializationMode.Auto ? pipeline.Keys.None() : !pipeline.PerformWarehouseIncrementalLoad!.Value;
                 case WarehouseMaterializationMode.View:
                     return false;
                 case WarehouseMaterializationMode.TrackChanges:

@@ -7,6 +7,7 @@ using ObmeDor.Core.DomainModel.Pipelines.Results;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Steps
 {
+	[InstancePerDependency(As = new[] { typeof(ICompositeKeysProvider) })]
 	public class CompositeKeysProvider : ICompositeKeysProvider
 	{
 		private readonly ICubeCompositeKeyCapabilitiesProvider _cubeCompositeKeyCapabilitiesProvider;

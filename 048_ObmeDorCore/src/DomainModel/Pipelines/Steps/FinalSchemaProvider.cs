@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Autofac.AttributeExtensions;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms;
 using ObmeDor.Core.DomainModel.Processing;
 using ObmeDor.Core.Relational;
@@ -9,6 +10,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Steps;
 /// <summary>
 /// Builds the final warehouse schema by running three transforms in a fixed order.
 /// </summary>
+[InstancePerDependency(As = new[] { typeof(IFinalSchemaProvider) })]
 public class FinalSchemaProvider : IFinalSchemaProvider
 {
     private readonly IHistoryRelationshipSchemaTransform _historyRelationshipSchemaTransform;

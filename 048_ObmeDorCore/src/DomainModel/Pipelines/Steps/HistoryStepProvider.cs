@@ -1,4 +1,5 @@
 using Autofac.AttributeExtensions;
+using Pelvazo.Collections;
 
 namespace ObmeDor.Core.DomainModel.Pipelines.Steps;
 

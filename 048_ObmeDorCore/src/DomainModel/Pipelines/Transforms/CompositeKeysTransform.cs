@@ -1,4 +1,5 @@
 using System.Linq;
+using Autofac.AttributeExtensions;
 using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel.Parameters;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
@@ -16,6 +17,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Transforms;
 /// Adds composite key columns after all input columns; both the schema and the query ask the
 /// provider for keys with the same arguments, so they must stay in step.
 /// </summary>
+[InstancePerDependency(As = new[] { typeof(ICompositeKeysTransform) })]
 public class CompositeKeysTransform : ICompositeKeysTransform
 {
     private readonly ICompositeKeysProvider _compositeKeysProvider;

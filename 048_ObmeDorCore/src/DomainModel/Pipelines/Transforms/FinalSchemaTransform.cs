@@ -43,7 +43,7 @@ public class FinalSchemaTransform : IFinalSchemaTransform
                 // the columnar-store setting.
                 return new WarehouseTableSchema(
                     WarehouseSchemaForNormalPk(pipeline, schema),
-                    primaryKeyConstraints: Array.Empty<WarehouseTableUniqueConstraint>(),
+                    Constraints: Array.Empty<WarehouseTableUniqueConstraint>(),
                     !modelProcessOptions.ColumnarStoreTablesEnabled(),
                     modelProcessOptions.ColumnarStoreTablesEnabled());
             }
@@ -90,9 +90,7 @@ public class FinalSchemaTransform : IFinalSchemaTransform
                     return new WarehouseTableColumn(
                         column.Name.Database.Value,
                         column.DataType.ToSqlDataType(),
-                        isCompositePrimaryKeyColumn: isKey,
-                        isSegmentationColumn: !isKey,
-                        primaryKeyColumnNumber: (isKey ? pipeline.Keys.IndexOf(column.Id) : default(int?)));
+                        isPrimaryKey: isKey) { KeyOrdinal = (isKey ? pipeline.Keys.IndexOf(column.Id) : default(int?)) };
                 })
             .ToList();
     }
@@ -110,9 +108,7 @@ public class FinalSchemaTransform : IFinalSchemaTransform
                     return new WarehouseTableColumn(
                         column.Name.Database.Value,
                         column.DataType.ToSqlDataType(),
-                        isCompositePrimaryKeyColumn: isCompositePkColumn,
-                        isSegmentationColumn: !isKey,
-                        primaryKeyColumnNumber: primaryKeyColumnNumber);
+                        isPrimaryKey: isCompositePkColumn) { KeyOrdinal = primaryKeyColumnNumber };
                 })
             .ToList();
     }
@@ -129,9 +125,8 @@ public class FinalSchemaTransform : IFinalSchemaTransform
                                  IsCompositePkColumn(column);
                     return new WarehouseTableColumn(
                         column.Name.Database.Value,
-                        type: column.DataType.ToSqlDataType(),
-                        isCompositePrimaryKeyColumn: false,
-                        isSegmentationColumn: !isKey);
+                        dataType: column.DataType.ToSqlDataType(),
+                        isPrimaryKey: false);
                 })
             .ToList();
     }
