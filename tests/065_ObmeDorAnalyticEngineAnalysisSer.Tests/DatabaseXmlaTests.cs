@@ -24,19 +24,19 @@ using Xunit;
 namespace ObmeDor.AnalyticEngine.AnalysisServices.Tests
 {
     /// <summary>
-    /// The database XMLA of a small model (one customer pipeline as dimension) as the publisher asks for it: the
+    /// The database XMLA of a small model (one customer pipeline, a dimension with a count measure group) as the publisher asks for it: the
     /// alter generator built by AlterGeneratorBuilder from the container the modeller registers (attributed classes
     /// of 048/049/065, the cube model builders' and cube generation modules; the portal's own providers stand in).
     /// </summary>
     public class DatabaseXmlaTests
     {
         [Fact]
-        public void A_model_becomes_its_database_xmla_with_data_source_view_dimension_and_cube()
+        public void A_model_becomes_its_database_xmla_with_data_source_view_dimension_and_measure_group()
         {
             var key = new Column(new ColumnId("CustomerKey"), new DisplayName("CustomerKey"), new IntegerDataType());
             var name = new Column(new ColumnId("CustomerName"), new DisplayName("CustomerName"), new IntegerDataType());
             var pipelineName = new PipelineName(new LocalizableString("Customer"), new DatabaseName("Customer"), false);
-            var analytics = new PipelineAnalytics(pipelineName) { DimensionEnabled = true };
+            var analytics = new PipelineAnalytics(pipelineName) { DimensionEnabled = true, MeasureGroupEnabled = true, CountMeasureEnabled = true };
             analytics.SetPrimaryKeyColumn(new LocalColumnReference(key));
             analytics[name.Id].AttributeAnalytics.Enabled = true;
             var pipeline = Mock.Of<IPipeline>(p => p.Id == DomainObjectId.New() && p.DerivedPipelineName == pipelineName && p.Name == pipelineName
@@ -72,7 +72,7 @@ namespace ObmeDor.AnalyticEngine.AnalysisServices.Tests
             Assert.Contains("Customer", database.Descendants(ns + "DataSourceView").Single().ToString());
             Assert.Equal(new[] { "CustomerKey", "CustomerName" }, database.Element(ns + "Dimensions").Element(ns + "Dimension").Descendants(ns + "Attribute")
                 .Select(a => (string)a.Element(ns + "Name")).OrderBy(n => n));
-            Assert.Single(database.Element(ns + "Cubes").Elements(ns + "Cube"));
+            Assert.Single(database.Element(ns + "Cubes").Element(ns + "Cube").Element(ns + "MeasureGroups").Elements(ns + "MeasureGroup"));
         }
     }
 }
