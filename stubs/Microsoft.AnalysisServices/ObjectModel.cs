@@ -296,8 +296,12 @@ namespace Microsoft.AnalysisServices
         public DataSet Schema { get; set; } = new DataSet();
     }
 
-    public partial class Cube : MajorObject
+    public partial class Cube : MajorObject, IDisposable
     {
+        public void Dispose()
+        {
+        }
+
         public ModelComponentCollection<MdxScript> MdxScripts { get; private set; }
 
         /// <summary>The script the cube's calculations run from: its first.</summary>
@@ -331,7 +335,10 @@ namespace Microsoft.AnalysisServices
         Unprocessed = 2,
     }
 
-    public partial class Dimension : MajorObject
+    public partial class Dimension : MajorObject, IDisposable
     {
+        public void Dispose()
+        {
+        }
     }
 }
