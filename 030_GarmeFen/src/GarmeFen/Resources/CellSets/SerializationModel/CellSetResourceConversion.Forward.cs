@@ -13,6 +13,8 @@ using GarmeFen.Resources.RichTextObjects.SerializationModel;
 using GarmeFen.Resources.Shapes;
 using GarmeFen.Resources.Themes;
 using GarmeFen.Resources.Themes.ThemeComponents;
+using ThemeComponents = GarmeFen.Resources.Themes.ThemeComponents;
+using Portal = GarmeFen.Resources.Themes.ThemeComponents.Portal;
 using Pelvazo.CubeModel;
 using Pelvazo.Text;
 using Pelvazo.Text.Xml;
@@ -81,8 +83,8 @@ namespace GarmeFen.Resources.CellSets.SerializationModel
             domain.ChartAppearance.MinWidth = serialized.Chart.MinWidth;
             domain.ChartAppearance.MinHeight = serialized.Chart.MinHeight;
             domain.ChartAppearance.Color = serialized.Chart.SingleColor;
-            // Stock colours missing from the stored form fall back to the defaults, because only
-            // stock chart types write them.
+            // Waterfall colours missing from the stored form fall back to the defaults, because only
+            // waterfall chart types write them.
             domain.ChartAppearance.IncreaseColor = serialized.Chart.IncreaseColor ?? ChartAppearanceSettings.DefaultIncreaseColor;
             domain.ChartAppearance.DecreaseColor = serialized.Chart.DecreaseColor ?? ChartAppearanceSettings.DefaultDecreaseColor;
             domain.ChartAppearance.TotalColor = serialized.Chart.TotalColor ?? ChartAppearanceSettings.DefaultTotalColor;
@@ -136,7 +138,7 @@ namespace GarmeFen.Resources.CellSets.SerializationModel
             domain.PrintDesign.PageScale = serialized.Printing.PageScale;
             domain.PrintDesign.PagesWide = serialized.Printing.PagesWide;
             domain.PrintDesign.PagesTall = serialized.Printing.PagesTall;
-            domain.PrintSettings = new PrintOptions { Orientation = serialized.Printing.Orientation, PageSize = serialized.Printing.PageSize, Margins = new PrintMargins(serialized.Printing.Margins.Top, serialized.Printing.Margins.Right, serialized.Printing.Margins.Bottom, serialized.Printing.Margins.Left) };
+            domain.PrintSettings = new PrintOptions { Orientation = serialized.Printing.Orientation, PageSize = serialized.Printing.PageSize, Margins = new GarmeFen.Resources.Printing.PrintMargins(serialized.Printing.Margins.Top, serialized.Printing.Margins.Right, serialized.Printing.Margins.Bottom, serialized.Printing.Margins.Left) };
             domain.ApplyDomainStyling(serialized, cubeDef);
             return domain;
         }

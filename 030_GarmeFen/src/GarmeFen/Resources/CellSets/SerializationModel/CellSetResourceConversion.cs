@@ -16,10 +16,12 @@ using GarmeFen.Core.Resources.SerializationModels;
 using static Pelvazo.Utilities.SafeUtils;
 using static System.Enum;
 using GarmeFen.Resources.Themes.ThemeComponents;
+using Portal = GarmeFen.Resources.Themes.ThemeComponents.Portal;
+using Pelvazo.Utilities;
 using GarmeFen.Core.Resources;
 using Pelvazo.Query.CubeModel;
 using Pelvazo.CubeModel;
-using static GarmeFen.Resources.CellSets.SerializationModel.PartialTupleTreeExtensions;
+using static GarmeFen.Resources.CellSets.PartialTupleTreeExtensions;
 using Pelvazo.Text;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Query;
@@ -281,7 +283,7 @@ namespace GarmeFen.Resources.CellSets.SerializationModel
         }
 
         /// <summary>
-        /// Stock-only colours are written only for the two stock chart types. Pie and donut label
+        /// Waterfall-only colours are written only for the two waterfall chart types. Pie and donut label
         /// flags are written only for the chart types they apply to, so settings left over from
         /// another chart type are not stored.
         /// </summary>
@@ -294,15 +296,15 @@ namespace GarmeFen.Resources.CellSets.SerializationModel
                 ChartType = chart.ChartType,
                 Title = chart.Title?.DefaultCultureValue ?? string.Empty,
                 TitleTranslations = chart.Title?.ToTranslations() ?? Translations.Empty,
-                Legend = new Legend { Position = theme[Portal.Chart.LegendPlacement]?.ToEnumOrNull<LegendPlacement>() ?? LegendPlacement.RightTop, Title = chart.LegendTitle?.DefaultCultureValue ?? string.Empty, TitleTranslations = chart.LegendTitle?.ToTranslations() ?? Translations.Empty },
+                Legend = new Legend { Position = theme[Portal.Chart.LegendPlacement]?.ToEnumOrNull<LegendPlacement>(true) ?? LegendPlacement.RightTop, Title = chart.LegendTitle?.DefaultCultureValue ?? string.Empty, TitleTranslations = chart.LegendTitle?.ToTranslations() ?? Translations.Empty },
                 Width = chart.Width,
                 Height = chart.Height,
                 MinWidth = chart.MinWidth,
                 MinHeight = chart.MinHeight,
                 SingleColor = chart.Color?.ToSerializedColor(),
-                IncreaseColor = chart.ChartType is ChartType.StockOhlc or ChartType.StockHighLowOpenClose ? chart.IncreaseColor?.ToSerializedColor() : null,
-                DecreaseColor = chart.ChartType is ChartType.StockOhlc or ChartType.StockHighLowOpenClose ? chart.DecreaseColor?.ToSerializedColor() : null,
-                TotalColor = chart.ChartType is ChartType.StockOhlc or ChartType.StockHighLowOpenClose ? chart.TotalColor?.ToSerializedColor() : null,
+                IncreaseColor = chart.ChartType is ChartType.ColumnWaterfall or ChartType.BarWaterfall ? chart.IncreaseColor?.ToSerializedColor() : null,
+                DecreaseColor = chart.ChartType is ChartType.ColumnWaterfall or ChartType.BarWaterfall ? chart.DecreaseColor?.ToSerializedColor() : null,
+                TotalColor = chart.ChartType is ChartType.ColumnWaterfall or ChartType.BarWaterfall ? chart.TotalColor?.ToSerializedColor() : null,
                 Transparency = chart.Transparent,
                 MarkerSize = chart.Size,
                 LineStyle = ToSerializedLineStyle(chart.LineStyle),
@@ -526,7 +528,7 @@ namespace GarmeFen.Resources.CellSets.SerializationModel
             DisplayTicks = domain.DisplayTicks,
             Format = new NumberFormat
             {
-                Type = domain.ChartDisplayFormat?.FormatType ?? Pelvazo.Olap.NumberFormatType.NumberGeneral,
+                Type = domain.ChartDisplayFormat?.FormatType ?? Pelvazo.Olap.NumberFormatType.General,
                 CustomFormat = domain.ChartDisplayFormat?.CustomFormat ?? string.Empty,
                 Currency = domain.ChartCurrencySymbol,
                 DecimalPlaces = domain.ChartDecimalPlaces,
