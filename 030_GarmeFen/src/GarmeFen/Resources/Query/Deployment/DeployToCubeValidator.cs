@@ -64,7 +64,7 @@ namespace GarmeFen.Resources.Query.Deployment
         {
             var reference = new ResourceReference<OlapResource>(olapResource.Id);
             // Keeps only non-empty error entries from the checker's map.
-            var nonDeployableErrors = resourceErrorCheckerFactory.CreateChecker(reference)
+            var nonDeployableErrors = resourceErrorCheckerFactory.CreateChecker(new[] { reference })
                                                                  .BuildErrorMap(false)
                                                                  .Values
                                                                  .NotNullOrEmpty()
@@ -75,10 +75,10 @@ namespace GarmeFen.Resources.Query.Deployment
             {
                 // The depth-limit result is not used; errors found before the limit still count.
                 bool depthLimited;
-                RecurseOnQuery(queryContainer.QueryPart,
-                               processNode: qp => GetNonDeployableErrors(qp, nonDeployableErrors),
-                               recursionDepth: 0,
-                               depthLimit: out depthLimited);
+                queryContainer.QueryPart.RecurseOnQuery(null, null,
+                               preTraverseProcess: qp => GetNonDeployableErrors(qp, nonDeployableErrors),
+                               null, null,
+                               out depthLimited);
             }
 
             return nonDeployableErrors;
