@@ -1,3 +1,7 @@
+using System.Linq;
+using GarmeFen.Presentation.Charts.Commands;
+using Pelvazo.CubeModel;
+using Pelvazo.Query.CubeModel;
 using Pelvazo.Text;
 using GarmeFen.Presentation.CellSets;
 using GarmeFen.Presentation.CellSets.Snapshots;
@@ -38,7 +42,7 @@ namespace GarmeFen.Presentation.Charts
         /// Uses the theme's legend placement when the component is present, otherwise
         /// LegendPlacement.defaultValue.
         /// </summary>
-        public LegendPlacement LegendPlacement => ResourceTheme.GetComponent(ThemeComponents.Portal.Chart.LegendPlacement)?.ToEnum<LegendPlacement>() ?? LegendPlacement.defaultValue;
+        public LegendPlacement LegendPlacement => ResourceTheme.GetComponent(ThemeComponents.Portal.Chart.LegendPlacement)?.ToEnum<LegendPlacement>() ?? LegendPlacement.RightTop;
         /// <summary>
         /// Never null: a missing cached snapshot becomes NullCellSetSnapshot.Instance. Each read
         /// creates a fresh evaluator.
@@ -54,6 +58,18 @@ namespace GarmeFen.Presentation.Charts
         public void UpdateSnapshot(ICellSetEvaluatorFactory cellSetEvaluatorFactory = null)
         {
             SnapshotCache.UpdateSnapshot(CreateEvaluator(cellSetEvaluatorFactory));
+        }
+
+        /// <summary>
+        /// The chart node's members, looked up by their hashes in the current snapshot; null for no
+        /// node.
+        /// </summary>
+        public IPelvazoTuple GetTuple(ChartNodeSelection nodeSelection)
+        {
+            if (nodeSelection == null)
+                return null;
+            var snapshot = Snapshot;
+            return new PelvazoTuple(nodeSelection.MemberHashes.Select(h => snapshot.GetMember(NodeMemberHash.Parse(h))));
         }
 
         /// <summary>
