@@ -28,6 +28,13 @@ namespace Pelvazo.Collections
         public static bool HasAnyFlag<TEnum>(this TEnum value, params TEnum[] flags) where TEnum : Enum =>
             flags.Any(flag => value.HasFlag(flag));
 
+        /// <summary>
+        /// The value as stored in text settings (e.g. a theme's legend placement): its name, which
+        /// StringExtensions.ToEnum reads back.
+        /// </summary>
+        [Pure]
+        public static string ToValueString<TEnum>(this TEnum value) where TEnum : struct, Enum => value.ToString();
+
         /// <summary>Parses a value's name (case-sensitive) or number text.</summary>
         public static bool TryParseEnum<TEnum>(string text, out TEnum value) where TEnum : struct =>
             Enum.TryParse(text, false, out value);

@@ -4,6 +4,7 @@ using GarmeFen.Resources.Charts;
 using Pelvazo.Attributes;
 using Pelvazo.Web.Core.Commands;
 using static Pelvazo.Utilities.SafeUtils;
+using Pelvazo.Utilities;
 
 namespace GarmeFen.Presentation.Charts.Commands
 {

@@ -51,7 +51,7 @@ namespace GarmeFen.Presentation.Charts.Commands
             get
             {
                 return ChartAppearance.Points.Points
-                    .Where(p => SelectedNodeTuples.Any(tuple => p.Key.ContainsMembers(tuple.Members)))
+                    .Where(p => SelectedNodeTuples.Any(tuple => new PelvazoTuple(tuple.Members).IsSubsetOf(p.Key)))
                     .Select(p => p.Value);
             }
         }
