@@ -1,5 +1,6 @@
 using System.Collections;
 using Pelvazo.Query.CubeModel;
+using Pelvazo.Query.QueryParts;
 
 namespace Pelvazo.Query
 {
@@ -30,6 +31,11 @@ namespace Pelvazo.Query
         /// </summary>
         public bool IsTimeHierarchy(ICubeDefinition cubeDef) =>
             HierarchyUniqueNames.Count == 1 && cubeDef.IsTimeHierarchy(HierarchyUniqueNames[0]);
+
+        /// <summary>
+        /// The hierarchies' captions, comma separated (a slice group's title when it has no single set).
+        /// </summary>
+        public string Caption(ICubeDefinition cubeDef) => this.DimensionalityCaption(cubeDef);
 
         public bool Equals(Dimensionality other) =>
             other != null && HierarchyUniqueNames.Count == other.HierarchyUniqueNames.Count && !HierarchyUniqueNames.Except(other.HierarchyUniqueNames).Any();

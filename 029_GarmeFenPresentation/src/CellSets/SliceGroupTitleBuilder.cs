@@ -1,3 +1,10 @@
+using GarmeFen.Resources.Slicers;
+using Pelvazo.Attributes;
+using Pelvazo.Collections;
+using Pelvazo.Olap.Query;
+using Pelvazo.Query.CubeModel;
+using Pelvazo.Query.QueryParts;
+
 namespace GarmeFen.Presentation.CellSets;
 
 /// <summary>

@@ -32,7 +32,7 @@ namespace GarmeFen.Presentation.Charts.Commands
 
 		bool IsXAxis
 		{
-			get { return AxisIndex == AxisIndex.XAxis; }
+			get { return AxisIndex == AxisIndex.X; }
 		}
 
 		public override void Execute()

@@ -5,7 +5,6 @@ using GarmeFen.Resources.CellSets;
 using GarmeFen.Resources.Query.Filters;
 using GarmeFen.Resources.Slicers;
 using Pelvazo.Query.Filters;
-using Pelvazo.Query.Slicers;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
 {
