@@ -365,6 +365,13 @@ namespace Pelvazo.Collections
         [Pure]
         public static IEnumerable<T> Flatten<T>(this IEnumerable<IEnumerable<T>> source) => source.SelectMany(items => items);
 
+        /// <summary>
+        /// The items of all the sequences grouped by key (in order of first appearance), each group merged into one
+        /// result, e.g. the children of several nodes merged member by member.
+        /// </summary>
+        public static IEnumerable<TResult> MergeBy<T, TKey, TResult>(this IEnumerable<IEnumerable<T>> sources, Func<T, TKey> keySelector, Func<IEnumerable<T>, TResult> merge) =>
+            sources.SelectMany(items => items).GroupBy(keySelector).Select(group => merge(group));
+
         /// <summary>The first items of every inner sequence, then the second items, and so on.</summary>
         [Pure]
         public static IEnumerable<T> FlattenByIndex<T>(this IEnumerable<IEnumerable<T>> source)

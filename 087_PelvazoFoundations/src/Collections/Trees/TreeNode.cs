@@ -50,6 +50,20 @@ namespace Pelvazo.Collections.Trees
         public static IEnumerable<T> PreOrderTree<T>(this ITree<T> tree) where T : ITreeNode<T>
             => (tree.RootNodes ?? Enumerable.Empty<T>()).SelectMany(PreOrder);
 
+        /// <summary>
+        /// The forest level by level: the top nodes, then all their children, and so on down to the deepest level
+        /// (each level from the left).
+        /// </summary>
+        public static IEnumerable<IEnumerable<T>> Levels<T>(this ITree<T> tree) where T : ITreeNode<T>
+        {
+            var level = (tree.RootNodes ?? Enumerable.Empty<T>()).ToList();
+            while (level.Count > 0)
+            {
+                yield return level;
+                level = level.SelectMany(n => n.Children ?? Enumerable.Empty<T>()).ToList();
+            }
+        }
+
         /// <summary>The nodes without children of the whole forest, from the left.</summary>
         public static IEnumerable<T> TreeLeaves<T>(this ITree<T> tree) where T : ITreeNode<T>
             => tree.PreOrderTree().Where(n => n.IsLeaf());
