@@ -229,7 +229,7 @@ namespace GarmeFen.Presentation.CellSets
             // targets.
             return
                 drillTargetId == Guid.Empty ||
-                (!drillTargetId.HasValue && !AccessibleDrillTargets(ResourceInstance).Any());
+                (!drillTargetId.HasValue && !AccessibleDrillTargets((IDrillSource)ResourceInstance).Any());
         }
 
         private CellSetResource ResourceInstance => _cellSetViewState.ResourceInstance;
