@@ -6,11 +6,9 @@ using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Core.Resources.Serialization;
 using GarmeFen.Resources.CellSets.SerializationModel;
 using GarmeFen.Resources.Charts;
-using Moq;
 using Pelvazo.Collections;
 using Pelvazo.CubeModel;
 using Pelvazo.Query;
-using Pelvazo.Query.Connections;
 using Pelvazo.Query.QueryParts;
 using Xunit;
 using DomainAnalysis = GarmeFen.Resources.CellSets.Analysis;
@@ -21,7 +19,7 @@ using DomainAnalysis = GarmeFen.Resources.CellSets.Analysis;
 public class CellSetResourceSerializationTests
 {
     private static readonly CubeConnectionConverter Converter =
-        new CubeConnectionConverter(new IInsecureServerConnectionInfoProvider[0], new Mock<ICubeConnectionInfoFactory>().Object);
+        new CubeConnectionConverter(new IInsecureServerConnectionInfoProvider[0]);
 
     public CellSetResourceSerializationTests() => GarmeFen.Resources.Tests.ResourceTypeInfoManagerTests.Install();
 

@@ -14,18 +14,18 @@ namespace GarmeFen.Resources.CellSets.SerializationModel
     /// Converts an item's cube connection to its stored form and back, and gives the cube
     /// definition stored items are read against. The server is stored as a reference to the
     /// resource that serves it (an OLAP data source or a model server); reading it back asks each
-    /// registered server connection provider for that resource.
+    /// registered server connection provider for that resource. A single instance (AnalysisConverter's), so
+    /// configured cubes are looked up through CubeConnectionInfoFactory.CreateStatically (the current user's
+    /// resource service) rather than an injected per-user factory.
     /// </summary>
     [SingleInstance]
     public class CubeConnectionConverter
     {
         private readonly IEnumerable<IInsecureServerConnectionInfoProvider> serverConnectionInfoProviders;
-        private readonly ICubeConnectionInfoFactory cubeConnectionInfoFactory;
 
-        public CubeConnectionConverter(IEnumerable<IInsecureServerConnectionInfoProvider> serverConnectionInfoProviders, ICubeConnectionInfoFactory cubeConnectionInfoFactory)
+        public CubeConnectionConverter(IEnumerable<IInsecureServerConnectionInfoProvider> serverConnectionInfoProviders)
         {
             this.serverConnectionInfoProviders = serverConnectionInfoProviders;
-            this.cubeConnectionInfoFactory = cubeConnectionInfoFactory;
         }
 
         /// <summary>
@@ -58,7 +58,7 @@ namespace GarmeFen.Resources.CellSets.SerializationModel
             var server = serialized.ModelServer is { } modelServer
                 ? serverConnectionInfoProviders.Select(p => p.GetServerConnectionInfo(modelServer.ResourceId)).FirstOrDefault(s => !ServerConnectionInfo.IsNullOrInvalid(s)) ?? ServerConnectionInfo.Null
                 : ServerConnectionInfo.Null;
-            var connection = cubeConnectionInfoFactory.CreateCubeConnectionInfo(server, serialized.Database, serialized.Cube);
+            var connection = CubeConnectionInfoFactory.CreateStatically(server, serialized.Database, serialized.Cube);
             connection.DatabaseCaption = serialized.DatabaseCaption.NullIfEmpty();
             if (serialized.CubeCaption.IsNotEmpty())
                 connection.CubeCaption = new LocalizableCubeString(serialized.CubeCaption);
