@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using Pelvazo.Attributes;
-using GarmeFen.Portal.Helpers.WebViewScriptModules.Factories;
 using GarmeFen.Resources.Themes;
 using Pelvazo.Web.Core.Content;
 using Pelvazo.Web.Core.StyleSheets;

@@ -14,7 +14,6 @@ using Pelvazo.Text;
 using Pelvazo.UI.OptionItems;
 using Pelvazo.Utilities;
 using Pelvazo.Web.Core;
-using Pelvazo.Web.UI;
 
 namespace GarmeFen.Portal.Controls.UserControls.RibbonHelpers
 {

@@ -3,7 +3,6 @@ using GarmeFen.Portal.OptionItemTypes.Formatting;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets;
 using GarmeFen.Portal.ClientControls.Ribbon;
 using GarmeFen.Portal.Controllers;
-using GarmeFen.Portal.RequiredProperties;
 using GarmeFen.Resources;
 using GarmeFen.Resources.Themes;
 using ThemeComponents = GarmeFen.Resources.Themes.ThemeComponents;
