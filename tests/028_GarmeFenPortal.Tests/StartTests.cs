@@ -114,6 +114,55 @@ namespace GarmeFen.Portal.Tests
         }
 
         [Fact]
+        public void StartupControllerReportsTheUpgradeProgressUntilTheApplicationIsReady()
+        {
+            // What the startup page polls while the application starts (AllowPreStartup).
+            var assemblies = PortalAssemblies();
+            var builder = new AutofacContainerBuilder();
+            builder.RegisterInstance(assemblies).As<IPelvazoAssemblyProvider>();
+            builder.RegisterAttributedClasses(assemblies.Assemblies.ToArray());
+            builder.DefaultRegistrations(assemblies);
+            builder.RegisterModule<PortalModule>();
+            builder.RegisterModule<SecurityModule>();
+            builder.RegisterModule<LoggingModule>();
+            builder.RegisterInstance(Mock.Of<GarmeFen.Portal.Helpers.Branding.IBrandingProvider>()).As<GarmeFen.Portal.Helpers.Branding.IBrandingProvider>();
+            builder.RegisterInstance(Mock.Of<GarmeFen.Core.Resources.IResourceOrganizationResolver>()).As<GarmeFen.Core.Resources.IResourceOrganizationResolver>();
+            // AvailableFeatureSwitches (the switch providers' join) is still kept out of the build.
+            builder.RegisterInstance(Mock.Of<GarmeFen.Core.FeatureSwitching.IAvailableFeatureSwitches>()).As<GarmeFen.Core.FeatureSwitching.IAvailableFeatureSwitches>();
+            // No class implements ILicenseStore yet (Application_Start resolves one too).
+            builder.RegisterInstance(Mock.Of<GarmeFen.Licensing.LicenseProvider.ILicenseStore>()).As<GarmeFen.Licensing.LicenseProvider.ILicenseStore>();
+            var status = new AppStartupStatus(Logger.None, new IAppStartupStatusObserver[0]);
+            builder.RegisterInstance(status).As<AppStartupStatus>();
+            var container = builder.Build();
+            // Application_Start sets the branding before anything builds a theme (the upgrade page's style sheets build
+            // the base theme, which keeps these colours once read: the same as ThemeTests').
+            var branding = StaticBrandingParameters.Instance;
+            StaticBrandingParameters.Instance = Mock.Of<IBrandingParameters>(b =>
+                b.DefaultDarkBrandColor == "#102030" && b.DefaultLightHighlightColor == "#8899AA" && b.DefaultDarkHighlightColor == "#334455");
+
+            var typeInfos = GarmeFen.Core.Resources.ResourceTypeInfoManager.Instance;
+            GarmeFen.Core.Resources.ResourceTypeInfoManager.Instance = container.Resolve<GarmeFen.Core.Resources.IResourceTypeInfoManager>();
+
+            var contentUrls = GarmeFen.Portal.ContentUrlResolver.Instance;
+            GarmeFen.Portal.ContentUrlResolver.Instance = Mock.Of<Pelvazo.Web.Core.IContentUrlResolver>();
+
+            var controller = container.Resolve<StartupController>();
+            GarmeFen.Portal.ContentUrlResolver.Instance = contentUrls;
+            StaticBrandingParameters.Instance = branding;
+            GarmeFen.Core.Resources.ResourceTypeInfoManager.Instance = typeInfos;
+            container.Resolve<IApplicationUpgradeProgressTracker>().Update(40, "Upgrading resources");
+
+            var progress = controller.ApplicationUpgradeStatus().Data;
+            Assert.Equal(40, progress.PercentComplete);
+            Assert.Equal("Upgrading resources", progress.Message);
+            Assert.False(progress.IsApplicationReady);
+            Assert.False(controller.IsApplicationReady().Data);
+
+            status.Status = InitializationStatus.Complete;
+            Assert.True(controller.IsApplicationReady().Data);
+        }
+
+        [Fact]
         public async Task CookieSignInRoundTrip()
         {
             var store = Mock.Of<ISystemSettingsStore>(s => s.GetSetting(It.IsAny<ISetting>()) == "db1");

@@ -1,3 +1,4 @@
+using Autofac.AttributeExtensions;
 using System.Collections.Generic;
 using GarmeFen.Portal.Helpers;
 using Pelvazo.Web.Core;
@@ -12,6 +13,7 @@ namespace GarmeFen.Portal.Controllers
     /// The order of builders in this list is the order passed to the base class, which assembles
     /// the admin page script from them.
     /// </summary>
+    [InstancePerDependency(As = new[] { typeof(IAdminClientObjectScripts) })]
     public class AdminClientObjectScripts : ClientObjectScripts, IAdminClientObjectScripts
     {
         public AdminClientObjectScripts(TextEntriesClientObjectBuilder textEntriesClientObjectBuilder, 

@@ -1,3 +1,4 @@
+using Autofac.AttributeExtensions;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Scripts;
 using Pelvazo.Web.Core.ScriptLoaders;
@@ -9,6 +10,7 @@ namespace GarmeFen.Portal.Helpers
 	/// Builds upgrade page scripts from just the variables and feature switch client objects, in
 	/// that order.
 	/// </summary>
+	[InstancePerDependency(As = new[] { typeof(IUpgradeClientObjectScripts) })]
 	public class UpgradeClientObjectScripts : ClientObjectScripts, IUpgradeClientObjectScripts
 	{
 		public UpgradeClientObjectScripts(IPelvazoVariablesClientObjectBuilder pelvazoVariables, 

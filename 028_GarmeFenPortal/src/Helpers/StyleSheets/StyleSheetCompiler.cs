@@ -25,7 +25,7 @@ namespace GarmeFen.Portal.Helpers.StyleSheets
             var styles = styleSheets.ToList();
             // The current request's user agent is read before the timed block, so one value drives
             // both the log entry and the browser-specific rewrite.
-            var userAgent = BI.Portal.Helpers.Compatibility.UserAgent.Current;
+            var userAgent = GarmeFen.Portal.Helpers.Compatibility.UserAgent.Current;
 
             using (this._logger.WithTiming(l => l.ForContext("Stylesheets", styles.Select(ss => ss.Id), destructureObjects: true)
                                               .Debug("Compiling {StyleSheetCount} stylesheets for {UserAgent}", styles.Count(), userAgent)))

@@ -1,0 +1,11 @@
+using Pelvazo.Web.Core.ScriptLoaders;
+
+namespace GarmeFen.Portal.Models.Login
+{
+    /// <summary>
+    /// The client object scripts of the sign-in page: LoginClientObjectScripts.
+    /// </summary>
+    public interface ILoginClientObjectScripts : IClientObjectScripts
+    {
+    }
+}
