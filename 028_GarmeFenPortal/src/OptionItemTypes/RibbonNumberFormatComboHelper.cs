@@ -32,7 +32,7 @@ public static class RibbonNumberFormatComboHelper
     {
         var supportedFormats = new List<NumberFormatType>
                                {
-                                   NumberFormatType.Default,
+                                   NumberFormatType.Cube,
                                    NumberFormatType.General,
                                    NumberFormatType.Number,
                                    NumberFormatType.Currency,
@@ -58,7 +58,7 @@ public static class RibbonNumberFormatComboHelper
     private static Dictionary<NumberFormatType, ContentPath> NumberFormatImage =>
             _numberFormatImage ??= new Dictionary<NumberFormatType, ContentPath>
                                    {
-                                       [NumberFormatType.Default] = PortalContent.Controls_TreeViews_DimensionTrees_Images_Cube_svg,
+                                       [NumberFormatType.Cube] = PortalContent.Controls_TreeViews_DimensionTrees_Images_Cube_svg,
                                        [NumberFormatType.General] = PortalContent.Controls_UserControls_Images_FormattingNumberGeneral_svg,
                                        [NumberFormatType.Number] = PortalContent.Controls_UserControls_Images_FormattingNumberNumber_svg,
                                        [NumberFormatType.Currency] = PortalContent.Controls_UserControls_Images_FormattingNumberCurrency_svg,

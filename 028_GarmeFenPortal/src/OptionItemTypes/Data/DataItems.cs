@@ -41,3 +41,11 @@ internal class SendTestPublication;
 internal class ShowSlicersInline;
 
 internal class ToggleDesignControls;
+
+// Read by PivotTableOptionProvider and PivotTableViewOptionProvider (the Data tab and its old-UI split button).
+
+internal class BreakHierarchy;
+
+internal class RemoveSorting;
+
+internal class RemoveOrdering;

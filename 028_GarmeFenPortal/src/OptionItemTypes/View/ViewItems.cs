@@ -9,3 +9,9 @@ internal class PageRows;
 internal class XAxisOnly;
 
 internal class YAxisOnly;
+
+// Read by PivotTableOptionProvider and PivotTableViewOptionProvider (the table view toggles).
+
+internal class ShowHiddenMembers;
+
+internal class EnableLinkAttributes;

@@ -63,5 +63,20 @@ namespace Pelvazo.Olap {
         public static string FormattedValue_Yes {
             get { return ResourceManager.GetString("FormattedValue_Yes", resourceCulture); }
         }
+        public static string Label_Currency_Dollar {
+            get { return ResourceManager.GetString("Label_Currency_Dollar", resourceCulture); }
+        }
+
+        public static string Label_Currency_Euro {
+            get { return ResourceManager.GetString("Label_Currency_Euro", resourceCulture); }
+        }
+
+        public static string Label_Currency_Pound {
+            get { return ResourceManager.GetString("Label_Currency_Pound", resourceCulture); }
+        }
+
+        public static string Label_Currency_Yen {
+            get { return ResourceManager.GetString("Label_Currency_Yen", resourceCulture); }
+        }
     }
 }

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using GarmeFen.Core;
 using GarmeFen.Core.Security;
+using GarmeFen.Portal.ClientControls.Menus;
 using GarmeFen.Portal.ClientControls.Ribbon;
 using GarmeFen.Portal.Controllers;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets;
@@ -27,6 +28,7 @@ using Pelvazo.Collections;
 using Pelvazo.Collections.Trees;
 using Pelvazo.CubeModel;
 using Pelvazo.Logging;
+using Pelvazo.Olap;
 using Pelvazo.Olap.Query;
 using Pelvazo.Query;
 using Pelvazo.Query.CubeModel;
@@ -248,7 +250,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
                 }
 
                 // show columns or rows only
-                if ((RibbonOptions & PivotTableRibbonOptions.ShowAxisOnly) > 0)
+                if ((RibbonOptions & PivotTableRibbonOptions.ToggleAxes) > 0)
                 {
                     yield return new ToggleRibbonButton(EventHandlerLocation.Client)
                     {

@@ -9,7 +9,7 @@ namespace Pelvazo.UI.OptionItems
         {
         }
 
-        public RichTooltip(string title, string content, string helpCode)
+        public RichTooltip(string title, string content, string helpCode = null)
         {
             Title = title;
             Content = content;
