@@ -946,12 +946,12 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
             {
                 ExpandableState expandableState = context.GetExpandableState(header);
 
-                if (expandableState == ExpandableState.CanBeExpanded)
+                if (expandableState == ExpandableState.Expandable)
                 {
                     yield return ContextMenuItemBuilder.BuildOptionItem(EventHandlerLocation.Client,
                         typeof(ExpandLevel), PivotTableText.Label_ExpandLevel, 7, PivotTableText.Tooltip_ExpandLevel);
                 }
-                else if (expandableState == ExpandableState.CanBeCollapsed && LevelHasExpansions(context, header))
+                else if (expandableState == ExpandableState.Collapsible && LevelHasExpansions(context, header))
                 {
                     yield return ContextMenuItemBuilder.BuildOptionItem(EventHandlerLocation.Client,
                         typeof(CollapseLevel), PivotTableText.Label_CollapseLevel, 8, PivotTableText.Tooltip_CollapseLevel);
