@@ -3,19 +3,14 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using GarmeFen.Core;
-using GarmeFen.Core.Profiles;
 using GarmeFen.Core.Security;
 using GarmeFen.Portal.ClientControls.Menus;
-using GarmeFen.Portal.ClientControls.Menus.PivotTableContextMenu;
-using GarmeFen.Portal.ClientControls.Menus.TreeContextMenu;
 using GarmeFen.Portal.ClientControls.Ribbon;
 using GarmeFen.Portal.Controllers;
-using GarmeFen.Portal.Controls.PropertiesPanes;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls.PivotTables;
-using GarmeFen.Portal.Controls.UserControls.ResourceControls.PivotTables.PivotTableContextMenu;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards;
 using GarmeFen.Portal.Helpers;
 using GarmeFen.Portal.OptionItemTypes;
@@ -24,34 +19,28 @@ using GarmeFen.Portal.OptionItemTypes.Design;
 using GarmeFen.Portal.OptionItemTypes.Design.PrintDesign;
 using GarmeFen.Portal.OptionItemTypes.PivotTableContextMenu;
 using GarmeFen.Portal.OptionItemTypes.TableFormatting;
-using GarmeFen.Portal.OptionItemTypes.TreeContextMenu;
 using GarmeFen.Portal.OptionItemTypes.View;
-using GarmeFen.Portal.PageElements;
-using GarmeFen.Portal.PortalContent;
-using GarmeFen.Portal.QueryBuilder;
-using GarmeFen.Presentation.Extensions;
 using GarmeFen.Presentation.PageBreakPreview;
 using GarmeFen.Resources;
 using GarmeFen.Resources.CellSets;
 using GarmeFen.Resources.Themes;
-using GarmeFen.Resources.Themes.Default;
 using Pelvazo.Collections;
 using Pelvazo.Collections.Trees;
 using Pelvazo.CubeModel;
 using Pelvazo.Logging;
+using Pelvazo.Olap;
 using Pelvazo.Olap.Query;
 using Pelvazo.Query;
 using Pelvazo.Query.CubeModel;
 using Pelvazo.Query.QueryParts;
-using Pelvazo.Ribbon;
 using Pelvazo.Text;
 using Pelvazo.UI;
 using Pelvazo.UI.OptionItems;
-using Pelvazo.UI.Styling;
 using Pelvazo.Utilities;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Resources;
 using Pelvazo.XpressionGrid;
+using Axis = Pelvazo.Query.QueryParts.Axis;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
 {
@@ -261,7 +250,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
                 }
 
                 // show columns or rows only
-                if ((RibbonOptions & PivotTableRibbonOptions.ShowAxisOnly) > 0)
+                if ((RibbonOptions & PivotTableRibbonOptions.ToggleAxes) > 0)
                 {
                     yield return new ToggleRibbonButton(EventHandlerLocation.Client)
                     {
@@ -957,12 +946,12 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
             {
                 ExpandableState expandableState = context.GetExpandableState(header);
 
-                if (expandableState == ExpandableState.CanBeExpanded)
+                if (expandableState == ExpandableState.Expandable)
                 {
                     yield return ContextMenuItemBuilder.BuildOptionItem(EventHandlerLocation.Client,
                         typeof(ExpandLevel), PivotTableText.Label_ExpandLevel, 7, PivotTableText.Tooltip_ExpandLevel);
                 }
-                else if (expandableState == ExpandableState.CanBeCollapsed && LevelHasExpansions(context, header))
+                else if (expandableState == ExpandableState.Collapsible && LevelHasExpansions(context, header))
                 {
                     yield return ContextMenuItemBuilder.BuildOptionItem(EventHandlerLocation.Client,
                         typeof(CollapseLevel), PivotTableText.Label_CollapseLevel, 8, PivotTableText.Tooltip_CollapseLevel);
