@@ -54,13 +54,13 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Loaders
             var parameterResolver = new ParameterResolver(_pipelineParametersProvider.ParametersFor(pipeline));
             IFromDataSourceQueryLoader loader = pipeline.Loader;
             return new FromDataSourceQueryLoaderSettingSummary(
-                dataSourceId: loader.DataSource.Id.ToString(),
-                query: loader.Query,
-                parameterSettings: SummarizeQueryParameters(loader, parameterResolver),
-                dataSourceSettings: SummarizeDataSourceSettings(loader, cancellationToken),
-                overrideSettings: _loaderOverrideSettingSummaryProvider.SummarizeSettings(loader.OverrideSettings),
-                filterSettings: _loaderClauseSettingSummaryProvider.SummarizeSettings(parameterResolver, loader.FilterSettings),
-                globalDateFilterSettings: _loaderGlobalDateFilterSettingsSummaryFactory.CreateSummary(_model, loader.GlobalDateFilterSettings)
+                DataSourceId: loader.DataSource.Id.ToString(),
+                Query: loader.Query,
+                ParameterSettings: SummarizeQueryParameters(loader, parameterResolver),
+                DataSourceSettings: SummarizeDataSourceSettings(loader, cancellationToken),
+                OverrideSettings: _loaderOverrideSettingSummaryProvider.SummarizeSettings(loader.OverrideSettings),
+                FilterSettings: _loaderClauseSettingSummaryProvider.SummarizeSettings(parameterResolver, loader.FilterSettings),
+                GlobalDateFilterSettings: _loaderGlobalDateFilterSettingsSummaryFactory.CreateSummary(_model, loader.GlobalDateFilterSettings)
             );
         }
 

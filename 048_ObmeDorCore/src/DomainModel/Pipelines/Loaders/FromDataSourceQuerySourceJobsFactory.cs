@@ -1,3 +1,4 @@
+using Pelvazo.Collections;
 using System.Collections.Generic;
 using ObmeDor.Core.DomainModel.Parameters;
 using ObmeDor.Core.DomainModel.Pipelines.Jobs;

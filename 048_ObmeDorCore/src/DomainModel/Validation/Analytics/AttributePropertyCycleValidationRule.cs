@@ -46,7 +46,7 @@ namespace ObmeDor.Core.DomainModel.Validation.Analytics
 
         public bool? Validate()
         {
-            if (!this.ValidationContext.Pipeline.Analytics.DimensionEnabled || !this.ValidationContext.ColumnWithAnalytics.AttributeAnalytics.Enabled || this.ValidationContext.Model?.SemanticLayerType == GarmeFen.Core.Resources.DataSources.SemanticLayerType.Basic)
+            if (!this.ValidationContext.Pipeline.Analytics.DimensionEnabled || !this.ValidationContext.ColumnWithAnalytics.AttributeAnalytics.Enabled || this.ValidationContext.Model?.SemanticLayerType == GarmeFen.Core.Resources.DataSources.SemanticLayerType.Tabular)
             {
                 return (bool?)null;
             }

@@ -36,7 +36,7 @@ namespace ObmeDor.Core.DomainModel.Validation.Analytics
         public bool? Validate()
         {
             var attributeAnalytics = this.ValidationContext.ColumnWithAnalytics.AttributeAnalytics;
-            if (this.ValidationContext.Model?.SemanticLayerType == BI.Core.Resources.DataSources.SemanticLayerType.Basic)
+            if (this.ValidationContext.Model?.SemanticLayerType == GarmeFen.Core.Resources.DataSources.SemanticLayerType.Tabular)
             {
                 return (bool?)null;
             }

@@ -36,7 +36,7 @@ namespace ObmeDor.Core.DomainModel.Validation.Analytics
         {
             var pipelineAnalytics = this.ValidationContext.Pipeline.Analytics;
             var column = this.ValidationContext.ColumnWithAnalytics;
-            if (this.ValidationContext.Model?.SemanticLayerType == BI.Core.Resources.DataSources.SemanticLayerType.Basic)
+            if (this.ValidationContext.Model?.SemanticLayerType == GarmeFen.Core.Resources.DataSources.SemanticLayerType.Tabular)
             {
                 return (bool?)null;
             }

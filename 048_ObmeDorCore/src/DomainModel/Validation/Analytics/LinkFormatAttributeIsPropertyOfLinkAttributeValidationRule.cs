@@ -39,7 +39,7 @@ namespace ObmeDor.Core.DomainModel.Validation.Analytics
 
         public bool? Validate()
         {
-            if (this.ValidationContext.Model?.SemanticLayerType == BI.Core.Resources.DataSources.SemanticLayerType.Basic)
+            if (this.ValidationContext.Model?.SemanticLayerType == GarmeFen.Core.Resources.DataSources.SemanticLayerType.Tabular)
             {
                 return (bool?)null;
             }

@@ -49,9 +49,9 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Loaders.Filter
 
             return new LoaderClauseSettingSummary(
                 clause.ColumnName,
-                not: clause.Not.ToString(),
-                op: clause.Operator.ToString(),
-                value: clauseValue);
+                Not: clause.Not.ToString(),
+                Op: clause.Operator.ToString(),
+                Value: clauseValue);
         }
     }
 }
