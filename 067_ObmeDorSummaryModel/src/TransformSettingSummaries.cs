@@ -41,7 +41,7 @@ namespace ObmeDor.SummaryModel
         SqlStatementSettingSummary SqlStatement)
         : IWarehouseTransformSettingSummary;
 
-    public record SqlStatementSettingSummary(string Statement, IReadOnlyList<string> Tokens);
+    public record SqlStatementSettingSummary(string Statement, IReadOnlyList<string> Tokens) : ILoaderSettingSummary;
 
     public record UnionSettingSummary(IReadOnlyList<IUnionMappingSettingSummary> ColumnSettings, string UnionPipelineId)
         : IWarehouseTransformSettingSummary;

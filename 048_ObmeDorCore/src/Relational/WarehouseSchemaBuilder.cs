@@ -53,14 +53,14 @@ namespace ObmeDor.Core.Relational
         {
             var schemaColumns = columns.Select(col => BuildColumnWithKeys(col, keys)).ToArray();
             var constraints = Array.Empty<WarehouseTableUniqueConstraint>();
-            return new WarehouseTableSchema(schemaColumns, constraints, hasPrimaryKey: !isColumnStore, isColumnStore);
+            return new WarehouseTableSchema(schemaColumns, constraints, PrimaryKeyIsClustered: !isColumnStore, isColumnStore);
         }
 
         static WarehouseTableSchema BuildSchemaWithoutKeys(IReadOnlyList<IColumn> columns, bool isColumnStore)
         {
             var schemaColumns = columns.Select(BuildColumnWithoutKeys).ToArray();
             var constraints = Array.Empty<WarehouseTableUniqueConstraint>();
-            return new WarehouseTableSchema(schemaColumns, constraints, hasPrimaryKey: false, isColumnStore);
+            return new WarehouseTableSchema(schemaColumns, constraints, PrimaryKeyIsClustered: false, isColumnStore);
         }
 
         // A key column's ordinal is its position in keys, so keys [B, A] give B ordinal 0 and A
@@ -72,11 +72,12 @@ namespace ObmeDor.Core.Relational
             var isKeyColumn = keyOrdinal != -1;
 
             return new WarehouseTableColumn(
-                ColumnName: column.Name.Database,
+                Name: column.Name.Database,
                 DataTypeExtensions.ToSqlDataType(column.DataType),
-                IsPrimaryKeyColumn: isKeyColumn,
+                IsKey: isKeyColumn,
                 IsNullable: !isKeyColumn,
-                PrimaryKeyColumnOrdinal: isKeyColumn ? keyOrdinal : (int?)null
+                KeyOrdinal: isKeyColumn ? keyOrdinal : (int?)null,
+                Collation: null
             );
         }
 
@@ -85,8 +86,8 @@ namespace ObmeDor.Core.Relational
         static WarehouseTableColumn BuildColumnWithoutKeys(IColumn column)
         {
             return new WarehouseTableColumn(
-                ColumnName: column.Name.Database,
-                DataTypeExtensions.ToSqlDataType(column.DataType));
+                name: column.Name.Database,
+                DataTypeExtensions.ToSqlDataType(column.DataType), collation: null);
         }
     }
 }

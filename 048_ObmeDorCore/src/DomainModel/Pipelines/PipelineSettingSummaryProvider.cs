@@ -58,7 +58,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines
         private IEnumerable<HistoryRelationshipSummary> GetHistoryRelationshipSummaries(IPipeline pipeline) =>
             pipeline.CubeRelationships.Where(r => r.HistoryRevisionInferenceColumn != null).Where(_historyRelationshipJudge.IsRelationshipToHistoryPipeline)
                 .Select(r => _historyRelationshipSummaryProvider.Summarize(r))
-                .OrderBy(c => c.HistoryPipelineId)
+                .OrderBy(c => c.HistoryStepId)
                 .ThenBy(c => c.InferenceColumnId);
     }
 }

@@ -13,9 +13,9 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Loaders {
             // defaults can make the schema stale even when the loader itself was not edited.
             DataSourceEffectiveSettings effectiveSettings = settingsProvider.GetOverrideSettingsForDataSource(source, loader.DataSourceSettingsOverrides, cancellationToken);
             FromDataSourceQueryLoaderRefreshSchemaSettingSummary summary = new FromDataSourceQueryLoaderRefreshSchemaSettingSummary(
-                dataSourceId: loader.DataSource.Id.ToString(),
-                dataSourceSummarizedSettings: new DataSourceSummarizedSettings(effectiveSettings.Settings),
-                query: loader.Query
+                DataSourceId: loader.DataSource.Id.ToString(),
+                DataSourceRefreshSettings: new DataSourceSummarizedSettings(effectiveSettings.Settings),
+                Query: loader.Query
             );
             return summary;
         }

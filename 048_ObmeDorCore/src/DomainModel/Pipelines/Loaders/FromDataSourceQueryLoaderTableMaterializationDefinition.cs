@@ -22,8 +22,8 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Loaders
     /// the materializers that read ISourceTableMaterializationDefinition; no file was in the tree). The rows are the
     /// loader's query run on its data source with the pipeline's parameters, through the query loader's stream
     /// transforms. A query has no deletes to read and no timestamp to track, so the plan resolver never asks for a
-    /// deletes load (CanCaptureSourceDeletes is false). The query loader has no data supplier: its incremental tables
-    /// are recorded under the null supplier, as data entry's are.
+    /// deletes load (CanCaptureSourceDeletes is false). Its incremental tables are recorded under the query loader's data supplier id, as its
+    /// published staging tables are.
     /// </summary>
     public class FromDataSourceQueryLoaderTableMaterializationDefinition : ISourceTableMaterializationDefinition
     {
@@ -107,6 +107,6 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Loaders
             IWarehouseCommandExecutor commandExecutor) =>
             _incrementalTablesRepositoryFactory.Create(commandExecutor).SetIncrementalDeletesTableId(PipelineDataSupplierId, deletesTable);
 
-        private PipelineDataSupplierId PipelineDataSupplierId => new(_pipeline.Id, DataSupplierId.NullDataSupplier);
+        private PipelineDataSupplierId PipelineDataSupplierId => new(_pipeline.Id, DataSupplierId.FromDataSourceQueryLoader(_pipeline.Loader));
     }
 }

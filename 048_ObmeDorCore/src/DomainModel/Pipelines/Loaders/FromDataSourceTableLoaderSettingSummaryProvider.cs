@@ -45,13 +45,13 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Loaders {
             string primarySourceTable = loader.PrimarySourceTable?.Table;
             IReadOnlyList<ISDataSourceSetting> dataSourceSettings = SummarizeDataSourceSettings(loader);
             FromDataSourceTableLoaderSettingSummary summary = new FromDataSourceTableLoaderSettingSummary(
-                dataSourceId: dataSourceId,
-                primarySourceTableSchema: primarySourceTableSchema,
-                primarySourceTable: primarySourceTable,
-                dataSupplierSettings: virtualDataSupplierSummaries,
-                dataSourceSettings: dataSourceSettings,
-                overrideSettings: loaderOverrideSettingSummaryProvider.SummarizeSettings(loader.OverrideSettings),
-                globalDateFilterSettings: globalDateFilterSettingsSummaryFactory.CreateSummary(model, loader.GlobalDateFilterSettings)
+                DataSourceId: dataSourceId,
+                PrimarySourceTableSchema: primarySourceTableSchema,
+                PrimarySourceTable: primarySourceTable,
+                DataSupplierSettings: virtualDataSupplierSummaries,
+                DataSourceSettings: dataSourceSettings,
+                OverrideSettings: loaderOverrideSettingSummaryProvider.SummarizeSettings(loader.OverrideSettings),
+                GlobalDateFilterSettings: globalDateFilterSettingsSummaryFactory.CreateSummary(model, loader.GlobalDateFilterSettings)
             );
             return summary;
         }

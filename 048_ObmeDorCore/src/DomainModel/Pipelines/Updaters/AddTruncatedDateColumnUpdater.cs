@@ -80,7 +80,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Updaters
     /// </summary>
     private Maybe<ObmeDor.Core.DomainModel.Parameters.IParameter> ResolveTimeZoneParameter(IPipeline pipeline, string parameterName)
     {
-      ObmeDor.Core.DomainModel.Parameters.IParameter[] pipelineParameters = pipelineParametersProvider.ParametersFor(pipeline);
+      System.Collections.Generic.IReadOnlyList<ObmeDor.Core.DomainModel.Parameters.IParameter> pipelineParameters = pipelineParametersProvider.ParametersFor(pipeline);
       ParameterResolver parameterResolver = new(pipelineParameters);
       return parameterResolver.Resolve(new ParameterName(parameterName));
     }
