@@ -4,6 +4,7 @@ using ObmeDor.Core.DomainModel.Validation;
 using ObmeDor.Core.Relational;
 using System.Collections.Generic;
 using Pelvazo.Utilities;
+using Pelvazo.Collections;
 
 namespace ObmeDor.Core.DomainModel.Pipelines
 {

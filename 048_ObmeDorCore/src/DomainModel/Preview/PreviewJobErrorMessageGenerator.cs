@@ -33,7 +33,7 @@ namespace ObmeDor.Core.DomainModel.Preview
         {
             // Validation failures take precedence, because preview results after a failed
             // validation carry no meaning.
-            if (job.ValidationJob.Result != ValidationResult.Valid)
+            if (job.ValidationJob.Result != JobResult.Success)
                 return previewErrorMessageProvider.GetValidationErrorMessage();
 
             var bootstrapException = job.PreviewJob.BootstrapException;

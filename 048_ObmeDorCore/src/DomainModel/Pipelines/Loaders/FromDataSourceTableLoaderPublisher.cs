@@ -171,7 +171,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Loaders
             var schemaTransform = StreamSchemaTransform(pipeline);
 
             var materializationSchemas = new SourceTableMaterializationSchemas(
-                schema: pipeline.Loader.DataSupplierSourceTablesSchemas.GetSchema(
+                dataSupplierSourceTableSchema: pipeline.Loader.DataSupplierSourceTablesSchemas.GetSchema(
                     virtualDataSupplier.DataSource,
                     virtualDataSupplier.TableId
                 ),
@@ -259,7 +259,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Loaders
         {
             return _warehouseIndexes.ValidStagingIndexes(
                 pipeline: pipeline,
-                stagingSchema: schemas.StagingSchema,
+                schema: schemas.StagingSchema,
                 _optimizeForWarehouseReportingProvider
             );
         }

@@ -170,7 +170,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Loaders
         ) {
             return _warehouseIndexes.ValidStagingIndexes(
                 pipeline: pipeline,
-                stagingSchema: stagingSchema,
+                schema: stagingSchema,
                 _optimizeForWarehouseReportingProvider
             );
         }
