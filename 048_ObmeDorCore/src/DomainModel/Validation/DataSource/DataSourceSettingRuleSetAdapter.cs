@@ -37,6 +37,7 @@ public class DataSourceSettingRuleSetAdapter : IRuleSet
     public IEnumerable<IValidationRule> Rules => dependenciesRuleSet.Rules(
         dataSource,
         settingKey,
-        ValidationContext);
+        ValidationContext,
+        System.Threading.CancellationToken.None);
 }
 }

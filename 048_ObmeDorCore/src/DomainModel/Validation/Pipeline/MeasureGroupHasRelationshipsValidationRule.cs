@@ -46,7 +46,7 @@ namespace ObmeDor.Core.DomainModel.Validation.Pipeline
         {
             // Explicit cube relationships are checked first, so the smart lookup runs only when
             // none exist.
-            return pipeline.CubeRelationships().Any() || this.IsReferencedBySmartCubeModel(pipeline);
+            return pipeline.CubeRelationships.Any() || this.IsReferencedBySmartCubeModel(pipeline);
         }
 
         private bool IsReferencedBySmartCubeModel(IPipeline pipeline)

@@ -66,7 +66,7 @@ namespace ObmeDor.Core.DomainModel.Validation.Pipeline
 
 					// Data source rules use the context without the pipeline, so their results
 					// apply to the data source as a whole.
-					foreach (var dataSourceRule in _dataSourceRuleSet.GetRules(validationContext, _dataSource.Resolve()))
+					foreach (var dataSourceRule in _dataSourceRuleSet.GetRules(validationContext, _dataSource.Resolve(), System.Threading.CancellationToken.None))
 					{
 						yield return dataSourceRule;
 					}

@@ -95,7 +95,7 @@ namespace ObmeDor.Core.DomainModel.Validation.Pipeline
             {
                 WarehouseMaterializationMode.Table => false,
                 WarehouseMaterializationMode.View => !pipeline.EnforceUniqueness &&
-                                                     pipeline.MaterializationMode is not WarehouseMaterializationMode.Table,
+                                                     pipeline.MaterializationMode is not PipelineMaterializationMode.Table,
                 WarehouseMaterializationMode.TrackChanges => false,
                 _ => throw new System.ArgumentOutOfRangeException(nameof(IPipeline.GetDerivedMaterializationMode)),
             };

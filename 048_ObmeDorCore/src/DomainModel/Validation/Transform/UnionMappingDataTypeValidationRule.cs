@@ -1,5 +1,6 @@
 using System;
 using Pelvazo.Exceptions;
+using ObmeDor.Core.Relational;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Helpers;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Settings;
 
