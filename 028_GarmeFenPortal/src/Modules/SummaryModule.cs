@@ -1,5 +1,4 @@
 using GarmeFen.Portal.Models.QueryParts;
-using GarmeFen.Portal.Models.QueryParts.ExternalReferences;
 using GarmeFen.Portal.Models.QueryParts.Template;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Reflection.Assemblies;

@@ -14,7 +14,7 @@ namespace GarmeFen.Portal.Models.QueryParts
                 return MatchConfidence.None;
             }
 
-            return MatchConfidence.Guaranteed;
+            return MatchConfidence.Exact;
         }
     }
 }

@@ -14,7 +14,7 @@ namespace GarmeFen.Portal.Models.QueryParts
             if (from.Caption != to.Caption)
                 return MatchConfidence.None;
 
-            return MatchConfidence.Guaranteed;
+            return MatchConfidence.Exact;
         }
 
         /// <summary>
@@ -39,7 +39,7 @@ namespace GarmeFen.Portal.Models.QueryParts
         public CompareChildren ChildComparison(TemplateFieldNode node)
         {
             // Only children that found a match are compared.
-            return CompareChildren.MatchedNodes;
+            return CompareChildren.AsGroup;
         }
 
         public IDifferenceDisplayNode CreateDifferenceNode(TemplateFieldNode from, TemplateFieldNode to, IReadOnlyCollection<ISummaryNode> comparedChildren)

@@ -1,0 +1,4 @@
+// The part's files use the typed template instances (MemberTemplateInstance, SetTemplateInstance,
+// NumericTemplateInstance, ...) without a using line of their own, as in 073 where they are declared:
+// project-wide.
+global using Pelvazo.Query.QueryParts.TemplateInstances;
