@@ -9,6 +9,7 @@ using GarmeFen.Core.Resources.ImportExport;
 using GarmeFen.Portal.Controls;
 using GarmeFen.Portal.Models;
 using GarmeFen.Resources.CellSets;
+using Pelvazo.Attributes;
 using Pelvazo.Collections;
 using Pelvazo.JsonSerialization;
 using Pelvazo.Web.Core;
