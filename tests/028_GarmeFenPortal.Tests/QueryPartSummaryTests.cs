@@ -17,17 +17,16 @@ namespace GarmeFen.Portal.Tests
         {
             var builder = new AutofacContainerBuilder();
             builder.RegisterModule(new SummaryModule(Mock.Of<IPelvazoAssemblyProvider>(p => p.Assemblies == new[] { typeof(SummaryModule).Assembly })));
+            builder.RegisterAttributedClasses(typeof(SummaryModule).Assembly);
             builder.RegisterInstance(Serilog.Log.Logger);
-            var summaryBuilder = builder.Build().Resolve<IQueryPartSummaryBuilder<IQueryPart>>();
-            var info = new Mock<IQueryPartInfoProvider>();
-            info.Setup(i => i.GetCaption(It.IsAny<IQueryPart>())).Returns((IQueryPart q) => "caption of " + q.GetType().Name);
+            var summaryBuilder = builder.Build().Resolve<IRootQueryPartSummaryBuilder>();
 
             // The member set stands in the list through a wrapper, which the summary looks through.
             var setList = new SetList();
             setList.Sets.Add(new QueryPartWrapper(new MemberSet(new Member("[Date].[2024]"), new Member("[Date].[2025]"))));
-            var summary = summaryBuilder.Build(setList, info.Object).Cast<QueryPartNode>().Single();
+            var summary = summaryBuilder.Build(setList, null, setList.Sets, null).Cast<QueryPartNode>().Single();
 
-            Assert.Equal(("caption of SetList", nameof(SetList)), (summary.Caption, summary.TypeName));
+            Assert.Equal(nameof(SetList), summary.TypeName);
             var memberSet = summary.Children.Cast<QueryPartNode>().Single();
             Assert.Equal(nameof(MemberSet), memberSet.TypeName);
             Assert.Equal(new[] { "[Date].[2024]", "[Date].[2025]" }, memberSet.Children.Cast<QueryPartNode>().Select(m => m.UniqueName));

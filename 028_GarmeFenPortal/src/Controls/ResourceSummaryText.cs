@@ -38,6 +38,7 @@ namespace GarmeFen.Portal.Controls
         public static string Label_NoFilter => ResourceManager.GetString("Label_NoFilter", Culture);
         public static string Label_PublishTo => ResourceManager.GetString("Label_PublishTo", Culture);
         public static string Label_Query => ResourceManager.GetString("Label_Query", Culture);
+        public static string Label_Resources => ResourceManager.GetString("Label_Resources", Culture);
         public static string Label_RichTextContent => ResourceManager.GetString("Label_RichTextContent", Culture);
         public static string Label_Server => ResourceManager.GetString("Label_Server", Culture);
         public static string Label_Summary => ResourceManager.GetString("Label_Summary", Culture);

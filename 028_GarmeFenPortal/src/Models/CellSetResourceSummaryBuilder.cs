@@ -142,7 +142,7 @@ internal abstract class CellSetResourceSummaryBuilder<TCellSet> : ResourceSummar
         yield return AxisSummary(cellSet.Query.RowsAxis);
 
         // An Unspecified position adds no row at all.
-        if (cellSet.AggregatePosition != Pelvazo.XpressionGrid.AggregatePosition.Unspecified)
+        if (cellSet.AggregatePosition != Pelvazo.XpressionGrid.AggregatePosition.Default)
         {
             yield return AggregatePosition(cellSet.AggregatePosition);
         }

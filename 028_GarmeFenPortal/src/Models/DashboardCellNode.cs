@@ -48,9 +48,9 @@ namespace GarmeFen.Portal.Models {
         {
             if (from.Name!=to.Name || from.TypeName!=to.TypeName)
             {
-                return MatchConfidence.NoMatch;
+                return MatchConfidence.None;
             }
-            return MatchConfidence.Confident;
+            return MatchConfidence.Exact;
         }
 
         /// <summary>

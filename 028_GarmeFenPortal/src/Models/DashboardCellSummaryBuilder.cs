@@ -72,7 +72,7 @@ namespace GarmeFen.Portal.Models
         {
             // Static references and cells without a distinct visible title add no reference
             // details, since the match name already identifies the resource.
-            if (item.ResourceReference.ReferenceType == ResourceReferenceType.Static
+            if (item.ResourceReference.ReferenceType == ResourceReferenceType.Embedded
                 || !IsCellTitleSet(dashboard.Layout, dashboardCell)) {
                 return Enumerable.Empty<ISummaryNode>();
             }

@@ -14,7 +14,7 @@ using Pelvazo.Web.Core.Models.Summaries.SummaryNodes;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards;
 
 using DashboardText = GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards.DashboardText;
-using SlicerText = GarmeFen.Portal.Controls.UserControls.ResourceControls.Slicers.SlicerText;
+using SlicerText = GarmeFen.Resources.Slicers.SlicerText;
 using ResourceSummaryText = GarmeFen.Portal.Controls.ResourceSummaryText;
 using Pelvazo.Query.Connections;
 using GarmeFen.Portal.Models.Summaries;

@@ -9,7 +9,6 @@ using GarmeFen.Resources;
 using GarmeFen.Resources.CellSets;
 using GarmeFen.Resources.Themes;
 using Pelvazo.Collections;
-using Pelvazo.Extensions;
 using Pelvazo.Text;
 using Pelvazo.Web.Core.Models.Summaries;
 using Pelvazo.Web.Core.Models.Summaries.SummaryNodes;

@@ -69,7 +69,7 @@ namespace GarmeFen.Portal.Models
                 var sliceNodes = _slicesSummaryBuilder.Build(publicationRule.RecipientsSlicer,
                     publicationRule.RecipientSlicingConnection, publicationRule.Properties);
                 yield return new PropertyRowNode(PublicationRuleText.Label_RecipientSlices,
-                    new ListNode(sliceNodes, CompareChildren.Unordered));
+                    new ListNode(sliceNodes, false));
             }
             else
             {

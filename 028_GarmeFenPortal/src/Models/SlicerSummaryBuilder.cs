@@ -108,6 +108,6 @@ public class SlicerSummaryBuilder : ISlicerSummaryBuilder
             return sliceGroup.DimensionalityHierarchies.Select(h => h.Name).Join(", ");
         }
 
-        return sliceGroup.Dimensionality.Caption(cubeDefinition);
+        return sliceGroup.Dimensionality.DimensionalityCaption(cubeDefinition);
     }
 }

@@ -62,6 +62,12 @@ namespace GarmeFen.Portal.Modules
             RegisterBuilderWithTypedTemplate<CalculationTemplateInstance>(builder);
             RegisterBuilderWithTypedTemplate<TupleTemplateInstance>(builder);
             RegisterBuilderWithTypedTemplate<OperatorTemplateInstance>(builder);
+            // Each summary gets an info provider for its cube and query parts; the icon provider is shared.
+            builder.Register<QueryPartInfoProviderFactory>(c =>
+            {
+                var iconProvider = c.Resolve<IQueryPartSummaryIconProvider>();
+                return (cubeDefinition, queryParts, resourceProperties) => new QueryPartInfoProvider(cubeDefinition, queryParts, resourceProperties, iconProvider);
+            });
             // Comparers are discovered across all assemblies from the provider, so adding one
             // requires no change here.
             builder.Register(typeof(ISummaryNodeComparer<>), _assemblyProvider.Assemblies);

@@ -30,6 +30,8 @@ namespace Pelvazo.Query.QueryParts
         CalculatedMember,
         BooleanOperator,
         // Read by 030's PositioningHelper (the axis-order templates); appended.
-        Order
+        Order,
+        // Read by 028's ExpressionTemplateSummaryBuilder (a WITH-clause template shows no type row); appended.
+        WithClause
     }
 }

@@ -1,6 +1,7 @@
 using GarmeFen.Portal.Models.QueryParts;
 using Pelvazo.Collections;
 using Pelvazo.Query;
+using Pelvazo.Query.Connections;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Web.Core.Models.Summaries.SummaryNodes;
 

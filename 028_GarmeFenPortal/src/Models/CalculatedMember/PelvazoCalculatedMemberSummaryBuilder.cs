@@ -76,7 +76,7 @@ public class PelvazoCalculatedMemberSummaryBuilder : ResourceSummaryBuilder<Pelv
         ICubeDefinition cubeDefinition = connection == null ? null : CubeDefinitionFactory.GetCubeDef(connection);
         // The member itself is passed as a linked query part so the parts built below can resolve
         // references to it.
-        var queryParts = QueryPart.GetInstance(calculatedMember, ResourceReferenceType.Linked).ToEnumerable();
+        var queryParts = QueryPart.GetInstance(calculatedMember, ResourceReferenceType.Local).ToEnumerable();
 
         foreach (var numberFormatRow in _numberFormatSummaryBuilder.BuildProperties(calculatedMember.NumberFormat))
         {
@@ -90,7 +90,7 @@ public class PelvazoCalculatedMemberSummaryBuilder : ResourceSummaryBuilder<Pelv
 
         // The stored order is read as a preset; only a value other than Default gets a row.
         var calculationOrder = (PresetCalculationOrder)calculatedMember.CalculationOrder;
-        if (calculationOrder != PresetCalculationOrder.Default)
+        if (calculationOrder != PresetCalculationOrder.None)
         {
             yield return new PropertyRowNode(ExpressionTemplateText.Label_CalculationOrder, new ISummaryNode[] { new ValueNode(calculationOrder.GetLocalized()) });
         }

@@ -9,6 +9,7 @@ using GarmeFen.Portal.Models.QueryParts;
 using GarmeFen.Resources.Events;
 using GarmeFen.Resources.Events.QueryConditionEvents;
 using Pelvazo.Query;
+using Pelvazo.Query.Connections;
 using Pelvazo.Query.CubeModel;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Web.Core.Models.Summaries;
@@ -83,7 +84,7 @@ public class QueryConditionEventSummaryBuilder : ResourceSummaryBuilder<QueryCon
             [new ListNode(
                     QueryPartSummary(item.LeftFormula, cubeDefinition, item.Properties), 
                     false,
-                    CompareChildren.All
+                    CompareChildren.Individually
                 )
             ]
         );
@@ -95,7 +96,7 @@ public class QueryConditionEventSummaryBuilder : ResourceSummaryBuilder<QueryCon
             [new ListNode(
                     QueryPartSummary(item.RightFormula, cubeDefinition, item.Properties), 
                     false,
-                    CompareChildren.All
+                    CompareChildren.Individually
                 )
             ]
         );

@@ -6,6 +6,7 @@ using GarmeFen.Portal.Controls.UserControls.ResourceControls.Imports;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls.NamedSets;
 using GarmeFen.Portal.Models.QueryParts;
 using Pelvazo.Query;
+using Pelvazo.Query.Connections;
 using Pelvazo.Query.CubeModel;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Web.Core.Models.Summaries;

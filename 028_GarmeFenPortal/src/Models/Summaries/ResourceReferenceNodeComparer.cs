@@ -15,11 +15,11 @@ public class ResourceReferenceNodeComparer : ISummaryNodeComparer<ResourceRefere
         if (from.ResourceId != to.ResourceId)
         {
             return HaveSameRelativePath(from, to)
-                ? MatchConfidence.Possible
+                ? MatchConfidence.Candidate
                 : MatchConfidence.None;
         }
 
-        return MatchConfidence.Match;
+        return MatchConfidence.Exact;
     }
 
     /// <summary>
@@ -41,7 +41,7 @@ public class ResourceReferenceNodeComparer : ISummaryNodeComparer<ResourceRefere
 
     public bool AreChildrenOrdered(ResourceReferenceNode node) => false;
 
-    public CompareChildren ChildComparison(ResourceReferenceNode node) => CompareChildren.All;
+    public CompareChildren ChildComparison(ResourceReferenceNode node) => CompareChildren.Individually;
 
     public IDifferenceDisplayNode CreateDifferenceNode(
         ResourceReferenceNode from,

@@ -3,6 +3,7 @@ using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Portal.Models.QueryParts;
 using Pelvazo.Query;
+using Pelvazo.Query.Connections;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Web.Core.Models.Summaries.SummaryNodes;
 
