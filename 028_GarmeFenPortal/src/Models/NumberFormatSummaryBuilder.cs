@@ -27,7 +27,7 @@ namespace GarmeFen.Portal.Models
             yield return new PropertyRowNode(
                 ControlText.Label_NumberFormat,
                 new ValueNode(numberFormat.FormatType.GetLocalized()));
-            if (numberFormat.FormatType == NumberFormatType.CustomNumberFormat)
+            if (numberFormat.FormatType == NumberFormatType.Custom)
                 {
                     // A null custom format is shown as an empty string.
                     yield return new PropertyRowNode(
@@ -35,7 +35,7 @@ namespace GarmeFen.Portal.Models
                         new StringNode(numberFormat.CustomFormat ?? ""));
                 }
 
-            if (numberFormat.FormatType != NumberFormatType.Percentage)
+            if (numberFormat.FormatType != NumberFormatType.Percent)
                 {
                     yield return new PropertyRowNode(
                         ControlText.Label_DisplayUnits,
@@ -44,8 +44,8 @@ namespace GarmeFen.Portal.Models
 
             // Decimal digits are shown only for types other than General, custom and Percentage.
             if (numberFormat.FormatType != NumberFormatType.General
-                && numberFormat.FormatType != NumberFormatType.CustomNumberFormat
-                && numberFormat.FormatType != NumberFormatType.Percentage)
+                && numberFormat.FormatType != NumberFormatType.Custom
+                && numberFormat.FormatType != NumberFormatType.Percent)
                 {
                     yield return new PropertyRowNode(
                         ChartText.Label_DecimalDigits,

@@ -28,5 +28,7 @@ namespace Pelvazo.Olap
         /// A date, formatted with the current formatting culture (FormattedNumberFactory).
         /// </summary>
         DateTime,
+        // Named by 028's NumberFormatSummaryBuilder (a currency shown in the reporting currency); appended.
+        ReportingCurrency,
     }
 }
