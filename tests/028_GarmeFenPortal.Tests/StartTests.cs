@@ -31,7 +31,7 @@ namespace GarmeFen.Portal.Tests
     public class StartTests
     {
         // As PortalContainerBuilderFactory builds it: the bin assemblies marked PublishedByPelvazo.
-        private static IPelvazoAssemblyProvider PortalAssemblies() => new SanitizingPelvazoAssemblyProvider(new AttributeFilteredAssemblyProvider(
+        internal static IPelvazoAssemblyProvider PortalAssemblies() => new SanitizingPelvazoAssemblyProvider(new AttributeFilteredAssemblyProvider(
             new DirectoryAssemblyProvider(AppDomain.CurrentDomain.BaseDirectory),
             new[] { typeof(Pelvazo.Attributes.PublishedByPelvazoAttribute), typeof(GalveDor.Core.PublishedByPelvazoAttribute) }));
 

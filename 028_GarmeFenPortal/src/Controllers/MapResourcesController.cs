@@ -108,7 +108,7 @@ namespace GarmeFen.Portal.Controllers
 			// With no affected resources nothing is saved and the cached tree stays valid.
 			if(updatedResourcesAndChildren.Any())
 			{
-				updatedResourcesAndChildren.ForEach(resource => resourceRepository.SaveOrCreate(resource, ResourceRevision.Undefined));
+				updatedResourcesAndChildren.ForEach(resource => resourceRepository.SaveOrCreate(resource, ResourceRevision.NoRevision));
 				mapResourcesContext.ReferencedResourceTreeRootNodes = null;
 			}
 		}
@@ -126,7 +126,7 @@ namespace GarmeFen.Portal.Controllers
 			// The lookup returns an empty sequence for an unknown id, so an old id with no
 			// dependents changes nothing.
 			var affectedResources = dependents[oldId].ToList();
-			affectedResources.UpdateAllReferences(oldId, replacingResource);
+			ResourceHelper.UpdateAllReferences(affectedResources, oldId, replacingResource);
 			return affectedResources;
 		}
 
@@ -171,7 +171,7 @@ namespace GarmeFen.Portal.Controllers
 				// resources untouched.
 				var dependentResources = dependents[resourceNode.Id].Select(resource => resource.Clone()).ToList();
 
-				dependentResources.UpdateAllReferences(resourceNode.Id, mappedResource);
+				ResourceHelper.UpdateAllReferences(dependentResources, resourceNode.Id, mappedResource);
 				dependentResources.ForEach(resource => resource.ValidateForPersistence());
 			}
 			catch(InvalidResourceStateException e)

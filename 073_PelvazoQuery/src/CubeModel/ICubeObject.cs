@@ -72,7 +72,7 @@ namespace Pelvazo.Query.CubeModel
     /// Lists levels through LevelCount and states what kind of hierarchy it is through
     /// HierarchyOrigin.
     /// </summary>
-    public interface IPelvazoHierarchy : IUniqueNameCubeObject, ICubeObject
+    public interface IPelvazoHierarchy : IUniqueNameCubeObject, ICubeObject, IDisplayedInFolder
     {
         string Name { get; }
 

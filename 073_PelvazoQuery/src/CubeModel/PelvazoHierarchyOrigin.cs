@@ -12,6 +12,9 @@ namespace Pelvazo.Query.CubeModel
         Query,
         TimeIntelligence,
         // Read by 028's DimensionTreeNodeSpecifierFactory (another version's origin); appended.
-        PelvazoOrphanAttribute
+        PelvazoOrphanAttribute,
+        // Read by 028's Web Forms DimensionTreePopulationStrategy (another version's origin: hierarchies
+        // that stand for named sets, which it lists apart); appended.
+        NamedSet
     }
 }

@@ -85,6 +85,15 @@ namespace GarmeFen.Portal.Controls.TreeViews {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Hierarchies and Attributes.
+        /// </summary>
+        public static string Label_HierarchiesAndAttributes {
+            get {
+                return ResourceManager.GetString("Label_HierarchiesAndAttributes", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Favorites.
         /// </summary>
         public static string Label_Favorites {

@@ -59,6 +59,9 @@ namespace Pelvazo.CubeModel {
             }
         }
 
+        /// <summary>The display folder under the name the dimension tree's folder grouping reads (IDisplayedInFolder).</summary>
+        public string DisplayFolderPath => DisplayFolder;
+
         public string DimensionUniqueName { get; set; }
 
         public PelvazoHierarchyOrigin HierarchyOrigin {

@@ -26,14 +26,31 @@ namespace Pelvazo.Web.Core.Controls.TreeViews
         protected abstract IEnumerable<TreeViewNode> FetchNodeChildren(string nodeId, SearchContext searchContext, bool forceRefresh);
 
         /// <summary>
-        /// A node's children; the nodes carry no parent, so the children of a deeper level are asked for by their own
-        /// node ids. No level asked for gives no nodes.
+        /// A node's children, levelsToPopulate levels deep: beyond the first level, each child not yet populated gets
+        /// its own children (fetched by its node id) in its _children and counts as populated. No level asked for
+        /// gives no nodes.
         /// </summary>
         public IEnumerable<TreeViewNode> FetchNodeChildren(string nodeId, int levelsToPopulate, SearchContext searchContext, bool forceRefresh)
         {
-            return levelsToPopulate < 1
-                ? Enumerable.Empty<TreeViewNode>()
-                : FetchNodeChildren(nodeId, searchContext ?? SearchContext.Empty, forceRefresh);
+            if (levelsToPopulate < 1)
+            {
+                return Enumerable.Empty<TreeViewNode>();
+            }
+
+            var children = FetchNodeChildren(nodeId, searchContext ?? SearchContext.Empty, forceRefresh);
+            if (levelsToPopulate == 1)
+            {
+                return children;
+            }
+
+            var nodes = children.ToList();
+            foreach (var node in nodes.Where(n => !n.Populated))
+            {
+                node._children.AddRange(FetchNodeChildren(node.NodeId, levelsToPopulate - 1, searchContext, forceRefresh));
+                node.Populated = true;
+            }
+
+            return nodes;
         }
 
         public virtual IEnumerable<TreeViewNode> Search(string nodeId, SearchContext searchContext)

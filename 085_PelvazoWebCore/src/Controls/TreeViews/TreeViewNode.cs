@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Pelvazo.Web.Core.Controls.TreeViews
 {
     /// <summary>
@@ -18,6 +20,9 @@ namespace Pelvazo.Web.Core.Controls.TreeViews
         public bool Populated { get; set; }
 
         public TreeViewNodeExtendedProperties ExtendedProperties { get; } = new();
+
+        /// <summary>The children loaded with the node when a fetch populates more than one level (else empty).</summary>
+        public List<TreeViewNode> _children = new();
     }
 
     /// <summary>

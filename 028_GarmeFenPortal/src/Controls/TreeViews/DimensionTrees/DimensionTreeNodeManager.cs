@@ -222,14 +222,14 @@ namespace GarmeFen.Portal.Controls.TreeViews.DimensionTrees
         }
 
         /// <summary>
-        /// Both hierarchy nodes and calculated-member hierarchy folders carry a hierarchy unique
-        /// name.
+        /// Hierarchy nodes, attribute hierarchy nodes and calculated-member hierarchy folders carry a
+        /// hierarchy unique name.
         /// </summary>
         public string HierarchyUniqueName
         {
             get
             {
-                if (_nodeType != NodeType.DimensionHierarchy && _nodeType != NodeType.CalculatedMemberHierarchyFolder)
+                if (_nodeType != NodeType.DimensionHierarchy && _nodeType != NodeType.CalculatedMemberHierarchyFolder && _nodeType != NodeType.Attributes)
                 {
                     throw new InvalidOperationException("Invalid Hierarchy UniqueName");
                 }

@@ -16,9 +16,10 @@ using Pelvazo.Query.CubeModel;
 using Pelvazo.Query.UI.DimensionTree;
 using Pelvazo.Reflection;
 using Pelvazo.Text;
-using Pelvazo.Utilities.Extensions;
+using Pelvazo.Collections;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Controls.TreeViews;
+using GarmeFen.Presentation.DimensionTree;
 
 namespace GarmeFen.Portal.Controls.TreeViews.DimensionTrees;
 
@@ -89,17 +90,17 @@ public class DimensionTreePopulationStrategy : TreeNodePopulationStrategy
                 return new FetchResult(FetchRootChildren(forceRefresh, nodeRef));
             case NodeType.Cubes:
                 return new FetchResult(FetchCubeChildren(nodeRef));
-            case NodeType.Dimensions:
+            case NodeType.Dimension:
                 return new FetchResult(FetchDimensionChildren(nodeRef));
-            case NodeType.Hierarchies:
+            case NodeType.DimensionHierarchy:
                 return new FetchResult(FetchHierarchyChildren(nodeRef));
-            case NodeType.Levels:
+            case NodeType.HierarchyLevel:
                 return new FetchResult(FetchLevelChildren(nodeRef, searchContext)) { NodesArePreFiltered = true };
-            case NodeType.Members:
+            case NodeType.Member:
                 return new FetchResult(FetchMemberChildren(nodeRef, searchContext)) { NodesArePreFiltered = true };
-            case NodeType.DisplayFolders:
+            case NodeType.DimensionDisplayFolder:
                 return new FetchResult(FetchDisplayFolderChildren(nodeRef));
-            case NodeType.MeasureGroups:
+            case NodeType.MeasureGroup:
                 return new FetchResult(FetchMeasureGroupChildren(nodeRef));
             case NodeType.Attributes:
                 return new FetchResult(FetchDimensionAttributeChildren(nodeRef));
@@ -117,7 +118,7 @@ public class DimensionTreePopulationStrategy : TreeNodePopulationStrategy
         var nodeRef = CreateNodeManager(nodeId);
         // Only levels and members honour the child limit. Every other node lists all its children,
         // because those lists come from the cube metadata and not from member queries.
-        return nodeRef.NodeType != NodeType.Levels && nodeRef.NodeType != NodeType.Members;
+        return nodeRef.NodeType != NodeType.HierarchyLevel && nodeRef.NodeType != NodeType.Member;
     }
 
     private IEnumerable<TreeViewNode> FetchRootChildren(bool forceRefresh, DimensionTreeNodeManager nodeRef)
@@ -159,11 +160,11 @@ public class DimensionTreePopulationStrategy : TreeNodePopulationStrategy
         var pelvazoDisplayFolder = new PelvazoDisplayFolder(nodeRef.DisplayFolderUniqueIdentifier);
         switch (pelvazoDisplayFolder.DisplayFolderType)
         {
-            case DisplayFolderType.Measure:
+            case DisplayFolderType.Measures:
                 return FetchMeasuresDisplayFolderChildren(nodeRef, pelvazoDisplayFolder);
-            case DisplayFolderType.Hierarchy:
+            case DisplayFolderType.Hierarchies:
                 return FetchHierarchyNodes(nodeRef, pelvazoDisplayFolder.ParentUniqueName, pelvazoDisplayFolder.Path);
-            case DisplayFolderType.SetAndCalcMember:
+            case DisplayFolderType.SetsAndCalculatedMeasures:
                 return FetchSetAndCalcMemberDisplayFolderChildren(nodeRef, pelvazoDisplayFolder);
         }
 
@@ -198,7 +199,7 @@ public class DimensionTreePopulationStrategy : TreeNodePopulationStrategy
     private IEnumerable<TreeViewNode> FetchLevelChildren(DimensionTreeNodeManager nodeRef, SearchContext? searchContext)
     {
         var level = nodeRef.CubeDefinition.GetLevel(nodeRef.LevelUniqueName);
-        var search = searchContext == null ? null : new Search(searchContext.SearchExpression, FilterType.Sql);
+        var search = searchContext == null ? null : new Search(searchContext.SearchExpression, FilterType.Contains);
         // Requests one member more than the child limit, so the tree can tell that the limit was
         // exceeded and the level has more members than it shows.
         var members = GetDataManager(nodeRef).GetMembersForLevel(nodeRef.LevelUniqueName, level.LevelNumber, childLimit.Value + 1, search);
@@ -230,7 +231,7 @@ public class DimensionTreePopulationStrategy : TreeNodePopulationStrategy
 
     private IEnumerable<TreeViewNode> FetchMemberChildren(DimensionTreeNodeManager nodeRef, SearchContext? searchContext)
     {
-        var search = searchContext == null ? null : new Search(searchContext.SearchExpression, FilterType.Sql);
+        var search = searchContext == null ? null : new Search(searchContext.SearchExpression, FilterType.Contains);
         // Asks for one child more than the limit, for the same reason as for levels: the extra
         // member shows that the list was cut short.
         var members = GetDataManager(nodeRef).GetMembersForParent(nodeRef.MemberUniqueName, childLimit.Value + 1, search);
@@ -269,7 +270,7 @@ public class DimensionTreePopulationStrategy : TreeNodePopulationStrategy
             catch (Exception ex)
             {
                 //Connection already failed
-                if (ex is Query.OlapException || ex is Microsoft.AnalysisServices.AdomdClient.AdomdErrorResponseException)
+                if (ex is Pelvazo.Query.OlapException || ex is Microsoft.AnalysisServices.AdomdClient.AdomdErrorResponseException)
                 {
                     DimensionTreeConnectionManager.Instance.RemoveConnection(nodeRef.CubeId);
                     Log.Warning(ex, "An error occurred in {TypeName}", GetType().Name);
@@ -298,7 +299,7 @@ public class DimensionTreePopulationStrategy : TreeNodePopulationStrategy
     private IEnumerable<TreeViewNode> FetchHierarchyNodes(DimensionTreeNodeManager nodeRef, string dimensionUniqueName, string displayFolder)
     {
         var cubeDef = nodeRef.CubeDefinition;
-        var hierarchies = cubeDef.GetHierarchies(dimensionUniqueName);
+        var hierarchies = cubeDef.GetHierarchies(dimensionUniqueName).Select(cubeDef.GetHierarchy).ToArray();
         // Hierarchies that come from named sets are left out here. Named sets are listed
         // separately through FetchNamedSetNodes.
         hierarchies = hierarchies.Where(h => h.HierarchyOrigin != PelvazoHierarchyOrigin.NamedSet).ToArray();
@@ -314,7 +315,7 @@ public class DimensionTreePopulationStrategy : TreeNodePopulationStrategy
             // GetAttributeHierarchies. BuildNodesOrDisplayFolders below builds the remaining
             // hierarchies and the top level folders.
             var attributeHierarchyNames = hierarchies.Where(h => h.HierarchyOrigin == PelvazoHierarchyOrigin.AttributeHierarchy && h.DisplayFolder.IsNullOrEmpty()).Select(h => h.UniqueName);
-            var attributeHierarchies = cubeDef.GetAttributeHierarchies(dimensionUniqueName, attributeHierarchyNames);
+            var attributeHierarchies = attributeHierarchyNames.Select(cubeDef.GetHierarchy);
             attributeHierarchies = attributeHierarchies.DistinctBy(h => h.UniqueName);
             var attributeNodes = attributeHierarchies.Select(h => BuildTreeViewNode(nodeRef, h));
 
@@ -445,7 +446,7 @@ public class DimensionTreePopulationStrategy : TreeNodePopulationStrategy
     private IEnumerable<TreeViewNode> GetMeasureResultNodes(DimensionTreeNodeManager nodeRef, MeasureResult nodeResult, string measureGroupName = "")
     {
         var displayFolders = from fn in nodeResult.DisplayFolders
-                             select new PelvazoDisplayFolder(DisplayFolderType.Measure, "[Measures]", fn, measureGroupName);
+                             select new PelvazoDisplayFolder(DisplayFolderType.Measures, "[Measures]", fn, measureGroupName);
         var folderNodes = displayFolders.OrderBy(f => f.Caption).Select(d => BuildTreeViewNode(nodeRef, d));
 
         var measureGroupNodes = nodeResult.MeasureGroups
@@ -507,7 +508,7 @@ public class DimensionTreePopulationStrategy : TreeNodePopulationStrategy
         // complete before any folder node is built.
         foreach (var displayFolder in displayFolders.OrderBy(s => s))
         {
-            var pelvazoDisplayFolder = new PelvazoDisplayFolder(DisplayFolderType.SetAndCalcMember, hierarchyUniqueName, displayFolder, "");
+            var pelvazoDisplayFolder = new PelvazoDisplayFolder(DisplayFolderType.SetsAndCalculatedMeasures, hierarchyUniqueName, displayFolder, "");
             yield return BuildTreeViewNode(nodeRef, pelvazoDisplayFolder);
         }
     }
@@ -581,10 +582,10 @@ public class DimensionTreePopulationStrategy : TreeNodePopulationStrategy
 
         return new DimensionTreeNode
         {
-            NodeId = nodeRef.BuildNodeId(NodeType.Dimensions, dimension.UniqueName, measureGroupIndexes),
+            NodeId = nodeRef.BuildNodeId(NodeType.Dimension, dimension.UniqueName, measureGroupIndexes),
             Text = dimension.Caption,
             ToolTip = dimension.Description,
-            ImageContentPath = ImagePath(dimension.UniqueName == "[Measures]" ? DimensionTreeImage.Measures : DimensionTreeImage.Dimension)
+            ImageContentPath = ImagePath(dimension.UniqueName == "[Measures]" ? DimensionTreeImage.MeasureDimension : DimensionTreeImage.Dimension)
         };
     }
 
@@ -599,7 +600,7 @@ public class DimensionTreePopulationStrategy : TreeNodePopulationStrategy
         }
         else
         {
-            nodeType = NodeType.Hierarchies;
+            nodeType = NodeType.DimensionHierarchy;
             dimensionTreeImage = DimensionTreeImage.Hierarchy;
         }
 
@@ -638,7 +639,7 @@ public class DimensionTreePopulationStrategy : TreeNodePopulationStrategy
                 hasChildNodes = true;
             }
 
-            nodeType = NodeType.Members;
+            nodeType = NodeType.Member;
         }
 
         return new DimensionTreeNode
@@ -692,7 +693,7 @@ public class DimensionTreePopulationStrategy : TreeNodePopulationStrategy
 
         return new DimensionTreeNode
         {
-            NodeId = nodeRef.BuildNodeId(NodeType.Levels, level.LevelNumber, level.UniqueName),
+            NodeId = nodeRef.BuildNodeId(NodeType.HierarchyLevel, level.LevelNumber, level.UniqueName),
             Text = levelName,
             ToolTip = level.Description,
             ImageContentPath = ImagePath(levelImage)
@@ -719,7 +720,7 @@ public class DimensionTreePopulationStrategy : TreeNodePopulationStrategy
         {
             Text = memberProperty.Caption,
             ToolTip = memberProperty.Description,
-            NodeId = nodeRef.BuildNodeId(NodeType.MemberProperties, memberPropId),
+            NodeId = nodeRef.BuildNodeId(NodeType.MemberProperty, memberPropId),
             ImageContentPath = ImagePath(DimensionTreeImage.MemberProperty),
             Populated = true
         };
@@ -730,7 +731,7 @@ public class DimensionTreePopulationStrategy : TreeNodePopulationStrategy
         NodeType nodeType;
         DimensionTreeImage dimensionTreeImage;
         // Server named sets are leaves. Other named sets can be expanded and use NamedSetChildren.
-        if (namedSet.ObjectSource == ObjectSource.Adomd)
+        if (namedSet.ObjectSource == ObjectSource.AnalysisServices)
         {
             nodeType = NodeType.NamedSet;
             dimensionTreeImage = DimensionTreeImage.NamedSet;
@@ -747,7 +748,7 @@ public class DimensionTreePopulationStrategy : TreeNodePopulationStrategy
             Text = namedSet.Caption,
             ToolTip = namedSet.Description,
             ImageContentPath = ImagePath(dimensionTreeImage),
-            Populated = namedSet.ObjectSource == ObjectSource.Adomd
+            Populated = namedSet.ObjectSource == ObjectSource.AnalysisServices
         };
     }
 
@@ -757,7 +758,7 @@ public class DimensionTreePopulationStrategy : TreeNodePopulationStrategy
         {
             Text = measureGroup.Caption,
             ToolTip = measureGroup.Description,
-            NodeId = nodeRef.BuildNodeId(NodeType.MeasureGroups, measureGroup.UniqueName),
+            NodeId = nodeRef.BuildNodeId(NodeType.MeasureGroup, measureGroup.UniqueName),
             ImageContentPath = ImagePath(DimensionTreeImage.MeasureGroup)
         };
     }
@@ -791,15 +792,15 @@ public class DimensionTreePopulationStrategy : TreeNodePopulationStrategy
     {
         DimensionTreeImage folderImage;
         // Any folder under Measures shows the measure folder image, whatever its folder type.
-        if (displayFolder.DisplayFolderType == DisplayFolderType.Measure || displayFolder.ParentUniqueName == "[Measures]")
+        if (displayFolder.DisplayFolderType == DisplayFolderType.Measures || displayFolder.ParentUniqueName == "[Measures]")
         {
             folderImage = DimensionTreeImage.MeasureFolder;
         }
-        else if (displayFolder.DisplayFolderType == DisplayFolderType.Hierarchy)
+        else if (displayFolder.DisplayFolderType == DisplayFolderType.Hierarchies)
         {
             folderImage = DimensionTreeImage.HierarchyFolder;
         }
-        else if (displayFolder.DisplayFolderType == DisplayFolderType.SetAndCalcMember)
+        else if (displayFolder.DisplayFolderType == DisplayFolderType.SetsAndCalculatedMeasures)
         {
             folderImage = DimensionTreeImage.NamedSetFolder;
         }
@@ -811,7 +812,7 @@ public class DimensionTreePopulationStrategy : TreeNodePopulationStrategy
         return new DimensionTreeNode
         {
             Text = displayFolder.Caption,
-            NodeId = nodeRef.BuildNodeId(NodeType.DisplayFolders, displayFolder.UniqueIdentifier),
+            NodeId = nodeRef.BuildNodeId(NodeType.DimensionDisplayFolder, displayFolder.UniqueIdentifier),
             ImageContentPath = ImagePath(folderImage)
         };
     }
@@ -840,7 +841,7 @@ public class DimensionTreePopulationStrategy : TreeNodePopulationStrategy
         {
             var leftNode = CreateNodeManager(left!.NodeId!);
             var rightNode = CreateNodeManager(right!.NodeId!);
-            if (leftNode.NodeType == NodeType.DisplayFolders && rightNode.NodeType == NodeType.DisplayFolders)
+            if (leftNode.NodeType == NodeType.DimensionDisplayFolder && rightNode.NodeType == NodeType.DimensionDisplayFolder)
             {
                 //We are just comparing captions here and ignoring display folder type
                 return new PelvazoDisplayFolder(leftNode.DisplayFolderUniqueIdentifier).Caption == new PelvazoDisplayFolder(rightNode.DisplayFolderUniqueIdentifier).Caption;
@@ -852,7 +853,7 @@ public class DimensionTreePopulationStrategy : TreeNodePopulationStrategy
         public int GetHashCode(TreeViewNode node)
         {
             var nodeRef = CreateNodeManager(node.NodeId!);
-            if (nodeRef.NodeType == NodeType.DisplayFolders)
+            if (nodeRef.NodeType == NodeType.DimensionDisplayFolder)
             {
                 //We are just using captions here to allow distinct to ignore display folder type
                 return new PelvazoDisplayFolder(nodeRef.DisplayFolderUniqueIdentifier).Caption.GetHashCode();

@@ -16,6 +16,15 @@ namespace GarmeFen.Portal.Controls.TreeViews.DimensionTrees
         MemberProperty,
         MeasureGroup,
         TimeFunctionsFolder,
-        TimeFunction
+        TimeFunction,
+        // The kinds DimensionTreePopulationStrategy (the Web Forms tree's other version) writes
+        // that the names above don't cover; appended, so the numbers above don't move.
+        Root,
+        Cubes,
+        Attributes,
+        Measures,
+        NamedSet,
+        NamedSetChildren,
+        MemberAndMeasure
     }
 }

@@ -161,7 +161,7 @@ namespace GarmeFen.Portal.Controls.UserControls.Resolutions
                     // result instead of letting the exception escape.
                     result.AffectedResources.AsParallelInContext(WebContext.Current)
                         .Select(rr => rr.ResourceForWrite)
-                        .ForAll(r => _resourceRepository.SaveOrCreate(r, ResourceRevision.Next));
+                        .ForAll(r => _resourceRepository.SaveOrCreate(r, ResourceRevision.Amend));
                 }
             }
             catch (Exception e)

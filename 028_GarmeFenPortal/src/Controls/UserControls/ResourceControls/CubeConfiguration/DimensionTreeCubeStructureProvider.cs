@@ -2,9 +2,8 @@ using System.Collections.Generic;
 using System.Linq;
 using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Portal.Controls.TreeViews.DimensionTrees;
-using GarmeFen.Portal.DomainFacades;
 using GarmeFen.Presentation.CubeConfiguration;
-using GarmeFen.Presentation.DimensionTrees;
+using GarmeFen.Presentation.DimensionTree;
 using Pelvazo.Query;
 using Pelvazo.Web.Core.Controls.TreeViews;
 
