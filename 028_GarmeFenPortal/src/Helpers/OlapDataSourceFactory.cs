@@ -20,7 +20,7 @@ namespace GarmeFen.Portal.Helpers
             dataSource.ConnectAsAccount = config.ConnectAs.ToServerModel();
             // Credentials are set only for the impersonated-specified-user mode; in other modes
             // they keep their defaults.
-            if(config.ConnectAs == ConnectAsAccount.ImpersonatedSpecifiedUser)
+            if(config.ConnectAs == Pelvazo.Web.Core.Models.ConnectAsAccount.AlternateAccount)
             {
                 dataSource.ImpersonationCredentials.Domain = config.DomainUserName.GetDomain();
                 dataSource.ImpersonationCredentials.UserName = config.DomainUserName.GetUserName();
@@ -37,7 +37,7 @@ namespace GarmeFen.Portal.Helpers
             get
             {
                 var olapResource = new OlapDataSource();
-                ((Resource)olapResource).ApplyDefaults(null);
+                ((Resource)olapResource).ApplyDefaults(null, null);
                 olapResource.Name = new Core.Localization.LocalizableString(CubeServerText.NewOrganizationResourceName);
                 return olapResource;
             }
