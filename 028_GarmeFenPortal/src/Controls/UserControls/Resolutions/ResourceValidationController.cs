@@ -82,7 +82,7 @@ namespace GarmeFen.Portal.Controls.UserControls.Resolutions
 				IInsecureResourceService insecureResourceService, IResourceReference reference)
 			{
 				return insecureResourceService
-					.GetDependentResourceProperties(Organization.Current.TypedId, ((IResourcePointer)reference).Id, ignoreReadSecurity: true)
+					.GetDependentResourceProperties(Organization.Current.TypedId, ((IResourcePointer)reference).Id, recursive: false)
 					.Select(r => new ResourceReference<Resource>(r.Id, null));
 			}
 

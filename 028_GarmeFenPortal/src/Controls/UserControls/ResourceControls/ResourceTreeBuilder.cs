@@ -109,7 +109,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
             reference.RefreshFromPersistence();
 
             List<ResourceTreeNode> nodes = new List<ResourceTreeNode>();
-            foreach (IResourceReference supportedResource in reference.ResourceForRead.GetPersistedReferences().Where(rr => ShouldShowResource(rr.ResourceProperties)))
+            foreach (IResourceReference supportedResource in reference.ResourceForRead.GetPersistedReferences(false).Where(rr => ShouldShowResource(rr.ResourceProperties)))
             {
                 // Ensure the resource object is fresh, as it is cached
                 supportedResource.RefreshFromPersistence();
