@@ -6,6 +6,10 @@ namespace ObmeDor.SerializationModel
     public enum SAzureLoginType
     {
         Password,
-        Interactive
+        Interactive,
+        // Named by 068's Azure Analysis Services server converter (AnalysisServicesLoginType.AzureAD and
+        // .ServicePrincipal stored under these); appended.
+        AzureAdImpersonation,
+        EntraIdServicePrincipal
     }
 }

@@ -5,5 +5,11 @@ namespace ObmeDor.Warehouse.MsSqlServer
     /// its callers: constructed as server, user name, password, sign-in method).
     /// </summary>
     public record MsSqlServerServerConnectionInfo(string Server, string UserName, string Password, DatabaseAuthentication Authentication)
-        : IMsSqlServerServerConnectionInfo;
+        : IMsSqlServerServerConnectionInfo
+    {
+        /// <summary>
+        /// Sql mode with empty strings (a new server before it is set up; as AzureSqlServerConnectionInfo.Default).
+        /// </summary>
+        public static MsSqlServerServerConnectionInfo Default => new(string.Empty, string.Empty, string.Empty, DatabaseAuthentication.Sql);
+    }
 }

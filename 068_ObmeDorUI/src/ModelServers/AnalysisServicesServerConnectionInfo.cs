@@ -12,7 +12,7 @@ namespace ObmeDor.UI.ModelServers;
 /// Contains the connection details to connect SSAS MD model server to data source.
 /// </summary>
 public class AnalysisServicesServerConnectionInfo :
-    IServerEditionProvider, IAnalysisServicesServerConnectionInfo, IAnalysisServicesProcessingOptions
+    IServerEditionProvider, IAnalysisServicesServerConnectionInfo, IAnalysisServicesProcessingOptions, IAnalysisServicesConnectionDetailsStore
 {
     /// <summary>
     /// Server, login type and credentials live in this state object. Query, details and processing

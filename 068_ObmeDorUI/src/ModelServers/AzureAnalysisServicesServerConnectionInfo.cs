@@ -15,7 +15,8 @@ namespace ObmeDor.UI.ModelServers;
 /// </summary>
 public class AzureAnalysisServicesServerConnectionInfo :
     IServerEditionProvider,
-    IAzureAnalysisServicesServerConnectionInfo
+    IAzureAnalysisServicesServerConnectionInfo,
+    IAnalysisServicesConnectionDetailsStore
 {
     private readonly AnalysisServicesQueryOptions _queryOptions;
     private readonly AnalysisServicesServerDetails _serverDetails;
@@ -110,7 +111,7 @@ public class AzureAnalysisServicesServerConnectionInfo :
     /// </summary>
     public StorageEngine StorageEngine
     {
-        get { return StorageEngine.InMemory; }
+        get { return StorageEngine.Tabular; }
         set { }
     }
 

@@ -7,6 +7,16 @@ public partial class ByoAzureSqlWarehouseServerState
     : IByoAzureSqlWarehouseServerState
 {
     /// <summary>
+    /// A state not tested yet: connection info and bulk-copy batch size only (the form the
+    /// constructor below, ModelServerController and NewOrganizationMicrosoftModelServerFactory call).
+    /// </summary>
+    public ByoAzureSqlWarehouseServerState(AzureSqlServerConnectionInfo azureSqlServerConnectionInfo, int bulkCopyBatchSize)
+    {
+        ConnectionInfo = azureSqlServerConnectionInfo;
+        BulkCopyBatchSize = bulkCopyBatchSize;
+    }
+
+    /// <summary>
     /// Chains to the constructor that sets connection info and batch size, then fills in the last
     /// test result and its settings summary.
     /// </summary>

@@ -3,6 +3,10 @@ using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;
 using ObmeDor.UI.ModelServers;
 using Pelvazo.Attributes;
+using ObmeDor.UI.Resources.Serialization;
+using ObmeDor.Warehouse.MsSqlServer;
+using GarmeFen.Licensing;
+using GarmeFen.Core.Settings.New;
 namespace ObmeDor.UI.Resources;
 
 [Serializable]
@@ -29,7 +33,7 @@ public class MicrosoftModelServerResource : ModellerResource<IModelServer>, IMod
       ? new AnalysisServicesCubeServerState(StaticSettingFactory.GetSystemSetting<DefaultQueryTimeoutSeconds>())
       : new NullCubeServerState();
 
-    var warehouseServerState = new MsSqlServerWarehouseServerState(sqlServerConfig);
+    var warehouseServerState = new MsSqlServerWarehouseServerState(sqlServerConfig, 200_000);
 
     return new ModelServerState(cubeServerState, warehouseServerState);
   }

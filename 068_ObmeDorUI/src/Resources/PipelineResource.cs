@@ -57,7 +57,7 @@ namespace ObmeDor.UI.Resources
 		{
 			var schemaBuilder = new StepSchemaBuilder(new SchemaTransformsBuilder(new RestSchemaProvider(),
 				new CalculationSchemaColumnGenerator()), new StepTransformSettings());
-			var calculationTemplates = new CalculationTemplates(new CalculationTemplateMetadataModelDeserializer(new MCalculationTemplateMetadataModelDeserializer(),
+			var calculationTemplates = new ObmeDor.CalculationTemplates.CalculationTemplates(new CalculationTemplateMetadataModelDeserializer(new MCalculationTemplateMetadataModelDeserializer(),
 				new CalculationTemplateMetadataModelFactory(new CalculationTemplateResourceValidator(new CalculationTemplateTextProvider()))));
 			var loaderDependenciesProvider = new LoaderDependenciesProvider();
 			var pipelineDependentPipelineResourcePointersProvider = new PipelineDependentPipelineResourcePointersProvider(new StepResourcePointersProvider(schemaBuilder, calculationTemplates), loaderDependenciesProvider);

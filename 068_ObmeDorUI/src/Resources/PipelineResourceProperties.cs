@@ -108,7 +108,7 @@ namespace ObmeDor.UI.Resources
             DimensionAnalyticsLiteMode = pipelineData.Analytics.DimensionAnalytics.LiteMode;
             // Only DimensionalWithChangeTracking counts as change tracking. Every other
             // materialization mode gives false.
-            ChangeTracking = pipelineData.MaterializationMode == PipelineMaterializationMode.DimensionalWithChangeTracking;
+            ChangeTracking = pipelineData.MaterializationMode == PipelineMaterializationMode.TrackChanges;
             MeasureGroupAnalyticsEnabled = pipelineData.Analytics.MeasureGroupEnabled;
             LoaderInfo = GetLoaderSourceInfo(pipelineData.Loader, hasCustomSourceFiltersJudge, logger);
             HasHistoryStep = pipelineData.Steps.Any(IsHistoryStep);
@@ -138,7 +138,7 @@ namespace ObmeDor.UI.Resources
                 .Resolve(pipeline.Schema)?
                 .DataType
                 .MatchSupportedEnumValueTypes(
-                    _ => GarmeFen.Core.Persistence.PicklistKind.Id,
+                    _ => GarmeFen.Core.Persistence.PicklistKind.Integer,
                     _ => GarmeFen.Core.Persistence.PicklistKind.String,
                     () => (GarmeFen.Core.Persistence.PicklistKind?) null);
 
@@ -180,7 +180,7 @@ namespace ObmeDor.UI.Resources
         {
             // One handler per loader kind, in the order MatchSpecific expects. Data-entry and
             // warehouse-query loaders carry no extra details.
-            return loader.Match(
+            return loader.Match<LoaderInfo>(
                 dataSourceTableLoader => new FromDataSourceTableLoaderInfo
                 {
                     DataSourceId = dataSourceTableLoader.DataSource.Id, 

@@ -263,8 +263,8 @@ namespace ObmeDor.UI.Resources.Serialization.Converters
             // in a form that could not be read back.
             sdata.LoginType = domainModelConnectionInfo.ConnectAsAccount switch
             {
-                BI.Core.AnalysisServicesLoginType.AzureAD => SAzureLoginType.AzureAdImpersonation,
-                BI.Core.AnalysisServicesLoginType.ServicePrincipal => SAzureLoginType.EntraIdServicePrincipal,
+                GarmeFen.Core.AnalysisServicesLoginType.AzureAD => SAzureLoginType.AzureAdImpersonation,
+                GarmeFen.Core.AnalysisServicesLoginType.ServicePrincipal => SAzureLoginType.EntraIdServicePrincipal,
                 _ => throw new ArgumentOutOfRangeException()
             };
 
@@ -305,7 +305,7 @@ namespace ObmeDor.UI.Resources.Serialization.Converters
             // MultiDimensional on load. Only the edition is read from the stored data.
             var serverDetails = new  UI.ModelServers.AnalysisServicesServerDetails()
             {
-                StorageEngine = StorageEngine.MultiDimensional,
+                StorageEngine = StorageEngine.Ssas,
                 ServerEdition = _serverEditionConverter.ToDomainModel(serializationModel.ServerEdition)
             };
 
@@ -321,11 +321,11 @@ namespace ObmeDor.UI.Resources.Serialization.Converters
                     EntraIdClientSecret = serializationModel.AzureAdClientSecret,
                     ConnectAsAccount = serializationModel.LoginType switch
                     {
-                        SAzureLoginType.AzureAdImpersonation => BI.Core.AnalysisServicesLoginType.AzureAD,
-                        SAzureLoginType.EntraIdServicePrincipal => BI.Core.AnalysisServicesLoginType.ServicePrincipal,
+                        SAzureLoginType.AzureAdImpersonation => GarmeFen.Core.AnalysisServicesLoginType.AzureAD,
+                        SAzureLoginType.EntraIdServicePrincipal => GarmeFen.Core.AnalysisServicesLoginType.ServicePrincipal,
                         _ => throw new ArgumentOutOfRangeException()
                     },
-                    AccessTokenReference = serializationModel.OAuthToken.HasValue ? new BI.Core.OAuthTokens.OAuthTokenId(serializationModel.OAuthToken.Value) : null
+                    AccessTokenReference = serializationModel.OAuthToken.HasValue ? new GarmeFen.Core.OAuthTokens.OAuthTokenId(serializationModel.OAuthToken.Value) : null
                 };
         }
 
@@ -347,7 +347,7 @@ namespace ObmeDor.UI.Resources.Serialization.Converters
         {
             // The Columns list must not be null here. Select would throw on a null list; only the
             // definition as a whole is checked for null by the base class.
-            return new CommonPipelineDefinitionState(serializationModel.Columns.Select(c => _commonPipelineColumnConverter.ToDomainModel(c)).ToList());
+            return new CommonPipelineDefinitionState { Columns = serializationModel.Columns.Select(c => _commonPipelineColumnConverter.ToDomainModel(c)).ToList() };
         }
 
         protected override SerializationModel.SCommonPipelineDefinition ToSerializationModelWhenNotNull(ICommonPipelineDefinitionState domainModel)
@@ -475,7 +475,7 @@ namespace ObmeDor.UI.Resources.Serialization.Converters
         {
             // The SQL-user settings are flattened into fields on the stored model. CreateAdUsers
             // stays a separate flag beside them.
-            return new Modeller.SerializationModel.SRoleWarehouseOptions
+            return new ObmeDor.SerializationModel.SRoleWarehouseOptions
             {
                 CreateSqlUser = domainModel.SqlUser.ShouldCreate,
                 ShouldUseRoleNameForSqlUserName = domainModel.SqlUser.ShouldUseRoleNameForUserName,
@@ -491,7 +491,7 @@ namespace ObmeDor.UI.Resources.Serialization.Converters
         {
             // Rebuilds the SQL-user part from the four flat fields, in the order create, use role
             // name, custom name, password, and then adds the AD-user flag.
-            return new Modeller.Core.Security.ModelRoleWarehouseOptionsState(new Modeller.Core.Security.ModelRoleSqlUserState(serializationModel.CreateSqlUser, serializationModel.ShouldUseRoleNameForSqlUserName, serializationModel.SqlUserName, serializationModel.SqlUserPassword), serializationModel.CreateAdUsers);
+            return new ObmeDor.Core.Security.ModelRoleWarehouseOptionsState(new ObmeDor.Core.Security.ModelRoleSqlUserState(serializationModel.CreateSqlUser, serializationModel.ShouldUseRoleNameForSqlUserName, serializationModel.SqlUserName, serializationModel.SqlUserPassword), serializationModel.CreateAdUsers);
         }
     }
 }
