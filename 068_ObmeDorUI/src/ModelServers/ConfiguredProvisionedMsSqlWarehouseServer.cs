@@ -75,7 +75,7 @@ namespace ObmeDor.UI.ModelServers
             {
                 // Built fresh on each use from the provisioned settings and always uses SQL Server
                 // authentication.
-                return new MsSqlServerServerConnectionInfo(ConnectionInfo.Server, ConnectionInfo.Username, ConnectionInfo.Password, DatabaseAuthentication.SqlServer);
+                return new MsSqlServerServerConnectionInfo(ConnectionInfo.Server, ConnectionInfo.Username, ConnectionInfo.Password, DatabaseAuthentication.Sql);
             }
         }
 

@@ -65,7 +65,7 @@ namespace ObmeDor.UI.ModelServers
         {
             // A new credentials object is built on every read from the current user name and
             // password, so callers never hold a shared instance.
-            get { return new ImpersonationCredentials(_connectionInfo.UserName, _connectionInfo.Password); }
+            get { return new TransientImpersonationCredentials(_connectionInfo.UserName, _connectionInfo.Password); }
             set { throw new InvalidOperationException(); }
         }
 

@@ -16,6 +16,7 @@ using ObmeDor.Ssas.Tabular;
 
 namespace ObmeDor.UI.ModelServers.Processing
 {
+    using ModelSecurity = ObmeDor.Core.Security.ModelSecurity;
     [InstancePerDependency( As = new[] {typeof( IConfiguredAnalysisServicesCubeProcessorFactory )} )]
     class ConfiguredAnalysisServicesCubeProcessorFactory : IConfiguredAnalysisServicesCubeProcessorFactory
     {

@@ -15,6 +15,7 @@ using ObmeDor.Ssas.Tabular;
 
 namespace ObmeDor.UI.ModelServers.Processing
 {
+    using ModelSecurity = ObmeDor.Core.Security.ModelSecurity;
     /// <summary>
     /// A new instance per resolution, so the injected model is the one in the current scope.
     /// </summary>
