@@ -28,7 +28,7 @@ namespace ObmeDor.UI.ModelServers
         {
             // Only SQL Server authentication carries credentials; every other mode gets a default
             // impersonation context.
-            if (DatabaseConnectionInfo.ServerConnectionInfo.Authentication != DatabaseAuthentication.SqlServer)
+            if (DatabaseConnectionInfo.ServerConnectionInfo.Authentication != DatabaseAuthentication.Sql)
             {
                 return new ImpersonationContext();
             }
