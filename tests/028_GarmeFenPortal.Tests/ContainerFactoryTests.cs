@@ -1,0 +1,27 @@
+using System;
+using System.IO;
+using GarmeFen.Core.Settings.New;
+using GarmeFen.Portal.Controllers;
+using Moq;
+using Pelvazo.Web.Core.Resources;
+using Xunit;
+
+namespace GarmeFen.Portal.Tests
+{
+    public class ContainerFactoryTests
+    {
+        [Fact]
+        public void FactoryBuildsTheContainerOverThePortalsAssembliesWithItsModules()
+        {
+            // The factory scans "<app path>/bin" and its subfolders: here the test project's bin, which holds the portal's assemblies.
+            AppDomain.CurrentDomain.SetData(".appPath", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..")));
+            var builder = new PortalContainerBuilderFactory().Create(Mock.Of<IIsInCloudSetting>());
+            // Application_Start adds the request context after the factory's registrations.
+            builder.RegisterInstance(new AmbientRequestContext(), true).As<Pelvazo.Web.Core.IRequestContext>();
+
+            var container = builder.Build();
+
+            Assert.IsType<PageKeyProvider>(container.Resolve<IPageKeyProvider>());
+        }
+    }
+}
