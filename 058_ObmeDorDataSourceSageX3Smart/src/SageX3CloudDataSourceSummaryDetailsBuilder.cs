@@ -3,6 +3,7 @@ using Autofac.AttributeExtensions;
 using ObmeDor.Core.Source;
 using ObmeDor.DataSource.SageX3.Smart.ReportingDimensions.FinancialDimensions;
 using ObmeDor.UICore;
+using ObmeDor.ModelUpdating;
 using System.Collections.Generic;
 
 namespace ObmeDor.DataSource.SageX3.Smart
@@ -27,7 +28,7 @@ namespace ObmeDor.DataSource.SageX3.Smart
             _dataSourceSettingsSummaryBuilder = dataSourceSettingsSummaryBuilder;
         }
 
-        protected override IAsyncEnumerable<Web.Core.Models.Summaries.SummaryNodes.PropertyRowNode> BuildConnectionSettingSummaries(IConfiguredDataSource resource)
+        protected override IAsyncEnumerable<Pelvazo.Web.Core.Models.Summaries.SummaryNodes.PropertyRowNode> BuildConnectionSettingSummaries(IConfiguredDataSource resource)
         {
             // Only settings in the "service" category appear as connection settings; settings in
             // other categories are left out of this summary.

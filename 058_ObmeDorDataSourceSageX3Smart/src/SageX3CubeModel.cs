@@ -190,7 +190,7 @@ public class SageX3CubeModel(
                 // These are the same skip rules as in GetRelationships. Both methods must keep
                 // them identical, or a relationship could point at a calculated column that was
                 // never emitted, or the reverse.
-                if (!dimensionPipeline.Analytics.DimensionAnalytics.Enabled || dimensionPipeline.Analytics.DimensionAnalytics.LiteMode || dimensionPipeline.MaterializationMode == PipelineMaterializationMode.None)
+                if (!dimensionPipeline.Analytics.DimensionAnalytics.Enabled || dimensionPipeline.Analytics.DimensionAnalytics.LiteMode || dimensionPipeline.MaterializationMode == PipelineMaterializationMode.Auto)
                 {
                     continue;
                 }
@@ -211,7 +211,7 @@ public class SageX3CubeModel(
                     cubeModelIdentifiersGenerator.GenerateCubeDimensionName(dimensionPipeline),
                     localizedStringGenerator.Generate(dimensionPipeline.DerivedPipelineName.Display),
                     localizedStringGenerator.Generate(dimensionPipeline.Description),
-                    [(columnGenerator.Generate(pipeline, calculatedColumn, ColumnType.DimensionKey), columnGenerator.Generate(dimensionPipeline, dimensionColumn, ColumnType.DimensionPrimaryKey))],
+                    [(columnGenerator.Generate(pipeline, calculatedColumn, ColumnType.Fk), columnGenerator.Generate(dimensionPipeline, dimensionColumn, ColumnType.Pk))],
                     dimensionPipeline
                 );
             }
@@ -230,7 +230,7 @@ public class SageX3CubeModel(
                 // These are the same skip rules as in GetCalculations. A dimension is used only
                 // when dimension analytics are enabled, lite mode is off, and the pipeline is
                 // materialized.
-                if (!dimensionPipeline.Analytics.DimensionAnalytics.Enabled || dimensionPipeline.Analytics.DimensionAnalytics.LiteMode || dimensionPipeline.MaterializationMode == PipelineMaterializationMode.None)
+                if (!dimensionPipeline.Analytics.DimensionAnalytics.Enabled || dimensionPipeline.Analytics.DimensionAnalytics.LiteMode || dimensionPipeline.MaterializationMode == PipelineMaterializationMode.Auto)
                 {
                     continue;
                 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using ObmeDor.Core.DesignerApi;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.Source;
 using ObmeDor.DataSource.SageX3.Smart.ReportingDimensions.FinancialDimensions;

@@ -11,6 +11,8 @@ namespace ObmeDor.DataSource.SageX3.Smart
         public static readonly DataSourcePackageId SageX3MsSqlServerPackageId = new DataSourcePackageId("Pelvazo.DataSource.SageX3.MsSqlServer");
         public static readonly DataSourcePackageId SageX3OraclePackageId = new DataSourcePackageId("Pelvazo.DataSource.SageX3.Oracle");
         public static readonly DataSourcePackageId SageX3CloudPackageId = new DataSourcePackageId("Pelvazo.DataSource.SageX3.Cloud");
+        // The training data store's package (DataHubTrainingSchema maps it onto this schema); its id was in no file.
+        public static readonly DataSourcePackageId DataHubTrainingPackageId = new DataSourcePackageId("Pelvazo.DataSource.DataHubTraining");
 
         // These strings must stay equal to the package id values above, because the column name
         // generator switches on them as case labels, which need constants.

@@ -35,7 +35,7 @@ namespace ObmeDor.DataSource.SageX3.Smart.ReportingDimensions.FinancialDimension
             TableId = tableId;
         }
 
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.ThrowException;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
         /// <summary>
         /// Pipeline stays null when creation fails, so callers should check DataSourceException
@@ -55,7 +55,7 @@ namespace ObmeDor.DataSource.SageX3.Smart.ReportingDimensions.FinancialDimension
                 // The pipeline is added to the model before being marked NeverLoad and configured,
                 // and it stays in the model if a later step fails.
                 _model.AddPipeline(pipeline);
-                pipeline.OverrideMaterializationMode(PipelineMaterializationMode.NeverLoad);
+                pipeline.OverrideMaterializationMode(PipelineMaterializationMode.View);
 
                 await _pipelineFactory.ConfigurePipeline(pipeline, true, true, cancellationToken)
                                       .ConfigureAwait(false);

@@ -110,7 +110,7 @@ namespace ObmeDor.DataSource.SageX3.Smart.ReportingDimensions.FinancialDimension
 
         private IReadOnlyList<IColumn> ColumnNames(ILinkExpressionComponent component, IReadOnlyList<IColumn> selectedColumns, IConfiguredDataSource dataSource)
         {
-            return component.Match(
+            return component.Match<IReadOnlyList<IColumn>>(
                 column =>
                 {
                     var columnName = _sourceColumnNameGenerator!.GetSourceColumnName(column.ColumnName, dataSource);

@@ -10,7 +10,6 @@ using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Factories;
 using ObmeDor.Core.DomainModel.Pipelines.Filter;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
-using ObmeDor.Core.DomainModel.Pipelines.Source;
 using ObmeDor.Core.DomainModel.Pipelines.Steps;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Filter;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Helpers;
@@ -20,7 +19,6 @@ using ObmeDor.Core.DomainModel.Pipelines.Updaters;
 using ObmeDor.Core.DomainModel.Workers;
 using ObmeDor.Core.Relational;
 using ObmeDor.Core.Source;
-using ObmeDor.Core.SqlGraph.ColumnFilters;
 using ObmeDor.ModelUpdating;
 using Pelvazo.Primitives;
 using Pelvazo.Text;
@@ -95,7 +93,7 @@ namespace ObmeDor.DataSource.SageX3.Smart.ReportingDimensions.FinancialDimension
             // The pipeline is added to the model before it is configured, so the configuration and
             // filter steps below run against a pipeline the model already holds.
             _model.AddPipeline(dimensionPipeline);
-            dimensionPipeline.OverrideMaterializationMode(PipelineMaterializationMode.PermanentTable);
+            dimensionPipeline.OverrideMaterializationMode(PipelineMaterializationMode.Table);
             dimensionPipeline.Description.SetDefaultCultureValue(SageX3SmartText.FinancialDimensions_Description.FormatWith(dimension.Name));
 
             // Column selection is set before ConfigurePipeline so the configurator sees only the
@@ -107,7 +105,7 @@ namespace ObmeDor.DataSource.SageX3.Smart.ReportingDimensions.FinancialDimension
             dimensionPipeline.Steps.First().FilterSettings.RootClauseGroup.AddNode(new Clause(Guid.NewGuid())
             {
                 Column = CreateColumnReferenceToDimensionTypeCode(dimensionPipeline, dataSource),
-                Operator = OperatorType.Equals,
+                Operator = OperatorType.Equal,
                 ValueExpression = new FilterLiteralClauseExpression(dimension.Code.Value)
             });
 
@@ -128,8 +126,7 @@ namespace ObmeDor.DataSource.SageX3.Smart.ReportingDimensions.FinancialDimension
             // Every column of every translation lookup is selected, plus the dimension column
             // itself, which is always appended last.
             return GetTranslationLookups(dimensionPipeline, dataSource)
-                .SelectMany(l => l.Columns)
-                .Select(c => c.Id.AsColumnId())
+                .Select(l => l.OutputColumnId)
                 .Concat(new[]
                 {
                     GetDimensionColumnId(dataSource)
@@ -169,7 +166,7 @@ namespace ObmeDor.DataSource.SageX3.Smart.ReportingDimensions.FinancialDimension
         {
             // Only an initial mapping step can carry the rename. A pass-through first step leaves
             // the column names unchanged, but references are still updated below.
-            dimensionPipeline.Steps.First().Switch(
+            ((IInitialStep)dimensionPipeline.Steps.First()).Switch(
                 initialPassThroughStep =>
                 {
                 },
@@ -240,7 +237,7 @@ namespace ObmeDor.DataSource.SageX3.Smart.ReportingDimensions.FinancialDimension
         private static void ConfigureReporting(IPipeline pipeline)
         {
             pipeline.Analytics.DimensionEnabled = true;
-            pipeline.Analytics.DimensionAnalytics.DimensionType = AnalyticsDimensionType.Normal;
+            pipeline.Analytics.DimensionAnalytics.DimensionType = AnalyticsDimensionType.Regular;
             pipeline.Analytics.MeasureGroupEnabled = false;
             pipeline.Analytics.DimensionAnalytics.LiteMode = false;
         }

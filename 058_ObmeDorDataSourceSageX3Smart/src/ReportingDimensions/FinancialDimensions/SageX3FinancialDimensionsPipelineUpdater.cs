@@ -5,7 +5,6 @@ namespace ObmeDor.DataSource.SageX3.Smart.ReportingDimensions.FinancialDimension
     using ObmeDor.Core.DomainModel.Pipelines;
     using ObmeDor.Core.DomainModel.Pipelines.Loaders;
     using ObmeDor.Core.Source;
-    using ObmeDor.DataSource.SageX3.Smart.ReportingDimensions.ReportingDimensionsSelection;
 
     /// <summary>
     /// Applies the financial-dimension changes to a loader pipeline in a single pass, without first

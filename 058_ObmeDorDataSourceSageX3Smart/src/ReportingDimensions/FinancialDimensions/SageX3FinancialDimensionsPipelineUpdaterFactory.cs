@@ -5,7 +5,6 @@ namespace ObmeDor.DataSource.SageX3.Smart.ReportingDimensions.FinancialDimension
     using System.Threading.Tasks;
     using ObmeDor.Core.DomainModel.Pipelines;
     using ObmeDor.Core.Source;
-    using ObmeDor.DataSource.SageX3.Smart.ReportingDimensions.ReportingDimensionsSelection;
 
     /// <summary>
     /// Builds an IDataSourcePipelineUpdater that captures one pipeline, data source and dimension

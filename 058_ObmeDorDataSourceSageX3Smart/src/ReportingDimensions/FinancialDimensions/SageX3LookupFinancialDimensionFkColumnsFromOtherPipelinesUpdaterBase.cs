@@ -150,7 +150,7 @@ namespace ObmeDor.DataSource.SageX3.Smart.ReportingDimensions.FinancialDimension
 				null,
 				pipelineReferenceStateFactory.CreateReferenceState(targetPipeline),
 				new ClauseGroupState<IRelationshipClauseState>(Guid.NewGuid(), relationshipClauses),
-				RelationshipOrigin.Generated,
+				RelationshipOrigin.FromDataSource,
 				1d);
 			return relationshipImporter.Import(fromPipeline, relationshipState);
 		}
@@ -181,7 +181,7 @@ namespace ObmeDor.DataSource.SageX3.Smart.ReportingDimensions.FinancialDimension
 			{
 				ForeignKeyExpression = new FlexibleRelationshipForeignKeyColumnClauseExpression(new LocalColumnReference(foreignKeyColumn)),
 				PrimaryKeyExpressionState = new FlexibleRelationshipPrimaryKeyColumnClauseExpressionState(new ColumnReferenceState(primaryKeyColumn)),
-				Operator = OperatorType.Equals,
+				Operator = OperatorType.Equal,
 			};
 		}
 
@@ -200,7 +200,7 @@ namespace ObmeDor.DataSource.SageX3.Smart.ReportingDimensions.FinancialDimension
 			{
 				ForeignKeyExpression = new FlexibleRelationshipForeignKeyLiteralClauseExpression(literal),
 				PrimaryKeyExpressionState = new FlexibleRelationshipPrimaryKeyColumnClauseExpressionState(new ColumnReferenceState(primaryKeyColumn)),
-				Operator = OperatorType.Equals,
+				Operator = OperatorType.Equal,
 			};
 		}
 
