@@ -63,7 +63,7 @@ namespace ObmeDor.DataSource.DynamicsAx5.Smart.ReportingDimensions.FinancialDime
             var pipeline = _pipelineFactory.CreatePipeline(new LocalizableString(dimension.Label), existingPipeline);
             _model.AddPipeline(pipeline);
 
-            pipeline.OverrideMaterializationMode(PipelineMaterializationMode.MaterializeView);
+            pipeline.OverrideMaterializationMode(PipelineMaterializationMode.Table);
             pipeline.Description.SetDefaultCultureValue(DynamicsAxSmartText.FinancialDimensions_Description.FormatWith(dimension.Label));
 
             _pipelineConfigurator.ConfigurePipeline(pipeline);
@@ -123,7 +123,7 @@ namespace ObmeDor.DataSource.DynamicsAx5.Smart.ReportingDimensions.FinancialDime
         /// </summary>
         private static void ConfigureReporting(IPipeline pipeline) {
             pipeline.Analytics.DimensionAnalytics.Enabled = true;
-            pipeline.Analytics.DimensionAnalytics.DimensionType = AnalyticsDimensionType.Flat;
+            pipeline.Analytics.DimensionAnalytics.DimensionType = AnalyticsDimensionType.Regular;
 
             var primaryKeyColumnId = new ColumnId("NUM");
             var primaryKeyColumn = pipeline.Analytics[primaryKeyColumnId];
