@@ -8,6 +8,7 @@ using ObmeDor.Core.Source;
 using Pelvazo.DataSource.Api.Common.Dto;
 using Pelvazo.DataSource.DynamicsBCCloud.Api.Capabilities;
 using Pelvazo.DataSource.DynamicsBCCloud.Api.Dto;
+using DataSourceSettingCollection = Pelvazo.DataSource.Api.Common.Dto.DataSourceSettingCollection;
 
 namespace ObmeDor.DataSource.DynamicsBcCloud.Smart
 {

@@ -10,6 +10,7 @@ namespace ObmeDor.DataSource.DynamicsBcCloud.Smart
     using Pelvazo.DataSource.Api.Common.Dto;
     using Pelvazo.DataSource.DynamicsBCCloud.Api.Capabilities;
     using Pelvazo.DataSource.DynamicsBCCloud.Api.Dto;
+    using DataSourceSettingCollection = Pelvazo.DataSource.Api.Common.Dto.DataSourceSettingCollection;
 
     [InstancePerLifetimeScope(As = new[] { typeof(IDynamicsBcCloudDimensionsClient) })]
     public class DynamicsBcCloudDimensionsClient : IDynamicsBcCloudDimensionsClient
