@@ -257,7 +257,7 @@ public class DynamicsBcCloudCubeModel : ISmartDataSourceCubeModel
                 if (dimensionPipeline == null ||
                     !dimensionPipeline.Analytics.DimensionAnalytics.Enabled ||
                     dimensionPipeline.Analytics.DimensionAnalytics.LiteMode ||
-                    dimensionPipeline.MaterializationMode == PipelineMaterializationMode.ResultOutput)
+                    dimensionPipeline.MaterializationMode == PipelineMaterializationMode.Auto)
                 {
                     continue;
                 }
@@ -286,12 +286,12 @@ public class DynamicsBcCloudCubeModel : ISmartDataSourceCubeModel
                     cubeModelIdentifiersGenerator.GenerateCubeDimensionName(dimensionPipeline),
                     localizedStringGenerator.Generate(dimensionPipeline.DerivedPipelineName.Display),
                     localizedStringGenerator.Generate(dimensionPipeline.Description),
-                    columns: new (CColumn, CColumn)[]
+                    Mappings: new (CColumn, CColumn)[]
                     {
                     // Dimension set
-                    (columnGenerator.Generate(pipeline, fkDimensionSetColumn), columnGenerator.Generate(dimensionPipeline, pkDimensionSetColumn, ColumnType.Pk)),
+                    (columnGenerator.Generate(pipeline, fkDimensionSetColumn, ColumnType.Fk), columnGenerator.Generate(dimensionPipeline, pkDimensionSetColumn, ColumnType.Pk)),
                     // Company
-                    (columnGenerator.Generate(pipeline, fkCompanyColumn), columnGenerator.Generate(dimensionPipeline, pkCompanyColumn, ColumnType.Pk))
+                    (columnGenerator.Generate(pipeline, fkCompanyColumn, ColumnType.Fk), columnGenerator.Generate(dimensionPipeline, pkCompanyColumn, ColumnType.Pk))
                     },
                     dimensionPipeline);
             }

@@ -41,7 +41,7 @@ namespace ObmeDor.DataSource.DynamicsBCCloud.Smart.ReportingDimensions.Financial
             _pipelineColumnSearch = pipelineColumnSearch;
         }
 
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Default;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
         protected override async Task PerformActionAsync(ILogger logger, CancellationToken cancellationToken)
         {
@@ -75,7 +75,7 @@ namespace ObmeDor.DataSource.DynamicsBCCloud.Smart.ReportingDimensions.Financial
                 pipeline.Analytics.DimensionAnalytics.LiteMode = false;
 
                 // The pipeline is always materialized, whatever mode the model would pick.
-                pipeline.OverrideMaterializationMode(PipelineMaterializationMode.Always);
+                pipeline.OverrideMaterializationMode(PipelineMaterializationMode.Table);
 
                 Pipeline = pipeline;
             }
@@ -100,7 +100,7 @@ namespace ObmeDor.DataSource.DynamicsBCCloud.Smart.ReportingDimensions.Financial
             }
 
             pipeline.Analytics[new ColumnId(DynamicsBcCloudSchema.DimensionSetEntry.Columns.DimensionSetId)]
-                    .AttributeAnalytics.AttributeDisplayType = AttributeDisplayType.NumberDisplayedWithName;
+                    .AttributeAnalytics.AttributeDisplayType = AttributeDisplayType.Attribute;
 
             var attributeAnalytics =
                     pipeline.Analytics[new ColumnId(DynamicsBcCloudSchema.DimensionSetEntry.Columns.DimensionValueCode)]
