@@ -104,7 +104,7 @@ namespace GarmeFen.Portal.Controllers
             viewState.To = from;
         }
 
-        public async Task<JsonNetResult<IResourceSummaryModel>> GenerateSummary() => CreateResult(await summaryModelBuilder.Build(viewState));
+        public async Task<JsonNetResult<IResourceSummaryModel>> GenerateSummary() => CreateResult(await summaryModelBuilder.Build(viewState, System.Threading.CancellationToken.None));
 
         /// <summary>
         /// The returned key identifies a new sub view state built from this summary's view state.

@@ -18,8 +18,8 @@ namespace Pelvazo.Web.Core.Resources
         }
 
         public ViewStateKey ViewStateKey { get; }
-        public IResourceSummaryReference From { get; }
-        public IResourceSummaryReference To { get; }
+        public IResourceSummaryReference From { get; set; }
+        public IResourceSummaryReference To { get; set; }
     }
 
     /// <summary>

@@ -8,12 +8,12 @@ namespace Pelvazo.Web.Core.Models.Summaries;
 /// </summary>
 public class ResourceSummaryModel : IResourceSummaryModel
 {
-    public ResourceSummaryModel(string title, IResourceDetails fromResourceDetails, IResourceDetails toResourceDetails, IEnumerable<ISummaryNode> summaryNodes)
+    public ResourceSummaryModel(string header, IResourceDetails fromResourceDetails, IResourceDetails toResourceDetails, IEnumerable<ISummaryNode> summary)
     {
-        Title = title;
+        Title = header;
         FromResourceDetails = fromResourceDetails;
         ToResourceDetails = toResourceDetails;
-        SummaryNodes = summaryNodes;
+        SummaryNodes = summary;
     }
 
     public string Title { get; private set; }
