@@ -31,7 +31,7 @@ namespace GarmeFen.Portal.Controllers
 				header: ResourceSummaryText.Label_Summary,
 				fromResourceDetails: fromSummary,
 				toResourceDetails: fromSummary,
-				summary: Enumerable.Empty<SummaryNodes.ISummaryNode>()
+				summary: Enumerable.Empty<Pelvazo.Web.Core.Models.Summaries.SummaryNodes.ISummaryNode>()
 			);
 		}
 
