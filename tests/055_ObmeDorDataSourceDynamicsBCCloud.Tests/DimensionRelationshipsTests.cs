@@ -5,14 +5,18 @@ using ObmeDor.Core.Analytics.CubeModel;
 using ObmeDor.Core.Cube;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Pipelines;
+using ObmeDor.Core.DomainModel.Pipelines.Filter;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
+using ObmeDor.Core.DomainModel.Pipelines.Steps;
+using ObmeDor.Core.DomainModel.Pipelines.Transforms.Filter;
+using ObmeDor.Core.DomainModel.Pipelines.Transforms.Settings;
 using ObmeDor.Core.Relational;
 using ObmeDor.Core.Source;
 using ObmeDor.CubeModel;
 using ObmeDor.CubeModelBuilders;
-using ObmeDor.DataSource.DynamicsBCCloud.Smart.Metadata;
 using ObmeDor.DataSource.DynamicsBCCloud.Smart.ReportingDimensions.FinancialDimensions;
 using ObmeDor.FinancialDimensionsUI;
+using ObmeDor.ModelUpdating;
 using Pelvazo.DataSource.Api.Common.Schema;
 using Xunit;
 
@@ -34,11 +38,21 @@ public class DimensionRelationshipsTests
 
         var setKey = Column("Dimension_Set_ID");
         var company = Column("Pelvazo_Company");
-        var dimensionPipeline = Mock.Of<IPipeline>(p => p.Analytics.DimensionAnalytics.Enabled && !p.Analytics.DimensionAnalytics.LiteMode
+        // The dimension's pipeline: built from the dimension set entries pipeline, filtered on its dimension code.
+        var dimensionCode = Column("Dimension_Code");
+        var filter = new FilterSettings();
+        filter.RootClauseGroup.AddNode(new Clause(Guid.NewGuid()) { Column = new LocalColumnReference(dimensionCode), Operator = OperatorType.Equal, ValueExpression = new FilterLiteralClauseExpression("DEPT") });
+        var dimensionPipeline = Mock.Of<IPipeline>(p => p.Loader == Mock.Of<ILoader>()
+            && p.Steps == new[] { Mock.Of<IStep>(s => s.FilterSettings == filter) }
+            && p.Analytics.DimensionAnalytics.Enabled && !p.Analytics.DimensionAnalytics.LiteMode
             && p.MaterializationMode == PipelineMaterializationMode.Table && p.DerivedPipelineName == Mock.Of<IPipelineName>()
             && p.Schema[setKey.Id] == setKey && p.Schema[company.Id] == company);
-        var resolver = Mock.Of<IDynamicsBcCloudFinancialDimensionPipelineResolver>(r =>
-            r.IsFromDimensionTable(dimensionPipeline, dataSource, It.Is<DynamicsBcCloudDimension>(x => x.Code == new DynamicsBcCloudDimensionCode("dept"))));
+        var setEntriesPipeline = Mock.Of<IPipeline>();
+        var resolver = new DynamicsBcCloudFinancialDimensionPipelineResolver(
+            Mock.Of<IPipelineCreatedFromTableJudge>(j => j.IsCreatedFrom(setEntriesPipeline, new VirtualTableId(string.Empty, "Dimension_Set_Entry"), dataSource)),
+            Mock.Of<IPipelineColumnSearch>(s => s.GetColumn(setEntriesPipeline, "Dimension_Code") == dimensionCode
+                && s.GetSourceColumn(dimensionPipeline, "Dimension_Code") == dimensionCode),
+            Mock.Of<ISourcePipelineProvider>(s => s.GetSourcePipeline(dimensionPipeline.Loader) == setEntriesPipeline));
 
         var ledger = new Mock<IPipeline<IFromDataSourceTableLoader>>();
         ledger.Setup(p => p.Loader.PrimarySourceTable).Returns(new VirtualTableId(string.Empty, "G_L_Entry"));
