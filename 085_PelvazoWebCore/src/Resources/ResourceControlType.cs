@@ -27,6 +27,8 @@ namespace Pelvazo.Web.Core.Resources
         /// The resource mode that configures general properties on a resource.
         /// </summary>
         Properties,
+        // Named by 028's PivotTableOptionProvider (another version: the mode offering the reporting options); appended before the alias, so Default stays Design.
+        Audit,
 
         /// <summary>
         /// Alias for <see cref="ResourceControlType.Design"/>

@@ -30,5 +30,7 @@ namespace Pelvazo.Olap
         DateTime,
         // Named by 028's NumberFormatSummaryBuilder (a currency shown in the reporting currency); appended.
         ReportingCurrency,
+        // Named by 028's PivotTableOptionProvider (another version: the currency symbol is editable for it too); appended.
+        LocalCurrency,
     }
 }

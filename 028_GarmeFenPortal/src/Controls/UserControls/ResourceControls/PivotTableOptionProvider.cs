@@ -44,6 +44,9 @@ using Axis = Pelvazo.Query.QueryParts.Axis;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
 {
+    // The ribbon's spin edit, not the Web control UserControls.SpinEdit (found first from this namespace).
+    using SpinEdit = GarmeFen.Portal.ClientControls.Ribbon.SpinEdit;
+
     /// <summary>
     ///  Class for creation of pivot table option items for use as ribbon items and in context menus
     /// </summary>
@@ -583,8 +586,8 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
             Dictionary<StyleProperty, string> selectionFormatting = optionContext.GetCellFormatting(selections);
             // Only a whole-row or whole-column selection counts as an axis selection here. The
             // gradient toggle is disabled for it.
-            bool axisSelected = selections.Mode == NewSelectionMode.Rows
-                                || selections.Mode == NewSelectionMode.Columns;
+            bool axisSelected = selections.Mode == NewSelectionMode.AllRowHeaders
+                                || selections.Mode == NewSelectionMode.AllColumnHeaders;
 
 
 
@@ -608,8 +611,8 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
                 optionContext.ResourceInstance.CellSetThemeSettings.TableBorderStyleKey,
                 optionContext.ResourceInstance.CellSetThemeSettings.TableBorderWidthKey,
                 selections.AnythingSelected,
-                selections.Mode == NewSelectionMode.Rows,
-                selections.Mode == NewSelectionMode.Columns,
+                selections.Mode == NewSelectionMode.AllRowHeaders,
+                selections.Mode == NewSelectionMode.AllColumnHeaders,
                 _profile);
 
             // add the list of items returned to the ribbon
@@ -717,7 +720,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
         private static bool CanBeNumberFormatted(IDataSelections selections)
         {
 
-            var isAnAxisSelected = selections.Mode != NewSelectionMode.None;
+            var isAnAxisSelected = selections.Mode != NewSelectionMode.Freeform;
             // Having both headers and cells selected fails this test, so mixed selections cannot
             // be number formatted unless an axis mode is set.
             var isARowHeaderSelected = selections.NodesAndHeaders.Any() && selections.CellTuples.None();

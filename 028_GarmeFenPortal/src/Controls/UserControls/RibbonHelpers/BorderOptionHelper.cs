@@ -235,25 +235,25 @@ namespace GarmeFen.Portal.Controls.UserControls.RibbonHelpers
             // A missing entry falls back to the lower-cased enum name, matching the lower-cased
             // option values so that the default is checked. An empty string is not replaced and
             // checks nothing.
-            var selectedValue = currentFormatting.GetOrDefault(StyleProperty.TopBorderStyle) ?? (BorderStyle.Single.ToString().ToLowerInvariant());
+            var selectedValue = currentFormatting.GetOrDefault(StyleProperty.BorderTopStyle) ?? (BorderStyle.Solid.ToString().ToLowerInvariant());
             return CreateBorderStyleOption(typeof(OptionItemTypes.Formatting.TopBorderStyle), selectedValue, IconNames.BorderTop, enabled);
         }
 
         RibbonItem CreateLeftBorderStyleOption(bool enabled  )
         {
-            var selectedValue = currentFormatting.GetOrDefault(StyleProperty.LeftBorderStyle) ?? (BorderStyle.Single.ToString().ToLowerInvariant());
+            var selectedValue = currentFormatting.GetOrDefault(StyleProperty.BorderLeftStyle) ?? (BorderStyle.Solid.ToString().ToLowerInvariant());
             return CreateBorderStyleOption(typeof(OptionItemTypes.Formatting.LeftBorderStyle), selectedValue, IconNames.BorderLeft, enabled);
         }
 
         RibbonItem CreateRightBorderStyleOption(bool enabled)
         {
-            var selectedValue = currentFormatting.GetOrDefault(StyleProperty.RightBorderStyle) ?? (BorderStyle.Single.ToString().ToLowerInvariant());
+            var selectedValue = currentFormatting.GetOrDefault(StyleProperty.BorderRightStyle) ?? (BorderStyle.Solid.ToString().ToLowerInvariant());
             return CreateBorderStyleOption(typeof(OptionItemTypes.Formatting.RightBorderStyle), selectedValue, IconNames.BorderRight, enabled);
         }
 
         RibbonItem CreateBottomBorderStyleOption(bool enabled)
         {
-            var selectedValue = currentFormatting.GetOrDefault(StyleProperty.BottomBorderStyle) ?? (BorderStyle.Single.ToString().ToLowerInvariant());
+            var selectedValue = currentFormatting.GetOrDefault(StyleProperty.BorderBottomStyle) ?? (BorderStyle.Solid.ToString().ToLowerInvariant());
             return CreateBorderStyleOption(typeof(OptionItemTypes.Formatting.BottomBorderStyle), selectedValue, IconNames.BorderBottom, enabled);
         }
 
@@ -362,12 +362,12 @@ namespace GarmeFen.Portal.Controls.UserControls.RibbonHelpers
         #region Border colors
         RibbonItem CreateTopBorderColorMenuItem()
         {
-            return CreateCellBorderColorButton(typeof(OptionItemTypes.Formatting.TopBorderColor), StyleProperty.TopBorderColor, topBorderColorComponent, StyleProperty.TopBorderStyle);
+            return CreateCellBorderColorButton(typeof(OptionItemTypes.Formatting.TopBorderColor), StyleProperty.BorderTopColor, topBorderColorComponent, StyleProperty.BorderTopStyle);
         }
 
         RibbonItem CreateLeftBorderColorMenuItem()
         {
-            return CreateCellBorderColorButton(typeof(OptionItemTypes.Formatting.LeftBorderColor), StyleProperty.LeftBorderColor, leftBorderColorComponent, StyleProperty.LeftBorderStyle);
+            return CreateCellBorderColorButton(typeof(OptionItemTypes.Formatting.LeftBorderColor), StyleProperty.BorderLeftColor, leftBorderColorComponent, StyleProperty.BorderLeftStyle);
         }
 
         RibbonItem CreateRightBorderColorMenuItem()
@@ -376,7 +376,7 @@ namespace GarmeFen.Portal.Controls.UserControls.RibbonHelpers
             // The classic interface wraps a colour selector in a menu item and never disables it.
             if (profile.IsUsingNewUI())
             {
-                return CreateCellBorderColorButton(typeof(OptionItemTypes.Formatting.RightBorderColor), StyleProperty.RightBorderColor, rightBorderColorComponent, StyleProperty.RightBorderStyle);
+                return CreateCellBorderColorButton(typeof(OptionItemTypes.Formatting.RightBorderColor), StyleProperty.BorderRightColor, rightBorderColorComponent, StyleProperty.BorderRightStyle);
             }
             return new RibbonItem(EventHandlerLocation.None)
             {
@@ -390,7 +390,7 @@ namespace GarmeFen.Portal.Controls.UserControls.RibbonHelpers
         {
             if (profile.IsUsingNewUI())
             {
-                return CreateCellBorderColorButton(typeof(OptionItemTypes.Formatting.BottomBorderColor), StyleProperty.BottomBorderColor, bottomBorderColorComponent, StyleProperty.BottomBorderStyle);
+                return CreateCellBorderColorButton(typeof(OptionItemTypes.Formatting.BottomBorderColor), StyleProperty.BorderBottomColor, bottomBorderColorComponent, StyleProperty.BorderBottomStyle);
             }
             return new RibbonItem(EventHandlerLocation.None)
             {
@@ -427,12 +427,12 @@ namespace GarmeFen.Portal.Controls.UserControls.RibbonHelpers
 
         MenuColorSelector CreateRightBorderColorSelector()
         {
-            return CreateColorSelector(typeof(OptionItemTypes.Formatting.RightBorderColor), StyleProperty.RightBorderColor, rightBorderColorComponent);
+            return CreateColorSelector(typeof(OptionItemTypes.Formatting.RightBorderColor), StyleProperty.BorderRightColor, rightBorderColorComponent);
         }
 
         MenuColorSelector CreateBottomBorderColorSelector()
         {
-            return CreateColorSelector(typeof(OptionItemTypes.Formatting.BottomBorderColor), StyleProperty.BottomBorderColor, bottomBorderColorComponent);
+            return CreateColorSelector(typeof(OptionItemTypes.Formatting.BottomBorderColor), StyleProperty.BorderBottomColor, bottomBorderColorComponent);
         }
 
         ColorButton CreateCellBorderColorButton(Type name, StyleProperty styleProperty, Enum themeComponent, StyleProperty borderStyle)
@@ -501,26 +501,26 @@ namespace GarmeFen.Portal.Controls.UserControls.RibbonHelpers
             // Indexes the dictionary directly, unlike the style lookups, so a missing width key
             // throws instead of defaulting. Unit parses with the invariant culture and the value
             // is truncated to int, for example "2.7px" gives 2.
-            var width = (int)new System.Web.UI.WebControls.Unit(currentFormatting[StyleProperty.TopBorderWidth], CultureInfo.InvariantCulture).Value;
-            return CreateBorderWidthOption(typeof(OptionItemTypes.Formatting.TopBorderWidth), width, GetCurrentBorderStyle(StyleProperty.TopBorderStyle));
+            var width = (int)new System.Web.UI.WebControls.Unit(currentFormatting[StyleProperty.BorderTopWidth], CultureInfo.InvariantCulture).Value;
+            return CreateBorderWidthOption(typeof(OptionItemTypes.Formatting.TopBorderWidth), width, GetCurrentBorderStyle(StyleProperty.BorderTopStyle));
         }
 
         RibbonItem CreateLeftBorderWidthOption()
         {
-            var width = (int)new System.Web.UI.WebControls.Unit(currentFormatting[StyleProperty.LeftBorderWidth], CultureInfo.InvariantCulture).Value;
-            return CreateBorderWidthOption(typeof(OptionItemTypes.Formatting.LeftBorderWidth), width, GetCurrentBorderStyle(StyleProperty.LeftBorderStyle));
+            var width = (int)new System.Web.UI.WebControls.Unit(currentFormatting[StyleProperty.BorderLeftWidth], CultureInfo.InvariantCulture).Value;
+            return CreateBorderWidthOption(typeof(OptionItemTypes.Formatting.LeftBorderWidth), width, GetCurrentBorderStyle(StyleProperty.BorderLeftStyle));
         }
 
         RibbonItem CreateRightBorderWidthOption()
         {
-            var width = (int)new System.Web.UI.WebControls.Unit(currentFormatting[StyleProperty.RightBorderWidth], CultureInfo.InvariantCulture).Value;
-            return CreateBorderWidthOption(typeof(OptionItemTypes.Formatting.RightBorderWidth), width, GetCurrentBorderStyle(StyleProperty.RightBorderStyle));
+            var width = (int)new System.Web.UI.WebControls.Unit(currentFormatting[StyleProperty.BorderRightWidth], CultureInfo.InvariantCulture).Value;
+            return CreateBorderWidthOption(typeof(OptionItemTypes.Formatting.RightBorderWidth), width, GetCurrentBorderStyle(StyleProperty.BorderRightStyle));
         }
 
         RibbonItem CreateBottomBorderWidthOption()
         {
-            var width = (int)new System.Web.UI.WebControls.Unit(currentFormatting[StyleProperty.BottomBorderWidth], CultureInfo.InvariantCulture).Value;
-            return CreateBorderWidthOption(typeof(OptionItemTypes.Formatting.BottomBorderWidth), width, GetCurrentBorderStyle(StyleProperty.BottomBorderStyle));
+            var width = (int)new System.Web.UI.WebControls.Unit(currentFormatting[StyleProperty.BorderBottomWidth], CultureInfo.InvariantCulture).Value;
+            return CreateBorderWidthOption(typeof(OptionItemTypes.Formatting.BottomBorderWidth), width, GetCurrentBorderStyle(StyleProperty.BorderBottomStyle));
         }
 
         RibbonItem CreateTableBorderWidthOption()
@@ -533,7 +533,7 @@ namespace GarmeFen.Portal.Controls.UserControls.RibbonHelpers
 
         string GetCurrentBorderStyle(StyleProperty style)
         {
-            return currentFormatting.GetOrDefault(style) ?? (BorderStyle.Single.ToString());
+            return currentFormatting.GetOrDefault(style) ?? (BorderStyle.Solid.ToString());
         }
 
         RibbonItem CreateBorderWidthOption(System.Type name, int value, string borderStyleValue)

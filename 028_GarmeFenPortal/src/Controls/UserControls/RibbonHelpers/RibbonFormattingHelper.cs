@@ -22,6 +22,9 @@ using Range = System.Web.UI.WebControls.Unit;
 
 namespace GarmeFen.Portal.Controls.UserControls.RibbonHelpers
 {
+    // The ribbon's spin edit, not the Web control UserControls.SpinEdit (found first from this namespace).
+    using SpinEdit = GarmeFen.Portal.ClientControls.Ribbon.SpinEdit;
+
     /// <summary>
     /// Builds the ribbon items for formatting table cells from the current formatting of the
     /// selection. Each item shows its current state, and all items land in Items.
@@ -49,13 +52,13 @@ namespace GarmeFen.Portal.Controls.UserControls.RibbonHelpers
                                                                                                  typeof(
                                                                                                      Formatting.
                                                                                                          FontFace),
-                                                                                                 StyleProperty.Font
+                                                                                                 StyleProperty.FontFamily
                                                                                                  },
                                                                                              {
                                                                                                  typeof(
                                                                                                      Formatting.
                                                                                                          FontSize),
-                                                                                                 StyleProperty.FontSizePt
+                                                                                                 StyleProperty.FontSize
                                                                                                  },
                                                                                              {
                                                                                                  typeof(
@@ -95,13 +98,13 @@ namespace GarmeFen.Portal.Controls.UserControls.RibbonHelpers
                                                                                                      Formatting.
                                                                                                          BackgroundColor),
                                                                                                  StyleProperty
-                                                                                                     .Background
+                                                                                                     .BackgroundColor
                                                                                                  },
                                                                                              {
                                                                                                  typeof(
                                                                                                      Formatting.
                                                                                                          FontColor),
-                                                                                                 StyleProperty.Color
+                                                                                                 StyleProperty.ForeColor
                                                                                                  },
                                                                                              {
                                                                                                  typeof(
@@ -192,28 +195,28 @@ namespace GarmeFen.Portal.Controls.UserControls.RibbonHelpers
                                                                                                      Formatting.
                                                                                                          Margin),
                                                                                                  StyleProperty
-                                                                                                     .Padding
+                                                                                                     .Margin
                                                                                                  },
                                                                                              {
                                                                                                  typeof(
                                                                                                      Formatting.
                                                                                                          LeftAlign),
                                                                                                  StyleProperty
-                                                                                                     .TextAlign
+                                                                                                     .Alignment
                                                                                                  },
                                                                                              {
                                                                                                  typeof(
                                                                                                      Formatting.
                                                                                                          CenterAlign),
                                                                                                  StyleProperty
-                                                                                                     .TextAlign
+                                                                                                     .Alignment
                                                                                                  },
                                                                                              {
                                                                                                  typeof(
                                                                                                      Formatting.
                                                                                                          RightAlign),
                                                                                                  StyleProperty
-                                                                                                     .TextAlign
+                                                                                                     .Alignment
                                                                                                  },
                                                                                          };
 
@@ -382,7 +385,7 @@ namespace GarmeFen.Portal.Controls.UserControls.RibbonHelpers
                 Row = RibbonItemRow.Top,
                 Size = OptionItemSize.Small,
                 Width = (profile.IsUsingNewUI() ? 0 : 15),
-                Value = (_currentFormatting.GetOrDefault(StyleProperty.Font) ?? _resourceThemeManager.EvaluateComponentValue(BC.DefaultFont.ComponentReference())),
+                Value = (_currentFormatting.GetOrDefault(StyleProperty.FontFamily) ?? _resourceThemeManager.EvaluateComponentValue(BC.NormalFontFace.ComponentReference())),
                 Accelerator = "f f",
                 PanelRow = FontRow,
                 PanelRowFlex = 3,
@@ -420,7 +423,7 @@ namespace GarmeFen.Portal.Controls.UserControls.RibbonHelpers
                 Minimum = 1f,//1pt
                 Maximum = 72f,//72pt
                 Increment = 1f,
-                NumericValue = (float)new Range(_currentFormatting[StyleProperty.FontSizePt], System.Globalization.CultureInfo.InvariantCulture).Value,
+                NumericValue = (float)new Range(_currentFormatting[StyleProperty.FontSize], System.Globalization.CultureInfo.InvariantCulture).Value,
                 Row = RibbonItemRow.Top,
                 Size = OptionItemSize.Small,
                 Accelerator = "f s",
@@ -435,7 +438,7 @@ namespace GarmeFen.Portal.Controls.UserControls.RibbonHelpers
         {
             // The icon colour is fixed from the theme's text colour when the toolbar is built. It
             // does not follow the cell's own font colour.
-            string color = _resourceThemeManager.EvaluateComponentValue(BC.Text.ComponentReference());
+            string color = _resourceThemeManager.EvaluateComponentValue(BC.DarkText.ComponentReference());
             var boldOption = new ToggleRibbonButton(EventHandlerLocation.None)
             {
                 Name = typeof(Bold),
@@ -457,7 +460,7 @@ namespace GarmeFen.Portal.Controls.UserControls.RibbonHelpers
 
         private RibbonItem CreateItalicOption()
         {
-            string color = _resourceThemeManager.EvaluateComponentValue(BC.Text.ComponentReference());
+            string color = _resourceThemeManager.EvaluateComponentValue(BC.DarkText.ComponentReference());
             var italicOption = new ToggleRibbonButton(EventHandlerLocation.None)
             {
                 Name = typeof(Italic),
@@ -521,8 +524,8 @@ namespace GarmeFen.Portal.Controls.UserControls.RibbonHelpers
             return new ToggleRibbonButton(EventHandlerLocation.None)
             {
                 Name = typeof(OverLine),
-                ImageUrl = GetTextDecorationImageUrl(TextDecoration.Overline),
-                ToolTip = TextDecoration.Overline.GetLocalized(),
+                ImageUrl = GetTextDecorationImageUrl(TextDecoration.OverLine),
+                ToolTip = TextDecoration.OverLine.GetLocalized(),
                 RichTooltip = new RichTooltip(ThemeText.TextDecoration_Overline, UserControlText.Tooltip_Overline_Content, "T_Table_Font"),
                 Row = RibbonItemRow.Bottom,
                 Size = OptionItemSize.Small,
@@ -541,14 +544,14 @@ namespace GarmeFen.Portal.Controls.UserControls.RibbonHelpers
         /// </summary>
         private string GetTextDecorationImageUrl(TextDecoration decoration)
         {
-            string color = _resourceThemeManager.EvaluateComponentValue(BC.Text.ComponentReference());
+            string color = _resourceThemeManager.EvaluateComponentValue(BC.DarkText.ComponentReference());
             switch (decoration)
             {
                 case TextDecoration.LineThrough:
                     return ImageGeneratorUrlHelper.GetContentUrl("GarmeFen.Portal.Controls.UserControls.Images.FormattingStrikethrough.xaml", new UrlParameter("Size", "16"), new UrlParameter("Color", color));
                 case TextDecoration.Underline:
                     return ImageGeneratorUrlHelper.GetContentUrl("GarmeFen.Portal.Controls.UserControls.Images.FormattingUnderline.xaml", new UrlParameter("Size", "16"), new UrlParameter("Color", color));
-                case TextDecoration.Overline:
+                case TextDecoration.OverLine:
                     return ImageGeneratorUrlHelper.GetContentUrl("GarmeFen.Portal.Controls.UserControls.Images.FormattingOverline.xaml", new UrlParameter("Size", "16"), new UrlParameter("Color", color));
                 // Any decoration other than the three drawn here yields an empty URL rather than
                 // an image.
@@ -559,13 +562,13 @@ namespace GarmeFen.Portal.Controls.UserControls.RibbonHelpers
 
         private ColorButton CreateBackgroundColorButton(Enum backgroundColorComponent)
         {
-            return CreateColorButton(typeof(BackgroundColor), StyleProperty.Background, backgroundColorComponent, "GarmeFen.Portal.Controls.UserControls.Images.FormattingFillColor.xaml", UserControlText.Tooltip_BackgroundColor,
+            return CreateColorButton(typeof(BackgroundColor), StyleProperty.BackgroundColor, backgroundColorComponent, "GarmeFen.Portal.Controls.UserControls.Images.FormattingFillColor.xaml", UserControlText.Tooltip_BackgroundColor,
                                      UserControlText.Tooltip_BackgroundColor_Content, RibbonItemRow.Bottom, IconNames.BackgroundColor, "h");
         }
 
         private ColorButton CreateFontColorButton(Enum fontColorComponent)
         {
-            return CreateColorButton(typeof(FontColor), StyleProperty.Color, fontColorComponent, "GarmeFen.Portal.Controls.UserControls.Images.FormattingFontColor.xaml", UserControlText.Tooltip_FontColor,
+            return CreateColorButton(typeof(FontColor), StyleProperty.ForeColor, fontColorComponent, "GarmeFen.Portal.Controls.UserControls.Images.FormattingFontColor.xaml", UserControlText.Tooltip_FontColor,
                                      UserControlText.Tooltip_FontColor_Content, RibbonItemRow.Bottom, IconNames.ForegroundColor, "f c");
         }
 
@@ -643,7 +646,7 @@ namespace GarmeFen.Portal.Controls.UserControls.RibbonHelpers
                 Maximum = 100f,//100px
                 Increment = 1f,
                 IntegerOnly = true,
-                NumericValue = (float)new Range(currentFormatting[StyleProperty.Padding], System.Globalization.CultureInfo.InvariantCulture).Value,
+                NumericValue = (float)new Range(currentFormatting[StyleProperty.Margin], System.Globalization.CultureInfo.InvariantCulture).Value,
                 Row = RibbonItemRow.Top,
                 Size = OptionItemSize.Small,
                 Accelerator = "m",
@@ -663,7 +666,7 @@ namespace GarmeFen.Portal.Controls.UserControls.RibbonHelpers
                 RichTooltip = new RichTooltip(UserControlText.ToolTip_LeftAlign, UserControlText.ToolTip_LeftAlign_Content, "T_Table_TextAlign"),
                 Row = RibbonItemRow.Top,
                 Size = OptionItemSize.Small,
-                Checked = currentFormatting.GetOrDefault(StyleProperty.TextAlign) == "left",
+                Checked = currentFormatting.GetOrDefault(StyleProperty.Alignment) == "left",
                 Value = "left",
                 Accelerator = "a l",
                 IconName = IconNames.AlignLeft,
@@ -682,7 +685,7 @@ namespace GarmeFen.Portal.Controls.UserControls.RibbonHelpers
                 RichTooltip = new RichTooltip(UserControlText.ToolTip_Center, UserControlText.ToolTip_Center_Content, "T_Table_TextAlign"),
                 Row = RibbonItemRow.Top,
                 Size = OptionItemSize.Small,
-                Checked = currentFormatting.GetOrDefault(StyleProperty.TextAlign) == "center",
+                Checked = currentFormatting.GetOrDefault(StyleProperty.Alignment) == "center",
                 Value = "center",
                 Accelerator = "a c",
                 IconName = IconNames.AlignCenter,
@@ -701,7 +704,7 @@ namespace GarmeFen.Portal.Controls.UserControls.RibbonHelpers
                 RichTooltip = new RichTooltip(UserControlText.ToolTip_RightAlign, UserControlText.ToolTip_RightAlign_Content, "T_Table_TextAlign"),
                 Row = RibbonItemRow.Top,
                 Size = OptionItemSize.Small,
-                Checked = currentFormatting.GetOrDefault(StyleProperty.TextAlign) == "right",
+                Checked = currentFormatting.GetOrDefault(StyleProperty.Alignment) == "right",
                 Value = "right",
                 Accelerator = "a r",
                 IconName = IconNames.AlignRight,

@@ -5,6 +5,8 @@ namespace GarmeFen.Resources.CellSets
     /// </summary>
     public enum SnapshotTree
     {
-        Columns, Rows, RowHierarchies
+        Columns, Rows, RowHierarchies,
+        // Named by 028's PivotTableOptionProvider (another version: the tree of data headers); appended.
+        Data
     }
 }

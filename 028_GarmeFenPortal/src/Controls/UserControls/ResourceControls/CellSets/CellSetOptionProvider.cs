@@ -8,7 +8,6 @@ using GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls.PivotTables;
 using GarmeFen.Portal.Helpers;
 using GarmeFen.Portal.OptionItemTypes.Data;
-using GarmeFen.Portal.Resources.Analyses.CellSetOptions;
 using GarmeFen.Presentation.PageBreakPreview.Commands;
 using GarmeFen.Resources.CellSets;
 using Pelvazo.Collections;

@@ -3,7 +3,6 @@ using GarmeFen.Core.Localization;
 using GarmeFen.Portal.OptionItemTypes.Home.ExportTypes;
 using GarmeFen.Resources;
 using GarmeFen.Resources.CellSets;
-using Pelvazo.Results;
 using Pelvazo.Web.Core;
 using OptionItemTypes = GarmeFen.Portal.OptionItemTypes.Home;
 

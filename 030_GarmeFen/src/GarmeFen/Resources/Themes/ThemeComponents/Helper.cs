@@ -114,7 +114,7 @@ namespace GarmeFen.Resources.Themes.ThemeComponents
 		}
 
 		
-		public static string ComponentReference(Enum key)
+		public static string ComponentReference(this Enum key)
 		{
 			return ComponentReference(key, 0, AdjustmentType.Default, AdjustmentDirection.Relative);
 		}
