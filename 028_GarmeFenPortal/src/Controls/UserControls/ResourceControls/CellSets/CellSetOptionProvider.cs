@@ -662,7 +662,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets
 				Increment = 1F,
 				IntegerOnly = true,
 				SortOrder = sortOrder++,
-				Enabled = Resource.PrintDesign.PageScale == PageScale.CustomScaling,
+				Enabled = Resource.PrintDesign.PageScale == PageScale.Custom,
 				Group = Profile.IsUsingNewUI() ? UserControlText.Label_Print : CellSetText.Group_Scaling,
 				ShowMinimumAsBlank = true,
 				Size = OptionItemSize.Small,
@@ -684,7 +684,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets
 				Increment = 1F,
 				IntegerOnly = true,
 				SortOrder = sortOrder++,
-				Enabled = Resource.PrintDesign.PageScale == PageScale.CustomScaling,
+				Enabled = Resource.PrintDesign.PageScale == PageScale.Custom,
 				Group = Profile.IsUsingNewUI() ? UserControlText.Label_Print : CellSetText.Group_Scaling,
 				ShowMinimumAsBlank = true,
 				Size = OptionItemSize.Small,
@@ -707,49 +707,49 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets
 			{
 				CommandTypeName = typeof(ChangePageScaleCommand).Name,
 				OwnerId = ownerId,
-				Name = typeof(OptionItemTypes.Design.PrintDesign.PageScale.NoScaling),
+				Name = typeof(OptionItemTypes.Design.PrintDesign.PageScale.None),
 				Text = CellSetText.Label_NoScaling,
 				ToolTip = CellSetText.ToolTip_NoScaling,
 				Size = OptionItemSize.Big,
 				ImageContentPath = PortalContent.Controls_UserControls_ResourceControls_CellSets_Images_NoScaling_svg,
 				SortOrder = sortOrder++,
-				Value = PageScale.NoScaling.ToValueString()
+				Value = PageScale.None.ToValueString()
 			};
 			yield return new RibbonItem(EventHandlerLocation.Command)
 			{
 				CommandTypeName = typeof(ChangePageScaleCommand).Name,
 				OwnerId = ownerId,
-				Name = typeof(OptionItemTypes.Design.PrintDesign.PageScale.FitAllToOnePage),
+				Name = typeof(OptionItemTypes.Design.PrintDesign.PageScale.AllOnOnePage),
 				Text = CellSetText.Label_AllOnOnePage,
 				ToolTip = CellSetText.ToolTip_AllOnOnePage,
 				Size = OptionItemSize.Big,
 				ImageContentPath = PortalContent.Controls_UserControls_ResourceControls_CellSets_Images_FitAllOnOnePage_svg,
 				SortOrder = sortOrder++,
-				Value = PageScale.FitAllToOnePage.ToValueString()
+				Value = PageScale.AllOnOnePage.ToValueString()
 			};
 			yield return new RibbonItem(EventHandlerLocation.Command)
 			{
 				CommandTypeName = typeof(ChangePageScaleCommand).Name,
 				OwnerId = ownerId,
-				Name = typeof(OptionItemTypes.Design.PrintDesign.PageScale.FitColumnsToOnePage),
+				Name = typeof(OptionItemTypes.Design.PrintDesign.PageScale.AllColumnsOnOnePage),
 				Text = CellSetText.Label_AllColumnsOnOnePage,
 				ToolTip = CellSetText.ToolTip_AllColumnsOnOnePage,
 				Size = OptionItemSize.Big,
 				ImageContentPath = PortalContent.Controls_UserControls_ResourceControls_CellSets_Images_FitAllColumnsOnOnePage_svg,
 				SortOrder = sortOrder++,
-				Value = PageScale.FitColumnsToOnePage.ToValueString()
+				Value = PageScale.AllColumnsOnOnePage.ToValueString()
 			};
 			yield return new RibbonItem(EventHandlerLocation.Command)
 			{
 				CommandTypeName = typeof(ChangePageScaleCommand).Name,
 				OwnerId = ownerId,
-				Name = typeof(OptionItemTypes.Design.PrintDesign.PageScale.FitRowsToOnePage),
+				Name = typeof(OptionItemTypes.Design.PrintDesign.PageScale.AllRowsOnOnePage),
 				Text = CellSetText.Label_AllRowsOnOnePage,
 				ToolTip = CellSetText.ToolTip_AllRowsOnOnePage,
 				Size = OptionItemSize.Big,
 				ImageContentPath = PortalContent.Controls_UserControls_ResourceControls_CellSets_Images_FitAllRowsOnOnePage_svg,
 				SortOrder = sortOrder++,
-				Value = PageScale.FitRowsToOnePage.ToValueString()
+				Value = PageScale.AllRowsOnOnePage.ToValueString()
 			};
 			yield return new RibbonItem(EventHandlerLocation.Command)
 			{
@@ -761,7 +761,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets
 				Size = OptionItemSize.Big,
 				ImageContentPath = PortalContent.Controls_UserControls_ResourceControls_CellSets_Images_CustomScaling_svg,
 				SortOrder = sortOrder++,
-				Value = PageScale.CustomScaling.ToValueString()
+				Value = PageScale.Custom.ToValueString()
 			};
 		}
 
