@@ -48,7 +48,7 @@ public class AnalysisServicesCubeCapabilities :
             if (!_enterpriseServerEditionJudge.IsEnterpriseEdition(_serverEditionProvider.ServerEdition))
             {
                 // These are only supported by Enterprise flavoured instances
-                yield return MeasureAggregationType.MovingAverage;
+                yield return MeasureAggregationType.LastNonEmpty;
             }
         }
     }

@@ -36,7 +36,7 @@ namespace ObmeDor.AnalyticEngine.AnalysisServices
             WarehouseCreatedTimesLookup createdTimesFromWarehouse)
         {
             // An explicit full load always rebuilds measure groups, whatever the timestamps say.
-            if (processDataLoadType == ProcessDataLoadType.FullDataLoad)
+            if (processDataLoadType == ProcessDataLoadType.FullRefresh)
             {
                 return new ProcessTypeAndReason(ProcessType.ProcessFull, "Full Refresh requested");
             }
@@ -64,7 +64,7 @@ namespace ObmeDor.AnalyticEngine.AnalysisServices
         {
             // Dimensions fall back to ProcessUpdate rather than ProcessFull when a full refresh is
             // asked for.
-            if (processDataLoadType == ProcessDataLoadType.FullDataLoad)
+            if (processDataLoadType == ProcessDataLoadType.FullRefresh)
             {
                 return new ProcessTypeAndReason(ProcessType.ProcessUpdate, "Full Refresh requested");
             }
@@ -119,7 +119,7 @@ namespace ObmeDor.AnalyticEngine.AnalysisServices
 
             // Any load type other than the default, including full, reads the quick incremental
             // setting.
-            if (processDataLoadType != ProcessDataLoadType.DefaultDataLoad)
+            if (processDataLoadType != ProcessDataLoadType.Default)
             {
                 return pipelineType.QuickIncrementalType;
             }

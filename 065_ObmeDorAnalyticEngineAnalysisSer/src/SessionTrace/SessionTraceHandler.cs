@@ -154,7 +154,7 @@ namespace ObmeDor.AnalyticEngine.AnalysisServices.SessionTrace
             {
                 return JobMessageType.Warning;
             }
-            return JobMessageType.Event;
+            return JobMessageType.Information;
         }
 
         private const string ServerCancellationMessage = "Server: The current operation was cancelled because another operation in the transaction failed.";

@@ -34,5 +34,8 @@ public enum ServerEdition
 	/// <summary>SQL Server Enterprise Core Edition (64-bit).</summary>
 	EnterpriseCore64,
 	/// <summary>An edition the server reports that none of the above names (030's AmoServerDataManager); appended.</summary>
-	Unknown
+	Unknown,
+	/// <summary>Editions the server reports by these names (065's enterprise edition judge); appended.</summary>
+	AnalysisServicesEnterprise, AzureAnalysisServicesEnterprise, AzureAnalysisServicesBackup, AzureAnalysisServicesBackupV2,
+	PowerBiPremium, PowerBiPremiumPerUser, Fabric, SqlServer2022Enterprise, SqlServer2025Enterprise
 }
