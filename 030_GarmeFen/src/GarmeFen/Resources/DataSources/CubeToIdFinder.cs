@@ -79,7 +79,7 @@ namespace GarmeFen.Resources.DataSources
         // and resolve to model information. All other cases return null.
         public async Task<string> GetPowerBIModelUrl(ICubeConnectionInfo cubeConnectionInfo, System.Threading.CancellationToken cancellationToken)
             {
-            if (cubeConnectionInfo is not null && cubeConnectionInfo.StorageEngine == StorageEngine.Vertipaq && cubeConnectionInfo.ServerConnectionInfo is {AccessTokenReference: {} tokenId} )
+            if (cubeConnectionInfo is not null && cubeConnectionInfo.StorageEngine == StorageEngine.Tabular && cubeConnectionInfo.ServerConnectionInfo is {AccessTokenReference: {} tokenId} )
                 {
                 var amo = AmoDataManagerFactory.CreateAmoDataManager(cubeConnectionInfo);
                 if (amo.GetPowerBIModelInformation() is { } instanceInformation)
