@@ -104,5 +104,7 @@ public enum AttributeType
     Day,
     Minute,
     Value,
-    DayMonth
+    DayMonth,
+    // Appended: the attribute type 065's TestCubeCreator gives its test attribute.
+    Other
 }

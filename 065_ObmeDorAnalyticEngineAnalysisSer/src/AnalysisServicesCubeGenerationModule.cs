@@ -50,6 +50,7 @@ namespace ObmeDor.AnalyticEngine.AnalysisServices
             builder.RegisterType<MeasureGroupCanonicalizer>().As<IMeasureGroupCanonicalizer>();
             builder.RegisterType<CubeObjectComparer>().As<ICubeObjectComparer>();
             builder.RegisterType<CubePublishModelVersionRetriever>().As<ICubePublishModelVersionRetriever>();
+            builder.RegisterType<AnalysisServicesCubeProcessorFactory>().As<IAnalysisServicesCubeProcessorFactory>();
 
             builder.RegisterType<AnalysisServicesXmlaMerger>().As<IAnalysisServicesXmlaMerger>();
             builder.RegisterType<MdxScriptsXmlMerger>().AsSelf();

@@ -105,7 +105,7 @@ namespace ObmeDor.AnalyticEngine.AnalysisServices
 
             // Only a FullIncremental pipeline gets ProcessAdd; every other incremental type keeps
             // the fallback.
-            var processType = PipelineIncrementalType(pipeline, processDataLoadType) == IncrementalLoadType.FullIncremental
+            var processType = PipelineIncrementalType(pipeline, processDataLoadType) == IncrementalLoadType.Add
                 ? ProcessType.ProcessAdd
                 : updatingProcessType;
 

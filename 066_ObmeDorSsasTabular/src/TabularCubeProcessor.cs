@@ -458,7 +458,7 @@ namespace ObmeDor.Ssas.Tabular
                 {
                     DoOfflineProcess(database, logger);
                 }
-                else if (processOptions.ProcessDataLoadType == ProcessDataLoadType.Full &&
+                else if (processOptions.ProcessDataLoadType == ProcessDataLoadType.FullRefresh &&
                          WholeCubeSelectedForProcess())
                 {
                     DoFullProcessDatabase(database, logger);
@@ -535,7 +535,7 @@ namespace ObmeDor.Ssas.Tabular
             {
                 foreach (var table in tables)
                 {
-                    RefreshTable(table, ProcessDataLoadType.Full, emptyCreatedTimes, logger);
+                    RefreshTable(table, ProcessDataLoadType.FullRefresh, emptyCreatedTimes, logger);
                 }
 
                 database.Update(Microsoft.AnalysisServices.UpdateOptions.ExpandFull);
@@ -642,7 +642,7 @@ namespace ObmeDor.Ssas.Tabular
             // Full load type are always fully refreshed.
             if (table.IsSingleQueryPartitionSource(out var originalQuery) &&
                 gk.IsCreatedByPelvazo(originalQuery.Partition.Annotations) &&
-                processType != ProcessDataLoadType.Full)
+                processType != ProcessDataLoadType.FullRefresh)
             {
                 var isDelta = IsDeltaPipeline(table);
                 RefreshQueryPartition(
@@ -662,7 +662,7 @@ namespace ObmeDor.Ssas.Tabular
             return gf
                 .FirstOrNone(p => p.GetTabularTableName() == table.Name)
                 .Match(
-                    p => p.MaterializationMode == PipelineMaterializationMode.Append,
+                    p => p.MaterializationMode == PipelineMaterializationMode.TrackChanges,
                     false);
         }
 
@@ -672,7 +672,7 @@ namespace ObmeDor.Ssas.Tabular
             DateTime lastRefresh,
             TableWarehouseCreatedTimesLookup warehouseCreatedTimes)
         {
-            if (processType == ProcessDataLoadType.Full)
+            if (processType == ProcessDataLoadType.FullRefresh)
             {
                 return Microsoft.AnalysisServices.Tabular.RefreshType.Full;
             }

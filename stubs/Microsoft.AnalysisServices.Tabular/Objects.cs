@@ -141,9 +141,21 @@ namespace Microsoft.AnalysisServices.Tabular
 
         public RefreshType? RequestedRefresh { get; private set; }
 
+        /// <summary>When a server last refreshed the partition; never, for one built here.</summary>
+        public System.DateTime RefreshedTime { get; set; }
+
+        /// <summary>The source overrides asked for with the refresh, kept with it.</summary>
+        public System.Collections.Generic.IList<DataRefresh.OverrideCollection> RequestedOverrides { get; private set; }
+
         public void RequestRefresh(RefreshType type)
         {
             RequestedRefresh = type;
+        }
+
+        public void RequestRefresh(RefreshType type, System.Collections.Generic.IList<DataRefresh.OverrideCollection> overrides)
+        {
+            RequestedRefresh = type;
+            RequestedOverrides = overrides;
         }
     }
 
