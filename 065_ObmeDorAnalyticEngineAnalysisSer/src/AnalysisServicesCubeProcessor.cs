@@ -123,10 +123,7 @@ namespace ObmeDor.AnalyticEngine.AnalysisServices
             DoCubeUpdateWork(EmptyCubeServerText(), (server, trace) =>
             {
                 var (database, newXmla, existingXmla) = Publish(server, logger, cubeLogger, cancellationToken);
-                if (processOptions.ProcessCube)
-                {
-                    Process(server, database, processOptions, newXmla, existingXmla, logger, cancellationToken);
-                }
+                Process(server, database, processOptions, newXmla, existingXmla, logger, cancellationToken);
             }, logger, cubeLogger, cancellationToken);
         }
 

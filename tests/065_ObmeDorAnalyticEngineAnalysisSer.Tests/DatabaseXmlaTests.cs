@@ -24,7 +24,7 @@ using Xunit;
 namespace ObmeDor.AnalyticEngine.AnalysisServices.Tests
 {
     /// <summary>
-    /// The database XMLA of a small model (a customer dimension, a sales measure group related to it by its customer
+    /// The database XMLA of a small model (a customer dimension with a hierarchy, a sales measure group related to it by its customer
     /// column) as the publisher asks for it: the alter generator built by AlterGeneratorBuilder from the container the
     /// modeller registers (attributed classes of 048/049/065, the cube model builders' and cube generation modules; the
     /// portal's own providers stand in).
@@ -40,6 +40,8 @@ namespace ObmeDor.AnalyticEngine.AnalysisServices.Tests
             var analytics = new PipelineAnalytics(pipelineName) { DimensionEnabled = true };
             analytics.SetPrimaryKeyColumn(new LocalColumnReference(key));
             analytics[name.Id].AttributeAnalytics.Enabled = true;
+            analytics.AddHierarchy(new HierarchyAnalytics(new HierarchyId("ByName"), new LocalizableString("By Name"), new LocalizableString("By Name"),
+                true, new[] { new HierarchyLevel(name.Id), new HierarchyLevel(key.Id) }, false));
             var pipeline = Mock.Of<IPipeline>(p => p.Id == DomainObjectId.New() && p.DerivedPipelineName == pipelineName && p.Name == pipelineName
                 && p.Steps == new Core.DomainModel.Pipelines.Steps.IStep[0] && p.ColumnCaptions == new ColumnTranslations() && p.ColumnDescriptions == new ColumnTranslations()
                 && p.Analytics == analytics && p.Schema == new PipelineTableSchema(new IColumn[] { key, name })
@@ -86,6 +88,9 @@ namespace ObmeDor.AnalyticEngine.AnalysisServices.Tests
             Assert.Contains("Customer", database.Descendants(ns + "DataSourceView").Single().ToString());
             Assert.Equal(new[] { "CustomerKey", "CustomerName" }, database.Element(ns + "Dimensions").Element(ns + "Dimension").Descendants(ns + "Attribute")
                 .Select(a => (string)a.Element(ns + "Name")).OrderBy(n => n));
+            var dimension = database.Element(ns + "Dimensions").Element(ns + "Dimension");
+            Assert.Equal(new[] { "CustomerName", "CustomerKey" }, dimension.Element(ns + "Hierarchies").Element(ns + "Hierarchy").Descendants(ns + "Level")
+                .Select(l => (string)dimension.Descendants(ns + "Attribute").Single(a => (string)a.Element(ns + "ID") == (string)l.Element(ns + "SourceAttributeID")).Element(ns + "Name")));
             var measureGroup = database.Element(ns + "Cubes").Element(ns + "Cube").Element(ns + "MeasureGroups").Elements(ns + "MeasureGroup").Single();
             Assert.Equal("Sales", (string)measureGroup.Element(ns + "Name"));
             var granularity = measureGroup.Element(ns + "Dimensions").Elements(ns + "Dimension").Single().Descendants(ns + "Attribute")
