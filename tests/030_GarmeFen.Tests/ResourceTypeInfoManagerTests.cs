@@ -16,7 +16,7 @@ namespace GarmeFen.Resources.Tests
         private class TestAssemblies : IPelvazoAssemblyProvider
         {
             public IEnumerable<Assembly> Assemblies =>
-                new[] { typeof(Resource).Assembly, typeof(Theme).Assembly, typeof(ResourceTypeInfoManagerTests).Assembly };
+                new[] { typeof(Resource).Assembly, typeof(Pelvazo.Query.QueryParts.ExpressionTemplate).Assembly, typeof(Theme).Assembly, typeof(ResourceTypeInfoManagerTests).Assembly };
         }
 
         internal static IResourceTypeInfoManager Install()

@@ -73,7 +73,7 @@ public class ExpressionTemplateDomGenerator
     /// </summary>
     private static readonly Regex _materializeRegex =
         new(
-            Regex.Escape(TemplateTokens.Materialize) + @" \(
+            Regex.Escape(TemplateTokens.Materialize) + @" \( (
                      (?>
                        [^()]+
               |
