@@ -9,6 +9,7 @@ using GarmeFen.Resources.Charts;
 using Pelvazo.Collections;
 using Pelvazo.CubeModel;
 using Pelvazo.Query;
+using Pelvazo.Query.Connections;
 using Pelvazo.Query.QueryParts;
 using Xunit;
 using DomainAnalysis = GarmeFen.Resources.CellSets.Analysis;
@@ -64,6 +65,21 @@ public class CellSetResourceSerializationTests
         Assert.Equal("[Date].[Year].&[2024]", sort.Key.Members.Single().UniqueName);
         Assert.False(sort.Value);
         Assert.Equal("This year", loaded.MemberRenames.Single().Value.DefaultCultureValue);
+    }
+
+    [Fact]
+    public void AxesAndSlicerSavedByTheAnalysisConverterAndReadBack()
+    {
+        var analysis = NewAnalysis();
+        analysis.Slicers.GetAvailableSetQuery(analysis.Connection.Key()).Layers.Sets.Add(new Member("[Region].[Region].&[North]", "[Region].[Region]").ToSet());
+
+        var json = JsonSerializer.Serialize(AnalysisConverter.ToSerializedAnalysis(analysis), JsonSerializationOptions.ForPersistence);
+        var loaded = (DomainAnalysis)new AnalysisConverter(Converter).ToDomain(JsonSerializer.Deserialize<Analysis>(json, JsonSerializationOptions.ForPersistence));
+
+        static string Single(SetList sets) => ((Member)((SetComponentContainerSet)sets.Sets.Single()).Member.Value).UniqueName;
+        Assert.Equal("[Measures].[Sales]", Single(loaded.AnalysisQuery.ColumnsAxis.Sets));
+        Assert.Equal("[Date].[Year].&[2024]", Single(loaded.AnalysisQuery.RowsAxis.Sets));
+        Assert.Equal("[Region].[Region].&[North]", Single(loaded.Slicers.AvailableSetQueries.Values.Single().Layers));
     }
 
     [Fact]

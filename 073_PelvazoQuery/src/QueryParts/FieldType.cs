@@ -70,6 +70,23 @@ namespace Pelvazo.Query.QueryParts
         ListGenerator,
         MemberList,
         TupleGenerator,
-        MemberSelect
+        MemberSelect,
+        // Read by 030's QueryConverter (the stored query form of another version's field kinds); appended.
+        AttrRef,
+        CSBoolean,
+        CSNumber,
+        CSString,
+        CSMdx,
+        Select,
+        SingleSelect,
+        List,
+        ListSet,
+        SortedList,
+        Decimal,
+        MdxPattern,
+        Text,
+        Axis,
+        DimensionAttr,
+        MeasuresHierarchy
     }
 }

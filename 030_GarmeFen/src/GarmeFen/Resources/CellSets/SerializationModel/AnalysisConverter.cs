@@ -96,7 +96,7 @@ namespace GarmeFen.Resources.CellSets.SerializationModel
             }
         }
 
-        private static HiddenMember[] HiddenMembers(CellSetResource resource, int axisIndex)
+        private static HiddenMember[] HiddenMembers(CellSets.CellSetResource resource, int axisIndex)
         {
             List<HiddenMember> hiddenMembers = new List<HiddenMember>();
 
@@ -221,7 +221,7 @@ namespace GarmeFen.Resources.CellSets.SerializationModel
         private static void ApplyAxisSummaries(Axis axis, SortedSet<AxisSummary> summaries)
         {
             // Old summary templates are removed first, so applying twice does not duplicate them.
-            axis.TemplateInstances.RemoveAll(t => QueryPart.IsSummaryTemplate(t));
+            axis.TemplateInstances.RemoveAll(t => Pelvazo.Query.QueryParts.QueryPart.IsSummaryTemplate(t));
 
             // Subtotals take precedence. When present, Average, Maximum, Minimum and Total are
             // ignored. A Total template is still added, along with IncludeSubtotals.

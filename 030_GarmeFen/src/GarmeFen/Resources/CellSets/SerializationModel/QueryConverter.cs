@@ -7,6 +7,7 @@ using Pelvazo.Query;
 using Pelvazo.Query.CubeModel;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Text;
+using PelvazoNamedSet = Pelvazo.Query.QueryParts.PelvazoNamedSet;
 using static Pelvazo.Collections.CollectionExtensions;
 
 namespace GarmeFen.Resources.CellSets.SerializationModel;
@@ -427,7 +428,7 @@ public static class QueryConverter {
     {
         // The name is refreshed from the live cube definition first, then replaced by a stored
         // caption if one differs. Schema parts always keep the metadata name.
-        domain.UpdateName(cubeDef.RealCubeDefinition);
+        domain.UpdateName(cubeDef.RealCubeDefinition, []);
         if (serialized.Caption.IsNotEmpty() && serialized.Caption != domain.Caption && domain is not ISchemaPart)
             domain.Name = new LocalizableString(serialized.Caption);
         // Restoring the stored GUID keeps references resolvable after loading.

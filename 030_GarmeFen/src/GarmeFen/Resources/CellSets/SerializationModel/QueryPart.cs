@@ -16,7 +16,7 @@ namespace GarmeFen.Resources.CellSets.SerializationModel
     /// </summary>
     public record QueryPart
     {
-        public string Caption { get; init; } = string.Empty;
+        public string Caption { get; set; } = string.Empty;
         [ObjectId]
         public QueryPartId? RefId { get; init; }
         public string? Dimension { get; init; }
@@ -29,8 +29,8 @@ namespace GarmeFen.Resources.CellSets.SerializationModel
         public string? MemberProperty { get; init; }
         public ResourceReference? CalculatedMember { get; init; }
         public ResourceReference? NamedSet { get; init; }
-        public QueryFunction? Function { get; init; }
-        public QueryOperator? Op { get; init; }
+        public QueryFunction? Function { get; set; }
+        public QueryOperator? Op { get; set; }
         public string? CubeNamedSet { get; init; }
         /// <summary>
         /// Both hold a QueryPartId, the same type as RefId, instead of embedding another part.

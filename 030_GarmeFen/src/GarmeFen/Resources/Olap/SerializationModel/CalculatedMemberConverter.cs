@@ -20,12 +20,12 @@ namespace GarmeFen.Resources.Olap.SerializationModel
             var serialized = new CalculatedMember
             {
                 Formula = QueryConverter.ToSerializedFormula(domain.Formula, queryOptions),
-                ParentSetComponent = domain.ParentSetComponent is { } parentSetComponent
+                ParentSetComponent = domain.ParentSetComponent?.Value is { } parentSetComponent
                     ? QueryConverter.ToSerializedSetComponent(parentSetComponent, queryOptions)
                     : null,
                 ParentMeasureGroup = domain.MeasureGroup?.MeasureGroupName.NullIfEmpty(),
                 DrillthroughOverrideSet = QueryConverter.ToSerializedSets(domain.DrillthroughOverrideSet, queryOptions),
-                Caption = domain.Caption is { } caption ? QueryConverter.ToSerializedSetComponent(caption, queryOptions) : null,
+                Caption = domain.Caption?.Value is { } caption ? QueryConverter.ToSerializedSetComponent(caption, queryOptions) : null,
                 NumberFormat = NumberFormatConversion.ToSerializedNumberFormat(domain.NumberFormat),
                 CalculationOrder = ToFriendlyCalculationOrder(domain.CalculationOrder),
                 DisplayFolder = domain.DisplayFolder?.Value,
