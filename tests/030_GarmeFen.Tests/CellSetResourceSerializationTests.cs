@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
 using GarmeFen.Core.Localization;
+using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Core.Resources.Serialization;
 using GarmeFen.Resources.CellSets.SerializationModel;
@@ -11,6 +12,8 @@ using Pelvazo.CubeModel;
 using Pelvazo.Query;
 using Pelvazo.Query.Connections;
 using Pelvazo.Query.QueryParts;
+using Pelvazo.Query.QueryParts.TemplateInstances;
+using Moq;
 using Xunit;
 using DomainAnalysis = GarmeFen.Resources.CellSets.Analysis;
 
@@ -70,16 +73,35 @@ public class CellSetResourceSerializationTests
     [Fact]
     public void AxesAndSlicerSavedByTheAnalysisConverterAndReadBack()
     {
-        var analysis = NewAnalysis();
-        analysis.Slicers.GetAvailableSetQuery(analysis.Connection.Key()).Layers.Sets.Add(new Member("[Region].[Region].&[North]", "[Region].[Region]").ToSet());
+        // The built-in custom set template, whose set field is of this version's SetList kind, served from memory.
+        var customSet = new ExpressionTemplate { Id = SystemResources.CustomSet, Type = TemplateType.Set, Name = new LocalizableString("Custom set") };
+        customSet.TemplateFields["@Set"] = new ExpressionTemplateField { FieldType = FieldType.SetList };
+        var (insecure, system) = (InsecureResourceService.Static, SystemResourceService.Static);
+        InsecureResourceService.Static = Mock.Of<IInsecureResourceService>(s => s.GetResourceForRead(customSet.Id) == customSet);
+        SystemResourceService.Static = Mock.Of<ISystemResourceService>(s => s.GetSystemResourceForRead(customSet.Id) == customSet
+            && s.GetSystemResourceProperties(customSet.Id) == new ResourceProperties { Name = customSet.Name, ResourceType = nameof(ExpressionTemplate) });
+        try
+        {
+            var analysis = NewAnalysis();
+            analysis.Slicers.GetAvailableSetQuery(analysis.Connection.Key()).Layers.Sets.Add(new Member("[Region].[Region].&[North]", "[Region].[Region]").ToSet());
+            var function = SystemTemplate.CustomSet(new SetList(new Member("[Product].[Product].&[Tea]", "[Product].[Product]").ToSet()));
+            analysis.AnalysisQuery.RowsAxis.Sets.Sets.Add(function);
 
-        var json = JsonSerializer.Serialize(AnalysisConverter.ToSerializedAnalysis(analysis), JsonSerializationOptions.ForPersistence);
-        var loaded = (DomainAnalysis)new AnalysisConverter(Converter).ToDomain(JsonSerializer.Deserialize<Analysis>(json, JsonSerializationOptions.ForPersistence));
+            var json = JsonSerializer.Serialize(AnalysisConverter.ToSerializedAnalysis(analysis), JsonSerializationOptions.ForPersistence);
+            var loaded = (DomainAnalysis)new AnalysisConverter(Converter).ToDomain(JsonSerializer.Deserialize<Analysis>(json, JsonSerializationOptions.ForPersistence));
 
-        static string Single(SetList sets) => ((Member)((SetComponentContainerSet)sets.Sets.Single()).Member.Value).UniqueName;
-        Assert.Equal("[Measures].[Sales]", Single(loaded.AnalysisQuery.ColumnsAxis.Sets));
-        Assert.Equal("[Date].[Year].&[2024]", Single(loaded.AnalysisQuery.RowsAxis.Sets));
-        Assert.Equal("[Region].[Region].&[North]", Single(loaded.Slicers.AvailableSetQueries.Values.Single().Layers));
+            static string Single(SetList sets) => ((Member)((SetComponentContainerSet)sets.Sets.Single()).Member.Value).UniqueName;
+            Assert.Equal("[Measures].[Sales]", Single(loaded.AnalysisQuery.ColumnsAxis.Sets));
+            Assert.Equal("[Date].[Year].&[2024]", Single(new SetList(loaded.AnalysisQuery.RowsAxis.Sets.Sets[0])));
+            Assert.Equal("[Region].[Region].&[North]", Single(loaded.Slicers.AvailableSetQueries.Values.Single().Layers));
+            var loadedFunction = Assert.IsType<SetTemplateInstance>(loaded.AnalysisQuery.RowsAxis.Sets.Sets[1]);
+            Assert.Equal(SystemResources.CustomSet, loadedFunction.TemplateResource.Id);
+            Assert.Equal("[Product].[Product].&[Tea]", Single((SetList)loadedFunction.GetInstanceValue("@Set")));
+        }
+        finally
+        {
+            (InsecureResourceService.Static, SystemResourceService.Static) = (insecure, system);
+        }
     }
 
     [Fact]

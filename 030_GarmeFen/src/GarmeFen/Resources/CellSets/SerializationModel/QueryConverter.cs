@@ -371,6 +371,7 @@ public static class QueryConverter {
         var fieldType = templateInstance.GetFieldOrClosestMatch(fieldName)?.FieldType ?? default;
         return fieldType switch {
             default(FieldType) or 
+            FieldType.UserInput or FieldType.GeneratedUserInput or FieldType.CheckBox or FieldType.DropDown or FieldType.RadioButton or FieldType.Color or
             FieldType.AttrRef or 
             FieldType.CSBoolean or FieldType.CSNumber or FieldType.CSString or FieldType.CSMdx or
             FieldType.Select or FieldType.SingleSelect 
@@ -379,13 +380,17 @@ public static class QueryConverter {
                 : serializedFieldValues is [{ Boolean: {} b }] ? b 
                 : throw new ArgumentOutOfRangeException(nameof(serializedFieldValues), serializedFieldValues, "Unexpected field value structure for single-value field."),
             
+            FieldType.SetList or FieldType.CalculationSetList or FieldType.DrillthroughOverrideSetList or
             FieldType.List or FieldType.ListSet or FieldType.SortedList => 
                 new SetList(serializedFieldValues.Select(v => (ISet)v.ToDomainSet(cubeDef))),
             FieldType.Expression or FieldType.Decimal =>
                 new FormulaMember(FormulaType.NumericTemplate, serializedFieldValues.Select(v => v.ToDomainFormulaComponent(cubeDef)).ToArray()) { TemplateFieldContainer = true },
+            FieldType.Numeric or FieldType.Calculation =>
+                new FormulaMember(FormulaType.Numeric, serializedFieldValues.Select(v => v.ToDomainFormulaComponent(cubeDef)).ToArray()) { TemplateFieldContainer = true },
             FieldType.MdxPattern =>
                 new FormulaMember(FormulaType.QueryTemplate, serializedFieldValues.Select(v => v.ToDomainFormulaComponent(cubeDef)).ToArray()) { TemplateFieldContainer = true },
             FieldType.Text or FieldType.Boolean or 
+            FieldType.DimensionAttribute or FieldType.MemberProperty or FieldType.CalculatedMemberParent or FieldType.ReferenceSetComponent or
             FieldType.Axis or FieldType.Dimension or FieldType.DimensionAttr or FieldType.Hierarchy or 
             FieldType.Level or FieldType.MeasureGroup or FieldType.MeasuresHierarchy or FieldType.Measure or 
             FieldType.Member or FieldType.ReferenceMember or FieldType.ReferenceSet or FieldType.Set 
