@@ -14,8 +14,8 @@ public record CellSetFormatting {
 	[JsonProperty("A")] public int[] AggregateHeader { get; init; }
 	[JsonProperty("R")] public int? RowColumnHeader { get; init; }
 	[JsonProperty("C")] public int[] Cells { get; init; }
-	public bool? Bold { get; init; }
-	public bool? Italic { get; init; }
+	public bool? Bold { get; set; }
+	public bool? Italic { get; set; }
 	public bool? Underline { get; set; }
 	public string Color { get; set; }
 	public string BgColor { get; set; }

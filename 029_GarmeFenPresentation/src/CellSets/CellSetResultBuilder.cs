@@ -291,7 +291,7 @@ namespace GarmeFen.Presentation.CellSets
         /// </summary>
         /// <param name="list">The elements. May be empty.</param>
         /// <returns>The element-to-index lookup.</returns>
-        private static Dictionary<T, int> Index<T>(IReadOnlyCollection<T> list)
+        private static Dictionary<T, int> Index<T>(IReadOnlyCollection<T> list) where T : class
         {
             Dictionary<T, int> index = new();
             // Here i counts only the non-null elements, so indices equal array positions only for
@@ -579,7 +579,7 @@ namespace GarmeFen.Presentation.CellSets
                 // Indent is parsed with the invariant culture. A null value counts as 0, and a
                 // non-integer throws FormatException. A negative Indent can cancel out the parent
                 // count.
-                indentation += int.Parse(styles[StyleProperty.Indent] ?? "0", CultureInfo.InvariantCulture);
+                indentation += int.Parse(styles[StyleProperty.Indents] ?? "0", CultureInfo.InvariantCulture);
             }
 
             return indentation > 0 ? indentation : null;
@@ -764,7 +764,7 @@ namespace GarmeFen.Presentation.CellSets
             // Precedence is Range, then Multi, then Single. A group allowing both date ranges and
             // simple members reports Range.
             return types.HasFlag(SliceGroupTypes.DateRange) ? CellSetSlicerType.Range
-                : types.HasFlag(SliceGroupTypes.SimpleMembers) ? CellSetSlicerType.Multi
+                : types.HasFlag(SliceGroupTypes.CheckBox) ? CellSetSlicerType.Multi
                 : CellSetSlicerType.Single;
         }
 
@@ -985,24 +985,24 @@ namespace GarmeFen.Presentation.CellSets
             FormattingCollection formattings = new();
 
             // The base style of every cell.
-            if (theme[ThemeComponents.Portal.PivotTable.Base.Font] == "bold")
+            if (theme[ThemeComponents.Portal.PivotTable.Base.FontWeight] == "bold")
             {
                 format(baseStyle: BaseStyle.All, f => f with { Bold = true });
             }
 
-            if (theme[ThemeComponents.Portal.PivotTable.Base.FontSlant] == "italic")
+            if (theme[ThemeComponents.Portal.PivotTable.Base.FontStyle] == "italic")
             {
                 format(baseStyle: BaseStyle.All, f => f with { Italic = true });
             }
 
-            if (theme[ThemeComponents.Portal.PivotTable.Base.TextEmphasis] == "underline")
+            if (theme[ThemeComponents.Portal.PivotTable.Base.TextDecoration] == "underline")
             {
                 format(baseStyle: BaseStyle.All, f => f with { Underline = true });
             }
 
             // Null and empty values are skipped. A transparent text colour is passed through; only
             // backgrounds drop it.
-            if (theme[ThemeComponents.Portal.PivotTable.Base.TextColor] is { } color and not (Empty))
+            if (theme[ThemeComponents.Portal.PivotTable.Base.FontColor] is { } color and not (Empty))
             {
                 format(baseStyle: BaseStyle.All, f => f with { Color = color });
             }
@@ -1014,24 +1014,24 @@ namespace GarmeFen.Presentation.CellSets
                 format(baseStyle: BaseStyle.All, f => f with { BgColor = bgColor });
             }
             // Header overrides - all headers, column and row headers, and their parents.
-            if (theme[ThemeComponents.Portal.PivotTable.Header.Base.Font] == "bold")
+            if (theme[ThemeComponents.Portal.PivotTable.Header.Base.FontWeight] == "bold")
             {
                 // Header overrides are added after the all-cells entries, in this order: all
                 // headers, column headers, row headers, column parents, row parents.
                 format(BaseStyle.Headers, f => f with { Bold = true });
             }
 
-            if (theme[ThemeComponents.Portal.PivotTable.Header.Base.FontSlant] == "italic")
+            if (theme[ThemeComponents.Portal.PivotTable.Header.Base.FontStyle] == "italic")
             {
                 format(BaseStyle.Headers, f => f with { Italic = true });
             }
 
-            if (theme[ThemeComponents.Portal.PivotTable.Header.Base.TextEmphasis] == "underline")
+            if (theme[ThemeComponents.Portal.PivotTable.Header.Base.TextDecoration] == "underline")
             {
                 format(BaseStyle.Headers, f => f with { Underline = true });
             }
 
-            if (theme[ThemeComponents.Portal.PivotTable.Header.Base.TextColor] is { } headerColor and not Empty)
+            if (theme[ThemeComponents.Portal.PivotTable.Header.Base.FontColor] is { } headerColor and not Empty)
             {
                 format(BaseStyle.Headers, f => f with { Color = headerColor });
             }
@@ -1042,22 +1042,22 @@ namespace GarmeFen.Presentation.CellSets
                 format(BaseStyle.Headers, f => f with { BgColor = headerBgColor });
             }
 
-            if (theme[ThemeComponents.Portal.PivotTable.Header.Column.Font] == "bold")
+            if (theme[ThemeComponents.Portal.PivotTable.Header.Column.FontWeight] == "bold")
             {
                 format(BaseStyle.ColumnHeaders, f => f with { Bold = true });
             }
 
-            if (theme[ThemeComponents.Portal.PivotTable.Header.Column.FontSlant] == "italic")
+            if (theme[ThemeComponents.Portal.PivotTable.Header.Column.FontStyle] == "italic")
             {
                 format(BaseStyle.ColumnHeaders, f => f with { Italic = true });
             }
 
-            if (theme[ThemeComponents.Portal.PivotTable.Header.Column.TextEmphasis] == "underline")
+            if (theme[ThemeComponents.Portal.PivotTable.Header.Column.TextDecoration] == "underline")
             {
                 format(BaseStyle.ColumnHeaders, f => f with { Underline = true });
             }
 
-            if (theme[ThemeComponents.Portal.PivotTable.Header.Column.TextColor] is { } columnColor and not Empty)
+            if (theme[ThemeComponents.Portal.PivotTable.Header.Column.FontColor] is { } columnColor and not Empty)
             {
                 format(BaseStyle.ColumnHeaders, f => f with { Color = columnColor });
             }
@@ -1068,22 +1068,22 @@ namespace GarmeFen.Presentation.CellSets
                 format(BaseStyle.ColumnHeaders, f => f with { BgColor = columnBgColor });
             }
 
-            if (theme[ThemeComponents.Portal.PivotTable.Header.Row.Font] == "bold")
+            if (theme[ThemeComponents.Portal.PivotTable.Header.Row.FontWeight] == "bold")
             {
                 format(BaseStyle.RowHeaders, f => f with { Bold = true });
             }
 
-            if (theme[ThemeComponents.Portal.PivotTable.Header.Row.FontSlant] == "italic")
+            if (theme[ThemeComponents.Portal.PivotTable.Header.Row.FontStyle] == "italic")
             {
                 format(BaseStyle.RowHeaders, f => f with { Italic = true });
             }
 
-            if (theme[ThemeComponents.Portal.PivotTable.Header.Row.TextEmphasis] == "underline")
+            if (theme[ThemeComponents.Portal.PivotTable.Header.Row.TextDecoration] == "underline")
             {
                 format(BaseStyle.RowHeaders, f => f with { Underline = true });
             }
 
-            if (theme[ThemeComponents.Portal.PivotTable.Header.Row.TextColor] is { } rowColor and not Empty)
+            if (theme[ThemeComponents.Portal.PivotTable.Header.Row.FontColor] is { } rowColor and not Empty)
             {
                 format(BaseStyle.RowHeaders, f => f with { Color = rowColor });
             }
@@ -1094,22 +1094,22 @@ namespace GarmeFen.Presentation.CellSets
                 format(BaseStyle.RowHeaders, f => f with { BgColor = rowBgColor });
             }
 
-            if (theme[ThemeComponents.Portal.PivotTable.Header.ParentColumn.Font] == "bold")
+            if (theme[ThemeComponents.Portal.PivotTable.Header.ParentColumn.FontWeight] == "bold")
             {
                 format(BaseStyle.ColumnParent, f => f with { Bold = true });
             }
 
-            if (theme[ThemeComponents.Portal.PivotTable.Header.ParentColumn.FontSlant] == "italic")
+            if (theme[ThemeComponents.Portal.PivotTable.Header.ParentColumn.FontStyle] == "italic")
             {
                 format(BaseStyle.ColumnParent, f => f with { Italic = true });
             }
 
-            if (theme[ThemeComponents.Portal.PivotTable.Header.ParentColumn.TextEmphasis] == "underline")
+            if (theme[ThemeComponents.Portal.PivotTable.Header.ParentColumn.TextDecoration] == "underline")
             {
                 format(BaseStyle.ColumnParent, f => f with { Underline = true });
             }
 
-            if (theme[ThemeComponents.Portal.PivotTable.Header.ParentColumn.TextColor] is { } columnParentColor
+            if (theme[ThemeComponents.Portal.PivotTable.Header.ParentColumn.FontColor] is { } columnParentColor
                 and not Empty)
             {
                 format(BaseStyle.ColumnParent, f => f with { Color = columnParentColor });
@@ -1121,22 +1121,22 @@ namespace GarmeFen.Presentation.CellSets
                 format(BaseStyle.ColumnParent, f => f with { BgColor = columnParentBgColor });
             }
 
-            if (theme[ThemeComponents.Portal.PivotTable.Header.ParentRow.Font] == "bold")
+            if (theme[ThemeComponents.Portal.PivotTable.Header.ParentRow.FontWeight] == "bold")
             {
                 format(BaseStyle.RowParent, f => f with { Bold = true });
             }
 
-            if (theme[ThemeComponents.Portal.PivotTable.Header.ParentRow.FontSlant] == "italic")
+            if (theme[ThemeComponents.Portal.PivotTable.Header.ParentRow.FontStyle] == "italic")
             {
                 format(BaseStyle.RowParent, f => f with { Italic = true });
             }
 
-            if (theme[ThemeComponents.Portal.PivotTable.Header.ParentRow.TextEmphasis] == "underline")
+            if (theme[ThemeComponents.Portal.PivotTable.Header.ParentRow.TextDecoration] == "underline")
             {
                 format(BaseStyle.RowParent, f => f with { Underline = true });
             }
 
-            if (theme[ThemeComponents.Portal.PivotTable.Header.ParentRow.TextColor] is { } rowParentColor and not Empty)
+            if (theme[ThemeComponents.Portal.PivotTable.Header.ParentRow.FontColor] is { } rowParentColor and not Empty)
             {
                 format(BaseStyle.RowParent, f => f with { Color = rowParentColor });
             }
@@ -1237,13 +1237,13 @@ namespace GarmeFen.Presentation.CellSets
 
             // Each property is overwritten, not merged: a style without bold sets Bold to null
             // even when the incoming formatting had it. Flags ship as true or null, never false.
-            overlaid.Bold = styles[StyleProperty.Bold] == "bold" ? true : null;
-            overlaid.Italic = styles[StyleProperty.Italic] == "italic" ? true : null;
-            overlaid.Underline = styles[StyleProperty.Underline] == "underline" ? true : null;
+            overlaid.Bold = styles[StyleProperty.FontWeight] == "bold" ? true : null;
+            overlaid.Italic = styles[StyleProperty.FontStyle] == "italic" ? true : null;
+            overlaid.Underline = styles[StyleProperty.TextDecoration] == "underline" ? true : null;
 
             // Colour values may name theme components, which the theme evaluates. A null or empty
             // result ships as null.
-            string color = theme.EvaluateComponentValue(styles[StyleProperty.Color]);
+            string color = theme.EvaluateComponentValue(styles[StyleProperty.ForeColor]);
             overlaid.Color = color is not null and not (Empty) ? color : null;
 
             string bgColor = theme.EvaluateComponentValue(styles[StyleProperty.BackgroundColor]);

@@ -1,7 +1,5 @@
 using Pelvazo.Attributes;
 using Newtonsoft.Json;
-using GarmeFen.CellSets;
-using GarmeFen.Core.Contracts.Responses.CellSets;
 using GarmeFen.Resources;
 
 namespace GarmeFen.Presentation.CellSets

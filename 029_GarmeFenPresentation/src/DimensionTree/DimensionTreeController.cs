@@ -1,17 +1,11 @@
 using System;
 using System.Collections.Generic;
-using GarmeFen.Presentation.ClientProxies;
 using GarmeFen.Presentation.CubeConfiguration;
 using GarmeFen.Core.Resources.DataSources;
 using Pelvazo.Query.Connections;
-using GarmeFen.Core.Resources.Dimensions;
-using GarmeFen.Presentation.CubeResourceMetadata;
 using GarmeFen.Resources;
 using GarmeFen.Resources.DataSources;
 using Pelvazo.Collections;
-using GarmeFen.Resources.DataSources.SpecialSources;
-using GarmeFen.Resources.DataSources.Navigation;
-using Pelvazo.Query.Connections.SpecialSources;
 
 namespace GarmeFen.Presentation.DimensionTree
 {
