@@ -13,7 +13,7 @@ namespace GarmeFen.Presentation.Charts
 	/// TreatAggregatesAsTotals, which can be changed after construction; collection members still
 	/// expose mutable contents.
 	/// </summary>
-	public class FormattedChartSnapshot : IFormattedChartSnapshot
+	public partial class FormattedChartSnapshot : IFormattedChartSnapshot
 	{
 		public LegendPlacement LegendPlacement { get; }
 		public TreeMapTheme TreeMapTheme { get; }

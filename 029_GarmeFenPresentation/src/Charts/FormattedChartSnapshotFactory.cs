@@ -150,8 +150,8 @@ namespace GarmeFen.Presentation.Charts
         private static AxisIndex MajorAxis(ICellSetSnapshot snapshot, ChartAppearanceSettings chartAppearance)
         {
             return snapshot.Cells.Any() ?
-                snapshot.MajorAxis :
-                chartAppearance.SwapSeries ? AxisIndex.Minor : AxisIndex.Major;
+                (AxisIndex)snapshot.MajorAxis :
+                chartAppearance.SwapSeries ? AxisIndex.Y : AxisIndex.X;
         }
 
         /// <summary>
@@ -164,7 +164,7 @@ namespace GarmeFen.Presentation.Charts
                 .Points
                 .Points
                 .ToDictionary(
-                    kv => kv.Key.Hash().ToString(),
+                    kv => kv.Key.TupleHash.ToString(),
                     kv => intersectionFormattingFactory.Create(kv.Value));
         }
 

@@ -25,7 +25,7 @@ namespace GarmeFen.Presentation.Charts.Commands
 
             ViewStateChartAppearance.ResetDefaults();
 
-            viewState.ResourceTheme.RemoveComponent(ThemeComponents.Portal.Chart.Legend);
+            viewState.ResourceTheme.RemoveComponent(ThemeComponents.Portal.Chart.LegendPlacement);
             // The chart type survives the reset because it is taken from the snapshot made before
             // ResetDefaults.
             ViewStateChartAppearance.ChartType = _previousChartAppearanceSettings.ChartType;
@@ -40,12 +40,12 @@ namespace GarmeFen.Presentation.Charts.Commands
             ViewStateChartAppearance.RestoreFrom(_previousChartAppearanceSettings);
             // The legend placement read in StoreCurrent is written back through the same theme
             // indexer.
-            viewState.ResourceTheme[ThemeComponents.Portal.Chart.Legend] = _previousLegendPlacement;
+            viewState.ResourceTheme[ThemeComponents.Portal.Chart.LegendPlacement] = _previousLegendPlacement;
         }
 
         private void StoreCurrent()
         {
-            _previousLegendPlacement = viewState.ResourceTheme[ThemeComponents.Portal.Chart.Legend];
+            _previousLegendPlacement = viewState.ResourceTheme[ThemeComponents.Portal.Chart.LegendPlacement];
             _previousChartAppearanceSettings = ViewStateChartAppearance.CreateCopy();
         }
 
