@@ -62,9 +62,7 @@ namespace GarmeFen.Presentation.Tests
             });
             cellSet.Setup(c => c[It.IsAny<int>(), It.IsAny<int>()]).Returns((int col, int row) => values[col]);
             var resource = new Mock<Analysis> { CallBase = true };
-            var cubeDef = new Mock<ICubeDefinition>();
-            cubeDef.Setup(c => c.GetHierarchy(It.IsAny<string>())).Returns((string h) => new PelvazoHierarchy { UniqueName = h, Caption = h });
-            resource.Setup(r => r.CubeDef).Returns(cubeDef.Object);
+            resource.Setup(r => r.CubeDef).Returns(Mock.Of<ICubeDefinition>());
             resource.Object.EnsureLists();
             resource.Object.Query.Axes.AddRange(new[] { new Pelvazo.Query.QueryParts.Axis(Pelvazo.Query.AxisEnum.Columns), new Pelvazo.Query.QueryParts.Axis(Pelvazo.Query.AxisEnum.Rows) });
             var snapshot = new CellSetSnapshotBuilder(resource.Object, page => new CellSetSnapshot(resource.Object, page))
@@ -81,6 +79,7 @@ namespace GarmeFen.Presentation.Tests
             Assert.Equal(new[] { "Sales", "2023", "2024" }, result.Members.Select(m => m.Caption));
             Assert.Equal(new[] { 1, 2 }, result.Rows.Select(h => h.Member));
             Assert.Equal(new double?[] { 1500, 20 }, result.Cells.Select(row => row.Single().Number));
+            Assert.Equal(new[] { "Unknown" }, result.Hierarchies.Select(h => h.Caption).Distinct());
         }
     }
 }
