@@ -17,7 +17,6 @@ using GarmeFen.Portal.Controls.UserControls;
 using GarmeFen.Portal.Controls.UserControls.ModalPopups;
 using GarmeFen.Portal.Helpers;
 using GarmeFen.Portal.Helpers.Branding;
-using GarmeFen.Portal.Helpers.CustomErrorHandling;
 using GarmeFen.Portal.Modules;
 using GarmeFen.Portal.Pages;
 using GarmeFen.Resources.Events;

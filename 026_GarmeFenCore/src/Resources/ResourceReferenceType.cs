@@ -15,6 +15,8 @@ namespace GarmeFen.Core.Resources
 		// numbers above stay.
 		InheritFromParentFolder,
 		// Named by 068's ModelResourceCubeConnectionInfo (the model read through the reference); appended.
-		ForRead
+		ForRead,
+		// Named by 028's ResourceValidator (a plain reference: no open-permission check); appended, nothing sets it yet.
+		Reference
 	}
 }

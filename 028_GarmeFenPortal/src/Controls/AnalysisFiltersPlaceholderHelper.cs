@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GarmeFen.Core.CubeSchema;
 using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Portal.Controls.UserControls;
 using GarmeFen.Resources.CellSets;

@@ -41,7 +41,7 @@ internal abstract class AngularBootstrapResourceControl : AngularBootstrapContro
 		// reused on later requests.
 		if (this.ViewStateKey == null)
 		{
-			var viewStateKey = ViewStateKey.Generate();
+			var viewStateKey = Pelvazo.Web.Core.Resources.ViewStateKey.Generate();
 			ViewStateKey = viewStateKey;
 			_viewStateRepository.Save(ViewStateKey, CreateViewState(viewStateKey));
 		}

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Resources;
-using GarmeFen.Portal.Controls.Panes;
 using GarmeFen.Portal.Helpers.Branding;
 using GarmeFen.Resources.Themes;
 using ThemeComponents = GarmeFen.Resources.Themes.ThemeComponents;

@@ -5,14 +5,12 @@ using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Uniques;
 using GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceholderHelpers.Handlers;
-using GarmeFen.Presentation.Models.CellSets;
 using GarmeFen.Resources.CellSets;
 using GarmeFen.Resources.Query.QueryBuilders;
 using Pelvazo.Collections;
 using Pelvazo.Olap.Query;
 using Pelvazo.Query;
 using Pelvazo.Query.QueryParts;
-using Pelvazo.Query.QueryParts.States.Custom.BussinessIntelligence.TemplateState;
 
 namespace GarmeFen.Portal.Controls
 {

@@ -3,8 +3,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using GarmeFen.Portal.Modules;
-using GarmeFen.Portal.Modules.Events;
-using GarmeFen.Portal.Modules.Query;
 using GarmeFen.Resources;
 using Pelvazo.Web.Core;
 

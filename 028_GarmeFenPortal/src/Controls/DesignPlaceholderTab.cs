@@ -6,8 +6,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using Pelvazo.Helpers;
 using GarmeFen.Portal.Modules;
-using GarmeFen.Portal.Modules.Events;
-using GarmeFen.Portal.Modules.Query;
 using Pelvazo.Exceptions;
 using Pelvazo.Text;
 using Pelvazo.Web.Core;

@@ -1,12 +1,10 @@
 using GarmeFen.Portal.Controls.QueryPlaceholders;
-using GarmeFen.Portal.Controls.ResourceControls;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls;
 using GarmeFen.Presentation;
 using GarmeFen.Resources;
 using GarmeFen.Resources.CellSets;
 using Pelvazo.Olap.Query;
 using Pelvazo.Query;
-using Pelvazo.Query.AbstractQueryModel;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Utilities;
 using System;

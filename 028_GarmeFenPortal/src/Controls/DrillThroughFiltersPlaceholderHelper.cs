@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using GarmeFen.Core.Resources.DataSources;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Resources;
-using GarmeFen.Portal.Controls.QueryDrivenControls;
 using GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceholderHelpers.Handlers;
 using GarmeFen.Resources.CellSets;
 

@@ -1,6 +1,5 @@
 namespace GarmeFen.Portal.Controls;
 
-using GarmeFen.Portal.Controls.QueryDrivenControls;
 using Pelvazo.Query.QueryParts;
 
 /// <summary>A query placeholder for selecting a (drill through) set to use as an override.</summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GarmeFen.Core.Olap.Models;
 using Pelvazo.Collections;
 using Pelvazo.Query;
 using Pelvazo.Query.QueryParts;

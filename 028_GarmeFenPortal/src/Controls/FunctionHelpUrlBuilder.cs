@@ -4,7 +4,6 @@ using System.Text.RegularExpressions;
 using Autofac.AttributeExtensions;
 using GarmeFen.Core;
 using GarmeFen.Core.Resources;
-using GarmeFen.Core.Resources.Folders;
 using Pelvazo.Text;
 
 namespace GarmeFen.Portal.Controls

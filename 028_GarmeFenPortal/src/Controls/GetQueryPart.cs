@@ -1,9 +1,7 @@
 using Pelvazo.Olap;
 using Pelvazo.Olap.Query;
-using Pelvazo.Portal.Presentation.Resource;
 using Pelvazo.Query.CubeModel;
 using Pelvazo.Query.QueryParts;
-using Pelvazo.Reflection.Attributes;
 using Securable = Pelvazo.Query.QueryParts.Securable;
 using GarmeFen.Core.Resources;
 

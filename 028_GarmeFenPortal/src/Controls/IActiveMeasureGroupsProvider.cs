@@ -6,7 +6,6 @@ using Pelvazo.Query;
 using Pelvazo.Query.CubeModel;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Reflection;
-using Pelvazo.Utilities.Core.Reflection;
 
 namespace GarmeFen.Portal.Controls;
 

@@ -2,23 +2,13 @@ using System;
 using System.Reactive.Linq;
 using System.Web.UI;
 using Pelvazo.Attributes;
-using GarmeFen.Core.Permissions;
 using GarmeFen.Core.Resources;
 using GarmeFen.Portal.Controls.UserControls.ModalPopups;
-using GarmeFen.Portal.Controls.Views.Common;
-using GarmeFen.Presentation.Controls;
-using GarmeFen.Resources.Messages;
-using GarmeFen.Resources.Preferences;
-using GarmeFen.Resources.Properties;
-using Pelvazo.Disposable;
 using Pelvazo.Exceptions;
 using Pelvazo.Logging;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Controls;
-using Pelvazo.Web.Core.Handlers;
-using Pelvazo.Web.Core.ProtectedControlProperties;
 using Pelvazo.Web.Core.Resources;
-using Pelvazo.Web.Core.Security;
 using Resource = GarmeFen.Core.Resources.Resource;
 
 namespace GarmeFen.Portal.Controls
@@ -50,7 +40,7 @@ namespace GarmeFen.Portal.Controls
                 // Throws if the state pocket has no resource reference or if the stored resource
                 // is not a T; the writable copy is returned, so edits go to the session's
                 // resource.
-                return (T)((IResourceReference)StatePocket[ResourceSessionExtensions.ResourceReferenceSessionKey]).ResourceForWrite;
+                return (T)((IResourceReference)StatePocket[GarmeFen.Portal.Modules.ResourceSessionExtensions.ResourceReferenceSessionKey]).ResourceForWrite;
             }
         }
 

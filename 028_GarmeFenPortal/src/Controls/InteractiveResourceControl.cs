@@ -36,6 +36,7 @@ using GarmeFen.Portal.Controls.UserControls.ResourceControls;
 using Pelvazo.Web.Core.StyleSheets;
 using Pelvazo.Collections.Trees;
 using Pelvazo.Web.Core.Models;
+using IStyleSheet = Pelvazo.Web.Core.StyleSheets.IStyleSheet;
 
 namespace GarmeFen.Portal.Controls
 {
@@ -106,7 +107,7 @@ namespace GarmeFen.Portal.Controls
 		{
 			// Every swatch component is written. When no theme is selected, or the theme lacks a
 			// component, the empty string unsets it rather than keeping the old colour.
-			foreach (BaseComponent variantType in ThemeManager.SwatchComponents)
+			foreach (BaseComponent variantType in GarmeFen.Resources.Themes.ThemeManager.SwatchComponents)
 			{
 				themeResource.LocalTheme[variantType] = theme?[variantType] ?? string.Empty;
 			}

@@ -1,15 +1,9 @@
 using System;
 using System.Collections.Generic;
-using GarmeFen.Core.DataWriters;
-using GarmeFen.Core.DataWriters.CellSetWorkers;
 using GarmeFen.Core.Resources;
-using GarmeFen.Core.Resources.Perspectives;
-using GarmeFen.Portal.Controls.UserControls.Reactive;
-using GarmeFen.Presentation.Models.Resources;
 using Pelvazo.Logging;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Text;
-using Pelvazo.Utilities.Boolean;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Resources;
 

@@ -1,7 +1,6 @@
 namespace GarmeFen.Portal.Controls;
 
 using System.Web.UI;
-using GarmeFen.Portal.Controls.Panes;
 
 /// <summary>
 /// Passes its stored parameters JSON straight to the MapResourcesView.

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
-using GarmeFen.Portal.Utilities;
 using Pelvazo.Web.Core;
 
 namespace GarmeFen.Portal.Controls

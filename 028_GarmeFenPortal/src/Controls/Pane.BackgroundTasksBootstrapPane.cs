@@ -1,7 +1,6 @@
 using System;
 using Newtonsoft.Json;
 using Pelvazo.Attributes;
-using GarmeFen.Portal.Controls.MessageFlag;
 using GarmeFen.Portal.OptionItemTypes.Tabs;
 using GarmeFen.Portal.Pages;
 using Pelvazo.JsonSerialization;

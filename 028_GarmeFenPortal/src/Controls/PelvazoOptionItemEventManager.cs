@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
-using GarmeFen.Core.Imperion;
 using GarmeFen.Portal.Helpers;
 using Pelvazo.Collections;
 using Pelvazo.UI.OptionItems;

@@ -18,9 +18,7 @@ using GarmeFen.Portal.Controls.TreeViews.DimensionTrees;
 using GarmeFen.Portal.Modules;
 using GarmeFen.Portal.OptionItemTypes.DesignPlaceholderContextMenu;
 using GarmeFen.Portal.QueryDesign;
-using GarmeFen.Portal.Security;
 using GarmeFen.Presentation;
-using GarmeFen.Presentation.Captions;
 using GarmeFen.Resources;
 using GarmeFen.Resources.Query;
 using GarmeFen.Resources.Query.QueryBuilders;
@@ -31,12 +29,10 @@ using Pelvazo.Query;
 using Pelvazo.Query.Connections;
 using Pelvazo.Query.CubeModel;
 using Pelvazo.Query.QueryParts;
-using Pelvazo.Query.Security;
 using Pelvazo.Query.UI.DimensionTree;
 using Pelvazo.Text;
 using Pelvazo.UI.OptionItems;
 using Pelvazo.Utilities;
-using Pelvazo.Web.Controls.Rendering;
 
 namespace GarmeFen.Portal.Controls
 {

@@ -3,7 +3,6 @@ using System.Linq;
 using PortalContent = GarmeFen.Portal.Content;
 using GarmeFen.Core.Resources;
 using GarmeFen.Portal.Controls.QueryPlaceholders;
-using GarmeFen.Resources.Olap.Parameters;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Query;
 

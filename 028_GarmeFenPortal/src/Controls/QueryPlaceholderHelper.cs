@@ -7,9 +7,6 @@ using System.Linq;
 using Pelvazo.Query.QueryParts;
 using GarmeFen.Portal.Helpers;
 using GarmeFen.Core.Resources.DataSources;
-using GarmeFen.Core.Resources.DataSources.HierarchicalSqlConnection;
-using Pelvazo.Olap.Schema;
-using Pelvazo.Models.Hierarchies;
 
 namespace GarmeFen.Portal.Controls
 {

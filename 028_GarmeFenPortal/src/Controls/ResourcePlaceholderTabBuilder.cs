@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using GarmeFen.Core.Localization;
 using GarmeFen.Core.Resources;
-using GarmeFen.Portal.Controls.MessageFlag;
 using GarmeFen.Portal.Pages;
 using Pelvazo.Text;
 using Pelvazo.Web.Core;

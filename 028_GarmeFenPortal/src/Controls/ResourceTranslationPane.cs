@@ -3,8 +3,6 @@ namespace GarmeFen.Portal.Controls;
 using System;
 using System.Collections.Generic;
 using System.Web.UI;
-using GarmeFen.Portal.Client.ResourceTranslation;
-using GarmeFen.Portal.ResourceTypeUI;
 using Pelvazo.JsonSerialization;
 
 internal class ResourceTranslationPane : AngularBootstrapPane

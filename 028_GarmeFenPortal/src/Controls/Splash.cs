@@ -5,7 +5,6 @@ using GarmeFen.Core;
 using GarmeFen.Portal.Helpers.Branding;
 using GarmeFen.Licensing;
 using GarmeFen.Portal.Modules;
-using GarmeFen.Portal.Modules.Inject;
 using Pelvazo.Web.Core;
 
 namespace GarmeFen.Portal.Controls;

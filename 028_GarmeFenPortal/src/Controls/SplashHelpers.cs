@@ -5,6 +5,7 @@ using Pelvazo.Attributes;
 using GarmeFen.Core;
 using GarmeFen.Portal.Helpers;
 using Pelvazo.JsonSerialization;
+using UsedImplicitlyAttribute = JetBrains.Annotations.UsedImplicitlyAttribute;
 
 namespace GarmeFen.Portal.Controls;
 

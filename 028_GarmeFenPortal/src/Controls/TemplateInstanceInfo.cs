@@ -8,7 +8,6 @@ using Pelvazo.Collections;
 using Pelvazo.Olap.Query;
 using Pelvazo.Query.Connections;
 using Pelvazo.Query.QueryParts;
-using Pelvazo.UI.Model;
 using Pelvazo.Utilities;
 
 namespace GarmeFen.Portal.Controls

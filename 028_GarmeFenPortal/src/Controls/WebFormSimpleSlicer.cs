@@ -4,7 +4,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using Pelvazo.Attributes;
 using GarmeFen.Portal.Controls.SimpleSlicers;
-using GarmeFen.Web.UI.Controls;
 using Pelvazo.Web.Core;
 
 namespace GarmeFen.Portal.Controls

@@ -1,4 +1,3 @@
-using GarmeFen.Portal.Client.Welcome;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Localization;
 

@@ -33,6 +33,11 @@ namespace Pelvazo.Web.Core.Resources
         /// <summary>
         /// Alias for <see cref="ResourceControlType.Design"/>
         /// </summary>
-        Default = Design
+        Default = Design,
+
+        // Names of another version read by 028's Web Forms views: the interactive (design-time) control and the view
+        // mode (ResourceControl loads DesignUserControlPath for the one, InteractiveUserControlPath for the other).
+        Interactive = Design,
+        View = Interact
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Web.UI;
 using Pelvazo.Helpers;
-using Pelvazo.UI.HttpModules;
 using Pelvazo.UI.OptionItems;
 
 namespace GarmeFen.Portal.Controls.Settings

@@ -5,7 +5,6 @@ using GarmeFen.Portal.OptionItemTypes.Home;
 using Pelvazo.Web.Core;
 using Pelvazo.UI.OptionItems;
 using GarmeFen.Portal.OptionItemTypes.Tabs;
-using Pelvazo.Web.Core.Extensions;
 using Pelvazo.Primitives;
 
 namespace GarmeFen.Portal.Controls.Settings

@@ -4,7 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
-using GarmeFen.Portal.Controls.Logon;
 using GarmeFen.Portal.Controls.UserControls;
 using GarmeFen.Portal.Controls.UserControls.ModalPopups;
 using Pelvazo.Web.Core;

@@ -7,7 +7,6 @@ using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls.Slicers;
-using GarmeFen.Portal.Controls.UserControls.ResourceControls.Views;
 using GarmeFen.Presentation;
 using GarmeFen.Presentation.CellSets;
 using GarmeFen.Resources.DataSources;

@@ -13,7 +13,6 @@ using Pelvazo.Exceptions;
 using Pelvazo.Logging;
 using Pelvazo.Query.UI.DimensionTree;
 using Pelvazo.Utilities;
-using Pelvazo.Web.Core.Security;
 using Pelvazo.Web.Core.Controls.TreeViews;
 using System;
 

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
-using GarmeFen.Core.Content;
 using GarmeFen.Core.Security;
 using GarmeFen.Portal.OptionItemTypes.Home;
 using GarmeFen.Portal.OptionItemTypes.Tabs;
-using GarmeFen.Portal.OptionItems;
 using Pelvazo.UI.OptionItems;
 using Pelvazo.Utilities;
 

@@ -6,15 +6,11 @@ using System.Web.UI.HtmlControls;
 using GarmeFen.Core.Security;
 using GarmeFen.Portal.Modules;
 using GarmeFen.Portal.OptionItemTypes.Home;
-using GarmeFen.Portal.OptionItems;
-using GarmeFen.Portal.OptionItems.Providers;
 using GarmeFen.Portal.Pages;
 using Pelvazo.Collections;
 using Pelvazo.Utilities;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.StyleSheets;
-using Pelvazo.Web.UI;
-using Pelvazo.Web.UI.Resources;
 
 namespace GarmeFen.Portal.Controls.UserControls
 {

@@ -5,7 +5,6 @@ using GarmeFen.Core.Security;
 using GarmeFen.Portal.Modules;
 using GarmeFen.Portal.OptionItemTypes.Home;
 using GarmeFen.Portal.OptionItemTypes.Tabs;
-using GarmeFen.Portal.OptionItems;
 using Pelvazo.UI.OptionItems;
 using Pelvazo.Utilities;
 using Pelvazo.Web.Core.Serialization;

@@ -7,16 +7,11 @@ using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;
 using GarmeFen.Portal.Controls.UserControls.ColorPicker;
 using GarmeFen.Portal.Helpers.Branding;
-using GarmeFen.Portal.Helpers.WarningWhenClosing;
 using GarmeFen.Portal.Modules;
 using GarmeFen.Portal.Pages;
-using GarmeFen.Portal.Pages.UrlHandler;
-using GarmeFen.Portal.Processors.LicensingProcessor;
-using GarmeFen.Portal.ViewStateHandler;
 using Pelvazo.Collections;
 using Pelvazo.Text;
 using Pelvazo.Web.Core.StyleSheets;
-using Pelvazo.Web.UI;
 
 namespace GarmeFen.Portal.Controls.UserControls
 {

@@ -9,7 +9,6 @@ using Pelvazo.Query.Filters;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Resources;
 using System;
-using Pelvazo.Web.Core.Attributes;
 using GarmeFen.Portal.Controls;
 using GarmeFen.Core.Resources.DataSources;
 

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
-using GarmeFen.Core.Resources.DataSources.ValidatableConnectionInfos;
-using GarmeFen.Modules;
 using GarmeFen.Portal.Modules;
 using GarmeFen.Presentation;
 using Pelvazo.Query;

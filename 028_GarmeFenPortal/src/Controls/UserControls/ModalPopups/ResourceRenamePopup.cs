@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using GarmeFen.Core.BIP;
 using GarmeFen.Core.Logging;
 using GarmeFen.Core.Resources;
-using GarmeFen.Portal.Controls.UserControls.BIP;
 using GarmeFen.Portal.Helpers;
 using GarmeFen.Portal.Modules;
 using GarmeFen.Resources;

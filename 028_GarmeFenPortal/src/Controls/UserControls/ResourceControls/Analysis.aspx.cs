@@ -1,7 +1,6 @@
 using System;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets;
 using GarmeFen.Resources.CellSets;
-using GarmeFen.Portal.Helpers.UserControls.ResourceControls;
 using System.Web.UI.WebControls;
 using GarmeFen.Portal.Controls;
 using GarmeFen.Portal.Controls.QueryParameters.SimpleParameters;

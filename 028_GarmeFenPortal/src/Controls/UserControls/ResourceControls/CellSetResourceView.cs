@@ -1,6 +1,5 @@
 using GarmeFen.Portal.Controllers;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets;
-using GarmeFen.Portal.Resources;
 using GarmeFen.Resources.CellSets;
 using System;
 using System.Collections.Generic;

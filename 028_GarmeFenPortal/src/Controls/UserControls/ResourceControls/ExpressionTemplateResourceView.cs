@@ -3,7 +3,6 @@ using System.Linq;
 using System.Web;
 using Autofac.AttributeExtensions;
 using GarmeFen.Core.Resources;
-using GarmeFen.Portal.Controls.Resources.Functions;
 using GarmeFen.Resources;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Web.Core;

@@ -19,7 +19,6 @@ using GarmeFen.Portal.OptionItemTypes.ClientComboBox;
 using GarmeFen.Portal.WebServices;
 using GarmeFen.Resources;
 using Pelvazo.Collections;
-using Pelvazo.Collections.Trees.Specialized;
 using Pelvazo.Helpers;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Reflection;

@@ -7,7 +7,6 @@ using System.Web.UI.WebControls;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.Blobs;
 using GarmeFen.Core.Security;
-using GarmeFen.Portal.Controls.OptionsControls;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls.ImageBlobs;
 using GarmeFen.Portal.Helpers;
 using GarmeFen.Portal.Helpers.Compatibility;

@@ -5,8 +5,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Web.UI;
 using Pelvazo.Collections;
-using Pelvazo.Extensions;
-using Pelvazo.Portal.UI;
 using Pelvazo.Text;
 using Pelvazo.XpressionGrid;
 

@@ -1,5 +1,4 @@
 using GarmeFen.Core.Localization;
-using GarmeFen.Portal.Controls.UserControls.DropDownLists;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls.DataSource;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls.Imports;

@@ -9,7 +9,6 @@ using GarmeFen.Core.Security;
 using GarmeFen.Portal.Controls.UserControls.ModalPopups;
 using GarmeFen.Portal.Helpers;
 using GarmeFen.Portal.Modules;
-using Pelvazo.Events;
 using Pelvazo.Collections;
 using Pelvazo.Text;
 using Pelvazo.Web.Core;

@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using Serilog;
 using GarmeFen.Core;
-using GarmeFen.Core.Resources.Printing;
 using GarmeFen.Portal.Pages;
 using GarmeFen.Portal.Printing.Resources.CellSets;
 using GarmeFen.Portal.Printing.Resources.ReportPacks;
@@ -11,10 +10,8 @@ using GarmeFen.Resources.CellSets;
 using GarmeFen.Resources.Printing;
 using Pelvazo.JsonSerialization;
 using Pelvazo.Logging;
-using Pelvazo.Logic;
 using Pelvazo.Phantom;
 using Pelvazo.Web.Core;
-using Pelvazo.Web.Core.DataAccess;
 
 namespace GarmeFen.Portal.Printing.Phantom.Measurer
 {

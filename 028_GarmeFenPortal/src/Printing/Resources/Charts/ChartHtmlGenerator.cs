@@ -3,7 +3,6 @@ using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Resources;
 using Pelvazo.DependencyInjection;
 using GarmeFen.Portal.Modules;
-using GarmeFen.Presentation.Cells;
 using GarmeFen.Resources.CellSets;
 using GarmeFen.Resources.Printing;
 

@@ -1,4 +1,3 @@
-using GarmeFen.Portal.Models.ResourceModels;
 using GarmeFen.Portal.Printing.HtmlFragment;
 using GarmeFen.Portal.Printing.HtmlFragment.Scripts;
 using GarmeFen.Resources.CellSets;

@@ -10,7 +10,6 @@ using GarmeFen.Resources.ReportPacks;
 using GarmeFen.Resources.Slicers;
 using Pelvazo.Collections;
 using Pelvazo.CubeModel;
-using Pelvazo.Drawing;
 using Pelvazo.Olap.Query;
 using Pelvazo.Query;
 using Pelvazo.Query.CubeModel;

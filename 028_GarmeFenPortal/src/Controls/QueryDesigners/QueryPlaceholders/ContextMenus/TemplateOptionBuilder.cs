@@ -3,8 +3,6 @@ using GarmeFen.Portal.ClientControls.Menus;
 using GarmeFen.Portal.Controls.PropertyGrid;
 using GarmeFen.Portal.Controls.TreeViews.DimensionTrees;
 using Pelvazo.Collections;
-using Pelvazo.ContentEncoded.Extensions;
-using Pelvazo.Core;
 using Pelvazo.UI.OptionItems;
 
 namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.ContextMenus;

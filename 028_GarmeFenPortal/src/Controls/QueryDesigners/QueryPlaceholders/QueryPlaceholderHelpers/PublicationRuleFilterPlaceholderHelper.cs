@@ -6,7 +6,6 @@ using GarmeFen.Portal.Controls.UserControls.ResourceControls.PublicationRules;
 using GarmeFen.Presentation;
 using GarmeFen.Resources.PublicationRules;
 using Pelvazo.Olap.Query;
-using Pelvazo.Olap.Query.QueryModification;
 using Pelvazo.Query.QueryParts;
 
 namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceholderHelpers

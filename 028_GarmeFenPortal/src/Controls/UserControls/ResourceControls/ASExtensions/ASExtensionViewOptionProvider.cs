@@ -5,10 +5,7 @@ using System.Runtime.Serialization;
 using System.Web.UI;
 using GarmeFen.Portal.Helpers.Compatibility;
 using GarmeFen.Portal.OptionItemTypes;
-using GarmeFen.Portal.OptionItemTypes.Assembly;
 using GarmeFen.Portal.OptionItemTypes.Tabs;
-using GarmeFen.Portal.OptionItemTypes.Trash;
-using GarmeFen.Portal.Serialization;
 using Pelvazo.UI.OptionItems;
 using Pelvazo.Web.Core;
 

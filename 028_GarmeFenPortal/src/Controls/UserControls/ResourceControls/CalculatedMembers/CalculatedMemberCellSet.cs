@@ -1,11 +1,8 @@
 using System;
 using GarmeFen.Core.Resources;
 using GarmeFen.Portal.Controls;
-using GarmeFen.Presentation.Presets;
-using GarmeFen.Query.QueryParts;
 using GarmeFen.Resources.CellSets;
 using GarmeFen.Resources.Query;
-using Pelvazo.Collections.Annotations;
 using Pelvazo.Collections.Trees;
 using Pelvazo.Helpers;
 using Pelvazo.Olap;

@@ -14,7 +14,6 @@ using GarmeFen.Portal.OptionItemTypes.Home;
 using GarmeFen.Portal.OptionItemTypes.Tabs;
 using GarmeFen.Portal.Controls.UserControls;
 using GarmeFen.Presentation;
-using GarmeFen.Query.QueryParts;
 using Pelvazo.Collections;
 using Pelvazo.Olap.Query;
 using Pelvazo.Query.QueryParts;

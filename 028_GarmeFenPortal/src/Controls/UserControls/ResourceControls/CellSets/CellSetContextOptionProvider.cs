@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using GarmeFen.Core.Resources;
-using GarmeFen.Core.Resources.CellSets;
 using GarmeFen.Core.Security;
 using GarmeFen.Core.Settings.New;
 using GarmeFen.Portal.ClientControls.Menus;

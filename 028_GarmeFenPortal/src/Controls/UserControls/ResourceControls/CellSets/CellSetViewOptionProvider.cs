@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Web.UI;
-using GarmeFen.Core.Printing;
 using GarmeFen.Core.Security;
 using GarmeFen.Portal.Controls;
 using GarmeFen.Portal.OptionItemTypes.Data.ColumnSummaries;
@@ -12,18 +11,12 @@ using GarmeFen.Resources.CellSets;
 using Pelvazo.Collections;
 using Pelvazo.UI.OptionItems;
 using Pelvazo.Web.Core;
-using GarmeFen.Core.Query.ParameterWriters.Services;
 using GarmeFen.Portal.OptionItemTypes.ContextMenu;
 using GarmeFen.Portal.OptionItemTypes.Data;
 using GarmeFen.Portal.OptionItemTypes.Design.PrintDesign;
 using GarmeFen.Portal.OptionItemTypes.Home;
 using GarmeFen.Portal.OptionItemTypes.Home.ExportTypes;
-using GarmeFen.Resources.CellSets.Portal;
-using GarmeFen.Core.Printing.PageBreakPreview;
-using GarmeFen.Portal.ControlMapping;
 using GarmeFen.Portal.Modules;
-using GarmeFen.Resources.CellSets.Portal.XpressionGrid;
-using GarmeFen.Resources.Printing.PageBreakPreview;
 using Pelvazo.XpressionGrid;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets

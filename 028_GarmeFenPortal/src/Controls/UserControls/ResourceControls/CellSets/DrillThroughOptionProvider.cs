@@ -1,18 +1,13 @@
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets
 {
   using GarmeFen.Core.Security;
-  using GarmeFen.Core.WampApi;
-  using GarmeFen.Credentials;
   using GarmeFen.Portal;
   using GarmeFen.Portal.ClientControls.Ribbon;
-  using GarmeFen.Portal.ClientControls.Ribbon.Handlers.CellSets;
   using GarmeFen.Portal.Controls.UserControls;
   using GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets;
   using GarmeFen.Portal.Controls.UserControls.ResourceControls.DrillThroughCellSets;
   using GarmeFen.Portal.OptionItemTypes.Data;
-  using GarmeFen.Presentation.Models.Sources;
   using GarmeFen.Resources.CellSets;
-  using GarmeFen.Resources.CellSetViewer;
   using Pelvazo.Reflection;
   using Pelvazo.UI.OptionItems;
   using Pelvazo.Utilities;

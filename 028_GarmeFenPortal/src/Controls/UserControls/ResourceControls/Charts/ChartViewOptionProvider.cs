@@ -8,27 +8,19 @@ using GarmeFen.Core.Security;
 using GarmeFen.Portal.Controls;
 using GarmeFen.Portal.Controls.UserControls;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls.Charts;
-using GarmeFen.Portal.Linq;
 using GarmeFen.Portal.Modules;
-using GarmeFen.Portal.Properties;
-using GarmeFen.Portal.Security.ClientArea;
 using GarmeFen.Presentation.Charts.Commands;
 using GarmeFen.Resources.Charts;
 using Pelvazo.Collections;
-using Pelvazo.Locator;
-using Pelvazo.UI.Locator;
 using Pelvazo.UI.OptionItems;
-using Pelvazo.Web.Controls.OptionItems;
 using Pelvazo.Web.Core;
 using GarmeFen.Core;
 using GarmeFen.Core.Localization;
 using GarmeFen.Portal.Helpers;
 using GarmeFen.Portal.OptionItemTypes;
 using GarmeFen.Portal.OptionItemTypes.Axis;
-using GarmeFen.Portal.OptionItemTypes.RibbonItem;
 using GarmeFen.Resources;
 using Pelvazo.Olap;
-using Pelvazo.UI.Controls;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Charts
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GarmeFen.Portal.Controls.Actions;
-using GarmeFen.Portal.Controls.ConfigurationBoxes;
 using GarmeFen.Presentation;
 using Pelvazo.UI.OptionItems;
 

@@ -10,7 +10,6 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards
 	using GarmeFen.Core.Resources;
 	using GarmeFen.Core.Security;
 	using GarmeFen.Portal.ClientControls.Ribbon;
-	using GarmeFen.Portal.ClientControls.Ribbon.ColorPalette;
 	using GarmeFen.Portal.Controllers;
 	using GarmeFen.Portal.FrameworkScripts;
 	using GarmeFen.Portal.Helpers;
@@ -21,7 +20,6 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards
 	using GarmeFen.Portal.OptionItemTypes.Layout;
 	using GarmeFen.Portal.OptionItemTypes.Tabs;
 	using GarmeFen.Portal.OptionItemTypes.View;
-	using GarmeFen.Portal.PortalFiles;
 	using GarmeFen.Presentation.Dashboards.Commands;
 	using GarmeFen.Resources;
 	using GarmeFen.Resources.Dashboards;

@@ -2,7 +2,6 @@ using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Portal.Controls;
 using GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceholderHelpers.Handlers;
-using GarmeFen.Portal.Controls.Tabs;
 using GarmeFen.Presentation;
 using System.Collections.Generic;
 

@@ -1,9 +1,7 @@
 using Newtonsoft.Json;
-using GarmeFen.Localization;
 using GarmeFen.Resources.Dashboards;
 using GarmeFen.Resources.Themes;
 using Pelvazo.Localization;
-using Pelvazo.Web.Core.Extensions;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards
 {

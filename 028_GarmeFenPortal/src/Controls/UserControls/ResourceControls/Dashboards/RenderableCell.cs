@@ -1,11 +1,8 @@
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using GarmeFen.Portal.Printing.HtmlFragment.Scripts;
-using GarmeFen.Portal.Printing.HtmlFragment.Scripts.ArrangementOperations;
 using GarmeFen.Resources.Dashboards;
 using GarmeFen.Resources.Printing;
-using GarmeFen.Resources.Query.ArrangementOperations;
-using GarmeFen.Resources.Query.ArrangementOperations.Results;
 using GarmeFen.Resources.Themes;
 using ThemeComponents = GarmeFen.Resources.Themes.ThemeComponents;
 using Pelvazo.Web.Core;

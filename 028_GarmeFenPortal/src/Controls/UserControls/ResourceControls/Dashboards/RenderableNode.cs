@@ -2,7 +2,6 @@ using System;
 using GarmeFen.Portal.Printing.HtmlFragment.Scripts;
 using GarmeFen.Resources.Dashboards;
 using GarmeFen.Resources.Printing;
-using GarmeFen.Resources.Query.ArrangementOperations;
 using System.Web.UI.HtmlControls;
 using System.Web.UI;
 using System.Linq;

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using GarmeFen.Core;
 using GarmeFen.Core.Security;
 using GarmeFen.Core.Resources;
-using GarmeFen.QueryEngines.Common;
-using GarmeFen.Resources.ImportExport.Warehouse;
 using Pelvazo.Collections;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Imports

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using GarmeFen.Core.Resources;
 using GarmeFen.Resources;
 using GarmeFen.Resources.ImportExport;
-using Pelvazo.Core;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Imports
 {

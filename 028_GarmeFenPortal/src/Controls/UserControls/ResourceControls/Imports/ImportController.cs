@@ -16,7 +16,6 @@ using Pelvazo.Query;
 using Pelvazo.Query.Connections;
 using Pelvazo.Text;
 using Pelvazo.Utilities;
-using Pelvazo.Utilities.Functional;
 using Serilog;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Resources;

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using GarmeFen.Portal.Controls.UserControls.ModalPopups.SetConnection;
-using GarmeFen.Portal.Model;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Resources;
-using Pelvazo.Web.UI.Core;
 using GarmeFen.Portal.Modules;
 using Pelvazo.UI.OptionItems;
 using GarmeFen.Resources.ImportExport;

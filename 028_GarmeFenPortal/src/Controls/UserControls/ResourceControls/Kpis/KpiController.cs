@@ -3,7 +3,6 @@ using GarmeFen.Core.Localization;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;
 using GarmeFen.Portal.Helpers;
-using GarmeFen.Resources.Common.Resources;
 using GarmeFen.Resources.Kpis;
 using GarmeFen.Resources.Kpis.Gauges;
 using GarmeFen.Resources.Themes;

@@ -12,7 +12,6 @@ using Pelvazo.Olap.Query;
 using Pelvazo.Query;
 using Pelvazo.Query.CubeModel;
 using Pelvazo.Query.QueryParts;
-using Pelvazo.Query.XpressionGrid;
 using Pelvazo.Text;
 using Pelvazo.XpressionGrid;
 

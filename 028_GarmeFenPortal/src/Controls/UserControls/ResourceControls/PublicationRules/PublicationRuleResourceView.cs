@@ -3,7 +3,6 @@ using Autofac.AttributeExtensions;
 using GarmeFen.Core.Resources;
 using GarmeFen.Portal;
 using GarmeFen.Portal.Controls;
-using GarmeFen.Portal.Controls.UserControls.ResourceControls.KeyLists;
 
 using GarmeFen.Resources.PublicationRules;
 using Pelvazo.Web.Core;

@@ -10,7 +10,6 @@ using GarmeFen.Portal.ClientControls.Ribbon;
 using GarmeFen.Portal.Controls;
 using GarmeFen.Portal.Helpers;
 using GarmeFen.Portal.Modules;
-using GarmeFen.Portal.OptionItemTypes.Item.DecisionOption;
 using GarmeFen.Core.Localization;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;

@@ -1,8 +1,6 @@
 using System;
-using GarmeFen.Core.History;
 using GarmeFen.Core.Resources;
 using GarmeFen.Resources.ReportPacks;
-using GarmeFen.Core.Services;
 using Pelvazo.Web.Core.Resources;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.ReportPacks

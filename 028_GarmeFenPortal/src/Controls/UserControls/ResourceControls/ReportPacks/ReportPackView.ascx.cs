@@ -9,7 +9,6 @@ using AjaxControlToolkit;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;
 using GarmeFen.Portal.Helpers;
-using GarmeFen.Portal.UiBuilders;
 using GarmeFen.Resources;
 using GarmeFen.Resources.Query;
 using GarmeFen.Resources.ReportPacks;

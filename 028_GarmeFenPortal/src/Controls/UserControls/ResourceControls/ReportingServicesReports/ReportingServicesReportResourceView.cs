@@ -5,7 +5,6 @@ using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;
 using GarmeFen.Core.Settings.New;
 using GarmeFen.Portal.Helpers;
-using GarmeFen.Resources.Common.Resources;
 using GarmeFen.Resources.ReportingServicesReports;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Resources;

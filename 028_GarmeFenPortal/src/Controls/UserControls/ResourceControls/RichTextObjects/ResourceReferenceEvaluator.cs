@@ -2,7 +2,6 @@ using Autofac.AttributeExtensions;
 using HtmlAgilityPack;
 using System;
 using System.Linq;
-using GarmeFen.Core.Repository;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.Blobs;
 using GarmeFen.Core.Security;

@@ -4,7 +4,6 @@ using System.IO;
 using System.Text.RegularExpressions;
 using HtmlAgilityPack;
 using GarmeFen.Portal.Controllers;
-using GarmeFen.Core.Repository;
 using GarmeFen.Core.Resources;
 using GarmeFen.Portal.Helpers;
 using GarmeFen.Portal.Pages;

@@ -8,11 +8,8 @@ using System.Web.Script.Services;
 using System.Web.Services;
 using GarmeFen.Portal.Controls;
 using GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders;
-using GarmeFen.Portal.Controls.ResourceWindows;
 using GarmeFen.Portal.Helpers;
 using GarmeFen.Presentation;
-using Pelvazo.Query.Descriptors.Hierarchies;
-using Pelvazo.Query.QueryPlan;
 using Pelvazo.Query.UI.DimensionTree;
 using Pelvazo.UI.OptionItems;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Autofac.AttributeExtensions;
 using GarmeFen.Core.Resources;
 using GarmeFen.Resources.Shapes;
-using GarmeFen.Visualization.DataViews.AggregationMerges;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Resources;
 

@@ -1,4 +1,3 @@
-using GarmeFen.Core.Analytics;
 using GarmeFen.Portal.Controls.SimpleSlicers;
 using GarmeFen.Resources;
 using GarmeFen.Resources.Slicers;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GarmeFen.Core.Analytics;
 using GarmeFen.Core.Resources;
 using GarmeFen.Portal.Controls.QueryParameters.SimpleParameters;
 using GarmeFen.Portal.Controls.SimpleSlicers;
@@ -8,7 +7,6 @@ using GarmeFen.Resources.Slicers;
 using Pelvazo.Exceptions;
 using Pelvazo.Query;
 using Pelvazo.Query.Connections;
-using Pelvazo.Query.QueryParts.OlapQueryParts;
 using Pelvazo.Web.Core.Resources;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Slicers

@@ -4,11 +4,9 @@ using System.Web.UI.WebControls;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;
 using GarmeFen.Resources;
-using GarmeFen.Resources.Security;
 using Pelvazo.Helpers;
 using Pelvazo.Text;
 using Pelvazo.UI.OptionItems;
-using Pelvazo.UI.OptionItems.Resources;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Resources;
 

@@ -4,7 +4,6 @@ using System.Linq;
 
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;
-using GarmeFen.Portal.Controls.PlaceholderHints.TabContainerFunctions;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls.DrillThroughCellSets;
 using Pelvazo.Collections;
 using Pelvazo.Exceptions;

@@ -4,7 +4,6 @@ using GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceholder
 using GarmeFen.Resources.Query.QueryBuilders;
 using Pelvazo.Olap.Query;
 using Pelvazo.Query.CubeModel;
-using Pelvazo.Query.Placeholder;
 using Pelvazo.Query.QueryParts;
 
 namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceholderHelpers.Handlers

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceholderHelpers.Callbacks;
 using Pelvazo.Collections;
 using Pelvazo.Exceptions;
 using Pelvazo.Olap.Query;

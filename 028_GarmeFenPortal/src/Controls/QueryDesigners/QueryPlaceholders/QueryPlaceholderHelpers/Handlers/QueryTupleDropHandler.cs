@@ -1,5 +1,4 @@
 using System;
-using GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceholderHelpers.Callbacks;
 using Pelvazo.Collections;
 using Pelvazo.Exceptions;
 using Pelvazo.Query;

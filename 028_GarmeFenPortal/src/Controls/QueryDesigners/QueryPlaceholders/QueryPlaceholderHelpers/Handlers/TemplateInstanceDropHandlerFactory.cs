@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Pelvazo.Query.QueryParts;
-using GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceholderHelpers.TemplateInstanceHelpers;
 
 namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceholderHelpers.Handlers
 {

@@ -7,11 +7,8 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using Autofac.AttributeExtensions;
 using Serilog;
-using GarmeFen.Core.Dashboard;
 using GarmeFen.Core.Localization;
 using GarmeFen.Core.Resources;
-using GarmeFen.Core.Resources.Dashboard;
-using GarmeFen.Core.Resources.Helpers;
 using GarmeFen.Core.Security;
 using GarmeFen.Core.Settings.New;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis.Gauges;
@@ -24,7 +21,6 @@ using Pelvazo.Olap.Kpis;
 using Pelvazo.Query;
 using Pelvazo.Text;
 using Pelvazo.Web.Core;
-using Pelvazo.Web.Core.Jobs;
 using Pelvazo.Web.Core.Resources;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.ConditionalEvents

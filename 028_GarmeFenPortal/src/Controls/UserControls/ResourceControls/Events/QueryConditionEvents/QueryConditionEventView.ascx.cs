@@ -10,16 +10,13 @@ using Serilog;
 using GarmeFen.Core.Localization;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.DataSources;
-using GarmeFen.Portal.Controls.LayoutHelpers;
 using GarmeFen.Presentation;
 using GarmeFen.Resources.Events;
 using GarmeFen.Resources.Events.QueryConditionEvents;
 using Pelvazo.Olap.Query;
 using Pelvazo.Query;
-using Pelvazo.Query.MemberProperties;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Web.Core;
-using Pelvazo.Web.Core.Json;
 using Pelvazo.Web.Core.Resources;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.QueryConditionEvents

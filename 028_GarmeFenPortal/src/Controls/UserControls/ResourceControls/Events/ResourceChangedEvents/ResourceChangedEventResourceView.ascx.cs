@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
 using Autofac.AttributeExtensions;
-using Pelvazo.Attributes.LocalAttributes;
 using GarmeFen.Core.Resources;
 using GarmeFen.Portal.Controls;
 using GarmeFen.Resources;
 using GarmeFen.Resources.Events;
 using Pelvazo.Web.Core;
-using Pelvazo.Web.Core.AttributedPropertyView;
 using Pelvazo.Web.Core.Resources;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.ResourceChangedEvents

@@ -7,7 +7,6 @@ using System.Windows.Media;
 using Telerik.Windows.Controls.Gauges;
 using GarmeFen.Core;
 using GarmeFen.Core.Cultures;
-using GarmeFen.Presentation.Display.Kpis.Charts.Colours.SolidColours;
 using GarmeFen.Resources;
 using GarmeFen.Resources.Kpis;
 using GarmeFen.Resources.Kpis.Gauges;
