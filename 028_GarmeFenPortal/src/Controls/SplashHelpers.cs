@@ -20,7 +20,7 @@ static class SplashHelpers
    public static string SplashHtml(this IEmbeddedTextReader textReader) =>
       FileContent(textReader, "splash.html");
 
-   public static string SplashJs(this IEmbeddedTextReader textReader, [Nullable] HttpSessionStateBase session, bool isCustomLogo, bool isLicensedForCustomization, bool forceQuick = false)
+   public static string SplashJs(this IEmbeddedTextReader textReader, [JetBrains.Annotations.CanBeNull] HttpSessionStateBase session, bool isCustomLogo, bool isLicensedForCustomization, bool forceQuick = false)
    {
       // Quick splash when this session has already seen the full one, or when appearance
       // customization is switched on, the logo is custom and customization is licensed. The

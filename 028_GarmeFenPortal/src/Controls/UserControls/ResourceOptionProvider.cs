@@ -32,7 +32,6 @@ using Pelvazo.Utilities;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Api;
 using Pelvazo.Web.Core.Resources;
-using Strings = GarmeFen.Portal.Helpers.Strings;
 
 namespace GarmeFen.Portal.Controls.UserControls
 {

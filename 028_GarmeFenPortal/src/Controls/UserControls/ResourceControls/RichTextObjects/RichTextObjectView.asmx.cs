@@ -6,7 +6,7 @@ using GarmeFen.Portal.Modules;
 using GarmeFen.Resources.Query;
 using GarmeFen.Resources.RichTextObjects;
 using static GarmeFen.Portal.Controls.StaticStatePocketProvider;
-using static GarmeFen.Portal.ResourceSessionExtensions;
+using static GarmeFen.Portal.Modules.ResourceSessionExtensions;
 using Resource = GarmeFen.Core.Resources.Resource;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.RichTextObjects
