@@ -5,6 +5,7 @@ using Pelvazo.Attributes;
 using GarmeFen.Core;
 using GarmeFen.Portal.Helpers;
 using Pelvazo.JsonSerialization;
+using UsedImplicitlyAttribute = JetBrains.Annotations.UsedImplicitlyAttribute;
 
 namespace GarmeFen.Portal.Controls;
 
@@ -19,7 +20,7 @@ static class SplashHelpers
    public static string SplashHtml(this IEmbeddedTextReader textReader) =>
       FileContent(textReader, "splash.html");
 
-   public static string SplashJs(this IEmbeddedTextReader textReader, [Nullable] HttpSessionStateBase session, bool isCustomLogo, bool isLicensedForCustomization, bool forceQuick = false)
+   public static string SplashJs(this IEmbeddedTextReader textReader, [JetBrains.Annotations.CanBeNull] HttpSessionStateBase session, bool isCustomLogo, bool isLicensedForCustomization, bool forceQuick = false)
    {
       // Quick splash when this session has already seen the full one, or when appearance
       // customization is switched on, the logo is custom and customization is licensed. The
