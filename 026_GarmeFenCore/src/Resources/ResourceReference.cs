@@ -96,6 +96,9 @@ namespace GarmeFen.Core.Resources
                     // WriteXml serializes for embedded references.
                     _resourceReferenceDetails = new EmbeddedResourceReferenceDetails<T>(new DisconnectedResource<T>(resource));
                     break;
+                case ResourceReferenceType.Weak:
+                    _resourceReferenceDetails = new PersistedResourceReferenceDetails<T>(resource.Id, resource.Name);
+                    break;
             }
         }
 
@@ -330,6 +333,7 @@ namespace GarmeFen.Core.Resources
                         descString, resourceTypeName, svcPath),
                     ResourceReferenceType.Embedded => new EmbeddedResourceReferenceDetails<T>(disconnectedResource!),
                     ResourceReferenceType.System => new SystemResourceReferenceDetails<T>(id, nameString),
+                    ResourceReferenceType.Weak => new PersistedResourceReferenceDetails<T>(id, nameString),
                     _ => new NullResourceReferenceDetails<T>(resourceTypeName, nameString, svcPath),
                 };
             }

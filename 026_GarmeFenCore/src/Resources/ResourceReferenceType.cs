@@ -15,6 +15,9 @@ namespace GarmeFen.Core.Resources
 		// numbers above stay.
 		InheritFromParentFolder,
 		// Named by 068's ModelResourceCubeConnectionInfo (the model read through the reference); appended.
-		ForRead
+		ForRead,
+		// Named by 068's ModelResource (a calculation it references without depending on it):
+		// held by id like a persisted reference, but not counted among the persisted references.
+		Weak
 	}
 }

@@ -18,7 +18,7 @@ namespace ObmeDor.Core.Source;
 /// Stored state behind a configured data source. Its setters change persisted values directly.
 /// </summary>
 [CannotApplyEqualityOperator]
-public interface IDataSourceState : IDomainState, IUserParameterProvider
+public interface IDataSourceState : IDomainState, IHasDomainId, IUserParameterProvider
 {
     void SetProcessorArchitecture(ProcessorArchitecture processorArchitecture);
     IncrementalLoadTimestampColumnSettings IncrementalLoadSettings { get; set; }

@@ -83,5 +83,14 @@ internal class ProvisionedAnalysisServicesConnectionInfoProvider : IProvisionedA
     {
         public AnalysisServicesLoginType ConnectAsAccount => AnalysisServicesLoginType.TransientImpersonation;
         public AnalysisServicesServerType ServerType => AnalysisServicesServerType.Service;
+        // The members 089's IAnalysisServicesServerConnectionInfo also asks for: the account above as the
+        // impersonated one; the storage engine is read from the server details, the query options keep defaults.
+        public Pelvazo.Security.IImpersonationCredentials ImpersonationCredentials => new Pelvazo.Security.TransientImpersonationCredentials(UserName, Password);
+        public GarmeFen.Core.Resources.DataSources.StorageEngine StorageEngine { get; init; }
+        public int Timeout { get; init; }
+        public string DefaultCatalog { get; init; } = "";
+        public bool RunQueryAsCurrentUser { get; init; }
+        public bool CacheQueryResults { get; init; }
+        public bool ShowHiddenObjects { get; init; }
     }
 }

@@ -11,6 +11,20 @@ namespace ObmeDor.UI.Processing
 	/// </summary>
 	public class ModelProcessTask : ITask
 	{
+		// The constructor CreateModelProcessMessage calls (no file held it): a queued task with no failures yet.
+		public ModelProcessTask( TaskId id, Guid sourceId, string sourceName, DateTime queuedTime, TriggerInfo triggerInfo, string triggerOptions, Guid? processConfigurationId )
+		{
+			Id = id;
+			SourceId = sourceId;
+			SourceName = sourceName;
+			QueuedTime = queuedTime;
+			TriggerInfo = triggerInfo;
+			TriggerOptions = triggerOptions;
+			ProcessConfigurationId = processConfigurationId;
+			Status = TaskStatus.Queued;
+			_failureReasons = new List<ITaskFailureContext>();
+		}
+
 		public TaskId Id { get; }
 		public Guid SourceId { get; }
 		public string SourceName { get; }

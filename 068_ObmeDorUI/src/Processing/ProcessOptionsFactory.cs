@@ -57,7 +57,7 @@ public class ProcessOptionsFactory : IProcessOptionsFactory
 
         // Warehouse-only models have every cube step switched off, overriding earlier settings,
         // including the forced PublishCube.
-        if (IsWarehouseOnly(options, modelResource, publishedModel))
+        if (IsWarehouseOnly(options, modelResource, publishedModel.Select(p => (IModelResourceBase)p)))
         {
             options = options with
             {

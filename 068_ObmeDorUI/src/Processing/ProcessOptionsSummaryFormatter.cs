@@ -65,7 +65,7 @@ namespace ObmeDor.UI.Processing
 				{
 					yield return ProcessText.FullRefresh;
 				}
-				else if ( options.ProcessDataLoadType == ProcessDataLoadType.QuickIncremental )
+				else if ( options.ProcessDataLoadType == ProcessDataLoadType.Quick )
 				{
 					yield return ProcessText.QuickIncremental;
 				}
@@ -74,17 +74,17 @@ namespace ObmeDor.UI.Processing
 				{
 					// Count drives the singular or plural wording; for example, 3 selected sources
 					// gives the "X data sources" text with 3.
-					yield return ProcessText.OneDataSource.OrPlural( ProcessText.XDataSources.FormatWith( options.SelectedDataSourceIds.Count ), options.SelectedDataSourceIds.Count );
+					yield return ProcessText.OneDataSource.OrPlural( ProcessText.XDataSources.FormatWith( options.SelectedDataSources.Count ), options.SelectedDataSources.Count );
 				}
 
 				if ( !options.AllPipelinesSelected )
 				{
-					yield return ProcessText.OnePipeline.OrPlural( ProcessText.XPipelines.FormatWith( options.SelectedPipelineIds.Count ), options.SelectedPipelineIds.Count );
+					yield return ProcessText.OnePipeline.OrPlural( ProcessText.XPipelines.FormatWith( options.SelectedPipelines.Count ), options.SelectedPipelines.Count );
 				}
 
 				if ( !options.AllDataScriptsSelected )
 				{
-					yield return ProcessText.OneDatabaseScript.OrPlural( ProcessText.XDatabaseScripts.FormatWith( options.SelectedDataScriptIds.Count ), options.SelectedDataScriptIds.Count );
+					yield return ProcessText.OneDatabaseScript.OrPlural( ProcessText.XDatabaseScripts.FormatWith( options.SelectedDataScripts.Count ), options.SelectedDataScripts.Count );
 				}
 			}
 			else

@@ -2,6 +2,7 @@ using Autofac.AttributeExtensions;
 using ObmeDor.UI.Helper;
 using ObmeDor.UI.ModelServers;
 using ObmeDor.UI.Resources;
+using Pelvazo.Collections;
 
 namespace ObmeDor.UI.Processing;
 

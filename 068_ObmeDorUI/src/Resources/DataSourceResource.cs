@@ -5,6 +5,9 @@ using ObmeDor.UI.Resources.TypeInfo;
 using GarmeFen.Core.Resources;
 using ObmeDor.Core.Source;
 using ObmeDor.UI.Controllers.Helper;
+using ObmeDor.UI.Helper;
+using ObmeDor.UI.Resources.Serialization;
+using Pelvazo.Collections;
 using ObmeDor.UI.DataSource;
 using ObmeDor.UI.Models.Pipeline;
 using Pelvazo.Attributes;
@@ -59,7 +62,7 @@ public class DataSourceResource : ModelSubResourceBase<IDataSourceState>
   }
 
   private void UpdateSearchServiceOnChildProviders(IInsecureResourceService insecureResourceService) =>
-    StoredFileDescriptor = StoredFileDescriptor.Match(
+    StoredFileDescriptor = StoredFileDescriptor.Match<IResourceStoredFileDescriptor>(
       inMemory => inMemory,
       _ => new SubResourceFile(this, insecureResourceService),
       removed => removed);
@@ -172,7 +175,7 @@ public class DataSourceResource : ModelSubResourceBase<IDataSourceState>
 
       // Only a dragged copy gets new cache region ids, so it does not share cached data with its
       // source.
-      if (source == PasteSource.Dragging)
+      if (source == PasteSource.Copy)
       {
         GenerateNewCacheRegions(resource);
       }

@@ -1,4 +1,6 @@
 using ObmeDor.Core.Source;
+using ObmeDor.UI.Helper;
+using Pelvazo.Collections;
 namespace ObmeDor.UI.Resources;
 
 public class DataSourceResourceProperties : IModellerResourceProperties

@@ -83,7 +83,7 @@ namespace ObmeDor.UI.Resources
             // An existing model already counts as created.
             ModelCreated = IsExistingModel;
             DeployAnalytics = true;
-            this.CurrentPage = RequestedDatasourcePackageId is null ? ModelWizardPage.SelectJob : ModelWizardPage.TableSelection;
+            this.CurrentPage = RequestedDatasourcePackageId is null ? ModelWizardPage.SourceSelection : ModelWizardPage.TableSelection;
         }
 
         [CanBeNull]

@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Autofac.AttributeExtensions;
 using GarmeFen.Core.BackgroundTasks.Messaging;
 using GarmeFen.Core.Persistence;
+using Pelvazo.DependencyInjection;
 
 namespace GarmeFen.Core.BackgroundTasks.Queue
 {
@@ -14,10 +15,13 @@ namespace GarmeFen.Core.BackgroundTasks.Queue
 	/// 085's BackgroundTasksController, 028's DatabaseConnectionManager). <see cref="Instance"/> is set at
 	/// start-up, as <see cref="MessengerFactory.Instance"/> is.
 	/// </summary>
-	[SingleInstance( As = new[] { typeof( IWorkBus ) } )]
-	public class WorkBus : IWorkBus
+	[SingleInstance( As = new[] { typeof( IWorkBus ), typeof( IStartable ) } )]
+	public class WorkBus : IWorkBus, IStartable
 	{
 		public static IWorkBus Instance { get; set; }
+
+		// The start's StartStartables sets Instance, as 068's ProvisionedAnalysisServicesConnectionInfoProvider does its own.
+		public void Start() => Instance = this;
 
 		private readonly IWorkQueue _queue;
 		private readonly ICancellationTokenManager _tokens;
