@@ -20,6 +20,7 @@ using GarmeFen.Licensing;
 using GarmeFen.Licensing.AccessPointProvider;
 using GarmeFen.Licensing.LicenseProvider;
 using Serilog;
+using ObmeDor.UI.Content.Installed;
 
 namespace ObmeDor.UI.Controllers
 {

@@ -1,5 +1,6 @@
 using GarmeFen.Core.Persistence.Sql;
 using ObmeDor.Core.DataGateways;
+using DataGateway = GarmeFen.Core.Persistence.Sql.DataGateway;
 
 namespace ObmeDor.UI.DataGateways;
 

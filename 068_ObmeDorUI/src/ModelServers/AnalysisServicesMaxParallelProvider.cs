@@ -33,7 +33,7 @@ public class AnalysisServicesMaxParallelProvider {
     }
 
     // With both switches on, the application setting wins over the processing options.
-    return !BI.Core.CoreSwitch.AnalysisServicesMaxParallelApplicationSetting.Enabled
+    return !GarmeFen.Core.CoreSwitch.AnalysisServicesMaxParallelApplicationSetting.Enabled
       ? analysisServicesProcessingOptions.MaxParallel
       : mAnalysisServicesMaxParallel.Value;
   }

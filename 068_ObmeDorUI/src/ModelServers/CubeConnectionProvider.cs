@@ -4,6 +4,7 @@ using ObmeDor.Core.Analytics;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.CubeClient;
 using ObmeDor.UI.Helper;
+using IModelServerProvider = ObmeDor.UI.Helper.IModelServerProvider;
 
 namespace ObmeDor.UI.ModelServers;
 
@@ -41,7 +42,7 @@ public class CubeConnectionProvider
         {
             var modelServer = _modelServerProvider.ModelServer.OrNull();
             if (modelServer == null || _warehouseOnlyModelJudge.IsWarehouseOnly())
-                return StorageEngine.Undefined;
+                return StorageEngine.None;
             return modelServer.Cube.StorageEngine;
         }
     }

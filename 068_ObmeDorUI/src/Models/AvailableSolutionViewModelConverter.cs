@@ -10,6 +10,7 @@ using ObmeDor.Core.Source;
 using Pelvazo.Primitives;
 using Pelvazo.Web.Core;
 using GalveDor.Core.ContentModels.V2;
+using ObmeDor.UI.Content.Installed;
 
 namespace ObmeDor.UI.Models
 {
@@ -80,7 +81,7 @@ namespace ObmeDor.UI.Models
                 Publisher = solution.ContentMetadata.Publisher,
                 Categories = solution.ContentMetadata.Categories,
                 Group = solution.ContentMetadata.Group,
-                ReleaseStatus = solution.LatestVersionMetadata.ApprovalStatus == LatestVersionApprovalStatus.Approved ? ReleaseStatus.Released : ReleaseStatus.Pilot
+                ReleaseStatus = solution.LatestVersionMetadata.ApprovalStatus == ContentVersionApprovalStatus.Approved ? ReleaseStatus.Released : ReleaseStatus.Testing
             };
 
             return viewModel;

@@ -1,5 +1,6 @@
 using GalveDor.Core.ContentModels.V2;
 using ObmeDor.UI.Controllers.Helper.Solution;
+using ObmeDor.UI.Content.Installed;
 
 namespace ObmeDor.UI.Models
 {

@@ -5,6 +5,7 @@ using GalveDor.Core.ContentModels.V2;
 using Pelvazo.Attributes;
 using GarmeFen.Core.Contents;
 using ObmeDor.UI.Controllers.Helper.Solution;
+using ObmeDor.UI.Content.Installed;
 
 [UsedInTypeScript]
 public class SolutionDefinitionViewModel

@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Autofac.AttributeExtensions;
 using NuGet;
 using Serilog;
+using ILogger = Serilog.ILogger;
 using Pelvazo.Threading;
 using Pelvazo.Threading.Tasks;
 using ObmeDor.NuGet;

@@ -1,5 +1,6 @@
 using GarmeFen.Core.BackgroundTasks;
 using GarmeFen.Core.BackgroundTasks.Messaging;
+using TaskStatus = GarmeFen.Core.BackgroundTasks.TaskStatus;
 
 namespace ObmeDor.UI.Processing;
 
@@ -53,7 +54,7 @@ public class SetStatusMessage : IStatusMessage<ModelProcessTask>
 
                 break;
             // These statuses carry no timestamp or reasons, so only the status field is set.
-            case TaskStatus.Pending:
+            case TaskStatus.Queued:
             case TaskStatus.Cancelling:
                 task.Status = status;
 

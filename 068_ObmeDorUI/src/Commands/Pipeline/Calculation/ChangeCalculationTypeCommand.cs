@@ -10,6 +10,7 @@ using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Parameters;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Calculation;
+using CalculationType = ObmeDor.UI.Models.Pipeline.Calculations.CalculationType;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Calculation.Template;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Helpers;
 

@@ -1,4 +1,5 @@
 using ObmeDor.Core.DomainModel.Validation.Pipeline;
+using Pelvazo.Collections;
 
 namespace ObmeDor.UI.Controllers.Helper.CubeObjects;
 

@@ -1,6 +1,7 @@
 using ObmeDor.Core.Analytics.CubeModel;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Validation.Pipeline;
+using Pelvazo.Collections;
 
 namespace ObmeDor.UI.Controllers.Helper.CubeObjects;
 
@@ -46,6 +47,6 @@ public class PipelineCubeObjects : IPipelineCubeObjects
     /// its id is generated.
     /// </summary>
     Maybe<PipelineCubeObjectIdentifier> MeasureGroup(IPipeline pipeline) =>
-        !pipeline.Analytics.MeasureGroupEnabled ? None :
+        !pipeline.Analytics.MeasureGroupEnabled ? Maybe.None<PipelineCubeObjectIdentifier>() :
             new PipelineCubeObjectIdentifier(_cubeIdentifiersGenerator.GenerateMeasureGroupName(pipeline), _cubeIdentifiersGenerator.GenerateMeasureGroupId(pipeline));
 }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using GarmeFen.Core.Contents;
 using GalveDor.Core.ContentModels.V2;
+using ObmeDor.UI.Content.Installed;
 
 namespace ObmeDor.UI.Controllers.Helper.Solution
 {
