@@ -17,6 +17,9 @@ namespace GarmeFen.Core.Resources
 		// Named by 068's ModelResourceCubeConnectionInfo (the model read through the reference); appended.
 		ForRead,
 		// Named by 028's ResourceValidator (a plain reference: no open-permission check); appended, nothing sets it yet.
-		Reference
+		Reference,
+		// Named by 068's ModelResource (a calculation it references without depending on it):
+		// held by id like a persisted reference, but not counted among the persisted references.
+		Weak
 	}
 }
