@@ -1,3 +1,4 @@
+using Autofac.AttributeExtensions;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 using ObmeDor.Core.DomainModel.Pipelines.Steps;
@@ -9,6 +10,7 @@ namespace ObmeDor.Core.DomainModel.Data {
     /// Produces the rows of a date-settings loader. The raw date rows are read first, in the
     /// model's time zone, and then passed through the loader's stream transform.
     /// </summary>
+    [InstancePerDependency(As = new[] { typeof(IFromDateSettingsDataProvider) })]
     public class FromDateSettingsDataProvider : IFromDateSettingsDataProvider {
         private readonly IReadOnlyModel model;
         private readonly IFromDateSettingsLoaderStreamTransformFactory streamTransformFactory;
