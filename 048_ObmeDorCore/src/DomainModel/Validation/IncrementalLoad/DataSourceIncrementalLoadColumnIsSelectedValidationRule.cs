@@ -93,6 +93,16 @@ namespace ObmeDor.Core.DomainModel.Validation.IncrementalLoad
     {
         private readonly IVirtualDataSupplier _virtualDataSupplier;
 
+        public FromDataSourceTableLoaderDataSourceIncrementalLoadColumnIsSelectedValidationRule(
+            IValidationContext validationContext,
+            IVirtualDataSupplier virtualDataSupplier,
+            IPipelineTableSchema sourceSchema,
+            IPipelineTableSchema stagingSchema)
+            : base(validationContext, virtualDataSupplier.DataSource, sourceSchema, stagingSchema)
+        {
+            _virtualDataSupplier = virtualDataSupplier;
+        }
+
         public override Enum Code => ValidationCode.DataSourceIncrementalLoadColumnNotSelectedFromDataSupplier;
 
         public override IStringFormatArguments MessageArguments => new StringFormatArguments(GetDataSourceIncrementalLoadColumnName().Value)

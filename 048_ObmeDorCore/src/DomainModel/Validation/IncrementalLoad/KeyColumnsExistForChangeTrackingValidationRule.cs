@@ -41,7 +41,7 @@ namespace ObmeDor.Core.DomainModel.Validation.IncrementalLoad
         public bool? Validate()
         {
             //do nothing when the materialization mode is not to track changes
-            if (ValidationContext.Pipeline.MaterializationMode != DomainModel.Pipelines.PipelineMaterializationMode.TrackChanges)
+            if (ValidationContext.Pipeline.MaterializationMode != PipelineMaterializationMode.TrackChanges)
                 return null;
 
             // An empty key column sequence fails the rule.

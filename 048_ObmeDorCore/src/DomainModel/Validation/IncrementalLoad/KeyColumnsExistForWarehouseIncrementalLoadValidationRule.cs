@@ -35,7 +35,7 @@ namespace ObmeDor.Core.DomainModel.Validation.IncrementalLoad
                case WarehouseMaterializationMode.Table:
                   // A table that is not loaded incrementally and has some materialization mode
                   // needs no keys, so the rule is skipped.
-                  if (!ValidationContext.Pipeline.PerformWarehouseIncrementalLoad && ValidationContext.Pipeline.MaterializationMode != PipelineMaterializationMode.None)
+                  if (!ValidationContext.Pipeline.PerformWarehouseIncrementalLoad && ValidationContext.Pipeline.MaterializationMode != PipelineMaterializationMode.Auto)
                   {
                      return null;
                   }
@@ -50,7 +50,7 @@ namespace ObmeDor.Core.DomainModel.Validation.IncrementalLoad
             }
 
             // With materialization mode None the rule passes even when there are no keys.
-            return ValidationContext.Pipeline.MaterializationMode == PipelineMaterializationMode.None || _keyColumns.Any();
+            return ValidationContext.Pipeline.MaterializationMode == PipelineMaterializationMode.Auto || _keyColumns.Any();
         }
     }
 }

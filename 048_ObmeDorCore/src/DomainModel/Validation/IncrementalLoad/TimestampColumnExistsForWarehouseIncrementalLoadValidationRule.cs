@@ -34,7 +34,7 @@ namespace ObmeDor.Core.DomainModel.Validation.IncrementalLoad
             switch (ValidationContext.Pipeline.GetDerivedMaterializationMode())
             {
                case WarehouseMaterializationMode.Table:
-                  if (!ValidationContext.Pipeline.PerformWarehouseIncrementalLoad && ValidationContext.Pipeline.MaterializationMode != PipelineMaterializationMode.None)
+                  if (!ValidationContext.Pipeline.PerformWarehouseIncrementalLoad && ValidationContext.Pipeline.MaterializationMode != PipelineMaterializationMode.Auto)
                   {
                      return null;
                   }

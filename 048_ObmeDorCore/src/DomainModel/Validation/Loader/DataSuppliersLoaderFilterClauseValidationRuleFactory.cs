@@ -65,7 +65,7 @@ internal class DataSuppliersLoaderFilterClauseValidationRuleFactory : LoaderFilt
         {
             // A separate resolver is built per supplier, so each supplier's parameter values are
             // resolved in that supplier's context.
-            var parameterResolver = parameterResolverFactory.Create(primaryDataSupplier.DataSource, dataSupplierAndSchema.DataSupplier);
+            var parameterResolver = parameterResolverFactory.Create(ValidationContext.Model, primaryDataSupplier.DataSource, dataSupplierAndSchema.DataSupplier);
             yield return new LoaderClauseValueParameterDataTypeValidationRule(ValidationContext, expression, dataSupplierAndSchema.SourceTableSchema, parameterResolver, canConvertSourceValueJudge, sourceDataTypeNameProvider);
         }
     }

@@ -47,7 +47,7 @@ public class FromDataSourceQueryLoaderRuleSet : FromDataSourceLoaderRuleSet<IFro
         ValidationContext validationContext, IFromDataSourceQueryLoader loader,
         IParameterResolver parameterResolver) {
         // The factory ties filter-clause rules to this loader and its parameter resolver.
-        IRuleSetFactory<IFilterClause> ruleSetFactory =
+        ILoaderFilterClauseRuleSetFactory ruleSetFactory =
             new FromDataSourceQueryLoaderFilterClauseRuleSetFactory(loader, parameterResolver,
                 _fromDataSourceQueryLoaderFilterClauseRuleSet);
 

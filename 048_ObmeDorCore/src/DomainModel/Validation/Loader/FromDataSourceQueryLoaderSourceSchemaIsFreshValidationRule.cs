@@ -1,3 +1,5 @@
+using ObmeDor.Core.Source;
+
 namespace ObmeDor.Core.DomainModel.Validation.Loader
 {
     using System.Threading;

@@ -3,6 +3,7 @@ using System.Linq;
 using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
+using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.Relational;
 using Pelvazo.Primitives;
 using Pelvazo.Text;

@@ -39,7 +39,7 @@ internal class RelationshipPrimaryKeyHasNoLogicalKeysValidationRule : IValidatio
         {
             // Assumes a resolvable primary key, which holds only for contexts where Validate did
             // not return null.
-            IPipelineRelationshipTableBase primaryKey = _relationship.ResolvePrimaryKey();
+            IPipeline primaryKey = _relationship.ResolvePrimaryKey();
             return new StringFormatArguments(_relationship.Name.DefaultCultureValue).Add(primaryKey.Name.Display.DefaultCultureValue);
         }
     }
@@ -58,7 +58,7 @@ internal class RelationshipPrimaryKeyHasNoLogicalKeysValidationRule : IValidatio
         // does not report a second error.
         if (_relationship.Mappings.None()) return null;
 
-        IPipelineRelationshipTableBase primaryKey = _relationship.ResolvePrimaryKey();
+        IPipeline primaryKey = _relationship.ResolvePrimaryKey();
         return primaryKey.Analytics.Keys.Any();
     }
 

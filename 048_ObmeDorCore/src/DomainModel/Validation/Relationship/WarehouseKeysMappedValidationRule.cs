@@ -57,21 +57,21 @@ namespace ObmeDor.Core.DomainModel.Validation.Relationship
 
         public bool? Validate()
         {
-            if (_model.OptimizeForWarehouseReporting.AsPrimitive() == false)
+            if (_model.OptimizeForWarehouseReporting.Value == false)
             {
                 return null;
             }
 
             // Both sides must be reporting tables materialized to the database; the foreign key
             // side is checked here and the primary key side below.
-            if (_pipeline.ForReporting.AsPrimitive() == false || _pipeline.GetDerivedMaterializationMode() != MaterializationMode.MaterializeDatabase)
+            if (_pipeline.ForReporting.Value == false || _pipeline.GetDerivedMaterializationMode() != WarehouseMaterializationMode.Table)
             {
                 return null;
             }
 
             var relationship = _relationshipResolver.Resolve(_pipeline, _relationship).OrNull();
 
-            if (relationship == null || relationship.PrimaryKey.ForReporting.AsPrimitive() == false || relationship.PrimaryKey.GetDerivedMaterializationMode() != MaterializationMode.MaterializeDatabase)
+            if (relationship == null || relationship.PrimaryKey.ForReporting.Value == false || relationship.PrimaryKey.GetDerivedMaterializationMode() != WarehouseMaterializationMode.Table)
             {
                 return null;
             }
