@@ -64,8 +64,8 @@ public class WarehouseCreatedTimesRetriever : IWarehouseCreatedTimesRetriever
         var extremes = _mostExtremeCreatedTimesProvider.GetMostExtremeTimestamps(pipeline, cancellationToken).ToArray();
         if(extremes.Any())
         {
-            var earliestCreatedTimes = extremes.Select(t => t.Earliest.ToDateTimeUtc()).ToArray();
-            var latestCreatedTimes = extremes.Select(t => t.Latest.ToDateTimeUtc()).ToArray();
+            var earliestCreatedTimes = extremes.Select(t => t.minimum.ToDateTimeUtc()).ToArray();
+            var latestCreatedTimes = extremes.Select(t => t.maximum.ToDateTimeUtc()).ToArray();
             var fullLoadTimestamps = _warehouseFullLoadTimesProvider.GetLastFullLoadTimes(pipeline, cancellationToken).Select(t => t.ToDateTimeUtc()).ToArray();
 
             // Null, not DateTime.MinValue, when no full load is recorded, so callers can tell

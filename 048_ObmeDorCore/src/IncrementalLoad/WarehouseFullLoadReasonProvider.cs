@@ -30,7 +30,7 @@ public class WarehouseFullLoadReasonProvider: IWarehouseFullLoadReasonProvider
         }
         // Disabling incremental load only forces a full reload outside the default materialization
         // mode.
-        if(!pipeline.PerformWarehouseIncrementalLoad && pipeline.MaterializationMode != PipelineMaterializationMode.Default)
+        if(!pipeline.PerformWarehouseIncrementalLoad && pipeline.MaterializationMode != PipelineMaterializationMode.Auto)
         {
             return new FullLoadReason(FullLoadReasonCode.PipelineWarehouseIncrementalIsDisabled);
         }

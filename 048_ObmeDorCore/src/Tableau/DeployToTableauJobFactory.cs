@@ -15,14 +15,14 @@ namespace ObmeDor.Core.Tableau;
 /// </summary>
 public class DeployToTableauJobFactory : IDeployToTableauJobFactory
 {
-    IProcessOptions processOptions;
+    ProcessOptions processOptions;
     private Maybe<IDeployToTableauJob> deployToTableauJob;
     private ITableauPublishedWorkbookResourceMappings tableauPublishedMappings;
     private IModelHasTableauConnectionJudge hasTableauConnectionJudge;
     private ITableauPropertiesProvider tableauPropertiesProvider;
 
     public DeployToTableauJobFactory(
-        IProcessOptions processOptions, Maybe<IDeployToTableauJob> deployToTableauJob,
+        ProcessOptions processOptions, Maybe<IDeployToTableauJob> deployToTableauJob,
         ITableauPublishedWorkbookResourceMappings tableauPublishedMappings,
         IModelHasTableauConnectionJudge hasTableauConnectionJudge, 
         ITableauPropertiesProvider tableauPropertiesProvider)

@@ -53,7 +53,7 @@ internal class PipelinePublishedWarehouseTablesRepository : IPipelinePublishedWa
     {
         // A pipeline whose row holds NoTable still appears here as a key, mapped to an empty list.
         return _stateRepository.GetAll(cancellationToken)
-            .ToDictionary(v => v.Key, v => v.Value.TableId.ToEnumerableOrEmpty());
+            .ToDictionary(v => v.Key, v => (IReadOnlyList<NamedTableId>)v.Value.TableId.ToEnumerableOrEmpty());
     }
 
     public void ClearWarehouseTableId(Guid pipelineId)
@@ -81,7 +81,7 @@ internal class PipelinePublishedWarehouseTablesRepository : IPipelinePublishedWa
                 new QTwoExpressionConstraint(new QColumn(WarehouseTableNameColumn),
                     ConstraintOperator.Equals, new QLiteral(PropertyValueDataType, resolved.Table))]);
 
-        _executor.ExecuteNonQuery(statement);
+        _executor.ExecuteNonQuery([statement], CancellationToken.None);
     }
 
     private INamedTableIdResolver SchemaInfo => _executor.SchemaInfo;

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Autofac.AttributeExtensions;
 using Pelvazo.Collections;
+using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.DomainModel.Pipelines.Steps;
 using ObmeDor.Core.Relational;
 

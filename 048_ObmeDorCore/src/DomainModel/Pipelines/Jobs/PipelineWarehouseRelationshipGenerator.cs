@@ -48,7 +48,7 @@ public class PipelineWarehouseRelationshipGenerator : IPipelineWarehouseRelation
     private bool ShouldMaterializeRelationshipInWarehouse(IResolvedReportingRelationship cubeRelationship, ILogger logger)
     {
         var primaryKeyPipeline = cubeRelationship.PrimaryKey;
-        if (!primaryKeyPipeline.ForReporting || primaryKeyPipeline.GetDerivedMaterializationMode() != PipelineMaterializationMode.AsTable)
+        if (!primaryKeyPipeline.ForReporting || primaryKeyPipeline.GetDerivedMaterializationMode() != WarehouseMaterializationMode.Table)
         {
             return false;
         }

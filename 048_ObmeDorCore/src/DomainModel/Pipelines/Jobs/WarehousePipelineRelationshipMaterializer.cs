@@ -33,7 +33,7 @@ public class WarehousePipelineRelationshipMaterializer : IWarehousePipelineRelat
             return;
         }
 
-        if (!pipeline.ForReporting || pipeline.GetDerivedMaterializationMode() != PipelineMaterializationMode.AsTable)
+        if (!pipeline.ForReporting || pipeline.GetDerivedMaterializationMode() != WarehouseMaterializationMode.Table)
         {
             return;
         }

@@ -1,4 +1,5 @@
 using ObmeDor.Core.Analytics.TabularModel;
+using ObmeDor.Core.DomainModel.Pipelines;
 namespace ObmeDor.Core.DomainModel.Validation.Pipeline;
 
 /// <summary>

@@ -159,7 +159,7 @@ internal class StepRulesProvider : IStepRulesProvider
     {
         // Parameters are resolved against the owning pipeline, so transform rules see the
         // pipeline's own parameter values.
-        var parameterResolver = new Parameters.ParameterResolver(PipelineParametersProvider.ParametersFor(pipeline));
+        var parameterResolver = new DomainModel.Parameters.ParameterResolver(PipelineParametersProvider.ParametersFor(pipeline));
 
         // Transforms are checked against the schema as it stands before each transform runs
         // (Item2), paired with the transform itself (Item1).

@@ -98,7 +98,7 @@ public class ClassificationTransform : ITransform, ISchemaTransform
                 QColumn column = new ColumnReferenceQColumnCreator(selectSource, inputSchema).CreateQColumn(condition.Column);
                 // Fails fast if the referenced column is not in the input schema, because literals
                 // cannot be typed without its data type.
-                DataType dataType = condition.Column.Resolve(inputSchema)?.DataType ?? throw new PipelineTableSchema.ColumnNotFoundException((string)condition.Column.ColumnId);
+                ObmeDor.Core.Relational.DataType dataType = condition.Column.Resolve(inputSchema)?.DataType ?? throw new PipelineTableSchema.ColumnNotFoundException((string)condition.Column.ColumnId);
                 LiteralClauseExpressionCreator literalConverter = new LiteralClauseExpressionCreator(_invariantStringToDataTypeConverter);
                 IConstraint expression = condition.Match<IConstraint>(equals => new QTwoExpressionConstraint(column, ConstraintOperator.Equals, literalConverter.CreateQLiteral(equals.Value, dataType!)),
                     greaterThan => new QTwoExpressionConstraint(column, ConstraintOperator.GreaterThan, literalConverter.CreateQLiteral(greaterThan.Value, dataType!)),

@@ -163,7 +163,7 @@ public class PublishedRestTablesRepository : IPublishedRestTablesRepository
         public PublishedRestTableDetails GetValueFromRow(IDataRow row, IDataTableSchema schema)
         {
             return new PublishedRestTableDetails(
-                new Modeller.SqlGraph.RestResultTableId((string)row[schema.Ordinal(TableIdColumn)]),
+                new ObmeDor.SqlGraph.RestResultTableId((string)row[schema.Ordinal(TableIdColumn)]),
                 (string)row[schema.Ordinal(SerializedSummaryColumn)]
             );
         }
