@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using GarmeFen.Core.FeatureSwitching;
 using GarmeFen.Core.Settings.New;
+using Pelvazo.FeatureSwitching;
 using GarmeFen.Portal.Controllers;
 using Moq;
 using Pelvazo.Web.Core.Resources;
@@ -22,6 +24,23 @@ namespace GarmeFen.Portal.Tests
             var container = builder.Build();
 
             Assert.IsType<PageKeyProvider>(container.Resolve<IPageKeyProvider>());
+        }
+
+        [Fact]
+        public void AvailableFeatureSwitchesJoinThePortalsSwitchesWithThePlugInsProviders()
+        {
+            var assemblies = StartTests.PortalAssemblies();
+            var builder = new Pelvazo.DependencyInjection.Autofac.AutofacContainerBuilder();
+            builder.RegisterAttributedClasses(System.Linq.Enumerable.ToArray(assemblies.Assemblies));
+            builder.DefaultRegistrations(assemblies);
+            var pluginSwitch = new FeatureSwitch("PlugInSwitch", FeatureSwitchGroup.Development, stage: FeatureSwitchStage.Permanent);
+            builder.RegisterInstance(Mock.Of<IFeatureSwitchProvider>(p => p.Switches == new[] { pluginSwitch, FeatureSwitch.DebugMode })).As<IFeatureSwitchProvider>();
+
+            var switches = builder.Build().Resolve<IAvailableFeatureSwitches>();
+
+            Assert.True(switches.IsEnabled("PLUGINSWITCH"));
+            Assert.Contains(GarmeFen.Portal.Helpers.PortalSwitch.DisableRemoteConfig.Key, switches.AvailableSwitchesMap.Keys);
+            Assert.Single(switches.Switches, s => s.Key == FeatureSwitch.DebugMode.Key);
         }
     }
 }

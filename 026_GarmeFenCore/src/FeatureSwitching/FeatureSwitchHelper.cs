@@ -9,7 +9,7 @@ namespace GarmeFen.Core.FeatureSwitching {
         /// Every public static field must hold a FeatureSwitch, or the cast throws while the result
         /// is enumerated.
         /// </summary>
-        public static IEnumerable<FeatureSwitch> StaticFeatureSwitches(IReflect type) {
+        public static IEnumerable<FeatureSwitch> StaticFeatureSwitches(this IReflect type) {
             return type.GetFields(BindingFlags.Public | BindingFlags.Static)
                 .Select(field => (FeatureSwitch) field.GetValue(null));
         }

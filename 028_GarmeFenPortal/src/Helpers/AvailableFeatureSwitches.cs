@@ -9,8 +9,9 @@ public class AvailableFeatureSwitches : IAvailableFeatureSwitches
 {
 	private readonly IEnumerable<IFeatureSwitchProvider> _switchProviders;
 
-	public AvailableFeatureSwitches(BIFeatureSwitchesProvider biFeatureSwitches, Modeller.UI.ModellerFeatureSwitchesProvider modellerFeatureSwitches)
-		: this([biFeatureSwitches, modellerFeatureSwitches]) { }
+	// The modeller (068) is a plug-in above the portal: its providers come in through the registered IFeatureSwitchProviders.
+	public AvailableFeatureSwitches(BIFeatureSwitchesProvider biFeatureSwitches, IEnumerable<IFeatureSwitchProvider> pluginFeatureSwitches)
+		: this([biFeatureSwitches, ..pluginFeatureSwitches]) { }
 
 	AvailableFeatureSwitches(IEnumerable<IFeatureSwitchProvider> switchProviders)
 	{
