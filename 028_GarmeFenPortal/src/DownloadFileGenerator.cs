@@ -5,6 +5,7 @@ using GarmeFen.Core.Security;
 using GarmeFen.Portal.Helpers.Attachments;
 using GarmeFen.Resources;
 using Pelvazo.Web.Core;
+using GarmeFen.Portal.Helpers;
 
 namespace GarmeFen.Portal;
 

@@ -11,9 +11,9 @@ public class DownloadNotifier : DownloadNotifierBase
 {
     private readonly IClientMessageSender _messageSender;
 
-    private readonly PageKey _pageKey;
+    private readonly Pelvazo.Web.Core.PageKey _pageKey;
 
-    public DownloadNotifier(IClientMessageSender messageSender, PageKey pageKey)
+    public DownloadNotifier(IClientMessageSender messageSender, Pelvazo.Web.Core.PageKey pageKey)
     {
         _messageSender = messageSender;
         _pageKey = pageKey;

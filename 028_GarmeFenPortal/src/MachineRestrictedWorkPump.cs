@@ -3,6 +3,7 @@ using GarmeFen.Core.BackgroundTasks;
 using GarmeFen.Core.Settings.New;
 using Pelvazo.Collections;
 using Pelvazo.Threading;
+using GarmeFen.Portal.Helpers;
 
 namespace GarmeFen.Portal;
 

@@ -27,7 +27,7 @@ namespace GarmeFen.Portal.Controllers
     [TypeScriptService]
     public class DiagnosticsController : Controller
     {
-        public DiagnosticsController(IApplicationLogRepository applicationLogRepository, IDiagnosticsDataModelBuilder diagnosticsDataModelBuilder, IDownloadNotifier downloadNotifier, IRouterTestStepsProvider routerTestStepsProvider, IClientMessageSender clientMessageSender, IIsInCloudSetting isInCloudSetting, SystemInfo.ISystemInformation systemInformation, IAccessPoint accessPoint, IDiagnosticsPackageItemsProvider diagnosticsPackageItemsProvider)
+        public DiagnosticsController(IApplicationLogRepository applicationLogRepository, IDiagnosticsDataModelBuilder diagnosticsDataModelBuilder, IDownloadNotifier downloadNotifier, IRouterTestStepsProvider routerTestStepsProvider, IClientMessageSender clientMessageSender, IIsInCloudSetting isInCloudSetting, Pelvazo.SystemInfo.ISystemInformation systemInformation, IAccessPoint accessPoint, IDiagnosticsPackageItemsProvider diagnosticsPackageItemsProvider)
         {
             _applicationLogRepository = applicationLogRepository;
             _diagnosticsDataModelBuilder = diagnosticsDataModelBuilder;
@@ -152,7 +152,7 @@ namespace GarmeFen.Portal.Controllers
         }
 
         private readonly IIsInCloudSetting _isInCloudSetting;
-        private readonly SystemInfo.ISystemInformation _systemInformation;
+        private readonly Pelvazo.SystemInfo.ISystemInformation _systemInformation;
         private readonly IAccessPoint _accessPoint;
         private readonly IDiagnosticsPackageItemsProvider _diagnosticsPackageItemsProvider;
 

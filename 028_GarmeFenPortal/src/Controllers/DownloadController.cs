@@ -15,6 +15,7 @@ using GarmeFen.Resources;
 using Pelvazo.Collections;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Api;
+using Pelvazo.Web.Core.Api.Controllers;
 using Pelvazo.Web.Core.Models;
 using Pelvazo.Web.Core.Mvc;
 using Pelvazo.Web.Core.Resources;

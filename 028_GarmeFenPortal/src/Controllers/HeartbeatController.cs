@@ -14,7 +14,6 @@ using GarmeFen.Core.Persistence;
 using GarmeFen.Core.Persistence.Sql;
 using GarmeFen.Core.Settings;
 using GarmeFen.Core.Settings.New;
-using GarmeFen.Portal.DependencyResolution;
 using GarmeFen.Portal.Helpers;
 using GarmeFen.Portal.Helpers.Admin;
 using GarmeFen.Resources.Olap.Connection.Amo;
@@ -161,7 +160,7 @@ namespace GarmeFen.Portal.Controllers
     /// Registered once so the underlying handler pool is reused across heartbeat calls.
     /// </summary>
     [SingleInstance(As = new[] { typeof(IHeartbeatHttpClientFactory) })]
-    public class HeartbeatHttpClientFactory : HttpClientFactory, IHeartbeatHttpClientFactory
+    public class HeartbeatHttpClientFactory : GarmeFen.Core.Http.HttpClientFactory, IHeartbeatHttpClientFactory
     {
         private const string ClientName = "HeartbeatClient";
 

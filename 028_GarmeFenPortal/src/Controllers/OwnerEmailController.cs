@@ -2,7 +2,6 @@ using System.Threading.Tasks;
 using System.Web.Http;
 using System.Web.Mvc;
 using Pelvazo.Attributes;
-using GarmeFen.Portal.DependencyResolution;
 using GarmeFen.Portal.Helpers;
 using GarmeFen.Portal.Helpers.Admin.Email;
 using Pelvazo.Web.Core.Api;

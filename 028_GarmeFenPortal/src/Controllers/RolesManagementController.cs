@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web.Mvc;
-using Pelvazo.Annotations;
 using Pelvazo.Attributes;
 using GarmeFen.Core;
 using GarmeFen.Core.Localization;

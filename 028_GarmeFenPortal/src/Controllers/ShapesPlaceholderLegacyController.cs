@@ -1,6 +1,5 @@
 using System.Web.Mvc;
 using Controller = System.Web.Mvc.Controller;
-using Pelvazo.Annotations;
 using Pelvazo.Attributes;
 using GarmeFen.Portal.Controls;
 using GarmeFen.Resources.CellSets;

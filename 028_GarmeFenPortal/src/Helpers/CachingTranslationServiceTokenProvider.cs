@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Autofac.AttributeExtensions;
 using Pelvazo.Caching;
 using Pelvazo.Text;
+using GarmeFen.Portal.Controllers;
 
 namespace GarmeFen.Portal.Helpers
 {

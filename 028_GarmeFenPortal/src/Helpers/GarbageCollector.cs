@@ -17,7 +17,7 @@ namespace GarmeFen.Portal.Helpers
     [SingleInstance(As = new[] { typeof(IRepeatedTask) })]
     class GarbageCollector : IRepeatedTask
     {
-        public GarbageCollector(GarbageCollectionMinutes garbageCollectionMinutes, MemoryUsageWarningThresholdMB memoryUsageWarningThresholdMb, ILogger logger, SystemInfo.ISystemInformation systemInformation)
+        public GarbageCollector(GarbageCollectionMinutes garbageCollectionMinutes, MemoryUsageWarningThresholdMB memoryUsageWarningThresholdMb, ILogger logger, Pelvazo.SystemInfo.ISystemInformation systemInformation)
         {
             _garbageCollectionMinutes = garbageCollectionMinutes;
             _memoryUsageWarningThresholdMb = memoryUsageWarningThresholdMb;
@@ -66,6 +66,6 @@ namespace GarmeFen.Portal.Helpers
         private readonly GarbageCollectionMinutes _garbageCollectionMinutes;
         private readonly MemoryUsageWarningThresholdMB _memoryUsageWarningThresholdMb;
         private readonly ILogger _logger;
-        private readonly SystemInfo.ISystemInformation _systemInformation;
+        private readonly Pelvazo.SystemInfo.ISystemInformation _systemInformation;
     }
 }

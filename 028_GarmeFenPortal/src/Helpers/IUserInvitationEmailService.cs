@@ -3,7 +3,7 @@ using GarmeFen.Core.Security;
 namespace GarmeFen.Portal.Helpers;
 
 using System.Threading.Tasks;
-using Attributes;
+using Pelvazo.Attributes;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;

@@ -17,8 +17,8 @@ namespace GarmeFen.Portal.Helpers
     {
         private readonly IClientMessageSender _clientMessageSender;
 
-        private readonly ConcurrentDictionary<AdomdConnection, PageKey> _connectionLoans = new ConcurrentDictionary<AdomdConnection, PageKey>();
-        private readonly ConcurrentDictionary<PageKey, bool> _runningCancelableQueries = new ConcurrentDictionary<PageKey, bool>();
+        private readonly ConcurrentDictionary<AdomdConnection, Pelvazo.Web.Core.PageKey> _connectionLoans = new ConcurrentDictionary<AdomdConnection, Pelvazo.Web.Core.PageKey>();
+        private readonly ConcurrentDictionary<Pelvazo.Web.Core.PageKey, bool> _runningCancelableQueries = new ConcurrentDictionary<Pelvazo.Web.Core.PageKey, bool>();
 
         public QueryRunningNotifier(IClientMessageSender clientMessageSender)
         {
@@ -77,7 +77,7 @@ namespace GarmeFen.Portal.Helpers
 
         // A new key is built from PageKey.Current on each access, so it reflects the thread making
         // the call.
-        private static PageKey CurrentPageKey => new PageKey(PageKey.Current);
+        private static Pelvazo.Web.Core.PageKey CurrentPageKey => new Pelvazo.Web.Core.PageKey(PageKey.Current);
     }
 
     [UsedInTypeScript]

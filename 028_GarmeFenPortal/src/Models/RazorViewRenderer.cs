@@ -5,6 +5,7 @@ using System.Web;
 using System.Web.Mvc;
 using System.Web.Routing;
 using Autofac.AttributeExtensions;
+using GarmeFen.Portal.Controllers;
 
 namespace GarmeFen.Portal.Models
 {

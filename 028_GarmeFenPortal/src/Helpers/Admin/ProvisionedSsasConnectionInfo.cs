@@ -33,7 +33,7 @@ namespace GarmeFen.Portal.Helpers.Admin
         /// The password is decrypted on every access, so a new credentials object is built each
         /// time.
         /// </summary>
-        public IImpersonationCredentials ImpersonationCredentials => new ImpersonationCredentials(
+        public IImpersonationCredentials ImpersonationCredentials => new TransientImpersonationCredentials(
             _connectionInfo.UserName,
             _connectionInfo.EncryptedPassword.Decrypt(EncryptionSettingsProvider.KeyProvider));
 
