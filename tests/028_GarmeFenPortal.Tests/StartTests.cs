@@ -127,8 +127,6 @@ namespace GarmeFen.Portal.Tests
             builder.RegisterModule<LoggingModule>();
             builder.RegisterInstance(Mock.Of<GarmeFen.Portal.Helpers.Branding.IBrandingProvider>()).As<GarmeFen.Portal.Helpers.Branding.IBrandingProvider>();
             builder.RegisterInstance(Mock.Of<GarmeFen.Core.Resources.IResourceOrganizationResolver>()).As<GarmeFen.Core.Resources.IResourceOrganizationResolver>();
-            // AvailableFeatureSwitches (the switch providers' join) is still kept out of the build.
-            builder.RegisterInstance(Mock.Of<GarmeFen.Core.FeatureSwitching.IAvailableFeatureSwitches>()).As<GarmeFen.Core.FeatureSwitching.IAvailableFeatureSwitches>();
             // No class implements ILicenseStore yet (Application_Start resolves one too).
             builder.RegisterInstance(Mock.Of<GarmeFen.Licensing.LicenseProvider.ILicenseStore>()).As<GarmeFen.Licensing.LicenseProvider.ILicenseStore>();
             var status = new AppStartupStatus(Logger.None, new IAppStartupStatusObserver[0]);

@@ -55,7 +55,7 @@ namespace GarmeFen.Portal.Helpers
             if (_systemInformation.ApplicationPoolMemoryGB > thresholdGb)
             {
                 _logger
-                    .ForContext("PerformanceLogContext", PerformanceLogContext.YesPleaseLogIt)
+                    .ForContext("PerformanceLogContext", PerformanceLogContext.Memory)
                     .Warning("Total memory usage of application pool is {AppPoolMemoryUsage} GB, over the warning threshold {MemoryUsageWarningThreshold} GB", _systemInformation.ApplicationPoolMemoryGB.ToString("N"), thresholdGb.ToString("N"));
             }
         }
