@@ -29,5 +29,7 @@ namespace GarmeFen.Portal.ClientControls.Ribbon
         public bool SingleSelect { get; set; }
 
         public bool KeepOpenOnItemSelected { get; set; }
+
+        public bool AutoUpdateText { get; set; }
     }
 }

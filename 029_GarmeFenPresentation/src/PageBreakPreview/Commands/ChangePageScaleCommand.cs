@@ -23,7 +23,7 @@ namespace GarmeFen.Presentation.PageBreakPreview.Commands
         {
             // Switching to FitToPage while both page counts are already 0 skips the reset, so
             // pagination info already built is kept.
-            var resetPagesTall = PageScale == PageScale.FitToPage && PrintDesign.PagesWide == 0 && PrintDesign.PagesTall == 0;
+            var resetPagesTall = PageScale == PageScale.AllOnOnePage && PrintDesign.PagesWide == 0 && PrintDesign.PagesTall == 0;
 
             // Any other change of mode drops the old breaks and counts, because they were computed
             // for the previous mode.

@@ -4,7 +4,6 @@ using GarmeFen.Core;
 using GarmeFen.Core.Localization;
 using GarmeFen.Core.Security;
 using GarmeFen.Portal.OptionItemTypes.Home.Printing;
-using GarmeFen.Portal.OptionItemTypes.Home.QueryShortcuts;
 using GarmeFen.Portal.Pages;
 using GarmeFen.Resources;
 using GarmeFen.Resources.Printing;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using GarmeFen.Core;
 using GarmeFen.Core.Copilot;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;
@@ -18,6 +19,9 @@ using Pelvazo.Web.Core.Resources;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets
 {
+	// The ribbon's spin edit, not the Web control UserControls.SpinEdit (found first from this namespace).
+	using SpinEdit = GarmeFen.Portal.ClientControls.Ribbon.SpinEdit;
+
 	/// <summary>
 	/// Builds the ribbon for a table-and-chart analysis. Derived types may override the data tab,
 	/// the summary menus and the view tab. Each build reads permission flags, the print-design
@@ -316,7 +320,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets
 				SortOrder = 10,
 				Text = VisualColumnSummaries ? CellSetText.Label_VisualAverage : CellSetText.Label_ColumnAverage,
 				ToolTip = VisualColumnSummaries ? CellSetText.Tooltip_VisualAverage : CellSetText.Tooltip_ColumnAverage,
-				Checked = Query.IsSummaryTemplateApplied(Pelvazo.CubeModel.AxisIndex.Columns, Pelvazo.Query.SystemResources.SummaryAverage)
+				Checked = Query.IsSummaryTemplateApplied(Pelvazo.CubeModel.AxisIndex.XAxis, Pelvazo.Query.SystemResources.SummaryAverage)
 			};
 			columnSummariesMenu.Items.Add(average);
 			var maximum = new ToggleRibbonButton(EventHandlerLocation.Client)
@@ -326,7 +330,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets
 				SortOrder = 10,
 				Text = VisualColumnSummaries ? CellSetText.Label_VisualMaximum : CellSetText.Label_ColumnMaximum,
 				ToolTip = VisualColumnSummaries ? CellSetText.Tooltip_VisualMaximum : CellSetText.Tooltip_ColumnMaximum,
-				Checked = Query.IsSummaryTemplateApplied(Pelvazo.CubeModel.AxisIndex.Columns, Pelvazo.Query.SystemResources.SummaryMaximum)
+				Checked = Query.IsSummaryTemplateApplied(Pelvazo.CubeModel.AxisIndex.XAxis, Pelvazo.Query.SystemResources.SummaryMaximum)
 			};
 			columnSummariesMenu.Items.Add(maximum);
 			var minimum = new ToggleRibbonButton(EventHandlerLocation.Client)
@@ -336,7 +340,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets
 				SortOrder = 10,
 				Text = VisualColumnSummaries ? CellSetText.Label_VisualMinimum : CellSetText.Label_ColumnMinimum,
 				ToolTip = VisualColumnSummaries ? CellSetText.Tooltip_VisualMinimum : CellSetText.Tooltip_ColumnMinimum,
-				Checked = Query.IsSummaryTemplateApplied(Pelvazo.CubeModel.AxisIndex.Columns, Pelvazo.Query.SystemResources.SummaryMinimum)
+				Checked = Query.IsSummaryTemplateApplied(Pelvazo.CubeModel.AxisIndex.XAxis, Pelvazo.Query.SystemResources.SummaryMinimum)
 			};
 			columnSummariesMenu.Items.Add(minimum);
 			var total = new ToggleRibbonButton(EventHandlerLocation.Client)
@@ -346,7 +350,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets
 				SortOrder = 10,
 				Text = VisualColumnSummaries ? CellSetText.Label_VisualSum : CellSetText.Label_ColumnSum,
 				ToolTip = VisualColumnSummaries ? CellSetText.Tooltip_VisualSum : CellSetText.Tooltip_ColumnSum,
-				Checked = Query.IsSummaryTemplateApplied(Pelvazo.CubeModel.AxisIndex.Columns, Pelvazo.Query.SystemResources.SummaryTotal) && !Query.IsSubtotalApplied(Pelvazo.CubeModel.AxisIndex.Columns)
+				Checked = Query.IsSummaryTemplateApplied(Pelvazo.CubeModel.AxisIndex.XAxis, Pelvazo.Query.SystemResources.SummaryTotal) && !Query.IsSubtotalApplied(Pelvazo.CubeModel.AxisIndex.XAxis)
 			};
 			columnSummariesMenu.Items.Add(total);
 			return columnSummariesMenu;
@@ -540,8 +544,8 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets
 				ToolTip = CellSetText.Tooltip_PageAlignMiddle,
 				Row = RibbonItemRow.Top,
 				Size = OptionItemSize.Small,
-				Checked = Resource.PrintDesign.VerticalAlignment == PageAlignment.VerticalCenter,
-				Value = PageAlignment.VerticalCenter.ToValueString(),
+				Checked = Resource.PrintDesign.VerticalAlignment == PageAlignment.Center,
+				Value = PageAlignment.Center.ToValueString(),
 				Group = Profile.IsUsingNewUI() ? UserControlText.Label_Print : CellSetText.Group_PageAlignment,
 				SortOrder = sortOrder++,
 				Accelerator = "a m",
@@ -594,8 +598,8 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets
 				ToolTip = CellSetText.Tooltip_PageAlignCenter,
 				Row = RibbonItemRow.Bottom,
 				Size = OptionItemSize.Small,
-				Checked = Resource.PrintDesign.HorizontalAlignment == PageAlignment.HorizontalCenter,
-				Value = PageAlignment.HorizontalCenter.ToValueString(),
+				Checked = Resource.PrintDesign.HorizontalAlignment == PageAlignment.Center,
+				Value = PageAlignment.Center.ToValueString(),
 				Group = Profile.IsUsingNewUI() ? UserControlText.Label_Print : CellSetText.Group_PageAlignment,
 				SortOrder = sortOrder++,
 				Accelerator = "a c",
@@ -707,7 +711,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets
 			{
 				CommandTypeName = typeof(ChangePageScaleCommand).Name,
 				OwnerId = ownerId,
-				Name = typeof(OptionItemTypes.Design.PrintDesign.PageScale.None),
+				Name = typeof(OptionItemTypes.Design.PrintDesign.PageScale.NoScaling),
 				Text = CellSetText.Label_NoScaling,
 				ToolTip = CellSetText.ToolTip_NoScaling,
 				Size = OptionItemSize.Big,
@@ -719,7 +723,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets
 			{
 				CommandTypeName = typeof(ChangePageScaleCommand).Name,
 				OwnerId = ownerId,
-				Name = typeof(OptionItemTypes.Design.PrintDesign.PageScale.AllOnOnePage),
+				Name = typeof(OptionItemTypes.Design.PrintDesign.PageScale.FitAllToOnePage),
 				Text = CellSetText.Label_AllOnOnePage,
 				ToolTip = CellSetText.ToolTip_AllOnOnePage,
 				Size = OptionItemSize.Big,
@@ -731,7 +735,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets
 			{
 				CommandTypeName = typeof(ChangePageScaleCommand).Name,
 				OwnerId = ownerId,
-				Name = typeof(OptionItemTypes.Design.PrintDesign.PageScale.AllColumnsOnOnePage),
+				Name = typeof(OptionItemTypes.Design.PrintDesign.PageScale.FitColumnsToOnePage),
 				Text = CellSetText.Label_AllColumnsOnOnePage,
 				ToolTip = CellSetText.ToolTip_AllColumnsOnOnePage,
 				Size = OptionItemSize.Big,
@@ -743,7 +747,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets
 			{
 				CommandTypeName = typeof(ChangePageScaleCommand).Name,
 				OwnerId = ownerId,
-				Name = typeof(OptionItemTypes.Design.PrintDesign.PageScale.AllRowsOnOnePage),
+				Name = typeof(OptionItemTypes.Design.PrintDesign.PageScale.FitRowsToOnePage),
 				Text = CellSetText.Label_AllRowsOnOnePage,
 				ToolTip = CellSetText.ToolTip_AllRowsOnOnePage,
 				Size = OptionItemSize.Big,

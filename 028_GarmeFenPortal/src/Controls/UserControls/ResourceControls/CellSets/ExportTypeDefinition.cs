@@ -42,7 +42,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets {
 
 		public static readonly ExportTypeDefinition Excel =
 			new ExportTypeDefinition(
-				FileFormat.OpenXml,
+				FileFormat.Excel,
 				typeof(OpenXml),
 				ExcelIconResourceName,
 				IconNames.Excel);
