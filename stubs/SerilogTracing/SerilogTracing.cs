@@ -60,7 +60,10 @@ namespace SerilogTracing
 {
     public static class LoggerTracingExtensions
     {
-        internal static readonly ActivitySource Source = new ActivitySource("Serilog");
+        // The name is a constant: a listener asked about this source while it is being created (inside this type's
+        // initializer) must not read Source.
+        internal const string SourceName = "Serilog";
+        internal static readonly ActivitySource Source = new ActivitySource(SourceName);
 
         public static LoggerActivity StartActivity(this ILogger logger, string messageTemplate, params object[] propertyValues)
             => logger.StartActivity(LogEventLevel.Information, messageTemplate, propertyValues);
@@ -148,7 +151,7 @@ namespace SerilogTracing
             var level = Level;
             var listener = new ActivityListener
             {
-                ShouldListenTo = source => source.Name != LoggerTracingExtensions.Source.Name,
+                ShouldListenTo = source => source.Name != LoggerTracingExtensions.SourceName,
                 Sample = (ref ActivityCreationOptions<ActivityContext> _) => logger.IsEnabled(level) ? ActivitySamplingResult.AllDataAndRecorded : ActivitySamplingResult.PropagationData,
                 ActivityStopped = activity =>
                 {

@@ -100,7 +100,9 @@ namespace Pelvazo.DependencyInjection.Autofac
         public void Register(Type openGenericType, IEnumerable<Assembly> assemblies)
         {
             // Every closed implementation found in the assemblies is registered as a singleton.
-            _containerBuilder.RegisterAssemblyTypes(assemblies.ToArray())
+            // Mono lists Assembly.DefinedTypes lazily, so Autofac's own catch of a type that fails to load (as on .NET)
+            // misses it there: the loadable types are listed here the same way.
+            _containerBuilder.RegisterTypes(assemblies.SelectMany(Pelvazo.Reflection.AssemblyExtensions.GetTypesSafe).ToArray())
                 .AsClosedTypesOf(openGenericType)
                 .SingleInstance();
         }
