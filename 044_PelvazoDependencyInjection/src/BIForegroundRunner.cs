@@ -1,9 +1,11 @@
 using System.Threading.Tasks;
+using Autofac.AttributeExtensions;
 using Serilog;
 using Pelvazo.Threading;
 
 namespace Pelvazo.DependencyInjection
 {
+    [InstancePerDependency(typeof(IForegroundRunner))]
     public class BIForegroundRunner : ForegroundRunner
     {
         private readonly ILifetimeScope _parentScope;

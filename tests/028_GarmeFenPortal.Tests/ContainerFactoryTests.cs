@@ -22,6 +22,17 @@ namespace GarmeFen.Portal.Tests
             var container = builder.Build();
 
             Assert.IsType<PageKeyProvider>(container.Resolve<IPageKeyProvider>());
+            // The background runner of the repeated-task startable runs its jobs through the container's foreground runner.
+            Assert.IsType<Pelvazo.DependencyInjection.BIForegroundRunner>(container.Resolve<Pelvazo.Threading.IForegroundRunner>());
+        }
+
+        [Fact]
+        public void GlobalAsaxInheritsTheBuiltApplicationClass()
+        {
+            // The start lays out web/Global.asax; its Inherits must name a built HttpApplication (else GET / answers "Cannot find type").
+            var asax = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "..", "028_GarmeFenPortal", "web", "Global.asax"));
+            var name = System.Text.RegularExpressions.Regex.Match(asax, "Inherits=\"([^\"]+)\"").Groups[1].Value;
+            Assert.True(typeof(System.Web.HttpApplication).IsAssignableFrom(typeof(PageKeyProvider).Assembly.GetType(name)));
         }
     }
 }

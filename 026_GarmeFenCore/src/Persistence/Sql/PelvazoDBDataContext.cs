@@ -38,5 +38,6 @@ namespace GarmeFen.Core.Persistence.Sql
         public Table<Queue> Queues => GetTable<Queue>();
         public Table<AINotificationConfig> AINotificationConfigs => GetTable<AINotificationConfig>();
         public Table<AINotificationEvaluation> AINotificationEvaluations => GetTable<AINotificationEvaluation>();
+        public Table<WebFarmStatus> WebFarmStatus => GetTable<WebFarmStatus>();
     }
 }

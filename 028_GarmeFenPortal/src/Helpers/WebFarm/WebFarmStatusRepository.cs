@@ -55,6 +55,19 @@ namespace GarmeFen.Portal.Helpers.WebFarm
 			}
 		}
 
+		// Every server's row as written by Update: the statuses back from their JSON, the UTC timestamp as its offset.
+		public IReadOnlyCollection<ServerStatus> Servers
+		{
+			get
+			{
+				using (var context = sqlConnector.FetchContext())
+					return context.WebFarmStatus.ToList()
+						.Select(s => new ServerStatus(s.Node, new DateTimeOffset(DateTime.SpecifyKind(s.Timestamp, DateTimeKind.Utc)),
+							s.Statuses.PelvazoFromCleanJson<List<ConnectionStatus>>() ?? new List<ConnectionStatus>()))
+						.ToList();
+			}
+		}
+
 		public void Remove(string serverMachineName)
 		{
 			using (var context = sqlConnector.FetchContext())
