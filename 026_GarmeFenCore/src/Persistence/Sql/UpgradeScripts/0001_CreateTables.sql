@@ -282,3 +282,11 @@ CREATE TABLE [dbo].[AINotificationEvaluation] (
     CONSTRAINT [PK_AINotificationEvaluation] PRIMARY KEY ([EvaluationId]),
     CONSTRAINT [FK_AINotificationEvaluation_AINotificationConfig] FOREIGN KEY ([ConfigId]) REFERENCES [dbo].[AINotificationConfig] ([Id]) ON DELETE CASCADE
 );
+
+IF OBJECT_ID(N'[dbo].[WebFarmStatus]') IS NULL
+CREATE TABLE [dbo].[WebFarmStatus] (
+    [Node] NVarChar(256) NOT NULL,
+    [Statuses] NVarChar(MAX) NULL,
+    [Timestamp] DateTime NOT NULL,
+    CONSTRAINT [PK_WebFarmStatus] PRIMARY KEY ([Node])
+);
