@@ -60,6 +60,17 @@ namespace GarmeFen.Core.Tests
             Assert.Throws<PersistenceException>(() => upgrader.Upgrade());
         }
 
+        [Fact]
+        public void PersistenceManagerIsOfflineWhileTheDatabaseDoesNotAnswer()
+        {
+            var store = new ConfigurationStore();
+            var manager = new SqlPersistenceManager(store);
+            Assert.False(manager.IsOnline);
+
+            store.DatabaseConfiguration = new DatabaseConfiguration("Data Source=127.0.0.1,1;Initial Catalog=Portal;User ID=portal;Password=x;Connect Timeout=1");
+            Assert.False(manager.IsOnline);
+        }
+
         private class ConfigurationStore : IDatabaseConfigurationStore
         {
             public DatabaseConfiguration DatabaseConfiguration { get; set; }

@@ -24,6 +24,8 @@ namespace GarmeFen.Portal.Tests
             Assert.IsType<PageKeyProvider>(container.Resolve<IPageKeyProvider>());
             // The background runner of the repeated-task startable runs its jobs through the container's foreground runner.
             Assert.IsType<Pelvazo.DependencyInjection.BIForegroundRunner>(container.Resolve<Pelvazo.Threading.IForegroundRunner>());
+            // The startables' web farm repository and Application_Start read the persistence manager over the portal database.
+            Assert.IsType<GarmeFen.Core.Persistence.Sql.SqlPersistenceManager>(container.Resolve<GarmeFen.Core.Persistence.IPersistenceManager>());
         }
 
         [Fact]

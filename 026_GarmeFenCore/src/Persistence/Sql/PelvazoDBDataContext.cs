@@ -39,5 +39,9 @@ namespace GarmeFen.Core.Persistence.Sql
         public Table<AINotificationConfig> AINotificationConfigs => GetTable<AINotificationConfig>();
         public Table<AINotificationEvaluation> AINotificationEvaluations => GetTable<AINotificationEvaluation>();
         public Table<WebFarmStatus> WebFarmStatus => GetTable<WebFarmStatus>();
+        public Table<StoredOrganization> Organizations => GetTable<StoredOrganization>();
+        public Table<StoredPolicy> Policies => GetTable<StoredPolicy>();
+        public Table<StoredRole> Roles => GetTable<StoredRole>();
+        public Table<StoredProfile> Profiles => GetTable<StoredProfile>();
     }
 }

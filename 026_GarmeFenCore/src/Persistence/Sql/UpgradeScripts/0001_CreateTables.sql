@@ -290,3 +290,33 @@ CREATE TABLE [dbo].[WebFarmStatus] (
     [Timestamp] DateTime NOT NULL,
     CONSTRAINT [PK_WebFarmStatus] PRIMARY KEY ([Node])
 );
+
+IF OBJECT_ID(N'[dbo].[Organization]') IS NULL
+CREATE TABLE [dbo].[Organization] (
+    [OrganizationId] UniqueIdentifier NOT NULL,
+    [OrganizationName] NVarChar(MAX) NULL,
+    [OrganizationXml] Xml NOT NULL,
+    CONSTRAINT [PK_Organization] PRIMARY KEY ([OrganizationId])
+);
+
+IF OBJECT_ID(N'[dbo].[Policy]') IS NULL
+CREATE TABLE [dbo].[Policy] (
+    [PolicyId] UniqueIdentifier NOT NULL,
+    [PolicyXml] Xml NOT NULL,
+    CONSTRAINT [PK_Policy] PRIMARY KEY ([PolicyId])
+);
+
+IF OBJECT_ID(N'[dbo].[Role]') IS NULL
+CREATE TABLE [dbo].[Role] (
+    [RoleId] UniqueIdentifier NOT NULL,
+    [RoleXml] Xml NOT NULL,
+    CONSTRAINT [PK_Role] PRIMARY KEY ([RoleId])
+);
+
+IF OBJECT_ID(N'[dbo].[Profile]') IS NULL
+CREATE TABLE [dbo].[Profile] (
+    [ProfileId] UniqueIdentifier NOT NULL,
+    [OrganizationId] UniqueIdentifier NULL,
+    [ProfileXml] Xml NOT NULL,
+    CONSTRAINT [PK_Profile] PRIMARY KEY ([ProfileId])
+);
