@@ -12,6 +12,7 @@ using GarmeFen.Core;
 using Pelvazo.ServiceBus.Logging;
 using Pelvazo.Text;
 using Pelvazo.Web.Core.WebFarm;
+using GarmeFen.Portal.Client.Controller.Helpers;
 using ILogger = Pelvazo.ServiceBus.Logging.ILogger;
 
 namespace GarmeFen.Portal.Helpers.ServiceBus
@@ -46,7 +47,7 @@ namespace GarmeFen.Portal.Helpers.ServiceBus
             // caller, and every handler in the global container is subscribed.
             var busBuilder = new LoopbackBusBuilder().HandleOn(_scheduler)
                 .SendOn(_scheduler)
-                .WithLogging(new ServiceBusLogger(_logger), ExceptionHandlingStrategy.Propagate)
+                .WithLogging(new ServiceBusLogger(_logger), ExceptionHandlingStrategy.Rethrow)
                 .SubscribeAll(GlobalScope.GlobalContainer);
             return busBuilder.CreateBus();
         }
@@ -82,7 +83,7 @@ namespace GarmeFen.Portal.Helpers.ServiceBus
                     .LogTo(logger)
                     .SubscribeAll(GlobalScope.GlobalContainer)
                     .ReconnectWith(Configure.Retry.Delay(TimeSpan.FromSeconds(5), _delayer))
-                    .WithLogging(new ServiceBusLogger(logger), ExceptionHandlingStrategy.Propagate)
+                    .WithLogging(new ServiceBusLogger(logger), ExceptionHandlingStrategy.Rethrow)
                     .CreateBus();
 
                 return bus;
