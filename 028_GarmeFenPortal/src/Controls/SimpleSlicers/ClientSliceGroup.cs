@@ -4,8 +4,6 @@ using System.Linq;
 using GarmeFen.Core;
 using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Portal.ClientControls.Menus;
-using GarmeFen.Portal.Text.Portal;
-using GarmeFen.Resources.DataSources.Sources;
 using GarmeFen.Resources.Query;
 using GarmeFen.Resources.Slicers;
 using Pelvazo.Olap.Query;
