@@ -1,4 +1,5 @@
 using Autofac.AttributeExtensions;
+using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 
 namespace ObmeDor.Core.IncrementalLoad
 {

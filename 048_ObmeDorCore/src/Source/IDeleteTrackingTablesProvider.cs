@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using Pelvazo.DataSource.Api.Common.Schema;
+using Pelvazo.DataSourceProcess.Api.Dto;
 
 namespace ObmeDor.Core.Source;
 

@@ -1,6 +1,6 @@
 namespace ObmeDor.Core.DataSources.OAuth
 {
-    using Primitives;
+    using Pelvazo.Primitives;
 
     /// <summary>
     /// Typed wrapper keeping refresh tokens distinct from access tokens.

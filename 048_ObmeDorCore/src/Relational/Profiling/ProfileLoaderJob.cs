@@ -21,6 +21,14 @@ internal class ProfileLoaderJob : PipelineJob, IProfileLoaderJob
     private IColumnProfiler _columnProfiler;
     public WarehouseException Exception { get; private set; }
 
+    public ProfileLoaderJob(IPreviewLoaderJob previewLoaderJob, IWarehouseOperationContext warehouseOperationContext, IColumnProfiler columnProfiler)
+        : base(previewLoaderJob.Pipeline)
+    {
+        _previewLoaderJob = previewLoaderJob;
+        _warehouseOperationContext = warehouseOperationContext;
+        _columnProfiler = columnProfiler;
+    }
+
     public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Continue;
 
     /// <summary>

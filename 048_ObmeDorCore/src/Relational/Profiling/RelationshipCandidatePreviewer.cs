@@ -11,6 +11,7 @@ using ObmeDor.Core.DomainModel.Dependencies;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.DomainModel.Preview;
+using ObmeDor.Core.Jobs;
 using ObmeDor.SqlGraph;
 
 namespace ObmeDor.Core.Relational.Profiling;
@@ -97,7 +98,7 @@ internal class RelationshipCandidatePreviewer(IReadOnlyModel model, IPreviewLoad
 
         // Any result other than Succeeded counts as a failure, so candidates using this pipeline
         // are skipped.
-        if (job.Result == PreviewLoaderJobResult.Succeeded)
+        if (job.Result == JobResult.Success)
             _lookup[pipeline.Id] = job.TableId;
         else
             MarkPipelinePreviewAsUnsuccessful(pipeline);
