@@ -42,13 +42,27 @@ namespace Pelvazo.Serialization
 		/// <summary>Records the previous names of every type in assemblies. Throws ReflectionTypeLoadException when an assembly's types cannot all be loaded.</summary>
 		public static void RegisterPreviousTypes(IEnumerable<Assembly> assemblies)
 		{
-			foreach (var type in assemblies.SelectMany(a => a.GetTypes()))
+			foreach (var type in assemblies.SelectMany(LoadableTypes))
 			{
 				foreach (PreviousTypeNameAttribute attribute in type.GetCustomAttributes(typeof(PreviousTypeNameAttribute), false))
 				{
 					PreviousTypes[attribute.TypeName] = type;
 					PreviousTypes[TypeNameWithoutAssembly(attribute.TypeName)] = type;
 				}
+			}
+		}
+
+		// Mono 6.8 can't load self-referencing generic types that .NET loads (063's KeyedTemplateExpressions):
+		// under Mono those are skipped; elsewhere a type that doesn't load still throws.
+		private static IEnumerable<Type> LoadableTypes(Assembly assembly)
+		{
+			try
+			{
+				return assembly.GetTypes();
+			}
+			catch (ReflectionTypeLoadException ex) when (Type.GetType("Mono.Runtime") != null)
+			{
+				return ex.Types.Where(t => t != null);
 			}
 		}
 
