@@ -1,3 +1,4 @@
+using ProcessConfigurationFactory = ObmeDor.Core.DomainModel.ProcessConfigurationFactory;
 using ObmeDor.UI.Processing;
 using System;
 using ObmeDor.UI.Localization;

@@ -27,7 +27,7 @@ namespace ObmeDor.UI.Commands
         }
 
         // stepId is not used by this implementation.
-        public void UpdateCalculatedColumnAnalytics(IPipeline pipeline, System.Guid stepId, IHydratedCalculationSettings calculation)
+        public void UpdateCalculatedColumnAnalytics(IPipeline pipeline, IHydratedCalculationSettings calculation)
         {
             // Analytics are filled at most once per calculation and only when its status is valid;
             // untested or invalid calculations are left untouched and will be retried on a later

@@ -11,6 +11,7 @@ using Pelvazo.Time.Formatting.TimeFormatter;
 using Pelvazo.Web.Core.Commands;
 using ILogger = Serilog.ILogger;
 using Log = Serilog.Log;
+using IProcessScriptJobViewModelFactory = ObmeDor.UI.Models.Jobs.IProcessScriptJobViewModelFactory;
 
 namespace ObmeDor.UI.Commands;
 

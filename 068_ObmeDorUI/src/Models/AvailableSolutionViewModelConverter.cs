@@ -1,3 +1,4 @@
+using ObmeDor.UI.Content.Installed;
 using System.Collections.Generic;
 using System.Linq;
 using GarmeFen.Core.Security;

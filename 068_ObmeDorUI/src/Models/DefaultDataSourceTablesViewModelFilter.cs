@@ -1,3 +1,4 @@
+using ObmeDor.Core.Source;
 using ObmeDor.UI.Models.Loader;
 namespace ObmeDor.UI.Models;
 

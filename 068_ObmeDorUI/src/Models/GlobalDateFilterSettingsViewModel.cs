@@ -1,3 +1,6 @@
+using NodaTime;
+using System.Diagnostics.CodeAnalysis;
+using System.Globalization;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.UI.Models.Loader;
 using Pelvazo.Attributes;

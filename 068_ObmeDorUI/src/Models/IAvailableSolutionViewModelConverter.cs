@@ -1,3 +1,4 @@
+using ObmeDor.UI.Content.Installed;
 using GalveDor.Core.ContentModels.V2;
 using ObmeDor.UI.Controllers.Helper.Solution;
 

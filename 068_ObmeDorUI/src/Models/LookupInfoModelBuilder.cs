@@ -7,7 +7,7 @@ using ObmeDor.UI.Models.Pipeline;
 using ObmeDor.UI.Models.Step;
 using Pelvazo.Utilities;
 using IStep = ObmeDor.Core.DomainModel.Pipelines.Steps.IStep;
-using LookupRelationship = ObmeDor.Core.DomainModel.Pipelines.LookupRelationship;
+using LookupRelationship = ObmeDor.UI.Models.LookupRelationship;
 
 namespace ObmeDor.UI.Models;
 

@@ -1,3 +1,4 @@
+using ObmeDor.ModelUpdating;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;

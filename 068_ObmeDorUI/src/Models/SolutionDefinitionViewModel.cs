@@ -1,3 +1,4 @@
+using ObmeDor.UI.Content.Installed;
 namespace ObmeDor.UI.Models;
 
 using System;

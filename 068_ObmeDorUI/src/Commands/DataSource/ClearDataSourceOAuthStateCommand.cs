@@ -16,6 +16,7 @@ using ObmeDor.UI.Resources;
 using ObmeDor.UICommon.Validation;
 using Pelvazo.Web.Core.Commands;
 using HttpMethod = Pelvazo.DataSource.Api.Common.Dto.HttpMethod;
+using OAuthTokens = GarmeFen.Core.OAuthTokens.OAuthTokens;
 
 namespace ObmeDor.UI.Commands.DataSource;
 

@@ -1,3 +1,4 @@
+using ObmeDor.UI.Models.Pipeline.Summary;
 using System.Collections.Generic;
 
 namespace ObmeDor.UI.Models.Pipeline

@@ -1,3 +1,4 @@
+using ObmeDor.UI.DomainModel;
 using ObmeDor.Core.DomainModel.Preview;
 using ObmeDor.Core.Source;
 using ObmeDor.UI.Controllers.Helper;

@@ -12,6 +12,7 @@ using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Calculation;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Calculation.Template;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Helpers;
+using CalculationType = ObmeDor.UI.Models.Pipeline.Calculations.CalculationType;
 
 namespace ObmeDor.UI.Commands.Pipeline.Calculation;
 
