@@ -28,6 +28,9 @@ namespace GarmeFen.Portal.Tests
             Assert.IsType<Pelvazo.DependencyInjection.BIForegroundRunner>(container.Resolve<Pelvazo.Threading.IForegroundRunner>());
             // The startables' web farm repository and Application_Start read the persistence manager over the portal database.
             Assert.IsType<GarmeFen.Core.Persistence.Sql.SqlPersistenceManager>(container.Resolve<GarmeFen.Core.Persistence.IPersistenceManager>());
+            // The insecure resource service reads resources through it; the modeller's startables read organisations' settings.
+            Assert.IsType<GarmeFen.Core.Persistence.Sql.SqlPersistenceManager>(container.Resolve<GarmeFen.Core.Persistence.IResourceProvider>());
+            Assert.IsType<GarmeFen.Core.Persistence.Sql.OrganizationSettingFactory>(container.Resolve<GarmeFen.Core.Persistence.Sql.IOrganizationSettingFactory>());
         }
 
         [Fact]

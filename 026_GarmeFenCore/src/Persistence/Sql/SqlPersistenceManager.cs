@@ -17,7 +17,7 @@ namespace GarmeFen.Core.Persistence.Sql
     /// roles and profiles as XML rows, languages in dbo.Language. An organization's resources are the resource trees
     /// whose roots (no parent) carry the organization's root policy.
     /// </summary>
-    [SingleInstance(As = new[] { typeof(IPersistenceManager) })]
+    [SingleInstance(As = new[] { typeof(IPersistenceManager), typeof(IResourceProvider), typeof(IResourceXmlProvider), typeof(IOrganizations) })]
     public class SqlPersistenceManager : IPersistenceManager
     {
         private readonly IDatabaseConfigurationStore _databaseConfigurationStore;
