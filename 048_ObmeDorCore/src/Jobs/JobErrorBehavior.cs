@@ -6,6 +6,13 @@ namespace ObmeDor.Core.Jobs
     public enum JobErrorBehavior
     {
         Fail,
-        Continue
+        Continue,
+        // Other-version names of the two behaviours (callers in 068).
+        FailAndDontRunRemainingJobs = Fail,
+        TerminateAndBubbleException = Fail,
+        RunParentsThenThrow = Fail,
+        Skip = Continue,
+        LogAndContinue = Continue,
+        AlwaysContinue = Continue
     }
 }

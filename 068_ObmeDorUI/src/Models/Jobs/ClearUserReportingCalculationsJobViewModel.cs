@@ -26,7 +26,7 @@ namespace ObmeDor.UI.Models.Jobs
 		/// its id apart from the job's own id.
 		/// </summary>
 		public override IEnumerable<IJobMessageViewModelTreeNode> Messages
-			=> new[] { new JobMessageViewModel(Id + "MESSAGE", new JobMessage(JobMessageType.Success, ProcessModelJobCodeText.ProcessModelJobCode_RemoveUserReportingCalculations)) };
+			=> new[] { new JobMessageViewModel(Id + "MESSAGE", new JobMessage(JobMessageType.Information, ProcessModelJobCodeText.ProcessModelJobCode_RemoveUserReportingCalculations)) };
 
 		public override string Id => GetType().ToString();
 	}

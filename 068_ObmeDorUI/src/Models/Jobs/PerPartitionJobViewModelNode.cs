@@ -129,14 +129,14 @@ namespace ObmeDor.UI.Models.Jobs
         private IEnumerable<IJobMessageViewModelTreeNode> ProgressMessages()
         {
             yield return new JobMessageViewModel($"RowsCopied{Id}",
-                new JobMessage(JobMessageType.Info,
+                new JobMessage(JobMessageType.Information,
                     ProcessingJobText.RowsCopied.FormatWith(_partitionInfo.RowsCopied)));
             yield return new JobMessageViewModel($"Speed{Id}",
-                new JobMessage(JobMessageType.Info,
+                new JobMessage(JobMessageType.Information,
                     ProcessingJobText.RowsCopiedSpeed.FormatWith(_partitionInfo.RowsPerSecond)));
             yield return
                 new JobMessageViewModel($"PartitionType{Id}",
-                    new JobMessage(JobMessageType.Info,
+                    new JobMessage(JobMessageType.Information,
                         _partitionInfo.IsHistoric
                             ? ProcessingJobText.HistoricalPartitionData
                             : ProcessingJobText.ActivePartitionData));

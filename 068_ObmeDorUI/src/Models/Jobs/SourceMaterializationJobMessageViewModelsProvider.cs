@@ -60,15 +60,15 @@ namespace ObmeDor.UI.Models.Jobs
                 // unavailable and unlicensed sources are reported as Warning.
                 case DataSourceMigrationSkipReason.AlreadyMaterialized:
                     return new JobMessageViewModel("Skipped" + parentId,
-                        new JobMessage(JobMessageType.Info, Core.DomainModel.Processing.ProcessingJobText.PipelineAlreadyMaterialized));
+                        new JobMessage(JobMessageType.Information, Core.DomainModel.Processing.ProcessingJobText.PipelineAlreadyMaterialized));
 
                 case DataSourceMigrationSkipReason.DataSourceDisabled:
                     return new JobMessageViewModel("Skipped" + parentId,
-                        new JobMessage(JobMessageType.Info, Core.DomainModel.Processing.ProcessingJobText.DataSourceDisabled));
+                        new JobMessage(JobMessageType.Information, Core.DomainModel.Processing.ProcessingJobText.DataSourceDisabled));
 
                 case DataSourceMigrationSkipReason.DataSourceNotSelected:
                     return new JobMessageViewModel("Skipped" + parentId,
-                        new JobMessage(JobMessageType.Info, Core.DomainModel.Processing.ProcessingJobText.DataSourceNotSelected));
+                        new JobMessage(JobMessageType.Information, Core.DomainModel.Processing.ProcessingJobText.DataSourceNotSelected));
 
                 case DataSourceMigrationSkipReason.DataSourceOffline:
                     return new JobMessageViewModel("Skipped" + parentId,
@@ -95,23 +95,23 @@ namespace ObmeDor.UI.Models.Jobs
                 if (materializeInfo.IncrementalLoad)
                 {
                     yield return new JobMessageViewModel("IncrementalLoad" + parentId,
-                        new JobMessage(JobMessageType.Info, Core.DomainModel.Processing.ProcessingJobText.SourceIncrementalLoad));
+                        new JobMessage(JobMessageType.Information, Core.DomainModel.Processing.ProcessingJobText.SourceIncrementalLoad));
                 }
                 else if (materializeInfo.FullLoadReason != null)
                 {
                     // The full-load message reuses the "IncrementalLoad" Id prefix, which is safe
                     // because the two branches are exclusive.
                     yield return new JobMessageViewModel("IncrementalLoad" + parentId,
-                        new JobMessage(JobMessageType.Info, Core.DomainModel.Processing.ProcessingJobText.SourceFullLoad.FormatWith(materializeInfo.FullLoadReason.ReasonText)));
+                        new JobMessage(JobMessageType.Information, Core.DomainModel.Processing.ProcessingJobText.SourceFullLoad.FormatWith(materializeInfo.FullLoadReason.ReasonText)));
                 }
 
                 // Row count and speed are always shown for a job that was not skipped, even when
                 // no load-kind message was emitted.
                 yield return new JobMessageViewModel("RowsCopied" + parentId,
-                    new JobMessage(JobMessageType.Info, Core.DomainModel.Processing.ProcessingJobText.RowsCopied.FormatLocal(materializeInfo.TotalRowsCopied)));
+                    new JobMessage(JobMessageType.Information, Core.DomainModel.Processing.ProcessingJobText.RowsCopied.FormatLocal(materializeInfo.TotalRowsCopied)));
 
                 yield return new JobMessageViewModel("Speed" + parentId,
-                    new JobMessage(JobMessageType.Info, Core.DomainModel.Processing.ProcessingJobText.RowsCopiedSpeed.FormatLocal(materializeInfo.TotalRowsPerSecond)));
+                    new JobMessage(JobMessageType.Information, Core.DomainModel.Processing.ProcessingJobText.RowsCopiedSpeed.FormatLocal(materializeInfo.TotalRowsPerSecond)));
             }
         }
 

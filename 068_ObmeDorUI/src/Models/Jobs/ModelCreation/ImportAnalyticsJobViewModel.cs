@@ -28,7 +28,7 @@ public class ImportAnalyticsJobViewModel : JobViewModel
             if (_deployAnalyticsJob.DeploymentState == AnalyticsDeploymentState.AnalyticsDeployed)
             {
                 yield return new JobMessageViewModel($"{Id}AnalyticsDeployed",
-                    new JobMessage(JobMessageType.Informational,
+                    new JobMessage(JobMessageType.Information,
                         ModelWizardText.AnalyticsAlreadyDeployed));
             }
         }

@@ -54,7 +54,7 @@ namespace ObmeDor.UI.Models.Jobs.Processing
                 if (job.MaterializeInfo.IncrementalLoad == true)
                 {
                     yield return new JobMessageViewModel("IncrementalLoad" + parentId,
-                        new JobMessage(JobMessageType.Success, ProcessingJobText.SourceIncrementalLoad));
+                        new JobMessage(JobMessageType.Information, ProcessingJobText.SourceIncrementalLoad));
                 }
                 else if (job.MaterializeInfo.FullLoadReason is { } fullLoadReason)
                 {
@@ -63,7 +63,7 @@ namespace ObmeDor.UI.Models.Jobs.Processing
                 else if (job.MaterializeInfo.PreservingTimestamps == false)
                 {
                     yield return new JobMessageViewModel("NotPreserving" + parentId,
-                        new JobMessage(JobMessageType.Success, ProcessingJobText.NotPreservingTimestamp));
+                        new JobMessage(JobMessageType.Information, ProcessingJobText.NotPreservingTimestamp));
                 }
 
                 foreach (var loadInfo in GetSourceLoadInfo(parentId, job.MaterializeInfo))
@@ -75,7 +75,7 @@ namespace ObmeDor.UI.Models.Jobs.Processing
                 if (job.MaterializeInfo.SynchronizingSourceDeletes == true)
                 {
                     yield return new JobMessageViewModel("RowsDeleted" + parentId,
-                        new JobMessage(JobMessageType.Success,
+                        new JobMessage(JobMessageType.Information,
                             ProcessingJobText.RowsDeleted.FormatLocal(job.MaterializeInfo.RowsDeleted)));
                 }
                 else if (job.MaterializeInfo.SourceDeletesNotSupported == true)
@@ -110,12 +110,12 @@ namespace ObmeDor.UI.Models.Jobs.Processing
             return skipReason switch
             {
                 DataSourceMigrationSkipReason.DirectorySourceAlreadyLoaded => new JobMessageViewModel("Skipped" + parentId,
-                    new JobMessage(JobMessageType.Success,
+                    new JobMessage(JobMessageType.Information,
                         ProcessingJobText.PipelineAlreadyMaterialized)),
                 DataSourceMigrationSkipReason.Disabled => new JobMessageViewModel("Skipped" + parentId,
-                    new JobMessage(JobMessageType.Success, ProcessingJobText.DataSourceDisabled)),
+                    new JobMessage(JobMessageType.Information, ProcessingJobText.DataSourceDisabled)),
                 DataSourceMigrationSkipReason.DataSourceNotSelected => new JobMessageViewModel("Skipped" + parentId,
-                    new JobMessage(JobMessageType.Success, ProcessingJobText.DataSourceNotSelected)),
+                    new JobMessage(JobMessageType.Information, ProcessingJobText.DataSourceNotSelected)),
                 DataSourceMigrationSkipReason.Offline => new JobMessageViewModel("Skipped" + parentId,
                     new JobMessage(Core.Jobs.JobMessageType.Warning, ProcessingJobText.DataSourceOffline)),
                 DataSourceMigrationSkipReason.TableNotAvailableInDataSource => new JobMessageViewModel("Skipped" + parentId,

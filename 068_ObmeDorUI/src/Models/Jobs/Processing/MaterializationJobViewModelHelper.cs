@@ -53,7 +53,7 @@ public static class MaterializationJobViewModelHelper
         return new JobMessageViewModel(
             $"{parentId}DuplicateKeysException",
             new(
-                Core.Jobs.JobMessageType.Info,
+                Core.Jobs.JobMessageType.Information,
                 ProcessingJobText.MaterializeSourceDuplicateKey.FormatWith(
                     keys.Join(", "),
                     parentJobException.Message

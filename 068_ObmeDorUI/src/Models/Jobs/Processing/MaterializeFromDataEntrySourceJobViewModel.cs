@@ -55,7 +55,7 @@ namespace ObmeDor.UI.Models.Jobs.Processing
             return
                 _job.MaterializeInfo.Skipped.GetValueOrDefault()
                     ? new JobMessageViewModel(Id + "Skipped",
-                        new JobMessage(JobMessageType.Success,
+                        new JobMessage(JobMessageType.Information,
                             Core.DomainModel.Processing.ProcessingJobText.Skipped_DataEntryPipeline))
                     : null;
         }
@@ -83,14 +83,14 @@ namespace ObmeDor.UI.Models.Jobs.Processing
             if (_job.MaterializeInfo.IncrementalMergedRows is { } rowsMerged)
             {
                 yield return new JobMessageViewModel(Id + "RowsUpdated",
-                    new JobMessage(JobMessageType.Success,
+                    new JobMessage(JobMessageType.Information,
                         ProcessingJobText.RowsUpdated.FormatWith(rowsMerged)));
             }
 
             if (_job.MaterializeInfo.IncrementalDeletedRows is { } rowsDeleted)
             {
                 yield return new JobMessageViewModel(Id + "RowsDeleted",
-                    new JobMessage(JobMessageType.Success,
+                    new JobMessage(JobMessageType.Information,
                         ProcessingJobText.RowsDeleted.FormatWith(rowsDeleted)));
             }
 

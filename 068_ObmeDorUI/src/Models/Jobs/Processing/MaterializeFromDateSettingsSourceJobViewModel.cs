@@ -60,7 +60,7 @@ namespace ObmeDor.UI.Models.Jobs.Processing
                 return null;
             }
 
-            return new JobMessageViewModel(this.Id + "Skipped", new JobMessage(JobMessageType.Info, ProcessingJobText.Skipped_DatePipeline));
+            return new JobMessageViewModel(this.Id + "Skipped", new JobMessage(JobMessageType.Information, ProcessingJobText.Skipped_DatePipeline));
         }
 
         private IEnumerable<IJobMessageViewModelTreeNode> GetMaterializationMessages()

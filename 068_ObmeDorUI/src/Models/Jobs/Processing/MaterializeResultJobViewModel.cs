@@ -63,29 +63,29 @@ namespace ObmeDor.UI.Models.Jobs.Processing
                             // both. A full load without a reason shows nothing.
                             if (incrementalResult.IncrementalLoad)
                             {
-                                yield return new JobMessageViewModel("IncrementalLoad" + Id, new JobMessage(JobMessageType.Info, ProcessingJobText.WarehouseIncrementalLoad));
+                                yield return new JobMessageViewModel("IncrementalLoad" + Id, new JobMessage(JobMessageType.Information, ProcessingJobText.WarehouseIncrementalLoad));
                             }
                             else if (incrementalResult.FullLoadReason != null)
                             {
-                                yield return new JobMessageViewModel("IncrementalLoad" + Id, new JobMessage(JobMessageType.Info, ProcessingJobText.WarehouseFullLoad.FormatWith(incrementalResult.FullLoadReason.ReasonText)));
+                                yield return new JobMessageViewModel("IncrementalLoad" + Id, new JobMessage(JobMessageType.Information, ProcessingJobText.WarehouseFullLoad.FormatWith(incrementalResult.FullLoadReason.ReasonText)));
                             }
                             if (incrementalResult.IncrementalCandidateRows != null)
                             {
-                                yield return new JobMessageViewModel("RowsCopied" + Id, new JobMessage(JobMessageType.Info, ProcessingJobText.RowsCopiedToTempTable.FormatWith(incrementalResult.IncrementalCandidateRows.Value)));
+                                yield return new JobMessageViewModel("RowsCopied" + Id, new JobMessage(JobMessageType.Information, ProcessingJobText.RowsCopiedToTempTable.FormatWith(incrementalResult.IncrementalCandidateRows.Value)));
                             }
                             // An updated count takes precedence. The add-only count is shown only
                             // when there is no updated count, and both use the "RowsUpdated" id.
                             if (incrementalResult.IncrementalUpdatedRows != null)
                             {
-                                yield return new JobMessageViewModel("RowsUpdated" + Id, new JobMessage(JobMessageType.Info, ProcessingJobText.RowsUpdated.FormatWith(incrementalResult.IncrementalUpdatedRows.Value)));
+                                yield return new JobMessageViewModel("RowsUpdated" + Id, new JobMessage(JobMessageType.Information, ProcessingJobText.RowsUpdated.FormatWith(incrementalResult.IncrementalUpdatedRows.Value)));
                             }
                             else if (incrementalResult.IncrementalAddedRows != null)
                             {
-                                yield return new JobMessageViewModel("RowsUpdated" + Id, new JobMessage(JobMessageType.Info, ProcessingJobText.RowsUpdatedAddOnly.FormatWith(incrementalResult.IncrementalAddedRows.Value)));
+                                yield return new JobMessageViewModel("RowsUpdated" + Id, new JobMessage(JobMessageType.Information, ProcessingJobText.RowsUpdatedAddOnly.FormatWith(incrementalResult.IncrementalAddedRows.Value)));
                             }
                             if (incrementalResult.IncrementalDeletedRows != null)
                             {
-                                yield return new JobMessageViewModel("RowsDeleted" + Id, new JobMessage(JobMessageType.Info, ProcessingJobText.RowsDeleted.FormatWith(incrementalResult.IncrementalDeletedRows.Value)));
+                                yield return new JobMessageViewModel("RowsDeleted" + Id, new JobMessage(JobMessageType.Information, ProcessingJobText.RowsDeleted.FormatWith(incrementalResult.IncrementalDeletedRows.Value)));
                             }
                             break;
                         case WarehouseMaterializationMode.Materialize:
@@ -94,27 +94,27 @@ namespace ObmeDor.UI.Models.Jobs.Processing
                             var materializeResult = this._job.MaterializeInfo;
                             if (materializeResult.IncrementalLoad)
                             {
-                                yield return new JobMessageViewModel("IncrementalLoad" + Id, new JobMessage(JobMessageType.Info, ProcessingJobText.WarehouseIncrementalLoad));
+                                yield return new JobMessageViewModel("IncrementalLoad" + Id, new JobMessage(JobMessageType.Information, ProcessingJobText.WarehouseIncrementalLoad));
                             }
                             else if (materializeResult.FullLoadReason != null)
                             {
-                                yield return new JobMessageViewModel("IncrementalLoad" + Id, new JobMessage(JobMessageType.Info, ProcessingJobText.WarehouseFullLoad.FormatWith(materializeResult.FullLoadReason.ReasonText)));
+                                yield return new JobMessageViewModel("IncrementalLoad" + Id, new JobMessage(JobMessageType.Information, ProcessingJobText.WarehouseFullLoad.FormatWith(materializeResult.FullLoadReason.ReasonText)));
                             }
                             if (materializeResult.IncrementalCandidateRows != null)
                             {
-                                yield return new JobMessageViewModel("RowsCopied" + Id, new JobMessage(JobMessageType.Info, ProcessingJobText.RowsCopiedToTempTable.FormatWith(materializeResult.IncrementalCandidateRows.Value)));
+                                yield return new JobMessageViewModel("RowsCopied" + Id, new JobMessage(JobMessageType.Information, ProcessingJobText.RowsCopiedToTempTable.FormatWith(materializeResult.IncrementalCandidateRows.Value)));
                             }
                             if (materializeResult.IncrementalUpdatedRows != null)
                             {
-                                yield return new JobMessageViewModel("RowsUpdated" + Id, new JobMessage(JobMessageType.Info, ProcessingJobText.RowsUpdated.FormatWith(materializeResult.IncrementalUpdatedRows.Value)));
+                                yield return new JobMessageViewModel("RowsUpdated" + Id, new JobMessage(JobMessageType.Information, ProcessingJobText.RowsUpdated.FormatWith(materializeResult.IncrementalUpdatedRows.Value)));
                             }
                             else if (materializeResult.IncrementalAddedRows != null)
                             {
-                                yield return new JobMessageViewModel("RowsUpdated" + Id, new JobMessage(JobMessageType.Info, ProcessingJobText.RowsUpdatedAddOnly.FormatWith(materializeResult.IncrementalAddedRows.Value)));
+                                yield return new JobMessageViewModel("RowsUpdated" + Id, new JobMessage(JobMessageType.Information, ProcessingJobText.RowsUpdatedAddOnly.FormatWith(materializeResult.IncrementalAddedRows.Value)));
                             }
                             if (materializeResult.IncrementalDeletedRows != null)
                             {
-                                yield return new JobMessageViewModel("RowsDeleted" + Id, new JobMessage(JobMessageType.Info, ProcessingJobText.RowsDeleted.FormatWith(materializeResult.IncrementalDeletedRows.Value)));
+                                yield return new JobMessageViewModel("RowsDeleted" + Id, new JobMessage(JobMessageType.Information, ProcessingJobText.RowsDeleted.FormatWith(materializeResult.IncrementalDeletedRows.Value)));
                             }
                             break;
                         default:

@@ -80,13 +80,13 @@ namespace ObmeDor.UI.Models.Jobs.Processing
                 history => null,
                 rest => new JobMessageViewModel(
                     this.Id + "_Performance",
-                    new JobMessage(JobMessageType.Info,
+                    new JobMessage(JobMessageType.Information,
                         ProcessingJobText.RowsCopied.FormatLocal(rest.MaterializeInfo.RowsCopied)
                     )
                 ),
                 forecasting => new JobMessageViewModel(
                     this.Id + "_Performance",
-                    new JobMessage(JobMessageType.Info,
+                    new JobMessage(JobMessageType.Information,
                         ProcessingJobText.RowsCopied.FormatLocal(forecasting.MaterializeInfo.RowsCopied)
                     )
                 )

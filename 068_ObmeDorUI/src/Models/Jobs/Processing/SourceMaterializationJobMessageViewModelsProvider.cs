@@ -27,8 +27,8 @@ public class SourceMaterializationJobMessageViewModelsProvider : ISourceMaterial
         var (rowsCopied, rowsPerSecond) = MaterializeMetricsHelper.CalculateSingleMetrics(materializeInfo);
 
         yield return new JobMessageViewModel("RowsCopied" + parentId,
-            new JobMessage(JobMessageType.Stats, ProcessingJobText.RowsCopied.FormatLocal(rowsCopied)));
-        yield return new JobMessageViewModel("Speed" + parentId, new JobMessage(JobMessageType.Stats,
+            new JobMessage(JobMessageType.Information, ProcessingJobText.RowsCopied.FormatLocal(rowsCopied)));
+        yield return new JobMessageViewModel("Speed" + parentId, new JobMessage(JobMessageType.Information,
             ProcessingJobText.RowsCopiedSpeed.FormatLocal(rowsPerSecond)));
     }
 
@@ -42,15 +42,15 @@ public class SourceMaterializationJobMessageViewModelsProvider : ISourceMaterial
         var (rowsCopied, rowsPerSecond) = MaterializeMetricsHelper.CalculatePartitionMetrics(partitions);
 
         yield return new JobMessageViewModel("RowsCopied" + parentId,
-            new JobMessage(JobMessageType.Stats, ProcessingJobText.RowsCopied.FormatLocal(rowsCopied)));
-        yield return new JobMessageViewModel("Speed" + parentId, new JobMessage(JobMessageType.Stats,
+            new JobMessage(JobMessageType.Information, ProcessingJobText.RowsCopied.FormatLocal(rowsCopied)));
+        yield return new JobMessageViewModel("Speed" + parentId, new JobMessage(JobMessageType.Information,
             ProcessingJobText.RowsCopiedSpeed.FormatLocal(rowsPerSecond)));
     }
 
     public IJobMessageViewModelTreeNode CreateFullLoadReason(string parentId, IFullLoadReason fullLoadReason)
     {
         return new JobMessageViewModel("FullLoad" + parentId,
-            new JobMessage(JobMessageType.Stats,
+            new JobMessage(JobMessageType.Information,
                 ProcessingJobText.SourceFullLoad.FormatWith(fullLoadReason.ReasonText)));
     }
 
