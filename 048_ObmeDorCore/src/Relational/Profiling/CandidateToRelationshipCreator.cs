@@ -44,7 +44,7 @@ namespace ObmeDor.Core.Relational.Profiling
         }
 
         relationships.Add(new DetectedRelationship(fromPipeline, toPipeline, RelationshipOrigin.FromProfiling,
-          GetDetectionScore(chosenCandidates), mappings: GetMappings(chosenCandidates)));
+          GetDetectionScore(chosenCandidates), name: null, mappings: GetMappings(chosenCandidates)));
       }
       // The cutoff applies to the average score, so one weak column can pull a composite
       // relationship below it; for scores 0.9 and 0.5 the average is 0.7.

@@ -30,18 +30,18 @@ public class ColumnProfilerQueryGenerator : IColumnProfilerQueryGenerator
         var notNullOrEmptyCountColumn = CreateNotNullOrEmptyCountColumn(column, notNullOrEmptyCountColumnName);
 
         var selectFrom = new QTable(tableId);
-        selectFrom.AddColumn(rowsCountColumn);
-        selectFrom.AddColumn(distinctCountColumn);
-        selectFrom.AddColumn(notNullCountColumn);
-        selectFrom.AddColumn(notNullOrEmptyCountColumn);
+        var select = new QSelect(selectFrom);
+        select.AddColumn(rowsCountColumn);
+        select.AddColumn(distinctCountColumn);
+        select.AddColumn(notNullCountColumn);
+        select.AddColumn(notNullOrEmptyCountColumn);
         // Max is taken only for IntegerDataType, which lines up with the long MaxValue on
         // IColumnDataInfo.
         if (column.DataType is IntegerDataType)
         {
-            selectFrom.AddColumn(CreateMaxValueExpression(column, maxValueColumnName));
+            select.AddColumn(CreateMaxValueExpression(column, maxValueColumnName));
         }
 
-        var select = new QSelect(selectFrom);
         return select;
     }
 
@@ -53,15 +53,12 @@ public class ColumnProfilerQueryGenerator : IColumnProfilerQueryGenerator
         {
             Alias = valueColumnName
         };
-        var countColumn = new QColumn(countColumnName)
-        {
-            Expression = new QAggregateExpression(CreateEmptyAsNullColumnExpression(column), AggregationFunction.Count)
-        };
+        var countColumn = new QExpressionColumn(new QAggregateExpression(CreateEmptyAsNullColumnExpression(column), AggregationFunction.Count), countColumnName);
 
         var selectFrom = new QTable(tableId);
-        selectFrom.AddColumn(valueColumn);
-        selectFrom.AddColumn(countColumn);
         var select = new QSelect(selectFrom);
+        select.AddColumn(valueColumn);
+        select.AddColumn(countColumn);
         select.AddGroupBy(valueColumn);
         // Orders by the count alias, not the expression; with 20 rows a tie at the cut-off can
         // drop values of equal count.
@@ -94,27 +91,18 @@ public class ColumnProfilerQueryGenerator : IColumnProfilerQueryGenerator
     }
 
     // COUNT(column) skips nulls, so this gives the non-null count, empty strings included.
-    private static QColumn CreateNotNullCountColumn(IColumn column, string notNullCountColumnName) =>
-        new(notNullCountColumnName)
-        {
-            Expression = new QAggregateExpression(new QColumn(column.Name.Database), AggregationFunction.Count)
-        };
+    private static QExpressionColumn CreateNotNullCountColumn(IColumn column, string notNullCountColumnName) =>
+        new(new QAggregateExpression(new QColumn(column.Name.Database), AggregationFunction.Count), notNullCountColumnName);
 
     // Empty strings are mapped to NULL before counting, so for strings this is the count of
     // non-null, non-empty values; for other types it equals the non-null count.
-    private static QColumn CreateNotNullOrEmptyCountColumn(IColumn column, string notNullOrEmptyCountColumnName) =>
-        new(notNullOrEmptyCountColumnName)
-        {
-            Expression = new QAggregateExpression(CreateEmptyAsNullColumnExpression(column), AggregationFunction.Count)
-        };
+    private static QExpressionColumn CreateNotNullOrEmptyCountColumn(IColumn column, string notNullOrEmptyCountColumnName) =>
+        new(new QAggregateExpression(CreateEmptyAsNullColumnExpression(column), AggregationFunction.Count), notNullOrEmptyCountColumnName);
 
     // Distinct count also skips nulls and, for strings, empty strings, so "" is never one of the
     // distinct values.
-    private static QColumn CreateDistinctCountColumn(IColumn column, string distinctCountColumnName) =>
-        new(distinctCountColumnName)
-        {
-            Expression = new QAggregateExpression(CreateEmptyAsNullColumnExpression(column), AggregationFunction.CountDistinct)
-        };
+    private static QExpressionColumn CreateDistinctCountColumn(IColumn column, string distinctCountColumnName) =>
+        new(new QAggregateExpression(CreateEmptyAsNullColumnExpression(column), AggregationFunction.CountDistinct), distinctCountColumnName);
 
     // Only string columns get the CASE wrapper; every other type is counted as is.
     private static IExpression CreateEmptyAsNullColumnExpression(IColumn column)
@@ -129,18 +117,12 @@ public class ColumnProfilerQueryGenerator : IColumnProfilerQueryGenerator
 
     private static bool IsStringColumn(IColumn column) => column.DataType is StringDataType;
 
-    private static QColumn CreateMaxValueExpression(IColumn column, string maxValueColumnName) =>
-        new(maxValueColumnName)
-        {
-            Expression = new QAggregateExpression(new QColumn(column.Name.Database), AggregationFunction.Max)
-        };
+    private static QExpressionColumn CreateMaxValueExpression(IColumn column, string maxValueColumnName) =>
+        new(new QAggregateExpression(new QColumn(column.Name.Database), AggregationFunction.Max), maxValueColumnName);
 
     // Row count over all rows, nulls included, unlike the column counts.
-    private static QColumn CreateRowsCountColumn(string countColumnName) =>
-        new(countColumnName)
-        {
-            Expression = new QRowCount()
-        };
+    private static QExpressionColumn CreateRowsCountColumn(string countColumnName) =>
+        new(new QRowCount(), countColumnName);
 
     // CASE WHEN col = '' THEN NULL ELSE col END, so aggregates that skip NULL also skip empty
     // strings.
