@@ -16,6 +16,6 @@ namespace ObmeDor.Core.DomainModel.Validation.Pipeline
         /// Each result carries the remote columns when they could be resolved, and nothing
         /// otherwise.
         /// </summary>
-        IEnumerable<(IPipeline, Maybe<IReadOnlyList<IRemoteColumnReference>>)> FindLookupPipelinesNotBasedOnKeys(IHydratedLookupSettings lookupSettings);
+        IEnumerable<(IPipeline pipeline, Maybe<IReadOnlyList<IRemoteColumnReference>> remoteColumnReferences)> FindLookupPipelinesNotBasedOnKeys(IHydratedLookupSettings lookupSettings);
     }
 }

@@ -34,7 +34,7 @@ public class LookupPipelinesBasedOnKeys : ILookupPipelinesBasedOnKeys
     }
     // Returns the pipeline with its remote columns so callers can report what the join uses
     // instead of keys.
-    public IEnumerable<(IPipeline, Maybe<IReadOnlyList<IRemoteColumnReference>>)> FindLookupPipelinesNotBasedOnKeys(IHydratedLookupSettings lookupSettings)
+    public IEnumerable<(IPipeline pipeline, Maybe<IReadOnlyList<IRemoteColumnReference>> remoteColumnReferences)> FindLookupPipelinesNotBasedOnKeys(IHydratedLookupSettings lookupSettings)
     {
         return
             lookupSettings.LookupPath

@@ -46,7 +46,7 @@ namespace ObmeDor.Core.DomainModel.Validation.Role
 		public bool? Validate()
 		{
 			// A new checker is requested on every call; nothing is cached between validations.
-			IModelNameChecker modelNameChecker = this.nameCheckerFactory.CreateRoleNameChecker();
+			INameChecker modelNameChecker = this.nameCheckerFactory.CreateRoleNameChecker();
 
 			return modelNameChecker.IsNameValid(this.role.Name);
 		}
