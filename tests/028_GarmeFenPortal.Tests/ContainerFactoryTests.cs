@@ -31,6 +31,8 @@ namespace GarmeFen.Portal.Tests
             // The insecure resource service reads resources through it; the modeller's startables read organisations' settings.
             Assert.IsType<GarmeFen.Core.Persistence.Sql.SqlPersistenceManager>(container.Resolve<GarmeFen.Core.Persistence.IResourceProvider>());
             Assert.IsType<GarmeFen.Core.Persistence.Sql.OrganizationSettingFactory>(container.Resolve<GarmeFen.Core.Persistence.Sql.IOrganizationSettingFactory>());
+            // Application_Start hands StaticOrganization the request's organisation source (resolving it stops at the licence report repository below AppStartupStatus).
+            Assert.True(container.IsRegistered(typeof(GarmeFen.Core.Security.IOrganizationSource)));
         }
 
         [Fact]

@@ -6,6 +6,7 @@ using System.Web.Mvc;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Settings.New;
 using GarmeFen.Portal.Helpers;
+using GarmeFen.Portal.Client.Controller.Helpers;
 using GarmeFen.Portal.Helpers.Compatibility;
 using Pelvazo.Text;
 using Pelvazo.Web.Core;

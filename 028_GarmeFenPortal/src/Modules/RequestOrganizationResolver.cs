@@ -2,6 +2,7 @@ namespace GarmeFen.Portal.Modules
 {
     using System;
     using Autofac.AttributeExtensions;
+    using GarmeFen.Core.Initialization;
     using GarmeFen.Core.Persistence;
     using GarmeFen.Core.Security;
     using GarmeFen.Portal.Controllers;
@@ -34,7 +35,7 @@ namespace GarmeFen.Portal.Modules
         /// </summary>
         public Organization ResolveOrganization(IRequestContext context)
         {
-            if (_appStartupStatus.Status >= AppStartupStatusType.Organizations)
+            if (_appStartupStatus.Status >= InitializationStatus.PersistenceUpgraded)
             {
                 if (context.RouteData.HasToken("shouldUseOrganizationFromUrl"))
                 {

@@ -1,6 +1,7 @@
 using System;
 using Autofac.AttributeExtensions;
 using GarmeFen.Core;
+using GarmeFen.Core.Settings.New;
 
 namespace GarmeFen.Portal.Helpers.Branding
 {

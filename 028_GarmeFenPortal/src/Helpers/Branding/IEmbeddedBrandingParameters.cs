@@ -1,5 +1,6 @@
 using JetBrains.Annotations;
 using GarmeFen.Core;
+using GarmeFen.Core.Settings.New;
 
 namespace GarmeFen.Portal.Helpers.Branding;
 
