@@ -33,6 +33,8 @@ namespace GarmeFen.Portal.Tests
             Assert.IsType<GarmeFen.Core.Persistence.Sql.OrganizationSettingFactory>(container.Resolve<GarmeFen.Core.Persistence.Sql.IOrganizationSettingFactory>());
             // Application_Start hands StaticOrganization the request's organisation source (resolving it stops at the licence report repository below AppStartupStatus).
             Assert.True(container.IsRegistered(typeof(GarmeFen.Core.Security.IOrganizationSource)));
+            Assert.True(container.IsRegistered(typeof(GarmeFen.Core.IBrandingParameters)));
+            Assert.True(container.IsRegistered(typeof(GarmeFen.Resources.PublicationRules.IPublicationRulePublisher)));
         }
 
         [Fact]
