@@ -7,7 +7,7 @@ namespace GarmeFen.Core.Persistence.Sql
 {
 	/// <summary>
 	/// An organization's typed setting, as the container builds it, over that organization's settings store
-	/// (written from its callers; the same lookup as <see cref="StaticSettingFactory.GetOrgSetting{T}"/>).
+	/// (written from its callers; <see cref="StaticSettingFactory.GetOrgSetting{T}"/> reads settings through it).
 	/// </summary>
 	[SingleInstance(As = new[] { typeof(IOrganizationSettingFactory) })]
 	public class OrganizationSettingFactory : IOrganizationSettingFactory

@@ -25,11 +25,8 @@ namespace GarmeFen.Core.Settings.New
         public static T GetSystemSetting<T>() where T : ISetting => GlobalScope.Resolve<T>();
 
         /// <summary>An organisation's setting, over that organisation's settings store.</summary>
-        public static T GetOrgSetting<T>(OrganizationId organizationId) where T : ISetting<IOrgSettingsStore>
-        {
-            var store = GlobalScope.Resolve<IOrganizationSettingStoreFactory>().CreateStore(organizationId);
-            return GlobalScope.Resolve<T>(new TypedParameter(typeof(IOrgSettingsStore), store));
-        }
+        public static T GetOrgSetting<T>(OrganizationId organizationId) where T : ISetting<IOrgSettingsStore> =>
+            GlobalScope.Resolve<IOrganizationSettingFactory>().GetSetting<T>(organizationId);
 
         /// <summary>The system settings store of the global scope, looked up on each call.</summary>
         public class StaticSystemSettingsStore : ISystemSettingsStore
