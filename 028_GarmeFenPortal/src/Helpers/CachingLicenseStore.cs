@@ -85,7 +85,7 @@ namespace GarmeFen.Portal.Helpers
       public void OnNext(InitializationStatus status)
       {
          // Only starts and restarts of initialisation clear the cache; other statuses keep it.
-         if(status == InitializationStatus.Initialize || status == InitializationStatus.ReInitialize)
+         if(status == InitializationStatus.Uninitialized || status == InitializationStatus.PersistenceUpgraded)
             ClearCache();
       }
 

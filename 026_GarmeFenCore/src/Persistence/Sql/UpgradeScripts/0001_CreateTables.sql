@@ -320,3 +320,11 @@ CREATE TABLE [dbo].[Profile] (
     [ProfileXml] Xml NOT NULL,
     CONSTRAINT [PK_Profile] PRIMARY KEY ([ProfileId])
 );
+
+IF OBJECT_ID(N'[dbo].[LicenseReport]') IS NULL
+CREATE TABLE [dbo].[LicenseReport] (
+    [LicenseReportId] BigInt IDENTITY(1,1) NOT NULL,
+    [Timestamp] DateTimeOffset NOT NULL,
+    [IsLicensed] Bit NOT NULL,
+    CONSTRAINT [PK_LicenseReport] PRIMARY KEY ([LicenseReportId])
+);
