@@ -5,11 +5,9 @@ using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;
 using GarmeFen.Core.Settings.New;
 using GarmeFen.Licensing;
-using GarmeFen.Portal.ChartExport;
 using Pelvazo.Collections;
 using Pelvazo.Web.Core.Api;
 using Pelvazo.Web.Core.Resources;
-using GarmeFen.Portal.CellSets.Design;
 
 namespace GarmeFen.Portal.Helpers.Branding
 {
@@ -82,7 +80,7 @@ namespace GarmeFen.Portal.Helpers.Branding
 			IStringParsingResourceLoader ResourceLoader()
 			{
 				return new StringParsingResourceLoader(
-					new ResourcePathLoader(_insecureResourceService), _resourcePathEncoder, new GuidResourceLoader(_insecureResourceService));
+					new ContextualResourcePathLoader(_insecureResourceService), _resourcePathEncoder, new GuidResourceLoader(_insecureResourceService));
 			}
 
 			// Customization needs both the appearance switch and the licence; legacy branding

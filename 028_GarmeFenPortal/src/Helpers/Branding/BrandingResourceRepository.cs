@@ -57,6 +57,12 @@ namespace GarmeFen.Portal.Helpers.Branding
 			return resource.Select(r => (T) r);
 		}
 
+		/// <summary>
+		/// The resource stored under the slot's name in the organization's branding folder.
+		/// </summary>
+		private Maybe<Resource> Find(Folder folder, BrandingResource brandingResource)
+			=> Maybe.From(_insecureResourceService.GetResourceForRead(folder.Id, brandingResource.GetResourceName()));
+
 		public Maybe<System.Guid> Find(BrandingResource brandingResource)
 		{
 			var resource = Find(_brandingFolderProvider.GetOrCreate(), brandingResource);

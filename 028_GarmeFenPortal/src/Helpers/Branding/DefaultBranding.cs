@@ -3,6 +3,7 @@ using System.Reflection;
 using Autofac.AttributeExtensions;
 using GarmeFen.Core;
 using GarmeFen.Core.Resources.Blobs;
+using GarmeFen.Core.Settings.New;
 using GarmeFen.Resources.Themes;
 using Pelvazo.Reflection;
 using Pelvazo.Web.Core;

@@ -6,6 +6,7 @@ using GarmeFen.Core.Resources.Blobs;
 using GarmeFen.Portal.Controllers;
 using GarmeFen.Resources.Themes;
 using Pelvazo.Web.Core.Api;
+using Pelvazo.Collections;
 
 namespace GarmeFen.Portal.Helpers.Branding
 {
