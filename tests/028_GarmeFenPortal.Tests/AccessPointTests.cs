@@ -61,5 +61,23 @@ namespace GarmeFen.Portal.Tests
             Assert.False(accessPoint.DoesUsersCountExceedRestrictions(users, license));
             Assert.True(accessPoint.DesignersCountWillExceedRestrictions(users, license));
         }
+
+        [Fact]
+        public void SolutionsArePublishedAndChangedOnlyUnderTheirPublishersLicence()
+        {
+            var license = Mock.Of<ILicenseWrapper>(l => l.Publisher == new GalveDor.Core.Licensing.New.PublisherInfo { AccountName = "Acme", DisplayName = "Acme Ltd" }
+                                                        && l.PermittedSolutions == new[] { "Other.Sales" });
+            var licensing = new SolutionLicensing(Mock.Of<ILicenseStore>(s => s.GetLicense() == license));
+
+            Assert.Equal("Acme.Finance", licensing.GetSolutionName("Finance"));
+            Assert.True(licensing.CanBeModifiedByActiveLicense("Acme.Finance"));
+            Assert.False(licensing.CanBeModifiedByActiveLicense("Other.Sales"));
+            Assert.True(licensing.CanView("Other.Sales", true));
+            Assert.False(licensing.CanView("Other.Stock", true));
+            // No licence: no publisher, nothing licensed to view.
+            var unlicensed = new SolutionLicensing(Mock.Of<ILicenseStore>(s => s.GetLicense() == LicenseWrapper.NullLicense));
+            Assert.False(unlicensed.CanPublishSolutions());
+            Assert.False(unlicensed.CanView("Acme.Finance", true));
+        }
     }
 }

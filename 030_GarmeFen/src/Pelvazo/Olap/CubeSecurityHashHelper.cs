@@ -9,10 +9,10 @@ namespace Pelvazo.Olap
     public class CubeSecurityHashHelper : ICubeSecurityHashHelper
     {
         private readonly IAmoDataManagerFactory _amoDataManagerFactory;
-        private readonly ICubeSecurityHashesFactory _cubeSecurityHashesFactory;
+        private readonly GarmeFen.Resources.Olap.ICubeSecurityHashesFactory _cubeSecurityHashesFactory;
         private readonly IEffectiveQueryUserProvider _effectiveQueryUserProvider;
 
-        public CubeSecurityHashHelper(IAmoDataManagerFactory amoDataManagerFactory, ICubeSecurityHashesFactory cubeSecurityHashesFactory,
+        public CubeSecurityHashHelper(IAmoDataManagerFactory amoDataManagerFactory, GarmeFen.Resources.Olap.ICubeSecurityHashesFactory cubeSecurityHashesFactory,
             IEffectiveQueryUserProvider effectiveQueryUserProvider)
         {
             _amoDataManagerFactory = amoDataManagerFactory;
