@@ -1,5 +1,4 @@
 using System;
-using Autofac.AttributeExtensions;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;
 
@@ -7,9 +6,9 @@ namespace Pelvazo.Web.Core.Resources
 {
     /// <summary>
     /// Resolves a resource path inside the organization passed in, through the path loader bound to
-    /// that organization (ResourcePathLoader).
+    /// that organization (ResourcePathLoader). BrandingProvider builds it over the insecure resource service;
+    /// the container's IResourcePathLoader is OrganizationResourcePathLoader.
     /// </summary>
-    [SingleInstance(As = new[] { typeof(IResourcePathLoader) })]
     public class ContextualResourcePathLoader : IResourcePathLoader
     {
         private readonly IContextualResourceService _resourceService;
