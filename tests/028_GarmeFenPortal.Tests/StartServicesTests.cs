@@ -1,0 +1,42 @@
+using System;
+using System.IO;
+using System.Web;
+using GarmeFen.Core.Security;
+using GarmeFen.Core.Settings.New;
+using GarmeFen.Portal.Controllers;
+using Moq;
+using Pelvazo.Caching;
+using Pelvazo.Web.Core;
+using Pelvazo.Web.Core.Caching;
+using Pelvazo.Web.Core.Resources;
+using Xunit;
+
+namespace GarmeFen.Portal.Tests
+{
+    public class StartServicesTests
+    {
+        [Fact]
+        public void ContainerResolvesThePermissionCacheAndUrlServicesApplicationStartSets()
+        {
+            AppDomain.CurrentDomain.SetData(".appPath", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..")));
+            var builder = new PortalContainerBuilderFactory().Create(Mock.Of<IIsInCloudSetting>());
+            builder.RegisterInstance(new AmbientRequestContext(), true).As<Pelvazo.Web.Core.IRequestContext>();
+            var container = builder.Build();
+            // Application_Start runs inside the first request: the cache manager takes that request's HttpContext cache.
+            var previous = HttpContext.Current;
+            HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(TextWriter.Null));
+            try
+            {
+                Assert.IsType<RolePermissionsProvider>(container.Resolve<IPermissionsProvider>());
+                Assert.IsType<RolePermissionsService>(container.Resolve<IPermissionsService>());
+                Assert.IsType<ContentUrlResolver>(container.Resolve<IContentUrlResolver>());
+                Assert.IsType<InternalCacheProvider>(container.Resolve<InternalCacheProvider>());
+                Assert.IsType<RequestContextCacheHelper>(container.Resolve<IRequestCacheHelper>());
+            }
+            finally
+            {
+                HttpContext.Current = previous;
+            }
+        }
+    }
+}
