@@ -16,7 +16,7 @@ namespace GarmeFen.Portal.Tests
     public class StartServicesTests
     {
         [Fact]
-        public void ContainerResolvesThePermissionCacheAndUrlServicesApplicationStartSets()
+        public void ContainerResolvesThePermissionCacheUrlAndQueryTrackingServicesApplicationStartSets()
         {
             AppDomain.CurrentDomain.SetData(".appPath", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..")));
             var builder = new PortalContainerBuilderFactory().Create(Mock.Of<IIsInCloudSetting>());
@@ -32,6 +32,10 @@ namespace GarmeFen.Portal.Tests
                 Assert.IsType<ContentUrlResolver>(container.Resolve<IContentUrlResolver>());
                 Assert.IsType<InternalCacheProvider>(container.Resolve<InternalCacheProvider>());
                 Assert.IsType<RequestContextCacheHelper>(container.Resolve<IRequestCacheHelper>());
+                // Query tracking and the ADOMD connections tell the browser about running queries through the portal's hub.
+                Assert.IsType<GarmeFen.Portal.ClientMessaging.PortalHubMessageSender>(container.Resolve<IClientMessageSender>());
+                Assert.IsType<GarmeFen.Portal.Controls.SessionQueryTrackerProvider>(container.Resolve<GarmeFen.Resources.Olap.QueryTracking.IQueryTrackerProvider>());
+                Assert.NotNull(container.Resolve<Pelvazo.Olap.Adomd.IAdomdConnectionFactory>());
             }
             finally
             {
