@@ -4,8 +4,8 @@ using Pelvazo.Olap.Amo;
 
 namespace GarmeFen.Resources.Olap
 {
-    [SingleInstance(As = new[] { typeof(ICubeSecurityHashesFactory), typeof(Pelvazo.Olap.ICubeSecurityHashesFactory) })]
-    public class CubeSecurityHashesFactory : ICubeSecurityHashesFactory, Pelvazo.Olap.ICubeSecurityHashesFactory
+    [SingleInstance(As = new[] { typeof(ICubeSecurityHashesFactory) })]
+    public class CubeSecurityHashesFactory : ICubeSecurityHashesFactory
     {
         private readonly ICubeAnnotationSecurityHashesFactory _cubeAnnotationSecurityHashesFactory;
         private readonly INativeCubeSecurityHashesFactory _nativeCubeSecurityHashesFactory;
