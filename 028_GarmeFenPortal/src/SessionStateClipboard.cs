@@ -50,7 +50,7 @@ namespace GarmeFen.Portal
 
             // Only a successful paste empties the clipboard; on failure the same items can be
             // pasted again, for example with a conflict resolution.
-            if (pasteResult.Status == InsertionResult.Ok || pasteResult.Status == InsertionResult.OkWithNameChanged)
+            if (pasteResult.Status == InsertionResult.Successful || pasteResult.Status == InsertionResult.SuccessfulWithExcludedResources)
             {
                 State.CutCopyResourceIds.Clear();
                 State.PendingOperation = PasteOperation.None;

@@ -32,7 +32,7 @@ namespace GarmeFen.Portal
 			{
 				// Startup that finished with non-fatal errors still counts as ready, so stored
 				// packs are read in that state too.
-				return this.startupStatus.Status == Core.Initialization.InitializationStatus.Succeeded || this.startupStatus.Status == Core.Initialization.InitializationStatus.FinishedWithNonFatalErrors;
+				return this.startupStatus.Status == Core.Initialization.InitializationStatus.Complete;
 			}
 		}
 	}

@@ -21,6 +21,7 @@ namespace Microsoft.Owin
 
         public string ToUriComponent() => HasValue ? Uri.EscapeUriString(Value) : string.Empty;
         public static PathString FromUriComponent(string uriComponent) => new PathString(Uri.UnescapeDataString(uriComponent ?? ""));
+        public static PathString FromUriComponent(Uri uri) => new PathString("/" + uri.GetComponents(UriComponents.Path, UriFormat.Unescaped));
 
         public bool StartsWithSegments(PathString other) => StartsWithSegments(other, out _);
 

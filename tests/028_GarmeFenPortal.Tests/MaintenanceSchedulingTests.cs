@@ -8,6 +8,7 @@ using Moq;
 using NodaTime;
 using Pelvazo.UpgradeService.V3;
 using Pelvazo.UpgradeService.V3.Models;
+using TenantInfo = Pelvazo.UpgradeService.V3.Models.TenantInfo;
 using Xunit;
 
 namespace GarmeFen.Portal.Tests

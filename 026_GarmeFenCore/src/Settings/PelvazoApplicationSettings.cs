@@ -1,5 +1,6 @@
 using System;
 using System.Configuration;
+using System.Linq;
 
 namespace GarmeFen.Core.Settings
 {
@@ -46,5 +47,18 @@ namespace GarmeFen.Core.Settings
 
         [ApplicationScopedSetting, DefaultSettingValue("")]
         public String BackgroundTaskServers => (String)this[nameof(BackgroundTaskServers)];
+
+        /// <summary>Raised after Save has written the settings, with the names of those that had changed.</summary>
+        public event EventHandler<SettingsPersistedEventArgs> SettingsPersisted;
+
+        public override void Save()
+        {
+            var changed = PropertyValues.Cast<SettingsPropertyValue>().Where(v => v.IsDirty).Select(v => v.Name).ToList();
+            base.Save();
+            SettingsPersisted?.Invoke(this, new SettingsPersistedEventArgs(changed));
+        }
+
+        /// <summary>Drops the values read so far, so the next read takes them from the store again.</summary>
+        public void ReloadSettings() => Reload();
     }
 }

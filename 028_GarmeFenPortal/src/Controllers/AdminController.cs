@@ -5,7 +5,6 @@ using GarmeFen.Portal.Helpers;
 using GarmeFen.Portal.Helpers.Admin;
 using GarmeFen.Portal.Models.Admin;
 using GarmeFen.Presentation;
-using Pelvazo.Extensions;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Api;
 using Pelvazo.Web.Core.Routing;

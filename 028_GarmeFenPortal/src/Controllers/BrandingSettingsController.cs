@@ -129,7 +129,7 @@ namespace GarmeFen.Portal.Controllers
 
 			// Both the permission and the licence are required; failing either stops the request
 			// before anything is written.
-			if (!_securityService.CanPerform(_organization, GlobalPermissionAction.CustomizeBranding, _user.User) || 
+			if (!_securityService.CanPerform(_organization, GlobalPermissionAction.ConfigureSiteSettings, _user.User) || 
 				!_licensedFeaturesProvider.IsLicensed("GlobalPermissionAction.Customization")) 
 			{
 				throw new HttpException(403, WebServiceText.NotLicensedToCustomizeApplication) { Data = { { "Reason", "Not licensed to customize application" } } };

@@ -3,6 +3,7 @@ using GarmeFen.Core;
 using GarmeFen.Core.Security;
 using GarmeFen.Resources.Themes;
 using GarmeFen.Resources.Themes.ThemeComponents;
+using CommonComponents = GarmeFen.Resources.Themes.ThemeComponents.CommonComponents;
 
 namespace GarmeFen.Portal.Controllers
 {
@@ -30,8 +31,8 @@ namespace GarmeFen.Portal.Controllers
 
         private bool IsForegroundColorThemed(IThemeManager childThemeManager)
         {
-            string baseThemeComponentColor = _baseThemeManager[CommonComponents.Base.Base];
-            return childThemeManager[CommonComponents.Base.Base] != baseThemeComponentColor;
+            string baseThemeComponentColor = _baseThemeManager[CommonComponents.Base.ForegroundColor];
+            return childThemeManager[CommonComponents.Base.ForegroundColor] != baseThemeComponentColor;
         }
     }
 }

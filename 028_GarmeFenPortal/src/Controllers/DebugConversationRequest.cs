@@ -1,3 +1,4 @@
+using Pelvazo.Attributes;
 using GarmeFen.Core.Copilot;
 using GarmeFen.Portal.Controllers.Copilot;
 

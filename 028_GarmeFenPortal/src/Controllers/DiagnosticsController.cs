@@ -14,6 +14,7 @@ using GarmeFen.Portal.Models.Diagnostics;
 using Pelvazo.Text;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Api;
+using Pelvazo.Web.Core.Api.Controllers;
 using Pelvazo.Web.Core.Mvc;
 using Pelvazo.Web.Core.Routing;
 

@@ -9,8 +9,8 @@ namespace GarmeFen.Portal.Controllers
     /// Registered once for the whole container; each call still asks the factory for a fresh
     /// client, so no client instance is shared through this provider.
     /// </summary>
-    [SingleInstance(As = new[] { typeof(ApiUtils.IHttpClientProvider) })]
-    internal class HttpClientProvider : ApiUtils.IHttpClientProvider
+    [SingleInstance(As = new[] { typeof(Pelvazo.ApiUtils.IHttpClientProvider) })]
+    internal class HttpClientProvider : Pelvazo.ApiUtils.IHttpClientProvider
     {
         private readonly System.Net.Http.IHttpClientFactory _httpClientFactory;
 

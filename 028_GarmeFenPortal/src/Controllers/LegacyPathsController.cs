@@ -10,6 +10,7 @@ using GarmeFen.Portal.Helpers;
 using Pelvazo.Web.Core.Resources;
 using Pelvazo.Web.Core.Mvc;
 using Pelvazo.Text;
+using GarmeFen.Portal.Client.Controller.Helpers;
 
 namespace GarmeFen.Portal.Controllers
 {

@@ -28,8 +28,8 @@ namespace GarmeFen.Portal.Controllers
 		{
 			// Only users with the change-settings permission may write map settings; everyone else
 			// gets a 403.
-			if(!securityService.CanPerform(GlobalPermissionAction.ChangeSettings))
-				throw new HttpException(403, SecurityText.PermissionDenied.FormatWith(GlobalPermissionAction.ChangeSettings.GetLocalized())) { Data = { { "Reason", "User doesn't have permission to configure site settings" } } };
+			if(!securityService.CanPerform(GlobalPermissionAction.ConfigureSiteSettings))
+				throw new HttpException(403, SecurityText.PermissionDenied.FormatWith(GlobalPermissionAction.ConfigureSiteSettings.GetLocalized())) { Data = { { "Reason", "User doesn't have permission to configure site settings" } } };
 
 			orgSettings.ChangeSettings(w =>
 			{

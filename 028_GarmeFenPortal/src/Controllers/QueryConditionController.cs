@@ -5,6 +5,7 @@ using GarmeFen.Portal.Controls;
 using GarmeFen.Resources.CellSets;
 using GarmeFen.Resources.Events.QueryConditionEvents;
 using Pelvazo.Query.Filters;
+using IFilterProvider = Pelvazo.Query.Filters.IFilterProvider;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Web.Core.Api;
 using Pelvazo.Web.Core.Mvc;

@@ -70,7 +70,7 @@ namespace GarmeFen.Portal.Controllers
         {
             // An invalid name aborts silently, so description, notes and tags are also left
             // untouched and the caller gets no error.
-            if (ValidateName(properties.Name) != NameValidateStatus.Valid) { return; }
+            if (ValidateName(properties.Name) != NameValidateStatus.Success) { return; }
 
             // A null name or description is stored as an empty string rather than null.
             resource.Name.SetDefaultCultureValue(properties.Name ?? string.Empty);

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Autofac.AttributeExtensions;
 using Serilog;
 using GarmeFen.Core.BackgroundTasks;
-using GarmeFen.Core.Messaging;
 using GarmeFen.Portal.Pages.Diagnostics;
 using Pelvazo.ServiceBus.Api;
 using Pelvazo.Threading;

@@ -9,6 +9,7 @@ using Pelvazo.Caching;
 using Pelvazo.Web.Core.Routing;
 using Pelvazo.Web.Core.Mvc;
 using Serilog;
+using GarmeFen.Core.Hubs;
 
 namespace GarmeFen.Portal.Controllers
 {

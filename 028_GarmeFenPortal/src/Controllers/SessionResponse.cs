@@ -1,5 +1,4 @@
 using Pelvazo.Attributes;
-using GarmeFen.Message;
 using GarmeFen.Core.Hubs;
 
 namespace GarmeFen.Portal.Controllers;

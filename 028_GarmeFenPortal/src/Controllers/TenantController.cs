@@ -55,7 +55,7 @@ namespace GarmeFen.Portal.Controllers
 
 		private void EnsureHaveEnoughPermission()
 		{
-			_securityService.EnsureCanPerform(GlobalPermissionAction.AdministerTenants, _currentUser.User);
+			_securityService.EnsureCanPerform(GlobalPermissionAction.ManageOrganizations, _currentUser.User);
 		}
 
 		/// <summary>

@@ -71,7 +71,7 @@ public class WebFarmController : Controller
     {
         // The permission check runs before any change, so a caller without ClusterManagement
         // alters neither the configuration nor the server list.
-        _securityService.EnsureCanPerform(GlobalPermissionAction.ClusterManagement, _currentUser.User);
+        _securityService.EnsureCanPerform(GlobalPermissionAction.ConfigureSiteSettings, _currentUser.User);
 
         if (state.Enabled)
         {

@@ -1,6 +1,7 @@
 using Serilog;
 using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Resources.DataSources.ConnectionTesting;
+using IConnectionValidator = GarmeFen.Resources.DataSources.ConnectionTesting.IConnectionValidator;
 using GarmeFen.Resources.Olap;
 using Pelvazo.Exceptions;
 using Pelvazo.Query;
@@ -38,9 +39,9 @@ namespace GarmeFen.Portal.Helpers
         {
             // The inner exception's messages are joined with "<br/>", so Description is meant for
             // HTML display; with no inner exception it is empty rather than null.
-            connectionResult.Add(new AnalysisServicesConnectionStatusDetails(OlapText.ConnectionError, Tier.Database)
+            connectionResult.Add(new AnalysisServicesConnectionStatusDetails(OlapText.ConnectionError, Tier.AnalysisServices)
             {
-                    Status = Status.Failed,
+                    Status = Status.Fail,
                     Details = e.Message,
                     Description = e.InnerException?.GetText(ExceptionTextFormatting.Messages, "<br/>") ?? string.Empty
             });

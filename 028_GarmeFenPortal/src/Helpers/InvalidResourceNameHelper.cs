@@ -19,8 +19,8 @@ namespace GarmeFen.Portal.Helpers
                 case NameValidateStatus.Invalid:
                     ShowSimpleMessage(sender, ModalPopupText.Title_InvalidName, status.ToMessage());
                     break;
-                case NameValidateStatus.Duplicate:
-                case NameValidateStatus.DuplicateAfterRename:
+                case NameValidateStatus.ConflictingWithNonFolderResource:
+                case NameValidateStatus.ConflictingWithFolder:
                     ShowSimpleMessage(sender, ModalPopupText.Title_DuplicateRename, status.ToMessage());
                     break;
                 // Any other status, including one meaning the name is valid, throws, so callers

@@ -206,6 +206,15 @@ namespace GarmeFen.Portal.Helpers
             featureFlag: "",
             associatedSwitches: null);
 
+        // Read by the script config builders: with it on, the client loads the content sources' bundle configs.
+        public static readonly FeatureSwitch Bundling = new FeatureSwitch(
+            name: "Bundling",
+            group: FeatureSwitchGroup.Development,
+            description: "Load the client scripts through the content sources' bundle configs",
+            stage: FeatureSwitchStage.Private,
+            featureFlag: "",
+            associatedSwitches: null);
+
         public static readonly FeatureSwitch DisableRemoteConfig = new FeatureSwitch(
             name: "DisableRemoteConfig",
             group: FeatureSwitchGroup.Development,

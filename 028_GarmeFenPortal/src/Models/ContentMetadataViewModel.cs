@@ -48,7 +48,7 @@ namespace GarmeFen.Portal.Models
         /// The installed copy's approval status wins over the catalogue's latest version; the
         /// result is false when neither is known.
         /// </summary>
-        public bool IsInTesting => (_ContentMetadata.SafeNullable(metadata => metadata.VersionMetadata.ApprovalStatus) ?? _contentWithLatestVersionMetadata.Safe(m => m.LatestVersionMetadata.ApprovalStatus)) == ContentVersionApprovalStatus.InTesting;
+        public bool IsInTesting => (_ContentMetadata.SafeNullable(metadata => metadata.VersionMetadata.ApprovalStatus) ?? _contentWithLatestVersionMetadata.Safe(m => m.LatestVersionMetadata.ApprovalStatus)) == ContentVersionApprovalStatus.Testing;
 
         /// <summary>
         /// Licensing is decided from the catalogue entry when present, using the latest version's

@@ -8,6 +8,7 @@ using GarmeFen.Portal.Profiling;
 using GarmeFen.Resources.CellSets;
 using GarmeFen.Resources.Dashboards;
 using GarmeFen.Core.BackgroundTasks;
+using TaskStatus = GarmeFen.Core.BackgroundTasks.TaskStatus;
 using GarmeFen.Core.Resources;
 using Pelvazo.UI.OptionItems;
 

@@ -1,5 +1,3 @@
-using Microsoft.AspNet.SignalR.Owin;
-using SlackNet;
 using System;
 using GarmeFen.Portal.Helpers.WebFarm;
 using Pelvazo.DependencyInjection;

@@ -26,5 +26,6 @@ namespace GarmeFen.Portal.Owin
         bool IsWebApiRoute(IOwinContext context);
         bool AllowsApiUserAuthentication(IOwinContext context);
         bool IsPermalinkAccessAllowed(IOwinContext context);
+        bool IsLowLogLevelRoute(IOwinContext context);
     }
 }

@@ -101,6 +101,11 @@ namespace GarmeFen.Portal.Owin
             return RouteHasToken(context, "microsoftAppAuth");
         }
 
+        public bool IsLowLogLevelRoute(IOwinContext context)
+        {
+            return RouteHasToken(context, "lowLogLevel");
+        }
+
         public bool AllowsApiUserAuthentication(IOwinContext context)
         {
             return RouteHasToken(context, "allowApiUser");

@@ -1,3 +1,4 @@
+using GarmeFen.Core;
 using System.Threading.Tasks;
 
 namespace GarmeFen.Portal.Profiling

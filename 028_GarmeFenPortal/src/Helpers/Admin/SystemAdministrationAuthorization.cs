@@ -3,6 +3,7 @@ using GarmeFen.Core.Persistence;
 using GarmeFen.Core.Security;
 using GarmeFen.Core.Settings.New;
 using Pelvazo.Web.Core;
+using Pelvazo.Collections;
 
 namespace GarmeFen.Portal.Helpers.Admin
 {
@@ -46,7 +47,7 @@ namespace GarmeFen.Portal.Helpers.Admin
             || IsLocalhostBypass()
             || HeaderHasAdminToken()
             || CookieHasAdminToken()
-            || user.User.Maybe().Any(u => security.CanPerform(GlobalPermissionAction.Administrator, u));
+            || user.User.Maybe().Any(u => security.CanPerform(GlobalPermissionAction.ConfigureSiteSettings, u));
 
         /// <summary>
         /// Requests from the local machine count as administrators, but never when the cloud

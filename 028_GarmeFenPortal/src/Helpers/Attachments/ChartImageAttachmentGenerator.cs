@@ -61,7 +61,7 @@ namespace GarmeFen.Portal.Helpers.Attachments
             return typeof(CellSetResource).IsAssignableFrom(type) && ((CellSetProperties)properties.ExtendedProperties.Value).DisplayChart;
         }
 
-        public FileFormat Format => FileFormat.Png;
+        public FileFormat Format => FileFormat.ChartImage;
 
     }
 }

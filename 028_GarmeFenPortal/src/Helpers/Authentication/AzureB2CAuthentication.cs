@@ -31,7 +31,7 @@ namespace GarmeFen.Portal.Helpers.Authentication
 			// Signs out of both the OpenID Connect scheme and the local application cookie, so
 			// neither session survives.
 			AuthenticationManager.SignOut(authenticationProperties,
-				AuthenticationProtocol.OpenIDConnect.ToString(),
+				AuthenticationProtocol.OpenIdConnect.ToString(),
 				"ApplicationCookie");
 		}
 
@@ -44,7 +44,7 @@ namespace GarmeFen.Portal.Helpers.Authentication
 			};
 
 			AuthenticationManager.SignOut(authenticationProperties,
-				AuthenticationProtocol.OpenIDConnect.ToString(),
+				AuthenticationProtocol.OpenIdConnect.ToString(),
 				"ApplicationCookie");
 		}
 

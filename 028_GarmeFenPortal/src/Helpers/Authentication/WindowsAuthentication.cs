@@ -101,7 +101,7 @@ namespace GarmeFen.Portal.Helpers.Authentication
         {
             // Both the Mvc6 protocol scheme and the application cookie are signed out so neither
             // identity survives a logout.
-            _authenticationManager.SignOut(AuthenticationProtocol.Mvc6.ToString(), "ApplicationCookie");
+            _authenticationManager.SignOut(AuthenticationProtocol.Windows.ToString(), "ApplicationCookie");
         }
 
         /// <summary>

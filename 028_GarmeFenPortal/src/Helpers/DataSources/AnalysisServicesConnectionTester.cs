@@ -2,6 +2,7 @@ using Autofac.AttributeExtensions;
 using System.Linq;
 using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Resources.DataSources.ConnectionTesting;
+using IConnectionValidator = GarmeFen.Resources.DataSources.ConnectionTesting.IConnectionValidator;
 using GarmeFen.Resources.Olap.Connection.Amo;
 using Pelvazo.Collections;
 using Pelvazo.Web.Core.Resources.DataSource;
@@ -39,11 +40,11 @@ public class AnalysisServicesConnectionTester(IAmoServerDataManager amoServerDat
 			// carried a warning.
 			details.OverallStatus = LinqExtensions.Any(validationResult.StatusDetails, details => details.Status == Status.Warning)
 					? Status.Warning
-					: Status.Success;
+					: Status.Pass;
 		} else {
 			// On failure the list is empty rather than null, and the server is never queried.
 			details.Databases = [];
-			details.OverallStatus = Status.Danger;
+			details.OverallStatus = Status.Fail;
 		}
 
 		return details;

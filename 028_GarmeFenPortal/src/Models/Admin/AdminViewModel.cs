@@ -1,7 +1,6 @@
 namespace GarmeFen.Portal.Models.Admin
 {
 	using GarmeFen.Core;
-	using GarmeFen.Core.AzureCloud;
 	using GarmeFen.Core.Persistence;
 	using GarmeFen.Core.Security;
 	using GarmeFen.Core.Settings.New;

@@ -13,7 +13,6 @@ using GarmeFen.Core.Security;
 using Pelvazo.Cryptography;
 using Pelvazo.Cryptography.Bouncy;
 using Pelvazo.Logging;
-using Pelvazo.Object;
 using Pelvazo.Text;
 
 namespace GarmeFen.Portal.Owin.Authentication

@@ -6,6 +6,7 @@ using System.Security.Claims;
 using System.Threading;
 using System.Threading.Tasks;
 using Autofac.AttributeExtensions;
+using Microsoft.AspNet.Identity;
 using Microsoft.Extensions.Http;
 using Microsoft.IdentityModel.JsonWebTokens;
 using Microsoft.IdentityModel.Protocols;
@@ -211,12 +212,12 @@ public class MicrosoftAppUserAuthenticator : IMicrosoftAppUserAuthenticator
         (TokenValidationResult tokenValidationResult, MicrosoftAppTokenType tokenType, CancellationToken cancellationToken)
     {
         var claimsIdentity = new ClaimsIdentity(tokenValidationResult.ClaimsIdentity.Claims, DefaultAuthenticationTypes.ApplicationCookie);
-        if (tokenType == MicrosoftAppTokenType.EntraIdSsoToken)
+        if (tokenType == MicrosoftAppTokenType.SSOToken)
         {
             var userPrincipalName = GetEntraIdUserPrincipalName(claimsIdentity);
             SetIdentityNameFromUserPrincipalName(claimsIdentity, userPrincipalName);
         }
-        if (securityConfiguration.AuthenticationProtocol == AuthenticationProtocol.AzureAd)
+        if (securityConfiguration.AuthenticationProtocol == AuthenticationProtocol.EntraId)
         {
             claimsIdentity.AddClaim(new Claim("http://schemas.microsoft.com/identity/claims/objectidentifier",
                 claimsIdentity.Name));

@@ -16,7 +16,7 @@ namespace GarmeFen.Portal.Owin.Authentication
         /// <summary>
         /// Identifies the type of authentication the middleware will perform
         /// </summary>
-        public AuthenticationProtocol Protocol => AuthenticationProtocol.NA;
+        public AuthenticationProtocol Protocol => AuthenticationProtocol.NotConfigured;
 
         /// <summary>
         /// Wraps the provided OWIN middleware with the client's authentication middleware 

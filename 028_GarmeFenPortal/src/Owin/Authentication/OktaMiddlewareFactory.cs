@@ -20,7 +20,7 @@ namespace GarmeFen.Portal.Owin.Authentication
 
 		// Virtual so a derived factory can report a different protocol and reuse the same
 		// middleware construction.
-		public virtual AuthenticationProtocol Protocol => AuthenticationProtocol.OktaOpenIdConnect;
+		public virtual AuthenticationProtocol Protocol => AuthenticationProtocol.Okta;
 
 		public Microsoft.Owin.OwinMiddleware Create(IAppBuilder app, Microsoft.Owin.OwinMiddleware next)
 		{

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Security.Claims;
 using System.Security.Principal;
+using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.IdentityModel.JsonWebTokens;
 using Microsoft.IdentityModel.Tokens;
@@ -45,7 +46,7 @@ public class MicrosoftTeamsEntraIdUserAuthenticator : IMicrosoftTeamsEntraIdUser
 
     public async Task<TokenValidationResult> ValidateToken(string token)
     {
-        if (_securityConfiguration.AuthenticationProtocol != AuthenticationProtocol.Entra)
+        if (_securityConfiguration.AuthenticationProtocol != AuthenticationProtocol.EntraId)
         {
             throw new TeamsSSOIncorrectAuthenticationProtocolException(_securityConfiguration.AuthenticationProtocol);
         }
@@ -150,7 +151,7 @@ public class MicrosoftTeamsEntraIdUserAuthenticator : IMicrosoftTeamsEntraIdUser
 
         try
         {
-            var user = await _directoryAccess.GetPelvazoUser((IIdentity)claimsIdentity).ConfigureAwait(false);
+            var user = await _directoryAccess.GetPelvazoUser((IIdentity)claimsIdentity, CancellationToken.None).ConfigureAwait(false);
 
             return user ?? throw new PelvazoUserNotFoundException();
         }

@@ -1,0 +1,33 @@
+using System;
+using System.Linq;
+using GarmeFen.Core;
+using GarmeFen.Portal.Helpers;
+using GarmeFen.Portal.Helpers.Email;
+using Moq;
+using Pelvazo.DependencyInjection.Autofac;
+using Xunit;
+
+namespace GarmeFen.Portal.Tests
+{
+    public class MvcSideTests
+    {
+        [Fact]
+        public void InvitationTokenFromTheContainerReadsBackUntilItExpiresAndRefusesAlteredTokens()
+        {
+            var assemblies = StartTests.PortalAssemblies();
+            var builder = new AutofacContainerBuilder();
+            builder.RegisterAttributedClasses(assemblies.Assemblies.ToArray());
+            builder.DefaultRegistrations(assemblies);
+            // The shared secure key is a database setting; here a fixed one.
+            builder.RegisterInstance(Mock.Of<ISharedSecureKey>(k => k.BinaryValue == Enumerable.Range(1, 32).Select(i => (byte)i).ToArray()));
+            var serializer = builder.Build().Resolve<IEncryptedUserInvitationSerializer>();
+            var id = Guid.NewGuid();
+
+            var token = serializer.CreateToken(new UserInvitation { Id = id }, TimeSpan.FromHours(1));
+
+            Assert.Equal(id, serializer.ReadToken(token).Id);
+            Assert.Throws<TokenExpiredException>(() => serializer.ReadToken(serializer.CreateToken(new UserInvitation { Id = id }, TimeSpan.FromHours(-1))));
+            Assert.Throws<InvalidTokenException>(() => serializer.ReadToken(token.Substring(0, token.Length - 4) + (token.EndsWith("AAAA") ? "BBBB" : "AAAA")));
+        }
+    }
+}
