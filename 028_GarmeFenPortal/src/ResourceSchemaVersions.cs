@@ -45,6 +45,9 @@ namespace GarmeFen.Portal
             }
         }
 
+        public IReadOnlyCollection<ResourceTypeToUpgrade> ResourceTypesToUpgrade
+            => ResourceTypesThatRequireUpgrades.Select(name => new ResourceTypeToUpgrade(name, Current[name])).ToList();
+
         // Rebuilt on every read and keyed by type name, so two resource types sharing a name make
         // ToDictionary throw.
         public IReadOnlyDictionary<string, Version> Current => _resourceTypes.ResourceTypes.ToDictionary(t => t.Key.Name, t => t.Value.CurrentSchemaVersion);

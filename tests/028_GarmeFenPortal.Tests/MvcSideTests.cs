@@ -2,7 +2,10 @@ using System;
 using System.Linq;
 using GarmeFen.Core;
 using GarmeFen.Portal.Helpers;
+using GarmeFen.Portal.Helpers.Authentication;
 using GarmeFen.Portal.Helpers.Email;
+using GarmeFen.Core.Settings.New;
+using Pelvazo.Cryptography;
 using Moq;
 using Pelvazo.DependencyInjection.Autofac;
 using Xunit;
@@ -28,6 +31,24 @@ namespace GarmeFen.Portal.Tests
             Assert.Equal(id, serializer.ReadToken(token).Id);
             Assert.Throws<TokenExpiredException>(() => serializer.ReadToken(serializer.CreateToken(new UserInvitation { Id = id }, TimeSpan.FromHours(-1))));
             Assert.Throws<InvalidTokenException>(() => serializer.ReadToken(token.Substring(0, token.Length - 4) + (token.EndsWith("AAAA") ? "BBBB" : "AAAA")));
+        }
+
+        [Fact]
+        public void SupportTokenValidatorAcceptsTheSupportIssuersTokenForThisPortalOnly()
+        {
+            var clock = new Pelvazo.Time.Clock();
+            using var rsa = new System.Security.Cryptography.RSACryptoServiceProvider(2048);
+            var store = new Mock<ISystemSettingsStore>();
+            store.Setup(s => s.GetSetting(It.Is<ISetting>(x => x.Key == "SupportLoginSettingsJson")))
+                .Returns("{\"Issuer\":\"support\",\"RsaPublicKey\":\"" + rsa.ToXmlString(false) + "\"}");
+            store.Setup(s => s.GetSetting(It.Is<ISetting>(x => x.Key == "ExternalUrl"))).Returns("http://localhost/portal");
+            var validator = new SupportTokenValidator(clock, new SupportLogin(store.Object), new ExternalUrl(store.Object));
+            var tokens = new JwtToken(clock);
+
+            var principal = validator.ValidSupportPrincipal(tokens.Generate("support", "http://localhost/portal", rsa.ToXmlString(true), "helpdesk"));
+
+            Assert.NotNull(principal);
+            Assert.Null(validator.ValidSupportPrincipal(tokens.Generate("support", "http://localhost/other", rsa.ToXmlString(true), "helpdesk")));
         }
     }
 }

@@ -10,8 +10,6 @@ using GarmeFen.Portal.Helpers.Branding;
 using Pelvazo.Caching;
 using Pelvazo.Text;
 using Pelvazo.Web.Core.Api;
-using Pelvazo.Web.Core.ContentDispatchers;
-using Pelvazo.Web.Core.Extensions;
 using Pelvazo.Web.Core.Routing;
 
 namespace GarmeFen.Portal.Controllers

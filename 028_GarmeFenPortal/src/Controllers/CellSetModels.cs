@@ -3,14 +3,11 @@ using System.Web.Mvc;
 
 using Pelvazo.Attributes;
 using GarmeFen.Core;
-using GarmeFen.Core.Cubes;
 using GarmeFen.Presentation.CellSets;
 using GarmeFen.Resources;
 using Pelvazo.Cryptography;
 using Pelvazo.Reflection;
 
-using GarmeFen.Portal.Interactivity;
-using GarmeFen.Portal.ViewModels;
 
 namespace GarmeFen.Portal.Controllers;
 

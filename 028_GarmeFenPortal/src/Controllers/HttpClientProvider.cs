@@ -1,6 +1,7 @@
 using Autofac.AttributeExtensions;
 using System.Web;
 using System.Web.Mvc;
+using System.Net.Http;
 using Pelvazo.DependencyInjection;
 
 namespace GarmeFen.Portal.Controllers

@@ -11,7 +11,6 @@ using Pelvazo.Web.Core.Api;
 using Pelvazo.Web.Core.Controllers;
 using Pelvazo.Web.Core.Mvc;
 using Pelvazo.Web.Core.Routing;
-using Pelvazo.Web.Core.ViewState;
 
 namespace GarmeFen.Portal.Controllers
 {
@@ -50,7 +49,7 @@ namespace GarmeFen.Portal.Controllers
             if (QueryPart.FindQueryPart(queryPartContainer.TopLevelQueryParts(), parameter.TemplateInstanceId) is TypedTemplateInstance templateInstance)
             {
                 parameter.SetValue(templateInstance);
-                templateInstance.SetModified();
+                templateInstance.SetModified(true);
             }
         }
     }

@@ -1,7 +1,6 @@
 using System.Web.Mvc;
 using Autofac.AttributeExtensions;
 using GarmeFen.Core.Resources;
-using GarmeFen.Portal.Models.Tree.NameBrokers;
 using GarmeFen.Portal.Models;
 using Pelvazo.Web.Core.Api;
 using Pelvazo.Web.Core.Resources;

@@ -1,13 +1,7 @@
 using System.Security.Principal;
 using System.Web.Mvc;
 using Pelvazo.Attributes;
-using GarmeFen.Core.Exceptions;
-using GarmeFen.LS.Modeling.ConfigurationFiles;
-using GarmeFen.Portal.Authentication;
-using GarmeFen.Portal.Repositories;
-using GarmeFen.Portal.SandboxTools.Security;
 using GarmeFen.Presentation.CellSets;
-using GarmeFen.Presentation.ReportValues;
 using Pelvazo.DependencyInjection;
 using Pelvazo.Reflection;
 

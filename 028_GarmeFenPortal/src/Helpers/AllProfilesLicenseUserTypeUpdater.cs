@@ -8,9 +8,7 @@ using GarmeFen.Core;
 using GarmeFen.Core.Licensing;
 using GarmeFen.Core.Security;
 using GarmeFen.Core.Settings.New;
-using Pelvazo.Data.Attributes;
 using Pelvazo.Logging;
-using Pelvazo.Primitives.Database;
 
 namespace GarmeFen.Portal.Helpers
 {

@@ -4,13 +4,10 @@ using GarmeFen.Portal.Controls;
 using GarmeFen.Portal.Controls.UserControls;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls.PivotTables;
-using GarmeFen.Portal.Controls.UserControls.ResourceControls.Summaries;
 using GarmeFen.Portal.FrameworkScripts;
 using GarmeFen.Portal.OptionItemTypes;
 using GarmeFen.Resources;
 using GarmeFen.Resources.CellSets;
-using GarmeFen.Resources.OptionItemTypes;
-using GarmeFen.Resources.OptionItemTypes.Databases.Schemas;
 using Pelvazo.Query;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Web.Core.Models.Summaries;
@@ -39,7 +36,7 @@ namespace GarmeFen.Portal.Models
             yield return AxisSummary(analysis.AnalysisQuery.RowsAxis);
             // The aggregate position row appears only when it differs from Automatic, so the table
             // has four or five rows.
-            if (analysis.AggregatePosition != Pelvazo.XpressionGrid.AggregatePosition.Automatic)
+            if (analysis.AggregatePosition != Pelvazo.XpressionGrid.AggregatePosition.Default)
                 yield return AggregatePosition(analysis.AggregatePosition);
         }
 

@@ -20,8 +20,8 @@ namespace GarmeFen.Portal.Models
 		}
 
 		public string Id => "Theme";
-		public Caching.PelvazoCacheDependency CacheDependency => null;
-		public Caching.CacheExpireType CacheExpireType => Caching.CacheExpireType.Sliding;
+		public Pelvazo.Caching.PelvazoCacheDependency CacheDependency => null;
+		public Pelvazo.Caching.CacheExpireType CacheExpireType => Pelvazo.Caching.CacheExpireType.Sliding;
 		public string CacheKey => string.Empty;
 		public bool OverridesExisting => true;
 

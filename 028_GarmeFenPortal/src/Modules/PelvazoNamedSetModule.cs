@@ -1,7 +1,5 @@
 using Autofac.AttributeExtensions;
 using GarmeFen.Core.Security;
-using GarmeFen.Portal.Controls.TreeView.Nodes.QueryParts;
-using GarmeFen.Portal.Resources.Query.QueryParts;
 using GarmeFen.Resources.DataSources;
 using Pelvazo.DependencyInjection;
 using Pelvazo.Query.QueryParts;

@@ -1,11 +1,8 @@
 using GarmeFen.Core;
-using GarmeFen.Model;
 using GarmeFen.Portal.Models;
 using GarmeFen.Portal.Printing.Printers;
 using GarmeFen.Portal.Printing.Resources.Scorecards;
 using GarmeFen.Resources;
-using GarmeFen.Resources.Importing;
-using GarmeFen.Resources.Printing.Scorecards;
 using GarmeFen.Resources.Query.DomGenerators.KPI;
 using Pelvazo.Web.Core.Resources;
 using Pelvazo.DependencyInjection;

@@ -1,5 +1,4 @@
 using GarmeFen.Portal.CellSetRegressionTesting.Results;
-using GarmeFen.Portal.Utilities;
 using GarmeFen.Resources.CellSets;
 using Pelvazo.Utilities;
 

@@ -1,6 +1,5 @@
 using Autofac.AttributeExtensions;
 using GarmeFen.Core.Resources;
-using GarmeFen.Portal.CellSets;
 using GarmeFen.Presentation.PivotTables;
 using GarmeFen.Resources;
 
@@ -25,7 +24,7 @@ namespace GarmeFen.Portal.Helpers.Attachments
 			return _openXmlAttachmentGenerator.Create(resource, Settings, Format);
 		}
 
-		public FileFormat Format => FileFormat.CellSet;
+		public FileFormat Format => FileFormat.Excel;
 
 		public bool SupportsResource(ResourceProperties properties)
 		{

@@ -2,7 +2,6 @@ using Autofac.AttributeExtensions;
 using GarmeFen.Core;
 using GarmeFen.Core.Resources;
 using GarmeFen.Portal.Helpers.ExportCellLimits;
-using GarmeFen.Portal.Printing.Resources.Prints;
 using GarmeFen.Resources;
 using GarmeFen.Resources.CellSets;
 using Pelvazo.Web.Core;

@@ -3,9 +3,7 @@ using System.Linq;
 using System.Net;
 using Autofac.AttributeExtensions;
 using Newtonsoft.Json.Linq;
-using Pelvazo.Branding;
 using Pelvazo.Collections;
-using Pelvazo.Core.Security;
 using Pelvazo.Text;
 
 namespace GarmeFen.Portal.Helpers.Email

@@ -9,7 +9,6 @@ using Pelvazo.Attributes;
 using GarmeFen.Core;
 using GarmeFen.Core.Security;
 using GarmeFen.Core.Settings.New;
-using GarmeFen.Portal.Resources.Javascripts.AppModel;
 using Pelvazo.Text;
 using Pelvazo.Web.Core.Api;
 
@@ -63,7 +62,7 @@ namespace GarmeFen.Portal.Helpers.Email
             };
 
             var emailInfo = new TemplateBasedEmailInfo(_fromAddress, user.Email, "InviteEmail", templateData);
-            var result    = await _emailDistributor.DistributeSafe(emailInfo).ConfigureAwait(false);
+            var result    = await _emailDistributor.DistributeSafe(emailInfo, System.Threading.CancellationToken.None).ConfigureAwait(false);
 
             // A failed delivery is only logged; the task still completes normally, so callers
             // cannot tell the mail was not sent.
@@ -92,7 +91,7 @@ namespace GarmeFen.Portal.Helpers.Email
                 emailInfo.AddCc(ccAddress);
             }
 
-            var result = await _emailDistributor.DistributeSafe(emailInfo).ConfigureAwait(false);
+            var result = await _emailDistributor.DistributeSafe(emailInfo, System.Threading.CancellationToken.None).ConfigureAwait(false);
 
             if (result == false)
             {
@@ -128,7 +127,7 @@ namespace GarmeFen.Portal.Helpers.Email
             };
 
             var emailInfo = new TemplateBasedEmailInfo(_fromAddress, user.Email, "PartnerInvite", templateData);
-            var result    = await _emailDistributor.DistributeSafe(emailInfo).ConfigureAwait(false);
+            var result    = await _emailDistributor.DistributeSafe(emailInfo, System.Threading.CancellationToken.None).ConfigureAwait(false);
 
             if (result == false)
             {

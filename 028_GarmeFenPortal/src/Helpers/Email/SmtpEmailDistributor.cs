@@ -15,7 +15,6 @@ using System.Net.Mail;
 using System.Threading;
 using System.Threading.Tasks;
 using GarmeFen.Resources.RichTextObjects;
-using GarmeFen.Resources.RichTextObjects.Evaluators;
 
 namespace GarmeFen.Portal.Helpers.Email
 {
@@ -217,7 +216,7 @@ namespace GarmeFen.Portal.Helpers.Email
       if ( _smtpAuthenticationUserName.Value.IsNotEmpty() )
       {
         smtpClient.UseDefaultCredentials = false;
-        smtpClient.Credentials = new NetworkCredential(_smtpAuthenticationUserName.Value, (string)_smtpAuthenticationUserPassword.Value);
+        smtpClient.Credentials = new NetworkCredential(_smtpAuthenticationUserName.Value, _smtpAuthenticationUserPassword.Value.Value);
       }
 
       using CancellationTokenRegistration ctr = cancellationToken.Register(() => smtpClient.SendAsyncCancel());

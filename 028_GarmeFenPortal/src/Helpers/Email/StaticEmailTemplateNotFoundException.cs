@@ -7,6 +7,12 @@ namespace GarmeFen.Portal.Helpers.Email
     /// </summary>
     public class StaticEmailTemplateNotFoundException : Exception
     {
+        public StaticEmailTemplateNotFoundException(string templateCode)
+            : base($"No e-mail template with the code '{templateCode}'")
+        {
+            TemplateCode = templateCode;
+        }
+
         public string TemplateCode { get; }
     }
 }
