@@ -50,5 +50,26 @@ namespace GarmeFen.Portal.Tests
             Assert.NotNull(principal);
             Assert.Null(validator.ValidSupportPrincipal(tokens.Generate("support", "http://localhost/other", rsa.ToXmlString(true), "helpdesk")));
         }
+
+        [Fact]
+        public void NewResourceTypeControllerFromTheContainerListsTheRibbonsItemsInSortOrder()
+        {
+            var assemblies = StartTests.PortalAssemblies();
+            var builder = new AutofacContainerBuilder();
+            builder.RegisterAttributedClasses(assemblies.Assemblies.ToArray());
+            builder.DefaultRegistrations(assemblies);
+            var second = Mock.Of<Pelvazo.Web.Core.Resources.IResourceSelectionItem>(i => i.SortOrder == 2 && i.DisplayTargets == Pelvazo.Web.Core.Resources.ResourceSelectionDisplayTargets.All);
+            var first = Mock.Of<Pelvazo.Web.Core.Resources.IResourceSelectionItem>(i => i.SortOrder == 1 && i.DisplayTargets == Pelvazo.Web.Core.Resources.ResourceSelectionDisplayTargets.Ribbon);
+            var popupOnly = Mock.Of<Pelvazo.Web.Core.Resources.IResourceSelectionItem>(i => i.DisplayTargets == Pelvazo.Web.Core.Resources.ResourceSelectionDisplayTargets.NewResource);
+            builder.RegisterInstance(Mock.Of<Pelvazo.Web.Core.Resources.IResourceViewIndex>(x => x.Values == new[]
+            {
+                Mock.Of<Pelvazo.Web.Core.Resources.IResourceView>(v => v.ResourceSelectionItems == new[] { second, popupOnly }),
+                Mock.Of<Pelvazo.Web.Core.Resources.IResourceView>(v => v.ResourceSelectionItems == new[] { first }),
+            }));
+
+            var items = builder.Build().Resolve<GarmeFen.Portal.Controllers.NewResourceTypeController>().AvailableItems().Data;
+
+            Assert.Equal(new[] { first, second }, items);
+        }
     }
 }

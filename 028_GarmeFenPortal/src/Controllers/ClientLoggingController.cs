@@ -10,7 +10,6 @@ using Pelvazo.Attributes;
 using Pelvazo.Web.Core.Model;
 using Pelvazo.Web.Core.Mvc;
 using MvcController = System.Web.Mvc.Controller;
-using UpgradeControllers = Pelvazo.Web.Core.Features.UpgradeRequest.Controllers;
 
 namespace GarmeFen.Portal.Controllers
 {

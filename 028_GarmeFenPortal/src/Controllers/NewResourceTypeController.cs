@@ -27,7 +27,7 @@ namespace GarmeFen.Portal.Controllers
             // Only types flagged for toolbar menus are returned; other display targets are
             // filtered out here.
             return JsonNetResult.CreateForTypeScript(_availableNewResourceTypeProvider
-                .AvailableItems.Where(i => i.DisplayTargets.HasFlag(ResourceSelectionDisplayTargets.ToolbarMenus)));
+                .AvailableItems.Where(i => i.DisplayTargets.HasFlag(ResourceSelectionDisplayTargets.Ribbon)));
         }
     }
 }

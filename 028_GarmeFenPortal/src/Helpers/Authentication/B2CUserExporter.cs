@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Pelvazo.AutoFac;
+using Pelvazo.Autofac;
 using GarmeFen.Core.Security;
 using Pelvazo.Text;
 
