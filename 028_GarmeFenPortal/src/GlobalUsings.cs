@@ -2,3 +2,6 @@
 // NumericTemplateInstance, ...) without a using line of their own, as in 073 where they are declared:
 // project-wide.
 global using Pelvazo.Query.QueryParts.TemplateInstances;
+// The query designer's client actions are GarmeFen.Presentation.ActionCollection (029; IPlaceholderWebService names
+// it so); the Controls files name it bare.
+global using ActionCollection = GarmeFen.Presentation.ActionCollection;

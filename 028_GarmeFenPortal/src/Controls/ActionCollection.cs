@@ -1,25 +1,5 @@
-using System.Collections;
-using System.Collections.Generic;
-
 namespace GarmeFen.Portal.Controls
 {
-    /// <summary>
-    /// The query designer's answer to a client request: an ordered list of (action name, argument)
-    /// pairs, one of the <see cref="ClientAction"/> names each, that the client script runs in order.
-    /// </summary>
-    public class ActionCollection : IEnumerable<KeyValuePair<string, object>>
-    {
-        public List<KeyValuePair<string, object>> Actions { get; } = new List<KeyValuePair<string, object>>();
-
-        public void Add(string action) => Add(action, null);
-
-        public void Add(string action, object argument) => Actions.Add(new KeyValuePair<string, object>(action, argument));
-
-        public IEnumerator<KeyValuePair<string, object>> GetEnumerator() => Actions.GetEnumerator();
-
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
-    }
-
     /// <summary>
     /// Names of the actions the query designer's client script understands; each value is its name.
     /// </summary>

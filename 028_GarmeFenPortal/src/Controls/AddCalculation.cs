@@ -2,7 +2,6 @@ using System.Web.Script.Serialization;
 using Pelvazo.Olap.Query;
 using Pelvazo.Query;
 using Pelvazo.Query.QueryParts;
-using Securable = Pelvazo.Query.QueryParts.Securable;
 using GarmeFen.Resources.Query.QueryBuilders;
 using GarmeFen.Core.Resources;
 

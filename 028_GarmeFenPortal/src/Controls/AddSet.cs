@@ -4,8 +4,6 @@ using Pelvazo.Olap.Query;
 using Pelvazo.Query;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Reflection;
-using Set = Pelvazo.Query.QueryParts.Set;
-using Securable = Pelvazo.Query.QueryParts.Securable;
 using System.Web.Script.Serialization;
 using GarmeFen.Resources.Query.QueryBuilders;
 using GarmeFen.Core.Resources;

@@ -4,8 +4,6 @@ using Pelvazo.Query;
 using Pelvazo.Query.CubeModel;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Reflection;
-using Set = Pelvazo.Query.QueryParts.Set;
-using Securable = Pelvazo.Query.QueryParts.Securable;
 using Newtonsoft.Json;
 using GarmeFen.Resources.Query.QueryBuilders;
 using GarmeFen.Core.Resources;

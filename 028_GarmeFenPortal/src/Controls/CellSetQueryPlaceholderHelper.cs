@@ -11,6 +11,7 @@ using Pelvazo.Collections;
 using Pelvazo.Olap.Query;
 using Pelvazo.Query;
 using Pelvazo.Query.QueryParts;
+using Pelvazo.Serialization;
 
 namespace GarmeFen.Portal.Controls
 {

@@ -2,6 +2,7 @@ using Pelvazo.Olap.Query;
 using Pelvazo.Collections;
 using Pelvazo.Query.QueryParts;
 using GarmeFen.Core.Resources;
+using Pelvazo.Serialization;
 
 
 namespace GarmeFen.Portal.Controls

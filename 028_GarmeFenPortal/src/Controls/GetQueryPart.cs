@@ -2,7 +2,6 @@ using Pelvazo.Olap;
 using Pelvazo.Olap.Query;
 using Pelvazo.Query.CubeModel;
 using Pelvazo.Query.QueryParts;
-using Securable = Pelvazo.Query.QueryParts.Securable;
 using GarmeFen.Core.Resources;
 
 namespace GarmeFen.Portal.Controls

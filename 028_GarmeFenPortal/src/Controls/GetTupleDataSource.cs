@@ -1,5 +1,6 @@
 using Pelvazo.Olap.Query;
 using Pelvazo.Query.QueryParts;
+using Tuple = Pelvazo.Query.QueryParts.Tuple;
 using GarmeFen.Core.Resources;
 
 namespace GarmeFen.Portal.Controls

@@ -3,6 +3,7 @@ using GarmeFen.Core.Resources;
 using GarmeFen.Resources.Query.QueryBuilders;
 using System.Collections.Generic;
 using Pelvazo.Query.QueryParts;
+using Pelvazo.Query;
 
 namespace GarmeFen.Portal.Controls;
 

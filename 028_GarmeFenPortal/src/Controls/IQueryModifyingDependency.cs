@@ -4,7 +4,6 @@ using Pelvazo.Olap;
 using Pelvazo.Olap.Query;
 using Pelvazo.Query;
 using Pelvazo.Query.QueryParts;
-using Securable = Pelvazo.Query.QueryParts.Securable;
 
 namespace GarmeFen.Portal.Controls
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Pelvazo.Attributes;
-using Securable = Pelvazo.Query.QueryParts.Securable;
 
 namespace GarmeFen.Portal.Controls
 {

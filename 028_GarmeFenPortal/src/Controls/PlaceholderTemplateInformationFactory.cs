@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using PortalContent = GarmeFen.Portal.Content;
+using PortalContent = GarmeFen.Portal.PortalContent;
 using GarmeFen.Core.Resources;
 using GarmeFen.Portal.Controls.QueryPlaceholders;
 using Pelvazo.Query.QueryParts;

@@ -1,5 +1,10 @@
 using GarmeFen.Core.Logging;
 using GarmeFen.Core.Resources;
+using GarmeFen.Core;
+using GarmeFen.Resources.Themes;
+using Pelvazo.Olap.Query.ResourceExtraction;
+using Pelvazo.Query;
+using Pelvazo.Query.QueryParts;
 
 namespace GarmeFen.Portal.Controls;
 

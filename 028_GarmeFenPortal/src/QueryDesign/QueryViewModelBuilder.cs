@@ -55,7 +55,7 @@ namespace GarmeFen.Portal.QueryDesign; public partial class QueryViewModelBuilde
 		}
 		public void PopulateMeasureGroups(GarmeFen.Portal.Controls.PlaceholderHelper helper)
 		=> Model.MeasureGroups = Pelvazo.Olap.Query.MeasureGroupNames.GetMeasureGroupNames(helper.Query, helper.Connection).ToList();
-		public void AddBasePlaceholder(GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.Models.QueryPlaceholderInfo placeholderInfo, GarmeFen.Portal.Controls.PlaceholderHelper helper)
+		public void AddBasePlaceholder(GarmeFen.Portal.QueryDesign.QueryPlaceholderInfo placeholderInfo, GarmeFen.Portal.Controls.PlaceholderHelper helper)
 		{
 			// The placeholder must be found; a missing id makes the FieldType access below throw.
 			var queryPlaceholder = helper.FindPlaceholderById(placeholderInfo.PlaceholderGuid);

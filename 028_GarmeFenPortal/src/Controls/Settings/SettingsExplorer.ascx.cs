@@ -170,7 +170,7 @@ namespace GarmeFen.Portal.Controls.Settings
             _settingsControl?.InvokeClose( this );
         }
 
-        internal void Ribbon_SettingsHome( object sender , UI.OptionItems.OptionItemEventArgs e )
+        internal void Ribbon_SettingsHome( object sender , Pelvazo.UI.OptionItems.OptionItemEventArgs e )
         {
             if ( _settingsControl == null)
             {

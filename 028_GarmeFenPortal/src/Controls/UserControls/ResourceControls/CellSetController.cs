@@ -432,7 +432,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
             ResourceInstance.Query.Axes[(int)axis].IncludeSubtotals = false;
         }
 
-        private void ToggleSummary(AxisIndex axis, Guid template, Localization.LocalizableString customTemplateInstanceName)
+        private void ToggleSummary(AxisIndex axis, Guid template, GarmeFen.Core.Localization.LocalizableString customTemplateInstanceName)
         {
             // A summary is removed only when it is applied without subtotals. If subtotals are on,
             // they are cleared first, and the chosen template is then added.
@@ -457,7 +457,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
             ResourceInstance.Query.Axes[(int)axis].TemplateInstances.RemoveAll(t => t.TemplateInstance.TemplateResource.Id == template);
         }
 
-        private void ApplyTemplateToAxis(AxisIndex axis, Guid template, Localization.LocalizableString customTemplateInstanceName = null)
+        private void ApplyTemplateToAxis(AxisIndex axis, Guid template, GarmeFen.Core.Localization.LocalizableString customTemplateInstanceName = null)
         {
             TypedTemplateInstance templateInstance = TemplateInstanceCreation.CreateTemplateInstance(template);
 

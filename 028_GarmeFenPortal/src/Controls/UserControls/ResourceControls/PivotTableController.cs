@@ -9,7 +9,6 @@ using GarmeFen.Core.Localization;
 using GarmeFen.Core.Persistence;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;
-using GarmeFen.Core.Security.Permissions;
 using GarmeFen.Core.Settings;
 using GarmeFen.Core.Settings.New;
 using GarmeFen.Portal.ClientControls.Ribbon;

@@ -27,7 +27,6 @@ using Pelvazo.UI.OptionItems;
 using GarmeFen.Licensing;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls;
 using GarmeFen.Portal.OptionItemTypes.PivotTableContextMenu;
-using Member = GarmeFen.Core.Queries.Output.Member;
 
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls

@@ -1,9 +1,10 @@
+using Pelvazo.Olap.Query;
 namespace GarmeFen.Portal.Printing.Resources.CellSets {
 	using PivotTableOptions = GarmeFen.Portal.Controls.UserControls.ResourceControls.PivotTableOptions;
 	using GarmeFen.Portal.Controls.UserControls.ResourceControls;
 	using GarmeFen.Resources.CellSets;
 	using GarmeFen.Resources.Themes;
-	using Olap.Query;
+	using Pelvazo.Olap.Query;
 
 	/// <summary>
 	/// Renders an analysis pivot table for one paging rectangle, with options suited to print.

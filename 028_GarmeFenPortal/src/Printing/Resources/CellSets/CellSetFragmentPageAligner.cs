@@ -9,7 +9,6 @@ namespace GarmeFen.Portal.Printing.Resources.CellSets {
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;
-	using PageBreakType = GarmeFen.Portal.Printing.HtmlFragment.PageBreakType;
 
 	/// <summary>
 	/// Wraps each fragment in a page-sized table, so that CSS classes can position the content

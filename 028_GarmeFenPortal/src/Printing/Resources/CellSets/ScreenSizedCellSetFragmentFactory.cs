@@ -1,5 +1,5 @@
 namespace GarmeFen.Portal.Printing.Resources.CellSets {
-	using Olap.Query;
+	using Pelvazo.Olap.Query;
 	using GarmeFen.Portal.Printing.HtmlFragment;
 	using GarmeFen.Portal.Printing.HtmlFragment.Scripts;
 	using GarmeFen.Portal.Printing.Resources.Charts;

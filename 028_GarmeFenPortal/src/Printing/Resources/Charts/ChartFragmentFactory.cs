@@ -189,8 +189,8 @@ namespace GarmeFen.Portal.Printing.Resources.Charts
         /// No cache dependency and an empty cache key; the object depends on this one print
         /// request.
         /// </summary>
-        public Caching.PelvazoCacheDependency CacheDependency => null;
-        public Caching.CacheExpireType CacheExpireType => Caching.CacheExpireType.Low;
+        public Pelvazo.Caching.PelvazoCacheDependency CacheDependency => null;
+        public Pelvazo.Caching.CacheExpireType CacheExpireType => Pelvazo.Caching.CacheExpireType.Low;
 
         public string CacheKey => string.Empty;
 

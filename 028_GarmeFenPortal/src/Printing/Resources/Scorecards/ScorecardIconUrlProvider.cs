@@ -1,3 +1,4 @@
+using Pelvazo.Web.Core;
 namespace GarmeFen.Portal.Printing.Resources.Scorecards
 {
     using System.Linq;
@@ -5,7 +6,7 @@ namespace GarmeFen.Portal.Printing.Resources.Scorecards
     using Portal.Controls.UserControls.ResourceControls.Scorecards;
     using Portal.Helpers;
     using GarmeFen.Resources.Scorecards;
-    using Web.Core;
+    using Pelvazo.Web.Core;
     using Pelvazo.Collections;
     using Pelvazo.Text;
 

@@ -1,7 +1,7 @@
 namespace GarmeFen.Portal.Printing.Resources.Scorecards
 {
     using GarmeFen.Resources.Scorecards;
-    using Collections.Trees;
+    using Pelvazo.Collections.Trees;
     using Models;
     using Models.Scorecard;
     using Pages.Printing;

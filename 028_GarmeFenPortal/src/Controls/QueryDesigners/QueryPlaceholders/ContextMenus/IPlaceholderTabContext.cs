@@ -3,7 +3,6 @@ using System.Security.Cryptography;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using Securable = Pelvazo.Query.QueryParts.Securable;
 using Pelvazo.UI.OptionItems;
 
 namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.ContextMenus;

@@ -181,7 +181,7 @@ internal class TemplateOptionBuilder
         [System.Web.Script.Serialization.ScriptIgnore]
         private Pelvazo.Query.QueryParts.ExpressionTemplate ExpressionTemplate => TemplateResource as Pelvazo.Query.QueryParts.ExpressionTemplate;
 
-        [Attributes.ForXmlSerializationOnly]
+        [Pelvazo.Attributes.ForXmlSerializationOnly]
         public TemplateContextMenuItem()
         {
         }

@@ -11,7 +11,6 @@ using GarmeFen.Resources.ReportPacks;
 using Pelvazo.Olap.Query;
 using Pelvazo.Query.Connections;
 using Pelvazo.Query.QueryParts;
-using Action = GarmeFen.Presentation.Action;
 
 namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceholderHelpers
 {

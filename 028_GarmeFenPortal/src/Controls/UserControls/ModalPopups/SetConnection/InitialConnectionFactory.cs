@@ -40,7 +40,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ModalPopups.SetConnection
       }
     }
 
-    public InitialConnection GetForServerConnection(Query.Connections.IRequiresAServerConnection resource)
+    public InitialConnection GetForServerConnection(Pelvazo.Query.Connections.IRequiresAServerConnection resource)
     {
       // A set cube connection takes precedence; the cube is given by the cube item's CubeId rather
       // than by its name.

@@ -14,7 +14,6 @@ using Pelvazo.Query;
 using Pelvazo.Query.Connections;
 using Pelvazo.Text;
 using Pelvazo.Utilities;
-using ConnectionStringBuilder = GarmeFen.Resources.Olap.Connection.ConnectionStringBuilder;
 
 namespace GarmeFen.Portal.Controls.UserControls.ModalPopups.SetConnection {
     /// <summary>

@@ -1,3 +1,8 @@
+using Autofac.AttributeExtensions;
+using GarmeFen.Core.Resources;
+using Pelvazo.Query.QueryParts;
+using Pelvazo.Web.Core;
+using Pelvazo.Web.Core.Resources;
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CalculatedMembers;
 
 /// <summary>

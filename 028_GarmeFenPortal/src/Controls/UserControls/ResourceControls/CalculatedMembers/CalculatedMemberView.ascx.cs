@@ -1,3 +1,9 @@
+using GarmeFen.Core.Security;
+using GarmeFen.Portal.ViewStates;
+using Pelvazo.Query;
+using Pelvazo.Query.Diagnosis;
+using Pelvazo.Query.QueryParts;
+using Pelvazo.UI.OptionItems;
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CalculatedMembers;
 
 /// <summary>

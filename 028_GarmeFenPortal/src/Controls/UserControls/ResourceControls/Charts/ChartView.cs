@@ -13,8 +13,8 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Charts
     using Resources.CellSets;
     using GarmeFen.Portal.Controls;
     using Core.Security;
-    using UI.OptionItems;
-    using Web.Core;
+    using Pelvazo.UI.OptionItems;
+    using Pelvazo.Web.Core;
     using ExtractableScriptControlDescriptor = GarmeFen.Portal.Controls.ExtractableScriptControlDescriptor;
 
     /// <summary>

@@ -1,3 +1,4 @@
+using GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards.New;
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards
 {
 	using System;

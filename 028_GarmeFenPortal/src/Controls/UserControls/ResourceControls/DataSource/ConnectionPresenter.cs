@@ -13,6 +13,7 @@ using Pelvazo.CubeModel;
 using Pelvazo.Exceptions;
 using Pelvazo.Query.Connections;
 using Pelvazo.Collections;
+using GarmeFen.Core.Persistence.Sql.Configuration;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.DataSource
 {

@@ -77,7 +77,7 @@ public class KpiView : InteractiveResourceControl<Resources.Kpis.Kpi>, IScaleabl
 
     #region Option Provider
 
-    protected override UI.OptionItems.IOptionProvider OptionProvider
+    protected override Pelvazo.UI.OptionItems.IOptionProvider OptionProvider
     {
         get { return MyOptionProvider; }
     }

@@ -119,7 +119,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.PublicationRule
 
         private PublicationRuleViewOptionProvider MyOptionProvider => OptionProviderService.FromStatePocketKey<PublicationRuleViewOptionProvider>(StatePocket.StatePocketKey);
 
-        protected override UI.OptionItems.IOptionProvider OptionProvider => MyOptionProvider;
+        protected override Pelvazo.UI.OptionItems.IOptionProvider OptionProvider => MyOptionProvider;
 
         public override Type DefaultRibbonTab => typeof(Data);
 

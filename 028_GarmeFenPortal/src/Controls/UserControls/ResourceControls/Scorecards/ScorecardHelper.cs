@@ -2,7 +2,6 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards
 {
     using DevExpress.Web.ASPxTreeList;
     using DevExpress.Web.ASPxTreeList.Internal;
-    using Old.Metrics;
     using Pelvazo.Attributes;
     using GarmeFen.Core.Cultures;
     using GarmeFen.Core.Localization;

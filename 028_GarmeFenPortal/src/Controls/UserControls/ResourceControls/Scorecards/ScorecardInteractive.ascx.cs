@@ -21,7 +21,7 @@ using GarmeFen.Core.Resources;
 using Pelvazo.Text;
 using Pelvazo.Web.Core.Resources;
 using Pelvazo.Web.Core;
-using ExceptionHandler = GarmeFen.Portal.Handlers.ExceptionHandler;
+using GarmeFen.Portal.Controllers;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards
 {

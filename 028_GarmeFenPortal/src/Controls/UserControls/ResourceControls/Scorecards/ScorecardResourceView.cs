@@ -1,6 +1,5 @@
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Settings.New;
-using GarmeFen.Portal.Global.Filtering;
 using GarmeFen.Resources.Scorecards;
 using Autofac.AttributeExtensions;
 using System.Collections.Generic;

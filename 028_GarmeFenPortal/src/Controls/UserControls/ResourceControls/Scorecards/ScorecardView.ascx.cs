@@ -38,12 +38,12 @@ using Pelvazo.Query;
 using Pelvazo.Reflection;
 using Pelvazo.Text;
 using Pelvazo.Web.Core.Resources;
-using QueryColumnDescriptor = GarmeFen.Core.Localization.Pair<GarmeFen.Resources.Query.QueryableItems.QueryableItem, GarmeFen.Resources.Query.QueryableItems.QueryableItem>;
 using System.Web.UI;
 using GarmeFen.Portal.ClientControls;
 using System.Web.UI.WebControls;
 using GarmeFen.Portal.Modules;
 using Image = System.Web.UI.WebControls.Image;
+using GarmeFen.Portal.Controllers;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards
 {

@@ -17,7 +17,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 public class KpiPinsDropHandler(QueryDropContext context) : DropHandler<QueryDropContext>(context)
 {
 	KpiQueryPlaceholderHelper KpiQueryPlaceholderHelper => (KpiQueryPlaceholderHelper)Context.TargetPlaceholderHelper;
-	Olap.Query.KpiQuery KpiQuery => KpiQueryPlaceholderHelper.KpiQuery;
+	Pelvazo.Olap.Query.KpiQuery KpiQuery => KpiQueryPlaceholderHelper.KpiQuery;
 
 	protected override QueryModificationResult HandleResourceDrop()
 	{

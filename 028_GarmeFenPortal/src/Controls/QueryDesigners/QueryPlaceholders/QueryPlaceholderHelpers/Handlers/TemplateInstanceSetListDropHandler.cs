@@ -16,7 +16,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 
 		private TemplateInstanceQueryPlaceholderHelper TemplateInstanceQueryPlaceholderHelper => Context.TemplateInstanceQueryPlaceholderHelper;
 
-		protected override int SetListQueryPlaceholderAddSets( Query.QueryParts.SetList setList )
+		protected override int SetListQueryPlaceholderAddSets( Pelvazo.Query.QueryParts.SetList setList )
 		{
 			PlaceholderHelper.EnsureDesignerQueryState();
 
@@ -31,11 +31,11 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 		/// Returns -1 when the field holds no SetList yet, so the builder is asked to insert with
 		/// no drop position.
 		/// </summary>
-		private int GetSetListDropIndex( Query.QueryParts.TypedTemplateInstance typedTemplateInstance, string key )
+		private int GetSetListDropIndex( Pelvazo.Query.QueryParts.TypedTemplateInstance typedTemplateInstance, string key )
 		{
 			int dropIndex = -1;
 
-			if ( typedTemplateInstance.GetInstanceValue( key ) is Query.QueryParts.SetList targetSetList )
+			if ( typedTemplateInstance.GetInstanceValue( key ) is Pelvazo.Query.QueryParts.SetList targetSetList )
 			{
 				dropIndex = Context.GetDropIndex( targetSetList.Sets );
 			}
@@ -43,7 +43,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 			return dropIndex;
 		}
 
-		protected override int SetListQueryPlaceholderAddSet( Query.QueryParts.ISet setToAdd, bool designer )
+		protected override int SetListQueryPlaceholderAddSet( Pelvazo.Query.QueryParts.ISet setToAdd, bool designer )
 		{
 			TemplateInstanceQueryPlaceholder targetPlaceholder = Context.TargetTemplateInstancePlaceholder;
 			PlaceholderHelper.EnsureDesignerQueryState( designer, true );
@@ -59,7 +59,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 		/// cannot collide with the source. The wrapper is removed afterwards, which is what takes
 		/// the part out of its old slot.
 		/// </summary>
-		protected override QueryPartMoveResult SetListQueryPlaceholderMoveSets( IEnumerable<Query.QueryParts.IQueryPart> sourceQueryParts )
+		protected override QueryPartMoveResult SetListQueryPlaceholderMoveSets( IEnumerable<Pelvazo.Query.QueryParts.IQueryPart> sourceQueryParts )
 		{
 			TemplateInstanceQueryPlaceholder targetPlaceholder = Context.TargetTemplateInstancePlaceholder;
 			PlaceholderHelper.EnsureDesignerQueryState();
@@ -69,8 +69,8 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 			bool autoDelete;
 
 			PlaceholderHelper sourcePlaceholderHelper = Context.SourcePlaceholderHelper;
-			IEnumerable<Query.QueryParts.IQueryPart> newQueryParts;
-			List<Query.QueryParts.QueryPartWrapper> queryPartWrappers = null;
+			IEnumerable<Pelvazo.Query.QueryParts.IQueryPart> newQueryParts;
+			List<Pelvazo.Query.QueryParts.QueryPartWrapper> queryPartWrappers = null;
 
 			// A move within the same instance reuses the original parts and does not delete them
 			// from the source; the wrappers stand in for them until the add succeeds.
@@ -80,10 +80,10 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 
 				queryPartWrappers = (
 					from qp in sourceQueryParts
-					select new Query.QueryParts.QueryPartWrapper( qp ) { Guid = Guid.NewGuid() }
+					select new Pelvazo.Query.QueryParts.QueryPartWrapper( qp ) { Guid = Guid.NewGuid() }
 				).ToList();
 
-				foreach ( Tuple<Query.QueryParts.IQueryPart, Query.QueryParts.QueryPartWrapper> wrapper in
+				foreach ( Tuple<Pelvazo.Query.QueryParts.IQueryPart, Pelvazo.Query.QueryParts.QueryPartWrapper> wrapper in
 					sourceQueryParts.PairWith( queryPartWrappers ) )
 				{
 					TemplateInstanceQueryPlaceholderHelper.ReplaceQueryPart( wrapper.Item1, wrapper.Item2, targetTemplateInstance );
@@ -101,12 +101,12 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 				// Parts from another query are cloned with new Guids, so they never share identity
 				// with the source query.
 				autoDelete = false;
-				newQueryParts = Query.QueryParts.QueryPart.CloneAndUpdateGuids( sourceQueryParts );
+				newQueryParts = Pelvazo.Query.QueryParts.QueryPart.CloneAndUpdateGuids( sourceQueryParts );
 			}
 
-			List<Query.QueryParts.ISet> setsToAdd = (
+			List<Pelvazo.Query.QueryParts.ISet> setsToAdd = (
 				from qp in newQueryParts
-				select Query.QueryParts.QueryPart.ToSet( qp )
+				select Pelvazo.Query.QueryParts.QueryPart.ToSet( qp )
 			).ToList();
 
 			// all sets convert, or barf
@@ -123,21 +123,21 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 
 			// The drop index is read before the add, since adding changes the Sets list that the
 			// index is taken from.
-			if ( targetTemplateInstance.GetInstanceValue( key ) is Query.QueryParts.SetList targetSetList )
+			if ( targetTemplateInstance.GetInstanceValue( key ) is Pelvazo.Query.QueryParts.SetList targetSetList )
 			{
 				index = Context.GetDropIndex( targetSetList.Sets );
 			}
 
 			try
 			{
-				index = Context.GetQueryBuilder( targetTemplateInstance ).AddToSetList( key, new Query.QueryParts.SetList( setsToAdd ), index );
+				index = Context.GetQueryBuilder( targetTemplateInstance ).AddToSetList( key, new Pelvazo.Query.QueryParts.SetList( setsToAdd ), index );
 			}
 			catch
 			{
 				// put things back where we found them
 				if ( sourceFromSameTemplateInstance )
 				{
-					foreach ( Tuple<Query.QueryParts.IQueryPart, Query.QueryParts.QueryPartWrapper> wrapper in
+					foreach ( Tuple<Pelvazo.Query.QueryParts.IQueryPart, Pelvazo.Query.QueryParts.QueryPartWrapper> wrapper in
 						sourceQueryParts.PairWith( queryPartWrappers ) )
 					{
 						TemplateInstanceDropContext.ReplaceQueryPartWithoutValidating( wrapper.Item2, wrapper.Item1, targetTemplateInstance );
@@ -154,7 +154,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 				// clean up
 				if ( queryPartWrappers != null )
 				{
-					foreach ( Query.QueryParts.QueryPartWrapper wrapper in queryPartWrappers )
+					foreach ( Pelvazo.Query.QueryParts.QueryPartWrapper wrapper in queryPartWrappers )
 					{
 						sourcePlaceholderHelper.RemoveQueryPart( wrapper.Guid );
 					}
@@ -162,7 +162,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 
 				if ( sourceFromSameTemplateInstance )
 				{
-					newQueryParts.ForEach( qp => Query.QueryParts.QueryPart.SetReordered( qp, true ) );
+					newQueryParts.ForEach( qp => Pelvazo.Query.QueryParts.QueryPart.SetReordered( qp, true ) );
 				}
 			}
 
@@ -174,15 +174,15 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 		/// <summary>
 		/// A paste always appends (index -1) and never removes a source.
 		/// </summary>
-		public override QueryModificationResult HandlePaste( IReadOnlyList<Query.QueryParts.IQueryPart> queryParts )
+		public override QueryModificationResult HandlePaste( IReadOnlyList<Pelvazo.Query.QueryParts.IQueryPart> queryParts )
 		{
 			string key = Context.TargetTemplateInstancePlaceholder.Field;
 			PlaceholderHelper.EnsureDesignerQueryState();
 
 			Query.QueryParts.TypedTemplateInstance targetTemplateInstance = Context.GetTargetTemplateInstance();
-			List<Query.QueryParts.ISet> setsToAdd = (
+			List<Pelvazo.Query.QueryParts.ISet> setsToAdd = (
 				from qp in queryParts
-				select Query.QueryParts.QueryPart.ToSet( qp )
+				select Pelvazo.Query.QueryParts.QueryPart.ToSet( qp )
 			).ToList();
 
 			// all sets convert, or barf
@@ -193,7 +193,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 					Pelvazo.Query.QueryText.Error_Query );
 			}
 
-			int index = Context.GetQueryBuilder( targetTemplateInstance ).AddToSetList( key, new Query.QueryParts.SetList( setsToAdd ), -1 );
+			int index = Context.GetQueryBuilder( targetTemplateInstance ).AddToSetList( key, new Pelvazo.Query.QueryParts.SetList( setsToAdd ), -1 );
 
 			QueryModificationResult result = new QueryModificationResult();
 			result.NewTabs.AddRange( setsToAdd );

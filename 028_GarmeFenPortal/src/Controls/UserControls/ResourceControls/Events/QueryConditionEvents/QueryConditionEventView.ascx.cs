@@ -18,6 +18,7 @@ using Pelvazo.Query;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Resources;
+using Pelvazo.Collections;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.QueryConditionEvents
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Media;
-using Old.Metrics;
 using GarmeFen.Portal.Controls;
 using Telerik.Windows.Controls.Gauges;
 using GarmeFen.Resources.Kpis;

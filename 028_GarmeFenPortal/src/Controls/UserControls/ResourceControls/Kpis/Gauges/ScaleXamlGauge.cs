@@ -17,6 +17,7 @@ using Pelvazo.Colors;
 using Pelvazo.Olap.Kpis;
 using Pelvazo.Old.Metrics;
 using Pelvazo.Text;
+using Pelvazo.Query.QueryParts;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis.Gauges
 {
