@@ -27,7 +27,7 @@ namespace GarmeFen.Portal.Controls
 		}
 		private void InitializeBanner()
 		{
-			Construct.With<IClientMessageSender, SessionId, IOrganizationScopedProfile>((messageSender, sessionId, profile) =>
+			GarmeFen.Portal.Modules.FakeInjection.Construct.With<IClientMessageSender, SessionId, IOrganizationScopedProfile>((messageSender, sessionId, profile) =>
 			{
 				_messageSender = messageSender;
 				_sessionId = sessionId;

@@ -11,6 +11,7 @@ using Pelvazo.Olap.Query;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Collections;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls.CalculatedMembers;
+using Pelvazo.Query;
 
 namespace GarmeFen.Portal.Controls
 {

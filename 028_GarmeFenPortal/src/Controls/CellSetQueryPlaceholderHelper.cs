@@ -12,6 +12,7 @@ using Pelvazo.Olap.Query;
 using Pelvazo.Query;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Serialization;
+using GarmeFen.Portal.Modules;
 
 namespace GarmeFen.Portal.Controls
 {

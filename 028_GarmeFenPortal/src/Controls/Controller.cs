@@ -20,6 +20,12 @@ namespace GarmeFen.Portal.Controls
 
 		public IStatePocket StatePocket { get; }
 
+		/// <summary>
+		/// What the controller's work locks on (KpiController, PivotTableController): the state pocket's mutex unless
+		/// a controller shares a wider lock (CellSetController: its resource view state).
+		/// </summary>
+		public virtual object ControllerMutex => StatePocket.Mutex;
+
 		public virtual void HandleServerCommand(string arguments)
 		{
 		}

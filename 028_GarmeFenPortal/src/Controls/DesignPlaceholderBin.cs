@@ -26,7 +26,7 @@ namespace GarmeFen.Portal.Controls
 			base.OnInit(e);
 			// The URL resolver is injected here, so RenderContents depends on OnInit having run
 			// first.
-			Construct.With<IContentUrlResolver>(urlResolver => _urlResolver = urlResolver);
+			GarmeFen.Portal.Modules.FakeInjection.Construct.With<IContentUrlResolver>(urlResolver => _urlResolver = urlResolver);
 		}
 
 		protected override void RenderContents(HtmlTextWriter writer)

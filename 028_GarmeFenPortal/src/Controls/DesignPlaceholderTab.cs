@@ -55,7 +55,7 @@ namespace GarmeFen.Portal.Controls
 		protected override void OnInit(EventArgs e)
 		{
 			base.OnInit(e);
-			Construct.With<IContentUrlResolver>(urlResolver => _urlResolver = urlResolver);
+			GarmeFen.Portal.Modules.FakeInjection.Construct.With<IContentUrlResolver>(urlResolver => _urlResolver = urlResolver);
 		}
 
 		protected override void Render(HtmlTextWriter writer)

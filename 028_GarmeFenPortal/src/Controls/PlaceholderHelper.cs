@@ -33,6 +33,8 @@ using Pelvazo.Query.UI.DimensionTree;
 using Pelvazo.Text;
 using Pelvazo.UI.OptionItems;
 using Pelvazo.Utilities;
+using GarmeFen.Portal.Controls.QueryDesigners.TemplateInstanceEditors;
+using GarmeFen.Portal.OptionItemTypes.Folder;
 
 namespace GarmeFen.Portal.Controls
 {

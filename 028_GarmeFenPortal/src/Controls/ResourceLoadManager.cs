@@ -95,7 +95,7 @@ namespace GarmeFen.Portal.Controls
 		{
 			base.OnInit(e);
 
-		    Construct.With((IOptionalOrganizationResourcePathLoader resourcePathLoader,
+		    GarmeFen.Portal.Modules.FakeInjection.Construct.With((IOptionalOrganizationResourcePathLoader resourcePathLoader,
 		                    IProfileOptions profileOptions,
 		                    IOrganization organization,
 		                    Pelvazo.Web.Core.IViewStateRepository viewStateRepository,

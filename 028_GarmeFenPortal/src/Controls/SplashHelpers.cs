@@ -6,6 +6,7 @@ using GarmeFen.Core;
 using GarmeFen.Portal.Helpers;
 using Pelvazo.JsonSerialization;
 using UsedImplicitlyAttribute = JetBrains.Annotations.UsedImplicitlyAttribute;
+using GarmeFen.Portal.Pages;
 
 namespace GarmeFen.Portal.Controls;
 

@@ -28,6 +28,7 @@ using Pelvazo.UI.OptionItems;
 using Pelvazo.Web.Core;
 using Pelvazo.Utilities;
 using Pelvazo.Collections;
+using GarmeFen.Portal.Controls.QueryDesigners.TemplateInstanceEditors;
 
 namespace GarmeFen.Portal.Controls
 {
@@ -342,11 +343,11 @@ namespace GarmeFen.Portal.Controls
         if (userInputType == UserInputType.Percentage || (field != null && field.UserInputFieldType == UserInputType.Percentage && field.FieldType != FieldType.GeneratedUserInput))
         {
           // eg. 0.01 -> 1
-          initialValue = (((double)instanceValue) * 100).ToString(Cultures.CurrentCultures.Formatting);
+          initialValue = (((double)instanceValue) * 100).ToString(GarmeFen.Core.Cultures.CurrentCultures.Formatting);
         }
         else
         {
-          initialValue = Convert.ToString(instanceValue, Cultures.CurrentCultures.Formatting);
+          initialValue = Convert.ToString(instanceValue, GarmeFen.Core.Cultures.CurrentCultures.Formatting);
         }
       }
       return initialValue;

@@ -12,6 +12,7 @@ using Pelvazo.Olap.Query;
 using Pelvazo.Query;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Text;
+using GarmeFen.Portal.Controls.QueryDesigners.TemplateInstanceEditors;
 
 namespace GarmeFen.Portal.Controls
 {

@@ -5,6 +5,9 @@ using GarmeFen.Resources.Themes;
 using Pelvazo.Olap.Query.ResourceExtraction;
 using Pelvazo.Query;
 using Pelvazo.Query.QueryParts;
+using GarmeFen.Portal.Controls.QueryDesigners.TemplateInstanceEditors;
+using Pelvazo.ActivityLogging;
+using Pelvazo.Exceptions;
 
 namespace GarmeFen.Portal.Controls;
 

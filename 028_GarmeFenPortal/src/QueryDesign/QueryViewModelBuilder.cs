@@ -5,6 +5,8 @@ using GarmeFen.Portal.Controls;
 using Pelvazo.Collections;
 using Pelvazo.Text;
 using Pelvazo.Utilities;
+using GarmeFen.Portal.OptionItemTypes.Tabs;
+using Pelvazo.Query.QueryParts;
 
 namespace GarmeFen.Portal.QueryDesign; public partial class QueryViewModelBuilder: IQueryViewModelBuilder
 {

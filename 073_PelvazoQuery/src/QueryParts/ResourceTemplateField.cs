@@ -16,5 +16,15 @@ namespace Pelvazo.Query.QueryParts
 		public Guid TemplateInstanceId { get; set; }
 
 		public ResourceTemplateFieldUserInputControlType UserInputType { get; set; }
+
+		// The template instance editor's field settings (TemplateInstanceEditorController sets them, the editor
+		// sends them to the client).
+		public GarmeFen.Core.Localization.LocalizableString Name { get; set; }
+
+		public GarmeFen.Core.Localization.LocalizableString Description { get; set; }
+
+		public double? Minimum { get; set; }
+
+		public double? Maximum { get; set; }
 	}
 }

@@ -19,7 +19,7 @@ namespace GarmeFen.Portal.Controls.ScriptManagers
         {
             // The script manager is injected in the constructor; since the handler is reusable,
             // one instance and its manager can serve many requests.
-            Construct.With<PelvazoScriptManager>(scriptManager => _pelvazoScriptManager = scriptManager);
+            GarmeFen.Portal.Modules.FakeInjection.Construct.With<PelvazoScriptManager>(scriptManager => _pelvazoScriptManager = scriptManager);
         }
 
         public void ProcessRequest(HttpContext context)

@@ -33,7 +33,7 @@ namespace GarmeFen.Portal.Controls.Settings
 
         public UserProfiles()
         {
-            Construct.With<ILicenseStore, ILicenseUserTypeProvider, DegreeOfParallelismSetting>(
+            GarmeFen.Portal.Modules.FakeInjection.Construct.With<ILicenseStore, ILicenseUserTypeProvider, DegreeOfParallelismSetting>(
                 (licenseStore, licenseUserTypeProvider, degreeOfParallelismSetting) =>
                     {
                         _licenseStore = licenseStore;

@@ -15,6 +15,7 @@ using Pelvazo.Utilities;
 using Pelvazo.Web.Core.Resources;
 using Pelvazo.Web.Core.Serialization;
 using Pelvazo.Web.Core.StyleSheets;
+using GarmeFen.Portal.OptionItemTypes.Data.Attachments;
 
 namespace GarmeFen.Portal.Controls.UserControls
 {

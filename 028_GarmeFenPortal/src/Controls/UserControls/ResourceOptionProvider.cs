@@ -32,6 +32,7 @@ using Pelvazo.Utilities;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Api;
 using Pelvazo.Web.Core.Resources;
+using GarmeFen.Portal.OptionItemTypes.Data.Attachments;
 
 namespace GarmeFen.Portal.Controls.UserControls
 {

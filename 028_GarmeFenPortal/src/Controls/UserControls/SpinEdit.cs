@@ -72,12 +72,12 @@ namespace GarmeFen.Portal.Controls.UserControls
         {
             // Convert.ToInt32 returns 0 for a null string and throws on text that is not a whole
             // number in the formatting culture.
-            get { return Convert.ToInt32(SpinText, Cultures.CurrentCultures.Formatting); }
+            get { return Convert.ToInt32(SpinText, GarmeFen.Core.Cultures.CurrentCultures.Formatting); }
         }
 
         public float DoubleValue
         {
-            get { return float.Parse(SpinText, Cultures.CurrentCultures.Formatting); }
+            get { return float.Parse(SpinText, GarmeFen.Core.Cultures.CurrentCultures.Formatting); }
         }
 
         public float Increment { get; set; }

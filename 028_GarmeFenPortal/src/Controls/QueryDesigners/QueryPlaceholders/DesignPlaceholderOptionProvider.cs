@@ -6,6 +6,7 @@ using System.Web.UI;
 using GarmeFen.Portal;
 using GarmeFen.Portal.OptionItemTypes.DesignPlaceholderContextMenu;
 using Pelvazo.UI.OptionItems;
+using GarmeFen.Portal.OptionItemTypes.Folder;
 
 namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders
 {

@@ -360,25 +360,25 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
             if (summaryItem.Name == typeof(Average))
             {
                 ToggleSummary(AxisIndex.Column, SystemResources.SummaryAverage, alreadyToggled
-                    ? new Localization.LocalizableString(CellSetText.Label_VisualAverage)
+                    ? new GarmeFen.Core.Localization.LocalizableString(CellSetText.Label_VisualAverage)
                     : null);
             }
             else if (summaryItem.Name == typeof(Maximum))
             {
                 ToggleSummary(AxisIndex.Column, SystemResources.SummaryMaximum, alreadyToggled
-                    ? new Localization.LocalizableString(CellSetText.Label_VisualMaximum)
+                    ? new GarmeFen.Core.Localization.LocalizableString(CellSetText.Label_VisualMaximum)
                     : null);
             }
             else if (summaryItem.Name == typeof(Minimum))
             {
                 ToggleSummary(AxisIndex.Column, SystemResources.SummaryMinimum, alreadyToggled
-                    ? new Localization.LocalizableString(CellSetText.Label_VisualMinimum)
+                    ? new GarmeFen.Core.Localization.LocalizableString(CellSetText.Label_VisualMinimum)
                     : null);
             }
             else if (summaryItem.Name == typeof(Total))
             {
                 ToggleSummary(AxisIndex.Column, SystemResources.SummaryTotal, alreadyToggled
-                    ? new Localization.LocalizableString(CellSetText.Label_VisualSum)
+                    ? new GarmeFen.Core.Localization.LocalizableString(CellSetText.Label_VisualSum)
                     : null);
             }
             else if (summaryItem.Name == typeof(Subtotal))

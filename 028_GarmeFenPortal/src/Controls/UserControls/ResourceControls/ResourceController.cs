@@ -3,6 +3,7 @@ using GarmeFen.Resources.Themes;
 using Pelvazo.Query.Filters;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Resources;
+using GarmeFen.Portal.Modules;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
 {

@@ -1,6 +1,7 @@
 using GarmeFen.Portal.Printing.Resources.RichTexts;
 using GarmeFen.Resources;
 using GarmeFen.Resources.Printing;
+using GarmeFen.Resources.RichTextObjects.SerializationModel;
 
 namespace GarmeFen.Portal.Printing.Phantom.Measurer
 {

@@ -1,4 +1,5 @@
 using Pelvazo.Web.Core;
+using GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards;
 namespace GarmeFen.Portal.Printing.Resources.Scorecards
 {
     using System.Linq;

@@ -22,6 +22,8 @@ using Pelvazo.UI.OptionItems;
 using Pelvazo.Utilities;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Resources;
+using GarmeFen.Portal.Controls.QueryDesigners.TemplateInstanceEditors;
+using GarmeFen.Portal.OptionItemTypes.Folder;
 
 
 namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.ContextMenus

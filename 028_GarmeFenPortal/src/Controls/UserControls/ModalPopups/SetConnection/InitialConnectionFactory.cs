@@ -44,7 +44,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ModalPopups.SetConnection
     {
       // A set cube connection takes precedence; the cube is given by the cube item's CubeId rather
       // than by its name.
-      if (resource is Query.Connections.IRequiresACubeConnection cubeSetting && cubeSetting.Connection != null)
+      if (resource is Pelvazo.Query.Connections.IRequiresACubeConnection cubeSetting && cubeSetting.Connection != null)
       {
         var cubeId = _cubeItemFactory.CreateCubeItem(cubeSetting.Connection).CubeId;
         return GenerateInitialConnection(cubeSetting.ServerConnection, cubeSetting.Connection.DatabaseName, cubeId);

@@ -4,6 +4,7 @@ using Pelvazo.Query;
 using Pelvazo.Query.Diagnosis;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.UI.OptionItems;
+using NumberFormat = Pelvazo.Olap.NumberFormat;
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CalculatedMembers;
 
 /// <summary>

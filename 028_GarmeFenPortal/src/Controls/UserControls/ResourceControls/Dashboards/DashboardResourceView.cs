@@ -9,6 +9,7 @@ using GarmeFen.Portal.Modules;
 using GarmeFen.Resources.Dashboards;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Resources;
+using GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards.New;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards
 {

@@ -14,6 +14,7 @@ using Pelvazo.Exceptions;
 using Pelvazo.Query.Connections;
 using Pelvazo.Collections;
 using GarmeFen.Core.Persistence.Sql.Configuration;
+using UsedImplicitlyAttribute = JetBrains.Annotations.UsedImplicitlyAttribute;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.DataSource
 {

@@ -15,6 +15,7 @@ using Pelvazo.UI.OptionItems;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Localization;
 using Pelvazo.Web.Core.Resources;
+using GarmeFen.Portal.Modules;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.ImageBlobs
 {

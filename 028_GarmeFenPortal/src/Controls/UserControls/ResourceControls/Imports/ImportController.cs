@@ -21,6 +21,7 @@ using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Resources;
 using GarmeFen.Core.Security;
 using GarmeFen.Core.Localization;
+using GarmeFen.Core.Security.Licensing;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Imports
 {
@@ -38,7 +39,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Imports
 
 		public ImportController(string statePocketKey) : base(statePocketKey)
 		{
-			Construct.With(delegate(
+			GarmeFen.Portal.Modules.FakeInjection.Construct.With(delegate(
 				IResourceRepository resourceRepository,
 				IViewStateRepository viewStateRepository,
 				ImportViewStateFactory viewStateFactory,

@@ -59,7 +59,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Imports
 
             // The connection factory is captured here because the script descriptor reads it
             // later.
-            Construct.With<InitialConnectionFactory>(connectionFactory => _connectionFactory = connectionFactory);
+            GarmeFen.Portal.Modules.FakeInjection.Construct.With<InitialConnectionFactory>(connectionFactory => _connectionFactory = connectionFactory);
             MyOptionProvider.Bind(this);
 
             // The controller is initialized only on the first load, so state kept in the pocket is

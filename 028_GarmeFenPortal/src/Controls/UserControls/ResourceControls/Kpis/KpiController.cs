@@ -83,7 +83,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis
 
 			var result = new GaugeClientReturn();
 			// The tooltip background is set even when no result exists.
-			var backgroundColor = ThemeManager.EvaluateComponentValue(GarmeFen.Resources.Themes.ThemeComponents.Helper.ComponentReference(CommonComponents.Kpis.Gauge.Background));
+			var backgroundColor = ThemeManager.EvaluateComponentValue(GarmeFen.Resources.Themes.ThemeComponents.Helper.ComponentReference(GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Kpis.Gauge.Background));
 			result.TooltipBackgroundColor = backgroundColor;
 
 			if (KpiResult != null)

@@ -394,7 +394,7 @@ public class KpiView : InteractiveResourceControl<Resources.Kpis.Kpi>, IScaleabl
         // The spin value is a percentage and is stored as a factor with invariant culture, so 150
         // becomes "1.5".
         var zoomFactor = ((ClientControls.Ribbon.SpinEdit)e.Item).NumericValue;
-        ResourceInstance.ResourceTheme[Themes.ThemeComponents.CommonComponents.Kpis.Gauge.Zoom] = (zoomFactor / 100).ToString(System.Globalization.CultureInfo.InvariantCulture);
+        ResourceInstance.ResourceTheme[GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Kpis.Gauge.Zoom] = (zoomFactor / 100).ToString(System.Globalization.CultureInfo.InvariantCulture);
             
         Updated();
     }
@@ -403,29 +403,29 @@ public class KpiView : InteractiveResourceControl<Resources.Kpis.Kpi>, IScaleabl
     {
         // Convert.ToInt32 rounds to the nearest integer with ties to even, so 2.5 gives 2 and 3.5
         // gives 4.
-        ResourceInstance.ResourceTheme[Themes.ThemeComponents.CommonComponents.Kpis.Gauge.NumericValues] = Convert.ToInt32(((ClientControls.Ribbon.SpinEdit)e.Item).NumericValue).ToPlainString();
+        ResourceInstance.ResourceTheme[GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Kpis.Gauge.NumericValues] = Convert.ToInt32(((ClientControls.Ribbon.SpinEdit)e.Item).NumericValue).ToPlainString();
         Updated();
     }
 
     internal void LabelFontSize_Action(object sender, OptionItemEventArgs e)
     {
-        ResourceInstance.ResourceTheme[Themes.ThemeComponents.CommonComponents.Kpis.Gauge.LabelsFontSize] = ((ClientControls.Ribbon.SpinEdit)e.Item).IntValue.ToPlainString();
+        ResourceInstance.ResourceTheme[GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Kpis.Gauge.LabelsFontSize] = ((ClientControls.Ribbon.SpinEdit)e.Item).IntValue.ToPlainString();
         Updated();
     }
 
     internal void NumMajorTicks_Action(object sender, OptionItemEventArgs e)
     {
-        ResourceInstance.ResourceTheme[Themes.ThemeComponents.CommonComponents.Kpis.Gauge.MajorTickIntervalCount] = ((ClientControls.Ribbon.SpinEdit)e.Item).IntValue.ToPlainString();
+        ResourceInstance.ResourceTheme[GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Kpis.Gauge.MajorTickIntervalCount] = ((ClientControls.Ribbon.SpinEdit)e.Item).IntValue.ToPlainString();
         Updated();
     }
     internal void NumMediumTicks_Action(object sender, OptionItemEventArgs e)
     {
-        ResourceInstance.ResourceTheme[Themes.ThemeComponents.CommonComponents.Kpis.Gauge.MediumTicksBetweenMajorTicksCount] = ((ClientControls.Ribbon.SpinEdit)e.Item).IntValue.ToPlainString();
+        ResourceInstance.ResourceTheme[GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Kpis.Gauge.MediumTicksBetweenMajorTicksCount] = ((ClientControls.Ribbon.SpinEdit)e.Item).IntValue.ToPlainString();
         Updated();
     }
     internal void NumMinorTicks_Action(object sender, OptionItemEventArgs e)
     {
-        ResourceInstance.ResourceTheme[Themes.ThemeComponents.CommonComponents.Kpis.Gauge.MinorTicksBetweenMediumTicksCount] = ((ClientControls.Ribbon.SpinEdit)e.Item).IntValue.ToPlainString();
+        ResourceInstance.ResourceTheme[GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Kpis.Gauge.MinorTicksBetweenMediumTicksCount] = ((ClientControls.Ribbon.SpinEdit)e.Item).IntValue.ToPlainString();
         Updated();
     }
 
@@ -438,7 +438,7 @@ public class KpiView : InteractiveResourceControl<Resources.Kpis.Kpi>, IScaleabl
     internal void ToggleLegendPositionChange_Action(object sender, OptionItemEventArgs e)
     {
         // The id suffix of the chosen item is stored as the anchor location.
-        ResourceInstance.ResourceTheme[Themes.ThemeComponents.CommonComponents.Kpis.Gauge.AnchorLocation] = e.Item.IdSuffix;
+        ResourceInstance.ResourceTheme[GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Kpis.Gauge.AnchorLocation] = e.Item.IdSuffix;
         Updated();
     }
 
@@ -480,7 +480,7 @@ public class KpiView : InteractiveResourceControl<Resources.Kpis.Kpi>, IScaleabl
     {
         var colorItem = (ClientControls.Ribbon.ColorButton)e.Item;
         // ThemeComponentName must name a Gauge theme component.
-        var theme = colorItem.ThemeComponentName.ToEnum<Themes.ThemeComponents.CommonComponents.Kpis.Gauge>();
+        var theme = colorItem.ThemeComponentName.ToEnum<GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Kpis.Gauge>();
         ResourceInstance.ResourceTheme[theme] = colorItem.Value;
         // Colour changes pass false, so the option provider is not marked dirty.
         Updated(false);
@@ -490,7 +490,7 @@ public class KpiView : InteractiveResourceControl<Resources.Kpis.Kpi>, IScaleabl
     {
         var colorItem = (ClientControls.Ribbon.ColorButton)e.Item;
         // ThemeComponentName must name a NumericIndicator theme component.
-        var theme = colorItem.ThemeComponentName.ToEnum<Themes.ThemeComponents.CommonComponents.Kpis.NumericIndicator>();
+        var theme = colorItem.ThemeComponentName.ToEnum<GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Kpis.NumericIndicator>();
         ResourceInstance.ResourceTheme[theme] = colorItem.Value;
         // As with gauge colours, the option provider is not marked dirty.
         Updated(false);

@@ -23,6 +23,7 @@ using Pelvazo.Query.Filters;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Text;
 using Pelvazo.XpressionGrid;
+using GarmeFen.Portal.Controllers;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.PivotTables
 {

@@ -105,7 +105,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.PublicationRule
 
         public PublicationRuleView()
         {
-            Construct.With((IResourceAttachmentDispatcher attachmentDispatcher, IRichTextEvaluatorFactory evaluatorFactory, IUserProvider userProvider, IInsecureResourceService insecureResourceService, IOrganizationScopedProfile profile, IThemeManagerFactory themeManagerFactory, PublicationRuleFromAddress publicationRuleFromAddress) =>
+            GarmeFen.Portal.Modules.FakeInjection.Construct.With((IResourceAttachmentDispatcher attachmentDispatcher, IRichTextEvaluatorFactory evaluatorFactory, IUserProvider userProvider, IInsecureResourceService insecureResourceService, IOrganizationScopedProfile profile, IThemeManagerFactory themeManagerFactory, PublicationRuleFromAddress publicationRuleFromAddress) =>
             {
                 _attachmentDispatcher = attachmentDispatcher;
                 _evaluatorFactory = evaluatorFactory;

@@ -2,6 +2,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards
 {
     using DevExpress.Web.ASPxTreeList;
     using DevExpress.Web.ASPxTreeList.Internal;
+    using Pelvazo.Old.Metrics;
     using Pelvazo.Attributes;
     using GarmeFen.Core.Cultures;
     using GarmeFen.Core.Localization;

@@ -300,7 +300,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards
                 sb1.InitialValue = weight;
                 sb1.Visible = canEdit;
                 var lbl = ((Label)placeholder.FindControl("WeightLabel"));
-                lbl.Text = weight.ToString(Cultures.CurrentCultures.Formatting);
+                lbl.Text = weight.ToString(GarmeFen.Core.Cultures.CurrentCultures.Formatting);
                 if (canEdit)
                     lbl.Style[HtmlTextWriterStyle.Cursor] = "pointer";
             }
@@ -719,15 +719,15 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards
 
         internal void HeaderBackColorHandler(object sender, OptionItemEventArgs optionItem)
         {
-            ChangeColor(CommonComponents.Grids.Header.Color, CommonComponents.Grids.Header.FontColor, optionItem);
+            ChangeColor(GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Grids.Header.Color, GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Grids.Header.FontColor, optionItem);
         }
         internal void RowBackColorHandler(object sender, OptionItemEventArgs optionItem)
         {
-            ChangeColor(CommonComponents.Grids.Item.Color, CommonComponents.Grids.Item.FontColor, optionItem);
+            ChangeColor(GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Grids.Item.Color, GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Grids.Item.FontColor, optionItem);
         }
         internal void AltRowBackColorHandler(object sender, OptionItemEventArgs optionItem)
         {
-            ChangeColor(CommonComponents.Grids.AltItem.Color, CommonComponents.Grids.AltItem.FontColor, optionItem);
+            ChangeColor(GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Grids.AltItem.Color, GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Grids.AltItem.FontColor, optionItem);
         }
 
         private void ChangeColor(Enum backgroundComponent, Enum fontColorComponent, OptionItemEventArgs optionItem)

@@ -6,6 +6,7 @@ using Pelvazo.Olap.Query;
 using Pelvazo.Query.QueryParts;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls;
 using GarmeFen.Resources.CellSets;
+using GarmeFen.Portal.Controls.QueryDesigners.TemplateInstanceEditors;
 
 namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceholderHelpers.Handlers
 {

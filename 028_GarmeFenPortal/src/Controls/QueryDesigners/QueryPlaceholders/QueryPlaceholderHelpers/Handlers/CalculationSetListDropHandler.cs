@@ -1,5 +1,6 @@
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Exceptions;
+using GarmeFen.Portal.Controls.QueryDesigners.TemplateInstanceEditors;
 
 namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceholderHelpers.Handlers
 {

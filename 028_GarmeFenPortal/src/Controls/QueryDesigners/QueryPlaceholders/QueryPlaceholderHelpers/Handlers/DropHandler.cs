@@ -17,6 +17,7 @@ using Pelvazo.Query.QueryParts;
 using Pelvazo.Text;
 using Pelvazo.Utilities;
 using GarmeFen.Core.Resources;
+using GarmeFen.Portal.Controls.QueryDesigners.TemplateInstanceEditors;
 
 namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceholderHelpers.Handlers
 {

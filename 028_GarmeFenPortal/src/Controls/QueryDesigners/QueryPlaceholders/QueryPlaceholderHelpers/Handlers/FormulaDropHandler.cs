@@ -13,6 +13,7 @@ using Pelvazo.Query;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Utilities;
 using ResourceQueryText = GarmeFen.Resources.Query.QueryText;
+using GarmeFen.Portal.Controls.QueryDesigners.TemplateInstanceEditors;
 
 namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceholderHelpers.Handlers;
 

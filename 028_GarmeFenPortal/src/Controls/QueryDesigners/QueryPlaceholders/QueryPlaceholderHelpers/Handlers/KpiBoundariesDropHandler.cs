@@ -5,6 +5,7 @@ using Pelvazo.Exceptions;
 using Pelvazo.Olap.Query;
 using Pelvazo.Query;
 using Pelvazo.Query.QueryParts;
+using GarmeFen.Portal.Controls.QueryDesigners.TemplateInstanceEditors;
 
 namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceholderHelpers.Handlers;
 

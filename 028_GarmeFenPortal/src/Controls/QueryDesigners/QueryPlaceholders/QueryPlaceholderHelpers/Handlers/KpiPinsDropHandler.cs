@@ -8,6 +8,7 @@ using Pelvazo.Query;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Query.QueryParts.TemplateInstances;
 using Pelvazo.Text;
+using GarmeFen.Portal.Controls.QueryDesigners.TemplateInstanceEditors;
 
 namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceholderHelpers.Handlers;
 

@@ -12,6 +12,7 @@ using Pelvazo.Query.QueryParts;
 using Pelvazo.Attributes;
 using GarmeFen.Resources.Kpis;
 using GarmeFen.Resources.CellSets;
+using GarmeFen.Portal.Controls.QueryDesigners.TemplateInstanceEditors;
 
 namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceholderHelpers.Handlers
 {

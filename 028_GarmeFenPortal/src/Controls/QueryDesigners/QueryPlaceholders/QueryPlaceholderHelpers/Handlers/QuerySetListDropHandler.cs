@@ -7,6 +7,7 @@ using Pelvazo.Olap.Query;
 using Pelvazo.Query;
 using GarmeFen.Resources.Query.QueryBuilders;
 using Pelvazo.Query.QueryParts;
+using GarmeFen.Portal.Controls.QueryDesigners.TemplateInstanceEditors;
 
 namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceholderHelpers.Handlers
 {

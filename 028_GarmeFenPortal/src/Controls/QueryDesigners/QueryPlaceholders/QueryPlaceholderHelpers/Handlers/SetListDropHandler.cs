@@ -14,6 +14,7 @@ using Pelvazo.Utilities;
 using Pelvazo.Collections;
 using Pelvazo.Exceptions;
 using Pelvazo.Olap.Query;
+using GarmeFen.Portal.Controls.QueryDesigners.TemplateInstanceEditors;
 
 namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceholderHelpers.Handlers
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Pelvazo.Collections;
 using Pelvazo.Exceptions;
+using GarmeFen.Portal.Controls.QueryDesigners.TemplateInstanceEditors;
 
 namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceholderHelpers.Handlers
 {

@@ -5,6 +5,7 @@ using GarmeFen.Core.Security;
 using Pelvazo.Collections;
 using Pelvazo.Exceptions;
 using Pelvazo.Query.QueryParts;
+using GarmeFen.Portal.Controls.QueryDesigners.TemplateInstanceEditors;
 
 namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceholderHelpers.Handlers
 {

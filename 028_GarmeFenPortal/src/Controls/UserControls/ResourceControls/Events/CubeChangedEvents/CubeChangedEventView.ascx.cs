@@ -51,7 +51,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.CubeChan
                 // are written to the literals unchanged.
                 dataSource.Text = Pelvazo.Helpers.JavaScriptHelper.EscapeForHtml(((OlapEvent)ResourceInstance).Connection.ServerConnectionInfo.Caption.Value);
                 database.Text = ((OlapEvent)ResourceInstance).Connection.DatabaseName;
-                cube.Text = Query.CubeDefinitionFactory.GetCubeDef(((OlapEvent)ResourceInstance).Connection).Caption;
+                cube.Text = Pelvazo.Query.CubeDefinitionFactory.GetCubeDef(((OlapEvent)ResourceInstance).Connection).Caption;
 
                 lastChanged.Text = LastActionTime();
             }

@@ -19,6 +19,7 @@ using Pelvazo.Query.QueryParts;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Resources;
 using Pelvazo.Collections;
+using GarmeFen.Portal.Modules;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.QueryConditionEvents
 {

@@ -445,10 +445,10 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.Schedule
 
 		private void SetUpDateFormats()
 		{
-			StartDate.DisplayFormatString = Cultures.CurrentCultures.Formatting.DateTimeFormat.ShortDatePattern;
-			StartDate.EditFormatString = Cultures.CurrentCultures.Formatting.DateTimeFormat.ShortDatePattern;
-			EndDate.DisplayFormatString = Cultures.CurrentCultures.Formatting.DateTimeFormat.ShortDatePattern;
-			EndDate.EditFormatString = Cultures.CurrentCultures.Formatting.DateTimeFormat.ShortDatePattern;
+			StartDate.DisplayFormatString = GarmeFen.Core.Cultures.CurrentCultures.Formatting.DateTimeFormat.ShortDatePattern;
+			StartDate.EditFormatString = GarmeFen.Core.Cultures.CurrentCultures.Formatting.DateTimeFormat.ShortDatePattern;
+			EndDate.DisplayFormatString = GarmeFen.Core.Cultures.CurrentCultures.Formatting.DateTimeFormat.ShortDatePattern;
+			EndDate.EditFormatString = GarmeFen.Core.Cultures.CurrentCultures.Formatting.DateTimeFormat.ShortDatePattern;
 		}
 
 		protected override ExtractableScriptControlDescriptor ScriptControlDescriptor =>

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Media;
+using Pelvazo.Old.Metrics;
 using GarmeFen.Portal.Controls;
 using Telerik.Windows.Controls.Gauges;
 using GarmeFen.Resources.Kpis;
