@@ -47,6 +47,9 @@ namespace GarmeFen.Portal.Controls
             return data;
         }
 
+        /// <summary>The control's HTML alone (PivotTableViewModel, ScriptedHtmlGenericControlFragment).</summary>
+        public static string RenderToString(this Control control) => control.ExtractControlContent().Html;
+
         private static IEnumerable<Control> Flatten(Control control) =>
             new[] { control }.Concat(control.Controls.Cast<Control>().SelectMany(Flatten));
 

@@ -47,7 +47,7 @@ public class ThemeView : InteractiveResourceControl<Theme>
 	private static Dictionary<string, string> DefaultThemeComponents()
 	{
 		var baseTheme = BaseThemeBuilder.BuildBaseTheme();
-		return ThemeComponents
+		return GarmeFen.Resources.Themes.ThemeComponents
 			.Helper
 			.KeyDictionary
 			.ToDictionary(componentTuple => componentTuple.Key, componentTuple => baseTheme[componentTuple.Value]);

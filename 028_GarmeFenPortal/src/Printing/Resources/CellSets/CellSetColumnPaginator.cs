@@ -15,6 +15,6 @@ namespace GarmeFen.Portal.Printing.Resources.CellSets
 		/// </summary>
 		protected override Pixels FirstPageMargin => 0.0f;
 
-		protected override PageScale AllCellsOnOnePage => PageScale.FitToSinglePageWide;
+		protected override PageScale AllCellsOnOnePage => PageScale.AllColumnsOnOnePage;
 	}
 }

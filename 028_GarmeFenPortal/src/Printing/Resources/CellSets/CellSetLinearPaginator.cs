@@ -55,17 +55,17 @@ namespace GarmeFen.Portal.Printing.Resources.CellSets
 			&& (!_info.PageBreaksModified || !_info.PageBreaks.Any());
 
 		private bool IsFitToPageScale
-			=> _pageScale == PageScale.FitToPage
+			=> _pageScale == PageScale.AllOnOnePage
 			|| _pageScale == AllCellsOnOnePage
-			|| _pageScale == PageScale.FitToNumberOfPages && _pagesWideOrTall > 0;
+			|| _pageScale == PageScale.Custom && _pagesWideOrTall > 0;
 
 		private int NumberOfPagesToFit
 		{
 			get
 			{
-				if (_pageScale == PageScale.FitToPage || _pageScale == AllCellsOnOnePage)
+				if (_pageScale == PageScale.AllOnOnePage || _pageScale == AllCellsOnOnePage)
 					return 1;
-				else if (_pageScale == PageScale.FitToNumberOfPages)
+				else if (_pageScale == PageScale.Custom)
 					return _pagesWideOrTall;
 				else
 					return 0;

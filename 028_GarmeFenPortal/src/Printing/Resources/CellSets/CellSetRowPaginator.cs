@@ -29,6 +29,6 @@ namespace GarmeFen.Portal.Printing.Resources.CellSets
 				: _spaceUsedAboveTable;
 		}
 
-		protected override PageScale AllCellsOnOnePage => PageScale.FitToSinglePageTall;
+		protected override PageScale AllCellsOnOnePage => PageScale.AllRowsOnOnePage;
 	}
 }

@@ -26,7 +26,7 @@ namespace GarmeFen.Portal.Printing.Resources.Images
 				return ResizeToFillMaintainingAspectRatio(containerSize, imageSize);
 			else if (_imageDisplay == ImageDisplay.Stretch)
 				return containerSize;
-			else if (_imageDisplay == ImageDisplay.NoScale)
+			else if (_imageDisplay == ImageDisplay.Center)
 				return new Size<Pixels>(imageSize.Width, imageSize.Height);
 			else
 				return _downscalingImagePrintSizeCalculator.GetPrintedSize(containerSize, imageSize);

@@ -5,6 +5,7 @@ using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Portal;
 using GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls.ReportPacks;
+using ReportPackText = GarmeFen.Portal.Controls.UserControls.ResourceControls.ReportPacks.ReportPackText;
 using GarmeFen.Presentation;
 using GarmeFen.Resources.Query;
 using GarmeFen.Resources.ReportPacks;
