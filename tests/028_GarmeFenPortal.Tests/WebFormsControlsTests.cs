@@ -1,9 +1,14 @@
 using GarmeFen.Core.Localization;
 using GarmeFen.Portal.Controls;
+using GarmeFen.Portal.Printing.Resources.Images;
+using GarmeFen.Resources.Dashboards;
+using GarmeFen.Resources.Printing;
 using Pelvazo.Olap.Query;
 using Pelvazo.Query.QueryParts;
 using Xunit;
 
+// Printing a dashboard image cell: a centred image keeps its own size (even when larger than the cell), the
+// default mode only shrinks it into the cell.
 // The query designer's clipboard (QueryClipboardService keeps one QueryClipboardOperation in the session): what was
 // copied is a snapshot, and every paste gets its own copies with new ids.
 public class WebFormsControlsTests
@@ -25,5 +30,18 @@ public class WebFormsControlsTests
         Assert.Equal(year.UniqueName, pasted.UniqueName);
         Assert.NotEqual(year.Guid, pasted.Guid);
         Assert.NotEqual(pasted.Guid, Assert.Single(second).Guid);
+    }
+
+    [Fact]
+    public void CentredDashboardImagePrintsAtItsOwnSizeWhileTheDefaultShrinksItIntoTheCell()
+    {
+        var cell = new Size<Pixels>(100f, 100f);
+        var image = new System.Drawing.Size(200, 50);
+
+        var centred = new DashboardImagePrintSizeCalculator(ImageDisplay.Center, new DownscalingImagePrintSizeCalculator()).GetPrintedSize(cell, image);
+        var byDefault = new DashboardImagePrintSizeCalculator(ImageDisplay.Default, new DownscalingImagePrintSizeCalculator()).GetPrintedSize(cell, image);
+
+        Assert.Equal((200f, 50f), (centred.Width.Value, centred.Height.Value));
+        Assert.Equal((100f, 25f), (byDefault.Width.Value, byDefault.Height.Value));
     }
 }
