@@ -90,7 +90,7 @@ namespace GarmeFen.Portal.Controls
             response.Add(ClientAction.PopulateCubeDropDownAction, info);
         }
 
-        public static PopulateDropDownInfo GetPopulateDropDownInfo(IEnumerable<ICubeConnectionInfo> connections, ICubeConnectionInfo currentConnection, IEnumerable<ICubeConnectionInfo> resourceConnections = null)
+        public static PopulateDropDownInfo GetPopulateDropDownInfo(this IEnumerable<ICubeConnectionInfo> connections, ICubeConnectionInfo currentConnection, IEnumerable<ICubeConnectionInfo> resourceConnections = null)
         {
             var connectionList = connections.ToList();
             var info = new PopulateDropDownInfo();

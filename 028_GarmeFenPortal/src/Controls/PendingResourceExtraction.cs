@@ -36,7 +36,7 @@ namespace GarmeFen.Portal.Controls
                 // The replacement is built before the designer state changes, so a failure at this
                 // point leaves the designer untouched.
                 var replacementQueryPart = _extraction.GetReplacementQueryPart(originalQueryParts.First());
-                SourcePlaceholderHelper.EnsureDesignerQueryState(openQueryDesigner: true, isNewQuery: false); 
+                SourcePlaceholderHelper.EnsureDesignerQueryState(designerWant: true, forceClone: false); 
                 // Every selected part after the first is removed, so the whole selection collapses
                 // into one replacement at the first part's position.
                 originalQueryParts

@@ -9,6 +9,9 @@ namespace GarmeFen.Portal.Controls.UserControls.ModalPopups
     {
         public string Action { get; set; }
 
+        /// <summary>Closed with no particular action (ContentDisplayPopup's OK).</summary>
+        public new static readonly ModalPopupClosedEventArgs Empty = new ModalPopupClosedEventArgs();
+
         public static class CommonActions
         {
             public const string Cancel = "Cancel";

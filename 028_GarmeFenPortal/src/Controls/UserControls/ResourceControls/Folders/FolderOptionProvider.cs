@@ -6,6 +6,7 @@ using GarmeFen.Portal.OptionItemTypes.Folder;
 using GarmeFen.Resources.ImportExport;
 using Pelvazo.Text;
 using Pelvazo.UI.OptionItems;
+using Import = GarmeFen.Resources.ImportExport.Import;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Folders
 {
