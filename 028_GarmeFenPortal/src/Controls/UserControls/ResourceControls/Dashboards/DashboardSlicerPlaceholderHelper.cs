@@ -4,7 +4,6 @@ using GarmeFen.Portal.Controls;
 using GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceholderHelpers.Handlers;
 using GarmeFen.Presentation;
 using System.Collections.Generic;
-using GarmeFen.Portal.Controllers;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards
 {

@@ -19,7 +19,6 @@ using Pelvazo.UI.OptionItems;
 using GarmeFen.Presentation;
 using GarmeFen.Portal.Controls.UserControls;
 using System.Reactive.Linq;
-using GarmeFen.Portal.Controllers;
 
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards

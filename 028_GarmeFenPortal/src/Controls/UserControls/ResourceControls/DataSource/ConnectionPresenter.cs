@@ -13,7 +13,6 @@ using Pelvazo.CubeModel;
 using Pelvazo.Exceptions;
 using Pelvazo.Query.Connections;
 using Pelvazo.Collections;
-using GarmeFen.Core.Persistence.Sql.Configuration;
 using UsedImplicitlyAttribute = JetBrains.Annotations.UsedImplicitlyAttribute;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.DataSource

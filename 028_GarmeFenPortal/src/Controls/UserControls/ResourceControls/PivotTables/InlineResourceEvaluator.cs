@@ -1,3 +1,4 @@
+using GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis;
 using System;
 using System.Globalization;
 using System.Web.UI;
@@ -23,7 +24,6 @@ using Pelvazo.Query.Filters;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Text;
 using Pelvazo.XpressionGrid;
-using GarmeFen.Portal.Controllers;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.PivotTables
 {

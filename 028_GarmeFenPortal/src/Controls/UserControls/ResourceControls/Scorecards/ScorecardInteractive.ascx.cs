@@ -21,7 +21,6 @@ using GarmeFen.Core.Resources;
 using Pelvazo.Text;
 using Pelvazo.Web.Core.Resources;
 using Pelvazo.Web.Core;
-using GarmeFen.Portal.Controllers;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards
 {

@@ -12,7 +12,6 @@ using GarmeFen.Portal.Helpers;
 using GarmeFen.Presentation;
 using Pelvazo.Query.UI.DimensionTree;
 using Pelvazo.UI.OptionItems;
-using GarmeFen.Portal.Controllers;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards
 {

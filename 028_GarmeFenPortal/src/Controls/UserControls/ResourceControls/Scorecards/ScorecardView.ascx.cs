@@ -43,7 +43,6 @@ using GarmeFen.Portal.ClientControls;
 using System.Web.UI.WebControls;
 using GarmeFen.Portal.Modules;
 using Image = System.Web.UI.WebControls.Image;
-using GarmeFen.Portal.Controllers;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards
 {

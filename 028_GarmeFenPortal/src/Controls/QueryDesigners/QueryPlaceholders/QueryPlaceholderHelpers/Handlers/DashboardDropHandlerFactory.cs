@@ -4,7 +4,6 @@ using Pelvazo.Collections;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Localization;
 using Pelvazo.Query.Connections;
-using GarmeFen.Portal.Controllers;
 
 namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceholderHelpers.Handlers
 {
