@@ -17,7 +17,9 @@ namespace Pelvazo.Olap.Adomd
         CommandLine = 32,
         Proprietary = 64,
         Report = 128,
-        DrillThrough = 256
+        DrillThrough = 256,
+        // Every kind (CellActionContextActionProvider asks the cube for all of a cell's actions).
+        All = Url | Html | Statement | DataSet | RowSet | CommandLine | Proprietary | Report | DrillThrough
     }
 
     /// <summary>
