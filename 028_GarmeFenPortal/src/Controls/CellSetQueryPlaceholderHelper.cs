@@ -11,6 +11,8 @@ using Pelvazo.Collections;
 using Pelvazo.Olap.Query;
 using Pelvazo.Query;
 using Pelvazo.Query.QueryParts;
+using Pelvazo.Serialization;
+using GarmeFen.Portal.Modules;
 
 namespace GarmeFen.Portal.Controls
 {

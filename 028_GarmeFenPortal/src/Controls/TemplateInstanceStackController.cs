@@ -1,5 +1,13 @@
 using GarmeFen.Core.Logging;
 using GarmeFen.Core.Resources;
+using GarmeFen.Core;
+using GarmeFen.Resources.Themes;
+using Pelvazo.Olap.Query.ResourceExtraction;
+using Pelvazo.Query;
+using Pelvazo.Query.QueryParts;
+using GarmeFen.Portal.Controls.QueryDesigners.TemplateInstanceEditors;
+using Pelvazo.ActivityLogging;
+using Pelvazo.Exceptions;
 
 namespace GarmeFen.Portal.Controls;
 

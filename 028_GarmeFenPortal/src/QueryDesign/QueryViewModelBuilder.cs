@@ -5,6 +5,8 @@ using GarmeFen.Portal.Controls;
 using Pelvazo.Collections;
 using Pelvazo.Text;
 using Pelvazo.Utilities;
+using GarmeFen.Portal.OptionItemTypes.Tabs;
+using Pelvazo.Query.QueryParts;
 
 namespace GarmeFen.Portal.QueryDesign; public partial class QueryViewModelBuilder: IQueryViewModelBuilder
 {
@@ -55,7 +57,7 @@ namespace GarmeFen.Portal.QueryDesign; public partial class QueryViewModelBuilde
 		}
 		public void PopulateMeasureGroups(GarmeFen.Portal.Controls.PlaceholderHelper helper)
 		=> Model.MeasureGroups = Pelvazo.Olap.Query.MeasureGroupNames.GetMeasureGroupNames(helper.Query, helper.Connection).ToList();
-		public void AddBasePlaceholder(GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.Models.QueryPlaceholderInfo placeholderInfo, GarmeFen.Portal.Controls.PlaceholderHelper helper)
+		public void AddBasePlaceholder(GarmeFen.Portal.QueryDesign.QueryPlaceholderInfo placeholderInfo, GarmeFen.Portal.Controls.PlaceholderHelper helper)
 		{
 			// The placeholder must be found; a missing id makes the FieldType access below throw.
 			var queryPlaceholder = helper.FindPlaceholderById(placeholderInfo.PlaceholderGuid);

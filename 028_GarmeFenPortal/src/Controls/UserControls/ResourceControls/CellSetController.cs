@@ -360,25 +360,25 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
             if (summaryItem.Name == typeof(Average))
             {
                 ToggleSummary(AxisIndex.Column, SystemResources.SummaryAverage, alreadyToggled
-                    ? new Localization.LocalizableString(CellSetText.Label_VisualAverage)
+                    ? new GarmeFen.Core.Localization.LocalizableString(CellSetText.Label_VisualAverage)
                     : null);
             }
             else if (summaryItem.Name == typeof(Maximum))
             {
                 ToggleSummary(AxisIndex.Column, SystemResources.SummaryMaximum, alreadyToggled
-                    ? new Localization.LocalizableString(CellSetText.Label_VisualMaximum)
+                    ? new GarmeFen.Core.Localization.LocalizableString(CellSetText.Label_VisualMaximum)
                     : null);
             }
             else if (summaryItem.Name == typeof(Minimum))
             {
                 ToggleSummary(AxisIndex.Column, SystemResources.SummaryMinimum, alreadyToggled
-                    ? new Localization.LocalizableString(CellSetText.Label_VisualMinimum)
+                    ? new GarmeFen.Core.Localization.LocalizableString(CellSetText.Label_VisualMinimum)
                     : null);
             }
             else if (summaryItem.Name == typeof(Total))
             {
                 ToggleSummary(AxisIndex.Column, SystemResources.SummaryTotal, alreadyToggled
-                    ? new Localization.LocalizableString(CellSetText.Label_VisualSum)
+                    ? new GarmeFen.Core.Localization.LocalizableString(CellSetText.Label_VisualSum)
                     : null);
             }
             else if (summaryItem.Name == typeof(Subtotal))
@@ -432,7 +432,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
             ResourceInstance.Query.Axes[(int)axis].IncludeSubtotals = false;
         }
 
-        private void ToggleSummary(AxisIndex axis, Guid template, Localization.LocalizableString customTemplateInstanceName)
+        private void ToggleSummary(AxisIndex axis, Guid template, GarmeFen.Core.Localization.LocalizableString customTemplateInstanceName)
         {
             // A summary is removed only when it is applied without subtotals. If subtotals are on,
             // they are cleared first, and the chosen template is then added.
@@ -457,7 +457,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
             ResourceInstance.Query.Axes[(int)axis].TemplateInstances.RemoveAll(t => t.TemplateInstance.TemplateResource.Id == template);
         }
 
-        private void ApplyTemplateToAxis(AxisIndex axis, Guid template, Localization.LocalizableString customTemplateInstanceName = null)
+        private void ApplyTemplateToAxis(AxisIndex axis, Guid template, GarmeFen.Core.Localization.LocalizableString customTemplateInstanceName = null)
         {
             TypedTemplateInstance templateInstance = TemplateInstanceCreation.CreateTemplateInstance(template);
 

@@ -1,3 +1,5 @@
+using Pelvazo.Web.Core;
+using GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards;
 namespace GarmeFen.Portal.Printing.Resources.Scorecards
 {
     using System.Linq;
@@ -5,7 +7,7 @@ namespace GarmeFen.Portal.Printing.Resources.Scorecards
     using Portal.Controls.UserControls.ResourceControls.Scorecards;
     using Portal.Helpers;
     using GarmeFen.Resources.Scorecards;
-    using Web.Core;
+    using Pelvazo.Web.Core;
     using Pelvazo.Collections;
     using Pelvazo.Text;
 

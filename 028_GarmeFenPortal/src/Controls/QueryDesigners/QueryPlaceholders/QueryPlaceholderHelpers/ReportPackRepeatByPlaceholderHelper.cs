@@ -5,13 +5,13 @@ using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Portal;
 using GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls.ReportPacks;
+using ReportPackText = GarmeFen.Portal.Controls.UserControls.ResourceControls.ReportPacks.ReportPackText;
 using GarmeFen.Presentation;
 using GarmeFen.Resources.Query;
 using GarmeFen.Resources.ReportPacks;
 using Pelvazo.Olap.Query;
 using Pelvazo.Query.Connections;
 using Pelvazo.Query.QueryParts;
-using Action = GarmeFen.Presentation.Action;
 
 namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceholderHelpers
 {

@@ -13,6 +13,7 @@ using Pelvazo.CubeModel;
 using Pelvazo.Exceptions;
 using Pelvazo.Query.Connections;
 using Pelvazo.Collections;
+using UsedImplicitlyAttribute = JetBrains.Annotations.UsedImplicitlyAttribute;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.DataSource
 {

@@ -1,3 +1,4 @@
+using GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis;
 using System;
 using System.Globalization;
 using System.Web.UI;

@@ -105,7 +105,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.PublicationRule
 
         public PublicationRuleView()
         {
-            Construct.With((IResourceAttachmentDispatcher attachmentDispatcher, IRichTextEvaluatorFactory evaluatorFactory, IUserProvider userProvider, IInsecureResourceService insecureResourceService, IOrganizationScopedProfile profile, IThemeManagerFactory themeManagerFactory, PublicationRuleFromAddress publicationRuleFromAddress) =>
+            GarmeFen.Portal.Modules.FakeInjection.Construct.With((IResourceAttachmentDispatcher attachmentDispatcher, IRichTextEvaluatorFactory evaluatorFactory, IUserProvider userProvider, IInsecureResourceService insecureResourceService, IOrganizationScopedProfile profile, IThemeManagerFactory themeManagerFactory, PublicationRuleFromAddress publicationRuleFromAddress) =>
             {
                 _attachmentDispatcher = attachmentDispatcher;
                 _evaluatorFactory = evaluatorFactory;
@@ -119,7 +119,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.PublicationRule
 
         private PublicationRuleViewOptionProvider MyOptionProvider => OptionProviderService.FromStatePocketKey<PublicationRuleViewOptionProvider>(StatePocket.StatePocketKey);
 
-        protected override UI.OptionItems.IOptionProvider OptionProvider => MyOptionProvider;
+        protected override Pelvazo.UI.OptionItems.IOptionProvider OptionProvider => MyOptionProvider;
 
         public override Type DefaultRibbonTab => typeof(Data);
 

@@ -8,6 +8,7 @@ using Pelvazo.Query;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Query.QueryParts.TemplateInstances;
 using Pelvazo.Text;
+using GarmeFen.Portal.Controls.QueryDesigners.TemplateInstanceEditors;
 
 namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceholderHelpers.Handlers;
 
@@ -17,7 +18,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 public class KpiPinsDropHandler(QueryDropContext context) : DropHandler<QueryDropContext>(context)
 {
 	KpiQueryPlaceholderHelper KpiQueryPlaceholderHelper => (KpiQueryPlaceholderHelper)Context.TargetPlaceholderHelper;
-	Olap.Query.KpiQuery KpiQuery => KpiQueryPlaceholderHelper.KpiQuery;
+	Pelvazo.Olap.Query.KpiQuery KpiQuery => KpiQueryPlaceholderHelper.KpiQuery;
 
 	protected override QueryModificationResult HandleResourceDrop()
 	{

@@ -18,6 +18,8 @@ using Pelvazo.Query;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Resources;
+using Pelvazo.Collections;
+using GarmeFen.Portal.Modules;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.QueryConditionEvents
 {
