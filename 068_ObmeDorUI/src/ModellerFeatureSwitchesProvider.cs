@@ -9,9 +9,9 @@ using ObmeDor.UI.Solution;
 namespace ObmeDor.UI
 {
 	/// <summary>
-	/// Registered without its interfaces, so it resolves only as its own type.
+	/// Registered as itself and as IFeatureSwitchProvider, so the portal's AvailableFeatureSwitches takes its switches.
 	/// </summary>
-	[SingleInstance(AsImplementedInterfaces = false)]
+	[SingleInstance]
 	public class ModellerFeatureSwitchesProvider : IFeatureSwitchProvider
 	{
 		/// <summary>
