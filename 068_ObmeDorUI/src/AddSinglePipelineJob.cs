@@ -57,7 +57,7 @@ namespace ObmeDor.UI. Jobs
         /// <summary>
         /// A failure while adding the pipeline aborts every other job in the run.
         /// </summary>
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.AbortAll;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
         protected override void CreateChildren(ILogger logger)
         {

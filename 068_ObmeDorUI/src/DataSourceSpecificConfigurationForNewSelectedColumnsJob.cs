@@ -37,7 +37,7 @@ namespace ObmeDor.UI. Jobs
         /// <summary>
         /// A failure here aborts every other job in the run.
         /// </summary>
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.AbortAll;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
         protected override async Task PerformActionAsync(ILogger logger, CancellationToken cancellationToken)
         {

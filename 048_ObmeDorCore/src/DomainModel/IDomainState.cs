@@ -4,7 +4,7 @@ namespace ObmeDor.Core.DomainModel
     /// The stored state behind a domain object (model, data source, pipeline, role, process script):
     /// what a modeller resource holds as its data.
     /// </summary>
-    public interface IDomainState
+    public interface IDomainState : IHasDomainId
     {
     }
 }

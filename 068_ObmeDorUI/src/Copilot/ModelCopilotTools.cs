@@ -549,7 +549,7 @@ public partial class ModelCopilotTools: ICopilotToolSource
     /// </summary>
     private string SummarizeProcessingResult(ModelProcessTask task) => task.Status switch
     {
-        GarmeFen.Core.BackgroundTasks.TaskStatus.Completed => "Processing completed successfully.",
+        GarmeFen.Core.BackgroundTasks.TaskStatus.Succeeded => "Processing completed successfully.",
         GarmeFen.Core.BackgroundTasks.TaskStatus.Cancelled => "Processing was cancelled.",
         GarmeFen.Core.BackgroundTasks.TaskStatus.Failed => $"Processing failed.{FormatFailureReasons(task)}",
         _ => throw new ArgumentOutOfRangeException()

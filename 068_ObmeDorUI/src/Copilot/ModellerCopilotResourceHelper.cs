@@ -10,6 +10,7 @@ using GarmeFen.Core.Copilot;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;
 using Pelvazo.Collections;
+using ResourceHelper = ObmeDor.UI.Helper.ResourceHelper;
 using Pelvazo.Threading;
 using Pelvazo.Web.Core.Copilot;
 using Pelvazo.Web.Core.Resources;

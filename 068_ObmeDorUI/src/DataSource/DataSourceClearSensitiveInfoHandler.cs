@@ -41,7 +41,7 @@ namespace ObmeDor.UI.DataSource
                 // These two resets run only after the defaults were applied, so a failed lookup
                 // leaves the resource unchanged.
                 dataSourceResource.Data.InitialSettingsChanged = false;
-                dataSourceResource.Data.OAuthTokens = Array.Empty<BI.Core.OAuthTokens.OAuthTokenId>();
+                dataSourceResource.Data.OAuthTokens = Array.Empty<GarmeFen.Core.OAuthTokens.OAuthTokenId>();
             }
             catch (FailedToBuildMetadataModelException)
             {

@@ -160,7 +160,7 @@ namespace ObmeDor.UI.ExcelAddIn
 
             async Task<ProcessResult> AwaitWorkItem()
             {
-                await _taskStatusNotifier.Observe().Where(task => task.Id == workItem.TaskId && task.Status == GarmeFen.Core.BackgroundTasks.TaskStatus.Completed)
+                await _taskStatusNotifier.Observe().Where(task => task.Id == workItem.TaskId && task.Status == GarmeFen.Core.BackgroundTasks.TaskStatus.Succeeded)
                                          .FirstAsync()
                                          .ToTask(cts.Token);
                 return ProcessResult.Completed;

@@ -53,7 +53,7 @@ namespace ObmeDor.UI.Helper
 			// neither happens.
 			_model.AddPipeline(pipeline, newPipelineResourceId);
 
-			_repository.SaveOrCreate(pipeline, ResourceRevision.Initial);
+			_repository.SaveOrCreate(pipeline, ResourceRevision.CreateNew);
 		}
 	}
 }

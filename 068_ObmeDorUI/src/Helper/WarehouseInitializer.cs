@@ -35,7 +35,7 @@ namespace ObmeDor.UI.Helper
             await initializeWarehouseJob.RunAsync(Log.Logger, cancellationToken).ConfigureAwait(false);
             // The model resource is cast to a persisted object to get its Id, so it must also
             // implement that interface or this line throws.
-            clientMessageSender.Broadcast(new Controllers.Helper.WarehouseInitializedEvent(((BI.Core.Persistence.IPersistedObject)modelResource).Id));
+            clientMessageSender.Broadcast(new Controllers.Helper.WarehouseInitializedEvent(((GarmeFen.Core.Persistence.IPersistedObject)modelResource).Id));
             return warehouseInitializationResultFactory.CreateResult(initializeWarehouseJob);
         }
     }

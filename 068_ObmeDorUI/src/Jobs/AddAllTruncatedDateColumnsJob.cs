@@ -31,7 +31,7 @@ namespace ObmeDor.UI.Jobs
         /// Any exception from the updater fails the job at once rather than being recorded and
         /// skipped.
         /// </summary>
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.FailFastAndExpectException;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
         protected override void PerformAction(ILogger logger, CancellationToken cancellationToken)
         {

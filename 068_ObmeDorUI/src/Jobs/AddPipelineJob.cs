@@ -48,7 +48,7 @@ namespace ObmeDor.UI.Jobs
         /// Failures caught below are recorded in Exception rather than rethrown, and IsInError
         /// reports them.
         /// </summary>
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Cancel;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
         protected override async Task PerformActionAsync(ILogger logger, CancellationToken cancellationToken)
         {

@@ -47,7 +47,7 @@ namespace ObmeDor.UI.Jobs
 
         public IReadOnlyList<IAddPipelineJob> AddPipelineJobs { get; private set; }
 
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Cancel;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
         protected override async Task CreateChildrenAsync(ILogger logger, CancellationToken cancellationToken)
         {

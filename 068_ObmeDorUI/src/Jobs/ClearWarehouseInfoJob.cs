@@ -26,7 +26,7 @@ namespace ObmeDor.UI.Jobs
 		/// <summary>
 		/// Failures are reported with Inform, not Report as the pick-list jobs use.
 		/// </summary>
-		public override JobErrorBehavior ErrorBehavior { get { return JobErrorBehavior.Inform; } }
+		public override JobErrorBehavior ErrorBehavior { get { return JobErrorBehavior.Continue; } }
 
 		/// <summary>
 		/// When no published model resource exists, Maybe() skips the action, so the job does

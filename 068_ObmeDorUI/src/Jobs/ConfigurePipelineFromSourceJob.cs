@@ -31,7 +31,7 @@ namespace ObmeDor.UI.Jobs
 
         private readonly ISourceLookupsImporter sourceLookupsImporter;
 
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.ContinueAndBubbleException;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
         protected override async Task PerformActionForPipeline(ILogger logger, CancellationToken cancellationToken)
         {

@@ -66,6 +66,6 @@ namespace ObmeDor.UI.Jobs
         /// <summary>
         /// The first failing child stops the rest.
         /// </summary>
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.FailFast;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
     }
 }

@@ -40,6 +40,6 @@ namespace ObmeDor.UI.Jobs
         /// <summary>
         /// The first failing child stops the rest, including relationship detection.
         /// </summary>
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.FailFast;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
     }
 }

@@ -29,7 +29,7 @@ namespace ObmeDor.UI.Jobs
         /// </summary>
         public PipelineNameAndDescriptionsUpdater NameAndDescriptionsUpdater => _nameAndDescriptionUpdater;
 
-        public override Core.Jobs.JobErrorBehavior ErrorBehavior => Core.Jobs.JobErrorBehavior.CancelPipeline;
+        public override Core.Jobs.JobErrorBehavior ErrorBehavior => Core.Jobs.JobErrorBehavior.Fail;
         
         protected override void PerformAction(ILogger logger, CancellationToken cancellationToken)
         {

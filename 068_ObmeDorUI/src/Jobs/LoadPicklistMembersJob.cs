@@ -24,7 +24,7 @@ namespace ObmeDor.UI.Jobs
 			_modelResource = modelResource;
 		}
 
-		public override JobErrorBehavior ErrorBehavior { get { return JobErrorBehavior.Report; } }
+		public override JobErrorBehavior ErrorBehavior { get { return JobErrorBehavior.Continue; } }
 
 		protected override async Task PerformActionForPipeline(ILogger logger, CancellationToken cancellationToken)
 		{

@@ -45,7 +45,7 @@ namespace ObmeDor.UI.Jobs
 		private IEnumerable<IPipeline> PicklistPipelines() => _model.AllPipelines.Where(p => p.PicklistConfiguration.Enabled &&
 			(!_automaticPipelinesOnly || p.PicklistConfiguration.AutomaticMemberRefresh));
 
-		public override JobErrorBehavior ErrorBehavior { get { return JobErrorBehavior.Report; } }
+		public override JobErrorBehavior ErrorBehavior { get { return JobErrorBehavior.Continue; } }
 
 		/// <summary>
 		/// Exposes the same list as LoadPicklistJobs, so callers can inspect each child's Exception

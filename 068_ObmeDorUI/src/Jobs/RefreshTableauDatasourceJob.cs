@@ -73,7 +73,7 @@ namespace ObmeDor.UI.Jobs
 
             try
             {
-                var datasourceMaybe = ContextualResourceService.GetForRead<BI.Core.Resources.Blobs.Blob>(resourceService, tableauDatasource.Id)
+                var datasourceMaybe = ContextualResourceService.GetForRead<GarmeFen.Core.Resources.Blobs.Blob>(resourceService, tableauDatasource.Id)
                     .BinaryData.FromBytes(tableauDatasource.Name.Value);
 
                 var connectionInfoMaybe = tableauConnectionInfoProvider.ConnectionInfo(model);

@@ -19,7 +19,7 @@ namespace ObmeDor.UI.Jobs
 			this.pipelines = pipelines;
 		}
 
-		public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.AlwaysThrow;
+		public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
 		protected override void PerformAction(ILogger logger, CancellationToken cancellationToken)
 		{

@@ -2,7 +2,6 @@ using ObmeDor.Core;
 using ObmeDor.Core.Actions;
 using ObmeDor.Core.Analytics;
 using ObmeDor.Core.Analytics.CubeModel;
-using ObmeDor.Core.Analytics.CubeModel.CubeNameValidation;
 using ObmeDor.Core.Cube;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Validation;
@@ -81,7 +80,7 @@ public class ConfiguredAnalysisServicesCubeServer
     {
         get
         {
-            if (StorageEngine != StorageEngine.MultiDimensional)
+            if (StorageEngine != StorageEngine.Ssas)
                 return _inner.CubeIdentifiersGenerator;
 
             var nameChecker = new EmptyNameChecker();

@@ -79,7 +79,7 @@ public class ConfiguredAzureAnalysisServicesCubeServer
     public ICubeIdentifiersGenerator CubeIdentifiersSanitizer => new CubeIdentifiersGenerator(
         new EmptyNameChecker());
 
-    public StorageEngine StorageEngine => StorageEngine.InMemory;
+    public StorageEngine StorageEngine => StorageEngine.Tabular;
     /// <summary>
     /// Zero is returned for this server type.
     /// </summary>

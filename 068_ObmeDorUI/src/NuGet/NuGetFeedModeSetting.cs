@@ -17,11 +17,11 @@ namespace ObmeDor.UI.NuGet
         }
         public override string Key => "NuGetFeed";
 
-        public string Category => BI.Core.Settings.CoreSettingsText.cNuGetFeeds;
+        public string Category => GarmeFen.Core.Settings.CoreSettingsText.cNuGetFeeds;
 
-        public string Caption => BI.Core.Settings.CoreSettingsText.pNuGetFeedMode;
+        public string Caption => GarmeFen.Core.Settings.CoreSettingsText.pNuGetFeedMode;
 
-        public string Description => BI.Core.Settings.CoreSettingsText.pNuGetFeedMode_Desc;
+        public string Description => GarmeFen.Core.Settings.CoreSettingsText.pNuGetFeedMode_Desc;
         /// <summary>
         /// Production is returned when no value is stored, so users never reach pre-release feeds
         /// unless this debug setting is changed.

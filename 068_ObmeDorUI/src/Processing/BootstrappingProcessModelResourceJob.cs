@@ -43,7 +43,7 @@ namespace ObmeDor.UI.Processing
         /// <summary>
         /// A failure in the child job aborts the whole job tree.
         /// </summary>
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.AbortAll;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
         /// <summary>
         /// Null until CreateChildren has run, which must come first.

@@ -29,7 +29,7 @@ namespace ObmeDor.UI.Processing
         /// <summary>
         /// With Break, the parent's later children do not run once IsInError is true.
         /// </summary>
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Break;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
         public bool NeedsRepublishing { get; private set; }
         public Exception Exception { get; private set; }

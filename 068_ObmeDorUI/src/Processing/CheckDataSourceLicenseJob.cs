@@ -45,7 +45,7 @@ namespace ObmeDor.UI.Processing
 		/// While the license is in grace, going over the limit only shows a warning; otherwise the
 		/// job is in error.
 		/// </summary>
-		public override JobErrorBehavior ErrorBehavior => licenseEvaluator.IsInGrace() ? JobErrorBehavior.DisplayWarning : JobErrorBehavior.IsJobInError;
+		public override JobErrorBehavior ErrorBehavior => licenseEvaluator.IsInGrace() ? JobErrorBehavior.Continue : JobErrorBehavior.Fail;
 
 		public bool LicensedDataSourceLimitExceeded { get; internal set; }
 

@@ -37,7 +37,7 @@ namespace ObmeDor.UI.Processing
         /// Break is the error behaviour, so an exception thrown here stops the parent job's
         /// remaining children.
         /// </summary>
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Break;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
         protected override void PerformAction(ILogger logger, CancellationToken cancellationToken)
         {

@@ -4,7 +4,6 @@ using ObmeDor.Core.DomainModel.Processing.Jobs;
 using ObmeDor.Core.Jobs;
 using ObmeDor.Core.Warehouse;
 using ObmeDor.UI.ActivityLogging;
-using ObmeDor.UI.Scripting.Serialization;
 using Pelvazo.Serialization;
 
 namespace ObmeDor.UI.Processing
@@ -16,6 +15,12 @@ namespace ObmeDor.UI.Processing
 	public class MaterializeResultActivityLoggingJob : ActivityLoggingJob, IMaterializeResultJob
 	{
 		private readonly IMaterializeResultJob materializeResultJob;
+
+		public MaterializeResultActivityLoggingJob(IMaterializeResultJob materializeResultJob, JobActivity activity, IModellerTimedActivityLoggerFactory loggerFactory)
+			: base(materializeResultJob, activity, loggerFactory)
+		{
+			this.materializeResultJob = materializeResultJob;
+		}
 
 		public IPipeline Pipeline => materializeResultJob.Pipeline;
 

@@ -15,6 +15,12 @@ namespace ObmeDor.UI.Processing
 	{
 		private readonly IMaterializeSourceJob materializeSourceJob;
 
+		public MaterializeSourceActivityLoggingJob(IMaterializeSourceJob materializeSourceJob, JobActivity activity, IModellerTimedActivityLoggerFactory loggerFactory)
+			: base(materializeSourceJob, activity, loggerFactory)
+		{
+			this.materializeSourceJob = materializeSourceJob;
+		}
+
 		public IPipeline Pipeline => materializeSourceJob.Pipeline;
 
 		public T Accept<T>(IMaterializeSourceJobVisitor<T> visitor)

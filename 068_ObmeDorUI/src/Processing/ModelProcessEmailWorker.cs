@@ -256,7 +256,7 @@ namespace ObmeDor.UI.Processing
             // result gives a bare status line.
             return task.FailureReasons.Select(context => this.failureReasonProvider.GetFailureReason(context))
                 .NotNull()
-                .Select(reason => "<a href=\"" + HelpUrlGenerator.ForError(reason.HelpCode) + "\">" + reason.GetMessage(BI.Core.Cultures.CurrentCultures.CultureSet).ToHtml() + "</a>")
+                .Select(reason => "<a href=\"" + HelpUrlGenerator.ForError(reason.HelpCode) + "\">" + reason.GetMessage(GarmeFen.Core.Cultures.CurrentCultures.CultureSet).ToHtml() + "</a>")
                 .Join(", ");
         }
 
@@ -331,7 +331,7 @@ namespace ObmeDor.UI.Processing
         /// <summary>
         /// The flag passed to the runner is true here; its meaning is set by the runner.
         /// </summary>
-        private void SendEmail(ContentBasedEmailInfo email) => this.runner.Run<BI.Core.Email.DistributeEmailAction, EmailInfo>(email, true);
+        private void SendEmail(ContentBasedEmailInfo email) => this.runner.Run<GarmeFen.Core.Email.DistributeEmailAction, EmailInfo>(email, true);
 
         private class TextFile : IFile
         {

@@ -36,7 +36,7 @@ public class ModelProcessingModule
                .As<IPublishedModelResource>()
                .As<ModellerResource<IModelState>>()
                .As<IModelResourceBase>()
-               .As<BI.Core.Resources.Resource>();
+               .As<GarmeFen.Core.Resources.Resource>();
 
         // SingleInstance keeps one version provider per container, built from the first
         // IPublishedModelResource resolved.

@@ -16,7 +16,7 @@ public class ModelPublishingModule
         builder.RegisterType<MutableProcessScriptReferenceFactory>().As<IMutableProcessScriptReferenceFactory>();
         // Exposes the registered model resource under its base types so publishing components get
         // the same instance.
-        builder.Register(componentCreator: c => c.Resolve<ModelResource>()).As<ModellerResource<IModelState>>().As<IModelResourceBase>().As<BI.Core.Resources.Resource>();
+        builder.Register(componentCreator: c => c.Resolve<ModelResource>()).As<ModellerResource<IModelState>>().As<IModelResourceBase>().As<GarmeFen.Core.Resources.Resource>();
         builder.RegisterType<ProcessAndPublishModelResourceJob>().As<IProcessModelResourceJob>();
 
         // Built by hand from the model resource and the sub-resource provider, and shared so every

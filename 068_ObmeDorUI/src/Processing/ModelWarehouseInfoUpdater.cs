@@ -45,7 +45,7 @@ namespace ObmeDor.UI.Processing
             // resolve against, so the published-model updater works on this model only.
             using (var lifetimeScope = globalContainer.BeginLifetimeScope(builder =>
                    {
-                       builder.RegisterInstance(organization).As<BI.Core.Security.Organization>();
+                       builder.RegisterInstance(organization).As<GarmeFen.Core.Security.Organization>();
                        builder.RegisterInstance(modelResource).As<ModelResource>().As<IModelResource>();
                        // The provider always hands back this one resource, tying every
                        // model-scoped service to the requested model.

@@ -24,7 +24,7 @@ namespace ObmeDor.UI.Processing
             this.m_logger = logger;
         }
 
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.SkipRemainingChildren;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
         public Exception Exception { get; private set; }
 
         /// <summary>

@@ -46,7 +46,7 @@ namespace ObmeDor.UI.Processing
             OptimizeForWarehouseReportingProvider = optimizeForWarehouseReportingProvider;
         }
 
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Break;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
         /// <summary>
         /// These children come from factories and are created only at bootstrap, so their

@@ -17,6 +17,12 @@ namespace ObmeDor.UI.Processing
 	{
 		private readonly IProcessCubeJob processCubeJob;
 
+		public ProcessCubeActivityLoggingJob(IProcessCubeJob processCubeJob, JobActivity activity, IModellerTimedActivityLoggerFactory loggerFactory)
+			: base(processCubeJob, activity, loggerFactory)
+		{
+			this.processCubeJob = processCubeJob;
+		}
+
 		public bool IsProcessingCube() => processCubeJob.IsProcessingCube();
 
 		public ICubeMessageProvider CubeMessageProvider => processCubeJob.CubeMessageProvider;

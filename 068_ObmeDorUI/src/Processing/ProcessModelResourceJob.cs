@@ -56,7 +56,7 @@ namespace ObmeDor.UI.Processing
             OptimizeForWarehouseReportingProvider = optimizeForWarehouseReportingProvider;
         }
 
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Break;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
         /// <summary>
         /// Logs which published model is used before the child jobs run. Reading LastPublishedTime

@@ -4,8 +4,6 @@ using ObmeDor.Core.DomainModel.Pipelines.Jobs;
 using ObmeDor.Core.DomainModel.Processing.Scripts;
 using ObmeDor.Core.Jobs;
 using ObmeDor.UI.ActivityLogging;
-using ObmeDor.UI.Primitives;
-using ObmeDor.UI.Scripting.Serialization;
 using Pelvazo.Serialization;
 
 namespace ObmeDor.UI.Processing
@@ -17,6 +15,12 @@ namespace ObmeDor.UI.Processing
 	public class ProcessScriptActivityLoggingJob<T> : ActivityLoggingJob, IProcessScriptJob<T> where T : IProcessScript
 	{
 		private readonly IProcessScriptJob<T> processScriptJob;
+
+		public ProcessScriptActivityLoggingJob(IProcessScriptJob<T> processScriptJob, JobActivity activity, IModellerTimedActivityLoggerFactory loggerFactory)
+			: base(processScriptJob, activity, loggerFactory)
+		{
+			this.processScriptJob = processScriptJob;
+		}
 
 		public IReadOnlyList<IProcessScriptStatementJob> ProcessScriptStatementJobs => processScriptJob.ProcessScriptStatementJobs;
 

@@ -4,8 +4,6 @@ using ObmeDor.Core.DomainModel.Pipelines.Jobs;
 using ObmeDor.Core.DomainModel.Processing.Scripts;
 using ObmeDor.Core.Jobs;
 using ObmeDor.UI.ActivityLogging;
-using ObmeDor.UI.Primitives;
-using ObmeDor.UI.Scripting.Serialization;
 using Pelvazo.Serialization;
 
 namespace ObmeDor.UI.Processing
@@ -17,6 +15,12 @@ namespace ObmeDor.UI.Processing
 	public class ProcessWarehouseActivityLoggingJob : ActivityLoggingJob, IProcessWarehouseJob
 	{
 		private readonly IProcessWarehouseJob processWarehouseJob;
+
+		public ProcessWarehouseActivityLoggingJob(IProcessWarehouseJob processWarehouseJob, JobActivity activity, IModellerTimedActivityLoggerFactory loggerFactory)
+			: base(processWarehouseJob, activity, loggerFactory)
+		{
+			this.processWarehouseJob = processWarehouseJob;
+		}
 
 		public IReadOnlyList<ProcessPipelineJobGroup> ProcessPipelineJobGroups => processWarehouseJob.ProcessPipelineJobGroups;
 

@@ -14,6 +14,12 @@ namespace ObmeDor.UI.Processing
 	{
 		private readonly IPublishJob publishJob;
 
+		public PublishJobActivityLoggingJob(IPublishJob publishJob, JobActivity activity, IModellerTimedActivityLoggerFactory loggerFactory)
+			: base(publishJob, activity, loggerFactory)
+		{
+			this.publishJob = publishJob;
+		}
+
 		public ICleanupWarehouseJob CleanupWarehouseJob => publishJob.CleanupWarehouseJob;
 
 		public IInitializeWarehouseTimestampJob InitializeWarehouseTimestampJob => publishJob.InitializeWarehouseTimestampJob;

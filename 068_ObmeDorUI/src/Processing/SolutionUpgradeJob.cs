@@ -29,7 +29,7 @@ namespace ObmeDor.UI.Processing
         /// instead.
         /// </summary>
         public ContentVersionId ContentVersionId { get; set; }
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.SkipRemainingChildren;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
         /// <summary>
         /// Before CreateChildren runs, both properties are null and no children are yielded;

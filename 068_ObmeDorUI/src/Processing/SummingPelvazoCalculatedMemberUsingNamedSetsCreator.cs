@@ -74,7 +74,7 @@ namespace ObmeDor.UI.Processing
       string label)
     {
       PelvazoCalculatedMember pelvazoCalculatedMember = new PelvazoCalculatedMember();
-      pelvazoCalculatedMember.Name = new BI.Core.Localization.LocalizableString(label);
+      pelvazoCalculatedMember.Name = new GarmeFen.Core.Localization.LocalizableString(label);
       pelvazoCalculatedMember.Connection = cubeConnectionInfo;
       pelvazoCalculatedMember.ParentSetComponent = new SerializableUnknownType<ISetComponent>(parentSetComponent);
       pelvazoCalculatedMember.Parent = parentResource;
@@ -94,7 +94,7 @@ namespace ObmeDor.UI.Processing
     {
       PelvazoNamedSet pelvazoNamedSet = new PelvazoNamedSet();
       pelvazoNamedSet.SetList = new SetList(childUniqueNames.Select(c => QueryPart.ToSet(new Member(c, hierarchyName))));
-      pelvazoNamedSet.Name = new BI.Core.Localization.LocalizableString(label);
+      pelvazoNamedSet.Name = new GarmeFen.Core.Localization.LocalizableString(label);
       pelvazoNamedSet.Connection = cubeConnectionInfo;
       pelvazoNamedSet.Parent = parent;
       resourceRepository.Create(pelvazoNamedSet);

@@ -92,7 +92,7 @@ namespace ObmeDor.UI.Processing
 			this.modelResources = modelResources;
 		}
 
-		public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.IsJobInError;
+		public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
 		protected override void PerformAction(ILogger logger, CancellationToken cancellationToken)
 		{

@@ -15,6 +15,12 @@ namespace ObmeDor.UI.Processing
 	{
 		private readonly IValidatingPublishAndProcessJob validatingPublishAndProcessJob;
 
+		public ValidatingPublishAndProcessActivityLoggingJob(IValidatingPublishAndProcessJob validatingPublishAndProcessJob, JobActivity activity, IModellerTimedActivityLoggerFactory loggerFactory)
+			: base(validatingPublishAndProcessJob, activity, loggerFactory)
+		{
+			this.validatingPublishAndProcessJob = validatingPublishAndProcessJob;
+		}
+
 		public IValidationJob<IModelRuleSet> ValidationJob => validatingPublishAndProcessJob.ValidationJob;
 
 		public PublishAndProcessJob PublishAndProcessJob => validatingPublishAndProcessJob.PublishAndProcessJob;

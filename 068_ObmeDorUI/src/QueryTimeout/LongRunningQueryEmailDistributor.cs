@@ -93,7 +93,7 @@ namespace ObmeDor.UI.QueryTimeout
 
         private bool IsCubeDesigner(SecurityPrincipal principal)
         {
-            return _securityService.CanPerform(BI.Core.Security.Organization.Current, ResourceDesignPermissionAction.DesignCubes, principal);
+            return _securityService.CanPerform(GarmeFen.Core.Security.Organization.Current, ResourceDesignPermissionAction.DesignCubes, principal);
         }
 
         // A principal counts as an admin if any of its roles in this policy is a built-in admin

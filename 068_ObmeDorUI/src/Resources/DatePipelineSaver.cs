@@ -20,7 +20,7 @@ namespace ObmeDor.UI.Resources
             // saved.
             if (viewState.DatePipelineResource != null)
             {
-                resourceSaver.SystemSave(viewState.DatePipelineResource, ResourceRevision.Latest);
+                resourceSaver.SystemSave(viewState.DatePipelineResource, ResourceRevision.Amend);
             }
         }
     }

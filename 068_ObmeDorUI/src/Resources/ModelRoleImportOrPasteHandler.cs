@@ -6,6 +6,7 @@ using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.UI.Helper;
 using Pelvazo.Primitives;
+using ResourceHelper = ObmeDor.UI.Helper.ResourceHelper;
 
 namespace ObmeDor.UI.Resources
 {

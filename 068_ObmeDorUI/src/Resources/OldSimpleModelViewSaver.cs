@@ -18,14 +18,14 @@ namespace ObmeDor.UI.Resources
         public void SaveDataSources()
         {
             // Each data source is saved at the latest revision as a system save.
-            viewState.DataSourceResources.ForEach(resource => resourceSaver.SystemSave(resource, ResourceRevision.Latest));
+            viewState.DataSourceResources.ForEach(resource => resourceSaver.SystemSave(resource, ResourceRevision.Amend));
         }
 
         public void SaveModelAndDataSources()
         {
             // Data sources are saved before the model.
             SaveDataSources();
-            resourceSaver.SystemSave(viewState.Resource, ResourceRevision.Latest);
+            resourceSaver.SystemSave(viewState.Resource, ResourceRevision.Amend);
         }
     }
 }

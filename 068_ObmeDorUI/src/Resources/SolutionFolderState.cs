@@ -12,6 +12,8 @@ namespace ObmeDor.UI.Resources
         public SolutionFolderState()
             : this(new BclTimeZoneId(System.TimeZoneInfo.Local.Id))
         {}
+
+        public SolutionFolderState(BclTimeZoneId timeZoneId) => TimeZoneId = timeZoneId;
         
         public BclTimeZoneId TimeZoneId { get; set; }
     }

@@ -73,7 +73,7 @@ public class OAuthMultipleAccessTokenStoreProxy : IOAuthMultipleAccessTokenStore
             tokens = await Refresh(tokens, tokenName, settingsConverter.ToSerializationModel(hostProxyContext.Settings), cancellationToken);
         }
 
-        return new BI.Core.OAuthTokens.OAuthTokens(tokens.AccessToken, tokens.AccessTokenExpiresInSeconds, tokens.RefreshToken, tokens.RefreshTokenExpiresInSeconds, tokens.ReceivedTime).ToDataSourceApi();
+        return new GarmeFen.Core.OAuthTokens.OAuthTokens(tokens.AccessToken, tokens.AccessTokenExpiresInSeconds, tokens.RefreshToken, tokens.RefreshTokenExpiresInSeconds, tokens.ReceivedTime).ToDataSourceApi();
     }
 
     private (GarmeFen.Core.OAuthTokens.OAuthTokens? Tokens, Guid TokenId)? GetNamedToken(string tokenName)

@@ -28,7 +28,7 @@ namespace ObmeDor.UI.DataSourceMetadata.Validation
 
         public System.Enum Code => DataSourceMetadataValidationCode.DataSourceFieldDoesNotContainToken;
         public IValidationContext ValidationContext { get; }
-        public Severity Severity => Severity.Blocking;
+        public Severity Severity => Severity.Error;
 
         /// <summary>
         /// Message arguments are the localized label for the content culture, then the required

@@ -20,7 +20,7 @@ namespace ObmeDor.UI.DataSourceMetadata.Validation
 
         public System.Enum Code => DataSourceMetadataValidationCode.DataSourceMissingOAuthTokens;
         public IValidationContext ValidationContext { get; }
-        public Severity Severity => Severity.Blocking;
+        public Severity Severity => Severity.Error;
         public IStringFormatArguments MessageArguments => new StringFormatArguments(_dataSource.Name);
 
         public bool? Validate()

@@ -28,7 +28,7 @@ namespace ObmeDor.UI.DataSourceMetadata.Validation
 
         public System.Enum Code => DataSourceMetadataValidationCode.DataSourceLongSettingLessThanMinimumValue;
         public IValidationContext ValidationContext { get; }
-        public Severity Severity => Severity.Blocking;
+        public Severity Severity => Severity.Error;
 
         /// <summary>
         /// Reads MinimumValue.Value, so the message needs a minimum to be present.

@@ -28,7 +28,7 @@ namespace ObmeDor.UI.DataSourceMetadata.Validation
 
         public System.Enum Code => DataSourceMetadataValidationCode.DataSourceLongSettingGreaterThanMaximumValue;
         public IValidationContext ValidationContext { get; }
-        public Severity Severity => Severity.Blocking;
+        public Severity Severity => Severity.Error;
 
         /// <summary>
         /// Reads MaximumValue.Value, so the message needs a maximum to be present.

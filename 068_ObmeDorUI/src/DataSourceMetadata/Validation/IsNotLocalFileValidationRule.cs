@@ -28,7 +28,7 @@ namespace ObmeDor.UI.DataSourceMetadata.Validation
 
         public System.Enum Code => DataSourceMetadataValidationCode.DataSourceFileIsAccessible;
         public IValidationContext ValidationContext { get; }
-        public Severity Severity => Severity.Blocking;
+        public Severity Severity => Severity.Error;
         public IStringFormatArguments MessageArguments => new StringFormatArguments(_setting.Value);
 
         public bool? Validate()

@@ -22,7 +22,7 @@ public class CreateWarehouseJob : Job, ICreateWarehouseJob
     /// <summary>
     /// A failed create skips children, so nothing runs against a warehouse that was never made.
     /// </summary>
-    public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.SkipChildren;
+    public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
     protected override bool IsInError => WarehouseException != null;
 

@@ -28,7 +28,7 @@ public class InitializeWarehouseJob : BootstrappingJob, IInitializeWarehouseJob
     /// <summary>
     /// If creating the warehouse fails, the structure scripts job is skipped.
     /// </summary>
-    public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.SkipChildren;
+    public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
     protected override void CreateChildren(ILogger logger)
     {
@@ -42,7 +42,7 @@ public class InitializeWarehouseJob : BootstrappingJob, IInitializeWarehouseJob
         var structures = _model.StructureScripts.ToArray();
         // Inside the parallel job, the first failing script raises at once instead of letting the
         // rest continue.
-        return _parallelStructureScriptsJobFactory.Create(structures, JobErrorBehavior.RaiseImmediately);
+        return _parallelStructureScriptsJobFactory.Create(structures, JobErrorBehavior.Fail);
     }
 
     /// <summary>

@@ -54,6 +54,6 @@ namespace ObmeDor.UI.Jobs.CxMigration
 		/// run leaves Exception null.
 		/// </summary>
 		protected override bool IsInError => Exception != null;
-		public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.AlwaysThrow;
+		public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 	}
 }

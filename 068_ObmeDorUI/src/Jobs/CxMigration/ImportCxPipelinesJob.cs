@@ -59,7 +59,7 @@ namespace ObmeDor.UI.Jobs.CxMigration
         /// A failing table import does not stop the others; errors are raised once every child has
         /// finished.
         /// </summary>
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.ThrowAfterAllJobsComplete;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
         /// <summary>
         /// Reads the load jobs' results, so it must run after both have completed; a null result

@@ -101,7 +101,7 @@ namespace ObmeDor.UI.Jobs.CxMigration
         /// Any failing child stops the rest, so pipelines are never saved after a failed load or
         /// import.
         /// </summary>
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.StopProcessing;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
         /// <summary>
         /// Child jobs that read other jobs' results receive those jobs here, so LoadCubeSettingsJob

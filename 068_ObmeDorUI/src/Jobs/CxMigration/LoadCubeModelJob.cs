@@ -19,7 +19,7 @@ namespace ObmeDor.UI.Jobs.CxMigration
         private readonly IAmoServerConnectionProvider _amoConnectionProvider;
         private readonly string _databaseName;
         private readonly int _lcid;
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.ThrowAfterAllJobsComplete;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
         private CubeModelInformation? _cubeModelInformation;
 

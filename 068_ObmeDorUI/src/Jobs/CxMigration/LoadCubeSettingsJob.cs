@@ -23,7 +23,7 @@ namespace ObmeDor.UI.Jobs.CxMigration
         private readonly string _databaseName;
         private readonly CubeSettingsInformationProvider _cubeSettingsInformationProvider;
 
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.ThrowAfterAllJobsComplete;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
         [CanBeNull]
         public Exception? Exception { get; private set; }

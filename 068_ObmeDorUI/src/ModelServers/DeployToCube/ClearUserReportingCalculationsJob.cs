@@ -30,7 +30,7 @@ namespace ObmeDor.UI.ModelServers.DeployToCube
         /// <summary>
         /// A failure here is recorded on the job and the run carries on with later jobs.
         /// </summary>
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.ContinueOnError;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Continue;
 
         protected override void PerformAction(ILogger logger, System.Threading.CancellationToken cancellationToken)
         {

@@ -59,7 +59,7 @@ namespace ObmeDor.UI.ModelServers.DeployToCube
             FailedDeployments = Enumerable.Empty<DeployReportingCalculationFailure>();
 
         }
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.ContinueOnError;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Continue;
 
         protected override void PerformAction(ILogger logger, System.Threading.CancellationToken cancellationToken)
         {

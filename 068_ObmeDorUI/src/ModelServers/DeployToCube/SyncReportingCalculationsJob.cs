@@ -27,7 +27,7 @@ namespace ObmeDor.UI.ModelServers.DeployToCube
         /// Errors from children are collected instead of stopping the job, so the system sync still
         /// runs if the user step fails.
         /// </summary>
-        public override JobErrorBehavior ErrorBehavior { get; } = JobErrorBehavior.CollectError;
+        public override JobErrorBehavior ErrorBehavior { get; } = JobErrorBehavior.Continue;
 
         public ISyncSystemReportingCalculationsJob SyncSystemReportingCalculationsJob { get; }
         public IDeployUserReportingCalculationsJob DeployUserReportingCalculationsJob { get; }

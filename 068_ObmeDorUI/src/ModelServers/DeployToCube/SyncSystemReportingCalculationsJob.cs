@@ -40,7 +40,7 @@ namespace ObmeDor.UI.ModelServers.DeployToCube
         /// <summary>
         /// An unsupported cube server is recorded and logged as a warning, and the run continues.
         /// </summary>
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.ContinueOnError;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Continue;
 
         protected override void PerformAction(ILogger logger, System.Threading.CancellationToken cancellationToken)
         {

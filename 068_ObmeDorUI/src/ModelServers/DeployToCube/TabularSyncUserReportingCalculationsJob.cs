@@ -46,7 +46,7 @@ namespace ObmeDor.UI.ModelServers.DeployToCube
             this.modelResource = modelResource;
             this.DeployedCalculations = Array.Empty<LocalizableString>();
         }
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.ContinueOnError;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Continue;
 
         protected override void PerformAction(ILogger logger, System.Threading.CancellationToken cancellationToken)
         {

@@ -51,9 +51,9 @@ public class MaterializePipelineSourceActivity(IParentActivity parent, IMaterial
   /// <summary>
   /// Only the table loader has a source table.
   /// </summary>
-  private ActivityDetail? CreateSourceTableDetail() => materializeSourceJob.Match
+  private ActivityDetail? CreateSourceTableDetail() => materializeSourceJob.Match<ActivityDetail?>
   (
-    this.CreateTableLoaderSourceTableDetail,
+    CreateTableLoaderSourceTableDetail,
     _ => null,
     _ => null,
     _ => null

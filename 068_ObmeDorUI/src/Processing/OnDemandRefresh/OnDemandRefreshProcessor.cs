@@ -78,7 +78,7 @@ internal class OnDemandRefreshProcessor
             {
                 TaskStatus.Failed => RefreshFailedProcessingReason.ProcessingFailed,
                 TaskStatus.Cancelled => RefreshFailedProcessingReason.ProcessCancelled,
-                TaskStatus.Completed => null,
+                TaskStatus.Succeeded => null,
                 _ => null,
             };
         }

@@ -33,7 +33,7 @@ namespace ObmeDor.UI.Validation.DataGateway
             ValidationContext = validationContext;
         }
 
-        public Enum Code => DataGatewayValidationCode.GatewayNotCompatible;
+        public Enum Code => DataGatewayValidationCode.DataGatewayIncompatible;
 
         public IValidationContext ValidationContext { get; }
 

@@ -31,7 +31,7 @@ namespace ObmeDor.UI.Validation.DataGateway
             ValidationContext = validationContext;
         }
 
-        public Enum Code => DataGatewayValidationCode.GatewayNotConnected;
+        public Enum Code => DataGatewayValidationCode.DataGatewayNotConnected;
 
         public IValidationContext ValidationContext { get; }
 

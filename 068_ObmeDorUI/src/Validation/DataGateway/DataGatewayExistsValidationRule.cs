@@ -27,7 +27,7 @@ namespace ObmeDor.UI.Validation.DataGateway
             ValidationContext = validationContext;
         }
 
-        public Enum Code => DataGatewayValidationCode.GatewayDoesNotExist;
+        public Enum Code => DataGatewayValidationCode.DataGatewayMissing;
 
         public IValidationContext ValidationContext { get; }
 

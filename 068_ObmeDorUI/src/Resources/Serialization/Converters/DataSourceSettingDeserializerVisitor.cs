@@ -1,7 +1,6 @@
 using System.Linq;
 using ObmeDor.Core.Source;
 using ObmeDor.SerializationModel;
-using ObmeDor.UI.DataSource.Settings;
 
 namespace ObmeDor.UI.Resources.Serialization.Converters;
 

@@ -39,6 +39,6 @@ public class
 		// how DataSourceSummarizedSettings enumerates it.
 		return
 			new DataSourceSummarizedSettings(
-											 serializationModel.Settings.Select(s => s.Accept(settingDeserializer)));
+											 serializationModel.Settings.Select(s => s.Accept(settingDeserializer)).ToList());
 	}
 }
