@@ -32,7 +32,7 @@ namespace ObmeDor.UI.ModelServers
                 ExternalServer = provisionedAzureSqlWarehouseConnectionInfo.ExternalServer,
                 UserName = provisionedAzureSqlWarehouseConnectionInfo.UserName,
                 Password = provisionedAzureSqlWarehouseConnectionInfo.EncryptedPassword.Decrypt(EncryptionSettingsProvider.KeyProvider),
-                Authentication = AzureSqlAuthentication.SqlServer,
+                Authentication = AzureSqlAuthentication.Sql,
                 AzureSqlWarehouseDatabaseType = provisionedAzureSqlWarehouseConnectionInfo.AzureSqlWarehouseDatabaseType,
                 ElasticPoolName = provisionedAzureSqlWarehouseConnectionInfo.ElasticPoolName
             };

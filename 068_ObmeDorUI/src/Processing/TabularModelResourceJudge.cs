@@ -23,6 +23,6 @@ public class TabularModelResourceJudge : ITabularModelResourceJudge
         // forced.
         return !modelResource.Data.ForceWarehouseOnly
                && licensedForCubeJudge.IsLicensedForCube()
-               && modelResource.Data.SemanticLayerType == SemanticLayerType.Ssas;
+               && modelResource.Data.SemanticLayerType == SemanticLayerType.Tabular;
     }
 }

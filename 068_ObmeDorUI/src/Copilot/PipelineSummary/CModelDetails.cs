@@ -26,6 +26,6 @@ public record CModelDetails
     /// MultiDimensional.
     /// </summary>
     [SerializeDefaultValue]
-    public SemanticLayerType SemanticLayerType { get; init; } = SemanticLayerType.MultiDimensional;
+    public SemanticLayerType SemanticLayerType { get; init; } = SemanticLayerType.Multidimensional;
     public CModelDatabaseSettings DatabaseSettings { get; init; } = new CModelDatabaseSettings();
 }

@@ -51,7 +51,7 @@ namespace ObmeDor.UI.DataSourceMetadata.Validation
         /// </summary>
         private IEnumerable<IDataSourceSettingMetadata> GetSettingsOnSourceConfigurationPage() =>
             _metadataProvider.GetMetadata(_dataSource.PackageId, CancellationToken.None).SettingMetadataDefinitions.BasicSettingMetadataGroups
-                .Where(g => g.View == DataSourceView.ConfigureConnectionView)
+                .Where(g => g.View == DataSourceView.SourceConfigurationPage)
                 .SelectMany(g => g.Settings);
     }
 }

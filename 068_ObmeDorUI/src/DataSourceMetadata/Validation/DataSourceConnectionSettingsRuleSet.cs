@@ -45,7 +45,7 @@ namespace ObmeDor.UI.DataSourceMetadata.Validation
         /// </summary>
         private IEnumerable<IDataSourceSettingMetadata> GetSettingsThatAffectConnection(IConfiguredDataSource dataSource, CancellationToken cancellationToken) =>
             _metadataProvider.GetMetadata(dataSource.PackageId, cancellationToken).SettingMetadataDefinitions.BasicSettingMetadataGroups
-                .Where(g => g.View == DataSourceView.TestConnectionView)
+                .Where(g => g.View == DataSourceView.SourceConnectionPage)
                 .SelectMany(g => g.Settings);
     }
 }

@@ -28,8 +28,8 @@ namespace ObmeDor.UI.Resources.Serialization.Converters
         protected override ProfileSettings ToDomainModelWhenNotNull(SProfileSettings serializationModel)
         {
             return new ProfileSettings(
-                detectDataRelationships: serializationModel.DetectDataRelationships,
-                profileAdditionalSources: serializationModel.ProfileAdditionalSources);
+                DetectDataRelationships: serializationModel.DetectDataRelationships,
+                ProfileAdditionalSources: serializationModel.ProfileAdditionalSources);
         }
     }
 }
