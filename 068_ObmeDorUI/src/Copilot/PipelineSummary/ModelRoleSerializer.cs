@@ -13,6 +13,7 @@ using ObmeDor.CubeModel;
 using ObmeDor.UI.Resources;
 using ObmeDor.UI.Resources.DomainReferences;
 using ObmeDor.UI.Resources.Repository;
+using ModuleName = ObmeDor.Core.Security.ModuleName;
 
 namespace ObmeDor.UI.Copilot.PipelineSummary;
 
