@@ -11,7 +11,7 @@ using Pelvazo.Time.Formatting.TimeFormatter;
 using Pelvazo.Web.Core.Commands;
 using ILogger = Serilog.ILogger;
 using Log = Serilog.Log;
-using IProcessScriptJobViewModelFactory = ObmeDor.UI.Models.Jobs.IProcessScriptJobViewModelFactory;
+using IProcessScriptJobViewModelFactory = ObmeDor.UI.Models.Jobs.Processing.IProcessScriptJobViewModelFactory;
 
 namespace ObmeDor.UI.Commands;
 

@@ -4,6 +4,7 @@ using ObmeDor.UI.Models.Loader;
 namespace ObmeDor.UI.Models;
 
 using Localization;
+using GarmeFen.Core.Localization;
 using Pelvazo.Web.Core.Models.Summaries;
 using Pelvazo.Web.Core.Models.Summaries.SummaryNodes;
 using Pelvazo.Web.Core.Models.Summaries.SummaryNodes;

@@ -1,5 +1,6 @@
 using Pelvazo.Attributes;
 using Pelvazo.Web.Core.Models.Summaries.SummaryNodes;
+using Pelvazo.Text;
 namespace ObmeDor.UI.Models;
 
 [UsedInTypeScript]

@@ -32,7 +32,7 @@ public record FullJobProgressViewModel(
             flattenedJobTree.Jobs,
             flattenedJobTree.Messages,
             IsFinished: jobResultViewModel.State == JobStateViewModel.Finished,
-            IsSuccessful: jobResultViewModel.Result == JobResultViewModel.Successful,
+            IsSuccessful: jobResultViewModel.Result == JobResultViewModel.Success,
             extraInfo);
     }
 }

@@ -6,6 +6,7 @@ using Pelvazo.Collections;
 using Pelvazo.DataSource.Api.Metadata.Model;
 using ObmeDor.DataSource.Settings;
 using Pelvazo.Text;
+using ObmeDor.UICommon;
 
 namespace ObmeDor.UI.Models;
 

@@ -5,6 +5,7 @@ using ObmeDor.Core.DomainModel.Validation;
 using ObmeDor.UI.Jobs;
 using ObmeDor.UICore.JobViewModels;
 using Pelvazo.Text;
+using Pelvazo.Time.Formatting.TimeFormatter;
 
 namespace ObmeDor.UI.Models.Jobs
 {
@@ -17,6 +18,13 @@ namespace ObmeDor.UI.Models.Jobs
     {
         private IAddPipelineJob _job;
         private int _position;
+
+        public AddPipelineJobViewModel(IAddPipelineJob job, ITimeFormatter timeFormatter, int position)
+            : base(job, timeFormatter)
+        {
+            _job = job;
+            _position = position;
+        }
 
         /// <inheritdoc />
         public override string Id => GetType().ToString() + _job.TableId + _position.ToPlainString();

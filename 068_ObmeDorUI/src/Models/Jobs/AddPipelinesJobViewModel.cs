@@ -17,6 +17,13 @@ namespace ObmeDor.UI.Models.Jobs
         private IAddPipelinesJob _job;
         private readonly ITimeFormatter _timeFormatter;
 
+        public AddPipelinesJobViewModel(IAddPipelinesJob job, ITimeFormatter timeFormatter)
+            : base(job, timeFormatter)
+        {
+            _timeFormatter = timeFormatter;
+            _job = job;
+        }
+
         /// <inheritdoc />
         public override string Id => GetType().ToString();
 

@@ -16,6 +16,14 @@ namespace ObmeDor.UI.Models.Jobs
         private ITimeFormatter _timeFormatter;
         private IProcessScriptJobViewModelFactory _processScriptJobViewModelFactory;
 
+        public ApplyCollationJobViewModel(ApplyCollationJob job, ITimeFormatter timeFormatter, IProcessScriptJobViewModelFactory processScriptJobViewModelFactory)
+            : base(new JobStateProvider(job))
+        {
+            _job = job;
+            _timeFormatter = timeFormatter;
+            _processScriptJobViewModelFactory = processScriptJobViewModelFactory;
+        }
+
         public override IEnumerable<IJobViewModelTreeNode> ChildJobs
         {
             get

@@ -21,6 +21,14 @@ namespace ObmeDor.UI.Models.Jobs
         private ITimeFormatter _timeFormatter;
         private IValidationMessageProvider _validationMessageProvider;
 
+        public ChangeColumnSelectionJobViewModel(IChangeColumnSelectionJob job, ITimeFormatter timeFormatter, IValidationMessageProvider validationMessageProvider)
+            : base(new JobStateProvider(job))
+        {
+            _job = job;
+            _timeFormatter = timeFormatter;
+            _validationMessageProvider = validationMessageProvider;
+        }
+
         /// <inheritdoc />
         public override IEnumerable<IJobViewModelTreeNode> ChildJobs
         {

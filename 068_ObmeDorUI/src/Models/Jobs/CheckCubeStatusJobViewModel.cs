@@ -5,6 +5,7 @@ using ObmeDor.Core.Jobs;
 using ObmeDor.UI.Jobs;
 using ObmeDor.UI.Processing;
 using ObmeDor.UICore.JobViewModels;
+using Pelvazo.Time.Formatting.TimeFormatter;
 
 namespace ObmeDor.UI.Models.Jobs
 {
@@ -14,6 +15,12 @@ namespace ObmeDor.UI.Models.Jobs
     public class CheckCubeStatusJobViewModel : JobViewModel
     {
         private readonly CheckCubeNeedsRepublishingJob job;
+
+        public CheckCubeStatusJobViewModel(CheckCubeNeedsRepublishingJob job, ITimeFormatter timeFormatter)
+            : base(job, timeFormatter)
+        {
+            this.job = job;
+        }
 
         public override String Id
         {

@@ -5,6 +5,7 @@ using ObmeDor.UI.Jobs;
 using ObmeDor.UI.Localization;
 using ObmeDor.UI.Processing;
 using ObmeDor.UICore.JobViewModels;
+using Pelvazo.Time.Formatting.TimeFormatter;
 
 namespace ObmeDor.UI.Models.Jobs
 {
@@ -15,6 +16,12 @@ namespace ObmeDor.UI.Models.Jobs
     public class CheckDataSourceLicenseJobViewModel : JobViewModel
     {
         private CheckDataSourceLicenseJob _job;
+
+        public CheckDataSourceLicenseJobViewModel(CheckDataSourceLicenseJob job, ITimeFormatter timeFormatter)
+            : base(job, timeFormatter)
+        {
+            _job = job;
+        }
 
         /// <inheritdoc />
         public override string Id

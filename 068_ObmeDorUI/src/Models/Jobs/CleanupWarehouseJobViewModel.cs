@@ -4,6 +4,7 @@ using System.Diagnostics.CodeAnalysis;
 using ObmeDor.Core.DomainModel.Pipelines.Jobs;
 using ObmeDor.UI.Jobs;
 using ObmeDor.UICore.JobViewModels;
+using Pelvazo.Time.Formatting.TimeFormatter;
 
 namespace ObmeDor.UI.Models.Jobs
 {
@@ -15,6 +16,13 @@ namespace ObmeDor.UI.Models.Jobs
     {
         private ICleanupWarehouseJob _job;
         private IInitializeWarehouseTimestampJob _initializeWarehouseTimestampJob;
+
+        public CleanupWarehouseJobViewModel(ICleanupWarehouseJob job, IInitializeWarehouseTimestampJob initializeWarehouseTimestampJob, ITimeFormatter timeFormatter)
+            : base(new AggregateJobStateProvider(new ObmeDor.Core.Jobs.JobGroup(new ObmeDor.Core.Jobs.IJob[] { job, initializeWarehouseTimestampJob })), timeFormatter)
+        {
+            _job = job;
+            _initializeWarehouseTimestampJob = initializeWarehouseTimestampJob;
+        }
 
         /// <inheritdoc />
         public override string Id => GetType().ToString();

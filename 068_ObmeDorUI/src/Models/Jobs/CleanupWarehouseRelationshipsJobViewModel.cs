@@ -5,6 +5,7 @@ using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel.Pipelines.Jobs;
 using ObmeDor.UI.Jobs;
 using ObmeDor.UICore.JobViewModels;
+using Pelvazo.Time.Formatting.TimeFormatter;
 
 namespace ObmeDor.UI.Models.Jobs
 {
@@ -18,6 +19,15 @@ namespace ObmeDor.UI.Models.Jobs
         private Maybe<IApplyMaxDopJob> _cleanWarehouseRelationshipsApplyMaxDopJob;
         private Maybe<IInitializeWarehouseTimestampJob> _cleanWarehouseRelationshipsInitializeWarehouseTimestampJob;
         private string _cleanWarehouseRelationshipIndexSuffix;
+
+        public CleanupWarehouseRelationshipsJobViewModel(ICleanWarehouseRelationshipsJob job, Maybe<IApplyMaxDopJob> applyMaxDopJob, Maybe<IInitializeWarehouseTimestampJob> initializeWarehouseTimestampJob, ITimeFormatter timeFormatter, string indexSuffix)
+            : base(new AggregateJobStateProvider(new ObmeDor.Core.Jobs.JobGroup(new ObmeDor.Core.Jobs.IJob[] { applyMaxDopJob.OrNull(), initializeWarehouseTimestampJob.OrNull(), job }.Where(j => j != null).ToArray())), timeFormatter)
+        {
+            _cleanWarehouseRelationshipsJob = job;
+            _cleanWarehouseRelationshipsApplyMaxDopJob = applyMaxDopJob;
+            _cleanWarehouseRelationshipsInitializeWarehouseTimestampJob = initializeWarehouseTimestampJob;
+            _cleanWarehouseRelationshipIndexSuffix = indexSuffix;
+        }
 
         public override Enum Code
         {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using ObmeDor.Core.DomainModel.Pipelines.Jobs;
 using ObmeDor.UI.Jobs;
 using ObmeDor.UICore.JobViewModels;
+using Pelvazo.Time.Formatting.TimeFormatter;
 
 namespace ObmeDor.UI.Models.Jobs
 {
@@ -13,6 +14,12 @@ namespace ObmeDor.UI.Models.Jobs
     public class ClearHistoryTableJobViewModel : JobViewModel
     {
         private IDropHistoryTableJob _job;
+
+        public ClearHistoryTableJobViewModel(IDropHistoryTableJob job, ITimeFormatter timeFormatter)
+            : base(job, timeFormatter)
+        {
+            _job = job;
+        }
 
         public override Enum Code
         {

@@ -17,6 +17,13 @@ namespace ObmeDor.UI.Models.Jobs
         private ICompactHistoryTableJob _job;
         private ITimeFormatter _timeFormatter;
 
+        public CompactHistoryTableJobRootViewModel(ICompactHistoryTableJob job, ITimeFormatter timeFormatter)
+            : base(new JobStateProvider(job))
+        {
+            _job = job;
+            _timeFormatter = timeFormatter;
+        }
+
         public override IEnumerable<IJobViewModelTreeNode> ChildJobs
         {
             get
@@ -33,6 +40,12 @@ namespace ObmeDor.UI.Models.Jobs
     public class CompactHistoryTableJobViewModel : JobViewModel
     {
         private ICompactHistoryTableJob _job;
+
+        public CompactHistoryTableJobViewModel(ICompactHistoryTableJob job, ITimeFormatter timeFormatter)
+            : base(job, timeFormatter)
+        {
+            _job = job;
+        }
 
         public override Enum Code
         {

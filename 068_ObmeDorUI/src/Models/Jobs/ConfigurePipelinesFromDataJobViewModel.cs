@@ -18,6 +18,13 @@ namespace ObmeDor.UI.Models.Jobs
         private IConfigurePipelinesFromDataJob _job;
         private readonly ITimeFormatter _timeFormatter;
 
+        public ConfigurePipelinesFromDataJobViewModel(IConfigurePipelinesFromDataJob job, ITimeFormatter timeFormatter)
+            : base(job, timeFormatter)
+        {
+            _timeFormatter = timeFormatter;
+            _job = job;
+        }
+
         /// <inheritdoc />
         public override string Id
         {
@@ -39,7 +46,7 @@ namespace ObmeDor.UI.Models.Jobs
                 // from.
                 if (_job.LoaderPrimaryKeyDetectionJob.PrimaryKeyDetectionJob.DetectLoaderPrimaryKeyFromPreviewJobs.Any())
                 {
-                    yield return new ValidatingLoaderPrimaryKeyDetectionJobViewModel(_job.LoaderPrimaryKeyDetectionJob, _timeFormatter, new ValidationMessageProvider());
+                    yield return new ValidatingLoaderPrimaryKeyDetectionJobViewModel(_job.LoaderPrimaryKeyDetectionJob, new ValidationMessageProvider(), _timeFormatter);
                 }
 
                 // Relationship detection from data is optional.

@@ -7,12 +7,19 @@ using ObmeDor.Core.Jobs;
 using ObmeDor.UI.Jobs;
 using ObmeDor.UICore.JobViewModels;
 using Pelvazo.Text;
+using Pelvazo.Time.Formatting.TimeFormatter;
 
 namespace ObmeDor.UI.Models.Jobs
 {
     public class DeployDatasourceToTableauJobViewModel : JobViewModel
     {
         private readonly IDeployDatasourceToTableauJob job;
+
+        public DeployDatasourceToTableauJobViewModel(IDeployDatasourceToTableauJob job, ITimeFormatter timeFormatter)
+            : base(job, timeFormatter)
+        {
+            this.job = job;
+        }
 
         /// <summary>
         /// The code is shared with pipeline processing jobs; only the caption and messages tell

@@ -21,6 +21,13 @@ namespace ObmeDor.UI.Models.Jobs
         private readonly ISyncReportingCalculationsJob _job;
         private readonly ITimeFormatter _timeFormatter;
 
+        public DeployReportingCalculationsJobViewModel(ISyncReportingCalculationsJob job, ITimeFormatter timeFormatter)
+            : base(job, timeFormatter)
+        {
+            _timeFormatter = timeFormatter;
+            _job = job;
+        }
+
         public override string Id
         {
             get
@@ -42,7 +49,7 @@ namespace ObmeDor.UI.Models.Jobs
             get
             {
                 // Errors from the child jobs are shown as icons on those children.
-                return ErrorDisplayType.ChildJobsAsIcons;
+                return ErrorDisplayType.Warning;
             }
         }
 
@@ -149,7 +156,7 @@ namespace ObmeDor.UI.Models.Jobs
             {
                 // Always completed with no result, since it stands only for a calculation that was
                 // deployed.
-                return JobStateViewModel.Completed;
+                return JobStateViewModel.Finished;
             }
         }
 
@@ -157,7 +164,7 @@ namespace ObmeDor.UI.Models.Jobs
         {
             get
             {
-                return JobResultViewModel.None;
+                return JobResultViewModel.Success;
             }
         }
     }

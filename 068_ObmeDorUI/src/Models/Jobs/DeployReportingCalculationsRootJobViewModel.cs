@@ -13,6 +13,13 @@ namespace ObmeDor.UI.Models.Jobs
         private ISyncReportingCalculationsJob _syncReportingCalculationsJob;
         private ITimeFormatter _timeFormatter;
 
+        public DeployReportingCalculationsRootJobViewModel(ISyncReportingCalculationsJob job, ITimeFormatter timeFormatter)
+            : base(new JobStateProvider(job))
+        {
+            _syncReportingCalculationsJob = job;
+            _timeFormatter = timeFormatter;
+        }
+
         public override IEnumerable<IJobViewModelTreeNode> ChildJobs
         {
             get

@@ -10,6 +10,13 @@ namespace ObmeDor.UI.Models.Jobs
     public class DeployToTableauJobViewModel : JobViewModel
     {
         private readonly IDeployToTableauJob job;
+
+        public DeployToTableauJobViewModel(IDeployToTableauJob job, ITimeFormatter timeFormatter)
+            : base(job, timeFormatter)
+        {
+            _timeFormatter = timeFormatter;
+            this.job = job;
+        }
         readonly ITimeFormatter _timeFormatter;
 
         public override System.Enum Code => ProcessModelJobCode.DeployToTableau;

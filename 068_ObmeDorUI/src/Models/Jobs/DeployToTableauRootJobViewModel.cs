@@ -10,6 +10,13 @@ namespace ObmeDor.UI.Models.Jobs
         private readonly IDeployToTableauJob job;
         private readonly ITimeFormatter timeFormatter;
 
+        public DeployToTableauRootJobViewModel(IDeployToTableauJob job, ITimeFormatter timeFormatter)
+            : base(new JobStateProvider(job))
+        {
+            this.job = job;
+            this.timeFormatter = timeFormatter;
+        }
+
         /// <summary>
         /// The root always has exactly one child: a view of the whole deployment.
         /// </summary>

@@ -12,6 +12,7 @@ using ObmeDor.UI.Models.Jobs;
 using ObmeDor.UICore.JobViewModels;
 using Pelvazo.Text;
 using Pelvazo.Utilities;
+using Pelvazo.Time.Formatting.TimeFormatter;
 
 namespace ObmeDor.UI.Models.Jobs
 {
@@ -22,6 +23,12 @@ namespace ObmeDor.UI.Models.Jobs
     public class DeployUserReportingCalculationsJobViewModel : JobViewModel
     {
         private readonly IDeployUserReportingCalculationsJob _job;
+
+        public DeployUserReportingCalculationsJobViewModel(IDeployUserReportingCalculationsJob job, ITimeFormatter timeFormatter)
+            : base(job, timeFormatter)
+        {
+            _job = job;
+        }
 
         public override IStringFormatArguments CaptionArguments
         {

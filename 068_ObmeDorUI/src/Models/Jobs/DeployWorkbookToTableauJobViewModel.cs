@@ -8,6 +8,7 @@ using ObmeDor.Core.DomainModel.Validation;
 using ObmeDor.UI.Jobs;
 using ObmeDor.UICore.JobViewModels;
 using Pelvazo.Text;
+using Pelvazo.Time.Formatting.TimeFormatter;
 using StringFormatArguments = ObmeDor.Core.DomainModel.Validation.StringFormatArguments;
 using JobMessage = ObmeDor.UICore.JobViewModels.JobMessage;
 using JobMessageType = ObmeDor.Core.Jobs.JobMessageType;
@@ -17,6 +18,12 @@ namespace ObmeDor.UI.Models.Jobs
     public class DeployWorkbookToTableauJobViewModel : JobViewModel
     {
         private readonly IDeployWorkbookToTableauJob _publishJob;
+
+        public DeployWorkbookToTableauJobViewModel(IDeployWorkbookToTableauJob job, ITimeFormatter timeFormatter)
+            : base(job, timeFormatter)
+        {
+            _publishJob = job;
+        }
 
         public override Enum Code => ProcessModelJobCode.ProcessPipeline;
         public override IStringFormatArguments CaptionArguments => new StringFormatArguments(_publishJob.WorkbookName);

@@ -13,7 +13,7 @@ namespace ObmeDor.UI.Models.Jobs;
 /// Root of the job tree for generating pipelines from a data source; it has no job of its own, only
 /// children and validation errors.
 /// </summary>
-internal class GeneratePipelinesFromDataSourceJobViewModel(IGeneratePipelinesFromDataSourceJob job, ITimeFormatter timeFormatter, IValidationMessageProvider validationMessageProvider) : JobViewModelTreeNode, IJobViewModelTreeRootNode
+internal class GeneratePipelinesFromDataSourceJobViewModel(IGeneratePipelinesFromDataSourceJob job, ITimeFormatter timeFormatter, IValidationMessageProvider validationMessageProvider) : JobViewModelTreeNode(new JobStateProvider(job)), IJobViewModelTreeRootNode
 {
     public override IEnumerable<IJobViewModelTreeNode> ChildJobs
     {

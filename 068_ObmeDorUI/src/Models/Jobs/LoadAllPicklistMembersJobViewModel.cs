@@ -13,6 +13,13 @@ namespace ObmeDor.UI.Models.Jobs
 		private readonly ILoadPicklistMembersJobGroup _loadAllPicklistMemberJob;
 		private readonly ITimeFormatter _timeFormatter;
 
+		public LoadAllPicklistMembersJobViewModel(ILoadPicklistMembersJobGroup job, ITimeFormatter timeFormatter)
+			: base(new ParallelJobGroupStateProvider(job), timeFormatter)
+		{
+			_loadAllPicklistMemberJob = job;
+			_timeFormatter = timeFormatter;
+		}
+
 		/// <summary>
 		/// The type name is the id, so only one such group can be told apart at a time.
 		/// </summary>

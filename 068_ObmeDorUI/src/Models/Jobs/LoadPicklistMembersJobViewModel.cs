@@ -4,12 +4,19 @@ using ObmeDor.Core.DomainModel.Pipelines.Jobs;
 using ObmeDor.Core.DomainModel.Validation;
 using ObmeDor.UI.Jobs;
 using ObmeDor.UICore.JobViewModels;
+using Pelvazo.Time.Formatting.TimeFormatter;
 
 namespace ObmeDor.UI.Models.Jobs
 {
 	public class LoadPicklistMembersJobViewModel : JobViewModel
 	{
 		private readonly ILoadPicklistMembersJob _loadPicklistMembersJob;
+
+		public LoadPicklistMembersJobViewModel(ILoadPicklistMembersJob job, ITimeFormatter timeFormatter)
+			: base(job, timeFormatter)
+		{
+			_loadPicklistMembersJob = job;
+		}
 		public override Enum Code => ProcessModelJobCode.LoadPicklistMembers;
 
 		public override IStringFormatArguments CaptionArguments

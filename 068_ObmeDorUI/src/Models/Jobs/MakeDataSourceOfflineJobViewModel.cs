@@ -18,6 +18,14 @@ namespace ObmeDor.UI.Models.Jobs
         private ITimeFormatter _timeFormatter;
         private IValidationMessageProvider _messageProvider;
 
+        public MakeDataSourceOfflineJobViewModel(IMakeDataSourceOfflineJob job, ITimeFormatter timeFormatter, IValidationMessageProvider messageProvider)
+            : base(new JobStateProvider(job))
+        {
+            _job = job;
+            _timeFormatter = timeFormatter;
+            _messageProvider = messageProvider;
+        }
+
         public override IEnumerable<IJobViewModelTreeNode> ChildJobs
         {
             get

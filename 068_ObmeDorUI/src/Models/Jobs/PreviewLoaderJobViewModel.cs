@@ -17,6 +17,12 @@ namespace ObmeDor.UI.Models.Jobs
     {
         private IPreviewLoaderJob _job;
 
+        public PreviewLoaderJobViewModel(IPreviewLoaderJob job, ITimeFormatter timeFormatter)
+            : base(job, timeFormatter)
+        {
+            _job = job;
+        }
+
         /// <inheritdoc />
         public override string Id
         {

@@ -18,6 +18,13 @@ namespace ObmeDor.UI.Models.Jobs
         private ProfilePipelineLoaderJobGroup _job;
         private readonly ITimeFormatter _timeFormatter;
 
+        public ProfilePipelineJobGroupViewModel(ProfilePipelineLoaderJobGroup job, ITimeFormatter timeFormatter)
+            : base(new AggregateJobStateProvider(job), timeFormatter)
+        {
+            _job = job;
+            _timeFormatter = timeFormatter;
+        }
+
         /// <inheritdoc />
         public override string Id
         {

@@ -3,13 +3,14 @@ using System.Collections.Generic;
 using ObmeDor.Core.Relational.Profiling;
 using ObmeDor.UI.Jobs;
 using ObmeDor.UICore.JobViewModels;
+using Pelvazo.Time.Formatting.TimeFormatter;
 
 namespace ObmeDor.UI.Models.Jobs;
 
 /// <summary>
 /// One node per pipeline profile; the id includes the pipeline id so that sibling nodes differ.
 /// </summary>
-internal class ProfilePipelineJobViewModel(IProfileLoaderJob job) : JobViewModel(job)
+internal class ProfilePipelineJobViewModel(IProfileLoaderJob job, ITimeFormatter timeFormatter) : JobViewModel(job, timeFormatter)
 {
     public override string Id => GetType().ToString() + job.Pipeline.Id;
 

@@ -10,11 +10,19 @@ using Pelvazo.Time.Formatting.TimeFormatter;
 namespace ObmeDor.UI.Models.Jobs
 {
     [ExcludeFromCodeCoverage]
-    public class RefreshDataSourcePipelinesJobViewModel<TRefreshJob> : JobViewModelTreeNode where TRefreshJob : IJob, IModifiedPipelinesProvider
+    public class RefreshDataSourcePipelinesJobViewModel<TRefreshJob> : JobViewModelTreeNode, IJobViewModelTreeRootNode where TRefreshJob : IJob, IModifiedPipelinesProvider
     {
         private IRefreshDataSourcePipelinesJob<TRefreshJob> _job;
         private IRefreshDataSourcePipelinesRefreshJobViewModelFactory<TRefreshJob> _refreshJobViewModelFactory;
         private ITimeFormatter _timeFormatter;
+
+        public RefreshDataSourcePipelinesJobViewModel(IRefreshDataSourcePipelinesJob<TRefreshJob> job, IRefreshDataSourcePipelinesRefreshJobViewModelFactory<TRefreshJob> refreshJobViewModelFactory, ITimeFormatter timeFormatter)
+            : base(new JobStateProvider(job))
+        {
+            _job = job;
+            _refreshJobViewModelFactory = refreshJobViewModelFactory;
+            _timeFormatter = timeFormatter;
+        }
 
         /// <inheritdoc />
         public override IEnumerable<IJobViewModelTreeNode> ChildJobs

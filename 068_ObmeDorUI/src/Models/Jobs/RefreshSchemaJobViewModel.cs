@@ -17,6 +17,13 @@ namespace ObmeDor.UI.Models.Jobs
         private RefreshSchemaJob _job;
         private ITimeFormatter _timeFormatter;
 
+        public RefreshSchemaJobViewModel(RefreshSchemaJob job, ITimeFormatter timeFormatter)
+            : base(new JobStateProvider(job))
+        {
+            _job = job;
+            _timeFormatter = timeFormatter;
+        }
+
         /// <inheritdoc />
         public override IEnumerable<IJobViewModelTreeNode> ChildJobs
         {

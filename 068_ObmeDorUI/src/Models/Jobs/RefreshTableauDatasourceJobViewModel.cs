@@ -6,6 +6,7 @@ using ObmeDor.Core.DomainModel.Validation;
 using ObmeDor.UI.Jobs;
 using ObmeDor.UICore.JobViewModels;
 using Pelvazo.Text;
+using Pelvazo.Time.Formatting.TimeFormatter;
 using StringFormatArguments = ObmeDor.Core.DomainModel.Validation.StringFormatArguments;
 using JobMessage = ObmeDor.UICore.JobViewModels.JobMessage;
 using JobMessageType = ObmeDor.Core.Jobs.JobMessageType;
@@ -15,6 +16,12 @@ namespace ObmeDor.UI.Models.Jobs
     public class RefreshTableauDatasourceJobViewModel : JobViewModel
     {
         private readonly IRefreshTableauDatasourceJob _refreshJob;
+
+        public RefreshTableauDatasourceJobViewModel(IRefreshTableauDatasourceJob job, ITimeFormatter timeFormatter)
+            : base(job, timeFormatter)
+        {
+            _refreshJob = job;
+        }
 
         public override Enum Code => ProcessModelJobCode.RefreshTableauDatasource;
         public override IStringFormatArguments CaptionArguments => new StringFormatArguments(_refreshJob.DatasourceName);

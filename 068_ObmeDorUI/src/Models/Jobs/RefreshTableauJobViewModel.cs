@@ -13,6 +13,13 @@ namespace ObmeDor.UI.Models.Jobs
         private readonly IRefreshTableauJob _refreshJob;
         private readonly ITimeFormatter _timeFormatter;
 
+        public RefreshTableauJobViewModel(IRefreshTableauJob job, ITimeFormatter timeFormatter)
+            : base(job, timeFormatter)
+        {
+            _timeFormatter = timeFormatter;
+            _refreshJob = job;
+        }
+
         public override Enum Code => ProcessModelJobCode.RefreshTableauDatasources;
         /// <summary>
         /// There is a single refresh parent per view, so the type name alone is enough for its Id.

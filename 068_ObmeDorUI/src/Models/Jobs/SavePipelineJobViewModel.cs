@@ -4,6 +4,7 @@ using ObmeDor.Core.DomainModel.Validation;
 using ObmeDor.UI.Jobs;
 using ObmeDor.UICore;
 using ObmeDor.UICore.JobViewModels;
+using Pelvazo.Time.Formatting.TimeFormatter;
 
 namespace ObmeDor.UI.Models.Jobs
 {
@@ -15,6 +16,12 @@ namespace ObmeDor.UI.Models.Jobs
     public class SavePipelineJobViewModel : JobViewModel
     {
         private ISavePipelineJob _job;
+
+        public SavePipelineJobViewModel(ISavePipelineJob job, ITimeFormatter timeFormatter)
+            : base(job, timeFormatter)
+        {
+            _job = job;
+        }
 
         /// <inheritdoc />
         public override Enum Code

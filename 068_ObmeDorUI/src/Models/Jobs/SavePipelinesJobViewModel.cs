@@ -18,6 +18,13 @@ namespace ObmeDor.UI.Models.Jobs
         private ISavePipelinesJob _job;
         private readonly ITimeFormatter _timeFormatter;
 
+        public SavePipelinesJobViewModel(ISavePipelinesJob job, ITimeFormatter timeFormatter)
+            : base(job, timeFormatter)
+        {
+            _timeFormatter = timeFormatter;
+            _job = job;
+        }
+
         /// <inheritdoc />
         public override string Id
         {

@@ -6,6 +6,7 @@ using ObmeDor.Core.Jobs;
 using ObmeDor.Core.Source;
 using ObmeDor.UI.Jobs;
 using ObmeDor.UICore.JobViewModels;
+using Pelvazo.Time.Formatting.TimeFormatter;
 
 namespace ObmeDor.UI.Models.Jobs
 {
@@ -17,6 +18,12 @@ namespace ObmeDor.UI.Models.Jobs
     internal class TestDataSourceConnectionJobViewModel : JobViewModel
     {
         private ITestDataSourceConnectionJob _job;
+
+        public TestDataSourceConnectionJobViewModel(ITestDataSourceConnectionJob job, ITimeFormatter timeFormatter)
+            : base(job, timeFormatter)
+        {
+            _job = job;
+        }
 
         /// <inheritdoc />
         public override string Id
@@ -37,7 +44,7 @@ namespace ObmeDor.UI.Models.Jobs
             {
                 // Messages appear only when the job failed and results exist; a failed job without
                 // results shows none.
-                if (_job.Result == JobResult.Failed && _job.TestConnectionResults != null)
+                if (_job.Result == JobResult.Error && _job.TestConnectionResults != null)
                 {
                     foreach (TestConnectionResult result in _job.TestConnectionResults.Results.Where(r => r.ResultType == Core.Actions.ActionResultType.Failed))
                     {

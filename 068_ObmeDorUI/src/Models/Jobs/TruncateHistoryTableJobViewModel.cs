@@ -18,6 +18,13 @@ namespace ObmeDor.UI.Models.Jobs
         private ITruncateHistoryTableJob _job;
         private ITimeFormatter _timeFormatter;
 
+        public TruncateHistoryTableJobRootViewModel(ITruncateHistoryTableJob job, ITimeFormatter timeFormatter)
+            : base(new JobStateProvider(job))
+        {
+            _job = job;
+            _timeFormatter = timeFormatter;
+        }
+
         public override IEnumerable<IJobViewModelTreeNode> ChildJobs
         {
             get
@@ -33,6 +40,12 @@ namespace ObmeDor.UI.Models.Jobs
     public class TruncateHistoryTableJobViewModel : JobViewModel
     {
         private ITruncateHistoryTableJob _job;
+
+        public TruncateHistoryTableJobViewModel(ITruncateHistoryTableJob job, ITimeFormatter timeFormatter)
+            : base(job, timeFormatter)
+        {
+            _job = job;
+        }
 
         public override Enum Code
         {

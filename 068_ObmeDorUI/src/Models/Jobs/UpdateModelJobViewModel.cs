@@ -3,12 +3,19 @@ using System.Collections.Generic;
 using ObmeDor.UI.Jobs;
 using ObmeDor.UI.Processing;
 using ObmeDor.UICore.JobViewModels;
+using Pelvazo.Time.Formatting.TimeFormatter;
 
 namespace ObmeDor.UI.Models.Jobs
 {
 	public class UpdateModelJobViewModel : JobViewModel
 	{
 		private readonly UpdateModelJob _updateModelJob;
+
+		public UpdateModelJobViewModel(UpdateModelJob job, ITimeFormatter timeFormatter)
+			: base(job, timeFormatter)
+		{
+			_updateModelJob = job;
+		}
 
 		public override string Id => GetType().ToString();
 		public override Enum Code => ProcessModelJobCode.UpdateModel;

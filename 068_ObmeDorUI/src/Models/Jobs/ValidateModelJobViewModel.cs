@@ -9,13 +9,14 @@ using ObmeDor.Core.Jobs;
 using ObmeDor.UI.Jobs;
 using ObmeDor.UICore;
 using ObmeDor.UICore.JobViewModels;
+using Pelvazo.Time.Formatting.TimeFormatter;
 
 namespace ObmeDor.UI.Models.Jobs;
 
 /// <summary>
 /// Shows model validation errors; each error becomes one error message.
 /// </summary>
-public class ValidateModelJobViewModel(IValidationJob<IModelRuleSet> job, IValidationMessageProvider validationMessageProvider) : JobViewModel(job)
+public class ValidateModelJobViewModel(IValidationJob<IModelRuleSet> job, ITimeFormatter timeFormatter, IValidationMessageProvider validationMessageProvider) : JobViewModel(job, timeFormatter)
 {
     public override string Id => GetType().ToString();
 

@@ -12,7 +12,7 @@ namespace ObmeDor.UI.Models.Jobs;
 /// <summary>
 /// Common base for relationship detection steps; subclasses only supply the code.
 /// </summary>
-internal abstract class ValidatingRelationshipDetectionJobViewModelBase<T>(IValidatingRelationshipDetectionJob<T> job, IValidationMessageProvider validationMessageProvider, ITimeFormatter timeFormatter = null)
+internal abstract class ValidatingRelationshipDetectionJobViewModelBase<T>(IValidatingRelationshipDetectionJob<T> job, ITimeFormatter timeFormatter, IValidationMessageProvider validationMessageProvider)
     : JobViewModel(job, timeFormatter)
     where T : IRelationshipDetectionJob
 {

@@ -22,7 +22,7 @@ public class InitialOutColumnViewModel(
     IChangeColumnNameUpdater changeColumnNameUpdater,
     IChangeColumnDisplayAndDatabaseNameUpdater columnDisplayAndDatabaseNameUpdater,
     IStepSnapshotter snapshotter,
-    IColumn column) : OutColumnViewModel(column)
+    IColumn column) : OutColumnViewModel(pipeline.ColumnDescriptions, step.ColumnNotes, column)
 {
     public override string Name
     {

@@ -22,7 +22,7 @@ public abstract class StepOutColumnViewModel(
     IChangeColumnDisplayAndDatabaseNameUpdater columnDisplayAndDatabaseNameUpdater,
     IStepSnapshotter snapshotter,
     IStep step,
-    IPipeline pipeline) : OutColumnViewModel(column)
+    IPipeline pipeline) : OutColumnViewModel(pipeline.ColumnDescriptions, step.ColumnNotes, column)
 {
     public override string Name
     {

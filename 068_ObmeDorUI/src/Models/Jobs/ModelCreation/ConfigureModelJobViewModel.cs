@@ -21,6 +21,14 @@ public class ConfigureModelJobViewModel : JobViewModel
     private readonly IProcessScriptJobViewModelFactory _processScriptJobViewModelFactory;
     private readonly ITimeFormatter _timeFormatter;
 
+    public ConfigureModelJobViewModel(IConfigureModelJob job, ITimeFormatter timeFormatter, IProcessScriptJobViewModelFactory processScriptJobViewModelFactory)
+        : base(job, timeFormatter)
+    {
+        _timeFormatter = timeFormatter;
+        _configureModelJob = job;
+        _processScriptJobViewModelFactory = processScriptJobViewModelFactory;
+    }
+
     public override Enum Code => InitializeModelJobCode.CreateModel;
 
     public override string Id => GetType().ToString();

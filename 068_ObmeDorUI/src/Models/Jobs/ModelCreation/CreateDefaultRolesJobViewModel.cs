@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using ObmeDor.UI.Controllers.Helper.ModelCreation;
 using ObmeDor.UI.Localization;
 using ObmeDor.UICore.JobViewModels;
+using Pelvazo.Time.Formatting.TimeFormatter;
 
 namespace ObmeDor.UI.Models.Jobs.ModelCreation;
 
@@ -12,6 +13,12 @@ namespace ObmeDor.UI.Models.Jobs.ModelCreation;
 public class CreateDefaultRolesJobViewModel : JobViewModel
 {
     private readonly CreateDefaultRolesJob _createDefaultRolesJob;
+
+    public CreateDefaultRolesJobViewModel(CreateDefaultRolesJob job, ITimeFormatter timeFormatter)
+        : base(job, timeFormatter)
+    {
+        _createDefaultRolesJob = job;
+    }
 
     public override string Id => GetType().ToString();
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using ObmeDor.UI.Helper.Warehouse;
 using ObmeDor.UI.Localization;
 using ObmeDor.UICore.JobViewModels;
+using Pelvazo.Time.Formatting.TimeFormatter;
 
 namespace ObmeDor.UI.Models.Jobs.ModelCreation;
 
@@ -12,6 +13,12 @@ namespace ObmeDor.UI.Models.Jobs.ModelCreation;
 public class CreateWarehouseJobViewModel : JobViewModel
 {
     private readonly ICreateWarehouseJob _createWarehouseJob;
+
+    public CreateWarehouseJobViewModel(ICreateWarehouseJob job, ITimeFormatter timeFormatter)
+        : base(job, timeFormatter)
+    {
+        _createWarehouseJob = job;
+    }
 
     public override string Id => GetType().ToString();
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using ObmeDor.UI.Jobs;
 using ObmeDor.UICore.JobViewModels;
+using Pelvazo.Time.Formatting.TimeFormatter;
 
 namespace ObmeDor.UI.Models.Jobs.ModelCreation;
 
@@ -12,6 +13,12 @@ namespace ObmeDor.UI.Models.Jobs.ModelCreation;
 public class DropWarehouseJobViewModel : JobViewModel
 {
     private readonly DropWarehouseJob _dropWarehouseJob;
+
+    public DropWarehouseJobViewModel(DropWarehouseJob job, ITimeFormatter timeFormatter)
+        : base(job, timeFormatter)
+    {
+        _dropWarehouseJob = job;
+    }
 
     public override string Id => GetType().ToString();
 

@@ -5,6 +5,7 @@ using ObmeDor.UI.Controllers.Helper;
 using ObmeDor.UI.Controllers.Helper.Solution;
 using ObmeDor.UI.Localization;
 using ObmeDor.UICore.JobViewModels;
+using Pelvazo.Time.Formatting.TimeFormatter;
 
 namespace ObmeDor.UI.Models.Jobs.ModelCreation;
 
@@ -15,6 +16,12 @@ namespace ObmeDor.UI.Models.Jobs.ModelCreation;
 public class ImportAnalyticsJobViewModel : JobViewModel
 {
     private readonly DeployAnalyticsJob _deployAnalyticsJob;
+
+    public ImportAnalyticsJobViewModel(DeployAnalyticsJob job, ITimeFormatter timeFormatter)
+        : base(job, timeFormatter)
+    {
+        _deployAnalyticsJob = job;
+    }
 
     public override string Id => GetType().ToString();
 

@@ -18,6 +18,15 @@ public class InitializeModelJobViewModel : JobViewModelTreeNode, IJobViewModelTr
     private readonly IProcessScriptJobViewModelFactory _processScriptJobViewModelFactory;
     private readonly IValidationMessageProvider _validationMessageProvider;
 
+    public InitializeModelJobViewModel(IInitializeModelJob job, ITimeFormatter timeFormatter, IProcessScriptJobViewModelFactory processScriptJobViewModelFactory, IValidationMessageProvider validationMessageProvider)
+        : base(new JobStateProvider(job))
+    {
+        _job = job;
+        _timeFormatter = timeFormatter;
+        _processScriptJobViewModelFactory = processScriptJobViewModelFactory;
+        _validationMessageProvider = validationMessageProvider;
+    }
+
     public override IEnumerable<IJobViewModelTreeNode> ChildJobs
     {
         get

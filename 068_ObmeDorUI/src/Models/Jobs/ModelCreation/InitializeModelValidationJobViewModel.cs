@@ -6,6 +6,7 @@ using ObmeDor.UI.Controllers.Helper.ModelCreation;
 using ObmeDor.UI.Localization;
 using ObmeDor.UICore;
 using ObmeDor.UICore.JobViewModels;
+using Pelvazo.Time.Formatting.TimeFormatter;
 
 namespace ObmeDor.UI.Models.Jobs.ModelCreation;
 
@@ -16,6 +17,13 @@ public partial class InitializeModelValidationJobViewModel : JobViewModel
     /// </summary>
     private readonly IInitializeModelValidationJob _initializeModelValidationJob;
     private readonly IValidationMessageProvider _validationMessageProvider;
+
+    public InitializeModelValidationJobViewModel(IInitializeModelValidationJob job, ITimeFormatter timeFormatter, IValidationMessageProvider validationMessageProvider)
+        : base(job, timeFormatter)
+    {
+        _initializeModelValidationJob = job;
+        _validationMessageProvider = validationMessageProvider;
+    }
 
     public override string Id => GetType().ToString();
 

@@ -16,6 +16,14 @@ public class InitializeWarehouseJobViewModel : JobViewModel
     private readonly IProcessScriptJobViewModelFactory _processViewModelFactory;
     private readonly ITimeFormatter _timeFormatter;
 
+    public InitializeWarehouseJobViewModel(IInitializeWarehouseJob job, ITimeFormatter timeFormatter, IProcessScriptJobViewModelFactory processViewModelFactory)
+        : base(job, timeFormatter)
+    {
+        _timeFormatter = timeFormatter;
+        _initializeWarehouseJob = job;
+        _processViewModelFactory = processViewModelFactory;
+    }
+
     public override string Id => GetType().ToString();
 
     public override Enum Code => InitializeModelJobCode.InitializeWarehouse;

@@ -4,6 +4,7 @@ using ObmeDor.Core.Jobs;
 using ObmeDor.UI.Controllers.Helper.ModelCreation;
 using ObmeDor.UI.Localization;
 using ObmeDor.UICore.JobViewModels;
+using Pelvazo.Time.Formatting.TimeFormatter;
 
 namespace ObmeDor.UI.Models.Jobs.ModelCreation;
 
@@ -13,6 +14,12 @@ namespace ObmeDor.UI.Models.Jobs.ModelCreation;
 public class SaveModelJobViewModel : JobViewModel
 {
     private readonly SaveModelJob _saveModelJob;
+
+    public SaveModelJobViewModel(SaveModelJob job, ITimeFormatter timeFormatter)
+        : base(job, timeFormatter)
+    {
+        _saveModelJob = job;
+    }
 
     public override string Id => GetType().ToString();
 

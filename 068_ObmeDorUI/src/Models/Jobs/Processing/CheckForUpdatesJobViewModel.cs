@@ -13,6 +13,12 @@ public class CheckForUpdatesJobViewModel
 {
   private CheckForUpdatesJob _checkForUpdatesJob;
 
+  public CheckForUpdatesJobViewModel(CheckForUpdatesJob job, ITimeFormatter timeFormatter)
+    : base(job, timeFormatter)
+  {
+    _checkForUpdatesJob = job;
+  }
+
   public override string Id => GetType().ToString();
   public override System.Enum Code => ProcessModelJobCode.CheckForModelUpdates;
 

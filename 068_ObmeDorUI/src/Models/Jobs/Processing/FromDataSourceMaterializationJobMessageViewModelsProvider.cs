@@ -109,21 +109,21 @@ namespace ObmeDor.UI.Models.Jobs.Processing
         {
             return skipReason switch
             {
-                DataSourceMigrationSkipReason.DirectorySourceAlreadyLoaded => new JobMessageViewModel("Skipped" + parentId,
+                DataSourceMigrationSkipReason.AlreadyMaterialized => new JobMessageViewModel("Skipped" + parentId,
                     new JobMessage(JobMessageType.Information,
                         ProcessingJobText.PipelineAlreadyMaterialized)),
-                DataSourceMigrationSkipReason.Disabled => new JobMessageViewModel("Skipped" + parentId,
+                DataSourceMigrationSkipReason.DataSourceDisabled => new JobMessageViewModel("Skipped" + parentId,
                     new JobMessage(JobMessageType.Information, ProcessingJobText.DataSourceDisabled)),
                 DataSourceMigrationSkipReason.DataSourceNotSelected => new JobMessageViewModel("Skipped" + parentId,
                     new JobMessage(JobMessageType.Information, ProcessingJobText.DataSourceNotSelected)),
-                DataSourceMigrationSkipReason.Offline => new JobMessageViewModel("Skipped" + parentId,
+                DataSourceMigrationSkipReason.DataSourceOffline => new JobMessageViewModel("Skipped" + parentId,
                     new JobMessage(Core.Jobs.JobMessageType.Warning, ProcessingJobText.DataSourceOffline)),
-                DataSourceMigrationSkipReason.TableNotAvailableInDataSource => new JobMessageViewModel("Skipped" + parentId,
+                DataSourceMigrationSkipReason.DataSourceTableUnavailable => new JobMessageViewModel("Skipped" + parentId,
                     new JobMessage(Core.Jobs.JobMessageType.Warning,
                         ProcessingJobText.DataSourceTableUnavailable)),
-                DataSourceMigrationSkipReason.NotLicensed => new JobMessageViewModel("Skipped" + parentId,
+                DataSourceMigrationSkipReason.DataSourceNotLicensed => new JobMessageViewModel("Skipped" + parentId,
                     new JobMessage(Core.Jobs.JobMessageType.Warning, ProcessingJobText.DataSourceNotLicensed)),
-                DataSourceMigrationSkipReason.WarehouseStorageExceeded => new JobMessageViewModel("Skipped" + parentId,
+                DataSourceMigrationSkipReason.WarehouseStorageLimitExceeded => new JobMessageViewModel("Skipped" + parentId,
                     new JobMessage(Core.Jobs.JobMessageType.Warning, ProcessingJobText.WarehouseStorageExceeded)),
                 _ => null
             };

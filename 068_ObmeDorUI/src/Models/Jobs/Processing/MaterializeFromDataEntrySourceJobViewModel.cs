@@ -6,6 +6,7 @@ using ObmeDor.Core.Jobs;
 using ObmeDor.Core.DomainModel.Processing;
 using ObmeDor.UICore.JobViewModels;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
+using Pelvazo.Time.Formatting.TimeFormatter;
 
 namespace ObmeDor.UI.Models.Jobs.Processing
 {
@@ -13,6 +14,13 @@ namespace ObmeDor.UI.Models.Jobs.Processing
     {
         private readonly IMaterializeFromDataEntryLoaderSourceJob _job;
         private readonly ISourceMaterializationJobMessageViewModelsProvider _jobMessageViewModelsProvider;
+
+        public MaterializeFromDataEntrySourceJobViewModel(IMaterializeFromDataEntryLoaderSourceJob job, ITimeFormatter timeFormatter, ISourceMaterializationJobMessageViewModelsProvider jobMessageViewModelsProvider)
+            : base(job, timeFormatter)
+        {
+            _job = job;
+            _jobMessageViewModelsProvider = jobMessageViewModelsProvider;
+        }
 
         public override System.Enum Code => ProcessModelJobCode.ReadFromSource;
 
@@ -37,8 +45,8 @@ namespace ObmeDor.UI.Models.Jobs.Processing
         /// warnings.
         /// </summary>
         protected override JobViewModelTreeNode.ErrorDisplayType DisplayErrorsAs =>
-            _job.ErrorBehavior == JobErrorBehavior.AbortOnJobError
-                ? JobViewModelTreeNode.ErrorDisplayType.VisuallyError : JobViewModelTreeNode.ErrorDisplayType.VisuallyWarning;
+            _job.ErrorBehavior == JobErrorBehavior.Fail
+                ? JobViewModelTreeNode.ErrorDisplayType.Error : JobViewModelTreeNode.ErrorDisplayType.Warning;
 
         private IEnumerable<IJobMessageViewModelTreeNode> GetMessages()
         {

@@ -19,6 +19,15 @@ namespace ObmeDor.UI.Models.Jobs.Processing
         private readonly ISourceMaterializationJobMessageViewModelsProvider _jobMessageViewModelsProvider;
         private readonly ITimeFormatter _timeFormatter;
 
+        public MaterializeFromDataSourceTableLoaderSourceJobViewModel(IMaterializeFromDataSourceTableLoaderSourceJob job, ITimeFormatter timeFormatter, IFromDataSourceMaterializationJobMessageViewModelsProvider messageViewModelsProvider, ISourceMaterializationJobMessageViewModelsProvider jobMessageViewModelsProvider)
+            : base(job, timeFormatter)
+        {
+            _timeFormatter = timeFormatter;
+            _job = job;
+            _messageViewModelsProvider = messageViewModelsProvider;
+            _jobMessageViewModelsProvider = jobMessageViewModelsProvider;
+        }
+
         public override System.Enum Code => ProcessModelJobCode.MaterializeTableSource;
 
         /// <summary>
@@ -58,7 +67,7 @@ namespace ObmeDor.UI.Models.Jobs.Processing
         }
 
         protected override JobViewModelTreeNode.ErrorDisplayType DisplayErrorsAs =>
-            _job.ErrorBehavior == JobErrorBehavior.AbortOnJobError
-                ? JobViewModelTreeNode.ErrorDisplayType.VisuallyError : JobViewModelTreeNode.ErrorDisplayType.VisuallyWarning;
+            _job.ErrorBehavior == JobErrorBehavior.Fail
+                ? JobViewModelTreeNode.ErrorDisplayType.Error : JobViewModelTreeNode.ErrorDisplayType.Warning;
     }
 }

@@ -1,6 +1,4 @@
 using Pelvazo.Collections;
-using Pelvazo.Extensions;
-using ObmeDor.Core.DomainModel.LogMessages;
 using ObmeDor.Core.DomainModel.Pipelines.Jobs;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 using ObmeDor.Core.DomainModel.Processing;
@@ -24,6 +22,14 @@ namespace ObmeDor.UI.Models.Jobs.Processing
         private readonly ISourceMaterializationJobMessageViewModelsProvider _materializationViewModelsProvider;
         private readonly ITimeFormatter _timeFormatter;
 
+        public MaterializeFromDateSettingsSourceJobViewModel(ObmeDor.Core.DomainModel.Pipelines.Loaders.IMaterializeFromDateSettingsLoaderSourceJob job, ITimeFormatter timeFormatter, ISourceMaterializationJobMessageViewModelsProvider materializationViewModelsProvider)
+            : base(job, timeFormatter)
+        {
+            _timeFormatter = timeFormatter;
+            _job = job;
+            _materializationViewModelsProvider = materializationViewModelsProvider;
+        }
+
         public override Enum Code => ProcessModelJobCode.ReadFromSource;
 
         /// <summary>
@@ -40,7 +46,7 @@ namespace ObmeDor.UI.Models.Jobs.Processing
         /// Errors roll up into the subtree only when the job returns errors. For any other error
         /// behavior they are ignored in the tree.
         /// </summary>
-        protected override JobViewModelTreeNode.ErrorDisplayType DisplayErrorsAs => this._job.ErrorBehavior == JobErrorBehavior.ReturnErrors ? JobViewModelTreeNode.ErrorDisplayType.DisplaySubTreeError : JobViewModelTreeNode.ErrorDisplayType.Ignore;
+        protected override JobViewModelTreeNode.ErrorDisplayType DisplayErrorsAs => this._job.ErrorBehavior == JobErrorBehavior.Fail ? JobViewModelTreeNode.ErrorDisplayType.Error : JobViewModelTreeNode.ErrorDisplayType.Warning;
 
         private IEnumerable<IJobMessageViewModelTreeNode> GetMessages()
         {

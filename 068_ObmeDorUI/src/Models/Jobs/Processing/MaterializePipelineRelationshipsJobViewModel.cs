@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ObmeDor.Core.DomainModel.Pipelines.Jobs;
+using Pelvazo.Time.Formatting.TimeFormatter;
 
 namespace ObmeDor.UI.Models.Jobs.Processing
 {
@@ -17,6 +18,13 @@ namespace ObmeDor.UI.Models.Jobs.Processing
     {
         private readonly IMaterializePipelineRelationshipsJob _job;
         private readonly string _id;
+
+        public MaterializePipelineRelationshipsJobViewModel(IMaterializePipelineRelationshipsJob job, ITimeFormatter timeFormatter, string id)
+            : base(job, timeFormatter)
+        {
+            _job = job;
+            _id = id;
+        }
 
         public override Enum Code => ProcessModelJobCode.MaterializePipelineRelationships;
 

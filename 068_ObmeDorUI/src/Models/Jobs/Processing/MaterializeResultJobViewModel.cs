@@ -12,6 +12,7 @@ using Pelvazo.Text;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Pelvazo.Time.Formatting.TimeFormatter;
 
 namespace ObmeDor.UI.Models.Jobs.Processing
 {
@@ -22,6 +23,12 @@ namespace ObmeDor.UI.Models.Jobs.Processing
     public class MaterializeResultJobViewModel : JobViewModel
     {
         private readonly IMaterializeResultJob _job;
+
+        public MaterializeResultJobViewModel(IMaterializeResultJob job, ITimeFormatter timeFormatter)
+            : base(job, timeFormatter)
+        {
+            _job = job;
+        }
 
         public override string Id => this.GetType().ToString() + this._job.Pipeline.Id;
 
@@ -50,7 +57,7 @@ namespace ObmeDor.UI.Models.Jobs.Processing
             get
             {
                 // ReSharper disable once PossibleNullReferenceException
-                if (this._job.State != JobState.NotStarted)
+                if (this._job.State != JobState.Pending)
                 {
                     switch (this._job.Pipeline.GetDerivedMaterializationMode())
                     {

@@ -13,6 +13,7 @@ using ObmeDor.UICore.JobViewModels;
 using Pelvazo.Utilities;
 using System;
 using System.Collections.Generic;
+using Pelvazo.Time.Formatting.TimeFormatter;
 
 namespace ObmeDor.UI.Models.Jobs.Processing
 {
@@ -23,6 +24,12 @@ namespace ObmeDor.UI.Models.Jobs.Processing
     public class MaterializeStepJobViewModel : JobViewModel
     {
         private readonly IMaterializeStepJob _job;
+
+        public MaterializeStepJobViewModel(IMaterializeStepJob job, ITimeFormatter timeFormatter)
+            : base(job, timeFormatter)
+        {
+            _job = job;
+        }
 
         public override string Id => this.GetType().ToString() + this._job.Pipeline.Id;
 

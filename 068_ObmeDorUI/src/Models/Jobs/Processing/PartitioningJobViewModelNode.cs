@@ -9,10 +9,7 @@ using ObmeDor.Core.DomainModel.Validation.Model;
 using ObmeDor.Core.Jobs;
 using ObmeDor.UI.Jobs;
 using ObmeDor.UICore.JobViewModels;
-using ObmeDor.UICore.ValidationMessagesViewModel;
-using Pelvazo.Primitives.Strings;
 using Pelvazo.Text;
-using Pelvazo.Text.Strings;
 using TimeFormatter = Pelvazo.Time.Formatting.TimeFormatter;
 using ValidationRuleSet =
     ObmeDor.Core.DomainModel.Processing.IValidationJob<ObmeDor.Core.DomainModel.Validation.Model.
@@ -82,8 +79,8 @@ namespace ObmeDor.UI.Models.Jobs.Processing
         /// </summary>
         public JobResultViewModel Result =>
             this.partitions.Any(partition => partition.Error != null)
-                ? JobResultViewModel.Failed
-                : JobResultViewModel.Successful;
+                ? JobResultViewModel.Error
+                : JobResultViewModel.Success;
 
         /// <summary>
         /// Prefixing the parent's Id keeps this node's Id distinct when several loaders each have a

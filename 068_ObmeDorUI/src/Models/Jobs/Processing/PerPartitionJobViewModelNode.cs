@@ -8,10 +8,7 @@ using ObmeDor.Core.DomainModel.Validation.Model;
 using ObmeDor.Core.Jobs;
 using ObmeDor.UI.Jobs;
 using ObmeDor.UICore.JobViewModels;
-using ObmeDor.UICore.ValidationMessagesViewModel;
-using Pelvazo.Primitives.Strings;
 using Pelvazo.Text;
-using Pelvazo.Text.Strings;
 using TimeFormatter = Pelvazo.Time.Formatting.TimeFormatter;
 using ValidationRuleSet =
     ObmeDor.Core.DomainModel.Processing.IValidationJob<ObmeDor.Core.DomainModel.Validation.Model.
@@ -77,7 +74,7 @@ namespace ObmeDor.UI.Models.Jobs.Processing
         /// Order matters: a partition's own error wins over cancellation, so a partition that
         /// failed for itself is never shown as merely cancelled.
         /// </summary>
-        public JobResultViewModel Result => this.partitionInfo.Error != null ? JobResultViewModel.Failed : this.IsCancelled ? JobResultViewModel.Cancelled : JobResultViewModel.Successful;
+        public JobResultViewModel Result => this.partitionInfo.Error != null ? JobResultViewModel.Error : this.IsCancelled ? JobResultViewModel.Canceled : JobResultViewModel.Success;
 
         /// <summary>
         /// Example: parent Id "Loader" and index 2 give "LoaderPartition2"; the message Ids below
@@ -207,19 +204,19 @@ namespace ObmeDor.UI.Models.Jobs.Processing
         /// Cancelled means the parent job threw and this partition ended with ExecutionFailed while
         /// carrying no error of its own.
         /// </summary>
-        private bool IsCancelled => this.materializeJob.Exception != null && this.partitionInfo.State == JobState.ExecutionFailed;
+        private bool IsCancelled => this.materializeJob.Exception != null && this.partitionInfo.State == JobState.Running;
 
         private string CreateReadableDate(DateTime dateTime)
         {
             switch (this.partitionInfo.Period)
             {
-                case Core.DomainModel.Pipelines.Loaders.PartitionPeriod.Days:
+                case Core.DomainModel.Pipelines.Loaders.PartitionPeriod.Day:
                     return dateTime.ToShortDateString();
-                case Core.DomainModel.Pipelines.Loaders.PartitionPeriod.Months:
+                case Core.DomainModel.Pipelines.Loaders.PartitionPeriod.Month:
                     // "Y" is the year-month pattern of the current culture, for example "March
                     // 2024" in en-US.
                     return dateTime.ToString("Y", System.Globalization.CultureInfo.CurrentCulture);
-                case Core.DomainModel.Pipelines.Loaders.PartitionPeriod.Years:
+                case Core.DomainModel.Pipelines.Loaders.PartitionPeriod.Year:
                     return dateTime.Year.ToString();
                 default:
                     throw new ArgumentOutOfRangeException("PartitionPeriod");
@@ -235,11 +232,11 @@ namespace ObmeDor.UI.Models.Jobs.Processing
         {
             switch (this.partitionInfo.Period)
             {
-                case Core.DomainModel.Pipelines.Loaders.PartitionPeriod.Days:
+                case Core.DomainModel.Pipelines.Loaders.PartitionPeriod.Day:
                     return dateTime.AddDays(-1).ToShortDateString();
-                case Core.DomainModel.Pipelines.Loaders.PartitionPeriod.Months:
+                case Core.DomainModel.Pipelines.Loaders.PartitionPeriod.Month:
                     return dateTime.AddMonths(-1).ToString("Y", System.Globalization.CultureInfo.CurrentCulture);
-                case Core.DomainModel.Pipelines.Loaders.PartitionPeriod.Years:
+                case Core.DomainModel.Pipelines.Loaders.PartitionPeriod.Year:
                     return (dateTime.Year - 1).ToString();
                 default:
                     throw new ArgumentOutOfRangeException("PartitionPeriod");

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using ObmeDor.UI.Jobs;
 using ObmeDor.UI.Processing;
 using ObmeDor.UICore.JobViewModels;
+using Pelvazo.Time.Formatting.TimeFormatter;
 
 namespace ObmeDor.UI.Models.Jobs.Processing
 {
@@ -12,6 +13,12 @@ namespace ObmeDor.UI.Models.Jobs.Processing
     public class PostProcessCleanupJobViewModel : JobViewModel
     {
         private readonly PostProcessCleanupJob postProcessCleanupJob;
+
+        public PostProcessCleanupJobViewModel(PostProcessCleanupJob job, ITimeFormatter timeFormatter)
+            : base(job, timeFormatter)
+        {
+            this.postProcessCleanupJob = job;
+        }
 
         /// <summary>
         /// Uses the type name as the Id, so only one instance of this node may exist in a tree.

@@ -5,6 +5,7 @@ using ObmeDor.Core.DomainModel.Pipelines.Jobs;
 using ObmeDor.Core.DomainModel.Processing.Scripts;
 using ObmeDor.UI.Jobs;
 using ObmeDor.UICore.JobViewModels;
+using Pelvazo.Time.Formatting.TimeFormatter;
 
 namespace ObmeDor.UI.Models.Jobs.Processing;
 
@@ -16,6 +17,13 @@ public class PostStructureProcessScriptsJobViewModel : ParallelAggregateJobViewM
 {
     private readonly IParallelStructureScriptsJob _job;
     private readonly IProcessScriptJobViewModelFactory _processScriptJobViewModelFactory;
+
+    public PostStructureProcessScriptsJobViewModel(IParallelStructureScriptsJob job, ITimeFormatter timeFormatter, IProcessScriptJobViewModelFactory processScriptJobViewModelFactory)
+        : base(job, timeFormatter)
+    {
+        _job = job;
+        _processScriptJobViewModelFactory = processScriptJobViewModelFactory;
+    }
 
     public override Enum Code => CommonJobCode.PostStructureScripts;
 

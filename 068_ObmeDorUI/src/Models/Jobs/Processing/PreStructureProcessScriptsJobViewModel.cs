@@ -6,6 +6,7 @@ using ObmeDor.Core.DomainModel.Processing.Scripts;
 using ObmeDor.UI.Jobs;
 using ObmeDor.UI.Processing;
 using ObmeDor.UICore.JobViewModels;
+using Pelvazo.Time.Formatting.TimeFormatter;
 
 namespace ObmeDor.UI.Models.Jobs.Processing;
 
@@ -17,6 +18,13 @@ public class PreStructureProcessScriptsJobViewModel : ParallelAggregateJobViewMo
 {
     private readonly IParallelStructureScriptsJob _job;
     private readonly IProcessScriptJobViewModelFactory _processScriptJobViewModelFactory;
+
+    public PreStructureProcessScriptsJobViewModel(IParallelStructureScriptsJob job, ITimeFormatter timeFormatter, IProcessScriptJobViewModelFactory processScriptJobViewModelFactory)
+        : base(job, timeFormatter)
+    {
+        _job = job;
+        _processScriptJobViewModelFactory = processScriptJobViewModelFactory;
+    }
 
     public override Enum Code => CommonJobCode.PreStructureScripts;
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using ObmeDor.UI.Jobs;
 using ObmeDor.UI.Processing;
 using ObmeDor.UICore.JobViewModels;
+using Pelvazo.Time.Formatting.TimeFormatter;
 
 namespace ObmeDor.UI.Models.Jobs.Processing
 {
@@ -14,6 +15,13 @@ namespace ObmeDor.UI.Models.Jobs.Processing
     {
         private readonly ProcessAndPublishModelResourceJob processAndPublishJob;
         private readonly IProcessModelResourceJobViewModelProvider childJobViewModelProvider;
+
+        public ProcessAndPublishModelResourceJobViewModel(ProcessAndPublishModelResourceJob job, IProcessModelResourceJobViewModelProvider childJobViewModelProvider, ITimeFormatter timeFormatter)
+            : base(job, timeFormatter)
+        {
+            this.processAndPublishJob = job;
+            this.childJobViewModelProvider = childJobViewModelProvider;
+        }
 
         public override IEnumerable<IJobViewModelTreeNode> ChildJobs => this.childJobViewModelProvider.GetChildJobViewModels(this.processAndPublishJob);
 

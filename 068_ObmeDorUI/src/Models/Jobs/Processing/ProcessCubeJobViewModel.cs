@@ -10,7 +10,6 @@ using ObmeDor.Core.DomainModel.Processing.Jobs;
 using ObmeDor.Core.Jobs;
 using ObmeDor.UI.Jobs;
 using ObmeDor.UICore.JobViewModels;
-using Pelvazo.Primitives.Strings;
 using TimeFormatter = Pelvazo.Time.Formatting.TimeFormatter;
 
 namespace ObmeDor.UI.Models.Jobs.Processing
@@ -24,6 +23,14 @@ namespace ObmeDor.UI.Models.Jobs.Processing
         private readonly IProcessCubeJob processCubeJob;
         private readonly Maybe<ISyncReportingCalculationsJob> syncReportingCalculationsJob;
         private readonly TimeFormatter.ITimeFormatter _timeFormatter;
+
+        public ProcessCubeJobViewModel(IProcessCubeJob job, Maybe<ISyncReportingCalculationsJob> syncReportingCalculationsJob, TimeFormatter.ITimeFormatter timeFormatter)
+            : base(new AggregateJobStateProvider(new ObmeDor.Core.Jobs.JobGroup(syncReportingCalculationsJob.Select(s => new ObmeDor.Core.Jobs.IJob[] { job, s }).Or(new ObmeDor.Core.Jobs.IJob[] { job }))), timeFormatter)
+        {
+            this.processCubeJob = job;
+            this.syncReportingCalculationsJob = syncReportingCalculationsJob;
+            _timeFormatter = timeFormatter;
+        }
 
         public override string Id => this.GetType().ToString();
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using ObmeDor.UI.Jobs;
 using ObmeDor.UI.Processing;
 using ObmeDor.UICore.JobViewModels;
+using Pelvazo.Time.Formatting.TimeFormatter;
 using ValidationRuleSet =
     ObmeDor.Core.DomainModel.Processing.IValidationJob<ObmeDor.Core.DomainModel.Validation.Model.
         IModelRuleSet>;
@@ -18,6 +19,13 @@ namespace ObmeDor.UI.Models.Jobs.Processing
     {
         private readonly ProcessModelResourceJob processModelJob;
         private readonly IProcessModelResourceJobViewModelProvider childJobViewModelProvider;
+
+        public ProcessModelResourceJobViewModel(ProcessModelResourceJob job, IProcessModelResourceJobViewModelProvider childJobViewModelProvider, ITimeFormatter timeFormatter)
+            : base(job, timeFormatter)
+        {
+            this.processModelJob = job;
+            this.childJobViewModelProvider = childJobViewModelProvider;
+        }
 
         public override IEnumerable<IJobViewModelTreeNode> ChildJobs => this.childJobViewModelProvider.GetChildJobViewModels(this.processModelJob);
 

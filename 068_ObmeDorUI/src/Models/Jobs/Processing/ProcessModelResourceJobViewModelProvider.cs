@@ -37,7 +37,7 @@ namespace ObmeDor.UI.Models.Jobs.Processing
         {
             // The cube-status node is shown only when that check succeeded; the license check is
             // always shown.
-            if (job.CheckCubeNeedsRepublishingJob.Result == Core.Jobs.JobResult.Successful)
+            if (job.CheckCubeNeedsRepublishingJob.Result == Core.Jobs.JobResult.Success)
             {
                 yield return new CheckCubeStatusJobViewModel(job.CheckCubeNeedsRepublishingJob, this.timeFormatter);
             }
@@ -74,8 +74,7 @@ namespace ObmeDor.UI.Models.Jobs.Processing
                         this.processScriptJobViewModelFactory,
                         this.dataSourceMessageProvider,
                         this.sourceMessageProvider,
-                        job.ModelSubResourcePropertiesProvider,
-                        job.OptimizeForWarehouseReportingProvider);
+                        job.ModelSubResourcePropertiesProvider);
                 }
 
                 if (processJob.CubeJob != null)

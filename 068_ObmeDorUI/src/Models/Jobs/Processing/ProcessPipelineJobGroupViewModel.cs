@@ -24,6 +24,16 @@ namespace ObmeDor.UI.Models.Jobs.Processing
 
         private readonly ITimeFormatter _timeFormatter;
 
+        public ProcessPipelineJobGroupViewModel(ProcessPipelineJobGroup job, ITimeFormatter timeFormatter, IFromDataSourceMaterializationJobMessageViewModelsProvider fromDataSourceMaterializationJobMessageViewModelsProvider, ISourceMaterializationJobMessageViewModelsProvider sourceMaterializationJobMessageViewModelsProvider, Guid? pipelineId)
+            : base(new AggregateJobStateProvider(job), timeFormatter)
+        {
+            _processPipelineJobGroup = job;
+            _fromDataSourceMaterializationJobMessageViewModelsProvider = fromDataSourceMaterializationJobMessageViewModelsProvider;
+            _sourceMaterializationJobMessageViewModelsProvider = sourceMaterializationJobMessageViewModelsProvider;
+            _pipelineId = pipelineId;
+            _timeFormatter = timeFormatter;
+        }
+
         /// <summary>
         /// The id joins the type name with the pipeline id, so two groups for the same pipeline
         /// share an id; a null pipeline id leaves only the type name.

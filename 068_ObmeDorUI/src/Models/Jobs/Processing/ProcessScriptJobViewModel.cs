@@ -23,6 +23,14 @@ namespace ObmeDor.UI.Models.Jobs.Processing
 
         private readonly ITimeFormatter _timeFormatter;
 
+        public ProcessScriptJobViewModel(IProcessScriptJob<IProcessScript> job, ITimeFormatter timeFormatter, CommonJobCode code)
+            : base(job, timeFormatter)
+        {
+            _timeFormatter = timeFormatter;
+            _processScriptJob = job;
+            _code = code;
+        }
+
         /// <summary>
         /// Ids are built from the type name plus the script id and are reused as the prefix for
         /// statement ids.

@@ -2,6 +2,7 @@ using ObmeDor.Core.DomainModel.Pipelines.Jobs;
 using ObmeDor.Core.DomainModel.Processing.Scripts;
 using ObmeDor.UI.Jobs;
 using Pelvazo.Time.Formatting.TimeFormatter;
+using Autofac.AttributeExtensions;
 
 namespace ObmeDor.UI.Models.Jobs.Processing
 {
@@ -9,6 +10,7 @@ namespace ObmeDor.UI.Models.Jobs.Processing
     /// Both methods wrap the same script job and differ only in the job code, which picks the
     /// caption form.
     /// </summary>
+    [InstancePerDependency(As = [typeof(IProcessScriptJobViewModelFactory)])]
     public class ProcessScriptJobViewModelFactory : IProcessScriptJobViewModelFactory
     {
         private ITimeFormatter _timeFormatter;

@@ -18,6 +18,14 @@ namespace ObmeDor.UI.Models.Jobs.Processing
         private string _processScriptName;
         private string _id;
 
+        public ProcessScriptStatementJobViewModel(IProcessScriptStatementJob job, ITimeFormatter timeFormatter, string processScriptName, string id)
+            : base(job, timeFormatter)
+        {
+            _processScriptStatementJob = job;
+            _processScriptName = processScriptName;
+            _id = id;
+        }
+
         /// <summary>
         /// The id is the parent id with the statement number appended, e.g. a parent id ending in
         /// "7" and statement 3 give "...73"; ids are unique only if that concatenation does not

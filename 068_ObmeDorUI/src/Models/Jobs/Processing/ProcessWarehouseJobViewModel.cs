@@ -33,6 +33,22 @@ namespace ObmeDor.UI.Models.Jobs.Processing
 
         private readonly ITimeFormatter _timeFormatter;
 
+        public ProcessWarehouseJobViewModel(Maybe<IApplyMaxDopJob> applyMaxDopJob, Maybe<IInitializeWarehouseTimestampJob> initializeWarehouseTimestampJob, Maybe<ICleanWarehouseRelationshipsJob> cleanWarehouseRelationshipsJob, IBootstrappingProcessWarehouseJob bootstrappingProcessWarehouseJob, Maybe<IProcessWarehouseJob> processWarehouseJob, Maybe<IMaterializePipelineRelationshipsJob> materializeRelationshipsJob, ITimeFormatter timeFormatter, IProcessScriptJobViewModelFactory processScriptJobViewModelFactory, IFromDataSourceMaterializationJobMessageViewModelsProvider fromDataSourceMaterializationJobMessageViewModelsProvider, ISourceMaterializationJobMessageViewModelsProvider sourceMaterializationJobMessageViewModelsProvider, IModelSubResourcePropertiesProvider modelSubResourcePropertiesProvider)
+            : base(bootstrappingProcessWarehouseJob, timeFormatter)
+        {
+            _applyMaxDopJob = applyMaxDopJob;
+            _initializeWarehouseTimestampJob = initializeWarehouseTimestampJob;
+            _cleanWarehouseRelationshipsJob = cleanWarehouseRelationshipsJob;
+            _bootstrappingProcessWarehouseJob = bootstrappingProcessWarehouseJob;
+            _processWarehouseJob = processWarehouseJob;
+            _materializeRelationshipsJob = materializeRelationshipsJob;
+            _processScriptJobViewModelFactory = processScriptJobViewModelFactory;
+            _fromDataSourceMaterializationJobMessageViewModelsProvider = fromDataSourceMaterializationJobMessageViewModelsProvider;
+            _sourceMaterializationJobMessageViewModelsProvider = sourceMaterializationJobMessageViewModelsProvider;
+            _modelSubResourcePropertiesProvider = modelSubResourcePropertiesProvider;
+            _timeFormatter = timeFormatter;
+        }
+
         public override string Id => GetType().ToString();
         public override Enum Code => ProcessModelJobCode.ProcessWarehouse;
 

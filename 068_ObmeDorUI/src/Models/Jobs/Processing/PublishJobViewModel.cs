@@ -21,6 +21,14 @@ namespace ObmeDor.UI.Models.Jobs.Processing
 
         private readonly ITimeFormatter _timeFormatter;
 
+        public PublishJobViewModel(Core.DomainModel.Pipelines.Jobs.IPublishJob job, ITimeFormatter timeFormatter, IProcessScriptJobViewModelFactory processScriptJobViewModelFactory)
+            : base(job, timeFormatter)
+        {
+            _timeFormatter = timeFormatter;
+            _publishJob = job;
+            _processScriptJobViewModelFactory = processScriptJobViewModelFactory;
+        }
+
         public override string Id => GetType().ToString();
 
         public override Enum Code => ProcessModelJobCode.PublishModel;

@@ -10,8 +10,6 @@ using ObmeDor.Core.Security.Warehouse;
 using ObmeDor.Core.Warehouse;
 using ObmeDor.UI.Jobs;
 using ObmeDor.UI.Localization;
-using ObmeDor.UI.Processing.Jobs.Catalog;
-using ObmeDor.UI.Processing.Jobs.Catalog.Security;
 using ObmeDor.UICore.JobViewModels;
 using Pelvazo.Text;
 
@@ -21,8 +19,8 @@ namespace ObmeDor.UI.Models.Jobs.Processing;
 /// Shows the role publishing step as one group: the publish job and, when present, the restrict job
 /// run in parallel, and their messages are merged here.
 /// </summary>
-public class PublishModelRolesJobViewModel(PublishModelRolesJob job, RestrictModelRolesJob restrictModelRolesJob)
-    : JobGroupViewModel(JobStateProvider(job, restrictModelRolesJob))
+public class PublishModelRolesJobViewModel(PublishModelRolesJob job, RestrictModelRolesJob restrictModelRolesJob, Pelvazo.Time.Formatting.TimeFormatter.ITimeFormatter timeFormatter)
+    : JobGroupViewModel(JobStateProvider(job, restrictModelRolesJob), timeFormatter)
 {
     public override Enum Code => ProcessModelJobCode.PublishRoles;
     public override string Id => GetType().ToString();

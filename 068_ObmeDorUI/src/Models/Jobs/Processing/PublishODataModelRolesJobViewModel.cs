@@ -7,7 +7,6 @@ using ObmeDor.Core.Jobs;
 using ObmeDor.Core.Security.Warehouse;
 using ObmeDor.UI.Jobs;
 using ObmeDor.UI.Localization;
-using ObmeDor.UI.Processing.Jobs.Catalog;
 using ObmeDor.UICore.JobViewModels;
 
 namespace ObmeDor.UI.Models.Jobs.Processing;
@@ -16,9 +15,10 @@ public partial class PublishODataModelRolesJobViewModel(
     RestrictODataSqlUserJob restrictODataSqlUserJob,
     PublishODataSqlUserJob publishODataSqlUserJob,
     PublishODataModelRolesJob publishODataModelRolesJob,
-    IPublishODataSchemaJob publishODataSchemaJob)
+    IPublishODataSchemaJob publishODataSchemaJob,
+    Pelvazo.Time.Formatting.TimeFormatter.ITimeFormatter timeFormatter)
     : JobGroupViewModel(JobStateProvider(publishODataModelRolesJob, restrictODataSqlUserJob, publishODataSqlUserJob,
-        publishODataSchemaJob) )
+        publishODataSchemaJob), timeFormatter)
 
 {
         

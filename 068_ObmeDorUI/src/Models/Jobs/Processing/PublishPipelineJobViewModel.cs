@@ -4,6 +4,7 @@ using ObmeDor.Core.DomainModel.Pipelines.Jobs;
 using ObmeDor.Core.DomainModel.Validation;
 using ObmeDor.UI.Jobs;
 using ObmeDor.UICore.JobViewModels;
+using Pelvazo.Time.Formatting.TimeFormatter;
 
 namespace ObmeDor.UI.Models.Jobs.Processing;
 
@@ -11,7 +12,7 @@ namespace ObmeDor.UI.Models.Jobs.Processing;
 /// Shows the publish step of a single pipeline; only the warehouse exception is reported as a
 /// message.
 /// </summary>
-public class PublishPipelineJobViewModel(IPublishPipelineJob publishPipelineJob) : JobViewModel(publishPipelineJob)
+public class PublishPipelineJobViewModel(IPublishPipelineJob publishPipelineJob, ITimeFormatter timeFormatter) : JobViewModel(publishPipelineJob, timeFormatter)
 {
     /// <summary>
     /// The pipeline id is appended so several publish steps in one run get distinct ids.

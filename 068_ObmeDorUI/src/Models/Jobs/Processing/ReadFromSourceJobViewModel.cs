@@ -8,8 +8,6 @@ using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 using ObmeDor.Core.Jobs;
 using ObmeDor.Core.Relational;
 using ObmeDor.UI.Jobs;
-using ObmeDor.UI.Models.Jobs.Processing.MaterializeSource;
-using ObmeDor.UI.Models.Jobs.Processing.MaterializeSource.Catalog;
 using ObmeDor.UICore.JobViewModels;
 using Pelvazo.Time.Formatting.TimeFormatter;
 using Pelvazo.Text;
@@ -35,7 +33,7 @@ public class ReadFromSourceJobViewModel : JobGroupViewModel
         ISourceMaterializationJobMessageViewModelsProvider materializationJobMessageViewModelsProvider,
         ITimeFormatter timeFormatter
         )
-        : base(materializeSourceJobGroup)
+        : base(new AggregateJobStateProvider(materializeSourceJobGroup), timeFormatter)
     {
         _timeFormatter = timeFormatter;
         _materializeSourceJobGroup = materializeSourceJobGroup;
@@ -69,13 +67,13 @@ public class ReadFromSourceJobViewModel : JobGroupViewModel
     /// the base display.
     /// </summary>
     protected override ErrorDisplayType DisplayErrorsAs => SingleMaterializeSourceJob
-        .Select(j => j.ErrorBehavior == JobErrorBehavior.SkipAndContinue ? ErrorDisplayType.Warning : ErrorDisplayType.Error)
+        .Select(j => j.ErrorBehavior == JobErrorBehavior.Continue ? ErrorDisplayType.Warning : ErrorDisplayType.Error)
         .Or(base.DisplayErrorsAs);
 
     /// <summary>
     /// A new view model is built on each call, so Messages and ChildJobs never share instances.
     /// </summary>
-    private JobViewModel GetJobViewModel(IMaterializeSourceJob job) => job.Match(
+    private JobViewModel GetJobViewModel(IMaterializeSourceJob job) => job.Match<JobViewModel>(
         tableJob => new MaterializeFromDataSourceTableLoaderSourceJobViewModel(tableJob, 
             _timeFormatter, 
             _fromDataSourceMaterializationJobMessageViewModelsProvider,

@@ -16,6 +16,14 @@ public class UpdateAndProcessModelResourceJobViewModel : JobViewModelTreeNode, I
     private readonly ITimeFormatter _timeFormatter;
     private readonly IProcessModelResourceJobViewModelProvider _processVmProvider;
 
+    public UpdateAndProcessModelResourceJobViewModel(IUpgradeAndProcessModelResourceJob job, ITimeFormatter timeFormatter, IProcessModelResourceJobViewModelProvider processVmProvider)
+        : base(new JobStateProvider(job))
+    {
+        _upgradeAndProcessModelResourceJob = job;
+        _timeFormatter = timeFormatter;
+        _processVmProvider = processVmProvider;
+    }
+
     public override IEnumerable<IJobViewModelTreeNode> ChildJobs =>
         GetChildJobViewModels(_upgradeAndProcessModelResourceJob);
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using ObmeDor.Core.DomainModel.Pipelines.Jobs;
 using ObmeDor.UI.Jobs;
 using ObmeDor.UICore.JobViewModels;
+using Pelvazo.Time.Formatting.TimeFormatter;
 
 namespace ObmeDor.UI.Models.Jobs.Processing;
 
@@ -12,6 +13,12 @@ namespace ObmeDor.UI.Models.Jobs.Processing;
 public class WarehouseMaintenanceJobViewModel : JobViewModel
 {
     private readonly IWarehouseMaintenanceJob _job;
+
+    public WarehouseMaintenanceJobViewModel(IWarehouseMaintenanceJob job, ITimeFormatter timeFormatter)
+        : base(job, timeFormatter)
+    {
+        _job = job;
+    }
 
     public override string Id => GetType().ToString();
 

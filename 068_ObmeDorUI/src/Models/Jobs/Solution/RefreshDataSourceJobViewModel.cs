@@ -3,6 +3,7 @@ using ObmeDor.Core.Jobs;
 using ObmeDor.UI.Controllers.Helper.Solution;
 using ObmeDor.UI.Models.Jobs.ModelCreation;
 using ObmeDor.UICore.JobViewModels;
+using Pelvazo.Time.Formatting.TimeFormatter;
 
 namespace ObmeDor.UI.Models.Jobs.Solution;
 
@@ -17,6 +18,12 @@ public class RefreshDataSourceJobViewModel
   /// Despite its name, this field holds the data source job, not a pipelines job.
   /// </summary>
   private RefreshDataSourceJob _refreshPipelinesJob;
+
+  public RefreshDataSourceJobViewModel(RefreshDataSourceJob job, ITimeFormatter timeFormatter)
+    : base(job, timeFormatter)
+  {
+    _refreshPipelinesJob = job;
+  }
 
   /// <summary>
   ///   Gets the identifier.

@@ -1,3 +1,4 @@
+using ObmeDor.UICore;
 using System.Linq;
 using ObmeDor.Core.DomainModel.Pipelines.Jobs;
 using ObmeDor.Core.DomainModel.Validation;
@@ -18,6 +19,14 @@ namespace ObmeDor.UI.Models.Jobs.Solution
     private RefreshFromDataSourceLoaderInputSchemaJob _refreshFromDataSourceLoaderInputSchemaJob;
     private readonly ITimeFormatter _timeFormatter;
     private readonly IValidatingRefreshPipelineInputSchemaMessagesProvider _refreshMessagesProvider;
+
+    public RefreshFromDataSourceLoaderInputSchemaJobViewModel(RefreshFromDataSourceLoaderInputSchemaJob job, ITimeFormatter timeFormatter)
+        : base(job, timeFormatter)
+    {
+        _refreshFromDataSourceLoaderInputSchemaJob = job;
+        _timeFormatter = timeFormatter;
+        _refreshMessagesProvider = new ValidatingRefreshPipelineInputSchemaMessagesProvider(new ValidationMessageProvider());
+    }
 
     public override System.Enum Code => CommonJobCode.RefreshPipelinesSourceSchema;
 

@@ -2,6 +2,7 @@ using ObmeDor.Core.DomainModel.Pipelines.Jobs;
 using ObmeDor.Core.DomainModel.Validation;
 using ObmeDor.UI.Models.Jobs.ModelCreation;
 using ObmeDor.UICore.JobViewModels;
+using Pelvazo.Time.Formatting.TimeFormatter;
 
 namespace ObmeDor.UI.Models.Jobs.Solution;
 
@@ -13,7 +14,13 @@ public class RefreshPipelineConfigurationJobViewModel
 {
   private RefreshPipelineConfigurationJob _refreshPipelineConfigurationJob;
 
-  public override string Id => GetType() + _refreshPipelineConfigurationJob.Pipeline.Id;
+  public RefreshPipelineConfigurationJobViewModel(RefreshPipelineConfigurationJob job, ITimeFormatter timeFormatter)
+    : base(job, timeFormatter)
+  {
+    _refreshPipelineConfigurationJob = job;
+  }
+
+  public override string Id => GetType().ToString() + _refreshPipelineConfigurationJob.Pipeline.Id;
 
   public override System.Enum Code => InitializeModelJobCode.RefreshPipelineConfiguration;
 

@@ -20,9 +20,16 @@ public class RefreshPipelineSchemasJobViewModel
   private IValidatingRefreshPipelineInputSchemaMessagesProvider
     _refreshPipelineInputSchemaMessagesProvider;
 
+  public RefreshPipelineSchemasJobViewModel(RefreshPipelineSchemasJobGroup job, ITimeFormatter timeFormatter, IValidatingRefreshPipelineInputSchemaMessagesProvider refreshPipelineInputSchemaMessagesProvider)
+    : base(new AggregateJobStateProvider(job), timeFormatter)
+  {
+    _refreshPipelineSchemasJobGroup = job;
+    _refreshPipelineInputSchemaMessagesProvider = refreshPipelineInputSchemaMessagesProvider;
+  }
+
   public override System.Enum Code => CommonJobCode.RefreshPipelineSchemas;
 
-  public override string Id => GetType() + _refreshPipelineSchemasJobGroup.Pipeline.Id;
+  public override string Id => GetType().ToString() + _refreshPipelineSchemasJobGroup.Pipeline.Id;
 
   public override IStringFormatArguments CaptionArguments =>
     new StringFormatArguments(_refreshPipelineSchemasJobGroup

@@ -22,6 +22,13 @@ public class RefreshPipelinesConfigurationJobViewModel
 
   private readonly ITimeFormatter _timeFormatter;
 
+  public RefreshPipelinesConfigurationJobViewModel(DependencyCycleCheckingRefreshPipelinesConfigurationJob job, ITimeFormatter timeFormatter)
+    : base(job, timeFormatter)
+  {
+    _refreshPipelinesConfigurationJob = job;
+    _timeFormatter = timeFormatter;
+  }
+
   public override string Id =>
     GetType() + "";
 

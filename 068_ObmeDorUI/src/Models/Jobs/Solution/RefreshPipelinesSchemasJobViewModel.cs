@@ -1,3 +1,4 @@
+using ObmeDor.UICore;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Jobs;
 using ObmeDor.Core.DomainModel.Validation;
@@ -23,6 +24,14 @@ public class RefreshPipelinesSchemasJobViewModel
   private readonly ITimeFormatter _timeFormatter;
   private readonly IValidatingRefreshPipelineInputSchemaMessagesProvider
     _refreshPipelineInputSchemaMessagesProvider;
+
+  public RefreshPipelinesSchemasJobViewModel(DependencyCycleCheckingRefreshPipelinesSchemasJob job, ITimeFormatter timeFormatter)
+    : base(job, timeFormatter)
+  {
+    _dependencyCycleCheckingRefreshPipelinesSchemasJob = job;
+    _timeFormatter = timeFormatter;
+    _refreshPipelineInputSchemaMessagesProvider = new ValidatingRefreshPipelineInputSchemaMessagesProvider(new ValidationMessageProvider());
+  }
 
   public override System.Enum Code => CommonJobCode.RefreshPipelinesSchemas;
 

@@ -17,10 +17,17 @@ public class ValidatingRefreshPipelineInputSchemaJobViewModel
   private IValidatingRefreshPipelineInputSchemaJob _validatingRefreshPipelineInputSchemaJob;
   private IValidatingRefreshPipelineInputSchemaMessagesProvider _refreshMessagesProvider;
 
+  public ValidatingRefreshPipelineInputSchemaJobViewModel(IValidatingRefreshPipelineInputSchemaJob job, ITimeFormatter timeFormatter, IValidatingRefreshPipelineInputSchemaMessagesProvider refreshMessagesProvider)
+    : base(job, timeFormatter)
+  {
+    _validatingRefreshPipelineInputSchemaJob = job;
+    _refreshMessagesProvider = refreshMessagesProvider;
+  }
+
   /// <summary>
   /// The pipeline Id is appended so sibling refreshes of different pipelines get distinct Ids.
   /// </summary>
-  public override string Id => GetType() + _validatingRefreshPipelineInputSchemaJob.Pipeline.Id;
+  public override string Id => GetType().ToString() + _validatingRefreshPipelineInputSchemaJob.Pipeline.Id;
 
   public override System.Enum Code => CommonJobCode.RefreshPipelineSourceSchema;
 
