@@ -17,12 +17,13 @@ namespace ObmeDor.UI.Models.OutColumn;
 public class InitialOutColumnViewModel(
     IStep step,
     IPipeline pipeline,
+    IColumnNotes columnNotes,
     IOverridesManager overridesManager,
+    IColumn column,
     IChangeColumnStepCascader changeColumnStepCascader,
     IChangeColumnNameUpdater changeColumnNameUpdater,
     IChangeColumnDisplayAndDatabaseNameUpdater columnDisplayAndDatabaseNameUpdater,
-    IStepSnapshotter snapshotter,
-    IColumn column) : OutColumnViewModel(pipeline.ColumnDescriptions, step.ColumnNotes, column)
+    IStepSnapshotter snapshotter) : OutColumnViewModel(pipeline.ColumnDescriptions, columnNotes, column)
 {
     public override string Name
     {

@@ -15,7 +15,7 @@ public static class DataTypeViewModelConverter
     {
         // Match takes one lambda per data type in a fixed positional order; the order must stay in
         // step with ToViewDataType, which maps the same cases.
-        return dataType.Match(
+        return dataType.Match<DataTypeViewModel>(
             _ => new DataTypeViewModel(Type: DataType.Integer),
             @string => new DataTypeViewModel(Type: DataType.String, Length: @string.Length),
             dateTime => new DataTypeViewModel(Type: DataType.DateTime, TimeZone: dateTime.TimeZoneId),
@@ -25,7 +25,7 @@ public static class DataTypeViewModelConverter
             _ => new DataTypeViewModel(Type: DataType.Date),
             picklist => new DataTypeViewModel(
                 Type: DataType.Picklist,
-                PicklistPipelineKind: picklist.ReferencedTypeKind,
+                PicklistPipelineKind: (PicklistKind)picklist.ReferencedTypeKind,
                 PicklistPipeline: new PipelineReferenceViewModel(picklist.PicklistPipeline)));
     }
 
@@ -52,7 +52,7 @@ public static class DataTypeViewModelConverter
                 DataType.Picklist when dataType.PicklistPipelineKind is { } picklistPipelineKind &&
                                        dataType.PicklistPipeline != null
                     => new PicklistDataType(
-                        picklistPipelineKind,
+                        (GarmeFen.Core.Persistence.PicklistKind)picklistPipelineKind,
                         PicklistPipelineReference(pipelineProvider, dataType.PicklistPipeline)),
                 DataType.Binary => new BinaryDataType(dataType.Length ?? BinaryDataType.Default.Length),
                 DataType.Boolean => new BooleanDataType(),

@@ -29,7 +29,7 @@ public class RefreshDataSourceJobViewModel
   ///   Gets the identifier.
   /// </summary>
   /// <value>The identifier.</value>
-  public override string Id => GetType() + _refreshPipelinesJob.DataSource.Id;
+  public override string Id => GetType().ToString() + _refreshPipelinesJob.DataSource.Id;
 
   /// <summary>
   ///   Gets the job code.
