@@ -3,6 +3,7 @@ using ObmeDor.Core.Jobs;
 using ObmeDor.UI.Controllers.Helper.Solution;
 using ObmeDor.UI.Models.Jobs.ModelCreation;
 using ObmeDor.UICore.JobViewModels;
+using Pelvazo.Time.Formatting.TimeFormatter;
 
 namespace ObmeDor.UI.Models.Jobs.Solution;
 
@@ -18,11 +19,17 @@ public class RefreshDataSourceJobViewModel
   /// </summary>
   private RefreshDataSourceJob _refreshPipelinesJob;
 
+  public RefreshDataSourceJobViewModel(RefreshDataSourceJob job, ITimeFormatter timeFormatter)
+    : base(job, timeFormatter)
+  {
+    _refreshPipelinesJob = job;
+  }
+
   /// <summary>
   ///   Gets the identifier.
   /// </summary>
   /// <value>The identifier.</value>
-  public override string Id => GetType() + _refreshPipelinesJob.DataSource.Id;
+  public override string Id => GetType().ToString() + _refreshPipelinesJob.DataSource.Id;
 
   /// <summary>
   ///   Gets the job code.
