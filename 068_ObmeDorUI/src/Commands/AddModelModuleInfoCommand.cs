@@ -26,7 +26,7 @@ public class AddModelModuleInfoCommand : ICommand
         if (_modelResource.Modules.None((ModelModuleInfo m) => m.Name.EqualsIgnoreCase(ModuleName)))
         {
             // New modules are created core and hidden, with an empty second value.
-            _modelResource.AddModule(new ModelModuleInfo(ModuleName, string.Empty, isCore: true, isHidden: true));
+            _modelResource.AddModule(new ModelModuleInfo(ModuleName, string.Empty, true, true));
         }
     }
 

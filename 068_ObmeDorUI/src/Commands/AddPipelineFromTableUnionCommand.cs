@@ -33,7 +33,7 @@ class AddPipelineFromTableUnionCommand : ICommand
     {
         IAddPipelinesOptions options = this.CreateOptions();
         // The runner may run alongside background actions that are already in progress.
-        addPipelinesBackgroundRunner.Run<AddPipelinesRunner, AddPipelinesRunnerConfig>(new AddPipelinesRunnerConfig(options, ProgressDispatchId), executeInParallelWithRunningBackgroundActions: true);
+        addPipelinesBackgroundRunner.Run<AddPipelinesRunner, AddPipelinesRunnerConfig>(new AddPipelinesRunnerConfig(options, ProgressDispatchId));
     }
 
     /// <summary>

@@ -24,7 +24,7 @@ internal class AddPipelinesCommand(IModellerViewScopedBackgroundRunner addPipeli
     var options = new AddPipelinesOptions(SelectedTableIds!.Select(VirtualTableId.Parse).ToList());
 
     addPipelinesBackgroundRunner.Run<AddPipelinesRunner, AddPipelinesRunnerConfig>(
-      new AddPipelinesRunnerConfig(options, ProgressDispatchId), sendFullState: true);
+      new AddPipelinesRunnerConfig(options, ProgressDispatchId));
   }
 
   public void Revert()

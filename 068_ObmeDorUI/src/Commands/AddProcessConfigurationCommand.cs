@@ -6,7 +6,6 @@ using ObmeDor.UICommon.Validation;
 using ObmeDor.Core.DomainModel;
 using Pelvazo.Attributes;
 using Pelvazo.Web.Core.Commands;
-using ProcessConfigurationFactory = ObmeDor.Core.DomainModel.ProcessConfigurationFactory;
 
 namespace ObmeDor.UI.Commands;
 

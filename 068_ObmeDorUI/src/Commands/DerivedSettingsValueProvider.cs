@@ -1,5 +1,6 @@
 using ObmeDor.UICommon;
 using GarmeFen.Core;
+using Cultures = GarmeFen.Core.Cultures;
 using Pelvazo.DataSource.Api.Metadata.Model;
 using Pelvazo.JsonSerialization;
 using ObmeDor.Core.Source;

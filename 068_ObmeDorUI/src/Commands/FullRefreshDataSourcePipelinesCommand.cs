@@ -26,7 +26,7 @@ namespace ObmeDor.UI.Commands
             RefreshDataSourcePipelinesSchemasRunnerConfig config = new RefreshDataSourcePipelinesSchemasRunnerConfig(ProgressDispatchId);
             // Allowing parallel execution means this refresh does not wait behind other background
             // actions that are already running.
-            refreshPipelinesBackgroundRunner.Run<FullRefreshDataSourcePipelinesSchemasRunner, RefreshDataSourcePipelinesSchemasRunnerConfig>(config, executeInParallelWithRunningBackgroundActions: true);
+            refreshPipelinesBackgroundRunner.Run<FullRefreshDataSourcePipelinesSchemasRunner, RefreshDataSourcePipelinesSchemasRunnerConfig>(config);
         }
 
         /// <summary>

@@ -25,7 +25,7 @@ public class MergeRefreshDataSourcePipelinesCommand : ICommand
     {
         // waitToFinish: true keeps Execute blocked until the refresh completes. Revert does
         // nothing, so the refresh cannot be undone.
-        _refreshPipelinesBackgroundRunner.Run<MergeRefreshDataSourcePipelinesSchemasRunner, RefreshDataSourcePipelinesSchemasRunnerConfig>(new RefreshDataSourcePipelinesSchemasRunnerConfig(ProgressDispatchId), waitToFinish: true);
+        _refreshPipelinesBackgroundRunner.Run<MergeRefreshDataSourcePipelinesSchemasRunner, RefreshDataSourcePipelinesSchemasRunnerConfig>(new RefreshDataSourcePipelinesSchemasRunnerConfig(ProgressDispatchId));
     }
 
     public void Revert()

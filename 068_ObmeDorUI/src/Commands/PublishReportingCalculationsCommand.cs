@@ -26,7 +26,7 @@ public class PublishReportingCalculationsCommand : ICommand
     public void Execute()
     {
         // Blocks until publishing finishes. Revert does nothing, so a publish cannot be undone.
-        _addPipelinesBackgroundRunner.Run<PublishReportingCalculationsRunner, string>(ProgressDispatchId, waitToFinish: true);
+        _addPipelinesBackgroundRunner.Run<PublishReportingCalculationsRunner, string>(ProgressDispatchId);
     }
 
     public void Revert()

@@ -35,7 +35,7 @@ namespace ObmeDor.UI.Commands
                 b.RegisterDecorated<IRefreshPipelineInputSchemaJobFactory>(
                         typeof(RefreshPipelineInputSchemaJobFactory), typeof(RefreshPipelineLoaderInputSchemaAndCaptionsJobFactory))
                     .As<IRefreshPipelineInputSchemaJobFactory>();
-            }).Run<RefreshSchemaJobRunner, RefreshSchemaConfig>(new RefreshSchemaConfig(PipelineIds.ToList(), ProgressDispatchId), runAtomically: true);
+            }).Run<RefreshSchemaJobRunner, RefreshSchemaConfig>(new RefreshSchemaConfig(PipelineIds.ToList(), ProgressDispatchId));
         }
 
         public void Revert()

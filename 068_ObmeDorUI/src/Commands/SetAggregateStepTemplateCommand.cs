@@ -15,7 +15,7 @@ public class SetAggregateStepTemplateCommand(IPipeline pipeline, IValidationRunn
 {
     public Guid StepId { get; set; }
 
-    public AggregationTemplate Template { get; set; } = null!;
+    public AggregationTemplate Template { get; set; }
 
     public void Execute()
     {

@@ -31,7 +31,7 @@ namespace ObmeDor.UI.Commands
             // Metadata is fetched first because the derived value depends on it;
             // ConfigureAwait(false) means the update may continue on another thread.
             var metadata = await dataSourceMetadataProvider
-                .GetMetadataAsync(dataSource.PackageId).ConfigureAwait(false);
+                .GetMetadataAsync(dataSource.PackageId, CancellationToken.None).ConfigureAwait(false);
             dataSource.UpdateSetting(derivedSettingsValueProvider.GetSettingValue(dataSource, metadata, propertyName, propertyValue));
         }
     }

@@ -50,7 +50,7 @@ namespace ObmeDor.UI.Commands
             {
                 // A failed test stops here, leaving the read-only flag, caches and diagnostics as
                 // they were.
-                if (!await updatesDataSourceConnectionStatus.TestConnection(dataSource))
+                if (!await updatesDataSourceConnectionStatus.TestConnection(dataSource, CancellationToken.None))
                 {
                     return;
                 }
@@ -64,14 +64,14 @@ namespace ObmeDor.UI.Commands
                 // connection test still completes.
                 try
                 {
-                    var metadata = await metadataProvider.GetMetadataAsync(dataSource.PackageId);
+                    var metadata = await metadataProvider.GetMetadataAsync(dataSource.PackageId, CancellationToken.None);
                     // When the metadata reports no diagnostics, the last known diagnostics are
                     // left unchanged.
                     if (metadata.Diagnostics.None())
                     {
                         return;
                     }
-                    dataSource.LastKnownDiagnostics = await dataSourceDiagnosticsFetcher.FetchDiagnostics(dataSource);
+                    dataSource.LastKnownDiagnostics = await dataSourceDiagnosticsFetcher.FetchDiagnostics(dataSource, CancellationToken.None);
 
                 }
                 catch (Exception)

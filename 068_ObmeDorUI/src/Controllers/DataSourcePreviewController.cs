@@ -141,7 +141,7 @@ namespace ObmeDor.UI.Controllers
         ) => previewFileGenerator.GeneratePreviewFile(dataSourceResourceTablePreviewer.Preview(
             dataSource,
             VirtualTableId.Parse(tableId),
-            Core.DomainModel.Preview.SourcePreviewSize.Large,
+            Core.DomainModel.Preview.SourcePreviewSize.Unlimited,
             cancellationToken
         ), tableId);
 
@@ -154,7 +154,7 @@ namespace ObmeDor.UI.Controllers
         ) => await previewFileGenerator.GeneratePreviewFile(dataSourceSqlPreviewGenerator.Preview(
             dataSource,
             sqlExpression,
-            Core.DomainModel.Preview.SourcePreviewSize.Large,
+            Core.DomainModel.Preview.SourcePreviewSize.Unlimited,
             cancellationToken
         ), "query");
 

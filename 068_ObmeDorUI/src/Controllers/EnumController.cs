@@ -65,7 +65,7 @@ namespace ObmeDor.UI.Controllers
             // pipeline is absent are dropped below. ToDictionary throws on a duplicate pipeline
             // id.
             var pipelines = model.AllPipelines
-                            .Where(pipeline => pipeline.EnumConfiguration.Enabled)
+                            .Where(pipeline => pipeline.PicklistConfiguration.Enabled)
                             .ToDictionary(
                                 pipeline => pipeline.Id.Value,
                                 pipeline => pipeline.Name.Display.Value);

@@ -144,7 +144,7 @@ namespace ObmeDor.UI.Controllers
         private Task<ActionResult> GetPreviewFile(
             CancellationToken cancellationToken
         ) => previewFileGenerator.GeneratePreviewFile(loaderSourcePreviewer.Preview(
-            SourcePreviewSize.Large,
+            SourcePreviewSize.Unlimited,
             true,
             cancellationToken
         ), pipeline.Name.Display.Value + " - Source");
@@ -154,7 +154,7 @@ namespace ObmeDor.UI.Controllers
             string encodedTableId,
             CancellationToken cancellationToken
         ) => previewFileGenerator.GeneratePreviewFile(loaderSourcePreviewer.PreviewSpecificTable(
-            SourcePreviewSize.Large,
+            SourcePreviewSize.Unlimited,
             CreateDataSourceProxy(dataSourceId),
             VirtualTableId.Parse(encodedTableId),
             cancellationToken

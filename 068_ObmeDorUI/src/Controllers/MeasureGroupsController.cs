@@ -63,7 +63,7 @@ namespace ObmeDor.UI.Controllers
 				_measureFilteredDimensionPipelinesProvider.GetMeasureFilteredDimensionPipelines(_model, _modelRole, _modelCubeDimensionsProvider).ToList();
 
 			// Only pipelines with measure groups enabled are listed, ordered by display name.
-			return JsonNetResult.Create(_model.AllPipelines.Where(p => p.Analytics.MeasureGroupEnabled)
+			return JsonNetResult.Create<IEnumerable<MeasureGroupsViewModel>>(_model.AllPipelines.Where(p => p.Analytics.MeasureGroupEnabled)
 				.Select(measureGroupPipeline => CreateViewModel(measureGroupPipeline, measureFilteredDimensionPipelines)).OrderBy(m => m.Name));
 		}
 

@@ -53,8 +53,8 @@ namespace ObmeDor.UI.Controllers {
                     : new List<ResourceProperties>();
 
             List<ModelReportingCalculationViewModel> viewModels =
-                modelReporCaluclationsFound.Select(p => _modelReportingCalculationViewModelFactory.Create(_modelResource.Properties, p, isShared: false))
-                    .Concat(foundSharedReportingCalculations.Select(p => _modelReportingCalculationViewModelFactory.Create(_modelResource.Properties, p, isShared: true)))
+                modelReporCaluclationsFound.Select(p => _modelReportingCalculationViewModelFactory.Create(_modelResource.Properties, p, isReferenced: false))
+                    .Concat(foundSharedReportingCalculations.Select(p => _modelReportingCalculationViewModelFactory.Create(_modelResource.Properties, p, isReferenced: true)))
                     .OrderBy(m => m.Name)
                     .ToList();
             return JsonNetResult.Create(viewModels);
@@ -76,6 +76,6 @@ namespace ObmeDor.UI.Controllers {
                 .ToList());
         }
 
-        ModelReportingCalculationViewModel CreateViewModel(ResourceProperties p) => _modelReportingCalculationViewModelFactory.Create(_modelResource.Properties, p, isShared: true);
+        ModelReportingCalculationViewModel CreateViewModel(ResourceProperties p) => _modelReportingCalculationViewModelFactory.Create(_modelResource.Properties, p, isReferenced: true);
     }
 }

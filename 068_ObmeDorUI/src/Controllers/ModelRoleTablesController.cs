@@ -31,6 +31,6 @@ namespace ObmeDor.UI.Controllers
         /// Names of the tables the role's schema permissions cover. Unlike cube dimensions, there
         /// is no warehouse-only check here.
         /// </summary>
-        public JsonNetResult<IEnumerable<string>> Load() => JsonNetResult.Create(roleCubeObjectsProvider.TablesInRole(role.Permissions.SchemaPermissions));
+        public JsonNetResult<IEnumerable<string>> Load() => JsonNetResult.Create<IEnumerable<string>>(roleCubeObjectsProvider.TablesInRole(role.Permissions.SchemaPermissions));
     }
 }

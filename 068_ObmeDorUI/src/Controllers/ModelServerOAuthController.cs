@@ -23,6 +23,7 @@ using Pelvazo.Collections;
 using ObmeDor.UI.Controllers.Helper;
 using ObmeDor.UI.ModelServers;
 using Pelvazo.Web.Core.Models;
+using OAuthUser = GarmeFen.Core.OAuthTokens.OAuthUser;
 
 namespace ObmeDor.UI.Controllers;
 

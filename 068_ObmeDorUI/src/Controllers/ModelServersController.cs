@@ -9,6 +9,7 @@ using ObmeDor.UI.Models.ModelServer;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Controllers;
 using Pelvazo.Web.Core.Mvc;
+using ModelServersProvider = ObmeDor.UI.Helper.ModelServersProvider;
 
 namespace ObmeDor.UI.Controllers
 {

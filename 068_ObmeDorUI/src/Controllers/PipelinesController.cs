@@ -5,6 +5,7 @@ using System.Threading;
 using System.Web.Mvc;
 using Pelvazo.Attributes;
 using ObmeDor.UI.Models.Pipeline;
+using ObmeDor.UI.Models.Pipeline.Summary;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Api;
 using Pelvazo.Web.Core.Mvc;

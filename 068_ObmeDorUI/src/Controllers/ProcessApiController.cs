@@ -198,7 +198,7 @@ public class ProcessApiController : Controller
             MaxParallelMaterializeSource = 4,
             MigrateSourceData = true,
             MaxParallelMaterializeResult = 4,
-            ProcessDataLoadType = ProcessDataLoadType.Auto,
+            ProcessDataLoadType = ProcessDataLoadType.Default,
             MaterializeResult = true,
         };
 

@@ -72,9 +72,9 @@ namespace ObmeDor.UI.Controllers {
         /// </summary>
         public async Task<JsonNetResult<IReadOnlyList<ProcessRunInfo>>> GetModels() {
             IReadOnlyList<ProcessRunInfo> models =
-                _processRunInfoBuilder.CreateAllProcessRunInfos(CancellationToken.None);
+                await _processRunInfoBuilder.CreateAllProcessRunInfos(CancellationToken.None);
 
-            return await JsonNetResult.Create(models);
+            return JsonNetResult.Create(models);
         }
 
         /// <summary>
@@ -176,7 +176,7 @@ namespace ObmeDor.UI.Controllers {
             // type.
             return CreateWorkItemWithOptions(model,
                 new ScheduledProcessOptions(model.Data.ProcessOptions) {
-                    ProcessDataLoadType = ProcessDataLoadType.FullLoad
+                    ProcessDataLoadType = ProcessDataLoadType.FullRefresh
                 });
         }
 

@@ -166,7 +166,7 @@ public class StepPreviewController(
         return previewFileGenerator.GeneratePreviewFile(stepPreviewer.Preview(
             pipeline, stepId,
             columns, lookupSettings,
-            SourcePreviewSize.Large,
+            SourcePreviewSize.Unlimited,
             UseProcessedDataIfAvailable: true,
             cancellationToken
         ), pipeline.Name.Display.Value);
@@ -179,7 +179,7 @@ public class StepPreviewController(
     {
         // Keeps only the first item of each tuple the SQL previewer returns.
         var result = stepSqlPreviewer
-            .Preview(pipeline, stepId, sqlExpression, SourcePreviewSize.Large, true, cancellationToken)
+            .Preview(pipeline, stepId, sqlExpression, SourcePreviewSize.Unlimited, true, cancellationToken)
             .Select(t => t.Item1);
 
         return previewFileGenerator.GeneratePreviewFile(result, pipeline.Name.Display.Value);

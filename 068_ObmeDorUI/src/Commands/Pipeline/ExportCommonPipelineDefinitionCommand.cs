@@ -77,7 +77,7 @@ public class ExportCommonPipelineDefinitionCommand : ICommand
     {
         // Every exported column gets a fresh id and carries only name, description and data type;
         // the final argument is always false.
-        return new CommonPipelineDefinitionState(_pipeline.Schema.Columns.Select((IColumn c) => new CommonPipelineColumn(CommonPipelineColumnId.New(), new LocalizableString(c.Name.Display.Value), ColumnDescription(c), c.DataType, false)).ToList());
+        return new CommonPipelineDefinitionState { Columns = _pipeline.Schema.Columns.Select((IColumn c) => new CommonPipelineColumn(CommonPipelineColumnId.New(), new LocalizableString(c.Name.Display.Value), ColumnDescription(c), c.DataType, false)).ToList() };
     }
 
     /// <summary>

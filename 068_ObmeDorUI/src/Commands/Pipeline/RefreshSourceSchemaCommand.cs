@@ -37,6 +37,6 @@ public class RefreshSourceSchemaCommand : IAsyncCommand
     {
         // Each execution builds a new refresh job, and the command's logger is passed to the job.
         return _validationRunner.RunAndValidateAsync(() =>
-            _validatingRefreshPipelineInputSchemaJobFactory.CreateForRefreshInputSchema(_pipeline).RunAsync(_logger));
+            _validatingRefreshPipelineInputSchemaJobFactory.CreateForRefreshInputSchema(_pipeline).RunAsync(_logger, CancellationToken.None));
     }
 }

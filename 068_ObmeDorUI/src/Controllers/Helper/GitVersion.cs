@@ -309,7 +309,7 @@ namespace ObmeDor.UI.Controllers.Helper
         {
             // An owned warehouse already exists, so both creation and collation synchronization
             // are skipped; collation is only aligned when the warehouse is first created here.
-            if (warehouseOperationContext.CommandExecutor.GetWarehouseOwnershipStatus(CancellationToken.None) == WarehouseOwnershipStatus.Owned)
+            if (warehouseOperationContext.CommandExecutor.GetWarehouseOwnershipStatus(CancellationToken.None) == WarehouseOwnershipStatus.CanOwn)
             {
                 return;
             }

@@ -2,6 +2,7 @@ using System;
 using System.Web;
 using GarmeFen.Core.Resources;
 using Pelvazo.Web.Core;
+using Pelvazo.Web.Core.Mvc;
 
 namespace ObmeDor.UI.Controllers.Helper
 {

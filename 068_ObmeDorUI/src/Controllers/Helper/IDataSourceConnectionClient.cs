@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using Pelvazo.DataSource.Api.Common.Dto;
 using Pelvazo.DataSourceProcess.Api.Dto;
 using ObmeDor.Core.Source;
+using TestConnectionResult = Pelvazo.DataSourceProcess.Api.Dto.TestConnectionResult;
 
 namespace ObmeDor.UI.Controllers.Helper {
     public interface IDataSourceConnectionClient {

@@ -9,6 +9,7 @@ using System;
 using ObmeDor.Core.DataGateways;
 using ObmeDor.Core.Source;
 using Pelvazo.DataSource.Api.Common.Dto;
+using SecurityGroupMember = Pelvazo.DataSourceProcess.Api.Dto.SecurityGroupMember;
 
 namespace ObmeDor.UI.Controllers.Helper {
 	public interface IHasSecurityClient {

@@ -76,7 +76,7 @@ namespace ObmeDor.UI.Controllers.Helper
             resources.RemoveWhere(r => !_resourceTypeInfoManager.GetTypeInfo(r.Resource.GetType()).IsExportable);
 
             // Connections will be mapped to one of the current subscriptions connections as we import the resource
-            var importResult = _importExport.Import(resources, DeploymentTarget, ConflictResolution.Overwrite).ImportedResources.ToList();
+            var importResult = _importExport.Import(resources, DeploymentTarget, ConflictResolution.MergeAndOverwrite).ImportedResources.ToList();
             // Cube connections are mapped and saved before references are redirected, so the later
             // save works on resources whose connections are already set.
             _canMapCubeConnections.MapCubeConnectionsAndSave(importResult);
@@ -139,7 +139,7 @@ namespace ObmeDor.UI.Controllers.Helper
         /// </summary>
         private IEnumerable<IResourceReference> GetBrokenReferencesToModelResources(Resource resource)
         {
-            return resource.GetPersistedReferences()
+            return resource.GetPersistedReferences(false)
                 .Where(r => !r.ResourceExists)
                 .Where(r => r.FolderPath?.StartsWith(_analytics.Value.ModelResourcePathInReferences) ?? false);
         }

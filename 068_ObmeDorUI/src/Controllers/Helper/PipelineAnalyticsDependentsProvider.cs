@@ -209,7 +209,7 @@ namespace ObmeDor.UI.Controllers.Helper
             return QueryPartTraversal.RecurseOnQueryParts(
                 queryParts,
                 _ => true,
-                doNotRecurseOn: QueryPartTraversal.DoNotRecurseOnNamedSetOrCalcMember)
+                QueryPartTraversal.DoNotRecurseOnNamedSetOrCalcMember)
                 .ToList();
         }
 

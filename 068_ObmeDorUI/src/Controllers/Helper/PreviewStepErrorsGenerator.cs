@@ -35,7 +35,7 @@ namespace ObmeDor.UI.Controllers.Helper
 		private IEnumerable<PipelinePreviewError> CreatePipelineErrors(IEnumerable<PreviewJobGroup> previewJobGroups)
 		{
 			return previewJobGroups
-				.Where(g => g.Jobs.Any(j => j.Result == JobResult.Failed))
+				.Where(g => g.Jobs.Any(j => j.Result == JobResult.Error))
 				.Select(CreatePipelineError);
 		}
 

@@ -6,7 +6,7 @@ namespace ObmeDor.UI.Controllers.Helper
     {}
 
     [UsedInTypeScript]
-    public record RuleCountsErrorViewModel(string ErrorMessage): IRuleCountsViewModel
+    public record RuleCountsErrorViewModel(string ErrorMessage): Controllers.IRuleCountsViewModel
     {
         /// <summary>
         /// The TypeScript type is the literal false, letting clients use IsValid to tell this error

@@ -31,7 +31,7 @@ public class SaveDataSourceAndPipelinesJob: Job
     /// <summary>
     /// A failure leaves the job faulted.
     /// </summary>
-    public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Faulted;
+    public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
     protected override void PerformAction(ILogger logger, CancellationToken cancellationToken)
         {

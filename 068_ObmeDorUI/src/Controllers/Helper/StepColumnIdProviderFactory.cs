@@ -4,7 +4,6 @@ using System.Linq;
 using Autofac.AttributeExtensions;
 
 using ObmeDor.Core.DomainModel.Pipelines;
-using ObmeDor.Core.Pipelines.Schemas;
 using ObmeDor.Core.Relational;
 
 namespace ObmeDor.UI.Controllers.Helper;
@@ -18,10 +17,10 @@ public class StepColumnIdProviderFactory: IStepColumnIdProviderFactory
         return Create(pipeline, stepId, System.Array.Empty<(string columnName, ColumnId id)>());
         }
 
-    public IColumnIdProvider Create(IPipeline pipeline, System.Guid stepId, IEnumerable<(string columnName, ColumnId id)> bonusMappings)
+    public IColumnIdProvider Create(IPipeline pipeline, System.Guid stepId, IEnumerable<(string name, ColumnId id)> bonusMappings)
         {
         // Extra mappings are keyed by column name; a duplicate name throws from ToDictionary. An
         // unknown step id fails at the pipeline lookup.
-        return new PipelineSchemaColumnIdProvider(pipeline[stepId].GetSchema(), bonusMappings.ToDictionary(i => i.columnName, i => i.id));
+        return new PipelineSchemaColumnIdProvider(pipeline[stepId].GetSchema(), bonusMappings.ToDictionary(i => i.name, i => i.id));
         }
     }

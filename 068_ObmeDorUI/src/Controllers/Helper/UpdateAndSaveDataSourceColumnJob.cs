@@ -23,7 +23,7 @@ namespace ObmeDor.UI.Controllers.Helper
 		/// <summary>
 		/// Halting on error stops the save from running after a failed refresh.
 		/// </summary>
-		public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Halt;
+		public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
 		protected override IEnumerable<IJob> Children
 		{

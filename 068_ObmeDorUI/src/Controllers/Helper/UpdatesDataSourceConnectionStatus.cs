@@ -12,6 +12,7 @@ using ObmeDor.UI.DataGateways;
 using ObmeDor.UI.DataSourceMetadata;
 using ObmeDor.UI.DataSourceMetadata.Validation;
 using ObmeDor.UI.Localization;
+using IDataSourceSettingRuleSet = ObmeDor.UI.DataSourceMetadata.Validation.IDataSourceSettingRuleSet;
 
 namespace ObmeDor.UI.Controllers.Helper
 {

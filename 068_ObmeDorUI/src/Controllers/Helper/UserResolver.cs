@@ -23,8 +23,8 @@ namespace ObmeDor.UI.Controllers.Helper
 		{
 			_directoryAccess = directoryAccess;
 
-			_allGroups = new Lazy<Task<IReadOnlyList<Group>>>(async () => (await _directoryAccess.FindAllGroups().ConfigureAwait(false)).ToList());
-			_allUsers = new Lazy<Task<IReadOnlyList<User>>>(async () => (await _directoryAccess.FindAllUsers().ConfigureAwait(false)).ToList());
+			_allGroups = new Lazy<Task<IReadOnlyList<Group>>>(async () => (await _directoryAccess.FindAllGroups(CancellationToken.None).ConfigureAwait(false)).ToList());
+			_allUsers = new Lazy<Task<IReadOnlyList<User>>>(async () => (await _directoryAccess.FindAllUsers(CancellationToken.None).ConfigureAwait(false)).ToList());
 		}
 
 		/// <summary>
@@ -48,7 +48,7 @@ namespace ObmeDor.UI.Controllers.Helper
 			if (group != null)
 			{
 				// A matching group expands to all of its users.
-				return (await _directoryAccess.GetAllUsersInGroup(group).ConfigureAwait(false)).ToList();
+				return (await _directoryAccess.GetAllUsersInGroup(group, CancellationToken.None).ConfigureAwait(false)).ToList();
 			}
 
 			var user = (await _allUsers.Value.ConfigureAwait(false)).FirstOrDefault(u => u.Email != null && u.Email.Equals(member.EmailAddress, System.StringComparison.OrdinalIgnoreCase));
@@ -68,12 +68,12 @@ namespace ObmeDor.UI.Controllers.Helper
 			var group = (await _allGroups.Value.ConfigureAwait(false)).FirstOrDefault(g => g.UserId.Equals(member.UserName, System.StringComparison.OrdinalIgnoreCase));
 			if (group != null)
 			{
-				return (await _directoryAccess.GetAllUsersInGroup(group).ConfigureAwait(false)).ToList();
+				return (await _directoryAccess.GetAllUsersInGroup(group, CancellationToken.None).ConfigureAwait(false)).ToList();
 			}
 
 			// Falls back to a direct directory lookup when the cached user list has no match.
 			var user = (await _allUsers.Value.ConfigureAwait(false)).FirstOrDefault(u => u.UserId.Equals(member.UserName, System.StringComparison.OrdinalIgnoreCase)) ??
-			           await _directoryAccess.GetPelvazoUser(member.UserName).ConfigureAwait(false);
+			           await _directoryAccess.GetPelvazoUser(member.UserName, CancellationToken.None).ConfigureAwait(false);
 			if (user == null)
 			{
 #pragma warning disable CA2254 // Template should be a static expression

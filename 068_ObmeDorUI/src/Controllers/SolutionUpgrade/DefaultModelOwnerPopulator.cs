@@ -75,7 +75,7 @@ namespace ObmeDor.UI.Controllers.SolutionUpgrade
             try
             {
                 var orgAdmins = _policyHelper.OrgAdmins(organization).ToList();
-                var modelProperties = _insecureResourceService.SearchAllResourceProperties(organization.TypedId, new ResourceTypeFilter(typeof(ModelResource)));
+                var modelProperties = _insecureResourceService.SearchAllResourceProperties(organization.TypedId, new ResourceTypeFilter([typeof(ModelResource)]));
                 foreach (var properties in modelProperties)
                 {
                     PopulateModelOwnerSafe(user, invitationId, properties, orgAdmins);

@@ -45,7 +45,7 @@ namespace ObmeDor.UI.Controllers.SolutionUpgrade
 
             // Only the Released status restricts the download to released content; any other
             // status allows unreleased versions.
-            return await DownloadContent(contentVersionId, contentStatus == ContentStatus.Released);
+            return await DownloadContent(contentVersionId, contentStatus == ContentStatus.ReleasedOnly);
         }
 
         public async Task<DownloadContentVersion> DownloadContent(ContentVersionId contentVersionId, bool releasedOnly)

@@ -13,7 +13,6 @@ using ObmeDor.Core.DomainModel.Pipelines.Transforms.Calculation;
 using CalculationType = ObmeDor.UI.Models.Pipeline.Calculations.CalculationType;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Calculation.Template;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Helpers;
-using CalculationType = ObmeDor.UI.Models.Pipeline.Calculations.CalculationType;
 
 namespace ObmeDor.UI.Commands.Pipeline.Calculation;
 

@@ -79,7 +79,7 @@ namespace ObmeDor.UI.Commands.Pipeline.Step
         }
 
         private IReadOnlyList<ColumnId> GetResultColumns(RestSettings settings) =>
-            this.schemaProvider.GetOutputColumns(settings).Select(output => output.CreatedColumn.OutputColumnId).ToList();
+            this.schemaProvider.GetMappedOutputs(settings).Select(output => output.StepOutputColumn.OutputColumnId).ToList();
 
         /// <summary>
         /// Unmapped view values throw rather than fall back to a default endpoint.

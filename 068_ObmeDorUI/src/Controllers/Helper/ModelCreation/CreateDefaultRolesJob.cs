@@ -28,7 +28,7 @@ namespace ObmeDor.UI.Controllers.Helper.ModelCreation
             _context = context;
         }
 
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.RunChildrenThenThrow;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
         protected override async Task PerformActionAsync(SerilogLogger logger, CancellationToken cancellationToken)
         {

@@ -47,7 +47,7 @@ namespace ObmeDor.UI.Controllers.Helper.ModelCreation
         /// Errors are logged as errors and rethrown, so a failed date setup fails the job instead
         /// of being swallowed.
         /// </summary>
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.ThrowLogAsError;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
         protected override void PerformAction(ILogger logger, System.Threading.CancellationToken cancellationToken)
         {
 

@@ -48,7 +48,7 @@ public class ConfigureImportedRolesJob : AsyncJob
     /// <summary>
     /// Stop: a failure here halts the job run instead of continuing past it.
     /// </summary>
-    public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Stop;
+    public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
     /// <summary>
     /// The judge is awaited before the web context is opened, so only the synchronous role updates
@@ -80,7 +80,7 @@ public class ConfigureImportedRolesJob : AsyncJob
 
                 // Saved with an ignored revision, so a concurrent change to the role is
                 // overwritten rather than rejected.
-                repository.SystemSave(role, ResourceRevision.Ignored);
+                repository.SystemSave(role, ResourceRevision.NoRevision);
             });
     }
 

@@ -18,7 +18,7 @@ public class DeployAnalyticsJob : Job
     }
     public AnalyticsDeploymentState DeploymentState { get; private set; }
 
-    public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.AggregateError;
+    public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
     /// <summary>
     /// DeploymentState is captured before Deploy runs. After this job deploys, the state therefore
     /// still reads AnalyticsNotDeployed.

@@ -109,7 +109,7 @@ namespace ObmeDor.UI.Controllers.Helper.Solution
         /// </summary>
         private static IEnumerable<IQueryPart> GetAllQueryParts(IEnumerable<IQueryPart> queryParts)
         {
-            return QueryPartTraversal.RecurseOnQueryParts(queryParts, _ => true, doNotRecurse: QueryPartTraversal.DoNotRecurseOnNamedSetOrCalcMember);
+            return QueryPartTraversal.RecurseOnQueryParts(queryParts, _ => true, QueryPartTraversal.DoNotRecurseOnNamedSetOrCalcMember);
         }
     }
 }

@@ -21,6 +21,6 @@ public class RefreshDataSourceJob : AggregateJob
     
     public IConfiguredDataSource DataSource => _refreshDataSourceTablesJob.DataSource;
     public DataSourceException DataSourceException => _refreshDataSourceTablesJob.DataSourceException;
-    public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.AggregateError;
+    public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
     protected override IEnumerable<IJob> Children { get { yield return _refreshDataSourceTablesJob; } }
 }

@@ -30,7 +30,7 @@ namespace ObmeDor.UI.Controllers.Helper.Solution
         /// With Completed, this job counts as finished even if a script fails; the child scripts
         /// also log and continue rather than stop the run.
         /// </summary>
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Completed;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Continue;
 
         protected override void CreateChildren(ILogger logger)
         {

@@ -1,6 +1,7 @@
 using Autofac.AttributeExtensions;
 using GarmeFen.Core.Contents;
 using GarmeFen.Core.Resources;
+using ObmeDor.UI.Content.Installed;
 using ObmeDor.UI.Resources;
 using Pelvazo.Utilities;
 
@@ -25,7 +26,7 @@ namespace ObmeDor.UI.Controllers.Helper.Solution
         {
             // Anything other than a SolutionResource goes through IfIs, which decides the result;
             // the installed id is always taken from the solution's own Id.
-            return contentData.IfIs<SolutionResource, InstalledContent>(solution => new InstalledSolutionContent(new InstalledContentId(solution.Id), solution));
+            return contentData.IfIs<SolutionResource, InstalledContent>(solution => new InstalledSolutionContent(new InstalledContentId(solution.Id), solution, null));
         }
 
         public InstalledContent Build(InstalledContentId installedContentId, byte[] data, InstalledContentMetadata installedContentMetadata)

@@ -84,7 +84,7 @@ namespace ObmeDor.UI.Controllers.Helper.Solution
         {
             // Everything except the model itself, model analytics and role resources. Pipelines,
             // data sources, process scripts and blobs stay in.
-            return _solutionResourcesProvider.ModelResources.Where(r => r is not ModelResource && r is not ModelAnalyticsResource && r is not ModelRoleResource)
+            return _solutionResourcesProvider.ModelResources.Where(r => r is not ObmeDor.UI.Resources.ModelResource && r is not ModelAnalyticsResource && r is not ModelRoleResource)
                                              .ToList();
         }
 

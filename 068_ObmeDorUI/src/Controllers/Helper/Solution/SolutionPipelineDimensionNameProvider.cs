@@ -65,10 +65,10 @@ public class SolutionPipelineDimensionNameProvider : IPipelineDimensionNameProvi
     private IEnumerable<PipelineCubeObjectIdentifier> GetCubeDimensionNames(IPipeline pipeline)
     {
         return new PipelineCubeObjectIdentifier(
-            name: cubeIdentifiersGenerator.SanitizeCubeDimensionName(
+            Name: cubeIdentifiersGenerator.SanitizeCubeDimensionName(
                 cubeModelIdentifiersGenerator.GenerateCubeDimensionName(pipeline)
             ),
-            id: pipeline.Id.ToString()!
+            Id: pipeline.Id.ToString()!
         ).ToEnumerable();
     }
 
@@ -90,8 +90,8 @@ public class SolutionPipelineDimensionNameProvider : IPipelineDimensionNameProvi
             .Where(r => RefersToPipeline(r, pipeline, pipelinesById))
             .ToList()
             .Select(r => new PipelineCubeObjectIdentifier(
-                name: cubeIdentifiersGenerator.SanitizeCubeDimensionName(cubeModelIdentifiersGenerator.GenerateCubeDimensionName(r)),
-                id: r.Id.ToString()
+                Name: cubeIdentifiersGenerator.SanitizeCubeDimensionName(cubeModelIdentifiersGenerator.GenerateCubeDimensionName(r)),
+                Id: r.Id.ToString()
             ));
     }
 

@@ -8,6 +8,7 @@ using GarmeFen.Core.Contents;
 using GarmeFen.Core.Persistence.SearchFilters;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;
+using ObmeDor.UI.Content.Installed;
 using ObmeDor.UI.Resources;
 using ObmeDor.UI.Solution;
 using Pelvazo.Utilities;
@@ -53,7 +54,7 @@ public class SolutionsProvider(
         return (await onlineContent.ContentMetadata().ConfigureAwait(false))
             .Where(c => c.ContentMetadata.Type == "SolutionResource")
             .Where(c => SolutionUpgradeSwitch.SolutionUpgradeUseTestingSolutions.Enabled ||
-                        c.LatestVersionMetadata.ApprovalStatus == GalveDor.Core.ContentModels.V2.ContentApprovalStatus.Approved)
+                        c.LatestVersionMetadata.ApprovalStatus == GalveDor.Core.ContentModels.V2.ContentVersionApprovalStatus.Approved)
             .ToList();
     }
 
@@ -68,7 +69,7 @@ public class SolutionsProvider(
         // This read goes through the insecure service with no user visibility check, unlike
         // GetCustomSolutions; a resource that is not a solution gives null.
         return insecureResourceService.GetResourceForRead(solutionId)
-            .Safe(r => contentBuilder.Build(r)) as InstalledSolutionContent;
+            .Safe(r => contentBuilder.Build(r as IContentProperties)) as InstalledSolutionContent;
     }
 
     public InstalledContentMetadata? GetSolutionMetadata(string contentKey, string version)

@@ -31,7 +31,7 @@ public class ForecastingCalendarOptionProvider : IForecastingCalendarOptionProvi
     /// false, false, true, false, true in the order day, week, month, quarter, year.
     /// </summary>
     ForecastingCalendarOption CreateForecastingCalendarOption(CalendarHierarchy calendarHierarchy) => 
-        new (calendarHierarchy.Id, calendarHierarchy.CalendarName, new (calendarHierarchy.TimePeriods.HasFlag(TimePeriods.Day),
+        new (calendarHierarchy.Id, calendarHierarchy.CalendarName, new (calendarHierarchy.TimePeriods.HasFlag(TimePeriods.Date),
              calendarHierarchy.TimePeriods.HasFlag(TimePeriods.Week),calendarHierarchy.TimePeriods.HasFlag(TimePeriods.Month),
              calendarHierarchy.TimePeriods.HasFlag(TimePeriods.Quarter), calendarHierarchy.TimePeriods.HasFlag(TimePeriods.Year)));
 }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Web.Mvc;
-using Pelvazo.Primitives.DataTypes;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Api;
 using ObmeDor.Core.DomainModel;

@@ -60,7 +60,7 @@ namespace ObmeDor.UI.Commands.Pipeline.Step.Forecasting
             // the copy is assigned back as a whole.
             ForecastingSettings forecastingSettings = ForecastingStep.ForecastingSettings with
             {
-                TimeColumn = TimeColumnId.Safe(id => inputSchema[new ColumnId(id)]).Safe(columnId => new LocalColumnReference(columnId)),
+                InputTimeColumn = TimeColumnId.Safe(id => inputSchema[new ColumnId(id)]).Safe(columnId => new LocalColumnReference(columnId)),
                 SeriesIdentifierColumn = SeriesIdentifierColumnId.Safe(id => inputSchema[new ColumnId(id)]).Safe(columnId => new LocalColumnReference(columnId)),
                 AdditionalInputColumns =
                     AdditionalInputColumns

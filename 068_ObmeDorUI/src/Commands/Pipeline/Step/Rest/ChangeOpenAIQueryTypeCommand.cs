@@ -1,4 +1,5 @@
 using Pelvazo.Attributes;
+using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Steps;
 using ObmeDor.Core.DomainModel.Pipelines.Steps.Rest;
