@@ -19,6 +19,7 @@ using Pelvazo.Web.Core.Controllers;
 using Pelvazo.Web.Core.Models;
 using Pelvazo.Web.Core.Mvc;
 using Pelvazo.Web.Core.Routing;
+using WarehouseServerType = ObmeDor.UI.ModelServers.WarehouseServerType;
 
 namespace ObmeDor.UI.Controllers
 {

@@ -1,14 +1,11 @@
 using System.Web.Mvc;
 
 using Pelvazo.Attributes;
-using GarmeFen.Core.Model;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.DataSources;
 using Pelvazo.Collections;
-using ObmeDor.CalculationTemplates.Processing;
 using ObmeDor.Core.Analytics.CubeModel;
 using ObmeDor.Core.DomainModel.Preview;
-using ObmeDor.Core.Schema;
 using ObmeDor.UI.Helper;
 using ObmeDor.UI.ModelServers;
 using ObmeDor.UI.Models.Role;
@@ -22,7 +19,8 @@ using Pelvazo.Web.Core.Controllers;
 using Pelvazo.Web.Core.Mvc;
 
 using ResourceProperties = GarmeFen.Core.Resources.ResourceProperties;
-using TableType = Pelvazo.DataSource.Api.Common.Schema.TableType;
+using TableType = ObmeDor.Core.DomainModel.Pipelines.Results.TableType;
+using IModelServerProvider = ObmeDor.UI.Helper.IModelServerProvider;
 
 namespace ObmeDor.UI.Controllers
 {

@@ -52,7 +52,7 @@ namespace ObmeDor.UI.Controllers.Helper.ModelCreation
             // With a solution, the import job is used and SaveDataSourceJob is not; without one,
             // the data source is saved instead.
             return _modelWizardResource.Solution.Select(_ =>
-                _importSolutionJobFactory.Value.CreateImportSolutionJob(moduleNames))
+                (IInitializeNewlyCreatedModelJob)_importSolutionJobFactory.Value.CreateImportSolutionJob(moduleNames))
                 .Or(_saveDataSourceJob);
         }
 

@@ -3,10 +3,11 @@ using GarmeFen.Core.Resources;
 using Pelvazo.Collections;
 using Pelvazo.Exceptions;
 using ObmeDor.Core.Jobs;
+using ObmeDor.Core.DomainModel.Processing.Jobs;
 using ObmeDor.UI.Resources;
 using Pelvazo.Web.Core;
 
-using static ObmeDor.UI.FeatureSwitches.FeatureSwitches;
+using static ObmeDor.UI.ModellerSwitch;
 using SerilogLogger = Serilog.ILogger;
 
 namespace ObmeDor.UI.Controllers.Helper.ModelCreation
@@ -102,7 +103,7 @@ namespace ObmeDor.UI.Controllers.Helper.ModelCreation
             var validationStatus = _resourceNameValidator.Validate(solutionFolder, parentFolder,
                 solutionFolder.Name.DefaultCultureValue);
 
-            if (validationStatus != NameValidateStatus.Ok)
+            if (validationStatus != NameValidateStatus.Success)
             {
                 throw new ResourceNameValidationException(validationStatus);
             }
@@ -126,7 +127,7 @@ namespace ObmeDor.UI.Controllers.Helper.ModelCreation
             var validationStatus =
                 _resourceNameValidator.Validate(resource, resource.Parent, resource.Name.DefaultCultureValue);
 
-            if (validationStatus != NameValidateStatus.Ok)
+            if (validationStatus != NameValidateStatus.Success)
             {
                 throw new ResourceNameValidationException(validationStatus);
             }
