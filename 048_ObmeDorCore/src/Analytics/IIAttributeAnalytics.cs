@@ -69,7 +69,14 @@ public enum ReportingType
   Time,
   Day,
   DayMonth,
-  Minute
+  Minute,
+  // Another version's calendar reporting types, appended (read by 048's calendar hierarchy level rule; its Month/
+  // Year/Quarter/WeekNumber are Months/Years/Quarters/Weeks above).
+  MonthName,
+  QuarterName,
+  DateString,
+  TimeString,
+  DateKey
 }
 
 [LocalizableEnum(typeof(AttributeDisplayTypeText))]

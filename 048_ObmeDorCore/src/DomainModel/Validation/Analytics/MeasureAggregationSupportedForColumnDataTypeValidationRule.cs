@@ -58,8 +58,8 @@ namespace ObmeDor.Core.DomainModel.Validation.Analytics
         private static bool ComparativeAggregation(MeasureAggregationType aggregationType) =>
             aggregationType switch
             {
-                MeasureAggregationType.Minimum 
-                    or MeasureAggregationType.Maximum => true,
+                MeasureAggregationType.Min 
+                    or MeasureAggregationType.Max => true,
                 _ => false
             };
 
@@ -75,8 +75,8 @@ namespace ObmeDor.Core.DomainModel.Validation.Analytics
         private static bool SemiAdditiveAggregation(MeasureAggregationType aggregationType) =>
             aggregationType switch
             {
-                MeasureAggregationType.FirstDateBalance
-                    or MeasureAggregationType.LastDateBalance => true,
+                MeasureAggregationType.LastNonEmpty
+                    or MeasureAggregationType.LastChild => true,
                 _ => false
             };
 

@@ -34,14 +34,14 @@ namespace ObmeDor.Core.DomainModel.Validation.EnumPipeline
 			get
 			{
 				// An unset caption column gives an empty name in the message instead of a null.
-				return new StringFormatArguments(_pipeline.EnumConfiguration.CaptionColumn?.Name ?? string.Empty, _pipeline.Name.Display.Value);
+				return new StringFormatArguments(_pipeline.PicklistConfiguration.CaptionColumn?.Name ?? string.Empty, _pipeline.Name.Display.Value);
 			}
         }
 
 		public bool? Validate()
         {
             // Non-enum pipelines always pass.
-            if (!_pipeline.EnumConfiguration.Enabled)
+            if (!_pipeline.PicklistConfiguration.Enabled)
                 return true;
 
             return IsStringEnumCaption();
@@ -50,7 +50,7 @@ namespace ObmeDor.Core.DomainModel.Validation.EnumPipeline
 		private bool? IsStringEnumCaption()
 		{
 			IPipelineTableSchema schema = _pipeline.Schema;
-			ILocalColumnReference captionColumn = _pipeline.EnumConfiguration.CaptionColumn;
+			ILocalColumnReference captionColumn = _pipeline.PicklistConfiguration.CaptionColumn;
 			// With no caption column set the primary key column is checked instead; if neither
 			// resolves, the column is null.
 			IColumn columnToEvaluate = captionColumn != null ? captionColumn.Resolve(schema) : _pipeline.Analytics.PrimaryKeyColumnReference?.Resolve(schema);

@@ -25,7 +25,7 @@ namespace ObmeDor.Core.DomainModel.Validation.EnumPipeline
         {
 			get
 			{
-				return new StringFormatArguments(_pipeline.EnumConfiguration.CaptionColumn?.Name ?? string.Empty, _pipeline.Name.Display.Value);
+				return new StringFormatArguments(_pipeline.PicklistConfiguration.CaptionColumn?.Name ?? string.Empty, _pipeline.Name.Display.Value);
 			}        
 		}
 
@@ -33,9 +33,9 @@ namespace ObmeDor.Core.DomainModel.Validation.EnumPipeline
         {
             // Passes when enums are off or no caption is set, so only a set but unresolvable
             // caption fails.
-            return !_pipeline.EnumConfiguration.Enabled ||
-                   _pipeline.EnumConfiguration.CaptionColumn==null ||
-                   _pipeline.EnumConfiguration.CaptionColumn.Resolve(_pipeline.Schema) != null;
+            return !_pipeline.PicklistConfiguration.Enabled ||
+                   _pipeline.PicklistConfiguration.CaptionColumn==null ||
+                   _pipeline.PicklistConfiguration.CaptionColumn.Resolve(_pipeline.Schema) != null;
         }
     }
 }

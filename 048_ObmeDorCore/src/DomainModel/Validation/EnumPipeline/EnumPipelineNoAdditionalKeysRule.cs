@@ -27,7 +27,7 @@ namespace ObmeDor.Core.DomainModel.Validation.EnumPipeline
         public bool? Validate()
         {
             // Any one additional key makes the rule fail; an empty list passes.
-            return !_pipeline.EnumConfiguration.Enabled ||
+            return !_pipeline.PicklistConfiguration.Enabled ||
                    !_pipeline.AdditionalWarehouseKeys.Any();
         }
     }

@@ -26,7 +26,7 @@ namespace ObmeDor.Core.DomainModel.Validation.EnumPipeline
         public bool? Validate()
         {
             // Only the reference's presence is checked; whether it resolves in the schema is not.
-            return !_pipeline.EnumConfiguration.Enabled || _pipeline.Analytics.PrimaryKeyColumnReference != null;
+            return !_pipeline.PicklistConfiguration.Enabled || _pipeline.Analytics.PrimaryKeyColumnReference != null;
         }
     }
 }

@@ -40,7 +40,7 @@ namespace ObmeDor.Core.DomainModel.Validation.EnumPipeline
 
 		public bool? Validate()
         {
-            if (!_pipeline.EnumConfiguration.Enabled)
+            if (!_pipeline.PicklistConfiguration.Enabled)
                 return true;
 
             return IsSupportedEnumValue();

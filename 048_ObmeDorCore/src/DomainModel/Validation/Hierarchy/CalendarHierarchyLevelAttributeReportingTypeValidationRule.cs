@@ -70,17 +70,17 @@ namespace ObmeDor.Core.DomainModel.Validation.Hierarchy
             {
                 ObmeDor.Core.Analytics.ReportingType.Date or
                 ObmeDor.Core.Analytics.ReportingType.DateTime or
-                ObmeDor.Core.Analytics.ReportingType.Month or
+                ObmeDor.Core.Analytics.ReportingType.Months or
                 ObmeDor.Core.Analytics.ReportingType.MonthName or
-                ObmeDor.Core.Analytics.ReportingType.Year or
-                ObmeDor.Core.Analytics.ReportingType.Quarter or
+                ObmeDor.Core.Analytics.ReportingType.Years or
+                ObmeDor.Core.Analytics.ReportingType.Quarters or
                 ObmeDor.Core.Analytics.ReportingType.QuarterName or
                 ObmeDor.Core.Analytics.ReportingType.DateString or
                 ObmeDor.Core.Analytics.ReportingType.DayOfMonth or
                 ObmeDor.Core.Analytics.ReportingType.Time or
                 ObmeDor.Core.Analytics.ReportingType.TimeString or
                 ObmeDor.Core.Analytics.ReportingType.DayOfWeek or
-                ObmeDor.Core.Analytics.ReportingType.WeekNumber or
+                ObmeDor.Core.Analytics.ReportingType.Weeks or
                 ObmeDor.Core.Analytics.ReportingType.WeekOfYear or
                 ObmeDor.Core.Analytics.ReportingType.MonthOfQuarter or
                 ObmeDor.Core.Analytics.ReportingType.MonthOfYear or

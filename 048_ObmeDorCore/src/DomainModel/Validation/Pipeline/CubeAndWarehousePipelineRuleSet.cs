@@ -64,7 +64,7 @@ public class CubeAndWarehousePipelineRuleSet
                      dataInfoProvider,
                      parameterResolver,
                      cubeRelationshipSet,
-                     includeWarehouseSpecificRules: true))
+                     hasCube: true))
         {
             yield return validationRule;
         }

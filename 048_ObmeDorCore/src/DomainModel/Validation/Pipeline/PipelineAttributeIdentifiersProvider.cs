@@ -97,8 +97,7 @@ namespace ObmeDor.Core.DomainModel.Validation.Pipeline
             // Any other display type, including values added to the enum later, fails.
             return displayType switch
             {
-                AttributeDisplayType.Default => true,
-                AttributeDisplayType.PrimaryKey => true,
+                AttributeDisplayType.Attribute => true,
                 AttributeDisplayType.Drillthrough => true,
                 _ => false,
             };

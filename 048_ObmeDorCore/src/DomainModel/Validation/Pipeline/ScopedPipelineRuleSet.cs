@@ -1,3 +1,4 @@
+using ObmeDor.Core.DomainModel.Validation.Analytics;
 using ObmeDor.Core.DomainModel.Parameters;
 using ObmeDor.Core.DomainModel.Validation.Relationship.TabularRelationships;
 using ObmeDor.Core.DomainModel.Pipelines;

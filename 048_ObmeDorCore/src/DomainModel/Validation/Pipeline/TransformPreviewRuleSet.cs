@@ -1,4 +1,6 @@
 using ObmeDor.Core.DomainModel.Parameters;
+using Pelvazo.Collections;
+using ObmeDor.Core.DomainModel.Validation.Step;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.DomainModel.Pipelines.Steps;
