@@ -55,7 +55,7 @@ namespace ObmeDor.Core.DomainModel.Validation.Merge
         {
             // An unresolved reference gives null rather than false, so a missing pipeline is left
             // to the pipeline-exists rule and is not reported twice.
-            return _referenceResolver.ResolveReference(_mergePipelineReference).Select(resolved => CheckMissingColumns(resolved.PipelineState, resolved.CommonSourceHydrater)).OrNullable();
+            return _referenceResolver.ResolveReference(_mergePipelineReference).Select(resolved => CheckMissingColumns(resolved.PipelineState, resolved.StepTemplateHydrator)).OrNullable();
         }
 
         private bool CheckMissingColumns(IPipelineState pipeline, ICommonOutputStepTemplateReferenceHydrater hydrater)

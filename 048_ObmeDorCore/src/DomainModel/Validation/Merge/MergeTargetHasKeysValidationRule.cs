@@ -62,7 +62,7 @@ namespace ObmeDor.Core.DomainModel.Validation.Merge
         private Maybe<bool> HasKeys()
         {
             var resolvedModelReference = _modelPipelineReferenceResolver.ResolveReference(_merge.MergeTarget);
-            var hasKeys = resolvedModelReference.Select(resolved => (resolved, hasKeys: _mergeKeyColumnsProvider.KeyColumns(resolved.PipelineState, resolved.CommonSourceHydrater).Any()));
+            var hasKeys = resolvedModelReference.Select(resolved => (resolved, hasKeys: _mergeKeyColumnsProvider.KeyColumns(resolved.PipelineState, resolved.StepTemplateHydrator).Any()));
             return hasKeys.Select(a => a.hasKeys);
         }
     }

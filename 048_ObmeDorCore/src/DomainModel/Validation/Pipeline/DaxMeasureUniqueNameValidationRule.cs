@@ -1,3 +1,4 @@
+using ObmeDor.Core.Analytics;
 using ObmeDor.Core.Analytics.TabularModel;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Results;

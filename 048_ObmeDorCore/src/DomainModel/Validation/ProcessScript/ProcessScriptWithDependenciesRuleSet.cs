@@ -191,7 +191,7 @@ namespace ObmeDor.Core.DomainModel.Validation.ProcessScript
 			// Starts the walk from the script alone with no modified pipelines, so the provider
 			// supplies every dependency.
 			IWarehouseOperationNodes dataScriptNodeWithModifiedPipelines = new
-				WarehouseOperationNodes(new ProcessScriptTrie<IDataScript>(script), Array.Empty<IPipeline>());
+				WarehouseOperationNodes([script], Array.Empty<IPipeline>());
 			return warehouseDataOperationsDependenciesProvider.GetAllDependencyNodes(dataScriptNodeWithModifiedPipelines);
 		}
 

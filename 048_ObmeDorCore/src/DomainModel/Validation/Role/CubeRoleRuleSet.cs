@@ -39,7 +39,7 @@ namespace ObmeDor.Core.DomainModel.Validation.Role
 
 			// Only TabularV2 models skip the cube dimension rules; a null model takes the cube
 			// path.
-			if (validationContext.Model?.StorageEngine is GarmeFen.Core.Resources.DataSources.StorageEngine.TabularV2)
+			if (validationContext.Model?.StorageEngine is GarmeFen.Core.Resources.DataSources.StorageEngine.Tabular)
 			{
 				yield return new RoleAllMemberAccessNotSupportedForTabularRule(validationContext);
 

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Autofac.AttributeExtensions;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.DomainModel.Pipelines.Steps;
+using ObmeDor.Core.DomainModel.Validation.Transform.Classification;
 
 namespace ObmeDor.Core.DomainModel.Validation.Transform;
 

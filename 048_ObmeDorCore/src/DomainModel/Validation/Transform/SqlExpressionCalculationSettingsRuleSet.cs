@@ -6,6 +6,7 @@ using ObmeDor.Core.DomainModel.Pipelines.Transforms.Calculation;
 using ObmeDor.Core.Relational.Query;
 using ObmeDor.SqlParser;
 using Pelvazo.Text;
+using ObmeDor.Core.DomainModel.Validation.Transform.Rules;
 
 namespace ObmeDor.Core.DomainModel.Validation.Transform
 {
