@@ -80,10 +80,10 @@ namespace ObmeDor.Core.Date {
 				: CreateCaptionedHierarchyAnalytics(calendarHierarchies).ToArray();
 
 			var analyticsOverrides = new AnalyticsOverrides(AnalyticsDimensionType.Date,
-				attributeHierarchyExists: true, enableMeasureGroup: enableMeasureGroup,
-				attributes: Array.Empty<AttributeAnalyticsOverrides>(),
-				measures: Array.Empty<MeasureAnalyticsOverrides>(),
-				hierarchies: hierarchyAnalyticsOverrides);
+				DimensionEnabled: true, MeasureGroupEnabled: enableMeasureGroup,
+				Attributes: Array.Empty<AttributeAnalyticsOverrides>(),
+				Measures: Array.Empty<MeasureAnalyticsOverrides>(),
+				DimensionHierarchies: hierarchyAnalyticsOverrides);
 			// Attributes are added after the hierarchies are built. Both steps use the same
 			// tabular check, so level names line up with attribute names.
 			analyticsOverrides = settings.SupportsTabularDeployment
@@ -106,7 +106,7 @@ namespace ObmeDor.Core.Date {
 					.ToArray();
 				yield return new HierarchyAnalyticsOverrides(_calendarToHierarchyIdConverter.Generate(hierarchy.Id),
 					new LocalizableString(hierarchy.CalendarName), LocalizableString.Empty,
-					hierarchyExists: true, levelColumns: columns);
+					NaturalByDefault: true, Levels: columns);
 			}
 		}
 		
@@ -121,7 +121,7 @@ namespace ObmeDor.Core.Date {
 					.ToArray();
 				yield return new HierarchyAnalyticsOverrides(_calendarToHierarchyIdConverter.Generate(hierarchy.Id),
 					new LocalizableString(hierarchy.CalendarName), LocalizableString.Empty,
-					hierarchyExists: true, levelColumns: columns);
+					NaturalByDefault: true, Levels: columns);
 			}
 		}
 

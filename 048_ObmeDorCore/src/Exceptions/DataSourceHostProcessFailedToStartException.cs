@@ -28,6 +28,7 @@ public class DataSourceHostProcessFailedToStartException : DataSourceException
     {
         return new DataSourceProcessFailedToStartContext(
             PipelineHelper.DataGatewayName(pipeline),
-            PipelineHelper.DataGatewayId(pipeline));
+            PipelineHelper.DataGatewayId(pipeline),
+            FailureMode: null);
     }
 }

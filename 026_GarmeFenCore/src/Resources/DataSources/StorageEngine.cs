@@ -20,4 +20,6 @@ public enum StorageEngine
 	PowerPivot,
 	// A relational (SQL) source, which has no cube roles (028's ResourcePane); appended.
 	Relational,
+	// Another version's engine, for which 048's ProcessJobFactory builds no reporting-calculation sync; appended.
+	Abcova,
 }

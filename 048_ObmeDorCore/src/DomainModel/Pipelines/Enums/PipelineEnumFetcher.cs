@@ -50,7 +50,7 @@ public class PipelineEnumFetcher : IPipelineEnumFetcher
 			// then the step itself. If none is set, a plain EnumFetchException with the generic
 			// message is thrown.
 			var exception = completedJob.PreviewJob.LoaderJob.WarehouseException
-				?? completedJob.PreviewJob.LoaderJob.DataSourceException
+				?? (Exception)completedJob.PreviewJob.LoaderJob.DataSourceException
 				?? completedJob.PreviewJob.PreviewUntilStepJob.Exception;
 			throw exception == null ? new EnumFetchException() : new EnumFetchException(exception);
 		}
@@ -65,7 +65,7 @@ public class PipelineEnumFetcher : IPipelineEnumFetcher
 				pipeline,
 				pipeline.Steps.Last(),
 				SourcePreviewSize.Regular,
-				withLoad: true,
+				useProcessedDataIfAvailable: false,
 				ImmutableList<IPipelineReference>.Empty);
 		await job.RunAsync(Serilog.Log.Logger, cancellationToken)
 			.ConfigureAwait(false);

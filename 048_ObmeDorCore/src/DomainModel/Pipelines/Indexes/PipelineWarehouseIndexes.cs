@@ -26,8 +26,8 @@ public class PipelineWarehouseIndexes : IPipelineWarehouseIndexes
         // ValidWarehouseIndexes, each user index lands on exactly one of the two tables.
         return pipeline.GetDerivedMaterializationMode() switch
         {
-            WarehouseMaterializationMode.Disabled => systemIndexes,
-            WarehouseMaterializationMode.BootstrapAll or WarehouseMaterializationMode.BootstrapAndKeep =>
+            WarehouseMaterializationMode.Table => systemIndexes,
+            WarehouseMaterializationMode.View or WarehouseMaterializationMode.TrackChanges =>
                 systemIndexes.Concat(UserIndexes(pipeline, schema)),
             _ => throw new ArgumentOutOfRangeException("GetDerivedMaterializationMode")
         };
@@ -43,8 +43,8 @@ public class PipelineWarehouseIndexes : IPipelineWarehouseIndexes
         // on the warehouse table.
         return pipeline.GetDerivedMaterializationMode() switch
         {
-            WarehouseMaterializationMode.Disabled => systemIndexes.Concat(UserIndexes(pipeline, schema)),
-            WarehouseMaterializationMode.BootstrapAll or WarehouseMaterializationMode.BootstrapAndKeep =>
+            WarehouseMaterializationMode.Table => systemIndexes.Concat(UserIndexes(pipeline, schema)),
+            WarehouseMaterializationMode.View or WarehouseMaterializationMode.TrackChanges =>
                 systemIndexes,
             _ => throw new ArgumentOutOfRangeException("GetDerivedMaterializationMode")
         };

@@ -460,7 +460,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Jobs
 			                                                         null,
 			                                                         null,
 			                                                         null,
-			                                                         forecasting => forecasting.ForecastingSettings.ResultTableId);
+			                                                         forecasting => new ForecastingResultTableId(forecasting.ForecastingSettings.ResultTable));
 		}
 
 
