@@ -28,7 +28,7 @@ public class PublishedWarehouseRelationshipDropper : IPublishedWarehouseRelation
             .ForEach(
                 relationship =>
                 {
-                commandExecutor.DropConstraint(relationship.Name, relationship.FromTableId, logger, cancellationToken);
+                commandExecutor.DropConstraint(relationship.ConstraintName, relationship.FromTableId, logger, cancellationToken);
             }
         );
     }

@@ -247,8 +247,8 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Steps
             // temporary table accepts the duplicate rows it is meant to hold.
             var primaryKeysOnlySchema = new WarehouseTableSchema(finalSchema.Columns.Where(c => c.IsKey).ToArray(),
                                                                  Array.Empty<WarehouseTableUniqueConstraint>(),
-                                                                 hasLookupTimestampColumn: true,
-                                                                 hasHashKeyColumn: false); // hash key col probably doesn't make sense and it would never be unique in this context.
+                                                                 PrimaryKeyIsClustered: true,
+                                                                 IsColumnStore: false); // hash key col probably doesn't make sense and it would never be unique in this context.
 
             #region Test for Duplicates          If we have an incremental load with previously materialized exceptions/errs we can use a more efficient function
 

@@ -72,8 +72,8 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Steps.Forecasting
             return new WarehouseTableSchema(
                 ForecastingSchemas.ForecastsTable.WarehouseSchema,
                 Array.Empty<WarehouseTableUniqueConstraint>(),
-                isRowstore: !processOptions.ColumnarStoreTablesEnabled(),
-                isColumnstore: processOptions.ColumnarStoreTablesEnabled());
+                PrimaryKeyIsClustered: !processOptions.ColumnarStoreTablesEnabled(),
+                IsColumnStore: processOptions.ColumnarStoreTablesEnabled());
         }
 
         private void CreateTableIfRequired(
