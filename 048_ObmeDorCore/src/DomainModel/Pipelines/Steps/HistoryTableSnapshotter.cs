@@ -68,7 +68,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Steps
                     CompressionMode = snapshotCompressionMode.ConvertByName<SCompressionMode>(),
                     HistoryTableSchema = this.historyTableSchemaConverter.ToSerializationModel(historyTableSchema ?? historyTableSchemaGenerator.GenerateSchema(pipeline, historyStep))
                 },
-                historyTableData ?? new DataTable(new DataTableSchema(), new IDataRow[0]),
+                historyTableData ?? new DataTable(new DataTableSchema(Array.Empty<DataRowColumn>()), new IDataRow[0]),
                 snapshotCompressionMode,
                 historySnapshotCompressionBatch,
                 outputStream,

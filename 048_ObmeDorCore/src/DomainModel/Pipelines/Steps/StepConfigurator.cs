@@ -24,14 +24,14 @@ public class StepConfigurator : IStepConfigurator
     public void ConfigureStep(IPipeline pipeline, IStepState step) => 
         step.Switch(
             initialMapping: _ => { },
-            initialPassThrough: _ => { },
+            initialPassthrough: _ => { },
             mapping: _ => { },
             sql: _ => { },
             union: _ => { },
             aggregate: _ => { },
             unpivot: _ => { },
             history: history => ConfigureHistoryStep(pipeline, history),
-            commonOutput: _ => { },
+            cdm: _ => { },
             classification: _ => { },
             rest: _ => { },
             forecasting: _ => { }

@@ -105,7 +105,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Updaters
             // Loaders that read from a source table, query, date settings or data entry have their
             // mapping held as overrides on the loader. Pipeline and warehouse-query loaders
             // instead map through the first step, which must then be an IInitialMappingStep.
-            pipeline.Switch<IFromDataSourceTableLoader>(dataSourceTableLoader =>
+            pipeline.Switch(dataSourceTableLoader =>
             {
                 var updater = new MapColumnUpdaterWithoutCascade();
                 updater.MapColumnOnLoader(dataSourceTableLoader, (IInitialPassThroughStep)pipeline.Steps.First(), fromColumnId, toColumnId);

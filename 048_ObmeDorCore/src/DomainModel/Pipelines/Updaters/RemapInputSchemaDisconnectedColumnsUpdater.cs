@@ -66,7 +66,7 @@ public class RemapInputSchemaDisconnectedColumnsUpdater : IRemapInputSchemaDisco
 
     private void DeleteColumn(IStep initialStep, ColumnId columnId)
     {
-        removeColumnsStepUpdater.RemoveColumns(initialStep, columnId.AsSingletonBucket());
+        removeColumnsStepUpdater.RemoveColumns(initialStep, [columnId]);
     }
 
     private static IColumn? GetMatchingColumnAddedFromSourcePipeline(IPipeline pipeline, IStep initialStep, IColumn disconnectedColumn)
