@@ -1,3 +1,4 @@
+using ObmeDor.Core.DomainModel.Pipelines.Transforms.Helpers;
 using System;
 using System.Linq;
 using Autofac.AttributeExtensions;
@@ -86,7 +87,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.StepCascaders.StepUpdaters
                 // under this id throws NotSupportedException, and that happens after the old
                 // mapping has already been removed.
                 var newUnionMapping = unionMapping
-                    .Match(
+                    .Match<IUnionMapping>(
                         bothSideUnionMapping => bothSideUnionMapping.CloneWithNewInColumnId(columnMapping.updatedColumnId),
                         hostSideOnlyUnionMapping => hostSideOnlyUnionMapping.CloneWithNewInColumnId(columnMapping.updatedColumnId),
                         unionSideOnlyMapping => throw new NotSupportedException()
