@@ -31,7 +31,7 @@ namespace ObmeDor.Core.DomainModel.Preview
             var step = pipeline[stepId];
 
             var previewStepsJobValidation = _previewPipelineStepJobFactory.CreateJob(pipeline, step,
-                SourcePreviewSize.Regular, _model.ProfileOptions.UseProcessedDataIfAvailable);
+                SourcePreviewSize.Regular, _model.ProfileOptions.UseProcessedDataIfAvailable, Array.Empty<IPipelineReference>());
 
             // Additionally profile.
             var profileJob = new ProfileStepColumnJob(step, columnId, previewStepsJobValidation.PreviewJob,

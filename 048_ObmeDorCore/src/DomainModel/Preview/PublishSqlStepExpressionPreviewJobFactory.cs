@@ -45,7 +45,7 @@ internal class PublishSqlStepExpressionPreviewJobFactory : IPublishSqlStepExpres
         var previewContext = contextProvider.GetPreviewContext(pipeline);
         var timestamp = new HasPreviewTimeStamp(warehouseOperationContext);
         var dependenciesJob = CreatePublishDependenciesJob(pipeline, step, contextProvider, timestamp);
-        var loaderJob = previewLoaderJobFactory.CreateJob(pipeline, previewContext, warehouseOperationContext);
+        var loaderJob = previewLoaderJobFactory.CreateJob(pipeline, previewContext, warehouseOperationContext, useProcessedDataIfAvailable: false);
         var beforeSelectedStepJob = new PreviewBeforeSelectedStepJob(pipeline, stepPublisher, step, previewContext, warehouseOperationContext);
         var previewJob = new PublishSqlStepExpressionPreviewJob(pipeline, stepTransformsPublisher, step, previewContext, warehouseOperationContext);
         var tableIdGenerator = tableIdGeneratorFactory.CreateForPreview(warehouseOperationContext.CommandExecutor);
@@ -63,7 +63,7 @@ internal class PublishSqlStepExpressionPreviewJobFactory : IPublishSqlStepExpres
         var previewContext = contextProvider.GetPreviewContext(pipeline);
         var timestamp = new HasPreviewTimeStamp(warehouseOperationContext);
         var dependenciesJob = CreatePublishDependenciesJob(pipeline, step, contextProvider, timestamp);
-        var loaderJob = previewLoaderJobFactory.CreateJob(pipeline, previewContext, warehouseOperationContext);
+        var loaderJob = previewLoaderJobFactory.CreateJob(pipeline, previewContext, warehouseOperationContext, useProcessedDataIfAvailable: false);
         var beforeSelectedStepJob = new PreviewBeforeSelectedStepJob(pipeline, stepPublisher, step, previewContext, warehouseOperationContext);
         var previewJob = new PublishCalculationColumnPreviewJob(pipeline, stepTransformsPublisher, step, columnId, previewContext, warehouseOperationContext, historyTablePublisher);
         var tableIdGenerator = tableIdGeneratorFactory.CreateForPreview(warehouseOperationContext.CommandExecutor);
@@ -77,7 +77,7 @@ internal class PublishSqlStepExpressionPreviewJobFactory : IPublishSqlStepExpres
         // including the selected one. Steps after it are not bootstrapped. Duplicates are not
         // removed here.
         var dependencies = pipeline.Loader.Dependencies.Concat(GetStepDependencies(pipeline, step));
-        return bootstrappingPreviewPipelinesJobFactory.CreateJob(dependencies.ToList(), pipeline.DataScriptDependencies, contextProvider, timestamp);
+        return bootstrappingPreviewPipelinesJobFactory.CreateJob(dependencies.ToList(), pipeline.DataScriptDependencies, contextProvider, timestamp, useProcessedDataIfAvailable: false);
     }
 
     
