@@ -71,7 +71,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Steps.Classification
                               classificationRulesToPreview.Select(r => QLiteral.Constant(r.Label, 450)))); //No one should be adding rules that aren't going to be used with more than 450 characters?
             
 
-            IDatabaseTable table = _warehouseOperationContext.CommandExecutor.ExecuteTableQuery(classificationDataTable, cancellationToken);
+            IDataTable table = _warehouseOperationContext.CommandExecutor.ExecuteTableQuery(classificationDataTable, cancellationToken);
             return new SampledDataTable(table, PreviewJobSampledPipelineProvider.GetSampledPipelines(previewPipelineStepJob).ToList());
         }
 
@@ -96,7 +96,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Steps.Classification
             var unclassifiedDataTable = new QSelect(generatedQuery, selectColumns);
             unclassifiedDataTable.AddConstraint(new QNullConstraint(generatedQueryClassificationColumn, NullConstraintOperator.IsNull));
 
-            IDatabaseTable table = _warehouseOperationContext.CommandExecutor.ExecuteTableQuery(unclassifiedDataTable, cancellationToken);
+            IDataTable table = _warehouseOperationContext.CommandExecutor.ExecuteTableQuery(unclassifiedDataTable, cancellationToken);
             return new SampledDataTable(table, PreviewJobSampledPipelineProvider.GetSampledPipelines(previewPipelineStepJob).ToArray());
         }
 
@@ -125,7 +125,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Steps.Classification
             selectQuery.AddConstraint(new QNullConstraint(classificationColumnExpression, NullConstraintOperator.IsNotNull));
             selectQuery.AddGroupBy(classificationColumnExpression);
 
-            IDatabaseTable classificationTable = _warehouseOperationContext.CommandExecutor.ExecuteTableQuery(selectQuery, cancellationToken);
+            IDataTable classificationTable = _warehouseOperationContext.CommandExecutor.ExecuteTableQuery(selectQuery, cancellationToken);
 
             // Rows are keyed by the relabelled Id strings. The null filter above keeps unlabelled
             // rows out, so every key parses as a Guid. Each group appears once after GROUP BY, so
@@ -179,7 +179,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Steps.Classification
             await previewPipelineStepJob.RunAsync(Serilog.Log.Logger, cancellationToken).ConfigureAwait(false);
             // Any result other than Successful, including cancellation or a failure, becomes a
             // ClassificationStepPreviewFailedException. A null message becomes an empty string.
-            if (previewPipelineStepJob.Result is not PreviewJobResult.Successful)
+            if (previewPipelineStepJob.Result is not ObmeDor.Core.Jobs.JobResult.Success)
             {
                 throw new ClassificationStepPreviewFailedException(_previewJobErrorMessageGenerator.CreateErrorMessage(previewPipelineStepJob, _previewErrorMessageProviderFactory.CreateErrorMessageProvider(pipeline, classificationStep.Id)) ?? string.Empty);
             }
