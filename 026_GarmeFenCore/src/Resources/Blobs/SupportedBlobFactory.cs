@@ -12,8 +12,8 @@ namespace GarmeFen.Core.Resources.Blobs
     /// file's own content type, else the first kind mapping the extension. The blob is named after the file and
     /// carries the content type of its kind; an extension no kind takes is refused.
     /// </summary>
-    [SingleInstance(As = new[] { typeof(IBlobFactory) })]
-    public class SupportedBlobFactory : IBlobFactory
+    [SingleInstance(As = new[] { typeof(IBlobFactory), typeof(IInsecureBlobFactory) })]
+    public class SupportedBlobFactory : IBlobFactory, IInsecureBlobFactory
     {
         private readonly ISupportedBlobs _supportedBlobs;
         private readonly IEnumerable<IHasMimeTypeMappings> _mappings;
@@ -32,6 +32,9 @@ namespace GarmeFen.Core.Resources.Blobs
         }
 
         public Blob CreateBlob(IFile file) => CreateBlob(file.FileName, file.Data, file.MimeType);
+
+        /// <summary>The file's raw bytes with no content type: the first kind mapping its extension.</summary>
+        public Blob CreateBlob(string fileName, byte[] fileBytes) => CreateBlob(fileName, fileBytes, null);
 
         private Blob CreateBlob(string filePath, byte[] data, string mimeType)
         {
