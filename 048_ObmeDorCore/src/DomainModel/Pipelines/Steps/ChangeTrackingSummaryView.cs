@@ -36,15 +36,14 @@ public class ChangeTrackingSummaryView
             .Concat(trackedColumns)
             .DistinctBy(c => c.Id)
             .Select(CreateRegularColumn);
-        fromTable.AddColumns(columns);
 
         // Composite key columns are added after the plain columns, matching the order
         // GetFinalSchema produces.
         var hashedKeyColumns = compositeKeys
             .Select(k => CreateCompositeKeyColumn(k, fromTable));
-        fromTable.AddColumns(hashedKeyColumns);
 
         QSelect select = new QSelect(fromTable);
+        select.AddColumns(columns.Concat<QColumnBase>(hashedKeyColumns));
         // Only rows whose Pelvazo_RevisionEnd is null are selected, so closed revisions are left
         // out of the summary.
         select.AddConstraint(new QNullConstraint(
@@ -84,12 +83,11 @@ public class ChangeTrackingSummaryView
     /// <summary>
     /// Create a <see cref="QColumn"/> for a given <see cref="CompositeKey"/>
     /// </summary>
-    private static QColumn CreateCompositeKeyColumn(CompositeKey compositeKey, QTable sourceTable)
+    private static QExpressionColumn CreateCompositeKeyColumn(CompositeKey compositeKey, QTable sourceTable)
     {
-        return new QColumn(compositeKey.ColumnName)
+        return new QExpressionColumn(CompositeKeyHelper.CreateColumnExpression(sourceTable, compositeKey), compositeKey.ColumnName)
         {
             DataType = CompositeKeyHelper.CompositeKeyDataType.ToSqlDataType(),
-            Expression =  CompositeKeyHelper.CreateColumnExpression(sourceTable, compositeKey)
         };
     }
 
