@@ -1,6 +1,9 @@
 using System;
+using System.Linq;
+using System.Reflection;
 using System.Web.Routing;
 using Pelvazo.Web.Core;
+using Pelvazo.Web.Core.Resources;
 
 namespace GarmeFen.Portal
 {
@@ -23,5 +26,26 @@ namespace GarmeFen.Portal
             (requestContext?.HttpContext?.Request.Form["pageKey"] ?? requestContext?.HttpContext?.Request.QueryString["pageKey"]) is { } key
                 ? new Pelvazo.Web.Core.PageKey(key)
                 : null;
+
+        /// <summary>
+        /// The view state the request works on (the "ViewStateKey" request parameter); empty when it carries none.
+        /// </summary>
+        public ViewStateKey ViewStateKey => new ViewStateKey(requestContext?.HttpContext?.Request["ViewStateKey"] ?? string.Empty);
+
+        /// <summary>
+        /// The Web Forms state pocket the request works on (the "StatePocketKey" request parameter); null when it carries none.
+        /// </summary>
+        public string StatePocketKey => requestContext?.HttpContext?.Request["StatePocketKey"];
+
+        /// <summary>
+        /// A missing view state is made anew only for a resource and only by an action marked [CreateNewViewState]
+        /// (one that loads the resource's view); other requests on a view state the user removed are refused.
+        /// </summary>
+        public bool CanCreateViewState(Type controllerType) =>
+            ResourceId.HasValue
+            && requestContext?.RouteData?.Values["action"] is string action
+            && controllerType.GetMethods(BindingFlags.Instance | BindingFlags.Public)
+                             .Any(m => string.Equals(m.Name, action, StringComparison.OrdinalIgnoreCase)
+                                       && m.IsDefined(typeof(CreateNewViewStateAttribute), true));
     }
 }
