@@ -93,7 +93,7 @@ namespace GarmeFen.Portal.Controllers
 
         private IEnumerable<ResourceProperties> GetPublicAndPersonalFolderProperties(
             Organization organization) =>
-            resources.GetRootResourceProperties(organization, IncludeRootFolders.PublicAndPersonal);
+            resources.GetRootResourceProperties(organization, IncludeRootFolders.Public | IncludeRootFolders.Personal);
 
         public JsonNetResult<TreeResponse> Search(
             string expression)
