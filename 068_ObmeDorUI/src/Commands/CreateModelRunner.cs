@@ -41,7 +41,7 @@ public class CreateModelRunner : IBackgroundAction<CreateModelRunnerConfig>
         // The messenger starts before the job runs so that state changes are reported from the
         // beginning; it is awaited after the job to flush the final state.
         var messageTask = _jobStateMessenger.MessageChangesUntilFinished(task);
-        await task.Run(Log.Logger).ConfigureAwait(false);
+        await task.Run(Log.Logger, CancellationToken.None).ConfigureAwait(false);
         await messageTask.ConfigureAwait(false);
     }
 }

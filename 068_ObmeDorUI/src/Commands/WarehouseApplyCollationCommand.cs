@@ -52,7 +52,7 @@ public class WarehouseApplyCollationCommand : IAsyncCommand
             // Messaging starts before the job runs, so clients see state changes from the start.
             var messageTask = _jobStateMessenger.MessageChangesUntilFinished<object>(statusTask);
             // The job's own failure surfaces here, before the messenger is awaited.
-            await statusTask.Run(_logger);
+            await statusTask.Run(_logger, CancellationToken.None);
 
             // Awaiting the messenger after the job makes sure the last progress state is sent
             // before validation runs.

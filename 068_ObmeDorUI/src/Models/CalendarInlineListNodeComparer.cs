@@ -7,5 +7,5 @@ public class CalendarInlineListNodeComparer : SummaryNodeComparer<CalendarInline
     /// <summary>
     /// Any two calendar inline lists count as equal, whatever their children.
     /// </summary>
-    public override MatchConfidence IsMatch(CalendarInlineListNode from, CalendarInlineListNode to) => MatchConfidence.Equal;
+    public override MatchConfidence IsMatch(CalendarInlineListNode from, CalendarInlineListNode to) => MatchConfidence.Exact;
 }

@@ -31,7 +31,7 @@ public class LookupSettingsBuilder
             // Cube and flexible relationship states are searched together; Single throws when a
             // path id matches none or more than one.
             var relationshipState = lookupsPipeline.State.CubeRelationshipsState.CubeRelationshipStates
-                .Concat(lookupsPipelineState.FlexibleRelationshipsState.FlexibleRelationshipStates)
+                .Concat<IRelationshipState>(lookupsPipelineState.FlexibleRelationshipsState.FlexibleRelationshipStates)
                 .Single(r => r.Id == part);
 
             var relationship = lookupsPipeline.AllRelationships.Single(r => r.Id == relationshipState.Id);

@@ -17,6 +17,6 @@ namespace ObmeDor.UI.Models
         /// <summary>
         /// Represents a null object instance of <see cref="MessageNode"/>.
         /// </summary>
-        public static readonly MessageNode Empty = new MessageNode( Position: 0, Type: JobMessageTypeViewModel.Success, Template: string.Empty, Arguments: Array.Empty<object>(), Children: Array.Empty<MessageNode>() );
+        public static readonly MessageNode Empty = new MessageNode( Position: 0, Type: JobMessageTypeViewModel.Information, Template: string.Empty, Arguments: Array.Empty<object>(), Children: Array.Empty<MessageNode>() );
     }
 }

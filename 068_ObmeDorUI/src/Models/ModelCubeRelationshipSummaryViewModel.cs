@@ -42,7 +42,7 @@ namespace ObmeDor.UI.Models
         /// <summary>
         /// True only when the resolved primary-key pipeline uses change-tracking materialization.
         /// </summary>
-        public bool PrimaryKeyChangeTracking => relationship.ResolvePrimaryKey().Safe(p => p.MaterializationMode == PipelineMaterializationMode.ChangeTracking);
+        public bool PrimaryKeyChangeTracking => relationship.ResolvePrimaryKey().Safe(p => p.MaterializationMode == ObmeDor.Core.DomainModel.PipelineMaterializationMode.TrackChanges);
 
         public string FromPipelineName => foreignKeyPipeline.Name.Display.DefaultCultureValue;
 

@@ -32,7 +32,7 @@ namespace ObmeDor.UI.Processing
 				false,
 				false,
 				false,
-				Core.IncrementalLoad.ProcessDataLoadType.FullLoad,
+				Core.IncrementalLoad.ProcessDataLoadType.FullRefresh,
 				modelProcessOptions.MaxParallelMaterializeResult,
 				modelProcessOptions.MaxParallelMaterializeSource,
 				Array.Empty<DomainObjectId>(),

@@ -98,7 +98,7 @@ namespace ObmeDor.UI.Resources
             var pipelineResourcePointers = mergeState.AdditionalPipelines
                 .Select(d => d.Pipeline.PipelineReference)
                 .NotNull()
-                .Concat(mergeState.MergeTarget.PipelineReference);
+                .Concat(mergeState.MergeTarget.PipelineReference.ToEnumerable());
 
             // Model references are not filtered for null, and the target's model reference becomes
             // a one-item sequence.

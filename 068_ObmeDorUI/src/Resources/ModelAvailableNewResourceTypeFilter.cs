@@ -31,7 +31,7 @@ namespace ObmeDor.UI.Resources
             //also filter the legacy resource
             if (resourceType == typeof(ModelResource) || resourceType == typeof(ModelWizardResource))
             {
-                var userIsSupport = user.User.IsSupportUser();
+                var userIsSupport = GarmeFen.Core.Security.User.IsSupportUser(user.User);
                 // Support users always see these types; anyone else sees them only when they lack
                 // the Create design permission on the organization.
                 var isAvailable = userIsSupport || !securityService.CanPerform(organization, ResourceDesignPermissionAction.Create, user.User);

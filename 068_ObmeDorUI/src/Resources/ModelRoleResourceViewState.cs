@@ -70,7 +70,7 @@ namespace ObmeDor.UI.Resources
             var baseConnection = _modelConnectionProvider.GetCubeConnection(_modelResourceProvider.FindModelResource(_roleResource));
 
             if (baseConnection == null ||
-               (baseConnection.StorageEngine == StorageEngine.TabularCompatibility1400 && !ModellerCoreSwitch.TabularRowLevelSecurity.Enabled))
+               (baseConnection.StorageEngine == StorageEngine.Tabular && !ModellerCoreSwitch.TabularRowLevelSecurity.Enabled))
                 return null;
 
             // With role security off the preview ignores the role entirely and connects with no

@@ -13,7 +13,7 @@ namespace ObmeDor.UI.Resources
         /// shown in the log and not depending on all pipelines.
         /// </summary>
         public MutableProcessScriptState()
-            : this(DomainObjectId.New(), ScriptType.DataPreparation, new ProcessScriptSqlStatementState(), true, true, false, new List<IProcessScriptPipelineReferenceState>(), new List<IMutableProcessScriptReferenceState>())
+            : this(DomainObjectId.New(), ScriptType.Data, new ProcessScriptSqlStatementState(), true, true, false, new List<IProcessScriptPipelineReferenceState>(), new List<IMutableProcessScriptReferenceState>())
         {
         }
 

@@ -61,7 +61,7 @@ public class RecentActiveModelsProvider : IRecentActiveModelsProvider
         // enumeration reach the outer catch and empty the whole result.
         try
         {
-            return persistenceManager.SearchAllResources(organization.Id,
+            return persistenceManager.SearchAllResources(organization.Id, PersistenceLogLevel.Information,
                     new ISearchFilter[] { new ResourceTypeFilter(new[] { typeof(PublishedModelResource) }) })
                 .OfType<PublishedModelResource>()
                 .Select(resource => RecentActiveModelInformation(resource, lastPeriodStart))

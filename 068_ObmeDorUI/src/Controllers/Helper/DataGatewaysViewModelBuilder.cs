@@ -6,7 +6,9 @@ using ObmeDor.Core.DataGateways;
 using ObmeDor.UI.Client.DataGatewayManagement;
 using ObmeDor.UI.DataGateways;
 using ObmeDor.UI.DataSource;
+using GarmeFen.Core.Persistence.SearchFilters;
 using GarmeFen.Core.Resources;
+using ObmeDor.UI.Resources;
 using GarmeFen.Core.Security;
 using GarmeFen.Core.Settings.New;
 using Pelvazo.Web.Core.Models;
@@ -81,6 +83,18 @@ namespace ObmeDor.UI.Controllers.Helper
                 InitialShowMultipleMachineWarning = g.ShowMultipleMachineWarning,
                 InitialSeenMachineNames = g.MachineNames
             });
+        }
+
+        /// <summary>
+        /// The organization's models the user can see, as resource references (the gateway page lists them
+        /// beside the gateways; written from the builder's resource service and reference factory, which
+        /// nothing else here reads).
+        /// </summary>
+        public IEnumerable<ResourceReferenceViewModel> Models(OrganizationId organizationId)
+        {
+            return this.resourceService
+                .SearchAllVisibleResourceProperties(organizationId, new ResourceTypeFilter([typeof(ModelResource)]))
+                .Select(this.resourceReferenceViewModelFactory.Create);
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using System.Threading;
 using System.Threading.Tasks;
 using Serilog;
 using ObmeDor.Core.DomainModel.Pipelines.Jobs;
@@ -50,9 +51,9 @@ namespace ObmeDor.UI.Controllers.Helper
         /// </summary>
         private async Task<FullJobProgressViewModel> RunRefresh(RefreshPipelineSchemasJob job)
         {
-            await job.RunAsync(Log.Logger).ConfigureAwait(false);
+            await job.RunAsync(Log.Logger, CancellationToken.None).ConfigureAwait(false);
             var viewModel = new RefreshPipelineSchemasJobViewModel(job.JobGroup, _timeFormatter, _refreshPipelineInputSchemaMessagesProvider);
-            return _jobProgressViewModelFactory.CreateFullJobProgressViewModel(viewModel);
+            return _jobProgressViewModelFactory.CreateFullJobProgressViewModel(viewModel, null);
         }
     }
 }

@@ -68,7 +68,7 @@ public class WarehouseSizeSetter : IMachineInformationPartSetter
     {
         // Logging is turned off for this search so that gathering machine information does not
         // write persistence log entries per organization.
-        return _persistenceManager.SearchAllResources(o.Id, PersistenceLogLevel.None, new CachedResourceTypeFilter<PublishedModelResource>()).OfType<PublishedModelResource>();
+        return _persistenceManager.SearchAllResources(o.Id, PersistenceLogLevel.Debug, new CachedResourceTypeFilter<PublishedModelResource>()).OfType<PublishedModelResource>();
     }
 
     // Runs a size aggregation and narrows the long result to int; an OverflowException from

@@ -15,7 +15,7 @@ namespace ObmeDor.UI.Models.Jobs
     /// as children and validation errors as messages.
     /// </summary>
     [ExcludeFromCodeCoverage]
-    internal class ChangeColumnSelectionJobViewModel : JobViewModelTreeNode
+    internal class ChangeColumnSelectionJobViewModel : JobViewModelTreeNode, IJobViewModelTreeRootNode
     {
         private IChangeColumnSelectionJob _job;
         private ITimeFormatter _timeFormatter;

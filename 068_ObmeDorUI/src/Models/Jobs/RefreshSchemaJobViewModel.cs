@@ -12,7 +12,7 @@ namespace ObmeDor.UI.Models.Jobs
     /// descriptions, then save.
     /// </summary>
     [ExcludeFromCodeCoverage]
-    public class RefreshSchemaJobViewModel : JobViewModelTreeNode
+    public class RefreshSchemaJobViewModel : JobViewModelTreeNode, IJobViewModelTreeRootNode
     {
         private RefreshSchemaJob _job;
         private ITimeFormatter _timeFormatter;

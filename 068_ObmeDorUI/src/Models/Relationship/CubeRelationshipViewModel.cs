@@ -95,7 +95,7 @@ namespace ObmeDor.UI.Models.Relationship
         /// </summary>
         public bool PrimaryKeyDimensionEnabled => _relationship.ResolvePrimaryKey().Safe(p => p.Analytics.DimensionEnabled);
         public bool PrimaryKeyLiteMode => _relationship.ResolvePrimaryKey().Safe(p => p.Analytics.DimensionAnalytics.LiteMode);
-        public bool PrimaryKeyChangeTracking => _relationship.ResolvePrimaryKey().Safe(p => p.MaterializationMode == PipelineMaterializationMode.ChangeTrackingOnly);
+        public bool PrimaryKeyChangeTracking => _relationship.ResolvePrimaryKey().Safe(p => p.MaterializationMode == ObmeDor.Core.DomainModel.PipelineMaterializationMode.TrackChanges);
 
         public ObmeDor.Core.Relational.Profiling.RelationshipOrigin DetectionOrigin => _relationship.DetectionOrigin;
         public double DetectionScore => _relationship.DetectionScore;

@@ -78,7 +78,7 @@ namespace ObmeDor.UI.Models.Relationship
             IPipelineTableSchema foreignKeyAccumulatedSchema,
             PipelineSummaryContext context)
             => pipeline.FlexibleRelationshipsState.FlexibleRelationshipStates
-                .Concat(pipeline.CubeRelationshipsState.CubeRelationshipStates)
+                .Concat<IRelationshipState>(pipeline.CubeRelationshipsState.CubeRelationshipStates)
                     .Select(relationship => (Relationship: relationship, Node: this.SingleRelationshipRow(
                                                                 relationship,
                                                                 relationship.PrimaryKeyReferenceState.Maybe(context.ResolveReference).OrNull(),

@@ -108,7 +108,7 @@ namespace ObmeDor.UI.OData.MsSql
         {
             return persistence.AllOrganizations
                               .SelectMany(org => persistence.SearchAllResources(org.Id,
-                                                                                PersistenceLogLevel.Suppress,
+                                                                                PersistenceLogLevel.Debug,
                                                                                 new CachedResourceTypeFilter(typeof (PublishedModelResource)))
                                                             .OfType<PublishedModelResource>()
                                                             .Select(model => (org.TypedId, model)));

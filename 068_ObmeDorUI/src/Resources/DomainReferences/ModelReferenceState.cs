@@ -7,6 +7,13 @@ namespace ObmeDor.UI.Resources.DomainReferences
 {
     public class ModelReferenceState : IModelReferenceState, IResourcePointer
     {
+        // Callers pass the model resource's id and name (the constructor was missing).
+        public ModelReferenceState(Guid resourceId, string name)
+        {
+            ResourceId = resourceId;
+            Name = name;
+        }
+
         LocalizableString IResourcePointer.Name => new LocalizableString(Name);
 
         /// <summary>

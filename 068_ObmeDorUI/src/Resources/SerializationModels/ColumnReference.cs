@@ -19,7 +19,7 @@ public record ColumnReference
     {
         // Id is required, so callers supply it in an object initializer. Name is the only member
         // that needs a starting value here.
-        Name = string.Empty;
+        Name = new DisplayName(string.Empty);
     }
 
     /// <summary>

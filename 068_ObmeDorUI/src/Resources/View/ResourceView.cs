@@ -77,7 +77,7 @@ namespace ObmeDor.UI.Resources.View
         {
             get
             {
-                return ResourceCategory.KnowledgeModel;
+                return ResourceCategory.DataModel;
             }
         }
 
@@ -105,7 +105,7 @@ namespace ObmeDor.UI.Resources.View
         /// </summary>
         public virtual MenuLevel MenuLevel(ResourceProperties resourceProperties)
         {
-            return Pelvazo.Web.Core.Resources.MenuLevel.Child;
+            return Pelvazo.Web.Core.Resources.MenuLevel.Model;
         }
 
         public bool ConsumerViewSupported
@@ -226,7 +226,7 @@ namespace ObmeDor.UI.Resources.View
     {
       get
       {
-        return ResourceCategory.Datasource;
+        return ResourceCategory.DataModel;
       }
     }
 
@@ -240,7 +240,7 @@ namespace ObmeDor.UI.Resources.View
         {
           // Example: with dataset licensed and reporting unlicensed, the check fails and every
           // target is returned.
-          return ResourceSelectionDisplayTargets.DataManager | ResourceSelectionDisplayTargets.Home;
+          return ResourceSelectionDisplayTargets.Default;
         }
 
         return ResourceSelectionDisplayTargets.All;
@@ -318,7 +318,7 @@ namespace ObmeDor.UI.Resources.View
 
     public override MenuLevel MenuLevel(ResourceProperties resourceProperties)
     {
-      return Pelvazo.Web.Core.Resources.MenuLevel.Root;
+      return Pelvazo.Web.Core.Resources.MenuLevel.Frequent;
     }
   }
 
@@ -437,7 +437,7 @@ namespace ObmeDor.UI.Resources.View
     {
       get
       {
-        return ResourceSelectionDisplayTargets.DataManager | ResourceSelectionDisplayTargets.Home;
+        return ResourceSelectionDisplayTargets.Default;
       }
     }
 

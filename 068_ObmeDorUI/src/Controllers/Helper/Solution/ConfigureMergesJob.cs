@@ -26,7 +26,7 @@ namespace ObmeDor.UI.Controllers.Helper.Solution
         /// <summary>
         /// A failure here stops the job run rather than letting later jobs continue.
         /// </summary>
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.StopOnJobFailure;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
         protected override void PerformAction(ILogger logger, CancellationToken cancellationToken)
         {

@@ -19,7 +19,7 @@ namespace ObmeDor.UI.Models.Step.SummaryBuilders
 
 			if (analytics.Name != null)
 				yield return new PropertyNode(ColumnText.Title_Name, new ValueNode(analytics.Name));
-			if (analytics.AggregationType != MeasureAggregationType.Default)
+			if (analytics.AggregationType != MeasureAggregationType.Sum)
 				yield return new PropertyNode(ColumnText.Label_AggregationType, new ValueNode(analytics.AggregationType.GetLocalized()));
 			if (analytics.FormatString != null)
 				yield return new PropertyNode(ColumnText.Label_FormatString, new StringNode(analytics.FormatString));
