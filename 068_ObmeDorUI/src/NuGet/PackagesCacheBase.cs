@@ -23,7 +23,7 @@ namespace ObmeDor.UI.NuGet
             {
                 // Any mode other than LiveNuget gets one hour so test feeds refresh sooner; live
                 // feeds keep entries for eight hours.
-                if (_feedSetting.Value != NugetFeedMode.LiveNuget)
+                if (_feedSetting.Value != NugetFeedMode.Production)
                 {
                     return TimeSpan.FromHours(1.0);
                 }

@@ -17,7 +17,7 @@ namespace ObmeDor.UI.NuGet
         public void OnNext(InitializationStatus status)
         {
             // Cleanup waits until plugins are initialised; any other status is ignored.
-            if (status == InitializationStatus.PluginsInitialized)
+            if (status == InitializationStatus.Complete)
             {
                 // Runs in the background so startup is not blocked by uninstalling packages.
                 _backgroundRunner.Run<StartUpPackageCleanAction>(false);

@@ -24,6 +24,6 @@ namespace ObmeDor.UI.DataSource.DataSourceProcess
         /// The default combines two flags; its effective meaning depends on how
         /// BatchCompressionType defines them.
         /// </summary>
-        protected override BatchCompressionType DefaultValue => BatchCompressionType.None | BatchCompressionType.Uncompressed;
+        protected override BatchCompressionType DefaultValue => BatchCompressionType.None;
     }
 }
