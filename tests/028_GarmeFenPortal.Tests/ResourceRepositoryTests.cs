@@ -33,6 +33,8 @@ namespace GarmeFen.Portal.Tests
                 // Branding's theme factory and the MVC view states of Application_Start stood on these.
                 Assert.NotNull(container.Resolve<GarmeFen.Resources.Themes.IThemeManagerFactory>());
                 Assert.NotNull(container.Resolve<GarmeFen.Portal.Modules.MvcRequestViewStateProvider>());
+                // The event engine (a repeated task of the start) evaluates events through these.
+                Assert.NotNull(container.Resolve<GarmeFen.Resources.Events.EventEvaluator>());
             }
             finally
             {
