@@ -33,6 +33,7 @@ using ObmeDor.UI.Controllers.Helper;
 using ObmeDor.UI.Controllers.SolutionUpgrade;
 using ObmeDor.UI.DataSource;
 using ObmeDor.UI.Helper;
+using IModelServerProvider = ObmeDor.UI.Helper.IModelServerProvider; // GarmeFen.Core.Resources.DataSources holds another of that name; ModelServerProvider and its callers use this one
 using ObmeDor.UI.Jobs;
 using ObmeDor.UI.Loader;
 using ObmeDor.UI.ModelSecurity;

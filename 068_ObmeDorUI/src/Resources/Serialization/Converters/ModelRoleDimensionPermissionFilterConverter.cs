@@ -53,7 +53,7 @@ namespace ObmeDor.UI.Resources.Serialization.Converters
         {
             // Match takes one lambda per filter kind, so saving a new kind fails to compile until
             // a branch is added here.
-            return domainModel.Match(
+            return domainModel.Match<SRoleDimensionPermissionFilter>(
                 cubeMember => cubeMemberConverter.ToSerializationModel(cubeMember),
                 namedSet => namedSetConverter.ToSerializationModel(namedSet));
         }
