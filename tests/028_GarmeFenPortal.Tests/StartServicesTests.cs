@@ -36,6 +36,8 @@ namespace GarmeFen.Portal.Tests
                 Assert.IsType<GarmeFen.Portal.ClientMessaging.PortalHubMessageSender>(container.Resolve<IClientMessageSender>());
                 Assert.IsType<GarmeFen.Portal.Controls.SessionQueryTrackerProvider>(container.Resolve<GarmeFen.Resources.Olap.QueryTracking.IQueryTrackerProvider>());
                 Assert.NotNull(container.Resolve<Pelvazo.Olap.Adomd.IAdomdConnectionFactory>());
+                // RouteConfig's "{organization}" constraint.
+                Assert.IsType<Pelvazo.Web.Core.Mvc.OrganizationNamesOnlyConstraint>(container.Resolve<Pelvazo.Web.Core.Mvc.IOrganizationNamesOnlyConstraint>());
             }
             finally
             {
