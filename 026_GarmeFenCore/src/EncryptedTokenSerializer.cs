@@ -1,8 +1,7 @@
 using System;
-using System.IO;
-using System.Runtime.Serialization.Formatters.Binary;
-using System.Security.Cryptography;
 using Autofac.AttributeExtensions;
+using Pelvazo.Cryptography.Bouncy;
+using Pelvazo.Serialization;
 
 namespace GarmeFen.Core;
 
@@ -33,20 +32,7 @@ public class EncryptedTokenSerializer : IEncryptedTokenSerializer
     public string CreateToken(object data, TimeSpan expiryTime)
     {
         var token = new EncryptedToken<object> { Expires = DateTime.UtcNow + expiryTime, Data = data };
-        byte[] plain;
-        using (var stream = new MemoryStream())
-        {
-            new BinaryFormatter().Serialize(stream, token);
-            plain = stream.ToArray();
-        }
-
-        using var aes = NewAes();
-        aes.GenerateIV();
-        using var encryptor = aes.CreateEncryptor();
-        var cipher = encryptor.TransformFinalBlock(plain, 0, plain.Length);
-        var sealedBytes = new byte[aes.IV.Length + cipher.Length];
-        Buffer.BlockCopy(aes.IV, 0, sealedBytes, 0, aes.IV.Length);
-        Buffer.BlockCopy(cipher, 0, sealedBytes, aes.IV.Length, cipher.Length);
+        var sealedBytes = token.BinarySerialize().Encrypt(_key.BinaryValue);
         return Convert.ToBase64String(sealedBytes).TrimEnd('=').Replace('+', '-').Replace('/', '_');
     }
 
@@ -57,14 +43,7 @@ public class EncryptedTokenSerializer : IEncryptedTokenSerializer
         {
             var base64 = token.Replace('-', '+').Replace('_', '/');
             var sealedBytes = Convert.FromBase64String(base64.PadRight(base64.Length + (4 - base64.Length % 4) % 4, '='));
-            using var aes = NewAes();
-            var iv = new byte[aes.BlockSize / 8];
-            Buffer.BlockCopy(sealedBytes, 0, iv, 0, iv.Length);
-            aes.IV = iv;
-            using var decryptor = aes.CreateDecryptor();
-            var plain = decryptor.TransformFinalBlock(sealedBytes, iv.Length, sealedBytes.Length - iv.Length);
-            using var stream = new MemoryStream(plain);
-            read = (EncryptedToken<object>)new BinaryFormatter().Deserialize(stream);
+            read = sealedBytes.Decrypt(_key.BinaryValue).BinaryDeserialize<EncryptedToken<object>>();
         }
         catch (Exception)
         {
@@ -76,12 +55,5 @@ public class EncryptedTokenSerializer : IEncryptedTokenSerializer
         if (read.Data is not null && read.Data is not T)
             throw new InvalidTokenException();
         return (T)read.Data;
-    }
-
-    private Aes NewAes()
-    {
-        var aes = Aes.Create();
-        aes.Key = _key.BinaryValue;
-        return aes;
     }
 }
