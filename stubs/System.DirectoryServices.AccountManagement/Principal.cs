@@ -35,6 +35,11 @@ namespace System.DirectoryServices.AccountManagement
 
     public class UserPrincipal : AuthenticablePrincipal
     {
+        public UserPrincipal(PrincipalContext context)
+        {
+            Context = context;
+        }
+
         public string EmailAddress { get; set; }
 
         public PrincipalSearchResult<Principal> GetAuthorizationGroups() =>
@@ -45,6 +50,11 @@ namespace System.DirectoryServices.AccountManagement
 
     public class GroupPrincipal : Principal
     {
+        public GroupPrincipal(PrincipalContext context)
+        {
+            Context = context;
+        }
+
         public PrincipalCollection Members { get; } = new PrincipalCollection();
 
         public static new GroupPrincipal FindByIdentity(PrincipalContext context, string identityValue) => null;

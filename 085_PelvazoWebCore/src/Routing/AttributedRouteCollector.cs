@@ -47,7 +47,7 @@ public class AttributedRouteCollector : IAttributedRouteCollector
             for (var i = 0; i < controllerAttributes.Count; i++)
             {
                 var attribute = controllerAttributes[i];
-                var name = attribute.RouteName ?? controllerName + (i == 0 ? "" : "." + i);
+                var name = attribute.RouteName ?? controllerName + "/{action}" + (i == 0 ? "" : "." + i); // an action may take the controller's name (AdminController's "Admin")
                 var url = (attribute.Path == null ? controllerName : Url(attribute.Path, controllerName, null)) + "/{action}";
                 var constraints = new Dictionary<string, IRouteConstraint>
                 {

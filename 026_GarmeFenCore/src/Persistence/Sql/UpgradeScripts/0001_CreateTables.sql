@@ -328,3 +328,16 @@ CREATE TABLE [dbo].[LicenseReport] (
     [IsLicensed] Bit NOT NULL,
     CONSTRAINT [PK_LicenseReport] PRIMARY KEY ([LicenseReportId])
 );
+
+-- Cube queries that ran longer than the default query timeout (SqlLongRunningCubeQueryRepository)
+IF OBJECT_ID(N'[dbo].[LongRunningCubeQuery]') IS NULL
+CREATE TABLE [dbo].[LongRunningCubeQuery] (
+    [LongRunningCubeQueryId] BigInt IDENTITY(1,1) NOT NULL,
+    [ResourceId] UniqueIdentifier NOT NULL,
+    [ResourceLastModifiedUtc] DateTime NOT NULL,
+    [ResourceName] NVARCHAR(400) NOT NULL,
+    [ResourceType] NVARCHAR(200) NOT NULL,
+    [ElapsedSeconds] Int NOT NULL,
+    [RecordedAtUtc] DateTime NOT NULL,
+    CONSTRAINT [PK_LongRunningCubeQuery] PRIMARY KEY ([LongRunningCubeQueryId])
+);
