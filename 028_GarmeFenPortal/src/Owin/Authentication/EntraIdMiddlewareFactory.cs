@@ -57,7 +57,7 @@ namespace GarmeFen.Portal.Owin.Authentication
         // the legacy or the Graph directory class.
         private string Authority => string.Format(_securityConfiguration.UseLegacyAzureGraph
             ? LegacyAzureADDirectoryAccess.Authority
-            : EntraIdMicrosoftGraphDirectoryAccess.Authority, _securityConfiguration.OpenIdConnectTenant);
+            : EntraIDMicrosoftGraphDirectoryAccess.Authority, _securityConfiguration.OpenIdConnectTenant);
 
         // Caches the issuer and signing keys for one day. The first load blocks; after that,
         // refreshes happen in the background while the old values go on being served.
