@@ -45,7 +45,7 @@ public class CubeNeedsRepublishingJudge : ICubeNeedsRepublishingJudge
             return false;
         }
 
-        if (cubeServer.StorageEngine == StorageEngine.SqlServer)
+        if (cubeServer.StorageEngine == StorageEngine.None)
         {
             return false;
         }

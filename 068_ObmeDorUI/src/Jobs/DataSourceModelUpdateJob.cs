@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using NodaTime;
 using Serilog;
-using ObmeDor.Core.DataSources.Upgrading;
 using ObmeDor.Core.DomainModel.Processing.Jobs;
 using ObmeDor.Core.Jobs;
-using ObmeDor.Core.Sql;
 using ObmeDor.UICore;
 using ObmeDor.UI.Jobs;
 
@@ -56,6 +54,6 @@ namespace ObmeDor.UI.Jobs
 		/// <summary>
 		/// A failed update aborts the save, so a partly updated model is never saved.
 		/// </summary>
-		public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.AbortRemainingJobs;
+		public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 	}
 }

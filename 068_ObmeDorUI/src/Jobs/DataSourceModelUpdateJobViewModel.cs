@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using ObmeDor.Core.Jobs;
+using ObmeDor.UI.Controllers.Helper;
 using ObmeDor.UICore;
 using ObmeDor.UICore.JobViewModels;
 using Pelvazo.Time.Formatting.TimeFormatter;
@@ -15,6 +16,14 @@ namespace ObmeDor.UI.Jobs
 		private readonly DataSourceModelUpdateJob<TUpdateJob> dataSourceModelUpdateJob;
 		private readonly IJobViewModelFactory<TUpdateJob> updateJobJobViewModelFactory;
 		private readonly ITimeFormatter timeFormatter;
+
+		public DataSourceModelUpdateJobViewModel(DataSourceModelUpdateJob<TUpdateJob> dataSourceModelUpdateJob, IJobViewModelFactory<TUpdateJob> updateJobJobViewModelFactory, ITimeFormatter timeFormatter)
+			: base(new JobStateProvider(dataSourceModelUpdateJob))
+		{
+			this.dataSourceModelUpdateJob = dataSourceModelUpdateJob;
+			this.updateJobJobViewModelFactory = updateJobJobViewModelFactory;
+			this.timeFormatter = timeFormatter;
+		}
 
 		public override IEnumerable<IJobViewModelTreeNode> ChildJobs
 		{

@@ -28,7 +28,7 @@ public class RefreshSchemaJobFactory : IRefreshSchemaJobFactory
 	public RefreshSchemaJob CreateRefreshSchemaJob(IReadOnlyList<DomainObjectId> pipelineIds)
 	{
 		// validate: true is passed to the refresh job factory.
-		DependencyCycleCheckingRefreshPipelinesSchemasJob refreshPipelinesSchemasJob = refreshPipelinesSchemasJobFactory.CreateJob(pipelineIds, validate: true);
+		DependencyCycleCheckingRefreshPipelinesSchemasJob refreshPipelinesSchemasJob = refreshPipelinesSchemasJobFactory.CreateJob(pipelineIds, fullRefresh: true);
 		ISavePipelinesJob savePipelinesJob = savePipelinesJobFactory.CreateJob(new SpecificModifiedPipelinesProvider(pipelineIds, model));
 
 		// No reload job is passed, so this job only refreshes and saves.

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using GarmeFen.Core.Resources;
 using Pelvazo.Collections;
-using ObmeDor.Core.Analytics.Reporting;
 using ObmeDor.Core.Security;
 
 namespace ObmeDor.UI.ModelSecurity;
@@ -19,7 +18,7 @@ public class ModelRoleDimensionPermissionNamedSetFilterResolver : IModelRoleDime
     public IResolvedModelRoleDimensionPermissionNamedSetFilter? Resolve(INamedSetReference namedSetId)
     {
         // Returns null when the named set cannot be read, so callers must handle a missing set.
-        var namedSet = resourceService.GetForRead<Query.QueryParts.PelvazoNamedSet>(namedSetId.Id);
+        var namedSet = resourceService.GetForRead<Pelvazo.Query.QueryParts.PelvazoNamedSet>(namedSetId.Id);
         return namedSet == null ? null : new ResolvedModelRoleDimensionPermissionNamedSetFilter(namedSet);
     }
 
@@ -29,7 +28,7 @@ public class ModelRoleDimensionPermissionNamedSetFilterResolver : IModelRoleDime
     /// </summary>
     private class ResolvedModelRoleDimensionPermissionNamedSetFilter : IResolvedModelRoleDimensionPermissionNamedSetFilter
     {
-        public ResolvedModelRoleDimensionPermissionNamedSetFilter(Query.QueryParts.PelvazoNamedSet pelvazoNamedSet)
+        public ResolvedModelRoleDimensionPermissionNamedSetFilter(Pelvazo.Query.QueryParts.PelvazoNamedSet pelvazoNamedSet)
         {
             this.pelvazoNamedSet = pelvazoNamedSet;
         }
@@ -38,7 +37,7 @@ public class ModelRoleDimensionPermissionNamedSetFilterResolver : IModelRoleDime
 
         public string? ConnectedCubeName => pelvazoNamedSet.Connection?.CubeName;
 
-        private readonly Query.QueryParts.PelvazoNamedSet pelvazoNamedSet;
+        private readonly Pelvazo.Query.QueryParts.PelvazoNamedSet pelvazoNamedSet;
     }
 
     private readonly IUserResourceService resourceService;

@@ -55,7 +55,7 @@ namespace ObmeDor.UI.ModelServers
             // Only servers the user supplied get a live test. Provisioned servers are marked
             // successful without connecting. A null Warehouse also takes this branch, although
             // ConfigureWarehouseServer has already dereferenced it.
-            if (config.Warehouse != null && config.Warehouse.WarehouseServerType != WarehouseServerType.New_ProvisionedAzureSql && config.Warehouse.WarehouseServerType != WarehouseServerType.New_ProvisionedMicrosoftSqlServer)
+            if (config.Warehouse != null && config.Warehouse.WarehouseServerType != global::Pelvazo.Web.Core.Models.WarehouseServerType.ProvisionedAzureSql && config.Warehouse.WarehouseServerType != global::Pelvazo.Web.Core.Models.WarehouseServerType.ProvisionedMsSql)
             {
                 warehouseServerFactory.Create(modelServerResource.Data.Warehouse, organizationId).RefreshConnectionStatus();
             }
@@ -66,7 +66,7 @@ namespace ObmeDor.UI.ModelServers
 
             // A null or absent cube and a provisioned cube both skip the test. The null cube state
             // still receives a success status.
-            if (config.CubeServer != null && config.CubeServer.CubeServerType != CubeServerType.New_ProvisionedAnalysisServices)
+            if (config.CubeServer != null && config.CubeServer.CubeServerType != global::Pelvazo.Web.Core.Models.CubeServerType.ProvisionedAnalysisServices)
             {
                 cubeServerFactory.Create(modelServerResource.Data.Cube, organizationId).RefreshConnectionStatus();
             }
@@ -104,13 +104,13 @@ namespace ObmeDor.UI.ModelServers
 
             switch (cubeServerConfig.CubeServerType)
             {
-                case CubeServerType.None_NoCube:
+                case global::Pelvazo.Web.Core.Models.CubeServerType.None:
                     return new NullCubeServerState();
 
-                case CubeServerType.New_ProvisionedAnalysisServices:
+                case global::Pelvazo.Web.Core.Models.CubeServerType.ProvisionedAnalysisServices:
                     return new ProvisionedAnalysisServicesCubeServerState(defaultQueryTimeout);
 
-                case CubeServerType.New_SqlServerAnalysisServices:
+                case global::Pelvazo.Web.Core.Models.CubeServerType.AnalysisServices:
                     var analysisServicesCubeServerState =
                         new AnalysisServicesCubeServerState(defaultQueryTimeout);
 
@@ -120,7 +120,7 @@ namespace ObmeDor.UI.ModelServers
 
                     // Domain credentials are copied only for custom credentials; other modes leave
                     // user name and password unset.
-                    if (cubeServerConfig.ConnectAs == ConnectAsAccount.CustomCredentials)
+                    if (cubeServerConfig.ConnectAs == ConnectAsAccount.AlternateAccount)
                     {
                         analysisServicesCubeServerState.ConnectionInfo.UserName = cubeServerConfig.DomainUserName;
                         analysisServicesCubeServerState.ConnectionInfo.Password = cubeServerConfig.Password;
@@ -139,24 +139,24 @@ namespace ObmeDor.UI.ModelServers
         {
             switch (warehouseServerConfig.WarehouseServerType)
             {
-                case WarehouseServerType.New_ProvisionedAzureSql:
+                case global::Pelvazo.Web.Core.Models.WarehouseServerType.ProvisionedAzureSql:
                     // Provisioned states carry no connection details; the server supplies them
                     // later from the tenant setup.
                     return new ProvisionedAzureSqlWarehouseServerState();
 
-                case WarehouseServerType.New_ProvisionedMicrosoftSqlServer:
+                case global::Pelvazo.Web.Core.Models.WarehouseServerType.ProvisionedMsSql:
                     return new ProvisionedMsSqlServerWarehouseServerState();
 
-                case WarehouseServerType.New_AzureSql:
+                case global::Pelvazo.Web.Core.Models.WarehouseServerType.ByoAzureSql:
                     return new ByoAzureSqlWarehouseServerState(
                         new AzureSqlServerConnectionInfo(
                             warehouseServerConfig.Server,
                             warehouseServerConfig.DomainUserName,
                             warehouseServerConfig.Password,
-                            AzureDatabaseAuthenticationMode(warehouseServerConfig.ConnectAs)),
+                            AzureDatabaseAuthenticationMode(warehouseServerConfig.ConnectAs), null, null),
                         20_000);
 
-                case WarehouseServerType.New_MicrosoftSqlServer:
+                case global::Pelvazo.Web.Core.Models.WarehouseServerType.MsSql:
                     return new MsSqlServerWarehouseServerState(
                         new MsSqlServerServerConnectionInfo(
                             warehouseServerConfig.Server,
@@ -178,18 +178,16 @@ namespace ObmeDor.UI.ModelServers
         {
             switch (connectAs)
             {
-                case ConnectAsAccount.AzureSqlActiveDirectoryUser:
-                    return AzureSqlAuthentication.SqlServer;
+                case ConnectAsAccount.AzureUserPassword:
+                    return AzureSqlAuthentication.Sql;
 
-                case ConnectAsAccount.AzureSqlActiveDirectoryManagedIdentity:
-                    return AzureSqlAuthentication.ActiveDirectoryIntegrated;
+                case ConnectAsAccount.AzureUserInteractive:
+                    return AzureSqlAuthentication.Entra;
 
-                case ConnectAsAccount.AzureSqlActiveDirectoryInteractive:
-                    return AzureSqlAuthentication.ActiveDirectoryInteractive;
-
-                case ConnectAsAccount.ThisUser:
-                case ConnectAsAccount.CustomCredentials:
-                    return AzureSqlAuthentication.SqlServer;
+                case ConnectAsAccount.AppPoolServiceAccount:
+                case ConnectAsAccount.AlternateAccount:
+                case ConnectAsAccount.SqlUser:
+                    return AzureSqlAuthentication.Sql;
 
                 default:
                     throw new ArgumentOutOfRangeException();
@@ -204,14 +202,12 @@ namespace ObmeDor.UI.ModelServers
         {
             switch (connectAs)
             {
-                case ConnectAsAccount.ThisUser:
+                case ConnectAsAccount.AppPoolServiceAccount:
+                    return DatabaseAuthentication.Service;
+                case ConnectAsAccount.AlternateAccount:
                     return DatabaseAuthentication.Windows;
-                case ConnectAsAccount.CustomCredentials:
-                    return DatabaseAuthentication.SqlServer;
-                case ConnectAsAccount.AzureSqlActiveDirectoryUser:
-                    return DatabaseAuthentication.ActiveDirectoryUser;
-                case ConnectAsAccount.AzureSqlActiveDirectoryManagedIdentity:
-                    return DatabaseAuthentication.SqlServer;
+                case ConnectAsAccount.SqlUser:
+                    return DatabaseAuthentication.Sql;
                 default:
                     throw new ArgumentOutOfRangeException();
             }
@@ -224,7 +220,7 @@ namespace ObmeDor.UI.ModelServers
             var resource = new MicrosoftModelServerResource();
             // Defaults are applied before Name and Data are set, so these assignments override
             // whatever the defaults put there.
-            resource.ApplyDefaults(null);
+            resource.ApplyDefaults(null, null);
             resource.Name = new LocalizableString(ModelServerText.NewOrganizationResourceName);
             resource.Data = new ModelServerState(cubeServer, warehouseServer);
             return resource;

@@ -20,7 +20,7 @@ public class ModelProcessWorkItemModule(IResourceOrganizationResolver organizati
         // The organization is resolved before any registration because the culture lookup below
         // reads that organization's profile options.
         var org = GetOrganization(item);
-        builder.RegisterType<ModelProcessingLogEventRenderer>().As<ITaskLogEventRenderer>().SingleInstance();
+        builder.RegisterType<TaskLogEventRenderer>().As<ITaskLogEventRenderer>().SingleInstance();
         builder.RegisterInstance(new SpecifiedOrganizationSource(org)).As<IOrganizationSource>();
         builder.RegisterInstance(item.TaskId).As<TaskId>();
         builder.RegisterInstance(item).As<ModelProcessWorkItem>();

@@ -19,6 +19,6 @@ namespace ObmeDor.UI.Controllers.Helper
         
         public override Enum Code => DataSourceModelUpdateJobCode.Initializing;
         
-        public override JobStateViewModel State => JobStateViewModel.InProgress;
+        public override JobStateViewModel State => JobStateViewModel.Running;
     }
 }

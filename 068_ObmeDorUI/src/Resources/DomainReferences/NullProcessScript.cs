@@ -18,7 +18,7 @@ namespace ObmeDor.UI.Resources.DomainReferences
 
         public ScriptType ScriptType
         {
-            get => ScriptType.SqlLookupScript;
+            get => ScriptType.Data;
             set { }
         }
 

@@ -3,7 +3,6 @@ namespace ObmeDor.UI.Validation.Model;
 using GarmeFen.Core.Resources;
 using Core.DomainModel.Validation.Model;
 using Core.DomainModel.Validation;
-using Primitives;
 using Resources;
 
 /// <summary>
