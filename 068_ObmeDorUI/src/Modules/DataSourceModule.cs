@@ -20,6 +20,9 @@ using ObmeDor.UI.Resources.View;
 using ObmeDor.UI.Validation;
 using Pelvazo.Web.Core.Resources;
 
+using DataSourceSettingRuleSetAdapter = ObmeDor.UI.DataSourceMetadata.Validation.DataSourceSettingRuleSetAdapter; // 048 holds another of that name (an IRuleSet); this one is the IDataSourceSettingRuleSet
+using IDataSourceSettingRuleSet = ObmeDor.Core.DomainModel.Validation.IDataSourceSettingRuleSet;
+
 namespace ObmeDor.UI.Modules
 {
     public class DataSourceModule : Module, IViewModule
