@@ -2,11 +2,9 @@ using NodaTime;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Autofac.AttributeExtensions;
 using GarmeFen.Core.BackgroundTasks;
 using Pelvazo.Caching;
-using ObmeDor.Core.DataSources.OAuth;
-using ObmeDor.Core.DomainModel.Validation;
-using ObmeDor.Core.Source;
 using GarmeFen.Core.OAuthTokens;
 using Pelvazo.ServiceBus.Api;
 
@@ -16,14 +14,15 @@ namespace ObmeDor.UI.DataSource.OAuth
     /// Read-through cache over the SQL store. Every write clears the local entries and broadcasts a
     /// change event so other servers drop their copies too.
     /// </summary>
-    public class CachingDataSourceOAuthTokensStore : IDataSourceOAuthTokensStore, IBusEventListener<IOAuthTokenChangedEvent>
+    [SingleInstance(As = new[] { typeof(ICachingOAuthTokensRepository), typeof(IBusEventListener<IOAuthTokenChangedEvent>) })]
+    public class CachingDataSourceOAuthTokensStore : ICachingOAuthTokensRepository, IBusEventListener<IOAuthTokenChangedEvent>
     {
-        private readonly ISqlDataSourceOAuthTokensStore inner;
+        private readonly IOAuthTokensRepository inner;
         private readonly IServerNameChecker serverNameChecker;
         private readonly IServiceBus serviceBus;
         private readonly ICacheProvider cache;
 
-        public CachingDataSourceOAuthTokensStore(ISqlDataSourceOAuthTokensStore inner, IServerNameChecker serverNameChecker, IServiceBus serviceBus, ICacheProvider cache)
+        public CachingDataSourceOAuthTokensStore(IOAuthTokensRepository inner, IServerNameChecker serverNameChecker, IServiceBus serviceBus, ICacheProvider cache)
         {
             this.inner = inner;
             this.serverNameChecker = serverNameChecker;
@@ -65,6 +64,15 @@ namespace ObmeDor.UI.DataSource.OAuth
             return tokens;
         }
 
+        // Not cached, like the code verifier.
+        public string GetTokenType(OAuthTokenId tokenId) => inner.GetTokenType(tokenId);
+
+        public void RevokeToken(OAuthTokenId tokenId)
+        {
+            inner.RevokeToken(tokenId);
+            RemoveFromCache(tokenId);
+        }
+
         public string GetCodeVerifier(OAuthTokenId tokenId)
         {
             // Not cached; the verifier is read once during the redirect and is never refreshed.
@@ -74,11 +82,11 @@ namespace ObmeDor.UI.DataSource.OAuth
         public void CreatePendingTokens(
             Instant createdAt,
             string createdBy,
-            string dataSourceType,
+            string type,
             OAuthTokenId tokenId,
             string codeVerifier)
         {
-            inner.CreatePendingTokens(createdAt, createdBy, dataSourceType, tokenId, codeVerifier);
+            inner.CreatePendingTokens(createdAt, createdBy, type, tokenId, codeVerifier);
             // Invalidated after the write so no server keeps serving the state from before it.
             RemoveFromCache(tokenId);
         }

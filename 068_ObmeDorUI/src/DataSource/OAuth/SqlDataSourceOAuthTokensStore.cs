@@ -3,39 +3,36 @@ using NodaTime.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Autofac.AttributeExtensions;
 using GarmeFen.Core.Persistence.Sql;
 using Pelvazo.Collections;
 using Pelvazo.Cryptography;
 using Pelvazo.Cryptography.Bouncy;
 using Pelvazo.JsonSerialization;
-using ObmeDor.Core.DataSources.OAuth;
-using ObmeDor.Core.Source;
-using ObmeDor.SerializationModel;
-using ObmeDor.Serialization.Converters.DataSources;
+using GarmeFen.Core.OAuthTokens;
 using Pelvazo.Utilities;
 using OAuthTokens = GarmeFen.Core.Persistence.Sql.OAuthTokens;
-using DomainOAuthTokens = ObmeDor.Core.DataSources.OAuth.OAuthTokens;
+using DomainOAuthTokens = GarmeFen.Core.OAuthTokens.OAuthTokens;
 
 namespace ObmeDor.UI.DataSource.OAuth
 {
-    public class SqlDataSourceOAuthTokensStore : ISqlDataSourceOAuthTokensStore
+    [SingleInstance(As = new[] { typeof(IOAuthTokensRepository) })]
+    public class SqlDataSourceOAuthTokensStore : IOAuthTokensRepository
     {
         private readonly ZentaRelConnector zentaRelConnector;
         private readonly IClock clock;
-        private readonly IDataSourceSettingCollectionSerializationConverter settingCollectionSerializationConverter;
         private readonly IKeyProvider keyProvider;
 
         // these aren't enums to avoid user running migrations
         private static readonly string TokensGrantedStatus = "Granted";
         private static readonly string TokensPendingStatus = "Pending";
+        private static readonly string TokensRevokedStatus = "Revoked";
 
         public SqlDataSourceOAuthTokensStore(ZentaRelConnector zentaRelConnector, IClock clock,
-            IDataSourceSettingCollectionSerializationConverter settingCollectionSerializationConverter,
             IKeyProvider keyProvider)
         {
             this.zentaRelConnector = zentaRelConnector;
             this.clock = clock;
-            this.settingCollectionSerializationConverter = settingCollectionSerializationConverter;
             this.keyProvider = keyProvider;
         }
 
@@ -49,6 +46,53 @@ namespace ObmeDor.UI.DataSource.OAuth
                    // we expect to only reference the store after the row already exists
                    // config admins won't have reference to row until complete in UI
                    throw new StoredTokensNotFoundException((Guid)tokenId);
+        }
+
+        public string GetTokenName(OAuthTokenId tokenId) => ReadRow(tokenId, t => t.TokenName);
+
+        public string GetTokenType(OAuthTokenId tokenId) => ReadRow(tokenId, t => t.ResourceType);
+
+        // The grant fills in the pending row CreatePendingTokens wrote; tokens are stored encrypted.
+        public void SetInitialTokens(UserAuthorizedTokens tokens, string tokenName, OAuthTokenId tokenId) =>
+            UpdateRow(tokenId, row =>
+            {
+                row.TokenName = tokenName;
+                WriteTokens(row, tokens.Tokens);
+                row.AuthenticatedUser = tokens.User.Select(u => u.DisplayName).OrNull();
+                row.AuthenticatedSettings = tokens.AuthorizedSettings;
+                row.OAuthVersion = tokens.Version.ToString();
+                row.AuthenticationStatus = tokens.Revoked ? TokensRevokedStatus : TokensGrantedStatus;
+            });
+
+        public void SetRefreshedTokens(OAuthTokenId tokenId, DomainOAuthTokens refreshedToken) =>
+            UpdateRow(tokenId, row => WriteTokens(row, refreshedToken));
+
+        public void RevokeToken(OAuthTokenId tokenId) =>
+            UpdateRow(tokenId, row => row.AuthenticationStatus = TokensRevokedStatus);
+
+        private T ReadRow<T>(OAuthTokenId tokenId, Func<OAuthTokens, T> read)
+        {
+            using var context = zentaRelConnector.FetchContext();
+            var row = context.OAuthTokens.SingleOrDefaultIfMore(t => t.Id == (Guid)tokenId);
+            return row == null ? throw new StoredTokensNotFoundException((Guid)tokenId) : read(row);
+        }
+
+        private void UpdateRow(OAuthTokenId tokenId, Action<OAuthTokens> update)
+        {
+            using var context = zentaRelConnector.FetchContext();
+            var row = context.OAuthTokens.SingleOrDefaultIfMore(t => t.Id == (Guid)tokenId) ??
+                      throw new StoredTokensNotFoundException((Guid)tokenId);
+            update(row);
+            context.SubmitChanges();
+        }
+
+        private void WriteTokens(OAuthTokens row, DomainOAuthTokens tokens)
+        {
+            row.AccessToken = ((string)tokens.AccessToken).Encrypt(keyProvider);
+            row.AccessTokenExpiresInSeconds = (int?)tokens.AccessTokenExpiresInSeconds;
+            row.RefreshToken = ((string)tokens.RefreshToken).Encrypt(keyProvider);
+            row.RefreshTokenExpiresInSeconds = (int?)tokens.RefreshTokenExpiresInSeconds;
+            row.ReceivedTime = new DateTimeOffset(DateTime.SpecifyKind(tokens.ReceivedTime, DateTimeKind.Utc));
         }
 
         public string GetCodeVerifier(OAuthTokenId tokenId)
@@ -68,7 +112,7 @@ namespace ObmeDor.UI.DataSource.OAuth
         public void CreatePendingTokens(
             Instant createdAt,
             string createdBy,
-            string dataSourceType,
+            string type,
             OAuthTokenId tokenId,
             string codeVerifier)
         {
@@ -80,7 +124,7 @@ namespace ObmeDor.UI.DataSource.OAuth
                 Id = (Guid)tokenId,
                 CreatedAt = createdAt.ToDateTimeOffset(),
                 CreatedBy = createdBy,
-                DataSourceType = dataSourceType,
+                ResourceType = type,
                 AuthenticationStatus = TokensPendingStatus,
                 CodeVerifier = new EncryptedString(keyProvider, codeVerifier).EncryptedValue
             };
@@ -117,20 +161,20 @@ namespace ObmeDor.UI.DataSource.OAuth
                 new RefreshToken(persisted.RefreshToken.Decrypt(keyProvider)),
                 (uint?)persisted.RefreshTokenExpiresInSeconds,
                 persisted.ReceivedTime.Value.UtcDateTime);
-            var settings = new DataSourceLastAuthorizedOAuthSettings(new Version(persisted.OAuthVersion),
-                settingCollectionSerializationConverter.ToDomainModel(authenticatedSettings));
             return new UserAuthorizedTokens(
                 tokens,
-                persisted.AuthenticatedUser.Safe(u => new OAuthUser(u)),
+                persisted.AuthenticatedUser.Safe(u => new OAuthUser(u)).Maybe(),
                 persisted.CreatedAt.ToInstant(),
-                settings);
+                authenticatedSettings,
+                new Version(persisted.OAuthVersion),
+                persisted.AuthenticationStatus == TokensRevokedStatus);
         }
 
-        private static SDataSourceSettingCollection GetAuthenticatedSettings(OAuthTokens persisted)
+        private static string GetAuthenticatedSettings(OAuthTokens persisted)
         {
             // Null marks the tokens as not yet authenticated to the caller.
-            if (persisted.AuthenticationStatus != TokensGrantedStatus) return null;
-            return persisted.AuthenticatedSettings.PelvazoFromPersistedJson<SDataSourceSettingCollection>();
+            if (persisted.AuthenticationStatus != TokensGrantedStatus && persisted.AuthenticationStatus != TokensRevokedStatus) return null;
+            return persisted.AuthenticatedSettings;
         }
     }
 
