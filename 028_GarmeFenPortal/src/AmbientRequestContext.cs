@@ -81,7 +81,7 @@ namespace GarmeFen.Portal
             public ICachePolicy Cache => this;
             public HttpCookieCollection Cookies => response.Cookies;
             public bool TrySkipIisCustomErrors { get => response.TrySkipIisCustomErrors; set => response.TrySkipIisCustomErrors = value; }
-            public bool HeadersWritten => response.HeadersWritten;
+            public bool HeadersWritten => Helpers.MonoSystemWeb.HeadersWritten(response);
             public int StatusCode { get => response.StatusCode; set => response.StatusCode = value; }
             public NameValueCollection Headers => response.Headers;
             public void SetETag(string etag) => response.Cache.SetETag(etag);

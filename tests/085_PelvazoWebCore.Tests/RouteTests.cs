@@ -22,6 +22,13 @@ namespace Pelvazo.Web.Core.Tests
         public ActionResult Export() => null;
     }
 
+    [PelvazoRoute(null, AllowPreStartup = true)]
+    public class SetupController : Controller
+    {
+        [PelvazoRoute("/{*path}", RouteName = "Setup")]
+        public ActionResult Index() => null;
+    }
+
     public class RouteTests
     {
         private class Controllers : IControllerDescriptorProvider
@@ -58,6 +65,23 @@ namespace Pelvazo.Web.Core.Tests
             Assert.Equal("Export", export.Values["action"]);
             Assert.True(export.DataTokens.ContainsKey(RouteTokens.AllowAnonymous));
             Assert.Null(Route(routes, "Reports/Missing"));
+        }
+
+        [Fact]
+        public void An_action_route_named_after_its_controller_maps_and_takes_the_controllers_access_flags()
+        {
+            var routes = new RouteCollection { RouteExistingFiles = true };
+            new AttributedRouteCollector(new SetupControllers(), new OrgRouteProvider(new KnownOrganizations()))
+                .MapAttributedRoutes(new MvcRouteCollection(routes));
+
+            var initialization = Route(routes, "Setup/Initialization");
+            Assert.Equal(new object[] { "Index", "Initialization" }, new[] { "action", "path" }.Select(k => initialization.Values[k]));
+            Assert.True(initialization.DataTokens.ContainsKey(RouteTokens.AllowPreStartup));
+        }
+
+        private class SetupControllers : IControllerDescriptorProvider
+        {
+            public IEnumerable<ControllerDescriptor> ControllerDescriptors => [new ReflectedControllerDescriptor(typeof(SetupController))];
         }
     }
 }

@@ -108,4 +108,13 @@ internal static class MonoSystemWeb
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private static bool HeadersWrittenOfRuntime(HttpResponse response) => response.HeadersWritten;
+
+    /// <summary>
+    /// HttpResponseBase.HeadersWritten; Mono's HttpResponseWrapper doesn't override it (the base throws), so there the
+    /// request's own response answers (the wrapper a request hands around wraps HttpContext.Current's).
+    /// </summary>
+    public static bool HeadersWritten(HttpResponseBase response)
+        => MonoHeadersSent != null && response is HttpResponseWrapper && HttpContext.Current != null
+            ? HeadersWritten(HttpContext.Current.Response)
+            : response.HeadersWritten;
 }

@@ -6,7 +6,6 @@ using Autofac.AttributeExtensions;
 using Serilog;
 using GarmeFen.Portal.Controllers;
 using GarmeFen.Portal.Content;
-using GarmeFen.Portal.Diagnostics;
 using Pelvazo.Text;
 using Pelvazo.Web.Core.Content;
 

@@ -31,6 +31,7 @@ public class AttributedRouteCollector : IAttributedRouteCollector
         foreach (var controller in _controllerDescriptorProvider.ControllerDescriptors)
         {
             var controllerName = controller.ControllerName;
+            var controllerAttributes = controller.GetCustomAttributes(typeof(PelvazoRouteAttribute), true).Cast<PelvazoRouteAttribute>().ToList();
             foreach (var action in controller.GetCanonicalActions())
             {
                 var attributes = action.GetCustomAttributes(typeof(PelvazoRouteAttribute), true).Cast<PelvazoRouteAttribute>().ToList();
@@ -39,15 +40,15 @@ public class AttributedRouteCollector : IAttributedRouteCollector
                     var attribute = attributes[i];
                     var name = attribute.RouteName ?? controllerName + "." + action.ActionName + (i == 0 ? "" : "." + i);
                     var url = Url(attribute.Path, controllerName, action.ActionName);
-                    Map(routes, attribute, name, url, new { controller = controllerName, action = action.ActionName }, null);
+                    Map(routes, attribute, name, url, new { controller = controllerName, action = action.ActionName }, null, controllerAttributes);
                 }
             }
 
-            var controllerAttributes = controller.GetCustomAttributes(typeof(PelvazoRouteAttribute), true).Cast<PelvazoRouteAttribute>().ToList();
             for (var i = 0; i < controllerAttributes.Count; i++)
             {
                 var attribute = controllerAttributes[i];
-                var name = attribute.RouteName ?? controllerName + (i == 0 ? "" : "." + i);
+                // "Controller.{action}": a bare controller name is taken by an action route named after it (AdminController's "Admin").
+                var name = attribute.RouteName ?? controllerName + ".{action}" + (i == 0 ? "" : "." + i);
                 var url = (attribute.Path == null ? controllerName : Url(attribute.Path, controllerName, null)) + "/{action}";
                 var constraints = new Dictionary<string, IRouteConstraint>
                 {
@@ -68,23 +69,30 @@ public class AttributedRouteCollector : IAttributedRouteCollector
     }
 
     private void Map(IRouteCollection routes, PelvazoRouteAttribute attribute, string name, string url, object defaults,
-        IReadOnlyDictionary<string, IRouteConstraint>? constraints)
+        IReadOnlyDictionary<string, IRouteConstraint>? constraints, IReadOnlyList<PelvazoRouteAttribute>? controllerAttributes = null)
     {
         if (attribute.OrganizationRoute)
         {
             _orgRouteProvider.MapRouteWithOrganizationPrefix(routes, name, url, defaults, constraints)
-                .With(route => SetTokens(route, attribute));
+                .With(route => SetTokens(route, attribute, controllerAttributes));
             return;
         }
 
         var route = constraints == null
             ? routes.MapRoute(name, url, defaults)
             : routes.MapRoute(name, url, defaults, new RouteValueDictionary(constraints.ToDictionary(c => c.Key, c => (object)c.Value)));
-        SetTokens(route, attribute);
+        SetTokens(route, attribute, controllerAttributes);
     }
 
-    private static void SetTokens(Route route, PelvazoRouteAttribute attribute)
+    private static void SetTokens(Route route, PelvazoRouteAttribute attribute, IReadOnlyList<PelvazoRouteAttribute>? controllerAttributes)
     {
+        // As the API routes do (PelvazoApiRouteBaseAttribute): the controller's access flags widen each of its action
+        // routes (AdminController's pre-start admin pages under "Admin/{*path}").
+        foreach (var controllerAttribute in controllerAttributes ?? [])
+        {
+            if (controllerAttribute.AllowAnonymous) route.AllowAnonymous();
+            if (controllerAttribute.AllowPreStartup) route.AllowPreStartup();
+        }
         if (attribute.AllowViewer) route.AllowViewersAccess();
         if (attribute.AllowAnonymous) route.AllowAnonymous();
         if (attribute.AllowPreStartup) route.AllowPreStartup();

@@ -40,7 +40,9 @@ namespace GarmeFen.Core.Settings.New
                 return cached == NoValue ? null : (string)cached;
             }
             var value = _innerStore.GetSetting(setting);
-            _cache.Shared.Insert(cacheKey, (object)value ?? NoValue, CachingSettingsStoreDependency.SettingsDependency);
+            // No time-based expiry: a change drops the entry (Changed, the settings dependency), and the cache's own
+            // timeout is itself a setting (CacheTimeoutMinutes), which would be read again while it is being cached.
+            _cache.Shared.Insert(cacheKey, (object)value ?? NoValue, CachingSettingsStoreDependency.SettingsDependency, CacheExpireType.Never);
             return value;
         }
 

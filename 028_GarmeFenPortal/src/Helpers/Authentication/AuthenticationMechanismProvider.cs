@@ -1,8 +1,10 @@
 using System;
+using Autofac.AttributeExtensions;
 using GarmeFen.Core.Security;
 
 namespace GarmeFen.Portal.Helpers.Authentication
 {
+    [SingleInstance(As = new[] { typeof(IAuthenticationMechanismProvider) })]
     internal class AuthenticationMechanismProvider : IAuthenticationMechanismProvider
     {
         private WindowsAuthentication _windowsAuth;
@@ -33,29 +35,30 @@ namespace GarmeFen.Portal.Helpers.Authentication
                 IAuthenticationMechanism authenticationMechanism;
                 switch (_securityConfiguration.AuthenticationProtocol)
                 {
-                    case AuthenticationProtocol.CloudAuthentication:
+                    case AuthenticationProtocol.AzureAdB2C:
                         authenticationMechanism = _azureB2CAuth;
                         break;
-                    case AuthenticationProtocol.WsFederation:
+                    case AuthenticationProtocol.WSFederation:
                         authenticationMechanism = _claimsAuth;
                         break;
-                    case AuthenticationProtocol.OpenIdConnectAzureAd:
+                    case AuthenticationProtocol.OpenIdConnect:
                         authenticationMechanism = _claimsAuth;
                         break;
                     // All of the external identity protocols share the claims mechanism; only
                     // CloudAuthentication uses the B2C one.
-                    case AuthenticationProtocol.AzureADB2C:
+                    case AuthenticationProtocol.EntraId:
                         authenticationMechanism =_claimsAuth;
                         break;
-                    case AuthenticationProtocol.ProvisionedAzureADB2C:
+                    case AuthenticationProtocol.Okta:
+                    case AuthenticationProtocol.Basic:
                         authenticationMechanism =_claimsAuth;
                         break;
-                    case AuthenticationProtocol.ActiveDirectory:
+                    case AuthenticationProtocol.Windows:
                         authenticationMechanism = _windowsAuth;
                         break;
                     // Unknown falls back to Windows authentication; any value added to the
                     // protocol enum later throws until it is mapped here.
-                    case AuthenticationProtocol.Unknown:
+                    case AuthenticationProtocol.NotConfigured:
                         authenticationMechanism = _windowsAuth;
                         break;
                     default:
