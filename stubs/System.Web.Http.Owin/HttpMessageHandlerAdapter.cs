@@ -18,10 +18,12 @@ namespace System.Web.Http.Owin
     public class HttpMessageHandlerAdapter : OwinMiddleware
     {
         private readonly HttpMessageInvoker _invoker;
+        private readonly HttpConfiguration _configuration;
 
         public HttpMessageHandlerAdapter(OwinMiddleware next, HttpServer server) : base(next)
         {
             _invoker = new HttpMessageInvoker(server, disposeHandler: false);
+            _configuration = server.Configuration;
         }
 
         public override async Task Invoke(IOwinContext context)
@@ -39,8 +41,17 @@ namespace System.Web.Http.Owin
             request.Properties["MS_OwinEnvironment"] = context.Environment;
             request.Properties["MS_OwinContext"] = context;
             request.Properties[HttpPropertyKeys.IsLocalKey] = new Lazy<bool>(() => context.Get<bool>("server.IsLocal"));
+            // The request's context carries the OWIN user (a request has none until one is set: HttpServer makes one
+            // only where it is missing).
             if (context.Request.User != null)
-                request.GetRequestContext().Principal = context.Request.User;
+                request.SetRequestContext(new System.Web.Http.Controllers.HttpRequestContext
+                {
+                    Configuration = _configuration,
+                    Principal = context.Request.User,
+                    Url = new System.Web.Http.Routing.UrlHelper(request),
+                    VirtualPathRoot = _configuration.VirtualPathRoot,
+                    IsLocal = context.Get<bool>("server.IsLocal"),
+                });
 
             using (request)
             using (var response = await _invoker.SendAsync(request, context.Request.CallCancelled).ConfigureAwait(false))

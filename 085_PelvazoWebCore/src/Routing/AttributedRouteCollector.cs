@@ -84,15 +84,10 @@ public class AttributedRouteCollector : IAttributedRouteCollector
         SetTokens(route, attribute, controllerAttributes);
     }
 
+    private static bool HasToken(Route route, string token) => route.DataTokens?.ContainsKey(token) == true;
+
     private static void SetTokens(Route route, PelvazoRouteAttribute attribute, IReadOnlyList<PelvazoRouteAttribute>? controllerAttributes)
     {
-        // As the API routes do (PelvazoApiRouteBaseAttribute): the controller's access flags widen each of its action
-        // routes (AdminController's pre-start admin pages under "Admin/{*path}").
-        foreach (var controllerAttribute in controllerAttributes ?? [])
-        {
-            if (controllerAttribute.AllowAnonymous) route.AllowAnonymous();
-            if (controllerAttribute.AllowPreStartup) route.AllowPreStartup();
-        }
         if (attribute.AllowViewer) route.AllowViewersAccess();
         if (attribute.AllowAnonymous) route.AllowAnonymous();
         if (attribute.AllowPreStartup) route.AllowPreStartup();
@@ -104,5 +99,12 @@ public class AttributedRouteCollector : IAttributedRouteCollector
         if (attribute.NewUserSetup) route.NewUserSetup();
         if (attribute.LowLogLevel) route.LowLogLevel();
         if (attribute.MicrosoftAppAuth) route.MicrosoftAppAuth();
+        // As the API routes do (PelvazoApiRouteBaseAttribute): the controller's access flags widen each of its action
+        // routes (AdminController's pre-start admin pages under "Admin/{*path}").
+        foreach (var controllerAttribute in controllerAttributes ?? [])
+        {
+            if (controllerAttribute.AllowAnonymous && !HasToken(route, RouteTokens.AllowAnonymous)) route.AllowAnonymous();
+            if (controllerAttribute.AllowPreStartup && !HasToken(route, RouteTokens.AllowPreStartup)) route.AllowPreStartup();
+        }
     }
 }

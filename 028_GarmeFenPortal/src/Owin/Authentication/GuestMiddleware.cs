@@ -49,6 +49,8 @@ namespace GarmeFen.Portal.Owin.Authentication
         private static System.Security.Claims.ClaimsPrincipal CreatePrincipalForIdentity(IIdentity internalUser)
         {
             var principal = new GenericPrincipal(internalUser, System.Array.Empty<string>());
+            // Mono's GenericPrincipal leaves its identity out of Identities, where .NET's constructor puts it.
+            if (!principal.Identities.Any()) principal.AddIdentity(internalUser as System.Security.Claims.ClaimsIdentity ?? new System.Security.Claims.ClaimsIdentity(internalUser));
             // The internal user's name becomes the unique identifier, just as the object id does
             // for B2C users.
             principal.Identities.First().AddClaim(new System.Security.Claims.Claim("http://schemas.garmefen.com/2018/6/security/UniqueIdentifier", internalUser.Name));
