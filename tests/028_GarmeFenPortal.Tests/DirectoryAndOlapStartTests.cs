@@ -56,7 +56,7 @@ namespace GarmeFen.Portal.Tests
                 registration.SetupGet(r => r.FilterProviders).Returns(new FilterProviderCollection());
                 container.Resolve<MvcInitializer>().Initialize(registration.Object);
                 Assert.Equal("Admin/{*path}", ((Route)routes["Admin"]).Url);
-                Assert.Equal("Admin/{action}", ((Route)routes["Admin/{action}"]).Url);
+                Assert.Equal("Admin/{action}", ((Route)routes["Admin.{action}"]).Url);
             }
             finally
             {
