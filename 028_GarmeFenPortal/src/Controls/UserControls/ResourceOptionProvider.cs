@@ -267,7 +267,7 @@ namespace GarmeFen.Portal.Controls.UserControls
             {
                 // Distribution needs the distribute right and reporting options. It is hidden in
                 // Preview and Security modes and whenever the simple pivot view switch is on.
-                return SecurityService.CanDistribute(Resource, User.CurrentUser) && _viewMode != ResourceControlType.Preview && _viewMode != ResourceControlType.Security && _optionState.CanViewReportingOptions &&
+                return SecurityService.CanDistribute(Resource, User.CurrentUser) && _viewMode != ResourceControlType.Interact && _viewMode != ResourceControlType.Security && _optionState.CanViewReportingOptions &&
                     !PortalSwitch.SimplePivotView.Enabled;
             }
         }
@@ -362,7 +362,7 @@ namespace GarmeFen.Portal.Controls.UserControls
 
             // Preview mode shows Save even when the view cannot save. Manage rights are always
             // required for Save.
-            bool shouldShowSaveButton = SecurityService.CanManageResources(Resource, User.CurrentUser) && (resourceCanBeSaved || _viewMode == ResourceControlType.Preview);
+            bool shouldShowSaveButton = SecurityService.CanManageResources(Resource, User.CurrentUser) && (resourceCanBeSaved || _viewMode == ResourceControlType.Interact);
             // Save As depends only on the view's abilities, not on manage rights. A user without
             // manage rights can therefore get Save As alone.
             bool shouldShowSaveAsButton = resourceCanBeSaved && resourceView.AllowSaveAs;
@@ -540,7 +540,7 @@ namespace GarmeFen.Portal.Controls.UserControls
                 Group = _profile.IsUsingNewUI() ? null : UserControlText.Label_View,
                 Row = RibbonItemRow.Bottom,
                 Size = OptionItemSize.Small,
-                Enabled = Resource.IsPersisted && SecurityService.CanOpen(Resource, User.CurrentUser) && _viewMode != ResourceControlType.Preview,
+                Enabled = Resource.IsPersisted && SecurityService.CanOpen(Resource, User.CurrentUser) && _viewMode != ResourceControlType.Interact,
                 Accelerator = "o",
                 IconName = Pelvazo.Web.Core.IconNames.Properties,
                 MenuGroup = ViewModesMenuGroup

@@ -27,7 +27,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
             get
             {
                 // This resource type opens only in the designer.
-                return new[] { ResourceControlType.Designer };
+                return new[] { ResourceControlType.Design };
             }
         }
 
@@ -61,7 +61,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
                     // Browsers that do not support uploads get the wizard entry only, since the
                     // designer depends on uploading assemblies. The last argument, 200, is passed
                     // as given.
-                    yield return new ResourceSelectionItem(this, ResourceCategory.Design, Portal.Helpers.Compatibility.UserAgent.Current.Supports(GarmeFen.Portal.Helpers.Compatibility.BrowserFeatures.Upload) ? ResourceSelectionDisplayTargets.Visualizer | ResourceSelectionDisplayTargets.Wizard : ResourceSelectionDisplayTargets.Wizard, 200);
+                    yield return new ResourceSelectionItem(this, ResourceCategory.Elements, Portal.Helpers.Compatibility.UserAgent.Current.Supports(GarmeFen.Portal.Helpers.Compatibility.BrowserFeatures.Upload) ? ResourceSelectionDisplayTargets.NewResource | ResourceSelectionDisplayTargets.NewResource : ResourceSelectionDisplayTargets.NewResource, 200);
                 }
             }
         }
@@ -74,7 +74,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
 
         public MenuLevel MenuLevel(GarmeFen.Core.Resources.ResourceProperties resourceProperties)
         {
-            return Pelvazo.Web.Core.Resources.MenuLevel.Root;
+            return Pelvazo.Web.Core.Resources.MenuLevel.Frequent;
         }
     }
 }

@@ -39,7 +39,7 @@ public class AnalysisResourceView : CellSetResourceView<Analysis>
 
 	public MenuLevel MenuLevel(ResourceProperties resourceProperties)
 	{
-		return Pelvazo.Web.Core.Resources.MenuLevel.Primary;
+		return Pelvazo.Web.Core.Resources.MenuLevel.Frequent;
 	}
 
 	public override IEnumerable<IResourceSelectionItem> ResourceSelectionItems
@@ -50,17 +50,17 @@ public class AnalysisResourceView : CellSetResourceView<Analysis>
 			// appears only in the ribbon and search.
 			yield return new ResourceSelectionItem(typeof(Analysis), AnalysisPivotTableViewName,
 				CellSetText.Label_AnalysisTable, PortalContent.Images_Sprited_table_svg,
-				Pelvazo.Web.Core.IconNames.Table, ResourceCategory.TableOrChart,
+				Pelvazo.Web.Core.IconNames.Table, ResourceCategory.Report,
 				ResourceSelectionDisplayTargets.All,
 				new CellSetProperties { DisplayChart = false, DisplayPivotTable = true },
-				10, "a", Pelvazo.Web.Core.Resources.MenuLevel.Primary);
+				10, "a", Pelvazo.Web.Core.Resources.MenuLevel.Frequent);
 
 			yield return new ResourceSelectionItem(typeof(Analysis), AnalysisChartViewName,
 				CellSetText.Label_AnalysisChart, PortalContent.Images_Sprited_chart_svg,
-				Pelvazo.Web.Core.IconNames.Chart, ResourceCategory.TableOrChart,
-				ResourceSelectionDisplayTargets.Ribbon | ResourceSelectionDisplayTargets.Search,
+				Pelvazo.Web.Core.IconNames.Chart, ResourceCategory.Report,
+				ResourceSelectionDisplayTargets.Ribbon | ResourceSelectionDisplayTargets.AssociateWithResource,
 				new CellSetProperties { DisplayChart = true, DisplayPivotTable = false },
-				20, "c h", Pelvazo.Web.Core.Resources.MenuLevel.Primary);
+				20, "c h", Pelvazo.Web.Core.Resources.MenuLevel.Frequent);
 		}
 	}
 

@@ -25,14 +25,14 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls {
     public override IEnumerable<IResourceSelectionItem> ResourceSelectionItems {
       // Listed under the Other category in site tools and the new-resource wizard; 40 and "i" are
       // passed through as given.
-      get { yield return new ResourceSelectionItem(this, ResourceCategory.Other, ResourceSelectionDisplayTargets.SiteTools | ResourceSelectionDisplayTargets.NewResourceWizard, 40, "i"); }
+      get { yield return new ResourceSelectionItem(this, ResourceCategory.Miscellaneous, ResourceSelectionDisplayTargets.Ribbon | ResourceSelectionDisplayTargets.NewResource, 40, "i"); }
     }
 
     public IconName IconName(ResourceProperties resourceProperties) {
       return IconNames.Drillthrough;
     }
     public MenuLevel MenuLevel(ResourceProperties resourceProperties) {
-      return Pelvazo.Web.Core.Resources.MenuLevel.FirstLevel;
+      return Pelvazo.Web.Core.Resources.MenuLevel.Frequent;
     }
   }
 }

@@ -59,7 +59,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
 
         public MenuLevel MenuLevel( ResourceProperties resourceProperties )
         {
-            return Pelvazo.Web.Core.Resources.MenuLevel.Other;
+            return Pelvazo.Web.Core.Resources.MenuLevel.More;
         }
 
         public virtual bool ConsumerViewSupported

@@ -38,13 +38,13 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
                 if (ResourceSwitch.FunctionEditing.Enabled)
                 {
                     // The value 200 is passed through as given to ResourceSelectionItem.
-                    yield return new ResourceSelectionItem(this, ResourceCategory.Expressions, ResourceSelectionDisplayTargets.All, 200);
+                    yield return new ResourceSelectionItem(this, ResourceCategory.Elements, ResourceSelectionDisplayTargets.All, 200);
                 }
             }
         }
 
         public IconName IconName(ResourceProperties resourceProperties) => Pelvazo.Web.Core.IconNames.Function;
 
-        public MenuLevel MenuLevel(ResourceProperties resourceProperties) => Pelvazo.Web.Core.Resources.MenuLevel.Expressions;
+        public MenuLevel MenuLevel(ResourceProperties resourceProperties) => Pelvazo.Web.Core.Resources.MenuLevel.LessFrequent;
     }
 }

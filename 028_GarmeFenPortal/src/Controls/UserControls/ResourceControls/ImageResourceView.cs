@@ -80,7 +80,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
 		{
 			// Image resources appear under the administer menu level regardless of their
 			// properties.
-			return MenuLevel.Administer;
+			return Pelvazo.Web.Core.Resources.MenuLevel.LessFrequent;
 		}
 	}
 
@@ -97,7 +97,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
 			{
 				// Browsers without upload support can browse images but are not offered creation,
 				// since a new image needs an upload; 200 is passed as the item's ordering value.
-				yield return new ResourceSelectionItem(this, ResourceCategory.Media, UserAgent.Current.Supports(BrowserFeatures.Upload) ? ResourceSelectionDisplayTargets.ResourceBrowser | ResourceSelectionDisplayTargets.CreateNewResourceMenu : ResourceSelectionDisplayTargets.ResourceBrowser,
+				yield return new ResourceSelectionItem(this, ResourceCategory.Elements, UserAgent.Current.Supports(BrowserFeatures.Upload) ? ResourceSelectionDisplayTargets.AssociateWithResource | ResourceSelectionDisplayTargets.NewResource : ResourceSelectionDisplayTargets.AssociateWithResource,
 					200);
 			}
 		}

@@ -109,7 +109,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
 			// mode before the base init reads the desired mode.
 			if (!UserAgent.Current.Supports(BrowserFeatures.Upload) || !SecurityService.CanDesignType(ResourceInstance, User.CurrentUser))
 			{
-				DesiredViewMode = ResourceControlType.PassiveConsumer;
+				DesiredViewMode = ResourceControlType.Interact;
 			}
 			
 			base.OnInitSafe(e);

@@ -30,7 +30,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls {
 
     public IEnumerable<string> ResourceStyleSheets => System.Array.Empty<string>();
     public string ThemePreviewThumbnailUrl(Guid themeId) => null;
-    public MenuLevel MenuLevel(ResourceProperties resourceProperties) => Pelvazo.Web.Core.Resources.MenuLevel.None;
+    public MenuLevel MenuLevel(ResourceProperties resourceProperties) => Pelvazo.Web.Core.Resources.MenuLevel.More;
     public bool ConsumerViewSupported => false;
     public bool HasReactView => false;
     public IEnumerable<IResourceSelectionItem> ResourceSelectionItems => System.Array.Empty<IResourceSelectionItem>();

@@ -930,7 +930,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
         private SelectionFormatting GetFormatting(IDataSelections selections)
         {
             var selectionFormatting = new SelectionFormatting();
-            if (DesiredViewMode == ResourceControlType.Editing)
+            if (DesiredViewMode == ResourceControlType.Design)
             {
                 selectionFormatting.ResourceStylesheetRegisterScript = ResourceStylesheetRegisterScript;
             }

@@ -12,7 +12,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls;
 /// A single registered instance shared by every request, so it must hold no per-request state.
 /// </summary>
 [SingleInstance(As = [typeof(IResourceView), typeof(IWebFormsResourceView)])]
-public class ThemeResourceView : InteractiveResourceView<Theme>
+public class ThemeResourceView : InteractiveResourceView<Theme>, IWebFormsResourceView
 {
 	public override IEnumerable<string> ResourceStyleSheets => ThemeView.StyleSheets;
 
@@ -40,7 +40,7 @@ public class ThemeResourceView : InteractiveResourceView<Theme>
 			// Appears on every display target except the ribbon, at order 200. When the switch is
 			// off, nothing is offered.
 			if (ResourceSwitch.ThemeView.Enabled)
-				yield return new ResourceSelectionItem(this, ResourceCategory.Appearance,
+				yield return new ResourceSelectionItem(this, ResourceCategory.Configuration,
 					ResourceSelectionDisplayTargets.All & ~ResourceSelectionDisplayTargets.Ribbon, 200);
 		}
 	}
@@ -52,6 +52,6 @@ public class ThemeResourceView : InteractiveResourceView<Theme>
 
 	public MenuLevel MenuLevel(ResourceProperties resourceProperties)
 	{
-		return Pelvazo.Web.Core.Resources.MenuLevel.Tertiary;
+		return Pelvazo.Web.Core.Resources.MenuLevel.LessFrequent;
 	}
 }

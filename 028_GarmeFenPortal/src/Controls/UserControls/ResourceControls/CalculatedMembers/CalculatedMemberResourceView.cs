@@ -25,7 +25,7 @@ public class CalculatedMemberResourceView : InteractiveResourceView<PelvazoCalcu
         get
         {
             // 110 and "c m" are passed as given to the selection item for the Model category.
-            yield return new ResourceSelectionItem(this, Pelvazo.Web.Core.ResourceCategory.Model, ResourceSelectionDisplayTargets.AllWithoutCore, 110, "c m");
+            yield return new ResourceSelectionItem(this, Pelvazo.Web.Core.ResourceCategory.DataModel, ResourceSelectionDisplayTargets.All, 110, "c m");
         }
     }
 

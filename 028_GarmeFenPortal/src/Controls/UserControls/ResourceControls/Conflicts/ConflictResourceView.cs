@@ -27,7 +27,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Conflicts
         public IconName IconName(ResourceProperties resourceProperties) => Pelvazo.Web.Core.IconNames.ExclamationMark;
         
         public string ThemePreviewThumbnailUrl(Guid themeId) => null;
-        public MenuLevel MenuLevel(ResourceProperties resourceProperties) => Resources.MenuLevel.Level4;
+        public MenuLevel MenuLevel(ResourceProperties resourceProperties) => Pelvazo.Web.Core.Resources.MenuLevel.LessFrequent;
         public bool ConsumerViewSupported => false;
         public bool HasReactView => false;
     }

@@ -15,7 +15,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CubeConfigurati
     /// Single shared instance under both view interfaces, so it must not hold per-request state.
     /// </summary>
     [SingleInstance(As = new []{typeof(IResourceView), typeof(IWebFormsResourceView)})]
-    public class CubeConfigurationResourceView : InteractiveResourceView<ConfiguredCube>
+    public class CubeConfigurationResourceView : InteractiveResourceView<ConfiguredCube>, IWebFormsResourceView
     {
         private readonly LegacyCubeConfigurations _legacyCubeConfigurations;
 
@@ -42,12 +42,12 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CubeConfigurati
         {
             // Offered under databases and data sources only while the legacy cube configurations
             // setting is on. Otherwise there is no picker entry.
-            get { if (_legacyCubeConfigurations.Value) { yield return new ResourceSelectionItem(this, ResourceCategory.Database, ResourceSelectionDisplayTargets.ResourceSelection | ResourceSelectionDisplayTargets.DataSource, 200); } }
+            get { if (_legacyCubeConfigurations.Value) { yield return new ResourceSelectionItem(this, ResourceCategory.Configuration, ResourceSelectionDisplayTargets.AssociateWithResource | ResourceSelectionDisplayTargets.AssociateWithResource, 200); } }
         }
 
         public IconName IconName(ResourceProperties resourceProperties) => Pelvazo.Web.Core.IconNames.Cube;
         // Cube configurations sit at menu level 4, next to conflicts.
-        public MenuLevel MenuLevel(ResourceProperties resourceProperties) => Resources.MenuLevel.Level4;
+        public MenuLevel MenuLevel(ResourceProperties resourceProperties) => Pelvazo.Web.Core.Resources.MenuLevel.LessFrequent;
 
     }
 }

@@ -18,7 +18,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards
     /// per-request state.
     /// </summary>
     [SingleInstance(As = new[] { typeof(IResourceView), typeof(IWebFormsResourceView) })]
-    public class DashboardResourceView : InteractiveResourceView<Dashboard>
+    public class DashboardResourceView : InteractiveResourceView<Dashboard>, IWebFormsResourceView
     {
         public override IEnumerable<string> ResourceStyleSheets => DashboardView.StyleSheets;
         public override bool ConsumerViewSupported => true;
@@ -37,7 +37,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards
                 // Shown on the landing page and in resource selection. The trailing "d" and the 30
                 // are passed as given; ordering against the new dashboard entry ("b", also 30)
                 // depends on how the picker compares them.
-                yield return new ResourceSelectionItem(this, ResourceCategory.Dashboard, ResourceSelectionDisplayTargets.LandingPage | ResourceSelectionDisplayTargets.ResourceSelection, 30,
+                yield return new ResourceSelectionItem(this, ResourceCategory.Report, ResourceSelectionDisplayTargets.NewResource | ResourceSelectionDisplayTargets.AssociateWithResource, 30,
                     "d");
             }
         }
@@ -51,7 +51,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards
         // Dashboards always sit at menu level 1.
         public MenuLevel MenuLevel(ResourceProperties resourceProperties)
         {
-            return Resources.MenuLevel.Level1;
+            return Pelvazo.Web.Core.Resources.MenuLevel.Frequent;
         }
 
         public bool CanSave => true;

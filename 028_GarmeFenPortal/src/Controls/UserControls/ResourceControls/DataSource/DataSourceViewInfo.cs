@@ -17,7 +17,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.DataSource
 	public class DataSourceViewInfo : IResourceView
 	{
 		public Type ResourceType => typeof(OlapDataSource);
-		public IEnumerable<ResourceControlType> AdvertisedViewModes => new[] { ResourceControlType.Edit };
+		public IEnumerable<ResourceControlType> AdvertisedViewModes => new[] { ResourceControlType.Design };
 		public bool CanSave => true;
 		public bool AllowSaveAs => true;
 
@@ -33,8 +33,8 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.DataSource
 				{
 					yield return new ResourceSelectionItem(
 						this,
-						ResourceCategory.Admin,
-						ResourceSelectionDisplayTargets.Browse | ResourceSelectionDisplayTargets.ContextSensitiveMenu,
+						ResourceCategory.Configuration,
+						ResourceSelectionDisplayTargets.AssociateWithResource | ResourceSelectionDisplayTargets.Ribbon,
 						200);
 				}
 			}
@@ -55,7 +55,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.DataSource
 			return null;
 		}
 
-		public MenuLevel MenuLevel(ResourceProperties resourceProperties) => Pelvazo.Web.Core.Resources.MenuLevel.Modeling;
+		public MenuLevel MenuLevel(ResourceProperties resourceProperties) => Pelvazo.Web.Core.Resources.MenuLevel.Model;
 
 		public bool ConsumerViewSupported => false;
 		public bool HasReactView => false;

@@ -38,8 +38,8 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Folders
 				// order 200.
 				yield return new ResourceSelectionItem(
 					this,
-					ResourceCategory.ResourceFolders,
-					ResourceSelectionDisplayTargets.ResourceSelector,
+					ResourceCategory.Miscellaneous,
+					ResourceSelectionDisplayTargets.AssociateWithResource,
 					sortOrder: 200);
 			}
 		}
@@ -51,7 +51,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Folders
 		public string ThemePreviewThumbnailUrl(Guid themeId) => null;
 
 		// Folders are shown as containers in menus.
-		public MenuLevel MenuLevel(ResourceProperties resourceProperties) => Pelvazo.Web.Core.Resources.MenuLevel.Container;
+		public MenuLevel MenuLevel(ResourceProperties resourceProperties) => Pelvazo.Web.Core.Resources.MenuLevel.LessFrequent;
 
 		public bool ConsumerViewSupported => true;
 

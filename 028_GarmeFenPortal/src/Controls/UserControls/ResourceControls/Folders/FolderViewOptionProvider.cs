@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Web.UI;
+using GarmeFen.Portal.Client.ResourceTranslation;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;
 using GarmeFen.Portal.Controls.UserControls;

@@ -46,7 +46,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Imports
 
         public Pelvazo.Web.Core.Resources.MenuLevel MenuLevel(ResourceProperties resourceProperties)
         {
-            return Pelvazo.Web.Core.Resources.MenuLevel.ContentManagement;
+            return Pelvazo.Web.Core.Resources.MenuLevel.LessFrequent;
         }
         
         protected override ContentPath DefaultIconPath

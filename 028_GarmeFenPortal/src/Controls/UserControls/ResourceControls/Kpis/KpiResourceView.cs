@@ -50,12 +50,12 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis
 				// true; otherwise no selection item is yielded.
 				if( legacyKpis.Value )
 				{
-					yield return new ResourceSelectionItem( this, ResourceCategory.GettingStarted, ResourceSelectionDisplayTargets.ResourceSelectionPanel, 200, null );
+					yield return new ResourceSelectionItem( this, ResourceCategory.Miscellaneous, ResourceSelectionDisplayTargets.AssociateWithResource, 200, null );
 				}
 			}
 		}
 
 		public IconName IconName( ResourceProperties resourceProperties ) => IconNames.Kpi;
-		public MenuLevel MenuLevel( ResourceProperties resourceProperties ) => MenuLevel.Resource;
+		public MenuLevel MenuLevel( ResourceProperties resourceProperties ) => Pelvazo.Web.Core.Resources.MenuLevel.Frequent;
 	}
 }

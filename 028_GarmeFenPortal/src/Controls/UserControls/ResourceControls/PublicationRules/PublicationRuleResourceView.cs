@@ -23,7 +23,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.PublicationRule
 
 				public override IEnumerable< string >  ResourceStyleSheets { get { return  PublicationRuleView.StyleSheets; } }
 				// Only the full view mode is offered for publication rules.
-				public override IEnumerable< ResourceControlType >  AdvertisedViewModes { get { return  new[] { ResourceControlType.Full }; } }
+				public override IEnumerable< ResourceControlType >  AdvertisedViewModes { get { return  new[] { ResourceControlType.Design }; } }
 
 				public override string  DesignUserControlPath 
 				{
@@ -55,7 +55,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.PublicationRule
 						get {
 								// The item appears in all listings under the application category;
 								// 70 and "p" are passed as they stand.
-								yield return  new ResourceSelectionItem( this, ResourceCategory.Application, ResourceSelectionDisplayTargets.AllListings, 70, "p" );
+								yield return  new ResourceSelectionItem( this, ResourceCategory.Configuration, ResourceSelectionDisplayTargets.All, 70, "p" );
 						}
 				}
 
@@ -70,7 +70,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.PublicationRule
 		    // second menu level.
 		    public Pelvazo.Web.Core.Resources.MenuLevel MenuLevel(ResourceProperties resourceProperties)
 		    {
-		      return Pelvazo.Web.Core.Resources.MenuLevel.Second;
+		      return Pelvazo.Web.Core.Resources.MenuLevel.LessFrequent;
 		    }
         #endregion
     }

@@ -45,7 +45,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.ReportPacks
         // returning true.
         public override IEnumerable<ResourceControlType> AdvertisedViewModes
         {
-            get { return new []{ResourceControlType.Interactive, ResourceControlType.Consumption}; }
+            get { return new []{ResourceControlType.Interactive, ResourceControlType.Interact}; }
         }
 
         protected override Pelvazo.Web.Core.ContentPath DefaultIconPath
@@ -60,9 +60,9 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.ReportPacks
                 // A single selection entry, shown both in the interactive picker and among
                 // resource actions.
                 yield return
-                    new ResourceSelectionItem(this, Pelvazo.Web.Core.ResourceCategory.Common,
-                                              ResourceSelectionDisplayTargets.Interactive |
-                                              ResourceSelectionDisplayTargets.ResourceActions, 80, "r");
+                    new ResourceSelectionItem(this, Pelvazo.Web.Core.ResourceCategory.Report,
+                                              ResourceSelectionDisplayTargets.Ribbon |
+                                              ResourceSelectionDisplayTargets.Ribbon, 80, "r");
             }
         }
 
@@ -74,7 +74,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.ReportPacks
 
         public MenuLevel MenuLevel(GarmeFen.Core.Resources.ResourceProperties resourceProperties)
         {
-            return Pelvazo.Web.Core.Resources.MenuLevel.SecondLevel;
+            return Pelvazo.Web.Core.Resources.MenuLevel.LessFrequent;
         }
         // Both plain save and save-as are always offered for report packs.
         public bool CanSave

@@ -220,13 +220,13 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.ReportPacks
             UpdateCurrentConnection();
             InitializePlaceholderHelper();
 
-            if (FirstTimeLoaded && DesiredViewMode == Pelvazo.Web.Core.Resources.ResourceControlType.Edit)
+            if (FirstTimeLoaded && DesiredViewMode == Pelvazo.Web.Core.Resources.ResourceControlType.Design)
             {
                 ValidateFiltersAndRepeatBy();
                 ControlElementStates.DesignPlaceholdersVisible = true;
             }
 
-            var editing = DesiredViewMode == Pelvazo.Web.Core.Resources.ResourceControlType.Edit;
+            var editing = DesiredViewMode == Pelvazo.Web.Core.Resources.ResourceControlType.Design;
             PlaceholderWrapper.Style[HtmlTextWriterStyle.Display] = editing ? "" : "none";
             divResourceDropTarget.Style[HtmlTextWriterStyle.Display] = editing ? "" : "none";
             Controller.ControlType = DesiredViewMode;

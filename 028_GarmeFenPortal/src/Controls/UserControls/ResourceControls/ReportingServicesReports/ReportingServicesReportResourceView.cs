@@ -34,7 +34,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.ReportingServic
 			get
 			{
 				// Advertises only Interactive and Canvas modes.
-				return new [] { ResourceControlType.Interactive, ResourceControlType.Canvas };
+				return new [] { ResourceControlType.Interactive, ResourceControlType.Interact };
 			}
 		}
 
@@ -57,7 +57,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.ReportingServic
 				// nothing is listed.
 				if (fov.Value)
 				{
-					yield return new ResourceSelectionItem(this, ResourceCategory.Content, ResourceSelectionDisplayTargets.Dialog, 200);
+					yield return new ResourceSelectionItem(this, ResourceCategory.Report, ResourceSelectionDisplayTargets.AssociateWithResource, 200);
 				}
 			}
 		}
@@ -69,7 +69,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.ReportingServic
 
 		public MenuLevel MenuLevel(ResourceProperties resourceProperties)
 		{
-			return MenuLevel.Secondary;
+			return Pelvazo.Web.Core.Resources.MenuLevel.LessFrequent;
 		}
 	}
 }

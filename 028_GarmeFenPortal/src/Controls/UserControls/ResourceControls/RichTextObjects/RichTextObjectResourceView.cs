@@ -33,8 +33,8 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.RichTextObjects
 				// Listed under data in templates, resources pane and speed panel; 90 is passed as
 				// its ordering value and "t" as the menu key.
 				yield return new ResourceSelectionItem( this,
-					ResourceCategory.Data,
-					ResourceSelectionDisplayTargets.Templates | ResourceSelectionDisplayTargets.ResourcesPane | ResourceSelectionDisplayTargets.SpeedPanel,
+					ResourceCategory.Elements,
+					ResourceSelectionDisplayTargets.AssociateWithResource | ResourceSelectionDisplayTargets.AssociateWithResource | ResourceSelectionDisplayTargets.AssociateWithResource,
 					90,
 					menuKey: "t" );
 			}
@@ -47,7 +47,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.RichTextObjects
 
 		public MenuLevel MenuLevel( ResourceProperties resourceProperties )
 		{
-			return Pelvazo.Web.Core.MenuLevel.General;
+			return Pelvazo.Web.Core.Resources.MenuLevel.LessFrequent;
 		}
 	}
 }

@@ -55,7 +55,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards
 				// setting is on; otherwise the sequence is empty and the view stays registered but
 				// hidden.
 				if ( legacyScorecards.Value )
-					yield return new ResourceSelectionItem( this, ResourceCategory.Widgets, ResourceSelectionDisplayTargets.Resources | ResourceSelectionDisplayTargets.ResourceInsert, sortOrder: 200 );
+					yield return new ResourceSelectionItem( this, ResourceCategory.Report, ResourceSelectionDisplayTargets.AssociateWithResource | ResourceSelectionDisplayTargets.NewResource, sortOrder: 200 );
 			}
 		}
 
@@ -69,7 +69,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards
 		/// </summary>
 		public MenuLevel MenuLevel( ResourceProperties resourceProperties )
 		{
-			return MenuLevel.Edit;
+			return Pelvazo.Web.Core.Resources.MenuLevel.LessFrequent;
 		}
 
 		public bool CanSave

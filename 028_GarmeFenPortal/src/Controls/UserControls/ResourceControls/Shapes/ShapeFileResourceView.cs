@@ -26,7 +26,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Shapes
 		public IconName IconName( ResourceProperties resourceProperties ) => Pelvazo.Web.Core.IconNames.Puzzle;
 		// No theme preview exists for this type, whatever theme is asked for.
 		public string ThemePreviewThumbnailUrl( Guid themeId ) => null;
-		public MenuLevel MenuLevel( ResourceProperties resourceProperties ) => Pelvazo.Web.Core.MenuLevel.Popular;
+		public MenuLevel MenuLevel( ResourceProperties resourceProperties ) => Pelvazo.Web.Core.Resources.MenuLevel.Frequent;
 
 		public IEnumerable<IResourceSelectionItem> ResourceSelectionItems
 		{
@@ -35,8 +35,8 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Shapes
 				// Offered under settings in templates and the resources pane only, not the speed
 				// panel, with ordering value 200 and no menu key.
 				yield return new ResourceSelectionItem( this,
-					ResourceCategory.Settings,
-					ResourceSelectionDisplayTargets.Templates | ResourceSelectionDisplayTargets.ResourcesPane,
+					ResourceCategory.Configuration,
+					ResourceSelectionDisplayTargets.AssociateWithResource | ResourceSelectionDisplayTargets.AssociateWithResource,
 					200 );
 			}
 		}

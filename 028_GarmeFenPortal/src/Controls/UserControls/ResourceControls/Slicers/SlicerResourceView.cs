@@ -43,13 +43,13 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Slicers
 			{
 				if (_legacySlicers.Value)
 				{
-					yield return new ResourceSelectionItem( this, ResourceCategory.Input, ResourceSelectionDisplayTargets.All );
+					yield return new ResourceSelectionItem( this, ResourceCategory.Elements, ResourceSelectionDisplayTargets.All );
 				}
 			}
 		}
 
 		public IconName IconName( ResourceProperties resourceProperties ) => Pelvazo.Web.Core.IconNames.Filter;
 
-		public MenuLevel MenuLevel( ResourceProperties resourceProperties ) => Resources.MenuLevel.Resource;
+		public MenuLevel MenuLevel( ResourceProperties resourceProperties ) => Pelvazo.Web.Core.Resources.MenuLevel.Frequent;
 	}
 }

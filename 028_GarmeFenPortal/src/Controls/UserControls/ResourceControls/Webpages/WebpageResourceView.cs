@@ -30,12 +30,12 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Webpages
 		// Always offered as a presentation item to all display targets, unlike the slicer.
 		public override IEnumerable<IResourceSelectionItem> ResourceSelectionItems
 		{
-			get { yield return new ResourceSelectionItem(this, ResourceCategory.Presentation, ResourceSelectionDisplayTargets.All); }
+			get { yield return new ResourceSelectionItem(this, ResourceCategory.Report, ResourceSelectionDisplayTargets.All); }
 		}
 
 		public IconName IconName( ResourceProperties resourceProperties ) => Pelvazo.Web.Core.IconNames.Web;
 
-		public MenuLevel MenuLevel( ResourceProperties resourceProperties ) => Resources.MenuLevel.Resource;
+		public MenuLevel MenuLevel( ResourceProperties resourceProperties ) => Pelvazo.Web.Core.Resources.MenuLevel.Frequent;
 
 		public override bool ConsumerViewSupported => true;
 	}

@@ -40,7 +40,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards.New
 
                 return new[]
                 {
-                    new ResourceSelectionItem(this, ResourceCategory.Dashboard, ResourceSelectionDisplayTargets.LandingPage | ResourceSelectionDisplayTargets.ResourceSelection, 30, "b"),
+                    new ResourceSelectionItem(this, ResourceCategory.Report, ResourceSelectionDisplayTargets.NewResource | ResourceSelectionDisplayTargets.AssociateWithResource, 30, "b"),
                 };
             }
         }
@@ -50,7 +50,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards.New
         
         // Null means no theme preview thumbnail for this type.
         public string ThemePreviewThumbnailUrl(Guid themeId) => null;
-        public MenuLevel MenuLevel(ResourceProperties resourceProperties) => Resources.MenuLevel.Level1;
+        public MenuLevel MenuLevel(ResourceProperties resourceProperties) => Pelvazo.Web.Core.Resources.MenuLevel.Frequent;
         public bool ConsumerViewSupported => true;
         // Rendered by a React view rather than a Web Forms control.
         public bool HasReactView => true;

@@ -241,7 +241,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.Conditio
 
         public override IEnumerable<string> ResourceStyleSheets => ConditionalEventView.StyleSheets;
 
-        public override IEnumerable<ResourceControlType> AdvertisedViewModes => [ResourceControlType.Display];
+        public override IEnumerable<ResourceControlType> AdvertisedViewModes => [ResourceControlType.Interact];
 
         public override string DesignUserControlPath => ResourceControlPath("Events/ConditionalEvents/ConditionalEventView.ascx");
 
@@ -256,7 +256,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.Conditio
                 // The event is offered for selection only while the legacy KPI setting is on.
                 if (_legacyKpis.Value)
                 {
-                    yield return new ResourceSelectionItem(this, ResourceCategory.KpiEvent, ResourceSelectionDisplayTargets.InitialElementDesigner | ResourceSelectionDisplayTargets.ResourceSelection, 200);
+                    yield return new ResourceSelectionItem(this, ResourceCategory.Publish, ResourceSelectionDisplayTargets.NewResource | ResourceSelectionDisplayTargets.AssociateWithResource, 200);
                 }
             }
         }
@@ -267,7 +267,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.Conditio
 
         public MenuLevel MenuLevel(ResourceProperties resourceProperties)
         {
-            return MenuLevel.Events;
+            return Pelvazo.Web.Core.Resources.MenuLevel.LessFrequent;
         }
     }
 }

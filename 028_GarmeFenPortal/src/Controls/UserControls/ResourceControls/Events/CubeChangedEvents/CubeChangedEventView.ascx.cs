@@ -142,7 +142,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.CubeChan
         {
             get
             {
-                yield return new ResourceSelectionItem(this, ResourceCategory.Function, ResourceSelectionDisplayTargets.RssAll, 200);
+                yield return new ResourceSelectionItem(this, ResourceCategory.Publish, ResourceSelectionDisplayTargets.All, 200);
             }
         }
 
@@ -153,7 +153,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.CubeChan
 
         public MenuLevel MenuLevel(ResourceProperties resourceProperties)
         {
-            return Pelvazo.Web.Core.Resources.MenuLevel.Events;
+            return Pelvazo.Web.Core.Resources.MenuLevel.LessFrequent;
         }
     }
 }

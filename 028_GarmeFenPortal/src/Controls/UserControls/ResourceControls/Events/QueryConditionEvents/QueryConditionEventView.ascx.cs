@@ -211,7 +211,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.QueryCon
     {
         public override IEnumerable<string> ResourceStyleSheets => QueryConditionEventView.StyleSheets;
 
-        public override IEnumerable<ResourceControlType> AdvertisedViewModes => [ResourceControlType.Display];
+        public override IEnumerable<ResourceControlType> AdvertisedViewModes => [ResourceControlType.Interact];
 
         public override string DesignUserControlPath => ResourceControlPath("Events/QueryConditionEvents/QueryConditionEventView.ascx");
 
@@ -221,7 +221,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.QueryCon
         {
             get
             {
-                yield return new ResourceSelectionItem(this, ResourceCategory.ExpressionEvents, ResourceSelectionDisplayTargets.InitialElementDesigner | ResourceSelectionDisplayTargets.ResourceSelection, 200);
+                yield return new ResourceSelectionItem(this, ResourceCategory.Publish, ResourceSelectionDisplayTargets.NewResource | ResourceSelectionDisplayTargets.AssociateWithResource, 200);
             }
         }
 
@@ -232,7 +232,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.QueryCon
 
         public MenuLevel MenuLevel(ResourceProperties resourceProperties)
         {
-            return MenuLevel.Events;
+            return Pelvazo.Web.Core.Resources.MenuLevel.LessFrequent;
         }
 
         public bool CanSave => true;

@@ -57,7 +57,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.Resource
         {
             get
             {
-                yield return new ResourceSelectionItem(this, ResourceCategory.Function, ResourceSelectionDisplayTargets.RssAll, 200);
+                yield return new ResourceSelectionItem(this, ResourceCategory.Publish, ResourceSelectionDisplayTargets.All, 200);
             }
         }
 
@@ -68,7 +68,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.Resource
 
         public MenuLevel MenuLevel(ResourceProperties resourceProperties)
         {
-            return Pelvazo.Web.Core.Resources.MenuLevel.Events;
+            return Pelvazo.Web.Core.Resources.MenuLevel.LessFrequent;
         }
     }
 }

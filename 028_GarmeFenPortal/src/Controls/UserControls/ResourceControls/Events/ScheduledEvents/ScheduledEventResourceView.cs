@@ -23,7 +23,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.Schedule
 
 		// Only the edit mode is offered. There is no separate read-only view for scheduled events.
 		public override IEnumerable<ResourceControlType> AdvertisedViewModes =>
-			new[] {ResourceControlType.Edit};
+			new[] {ResourceControlType.Design};
 
 		public bool CanSave => true;
 
@@ -38,12 +38,12 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.Schedule
 			{
 				// This is the one entry that lists scheduled events under the Event category when
 				// users choose a resource type.
-				yield return new ResourceSelectionItem(this, ResourceCategory.Event);
+				yield return new ResourceSelectionItem(this, ResourceCategory.Publish);
 			}
 		}
 
 		public IconName IconName(ResourceProperties resourceProperties) => Pelvazo.Web.Core.IconNames.ScheduledEvent;
 
-		public MenuLevel MenuLevel(ResourceProperties resourceProperties) => Pelvazo.Web.Core.Resources.MenuLevel.SecondAndThirdMenuLevels;
+		public MenuLevel MenuLevel(ResourceProperties resourceProperties) => Pelvazo.Web.Core.Resources.MenuLevel.LessFrequent;
 	}
 }
