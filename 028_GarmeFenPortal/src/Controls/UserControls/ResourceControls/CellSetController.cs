@@ -27,6 +27,7 @@ using Pelvazo.Text;
 using Pelvazo.Threading;
 using Pelvazo.UI.OptionItems;
 using Pelvazo.Web.Core.Resources;
+using QueryText = GarmeFen.Resources.Query.QueryText;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
 {

@@ -3,6 +3,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets
   using GarmeFen.Core.Security;
   using GarmeFen.Portal;
   using GarmeFen.Portal.ClientControls.Ribbon;
+  using SpinEdit = GarmeFen.Portal.ClientControls.Ribbon.SpinEdit;
   using GarmeFen.Portal.Controls.UserControls;
   using GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets;
   using GarmeFen.Portal.Controls.UserControls.ResourceControls.DrillThroughCellSets;

@@ -51,7 +51,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.DataSource
 			{
 				defaultActionLabel = DeployToCubeText.Label_InError;
 			}
-			else if (calculation.DefaultDeployAction == DeployAction.ShowInReporting)
+			else if (calculation.DefaultDeployAction == DeployAction.Deploy)
 			{
 				defaultActionLabel = DeployToCubeText.Label_DeployVisible;
 			}
@@ -117,8 +117,8 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.DataSource
 			// Any status other than the two error statuses is reported as success.
 			return result.Status switch
 			{
-				DeployToCubeStatus.ExceptionWriting => Failure(DeployToCubeText.Message_WriteScriptError, result.ExceptionMessage),
-				DeployToCubeStatus.ScriptError => Failure(DeployToCubeText.Message_ScriptGenerationError ?? string.Empty, result.ExceptionMessage),
+				DeployToCubeStatus.ScriptWriteFailure => Failure(DeployToCubeText.Message_WriteScriptError, result.ExceptionMessage),
+				DeployToCubeStatus.SomeResourcesSkippedDueToError => Failure(DeployToCubeText.Message_ScriptGenerationError ?? string.Empty, result.ExceptionMessage),
 				_ => Success
 			};
 		}

@@ -60,7 +60,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.ImageBlobs
 				yield break;
 			}
 
-			var result = Tabs.Home.CreateOptionItem();
+			var result = OptionItemTypes.Tabs.Home.CreateOptionItem();
 
 			// The tab is still returned when the user cannot design images, just without the
 			// upload button.

@@ -61,7 +61,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Imports
         {
             get
             {
-                return "Imports/ImportView.ascx".ResourceControlPath();
+                return ResourceControl.ResourceControlPath("Imports/ImportView.ascx");
             }
         }
     }

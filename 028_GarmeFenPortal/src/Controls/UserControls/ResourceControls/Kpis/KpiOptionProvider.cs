@@ -23,6 +23,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis
     using System.Collections.Generic;
     using System.Globalization;
     using Tabs = GarmeFen.Portal.OptionItemTypes.Tabs;
+    using SpinEdit = GarmeFen.Portal.ClientControls.Ribbon.SpinEdit;
     using Colors = GarmeFen.Portal.OptionItemTypes.Colors;
     using Gauge = GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Kpis.Gauge;
     using NumericIndicator = GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Kpis.NumericIndicator;
@@ -136,7 +137,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis
                 DisplayTargets = OptionDisplayTargets.Ribbon,
                 SortOrder = 30,
                 Accelerator = "g",
-                IconName = (string)(TypedString)IconNames.Kpi
+                IconName = (string)IconNames.Kpi
             };
 
             // Every item carries its own SortOrder and Group, so these calls set only the order of
@@ -480,7 +481,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis
                 DisplayTargets = OptionDisplayTargets.Ribbon,
                 SortOrder = 40,
                 Accelerator = "c",
-                IconName = (string)(TypedString)IconNames.BackgroundColor
+                IconName = (string)IconNames.BackgroundColor
             };
 
             // Each colour button is given the theme manager and its theme component, so the button
@@ -496,7 +497,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis
                 SortOrder = 50,
                 ImageUrl = ImageGeneratorUrlHelper.GetContentUrl("GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis.Images.Background1.xaml",
                                                                 new UrlParameter("Size", "32"), ColorButton.VariableColorParameter),
-                IconName = (string)(TypedString)IconNames.BackgroundColor
+                IconName = (string)IconNames.BackgroundColor
             };
             tabColors.Items.Add(innerBackgroundColor);
 
@@ -510,7 +511,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis
                 SortOrder = 52,
                 ImageUrl = ImageGeneratorUrlHelper.GetContentUrl("GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis.Images.Background2.xaml",
                                                                 new UrlParameter("Size", "32"), ColorButton.VariableColorParameter),
-                IconName = (string)(TypedString)IconNames.BackgroundColor
+                IconName = (string)IconNames.BackgroundColor
             };
             tabColors.Items.Add(outerBackgroundColor);
 
@@ -524,7 +525,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis
                 SortOrder = 55,
                 ImageUrl = ImageGeneratorUrlHelper.GetContentUrl("GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis.Images.BestCaseColor.xaml",
                                                                 new UrlParameter("Size", "32"), ColorButton.VariableColorParameter),
-                IconName = (string)(TypedString)IconNames.BackgroundColor
+                IconName = (string)IconNames.BackgroundColor
             };
             tabColors.Items.Add(bestCaseColor);
 
@@ -538,7 +539,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis
                 SortOrder = 57,
                 ImageUrl = ImageGeneratorUrlHelper.GetContentUrl("GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis.Images.WorstCaseColor.xaml",
                                                                 new UrlParameter("Size", "32"), ColorButton.VariableColorParameter),
-                IconName = (string)(TypedString)IconNames.BackgroundColor
+                IconName = (string)IconNames.BackgroundColor
             };
             tabColors.Items.Add(worstCaseColor);
 
@@ -552,7 +553,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis
                 Text = KpiText.Label_ActualIndicatorColor,
                 ToolTip = KpiText.ToolTip_ActualIndicatorColor,
                 Group = UserControlText.Group_GaugeColors,
-                IconName = (string)(TypedString)IconNames.BackgroundColor
+                IconName = (string)IconNames.BackgroundColor
             };
             tabColors.Items.Add(actualIndicatorColor);
 
@@ -566,7 +567,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis
                 Text = KpiText.Label_PreviousIndicatorColor,
                 ToolTip = KpiText.ToolTip_PreviousIndicatorColor,
                 Group = UserControlText.Group_GaugeColors,
-                IconName = (string)(TypedString)IconNames.BackgroundColor
+                IconName = (string)IconNames.BackgroundColor
             };
             tabColors.Items.Add(previousIndicatorColor);
 
@@ -580,7 +581,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis
                 Text = KpiText.Label_TargetIndicatorColor,
                 ToolTip = KpiText.ToolTip_TargetIndicatorColor,
                 Group = UserControlText.Group_GaugeColors,
-                IconName = (string)(TypedString)IconNames.BackgroundColor
+                IconName = (string)IconNames.BackgroundColor
             };
             tabColors.Items.Add(targetIndicatorColor);
 
@@ -594,7 +595,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis
                 Text = KpiText.Label_TickMarksColor,
                 ToolTip = KpiText.ToolTip_TickMarksColor,
                 Group = UserControlText.Group_GaugeColors,
-                IconName = (string)(TypedString)IconNames.BackgroundColor
+                IconName = (string)IconNames.BackgroundColor
             };
             tabColors.Items.Add(tickMarksColor);
 
@@ -608,7 +609,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis
                 Text = KpiText.Label_AdditionalIndicatorAccent,
                 ToolTip = KpiText.ToolTip_AdditionalIndicatorAccent,
                 Group = UserControlText.Group_GaugeColors,
-                IconName = (string)(TypedString)IconNames.BackgroundColor
+                IconName = (string)IconNames.BackgroundColor
             };
             tabColors.Items.Add(additionalIndicatorColor);
 
@@ -624,7 +625,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis
                 Text = KpiText.Label_TickCaptionColor,
                 ToolTip = KpiText.ToolTip_TickCaptionColor,
                 Group = UserControlText.Group_GaugeColors,
-                IconName = (string)(TypedString)IconNames.BackgroundColor
+                IconName = (string)IconNames.BackgroundColor
             };
             tabColors.Items.Add(tickCaptionColor);
 
@@ -640,7 +641,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis
                 SortOrder = 81,
                 ImageUrl = ImageGeneratorUrlHelper.GetContentUrl("GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis.Images.NumericBackground1.xaml",
                                                                 new UrlParameter("Size", "32"), ColorButton.VariableColorParameter),
-                IconName = (string)(TypedString)IconNames.BackgroundColor
+                IconName = (string)IconNames.BackgroundColor
             };
             tabColors.Items.Add(numericInnerBackgroundColor);
 
@@ -654,7 +655,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis
                 SortOrder = 82,
                 ImageUrl = ImageGeneratorUrlHelper.GetContentUrl("GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis.Images.NumericBackground2.xaml",
                                                                 new UrlParameter("Size", "32"), ColorButton.VariableColorParameter),
-                IconName = (string)(TypedString)IconNames.BackgroundColor
+                IconName = (string)IconNames.BackgroundColor
             };
             tabColors.Items.Add(numericOuterBackgroundColor);
 
@@ -670,7 +671,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis
                 SortOrder = 83,
                 ImageUrl = ImageGeneratorUrlHelper.GetContentUrl("GarmeFen.Portal.Controls.UserControls.Images.FormattingFontColor.xaml",
                                                                 new UrlParameter("Size", "32"), ColorButton.VariableColorParameter),
-                IconName = (string)(TypedString)IconNames.BackgroundColor
+                IconName = (string)IconNames.BackgroundColor
             };
             tabColors.Items.Add(digitColor);
 

@@ -243,7 +243,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.Conditio
 
         public override IEnumerable<ResourceControlType> AdvertisedViewModes => [ResourceControlType.Interact];
 
-        public override string DesignUserControlPath => ResourceControlPath("Events/ConditionalEvents/ConditionalEventView.ascx");
+        public override string DesignUserControlPath => ResourceControl.ResourceControlPath("Events/ConditionalEvents/ConditionalEventView.ascx");
 
         protected override ContentPath DefaultIconPath => PortalContent.Controls_UserControls_ResourceControls_Events_ConditionalEvents_IconConditionalEvent_svg;
 

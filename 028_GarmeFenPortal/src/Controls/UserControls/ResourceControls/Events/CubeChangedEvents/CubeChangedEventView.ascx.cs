@@ -1,3 +1,4 @@
+using Pelvazo.Collections;
 using System;
 using System.Collections.Generic;
 using Autofac.AttributeExtensions;
@@ -116,7 +117,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.CubeChan
         {
             get
             {
-                return ResourceControlType.Design.ToSingleEnumerable();
+                return ResourceControlType.Design.YieldToEnumerable();
             }
         }
 

@@ -1,3 +1,4 @@
+using Pelvazo.Collections;
 using System;
 using System.Collections.Generic;
 using Autofac.AttributeExtensions;
@@ -30,7 +31,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.Resource
         {
             get
             {
-                return ResourceControlType.Design.ToSingleEnumerable();
+                return ResourceControlType.Design.YieldToEnumerable();
             }
         }
 

@@ -38,7 +38,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.Schedule
 			{
 				// This is the one entry that lists scheduled events under the Event category when
 				// users choose a resource type.
-				yield return new ResourceSelectionItem(this, ResourceCategory.Publish);
+				yield return new ResourceSelectionItem(this, ResourceCategory.Publish, ResourceSelectionDisplayTargets.Default);
 			}
 		}
 

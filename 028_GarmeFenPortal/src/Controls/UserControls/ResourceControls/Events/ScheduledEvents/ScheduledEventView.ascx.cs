@@ -121,7 +121,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.Schedule
 			// keep the values they already had.
 			if (NoEndDate.Checked)
 			{
-				ResourceInstance.RecurrenceRange = RecurrenceRange.None;
+				ResourceInstance.RecurrenceRange = RecurrenceRange.NoEndDate;
 			}
 			else if (OccurrenceCount.Checked)
 			{
@@ -166,7 +166,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.Schedule
 
 			switch (ResourceInstance.RecurrenceRange)
 			{
-				case RecurrenceRange.None:
+				case RecurrenceRange.NoEndDate:
 					NoEndDate.Checked = true;
 					break;
 				case RecurrenceRange.OccurrenceCount:
@@ -379,7 +379,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.Schedule
 			YearlyOnMonth.Items.Clear();
 			foreach (Month value in Enum.GetValues(typeof(Month)))
 			{
-				if (value != Month.Undefined)
+				if (value != Month.None)
 				{
 					YearlyOnTheMonth.Items.Add(new ListItem(value.GetLocalized(),
 						value.GetHashCode().ToString(CultureInfo.InvariantCulture)));
