@@ -59,7 +59,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ModalPopups
                 ResourceReference = DisplayArgs.ResourceReference;
 				var resource = ResourceReference.ResourceForWrite;
 				Name.Text = resource.Name.Value;
-				ControlExtensions.AjaxSetFocus(Name);
+				ScriptManager.GetCurrent(Page).AjaxSetFocus(Name);
 				// Selects the whole name on focus so typing replaces it.
 				Name.Attributes.Add(@"onfocusin", @"select();");
 				Description.Text = resource.Description.Value;
@@ -84,7 +84,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ModalPopups
 			// failure nothing is changed or saved.
 			var validationResult =
 				_resourceNameValidator.Validate(resource, resource?.Parent, Name.Text);
-			if (validationResult == NameValidateStatus.Succeeded)
+			if (validationResult == NameValidateStatus.Success)
 			{
 				resource.Name.Value = Name.Text;
 				resource.Description.Value = Description.Text;

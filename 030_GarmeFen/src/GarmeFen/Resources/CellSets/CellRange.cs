@@ -29,6 +29,9 @@ namespace GarmeFen.Resources.CellSets
 
         public bool Contains(int index) => index >= StartIndex && index <= EndIndex;
 
+        // The indexes of the range's cells in order (the page-break preview and the print footnotes walk them).
+        public System.Collections.Generic.IEnumerable<int> Enumerate() => System.Linq.Enumerable.Range(StartIndex, Count);
+
         /// <summary>Keeps the cells up to and including <paramref name="index"/>.</summary>
         public void RemoveCellsAfterIndex(int index)
         {
