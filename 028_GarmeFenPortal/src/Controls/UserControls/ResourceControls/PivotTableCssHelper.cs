@@ -453,10 +453,10 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
                 case SummaryType.None:
                     return string.Empty;
 
-                case SummaryType.Overall:
+                case SummaryType.OverallSummary:
                     return OverallSummary;
 
-                case SummaryType.Grouping:
+                case SummaryType.Subtotal:
                     // A grouping subtotal gets its class only when it is collapsible, that is,
                     // when its children are shown. Otherwise it gets no summary class.
                     return IsSummaryCellStyled(summaryType, expandableState) ? Subtotal : string.Empty;
@@ -474,10 +474,10 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
                 case SummaryType.None:
                     return string.Empty;
 
-                case SummaryType.Overall:
+                case SummaryType.OverallSummary:
                     return HeaderOverallSummary;
 
-                case SummaryType.Grouping:
+                case SummaryType.Subtotal:
                     return IsSummaryCellStyled(summaryType, expandableState) ? HeaderSubtotal : string.Empty;
 
                 default:
@@ -487,8 +487,8 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
 
         public static bool IsSummaryCellStyled(SummaryType summaryType, ExpandableState expandableState)
         {
-            return summaryType == SummaryType.Overall ||                                                    // 'Overall' summary
-                (summaryType == SummaryType.Grouping && expandableState == ExpandableState.Collapsible);    // 'Collapsible' summary cell - i.e. Children are displayed
+            return summaryType == SummaryType.OverallSummary ||                                                    // 'Overall' summary
+                (summaryType == SummaryType.Subtotal && expandableState == ExpandableState.Collapsible);    // 'Collapsible' summary cell - i.e. Children are displayed
         }
         #endregion
     }
