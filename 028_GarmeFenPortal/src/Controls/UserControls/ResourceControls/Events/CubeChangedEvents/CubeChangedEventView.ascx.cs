@@ -1,3 +1,4 @@
+using Pelvazo.Collections;
 using System;
 using System.Collections.Generic;
 using Autofac.AttributeExtensions;
@@ -116,7 +117,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.CubeChan
         {
             get
             {
-                return ResourceControlType.Design.ToSingleEnumerable();
+                return ResourceControlType.Design.YieldToEnumerable();
             }
         }
 
@@ -142,7 +143,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.CubeChan
         {
             get
             {
-                yield return new ResourceSelectionItem(this, ResourceCategory.Function, ResourceSelectionDisplayTargets.RssAll, 200);
+                yield return new ResourceSelectionItem(this, ResourceCategory.Publish, ResourceSelectionDisplayTargets.All, 200);
             }
         }
 
@@ -153,7 +154,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.CubeChan
 
         public MenuLevel MenuLevel(ResourceProperties resourceProperties)
         {
-            return Pelvazo.Web.Core.Resources.MenuLevel.Events;
+            return Pelvazo.Web.Core.Resources.MenuLevel.LessFrequent;
         }
     }
 }

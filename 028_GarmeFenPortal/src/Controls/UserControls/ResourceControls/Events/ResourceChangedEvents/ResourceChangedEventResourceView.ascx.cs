@@ -1,3 +1,4 @@
+using Pelvazo.Collections;
 using System;
 using System.Collections.Generic;
 using Autofac.AttributeExtensions;
@@ -30,7 +31,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.Resource
         {
             get
             {
-                return ResourceControlType.Design.ToSingleEnumerable();
+                return ResourceControlType.Design.YieldToEnumerable();
             }
         }
 
@@ -57,7 +58,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.Resource
         {
             get
             {
-                yield return new ResourceSelectionItem(this, ResourceCategory.Function, ResourceSelectionDisplayTargets.RssAll, 200);
+                yield return new ResourceSelectionItem(this, ResourceCategory.Publish, ResourceSelectionDisplayTargets.All, 200);
             }
         }
 
@@ -68,7 +69,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.Resource
 
         public MenuLevel MenuLevel(ResourceProperties resourceProperties)
         {
-            return Pelvazo.Web.Core.Resources.MenuLevel.Events;
+            return Pelvazo.Web.Core.Resources.MenuLevel.LessFrequent;
         }
     }
 }
