@@ -19,7 +19,7 @@ namespace GarmeFen.Portal
 				// Only a real profile gets the chosen culture saved; without one the provider is
 				// still installed below.
 				if (Profile.CurrentOptions != ProfileOptions.Null)
-					ProfileCultureUpdater.SaveToProfile(Profile.CurrentOptions, ProfileService.Static, cultureProvider);
+					ProfileCultureUpdater.SaveToProfile(Profile.CurrentOptions, ProfileService.Static, cultureProvider.CultureSet);
 
 				CurrentCultures.OverrideCultureProvider(cultureProvider);
 			}

@@ -1,6 +1,7 @@
 using System;
 using System.Web;
 using Autofac.AttributeExtensions;
+using Pelvazo.IisManager;
 
 namespace GarmeFen.Portal
 {

@@ -5,6 +5,7 @@ using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;
 using GarmeFen.Portal.Helpers;
 using Pelvazo.Web.Core.ClientMessaging;
+using GarmeFen.Portal.Client.Controller.Helpers;
 
 namespace GarmeFen.Portal
 {
@@ -52,7 +53,7 @@ namespace GarmeFen.Portal
 
         private static bool IsSuccessfulPaste(PasteResult pasteResult)
         {
-            return pasteResult.Status == InsertionResult.Ok || pasteResult.Status == InsertionResult.OkWithNameChanged;
+            return pasteResult.Status == InsertionResult.Successful || pasteResult.Status == InsertionResult.SuccessfulWithExcludedResources;
         }
 
         private void NotifyClient(IEnumerable<Guid> resourceIds, PasteOperation operation)

@@ -32,6 +32,14 @@ namespace GarmeFen.Core.Cultures {
 
         public static CultureInfo DefaultCulture => ApplicationCultures.DefaultCulture;
 
+        // Another version's form, read by 028's LanguageResourceManager and culture setup: the
+        // content culture does not vary by key here, and a provider overrides through its set.
+        public static CultureInfo GetContentCultureForKey(string key)
+            => Content;
+
+        public static IDisposable OverrideCultureProvider(ICultureProvider cultureProvider)
+            => OverrideCultures(cultureProvider.CultureSet);
+
         static readonly AsyncLocal<CultureSet> ContextCultures 
             = new AsyncLocal<CultureSet>(OnCulturesChanged);
 

@@ -255,6 +255,12 @@ namespace GarmeFen.Core.Resources {
             }
         }
 
+        public static string RootFolderMustBePublicOrPersonalFoldersEGDefaultOrganization {
+            get {
+                return ResourceManager.GetString("RootFolderMustBePublicOrPersonalFoldersEGDefaultOrganization", resourceCulture);
+            }
+        }
+
         public static string UnableToFindOrganization0 {
             get {
                 return ResourceManager.GetString("UnableToFindOrganization0", resourceCulture);

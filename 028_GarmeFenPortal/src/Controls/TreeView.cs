@@ -178,6 +178,8 @@ public class TreeView : BaseControl, IScriptControl
         descriptor.AddProperty("EventTypeFieldId", _eventType.ClientID);
         descriptor.AddProperty("EventSourceNodeIdFieldId", _eventSourceNodeId.ClientID);
 
+        // The client hands this id back to the tree's web service, which finds the strategy by it.
+        Pelvazo.Web.Core.Controls.TreeViews.TreeViewPopulationStrategies.Register(PopulationStrategy);
         descriptor.AddProperty("PopulationStrategyId", PopulationStrategy.PopulationStrategyId);
         descriptor.AddProperty("RootNodeId", PopulationStrategy.RootNodeId);
         descriptor.AddScriptProperty("RootTreeViewNodeType", PopulationStrategy.RootTreeViewNodeType);

@@ -7,7 +7,6 @@ namespace GarmeFen.Portal.WebServices
     using GarmeFen.Core.Persistence.SearchFilters;
     using GarmeFen.Core.Resources;
     using GarmeFen.Core.Security;
-    using GarmeFen.Portal.Resources;
     using Pelvazo.Web.Core.Resources;
     using Pelvazo.Text;
 

@@ -22,6 +22,9 @@ namespace Pelvazo.Query.Filters
         Static,
         Dashboard,
         ExternalNatural,
-        GeneralFilter
+        GeneralFilter,
+        // Appended likewise (028's query-string filter and report pack repeat-by filters).
+        QueryString,
+        NonTuple
     }
 }

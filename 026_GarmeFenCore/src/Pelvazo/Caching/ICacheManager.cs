@@ -25,7 +25,9 @@ namespace Pelvazo.Caching
         // 030's cube cache: items stay while they keep being read (extended on each read).
         ExtendTime = Sliding,
         // 028's print styles and client objects: the item expires a fixed time after it was created.
-        AttributeCreationTime = Absolute
+        AttributeCreationTime = Absolute,
+        // 028's chart print info (one print request, empty key): short-lived, a fixed time after creation.
+        Low = Absolute
     }
 
     /// <summary>

@@ -50,7 +50,7 @@ namespace GarmeFen.Portal.Controls.TreeViews {
                 return new TreeViewNodePopulationResponse {
                     NodeId = nodeId,
                     ErrorMessage = "No TreeViewNode population strategy matches the specified identifier.",
-                    Result = TreeViewNodePopulationResult.Failed
+                    Result = TreeViewNodePopulationResult.FailureWithMessage
                 };
             }
 
@@ -68,7 +68,7 @@ namespace GarmeFen.Portal.Controls.TreeViews {
                 // match this failure to a node by id.
                 return new TreeViewNodePopulationResponse {
                     ErrorMessage = "No TreeViewNode population strategy matches the specified identifier.",
-                    Result = TreeViewNodePopulationResult.Failed
+                    Result = TreeViewNodePopulationResult.FailureWithMessage
                 };
             }
 

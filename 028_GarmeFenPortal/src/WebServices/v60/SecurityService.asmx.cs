@@ -18,11 +18,9 @@ using GarmeFen.Core.Security;
 using GarmeFen.Portal.Controls.Settings;
 using GarmeFen.Portal.Helpers;
 using GarmeFen.Portal.Modules;
-using GarmeFen.Presentation.KeyChain;
 using Pelvazo.Collections;
 using Pelvazo.Serialization;
 using Pelvazo.Text;
-using Pelvazo.Zip;
 using CoreSecurityService = GarmeFen.Core.Security.SecurityService;
 using SecurityUser = GarmeFen.Core.Security.User;
 

@@ -133,7 +133,7 @@ namespace GarmeFen.Portal.Printing.Resources.Charts
         {
             get
             {
-                if (Snapshot.ChartType != ChartType.Map)
+                if (Snapshot.ChartType != ChartType.Maps)
                 {
                     return System.Array.Empty<PrintShape>();
                 }

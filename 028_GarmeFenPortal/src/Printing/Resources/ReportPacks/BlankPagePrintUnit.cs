@@ -29,7 +29,7 @@ namespace GarmeFen.Portal.Printing.Resources.ReportPacks
         public IEnumerable<PdfDocumentInfo> DocumentsInfo
         {
             // One single-page entry per context, so the table of contents counts the blank pages.
-            get { return _contexts.Select(_ => new PdfDocumentInfo(string.Empty, isPhantomDocument: false, totalPages: 1)); }
+            get { return _contexts.Select(_ => new PdfDocumentInfo(string.Empty, includeInToc: false, pageCount: 1)); }
         }
             
         public IEnumerable<IPdfDocument> Print()

@@ -16,7 +16,7 @@ public class TableOfContentsPrintModelBuilder : ITableOfContentsPrintModelBuilde
         var pagedDocuments = ToPagedDocuments(tocInfo.DocumentsInfo).Where(d => d.Item2.IncludeInToc).ToList();
         return new TableOfContentsPrintModel {
             Title = ReportPackText.Label_Contents,
-            Items = GroupByHierarchy(pagedDocuments, x => x.Item2.HierarchyPath, BuildEntry).ToList()
+            Items = GroupByHierarchy<string, Tuple<int, PdfDocumentInfo>, TableOfContentsEntry>(pagedDocuments, x => x.Item2.HierarchyPath, BuildEntry).ToList()
         };
     }
 

@@ -50,7 +50,7 @@ namespace GarmeFen.Portal.Printing.Resources.Scorecards
             return allColumns
                 .Except(ScorecardColumns.Mandatory)
                 .Except(ScorecardColumns.Primary)
-                .Prepend(ScorecardColumns.Primary)
+                .Prepend(ScorecardColumns.Primary.ToArray())
                 .Reverse();
         }
     }

@@ -36,7 +36,7 @@ namespace GarmeFen.Portal.Printing.Resources.Slicers
             {
                 slicerPrintViewModel.SlicerItems.Add(new SlicerItemViewModel
                 {
-                    Heading = (group.BuildTitle(setQueryForCube, _cubeDefinition)),
+                    Heading = (SliceGroupTitleBuilder.BuildTitle(group, setQueryForCube, _cubeDefinition)),
                     Caption = (group.GetSelectedSlicesCaption(_cubeDefinition, setQueryForCube, new SliceCaptionGenerator(_slicer, _cubeDefinition, _slicer.Connection, setQueryForCube)))
                 });
             }

@@ -29,6 +29,9 @@ namespace GarmeFen.Resources.CellSets
 
         public bool Contains(int index) => index >= StartIndex && index <= EndIndex;
 
+        /// <summary>The indexes of the cells in the range, first to last (print footnote offsets).</summary>
+        public System.Collections.Generic.IEnumerable<int> Enumerate() => System.Linq.Enumerable.Range(StartIndex, Count);
+
         /// <summary>Keeps the cells up to and including <paramref name="index"/>.</summary>
         public void RemoveCellsAfterIndex(int index)
         {
