@@ -49,18 +49,18 @@ namespace GarmeFen.Portal.Printing
         // failing.
         private static readonly Dictionary<FileFormat, ContentPath> DownloadIconClasses = new Dictionary<FileFormat, ContentPath>
         {
-            {FileFormat.PDF, Images_Sprited_pdf_blob_svg},
+            {FileFormat.Pdf, Images_Sprited_pdf_blob_svg},
             {FileFormat.Excel, Images_Sprited_excel_blob_svg},
-            {FileFormat.CellSet, Controls_UserControls_ResourceControls_CellSets_Images_ShowPivotTable_svg },
-            {FileFormat.Chart, Controls_UserControls_ResourceControls_Charts_Images_ChartExport_svg}
+            {FileFormat.Csv, Controls_UserControls_ResourceControls_CellSets_Images_ShowPivotTable_svg },
+            {FileFormat.ChartImage, Controls_UserControls_ResourceControls_Charts_Images_ChartExport_svg}
         };
 
         private static readonly Dictionary<FileFormat, string> DownloadIconNames = new Dictionary<FileFormat, string>
         {
-            { FileFormat.PDF, IconNames.Pdf },
+            { FileFormat.Pdf, IconNames.Pdf },
             { FileFormat.Excel, IconNames.Excel },
-            {FileFormat.CellSet, IconNames.Csv },
-            {FileFormat.Chart, IconNames.ChartFile }
+            {FileFormat.Csv, IconNames.Csv },
+            {FileFormat.ChartImage, IconNames.ChartFile }
         };
 
         // Builds one menu entry for a generator; Id and ActionName both carry the format name, so

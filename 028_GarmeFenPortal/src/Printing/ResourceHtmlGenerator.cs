@@ -35,7 +35,7 @@ namespace GarmeFen.Portal.Printing
 		{
 			// The pixel width is truncated to an integer for the evaluator. No divider is drawn in
 			// print.
-			return RichTextPrintHelper.EvaluateForPrint(maxWidth, _richTextEvaluatorFactory.CreateForViewState((string)_resourceViewState.ViewStateKey, richText, richTextContext, hasDivider: false, contentWidth: (int)maxWidth.Value));
+			return RichTextPrintHelper.EvaluateForPrint(maxWidth, _richTextEvaluatorFactory.CreateForViewState((string)_resourceViewState.ViewStateKey, richText, richTextContext, embedImages: false, maxImageWidth: (int)maxWidth.Value));
 		}
 
 		public string GetHtmlFromTitle(IHasTitle titledResource, Pixels maxWidth)
@@ -43,7 +43,7 @@ namespace GarmeFen.Portal.Printing
 			string viewStateKey = (string)_resourceViewState.ViewStateKey;
 			int contentWidth = (int)maxWidth.Value;
 			// A resource without a title gives an empty string, so no title HTML is produced.
-			return titledResource.Title != null ? RichTextPrintHelper.EvaluateTitleForPrint(maxWidth, _richTextEvaluatorFactory.CreateForViewState(viewStateKey, titledResource, hasDivider: false, contentWidth: contentWidth)) : string.Empty;
+			return titledResource.Title != null ? RichTextPrintHelper.EvaluateTitleForPrint(maxWidth, _richTextEvaluatorFactory.CreateForViewState(viewStateKey, titledResource, embedImages: false, maxImageWidth: contentWidth)) : string.Empty;
 		}
 
 		#endregion

@@ -14,5 +14,8 @@ namespace GarmeFen.Resources
         [RequiresPermission(typeof(OrganizationPermissionAction), "DistributeSpreadsheets")] Excel,
         [RequiresPermission(typeof(OrganizationPermissionAction), "DistributeSpreadsheets")] Csv,
         [RequiresPermission(typeof(OrganizationPermissionAction), "Distribute")] ChartImage,
+        // Another version's format, named by 028's download menu (which leaves HTML generators out); no generator
+        // here makes it.
+        HTML,
     }
 }

@@ -26,7 +26,7 @@ namespace GarmeFen.Portal.Printing.Phantom.Measurer
         public Pixels MeasureTitleHeight()
         {
             var printableAreaWidth = this._printPageInfoProvider.Get(this._hasPrintSettings).GetPrintableAreaSize().Width;
-            RichText fragmentHtml = this._titleFragmentFactory.Create( printableAreaWidth);
+            GarmeFen.Portal.Printing.HtmlFragment.IMeasuredHtmlFragment fragmentHtml = this._titleFragmentFactory.Create( printableAreaWidth);
             return fragmentHtml.Height;
         }
     }
