@@ -39,7 +39,7 @@ namespace GarmeFen.Portal.ViewStates
         /// <summary>
         /// False when there is no cell slicer or it has no slice groups.
         /// </summary>
-        public bool HasCellSlicers => Slicer.ToMaybe().Select(HasSliceGroups).FirstOrDefault();
+        public bool HasCellSlicers => Slicer.Maybe().Select(HasSliceGroups).FirstOrDefault();
 
         /// <summary>
         /// True when the cell slicer, the resource view state's slicer, or a parameterized template
@@ -47,8 +47,8 @@ namespace GarmeFen.Portal.ViewStates
         /// </summary>
         public bool HasQueryParameters =>
             HasCellSlicers || ResourceViewState.IfIs<IViewStateWithSlicer>(vs => HasSliceGroups(vs.Slicer))
-            || ResourceViewState.Resource.IfIs((IQueryPartContainer c) => c.TopLevelQueryParts()
-                .FindParameterizedTemplateInstances().Any());
+            || ResourceViewState.Resource.IfIs((IQueryPartContainer c) => Pelvazo.Query.QueryParts.QueryParameterFinder
+                .FindParameterizedTemplateInstances(c.TopLevelQueryParts()).Any());
 
         private static bool HasSliceGroups(Slicer slicer) => slicer.SliceGroups.Any();
 

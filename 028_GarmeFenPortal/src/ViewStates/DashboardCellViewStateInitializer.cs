@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using GarmeFen.Core.Resources;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards;
 using GarmeFen.Resources.Dashboards;
 using GarmeFen.Resources.Query.Filters;
