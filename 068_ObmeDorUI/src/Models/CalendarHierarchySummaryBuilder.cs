@@ -5,6 +5,8 @@ namespace ObmeDor.UI.Models;
 
 using Localization;
 using GarmeFen.Core.Localization;
+using Pelvazo.Collections;
+using Cultures = GarmeFen.Core.Cultures;
 using Pelvazo.Web.Core.Models.Summaries;
 using Pelvazo.Web.Core.Models.Summaries.SummaryNodes;
 using Pelvazo.Web.Core.Models.Summaries.SummaryNodes;
@@ -29,7 +31,7 @@ public class CalendarHierarchySummaryBuilder : ICalendarHierarchySummaryBuilder
         {
             // Levels are produced from Years down to Weeks; the list node is told to reverse that
             // order.
-            yield return new InlineListNode(reverseOrder: true, children);
+            yield return new InlineListNode(ordered: true, children);
         }
 
         if (item is FiscalCalendarHierarchy fiscal)
@@ -48,43 +50,43 @@ public class CalendarHierarchySummaryBuilder : ICalendarHierarchySummaryBuilder
     // caption is.
     private static IEnumerable<ISummaryNode> Levels(CalendarHierarchy calendar)
     {
-        if (calendar.TimePeriods.HasFlag(TimePeriods.Years))
+        if (calendar.TimePeriods.HasFlag(TimePeriods.Year))
         {
             yield return new ValueNode(CalendarText.Years)
             {
-                Key = TimePeriods.Years.ToString()
+                Key = TimePeriods.Year.ToString()
             };
         }
 
-        if (calendar.TimePeriods.HasFlag(TimePeriods.Semesters))
+        if (calendar.TimePeriods.HasFlag(TimePeriods.Semester))
         {
             yield return new ValueNode(CalendarText.Semesters)
             {
-                Key = TimePeriods.Semesters.ToString()
+                Key = TimePeriods.Semester.ToString()
             };
         }
 
-        if (calendar.TimePeriods.HasFlag(TimePeriods.Quarters))
+        if (calendar.TimePeriods.HasFlag(TimePeriods.Quarter))
         {
             yield return new ValueNode(CalendarText.Quarters)
             {
-                Key = TimePeriods.Quarters.ToString()
+                Key = TimePeriods.Quarter.ToString()
             };
         }
 
-        if (calendar.TimePeriods.HasFlag(TimePeriods.Months))
+        if (calendar.TimePeriods.HasFlag(TimePeriods.Month))
         {
             yield return new ValueNode(CalendarText.Months)
             {
-                Key = TimePeriods.Months.ToString()
+                Key = TimePeriods.Month.ToString()
             };
         }
 
-        if (calendar.TimePeriods.HasFlag(TimePeriods.Weeks))
+        if (calendar.TimePeriods.HasFlag(TimePeriods.Week))
         {
             yield return new ValueNode(CalendarText.Weeks)
             {
-                Key = TimePeriods.Weeks.ToString()
+                Key = TimePeriods.Week.ToString()
             };
         }
     }

@@ -1,4 +1,6 @@
 using NodaTime;
+using NodaTime.Text;
+using Pelvazo.Text;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using ObmeDor.Core.DomainModel;

@@ -79,11 +79,11 @@ public class DataEntryColumnNodeComparer : ISummaryNodeComparer<DataEntryColumnN
         // An equal Id is the strongest match this comparer gives; a renamed column with the same
         // Id still matches.
         if (from.Id == to.Id)
-            return MatchConfidence.Likely;
+            return MatchConfidence.Exact;
 
         // Different Ids with an equal name are only a weak match, for example a column removed and
         // re-added under the same name.
-        return from.Name == to.Name ? MatchConfidence.Weak : MatchConfidence.None;
+        return from.Name == to.Name ? MatchConfidence.Candidate : MatchConfidence.None;
     }
 
     /// <summary>
@@ -98,7 +98,7 @@ public class DataEntryColumnNodeComparer : ISummaryNodeComparer<DataEntryColumnN
     /// </summary>
     public bool AreChildrenOrdered(DataEntryColumnNode node) => true;
 
-    public CompareChildren ChildComparison(DataEntryColumnNode node) => CompareChildren.Strict;
+    public CompareChildren ChildComparison(DataEntryColumnNode node) => CompareChildren.Individually;
 
     public IDifferenceDisplayNode CreateDifferenceNode(DataEntryColumnNode from, DataEntryColumnNode to,
         IReadOnlyCollection<ISummaryNode> comparedChildren) =>

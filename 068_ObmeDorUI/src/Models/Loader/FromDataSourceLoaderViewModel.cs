@@ -373,6 +373,18 @@ public class FromDataSourceQueryLoaderViewModel : FromDataSourceLoaderViewModel
   private readonly IFromDataSourceQueryLoader
     loader;
 
+  public FromDataSourceQueryLoaderViewModel(IDataSourceFinder dataSourceFinder,
+                                          IFromDataSourceQueryLoader loader,
+                                          ILatestDataSourceMetadataProvider dataSourceMetadataProvider,
+                                          IMetadataBasedDataSourceSettingsViewModelBuilder metadataBasedDataSourceSettingsViewModelBuilder,
+                                          IDataSourceSettingDictionaryConverter dataSourceSettingDictionaryConverter,
+                                          IDataSourceVersionChecker dataSourceVersionChecker)
+    : base(dataSourceFinder, loader, dataSourceMetadataProvider, metadataBasedDataSourceSettingsViewModelBuilder,
+           dataSourceSettingDictionaryConverter, dataSourceVersionChecker)
+  {
+    this.loader = loader;
+  }
+
   public string Query
   {
     get => loader.Query;
@@ -385,6 +397,18 @@ public class FromDataSourceTableLoaderViewModel : FromDataSourceLoaderViewModel
 {
   private readonly IFromDataSourceTableLoader
     loader;
+
+  public FromDataSourceTableLoaderViewModel(IDataSourceFinder dataSourceFinder,
+                                          IFromDataSourceTableLoader loader,
+                                          ILatestDataSourceMetadataProvider dataSourceMetadataProvider,
+                                          IMetadataBasedDataSourceSettingsViewModelBuilder metadataBasedDataSourceSettingsViewModelBuilder,
+                                          IDataSourceSettingDictionaryConverter dataSourceSettingDictionaryConverter,
+                                          IDataSourceVersionChecker dataSourceVersionChecker)
+    : base(dataSourceFinder, loader, dataSourceMetadataProvider, metadataBasedDataSourceSettingsViewModelBuilder,
+           dataSourceSettingDictionaryConverter, dataSourceVersionChecker)
+  {
+    this.loader = loader;
+  }
 
   /// <summary>
   /// Null when the loader has no primary source table.

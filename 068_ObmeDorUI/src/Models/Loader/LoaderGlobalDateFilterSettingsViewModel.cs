@@ -1,4 +1,6 @@
 using ObmeDor.Core.DomainModel.Pipelines.Loaders.Filter;
+using ObmeDor.Core.Relational;
+using Pelvazo.Text;
 using Pelvazo.Attributes;
 namespace ObmeDor.UI.Models.Loader;
 

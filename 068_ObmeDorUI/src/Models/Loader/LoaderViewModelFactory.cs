@@ -48,7 +48,7 @@ namespace ObmeDor.UI.Models.Loader
 			// Table and query loaders share the same metadata, settings and version-check
 			// services; only the date settings, data entry, pipeline and warehouse query loaders
 			// take their own narrower sets of dependencies.
-			return pipeline.Match(
+			return pipeline.Match<LoaderViewModel>(
 				dataSourceTableLoader => new FromDataSourceTableLoaderViewModel(_dataSourceFinder, 
 					dataSourceTableLoader.Loader,
 					_dataSourceMetadataProvider,

@@ -54,7 +54,7 @@ namespace ObmeDor.UI.Controllers.Helper.Solution
 
             LicensingController.RemoveUnlicensedContent(disconnectedResourceSet);
 
-            ImportResult modelResourceImportResult = _importExport.Import(disconnectedResourceSet, destinationModelResource, ConflictResolution.Overwrite);
+            ImportResult modelResourceImportResult = _importExport.Import(disconnectedResourceSet, destinationModelResource, ConflictResolution.MergeAndOverwrite);
 
             List<Resource> analytics = AnalyticsResourcesToImport.ToList();
 
@@ -67,7 +67,7 @@ namespace ObmeDor.UI.Controllers.Helper.Solution
 
             // The packed analytics resource is appended to the model's imported references as a
             // required reference.
-            return modelResourceImportResult.ImportedResources.Append(new ResourceReference<Resource>(CreateAnalyticsUnderModel(destinationModelResource, analytics, modelResourceImportResult.OldToNewResourceIdMap), ResourceReferenceType.Required));
+            return modelResourceImportResult.ImportedResources.Append(new ResourceReference<Resource>(CreateAnalyticsUnderModel(destinationModelResource, analytics, modelResourceImportResult.OldToNewResourceIdMap), ResourceReferenceType.Persisted));
         }
 
         private Resource CreateAnalyticsUnderModel(ModelResource destinationModelResource, IReadOnlyList<Resource> analyticsResources, IReadOnlyDictionary<Guid, Guid> modelResourceOldToNewResourceIdMap)
@@ -158,7 +158,7 @@ namespace ObmeDor.UI.Controllers.Helper.Solution
             return new ModelAnalyticsResource
             {
                 Id = Guid.NewGuid(),
-                Name = new BI.Core.Localization.LocalizableString(Localization.ModelWizardText.Analytics),
+                Name = new GarmeFen.Core.Localization.LocalizableString(Localization.ModelWizardText.Analytics),
                 BinaryData = binaryData,
                 RootResourcesNames = analyticsForImport.Where(r => r.Parent == null && _resourceTypeInfoManager.GetTypeInfo(r.GetType()).IsExportable).Select(r => r.Name.DefaultCultureValue).ToArray(),
                 ModelResourcePathInReferences = _resourceAncestryService.ResourcePath(destinationModelResource.Properties),
@@ -172,7 +172,7 @@ namespace ObmeDor.UI.Controllers.Helper.Solution
             // Clears the original parent of every item before serialising, so the packed set holds
             // no link to where its items came from.
             disconnected.AllResourceItems.ForEach(i => i.OriginalParentId = Guid.Empty);
-            return _serializer.Serialize(disconnected, ExportVersion.V5_0);
+            return _serializer.Serialize(disconnected, ExportVersion.Latest);
         }
     }
 }

@@ -156,7 +156,7 @@ namespace ObmeDor.UI.Models.Step.Filter
 
         private IFlexibleRelationshipPrimaryKeyClauseExpressionState CreateRemoteColumnExpression(string value)
         {
-            var localColumnReference = new LocalColumnReference(new ColumnId(value));
+            var localColumnReference = new LocalColumnReference(new ColumnId(value), null, null);
             // When the clause joins a pipeline to itself, the remote column must resolve against
             // the local schema; comparing the pipelines themselves rather than their dependencies
             // is what detects the self-join.
