@@ -40,7 +40,7 @@ namespace ObmeDor.UI.Commands
             return new MergeState(
                        mergeState.MergeTarget,
                        mergeState.AdditionalPipelines,
-                       mergeState.MatchColumns.Concat((PrimaryColumnId, PrimaryColumnName)).ToList(),
+                       mergeState.MatchColumns.Append((PrimaryColumnId, PrimaryColumnName)).ToList(),
                        mergeState.MappedColumns.ToList()
                    );
         }

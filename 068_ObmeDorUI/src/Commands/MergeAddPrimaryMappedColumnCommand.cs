@@ -42,7 +42,7 @@ namespace ObmeDor.UI.Commands
                        mergeState.MergeTarget,
                        mergeState.AdditionalPipelines,
                        mergeState.MatchColumns.ToList(),
-                       mergeState.MappedColumns.Concat((PrimaryColumnId, PrimaryColumnName)).ToList()
+                       mergeState.MappedColumns.Append((PrimaryColumnId, PrimaryColumnName)).ToList()
                    );
         }
 

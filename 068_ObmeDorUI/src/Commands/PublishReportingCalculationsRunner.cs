@@ -38,11 +38,11 @@ public class PublishReportingCalculationsRunner : IBackgroundAction<string>
     {
         // A tabular Azure Analysis Services cube gets the tabular job; every other storage engine
         // gets the general job. Both jobs share one progress task and view model.
-        var statusTask = new PublishReportingCalculationsProgressTask(_cubeServerProvider.Cube.StorageEngine == StorageEngine.AzureAnalysisServicesTabular ? _tabularSyncReportingCalculationsJobFactory.Create() : _syncReportingCalculationsJobFactory.Create(), _timeFormatter, dispatchId);
+        var statusTask = new PublishReportingCalculationsProgressTask(_cubeServerProvider.Cube.StorageEngine == StorageEngine.Tabular ? _tabularSyncReportingCalculationsJobFactory.Create() : _syncReportingCalculationsJobFactory.Create(), _timeFormatter, dispatchId);
         // The messenger is started before the job, so progress changes are sent while it runs. The
         // returned task completes only when both the job and the messenger have finished, and a
         // failure in either faults it.
-        return Task.WhenAll(_jobStateMessenger.MessageChangesUntilFinished<object>(statusTask), statusTask.Run(Log.Logger));
+        return Task.WhenAll(_jobStateMessenger.MessageChangesUntilFinished<object>(statusTask), statusTask.Run(Log.Logger, CancellationToken.None));
     }
 }
 

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using ObmeDor.SqlGraph.DataTypes;
 using ObmeDor.UI.Models;
 using ObmeDor.UI.Models.Shared;
+using DataType = ObmeDor.UI.Models.Shared.DataType;
 
 namespace ObmeDor.UI.Helper
 {

@@ -108,7 +108,7 @@ namespace ObmeDor.UI.Helper
 
 			// Filters carry sanitized cube names, so the model attribute names are sanitized
 			// before they are compared.
-			DimensionAttribute? dimensionAttribute = cubeDimension.Dimension.Attributes.FirstOrDefault(c => cubeIdentifiersGenerator.SanitizeDimensionAttributeName(c.Name) == modelRoleDimensionPermissionFilterMember.HierarchyName);
+			var dimensionAttribute = cubeDimension.Dimension.Attributes.FirstOrDefault(c => cubeIdentifiersGenerator.SanitizeDimensionAttributeName(c.Name) == modelRoleDimensionPermissionFilterMember.HierarchyName);
 			if (dimensionAttribute == null)
 			{
 				// If the name matches a hierarchy rather than an attribute, the user gets a

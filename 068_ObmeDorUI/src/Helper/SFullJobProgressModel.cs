@@ -36,5 +36,6 @@ public record SFullJobProgressModel(
         => new(Jobs.Select(job => job.ToViewModel()).ToList(),
             Messages.Select(message => message.ToViewModel()).ToList(),
             IsFinished,
-            IsSuccessful);
+            IsSuccessful,
+            null);
 }

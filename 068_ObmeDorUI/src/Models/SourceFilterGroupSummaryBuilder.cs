@@ -2,6 +2,8 @@ using Autofac.AttributeExtensions;
 using ObmeDor.Core.DomainModel.Pipelines.Filter;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders.Filter;
 using ObmeDor.UI.Models.Loader;
+using GarmeFen.Core.Localization;
+using ObmeDor.UI.Localization;
 namespace ObmeDor.UI.Models;
 
 using Loader.Filter;

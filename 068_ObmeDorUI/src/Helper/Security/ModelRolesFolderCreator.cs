@@ -1,5 +1,4 @@
 using GarmeFen.Core.Resources;
-using Pelvazo.Extensions;
 using ObmeDor.UI.Localization;
 using ObmeDor.UI.Resources;
 

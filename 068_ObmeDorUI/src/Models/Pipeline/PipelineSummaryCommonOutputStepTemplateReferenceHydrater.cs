@@ -35,7 +35,7 @@ namespace ObmeDor.UI.Models.Pipeline
         private ICommonPipelineDefinition ResolveCommonPipelineDefinition(Guid resourceId)
         {
             return _resourceProvider.GetResource(resourceId) is ICommonPipelineDefinitionResource resource
-                ? new CommonPipelineDefinition(resource.Name, resource.Id, resource.Data)
+                ? new ObmeDor.Core.DomainModel.CommonDataModel.CommonPipelineDefinition(resource.Name, resource.Id, resource.Data)
                 : null;
         }
 

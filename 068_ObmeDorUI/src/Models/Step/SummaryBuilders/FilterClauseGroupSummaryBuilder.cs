@@ -6,6 +6,7 @@ using ObmeDor.Core.DomainModel.Pipelines.Filter;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Filter;
 using ObmeDor.UI.Localization;
+using GarmeFen.Core.Localization;
 using ObmeDor.UI.Models.Shared;
 using ObmeDor.UI.Models.Step.Filter;
 using Pelvazo.Utilities;
