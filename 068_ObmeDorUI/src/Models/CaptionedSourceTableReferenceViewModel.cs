@@ -8,6 +8,11 @@ namespace ObmeDor.UI.Models
     {
         private ISourceTable sourceTable;
 
+        public CaptionedSourceTableReferenceViewModel(ISourceTable sourceTable) : base(sourceTable.TableId)
+        {
+            this.sourceTable = sourceTable;
+        }
+
         /// <summary>
         /// Throws if sourceTable has not been assigned, since nothing here sets it.
         /// </summary>
