@@ -37,7 +37,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines
 		{
 			// Match picks exactly one branch, so every state must be either a cube state or a
 			// flexible state.
-			return state.Match(
+			return state.Match<IRelationship>(
 				cube => _cubeRelationshipHydrater.Hydrate(cube, pipelineReferenceFactory),
 				flex => _flexibleRelationshipHydrater.Hydrate(flex, isParentPipelineJudge, pipelineReferenceFactory)
 			);

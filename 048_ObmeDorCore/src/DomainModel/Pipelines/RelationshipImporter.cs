@@ -20,7 +20,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines
 		/// state of any other kind throws from Match.
 		/// </summary>
 		public IRelationshipState Import(IPipeline pipeline, IRelationshipState relationshipState) =>
-			relationshipState.Match(
+			relationshipState.Match<IRelationshipState>(
 				cube: cube => _CubeRelationshipImporter.ImportRelationship(pipeline, cube),
 				flex: flex => _FlexibleRelationshipImporter.ImportRelationship(pipeline, flex)
 			);

@@ -14,7 +14,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Lookup
         // reference, while literal and parameter clauses only copy their value or name.
         public IFlexibleRelationshipPrimaryKeyClauseExpression Hydrate(IFlexibleRelationshipPrimaryKeyClauseExpressionState expressionState, IFlexibleRelationshipState relationshipState, IIsParentPipelineJudge isParentPipelineJudge, IPipelineReferenceFactory pipelineReferenceFactory)
         {
-            return expressionState.Match(column => HydrateColumnClause(column, relationshipState, isParentPipelineJudge, pipelineReferenceFactory), literal => new FlexibleRelationshipPrimaryKeyLiteralClauseExpression(literal.Value), parameter => new FlexibleRelationshipPrimaryKeyParameterClauseExpression(parameter.Name));
+            return expressionState.Match<IFlexibleRelationshipPrimaryKeyClauseExpression>(column => HydrateColumnClause(column, relationshipState, isParentPipelineJudge, pipelineReferenceFactory), literal => new FlexibleRelationshipPrimaryKeyLiteralClauseExpression(literal.Value), parameter => new FlexibleRelationshipPrimaryKeyParameterClauseExpression(parameter.Name));
         }
 
         public FlexibleRelationshipPrimaryKeyColumnClauseExpression HydrateColumnClause(FlexibleRelationshipPrimaryKeyColumnClauseExpressionState expressionState, IFlexibleRelationshipState relationshipState, IIsParentPipelineJudge isParentPipelineJudge, IPipelineReferenceFactory pipelineReferenceFactory)
