@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Reflection;
-using Moq;
 using ObmeDor.Core.DomainModel.Pipelines;
 using Pelvazo.DependencyInjection.Autofac;
 using Pelvazo.Reflection.Assemblies;
@@ -21,7 +20,7 @@ internal static class ModellerContainer
         builder.DefaultRegistrations(new AssemblyList(typeof(IPipeline).Assembly));
         builder.RegisterModule(new ModellerCoreModule());
         builder.RegisterModule(new PipelineFactoryModule());
-        builder.RegisterInstance(Mock.Of<ILogger>());
+        builder.RegisterInstance<ILogger>(Serilog.Core.Logger.None);
         return builder;
     }
 

@@ -9,6 +9,7 @@ using ObmeDor.SqlGraph;
 using ObmeDor.Core.DomainModel.Pipelines.Steps;
 namespace ObmeDor.Core.DomainModel.Pipelines.Transforms
 {
+    [Autofac.AttributeExtensions.InstancePerDependency(As = [typeof(IViewFinalizer)])] // its interface sits in another namespace, so no naming convention finds it
     public class ViewFinalizer : IViewFinalizer
     {
         private readonly ICompositeKeysTransform _compositeKeysTransform;

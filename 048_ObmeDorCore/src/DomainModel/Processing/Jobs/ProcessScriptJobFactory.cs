@@ -9,6 +9,7 @@ namespace ObmeDor.Core.DomainModel.Processing.Jobs;
 /// <summary>
 /// Defines a factory that will create process script jobs.
 /// </summary>
+[Autofac.AttributeExtensions.InstancePerDependency(As = [typeof(IProcessScriptJobFactory)])] // its interface sits in another namespace, so no naming convention finds it
 public class ProcessScriptJobFactory : IProcessScriptJobFactory
 {
     private readonly IActivityLoggingProcessScriptJobFactory _activityLoggingJobFactory;

@@ -1,3 +1,4 @@
+using Autofac.AttributeExtensions;
 using ObmeDor.Core.DomainModel.Pipelines.Jobs;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,6 +11,7 @@ namespace ObmeDor.Core.DomainModel.Processing.Jobs;
 /// <summary>
 /// Factory for creating <see cref="IProcessScriptJob{T}"/> instances.
 /// </summary>
+[InstancePerDependency(As = [typeof(IProcessScriptsJobFactory)])] // its interface sits in another namespace, so no naming convention finds it
 public class ProcessScriptsJobFactory : IProcessScriptsJobFactory
 {
     private readonly IReadOnlyModel _model;

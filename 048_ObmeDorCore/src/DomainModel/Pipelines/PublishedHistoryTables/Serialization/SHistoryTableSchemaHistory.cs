@@ -8,6 +8,6 @@ namespace ObmeDor.Core.DomainModel.Pipelines.PublishedHistoryTables.Serializatio
         /// The current layout may be absent, so readers must handle null.
         /// </summary>
         [CanBeNull]
-        public SHistoryTableSchema CurrentSchema { get; set; }
+        public ExportedHistoryTables.Serialization.SHistoryTableSchema CurrentSchema { get; set; } // the built converter's copy (same shape)
     }
 }
