@@ -324,6 +324,23 @@ namespace ObmeDor.Core
             stage: FeatureSwitchStage.Available,
             dependsOn: new[] { "Data limits" });
 
+        // Appended: DerivedIncrementalLoadSettingsProvider (another version) gates partitioned loads on it; this version
+        // loads partitions ungated, so it is Permanent (on unless overridden).
+        public static readonly FeatureSwitch WarehousePartitioning = new FeatureSwitch(
+            nameof(WarehousePartitioning),
+            FeatureSwitchGroup.V2024_10,
+            description:
+            "Partitioned loads of source tables",
+            stage: FeatureSwitchStage.Permanent);
+
+        // Appended: TableauUsageRuleSet (and 068's TableauFeatureSwitchRuleSet) show the Tableau rules only when it is on.
+        public static readonly FeatureSwitch Tableau = new FeatureSwitch(
+            nameof(Tableau),
+            FeatureSwitchGroup.V2024_10,
+            description:
+            "Tableau deployment of the warehouse",
+            stage: FeatureSwitchStage.Available);
+
         public static readonly FeatureSwitch EntityRecognitionRestStep = new FeatureSwitch(
             nameof(EntityRecognitionRestStep),
             FeatureSwitchGroup.V2024_10,

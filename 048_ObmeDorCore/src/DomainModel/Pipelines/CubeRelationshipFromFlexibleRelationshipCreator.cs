@@ -43,10 +43,10 @@ namespace ObmeDor.Core.DomainModel.Pipelines
                 mappings,
                 flexibleRelationship.DetectionOrigin,
                 flexibleRelationship.DetectionScore,
-                bridgingColumn: null,
-                isDefault: true,
+                historyRevisionInferenceColumn: null, // other version: bridgingColumn: null, isDefault: true, isInternal: false
+                isActive: true,
                 cardinality: RelationshipCardinality.ManyToOne,
-                isInternal: false);
+                isAttributeRelationship: false);
         }
 
         /// <summary>
@@ -61,7 +61,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines
                 // so conditions nested one level down are never converted.
                 return rootClauseGroup.Children
                                       //Convert children clauses to a SelectMany of all children that themselves are clauses (and are direct children of this group)
-                                      .SelectMany(c => c.Match<Maybe<IRelationshipClauseState>>(clause => clause.Maybe(), group => Maybe.None<IRelationshipClauseState>()))
+                                      .SelectMany(c => c.Match<IRelationshipClauseState, Maybe<IRelationshipClauseState>>(clause => clause.Maybe(), group => Maybe.None<IRelationshipClauseState>()))
                                       //Only convert clauses that are not 'Not', are Equal, and have left and right sides that are columns
                                       .Where(IsConvertibleToMapping)
                                       //Convert the 'AND' (not 'NOT') clauses to mappings

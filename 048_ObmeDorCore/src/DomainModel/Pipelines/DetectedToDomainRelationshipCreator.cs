@@ -129,11 +129,10 @@ namespace ObmeDor.Core.DomainModel.Pipelines
 
             // The primary key column is resolved against the primary key table's schema before it
             // is wrapped as a remote reference.
-            IColumn primaryKey = new LocalColumnReference(mapping.PrimaryKey.Match(
+            IColumn primaryKey = mapping.PrimaryKey.Match(
                 column => column.Column,
                 literal => null,
-                parameter => null));
-            primaryKey = primaryKey.Resolve(primaryKeySchema);
+                parameter => null).Resolve(primaryKeySchema);
 
             relationship.AddMapping(new RelationshipMapping(foreignKey, new RemoteColumnReference(primaryKey), mapping.OriginalSourceColumnMapping));
         }

@@ -44,7 +44,7 @@ public class FlexibleRelationshipNodeCopierForNewPipeline : IFilterTreeCopier<IR
     {
         // Rebuilds each expression kind (column, literal, parameter) so the new clause does not
         // share expression objects with the old one.
-        return expression.Match
+        return expression.Match<IFlexibleRelationshipForeignKeyClauseExpression>
         (
             column => new FlexibleRelationshipForeignKeyColumnClauseExpression(column.Column),
             literal => new FlexibleRelationshipForeignKeyLiteralClauseExpression(literal.Value),
@@ -54,7 +54,7 @@ public class FlexibleRelationshipNodeCopierForNewPipeline : IFilterTreeCopier<IR
 
     private static IFlexibleRelationshipPrimaryKeyClauseExpressionState CopyExpression(IFlexibleRelationshipPrimaryKeyClauseExpressionState expression)
     {
-        return expression.Match
+        return expression.Match<IFlexibleRelationshipPrimaryKeyClauseExpressionState>
         (
             column => new FlexibleRelationshipPrimaryKeyColumnClauseExpressionState(column.Column),
             literal => new FlexibleRelationshipPrimaryKeyLiteralClauseExpressionState(literal.Value),

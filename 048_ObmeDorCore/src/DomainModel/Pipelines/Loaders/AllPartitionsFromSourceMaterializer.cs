@@ -205,12 +205,11 @@ public class AllPartitionsFromSourceMaterializer : IAllPartitionsFromSourceMater
     /// </summary>
     private static PartitionDefinition CalculateBulkPreceding(PartitionDefinition definition)
     {
-        var preceding = definition with { };
-        preceding.Start = null;
+        var preceding = definition with { Start = null };
         var original = definition.Start;
         // A partition with no start has nothing before it to bound a bulk range.
         if (!original.HasValue) throw new ArgumentException("Cannot precede partition with no start");
-        preceding.End = original.GetValueOrDefault();
+        preceding = preceding with { End = original.GetValueOrDefault() };
         return preceding;
     }
 

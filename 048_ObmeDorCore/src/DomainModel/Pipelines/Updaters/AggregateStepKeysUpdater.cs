@@ -17,11 +17,11 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Updaters {
         // loader's keys. Any other template value throws.
         public void UpdateKeys( IPipeline pipeline, IAggregateStep step, AggregationTemplate template, IAggregationUpdater aggregationUpdater ) {
             switch ( template ) {
-                case AggregationTemplate.Union:
+                case AggregationTemplate.Default: // other-version names: Union (keys from the grouping), Join/Transactional (the loader's keys)
                     _groupAggregateStepKeysUpdater.UpdateKeys( pipeline, step, aggregationUpdater );
                     break;
-                case AggregationTemplate.Join:
-                case AggregationTemplate.Transactional:
+                case AggregationTemplate.IgnoreDuplicates:
+                case AggregationTemplate.SummarizeDuplicates:
                     _copyFromLoaderAggregateStepKeysUpdater.UpdatePipelineKeys( pipeline, step );
                     break;
                 default:

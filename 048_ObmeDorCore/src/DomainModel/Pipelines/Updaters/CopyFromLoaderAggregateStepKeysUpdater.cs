@@ -31,7 +31,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Updaters {
         // Uses the step schema's column when the id exists there; otherwise the loader's reference
         // is kept as it is.
         private static ILocalColumnReference GetPrimaryKey( ILocalColumnReference primaryKeyColumnReference, IPipelineTableSchema schema ) =>
-            schema[primaryKeyColumnReference.ColumnId].Maybe( c => new LocalColumnReference( c ) ).Or( primaryKeyColumnReference );
+            schema[primaryKeyColumnReference.ColumnId].Maybe( c => (ILocalColumnReference)new LocalColumnReference( c ) ).Or( primaryKeyColumnReference );
 
         // Null and duplicate ids are dropped, and so are ids that are absent from the step schema,
         // so the result may be shorter than the loader's list or empty.
