@@ -38,7 +38,7 @@ namespace ObmeDor.UI.DataSource
                     channel,
                     logger,
                     retryStrategy,
-                    restartStrategy: new ChannelRestartStrategy(),
+                    channelRestartStrategy: new ChannelRestartStrategy(),
                     realmSessionManagementService: new RealmSessionManagementService(),
                     delayer);
 

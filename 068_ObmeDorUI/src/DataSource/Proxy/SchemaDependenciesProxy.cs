@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using Pelvazo.DataSource.Api.Common.Schema;
 using Pelvazo.DataSourceProcess.Host.Api.Dto;
 using Pelvazo.DataSourceProcess.Host.Api.Proxies;
+using TableId = Pelvazo.DataSourceProcess.Host.Api.Dto.TableId;
 using ObmeDor.Core.Source;
 
 namespace ObmeDor.UI.DataSource.Proxy;
