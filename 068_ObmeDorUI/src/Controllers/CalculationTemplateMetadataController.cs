@@ -29,7 +29,7 @@ namespace ObmeDor.UI.Controllers
         {
             // Each template's id and parameters go to the factory, and the sequence is handed to
             // the result without being copied into a list.
-            return JsonNetResult.CreateForTypeScript<IEnumerable<CalculationTemplateMetadataViewModel>>(calculationTemplates.All().Select(t => metadataViewModelFactory.Create(t.id, t.parameters)));
+            return JsonNetResult.CreateForTypeScript<IEnumerable<CalculationTemplateMetadataViewModel>>(calculationTemplates.All().Select(t => metadataViewModelFactory.Create(t.Id, t.Model)));
         }
     }
 }

@@ -8,7 +8,6 @@ using Microsoft.AspNet.OData.Routing;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.OData.Edm;
 using Serilog.Context;
-using ObmeDor.UI.Models.Query.Transforms;
 using ObmeDor.UI.OData;
 using ObmeDor.UI.OData.MsSql;
 using ObmeDor.UI.OData.Security;
@@ -20,6 +19,7 @@ using Pelvazo.Primitives;
 using Pelvazo.Text;
 using Pelvazo.Web.Core.OData;
 using ILogger = Serilog.ILogger;
+using MappedEdmModel = ObmeDor.UI.OData.MappedEdmModel;
 
 namespace ObmeDor.UI.Controllers
 {

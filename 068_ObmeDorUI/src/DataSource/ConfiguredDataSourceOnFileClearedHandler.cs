@@ -29,7 +29,7 @@ public class ConfiguredDataSourceOnFileClearedHandler : IConfiguredDataSourceOnF
         foreach (var filePathKey in filePathKeys)
         {
             // Find returning null and an unclearable type both end in CannotClearSettingException.
-            var setting = dataSource.Settings.Find(filePathKey)?.Accept(_settingClearer) ?? throw new CannotClearSettingException();
+            var setting = dataSource.Settings.GetSetting(filePathKey)?.Accept(_settingClearer) ?? throw new CannotClearSettingException();
             
             dataSource.UpdateSetting(setting);
         }

@@ -6,6 +6,7 @@ namespace ObmeDor.UI.DataSource
 
     using Pelvazo.DataSource.Api.Common.Schema;
     using Pelvazo.DataSourceProcess.Api.Dto;
+    using CompanyTableId = Pelvazo.DataSourceProcess.Api.Dto.CompanyTableId;
     using Pelvazo.DataSourceProcess.Api.Proxies;
     using ObmeDor.Core.DomainModel.Pipelines.Loaders;
     using ObmeDor.Core.DomainModel.Source;

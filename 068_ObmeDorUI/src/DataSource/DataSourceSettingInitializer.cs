@@ -157,7 +157,7 @@ namespace ObmeDor.UI.DataSource
                             .Safe(s => new DataSourceOptionedStringListSetting(optionedStringListDataSourceSettingMetadata.Key, s));
                     // None builds the setting from every available option, and an empty option
                     // list produces no setting at all.
-                    case OptionedListSettingInitialSelection.None:
+                    case OptionedListSettingInitialSelection.All:
                         var noneAvailableOptions = options.NullIfEmpty()
                             ?.Select(CreateOptionedStringSetting)
                             .ToList();

@@ -12,6 +12,7 @@ using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 using ObmeDor.Core.DomainModel.Source;
 using ObmeDor.Core.Source;
 using ObmeDor.DataSource.Schema;
+using CompanyTableId = ObmeDor.DataSource.Schema.CompanyTableId;
 using ObmeDor.ModelUpdating;
 using ObmeDor.UI.DataSource.RemoteDataSourceCommon.Dto.Converters;
 using Pelvazo.Threading.Tasks;
@@ -133,7 +134,7 @@ public class DataSourceSourceTablesReader : IDataSourceSourceTablesReader
     {
         // Here we are obviously a company data source
         var settingKey = companyOptions.SettingKey;
-        var companiesSetting = dataSource.Settings.Get<IDataSourceOptionedStringListSetting>(settingKey);
+        var companiesSetting = ObmeDor.Core.Source.DataSourceSettingCollectionExtensions.Get<IDataSourceOptionedStringListSetting>(dataSource.Settings, settingKey);
         var cacheKey = $"{dataSource.Id} {virtualTableId.EncodedId}";
         // The cached entry is reused only when its stored company list matches the current setting
         // ignoring order, so changing the selection forces a fresh query; entries for a different
@@ -150,7 +151,7 @@ public class DataSourceSourceTablesReader : IDataSourceSourceTablesReader
         // it still applies. It expires one day after the last access rather than after creation.
         _cache.Shared.Insert(cacheKey,
             new CompanyTableExpansionCacheEntry(companiesSetting.Value.Select(s => s.Value).ToList(),
-                allCompanyTables), CacheDependencies.Manual, CacheExpireType.SecondaryAccess,
+                allCompanyTables), CacheDependencies.Manual, CacheExpireType.Sliding,
             TimeSpan.FromDays(1));
 
         return allCompanyTables;
@@ -185,7 +186,7 @@ public class DataSourceSourceTablesReader : IDataSourceSourceTablesReader
         // cache, which is why the entry type is checked on read.
         _cache.Shared.Insert(cacheKey,
             new SourceTableExpansionCacheEntry(companiesSetting.Value.Select(s => s.Value).ToList(),
-                allCompanyTables), CacheDependencies.Manual, CacheExpireType.SecondaryAccess,
+                allCompanyTables), CacheDependencies.Manual, CacheExpireType.Sliding,
             TimeSpan.FromDays(1));
 
         return allCompanyTables;

@@ -30,6 +30,6 @@ public class DataSourceSupportsDataGatewaysJudge : IDataSourceSupportsDataGatewa
 				metadata.DisableIsCloud,
 				settings,
 				storedFile,
-				backwardCompatible: true);
+				hasGateway: true);
 	}
 }

@@ -5,6 +5,9 @@ using DataSourceSettingCollection = Pelvazo.DataSource.Api.Common.Dto.DataSource
 using Serilog;
 using Pelvazo.DataSource.Api.Common.Dto;
 using Pelvazo.DataSourceProcess.Api.Dto;
+using SourceTable = Pelvazo.DataSourceProcess.Api.Dto.SourceTable;
+using SourceColumn = Pelvazo.DataSourceProcess.Api.Dto.SourceColumn;
+using TableId = Pelvazo.DataSourceProcess.Api.Dto.TableId;
 using Pelvazo.DataSourceProcess.Api.Proxies;
 using ObmeDor.Core.Source;
 using ObmeDor.ModelUpdating;

@@ -8,6 +8,7 @@ using ObmeDor.Core.Source;
 using ObmeDor.ModelUpdating;
 using Pelvazo.DataSource.Api.Common.Dto;
 using Pelvazo.DataSourceProcess.Api.Dto;
+using TableId = Pelvazo.DataSourceProcess.Api.Dto.TableId;
 using Pelvazo.DataSourceProcess.Api.Proxies;
 
 namespace ObmeDor.UI.DataSource

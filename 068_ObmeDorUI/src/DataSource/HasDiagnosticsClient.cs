@@ -2,6 +2,7 @@ using Autofac.AttributeExtensions;
 using DataSourceSettingCollection = Pelvazo.DataSource.Api.Common.Dto.DataSourceSettingCollection;
 using Pelvazo.DataSource.Api.Common.Dto;
 using Pelvazo.DataSourceProcess.Api.Dto;
+using Diagnostic = Pelvazo.DataSourceProcess.Api.Dto.Diagnostic;
 using Pelvazo.DataSourceProcess.Api.Proxies;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -5,6 +5,9 @@ using System.Threading.Tasks;
 using Serilog;
 using Pelvazo.DataSource.Api.Common.Dto;
 using Pelvazo.DataSourceProcess.Api.Dto;
+using SourceTable = Pelvazo.DataSourceProcess.Api.Dto.SourceTable;
+using SourceColumn = Pelvazo.DataSourceProcess.Api.Dto.SourceColumn;
+using TableId = Pelvazo.DataSourceProcess.Api.Dto.TableId;
 using ObmeDor.Core.Source;
 
 namespace ObmeDor.UI.DataSource;

@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Pelvazo.DataSource.Api.Common.Dto;
 using Pelvazo.DataSource.Api.Common.Schema;
 using Pelvazo.DataSourceProcess.Api.Dto;
+using TableId = Pelvazo.DataSourceProcess.Api.Dto.TableId;
 using ObmeDor.Core.Source;
 
 namespace ObmeDor.UI.DataSource;

@@ -1,6 +1,7 @@
 using Pelvazo.DataSource.Api.Common.Dto;
 using DataSourceSettingCollection = Pelvazo.DataSource.Api.Common.Dto.DataSourceSettingCollection;
 using Pelvazo.DataSourceProcess.Api.Dto;
+using Diagnostic = Pelvazo.DataSourceProcess.Api.Dto.Diagnostic;
 using ObmeDor.Core.Source;
 
 namespace ObmeDor.UI.DataSource;

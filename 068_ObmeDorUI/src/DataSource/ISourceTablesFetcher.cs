@@ -1,5 +1,6 @@
 using ObmeDor.Core.Source;
 using ObmeDor.UI.DataSource.RemoteDataSourceCommon;
+using ISourceTable = ObmeDor.UI.DataSource.RemoteDataSourceCommon.ISourceTable;
 
 namespace ObmeDor.UI.DataSource;
 

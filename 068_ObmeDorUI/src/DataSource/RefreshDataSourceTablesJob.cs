@@ -6,6 +6,7 @@ using ObmeDor.Core.Jobs;
 using ObmeDor.Core.Source;
 using ObmeDor.DataSource.Schema;
 using ObmeDor.UI.DataSource.RemoteDataSourceCommon;
+using SourceTable = ObmeDor.Core.Source.SourceTable;
 using Pelvazo.DataSource.Api.Common.Schema;
 namespace ObmeDor.UI.DataSource;
 
@@ -36,7 +37,7 @@ public class RefreshDataSourceTablesJob : AsyncJob, IRefreshDataSourceTablesJob
 
     public IConfiguredDataSource DataSource => dataSource;
 
-    public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Stop;
+    public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
     /// <summary>
     /// A caught DataSourceException marks the job as failed without rethrowing; with ErrorBehavior

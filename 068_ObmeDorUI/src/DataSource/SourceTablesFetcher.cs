@@ -6,6 +6,7 @@ using Autofac.AttributeExtensions;
 using ObmeDor.Core.Source;
 using ObmeDor.ModelUpdating;
 using ObmeDor.UI.DataSource.RemoteDataSourceCommon;
+using ISourceTable = ObmeDor.UI.DataSource.RemoteDataSourceCommon.ISourceTable;
 using ObmeDor.UI.DataSource.RemoteDataSourceCommon.Dto.Converters;
 
 namespace ObmeDor.UI.DataSource

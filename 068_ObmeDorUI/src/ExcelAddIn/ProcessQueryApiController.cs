@@ -206,7 +206,7 @@ namespace ObmeDor.UI.ExcelAddIn
                 forceTransformRebuild: false,
                 incrementalRangePath: Array.Empty<ObmeDor.Core.DomainModel.DomainObjectId>(),
                 refreshVirtualisation: true,
-                companyValues: Array.Empty<Modeller.DataSource.Schema.CompanyValue>(),
+                companyValues: Array.Empty<ObmeDor.DataSource.Schema.CompanyValue>(),
                 processCalculationTemplateTablesOnly: true
             );
         }

@@ -40,7 +40,7 @@ internal class ODataModelResolver
 
         // The insecure service searches every model in the organisation without the caller's read
         // permission; access is checked afterwards through GetResourceForRead.
-        var resources = _insecureResourceService.SearchAllResourceProperties(org.TypedId!, new CachedResourceTypeFilter(typeof(ModelResource))).ToList();
+        var resources = _insecureResourceService.SearchAllResourceProperties(org.TypedId!, new CachedResourceTypeFilter<ModelResource>()).ToList();
         // The trailing slash lets a bare model path such as "Sales/odata" match the prefix
         // "Sales/odata/" and stops "Sales/odata2" from matching it.
         oDataPath = VirtualPathUtility.AppendTrailingSlash(oDataPath);

@@ -17,6 +17,14 @@ namespace ObmeDor.UI.OData
     internal class ODataModelRoute : ODataRoute
     {
         private ODataModelPathBuilder pathBuilder;
+
+        // The prefix is the one the route was mapped with (MapODataServiceRoute in ODataWebApiConfiguration).
+        public ODataModelRoute(ODataModelRouteConstraint constraint, ODataModelPathBuilder pathBuilder)
+            : base(ODataModelPathBuilder.WarehouseRouteTemplate, constraint)
+        {
+            this.pathBuilder = pathBuilder;
+        }
+
         public override IHttpVirtualPathData GetVirtualPath(HttpRequestMessage request, IDictionary<string, object> values)
         {
             if (values == null)

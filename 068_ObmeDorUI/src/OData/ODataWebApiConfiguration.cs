@@ -3,6 +3,7 @@ using Microsoft.AspNet.OData.Extensions;
 using Microsoft.AspNet.OData.Routing.Conventions;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.OData;
+using ServiceLifetime = Microsoft.OData.ServiceLifetime;
 using Microsoft.OData.Edm;
 using Serilog;
 using System;

@@ -1,4 +1,5 @@
 using ObmeDor.Core.Source;
+using Pelvazo.Collections;
 using ObmeDor.UI.DataSource.DataSourceProcess;
 using ObmeDor.UI.DataSourceMetadata;
 using Pelvazo.Attributes;

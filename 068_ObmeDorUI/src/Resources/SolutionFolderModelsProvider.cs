@@ -65,7 +65,7 @@ namespace ObmeDor.UI.Resources
             return m_InsecureResourceRepository
                 .SearchDescendantResources(
                     solutionFolder.Id,
-                    new ResourceTypeFilter(typeof(ModelResource)))
+                    new ResourceTypeFilter([typeof(ModelResource)]))
                 .Cast<ModelResource>()
                 .ToList();
         }
@@ -75,7 +75,7 @@ namespace ObmeDor.UI.Resources
             return m_InsecureResourceRepository
                 .SearchDescendantResources(
                     solutionFolder.Id,
-                    new ResourceTypeFilter(typeof(MergeResource)))
+                    new ResourceTypeFilter([typeof(MergeResource)]))
                 .Cast<MergeResource>()
                 .ToList();
         }

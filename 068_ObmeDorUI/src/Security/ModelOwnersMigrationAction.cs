@@ -37,7 +37,7 @@ namespace ObmeDor.UI.Security
             {
                 // Uses the insecure resource service so that all models are found, whatever access
                 // the running user has.
-                foreach (var resourceInfo in insecureResourceService.SearchAllResourceProperties(organization.TypedId, new ResourceTypeFilter(typeof(ModelResource))))
+                foreach (var resourceInfo in insecureResourceService.SearchAllResourceProperties(organization.TypedId, new ResourceTypeFilter([typeof(ModelResource)])))
                 {
                     var modelResource = insecureResourceService.GetForWrite<ModelResource>(resourceInfo.Id);
          

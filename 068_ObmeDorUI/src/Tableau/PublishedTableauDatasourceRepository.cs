@@ -47,7 +47,7 @@ namespace ObmeDor.UI.Tableau
         {
             lock (Lock)
             {
-                var childTempResources = insecureResourceService.SearchDescendantResources(modelResource.Id, new CachedResourceTypeFilter(typeof(TableauPublishedMappingsResource))).Cast<TableauPublishedMappingsResource>().ToList();
+                var childTempResources = insecureResourceService.SearchDescendantResources(modelResource.Id, new CachedResourceTypeFilter<TableauPublishedMappingsResource>()).Cast<TableauPublishedMappingsResource>().ToList();
                 // Single throws if more than one mappings resource exists under the model, so at
                 // most one must be kept.
                 if (childTempResources.Any())

@@ -124,7 +124,7 @@ namespace ObmeDor.UI.Controllers.SolutionUpgrade
             var allDataSources = insecureResourceService
                 .SearchDescendantResources(
                     solutionUpgradeContext.ImportFolder.Id,
-                    new ResourceTypeFilter(typeof(DataSourceResource)))
+                    new ResourceTypeFilter([typeof(DataSourceResource)]))
                 .OfType<DataSourceResource>()
                 .ToList();
 
@@ -176,7 +176,7 @@ namespace ObmeDor.UI.Controllers.SolutionUpgrade
             var solutionAnalytics = this.insecureResourceService
                 .SearchDescendantResources(
                     context.ImportFolder.Id,
-                    new ResourceTypeFilter(typeof(ModelAnalyticsResource)))
+                    new ResourceTypeFilter([typeof(ModelAnalyticsResource)]))
                 .OfType<ModelAnalyticsResource>()
                 .FirstOrDefault();
 
@@ -241,7 +241,7 @@ namespace ObmeDor.UI.Controllers.SolutionUpgrade
         /// Searches without applying permissions, so every role under the model is found whatever
         /// the current user may see.
         /// </summary>
-        private IEnumerable<ModelRoleResource> ModelRoleResources(Resource resource) => this.insecureResourceService.SearchDescendantResources(resource.Id, new ResourceTypeFilter(typeof(ModelRoleResource))).OfType<ModelRoleResource>();
+        private IEnumerable<ModelRoleResource> ModelRoleResources(Resource resource) => this.insecureResourceService.SearchDescendantResources(resource.Id, new ResourceTypeFilter([typeof(ModelRoleResource)])).OfType<ModelRoleResource>();
 
         private static void CleanUpPipelineRelationships(IReadOnlyModel model, IRepository repository, IPipelineRelationshipMutator relationshipMutator)
         {

@@ -149,7 +149,7 @@ namespace ObmeDor.UI.Controllers.SolutionUpgrade
             // Searches all descendants of the resource, not just direct children, and keeps only
             // data source resources.
             return _insecureResourceService.SearchDescendantResources(resource.Id,
-                new ResourceTypeFilter(typeof(DataSourceResource))).OfType<DataSourceResource>();
+                new ResourceTypeFilter([typeof(DataSourceResource)])).OfType<DataSourceResource>();
         }
         
         private ISolutionUpgradeResponse TriggerRefreshAndProcess(Folder existingFolder, ModelResource model, RestrictAccessLevels restrictAccessLevels)

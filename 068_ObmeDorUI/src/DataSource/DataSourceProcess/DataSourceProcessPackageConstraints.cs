@@ -1,6 +1,7 @@
 using Autofac.AttributeExtensions;
 using ObmeDor.NuGet;
 using ObmeDor.NuGet.Search;
+using IPackageConstraint = ObmeDor.NuGet.Search.IPackageConstraint;
 
 namespace ObmeDor.UI.DataSource.DataSourceProcess
 {

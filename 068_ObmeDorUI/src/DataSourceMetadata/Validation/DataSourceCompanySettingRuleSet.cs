@@ -8,6 +8,7 @@ using ObmeDor.Core.DomainModel.Validation;
 using ObmeDor.Core.Source;
 using ObmeDor.DataSource.Schema;
 using ObmeDor.UI.DataSource;
+using Company = Pelvazo.DataSource.Api.Common.Dto.Company;
 
 namespace ObmeDor.UI.DataSourceMetadata.Validation;
 

@@ -1,3 +1,4 @@
+using static ObmeDor.Warehouse.SqlQueryLowLevelBuildingBlockHelper;
 using ObmeDor.Core.Warehouse;
 using ObmeDor.Warehouse;
 
@@ -16,7 +17,7 @@ namespace ObmeDor.UI.OData.MsSql
         /// </summary>
         public override string ToString()
         {
-            return "FROM " + _table.Schema.FormatIdentifier() + "." + _table.TableName.FormatIdentifier();
+            return "FROM " + FormatIdentifier(_table.Schema) + "." + FormatIdentifier(_table.TableName);
         }
 
         private TableId _table;

@@ -13,6 +13,9 @@ namespace ObmeDor.UI.OData.MsSql
     [SingleInstance]
     internal class MsSqlODataDatabaseSchemaProvider
     {
+        private readonly IDatabaseReaderFactory _databaseReaderFactory;
+        private readonly ODataQueryTimeoutSeconds _timeout;
+
         public MsSqlODataDatabaseSchemaProvider(IDatabaseReaderFactory databaseReaderFactory, ODataQueryTimeoutSeconds timeout)
         {
             _databaseReaderFactory = databaseReaderFactory;

@@ -109,7 +109,7 @@ namespace ObmeDor.UI.OData.MsSql
             return persistence.AllOrganizations
                               .SelectMany(org => persistence.SearchAllResources(org.Id,
                                                                                 PersistenceLogLevel.Debug,
-                                                                                new CachedResourceTypeFilter(typeof (PublishedModelResource)))
+                                                                                new CachedResourceTypeFilter<PublishedModelResource>())
                                                             .OfType<PublishedModelResource>()
                                                             .Select(model => (org.TypedId, model)));
         }

@@ -1,3 +1,4 @@
+using static ObmeDor.Warehouse.SqlQueryLowLevelBuildingBlockHelper;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
@@ -220,7 +221,7 @@ namespace ObmeDor.UI.OData.MsSql
 
         private static string SnapshotTableName(SnapshottedTable snapshot)
         {
-            return snapshot.Schema.FormatIdentifier() + "." + snapshot.TableName.FormatIdentifier();
+            return FormatIdentifier(snapshot.Schema) + "." + FormatIdentifier(snapshot.TableName);
         }
 
         private static async Task DeleteSnapshots(DbTransaction transaction, IEnumerable<SnapshottedTable> snapshots, CancellationToken cancellationToken)

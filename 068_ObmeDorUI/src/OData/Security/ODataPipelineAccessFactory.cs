@@ -1,7 +1,6 @@
 using GarmeFen.Core.Resources;
 using ObmeDor.Core.Security.Warehouse;
 using ObmeDor.Core.Warehouse;
-using ObmeDor.Serialization.Warehouse;
 using ObmeDor.UI.Resources;
 using System.Threading;
 using System.Linq;

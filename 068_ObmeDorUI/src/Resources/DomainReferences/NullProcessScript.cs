@@ -7,6 +7,9 @@ namespace ObmeDor.UI.Resources.DomainReferences
 {
     public class NullProcessScript : IMutableProcessScript
     {
+        // ProcessScriptReference.Resolve makes one under the name of a script whose resource no longer resolves.
+        public NullProcessScript(string name) => Name = name;
+
         public DomainObjectId Id => DomainObjectId.Empty;
         public string Name { get; set; }
         public IProcessScriptSqlStatement Statement => new NullProcessScriptSqlStatement();
@@ -18,7 +21,7 @@ namespace ObmeDor.UI.Resources.DomainReferences
 
         public ScriptType ScriptType
         {
-            get => ScriptType.SqlLookupScript;
+            get => ScriptType.Data;
             set { }
         }
 

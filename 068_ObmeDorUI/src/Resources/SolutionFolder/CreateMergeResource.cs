@@ -66,14 +66,14 @@ namespace ObmeDor.UI.Resources.SolutionFolder
             var additionalPipelines = new List<IModelPipelineReferenceState>();
             // Only direct child models of the folder are scanned, and the originating model is
             // skipped so its own pipeline appears once, as the parent reference.
-            resourceService.SearchChildResources(parentSolutionFolder.Id, new ResourceTypeFilter(typeof(ModelResource)))
+            resourceService.SearchChildResources(parentSolutionFolder.Id, new ResourceTypeFilter([typeof(ModelResource)]))
                 .OfType<ModelResource>().Where(m => m.Id != parentModel.Id).ForEach(m =>
                 {
                     // Descendants are searched, so a pipeline nested at any depth in the other
                     // model still matches; when a model holds several same-named pipelines, only
                     // the first returned is taken.
                     var samePipelineDifferentModel = resourceService.SearchDescendantResources(m.Id,
-                            new ResourceTypeFilter(typeof(PipelineResource)))
+                            new ResourceTypeFilter([typeof(PipelineResource)]))
                         .OfType<PipelineResource>().Where(p =>
                             p.Name.DefaultCultureValue == pipelineResource.Name.DefaultCultureValue)
                         .FirstOrNone();

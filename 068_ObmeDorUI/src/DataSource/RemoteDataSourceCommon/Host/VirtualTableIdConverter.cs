@@ -1,6 +1,7 @@
 using Autofac.AttributeExtensions;
 using Pelvazo.DataSource.Api.Common.Schema;
 using Pelvazo.DataSourceProcess.Host.Api.Dto;
+using TableId = Pelvazo.DataSourceProcess.Host.Api.Dto.TableId;
 
 namespace ObmeDor.UI.DataSource.RemoteDataSourceCommon.Host
 {

@@ -6,6 +6,7 @@ namespace ObmeDor.UI.Resources.Serialization.Converters
     using ObmeDor.Core.DomainModel.Pipelines.Transforms.Settings;
     using ObmeDor.SerializationModel;
     using ObmeDor.UI.Resources.DomainReferences;
+    using CommonOutputStepTemplateReferenceState = ObmeDor.Core.DomainModel.Pipelines.Transforms.Settings.CommonOutputStepTemplateReferenceState;
 
     /// <summary>
     /// A new converter instance is created for each dependency resolution.

@@ -9,7 +9,7 @@ namespace ObmeDor.UI.DataSource.RemoteDataSourceCommon.Dto.Converters
     {
         public ObmeDor.DataSource.Schema.Company FromSerializationModel(Company company)
         {
-            return new Modeller.DataSource.Schema.Company(company.Caption, new CompanyValue(company.Value));
+            return new ObmeDor.DataSource.Schema.Company(company.Caption, new CompanyValue(company.Value));
         }
 
         public Company ToSerializationModel(ObmeDor.DataSource.Schema.Company company)

@@ -11,15 +11,15 @@ namespace ObmeDor.UI.DataSource.RemoteDataSourceCommon.Dto.Converters
             _tableIdConverter = tableIdConverter;
         }
 
-        public CompanyTableId FromSerializationModel(DataSourceProcess.Api.Dto.CompanyTableId companyTable)
+        public CompanyTableId FromSerializationModel(Pelvazo.DataSourceProcess.Api.Dto.CompanyTableId companyTable)
         {
             return new CompanyTableId(_tableIdConverter.FromSerializationModel(companyTable.TableId), 
                 new CompanyValue(companyTable.Company));
         }
 
-        public DataSourceProcess.Api.Dto.CompanyTableId ToSerializationModel(CompanyTableId companyTable)
+        public Pelvazo.DataSourceProcess.Api.Dto.CompanyTableId ToSerializationModel(CompanyTableId companyTable)
         {
-            return new DataSourceProcess.Api.Dto.CompanyTableId
+            return new Pelvazo.DataSourceProcess.Api.Dto.CompanyTableId
             {
                 Company = (string)companyTable.Company,
                 TableId = _tableIdConverter.ToSerializationModel(companyTable.TableId)

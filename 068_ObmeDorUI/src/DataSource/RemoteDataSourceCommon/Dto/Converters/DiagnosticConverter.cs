@@ -1,13 +1,13 @@
 using Autofac.AttributeExtensions;
 using Pelvazo.DataSourceProcess.Api.Dto;
-using Diagnostic = ObmeDor.DataSource.Diagnostic;
+using Diagnostic = ObmeDor.Core.Source.Diagnostic;
 
 namespace ObmeDor.UI.DataSource.RemoteDataSourceCommon.Dto.Converters
 {
     [SingleInstance(As = new[] { typeof(IDiagnosticConverter)})]
     public class DiagnosticConverter : IDiagnosticConverter
     {
-        public Diagnostic FromSerializationModel(DataSourceProcess.Api.Dto.Diagnostic diagnostic)
+        public Diagnostic FromSerializationModel(Pelvazo.DataSourceProcess.Api.Dto.Diagnostic diagnostic)
         {
             return new Diagnostic(diagnostic.Key, diagnostic.Value);
         }

@@ -1,4 +1,4 @@
-using ObmeDor.DataSource;
+using ObmeDor.Core.Source;
 
 namespace ObmeDor.UI.DataSource.RemoteDataSourceCommon.Dto.Converters;
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Pelvazo.DataSourceProcess.Api.Dto;
 using ObmeDor.DataSource.TestConnection;
+using TestConnectionResult = Pelvazo.DataSourceProcess.Api.Dto.TestConnectionResult;
 
 namespace ObmeDor.UI.DataSource.RemoteDataSourceCommon.Dto.Converters;
 

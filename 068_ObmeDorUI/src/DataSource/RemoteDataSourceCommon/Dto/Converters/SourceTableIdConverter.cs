@@ -1,6 +1,7 @@
 using Autofac.AttributeExtensions;
 using Pelvazo.DataSource.Api.Common.Schema;
 using Pelvazo.DataSourceProcess.Api.Dto;
+using TableId = Pelvazo.DataSourceProcess.Api.Dto.TableId;
 
 namespace ObmeDor.UI.DataSource.RemoteDataSourceCommon.Dto.Converters;
 

@@ -5,6 +5,7 @@ namespace ObmeDor.UI.DataSource.RemoteDataSourceCommon.Dto.Converters.Filter
     using Pelvazo.DataSourceProcess.Api.Dto.Filter;
     using ObmeDor.DataSource.Filter;
     using ClauseGroup = ObmeDor.DataSource.Filter.ClauseGroup<ObmeDor.DataSource.Filter.IDefaultClause>;
+    using DefaultClause = Pelvazo.DataSourceProcess.Api.Dto.Filter.DefaultClause;
 
     /// <summary>
     /// Reads default clauses only; there is no conversion back to the transfer model.

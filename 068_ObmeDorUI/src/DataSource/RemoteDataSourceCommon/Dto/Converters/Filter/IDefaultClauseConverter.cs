@@ -1,5 +1,6 @@
 using Pelvazo.DataSourceProcess.Api.Dto.Filter;
 using ObmeDor.DataSource.Filter;
+using DefaultClause = Pelvazo.DataSourceProcess.Api.Dto.Filter.DefaultClause;
 
 namespace ObmeDor.UI.DataSource.RemoteDataSourceCommon.Dto.Converters.Filter;
 
