@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Moq;
@@ -20,9 +21,6 @@ namespace ObmeDor.UI.Tests
 {
     public class DataSourceProcessChannelTests
     {
-        // The modeller's side of a data-source process channel, as RemoteDataSourceConnectionFactory opens it: a
-        // reconnecting channel started through the channel starter, registering the schema dependencies proxy the
-        // process calls back into; the process's side calls it over the router's in-memory transport.
         [Fact]
         public async Task A_process_asks_the_modeller_for_its_table_dependencies_over_the_channel()
         {
@@ -35,18 +33,9 @@ namespace ObmeDor.UI.Tests
                 })
             });
             using var router = new RouterFixture();
-            var proxy = new DataSourceSchemaDependenciesProxyFactory(new DataTypeConverter()).CreateProxy(context.Object);
+            await using var modeller = await OpenModellerChannel(router, context.Object);
 
-            await using var modeller = await new DataSourceWampChannelStarter(new Delayer()).OpenChannel(
-                router.Router.CreateChannel(router.Realm, RouterFixture.GatewayToken),
-                Configure.GiveUpAndThrowLastAfter(Configure.On<System.Exception>(Configure.Retry), 1),
-                realm => new[] { realm.Services.RegisterCallee(proxy, new CapabilityRegistrationInterceptor(new CalleeRegistrationInterceptor(new RegisterOptions()))) },
-                Logger.None).Within();
-            var process = router.Router.CreateChannel(router.Realm, RouterFixture.ConsumerToken);
-            await process.Open().Within();
-
-            var dependencies = await process.RealmProxy.Services.GetCalleeProxy<ISchemaDependenciesProxy>()
-                .GetTableDependencies(CancellationToken.None).Within();
+            var dependencies = await (await ProcessProxy(router)).GetTableDependencies(CancellationToken.None).Within();
 
             var table = Assert.Single(dependencies);
             Assert.Equal("dbo", table.DataSourceTable.TableId.Schema);
@@ -56,6 +45,43 @@ namespace ObmeDor.UI.Tests
             Assert.True(column.IsRequired);
             Assert.Equal(DataTypeName.String, column.DataType.TypeName);
             Assert.Equal(60, column.DataType.Length);
+        }
+
+        // A context without tables fails inside the modeller; the process gets that failure back as the serialized
+        // exception (its type and message), not a broken call.
+        [Fact]
+        public async Task A_context_without_tables_reaches_the_process_as_the_modellers_exception()
+        {
+            using var router = new RouterFixture();
+            await using var modeller = await OpenModellerChannel(router, Mock.Of<IDataSourceHostProxyContext>(c => c.GetTablesAndColumns() == null));
+            var proxy = await ProcessProxy(router);
+
+            var failure = await Assert.ThrowsAsync<PelvazoWampException>(() => new DeserializingExceptionHandler()
+                .HandleWampCall(ct => proxy.GetTableDependencies(ct), CancellationToken.None).Within());
+
+            var remote = failure.GetInnerExceptions().First();
+            Assert.Equal(typeof(NoTablesAndColumnsException).FullName, remote.OriginalTypeFullName);
+            Assert.Equal(new NoTablesAndColumnsException().Message, remote.OriginalMessage);
+        }
+
+        // The modeller's side, as RemoteDataSourceConnectionFactory opens it: a reconnecting channel started through
+        // the channel starter, registering the schema dependencies proxy the process calls back into.
+        private static Task<IDisposableReconnectingChannel> OpenModellerChannel(RouterFixture router, IDataSourceHostProxyContext context)
+        {
+            var proxy = new DataSourceSchemaDependenciesProxyFactory(new DataTypeConverter()).CreateProxy(context);
+            return new DataSourceWampChannelStarter(new Delayer()).OpenChannel(
+                router.Router.CreateChannel(router.Realm, RouterFixture.GatewayToken),
+                Configure.GiveUpAndThrowLastAfter(Configure.On<System.Exception>(Configure.Retry), 1),
+                realm => new[] { realm.Services.RegisterCallee(proxy, new CapabilityRegistrationInterceptor(new CalleeRegistrationInterceptor(new RegisterOptions()))) },
+                Logger.None).Within();
+        }
+
+        // The process's side over the router's in-memory transport.
+        private static async Task<ISchemaDependenciesProxy> ProcessProxy(RouterFixture router)
+        {
+            var process = router.Router.CreateChannel(router.Realm, RouterFixture.ConsumerToken);
+            await process.Open().Within();
+            return process.RealmProxy.Services.GetCalleeProxy<ISchemaDependenciesProxy>();
         }
     }
 }

@@ -66,8 +66,8 @@ public class StepPreviewController(
             // request's lazy sequences.
             var request = new PreparedDownloadPreview(preview.StepId, preview.Columns.ToList(),
                 preview.Lookups.ToList());
-            cache.Shared.Insert(CacheKey(requestId), request, cacheExpireType: CacheExpireType.Absolute,
-                expiresIn: TimeSpan.FromMinutes(1));
+            cache.Shared.Insert(CacheKey(requestId), request, CacheDependencies.Manual, CacheExpireType.Absolute,
+                TimeSpan.FromMinutes(1));
             return requestId;
         }
         catch (Exception e)
@@ -125,8 +125,8 @@ public class StepPreviewController(
             // The whole request object is cached as it arrives, and its statement is only resolved
             // at download time. Pipelines referenced in it are therefore looked up when the file
             // is built, not when it is prepared.
-            cache.Shared.Insert(CacheKey(requestId), previewSql, cacheExpireType: CacheExpireType.Absolute,
-                expiresIn: TimeSpan.FromMinutes(1));
+            cache.Shared.Insert(CacheKey(requestId), previewSql, CacheDependencies.Manual, CacheExpireType.Absolute,
+                TimeSpan.FromMinutes(1));
             return requestId;
         }
         catch (Exception e)
@@ -167,7 +167,7 @@ public class StepPreviewController(
             pipeline, stepId,
             columns, lookupSettings,
             SourcePreviewSize.Unlimited,
-            UseProcessedDataIfAvailable: true,
+            useProcessedDataIfAvailable: true,
             cancellationToken
         ), pipeline.Name.Display.Value);
     }

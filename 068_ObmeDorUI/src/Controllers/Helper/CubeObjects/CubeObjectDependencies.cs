@@ -1,4 +1,5 @@
 using ObmeDor.CubeModel;
+using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel.Validation.Pipeline;
 using Pelvazo.Query;
 
