@@ -1,0 +1,18 @@
+using System;
+using System.Text.RegularExpressions;
+
+namespace Pelvazo.Serialization
+{
+    /// <summary>
+    /// A type's assembly-qualified name without the version, culture and public key token of its assembly (nor of its
+    /// generic arguments' assemblies), so a stored type name still resolves after the assembly's version changes.
+    /// </summary>
+    public static class TypeNameExtensions
+    {
+        private static readonly Regex AssemblyDetails =
+            new Regex(@", Version=[^,\]]*, Culture=[^,\]]*, PublicKeyToken=[^,\]]*", RegexOptions.Compiled);
+
+        public static string GetAssemblyQualifiedNameWithoutVersionInformation(this Type type) =>
+            AssemblyDetails.Replace(type.AssemblyQualifiedName, string.Empty);
+    }
+}
