@@ -155,7 +155,7 @@ namespace ObmeDor.UI.DataSource
                             .Safe(CreateOptionedStringSetting)?
                             .ToEnumerable()
                             .Safe(s => new DataSourceOptionedStringListSetting(optionedStringListDataSourceSettingMetadata.Key, s));
-                    // None builds the setting from every available option, and an empty option
+                    // All builds the setting from every available option, and an empty option
                     // list produces no setting at all.
                     case OptionedListSettingInitialSelection.All:
                         var noneAvailableOptions = options.NullIfEmpty()

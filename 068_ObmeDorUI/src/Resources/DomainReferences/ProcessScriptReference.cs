@@ -37,7 +37,7 @@ namespace ObmeDor.UI.Resources.DomainReferences
         {
             var resource = _persistedPipelineReference.ResolveResource();
             if (resource == null)
-                return new NullProcessScript { Name = Name };
+                return new NullProcessScript(Name);
 
             // The factories given at construction are passed through so nested script and pipeline
             // references resolve the same way as this one.
