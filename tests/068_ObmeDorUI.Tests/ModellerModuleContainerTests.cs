@@ -40,9 +40,9 @@ namespace ObmeDor.UI.Tests
             builder.RegisterAttributedClasses(assemblies.Assemblies.ToArray());
             builder.DefaultRegistrations(assemblies);
             builder.RegisterMaybe();
-            builder.RegisterModule(new ModellerCoreModule());
-            builder.RegisterModule(new ModellerModule());
-            builder.RegisterModule(new CubeModelBuildersModule());
+            // ModellerPlugin's modules in its order (its SummaryModule is still kept out of the build).
+            foreach (var module in new Pelvazo.DependencyInjection.Module[] { new ModellerCoreModule(), new PipelineFactoryModule(), new ModellerModule(), new ModelResourceModule(), new PipelineModule(), new ModelRoleModule(), new MicrosoftModelServerModule(), new DataSourceModule(), new CubeModelBuildersModule(), new ObmeDor.AnalyticEngine.AnalysisServices.AnalysisServicesCubeGenerationModule(), new CommonPipelineDefinitionModule() })
+                builder.RegisterModule(module);
             builder.RegisterInstance(model.Object).As<IReadOnlyModel>();
             builder.RegisterInstance(role.Object).As<IModelRole>();
             // The model's sub-resources and their tags come from the portal's resource service: here a model whose pipelines carry no module tags.

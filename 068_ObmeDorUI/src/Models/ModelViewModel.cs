@@ -103,8 +103,8 @@ namespace ObmeDor.UI.Models
 
         public IEnumerable<LabeledOptionViewModel> MeasureNamingOptions => new LabeledOptionViewModel[]
         {
-            new LabeledOptionViewModel(Display: ModelText.MeasureNaming_Default, Value: "Default"),
-            new LabeledOptionViewModel(Display: ModelText.MeasureNaming_Legacy, Value: "Legacy"),
+            new LabeledOptionViewModel(text: ModelText.MeasureNaming_Default, value: "Default"),
+            new LabeledOptionViewModel(text: ModelText.MeasureNaming_Legacy, value: "Legacy"),
         };
 
         public bool DeployCalculations
@@ -159,7 +159,7 @@ namespace ObmeDor.UI.Models
             set => this.Model.Name = new ModelName(
                 display: this.Model.Name.Display,
                 database: value ? this.Model.Name.Database : null,
-                useDisplayForDatabase: !value);
+                shouldUseDisplayForDatabase: !value);
         }
 
         public int MaxParallelMaterializeSource

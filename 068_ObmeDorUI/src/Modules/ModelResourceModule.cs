@@ -7,6 +7,7 @@ using ObmeDor.Core.Source;
 using ObmeDor.UI.DataSource;
 using ObmeDor.UI.Helper;
 using ObmeDor.UI.Models;
+using ObmeDor.UI.Models.Rules;
 using ObmeDor.UI.Resources;
 using ObmeDor.UI.Resources.DomainReferences;
 using ObmeDor.UI.Resources.Repository;

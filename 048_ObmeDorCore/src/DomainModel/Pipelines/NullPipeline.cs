@@ -18,6 +18,13 @@ namespace ObmeDor.Core.DomainModel.Pipelines
 {
     public class NullPipeline : IPipeline, IPipelineState
     {
+        public NullPipeline()
+        {
+        }
+
+        /// <summary>A null pipeline named for what it stands in for (e.g. a reference that no longer resolves).</summary>
+        public NullPipeline(string name) => Name = new PipelineName(new LocalizableString(name));
+
         public IEnumerable<IPipeline> Dependencies => Array.Empty<IPipeline>();
         public DomainObjectId Id => DomainObjectId.Empty;
 

@@ -51,7 +51,7 @@ namespace ObmeDor.UI.Resources.DomainReferences
         {
             var resource = _persistedPipelineReference.ResolveResource();
             if (resource == null)
-                return new NullPipeline { Name = new PipelineName(new GarmeFen.Core.Localization.LocalizableString(Name ?? PipelineText.UnknownPipeline)) };
+                return new NullPipeline(Name ?? PipelineText.UnknownPipeline);
 
             // The same factories this reference was built with are passed on, so nested references
             // inside the hydrated pipeline resolve against the same kind of resource.
