@@ -55,5 +55,13 @@ namespace GarmeFen.Portal.Tests
                 RouteTable.Routes.Clear();
             }
         }
+
+        [Fact]
+        public void TheTroubleshootPagesImagesAreEmbeddedUnderTheNamesItAsks()
+        {
+            foreach (var name in new[] { "TroubleshootError.svg", "TroubleshootStepsToResolve.svg" })
+                Assert.NotEmpty(new Pelvazo.Web.Core.StyleSheets.EmbeddedImageDataLoader().GetRawData(new Pelvazo.Web.Core.StyleSheets.EmbeddedImage(
+                    typeof(ResourceNames).Assembly, $"{typeof(GarmeFen.Portal.Pages.Diagnostics.DiagnosticText).Namespace}.{name}")));
+        }
     }
 }
