@@ -61,7 +61,6 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.ReportPacks
                 // resource actions.
                 yield return
                     new ResourceSelectionItem(this, Pelvazo.Web.Core.ResourceCategory.Report,
-                                              ResourceSelectionDisplayTargets.Ribbon |
                                               ResourceSelectionDisplayTargets.Ribbon, 80, "r");
             }
         }
