@@ -11,6 +11,7 @@ using ObmeDor.Core.Source;
 using ObmeDor.UI.Models;
 using ObmeDor.UI.Models.ModelProcess;
 using ObmeDor.UI.Models.Shared;
+using ObmeDor.UI.Localization;
 using Pelvazo.Web.Core.Models.Summaries;
 using Pelvazo.Web.Core.Models.Summaries.SummaryNodes;
 namespace ObmeDor.UI.Resources.SummaryBuilders;
