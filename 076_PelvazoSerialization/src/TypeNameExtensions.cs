@@ -1,5 +1,4 @@
 using System;
-using System.Text.RegularExpressions;
 
 namespace Pelvazo.Serialization
 {
@@ -9,10 +8,6 @@ namespace Pelvazo.Serialization
     /// </summary>
     public static class TypeNameExtensions
     {
-        private static readonly Regex AssemblyDetails =
-            new Regex(@", Version=[^,\]]*, Culture=[^,\]]*, PublicKeyToken=[^,\]]*", RegexOptions.Compiled);
-
-        public static string GetAssemblyQualifiedNameWithoutVersionInformation(this Type type) =>
-            AssemblyDetails.Replace(type.AssemblyQualifiedName, string.Empty);
+        public static string GetAssemblyQualifiedNameWithoutVersionInformation(this Type type) => type.SerializationSafeTypeName();
     }
 }

@@ -84,13 +84,13 @@ public class AttributedRouteCollector : IAttributedRouteCollector
         SetTokens(route, attribute, controllerAttributes);
     }
 
-    private static bool HasToken(Route route, string token) => route.DataTokens?.ContainsKey(token) == true;
-
     private static void SetTokens(Route route, PelvazoRouteAttribute attribute, IReadOnlyList<PelvazoRouteAttribute>? controllerAttributes)
     {
         if (attribute.AllowViewer) route.AllowViewersAccess();
-        if (attribute.AllowAnonymous) route.AllowAnonymous();
-        if (attribute.AllowPreStartup) route.AllowPreStartup();
+        // As the API routes do (PelvazoApiRouteBaseAttribute): the controller's access flags widen each of its action
+        // routes (AdminController's pre-start admin pages under "Admin/{*path}").
+        if (attribute.AllowAnonymous || controllerAttributes?.Any(c => c.AllowAnonymous) == true) route.AllowAnonymous();
+        if (attribute.AllowPreStartup || controllerAttributes?.Any(c => c.AllowPreStartup) == true) route.AllowPreStartup();
         if (attribute.EntryPath) route.EntryPath();
         if (attribute.CanBeEmbedded) route.CanBeEmbedded();
         if (attribute.NoAntiForgery) route.NoAntiForgery();
@@ -99,12 +99,5 @@ public class AttributedRouteCollector : IAttributedRouteCollector
         if (attribute.NewUserSetup) route.NewUserSetup();
         if (attribute.LowLogLevel) route.LowLogLevel();
         if (attribute.MicrosoftAppAuth) route.MicrosoftAppAuth();
-        // As the API routes do (PelvazoApiRouteBaseAttribute): the controller's access flags widen each of its action
-        // routes (AdminController's pre-start admin pages under "Admin/{*path}").
-        foreach (var controllerAttribute in controllerAttributes ?? [])
-        {
-            if (controllerAttribute.AllowAnonymous && !HasToken(route, RouteTokens.AllowAnonymous)) route.AllowAnonymous();
-            if (controllerAttribute.AllowPreStartup && !HasToken(route, RouteTokens.AllowPreStartup)) route.AllowPreStartup();
-        }
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Threading;
 using System.Threading.Tasks;
 using ObmeDor.Core.DomainModel.Processing;
@@ -8,8 +7,8 @@ using ObmeDor.Core.Warehouse;
 namespace ObmeDor.Core.DomainModel.Pipelines.Loaders;
 
 /// <summary>
-/// Why a data-source loader's staging table must be fully reloaded this run, as its data-entry sibling
-/// (FromDataEntryFullLoadReasonProvider) decides it: a full refresh asked for this run, else the reason the source load
+/// Why a data-source loader's staging table must be fully reloaded this run, through its data-entry sibling
+/// (FromDataEntryFullLoadReasonProvider), whose rules are the same: a full refresh asked for this run, else the reason the source load
 /// repository recorded (table newly created or recreated), else a staging table not wholly materialized; null lets
 /// SourceLoadPlanResolver follow the load settings. Written from its caller (no file held it).
 /// </summary>
@@ -25,16 +24,6 @@ public class FromDataSourceFullLoadReasonProvider : IFromDataSourceFullLoadReaso
     public Task<IFullLoadReason> GetFullLoadReason(IPipeline<IFromDataSourceLoader> pipeline, DerivedSourceLoadSettings sourceLoadSettings,
         ISourceTableMaterializationDefinition materializationDefinition, ProcessOptions processOptions, IWarehouseCommandExecutor commandExecutor,
         CancellationToken cancellationToken)
-    {
-        if (processOptions.ProcessDataLoadType == ProcessDataLoadType.FullRefresh)
-        {
-            return Task.FromResult<IFullLoadReason>(new FullLoadReason(FullLoadReasonCode.IncrementalDisabledThisRun, Array.Empty<string>()));
-        }
-
-        var repository = _sourceLoadRepositoryFactory.CreateRepository(commandExecutor);
-        var reason = repository.GetFullLoadReason(materializationDefinition.StagingTableId, cancellationToken)
-                     ?? repository.GetMaterializedRange(materializationDefinition.StagingTableId, cancellationToken)
-                         .Match<IFullLoadReason>(_ => null, _ => new FullLoadReason(FullLoadReasonCode.PartiallyMaterialized, Array.Empty<string>()));
-        return Task.FromResult(reason);
-    }
+        => Task.FromResult(new FromDataEntryFullLoadReasonProvider(_sourceLoadRepositoryFactory, processOptions)
+            .GetFullLoadReason(materializationDefinition, commandExecutor, cancellationToken));
 }
