@@ -41,13 +41,16 @@ namespace Pelvazo.Caching
         public T GetOrAdd<TService, T>(string key, PelvazoCacheDependency dependency, Func<TService, T> create,
             Func<TService, T> createInitialValue, Duration decayDuration)
         {
-            var service = _scope.Resolve<TService>();
+            // The service is resolved only when a value must be made (a fresh entry needs none).
             if (_cache[key] is not Entry entry)
             {
-                entry = StoreEntry(key, dependency, createInitialValue(service), Instant.MinValue);
+                entry = StoreEntry(key, dependency, createInitialValue(_scope.Resolve<TService>()), Instant.MinValue);
             }
             if (IsDecayed(entry, decayDuration))
+            {
+                var service = _scope.Resolve<TService>();
                 RefreshInBackground(entry, () => Task.FromResult(create(service)), key, dependency);
+            }
             return (T)entry.Value;
         }
 
@@ -61,13 +64,15 @@ namespace Pelvazo.Caching
         public async Task<T> GetOrAdd<TService, T>(string key, PelvazoCacheDependency dependency, Func<TService, Task<T>> create,
             Func<TService, Task<T>> createInitialValue, Duration decayDuration)
         {
-            var service = _scope.Resolve<TService>();
             if (_cache[key] is not Entry entry)
             {
-                entry = StoreEntry(key, dependency, await createInitialValue(service).ConfigureAwait(false), Instant.MinValue);
+                entry = StoreEntry(key, dependency, await createInitialValue(_scope.Resolve<TService>()).ConfigureAwait(false), Instant.MinValue);
             }
             if (IsDecayed(entry, decayDuration))
+            {
+                var service = _scope.Resolve<TService>();
                 RefreshInBackground(entry, () => create(service), key, dependency);
+            }
             return (T)entry.Value;
         }
 
