@@ -61,7 +61,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
                     // Browsers that do not support uploads get the wizard entry only, since the
                     // designer depends on uploading assemblies. The last argument, 200, is passed
                     // as given.
-                    yield return new ResourceSelectionItem(this, ResourceCategory.Elements, Portal.Helpers.Compatibility.UserAgent.Current.Supports(GarmeFen.Portal.Helpers.Compatibility.BrowserFeatures.Upload) ? ResourceSelectionDisplayTargets.NewResource | ResourceSelectionDisplayTargets.NewResource : ResourceSelectionDisplayTargets.NewResource, 200);
+                    yield return new ResourceSelectionItem(this, ResourceCategory.Elements, ResourceSelectionDisplayTargets.NewResource, 200);
                 }
             }
         }

@@ -42,7 +42,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CubeConfigurati
         {
             // Offered under databases and data sources only while the legacy cube configurations
             // setting is on. Otherwise there is no picker entry.
-            get { if (_legacyCubeConfigurations.Value) { yield return new ResourceSelectionItem(this, ResourceCategory.Configuration, ResourceSelectionDisplayTargets.AssociateWithResource | ResourceSelectionDisplayTargets.AssociateWithResource, 200); } }
+            get { if (_legacyCubeConfigurations.Value) { yield return new ResourceSelectionItem(this, ResourceCategory.Configuration, ResourceSelectionDisplayTargets.AssociateWithResource, 200); } }
         }
 
         public IconName IconName(ResourceProperties resourceProperties) => Pelvazo.Web.Core.IconNames.Cube;

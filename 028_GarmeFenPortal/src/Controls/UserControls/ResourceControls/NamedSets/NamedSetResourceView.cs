@@ -45,7 +45,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.NamedSets
         {
             // Offered in the menu and the new and quick pickers at once; 120 is its sort weight
             // and "n s" its match text there.
-            get { yield return new ResourceSelectionItem(this, ResourceCategory.Elements, ResourceSelectionDisplayTargets.Ribbon | ResourceSelectionDisplayTargets.NewResource | ResourceSelectionDisplayTargets.Ribbon, 120, "n s"); }
+            get { yield return new ResourceSelectionItem(this, ResourceCategory.Elements, ResourceSelectionDisplayTargets.Ribbon | ResourceSelectionDisplayTargets.NewResource, 120, "n s"); }
         }
 
         public IconName IconName(ResourceProperties resourceProperties)

@@ -34,7 +34,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.RichTextObjects
 				// its ordering value and "t" as the menu key.
 				yield return new ResourceSelectionItem( this,
 					ResourceCategory.Elements,
-					ResourceSelectionDisplayTargets.AssociateWithResource | ResourceSelectionDisplayTargets.AssociateWithResource | ResourceSelectionDisplayTargets.AssociateWithResource,
+					ResourceSelectionDisplayTargets.AssociateWithResource,
 					90,
 					menuKey: "t" );
 			}

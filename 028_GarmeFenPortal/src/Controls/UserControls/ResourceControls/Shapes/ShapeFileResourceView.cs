@@ -36,7 +36,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Shapes
 				// panel, with ordering value 200 and no menu key.
 				yield return new ResourceSelectionItem( this,
 					ResourceCategory.Configuration,
-					ResourceSelectionDisplayTargets.AssociateWithResource | ResourceSelectionDisplayTargets.AssociateWithResource,
+					ResourceSelectionDisplayTargets.AssociateWithResource,
 					200 );
 			}
 		}
