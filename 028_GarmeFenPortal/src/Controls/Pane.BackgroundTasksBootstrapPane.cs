@@ -40,7 +40,7 @@ namespace GarmeFen.Portal.Controls
 		/// Defaults to the last week when the caller does not set a range; a null resource id
 		/// leaves the list unfiltered by resource.
 		/// </summary>
-		public TimeRangeOption TimeRange { get; set; } = TimeRangeOption.LastWeek;
+		public TimeRangeOption TimeRange { get; set; } = TimeRangeOption.Last7Days;
 		
 		public Guid? ResourceId { get; set; }
 	}

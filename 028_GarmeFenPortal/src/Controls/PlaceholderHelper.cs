@@ -784,7 +784,7 @@ namespace GarmeFen.Portal.Controls
             {
 
                 // We have received a pre-approved type-able input value
-                if (TemplateInstanceEditorController.ReadUserInput(templateInstance, "@Constant", newValue.Contains("%") ? UserInputType.PercentOneValue : UserInputType.NumericDouble, newValue, false).IsNotEmpty())
+                if (TemplateInstanceEditorController.ReadUserInput(templateInstance, "@Constant", newValue.Contains("%") ? UserInputType.Percentage : UserInputType.Double, newValue, false).IsNotEmpty())
                 {
                     modificationResult2.ErrorMessage = TemplateInstanceEditorText.ErrorMessage_InvalidDouble;
                     return modificationResult2;

@@ -433,7 +433,7 @@ namespace GarmeFen.Portal.Controls
 			case FieldType.FormulaField:
 			case FieldType.RepeatedQueryField:
 			{
-				string text = ReadUserInput(template.TypedTemplateInstance, fieldId, UserInputType.UInt, textValue, optional: false);
+				string text = ReadUserInput(template.TypedTemplateInstance, fieldId, UserInputType.UnsignedInteger, textValue, optional: false);
 				if (text.IsNotEmpty())
 				{
 					template.TypedTemplateInstance.SetInstanceValue(fieldId, DefaultGeneratedFieldCount);
@@ -518,7 +518,7 @@ namespace GarmeFen.Portal.Controls
 				// The value is sanitized only when the instance is HTML.
 				typedTemplateInstance.SetInstanceValue(fieldId, typedTemplateInstance.TemplateInstance.IsHtml ? HtmlSanitizer.Sanitize(textValue) : textValue);
 				break;
-			case UserInputType.Int:
+			case UserInputType.Integer:
 			{
 				// Int, UInt, Double and Currency all parse with the thread's current culture.
 				if (!long.TryParse(textValue, out var result7))
@@ -528,7 +528,7 @@ namespace GarmeFen.Portal.Controls
 				typedTemplateInstance.SetInstanceValue(fieldId, result7);
 				break;
 			}
-			case UserInputType.UInt:
+			case UserInputType.UnsignedInteger:
 			{
 				if (!ulong.TryParse(textValue, out var result3))
 				{
@@ -546,7 +546,7 @@ namespace GarmeFen.Portal.Controls
 				typedTemplateInstance.SetInstanceValue(fieldId, result6);
 				break;
 			}
-			case UserInputType.Percent:
+			case UserInputType.Percentage:
 			{
 				// The '%' suffix is only tried when a plain parse fails. Parsing here uses the
 				// thread's current culture.

@@ -284,7 +284,7 @@ namespace Pelvazo.Query.QueryParts
 
         public static bool GetModified(this IQueryPart queryPart) => GetBooleanProperty(queryPart, ModifiedKey);
 
-        public static IQueryPart SetModified(this IQueryPart queryPart, bool modified)
+        public static IQueryPart SetModified(this IQueryPart queryPart, bool modified = true)
         {
             SetBooleanProperty(queryPart, ModifiedKey, modified);
             return queryPart;

@@ -43,7 +43,7 @@ namespace GarmeFen.Portal.Controls.Settings
                     return new SettingsGroupItem(items, SettingsText.Heading_Features, ContentUrlResolver.Instance.Create(PortalContent.Controls_Settings_Images_settings_licensing_jpg));
                 case SettingsGroup.ApplicationSettings:
                     return new SettingsGroupItem(items, SettingsText.Heading_ApplicationSettings, ContentUrlResolver.Instance.Create(PortalContent.Controls_Settings_Images_settings_application_settings_jpg));
-                case SettingsGroup.Tenants:
+                case SettingsGroup.Organizations:
                     return new SettingsGroupItem(items, SettingsText.Heading_Tenants, ContentUrlResolver.Instance.Create(PortalContent.Controls_Settings_Images_settings_organizations_jpg));
                 case SettingsGroup.System:
                     return new SettingsGroupItem(items, SettingsText.Heading_System, ContentUrlResolver.Instance.Create(PortalContent.Controls_Settings_Images_settings_system_jpg));

@@ -87,10 +87,9 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders
 
             // Sorted before owner ids are stamped so the client receives items in their display
             // order.
-            var menuItems = placeholderHelper.GetTabContext(request)
+            var menuItems = PelvazoOptionItemBase.OrderBySortIndex(placeholderHelper.GetTabContext(request)
                 .GetOptions()
-                .ToList()
-                .OrderBySortIndex();
+                .ToList());
 
             // Owner ids tie each item to the placeholder's client id, so a click is routed back to
             // the placeholder that opened the menu.

@@ -40,7 +40,7 @@ namespace GarmeFen.Portal.Controls.QueryParameters.SimpleParameters
                case FieldType.InputField:
                case FieldType.AbstractInputField:
                   // Text fields always use a text box, whatever control type is configured.
-                  if (expressionTemplateField.UserInputFieldType == UserInputType.Text)
+                  if (expressionTemplateField.UserInputFieldType == UserInputType.String)
                   {
                      return new TextBoxClientParameter(typedTemplateInstance.Guid, fieldKey, parameterConfig.Name.Value, parameterConfig.Description.Value,
                         typedTemplateInstance.GetInstanceValue(fieldKey) as string);
@@ -56,7 +56,7 @@ namespace GarmeFen.Portal.Controls.QueryParameters.SimpleParameters
                            TemplateInstanceEditor.GetInitialDouble(typedTemplateInstance, fieldKey), 
                            parameterConfig.Minimum, 
                            parameterConfig.Maximum,
-                           expressionTemplateField.UserInputFieldType == UserInputType.Integer || expressionTemplateField.UserInputFieldType == UserInputType.Uint);
+                           expressionTemplateField.UserInputFieldType == UserInputType.Integer || expressionTemplateField.UserInputFieldType == UserInputType.UnsignedInteger);
                      case ResourceTemplateFieldUserInputControlType.Slider:
                         return new SliderClientParameter(
                            typedTemplateInstance.Guid, 
@@ -66,7 +66,7 @@ namespace GarmeFen.Portal.Controls.QueryParameters.SimpleParameters
                            TemplateInstanceEditor.GetInitialDouble(typedTemplateInstance, fieldKey), 
                            parameterConfig.Minimum, 
                            parameterConfig.Maximum,
-                           expressionTemplateField.UserInputFieldType == UserInputType.Integer || expressionTemplateField.UserInputFieldType == UserInputType.Uint);
+                           expressionTemplateField.UserInputFieldType == UserInputType.Integer || expressionTemplateField.UserInputFieldType == UserInputType.UnsignedInteger);
                   }
                   // Numeric fields whose configured control is neither spin edit nor slider get no
                   // editor.

@@ -40,7 +40,7 @@ namespace GarmeFen.Portal.Controls.QueryParameters.SimpleParameters
                     // The cast truncates toward zero, so 2.7 is stored as 2.
                     value = (long)Number;
                     break;
-                case UserInputType.Uint:
+                case UserInputType.UnsignedInteger:
                     // A negative Number cast to ulong does not give a meaningful value.
                     value = (ulong)Number;
                     break;

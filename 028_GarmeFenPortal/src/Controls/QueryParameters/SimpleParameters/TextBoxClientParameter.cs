@@ -31,13 +31,13 @@ namespace GarmeFen.Portal.Controls.QueryParameters.SimpleParameters
             // Any type outside this list throws rather than storing raw text.
             switch (templateInstance.GetFieldOrClosestMatch(FieldKey).UserInputFieldType)
             {
-                case UserInputType.Text:
+                case UserInputType.String:
                     value = Text;
                     break;
                 case UserInputType.Integer:
                     value = GetIntValue();
                     break;
-                case UserInputType.Uint:
+                case UserInputType.UnsignedInteger:
                     value = GetUintValue();
                     break;
                 case UserInputType.Double:
