@@ -2,6 +2,7 @@ using System.IO;
 using System.Reflection;
 using System.Web.UI;
 using Autofac.AttributeExtensions;
+using Pelvazo.Exceptions;
 using GarmeFen.Core.Resources.DataSources;
 using Pelvazo.Olap.Query;
 using Pelvazo.Query;
@@ -80,7 +81,7 @@ namespace GarmeFen.Portal.Controls
     [SingleInstance]
     public class DisplayErrorInfoFactory
     {
-        public DisplayErrorInfo ErrorInfo(QueryPartDiagnosisException exception, string fieldId) =>
+        public DisplayErrorInfo ErrorInfo(LocalizedException exception, string fieldId = null) =>
             new DisplayErrorInfo(exception.AdvancedErrorMessage, fieldId);
     }
 

@@ -29,5 +29,15 @@ namespace GarmeFen.Portal.Controls
 		public virtual void HandleServerCommand(string arguments)
 		{
 		}
+
+		/// <summary>
+		/// Records in the pocket the type of the controller that serves it, before anything else reads from it.
+		/// </summary>
+		public static void RegisterInStatePocket(IStatePocket statePocket, System.Type controllerType)
+		{
+			statePocket[ControllerTypeKey] = controllerType;
+		}
+
+		private const string ControllerTypeKey = "ControllerType";
 	}
 }

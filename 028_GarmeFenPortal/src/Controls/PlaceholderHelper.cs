@@ -381,7 +381,7 @@ namespace GarmeFen.Portal.Controls
             if (!templateInstance.HasDrillThroughOverride)
                 return;
 
-            var setList = templateInstance.GetInstanceValue(templateInstance.DrillThroughOverrideField);
+            var setList = (SetList)templateInstance.GetInstanceValue(templateInstance.DrillThroughOverrideField);
             DrillthroughOverrideSetTemplateFieldDropHandler.AssertSetListHasNoUnsupportedQueryPartsForOverrideSet(setList, CubeDefinition);
         }
 
@@ -1475,7 +1475,7 @@ namespace GarmeFen.Portal.Controls
                     continue;
 
                 var clonePart = originalPart.Clone<IQueryPart>();
-                new[] { clonePart }.UpdateGuids();
+                QueryPart.UpdateGuids(new[] { clonePart });
 
                 // A formula that is not a single numeric template is wrapped in a custom formula
                 // template, keeping its name or, if there is none, its caption.

@@ -8,6 +8,8 @@ using Pelvazo.Query.QueryParts;
 using GarmeFen.Portal.Controls.QueryDesigners.TemplateInstanceEditors;
 using Pelvazo.ActivityLogging;
 using Pelvazo.Exceptions;
+using Pelvazo.Collections;
+using Pelvazo.Text;
 
 namespace GarmeFen.Portal.Controls;
 
@@ -89,7 +91,7 @@ public class TemplateInstanceStackController {
 
           // first, find all ancestors (including self) that aren't in a subordinate discoverable placeholder, but filter off all the ancestors at the top that aren't contained in a slicing context
           // we'll order them from highest ancestor to lowest
-          var ancestry = QueryPartTraversal.GetAncestry(baseHelper.Query, queryPartId, true)
+          var ancestry = QueryPartTraversal.GetAncestryWithSelf(baseHelper.Query, faultyQueryPart)
                                            .Reverse()
                                            .SkipWhile(qp => baseHelper.FindPlaceholderContainingQueryPart(qp.Guid) is null)
                                            .ToArray();
@@ -187,7 +189,7 @@ public class TemplateInstanceStackController {
                return resp;
           }
 
-          resp = topMostController.ApplyChanges(fieldValues, templateFields, refreshingEditor: true);
+          resp = topMostController.ApplyChanges(fieldValues, templateFields, onlyValidateGeneratedUserInput: true);
           if (resp.Actions.Any()) {
                return resp;
           }
@@ -218,7 +220,7 @@ public class TemplateInstanceStackController {
      public ActionCollection ApplyTopEditor(Dictionary<string, string> fieldValues, Dictionary<string, ResourceTemplateFieldInfo> templateFields) {
           KeyValuePair<string, string> topStatePocketKey      = TemplateInstanceEditors.Peek();
           var                          topMostController      = new TemplateInstanceEditorController(topStatePocketKey.Value);
-          ActionCollection             invalidChangesResponse = topMostController.ApplyChanges(fieldValues, templateFields, refreshingEditor: false);
+          ActionCollection             invalidChangesResponse = topMostController.ApplyChanges(fieldValues, templateFields, onlyValidateGeneratedUserInput: false);
           if (invalidChangesResponse.Actions.Any()) {
                return RefreshEditor(topMostController, invalidChangesResponse, topStatePocketKey.Key);
           }
@@ -380,7 +382,7 @@ public class TemplateInstanceStackController {
                     helperToInspect.Query.RefreshDimensionalityAndDiagnose(helperToInspect.Connection);
                     return new ActionCollection {
                          {
-                              ClientAction.DisplayErrorAction, new DisplayErrorInfo(QueryText.Error_QueryDiagnosisUnavailable)
+                              ClientAction.DisplayErrorAction, new DisplayErrorInfo(GarmeFen.Resources.Query.QueryText.Error_QueryDiagnosisUnavailable)
                          }
                     };
                } catch (QueryPartDiagnosisException queryDiagnosisException) {
