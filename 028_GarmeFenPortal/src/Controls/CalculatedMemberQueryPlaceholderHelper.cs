@@ -183,7 +183,7 @@ namespace GarmeFen.Portal.Controls
             return GetFormulaMember(query);
         }
 
-        private static SetComponentBase GetParent(PlaceholderHelper helper, MdxQuery query)
+        private static ISetComponent GetParent(PlaceholderHelper helper, MdxQuery query)
         {
             return ((CalculatedMemberQueryPlaceholderHelper)helper).ResourceInstance.ParentSetComponent?.Value;
         }
@@ -285,7 +285,7 @@ namespace GarmeFen.Portal.Controls
                 QueryPlaceholders
                 .OfType<FormulaQueryPlaceholder>()
                 .SingleOrDefault(fqp => fqp.GetFormulaComponentDataSource(Query)
-                .RecurseOnQuery(matchesGuid, doNotRecurse: doNotRecurse).Any());
+                .RecurseOnQueryPart(matchesGuid, doNotRecurseOnPredicate: doNotRecurse).Any());
 
             // The override set is only searched when no formula holds the part, so a part found in
             // both is reported in the formula.
@@ -295,7 +295,7 @@ namespace GarmeFen.Portal.Controls
                     QueryPlaceholders
                     .OfType<DrillthroughOverrideSetQueryPlaceholder>()
                     .SingleOrDefault(fqp => fqp.GetSetListDataSource(Query)
-                    .RecurseOnQuery(matchesGuid, doNotRecurse: doNotRecurse).Any());
+                    .RecurseOnQueryPart(matchesGuid, doNotRecurseOnPredicate: doNotRecurse).Any());
             }
 
             return fxQueryPlaceholder;

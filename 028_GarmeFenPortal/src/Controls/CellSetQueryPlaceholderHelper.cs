@@ -119,6 +119,11 @@ namespace GarmeFen.Portal.Controls
             return ((AnalysisQueryBuilder)queryBuilder).AddColumnSet;
         }
 
+        protected static AddSets ColumnsAddSets(PlaceholderHelper helper, QueryBuilder queryBuilder)
+        {
+            return ((AnalysisQueryBuilder)queryBuilder).AddColumnSets;
+        }
+
         private static SetList GetRowsDataSource(MdxQuery query)
         {
             return ((AnalysisQuery)query).RowsAxis.Sets;

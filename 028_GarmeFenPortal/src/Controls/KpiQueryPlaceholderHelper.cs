@@ -200,6 +200,18 @@ namespace GarmeFen.Portal.Controls
         private static AddSets BoundariesAddSets(PlaceholderHelper helper, QueryBuilder queryBuilder) =>
             ((KpiQueryBuilder) queryBuilder).AddBoundarySets;
 
+        /// <summary>
+        /// Gets the method that adds a filter set to the <see cref="KpiQuery"/>.
+        /// </summary>
+        private static AddSet FiltersAddSet(PlaceholderHelper helper, QueryBuilder queryBuilder) =>
+            ((KpiQueryBuilder) queryBuilder).AddFilterSet;
+
+        /// <summary>
+        /// Gets the method that adds one or more filter sets to the <see cref="KpiQuery"/>.
+        /// </summary>
+        private static AddSets FiltersAddSets(PlaceholderHelper helper, QueryBuilder queryBuilder) =>
+            ((KpiQueryBuilder) queryBuilder).AddFilterSets;
+
         #endregion //Static Methods for Setting up KpiPlaceholders
     }
 }

@@ -7,6 +7,7 @@ using GarmeFen.Presentation;
 using Pelvazo.Cryptography;
 using Pelvazo.Exceptions;
 using Pelvazo.Olap.Query;
+using Pelvazo.Query;
 using Pelvazo.Query.QueryParts;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls.NamedSets;
 using Pelvazo.Collections;
@@ -140,7 +141,7 @@ namespace GarmeFen.Portal.Controls
             return QueryPlaceholders
                 .OfType<SetListQueryPlaceholder>()
                 .SingleOrDefault(slqp =>
-                    slqp.GetSetListDataSource(Query).RecurseOnQuery(matchesGuid, doNotRecurse: doNotRecurse).Any());
+                    slqp.GetSetListDataSource(Query).RecurseOnQueryPart(matchesGuid, doNotRecurseOnPredicate: doNotRecurse).Any());
         }
     }
 }

@@ -25,7 +25,7 @@ namespace GarmeFen.Portal.Controls
 		protected SetListQueryPlaceholder AddSetListQueryPlaceholder(QueryPlaceholder queryPlaceholder, GetSetListDataSource getSetListDataSource, GetAddSet getAddSet, GetAddSets getAddSets, InlineTemplateType templates)
 		{
 			var result = new SetListQueryPlaceholder(queryPlaceholder, getSetListDataSource, getAddSet, getAddSets, templates);
-			AddQueryPlaceholder(result, setStartingTab: true);
+			AddQueryPlaceholder(result, true);
 			return result;
 		}
 
@@ -48,7 +48,7 @@ namespace GarmeFen.Portal.Controls
 			queryPlaceholder.SecondaryTemplate = Pelvazo.Query.SystemResources.InsertFunction;
 
 			var result = new FormulaQueryPlaceholder(queryPlaceholder, fieldType, getFormulaComponentDataSource, InlineTemplateType.Formula);
-			AddQueryPlaceholder(result, setStartingTab: true);
+			AddQueryPlaceholder(result, true);
 
 			return result;
 		}
@@ -56,7 +56,7 @@ namespace GarmeFen.Portal.Controls
 		protected QueryPartQueryPlaceholder AddQueryPartQueryPlaceholder(QueryPlaceholder queryPlaceholder, FieldType field, GetQueryPart getQueryPart, AssignQueryPart assignQueryPart)
 		{
 			var result = new QueryPartQueryPlaceholder(queryPlaceholder, field, getQueryPart, assignQueryPart);
-			AddQueryPlaceholder(result, setStartingTab: true);
+			AddQueryPlaceholder(result, true);
 			return result;
 		}
 

@@ -64,6 +64,16 @@ namespace GarmeFen.Portal.Controls
             return new SetListQuery(currentSets, connection.Key(), isFilter);
         }
 
+        public static AddSet SetListAddSet(PlaceholderHelper helper, QueryBuilder queryBuilder)
+        {
+            return ((SetListQueryBuilder)queryBuilder).AddSetListSet;
+        }
+
+        public static AddSets SetListAddSets(PlaceholderHelper helper, QueryBuilder queryBuilder)
+        {
+            return ((SetListQueryBuilder)queryBuilder).AddSetListSets;
+        }
+
         protected static SetList GetSetListDataSource(MdxQuery query)
         {
             // Throws InvalidCastException if Query is not a SetListQuery, such as before
