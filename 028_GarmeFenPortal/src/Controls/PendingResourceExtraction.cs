@@ -51,7 +51,7 @@ namespace GarmeFen.Portal.Controls
             {
                 // On any failure the designer is closed again, then the original exception is
                 // rethrown.
-                SourcePlaceholderHelper.EnsureDesignerQueryState(openQueryDesigner: false, isNewQuery: false);
+                SourcePlaceholderHelper.EnsureDesignerQueryState(false, false);
                 throw;
             }
         }

@@ -342,7 +342,7 @@ namespace GarmeFen.Portal.Controls
         /// With designerWant true, the base query is cloned only when there is no designer query or
         /// a fresh clone is forced. With designerWant false, the designer session is cleared.
         /// </summary>
-        internal void EnsureDesignerQueryState(bool designerWant, bool forceClone)
+        internal void EnsureDesignerQueryState(bool designerWant = false, bool forceClone = false)
         {
             if (designerWant)
             {

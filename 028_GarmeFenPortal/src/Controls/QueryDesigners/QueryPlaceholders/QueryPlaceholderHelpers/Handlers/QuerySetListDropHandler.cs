@@ -27,7 +27,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 		{
 			// Adding a whole set list marks neither the query nor the designer query as modified
 			// here.
-			PlaceholderHelper.EnsureDesignerQueryState( designQueryIsModified: false, queryIsModified: false );
+			PlaceholderHelper.EnsureDesignerQueryState( false, false );
 
 			var setListQueryPlaceholder = (SetListQueryPlaceholder)Context.TargetPlaceholder;
 			var addSets = setListQueryPlaceholder.GetAddSets.Invoke( PlaceholderHelper, Context.GetQueryBuilder.Invoke( Query ) );
@@ -39,7 +39,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 
 		protected override int SetListQueryPlaceholderAddSet( ISet setToAdd, bool designer )
 		{
-			PlaceholderHelper.EnsureDesignerQueryState( designQueryIsModified: designer, queryIsModified: true );
+			PlaceholderHelper.EnsureDesignerQueryState( designer, true );
 
 			// Single sets are added to the display query, not Query; the designer flag decides
 			// which query state counts as modified.
@@ -78,7 +78,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 			foreach ( var queryPart in sourceQueryParts2 )
 			{
 				// Removal goes to the designer query only when the source is a different query.
-				sourcePlaceholderHelper.RemoveQueryPart( queryPart.Guid, designer: !Context.IsSourceFromSameQuery );
+				sourcePlaceholderHelper.RemoveQueryPart( queryPart.Guid, !Context.IsSourceFromSameQuery );
 			}
 			if ( Context.IsSourceFromSamePlaceholder )
 			{
@@ -86,7 +86,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 			}
 			// dropIndex is assumed non-null here; a null result from addSets would throw
 			// InvalidOperationException.
-			return new QueryPartMoveResult( sourceSets, dropIndex.Value, moveWithinSameTargetPlaceholderOnly: true );
+			return new QueryPartMoveResult( sourceSets, dropIndex.Value, true );
 		}
 
 		#endregion

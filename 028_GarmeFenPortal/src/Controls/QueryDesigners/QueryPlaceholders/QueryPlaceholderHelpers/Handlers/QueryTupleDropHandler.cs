@@ -22,7 +22,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 
 		protected override int TupleQueryPlaceholderAddSetComponent( ISetComponent member, bool designer )
 		{
-			PlaceholderHelper.EnsureDesignerQueryState( designQueryIsModified: designer, queryIsModified: true );
+			PlaceholderHelper.EnsureDesignerQueryState( designer, true );
 
 			MdxQuery queryForTuple = DisplayQuery;
 
@@ -57,11 +57,11 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 			queryBuilder.AddToTuple( tupleDataSource, cloneMember, targetIndex );
 
 			var fakeQueryPart = setComponent;
-			Context.SourcePlaceholderHelper.RemoveQueryPart( fakeQueryPart.Guid, designer: false );
+			Context.SourcePlaceholderHelper.RemoveQueryPart( fakeQueryPart.Guid, false );
 			// After removal the clone takes back the original Guid, so the move result, which
 			// reports the original part, still names the part now in the tuple.
 			cloneMember.Guid = fakeQueryPart.Guid;
-			return new QueryPartMoveResult( fakeQueryPart.ToEnumerable(), targetIndex, moveWithinSameTargetPlaceholderOnly: true );
+			return new QueryPartMoveResult( fakeQueryPart.ToEnumerable(), targetIndex, true );
 		}
 
 		#endregion

@@ -22,7 +22,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 			PlaceholderHelper.EnsureDesignerQueryState();
 
 			TemplateInstanceQueryPlaceholder targetPlaceholder = Context.TargetTemplateInstancePlaceholder;
-			Query.QueryParts.TypedTemplateInstance targetTemplateInstance = Context.GetTargetTemplateInstance();
+			Pelvazo.Query.QueryParts.TypedTemplateInstance targetTemplateInstance = Context.GetTargetTemplateInstance();
 			string key = targetPlaceholder.Field;
 
 			return Context.GetQueryBuilder( targetTemplateInstance ).AddToSetList( key, setList, GetSetListDropIndex( targetTemplateInstance, key ) );
@@ -49,7 +49,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 			TemplateInstanceQueryPlaceholder targetPlaceholder = Context.TargetTemplateInstancePlaceholder;
 			PlaceholderHelper.EnsureDesignerQueryState( designer, true );
 
-			Query.QueryParts.TypedTemplateInstance targetTemplateInstance = Context.GetTargetTemplateInstance();
+			Pelvazo.Query.QueryParts.TypedTemplateInstance targetTemplateInstance = Context.GetTargetTemplateInstance();
 			string key = targetPlaceholder.Field;
 
 			return Context.GetQueryBuilder( targetTemplateInstance ).AddToSetList( key, setToAdd, GetSetListDropIndex( targetTemplateInstance, key ) );
@@ -65,7 +65,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 			TemplateInstanceQueryPlaceholder targetPlaceholder = Context.TargetTemplateInstancePlaceholder;
 			PlaceholderHelper.EnsureDesignerQueryState();
 
-			Query.QueryParts.TypedTemplateInstance targetTemplateInstance = Context.GetTargetTemplateInstance();
+			Pelvazo.Query.QueryParts.TypedTemplateInstance targetTemplateInstance = Context.GetTargetTemplateInstance();
 			bool sourceFromSameTemplateInstance = Context.IsSourceFromSameTemplateInstance;
 			bool autoDelete;
 
@@ -157,7 +157,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 				{
 					foreach ( Pelvazo.Query.QueryParts.QueryPartWrapper wrapper in queryPartWrappers )
 					{
-						sourcePlaceholderHelper.RemoveQueryPart( wrapper.Guid );
+						sourcePlaceholderHelper.RemoveQueryPart( wrapper.Guid, true );
 					}
 				}
 
@@ -180,7 +180,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 			string key = Context.TargetTemplateInstancePlaceholder.Field;
 			PlaceholderHelper.EnsureDesignerQueryState();
 
-			Query.QueryParts.TypedTemplateInstance targetTemplateInstance = Context.GetTargetTemplateInstance();
+			Pelvazo.Query.QueryParts.TypedTemplateInstance targetTemplateInstance = Context.GetTargetTemplateInstance();
 			List<Pelvazo.Query.QueryParts.ISet> setsToAdd = (
 				from qp in queryParts
 				select Pelvazo.Query.QueryParts.QueryPart.ToSet( qp )

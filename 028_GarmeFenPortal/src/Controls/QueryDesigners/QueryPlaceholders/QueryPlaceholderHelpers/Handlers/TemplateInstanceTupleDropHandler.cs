@@ -19,13 +19,13 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 			TemplateInstanceQueryPlaceholder targetPlaceholder = Context.TargetTemplateInstancePlaceholder;
 			PlaceholderHelper.EnsureDesignerQueryState( designer, true );
 
-			Query.QueryParts.TypedTemplateInstance targetTemplateInstance = Context.GetTargetTemplateInstance();
+			Pelvazo.Query.QueryParts.TypedTemplateInstance targetTemplateInstance = Context.GetTargetTemplateInstance();
 			string key = targetPlaceholder.Field;
 			int index = -1;
 
 			// When the field is not yet a Tuple the index stays -1, meaning no drop position. The
 			// add's own result is ignored and this index is returned.
-			if ( targetTemplateInstance.GetInstanceValue( key ) is Tuple targetTuple )
+			if ( targetTemplateInstance.GetInstanceValue( key ) is Pelvazo.Query.QueryParts.Tuple targetTuple )
 			{
 				index = Context.GetDropIndex( targetTuple.Members );
 			}
@@ -44,7 +44,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 			TemplateInstanceQueryPlaceholder targetPlaceholder = Context.TargetTemplateInstancePlaceholder;
 			PlaceholderHelper.EnsureDesignerQueryState();
 
-			Query.QueryParts.TypedTemplateInstance targetTemplateInstance = Context.GetTargetTemplateInstance();
+			Pelvazo.Query.QueryParts.TypedTemplateInstance targetTemplateInstance = Context.GetTargetTemplateInstance();
 			string key = targetPlaceholder.Field;
 			bool autoDelete;
 
@@ -56,7 +56,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 			{
 				autoDelete = false;
 
-				wrapper = new Query.QueryParts.QueryPartWrapper( sourceQueryPart );
+				wrapper = new Pelvazo.Query.QueryParts.QueryPartWrapper( sourceQueryPart );
 
 				TemplateInstanceQueryPlaceholderHelper.ReplaceQueryPart( sourceQueryPart, wrapper, targetTemplateInstance );
 				newQueryPart = sourceQueryPart;
@@ -72,7 +72,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 				newQueryPart = sourceQueryPart;
 			}
 
-			ISetComponent tupleMember = Query.QueryParts.QueryPart.ToSetComponent( newQueryPart );
+			ISetComponent tupleMember = Pelvazo.Query.QueryParts.QueryPart.ToSetComponent( newQueryPart );
 			if ( tupleMember == null )
 			{
 				throw new LocalizedException( "Invalid query part dropped on tuple placeholder",
@@ -86,7 +86,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 			// This cast assumes any non-null value in the field is a Tuple.
 			if ( targetTemplateInstance.GetInstanceValue( key ) != null )
 			{
-				index = Context.GetDropIndex( ( (Query.QueryParts.Tuple)targetTemplateInstance.GetInstanceValue( key ) ).Members );
+				index = Context.GetDropIndex( ( (Pelvazo.Query.QueryParts.Tuple)targetTemplateInstance.GetInstanceValue( key ) ).Members );
 			}
 
 			try
@@ -107,7 +107,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 			if ( !autoDelete && wrapper != null )
 			{
 				// clean up
-				sourcePlaceholderHelper.RemoveQueryPart( wrapper.Guid );
+				sourcePlaceholderHelper.RemoveQueryPart( wrapper.Guid, true );
 			}
 
 			// The third argument is also true for a part from another query, where wrapper is null
@@ -120,7 +120,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 			TemplateInstanceQueryPlaceholder targetPlaceholder = Context.TargetTemplateInstancePlaceholder;
 			PlaceholderHelper.EnsureDesignerQueryState();
 
-			Query.QueryParts.TypedTemplateInstance targetTemplateInstance = Context.GetTargetTemplateInstance();
+			Pelvazo.Query.QueryParts.TypedTemplateInstance targetTemplateInstance = Context.GetTargetTemplateInstance();
 			string key = targetPlaceholder.Field;
 
 			// A pasted member always goes at the end (-1), and that index is reported back.
