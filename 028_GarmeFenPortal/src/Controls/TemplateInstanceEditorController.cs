@@ -428,7 +428,7 @@ namespace GarmeFen.Portal.Controls
 			case FieldType.RichTextField:
 				return ReadUserInput(template.TypedTemplateInstance, fieldId, field.UserInputFieldType, textValue, field.Optional);
 			case FieldType.ColorField:
-				template.TypedTemplateInstance.SetInstanceValue(fieldId, PortalThemeManager.Current.EvaluateComponentValue(textValue).GetCubeColorFromHtmlColor());
+				template.TypedTemplateInstance.SetInstanceValue(fieldId, ColorExtensionMethods.GetCubeColorFromHtmlColor(PortalThemeManager.Current.EvaluateComponentValue(textValue)));
 				return string.Empty;
 			case FieldType.FormulaField:
 			case FieldType.RepeatedQueryField:
@@ -516,7 +516,7 @@ namespace GarmeFen.Portal.Controls
 			{
 			case UserInputType.String:
 				// The value is sanitized only when the instance is HTML.
-				typedTemplateInstance.SetInstanceValue(fieldId, typedTemplateInstance.TemplateInstance.IsHtml ? HtmlSanitizer.Sanitize(textValue) : textValue);
+				typedTemplateInstance.SetInstanceValue(fieldId, typedTemplateInstance.TemplateInstance.TemplateResource.ResourceForRead.IsHtml ? HtmlSanitizer.Sanitize(textValue) : textValue);
 				break;
 			case UserInputType.Integer:
 			{

@@ -198,8 +198,8 @@ namespace GarmeFen.Portal.QueryDesign; public partial class QueryViewModelBuilde
 			var selectedColor = (templateInstance.GetInstanceValue(field.Key) as string) ?? defaultColor;
 			yield return new ColorFieldViewModel(templateInstance.Guid, field)
 			{
-				DefaultColor = defaultColor.Safe(Colors.ColorExtensionMethods.GetHtmlColorFromCubeColor),
-				SelectedColor = selectedColor.Safe(Colors.ColorExtensionMethods.GetHtmlColorFromCubeColor),
+				DefaultColor = defaultColor.Safe(Pelvazo.Colors.ColorExtensionMethods.GetHtmlColorFromCubeColor),
+				SelectedColor = selectedColor.Safe(Pelvazo.Colors.ColorExtensionMethods.GetHtmlColorFromCubeColor),
 				IconName = field.Value.PropertyName == "Fore_Color" ? Pelvazo.Web.Core.IconNames.ForegroundColor : Pelvazo.Web.Core.IconNames.BackgroundColor,
 				Swatches = _themeManager.SwatchColors.ToList()
 			};

@@ -100,9 +100,9 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.ContextMenus
         static QueryLocation GetPlaceholderLocationInQuery(PlaceholderHelper tabPlaceholderHelper, Guid tabPlaceholderId) =>
             GetBaseTypedQueryPlaceholder(tabPlaceholderHelper, tabPlaceholderId) switch
             {
-                SetListQueryPlaceholder { RowsColumns: true } => QueryLocation.Rows,
-                SetListQueryPlaceholder { Filter: true } => QueryLocation.Filter,
-                _ => QueryLocation.Columns
+                SetListQueryPlaceholder { RowsColumns: true } => QueryLocation.Axis,
+                SetListQueryPlaceholder { Filter: true } => QueryLocation.Filters,
+                _ => QueryLocation.Elsewhere
             };
 
         static TypedQueryPlaceholder GetBaseTypedQueryPlaceholder(PlaceholderHelper helper, Guid tabPlaceholderId)

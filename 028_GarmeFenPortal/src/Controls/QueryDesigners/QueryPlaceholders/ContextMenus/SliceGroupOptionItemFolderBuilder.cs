@@ -30,11 +30,11 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.ContextMenus
 
             // The three basic list types are always listed, disabled when unsupported; date range
             // and time context are listed only when available.
-            AddType(SliceGroupTypes.CheckBoxSlicer, CheckBoxOption, true);
-            AddType(SliceGroupTypes.DropDownSlicer, DropDownOption, true);
-            AddType(SliceGroupTypes.CheckBoxDropDownSlicer, CheckBoxDropDownOption, true);
-            AddType(SliceGroupTypes.DateRangeSlicer, DateRangeOption);
-            AddType(SliceGroupTypes.TimeContextSlicer, TimeContextOption);
+            AddType(SliceGroupTypes.CheckBox, CheckBoxOption, true);
+            AddType(SliceGroupTypes.DropDown, DropDownOption, true);
+            AddType(SliceGroupTypes.CheckBoxDropDownTree, CheckBoxDropDownOption, true);
+            AddType(SliceGroupTypes.DateRange, DateRangeOption);
+            AddType(SliceGroupTypes.TimeContext, TimeContextOption);
             // The folder is built on each Build call, and every call adds more items to the same
             // folder object.
             yield return _folderItem;
@@ -52,15 +52,15 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.ContextMenus
             }
         }
 
-        private PelvazoOptionItemBase CheckBoxOption => GetOptionItem(SliceGroupTypes.CheckBoxSlicer, 1);
+        private PelvazoOptionItemBase CheckBoxOption => GetOptionItem(SliceGroupTypes.CheckBox, 1);
 
-        private PelvazoOptionItemBase DropDownOption => GetOptionItem(SliceGroupTypes.DropDownSlicer, 2);
+        private PelvazoOptionItemBase DropDownOption => GetOptionItem(SliceGroupTypes.DropDown, 2);
 
-        private PelvazoOptionItemBase CheckBoxDropDownOption => GetOptionItem(SliceGroupTypes.CheckBoxDropDownSlicer, 3);
+        private PelvazoOptionItemBase CheckBoxDropDownOption => GetOptionItem(SliceGroupTypes.CheckBoxDropDownTree, 3);
 
-        private PelvazoOptionItemBase DateRangeOption => GetOptionItem(SliceGroupTypes.DateRangeSlicer, 4);
+        private PelvazoOptionItemBase DateRangeOption => GetOptionItem(SliceGroupTypes.DateRange, 4);
 
-        private PelvazoOptionItemBase TimeContextOption => GetOptionItem(SliceGroupTypes.TimeContextSlicer, 5);
+        private PelvazoOptionItemBase TimeContextOption => GetOptionItem(SliceGroupTypes.TimeContext, 5);
 
         private PelvazoOptionItemBase SlicerTypeFolder() => ContextMenuItemBuilder.BuildOptionItem(EventHandlerLocation.Server, typeof(OptionItemTypes.DesignPlaceholderContextMenu.SlicerType), SimpleSlicerText.Label_SliceType, 110, SimpleSlicerText.Label_SliceType, null, null, PortalContent.Controls_UserControls_ResourceControls_Slicers_IconSlicer_svg, true);
 
