@@ -186,7 +186,7 @@ namespace GarmeFen.Portal.QueryDesign; public partial class QueryViewModelBuilde
 		/// value shown as an empty choice.
 		/// </summary>
 		static bool CalculationOrderModified(Pelvazo.Query.QueryParts.TypedTemplateInstance templateInstance)
-		=> templateInstance.TemplateInstance.CustomCalculationOrder && ((Pelvazo.Query.QueryParts.NumericTemplateInstance)templateInstance).CalculationOrder != 0;
+		=> templateInstance.TemplateInstance.CustomCalculationOrder && ((Pelvazo.Query.QueryParts.TemplateInstances.NumericTemplateInstance)templateInstance).CalculationOrder != 0;
 		static bool AnyAdvancedFieldsModified(Pelvazo.Query.QueryParts.TypedTemplateInstance templateInstance)
 		=> templateInstance.Fields.Any(f => f.Value.Advanced && templateInstance.GetInstanceValue(f.Key) is not null);
 		IEnumerable<ColorFieldViewModel> ColorField(Pelvazo.Query.QueryParts.TypedTemplateInstance templateInstance, KeyValuePair<string, Pelvazo.Query.QueryParts.ExpressionTemplateField> field)
@@ -272,15 +272,15 @@ namespace GarmeFen.Portal.QueryDesign; public partial class QueryViewModelBuilde
 				{
 					Value = (templateInstance.GetInstanceValue(field.Key) as string) ?? string.Empty
 				}).ToEnumerable();
-			case Pelvazo.Query.QueryParts.UserInputType.Int64:
+			case Pelvazo.Query.QueryParts.UserInputType.Integer:
 				return NumberInput<long>(templateInstance, field, true).ToEnumerable();
-			case Pelvazo.Query.QueryParts.UserInputType.UInt64:
+			case Pelvazo.Query.QueryParts.UserInputType.UnsignedInteger:
 				return NumberInput<ulong>(templateInstance, field, true).ToEnumerable();
 			case Pelvazo.Query.QueryParts.UserInputType.Double:
 				return NumberInput<double>(templateInstance, field, false).ToEnumerable();
-			case Pelvazo.Query.QueryParts.UserInputType.Decimal:
+			case Pelvazo.Query.QueryParts.UserInputType.Currency:
 				return NumberInput<decimal>(templateInstance, field, false).ToEnumerable();
-			case Pelvazo.Query.QueryParts.UserInputType.Percent:
+			case Pelvazo.Query.QueryParts.UserInputType.Percentage:
 				// Percent is entered as a double with a scale factor of 100.
 				return NumberInput<double>(templateInstance, field, false, 100).ToEnumerable();
 			// Unknown input types fall back to a double input.
@@ -342,8 +342,8 @@ namespace GarmeFen.Portal.QueryDesign; public partial class QueryViewModelBuilde
 				yield break;
 			// Same cast rule as CalculationOrderModified: a custom calculation order is only
 			// expected on numeric instances.
-			var calculationOrder = ((Pelvazo.Query.QueryParts.NumericTemplateInstance)templateInstance).CalculationOrder;
-			yield return new DropDownFieldViewModel(templateInstance.Guid, KeyValuePair.Create(nameof(Pelvazo.Query.QueryParts.NumericTemplateInstance.CalculationOrder), new Pelvazo.Query.QueryParts.ExpressionTemplateField
+			var calculationOrder = ((Pelvazo.Query.QueryParts.TemplateInstances.NumericTemplateInstance)templateInstance).CalculationOrder;
+			yield return new DropDownFieldViewModel(templateInstance.Guid, KeyValuePair.Create(nameof(Pelvazo.Query.QueryParts.TemplateInstances.NumericTemplateInstance.CalculationOrder), new Pelvazo.Query.QueryParts.ExpressionTemplateField
 			{
 				Name = new GarmeFen.Core.Localization.LocalizableString(GarmeFen.Portal.Controls.UserControls.ResourceControls.ExpressionTemplates.ExpressionTemplateText.Label_CalculationOrderOptional),
 				Description = new GarmeFen.Core.Localization.LocalizableString(GarmeFen.Portal.Controls.UserControls.ResourceControls.ExpressionTemplates.ExpressionTemplateText.ToolTip_CalculationOrder),

@@ -51,5 +51,29 @@ namespace Pelvazo.Query.QueryParts.ExpressionTemplates {
         public static string TemplateType_Set {
             get { return ResourceManager.GetString("TemplateType_Set", resourceCulture); }
         }
+
+        public static string PresetCalculationOrder_PreAggregation {
+            get { return ResourceManager.GetString("PresetCalculationOrder_PreAggregation", resourceCulture); }
+        }
+
+        public static string PresetCalculationOrder_PreAggregation_Desc {
+            get { return ResourceManager.GetString("PresetCalculationOrder_PreAggregation_Desc", resourceCulture); }
+        }
+
+        public static string PresetCalculationOrder_Aggregation {
+            get { return ResourceManager.GetString("PresetCalculationOrder_Aggregation", resourceCulture); }
+        }
+
+        public static string PresetCalculationOrder_Aggregation_Desc {
+            get { return ResourceManager.GetString("PresetCalculationOrder_Aggregation_Desc", resourceCulture); }
+        }
+
+        public static string PresetCalculationOrder_PostAggregation {
+            get { return ResourceManager.GetString("PresetCalculationOrder_PostAggregation", resourceCulture); }
+        }
+
+        public static string PresetCalculationOrder_PostAggregation_Desc {
+            get { return ResourceManager.GetString("PresetCalculationOrder_PostAggregation_Desc", resourceCulture); }
+        }
     }
 }
