@@ -211,7 +211,7 @@ namespace GarmeFen.Portal.Controls
     private void ShowHideOptions(HtmlTable optionsTable, HtmlTableRow optionsRow, IEnumerable<KeyValuePair<string, ExpressionTemplateField>> advancedFields)
     {
       var hasCustomCalculationOrder = TemplateInfo.TypedTemplateInstance.TemplateInstance.CustomCalculationOrder;
-      if (hasCustomCalculationOrder || optionsTable.Rows.Any())
+      if (hasCustomCalculationOrder || optionsTable.Rows.Count > 0)
       {
         if (hasCustomCalculationOrder)
         {

@@ -44,14 +44,14 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 			if (template == null)
 			{
 				throw new LocalizedException("Invalid resource drop onto a calculation placeholder",
-					Resources.Query.QueryText.ErrorMessage_NotAValidResourceForThisField, Query.QueryText.Error_Query);
+					Resources.Query.QueryText.ErrorMessage_NotAValidResourceForThisField, Pelvazo.Query.QueryText.Error_Query);
 			}
 
 			var calculationTemplate = template as CalculationTemplateInstance;
 			if (calculationTemplate == null)
 			{
 				throw new LocalizedException("Invalid template drop onto a calculation placeholder",
-					TemplateInstanceEditorText.ErrorMessage_ConditionalFormattingPlaceholderOnlyAcceptsConditionalFormattiongTemplates, Query.QueryText.Error_Query);
+					TemplateInstanceEditorText.ErrorMessage_ConditionalFormattingPlaceholderOnlyAcceptsConditionalFormattiongTemplates, Pelvazo.Query.QueryText.Error_Query);
 			}
 
 			// The new calculation is scoped to the cell set's current selections, with measure
@@ -80,7 +80,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 		{
 			// Paste, placeholder drops and dimension tree drops are all refused, because this
 			// field only takes calculations by template drop or reordering.
-			throw new LocalizedException("Pasted onto calculation placeholder", TemplateInstanceEditorText.ErrorMessage_FirstAddCalculation, Query.QueryText.Error_Query);
+			throw new LocalizedException("Pasted onto calculation placeholder", TemplateInstanceEditorText.ErrorMessage_FirstAddCalculation, Pelvazo.Query.QueryText.Error_Query);
 		}
 
 		protected override QueryModificationResult HandlePlaceholderDrop()
@@ -96,7 +96,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 
 			if (Context.IsRightClick)
 			{
-				throw new LocalizedException("Right click dragged onto calculation placeholder", TemplateInstanceEditorText.ErrorMessage_CalculationPlaceholderCannotRightClickDrag, Query.QueryText.Error_Query);
+				throw new LocalizedException("Right click dragged onto calculation placeholder", TemplateInstanceEditorText.ErrorMessage_CalculationPlaceholderCannotRightClickDrag, Pelvazo.Query.QueryText.Error_Query);
 			}
 
 			return new QueryModificationResult(moveResult, false);
@@ -105,7 +105,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 		protected override QueryModificationResult HandleDimensionTreeDrop()
 		{
 			throw new LocalizedException("Dimension tree drop onto calculation placeholder",
-				TemplateInstanceEditorText.ErrorMessage_FirstAddCalculation, Query.QueryText.Error_Query);
+				TemplateInstanceEditorText.ErrorMessage_FirstAddCalculation, Pelvazo.Query.QueryText.Error_Query);
 		}
 		#endregion
 
@@ -117,7 +117,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 			// refused.
 			if (!Context.IsSourceFromSamePlaceholder)
 			{
-				throw new LocalizedException("Dragged tab onto calculation placeholder from another placeholder", TemplateInstanceEditorText.ErrorMessage_ConditionalFormattingPlaceholderCannotDragTabFromOtherPlaceholder, Query.QueryText.Error_Query);
+				throw new LocalizedException("Dragged tab onto calculation placeholder from another placeholder", TemplateInstanceEditorText.ErrorMessage_ConditionalFormattingPlaceholderCannotDragTabFromOtherPlaceholder, Pelvazo.Query.QueryText.Error_Query);
 			}
 
 			var calculation = sourceQueryPart as ICalculation;

@@ -24,7 +24,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 					&& !(setComponentContainer.Member.Value is Member)
 					&& !(setComponentContainer.Member.Value is Hierarchy))
 				{
-					throw new LocalizedException("Invalid query part drop onto a calculation SetList placeholder", TemplateInstanceEditorText.ErrorMessage_BasicTypesDragOnly, Query.QueryText.Error_Query);
+					throw new LocalizedException("Invalid query part drop onto a calculation SetList placeholder", TemplateInstanceEditorText.ErrorMessage_BasicTypesDragOnly, Pelvazo.Query.QueryText.Error_Query);
 				}
 			}
 
@@ -45,7 +45,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 			// go to the base handler.
 			if (Context.SourceType == TabDropSource.TemplateExplorer)
 			{
-				throw new LocalizedException("Template drop onto a calculation SetList placeholder", TemplateInstanceEditorText.ErrorMessage_PlaceholderTypeDoesNotAcceptTemplates, Query.QueryText.Error_Query);
+				throw new LocalizedException("Template drop onto a calculation SetList placeholder", TemplateInstanceEditorText.ErrorMessage_PlaceholderTypeDoesNotAcceptTemplates, Pelvazo.Query.QueryText.Error_Query);
 			}
 			return base.HandleResourceDrop();
 		}

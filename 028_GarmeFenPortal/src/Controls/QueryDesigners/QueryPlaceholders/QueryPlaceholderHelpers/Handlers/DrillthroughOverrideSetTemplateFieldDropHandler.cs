@@ -78,7 +78,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
             }
 
             var template = resource as ExpressionTemplate;
-            if (resource is ExpressionTemplate && template.Type == TemplateType.NumericExpression)
+            if (resource is ExpressionTemplate && template.Type == TemplateType.Numeric)
             {
                 ThrowOverrideSetUsageException();
             }

@@ -180,7 +180,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
             {
                 return SetListQueryPlaceholderCalculatedMemberDrop(resource);
             }
-            if (resource is PelvazoNamedSet)
+            if (resource is Pelvazo.Query.QueryParts.PelvazoNamedSet)
             {
                 return SetListQueryPlaceholderNamedSetDrop(resource);
             }
@@ -249,7 +249,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 
         private QueryModificationResult SetListQueryPlaceholderNamedSetDrop(Resource resource)
         {
-            var namedSet = (PelvazoNamedSet)resource;
+            var namedSet = (Pelvazo.Query.QueryParts.PelvazoNamedSet)resource;
 
             var instance = CreateNamedSetInstance(namedSet);
             instance.SetModified(true);
