@@ -37,7 +37,7 @@ namespace GarmeFen.Portal.Controls
             using (WebServiceHelper.AcquireSessionReadLock()) {
                 var optionProvider = OptionProviderService.FromStatePocketKey<DesignPlaceholderOptionProvider>(statePocketKey);
                 return optionProvider.GetContextItems(request)
-                    .Where(item => item.Name != typeof (DesignPlaceholderContextMenu.FindInDimensionTree)).ToList();
+                    .Where(item => item.Name != typeof (OptionItemTypes.DesignPlaceholderContextMenu.FindInDimensionTree)).ToList();
             }
         }
 

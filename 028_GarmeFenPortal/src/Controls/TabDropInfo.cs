@@ -5,7 +5,7 @@ namespace GarmeFen.Portal.Controls
     /// what was dragged (Source with its tab ids or resource ids), from which placeholder, and
     /// where it landed (target placeholder, tabs and position).
     /// </summary>
-    public partial class TabDropInfo
+    public partial class TabDropInfo : IResourceDropInfo
     {
         public TabDropSource Source { get; set; }
 
