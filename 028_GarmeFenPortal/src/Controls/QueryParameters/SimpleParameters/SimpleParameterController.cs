@@ -71,7 +71,7 @@ namespace GarmeFen.Portal.Controls.QueryParameters.SimpleParameters
             if (containerResourceControl.FirstTimeLoaded)
             {
                 SetupParameters(containerResourceControl.StatePocketKey,
-                    containerResourceControl.ResourceInstanceGeneric);
+                    (IQueryPartContainer)containerResourceControl.ResourceInstanceGeneric);
             }
 
             // Runs on every load so the view always carries the child pocket key, which the script
