@@ -78,7 +78,10 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 			foreach ( var queryPart in sourceQueryParts2 )
 			{
 				// Removal goes to the designer query only when the source is a different query.
-				sourcePlaceholderHelper.RemoveQueryPart( queryPart.Guid, !Context.IsSourceFromSameQuery );
+				if ( Context.IsSourceFromSameQuery )
+					sourcePlaceholderHelper.RemoveQueryPart( queryPart.Guid, false );
+				else
+					sourcePlaceholderHelper.RemoveQueryPartFromDesignQuery( queryPart.Guid, false );
 			}
 			if ( Context.IsSourceFromSamePlaceholder )
 			{
