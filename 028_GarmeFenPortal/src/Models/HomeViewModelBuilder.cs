@@ -5,7 +5,6 @@ using GarmeFen.Portal.Controls;
 using GarmeFen.Portal.Helpers.Branding;
 using GarmeFen.Portal.Helpers.StyleSheets;
 using Pelvazo.Web.Core;
-using Pelvazo.Web.Core.Extensions;
 using Pelvazo.Web.Core.Scripts;
 
 namespace GarmeFen.Portal.Models
