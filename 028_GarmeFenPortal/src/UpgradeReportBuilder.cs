@@ -152,7 +152,7 @@ public class UpgradeReportBuilder : IUpgradeReportBuilder
 		{
 			ResourceName = upgradeInfo.ResourceName,
 			FolderPath = upgradeInfo.FolderPath,
-			ResourceLinkHtml = RichTextEvaluatorHelper.CreateLinkHtml(richTextObject, upgradeInfo.ResourceId, ResourceLinkType.IdNameAndType),
+			ResourceLinkHtml = RichTextEvaluatorHelper.CreateLinkHtml(richTextObject, upgradeInfo.ResourceId, ResourceLinkType.OpenResource),
 			Messages = upgradeInfo.Messages.Select(MessageViewModel).ToList()
 		};
 	}
@@ -188,7 +188,7 @@ public class UpgradeReportBuilder : IUpgradeReportBuilder
 
 	private static string ReleaseNotesVersionName(Version ver)
 	{
-		var releaseNotesVersionParts = new[] {ver.Major, ver.Minor, ver.MajorRevision, ver.MinorRevision}.Reverse().TakeWhile(v => v > 0).Reverse();
+		var releaseNotesVersionParts = new[] {ver.Major, ver.Minor, ver.MajorRevision, ver.MinorRevision}.AsEnumerable().Reverse().TakeWhile(v => v > 0).Reverse();
 		return releaseNotesVersionParts.Join(".");
 	}
 }

@@ -23,6 +23,12 @@ namespace GarmeFen.Core.Security
         public static string CurrentDomainName => IPGlobalProperties.GetIPGlobalProperties().DomainName;
 
         /// <summary>
+        /// The NetBIOS name of the domain the process's account belongs to (028's ComputerAccountNameProvider
+        /// builds the machine account "DOMAIN\\MACHINE$" from it).
+        /// </summary>
+        public static string CurrentNetBiosDomainName => Environment.UserDomainName;
+
+        /// <summary>
         /// Whether the domain of this machine can be reached as the process's account.
         /// </summary>
         public static bool IsOnDomain()

@@ -6,6 +6,7 @@ using GarmeFen.Core.Resources.Blobs;
 using GarmeFen.Core.Resources.History;
 using GarmeFen.Core.Security;
 using GarmeFen.Resources.Blobs;
+using GarmeFen.Portal.Modules;
 using Pelvazo.Utilities;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Resources;

@@ -29,7 +29,7 @@ namespace GarmeFen.Portal.Helpers
         {
             // Each supported culture except "en" runs on its own task. WaitAll blocks until every
             // one has finished and reports any failures together as an AggregateException.
-            Task.WaitAll(Settings.New.AvailableCultures.SupportedCultures
+            Task.WaitAll(GarmeFen.Core.Settings.New.AvailableCultures.SupportedCultures
                 .Where(l => l != "en")
                 .Select(locale => Task.Run(() => AutoTranslate(locale, cancellationToken), cancellationToken))
                 .ToArray());

@@ -51,13 +51,13 @@ namespace GarmeFen.Portal.Helpers.Admin
                 CubeServer = new DataServerCubeConfig
                 {
                     Server = DatabaseConfiguration.Server,
-                    CubeServerType = CubeServerType.Local,
+                    CubeServerType = CubeServerType.AnalysisServices,
                 },
                 Warehouse = new DataServerWarehouseConfig
                 {
                     Server = DatabaseConfiguration.Server,
-                    ConnectAs = ConnectAsAccount.Custom,
-                    WarehouseServerType = WarehouseServerType.SqlServer,
+                    ConnectAs = ConnectAsAccount.SqlUser,
+                    WarehouseServerType = WarehouseServerType.MsSql,
                 }
             };
         }

@@ -74,7 +74,7 @@ namespace GarmeFen.Portal.Helpers.Admin
                 return;
             }
             // Only Azure and Sql warehouse types are stored; any other type is silently skipped.
-            if (warehouseConfig.WarehouseServerType == WarehouseServerType.Azure)
+            if (warehouseConfig.WarehouseServerType == WarehouseServerType.ProvisionedAzureSql)
             {
                 // An empty or null external server name falls back to the internal server name, so
                 // ExternalServer is always set when Server is.
@@ -90,7 +90,7 @@ namespace GarmeFen.Portal.Helpers.Admin
 
                 _orgSettings.ChangeSettings(w => w.Set(_provisionedAzureSqlWarehouseConnectionInfoSetting, provisionedConnectionInfo));
             }
-            else if (warehouseConfig.WarehouseServerType == WarehouseServerType.Sql)
+            else if (warehouseConfig.WarehouseServerType == WarehouseServerType.ProvisionedMsSql)
             {
                 var provisionedConnectionInfo = new ProvisionedWarehouseConnectionInfo
                 {
@@ -116,7 +116,7 @@ namespace GarmeFen.Portal.Helpers.Admin
             }
             // Only the Sql cube server type is stored; other types leave the cube setting unset,
             // and the cube warmup then skips the organization.
-            if (cubeServerConfig.CubeServerType == CubeServerType.Sql)
+            if (cubeServerConfig.CubeServerType == CubeServerType.ProvisionedAnalysisServices)
             {
                 var provisionedConnectionInfo = new ProvisionedCubeConnectionInfo
                 {

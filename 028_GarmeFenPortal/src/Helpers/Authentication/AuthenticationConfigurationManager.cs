@@ -62,12 +62,12 @@ namespace GarmeFen.Portal.Helpers.Authentication
         private static void ApplyDefaults(SecurityConfiguration config)
         {
             // Only Unknown is replaced; any protocol already set is kept.
-            if (config.AuthenticationProtocol == AuthenticationProtocol.Unknown)
+            if (config.AuthenticationProtocol == AuthenticationProtocol.NotConfigured)
             {
                 // Next login needs to be "full login" which is the most strict verification.
                 // if it is `Windows` then someone can click through to next windows resource without further
                 // login prompt which is depreciated use for security.
-                config.AuthenticationProtocol = AuthenticationProtocol.ActiveDirectory;
+                config.AuthenticationProtocol = AuthenticationProtocol.Basic;
             }
         }
 
@@ -84,6 +84,6 @@ namespace GarmeFen.Portal.Helpers.Authentication
         }
 
         // In the cloud an Unknown protocol is still accepted; on premises it is rejected.
-        private bool IsValidConfiguration(SecurityConfiguration config) => config.AuthenticationProtocol != AuthenticationProtocol.Unknown || _inCloud.Value;
+        private bool IsValidConfiguration(SecurityConfiguration config) => config.AuthenticationProtocol != AuthenticationProtocol.NotConfigured || _inCloud.Value;
     }
 }

@@ -28,8 +28,8 @@ namespace GarmeFen.Portal.Helpers.OnlineContent
                                                   .ConfigureAwait(false))
                 .Where(m => m.ContentMetadata.ContentKey == key)
                 .OrderByDescending(m => m.LatestVersionMetadata.Version)
-                .FirstOrNone(m => contentStatus == ContentStatus.New ||
-                                  m.LatestVersionMetadata.ApprovalStatus == ContentApprovalStatusValues.Released)
+                .FirstOrNone(m => contentStatus == ContentStatus.TestingOrReleased ||
+                                  m.LatestVersionMetadata.ApprovalStatus == GalveDor.Core.ContentModels.V2.ContentVersionApprovalStatus.Approved)
                 .Select(m => new ContentVersionId(m));
         }
     }

@@ -8,12 +8,10 @@ using GarmeFen.Core.Cultures;
 using GarmeFen.Core.Http;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;
-using GarmeFen.Core.Utilities;
 using static System.Environment;
 using static GarmeFen.Resources.PublicationRules.RecipientGroupExtensions;
 using static Pelvazo.Collections.CollectionExtensions;
 using static Pelvazo.Text.StringExtensions;
-using static GarmeFen.Core.Persistence.SearchFilters.Extensions;
 
 namespace GarmeFen.Portal.Helpers.PublicationRules
 {

@@ -3,6 +3,7 @@ using Autofac.AttributeExtensions;
 using GarmeFen.Core;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls.Charts;
 using GarmeFen.Resources;
+using Pelvazo.Olap;
 using Pelvazo.Query;
 using Pelvazo.Web.Core;
 
