@@ -45,7 +45,8 @@ if [ "$LAYOUT" = 1 ]; then
 echo "Laying out $SITE..."
 rm -rf "$SITE"
 mkdir -p "$SITE/bin"
-cp "$ROOT/028_GarmeFenPortal/web/Web.config" "$ROOT/028_GarmeFenPortal/web/Global.asax" "$SITE/"
+# The web files (Web.config, Global.asax, Views/...) as they are laid out under web/.
+cp -r "$ROOT/028_GarmeFenPortal/web/." "$SITE/"
 PORTAL_BIN="$ROOT/028_GarmeFenPortal/bin/$CONFIGURATION/net48"
 [ -d "$PORTAL_BIN" ] || { echo "no build output in $PORTAL_BIN" >&2; exit 1; }
 cp -r "$PORTAL_BIN/." "$SITE/bin/"
