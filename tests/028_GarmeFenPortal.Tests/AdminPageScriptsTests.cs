@@ -57,6 +57,47 @@ namespace GarmeFen.Portal.Tests
         }
 
         [Fact]
+        public void WithoutADatabaseTheStartPageIsTheAdminPageWithItsStyleSheetsAndClientModel()
+        {
+            AppDomain.CurrentDomain.SetData(".appPath", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..")));
+            AppDomain.CurrentDomain.SetData(".appVPath", "/");
+            var builder = new PortalContainerBuilderFactory().Create(Mock.Of<IIsInCloudSetting>());
+            builder.RegisterInstance(new AmbientRequestContext(), true).As<IRequestContext>();
+            builder.RegisterInstance(Mock.Of<GarmeFen.Core.Logging.ILoggerControl>());
+            var container = builder.Build();
+            var previous = HttpContext.Current;
+            // A request with the application's path, from which the style sheets' image URLs are made.
+            HttpContext.Current = new HttpContext(new System.Web.Hosting.SimpleWorkerRequest("Admin/Initialization", "", TextWriter.Null));
+            var branding = GarmeFen.Core.StaticBrandingParameters.Instance;
+            var typeInfos = GarmeFen.Core.Resources.ResourceTypeInfoManager.Instance;
+            var contentUrls = ContentUrlResolver.Instance;
+            // As Application_Start sets them: the base theme of the admin style sheets reads them.
+            GarmeFen.Core.StaticBrandingParameters.Instance = container.Resolve<GarmeFen.Core.IBrandingParameters>();
+            GarmeFen.Core.Resources.ResourceTypeInfoManager.Instance = container.Resolve<GarmeFen.Core.Resources.IResourceTypeInfoManager>();
+            ContentUrlResolver.Instance = container.Resolve<IContentUrlResolver>();
+            try
+            {
+                var scope = container.Resolve<GarmeFen.Portal.Modules.IRequestScopeFactory>()
+                    .Create(new RequestContext(new HttpContextWrapper(HttpContext.Current), new RouteData()));
+                var controller = scope.Resolve<AdminController>();
+
+                // No database configured: everyone is let in for first-time setup, and the page's model is built.
+                var view = Assert.IsType<ViewResult>(controller.Index());
+                var model = Assert.IsType<GarmeFen.Portal.Models.Admin.AdminViewModel>(view.Model);
+                Assert.False(model.ClientModel.IsDatabaseConfigured);
+                Assert.False(string.IsNullOrEmpty(model.AllCssHash));
+                Assert.EndsWith(" Administration", (string)view.ViewBag.PageTitle);
+            }
+            finally
+            {
+                HttpContext.Current = previous;
+                GarmeFen.Core.StaticBrandingParameters.Instance = branding;
+                GarmeFen.Core.Resources.ResourceTypeInfoManager.Instance = typeInfos;
+                ContentUrlResolver.Instance = contentUrls;
+            }
+        }
+
+        [Fact]
         public void TheTroubleshootPagesImagesAreEmbeddedUnderTheNamesItAsks()
         {
             foreach (var name in new[] { "TroubleshootError.svg", "TroubleshootStepsToResolve.svg" })
