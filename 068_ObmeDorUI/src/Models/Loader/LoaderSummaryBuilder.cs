@@ -31,14 +31,14 @@ public class LoaderSummaryBuilder
     private ISourceFilterGroupSummaryBuilder sourceFilterGroupSummaryBuilder;
     private IGlobalDateFilterSummaryBuilder globalDateFilterSummaryBuilder;
     private IDataSourceSummaryContextProvider dataSourceSummaryContextProvider;
-    private IDataSourceSettingSummaryBuilder settingSummaryBuilder;
+    private Resources.SummaryBuilders.IDataSourceSettingSummaryBuilder settingSummaryBuilder;
 
     public LoaderSummaryBuilder(
         ICalendarHierarchySummaryBuilder calendarHierarchySummaryBuilder,
         ISourceFilterGroupSummaryBuilder sourceFilterGroupSummaryBuilder,
         IGlobalDateFilterSummaryBuilder globalDateFilterSummaryBuilder,
         IDataSourceSummaryContextProvider dataSourceSummaryContextProvider,
-        IDataSourceSettingSummaryBuilder settingSummaryBuilder)
+        Resources.SummaryBuilders.IDataSourceSettingSummaryBuilder settingSummaryBuilder)
     {
         this.calendarHierarchySummaryBuilder = calendarHierarchySummaryBuilder;
         this.sourceFilterGroupSummaryBuilder = sourceFilterGroupSummaryBuilder;
@@ -81,15 +81,15 @@ public class LoaderSummaryBuilder
         async IAsyncEnumerable<ITableRowNode> Rows([EnumeratorCancellation] CancellationToken ct = default)
         {
             yield return new PropertyRowNode(
-                heading: PipelineText.Loader_DataSource_Heading,
+                PipelineText.Loader_DataSource_Heading,
                 new StringNode(loader.DataSource.Name));
 
             yield return new PropertyRowNode(
-                heading: PipelineText.Loader_PrimaryTable,
+                PipelineText.Loader_PrimaryTable,
                 new StringNode(loader.PrimarySourceTable?.Table ?? string.Empty));
 
-            yield return new PropertyRowNode(heading: PipelineText.Loader_AdditionalTables,
-                new ListNode(GetAdditionalTablesNode(loader.AdditionalSourceTables), reorderable: true));
+            yield return new PropertyRowNode(PipelineText.Loader_AdditionalTables,
+                new ListNode(GetAdditionalTablesNode(loader.AdditionalSourceTables), true));
 
             // If the data source reference does not resolve, the table stops after the three basic
             // rows and shows no settings or filter rows. The data source name above still comes
@@ -107,7 +107,7 @@ public class LoaderSummaryBuilder
             if (sources.Any())
             {
                 yield return new PropertyRowNode(
-                    heading: PipelineText.Loader_IncludeTablesFromMatchingAdditionalDataSources,
+                    PipelineText.Loader_IncludeTablesFromMatchingAdditionalDataSources,
                     new BooleanNode(loader.IncludeTablesFromAdditionalDataSources));
             }
 
@@ -134,7 +134,7 @@ public class LoaderSummaryBuilder
     {
         return additionalTablesSelection.AllOtherTablesSelected
             ? Enumerable.Repeat(
-                new ValueNode(element: PipelineText.AllOtherTables.FormatWith(PipelineText.Loader_Tables)),
+                new ValueNode(PipelineText.AllOtherTables.FormatWith(PipelineText.Loader_Tables)),
                 count: 1)
             : additionalTablesSelection.ExplicitTableSelection
                 .Select(t => new ValueNode(t.Table))
@@ -153,11 +153,11 @@ public class LoaderSummaryBuilder
         async IAsyncEnumerable<ITableRowNode> Rows([EnumeratorCancellation] CancellationToken ct = default)
         {
             yield return new PropertyRowNode(
-                heading: PipelineText.Loader_DataSource_Heading,
+                PipelineText.Loader_DataSource_Heading,
                 new StringNode(loader.DataSource.Name));
 
             yield return new PropertyRowNode(
-                heading: PipelineText.Caption_SourceSqlStatement,
+                PipelineText.Caption_SourceSqlStatement,
                 new StringNode(loader.Query));
 
             // This works the same way as the table loader. An unresolved data source cuts the
@@ -205,7 +205,7 @@ public class LoaderSummaryBuilder
         if (context.Metadata.SettingMetadataDefinitions.AllSettingsMetadata.Any(s => s.Overridable))
         {
             yield return new PropertyRowNode(
-                heading: PipelineText.Loader_OverrideDataSourceSettings,
+                PipelineText.Loader_OverrideDataSourceSettings,
                 new BooleanNode(loader.OverrideDataSourceSettings));
 
             // Individual overrides are listed only while overriding is switched on. Stored
@@ -241,8 +241,8 @@ public class LoaderSummaryBuilder
         if (sourceFilterGroupSummaryBuilder.Build(loader.FilterSettings.RootClauseGroup).NullIfEmpty()?.ToList()
             is { } filterProperties)
         {
-            yield return new PropertyRowNode(heading: PipelineText.Loader_SourceFilter,
-                new ListNode(filterProperties, true, CompareChildren.Ordered));
+            yield return new PropertyRowNode(PipelineText.Loader_SourceFilter,
+                new ListNode(filterProperties, true, CompareChildren.AsGroup));
         }
     }
 
@@ -276,28 +276,28 @@ public class LoaderSummaryBuilder
                 new StringNode(loader.DateSettings.DateFormatString)),
             new PropertyRowNode(CalendarText.Calendars,
                 new ListNode(loader.DateSettings.CalendarHierarchies.SelectMany(calendarHierarchySummaryBuilder.Build),
-                    reorderable: true)),
+                    true)),
             new PropertyRowNode(PipelineText.GlobalDateFilter,
-                new ListNode(FromDateLoaderGlobalDateFilter(loader.GlobalDateFilterSettings), reorderable: true)));
+                new ListNode(FromDateLoaderGlobalDateFilter(loader.GlobalDateFilterSettings), true)));
     }
 
     private static IEnumerable<ISummaryNode> FromDateLoaderGlobalDateFilter(
         GlobalDateFilterSettings globalDateFilterSettings)
     {
-        yield return new PropertyNode(heading: PipelineText.Enabled,
+        yield return new PropertyNode(PipelineText.Enabled,
             new BooleanNode(globalDateFilterSettings.Enabled));
 
         // A null start or end date leaves out its row, so an open-ended filter shows only Enabled
         // and the bounds that are set.
         if (globalDateFilterSettings.StartDate is not null)
         {
-            yield return new PropertyNode(heading: PipelineText.Loader_DateSettings_FirstDay,
+            yield return new PropertyNode(PipelineText.Loader_DateSettings_FirstDay,
                 LocalDateValue(globalDateFilterSettings.StartDate.Value));
         }
 
         if (globalDateFilterSettings.EndDate is not null)
         {
-            yield return new PropertyNode(heading: PipelineText.Loader_DateSettings_LastDay,
+            yield return new PropertyNode(PipelineText.Loader_DateSettings_LastDay,
                 LocalDateValue(globalDateFilterSettings.EndDate.Value));
         }
     }
@@ -318,14 +318,14 @@ public class LoaderSummaryBuilder
 
         yield return new TableNode(
             new PropertyRowNode(PipelineText.Loader_DataEntry_Columns,
-                new ListNode(columns, reorderable: true)),
+                new ListNode(columns, true)),
             new PropertyRowNode(PipelineText.Loader_DataEntry_DataRows, new ValueNode(loader.Data.Length.ToString())));
 
         // Rows are numbered from 1 for display. Cells are matched to columns by position, so each
         // data row must have no more cells than there are columns, or the indexer throws.
         yield return new TableNode(
             loader.Data.Select((row, ordinal) =>
-                new PropertyRowNode(heading: (ordinal + 1).ToString(),
+                new PropertyRowNode((ordinal + 1).ToString(),
                     row.Select((cell, cellOrd) =>
                     {
                         var column = loader.Columns[cellOrd];
@@ -352,7 +352,7 @@ public class LoaderSummaryBuilder
         return new DataEntryColumnNode(
             column.Id,
             column.ColumnName,
-            properties:
+            children:
             [
                 new ValueNode(column.DataType.FriendlyName) { Key = "DataType" }
             ]);
@@ -375,7 +375,7 @@ public class LoaderSummaryBuilder
 
         yield return new TableNode(
             new PropertyRowNode(
-                heading: PipelineText.Loader_SourcePipeline,
+                PipelineText.Loader_SourcePipeline,
                 new DomainObjectNameNode(loader.SourcePipelineReference?.Id ?? DomainObjectId.Empty,
                     pipelineName)));
     }

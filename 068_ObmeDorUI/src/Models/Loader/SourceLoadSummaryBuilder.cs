@@ -48,10 +48,10 @@ public class SourceLoadSummaryBuilder
         IEnumerable<ITableRowNode> settings = loader.SourceLoadType switch
         {
             SourceLoadType.Auto => AutoLoadSettingsSummary( loader.AutoLoadSettings ),
-            SourceLoadType.TimestampIncrementalLoad => IncrementalLoadSettingsSummary( loader ),
-            SourceLoadType.BulkIncrementalPartition => [],
-            SourceLoadType.PartitionedLoad => PartitionedLoadSettingsSummary( loader.PartitionConfiguration ),
-            SourceLoadType.FullLoad => [],
+            SourceLoadType.Incremental => IncrementalLoadSettingsSummary( loader ),
+            SourceLoadType.OneTime => [],
+            SourceLoadType.Partitioned => PartitionedLoadSettingsSummary( loader.PartitionConfiguration ),
+            SourceLoadType.FullRefresh => [],
             _ => throw new ArgumentOutOfRangeException( nameof(loader.SourceLoadType), loader.SourceLoadType, null )
         };
         rows.AddRange( settings );
@@ -148,7 +148,7 @@ public class SourceLoadSummaryBuilder
 
         // The start of year row depends only on the period being yearly, checked separately from
         // Enabled.
-        if( bulkIncrementalPartition.PartitionPeriod == PartitionPeriod.Yearly )
+        if( bulkIncrementalPartition.PartitionPeriod == PartitionPeriod.Year )
         {
             yield return new PropertyRowNode( ModellerText.PartitionConfiguration_StartOfYear,
                 new ValueNode( bulkIncrementalPartition.StartOfYear.GetLocalized() ) );
@@ -170,7 +170,7 @@ public class SourceLoadSummaryBuilder
         yield return new PropertyRowNode( ModellerText.PartitionConfiguration_ActivePartitions,
             new ValueNode( partitionConfiguration.ActivePartitions.ToString() ) );
         // Only yearly partitions have a start of year to show.
-        if( partitionConfiguration.PartitionPeriod == PartitionPeriod.Yearly )
+        if( partitionConfiguration.PartitionPeriod == PartitionPeriod.Year )
         {
             yield return new PropertyRowNode( ModellerText.PartitionConfiguration_StartOfYear,
                 new ValueNode( partitionConfiguration.StartOfYear.GetLocalized() ) );

@@ -5,6 +5,7 @@ using GarmeFen.Core.Resources;
 using ObmeDor.Core.DomainModel.CommonDataModel;
 using ObmeDor.UI.Localization;
 using ObmeDor.UI.Models.Pipeline;
+using ObmeDor.UI.Models.Pipeline.Summary.DiffView;
 using Pelvazo.Web.Core.Models.Summaries;
 using Pelvazo.Web.Core.Models.Summaries.SummaryNodes;
 
@@ -49,7 +50,7 @@ namespace ObmeDor.UI.Resources.SummaryBuilders
                 column.Id.Value.ToString(),
                 column.Name.DefaultCultureValue,
                 column.Name.DefaultCultureValue,
-                new ListNode(ColumnProperties(column), true, CompareChildren.AsSet));
+                new ListNode(ColumnProperties(column), true, CompareChildren.AsGroup));
         }
 
         private static IEnumerable<PropertyNode> ColumnProperties(CommonPipelineColumn column)

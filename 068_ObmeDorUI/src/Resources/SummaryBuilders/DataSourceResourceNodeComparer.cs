@@ -17,15 +17,15 @@ namespace ObmeDor.UI.Resources.SummaryBuilders
         {
             if (from.Id == to.Id)
             {
-                return MatchConfidence.ExactMatch;
+                return MatchConfidence.Exact;
             }
 
             if (from.PackageId == to.PackageId && from.Name == to.Name)
             {
-                return MatchConfidence.ElementMatch;
+                return MatchConfidence.Candidate;
             }
 
-            return MatchConfidence.NoMatch;
+            return MatchConfidence.None;
         }
 
         /// <summary>
@@ -47,7 +47,7 @@ namespace ObmeDor.UI.Resources.SummaryBuilders
 
         public CompareChildren ChildComparison(DataSourceResourceNode node)
         {
-            return CompareChildren.Yes;
+            return CompareChildren.Individually;
         }
 
         public IDifferenceDisplayNode CreateDifferenceNode(

@@ -103,12 +103,12 @@ namespace ObmeDor.UI.Resources.SummaryBuilders
 
         }
         private static ISummaryNode LongSetting(IDataSourceLongSetting setting) => new ValueNode(setting.Value.ToString());
-        private static ISummaryNode DateTimeSetting(IDataSourceDateTimeSetting setting) => new DateTimeNode(setting.Value, Pelvazo.Web.Core.DateTimeFormat.BothDateTime);
+        private static ISummaryNode DateTimeSetting(IDataSourceDateTimeSetting setting) => new DateTimeNode(setting.Value, Pelvazo.Web.Core.DateTimeFormat.LongDateLongTime);
         private static ISummaryNode EnumSetting(IDataSourceEnumSetting setting) => new ValueNode(setting.Value) { Caption = setting.Caption };
         /// <summary>
         /// Children are sorted on caption, so display order does not depend on stored order.
         /// </summary>
-        private static ISummaryNode StringListSetting(IDataSourceStringListSetting setting) => new ListNode(setting.Value.Select(s => new ValueNode(s) { Key = s }), true, CompareChildren.SortOnCaption);
+        private static ISummaryNode StringListSetting(IDataSourceStringListSetting setting) => new ListNode(setting.Value.Select(s => new ValueNode(s) { Key = s }), true, CompareChildren.AsGroup);
         private static ISummaryNode OptionedCharacterSetting(IDataSourceOptionedCharacterSetting setting) => new ValueNode(setting.Value.ToString()) { Caption = setting.Caption };
         private static ISummaryNode OptionedLongSetting(IDataSourceOptionedLongSetting setting) => new ValueNode(setting.Value.ToString()) { Caption = setting.Caption };
         private static ISummaryNode OptionedStringSetting(IDataSourceOptionedStringSetting setting) => new ValueNode(setting.Value) { Caption = setting.Caption };

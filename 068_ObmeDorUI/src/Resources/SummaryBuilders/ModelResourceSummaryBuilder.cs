@@ -67,7 +67,7 @@ namespace ObmeDor.UI.Resources.SummaryBuilders
             IReadOnlyCollection<CommonPipelineDefinitionResource> commonPipelineDefinitions = resourceProvider.GetSubResources<CommonPipelineDefinitionResource>(item.Id);
 
             // copy both sets of named queries into a single array
-            Resource[] namedQueries = resourceProvider.GetSubResources<Query.QueryParts.PelvazoCalculatedMember>(item.Id).Cast<Resource>().Concat(resourceProvider.GetSubResources<Query.QueryParts.PelvazoNamedSet>(item.Id)).ToArray();
+            Resource[] namedQueries = resourceProvider.GetSubResources<Pelvazo.Query.QueryParts.PelvazoCalculatedMember>(item.Id).Cast<Resource>().Concat(resourceProvider.GetSubResources<Pelvazo.Query.QueryParts.PelvazoNamedSet>(item.Id)).ToArray();
 
             // ConfigureAwait(false) lets the continuation run on any thread, so nothing after the
             // await may rely on the UI context.

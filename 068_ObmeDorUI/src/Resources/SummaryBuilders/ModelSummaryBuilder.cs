@@ -1,6 +1,8 @@
 using GarmeFen.Core;
 using GarmeFen.Core.Cultures;
+using GarmeFen.Core.Localization;
 using GarmeFen.Core.Resources;
+using GarmeFen.Core.Resources.DataSources;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.CommonDataModel;
 using ObmeDor.Core.DomainModel.Pipelines;
@@ -12,6 +14,10 @@ using ObmeDor.UI.Models;
 using ObmeDor.UI.Models.ModelProcess;
 using ObmeDor.UI.Models.Shared;
 using ObmeDor.UI.Localization;
+using ObmeDor.UI.Client.ModelResource.Collation;
+using Pelvazo.Collections;
+using Pelvazo.Text;
+using Pelvazo.Threading.Tasks;
 using Pelvazo.Web.Core.Models.Summaries;
 using Pelvazo.Web.Core.Models.Summaries.SummaryNodes;
 namespace ObmeDor.UI.Resources.SummaryBuilders;
@@ -110,9 +116,9 @@ public abstract class ModelSummaryBuilder<TModelResource> : AsyncResourceSummary
             .Append(new TableNode(this.ModelProperties(modelResource)))
             .Append(dataSources)
             .Append(pipelines)
-            .Concat(this.ProcessConfigurations(modelResource, pipelineResources, processScriptResources, dataSourceResources, resourceProvider))
+            .Append(this.ProcessConfigurations(modelResource, pipelineResources, processScriptResources, dataSourceResources, resourceProvider))
             .Append(databaseScripts)
-            .Append(this.parameterProviderBuilder.Build(modelResource.Data))
+            .Concat(this.parameterProviderBuilder.Build(modelResource.Data))
             .Append(modelRoles)
             .Append(commonPipelines)
             .Append(reportCalcs)
@@ -162,7 +168,7 @@ public abstract class ModelSummaryBuilder<TModelResource> : AsyncResourceSummary
 
         // Measure naming is only listed when the model has a semantic layer; with None the row is
         // left out entirely.
-        if (model.SemanticLayerType is not SemanticLayerType.None)
+        if (model.SemanticLayerType is not SemanticLayerType.Multidimensional)
         {
             yield return new PropertyRowNode(
                 ModelText.MeasureNaming,

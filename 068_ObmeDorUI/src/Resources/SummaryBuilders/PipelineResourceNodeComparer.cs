@@ -19,7 +19,7 @@ namespace ObmeDor.UI.Resources.SummaryBuilders
             // A shared id is an exact match; otherwise a shared display name or database name
             // gives only a weak match.
             if (from.Id == to.Id) return MatchConfidence.Exact;
-            if (from.Name == to.Name || from.DatabaseName == to.DatabaseName) return MatchConfidence.Weak;
+            if (from.Name == to.Name || from.DatabaseName == to.DatabaseName) return MatchConfidence.Candidate;
             return MatchConfidence.None;
         }
 
@@ -37,7 +37,7 @@ namespace ObmeDor.UI.Resources.SummaryBuilders
 
         public CompareChildren ChildComparison(PipelineResourceNode node)
         {
-            return CompareChildren.AsSet;
+            return CompareChildren.Individually;
         }
 
         public IDifferenceDisplayNode CreateDifferenceNode(PipelineResourceNode from, PipelineResourceNode to, IReadOnlyCollection<ISummaryNode> comparedChildren)

@@ -105,7 +105,7 @@ namespace ObmeDor.UI.Resources.SummaryBuilders
             // Update time and updater are shown together, and only when an updater is set.
             if (solution.UpdatedBy != null)
             {
-                yield return new PropertyNode(SolutionText.Summary_LastUpdated, new DateTimeNode(solution.UpdateTime, DateTimeFormat.DateTime));
+                yield return new PropertyNode(SolutionText.Summary_LastUpdated, new DateTimeNode(solution.UpdateTime, DateTimeFormat.LongDateLongTime));
                 yield return new PropertyNode(SolutionText.Summary_LastUpdateBy, new StringNode(solution.UpdatedBy.Name));
             }
 
@@ -123,12 +123,12 @@ namespace ObmeDor.UI.Resources.SummaryBuilders
             {
                 // Modules and source versions are compared as sets, so reordering is not shown as
                 // a difference.
-                yield return new PropertyNode(SolutionText.Modules, new ListNode(solution.Modules.Select(s => new StringNode(s)), false, CompareChildren.AsSet));
+                yield return new PropertyNode(SolutionText.Modules, new ListNode(solution.Modules.Select(s => new StringNode(s)), false, CompareChildren.AsGroup));
             }
 
             if (solution.SupportedSourceVersions.Any())
             {
-                yield return new PropertyNode(SolutionText.SupportedDataSourceVersions, new ListNode(solution.SupportedSourceVersions.Select(s => new StringNode(s)), false, CompareChildren.AsSet));
+                yield return new PropertyNode(SolutionText.SupportedDataSourceVersions, new ListNode(solution.SupportedSourceVersions.Select(s => new StringNode(s)), false, CompareChildren.AsGroup));
             }
 
             yield return new PropertyNode(SolutionText.IncludePelvazoAnalytics,

@@ -19,4 +19,26 @@ public static class SummaryResourceProvider
             .OfType<T>()
             .ToList();
     }
+
+    /// <summary>
+    /// The nearest resource of the given type above the resource, read through the provider parent
+    /// by parent; null when no ascendant has that type.
+    /// </summary>
+    public static T GetAscendantResource<T>(
+        this ISummaryResourceProvider resourceProvider,
+        Resource resource)
+        where T : Resource
+    {
+        for (var parent = resourceProvider.GetResource(resource.ParentId);
+             parent != null;
+             parent = resourceProvider.GetResource(parent.ParentId))
+        {
+            if (parent is T ascendant)
+            {
+                return ascendant;
+            }
+        }
+
+        return null;
+    }
 }
