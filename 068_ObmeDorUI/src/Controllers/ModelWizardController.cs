@@ -15,7 +15,6 @@ using Pelvazo.Collections;
 using ObmeDor.Core.Date;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
-using ObmeDor.Core.DomainModel.Users;
 using ObmeDor.Core.DomainModel.Validation;
 using ObmeDor.Core.Source;
 using ObmeDor.UI.Controllers.Helper;
