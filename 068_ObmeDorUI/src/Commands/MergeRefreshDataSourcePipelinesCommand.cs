@@ -1,6 +1,7 @@
 using Pelvazo.Attributes;
 using ObmeDor.UI.Controllers.Helper;
 using ObmeDor.UICore;
+using ObmeDor.UI.Warehouses.Job;
 using Pelvazo.Web.Core.Commands;
 
 namespace ObmeDor.UI.Commands;

@@ -3,6 +3,7 @@ using System.Globalization;
 
 using ObmeDor.Core.Relational;
 using ObmeDor.SqlGraph.DataTypes;
+using ObmeDor.UI.Helper.Preview;
 using Pelvazo.Text;
 
 namespace ObmeDor.UI.Controllers.Helper;

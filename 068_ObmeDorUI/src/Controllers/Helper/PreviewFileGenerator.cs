@@ -8,6 +8,7 @@ using Pelvazo.Exceptions;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 using Pelvazo.Text;
+using ObmeDor.UI.Helper.Preview;
 
 namespace ObmeDor.UI.Controllers.Helper
 {

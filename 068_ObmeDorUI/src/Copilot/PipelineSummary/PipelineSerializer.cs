@@ -20,7 +20,7 @@ using ObmeDor.Core.DomainModel.Pipelines.Transforms.Lookup;
 using ObmeDor.Core.DomainModel.Pipelines.Updaters;
 using ObmeDor.Core.IncrementalLoad;
 using ObmeDor.Core.IncrementalLoad.Auto;
-using ObmeDor.Core.ModellerCoreSwitch;
+using ObmeDor.Core;
 using ObmeDor.Core.Relational;
 using ObmeDor.Core.Source;
 using ObmeDor.SqlGraph;
