@@ -3,7 +3,6 @@ using GarmeFen.Core.Security;
 using ObmeDor.UI.Models;
 using ObmeDor.UI.Models.CommonPipelineDefinition;
 using ObmeDor.UI.Resources;
-using ObmeDor.UI.ResourceSecurity;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Api;
 using Pelvazo.Web.Core.Controllers;

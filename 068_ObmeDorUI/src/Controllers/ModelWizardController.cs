@@ -1,4 +1,3 @@
-using GalveDor.Core.ContentModels.V1;
 using System;
 using System.Linq;
 using System.Threading;
@@ -34,6 +33,7 @@ using Pelvazo.Web.Core.Mvc;
 using Pelvazo.Web.Core.OnlineContent;
 using GalveDor.Core;
 using GalveDor.Core.ContentModels.V2;
+using LocalizableString = GarmeFen.Core.Localization.LocalizableString;
 
 namespace ObmeDor.UI.Controllers
 {
@@ -209,7 +209,7 @@ namespace ObmeDor.UI.Controllers
                 : null;
             await PrepareWizardSolution(
                 dataSourcePackageId,
-                installedContent.ContentData.Clone(),
+                (SolutionResource)installedContent.ContentData.Clone(),
                 solutionMetadata,
                 CancellationToken.None
             );

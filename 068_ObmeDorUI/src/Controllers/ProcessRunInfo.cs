@@ -1,4 +1,3 @@
-using GalveDor.Core.ContentModels.V1;
 using ObmeDor.UI.Resources;
 using Pelvazo.Web.Core.Models;
 

@@ -1,4 +1,3 @@
-using GalveDor.Core.ContentModels.V1;
 using System;
 using Pelvazo.DependencyInjection;
 using GarmeFen.Core;

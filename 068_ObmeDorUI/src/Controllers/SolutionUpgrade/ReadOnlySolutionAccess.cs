@@ -244,7 +244,7 @@ public class ReadOnlySolutionAccess : IReadOnlySolutionAccess, ISolutionContentA
     private static Maybe<string> SolutionId(ModelResource model)
     {
         var solutionMetadata = model.Properties.ExtendedProperties.OfTypeOrDefault<ModelResourceProperties>().SolutionMetadata;
-        return solutionMetadata.Select(m=>m.SolutionKey);
+        return solutionMetadata.Select(m=>m.Id);
     }
 
     private Maybe<Folder> SolutionRoot(ModelResource modelResource)

@@ -118,7 +118,7 @@ namespace ObmeDor.UI.Resources.Events
 		private static Maybe<string> SolutionId(ModelResource model)
 		{
 			var modelProperties = model.Properties.ExtendedProperties.OfTypeOrDefault<ModelResourceProperties>();
-			return modelProperties.SolutionMetadata.Select(m => m.SolutionKey);
+			return modelProperties.SolutionMetadata.Select(m => m.Id);
 		}
 
 		// Takes the later of the recorded processed time and the configuration's modified time.

@@ -1,4 +1,3 @@
-using GalveDor.Core.ContentModels.V1;
 using Serilog;
 using System;
 using System.Linq;
