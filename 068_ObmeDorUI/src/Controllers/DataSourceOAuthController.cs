@@ -6,7 +6,6 @@ using System.Web;
 using System.Web.Mvc;
 using Pelvazo.Attributes;
 using ObmeDor.UI.DataSource;
-using ObmeDor.UI.Models.Wizards;
 using ObmeDor.UI.Resources;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Controllers;

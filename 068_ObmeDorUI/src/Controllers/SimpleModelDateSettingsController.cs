@@ -8,7 +8,6 @@ using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Api;
 using Pelvazo.Web.Core.Controllers;
 using Pelvazo.Web.Core.Mvc;
-using Pelvazo.Web.Core.Security;
 
 namespace ObmeDor.UI.Controllers
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Serilog;
 using GarmeFen.Core.Security;
-using GarmeFen.Core.Security.Impersonation;
 using GarmeFen.Licensing;
 using ObmeDor.UI.Controllers.Helper.Solution;
 using ObmeDor.UI.Solution;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using JetBrains.Annotations;
 using Serilog;
-using GarmeFen.Core.Manifest;
 using GarmeFen.Core.Persistence.SearchFilters;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;
@@ -12,15 +11,12 @@ using GarmeFen.Licensing;
 using Pelvazo.Collections;
 using Pelvazo.DependencyInjection;
 using ObmeDor.Core;
-using ObmeDor.Core.DataSource.Metadata;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Pipelines;
-using ObmeDor.Core.DomainModel.Versioning;
 using ObmeDor.Core.Source;
 using ObmeDor.UI.Controllers.Helper.Solution;
 using ObmeDor.UI.DataSource;
 using ObmeDor.UI.DataSourceMetadata;
-using ObmeDor.UI.DataSourceMetadata.Validators;
 using ObmeDor.UI.Helper;
 using ObmeDor.UI.ModelSecurity.RoleMember;
 using ObmeDor.UI.Modules;
@@ -28,7 +24,6 @@ using ObmeDor.UI.Resources;
 using ObmeDor.UI.Resources.Repository;
 using ObmeDor.UI.Solution;
 using Pelvazo.Primitives;
-using Pelvazo.Serialization.Explicit.Release;
 
 namespace ObmeDor.UI.Controllers.SolutionUpgrade
 {

@@ -6,7 +6,6 @@ using Autofac.AttributeExtensions;
 using GarmeFen.Core;
 using GarmeFen.Core.Http;
 using GarmeFen.Core.Localization;
-using GarmeFen.Core.Messaging;
 using GarmeFen.Core.Persistence;
 using GarmeFen.Core.Persistence.SearchFilters;
 using GarmeFen.Core.Resources;
@@ -28,7 +27,6 @@ using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.OnlineContent;
 using GalveDor.Core.ContentModels.V2;
 using Folder = GarmeFen.Core.Resources.Folder;
-using Unit = GalveDor.Core.ContentModels.V2.Unit;
 
 namespace ObmeDor.UI.Controllers.SolutionUpgrade
 {

@@ -24,7 +24,6 @@ using ObmeDor.UI.Helper;
 using ObmeDor.UI.ModelServers;
 using ObmeDor.UI.Resources;
 using ObmeDor.UI.Solution;
-using ObmeDor.UI.Solution.Json.Variant1x0.Extensions;
 using ObmeDor.UICore;
 using Pelvazo.Utilities;
 
