@@ -1,6 +1,7 @@
 using Autofac.AttributeExtensions;
 using GarmeFen.Core.Contents;
 using GarmeFen.Core.Resources;
+using ObmeDor.UI.Resources;
 
 namespace ObmeDor.UI.Controllers.Helper.Solution
 {
