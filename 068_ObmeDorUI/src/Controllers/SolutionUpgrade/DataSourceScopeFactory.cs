@@ -1,5 +1,6 @@
 #nullable enable
 using Pelvazo.DependencyInjection;
+using GarmeFen.Core.Resources;
 using ObmeDor.Core.DomainModel.Parameters;
 using ObmeDor.Core.DomainModel.Validation.DataSource;
 using ObmeDor.Core.Source;

@@ -1,5 +1,6 @@
 #nullable enable
 using GarmeFen.Core.Localization;
+using GarmeFen.Core.Resources;
 using ObmeDor.UI.ModelServers;
 using ObmeDor.UI.Resources;
 
