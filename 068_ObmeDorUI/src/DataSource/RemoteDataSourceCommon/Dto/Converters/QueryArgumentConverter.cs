@@ -4,7 +4,7 @@ using Pelvazo.Collections;
 using Pelvazo.DataSourceProcess.Api.Dto;
 using ObmeDor.DataSource.Filter;
 using DataSourceProcessApiDto = Pelvazo.DataSourceProcess.Api.Dto;
-using ModellerFiltering = ObmeDor.DataSource.Filter;
+using ModellerFiltering = ObmeDor.UI.DataSource.RemoteDataSourceCommon;
 
 namespace ObmeDor.UI.DataSource.RemoteDataSourceCommon.Dto.Converters;
 
