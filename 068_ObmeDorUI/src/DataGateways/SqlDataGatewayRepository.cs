@@ -6,6 +6,7 @@ using GarmeFen.Core.Persistence.Sql;
 using GarmeFen.Core.Security;
 using ObmeDor.Core.DataGateways;
 using ObmeDor.Core.Source;
+using DataGateway = GarmeFen.Core.Persistence.Sql.DataGateway;
 
 namespace ObmeDor.UI.DataGateways {
 	[SingleInstance(As = new[] {typeof(ISqlDataGatewayRepository)})]
@@ -56,6 +57,18 @@ namespace ObmeDor.UI.DataGateways {
 				context.DataGateways.InsertOnSubmit(sqlGateway);
 
 				context.SubmitChanges();
+			}
+		}
+
+		// The stored row is found as Get finds it and the converter writes the gateway's changeable
+		// fields onto it; conflicts are left to the retry layer, as for Delete.
+		public void Update(IDataGateway gateway, OrganizationId organizationId) {
+			using(var context = sqlConnector.FetchContext()) {
+				var sqlGateway = context.DataGateways.Single(g => g.OrganizationId == organizationId.Value && g.Id == gateway.Id.Value);
+
+				gatewayConverter.UpdateSerializationModel(sqlGateway, gateway);
+
+				context.SubmitChanges(ConflictMode.ContinueOnConflict);
 			}
 		}
 

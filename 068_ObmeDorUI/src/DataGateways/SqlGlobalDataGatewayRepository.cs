@@ -4,6 +4,7 @@ using GarmeFen.Core.Persistence.Sql;
 using ObmeDor.Core.DataGateways;
 using ObmeDor.Core.Source;
 using System.Linq;
+using System.Data.Linq;
 
 namespace ObmeDor.UI.DataGateways
 {
@@ -35,6 +36,17 @@ namespace ObmeDor.UI.DataGateways
             // ToList runs the query while the context is still open. Returning the query itself
             // would fail after disposal.
             return context.DataGateways.Select(_gatewayConverter.ToDomainModel).ToList();
+        }
+
+        // Writes the gateway's changeable fields onto its stored row, whichever organization holds it.
+        public void Update(IDataGateway gateway)
+        {
+            using var context = _sqlConnector.FetchContext();
+
+            var sqlGateway = context.DataGateways.Single(g => g.Id == gateway.Id.Value);
+            _gatewayConverter.UpdateSerializationModel(sqlGateway, gateway);
+
+            context.SubmitChanges(ConflictMode.ContinueOnConflict);
         }
     }
 }

@@ -1,6 +1,7 @@
 using GarmeFen.Core.Settings.New;
 using Pelvazo.DataGateway.Api;
 using Pelvazo.Wamp.Authentication;
+using Authorizer = Pelvazo.Wamp.Authentication.Authorizer;
 
 namespace ObmeDor.UI.DataGateways.Proxies;
 

@@ -1,3 +1,4 @@
+using System.Reactive;
 using System.Collections.Concurrent;
 using Autofac.AttributeExtensions;
 using Serilog;
