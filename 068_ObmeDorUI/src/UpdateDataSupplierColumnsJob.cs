@@ -9,6 +9,7 @@ using ObmeDor.Core.DomainModel.Pipelines.Jobs;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders; 
 using ObmeDor.Core.DomainModel.Pipelines.Updaters;
 using ObmeDor.Core.Jobs;
+using ObmeDor.Core.DomainModel.Processing.Jobs;
 
 namespace ObmeDor.UI. Jobs
 {
@@ -49,7 +50,7 @@ namespace ObmeDor.UI. Jobs
         /// <summary>
         /// Failures here are ignored, so the other jobs in the run keep going.
         /// </summary>
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Ignore;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Continue;
 
         protected override void PerformAction(ILogger logger, CancellationToken cancellationToken)
         {

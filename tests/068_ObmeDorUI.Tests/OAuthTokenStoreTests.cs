@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net.Http;
 using Autofac;
 using Autofac.AttributeExtensions;
@@ -8,10 +9,15 @@ using GarmeFen.Core.OAuthTokens;
 using GarmeFen.Core.Persistence;
 using Moq;
 using NodaTime;
+using ObmeDor.Core.DomainModel.Validation;
+using ObmeDor.Core.Source;
 using ObmeDor.UI.DataSource.OAuth;
+using ObmeDor.UI.DataSourceMetadata;
+using ObmeDor.UI.DataSourceMetadata.Validation;
 using ObmeDor.UI.ModelServers;
 using Pelvazo.Caching;
 using Pelvazo.Collections;
+using Pelvazo.DataSource.Api.Metadata.Model;
 using Pelvazo.ServiceBus.Api;
 using Xunit;
 
@@ -63,6 +69,29 @@ namespace ObmeDor.UI.Tests
             Assert.True(store.GetOAuthTokens(id).Revoked);
             inner.Verify(r => r.RevokeToken(id));
             bus.Verify(b => b.Broadcast(It.Is<ObmeDor.UI.DataSource.OAuth.IOAuthTokenChangedEvent>(e => e.TokenId.Equals(id))));
+        }
+
+        [Fact]
+        public void ADataSourceWithARevokedTokenFailsItsFirstOAuthRule()
+        {
+            var granted = new OAuthTokenId(Guid.NewGuid());
+            var revoked = new OAuthTokenId(Guid.NewGuid());
+            var tokens = new OAuthTokens(new AccessToken("a"), 3600, new RefreshToken("r"), null, DateTime.UtcNow);
+            var repository = new Mock<ICachingOAuthTokensRepository>();
+            repository.Setup(r => r.GetOAuthTokens(granted))
+                .Returns(new UserAuthorizedTokens(tokens, Maybe<OAuthUser>.Nothing, Instant.MinValue, "", new Version(1, 0)));
+            repository.Setup(r => r.GetOAuthTokens(revoked))
+                .Returns(new UserAuthorizedTokens(tokens, Maybe<OAuthUser>.Nothing, Instant.MinValue, "", new Version(1, 0), Revoked: true));
+            var judge = Mock.Of<IIsOAuthEnabledJudge>(j => j.OAuthEnabled(It.IsAny<IDataSourceCapabilities>(),
+                It.IsAny<IDataSourceSettingCollection>(), It.IsAny<IStoredFileStreamProvider>(), It.IsAny<bool>()) == true);
+            var ruleSet = new DataSourceOAuthRuleSet(judge, repository.Object);
+
+            bool? FirstRule(params OAuthTokenId[] ids) => ruleSet
+                .GetRules(Mock.Of<IValidationContext>(), Mock.Of<IConfiguredDataSource>(d => d.OAuthTokens == ids))
+                .First().Validate();
+
+            Assert.True(FirstRule(granted));
+            Assert.False(FirstRule(granted, revoked));
         }
     }
 }

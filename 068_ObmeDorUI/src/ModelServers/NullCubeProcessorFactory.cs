@@ -23,11 +23,11 @@ namespace ObmeDor.UI.ModelServers
         /// Reports a multidimensional engine even though no server exists, so callers checking the
         /// engine still get a value.
         /// </summary>
-        public StorageEngine StorageEngine => StorageEngine.AnalysisServicesMultidimensional;
+        public StorageEngine StorageEngine => StorageEngine.Ssas;
 
         private class NullCubeProcessor : ICubeProcessor
         {
-            public void PublishAndProcessDatabase(ICubeProcessOptions processOptions, Serilog.ILogger logger, ICubeMessageLogger cubeLogger, CancellationToken cancellationToken)
+            public void PublishAndProcessDatabase(CubeProcessOptions processOptions, Serilog.ILogger logger, ICubeMessageLogger cubeLogger, CancellationToken cancellationToken)
             {
             }
 
@@ -35,7 +35,7 @@ namespace ObmeDor.UI.ModelServers
             {
             }
 
-            public void ProcessDatabase(ICubeProcessOptions processOptions, Serilog.ILogger logger, ICubeMessageLogger cubeLogger, CancellationToken cancellationToken)
+            public void ProcessDatabase(CubeProcessOptions processOptions, Serilog.ILogger logger, ICubeMessageLogger cubeLogger, CancellationToken cancellationToken)
             {
             }
 

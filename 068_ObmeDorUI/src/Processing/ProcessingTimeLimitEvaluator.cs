@@ -5,6 +5,7 @@ using GarmeFen.Licensing.LicenseProvider;
 using ObmeDor.UI.DataLimits;
 using ObmeDor.UI.DataLimits.ProcessingTimeLimits;
 using Pelvazo.Time;
+using IModelProcessingTimeProvider = ObmeDor.UI.DataLimits.ProcessingTimeLimits.IModelProcessingTimeProvider;
 
 namespace ObmeDor.UI.Processing
 {

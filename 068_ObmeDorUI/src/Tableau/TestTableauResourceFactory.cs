@@ -13,7 +13,7 @@ namespace ObmeDor.UI.Tableau
     /// </summary>
     public class TestTableauResourceFactory : ITestTableauResourceFactory
     {
-        public (ITableauDatasource Datasource, RepositoryId RepositoryId) CreateDataSource(DatasourceWarehouseInformation datasourceWarehouseInformation)
+        public (ITableauDatasource datasource, RepositoryId repositoryId) CreateDataSource(DatasourceWarehouseInformation datasourceWarehouseInformation)
         {
             var data = typeof(TestTableauResourceFactory).Assembly.GetEmbeddedResourceBytes("ObmeDor.UI.Tableau.TableauDataFiles.TestDataSource.tds");
             // The embedded file is fixed, so failing to parse it or lacking a repository id throws
@@ -28,7 +28,7 @@ namespace ObmeDor.UI.Tableau
 
         public string CreateWorkbookXml(TableauServerConnection tableauServer, PushedDatasource datasource, RepositoryId prePushedDatasourceId)
         {
-            var xml = typeof(TestTableauResourceFactory).Assembly.GetEmbeddedResource("ObmeDor.UI.Tableau.TableauDataFiles.Workbook referencing test datasource.twb");
+            var xml = typeof(TestTableauResourceFactory).Assembly.GetEmbeddedResourceString("ObmeDor.UI.Tableau.TableauDataFiles.Workbook referencing test datasource.twb");
             var dataSourceMappings = CreateDataSourceMappings(tableauServer, datasource.Name, prePushedDatasourceId, datasource.RepositoryId);
             // Points the workbook's reference to the original data source at the published one;
             // any update error throws.

@@ -1,4 +1,3 @@
-using System.Reactive;
 using System.Collections.Concurrent;
 using Autofac.AttributeExtensions;
 using Serilog;
