@@ -1,12 +1,14 @@
 namespace ObmeDor.UI.Helper.Dependencies
 {
     using System.Collections.Generic;
+    using Autofac.AttributeExtensions;
     using System.Linq;
     using ObmeDor.Core.DomainModel;
     using ObmeDor.Core.DomainModel.Pipelines;
     using ObmeDor.Core.DomainModel.Pipelines.Loaders;
     using ObmeDor.Core.Source;
 
+    [InstancePerDependency]
     public class DataSourceDependentsForDeletionProvider : DependentObjectsForDeletionProvider, IDataSourceDependentsForDeletionProvider
     {
         public DataSourceDependentsForDeletionProvider(IReadOnlyModel model)

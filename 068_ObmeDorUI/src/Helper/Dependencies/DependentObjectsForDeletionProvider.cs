@@ -111,7 +111,7 @@ public abstract class DependentObjectsForDeletionProvider
 
     private IEnumerable<DependentProcessScriptPipelineReference> GetDependentProcessScriptPipelineReferences(IEnumerable<IPipeline> deletedAndDependentPipelines)
     {
-        return Model.ProcessScripts.SelectMany(script => script.PipelineReferences.Select(p => p.Pipeline)
+        return Model.ProcessScripts.SelectMany(script => script.ExplicitPipelineDependencies.Concat(script.Statement.PipelineTokens).Select(p => p.Pipeline.Resolve())
                                                         .ToHashSet()
                                                         .Intersect(deletedAndDependentPipelines)
                                                         .Select(p => new DependentProcessScriptPipelineReference(script, p)));

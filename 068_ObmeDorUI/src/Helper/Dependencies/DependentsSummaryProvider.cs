@@ -3,6 +3,7 @@ namespace ObmeDor.UI.Helper.Dependencies;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Autofac.AttributeExtensions;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.Source;
 using ObmeDor.UI.Localization;
@@ -11,6 +12,7 @@ using Pelvazo.Text;
 /// <summary>
 ///     Provides dependent object summaries for UI display when attempting to delete a data source.
 /// </summary>
+[InstancePerDependency]
 public class DependentsSummaryProvider : IDependentsSummaryProvider
 {
     /// <summary>
