@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Autofac.AttributeExtensions;
 using System.Diagnostics.CodeAnalysis;
 using Pelvazo.Collections;
 using Pelvazo.Exceptions;
@@ -9,8 +10,8 @@ using ObmeDor.Core.Analytics.CubeModel;
 using ObmeDor.Core.Analytics.TabularModel;
 using ObmeDor.Core.Security;
 using System.Linq;
-using ObmeDor.Core.Analytics.Reporting;
 using ObmeDor.Core.DomainModel;
+using GarmeFen.Core.Resources;
 
 namespace ObmeDor.UI.ModelSecurity;
 
@@ -18,13 +19,14 @@ namespace ObmeDor.UI.ModelSecurity;
 /// Turns a role's model permissions into per-dimension, measure-group and table permissions for the
 /// cube and tabular models.
 /// </summary>
+[InstancePerDependency]
 public class ModelRoleModelPermissionsResolver : IModelRoleModelPermissionsResolver
 {
     public ModelRoleModelPermissionsResolver(
         IRoleCubeObjectsProvider roleCubeObjectsProvider,
         IReadOnlyModel model,
         GarmeFen.Core.Resources.IUserResourceService resourceService,
-        Query.IModelRoleNamedSetMdxGenerator mdxGenerator,
+        Pelvazo.Query.IModelRoleNamedSetMdxGenerator mdxGenerator,
         Serilog.ILogger logger,
         Pelvazo.Web.Core.IThreadWebContext context,
         ITableProvider tableProvider)
@@ -128,7 +130,7 @@ public class ModelRoleModelPermissionsResolver : IModelRoleModelPermissionsResol
     {
         try
         {
-            var namedSet = resourceService.GetForRead<Query.QueryParts.PelvazoNamedSet>(namedSetFilter.NamedSetReference.Id);
+            var namedSet = resourceService.GetForRead<Pelvazo.Query.QueryParts.PelvazoNamedSet>(namedSetFilter.NamedSetReference.Id);
             if (namedSet == null)
             {
                 return WrapErrorMessage(namedSetFilter, "Named set resource not found");
@@ -165,7 +167,7 @@ public class ModelRoleModelPermissionsResolver : IModelRoleModelPermissionsResol
     private readonly IRoleCubeObjectsProvider roleCubeObjectsProvider;
     private readonly IReadOnlyModel model;
     private readonly GarmeFen.Core.Resources.IUserResourceService resourceService;
-    private readonly Query.IModelRoleNamedSetMdxGenerator mdxGenerator;
+    private readonly Pelvazo.Query.IModelRoleNamedSetMdxGenerator mdxGenerator;
     private readonly Serilog.ILogger logger;
     private readonly Pelvazo.Web.Core.IThreadWebContext context;
     private readonly ITableProvider tableProvider;

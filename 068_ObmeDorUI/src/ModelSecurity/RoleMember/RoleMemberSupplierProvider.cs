@@ -1,9 +1,11 @@
 using System.Collections.Generic;
+using Autofac.AttributeExtensions;
 using ObmeDor.Core;
 using ObmeDor.Core.Security;
 
 namespace ObmeDor.UI.ModelSecurity.RoleMember
 {
+    [InstancePerDependency]
     public class RoleMemberSupplierProvider : IRoleMemberSupplierProvider
     {
         private readonly IModelSecurityProviders _modelSecurityProviders;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Autofac.AttributeExtensions;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -18,6 +19,7 @@ namespace ObmeDor.UI.ModelSecurity.RoleMember
     /// Presents built-in groups and users, plus directory groups and users on licences that allow
     /// them, as one supplier with a single virtual id.
     /// </summary>
+    [InstancePerDependency]
     public class UserAndGroupRoleMemberSupplier : IUserAndGroupRoleMemberSupplier
     {
         private readonly IPelvazoGroupsProvider _groupsProvider;

@@ -20,7 +20,7 @@ public class ErrorCatchingDataSourcePreviewGenerator : IDataSourcePreviewGenerat
             this.logger = logger;
         }
 
-        public Task<IPreviewResultViewModel> Preview(IConfiguredDataSource dataSource, DataSource.Api.Common.Schema.VirtualTableId tableId, int rowLimit, CancellationToken cancellationToken)
+        public Task<IPreviewResultViewModel> Preview(IConfiguredDataSource dataSource, Pelvazo.DataSource.Api.Common.Schema.VirtualTableId tableId, int rowLimit, CancellationToken cancellationToken)
         {
             return HandleErrors(() => previewGenerator.Preview(dataSource, tableId, rowLimit, cancellationToken));
         }

@@ -1,6 +1,5 @@
 using System.Diagnostics;
 using ObmeDor.Core.DomainModel.Preview;
-using ObmeDor.Core.DomainModel.Preview.LoaderExtendedProperties;
 using ObmeDor.Core.DomainModel.Validation;
 using ObmeDor.Core.Exceptions;
 using ObmeDor.Core.Source;
@@ -36,7 +35,7 @@ public class ErrorCatchingLoaderPreviewGenerator : ILoaderPreviewGenerator
         return HandleErrors(() => previewGenerator.Preview(rowLimit, useProcessedDataIfAvailable, cancellationToken));
     }
 
-    public Task<IPreviewResultViewModel> PreviewSpecificTable(IDataSourceReference dataSource, DataSource.Api.Common.Schema.VirtualTableId tableId, int rowLimit, CancellationToken cancellationToken)
+    public Task<IPreviewResultViewModel> PreviewSpecificTable(IDataSourceReference dataSource, Pelvazo.DataSource.Api.Common.Schema.VirtualTableId tableId, int rowLimit, CancellationToken cancellationToken)
     {
         return HandleErrors(() => previewGenerator.PreviewSpecificTable(dataSource, tableId, rowLimit, cancellationToken));
     }

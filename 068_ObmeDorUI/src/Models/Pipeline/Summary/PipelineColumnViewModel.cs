@@ -1,11 +1,21 @@
+using System.Linq;
 using Pelvazo.Attributes;
+using ObmeDor.Core.DomainModel.Pipelines;
+using ObmeDor.Core.DomainModel.Pipelines.Loaders;
+using ObmeDor.Core.Relational;
 using ObmeDor.UI.Models.Step;
 
-namespace ObmeDor.UI.Models.Pipeline.Summary;
+namespace ObmeDor.UI.Models.Pipeline;
 
 [UsedInTypeScript]
 public class PipelineColumnViewModel : ColumnViewModel
 {
+    public PipelineColumnViewModel(IColumn column, IPipeline pipeline, IIsSystemColumnJudge isSystemColumnJudge)
+        : base(column, isSystemColumnJudge.IsSystemColumn(column.Id, pipeline.Loader))
+    {
+        IsKey = pipeline.Keys.Contains(column.Id);
+    }
+
     /// <summary>
     /// Has no public setter, so it only gets a value through serialization or reflection.
     /// </summary>
