@@ -78,6 +78,10 @@ namespace Pelvazo.Query.QueryParts
 		[XmlIgnore]
 		public string FormatField => Template?.FormatField;
 
+		/// <summary>The template's values are HTML (028's editors sanitise them, its views render them as HTML).</summary>
+		[XmlIgnore]
+		public bool IsHtml => Template?.IsHtml ?? false;
+
 		[XmlIgnore]
 		public IEnumerable<KeyValuePair<string, ResourceTemplateField>> ResourceTemplateFields => TemplateFieldValues;
 

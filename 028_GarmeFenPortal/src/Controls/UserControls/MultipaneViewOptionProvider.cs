@@ -66,7 +66,7 @@ namespace GarmeFen.Portal.Controls.UserControls
         protected override IEnumerable<PelvazoOptionItemBase> GetItems()
         {
             // The pane count decides whether any items are shown at all.
-            return new MultipaneOptionProvider(MultipaneViewController.ForPageKey(CurrentPageKey).Panes.Count(), _profile).Items;
+            return new MultipaneOptionProvider(MultipaneViewController.ForPageKey(PageKey.Current).Panes.Count(), _profile).Items;
         }
     }
 }

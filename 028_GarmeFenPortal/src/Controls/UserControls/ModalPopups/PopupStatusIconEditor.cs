@@ -185,7 +185,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ModalPopups
                     var imagePanel = new Panel {ID = icon.Id.ToString("N"), CssClass = "statusIconPreview"};
                     // Icons held only in the parent's state pocket get their URL through the
                     // parent pocket key, since they are not yet stored resources.
-                    var imageUrl = icon.Icon.ReferenceType == ResourceReferenceType.LocalInstance
+                    var imageUrl = icon.Icon.ReferenceType == ResourceReferenceType.Local
                         ? _resourceContentUrlHelper.GetContentUrlWithStatePocketKey(DisplayArgs.ParentStatePocketKey, icon.Icon.Id)
                         : _resourceContentUrlHelper.GetContentUrl(icon.Icon.Id);
 

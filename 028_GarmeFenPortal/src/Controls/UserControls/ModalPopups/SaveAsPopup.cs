@@ -239,7 +239,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ModalPopups
       NameRequiredLabel.Visible = txtName.Text.IsNullOrEmpty();
 
       var validateStatus = _resourceNameValidator.ValidateResourceName(txtName.Text);
-      if (validateStatus == NameValidateStatus.Ok)
+      if (validateStatus == NameValidateStatus.Success)
       {
         AttemptSave();
         return;
@@ -257,34 +257,34 @@ namespace GarmeFen.Portal.Controls.UserControls.ModalPopups
 
       switch (validateResult.Status)
       {
-        case ValidateSaveStatus.Ok:
+        case ValidateSaveStatus.Success:
           CloseWithSaveAction();
           break;
-        case ValidateSaveStatus.InvalidPermissions:
+        case ValidateSaveStatus.NoAccess:
           var denyMessage = ModalPopupText.MessageBoxText_UserDoesNotHavePermission.FormatWith(User.CurrentUser.Name, destinationResource.Name.Value);
           ShowSimpleMessage(ModalPopupText.MessageBoxTitle_PermissionDenied, denyMessage);
           break;
-        case ValidateSaveStatus.NameExists:
+        case ValidateSaveStatus.CannotOverwrite:
           ShowSimpleMessage(ModalPopupText.MessageBoxTitle_ResourceExists,
               ModalPopupText.MessageBoxText_CannotReplaceResource);
           break;
         // The name is already taken but can be replaced, so the user must confirm first; the save
         // happens in ConfirmReplacePopup_Closed.
-        case ValidateSaveStatus.ReplaceExistingNameExists:
+        case ValidateSaveStatus.Overwrite:
           ShowConfirmReplacePopup();
           break;
         case ValidateSaveStatus.SystemContent:
           ShowSimpleMessage(ModalPopupText.MessageTitle_CannotOverwriteSystemContent,
               ModalPopupText.MessageText_CannotOverwriteSystemContent);
           break;
-        case ValidateSaveStatus.ReadOnly:
+        case ValidateSaveStatus.ReadOnlyContent:
           ShowSimpleMessage(ModalPopupText.MessageTitle_CannotOverwriteReadOnlyContent,
               ModalPopupText.MessageText_CannotOverwriteReadOnlyContent);
           break;
         case ValidateSaveStatus.InvalidDestination:
           ShowSimpleMessage(ModalPopupText.Title_InvalidDestination, validateResult.Message);
           break;
-        case ValidateSaveStatus.DestinationFolderDoesNotExist:
+        case ValidateSaveStatus.DestinationNoLongerExists:
           ShowSimpleMessage(ModalPopupText.Title_DestinationNoLongerExists,
               ModalPopupText.MessageBoxText_DestinationNoLongerExists.FormatWith(DestinationFolderPath));
           break;

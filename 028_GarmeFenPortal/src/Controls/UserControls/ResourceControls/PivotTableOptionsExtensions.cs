@@ -10,12 +10,12 @@ public static class PivotTableOptionsExtensions
     /// </summary>
     public static PivotTableOptions WithAxisMode(this PivotTableOptions options, DisplayAxis displayAxes)
     {
-        if (displayAxes == DisplayAxis.ColumnHeaders)
+        if (displayAxes == DisplayAxis.XAxisOnly)
         {
             options |= PivotTableOptions.ColumnHeadersOnly;
             options &= ~PivotTableOptions.RowHeadersOnly;
         }
-        else if (displayAxes == DisplayAxis.RowHeaders)
+        else if (displayAxes == DisplayAxis.YAxisOnly)
         {
             options |= PivotTableOptions.RowHeadersOnly;
             options &= ~PivotTableOptions.ColumnHeadersOnly;

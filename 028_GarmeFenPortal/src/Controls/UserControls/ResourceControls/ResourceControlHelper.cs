@@ -30,13 +30,13 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
 						[LegendPlacement.TopCenter] = PortalContent.Controls_UserControls_ResourceControls_Images_LegendTopCenter_svg,
 						[LegendPlacement.TopRight] = PortalContent.Controls_UserControls_ResourceControls_Images_LegendTopRight_svg,
 						[LegendPlacement.LeftTop] = PortalContent.Controls_UserControls_ResourceControls_Images_LegendLeftTop_svg,
-						[LegendPlacement.LeftMiddle] = PortalContent.Controls_UserControls_ResourceControls_Images_LegendLeftMiddle_svg,
+						[LegendPlacement.LeftCenter] = PortalContent.Controls_UserControls_ResourceControls_Images_LegendLeftMiddle_svg,
 						[LegendPlacement.LeftBottom] = PortalContent.Controls_UserControls_ResourceControls_Images_LegendLeftBottom_svg,
 						[LegendPlacement.BottomLeft] = PortalContent.Controls_UserControls_ResourceControls_Images_LegendBottomLeft_svg,
 						[LegendPlacement.BottomCenter] = PortalContent.Controls_UserControls_ResourceControls_Images_LegendBottomCenter_svg,
 						[LegendPlacement.BottomRight] = PortalContent.Controls_UserControls_ResourceControls_Images_LegendBottomRight_svg,
 						[LegendPlacement.RightTop] = PortalContent.Controls_UserControls_ResourceControls_Images_LegendRightTop_svg,
-						[LegendPlacement.RightMiddle] = PortalContent.Controls_UserControls_ResourceControls_Images_LegendRightMiddle_svg,
+						[LegendPlacement.RightCenter] = PortalContent.Controls_UserControls_ResourceControls_Images_LegendRightMiddle_svg,
 						[LegendPlacement.RightBottom] = PortalContent.Controls_UserControls_ResourceControls_Images_LegendRightBottom_svg,
 						[LegendPlacement.None] = PortalContent.Controls_UserControls_ResourceControls_Images_LegendNone_svg
 					};
@@ -55,13 +55,13 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
 			LegendPlacement.TopCenter,
 			LegendPlacement.TopRight,
 			LegendPlacement.LeftTop,
-			LegendPlacement.LeftMiddle,
+			LegendPlacement.LeftCenter,
 			LegendPlacement.LeftBottom,
 			LegendPlacement.BottomLeft,
 			LegendPlacement.BottomCenter,
 			LegendPlacement.BottomRight,
 			LegendPlacement.RightTop,
-			LegendPlacement.RightMiddle,
+			LegendPlacement.RightCenter,
 			LegendPlacement.RightBottom,
 			LegendPlacement.None
 		};

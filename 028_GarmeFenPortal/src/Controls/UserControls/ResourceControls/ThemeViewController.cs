@@ -35,9 +35,9 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
 		/// </summary>
 		internal string RefreshStyles()
 		{
-			PortalThemeManager.StylesheetGroupCssHasChanged(PortalThemeManager.GlobalStylesheetsLinkId, PageKey);
-			PortalThemeManager.StylesheetGroupCssHasChanged(PortalThemeManager.ResourceStyleSheetsLinkId, PageKey);
-			return PortalThemeManager.GetRegisterStylesheetScript(PageKey, PortalThemeManager.GlobalStylesheetsLinkId.ToEnumerable()) + PortalThemeManager.GetRegisterStylesheetScript(PageKey, PortalThemeManager.ResourceStyleSheetsLinkId.ToEnumerable());
+			PortalThemeManager.StylesheetGroupCssHasChanged(PortalThemeManager.GlobalStylesheetsLinkId, PageKey.Current);
+			PortalThemeManager.StylesheetGroupCssHasChanged(PortalThemeManager.ResourceStyleSheetsLinkId, PageKey.Current);
+			return PortalThemeManager.GetRegisterStylesheetScript(PageKey.Current, PortalThemeManager.GlobalStylesheetsLinkId.ToEnumerable()) + PortalThemeManager.GetRegisterStylesheetScript(PageKey.Current, PortalThemeManager.ResourceStyleSheetsLinkId.ToEnumerable());
 		}
 
 		public void SetApplicableResourceTypes(IEnumerable<string> applicableResourceTypes)

@@ -19,12 +19,12 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards
         {
             // Each property reads its own theme component, so the order of these assignments does
             // not matter.
-            CellBorderWidth = GetThemeComponentPixelValue(themeManager, ThemeComponents.CommonComponents.Dashboards.Cell.Border);
+            CellBorderWidth = GetThemeComponentPixelValue(themeManager, ThemeComponents.CommonComponents.Dashboards.Cell.BorderWidth);
             CellSpacing = GetThemeComponentPixelValue(themeManager, ThemeComponents.CommonComponents.Dashboards.Cell.Spacing);
-            ContentPadding = GetThemeComponentPixelValue(themeManager, ThemeComponents.CommonComponents.Dashboards.Cell.Padding);
+            ContentPadding = GetThemeComponentPixelValue(themeManager, ThemeComponents.CommonComponents.Dashboards.Cell.ContentPadding);
             HeaderHeight = GetThemeComponentPixelValue(themeManager, ThemeComponents.CommonComponents.Dashboards.Header.Height);
-            TopOffset = GetThemeComponentPixelValue(themeManager, ThemeComponents.CommonComponents.Dashboards.Container.Top);
-            LeftOffset = GetThemeComponentPixelValue(themeManager, ThemeComponents.CommonComponents.Dashboards.Container.Left);
+            TopOffset = GetThemeComponentPixelValue(themeManager, ThemeComponents.CommonComponents.Dashboards.Container.TopOffset);
+            LeftOffset = GetThemeComponentPixelValue(themeManager, ThemeComponents.CommonComponents.Dashboards.Container.LeftOffset);
         }
 
         public int CellBorderWidth { get; private set; }

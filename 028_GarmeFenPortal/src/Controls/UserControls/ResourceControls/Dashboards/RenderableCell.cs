@@ -131,7 +131,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards
         private HtmlGenericControl CellHeader()
         {
             var cellTitleDiv = CreateDiv("title");
-            cellTitleDiv.Style[HtmlTextWriterStyle.Color] = CellThemeManager[ThemeComponents.CommonComponents.Base.FontColor];
+            cellTitleDiv.Style[HtmlTextWriterStyle.Color] = CellThemeManager[ThemeComponents.CommonComponents.Base.ForegroundColor];
             cellTitleDiv.InnerText = GetCellTitle();
             return cellTitleDiv;
         }

@@ -56,7 +56,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.DataSource
                 return SecureResourceService.Static.GetResourceForRead(resourceId, User.CurrentUser);
             }).OfType<IDeployableToCube>();
 
-            DeployResultsCollection results = deployer.Deploy(calculations);
+            DeployResult results = deployer.Deploy(calculations);
 
             return DeployResponse.FromResult(results);
         }

@@ -15,7 +15,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Imports
 
             // Counts only resources rejected for having a newer version than this server.
             var badByUserCount = pipeline.InvalidResources.OfType<NullResource>().Count(r =>
-                r.FailureReason == FailureReason.ResourceVersionAfterCurrentServerVersion);
+                r.FailureReason == FailureReason.ResourceFromFuture);
 
             if (badByUserCount > 0)
             {

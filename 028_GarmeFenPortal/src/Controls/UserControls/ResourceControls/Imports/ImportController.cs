@@ -232,7 +232,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Imports
 
 		private void RefreshFolderOptionItems()
 		{
-			GlobalOptions.ForPageKey(Controller.PageKey)
+			GlobalOptions.ForPageKey(PageKey.Current)
 				.OptionProvidersOfType<FolderViewOptionProvider>()
 				.ForEach(o => o.MarkAsDirty());
 		}

@@ -28,7 +28,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Imports
 
             // Any non-success result is turned into an exception, so later stages only run after a
             // successful insert.
-            if (result.InsertionResult != InsertionResult.Success)
+            if (result.InsertionResult != InsertionResult.Successful)
             {
                 throw BuildImportFailedResponse(result.InsertionResult, pipeline);
             }
@@ -51,18 +51,18 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Imports
         {
             switch (insertionResult)
             {
-                case InsertionResult.DestinationIsSystemResource:
+                case InsertionResult.DestinationIsSystemContent:
                     throw new CriticalImportException(ImportErrorType.DestinationIsSystemContent, ModalPopupText.MessageText_CannotOverwriteSystemContent);
 
-                case InsertionResult.DestinationIsReadOnlyResource:
+                case InsertionResult.DestinationIsReadOnlyContent:
                     throw new CriticalImportException(ImportErrorType.DestinationIsReadOnlyContent, ModalPopupText.MessageText_CannotOverwriteReadOnlyContent);
 
-                case InsertionResult.Conflict:
+                case InsertionResult.ResourcesExistWithSameName:
                     // A conflict is not critical. The thrown ConflictImportException carries the
                     // conflicting paths so the user can pick a resolution.
                     throw BuildResourceConflictResponse(pipeline);
 
-                case InsertionResult.InvalidOperation:
+                case InsertionResult.NoRequiredPermissions:
                     // These permissions are listed in the message as their localized names, joined
                     // with ", ".
                     Enum[] adminResourceRights = { OrganizationPermissionAction.ViewResourceManager, ResourcePermissionAction.ConnectorTryImport };

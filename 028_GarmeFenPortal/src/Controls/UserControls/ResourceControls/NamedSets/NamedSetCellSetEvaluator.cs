@@ -19,7 +19,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.NamedSets
 
             // Caps axis 0 at NamedSetCellLimit, matching the vertical page size set on the
             // resource.
-            LimitAxis(query, ResourceInstance.Connection, AxisIndex.Axis_0, ApplicationSettings.Current.NamedSetCellLimit);
+            LimitAxis(query, ResourceInstance.Connection, AxisIndex.XAxis, ApplicationSettings.Current.NamedSetCellLimit);
 
             return query;
         }

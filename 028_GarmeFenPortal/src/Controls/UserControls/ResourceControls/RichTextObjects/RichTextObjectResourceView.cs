@@ -36,7 +36,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.RichTextObjects
 					ResourceCategory.Elements,
 					ResourceSelectionDisplayTargets.AssociateWithResource,
 					90,
-					menuKey: "t" );
+					accelerator: "t" );
 			}
 		}
 

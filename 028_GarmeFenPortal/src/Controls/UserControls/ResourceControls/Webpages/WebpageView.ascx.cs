@@ -26,7 +26,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Webpages
 			base.OnInitSafe(e);
 
 			// Only users allowed to design this resource type can edit the address.
-			UrlInput.Enabled = ResourceInstance.CanDesignType(User.CurrentUser);
+			UrlInput.Enabled = SecurityService.CanDesignType(ResourceInstance, User.CurrentUser);
 
 			UrlInput.Attributes["onchange"] = this.JavaScriptObjectName() + ".markAsUnsavedChanges();";
 			// Pressing Enter (key code 13) clicks the refresh button and cancels the default
