@@ -66,7 +66,7 @@ public class InteractiveResourceControlContainer : PanedControl, ICanHasStatePoc
     {
         // The reference and mode are stored for other parts of the page to read back from this
         // pocket.
-        this.StatePocket[GarmeFen.Portal.Controls.UserControls.ResourceSessionExtensions.ResourceReferenceSessionKey] = this.ResourceReference;
+        this.StatePocket[GarmeFen.Portal.Modules.ResourceSessionExtensions.ResourceReferenceSessionKey] = this.ResourceReference;
         this.StatePocket["ViewMode"] = this.ViewMode;
 
         var options = new ResourceOptionState

@@ -342,7 +342,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ModalPopups
       DestinationFolderId = SafeGetParent(DisplayArgs.TargetResource).Id;
 
       txtName.Text = DisplayArgs.TargetResource.Name.Value;
-      txtName.AjaxSetFocus();
+      ScriptManager.GetCurrent(Page).AjaxSetFocus(txtName);
       txtName.Attributes.Add("onfocusin", "select();");
 
       txtDestination.Enabled = false;

@@ -8,6 +8,7 @@ using GarmeFen.Resources.Printing;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Scripts;
 using Pelvazo.Web.Core.StyleSheets;
+using IStyleSheet = Pelvazo.Web.Core.StyleSheets.IStyleSheet;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards
 {
@@ -93,20 +94,15 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards
         /// </summary>
         private HtmlGenericControl CreateDashboardControl(Size<Pixels> availableSpace)
         {
-            return new HtmlGenericControl("div")
-                {
-                    Attributes =
-                        {
-                            {"class", "dashboard"}
-                        },
-                    Style =
-                        {
-                            {HtmlTextWriterStyle.Width, string.Format("{0}px", availableSpace.Width)},
-                            {HtmlTextWriterStyle.Height, string.Format("{0}px", availableSpace.Height)},
-                            {HtmlTextWriterStyle.Top, string.Format("{0}px", ContentOffset.Height)},
-                            {HtmlTextWriterStyle.Left, string.Format("{0}px", ContentOffset.Width)}
-                        },
-                };
+            // AttributeCollection and CssStyleCollection take no collection initializer in .NET
+            // Framework 4.8 (not IEnumerable), so the entries are added one by one.
+            var div = new HtmlGenericControl("div");
+            div.Attributes.Add("class", "dashboard");
+            div.Style.Add(HtmlTextWriterStyle.Width, string.Format("{0}px", availableSpace.Width));
+            div.Style.Add(HtmlTextWriterStyle.Height, string.Format("{0}px", availableSpace.Height));
+            div.Style.Add(HtmlTextWriterStyle.Top, string.Format("{0}px", ContentOffset.Height));
+            div.Style.Add(HtmlTextWriterStyle.Left, string.Format("{0}px", ContentOffset.Width));
+            return div;
         }
 
         /// <summary>
@@ -145,13 +141,8 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards
         /// </summary>
         protected virtual ScriptedHtmlGenericControlFragment GetDashboardBackgroundCell(DashboardCell cell, Size<Pixels> size, DashboardRenderablePartFactory dashboardRenderablePartFactory)
         {
-            var div = new HtmlGenericControl("div")
-            {
-                Attributes =
-                {
-                    {"class", "background-cell-wrapper"}
-                },
-            };
+            var div = new HtmlGenericControl("div");
+            div.Attributes.Add("class", "background-cell-wrapper");
             div.Style["width"] = size.Width.ToString() + "px";
             div.Style["height"] = size.Height.ToString() + "px";
             var result = dashboardRenderablePartFactory.CreateBackgroundCell(cell, size).Render();

@@ -11,6 +11,7 @@ using Pelvazo.Helpers;
 using Pelvazo.Olap.Query;
 using Pelvazo.Query;
 using Pelvazo.Query.CubeModel;
+using Pelvazo.Query.Connections;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Text;
 using Pelvazo.XpressionGrid;

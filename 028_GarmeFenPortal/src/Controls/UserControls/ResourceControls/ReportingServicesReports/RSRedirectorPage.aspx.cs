@@ -50,7 +50,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.ReportingServic
         {
             get 
             {
-                var resourceReference = (GarmeFen.Core.Resources.IResourceReference)StatePocket[GarmeFen.Portal.ResourceSessionExtensions.ResourceReferenceSessionKey];
+                var resourceReference = (GarmeFen.Core.Resources.IResourceReference)StatePocket[GarmeFen.Portal.Modules.ResourceSessionExtensions.ResourceReferenceSessionKey];
                 return (GarmeFen.Resources.ReportingServicesReports.ReportingServicesReport)resourceReference.ResourceForWrite;
             }
         }
