@@ -25,6 +25,8 @@ namespace Pelvazo.Query.Filters
         GeneralFilter,
         // Appended likewise (028's query-string filter and report pack repeat-by filters).
         QueryString,
-        NonTuple
+        NonTuple,
+        // Appended likewise (028's dashboard measure-group filters).
+        LessImportant
     }
 }

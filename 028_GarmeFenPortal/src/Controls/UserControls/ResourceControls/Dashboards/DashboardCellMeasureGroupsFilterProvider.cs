@@ -42,7 +42,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards
             // static filter.
             return _dashboard.CellInformation.GetOrDefault(_cellInstanceId)
               .Maybe(x => x.Resource)
-              .Using(r => new MeasureGroupFilterBuilder().GetMeasureGroupsApplicableToCatalog(r, catalog))
+              .Using(r => new MeasureGroupFilterBuilder().GetMeasureGroupsApplicableToCatalog(r.ToEnumerable(), catalog))
               .Select(mg => new StaticFilter(FilterPrecedenceType.LessImportant, mg));
         }
 
