@@ -1,10 +1,32 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using GarmeFen.Core.Resources;
+using GarmeFen.Core.Security;
+using Moq;
+using Pelvazo.DependencyInjection.Autofac;
+using Pelvazo.Reflection.Assemblies;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls.Imports;
 using Xunit;
 
 public class ImportStageTests
 {
+    class CoreAssemblies : IPelvazoAssemblyProvider
+    {
+        public IEnumerable<Assembly> Assemblies => new[] { typeof(Resource).Assembly };
+    }
+
+    public ImportStageTests()
+    {
+        // Resources look their type info up on construction, as the portal's container sets it up.
+        var types = new AutofacContainerBuilder();
+        types.RegisterInstance(new CoreAssemblies()).As<IPelvazoAssemblyProvider>();
+        types.RegisterAttributedClasses(typeof(Resource).Assembly);
+        ResourceTypeInfoManager.Instance = types.Build().Resolve<IResourceTypeInfoManager>();
+        // A resource made outside a signed-in organization takes the global policy.
+        PolicyHelper.Static = Mock.Of<IPolicyHelper>();
+    }
+
     static ImportPipeline PipelineAfterPopulate(Resource[] imported, Resource[] invalid)
     {
         var set = new DisconnectedResourceSet();
