@@ -52,14 +52,14 @@ public class SolutionModificationPermissionChecker : ISolutionModificationPermis
             return _securityService.CanPerform(organization, ResourceDesignPermissionAction.EditSolutions, user);
         }
 
-        // Without the bypass switch the licence tier decides: No refuses everyone, Partner needs
-        // partner design access and Developer needs the edit-solutions permission. An unknown tier
+        // Without the bypass switch the licence tier decides: None refuses everyone, PartnersOnly needs
+        // partner design access and ModelDesigners needs the edit-solutions permission. An unknown tier
         // throws rather than silently refusing.
         return _licenseStore.GetLicense().EnableEditingSolution switch
         {
-            EnableEditingSolution.No => false,
-            EnableEditingSolution.Partner => _securityService.CanPerform(organization, PartnerPermissionAction.DesignAccess, user),
-            EnableEditingSolution.Developer => _securityService.CanPerform(organization,
+            EnableEditingSolution.None => false,
+            EnableEditingSolution.PartnersOnly => _securityService.CanPerform(organization, PartnerPermissionAction.DesignAccess, user),
+            EnableEditingSolution.ModelDesigners => _securityService.CanPerform(organization,
                 ResourceDesignPermissionAction.EditSolutions, user),
             _ => throw new ArgumentOutOfRangeException(),
         };
@@ -76,13 +76,13 @@ public class SolutionModificationPermissionChecker : ISolutionModificationPermis
             return true;
         }
 
-        // Unlike enabling, modifying under a Developer licence needs no permission at all once
+        // Unlike enabling, modifying under a ModelDesigners licence needs no permission at all once
         // editing is on, and the bypass switch plays no part here.
         return _licenseStore.GetLicense().EnableEditingSolution switch
         {
-            EnableEditingSolution.No => false,
-            EnableEditingSolution.Partner => _securityService.CanPerform(organization, PartnerPermissionAction.DesignAccess, user),
-            EnableEditingSolution.Developer => true,
+            EnableEditingSolution.None => false,
+            EnableEditingSolution.PartnersOnly => _securityService.CanPerform(organization, PartnerPermissionAction.DesignAccess, user),
+            EnableEditingSolution.ModelDesigners => true,
             _ => throw new ArgumentOutOfRangeException(),
         };
     }
