@@ -26,8 +26,8 @@ namespace ObmeDor.UI.Models.ModelProcess
             // Id equality is definite; a name match with different Ids only counts as likely, so a
             // configuration that was deleted and recreated under the same name can still be
             // paired.
-            if (from.Id == to.Id) return MatchConfidence.Found;
-            if (from.Name == to.Name) return MatchConfidence.Likely;
+            if (from.Id == to.Id) return MatchConfidence.Exact;
+            if (from.Name == to.Name) return MatchConfidence.Candidate;
 
             return MatchConfidence.None;
         }
@@ -44,7 +44,7 @@ namespace ObmeDor.UI.Models.ModelProcess
         /// </summary>
         public bool AreChildrenOrdered(ProcessConfigurationNode node) => false;
 
-        public CompareChildren ChildComparison(ProcessConfigurationNode node) => CompareChildren.InDifferenceNodesOnly;
+        public CompareChildren ChildComparison(ProcessConfigurationNode node) => CompareChildren.Individually;
 
         public IDifferenceDisplayNode CreateDifferenceNode(ProcessConfigurationNode from, ProcessConfigurationNode to, IReadOnlyCollection<ISummaryNode> comparedChildren)
         {

@@ -84,7 +84,7 @@ public class ProcessConfigurationSummaryBuilder : IProcessConfigurationSummaryBu
         {
             yield return new PropertyRowNode(ModelText.Options, new ISummaryNode[1]
             {
-                new InlineListNode(inline: true, list)
+                new InlineListNode(true, list)
             });
         }
         yield return new PropertyRowNode(ModelText.DataSources, new ISummaryNode[1]
@@ -228,7 +228,7 @@ public class ProcessConfigurationSummaryBuilder : IProcessConfigurationSummaryBu
             {
                 yield return Option(ProcessConfigurationSummaryOptions.ProcessDataLoadType, ProcessText.FullRefresh);
             }
-            else if (options.ProcessDataLoadType == ProcessDataLoadType.QuickIncremental)
+            else if (options.ProcessDataLoadType == ProcessDataLoadType.Quick)
             {
                 yield return Option(ProcessConfigurationSummaryOptions.ProcessDataLoadType, ProcessText.QuickIncremental);
             }

@@ -13,10 +13,10 @@ namespace ObmeDor.UI.Models.Pipeline
 			// Id match is tried before name so a renamed column still pairs with its earlier
 			// version; a name-only match ranks lower.
 			if (from.Id == to.Id)
-				return MatchConfidence.PartialP0;
+				return MatchConfidence.Exact;
 
 			if (from.Name == to.Name)
-				return MatchConfidence.PartialP1;
+				return MatchConfidence.Candidate;
 
 			return MatchConfidence.None;
 		}
@@ -37,7 +37,7 @@ namespace ObmeDor.UI.Models.Pipeline
 
 		public CompareChildren ChildComparison(IndexColumnNode node)
 		{
-			return CompareChildren.Always;
+			return CompareChildren.Individually;
 		}
 
 		public IDifferenceDisplayNode CreateDifferenceNode(IndexColumnNode from, IndexColumnNode to, IReadOnlyCollection<ISummaryNode> comparedChildren)

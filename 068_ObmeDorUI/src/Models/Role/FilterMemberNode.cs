@@ -55,9 +55,9 @@ namespace ObmeDor.UI.Models.Role
         {
             // Two filter members match only when both Id and MemberType are equal. The descriptive
             // child node is not compared.
-            if (from.Id != to.Id || from.MemberType != to.MemberType) return MatchConfidence.NoMatch;
+            if (from.Id != to.Id || from.MemberType != to.MemberType) return MatchConfidence.None;
 
-            return MatchConfidence.Match;
+            return MatchConfidence.Exact;
         }
     }
 }

@@ -24,10 +24,10 @@ namespace ObmeDor.UI.Models.Role
         {
             // The id wins; a shared display or database name alone only suggests a match, letting
             // renamed pipelines still pair up.
-            if (from.Id == to.Id) return MatchConfidence.IdMatch;
+            if (from.Id == to.Id) return MatchConfidence.Exact;
             if (from.DisplayName == to.DisplayName || from.DatabaseName == to.DatabaseName)
-                return MatchConfidence.PotentialNameMatch;
-            return MatchConfidence.NoMatch;
+                return MatchConfidence.Candidate;
+            return MatchConfidence.None;
         }
 
         public bool AreSame(PipelineNameNode @from, PipelineNameNode to)
@@ -44,7 +44,7 @@ namespace ObmeDor.UI.Models.Role
 
         public CompareChildren ChildComparison(PipelineNameNode node)
         {
-            return CompareChildren.Ignore;
+            return CompareChildren.Individually;
         }
 
         public IDifferenceDisplayNode CreateDifferenceNode(PipelineNameNode from, PipelineNameNode to, IReadOnlyCollection<ISummaryNode> comparedChildren)

@@ -12,14 +12,14 @@ namespace ObmeDor.UI.Models.Step.SummaryBuilders
             // Id equality wins over names, so a renamed column still matches its earlier version.
             if (from.Id == to.Id)
             {
-                return MatchConfidence.IdMatch;
+                return MatchConfidence.Exact;
             }
             else if (from.Name == to.Name || from.DatabaseName == to.DatabaseName)
             {
-                return MatchConfidence.NameMatch;
+                return MatchConfidence.Candidate;
             }
 
-            return MatchConfidence.NotMatch;
+            return MatchConfidence.None;
         }
 
         /// <summary>
@@ -33,7 +33,7 @@ namespace ObmeDor.UI.Models.Step.SummaryBuilders
         /// </summary>
         public bool AreChildrenOrdered(StepColumnNode node) => false;
 
-        public CompareChildren ChildComparison(StepColumnNode node) => CompareChildren.ToPossibleConflict;
+        public CompareChildren ChildComparison(StepColumnNode node) => CompareChildren.Individually;
 
         public IDifferenceDisplayNode CreateDifferenceNode(StepColumnNode from, StepColumnNode to, IReadOnlyCollection<ISummaryNode> comparedChildren)
             => new StepColumnDiffNode(from.Name, to.Name, comparedChildren);

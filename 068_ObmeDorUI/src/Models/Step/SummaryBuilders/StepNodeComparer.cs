@@ -14,10 +14,10 @@ namespace ObmeDor.UI.Models.Step.SummaryBuilders
         /// </summary>
         public MatchConfidence IsMatch(StepNode from, StepNode to) =>
             from.Id == to.Id
-                ? MatchConfidence.Certain
+                ? MatchConfidence.Exact
                 : from.Name == to.Name
-                    ? MatchConfidence.Likely
-                    : MatchConfidence.No;
+                    ? MatchConfidence.Candidate
+                    : MatchConfidence.None;
 
         /// <summary>
         /// Two matched steps count as unchanged only when their names agree; any difference in
@@ -29,7 +29,7 @@ namespace ObmeDor.UI.Models.Step.SummaryBuilders
         /// Child order is ignored, so reordering alone is not reported as a difference.
         /// </summary>
         public bool AreChildrenOrdered(StepNode node) => false;
-        public CompareChildren ChildComparison(StepNode node) => CompareChildren.Recursive;
+        public CompareChildren ChildComparison(StepNode node) => CompareChildren.Individually;
 
         public IDifferenceDisplayNode CreateDifferenceNode(StepNode from, StepNode to, IReadOnlyCollection<ISummaryNode> comparedChildren) =>
             new StepDiffNode(from.Name, to.Name, comparedChildren);

@@ -11,8 +11,8 @@ public class ColumnNodeComparer : ISummaryNodeComparer<ColumnNode>
     {
         // The same id is a certain match; if not, the same caption or the same database name is
         // only a possible match, so renames on one side can still pair up.
-        if (from.Id == to.Id) return MatchConfidence.Guaranteed;
-        if (from.Caption == to.Caption || from.DatabaseName == to.DatabaseName) return MatchConfidence.MightBe;
+        if (from.Id == to.Id) return MatchConfidence.Exact;
+        if (from.Caption == to.Caption || from.DatabaseName == to.DatabaseName) return MatchConfidence.Candidate;
         return MatchConfidence.None;
     }
 
@@ -33,7 +33,7 @@ public class ColumnNodeComparer : ISummaryNodeComparer<ColumnNode>
 
     public CompareChildren ChildComparison(ColumnNode node)
     {
-        return CompareChildren.Any;
+        return CompareChildren.Individually;
     }
 
     public IDifferenceDisplayNode CreateDifferenceNode(ColumnNode @from, ColumnNode to, IReadOnlyCollection<ISummaryNode> comparedChildren)
