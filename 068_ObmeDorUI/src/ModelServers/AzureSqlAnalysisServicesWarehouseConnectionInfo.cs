@@ -15,13 +15,13 @@ public class AzureSqlAnalysisServicesWarehouseConnectionInfo : IWarehouseConnect
         DatabaseConnectionInfo = databaseConnectionInfo;
     }
 
-    public string AnalysisServicesConnectionString => DatabaseConnectionInfo.AnalysisServicesConnectionString();
+    public string AnalysisServicesConnectionString => AzureSqlConnectionStringBuilder.AnalysisServicesConnectionString(DatabaseConnectionInfo);
     /// <summary>
     /// Tabular models use the same connection string as multidimensional ones; only Power BI gets
     /// its own form.
     /// </summary>
-    public string TabularConnectionString => DatabaseConnectionInfo.AnalysisServicesConnectionString();
-    public string PowerBIConnectionString => DatabaseConnectionInfo.AnalysisServicesConnectionStringForPowerBI();
+    public string TabularConnectionString => AzureSqlConnectionStringBuilder.AnalysisServicesConnectionString(DatabaseConnectionInfo);
+    public string PowerBIConnectionString => AzureSqlConnectionStringBuilder.AnalysisServicesConnectionStringForPowerBI(DatabaseConnectionInfo);
     public string AnalysisServicesManagedProvider => "System.Data.SqlClient";
     public ImpersonationContext GetImpersonationContext()
     {

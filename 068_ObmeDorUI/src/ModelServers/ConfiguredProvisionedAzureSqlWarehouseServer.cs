@@ -95,7 +95,9 @@ namespace ObmeDor.UI.ModelServers
                 ConnectionInfo.Server,
                 ConnectionInfo.UserName,
                 ConnectionInfo.Password,
-                ConnectionInfo.Authentication);
+                ConnectionInfo.Authentication,
+                null,
+                null);
 
         public IPluginRuleSet RuleSet => new EmptyPluginRuleSet();
 

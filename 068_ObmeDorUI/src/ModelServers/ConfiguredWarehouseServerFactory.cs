@@ -49,7 +49,7 @@ internal class ConfiguredWarehouseServerFactory : IConfiguredWarehouseServerFact
     // handlers must follow the order Match declares for the state.
     public IConfiguredWarehouseServer Create(IWarehouseServerState warehouseServer, OrganizationId organizationId)
     {
-        return warehouseServer.Match(
+        return warehouseServer.Match<IConfiguredWarehouseServer>(
             sqlServer => new ConfiguredMsSqlServerWarehouseServer(_msSqlServerWarehouseFactory, sqlServer),
             provisionedAzureSql =>
             {
@@ -81,7 +81,7 @@ internal class ConfiguredWarehouseServerFactory : IConfiguredWarehouseServerFact
     // always uses SQL Server authentication, whatever authentication the stored state had.
     public IConfiguredWarehouseServer CreateWithLogin(IWarehouseServerState warehouseServer, OrganizationId organizationId, ISqlUserCredentials credentials)
     {
-        return warehouseServer.Match(
+        return warehouseServer.Match<IConfiguredWarehouseServer>(
             sqlServer =>
             {
                 // Only the server name is kept from the stored connection; its user, password and
@@ -90,7 +90,7 @@ internal class ConfiguredWarehouseServerFactory : IConfiguredWarehouseServerFact
                     sqlServer.ConnectionInfo.Server,
                     credentials.Username,
                     credentials.Password,
-                    DatabaseAuthentication.SqlServerAuthentication);
+                    DatabaseAuthentication.Sql);
                 // A new state object is built instead of editing the stored one, so the login
                 // never leaks into the stored state; the last status, summary and batch size are
                 // carried across.
@@ -111,7 +111,7 @@ internal class ConfiguredWarehouseServerFactory : IConfiguredWarehouseServerFact
                     AzureSqlWarehouseDatabaseType = provisionedAzureSqlServerConnectionInfo.AzureSqlWarehouseDatabaseType,
                     ExternalServer = provisionedAzureSqlServerConnectionInfo.ExternalServer,
                     Server = provisionedAzureSqlServerConnectionInfo.Server,
-                    Authentication = AzureSqlAuthentication.SqlServerAuthentication,
+                    Authentication = AzureSqlAuthentication.Sql,
                     UserName = credentials.Username,
                     Password = credentials.Password
                 };
@@ -156,7 +156,7 @@ internal class ConfiguredWarehouseServerFactory : IConfiguredWarehouseServerFact
                     azureSql.ConnectionInfo.Server,
                     credentials.Username,
                     credentials.Password,
-                    AzureSqlAuthentication.SqlServerAuthentication,
+                    AzureSqlAuthentication.Sql,
                     null,
                     null);
                 // Wraps the new login with the stored status, summary and batch size so freshness
