@@ -1,6 +1,7 @@
 using System;
 using Serilog;
 using GarmeFen.Core;
+using GarmeFen.Core.Licensing;
 
 namespace ObmeDor.Core.Warehouse
 {
@@ -8,7 +9,7 @@ namespace ObmeDor.Core.Warehouse
     /// Tracks licensed storage against consumption and counts breaches by process and by day
     /// against their limits.
     /// </summary>
-    public interface IWarehouseStorageLimitEnforcer
+    public interface IWarehouseStorageLimitEnforcer : IAllModelsLimitInfoManager
     {
         SizeInKilobytes TotalConsumedKb { get; }
         SizeInKilobytes TotalLicensedKb { get; }
