@@ -26,8 +26,23 @@ namespace GarmeFen.Portal.Tests
             var builder = new PortalContainerBuilderFactory().Create(Mock.Of<IIsInCloudSetting>());
             builder.RegisterInstance(new AmbientRequestContext(), true).As<IRequestContext>();
             builder.RegisterInstance(Mock.Of<GarmeFen.Core.Logging.ILoggerControl>());
-            // Storage totals are the modeller's (its enforcer is registered by the plug-in); this call doesn't read them.
+            // Services of the admin API that this call doesn't use and whose classes are kept out or in no file yet
+            // (storage totals: the modeller's enforcer; licence presenter, B2C migrator; emailer, error reports, resource history;
+            // and, behind the controller's other services, organization factory, OAuth tokens, invited users, persistent cache).
             builder.RegisterInstance(Mock.Of<IAllModelsLimitInfoManager>());
+            builder.RegisterInstance(Mock.Of<GarmeFen.Portal.Helpers.Admin.IAdminApiLicensePresenter>());
+            builder.RegisterInstance(Mock.Of<GarmeFen.Portal.Helpers.Admin.Email.IAdminEmailer>());
+            builder.RegisterInstance(Mock.Of<GarmeFen.Portal.Helpers.Authentication.IAzureB2CUserMigrator>());
+            builder.RegisterInstance(Mock.Of<GarmeFen.Portal.Models.Diagnostics.IErrorReportsRepository>());
+            builder.RegisterInstance(Mock.Of<GarmeFen.Core.Persistence.Sql.IResourceHistoryXmlCompressor>());
+            builder.RegisterInstance(Mock.Of<GarmeFen.Core.Persistence.Sql.IResourceHistoryCreator>());
+            builder.RegisterInstance(Mock.Of<GarmeFen.Core.Security.IOrganizationFactory>());
+            builder.RegisterInstance(Mock.Of<GarmeFen.Core.OAuthTokens.IAnalysisServicesOAuthTokenProvider>());
+            builder.RegisterInstance(Mock.Of<GarmeFen.Core.Security.IInvitedUserManager>());
+            builder.RegisterInstance(Mock.Of<GarmeFen.Core.Caching.Persistent.IPersistentCache>());
+            // The SQL Server host, whose connection class is in no file: the server can't be reached.
+            builder.RegisterInstance(Mock.Of<GarmeFen.Core.Persistence.Sql.Configuration.ISqlServerConnectionManager>(m =>
+                m.CanUseDatabase(It.IsAny<GarmeFen.Core.Persistence.Sql.Configuration.SqlDatabaseConnectionInfo>()) == false));
             var container = builder.Build();
             var previous = HttpContext.Current;
             HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(TextWriter.Null));
@@ -37,14 +52,13 @@ namespace GarmeFen.Portal.Tests
                     .Create(new RequestContext(new HttpContextWrapper(HttpContext.Current), new RouteData()));
                 var controller = scope.Resolve<AdminApiController>();
 
-                // Nothing listens on port 1: the server can't be reached.
                 var result = controller.InitializeExisting(new DatabaseConfig
                 {
-                    ServerConfig = new ServerConfig { Server = "127.0.0.1,1", ConnectAs = ConnectAsAccount.SqlUser, UserName = "setup", Password = "x", IsPasswordDirty = true },
+                    ServerConfig = new ServerConfig { Server = "sql.example", ConnectAs = ConnectAsAccount.SqlUser, UserName = "setup", Password = "x", IsPasswordDirty = true },
                     DatabaseName = "Portal"
                 }).Result.Data;
 
-                Assert.Equal(Status.CouldNotConnectToDataSource, result.Status);
+                Assert.Equal(Status.Fail, result.Status);
                 Assert.Equal(new CouldNotConnectToDatabaseException("setup").Message, result.Message);
             }
             finally

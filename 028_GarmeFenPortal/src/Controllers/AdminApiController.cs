@@ -217,12 +217,12 @@ namespace GarmeFen.Portal.Controllers
                 // Any exception is turned into a result object, not an HTTP error. The setup
                 // client therefore always gets a status plus the exception message.
                 await _databaseInitializer.ConnectToExistingDatabase(databaseConfig);
-                return CreateResult(Status.Ok);
+                return CreateResult(Status.Pass);
             }
             catch (Exception e)
             {
                 _logger.Warning(e, "Attempt to connect to an existing Pelvazo database ({DatabaseName} on {Server}) failed", databaseConfig.DatabaseName, databaseConfig.ServerConfig.Server);
-                return CreateResult(Status.CouldNotConnectToDataSource, e.Message);
+                return CreateResult(Status.Fail, e.Message);
             }
         }
 
@@ -237,7 +237,7 @@ namespace GarmeFen.Portal.Controllers
                 Database = _databaseInitializer.ConfigurationForNewDatabase(),
                 LicenseKey = null,
                 Authentication = SecurityConfigurationViewModel.FromServerModel(_authenticationConfigurationManager.CreateNewConfiguration()),
-                LicenseType = _productInformation.DefaultLicenseKey == Guid.Empty ? LicenseType.Purchased : LicenseType.Trial,
+                LicenseType = _productInformation.DefaultLicenseKey == Guid.Empty ? LicenseType.Custom : LicenseType.Default,
                 ReportProductUsage = ReportProductUsage.Default
             });
         }
@@ -252,7 +252,7 @@ namespace GarmeFen.Portal.Controllers
                 // A trial always uses the product's default license key and ignores
                 // config.LicenseKey. A purchased license with no key falls back to Guid.Empty
                 // through GetValueOrDefault.
-                var licenseKey = config.LicenseType == LicenseType.Trial ? _productInformation.DefaultLicenseKey : config.LicenseKey.GetValueOrDefault();
+                var licenseKey = config.LicenseType == LicenseType.Default ? _productInformation.DefaultLicenseKey : config.LicenseKey.GetValueOrDefault();
                 await _databaseInitializer.InitializeNewDatabase(config.Database,
                     config.ExternalUrl,
                     SecurityConfigurationViewModel.ToServerModel(config.Authentication),
@@ -265,7 +265,7 @@ namespace GarmeFen.Portal.Controllers
                 // license setup succeed. A failure in an earlier step leaves the user
                 // unauthorized.
                 _systemAdministrationAuthorization.AuthorizeCurrentUser();
-                return CreateResult(Status.Ok);
+                return CreateResult(Status.Pass);
             }
             catch (Exception e)
             {
@@ -273,7 +273,7 @@ namespace GarmeFen.Portal.Controllers
                 // including license and authentication errors. The message text is the only thing
                 // that tells them apart.
                 _logger.Warning(e, "Attempt to initialize a new Pelvazo database ({DatabaseName} on {Server}) failed", config.Database.DatabaseName, config.Database.ServerConfig.Server);
-                return CreateResult(Status.CouldNotConnectToDataSource, e.Message);
+                return CreateResult(Status.Fail, e.Message);
             }
         }
 
@@ -285,12 +285,12 @@ namespace GarmeFen.Portal.Controllers
             try
             {
                 _databaseInitializer.InitializeConnectedDatabase();
-                return CreateResult(Status.Ok);
+                return CreateResult(Status.Pass);
             }
             catch (Exception e)
             {
                 _logger.Warning(e, "Attempt to initialize the connected database failed");
-                return CreateResult(Status.CouldNotConnectToDataSource, e.Message);
+                return CreateResult(Status.Fail, e.Message);
             }
         }
 
@@ -694,7 +694,7 @@ namespace GarmeFen.Portal.Controllers
         {
             // This only queues the push on the background runner and returns at once. Completion
             // and errors are not reported back to the caller.
-            _backgroundRunner.Run<UserDetailsSender, UserEmailPusherConfig>(new UserEmailPusherConfig(true, cancellationToken: CancellationToken.None));
+            _backgroundRunner.Run<UserDetailsSender, UserEmailPusherConfig>(new UserEmailPusherConfig(true, null, CancellationToken.None));
         }
 
         /// <summary>

@@ -34,6 +34,7 @@ namespace GarmeFen.Core.Settings.New
         where TStore : ISettingsStore
     {
         T Accept<T>(ISettingVisitor<TStore, T> visitor);
+        void WriteTo(ISettingWriter writer, string serializedValue);
     }
 
     /// <summary>
