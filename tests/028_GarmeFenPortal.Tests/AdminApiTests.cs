@@ -16,6 +16,8 @@ using Status = GarmeFen.Core.Resources.DataSources.Status;
 
 namespace GarmeFen.Portal.Tests
 {
+    // Building the portal container sets the static branding the theme tests stand in for.
+    [Collection("PortalStatics")]
     public class AdminApiTests
     {
         [Fact]

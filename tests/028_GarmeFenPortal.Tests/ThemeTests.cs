@@ -9,6 +9,7 @@ using Xunit;
 
 namespace GarmeFen.Portal.Tests
 {
+    [Collection("PortalStatics")]
     public class ThemeTests : System.IDisposable
     {
         private readonly IBrandingParameters _branding = StaticBrandingParameters.Instance;
