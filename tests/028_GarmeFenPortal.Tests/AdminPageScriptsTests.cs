@@ -14,6 +14,7 @@ using Xunit;
 
 namespace GarmeFen.Portal.Tests
 {
+    [Collection("PortalStatics")]
     public class AdminPageScriptsTests
     {
         [Fact]
