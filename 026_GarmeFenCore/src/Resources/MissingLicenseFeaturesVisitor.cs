@@ -25,7 +25,9 @@ namespace GarmeFen.Core.Resources
             if (constraintGroup.Accept(new EvaluateLicenseFeatureConstraintVisitor(licensedFeaturesProvider)))
                 return new LicenseFeatureConstraint();
 
-            return new LicenseFeatureConstraintGroup(constraintGroup.Operator, constraintGroup.Constraints.Select(c => c.Accept(this)).ToList());
+            // A satisfied member of an unsatisfied group is left out rather than shown as an empty leaf.
+            return new LicenseFeatureConstraintGroup(constraintGroup.Operator, constraintGroup.Constraints.Select(c => c.Accept(this))
+                .Where(c => c is ILicenseFeatureConstraintGroup || c.LicenseFeatures.Any()).ToList());
         }
     }
 }

@@ -49,8 +49,9 @@ namespace GarmeFen.Core.Security
 		public Task<IEnumerable<Microsoft.Graph.Models.Group>> GetAllSubGroupsAsync(Microsoft.Graph.Models.Group group, CancellationToken cancellationToken) =>
 			Cached(nameof(GetAllSubGroupsAsync), group.Id, () => graph.Value.GetAllSubGroupsAsync(group, cancellationToken));
 
+		// Not kept: with group caching switched off the directory asks Graph for the membership on every call.
 		public Task<bool> IsInGroupAsync(string directoryId, string groupId, CancellationToken cancellationToken) =>
-			Cached(nameof(IsInGroupAsync), directoryId + "|" + groupId, () => graph.Value.IsInGroupAsync(directoryId, groupId, cancellationToken));
+			graph.Value.IsInGroupAsync(directoryId, groupId, cancellationToken);
 
 		public Task<IEnumerable<string>> GroupsAsync(string objectId, CancellationToken cancellationToken) =>
 			Cached(nameof(GroupsAsync), objectId, () => graph.Value.GroupsAsync(objectId, cancellationToken));

@@ -516,7 +516,7 @@ namespace GarmeFen.Portal.Controls
 			{
 			case UserInputType.String:
 				// The value is sanitized only when the instance is HTML.
-				typedTemplateInstance.SetInstanceValue(fieldId, typedTemplateInstance.TemplateInstance.TemplateResource.ResourceForRead.IsHtml ? HtmlSanitizer.Sanitize(textValue) : textValue);
+				typedTemplateInstance.SetInstanceValue(fieldId, typedTemplateInstance.TemplateInstance.IsHtml ? HtmlSanitizer.Sanitize(textValue) : textValue);
 				break;
 			case UserInputType.Integer:
 			{

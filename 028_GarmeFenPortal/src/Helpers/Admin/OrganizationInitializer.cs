@@ -73,7 +73,7 @@ namespace GarmeFen.Portal.Helpers.Admin
             {
                 return;
             }
-            // Only Azure and Sql warehouse types are stored; any other type is silently skipped.
+            // Only ProvisionedAzureSql and ProvisionedMsSql warehouse types are stored; any other type is silently skipped.
             if (warehouseConfig.WarehouseServerType == WarehouseServerType.ProvisionedAzureSql)
             {
                 // An empty or null external server name falls back to the internal server name, so
@@ -114,7 +114,7 @@ namespace GarmeFen.Portal.Helpers.Admin
             {
                 return;
             }
-            // Only the Sql cube server type is stored; other types leave the cube setting unset,
+            // Only the ProvisionedAnalysisServices cube server type is stored; other types leave the cube setting unset,
             // and the cube warmup then skips the organization.
             if (cubeServerConfig.CubeServerType == CubeServerType.ProvisionedAnalysisServices)
             {

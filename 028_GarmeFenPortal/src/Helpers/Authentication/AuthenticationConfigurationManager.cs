@@ -46,8 +46,8 @@ namespace GarmeFen.Portal.Helpers.Authentication
                 OktaApiKey = _configuration.OktaApiKey,
                 OktaSearchLimit = _configuration.OktaSearchLimit,
             };
-            // A configuration read back with an Unknown protocol is reported as ActiveDirectory,
-            // so callers never see Unknown.
+            // A configuration read back with a NotConfigured protocol is reported as Basic,
+            // so callers never see NotConfigured.
             ApplyDefaults(result);
             return result;
         }
@@ -61,7 +61,7 @@ namespace GarmeFen.Portal.Helpers.Authentication
 
         private static void ApplyDefaults(SecurityConfiguration config)
         {
-            // Only Unknown is replaced; any protocol already set is kept.
+            // Only NotConfigured is replaced; any protocol already set is kept.
             if (config.AuthenticationProtocol == AuthenticationProtocol.NotConfigured)
             {
                 // Next login needs to be "full login" which is the most strict verification.
@@ -83,7 +83,7 @@ namespace GarmeFen.Portal.Helpers.Authentication
             _serviceBus.Broadcast(new AuthenticationSettingsChanged());
         }
 
-        // In the cloud an Unknown protocol is still accepted; on premises it is rejected.
+        // In the cloud a NotConfigured protocol is still accepted; on premises it is rejected.
         private bool IsValidConfiguration(SecurityConfiguration config) => config.AuthenticationProtocol != AuthenticationProtocol.NotConfigured || _inCloud.Value;
     }
 }

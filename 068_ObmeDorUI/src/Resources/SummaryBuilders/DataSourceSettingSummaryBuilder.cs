@@ -106,7 +106,7 @@ namespace ObmeDor.UI.Resources.SummaryBuilders
         private static ISummaryNode DateTimeSetting(IDataSourceDateTimeSetting setting) => new DateTimeNode(setting.Value, Pelvazo.Web.Core.DateTimeFormat.LongDateLongTime);
         private static ISummaryNode EnumSetting(IDataSourceEnumSetting setting) => new ValueNode(setting.Value) { Caption = setting.Caption };
         /// <summary>
-        /// Children are sorted on caption, so display order does not depend on stored order.
+        /// Compared as a group: any change shows the whole list of each version.
         /// </summary>
         private static ISummaryNode StringListSetting(IDataSourceStringListSetting setting) => new ListNode(setting.Value.Select(s => new ValueNode(s) { Key = s }), true, CompareChildren.AsGroup);
         private static ISummaryNode OptionedCharacterSetting(IDataSourceOptionedCharacterSetting setting) => new ValueNode(setting.Value.ToString()) { Caption = setting.Caption };

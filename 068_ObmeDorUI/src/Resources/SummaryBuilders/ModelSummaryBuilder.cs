@@ -166,8 +166,8 @@ public abstract class ModelSummaryBuilder<TModelResource> : AsyncResourceSummary
 
         yield return new PropertyRowNode(ModelText.DeployCalculations, new BooleanNode(model.DeployCalculations));
 
-        // Measure naming is only listed when the model has a semantic layer; with None the row is
-        // left out entirely.
+        // Measure naming applies only to tabular deployment (any layer but Multidimensional, as in
+        // SupportsTabularDeployment); a multidimensional model leaves the row out.
         if (model.SemanticLayerType is not SemanticLayerType.Multidimensional)
         {
             yield return new PropertyRowNode(

@@ -35,9 +35,10 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
 		/// </summary>
 		internal string RefreshStyles()
 		{
-			PortalThemeManager.StylesheetGroupCssHasChanged(PortalThemeManager.GlobalStylesheetsLinkId, PageKey.Current);
-			PortalThemeManager.StylesheetGroupCssHasChanged(PortalThemeManager.ResourceStyleSheetsLinkId, PageKey.Current);
-			return PortalThemeManager.GetRegisterStylesheetScript(PageKey.Current, PortalThemeManager.GlobalStylesheetsLinkId.ToEnumerable()) + PortalThemeManager.GetRegisterStylesheetScript(PageKey.Current, PortalThemeManager.ResourceStyleSheetsLinkId.ToEnumerable());
+			var pageKey = PageKey.Current;
+			PortalThemeManager.StylesheetGroupCssHasChanged(PortalThemeManager.GlobalStylesheetsLinkId, pageKey);
+			PortalThemeManager.StylesheetGroupCssHasChanged(PortalThemeManager.ResourceStyleSheetsLinkId, pageKey);
+			return PortalThemeManager.GetRegisterStylesheetScript(pageKey, PortalThemeManager.GlobalStylesheetsLinkId.ToEnumerable()) + PortalThemeManager.GetRegisterStylesheetScript(pageKey, PortalThemeManager.ResourceStyleSheetsLinkId.ToEnumerable());
 		}
 
 		public void SetApplicableResourceTypes(IEnumerable<string> applicableResourceTypes)

@@ -17,7 +17,7 @@ public class PipelineColumnViewModel : ColumnViewModel
     }
 
     /// <summary>
-    /// Has no public setter, so it only gets a value through serialization or reflection.
+    /// Set by the constructor from the pipeline's keys; the private setter is for deserialization.
     /// </summary>
     public bool IsKey { get; private set; }
 }
