@@ -9,6 +9,13 @@ namespace ObmeDor.Core.Exceptions
     {
         private readonly Type _proxyType;
 
+        public DataSourceRemoteProcedureTimeoutException(TimeSpan proxyTimeout, Type proxyType, Exception innerException)
+            : base($"The data source call on {proxyType.Name} did not answer within {proxyTimeout}.", innerException)
+        {
+            ProxyTimeout = proxyTimeout;
+            _proxyType = proxyType;
+        }
+
         public TimeSpan ProxyTimeout { get; }
 
         public LogProperties GetLogProperties()

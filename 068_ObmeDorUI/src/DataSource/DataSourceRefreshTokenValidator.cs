@@ -5,6 +5,7 @@ using GarmeFen.Core.OAuthTokens;
 using Core.DataSources.OAuth;
 using Serilog;
 using OAuthTokens = GarmeFen.Core.OAuthTokens.OAuthTokens;
+using RefreshToken = GarmeFen.Core.OAuthTokens.RefreshToken;
 
 [SingleInstance(As = new[] { typeof(IDataSourceRefreshTokenValidator) })]
 public class DataSourceRefreshTokenValidator : IDataSourceRefreshTokenValidator

@@ -6,15 +6,16 @@ using Autofac.AttributeExtensions;
 using Pelvazo.DataSource.MYOB.Api;
 using Pelvazo.FeatureSwitching;
 using Pelvazo.Threading.Tasks;
+using MyobApp = Pelvazo.DataSource.MYOB.Api.MyobApp;
 
 namespace ObmeDor.UI.DataSource
 {
     [SingleInstance(As = new[] { typeof(IHasMyoboAuthAppProxy) })]
     public class HasMyobOAuthAppProxy : IHasMyoboAuthAppProxy
     {
-        private readonly MyobOAuthAppProvider _appProvider;
+        private readonly MyoboAuthAppProvider _appProvider;
 
-        public HasMyobOAuthAppProxy(MyobOAuthAppProvider appProvider)
+        public HasMyobOAuthAppProxy(MyoboAuthAppProvider appProvider)
         {
             _appProvider = appProvider;
         }

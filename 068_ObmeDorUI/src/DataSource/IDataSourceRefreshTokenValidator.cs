@@ -1,5 +1,7 @@
 using GarmeFen.Core.OAuthTokens;
 using ObmeDor.Core.DataSources.OAuth;
+using OAuthTokens = GarmeFen.Core.OAuthTokens.OAuthTokens;
+using RefreshToken = GarmeFen.Core.OAuthTokens.RefreshToken;
 
 namespace ObmeDor.UI.DataSource;
 

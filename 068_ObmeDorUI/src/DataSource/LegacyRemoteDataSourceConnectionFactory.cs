@@ -159,8 +159,8 @@ namespace ObmeDor.UI.DataSource
                 return await Configure
                     .Retry
                     .On<TaskTimedOutException>()
-                    .DelayExponentially(initial: TimeSpan.FromSeconds(30), factor: 2, delayer: delayer)
-                    .GiveUpAndThrowLastAfter(numberOfAttempts: 5)
+                    .DelayExponentially(initialDelay: TimeSpan.FromSeconds(30), factor: 2, delayer: delayer)
+                    .GiveUpAndThrowLastAfter(attempts: 5)
                     .CancelOn(cancellationToken)
                     .LogTo(processLogger)
                     .Run(_ => TryRegisterProxies(connection, proxyServices.ToList(), processLogger))

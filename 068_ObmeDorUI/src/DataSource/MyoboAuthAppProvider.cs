@@ -8,6 +8,7 @@ using GarmeFen.Core.Settings.New;
 using Pelvazo.Cryptography;
 using Pelvazo.SystemInfo;
 using GalveDor.Core;
+using Pelvazo.Text;
 
 namespace ObmeDor.UI.DataSource;
 

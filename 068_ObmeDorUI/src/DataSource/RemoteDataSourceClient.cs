@@ -12,14 +12,11 @@ namespace ObmeDor.UI.DataSource
     using System.Threading.Tasks;
     using Autofac.AttributeExtensions;
     using Dasync.Collections;
-    using DataSourceProcess.Api.Dto;
-    using DataSourceProcess.Api.Proxies;
-    using DataSourceProcess.Host.Api.Proxies;
+    using Pelvazo.DataSourceProcess.Api.Proxies;
     using ObmeDor.Core.Source;
     using Nito.AsyncEx;
     using Serilog;
-    using Threading;
-    using Wamp;
+    using Pelvazo.Threading;
     using Attributes = Pelvazo.Attributes;
 
     [InstancePerLifetimeScope(As = new[] { typeof(IRemoteDataSourceClient) })]

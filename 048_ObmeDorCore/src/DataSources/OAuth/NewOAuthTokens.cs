@@ -7,8 +7,8 @@ namespace ObmeDor.Core.DataSources.OAuth;
 /// received at 10:00 expires at 11:00.
 /// </summary>
 public record NewOAuthTokens(
-    AccessToken AccessToken,
+    GarmeFen.Core.OAuthTokens.AccessToken AccessToken,
     uint? AccessTokenExpiresInSeconds,
-    RefreshToken? RefreshToken,
+    GarmeFen.Core.OAuthTokens.RefreshToken? RefreshToken,
     uint? RefreshTokenExpiresInSeconds,
     DateTime ReceivedTime);

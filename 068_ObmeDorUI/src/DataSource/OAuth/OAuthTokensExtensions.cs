@@ -5,6 +5,8 @@ using ObmeDor.Core.DataSources.OAuth;
 using Pelvazo.Primitives;
 using Pelvazo.Utilities;
 using OAuthTokens = Pelvazo.DataSource.Api.Common.Dto.OAuthTokens;
+using AccessToken = GarmeFen.Core.OAuthTokens.AccessToken;
+using RefreshToken = GarmeFen.Core.OAuthTokens.RefreshToken;
 
 namespace ObmeDor.UI.DataSource.OAuth
 {

@@ -1,4 +1,3 @@
-using Pelvazo.DataSource.Api.CustomCapability.Cache;
 using Pelvazo.DataSourceProcess.Host.Api.Proxies;
 using ObmeDor.Core.Source;
 using ObmeDor.UI.DataSource.RemoteDataSourceCommon.Host;
@@ -35,7 +34,7 @@ public class CacheProxy : ICacheProxy
         return cache.Overwrite(cacheScope, key, CreateValueFactory(valueFactoryId, cancellationToken), System.Version.Parse(version));
     }
 
-    public Task<string> GetOrAddTableProperty(DataSourceProcess.Host.Api.Dto.TableId tableId, string key, Guid valueFactoryId, string version, CancellationToken cancellationToken)
+    public Task<string> GetOrAddTableProperty(Pelvazo.DataSourceProcess.Host.Api.Dto.TableId tableId, string key, Guid valueFactoryId, string version, CancellationToken cancellationToken)
     {
         // The table id arrives in its wire form and is converted before the lookup.
         return cache.GetOrAddTableProperty(cacheScope, virtualTableIdConverter.FromSerializationModel(tableId), key, CreateValueFactory(valueFactoryId, cancellationToken), System.Version.Parse(version));

@@ -1,6 +1,5 @@
 using Pelvazo.DataSourceProcess.Host.Api.Proxies;
 using Pelvazo.Wamp;
-using static Pelvazo.DataSource.Api.Exceptions.DataSourceExceptionSerializationLogic;
 
 namespace ObmeDor.UI.DataSource.Proxy;
 
@@ -34,7 +33,7 @@ public class ExceptionHandlingCacheProxy : ICacheProxy
         return await serializingExceptionHandler.SerializeExceptions(ct => proxy.Overwrite(key, valueFactoryId, version, ct), cancellationToken).ConfigureAwait(false);
     }
 
-    public async Task<string> GetOrAddTableProperty(DataSourceProcess.Host.Api.Dto.TableId tableId, string key, Guid valueFactoryId, string version, CancellationToken cancellationToken)
+    public async Task<string> GetOrAddTableProperty(Pelvazo.DataSourceProcess.Host.Api.Dto.TableId tableId, string key, Guid valueFactoryId, string version, CancellationToken cancellationToken)
     {
         await Task.Yield();
         return await serializingExceptionHandler.SerializeExceptions(ct => proxy.GetOrAddTableProperty(tableId, key, valueFactoryId, version, ct), cancellationToken).ConfigureAwait(false);

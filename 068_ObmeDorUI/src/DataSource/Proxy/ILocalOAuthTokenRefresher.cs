@@ -1,6 +1,7 @@
 using GarmeFen.Core.OAuthTokens;
 using Pelvazo.DataSource.Api.Common.Dto;
 using ObmeDor.Core.DataSources.OAuth;
+using RefreshToken = GarmeFen.Core.OAuthTokens.RefreshToken;
 
 namespace ObmeDor.UI.DataSource.Proxy;
 

@@ -10,6 +10,7 @@ using Pelvazo.DataSource.Api.Common.OAuth;
 using Pelvazo.DataSourceProcess.Api.Proxies;
 using ObmeDor.Core.DataSources.OAuth;
 using ObmeDor.UI.DataSource.OAuth;
+using RefreshToken = GarmeFen.Core.OAuthTokens.RefreshToken;
 
 /// <summary>
 /// Builds the refresh request in the plug-in process, then runs the HTTP refresh in this process.

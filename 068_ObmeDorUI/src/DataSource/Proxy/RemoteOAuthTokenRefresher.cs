@@ -12,6 +12,8 @@ using Pelvazo.DataSourceProcess.Host.Api;
 using ObmeDor.Core.DataSources.OAuth;
 using ObmeDor.UI.DataSource.OAuth;
 using Pelvazo.Wamp;
+using RefreshToken = GarmeFen.Core.OAuthTokens.RefreshToken;
+using OAuthTokens = Pelvazo.DataSource.Api.Common.Dto.OAuthTokens;
 
 /// <summary>
 /// Refreshes OAuth tokens entirely in the plug-in process over the remote channel.
