@@ -10,7 +10,6 @@ using ObmeDor.UI.DataSource.Proxy;
 using Pelvazo.DataSource.Api.Common.Dto;
 using Pelvazo.DataSource.Api.Common.OAuth;
 using Pelvazo.DataSource.Api.Common.Schema;
-using Pelvazo.DataSourceProcess.Api.Dto;
 using Pelvazo.DataSourceProcess.Api.Proxies;
 using Pelvazo.DataSourceProcess.Host.Api.Dto;
 using Pelvazo.DataSourceProcess.Host.Api.Proxies;
@@ -22,6 +21,10 @@ using Serilog.Core;
 using WampSharp.V2.Core.Contracts;
 using WampSharp.V2;
 using Xunit;
+using DataSourceSettingCollection = Pelvazo.DataSource.Api.Common.Dto.DataSourceSettingCollection;
+using SourceTable = Pelvazo.DataSourceProcess.Api.Dto.SourceTable;
+using SourceColumn = Pelvazo.DataSourceProcess.Api.Dto.SourceColumn;
+using CancellationTokenId = Pelvazo.DataSourceProcess.Api.Dto.CancellationTokenId;
 
 namespace ObmeDor.UI.Tests
 {
