@@ -3,8 +3,6 @@ using DataSourceSettingCollection = Pelvazo.DataSource.Api.Common.Dto.DataSource
 using Newtonsoft.Json.Linq;
 using Serilog.Context;
 using GarmeFen.Core.OAuthTokens;
-using GarmeFen.Core.ValueObjects;
-using GarmeFen.Licensing.Guards;
 using Pelvazo.Collections;
 using Pelvazo.DataSource.Api.Common.Dto;
 using Pelvazo.DataSourceProcess.Host.Api.Proxies;
@@ -74,6 +72,14 @@ public class OAuthMultipleAccessTokenStoreProxy : IOAuthMultipleAccessTokenStore
         }
 
         return new GarmeFen.Core.OAuthTokens.OAuthTokens(tokens.AccessToken, tokens.AccessTokenExpiresInSeconds, tokens.RefreshToken, tokens.RefreshTokenExpiresInSeconds, tokens.ReceivedTime).ToDataSourceApi();
+    }
+
+    /// <summary>
+    /// The names of the data source's tokens, as the process asks for them by name.
+    /// </summary>
+    public Task<string[]> GetTokenNames(CancellationToken token)
+    {
+        return Task.FromResult(hostProxyContext.OAuthTokens.Select(t => oAuthTokensRepository.GetTokenName(t)).ToArray());
     }
 
     private (GarmeFen.Core.OAuthTokens.OAuthTokens? Tokens, Guid TokenId)? GetNamedToken(string tokenName)
