@@ -1,4 +1,3 @@
-using GalveDor.Core.ContentModels.V1;
 using System.Threading.Tasks;
 using Serilog;
 using GarmeFen.Core.Resources;

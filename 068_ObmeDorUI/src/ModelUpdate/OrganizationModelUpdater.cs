@@ -1,4 +1,3 @@
-using GalveDor.Core.ContentModels.V1;
 #nullable enable
 using System;
 using System.Collections.Generic;

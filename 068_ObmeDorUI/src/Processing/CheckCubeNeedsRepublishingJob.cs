@@ -45,7 +45,7 @@ namespace ObmeDor.UI.Processing
 
             try
             {
-                if (_cubeNeedsRepublishingJudge.NeedsRepublishing(_model, useExtendedChecks: true, logger, cancellationToken))
+                if (_cubeNeedsRepublishingJudge.NeedsRepublishing(_model, retryOnTransientFailure: true, logger, cancellationToken))
                 {
                     logger.Information("The cube needs to be republished, please republish model {Model}", _model.Name.Display);
                     NeedsRepublishing = true;

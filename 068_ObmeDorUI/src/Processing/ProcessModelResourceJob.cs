@@ -8,7 +8,6 @@ namespace ObmeDor.UI.Processing
     using ObmeDor.Core;
     using ObmeDor.Core.DomainModel.Pipelines;
     using ObmeDor.Core.DomainModel.Pipelines.Jobs;
-    using ObmeDor.Core.DomainModel.Processing.CubeMetadata;
     using ObmeDor.Core.DomainModel.Processing.Jobs;
     using ObmeDor.Core.Jobs;
     using ObmeDor.UI.Resources;

@@ -12,6 +12,7 @@ namespace ObmeDor.UI.Processing
     using ObmeDor.Core.DomainModel.Pipelines.Jobs;
     using ObmeDor.Core.DomainModel.Processing.Jobs;
     using ObmeDor.Core.Jobs;
+    using ObmeDor.Core.Warehouse;
     using ObmeDor.UI.Resources;
     using Pelvazo.Time;
 
@@ -24,14 +25,14 @@ namespace ObmeDor.UI.Processing
         private readonly IPublishedModelResourceProvider _publishedModelResourceProvider;
         private readonly IResourceRepository _resourceRepository;
         private readonly IClock _clock;
-        private readonly IAllModelsLimitInfoManager _allModelsLimitInfoManager;
+        private readonly IWarehouseStorageLimitEnforcer _allModelsLimitInfoManager;
         private readonly IPublishedModelWarehouseInfoUpdater _publishedModelWarehouseInfoUpdater;
 
         public UpdatePublishedModelMetadataJob(
             IPublishedModelResourceProvider publishedModelResourceProvider,
             IResourceRepository resourceRepository,
             IClock clock,
-            IAllModelsLimitInfoManager allModelsLimitInfoManager,
+            IWarehouseStorageLimitEnforcer allModelsLimitInfoManager,
             IPublishedModelWarehouseInfoUpdater publishedModelWarehouseInfoUpdater)
         {
             _publishedModelResourceProvider = publishedModelResourceProvider;
@@ -45,7 +46,7 @@ namespace ObmeDor.UI.Processing
         /// ErrorAndContinue lets the following child jobs, such as cleanup, still run when this
         /// update fails.
         /// </summary>
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.ErrorAndContinue;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Continue;
 
         protected override void PerformAction(ILogger logger, CancellationToken cancellationToken)
         {
@@ -64,9 +65,9 @@ namespace ObmeDor.UI.Processing
                     // throws, the timestamp and the count are not changed.
                     publishedModelResource.LastProcessed = _clock.UtcNow;
                     // Saved with an unspecified revision, so no revision check is asked for.
-                    _resourceRepository.SystemSave(publishedModelResource, ResourceRevision.Unspecified);
+                    _resourceRepository.SystemSave(publishedModelResource, ResourceRevision.NoRevision);
 
-                    _allModelsLimitInfoManager.UpdateBreachingProcessCount();
+                    _allModelsLimitInfoManager.UpdateBreachingProcessCount(logger);
                 }
             }
             catch (Exception ex)

@@ -1,4 +1,3 @@
-using GalveDor.Core.ContentModels.V1;
 using Autofac.AttributeExtensions;
 using Pelvazo.Cache;
 using Pelvazo.Collections;

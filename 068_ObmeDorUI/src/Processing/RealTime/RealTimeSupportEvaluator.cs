@@ -1,4 +1,3 @@
-using GalveDor.Core.ContentModels.V1;
 using GarmeFen.Core.Analysis.DataSources;
 using Pelvazo.Collections;
 using ObmeDor.Core.Analytics.CubeModel;

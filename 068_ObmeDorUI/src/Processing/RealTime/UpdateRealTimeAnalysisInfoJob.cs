@@ -1,4 +1,3 @@
-using GalveDor.Core.ContentModels.V1;
 using Pelvazo.Attributes;
 using GarmeFen.Core.Persistence;
 using GarmeFen.Core.Resources;

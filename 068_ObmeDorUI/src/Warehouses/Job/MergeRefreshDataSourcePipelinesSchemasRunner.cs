@@ -4,6 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using GarmeFen.Core.Localization;
 using ObmeDor.Core.DomainModel.Pipelines.Jobs;
+using ObmeDor.UI.Controllers.Helper;
 using ObmeDor.UICore;
 using ObmeDor.UICore.JobViewModels;
 using Pelvazo.Threading;
@@ -56,12 +57,4 @@ public class MergeRefreshDataSourcePipelinesSchemasRunner :
          await refreshSchemasTask.Run(Serilog.Log.Logger, CancellationToken.None).ConfigureAwait(false);
          await messageTask.ConfigureAwait(false);
     }
-}
-
-/// <summary>
-/// Carries the id under which the refresh job's progress is dispatched.
-/// </summary>
-public class RefreshDataSourcePipelinesSchemasRunnerConfig(string progressDispatchId)
-{
-    public string ProgressDispatchId { get; } = progressDispatchId;
 }
