@@ -149,7 +149,7 @@ namespace ObmeDor.UI.ModelUpdate
             // The testing switch makes the check look at testing content instead of active
             // content.
             var contentStatus = SolutionUpgradeSwitch.SolutionUpgradeUseTestingSolutions.Enabled
-                ? ContentStatus.Testing : ContentStatus.Active;
+                ? ContentStatus.TestingOrReleased : ContentStatus.ReleasedOnly;
             // Keeps the latest version only if its version number is higher than the current one,
             // or if the force-upgrade switch is on, in which case even an equal or older version
             // is returned.

@@ -40,11 +40,12 @@ namespace ObmeDor.UI.Models.Jobs.Processing
                 // gets its own. An unknown mode throws.
                 switch (this._job.Pipeline.GetDerivedMaterializationMode())
                 {
-                    case WarehouseMaterializationMode.Materialize:
+                    case WarehouseMaterializationMode.Table:
+                    case WarehouseMaterializationMode.TableOptimizedForReporting:
                         return ProcessModelJobCode.MaterializeResult;
-                    case WarehouseMaterializationMode.Validate:
+                    case WarehouseMaterializationMode.View:
                         return ProcessModelJobCode.ValidateResult;
-                    case WarehouseMaterializationMode.Incremental:
+                    case WarehouseMaterializationMode.TrackChanges:
                         return ProcessModelJobCode.MaterializeResult;
                     default:
                         throw new ArgumentOutOfRangeException(nameof(this._job.Pipeline.GetDerivedMaterializationMode));
@@ -62,9 +63,9 @@ namespace ObmeDor.UI.Models.Jobs.Processing
                     switch (this._job.Pipeline.GetDerivedMaterializationMode())
                     {
                         // Validate runs report no load or row counts, only a possible exception.
-                        case WarehouseMaterializationMode.Validate:
+                        case WarehouseMaterializationMode.View:
                             break;
-                        case WarehouseMaterializationMode.Incremental:
+                        case WarehouseMaterializationMode.TrackChanges:
                             var incrementalResult = this._job.MaterializeInfo;
                             // The load message is either incremental or full with a reason, never
                             // both. A full load without a reason shows nothing.
@@ -95,7 +96,8 @@ namespace ObmeDor.UI.Models.Jobs.Processing
                                 yield return new JobMessageViewModel("RowsDeleted" + Id, new JobMessage(JobMessageType.Information, ProcessingJobText.RowsDeleted.FormatWith(incrementalResult.IncrementalDeletedRows.Value)));
                             }
                             break;
-                        case WarehouseMaterializationMode.Materialize:
+                        case WarehouseMaterializationMode.Table:
+                        case WarehouseMaterializationMode.TableOptimizedForReporting:
                             // This branch matches the Incremental branch exactly, so keep the two
                             // in step when either changes.
                             var materializeResult = this._job.MaterializeInfo;

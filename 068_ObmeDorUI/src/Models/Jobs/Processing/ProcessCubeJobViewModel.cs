@@ -42,16 +42,16 @@ namespace ObmeDor.UI.Models.Jobs.Processing
         {
             get
             {
-                if (this.processCubeJob.StorageEngine == StorageEngine.AzureSQL)
+                if (this.processCubeJob.StorageEngine == StorageEngine.Tabular)
                 {
                     return this.processCubeJob.IsProcessingCube()
-                        ? ProcessModelJobCode.ProcessingAndPopulatingSqlAzureCube
-                        : ProcessModelJobCode.ProcessingSqlAzureCube;
+                        ? ProcessModelJobCode.ProcessTabularModel
+                        : ProcessModelJobCode.PublishTabularModelChanges;
                 }
 
                 return this.processCubeJob.IsProcessingCube()
-                    ? ProcessModelJobCode.ProcessingAndPopulatingCube
-                    : ProcessModelJobCode.ProcessingCube;
+                    ? ProcessModelJobCode.ProcessCube
+                    : ProcessModelJobCode.PublishCubeChanges;
             }
         }
 
