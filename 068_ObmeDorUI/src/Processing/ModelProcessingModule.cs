@@ -43,6 +43,6 @@ public class ModelProcessingModule
         builder.Register(c => new PublishedModelResourceVersionProvider(c.Resolve<IPublishedModelResource>()))
                .SingleInstance()
                .As<IPublishedModelVersionProvider>();
-        builder.RegisterType<ProcessModelResourceJob>();
+        builder.RegisterType<ProcessModelResourceJob>().As<IProcessModelResourceJob>();
     }
 }

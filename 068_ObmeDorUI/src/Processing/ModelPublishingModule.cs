@@ -16,12 +16,12 @@ public class ModelPublishingModule
         builder.RegisterType<MutableProcessScriptReferenceFactory>().As<IMutableProcessScriptReferenceFactory>();
         // Exposes the registered model resource under its base types so publishing components get
         // the same instance.
-        builder.Register(componentCreator: c => c.Resolve<ModelResource>()).As<ModellerResource<IModelState>>().As<IModelResourceBase>().As<GarmeFen.Core.Resources.Resource>();
+        builder.Register(factory: c => c.Resolve<ModelResource>()).As<ModellerResource<IModelState>>().As<IModelResourceBase>().As<GarmeFen.Core.Resources.Resource>();
         builder.RegisterType<ProcessAndPublishModelResourceJob>().As<IProcessModelResourceJob>();
 
         // Built by hand from the model resource and the sub-resource provider, and shared so every
         // consumer sees one version provider.
-        builder.Register(componentCreator: c => new ModelResourceVersionProvider(modelResource: c.Resolve<ModelResource>(), subResourcePropertiesProvider: c.Resolve<IModelSubResourcePropertiesProvider>())).SingleInstance()
+        builder.Register(factory: c => new ModelResourceVersionProvider(modelResource: c.Resolve<ModelResource>(), subResourcePropertiesProvider: c.Resolve<IModelSubResourcePropertiesProvider>())).SingleInstance()
             .As<IPublishedModelVersionProvider>();
     }
 }

@@ -22,9 +22,9 @@ public class ModelResourcesSnapshotter : IModelResourcesSnapshotter
     /// of the snapshot. One lookup is made per sub-resource id, and list order follows the
     /// provider's order.
     /// </summary>
-    public ModelResources CreateSnapshot() => new ModelResources(ModelResource: this._modelResource, PipelineResources: this._subResourcePropertiesProvider.Pipelines.Select(selector: p => this._resourceService.GetForRead<PipelineResource>(guid: p.Id)).ToList(),
-        DataSourceResources: this._subResourcePropertiesProvider.DataSources.Select(selector: p => this._resourceService.GetForRead<DataSourceResource>(guid: p.Id)).ToList(),
-        ModelRoleResources: this._subResourcePropertiesProvider.Roles.Select(selector: p => this._resourceService.GetForRead<ModelRoleResource>(guid: p.Id)).ToList(), this._subResourcePropertiesProvider.ProcessScripts.Select(selector: p => this._resourceService.GetForRead<ProcessScriptResource>(guid: p.Id)).ToList());
+    public ModelResources CreateSnapshot() => new ModelResources(ModelResource: this._modelResource, PipelineResources: this._subResourcePropertiesProvider.Pipelines.Select(selector: p => this._resourceService.GetForRead<PipelineResource>(resourceId: p.Id)).ToList(),
+        DataSourceResources: this._subResourcePropertiesProvider.DataSources.Select(selector: p => this._resourceService.GetForRead<DataSourceResource>(resourceId: p.Id)).ToList(),
+        ModelRoleResources: this._subResourcePropertiesProvider.Roles.Select(selector: p => this._resourceService.GetForRead<ModelRoleResource>(resourceId: p.Id)).ToList(), this._subResourcePropertiesProvider.ProcessScripts.Select(selector: p => this._resourceService.GetForRead<ProcessScriptResource>(resourceId: p.Id)).ToList());
 
     private IModelResource _modelResource;
     private ModelSubResourcePropertiesProvider _subResourcePropertiesProvider;

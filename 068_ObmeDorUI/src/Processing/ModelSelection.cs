@@ -44,11 +44,11 @@ public class ProcessedPipelines : ProcessedDomainObjects<IPipeline>, ISelectedPi
         }
 
         // Keeps model order, not the order of the selected ids.
-        var pipelines = model.AllPipelines.Where(predicate: p => processOptions.SelectedPipelineIds.Contains(item: p.Id)).ToList();
+        var pipelines = model.AllPipelines.Where(predicate: p => processOptions.SelectedPipelines.Contains(value: p.Id)).ToList();
 
         // A count mismatch means some selected id matched no pipeline. Duplicate selected ids also
         // fail: two identical ids against one pipeline give counts 2 and 1.
-        if (processOptions.SelectedPipelineIds.Count != pipelines.Count)
+        if (processOptions.SelectedPipelines.Count != pipelines.Count)
         {
             throw new MissingPipelineException();
         }
@@ -80,10 +80,10 @@ public class ProcessedDataScripts : ProcessedDomainObjects<IDataScript>, ISelect
         }
 
         // Selected ids are raw guids and are wrapped so they compare with the script ids.
-        var dataScripts = model.DataScripts.Where(predicate: p => processOptions.SelectedDataScriptIds.Select(selector: id => new DomainObjectId(guid: id)).Contains(item: p.Id)).ToList();
+        var dataScripts = model.DataScripts.Where(predicate: p => processOptions.SelectedDataScripts.Select(selector: id => new DomainObjectId(id.Value)).Contains(value: p.Id)).ToList();
 
         // As with pipelines, an unmatched or duplicated id makes the counts differ and throws.
-        if (processOptions.SelectedDataScriptIds.Count != dataScripts.Count)
+        if (processOptions.SelectedDataScripts.Count != dataScripts.Count)
         {
             throw new MissingDataScriptException();
         }
@@ -114,9 +114,9 @@ public class ProcessedDataSources : ProcessedDomainObjects<IConfiguredDataSource
         }
 
         // Same rule as pipelines: the filtered count must equal the selected-id count.
-        var dataSources = model.DataSources.Where(predicate: p => processOptions.SelectedDataSourceIds.Contains(item: p.Id)).ToList();
+        var dataSources = model.DataSources.Where(predicate: p => processOptions.SelectedDataSources.Contains(value: p.Id)).ToList();
 
-        if (processOptions.SelectedDataSourceIds.Count != dataSources.Count)
+        if (processOptions.SelectedDataSources.Count != dataSources.Count)
         {
             throw new MissingDataSourceException();
         }

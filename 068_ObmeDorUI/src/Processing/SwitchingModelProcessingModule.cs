@@ -32,11 +32,11 @@ public class SwitchingModelProcessingModule
     {
         // The model is loaded lazily when first resolved, then shared for the rest of the
         // container.
-        builder.Register(componentCreator: _ => this._insecureResourceService.GetForRead<ModelResource>(guid: workItem.ModelId)).As<ModelResource>().As<IModelResource>().SingleInstance();
+        builder.Register(factory: _ => this._insecureResourceService.GetForRead<ModelResource>(resourceId: workItem.ModelId)).As<ModelResource>().As<IModelResource>().SingleInstance();
 
         // The options decide below whether to publish or only process, so they are built before
         // the branch.
-        var processOptions = this._processOptionsFactory.CreateFrom(processingFlags: workItem);
+        var processOptions = this._processOptionsFactory.CreateFrom(workItem: workItem);
         builder.RegisterInstance(instance: processOptions).As<ProcessOptions>();
 
         builder.RegisterModule<Modules.ModelModule>();
@@ -54,7 +54,7 @@ public class SwitchingModelProcessingModule
 
         builder.RegisterType<ModelRuleSet>().As<IModelRuleSet>();
         // The parameter provider is the resolved model itself.
-        builder.Register(componentCreator: c => c.Resolve<IReadOnlyModel>()).As<IParameterProvider>();
+        builder.Register(factory: c => c.Resolve<IReadOnlyModel>()).As<IParameterProvider>();
         // These are not single instances, so each resolve builds a new selection and re-runs its
         // existence check.
         builder.RegisterType<ProcessedDataScripts>().As<ISelectedDataScripts>();
@@ -70,7 +70,7 @@ public class SwitchingModelProcessingModule
         builder.RegisterType<ActivityLoggingProcessScriptJobFactory>().As<IActivityLoggingProcessScriptJobFactory>();
         // The caching reader wraps the plain reader, and one shared instance keeps a single cache
         // for the run.
-        builder.RegisterDecorated<IDataSourceSourceTablesReader>(types: [typeof(DataSource.DataSourceSourceTablesReader), typeof(DataSource.CachingDataSourceSourceTablesReader)]).As<IDataSourceSourceTablesReader>().SingleInstance();
+        builder.RegisterDecorated<IDataSourceSourceTablesReader>(insideOutTypes: [typeof(DataSource.DataSourceSourceTablesReader), typeof(DataSource.CachingDataSourceSourceTablesReader)]).As<IDataSourceSourceTablesReader>().SingleInstance();
     }
 
     private readonly ModelProcessingModule _processingModule;

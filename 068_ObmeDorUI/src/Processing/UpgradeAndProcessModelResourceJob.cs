@@ -40,7 +40,7 @@ public class UpgradeAndProcessModelResourceJob : BootstrappingJob, IUpgradeAndPr
 
     public BootstrappingProcessModelResourceJob? BootstrappingProcessModelResourceJob { get; set; }
     public SolutionUpgradeJob? SolutionUpgradeJob { get; set; }
-    public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Default;
+    public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
     protected override IEnumerable<IJob> BootstrappedChildren
     {
@@ -80,6 +80,6 @@ public class UpgradeAndProcessModelResourceJob : BootstrappingJob, IUpgradeAndPr
             scope: scope,
             modelProcessingModule: modelProcessingModule,
             modelProcessWorkItem: modelProcessWorkItem,
-            modelResourceProperties: modelResourceProperties);
+            properties: modelResourceProperties);
     }
 }
