@@ -1,4 +1,3 @@
-using GalveDor.Core.ContentModels.V1;
 #nullable enable
 using System;
 using System.Collections.Generic;
@@ -13,11 +12,9 @@ using ObmeDor.UI.Helper;
 using ObmeDor.UI.Resources;
 using ObmeDor.UI.Solution;
 using Pelvazo.Web.Core.OnlineContent;
-using PelvazoAttributes;
 using static System.String;
 using System.Runtime.CompilerServices;
 using Serilog;
-using GarmeFen.Core.Resources.File;
 using GarmeFen.Core;
 using GarmeFen.Core.Persistence;
 using GarmeFen.Core.Persistence.SearchFilters;
