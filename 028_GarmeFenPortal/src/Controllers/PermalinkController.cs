@@ -86,9 +86,8 @@ namespace GarmeFen.Portal.Controllers
                     _permalinks.Add(
                         resource,
                         _userProvider.User,
-                        slicers: true,
-                        explorationEnabled: slicersEnabled,
-                        slug: null)));
+                        enableSlicers: true,
+                        enableExploration: slicersEnabled)));
         }
 
         /// <summary>

@@ -340,7 +340,4 @@ namespace GarmeFen.Portal.Controllers
 
         #endregion
     }
-
-    [UsedInTypeScript]
-    public record PermalinkInfo(string LinkId, string Url, DateTimeOffset CreatedAt, string CreatedByName, string CreatedByFullName, string RunAsId, string RunAsFullName, bool SlicersEnabled, bool ExplorationEnabled, bool CreatedByCurrentUser);
 }

@@ -54,7 +54,7 @@ namespace GarmeFen.Portal.Controllers
         {
             // The condition is only true when the resource is IThemeable and has a non-empty local
             // theme.
-            get { return (_viewState.Resource as IThemeable).IfIs(t => !t.LocalTheme.IsEmpty); }
+            get { return (_viewState.Resource as IThemeable).IfIs<IThemeable>(t => !t.LocalTheme.IsEmpty); }
         }
 
         private IEnumerable<string> ResourceNames()

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Web.Mvc;
 using GarmeFen.Licensing;
 using GarmeFen.Portal.Helpers;
-using GarmeFen.Resources.Reports.Security;
 using GarmeFen.Core.Settings.New;
 using Pelvazo.Collections;
 using Pelvazo.Text;

@@ -9,6 +9,7 @@ using System.Threading.Tasks;
 using System.Web;
 using System.Web.Mvc;
 using Ionic.Zip;
+using ZipFile = Ionic.Zip.ZipFile;
 using Serilog;
 using Pelvazo.Attributes;
 using GarmeFen.Core.Cultures;

@@ -16,7 +16,6 @@ using Pelvazo.Attributes;
 using GarmeFen.Core;
 using GarmeFen.Core.Security;
 using GarmeFen.Core.Settings.New;
-using GarmeFen.DataModel.Expressions.New;
 using GarmeFen.Portal.Controllers;
 using GarmeFen.Portal.Controls;
 using GarmeFen.Portal.Filters;
@@ -26,10 +25,8 @@ using GarmeFen.Portal.Helpers.Branding;
 using GarmeFen.Portal.Models.Login;
 using GarmeFen.Portal.Pages;
 using GarmeFen.Portal.Pages.Diagnostics;
-using GarmeFen.Portal.Pages.Diagnostics.Checks;
 using GarmeFen.Portal.Scripts;
 using Pelvazo.Collections;
-using Pelvazo.Configuration.Settings;
 using Pelvazo.Text;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Api;
@@ -39,6 +36,7 @@ using Pelvazo.Web.Core.Scripts;
 using GarmeFen.Licensing;
 using System.Linq;
 using Microsoft.Owin.Security;
+using IPrincipal = System.Security.Principal.IPrincipal;
 
 namespace GarmeFen.Portal.Controllers;
 

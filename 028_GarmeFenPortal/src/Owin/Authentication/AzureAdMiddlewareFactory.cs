@@ -58,7 +58,7 @@ public class AzureAdMiddlewareFactory : IAuthenticationMiddlewareFactory
         _externalUrl = externalUrl;
     }
     
-    public AuthenticationProtocol Protocol => AuthenticationProtocol.EntraID;
+    public AuthenticationProtocol Protocol => AuthenticationProtocol.EntraId;
 
     public OwinMiddleware Create(IAppBuilder app, OwinMiddleware next)
     {

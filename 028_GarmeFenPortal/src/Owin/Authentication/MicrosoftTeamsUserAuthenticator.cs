@@ -12,7 +12,6 @@ using SerilogTracing;
 using GarmeFen.Core;
 using GarmeFen.Core.Security;
 using GarmeFen.Core.Settings.New;
-using GarmeFen.Portal.Services;
 using System.Net.Http;
 using Pelvazo.Caching;
 using Pelvazo.Cryptography;
