@@ -6,9 +6,7 @@ using System.Web.Mvc;
 using Serilog;
 using Pelvazo.Attributes;
 using GarmeFen.Core.Resources;
-using GarmeFen.Core.Resources.Groups;
 using GarmeFen.Core.Security;
-using GarmeFen.Core.Util;
 using GarmeFen.Portal.Models;
 using GarmeFen.Resources.ImportExport;
 using Pelvazo.Text;
@@ -47,7 +45,7 @@ namespace GarmeFen.Portal.Controllers
 			_log = log;
 		}
 
-		public JsonNetResult<ExportPopupViewModel> PrepareExport(IEnumerable<Guid> resourceIds, bool exportAsSystem = false, ExportVersion exportVersion = ExportVersion.DEFAULT)
+		public JsonNetResult<ExportPopupViewModel> PrepareExport(IEnumerable<Guid> resourceIds, bool exportAsSystem = false, ExportVersion exportVersion = ExportVersion.Latest)
 		{
 			// Permission is checked before anything is prepared or stored, so a refused caller
 			// gets a 403 and leaves nothing in session.
@@ -103,11 +101,11 @@ namespace GarmeFen.Portal.Controllers
 		{
 			// A supporting resource is flagged if any name in its relative conflict path fails
 			// validation, not only its own name.
-			return ResourcePaths.BuildRelativeConflictPathList(resource.Properties, root.Properties).Any(name => _resourceNameValidator.ValidateResourceName(name) != ResourceNameValidationResult.Valid);
+			return ResourcePaths.BuildRelativeConflictPathList(resource.Properties, root.Properties).Any(name => _resourceNameValidator.ValidateResourceName(name) != NameValidateStatus.Success);
 		}
 
 		[HttpGet]
-		public FileResult Export(string exportKey, bool includeSupporting = true, ExportVersion exportVersion = ExportVersion.DEFAULT)
+		public FileResult Export(string exportKey, bool includeSupporting = true, ExportVersion exportVersion = ExportVersion.Latest)
 		{
 			// A missing or expired key, or a session value of another type, both end in the
 			// not-found path below.
@@ -144,7 +142,7 @@ namespace GarmeFen.Portal.Controllers
 
 			// System exports always use the default export version; there is no version parameter
 			// here.
-			var file = _fileCreator.CreateSystemExport(resourceSet, includeSupporting, ExportVersion.DEFAULT);
+			var file = _fileCreator.CreateSystemExport(resourceSet, includeSupporting, ExportVersion.Latest);
 			ClearExport(exportKey);
 			_downloadNotifier.Completed();
 			return File(file.Data, file.MimeType, file.FileName);

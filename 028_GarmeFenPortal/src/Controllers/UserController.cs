@@ -121,7 +121,7 @@ public class UserController : Controller
             IsPopup = isPopup,
             AuthSupportsForm = authentication.SupportsLoginForm,
             SplashScript = new HtmlString(SplashHelpers.SplashJs(embeddedTextReader, session.OrNull(), 
-                branding.IsCustomLogo, licensedFeatures.IsLicensed(GlobalPermissionAction.Customization))),
+                branding.IsCustomLogo, licensedFeatures.IsLicensed("GlobalPermissionAction.Customization"))),
             SplashCss = new HtmlString(SplashHelpers.SplashCss(embeddedTextReader)),
             SplashHtml = new HtmlString(SplashHelpers.SplashHtml(embeddedTextReader))
         }.ApplyAssign(v => ViewBag.PageTitle = string.Format(PageText.Login_Title, brandingParameters.ApplicationName)));

@@ -91,6 +91,7 @@ public class AttributedRouteCollector : IAttributedRouteCollector
         // routes (AdminController's pre-start admin pages under "Admin/{*path}").
         if (attribute.AllowAnonymous || controllerAttributes?.Any(c => c.AllowAnonymous) == true) route.AllowAnonymous();
         if (attribute.AllowPreStartup || controllerAttributes?.Any(c => c.AllowPreStartup) == true) route.AllowPreStartup();
+        if (attribute.BypassIdentityValidation) route.BypassIdentityValidation();
         if (attribute.EntryPath) route.EntryPath();
         if (attribute.CanBeEmbedded) route.CanBeEmbedded();
         if (attribute.NoAntiForgery) route.NoAntiForgery();

@@ -29,6 +29,7 @@ public class PelvazoRouteAttribute : Attribute
 
     public bool AllowViewer { get; set; }
     public bool AllowAnonymous { get; set; }
+    public bool BypassIdentityValidation { get; set; }
     public bool AllowPreStartup { get; set; }
     public bool EntryPath { get; set; }
     public bool CanBeEmbedded { get; set; }
