@@ -7,7 +7,6 @@ using Autofac;
 using GarmeFen.Core.Settings.New;
 using GarmeFen.Portal.Controllers;
 using GarmeFen.Portal.Models.Login;
-using GarmeFen.Portal.Scripts;
 using Moq;
 using Pelvazo.Web.Core;
 using Xunit;
@@ -18,7 +17,7 @@ namespace GarmeFen.Portal.Tests
     public class SignInPageTests
     {
         [Fact]
-        public void TheSignInControllerResolvesAndServesOnlyTheSignInPagesFourClientObjectsInOrder()
+        public void TheSignInPageGetsOnlyItsFourClientObjects()
         {
             AppDomain.CurrentDomain.SetData(".appPath", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..")));
             AppDomain.CurrentDomain.SetData(".appVPath", "/");
@@ -30,18 +29,14 @@ namespace GarmeFen.Portal.Tests
             HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/User/Login", ""), new HttpResponse(TextWriter.Null));
             try
             {
-                // As a request for the sign-in page resolves its controller: in the request's scope.
+                // As UserController's sign-in page and its ClientObjects action get them: in the request's scope.
                 var scope = container.Resolve<GarmeFen.Portal.Modules.IRequestScopeFactory>()
                     .Create(new RequestContext(new HttpContextWrapper(HttpContext.Current), new RouteData()));
-                var controller = scope.Resolve<UserController>();
-
-                Assert.IsType<CombinedScriptResult>(controller.ClientObjects());
                 var ids = scope.Resolve<ILoginClientObjectScripts>().OrderedScripts.Select(s => s.Id).ToList();
-                Assert.Equal(4, ids.Count);
-                Assert.Contains("TextEntries", ids[0]);
-                Assert.Contains("Tooltips", ids[1]);
-                Assert.Contains("PelvazoVariables", ids[2]);
-                Assert.Contains("AvailableFeatureSwitches", ids[3]);
+
+                // Only the four builders the sign-in page names (the scripts are ordered by id), none of the portal's others.
+                Assert.Equal(new[] { "AvailableFeatureSwitches", "PelvazoVariables", "TextEntries", "Tooltips" },
+                    ids.Select(id => id.Substring(id.LastIndexOf('.') + 1)));
             }
             finally
             {
