@@ -8,6 +8,7 @@ using GarmeFen.Resources.Shapes;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Api;
 using Pelvazo.Web.Core.Mvc;
+using Pelvazo.Serialization;
 
 namespace GarmeFen.Portal.Controllers
 {
@@ -28,14 +29,14 @@ namespace GarmeFen.Portal.Controllers
             this.blobFactory = blobFactory;
         }
 
-        public JsonNetResult<Serialization.RawJson> Upload(HttpPostedFileBase file)
+        public JsonNetResult<RawJson> Upload(HttpPostedFileBase file)
         {
             // Only a JSON blob is accepted; any other upload throws and the shape file stays
             // unchanged.
             if (!(blobFactory.CreateBlob(file) is JsonBlob jsonBlob)) throw new ArgumentException("file");
             shapeFile.ShapeJson = jsonBlob.Text;
             // Returns the stored JSON unchanged, as raw JSON rather than a quoted string.
-            return JsonNetResult.Create(new Serialization.RawJson(shapeFile.ShapeJson));
+            return JsonNetResult.Create(new RawJson(shapeFile.ShapeJson));
         }
 
         public JsonNetResult<ShapeFileViewModel> ShapeJson() => JsonNetResult.Create(new ShapeFileViewModel(shapeFile));
