@@ -1,8 +1,17 @@
-// Stand-in for CacheManager.Core's CacheItem<T> (not served): a value under a key, optionally in a region.
+// Stand-in for CacheManager.Core's CacheItem<T> (not served): a value under a key, optionally in a region, with its
+// expiration (mode and timeout) and the times it was created and last accessed.
 using System;
 
 namespace CacheManager.Core
 {
+    public enum ExpirationMode
+    {
+        Default = 0,
+        None = 1,
+        Sliding = 2,
+        Absolute = 3
+    }
+
     public class CacheItem<T>
     {
         public CacheItem(string key, T value)
@@ -11,6 +20,16 @@ namespace CacheManager.Core
         }
 
         public CacheItem(string key, string region, T value)
+            : this(key, region, value, ExpirationMode.None, TimeSpan.Zero)
+        {
+        }
+
+        public CacheItem(string key, string region, T value, ExpirationMode expiration, TimeSpan timeout)
+            : this(key, region, value, expiration, timeout, DateTime.UtcNow, DateTime.UtcNow)
+        {
+        }
+
+        public CacheItem(string key, string region, T value, ExpirationMode expiration, TimeSpan timeout, DateTime createdUtc, DateTime lastAccessedUtc)
         {
             if (string.IsNullOrEmpty(key))
             {
@@ -19,7 +38,10 @@ namespace CacheManager.Core
             Key = key;
             Region = region;
             Value = value;
-            CreatedUtc = DateTime.UtcNow;
+            ExpirationMode = expiration;
+            ExpirationTimeout = timeout;
+            CreatedUtc = createdUtc;
+            LastAccessedUtc = lastAccessedUtc;
         }
 
         public string Key { get; }
@@ -28,6 +50,17 @@ namespace CacheManager.Core
 
         public T Value { get; }
 
+        public ExpirationMode ExpirationMode { get; }
+
+        public TimeSpan ExpirationTimeout { get; }
+
         public DateTime CreatedUtc { get; }
+
+        public DateTime LastAccessedUtc { get; set; }
+
+        /// <summary>True when the item's time is up: sliding from its last access, absolute from its creation.</summary>
+        public bool IsExpired(DateTime nowUtc) =>
+            ExpirationMode == ExpirationMode.Sliding ? LastAccessedUtc + ExpirationTimeout <= nowUtc
+            : ExpirationMode == ExpirationMode.Absolute && CreatedUtc + ExpirationTimeout <= nowUtc;
     }
 }
