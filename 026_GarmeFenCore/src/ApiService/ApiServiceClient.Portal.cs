@@ -26,6 +26,9 @@ namespace GarmeFen.Core.ApiService
         public Task<RemoteConfig> RemoteConfig(Guid clientGuid, CancellationToken cancellationToken) =>
             Send<RemoteConfig>(HttpMethod.Get, "config" + Query("clientGuid", clientGuid.ToString()), null, cancellationToken);
 
+        public Task<byte[]> LicenseFile(Guid clientGuid, CancellationToken cancellationToken) =>
+            Send<byte[]>(HttpMethod.Get, "license" + Query("clientGuid", clientGuid.ToString()), null, cancellationToken);
+
         public Task SaveUserDetails(string alias, ReadOnlyCollection<UserDetail> userDetails, CancellationToken cancellationToken) =>
             Send<object>(HttpMethod.Post, "users", new { alias, users = userDetails }, cancellationToken);
 

@@ -24,6 +24,9 @@ namespace GarmeFen.Core.ApiService
         /// <summary>The settings the service holds for this installation (by its licence's client guid); null when none.</summary>
         Task<RemoteConfig> RemoteConfig(Guid clientGuid, CancellationToken cancellationToken);
 
+        /// <summary>The licence file the service holds for a licence key (the installation's client guid); null when none.</summary>
+        Task<byte[]> LicenseFile(Guid clientGuid, CancellationToken cancellationToken);
+
         Task SaveUserDetails(string alias, ReadOnlyCollection<UserDetail> userDetails, CancellationToken cancellationToken);
 
         Task ReportSingleRunInfo(string tenantAlias, string reportContent, CancellationToken cancellationToken);

@@ -2,7 +2,6 @@ using System;
 using Serilog;
 using GarmeFen.Core.Licensing;
 using GarmeFen.Core.Security;
-using GarmeFen.Core.Viewer;
 using GarmeFen.Licensing;
 using GarmeFen.Portal.Controls.Settings;
 using Pelvazo.Text;
@@ -66,7 +65,7 @@ namespace GarmeFen.Portal.Helpers.Admin
         {
 
             // The null runner makes a single attempt without retries.
-            var licenseUpdateResult = _licenseUpdater.UpdateLicenseSafe(new Utilities.NullRetryableOperationRunner(), clientGuid);
+            var licenseUpdateResult = _licenseUpdater.UpdateLicenseSafe(new Pelvazo.Utilities.NullRetryableOperationRunner(), clientGuid);
             if (ignoreLicenseError)
             {
                 // With ignoreLicenseError set, a failed update is returned from silently and the

@@ -87,5 +87,25 @@ namespace GarmeFen.Portal.Helpers.Admin
         {
             return false;
         }
+
+        public int UserCount(string[] excludedEmails)
+        {
+            return 0;
+        }
+
+        public bool UserCountExceeds(int userCount, string[] excludedEmails)
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// The same e-mail rule as an existing organization's (the licence's excluded patterns).
+        /// </summary>
+        public bool ShouldCountUserEmail(string email, string[] excludedEmails)
+        {
+            return new GarmeFen.Core.Licensing.LicenseUserTypeProvider().ShouldCountUserEmail(email, excludedEmails);
+        }
+
+        public int ViewerCount => 0;
     }
 }

@@ -11,10 +11,7 @@ using Newtonsoft.Json.Linq;
 using Serilog;
 using Serilog.Events;
 using Pelvazo.Async;
-using Pelvazo.AutoFac;
 using GarmeFen.Core;
-using GarmeFen.Core.Extensions;
-using GarmeFen.Core.Models.UserInformation;
 using GarmeFen.Core.Security;
 using GarmeFen.Core.Settings;
 using GarmeFen.Core.Settings.New;
@@ -22,6 +19,7 @@ using Pelvazo.Collections;
 using Pelvazo.Logging;
 using Pelvazo.Text;
 using Pelvazo.Web.Core.Api;
+using User = Microsoft.Graph.Models.User;
 
 namespace GarmeFen.Portal.Helpers.Authentication
 {
