@@ -1,15 +1,23 @@
 using System;
 using System.IO;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Web;
 using System.Web.Routing;
 using Autofac;
+using GarmeFen.Core.ApiService;
 using GarmeFen.Core.Licensing;
+using GarmeFen.Licensing;
+using GarmeFen.Licensing.AccessPointProvider;
+using GarmeFen.Licensing.LicenseProvider;
+using GarmeFen.Portal.Helpers.Admin;
 using GarmeFen.Core.Settings.New;
 using GarmeFen.Portal.Controllers;
 using GarmeFen.Portal.Helpers.Admin.Database;
 using GarmeFen.Portal.Models.Admin.Database;
 using Moq;
 using Pelvazo.Web.Core;
+using Pelvazo.Web.Core.Licensing;
 using Pelvazo.Web.Core.Models;
 using Xunit;
 using Status = GarmeFen.Core.Resources.DataSources.Status;
@@ -28,21 +36,12 @@ namespace GarmeFen.Portal.Tests
             var builder = new PortalContainerBuilderFactory().Create(Mock.Of<IIsInCloudSetting>());
             builder.RegisterInstance(new AmbientRequestContext(), true).As<IRequestContext>();
             builder.RegisterInstance(Mock.Of<GarmeFen.Core.Logging.ILoggerControl>());
-            // Services of the admin API that this call doesn't use and whose classes are kept out or in no file yet
-            // (storage totals: the modeller's enforcer; licence presenter, B2C migrator; emailer, error reports, resource history;
-            // and, behind the controller's other services, organization factory, OAuth tokens, invited users, persistent cache).
+            // The modeller plug-in's classes (068, loaded from bin at the start, not here): the storage totals (its
+            // limit enforcer), the Analysis Services token provider and the user migrator.
             builder.RegisterInstance(Mock.Of<IAllModelsLimitInfoManager>());
-            builder.RegisterInstance(Mock.Of<GarmeFen.Portal.Helpers.Admin.IAdminApiLicensePresenter>());
-            builder.RegisterInstance(Mock.Of<GarmeFen.Portal.Helpers.Admin.Email.IAdminEmailer>());
-            builder.RegisterInstance(Mock.Of<GarmeFen.Portal.Helpers.Authentication.IAzureB2CUserMigrator>());
-            builder.RegisterInstance(Mock.Of<GarmeFen.Portal.Models.Diagnostics.IErrorReportsRepository>());
-            builder.RegisterInstance(Mock.Of<GarmeFen.Core.Persistence.Sql.IResourceHistoryXmlCompressor>());
-            builder.RegisterInstance(Mock.Of<GarmeFen.Core.Persistence.Sql.IResourceHistoryCreator>());
-            builder.RegisterInstance(Mock.Of<GarmeFen.Core.Security.IOrganizationFactory>());
             builder.RegisterInstance(Mock.Of<GarmeFen.Core.OAuthTokens.IAnalysisServicesOAuthTokenProvider>());
-            builder.RegisterInstance(Mock.Of<GarmeFen.Core.Security.IInvitedUserManager>());
-            builder.RegisterInstance(Mock.Of<GarmeFen.Core.Caching.Persistent.IPersistentCache>());
-            // The SQL Server host, whose connection class is in no file: the server can't be reached.
+            builder.RegisterInstance(Mock.Of<GarmeFen.Portal.Helpers.Authentication.IUserMigrator>());
+            // The SQL Server host: the server can't be reached.
             builder.RegisterInstance(Mock.Of<GarmeFen.Core.Persistence.Sql.Configuration.ISqlServerConnectionManager>(m =>
                 m.CanUseDatabase(It.IsAny<GarmeFen.Core.Persistence.Sql.Configuration.SqlDatabaseConnectionInfo>()) == false));
             var container = builder.Build();
@@ -67,6 +66,27 @@ namespace GarmeFen.Portal.Tests
             {
                 HttpContext.Current = previous;
             }
+        }
+
+        [Fact]
+        public void ADownloadedLicenseThatIsNotValidHereIsNotInstalledAndSettingItFails()
+        {
+            var key = Guid.NewGuid();
+            var licenseFile = new byte[] { 1, 2, 3 };
+            var license = Mock.Of<ILicenseWrapper>();
+            var store = new Mock<ILicenseStore>();
+            var updater = new LicenseUpdater(
+                Mock.Of<IApiServiceClient>(c => c.LicenseFile(key, It.IsAny<CancellationToken>()) == Task.FromResult(licenseFile)),
+                Mock.Of<ISwitchingLicenseFileLoader>(l => l.LoadLicense(licenseFile) == license),
+                Mock.Of<ILicenseValidator>(v => v.IsLicensed(license, true, It.IsAny<IAccessPoint>()) == false),
+                Mock.Of<IAccessPointProvider>(),
+                store.Object);
+            var presenter = new AdminApiLicensePresenter(Mock.Of<ILicenseService>(), Mock.Of<IClientLicenseInfoBuilder>(), updater);
+
+            var error = Assert.Throws<LicenseInvalidException>(() => presenter.SetLicense(key, ignoreLicenseError: false));
+
+            Assert.Contains(key.ToString(), error.Message);
+            store.Verify(s => s.SetLicense(It.IsAny<Guid>(), It.IsAny<byte[]>()), Times.Never);
         }
     }
 }

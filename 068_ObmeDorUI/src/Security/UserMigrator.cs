@@ -1,3 +1,4 @@
+using Autofac.AttributeExtensions;
 using GarmeFen.Core.Security;
 using Serilog;
 using ObmeDor.UI.Security;
@@ -7,7 +8,9 @@ namespace GarmeFen.Portal.Helpers.Authentication
 {
     /// <summary>
     /// Runs each migration action in a fixed order, then hands the profile to the new user.
+    /// (Moved from the portal, 028: it takes the modeller's model-owners action.)
     /// </summary>
+    [SingleInstance(As = new[] { typeof(IUserMigrator) })]
     public class UserMigrator : IUserMigrator
     {
         private readonly IProfileOwnershipHelper _profileOwnership;
