@@ -1,3 +1,4 @@
+using Autofac.AttributeExtensions;
 using GarmeFen.Licensing;
 using GarmeFen.Licensing.AccessPointProvider;
 using GarmeFen.Licensing.LicenseProvider;
@@ -9,6 +10,7 @@ namespace Pelvazo.Web.Core.Licensing
     /// <summary>
     /// Chooses the failure renderer from the runtime type of the license wrapper.
     /// </summary>
+    [SingleInstance(As = new[] { typeof(ILicenseFailureDetailsRenderer) })]
     public class SwitchingLicenseFailureDetailsRenderer : ILicenseFailureDetailsRenderer
     {
         private readonly LegacyLicenseFailureDetailsRenderer _legacyLegacyRenderer;
