@@ -36,11 +36,10 @@ namespace GarmeFen.Portal.Tests
             var builder = new PortalContainerBuilderFactory().Create(Mock.Of<IIsInCloudSetting>());
             builder.RegisterInstance(new AmbientRequestContext(), true).As<IRequestContext>();
             builder.RegisterInstance(Mock.Of<GarmeFen.Core.Logging.ILoggerControl>());
-            // The modeller plug-in's classes (068, loaded from bin at the start, not here): the storage totals (its
-            // limit enforcer), the Analysis Services token provider and the user migrator.
+            // The modeller plug-in is loaded from bin as at the start; its warehouse storage limit enforcer (the storage
+            // totals the admin API reports, and the Azure SQL warehouse's limit) is kept out yet.
             builder.RegisterInstance(Mock.Of<IAllModelsLimitInfoManager>());
-            builder.RegisterInstance(Mock.Of<GarmeFen.Core.OAuthTokens.IAnalysisServicesOAuthTokenProvider>());
-            builder.RegisterInstance(Mock.Of<GarmeFen.Portal.Helpers.Authentication.IUserMigrator>());
+            builder.RegisterInstance(Mock.Of<ObmeDor.Core.Warehouse.IWarehouseStorageLimitEnforcer>());
             // The SQL Server host: the server can't be reached.
             builder.RegisterInstance(Mock.Of<GarmeFen.Core.Persistence.Sql.Configuration.ISqlServerConnectionManager>(m =>
                 m.CanUseDatabase(It.IsAny<GarmeFen.Core.Persistence.Sql.Configuration.SqlDatabaseConnectionInfo>()) == false));
