@@ -29,7 +29,10 @@ namespace ObmeDor.UI.Controllers.Helper
             _cubeServerFactory = cubeServerFactory;
         }
 
-        public Task<TestConnectionsResult> TestConnection(MicrosoftModelServerResource microsoftModelServerResource) => Task.Run(() =>
+        /// <summary>
+        /// Runs on the caller's thread (the controller's organization override applies), and hands back the finished result.
+        /// </summary>
+        public Task<TestConnectionsResult> TestConnection(MicrosoftModelServerResource microsoftModelServerResource)
         {
             var organizationId = microsoftModelServerResource.Organization?.TypedId ?? OrganizationId.Empty;
 
@@ -41,12 +44,12 @@ namespace ObmeDor.UI.Controllers.Helper
 
             var cubeResult = _cubeServerFactory.Create(microsoftModelServerResource.Data.Cube, organizationId).TestCubeConnection();
 
-            return new TestConnectionsResult
+            return Task.FromResult(new TestConnectionsResult
             {
                 WarehouseResult = WithDetails(new TestConnectionResult(), warehouseResults),
                 CubeServerResult = WithDetails(new AnalysisServicesTestConnectionResult(), new[] { cubeResult })
-            };
-        });
+            });
+        }
 
         private static T WithDetails<T>(T result, IEnumerable<ActionResult> outcomes) where T : TestConnectionResult
         {
