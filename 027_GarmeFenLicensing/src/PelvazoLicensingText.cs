@@ -25,6 +25,8 @@ namespace GarmeFen.Licensing
 
         public static string Details_ViewerCountRestrictionInUse => ResourceManager.GetString("Details_ViewerCountRestrictionInUse", Culture);
 
+        public static string Details_WarehouseSizeRestriction => ResourceManager.GetString("Details_WarehouseSizeRestriction", Culture);
+
         public static string Failure_NoAccessPoint => ResourceManager.GetString("Failure_NoAccessPoint", Culture);
 
         public static string Failure_NoLicenseTermsDefined => ResourceManager.GetString("Failure_NoLicenseTermsDefined", Culture);

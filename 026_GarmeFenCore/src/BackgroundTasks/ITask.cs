@@ -51,5 +51,7 @@ namespace GarmeFen.Core.BackgroundTasks
 		LastDays,
 		/// <summary>The last days, and the tasks still running whenever they started (the task list's default).</summary>
 		LastDaysAndActive,
+		/// <summary>The tasks processed in the last days: ended since then, or still running (the processing-time limits' window).</summary>
+		ProcessedSince,
 	}
 }

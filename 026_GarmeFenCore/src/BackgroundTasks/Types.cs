@@ -150,6 +150,7 @@ namespace GarmeFen.Core.BackgroundTasks
 					return now - TimeSpan.FromHours( LastTimePeriods );
 				case TaskTimeRangeType.LastDays:
 				case TaskTimeRangeType.LastDaysAndActive:
+				case TaskTimeRangeType.ProcessedSince:
 					// Counts whole days back from the start of now's date, e.g. 2 days from 15:00
 					// gives midnight two days before.
 					return now.Date - TimeSpan.FromDays( LastTimePeriods );

@@ -5,6 +5,7 @@ using Autofac.AttributeExtensions;
 using Serilog;
 using Serilog.Context;
 using GarmeFen.Core.Licensing;
+using IAllModelsLimitInfoManager = ObmeDor.Core.Warehouse.IWarehouseStorageLimitEnforcer;
 using GarmeFen.Core.Settings;
 using GarmeFen.Core.Settings.New;
 using Pelvazo.Threading;

@@ -15,19 +15,19 @@ namespace ObmeDor.UI.DataLimits
 {
     /// <summary>
     /// Registered as a single shared instance, so every caller reads and updates the same licence
-    /// info through one enforcer.
+    /// info through one enforcer (also as the portal's storage totals, GarmeFen.Core.Licensing).
     /// </summary>
-    [SingleInstance(As = new[] {typeof(IWarehouseStorageLimitEnforcer)})]
+    [SingleInstance(As = new[] {typeof(IWarehouseStorageLimitEnforcer), typeof(GarmeFen.Core.Licensing.IAllModelsLimitInfoManager)})]
     public class WarehouseStorageLimitEnforcer : IWarehouseStorageLimitEnforcer
     {
-        private IAllModelsLimitInfoManager allModelsLimitInfoManager;
+        private IAllModelsDataLimitManager allModelsLimitInfoManager;
         private ILicenseStore licenseStore;
         private BreachingProcessesLimit breachingProcessesLimit;
         private BreachingDaysLimit breachingDaysLimit;
         private IAzureSqlWarehouseSizeLimitBufferCalculator azureSqlWarehouseSizeLimitBufferCalculator;
         private IClock clock;
 
-        public WarehouseStorageLimitEnforcer(IAllModelsLimitInfoManager allModelsLimitInfoManager,
+        public WarehouseStorageLimitEnforcer(IAllModelsDataLimitManager allModelsLimitInfoManager,
             ILicenseStore licenseStore,
             BreachingProcessesLimit breachingProcessesLimit,
             BreachingDaysLimit breachingDaysLimit,
@@ -65,10 +65,13 @@ namespace ObmeDor.UI.DataLimits
         // Whole days since the first breach, truncated, so 36 hours counts as 1. Zero when no
         // breach date is stored.
         public int BreachingDaysCount => licenseStore.GetLicenseInfo().BreachingSince
-            .Maybe(date => (clock.UtcNow - date).Days)
+            .Maybe(date => (clock.UtcNow - date.Value).Days)
             .Or(0);
 
         public int BreachingDaysLimit => breachingDaysLimit.Value;
+
+        // The one extension of the breaching days is used once its start has been stored.
+        public bool BreachingDaysExtensionPeriodUsed => licenseStore.GetLicenseInfo().BreachingExtensionPeriodStarted.HasValue;
 
         // True only when a licensed size exists, the enforcement switch is on, and consumption is
         // strictly above the licence; equal usage is not a breach.
@@ -140,7 +143,9 @@ namespace ObmeDor.UI.DataLimits
         }
     }
 
-    public interface IAllModelsLimitInfoManager
+    // Named IAllModelsLimitInfoManager in another version; renamed as that name is 026's storage totals
+    // (GarmeFen.Core.Licensing), which the other files of this namespace read.
+    public interface IAllModelsDataLimitManager
     {
         DataLimitsViewModel GetViewModel();
         void UpdateLimit(IEnumerable<ModelLimitUpdateModel> models);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using GarmeFen.Core.Licensing;
+using IAllModelsLimitInfoManager = ObmeDor.Core.Warehouse.IWarehouseStorageLimitEnforcer;
 using GarmeFen.Core.Security;
 using Pelvazo.Collections;
 using ObmeDor.Core;

@@ -4,6 +4,7 @@ using Autofac.AttributeExtensions;
 using GarmeFen.Core.BackgroundTasks;
 using ObmeDor.UI.Processing;
 using Pelvazo.Time;
+using TaskStatus = GarmeFen.Core.BackgroundTasks.TaskStatus;
 
 namespace ObmeDor.UI.DataLimits.ProcessingTimeLimits;
 
