@@ -9,7 +9,7 @@ namespace ObmeDor.Warehouse.AzureSql
     /// reaches the licensed size itself.
     /// </summary>
     [SingleInstance(As = new[] { typeof(IAzureSqlWarehouseSizeLimitBufferCalculator) })]
-    internal class AzureSqlWarehouseSizeLimitBufferCalculator : IAzureSqlWarehouseSizeLimitBufferCalculator
+    public class AzureSqlWarehouseSizeLimitBufferCalculator : IAzureSqlWarehouseSizeLimitBufferCalculator
     {
         public SizeInGigabytes LicensedDataLimitBuffer(SizeInGigabytes licensedDataLimit) =>
             new SizeInGigabytes(licensedDataLimit.Value);

@@ -69,7 +69,8 @@ public class AllModelsDataLimitManager : IAllModelsDataLimitManager
     }
 
     /// <summary>
-    /// Entries with no matching published model, no warehouse info or an unchanged limit are skipped.
+    /// Entries with no matching published model, no warehouse info or an unchanged limit are skipped. A change amends
+    /// the published model (the controller's ResourceRevision.Latest is another version's name).
     /// </summary>
     public void UpdateLimit(IEnumerable<ModelLimitUpdateModel> models)
     {
@@ -85,7 +86,7 @@ public class AllModelsDataLimitManager : IAllModelsDataLimitManager
             }
 
             publishedModel.WarehouseInfo.RequestedLimitMb = model.RequestedLimitMb;
-            resourceRepository.SystemSave(publishedModel, ResourceRevision.Latest);
+            resourceRepository.SystemSave(publishedModel, ResourceRevision.Amend);
         });
     }
 
