@@ -11,6 +11,7 @@ using Pelvazo.FeatureSwitching;
 using Pelvazo.Time;
 using Xunit;
 using GarmeFen.Core;
+using GarmeFen.Core.Resources;
 using IAllModelsLimitInfoManager = GarmeFen.Core.Licensing.IAllModelsLimitInfoManager;
 
 public class WarehouseStorageLimitEnforcerTests : IDisposable
@@ -20,8 +21,12 @@ public class WarehouseStorageLimitEnforcerTests : IDisposable
 
     private readonly LicenseInfo licenseInfo = new();
 
-    public WarehouseStorageLimitEnforcerTests() =>
+    public WarehouseStorageLimitEnforcerTests()
+    {
         FeatureSwitchOverrides.SetOverrideProvider(Mock.Of<IFeatureSwitchOverrideProvider>(p => p.GetOverride(CoreSwitch.EnforceDataLimits.Key) == true));
+        // A resource's constructor reads only its type's schema version.
+        ResourceTypeInfoManager.Instance = Mock.Of<IResourceTypeInfoManager>(m => m.GetTypeInfo(It.IsAny<Type>()) == new NullResourceTypeInfo());
+    }
 
     public void Dispose() => FeatureSwitchOverrides.SetOverrideProvider(null);
 
@@ -57,7 +62,9 @@ public class WarehouseStorageLimitEnforcerTests : IDisposable
         var publishedModels = models.Select(m => new PublishedModelResource
         {
             Data = Mock.Of<ObmeDor.Core.DomainModel.IModelState>(s => s.Id == new DomainObjectId(m.modelId)),
-            WarehouseInfo = new ModelWarehouseInfo { LastKnownSize = m.storedKb }
+            WarehouseInfo = new ModelWarehouseInfo(null, new SizeInKilobytes(0), new SizeInKilobytes(0), null,
+                Array.Empty<PipelineWarehouseInfo>(), Array.Empty<CustomObjectWarehouseInfo>(), new WarehouseSpaceInfo(),
+                new WarehouseSpaceInfo(), new WarehouseSpaceInfo(), new SizeInKilobytes(0), false) { LastKnownSize = m.storedKb }
         }).ToArray();
         var licenseStore = new Mock<ILicenseStore>();
         licenseStore.Setup(s => s.GetLicense()).Returns(Mock.Of<ILicenseWrapper>(l => l.WarehouseSizeMb == licensedMb));

@@ -27,7 +27,8 @@ public class AllModelsDataLimitManager : IAllModelsDataLimitManager
     private readonly IAllPublishedModelResourceProvider allPublishedModelResourceProvider;
     private readonly IModelDataLimitInfoProvider modelDataLimitInfoProvider;
     private readonly ILicenseStore licenseStore;
-    private readonly ProcessingTimeLimits.IModelProcessingTimeProvider processingTimeProvider;
+    // Lazy: only the view model reads processing times, so the storage totals don't wait on the task repository.
+    private readonly Lazy<ProcessingTimeLimits.IModelProcessingTimeProvider> processingTimeProvider;
     private readonly IPersistedSystemResourceRepository resourceRepository;
     // Lazy: the enforcer totals through this manager, and the view model reads the enforcer's breaching days.
     private readonly Lazy<IAllModelsLimitInfoManager> allModelsLimitInfoManager;
@@ -36,7 +37,7 @@ public class AllModelsDataLimitManager : IAllModelsDataLimitManager
         IAllPublishedModelResourceProvider allPublishedModelResourceProvider,
         IModelDataLimitInfoProvider modelDataLimitInfoProvider,
         ILicenseStore licenseStore,
-        ProcessingTimeLimits.IModelProcessingTimeProvider processingTimeProvider,
+        Lazy<ProcessingTimeLimits.IModelProcessingTimeProvider> processingTimeProvider,
         IPersistedSystemResourceRepository resourceRepository,
         Lazy<IAllModelsLimitInfoManager> allModelsLimitInfoManager)
     {
@@ -53,7 +54,7 @@ public class AllModelsDataLimitManager : IAllModelsDataLimitManager
         var license = licenseStore.GetLicense();
         var allPublishedModels = allPublishedModelResourceProvider.Get().ToArray();
         var sourceIds = new HashSet<Guid>(allPublishedModels.Select(m => m.SourceId));
-        var modelProcessingTimes = processingTimeProvider
+        var modelProcessingTimes = processingTimeProvider.Value
             .ModelProcessingTimeDetails(sourceIds)
             .ToDictionary(times => times.ModelId);
         var processingDurationLimit = ModelProcessingLimitHelper.LicensedProcessingDurationLimit(license);
