@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using GarmeFen.Core;
+using GarmeFen.Core.Email;
 using GarmeFen.Core.Persistence;
 using GarmeFen.Core.Persistence.SearchFilters;
 using GarmeFen.Core.Resources;
