@@ -13,6 +13,7 @@ using GarmeFen.Licensing.LicenseProvider;
 using Pelvazo.Collections;
 using ObmeDor.UI.DataLimits;
 using ObmeDor.UI.DataLimits.ProcessingTimeLimits;
+using IModelProcessingTimeProvider = ObmeDor.UI.DataLimits.ProcessingTimeLimits.IModelProcessingTimeProvider;
 using ObmeDor.UI.Resources;
 using Pelvazo.Utilities;
 using Pelvazo.Web.Core;

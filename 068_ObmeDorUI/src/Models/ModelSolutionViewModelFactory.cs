@@ -1,4 +1,3 @@
-using GalveDor.Core.ContentModels.V1;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;

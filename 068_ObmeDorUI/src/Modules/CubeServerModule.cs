@@ -1,3 +1,4 @@
+using DependencyInjection = Pelvazo.DependencyInjection;
 using ObmeDor.Core.Analytics;
 using ObmeDor.Core.Cube;
 using ObmeDor.UI.Helper;

@@ -110,11 +110,11 @@ namespace ObmeDor.UI.ModelServers.DeployToCube
                 .ToArray();
         }
 
-        private IReadOnlyList<(Query.OlapResource, List<string>)> ValidateReportingCalculations()
+        private IReadOnlyList<(Pelvazo.Query.OlapResource, List<string>)> ValidateReportingCalculations()
         {
             // Shared across all calculations so duplicates are found across the set; names
             // differing only in case count as duplicates.
-            var uniqueNames = new Dictionary<string, Query.OlapResource>(StringComparer.InvariantCultureIgnoreCase);
+            var uniqueNames = new Dictionary<string, Pelvazo.Query.OlapResource>(StringComparer.InvariantCultureIgnoreCase);
             // The ToList calls run inside the context scope; deferring them would validate after
             // the context is disposed.
             using (this.webContext.Context())
@@ -129,12 +129,12 @@ namespace ObmeDor.UI.ModelServers.DeployToCube
         /// <summary>
         /// All three checks run, so one calculation can collect several errors.
         /// </summary>
-        private IEnumerable<string> ValidateCalculation(Query.OlapResource resource, Dictionary<string, Query.OlapResource> uniqueNames)
+        private IEnumerable<string> ValidateCalculation(Pelvazo.Query.OlapResource resource, Dictionary<string, Pelvazo.Query.OlapResource> uniqueNames)
             => ValidateCalculationReferences(resource)
                .Concat(this.deployToCubeValidator.GetNonDeployableErrors(resource))
                .Concat(this.deployToCubeValidator.GetDuplicateUniqueNameError(resource, uniqueNames));
 
-        private IEnumerable<string> ValidateCalculationReferences(Query.OlapResource olapResource)
+        private IEnumerable<string> ValidateCalculationReferences(Pelvazo.Query.OlapResource olapResource)
         {
             // All is true for an empty sequence, so a calculation with no references outside model
             // resources passes.

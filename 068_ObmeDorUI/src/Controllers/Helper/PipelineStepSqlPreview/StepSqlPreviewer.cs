@@ -42,7 +42,7 @@ namespace ObmeDor.UI.Controllers.Helper.PipelineStepSqlPreview
         /// Runs the step preview first so its tables exist, then executes the supplied SQL against
         /// them; only the query execution is timed, not the preview job.
         /// </summary>
-        public async Task<(SampledDataTable Data, TimeSpan ExecutionTime)> Preview(IPipeline pipeline,
+        public async Task<(SampledDataTable, TimeSpan span)> Preview(IPipeline pipeline,
                                                                                     Guid stepId,
                                                                                     ITokenizedSqlStatement sqlExpression,
                                                                                     SourcePreviewSize sourcePreviewSize,
