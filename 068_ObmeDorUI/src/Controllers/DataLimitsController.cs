@@ -14,6 +14,7 @@ using Pelvazo.Collections;
 using ObmeDor.UI.DataLimits;
 using ObmeDor.UI.DataLimits.ProcessingTimeLimits;
 using IModelProcessingTimeProvider = ObmeDor.UI.DataLimits.ProcessingTimeLimits.IModelProcessingTimeProvider;
+using IAllModelsLimitInfoManager = GarmeFen.Core.Licensing.IAllModelsLimitInfoManager;
 using ObmeDor.UI.Resources;
 using Pelvazo.Utilities;
 using Pelvazo.Web.Core;

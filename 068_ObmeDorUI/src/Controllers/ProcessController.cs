@@ -120,7 +120,7 @@ public class ProcessController: Controller
     {
         // Only the current resource is reported as unsaved, and only when it has unsaved changes;
         // otherwise the list is empty.
-        var unsavedResourceIds = resource.UnsavedChanges ? ToEnumerable(resource.Id) : Array.Empty<Guid>();
+        var unsavedResourceIds = resource.UnsavedChanges ? resource.Id.ToEnumerable() : Array.Empty<Guid>();
         return JsonNetResult.Create<PublishableChangesViewModel>(publishableChangesViewModelFactory.PublishableChanges(unsavedResourceIds));
     }
 

@@ -584,6 +584,24 @@ namespace ObmeDor.UI.Localization {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Trigger text manual process: {0}.
+        /// </summary>
+        public static string TriggerText_ManualProcess {
+            get {
+                return ResourceManager.GetString("TriggerText_ManualProcess", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Trigger text manual process configuration: {0}, {1}.
+        /// </summary>
+        public static string TriggerText_ManualProcessConfiguration {
+            get {
+                return ResourceManager.GetString("TriggerText_ManualProcessConfiguration", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Trigger text by support.
         /// </summary>
         public static string TriggerText_BySupport {

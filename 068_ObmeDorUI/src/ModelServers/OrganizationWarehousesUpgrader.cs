@@ -54,7 +54,7 @@ namespace ObmeDor.UI.ModelServers
             // System Context is implicit because the resource here is loaded without specifying
             // the context resource service which will default to IInsecureResourceService
             var models = _insecureResourceService
-                .SearchAllResources(organization.TypedId, new ResourceTypeFilter(typeof(ModelResource)))
+                .SearchAllResources(organization.TypedId, new ResourceTypeFilter(new[] { typeof(ModelResource) }))
                 .OfType<ModelResource>()
                 .Where(m => m.ModelServerResourceReference?.ResourceForRead != null);
 
@@ -166,7 +166,7 @@ namespace ObmeDor.UI.ModelServers
                 {
                     var warehouseOwnershipStatus = executor.GetWarehouseOwnershipStatus(cancellationToken);
 
-                    if (warehouseOwnershipStatus != WarehouseOwnershipStatus.Upgradeable)
+                    if (warehouseOwnershipStatus != WarehouseOwnershipStatus.CanOwn)
                     {
                         // This model doesn't own its warehouse, so don't attempt to upgrade it.
                         logger.Information("Warehouse Upgrade skipped because the warehouse does not belong to this model: {Status}", warehouseOwnershipStatus);

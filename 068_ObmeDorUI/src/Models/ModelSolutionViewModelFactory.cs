@@ -84,8 +84,8 @@ public class ModelSolutionViewModelFactory
         // a missing version gives null.
         var latestVersion = (await latestOnlineContentProvider.ContentVersionId(solutionMetadata.Id,
             SolutionUpgradeSwitch.SolutionUpgradeUseTestingSolutions.Enabled
-                ? ContentStatus.Testing
-                : ContentStatus.Published).ConfigureAwait(false));
+                ? ContentStatus.TestingOrReleased
+                : ContentStatus.ReleasedOnly).ConfigureAwait(false));
 
         return latestVersion.Select(v => v.Version.ToString()).OrNull();
     }

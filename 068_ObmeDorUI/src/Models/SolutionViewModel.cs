@@ -165,8 +165,8 @@ namespace ObmeDor.UI.Models
 
         public bool UserCanUpdateSolution => this._userCanUpdateSolution;
 
-        public bool UnifiedDataLayerEnabled => Resource.ReportingCapabilities.Contains(SolutionReportingCapabilities.UnifiedDataLayer);
+        public bool UnifiedDataLayerEnabled => Resource.ReportingCapabilities.Contains(Resources.SolutionReportingCapabilities.UnifiedDataLayer);
 
-        public bool IncludePelvazoAnalytics => Resource.ReportingCapabilities.Contains(SolutionReportingCapabilities.PELVAZOAnalytics);
+        public bool IncludePelvazoAnalytics => Resource.ReportingCapabilities.Contains(Resources.SolutionReportingCapabilities.PELVAZOAnalytics);
     }
 }

@@ -1,5 +1,6 @@
 using ObmeDor.UI.DataLimits;
 using GarmeFen.Core.Licensing;
+using IAllModelsLimitInfoManager = GarmeFen.Core.Licensing.IAllModelsLimitInfoManager;
 
 namespace ObmeDor.UI.Controllers.Helper
 {

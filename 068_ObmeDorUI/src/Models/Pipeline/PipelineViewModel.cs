@@ -104,7 +104,7 @@ public class PipelineViewModel : ResourceViewModel<PipelineResource>
     public MaterializationMode MaterializationMode
     {
         get => _pipeline.MaterializationMode.ConvertByName<MaterializationMode>();
-        set => _pipeline.OverrideMaterializationMode(value.ConvertByName<PipelineMaterializationMode>());
+        set => _pipeline.OverrideMaterializationMode(value.ConvertByName<ObmeDor.Core.DomainModel.PipelineMaterializationMode>());
     }
 
     public IEnumerable<string> Tags => _resourceTagsProvider.Tags(_modelResource.Properties);

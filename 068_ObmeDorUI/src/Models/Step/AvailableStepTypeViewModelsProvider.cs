@@ -52,7 +52,7 @@ public class AvailableStepTypeViewModelsProvider
         // debug mode.
         if (ModellerCoreSwitch.RestStep.Enabled && _licensedFeaturesProvider.IsLicensed("Feature.ExternalLookup"))
         {
-            if (_isInCloud.Value || FeatureSwitching.FeatureSwitch.DebugMode.Enabled)
+            if (_isInCloud.Value || Pelvazo.FeatureSwitching.FeatureSwitch.DebugMode.Enabled)
             {
                 yield return StepType.Rest;
             }
