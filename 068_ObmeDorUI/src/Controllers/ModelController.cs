@@ -15,6 +15,7 @@ using ObmeDor.UI.Controllers.TabularConversion;
 using ObmeDor.UI.Helper;
 using ObmeDor.UI.Models;
 using ObmeDor.UI.Models.DataSource;
+using ObmeDor.UI.Models.Parameters;
 using ObmeDor.UI.Resources;
 using ObmeDor.UI.Resources.DomainReferences;
 using ObmeDor.UI.Resources.Repository;
@@ -145,7 +146,7 @@ namespace ObmeDor.UI.Controllers
                 // The cast result is not checked, so a resource of another type would fail on the
                 // next line.
                 var tabularModelResource = _resourceService.GetResourceForWrite(tabularResourceId.Value) as ModelResource;
-                tabularModelResource.Data.SemanticLayerType = SemanticLayerType.TabularDatabase;
+                tabularModelResource.Data.SemanticLayerType = SemanticLayerType.Tabular;
 
                 // The provider and repository are bound to the copy, so the pipeline conversion
                 // reads from and writes to the tabular model rather than the source.

@@ -45,7 +45,7 @@ public class SolutionController : Controller
     public void UploadIcon(HttpPostedFileBase file)
     {
         var blob = blobFactory.CreateBlob(file);
-        solution.UploadedIcon = new BI.Core.Resources.Icon(blob.BinaryData, blob.MimeType);
+        solution.UploadedIcon = new GarmeFen.Core.Resources.Icon(blob.BinaryData, blob.MimeType);
     }
 
     public void DeleteIcon()

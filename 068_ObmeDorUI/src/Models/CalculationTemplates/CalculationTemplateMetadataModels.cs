@@ -66,7 +66,7 @@ public class CalculationTemplateMetadataViewModelFactory
         // settings, so nested arrays are converted to any depth.
         ICalculationTemplateSettingMetadataViewModel SettingViewModel(ICalculationTemplateSettingMetadata metadata)
         {
-            return metadata.Match(
+            return metadata.Match<ICalculationTemplateSettingMetadataViewModel>(
                 expression: expression => new ExpressionCalculationTemplateSettingMetadataViewModel(
                     key: expression.Key,
                     labelKey: expression.LabelKey,

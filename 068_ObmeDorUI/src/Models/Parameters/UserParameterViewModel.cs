@@ -58,7 +58,7 @@ namespace ObmeDor.UI.Models.Parameters
 
         private static ObmeDor.Core.Relational.DataType GetDomainDataTypeFromDataType(DataType dataType)
         {
-            return dataType.CreateDefaultForDataType();
+            return DataTypeViewModelConverter.CreateDefaultForDataType(dataType);
         }
     }
 }
