@@ -3,6 +3,7 @@ using GarmeFen.Licensing;
 using ObmeDor.Core;
 using ObmeDor.Core.DomainModel.Pipelines.Steps;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Helpers;
+using ObmeDor.Core.DomainModel.Pipelines.Transforms.Settings;
 using ObmeDor.SqlGraph;
 
 namespace ObmeDor.UI.Models.Step
@@ -34,9 +35,9 @@ namespace ObmeDor.UI.Models.Step
         /// adding a branch here.
         /// </summary>
         public HistoryReportingFormat ReportingFormat => _step.ReportingSettings.Match(
-            scdSettings => HistoryReportingFormat.NewHistoryTable,
-            compensatingSettings => HistoryReportingFormat.AuditAdjustments,
-            snapshottingSettings => HistoryReportingFormat.SnapshotsOfDimension
+            scdSettings => HistoryReportingFormat.None,
+            compensatingSettings => HistoryReportingFormat.Compensating,
+            snapshottingSettings => HistoryReportingFormat.Snapshotting
         );
 
         /// <summary>

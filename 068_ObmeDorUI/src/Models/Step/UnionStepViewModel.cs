@@ -22,7 +22,7 @@ namespace ObmeDor.UI.Models.Step
         /// Falls back to an empty Guid when no union pipeline is set, so callers see Guid.Empty
         /// rather than an exception.
         /// </summary>
-        public Guid UnionPipelineId => ((Modeller.Core.DomainModel.IHasDomainId)_settings.UnionPipeline)?.Id.Value ?? default;
+        public Guid UnionPipelineId => ((ObmeDor.Core.DomainModel.IHasDomainId)_settings.UnionPipeline)?.Id.Value ?? default;
 
         /// <summary>
         /// Safe guards against a missing union pipeline instead of dereferencing it directly.

@@ -43,10 +43,10 @@ namespace ObmeDor.UI.Commands.Pipeline.Step
             // instead of being ignored.
             switch (ReportingFormat)
             {
-                case HistoryReportingFormat.ScdAndCurrent:
+                case HistoryReportingFormat.None:
                     _reportingFormatSetter.ConfigureScd(_pipeline, HistoryStep);
                     break;
-                case HistoryReportingFormat.Snapshot:
+                case HistoryReportingFormat.Snapshotting:
                     _reportingFormatSetter.ConfigureSnapshotting(_pipeline, HistoryStep);
                     break;
                 case HistoryReportingFormat.Compensating:
