@@ -13,6 +13,8 @@ using GarmeFen.Licensing.LicenseProvider;
 using Pelvazo.Collections;
 using ObmeDor.UI.DataLimits;
 using ObmeDor.UI.DataLimits.ProcessingTimeLimits;
+using IModelProcessingTimeProvider = ObmeDor.UI.DataLimits.ProcessingTimeLimits.IModelProcessingTimeProvider;
+using IAllModelsLimitInfoManager = GarmeFen.Core.Licensing.IAllModelsLimitInfoManager;
 using ObmeDor.UI.Resources;
 using Pelvazo.Utilities;
 using Pelvazo.Web.Core;
