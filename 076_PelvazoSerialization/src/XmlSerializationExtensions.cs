@@ -28,7 +28,9 @@ namespace Pelvazo.Serialization
 			var document = new XDocument();
 			using (var writer = document.CreateWriter())
 			{
-				GetSerializer(typeof(T), rootElementName).Serialize(writer, value, namespaces);
+				// A node under a given name is written as the value's own type (an interface-typed value such as a
+				// resource's connection can't be written as its static type); a root left unnamed keeps the static type.
+				GetSerializer(rootElementName != null && value != null ? value.GetType() : typeof(T), rootElementName).Serialize(writer, value, namespaces);
 			}
 
 			return document.Root!;
@@ -97,9 +99,14 @@ namespace Pelvazo.Serialization
 			return values;
 		}
 
+		// A root renamed keeps the namespace the type's [XmlRoot] gives it (the search metadata root is read as
+		// r:SearchMetadata by every search filter).
 		private static XmlSerializer GetSerializer(Type type, string? rootElementName) =>
 			Serializers.GetOrAdd((type, rootElementName), key => key.Item2 == null
 				? new XmlSerializer(key.Item1)
-				: new XmlSerializer(key.Item1, new XmlRootAttribute(key.Item2)));
+				: new XmlSerializer(key.Item1, new XmlRootAttribute(key.Item2)
+				{
+					Namespace = ((XmlRootAttribute?)Attribute.GetCustomAttribute(key.Item1, typeof(XmlRootAttribute)))?.Namespace
+				}));
 	}
 }

@@ -180,6 +180,8 @@ namespace Pelvazo.Query.QueryParts
         Unknown,
         UserInputField,
         UserInputOfType,
-        Value
+        Value,
+        // Read by 030's dimension tree (the time functions of a hierarchy) and template filters; appended.
+        Time
     }
 }

@@ -32,6 +32,9 @@ namespace Pelvazo.Query.QueryParts
         // Read by 030's PositioningHelper (the axis-order templates); appended.
         Order,
         // Read by 028's ExpressionTemplateSummaryBuilder (a WITH-clause template shows no type row); appended.
-        WithClause
+        WithClause,
+        // Read by 030's PlaceholderExpressionTemplateFilter (an insert-function placeholder for a value also takes
+        // logical templates); appended.
+        Logical
     }
 }

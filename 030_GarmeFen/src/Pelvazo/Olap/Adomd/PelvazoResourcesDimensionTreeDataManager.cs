@@ -69,7 +69,7 @@ public class PelvazoResourcesDimensionTreeDataManager : GarmeFen.Resources.Olap.
             member = new PelvazoMember(resource.Id.ToString(), resource.Description.Value, 0)
             {
                 Caption = resource.Name.Value,
-                ObjectSource = ObjectSource.ResourceService
+                ObjectSource = ObjectSource.Pelvazo
             };
         }
     }
@@ -97,7 +97,7 @@ public class PelvazoResourcesDimensionTreeDataManager : GarmeFen.Resources.Olap.
     // each enumeration.
     return (from pelvazoNamedSet in pelvazoNamedSets
         select new Pelvazo.CubeModel.PelvazoNamedSet(pelvazoNamedSet.Id.ToString(), hierarchyUniqueName, pelvazoNamedSet.Name.Value, pelvazoNamedSet.Name.Value,
-            pelvazoNamedSet.Description.Value, pelvazoNamedSet.DisplayFolder?.Value, ObjectSource.ResourceService)).ToList();
+            pelvazoNamedSet.Description.Value, pelvazoNamedSet.DisplayFolder?.Value, ObjectSource.Pelvazo)).ToList();
 }
 
     private static ISearchFilter ChildOf(string parentUniqueName)
@@ -117,8 +117,8 @@ public class PelvazoResourcesDimensionTreeDataManager : GarmeFen.Resources.Olap.
     return GetCalculatedResource("[Measures]").Select(pelvazoCalculatedMember => new PelvazoMeasure(pelvazoCalculatedMember.Id.ToString(), pelvazoCalculatedMember.Name.Value,
         pelvazoCalculatedMember.Name.Value, pelvazoCalculatedMember.Description.Value,
         pelvazoCalculatedMember.MeasureGroup != null ? pelvazoCalculatedMember.MeasureGroup.MeasureGroupName : string.Empty,
-        pelvazoCalculatedMember.DisplayFolder?.Value, pelvazoCalculatedMember.NumberFormat is { FormatType: not NumberFormatType.None } ? pelvazoCalculatedMember.NumberFormat.FormatString : null,
-        MeasureAggregator.UnknownOrDax, null, ObjectSource.ResourceService)).OrderBy(cm => cm.Caption);
+        pelvazoCalculatedMember.DisplayFolder?.Value, pelvazoCalculatedMember.NumberFormat is { FormatType: not NumberFormatType.Unknown } ? pelvazoCalculatedMember.NumberFormat.FormatString : null,
+        MeasureAggregator.UnknownOrDax, null, ObjectSource.Pelvazo)).OrderBy(cm => cm.Caption);
 }
 
     /// <summary>
