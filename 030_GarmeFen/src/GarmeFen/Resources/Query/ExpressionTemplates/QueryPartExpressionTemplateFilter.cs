@@ -37,10 +37,13 @@ namespace GarmeFen.Resources.Query.ExpressionTemplates
 
             var hierarchies = queryPart.Dimensionality ?? [];
             _severalHierarchies = hierarchies.Distinct().Count() > 1;
+            // A hierarchy the cube definition takes for time counts as of a "Time" dimension, as the AMO data manager's
+            // dimension type check has it.
             _dimensionType = hierarchies
-                .Select(h => cubeDefinition?.GetHierarchy(h)?.DimensionUniqueName)
-                .Where(d => d != null)
-                .Select(d => cubeDefinition.GetDimension(d)?.Type)
+                .Where(_ => cubeDefinition != null)
+                .Select(h => cubeDefinition.IsTimeHierarchy(h) ? "Time"
+                    : cubeDefinition.GetHierarchy(h)?.DimensionUniqueName is { } dimension ? cubeDefinition.GetDimension(dimension)?.Type
+                    : null)
                 .Where(t => !string.IsNullOrEmpty(t))
                 .Distinct()
                 .SingleOrDefaultIfMore();
