@@ -19,6 +19,12 @@ namespace GarmeFen.Core
             _resourceManager = resourceManager;
         }
 
+        /// <summary>A text class's manager as the program hands it out (every one is a ResourceManager).</summary>
+        public ResourceManagerTextCollectionProvider(Pelvazo.Localization.IResourceManager resourceManager)
+            : this((ResourceManager)resourceManager)
+        {
+        }
+
         public string CollectionName => _resourceManager.BaseName;
 
         public TextCollection TextCollection(CultureInfo culture)

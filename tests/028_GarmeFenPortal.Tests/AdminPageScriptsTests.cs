@@ -58,6 +58,34 @@ namespace GarmeFen.Portal.Tests
         }
 
         [Fact]
+        public void TheAdminClientObjectsScriptCarriesThePortalsClientTexts()
+        {
+            AppDomain.CurrentDomain.SetData(".appPath", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..")));
+            AppDomain.CurrentDomain.SetData(".appVPath", "/");
+            var builder = new PortalContainerBuilderFactory().Create(Mock.Of<IIsInCloudSetting>());
+            builder.RegisterInstance(new AmbientRequestContext(), true).As<IRequestContext>();
+            builder.RegisterInstance(Mock.Of<GarmeFen.Core.Logging.ILoggerControl>());
+            var container = builder.Build();
+            var previous = HttpContext.Current;
+            HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(TextWriter.Null));
+            try
+            {
+                var scope = container.Resolve<GarmeFen.Portal.Modules.IRequestScopeFactory>()
+                    .Create(new RequestContext(new HttpContextWrapper(HttpContext.Current), new RouteData()));
+
+                // As AdminController.ClientObjects answers /AdminClientObjects: every registered text collection is read.
+                var script = new GarmeFen.Portal.Scripts.CombinedScriptResult(scope.Resolve<IAdminClientObjectScripts>().OrderedScripts).Script;
+
+                Assert.Contains("LegendPlacement_TopLeft", script);
+                Assert.Contains("Label_Welcome", script);
+            }
+            finally
+            {
+                HttpContext.Current = previous;
+            }
+        }
+
+        [Fact]
         public void WithoutADatabaseTheStartPageIsTheAdminPageWithItsStyleSheetsAndClientModel()
         {
             AppDomain.CurrentDomain.SetData(".appPath", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..")));

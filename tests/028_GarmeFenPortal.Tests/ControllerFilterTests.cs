@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Web.Mvc;
+using System.Web.Mvc.Async;
 using GarmeFen.Portal.Controllers;
 using GarmeFen.Portal.Filters;
 using GarmeFen.Portal.Helpers.Admin;
@@ -18,6 +20,8 @@ namespace GarmeFen.Portal.Tests
         public class SetupController : Controller
         {
             public ActionResult Index() => new EmptyResult();
+
+            public Task<ActionResult> Initialize() => Task.FromResult<ActionResult>(new EmptyResult());
         }
 
         public class OpenController : Controller
@@ -25,7 +29,7 @@ namespace GarmeFen.Portal.Tests
             public ActionResult Index() => new EmptyResult();
         }
 
-        private static ActionResult RunFilters(Controller controller, bool authorized)
+        private static ActionResult RunFilters(Controller controller, bool authorized, string actionName = "Index")
         {
             var builder = new AutofacContainerBuilder();
             builder.RegisterModule<SecurityModule>();
@@ -34,7 +38,8 @@ namespace GarmeFen.Portal.Tests
             store.Set(controller, builder.Build());
 
             var context = new ControllerContext { Controller = controller };
-            var action = new ReflectedControllerDescriptor(controller.GetType()).FindAction(context, "Index");
+            // As MVC finds actions: an async action has its own descriptor.
+            var action = new ReflectedAsyncControllerDescriptor(controller.GetType()).FindAction(context, actionName);
             var executing = new ActionExecutingContext(context, action, new Dictionary<string, object>());
             foreach (var filter in new ControllerFilterProvider(store).GetFilters(context, action).Select(f => (IActionFilter)f.Instance))
                 filter.OnActionExecuting(executing);
@@ -46,6 +51,7 @@ namespace GarmeFen.Portal.Tests
         {
             Assert.Equal(403, ((HttpStatusCodeResult)RunFilters(new SetupController(), authorized: false)).StatusCode);
             Assert.Null(RunFilters(new SetupController(), authorized: true));
+            Assert.Equal(403, ((HttpStatusCodeResult)RunFilters(new SetupController(), authorized: false, "Initialize")).StatusCode);
             Assert.Null(RunFilters(new OpenController(), authorized: false));
         }
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Web.Mvc;
 
 namespace GarmeFen.Portal.Filters
@@ -9,7 +10,7 @@ namespace GarmeFen.Portal.Filters
     internal static class ControllerFilterAttributes
     {
         public static T Find<T>(ActionDescriptor action) where T : Attribute
-            => (T)Attribute.GetCustomAttribute(((ReflectedActionDescriptor)action).MethodInfo, typeof(T), inherit: true)
+            => (T)action.GetCustomAttributes(typeof(T), inherit: true).FirstOrDefault()
                ?? (T)Attribute.GetCustomAttribute(action.ControllerDescriptor.ControllerType, typeof(T), inherit: true);
     }
 }

@@ -9,6 +9,7 @@ using GarmeFen.Portal.Client.Welcome;
 using GarmeFen.Portal.ClientControls;
 using GarmeFen.Portal.Controls;
 using GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders;
+using GarmeFen.Portal.Controls.QueryDesigners.TemplateInstanceEditors;
 using GarmeFen.Portal.Controls.Settings;
 using GarmeFen.Portal.Controls.SimpleSlicers;
 using GarmeFen.Portal.Controls.TreeViews;
