@@ -39,6 +39,8 @@ namespace Pelvazo.Query
         ResourceNotFound,
         QueryPartParityFailure,
         UnclassifiedCellError,
-        QueryTimeout
+        QueryTimeout,
+        // Read by 028's set-list drop handler; appended.
+        HierarchyConflict
     }
 }

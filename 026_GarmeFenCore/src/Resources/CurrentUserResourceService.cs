@@ -107,6 +107,12 @@ namespace GarmeFen.Core.Resources
 			return Service.SearchAllVisibleResources(organizationId, searchFilters);
 		}
 
+		/// <summary>The visible resources of type <typeparamref name="T"/> that the filters match (028's template menus).</summary>
+		public System.Collections.Generic.IEnumerable<Resource> SearchAllVisibleResources<T>(OrganizationId organizationId, params ISearchFilter[] searchFilters) where T : Resource
+		{
+			return SearchAllVisibleResources(organizationId, [ResourceTypeFilter.For<T>(), .. searchFilters]);
+		}
+
 		public bool ResourceExists(Guid resourceId)
 		{
 			return Service.ResourceExists(resourceId);

@@ -25,7 +25,20 @@ namespace GarmeFen.Portal.Controls
         protected ControlOptionProvider(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
+            OwnerClientId = info.GetString(nameof(OwnerClientId));
         }
+
+        protected override void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            base.GetObjectData(info, context);
+            info.AddValue(nameof(OwnerClientId), OwnerClientId);
+        }
+
+        /// <summary>
+        /// The client id of the control whose items these are, set by that control and kept with the provider, so
+        /// its controllers know it on requests where no control is bound.
+        /// </summary>
+        public string OwnerClientId { get; set; }
 
         protected abstract IEnumerable<PelvazoOptionItemMapping> GetPostbackActions(T control);
 
@@ -34,7 +47,7 @@ namespace GarmeFen.Portal.Controls
             _control = control;
         }
 
-        protected override string ClientOwnerId => _control?.ClientID;
+        protected override string ClientOwnerId => _control?.ClientID ?? OwnerClientId;
 
         // Nothing is handled until a control is bound for this request.
         public bool HandlesPostbackAction(Type type)

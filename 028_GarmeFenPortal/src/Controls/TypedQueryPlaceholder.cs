@@ -45,6 +45,9 @@ namespace GarmeFen.Portal.Controls
         /// </summary>
         public QueryPlaceholder QueryPlaceholder { get { return _QueryPlaceholder; } internal set { _QueryPlaceholder = value; } }
 
+        /// <summary>The placeholder's name as its title shows it (messages about the placeholder name it so).</summary>
+        public string DisplayName => QueryPlaceholder?.Name;
+
         /// <summary>
         /// The client-side id of the display query placholder.
         /// </summary>

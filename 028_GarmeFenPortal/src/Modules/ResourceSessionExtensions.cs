@@ -17,9 +17,15 @@ public static class ResourceSessionExtensions
 	public const string ThemeOverridesSessionKey = "ThemeOverrides";
 
 	/// <summary>The pocket's resource, or null when the session holds no such pocket or resource.</summary>
-	public static IResourceReference GetResourceReferenceFromSession(string statePocketKey)
+	public static IResourceReference GetResourceReferenceFromSession(this string statePocketKey)
 	{
 		return StaticStatePocketProvider.GetSafe(statePocketKey)[ResourceReferenceSessionKey] as IResourceReference;
+	}
+
+	/// <summary>As <see cref="GetResourceReferenceFromSession"/>, and null for a null key.</summary>
+	public static IResourceReference SafeGetResourceReferenceFromSession(this string statePocketKey)
+	{
+		return statePocketKey == null ? null : GetResourceReferenceFromSession(statePocketKey);
 	}
 
 	/// <summary>The theme kept in the pocket over the resource's own; an empty theme when the pocket holds none.</summary>

@@ -57,6 +57,14 @@ namespace Pelvazo.Query.QueryParts
 		[XmlIgnore]
 		public bool IsReferenceTemplate => Template?.ReferenceTemplate ?? false;
 
+		/// <summary>How the reference templates of the template's toggle group are switched on (028's applicators).</summary>
+		public ToggleType ReferenceTemplateToggleType => Template?.ReferenceTemplateToggleType ?? default;
+
+		public string ReferenceTemplateToggleGroupId => Template?.ReferenceTemplateToggleGroupId;
+
+		/// <summary>The template's second dimension field, which takes dropped time members (028's applicators).</summary>
+		public string SecondaryField => Template?.SecondaryDimensionField;
+
 		[XmlIgnore]
 		public uint CalculationOrder => Template?.CalculationOrder ?? 0;
 

@@ -9,6 +9,12 @@ namespace Pelvazo.Query.QueryParts
     /// </summary>
     public enum InlineResourceDisplay
     {
-        Default, StatusIcon, Trend
+        Default, StatusIcon, Trend,
+        // Read by 028's Web Forms pivot tables and drop handlers; appended.
+        Value,
+        Gauge,
+        KpiGauge,
+        KpiStatus,
+        InlineStatus
     }
 }

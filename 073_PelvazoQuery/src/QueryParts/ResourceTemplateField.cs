@@ -26,5 +26,11 @@ namespace Pelvazo.Query.QueryParts
 		public double? Minimum { get; set; }
 
 		public double? Maximum { get; set; }
+
+		/// <summary>
+		/// The fields of a template-field template that describe the field itself (its input control, minimum and
+		/// maximum) rather than a value of the query; the template instance editor reads them into this metadata.
+		/// </summary>
+		public static readonly string[] TemplateFieldReservedKeys = { "@InputType10277ADC", "@Minimum10277ADC", "@Maximum10277ADC" };
 	}
 }

@@ -10,6 +10,10 @@ namespace Pelvazo.Query.QueryParts
     {
         SpinEdit,
         Slider,
-        TextBox
+        TextBox,
+        // Read by 028's Web Forms template instance editor; appended.
+        None,
+        SingleLineTextBox,
+        MultiLineTextBox
     }
 }

@@ -32,6 +32,15 @@ namespace Pelvazo.Query.QueryParts
         // Read by 030's PositioningHelper (the axis-order templates); appended.
         Order,
         // Read by 028's ExpressionTemplateSummaryBuilder (a WITH-clause template shows no type row); appended.
-        WithClause
+        WithClause,
+        // Read by 028's Web Forms template editor and applicators; appended.
+        Function,
+        Array,
+        FixedArray,
+        FixedRangeArray,
+        DrillableArray,
+        AttributeOutTemplate,
+        SingleTemplate,
+        SlicerTemplate
     }
 }

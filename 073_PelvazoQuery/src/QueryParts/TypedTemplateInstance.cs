@@ -467,6 +467,9 @@ namespace Pelvazo.Query.QueryParts
 		/// </summary>
 		private IEnumerable<HierarchyDynamism> DefaultTimeContext() => this.IsContextTimeMemberField(this.TemplateResource?.DimensionField) || this.IsContextTimeMemberField(this.TemplateResource?.SecondaryDimensionField) ? new[] { new HierarchyDynamism(null, true, "$DynamicDimensionality") } : null;
 
+		/// <summary>Replaces a query part held anywhere inside this instance's fields, without validating (028's drop handlers).</summary>
+		public void ReplaceQueryPartInternal(IQueryPart queryPart, IQueryPart replaceWithQueryPart) => InternalQueryPartReplacer.ReplaceQueryPartInternal(this, queryPart, replaceWithQueryPart);
+
 		public bool IsContextTimeMemberField(string field) => field.IsNotEmpty() && this.TemplateResource?.TemplateFields.Get(field)?.ContextTimeMember == true;
 
 		[CanBeNull]

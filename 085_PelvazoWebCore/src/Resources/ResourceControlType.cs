@@ -38,6 +38,11 @@ namespace Pelvazo.Web.Core.Resources
         // Names of another version read by 028's Web Forms views: the interactive (design-time) control and the view
         // mode (ResourceControl loads DesignUserControlPath for the one, InteractiveUserControlPath for the other).
         Interactive = Design,
-        View = Interact
+        View = Interact,
+
+        // Read by 028's Web Forms pane loading: a resource opened from the explorer shows in the interact mode, a new
+        // one from the "new" menu opens in its designer.
+        Open = Interact,
+        Editor = Design
     }
 }

@@ -16,6 +16,7 @@ using Pelvazo.Collections;
 using Pelvazo.Exceptions;
 using Pelvazo.Query;
 using Pelvazo.Query.Connections;
+using QueryText = GarmeFen.Resources.Query.QueryText;
 
 namespace GarmeFen.Portal.Controls.SimpleSlicers
 {

@@ -33,7 +33,7 @@ public class SimpleSlicerService : WebService
             var clientSliceGroup = clientSliceGroupJson.LegacyParseJson<TreeClientSliceGroup>();
             // The order of the chain is kept from the client sequence, one member per string. A
             // null sequence throws before the controller is reached.
-            var memberChainObject = new MemberChain(memberChain.Select(s => new PelvazoMember(s)));
+            var memberChainObject = new MemberChain(memberChain.Select(s => new PelvazoMember(s, hierarchy: null)));
             return controller.ExpandTuple(clientSliceGroup, memberChainObject);
         }
     }

@@ -23,6 +23,13 @@ public class NumericTemplateInstance : TypedTemplateInstance, IFormulaComponent
         : TemplateInstance?.CalculationOrder > 0 ? TemplateInstance.CalculationOrder
         : null;
 
+    /// <summary>
+    /// Set by 028's set-list drop handler while a dropped hierarchy fills the template's fields, so the
+    /// dimensionality it has just cleared is not worked out again from them in the meantime.
+    /// </summary>
+    [XmlIgnore]
+    public bool SuppressDimensionalityCalculation { get; set; }
+
     [ForXmlSerializationOnly]
     protected NumericTemplateInstance() { }
 

@@ -10,6 +10,7 @@ using GarmeFen.Core.Settings.New;
 using GarmeFen.Portal.Controls.TreeViews.ResourceExplorers;
 using GarmeFen.Portal.Controls.UserControls.UserGroupSelector;
 using GarmeFen.Portal.Modules;
+using GarmeFen.Portal.DependencyResolution;
 using GarmeFen.Portal.Pages;
 using Pelvazo.Collections;
 using Pelvazo.Exceptions;

@@ -27,6 +27,9 @@ using Pelvazo.UI.OptionItems;
 using GarmeFen.Licensing;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls;
 using GarmeFen.Portal.OptionItemTypes.PivotTableContextMenu;
+using CenterAlign = GarmeFen.Portal.OptionItemTypes.Formatting.CenterAlign;
+using LeftAlign = GarmeFen.Portal.OptionItemTypes.Formatting.LeftAlign;
+using RightAlign = GarmeFen.Portal.OptionItemTypes.Formatting.RightAlign;
 
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls

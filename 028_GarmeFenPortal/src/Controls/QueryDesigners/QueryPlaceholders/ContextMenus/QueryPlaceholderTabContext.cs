@@ -12,6 +12,7 @@ using Pelvazo.Query;
 using Pelvazo.Query.CubeModel;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.UI.OptionItems;
+using GarmeFen.Portal.Modules;
 
 namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.ContextMenus
 {

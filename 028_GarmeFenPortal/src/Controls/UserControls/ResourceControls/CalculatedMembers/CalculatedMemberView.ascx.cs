@@ -1,5 +1,6 @@
 using GarmeFen.Core.Security;
 using GarmeFen.Portal.ViewStates;
+using GarmeFen.Portal.Modules;
 using Pelvazo.Query;
 using Pelvazo.Query.Diagnosis;
 using Pelvazo.Query.QueryParts;

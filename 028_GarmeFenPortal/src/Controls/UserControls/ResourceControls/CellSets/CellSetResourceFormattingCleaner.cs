@@ -132,7 +132,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets
 			return IsMemberPropertyUsedByNodes(pelvazoMemberProperty, nodesUsingProperty);
 		}
 
-		private bool IsMemberPropertyUsedByNodes(IPelvazoMemberProperty pelvazoMemberProperty, IEnumerable<Pelvazo.Collections.Trees.NTreeNode<XpressionGrid.PartialTupleTreeNodeInfo>> nodes)
+		private bool IsMemberPropertyUsedByNodes(IPelvazoMemberProperty pelvazoMemberProperty, IEnumerable<Pelvazo.Collections.Trees.NTreeNode<Pelvazo.XpressionGrid.PartialTupleTreeNodeInfo>> nodes)
 		{
 			// Ancestry takes in the parent nodes, so a property stays in use while its level shows
 			// anywhere above a visible node. Nodes with no value, or whose member has no level,

@@ -13,10 +13,10 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Imports
 {
     public class PopulateImportSet : IImportPipelineStage
     {
-        private readonly IHelpUrlRedirectServiceUrl _helpUrlRedirectServiceUrl;
+        private readonly GarmeFen.Core.IHelpUrlGenerator _helpUrlRedirectServiceUrl;
         private readonly IImportSetFactory _importSetFactory;
 
-        public PopulateImportSet(IHelpUrlRedirectServiceUrl helpUrlRedirectServiceUrl, IImportSetFactory importSetFactory)
+        public PopulateImportSet(GarmeFen.Core.IHelpUrlGenerator helpUrlRedirectServiceUrl, IImportSetFactory importSetFactory)
         {
             _helpUrlRedirectServiceUrl = helpUrlRedirectServiceUrl;
             _importSetFactory = importSetFactory;

@@ -34,6 +34,7 @@ using GarmeFen.Resources.Query;
 using GarmeFen.Resources.RichTextObjects;
 using GarmeFen.Resources.Themes;
 using IThemeManagerFactory = GarmeFen.Resources.Themes.IThemeManagerFactory;
+using TextBox = System.Web.UI.WebControls.TextBox;
 using Pelvazo.Collections;
 using Pelvazo.Exceptions;
 using Pelvazo.Helpers;
@@ -93,7 +94,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.PublicationRule
         protected HtmlGenericControl RunAsUser;
         protected PelvazoUpdatePanel MessagePanel;
         protected HtmlGenericControl MessageBlockPanel;
-        protected RichTextEditor RTOMessage;
+        protected UserControls.RichTextEditor.RichTextEditor RTOMessage;
         protected PelvazoUpdatePanel EventsPanel;
         protected HtmlGenericControl divEvents;
 
