@@ -35,6 +35,15 @@ namespace Pelvazo.Query.QueryParts
         WithClause,
         // Read by 030's PlaceholderExpressionTemplateFilter (an insert-function placeholder for a value also takes
         // logical templates); appended.
-        Logical
+        Logical,
+        // Read by 028's Web Forms template editor and applicators; appended.
+        Function,
+        Array,
+        FixedArray,
+        FixedRangeArray,
+        DrillableArray,
+        AttributeOutTemplate,
+        SingleTemplate,
+        SlicerTemplate
     }
 }
