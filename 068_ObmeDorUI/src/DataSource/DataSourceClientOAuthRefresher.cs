@@ -10,6 +10,7 @@ using ObmeDor.Core.Source;
 using ObmeDor.UI.DataSource.OAuth;
 using Pelvazo.Threading.Tasks;
 using OAuthTokens = GarmeFen.Core.OAuthTokens.OAuthTokens;
+using RefreshToken = GarmeFen.Core.OAuthTokens.RefreshToken;
 
 /// <summary>
 /// Chooses between a local refresh and a refresh through the data source process, then checks the

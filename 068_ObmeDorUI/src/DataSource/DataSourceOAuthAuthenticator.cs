@@ -10,13 +10,12 @@ using ObmeDor.Core.DataSources.OAuth;
 using ObmeDor.Core.Source;
 using ObmeDor.ModelUpdating;
 using ObmeDor.UI.DataSource.OAuth;
-using ObmeDor.UI.DataSource.OAuth.Common;
-using ObmeDor.UI.DataSource.OAuth.GenerateAuthorizationUrl;
-using ObmeDor.UI.DataSource.OAuth.UserToken;
 using ObmeDor.UI.Resources;
 using Pelvazo.Query;
 using Pelvazo.Time;
 using OAuthUser = GarmeFen.Core.OAuthTokens.OAuthUser;
+using OAuthTokens = GarmeFen.Core.OAuthTokens.OAuthTokens;
+using RefreshToken = GarmeFen.Core.OAuthTokens.RefreshToken;
 
 namespace ObmeDor.UI.DataSource
 {

@@ -2,6 +2,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using GarmeFen.Core.OAuthTokens;
 using Pelvazo.DataSource.Api.Common.Dto;
+using OAuthTokens = GarmeFen.Core.OAuthTokens.OAuthTokens;
 
 namespace ObmeDor.UI.DataSource;
 

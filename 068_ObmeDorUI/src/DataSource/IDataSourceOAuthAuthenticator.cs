@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using GarmeFen.Core.OAuthTokens;
+using OAuthUser = GarmeFen.Core.OAuthTokens.OAuthUser;
 using Pelvazo.Collections;
 
 namespace ObmeDor.UI.DataSource;
@@ -17,7 +18,7 @@ public interface IDataSourceOAuthAuthenticator
     /// <summary>
     /// Also returns the data-source user name; an empty Maybe means no OAuth user was resolved.
     /// </summary>
-    Task<(OAuthTokens tokens, string dataSourceUser, Maybe<OAuthUser> user)> AuthenticateNamedToken(OAuthTokenContext context, string authorizationCode, string redirectUrl, IDictionary<string,string> extraParameters, string? codeVerifier, CancellationToken cancellationToken);
+    Task<(OAuthTokens Tokens, string TokenName, Maybe<OAuthUser> AuthorizingUser)> AuthenticateNamedToken(OAuthTokenContext context, string authorizationCode, string redirectUrl, IDictionary<string,string> extraParameters, string? codeVerifier, CancellationToken cancellationToken);
     /// <summary>
     /// The same state and codeVerifier must be used again when the code is exchanged.
     /// </summary>

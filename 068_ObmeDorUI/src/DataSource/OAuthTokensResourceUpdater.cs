@@ -7,6 +7,7 @@ using Autofac.AttributeExtensions;
 using NodaTime;
 using Serilog;
 using GarmeFen.Core.OAuthTokens;
+using OAuthUser = GarmeFen.Core.OAuthTokens.OAuthUser;
 using Pelvazo.Collections;
 using ObmeDor.Core.Source;
 using ObmeDor.SerializationModel;
@@ -151,7 +152,7 @@ public partial class OAuthTokensResourceUpdater : IOAuthTokensResourceUpdater
         return userAuthorizedTokens;
     }
 
-    private async Task<(OAuthTokens.OAuthTokens tokens, string name, Maybe<OAuthUser> user)> AuthenticateSingletonTokens(
+    private async Task<(GarmeFen.Core.OAuthTokens.OAuthTokens tokens, string name, Maybe<OAuthUser> user)> AuthenticateSingletonTokens(
         string authorizationCode,
         OAuthTokenContext context,
         string codeVerifier,

@@ -11,7 +11,8 @@ namespace ObmeDor.UI.DataSource.DataSourceProcess
     using ObmeDor.Core.Source;
     using ObmeDor.NuGet;
     using Pelvazo.Primitives;
-    using ILatestAvailablePackages = NuGet.ILatestAvailablePackages;
+    using ILatestAvailablePackages = ObmeDor.NuGet.ILatestAvailablePackages;
+    using ILogger = Serilog.ILogger;
 
     /// <summary>
     /// Registered once per container and only under IAvailableDataSourcePackages, so resolving the

@@ -11,7 +11,7 @@ namespace ObmeDor.UI.DataSource.DataSourceProcess
         /// <summary>
         /// The NuGet feed mode setting is passed to the base cache alongside the cache provider.
         /// </summary>
-        public DataSourcePackagePathCache(ICacheProvider cache, GarmeFen.Core.Settings.New.NuGetFeedModeSetting feedSetting) : base(cache, feedSetting)
+        public DataSourcePackagePathCache(ICacheProvider cache, NuGetFeedModeSetting feedSetting) : base(cache, feedSetting)
         {
         }
     }

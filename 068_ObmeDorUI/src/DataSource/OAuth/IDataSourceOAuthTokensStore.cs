@@ -3,6 +3,8 @@ using NodaTime;
 using ObmeDor.Core.DataSources.OAuth;
 using ObmeDor.Core.Source;
 using GarmeFen.Core.OAuthTokens;
+using OAuthTokens = GarmeFen.Core.OAuthTokens.OAuthTokens;
+using UserAuthorizedTokens = GarmeFen.Core.OAuthTokens.UserAuthorizedTokens;
 
 namespace ObmeDor.UI.DataSource.OAuth;
 
