@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 
 namespace Pelvazo.Reflection
 {
@@ -12,6 +13,16 @@ namespace Pelvazo.Reflection
             var getHandler = ReflectionCache.GetReflectionTypeInfo(source!).GetPropertyInfo(propertyName).GetHandler
                 ?? throw new ArgumentException($"{source!.GetType()} has no readable property {propertyName}.", nameof(propertyName));
             return getHandler(source!);
+        }
+
+        /// <summary>
+        /// Sets the named instance property that the binding flags find (Instance is implied) to the value.
+        /// </summary>
+        public static void SetProperty(this object target, string propertyName, BindingFlags bindingFlags, object value)
+        {
+            var property = target.GetType().GetProperty(propertyName, bindingFlags | BindingFlags.Instance)
+                ?? throw new ArgumentException($"{target.GetType()} has no property {propertyName}.", nameof(propertyName));
+            property.SetValue(target, value);
         }
 
         public static void SetPropertyValue<T>(this T target, string propertyName, object value)

@@ -65,6 +65,19 @@ public class ActiveDirectoryAccess : IDirectoryAccess
     public Task<Group> GetGroup(object groupId, CancellationToken cancellationToken) =>
         Task.FromResult(Principal(groupId) is IGroupPrincipal group ? ActiveDirectoryService.ToGroup(group) : null);
 
+    /// <summary>
+    /// Whether the user is in this machine's Administrators group (BUILTIN\Administrators), directly or through
+    /// nested groups.
+    /// </summary>
+    public bool IsUserLocalAdmin(string userName)
+    {
+        var administrators = PrincipalHelper.FromBuiltInGroup(WindowsBuiltInRole.Administrator);
+        if (!(Principal(userName) is IUserPrincipal user) || !(Principal(administrators.Id) is IGroupPrincipal group))
+            return false;
+        var userId = new PrincipalId(user);
+        return _activeDirectory.AllUsersInGroup(group).Any(member => Equals(member.Id, userId));
+    }
+
     private static IGroupPrincipal GroupPrincipal(Group group) => Principal(group.Id) as IGroupPrincipal;
 
     /// <summary>The directory principal an id names: a principal id, or a name (DOMAIN\account, "context, identity").</summary>

@@ -1,6 +1,7 @@
 using System;
 using System.DirectoryServices.AccountManagement;
 using System.Net.NetworkInformation;
+using System.Security.Principal;
 
 namespace GarmeFen.Core.Security
 {
@@ -88,6 +89,32 @@ namespace GarmeFen.Core.Security
                 GroupPrincipal group => new SyncedGroupPrincipal(group),
                 _ => new SyncedOtherPrincipal(principal)
             };
+        }
+
+        /// <summary>
+        /// Whether the name and password are valid credentials where the name belongs (DOMAIN\account:
+        /// that domain; a bare name: this machine). The portal's SOAP services check their header with it.
+        /// </summary>
+        public static bool ValidateUser(string userName, string password)
+        {
+            var id = PrincipalId.FromUserName(userName);
+            var account = id.IdentityType == IdentityType.SamAccountName ? userName.Split('\\')[1] : id.Identity;
+            using (var context = GetContext(id.ContextType ?? ContextType.Machine, id.ContextType == null ? null : id.ContextName))
+                return context.ValidateCredentials(account, password);
+        }
+
+        /// <summary>
+        /// This machine's built-in group for the role (BUILTIN\Administrators for Administrator, its SID
+        /// S-1-5-32-544; the role's value is the SID's last part), as a group that roles can be mapped to.
+        /// </summary>
+        public static Group FromBuiltInGroup(WindowsBuiltInRole role)
+        {
+            var sid = new SecurityIdentifier("S-1-5-32-" + (int)role);
+            string name;
+            try { name = sid.Translate(typeof(NTAccount)).Value; }
+            catch (SystemException) { name = sid.Value; }
+            var id = new PrincipalId { ContextType = ContextType.Machine, ContextName = Environment.MachineName, IdentityType = IdentityType.Sid, Identity = sid.Value };
+            return new Group(name, name, name, id);
         }
 
         private sealed class SyncedOtherPrincipal : SyncedPrincipal

@@ -39,6 +39,9 @@ public class ResourceTypeFilter : SearchFilterBase
   /// </summary>
   public ResourceTypeFilter(IEnumerable<Type> resourceTypes) : this(resourceTypes.Select(type => type.Name).ToArray()) { }
 
+  /// <summary>The resources of any of the given types (028's solution tests name them one by one).</summary>
+  public ResourceTypeFilter(params Type[] resourceTypes) : this((IEnumerable<Type>)resourceTypes) { }
+
   /// <summary>
   /// Overrides the XQuery form with a plain column IN list; e.g. two names give "alias.ResourceType
   /// IN ({0}, {1})".

@@ -169,7 +169,7 @@ namespace GarmeFen.Portal.WebServices.v60
                 // The set is upgraded before anything is inspected, so the checks below compare
                 // resources in their current form.
                 DisconnectedResourceSet disconnectedResourceSet = _disconnectedResourceSetFactory.Create(data);
-                new DisconnectedResourceSetUpgrader(disconnectedResourceSet).EnsureUpgraded();
+                new GarmeFen.Resources.DisconnectedResourceSetUpgrader(disconnectedResourceSet).EnsureUpgraded();
 
                 // Only a set holding a single resource item can be uploaded.
                 if (disconnectedResourceSet.AllResourceItems.CountGreaterThan(1))
@@ -254,7 +254,7 @@ namespace GarmeFen.Portal.WebServices.v60
                 foreach (var rawPath in resourcePaths)
                 {
                     var path = _resourcePathFactory.Build(rawPath, null);
-                    if (!SecurityService.CanPerform(path.Organization, OrganizationPermissionAction.Administer, GarmeFen.Core.Security.User.CurrentUser))
+                    if (!GarmeFen.Core.Security.SecurityService.CanPerform(path.Organization, OrganizationPermissionAction.Administer, GarmeFen.Core.Security.User.CurrentUser))
                         return new DataWebServiceResult(false, ExportText.Message_InsufficientPermissionToExport, null);
                 }
 
@@ -276,7 +276,7 @@ namespace GarmeFen.Portal.WebServices.v60
                 var set = CreateDisconnectedResourceSet(resourceIds, followReferences);
 
                 var resourceExporter = new ResourceExporter(_serializer, _sensitiveInfoCleaner);
-                return new DataWebServiceResult(true, null, resourceExporter.Export(set, false, ExportVersion.CurrentVersion));
+                return new DataWebServiceResult(true, null, resourceExporter.Export(set, false, ExportVersion.Latest));
             }, ex => new DataWebServiceResult(false, ex, null));
         }
         
@@ -290,7 +290,7 @@ namespace GarmeFen.Portal.WebServices.v60
             return _webServiceSecurityContextHelper.RunAsSoapUser(SoapHeader, () =>
             {
                 var path = _resourcePathFactory.Build(resourcePath, null);
-                if (!SecurityService.CanPerform(path.Organization, OrganizationPermissionAction.Administer, GarmeFen.Core.Security.User.CurrentUser))
+                if (!GarmeFen.Core.Security.SecurityService.CanPerform(path.Organization, OrganizationPermissionAction.Administer, GarmeFen.Core.Security.User.CurrentUser))
                     return new DataWebServiceResult(false, ExportText.Message_InsufficientPermissionToExport, null);
 
                 var resourceId = _resourcePathLoader.ResolvePath(resourcePath, Organization.Current);
@@ -302,7 +302,7 @@ namespace GarmeFen.Portal.WebServices.v60
 
                 // The set holds only the resolved resource, because references are not followed,
                 // so Single matches exactly one resource.
-                var set = CreateDisconnectedResourceSet(resourceId.Value.ToEnumerableOrEmpty(), false);
+                var set = CreateDisconnectedResourceSet(resourceId.ToEnumerableOrEmpty(), false);
                 var resource = set.Resources.Single();
 
                 // The exported copy gets a fresh Id and is attributed to "System", so it does not
@@ -456,7 +456,7 @@ namespace GarmeFen.Portal.WebServices.v60
                     return new WebServiceResult(false, WebServiceText.DataSource0AlreadyExists.FormatWith(resourceName));
                 }
 
-                dataSource.Name = new LocalizableString(resourceName);
+                dataSource.Name = new GarmeFen.Core.Localization.LocalizableString(resourceName);
                 dataSource.Parent = folder;
                 dataSource.Server = analysisServicesServer;
                 dataSource.DefaultCatalog = defaultCube;
@@ -482,7 +482,7 @@ namespace GarmeFen.Portal.WebServices.v60
                     dataSource.ConnectAsAccount = AnalysisServicesLoginType.CurrentUser;
                 }
 
-                _resourceRepository.SaveOrCreate(dataSource, ResourceRevision.HEAD);
+                _resourceRepository.SaveOrCreate(dataSource, ResourceRevision.Amend);
 
                 return new WebServiceResult(true, WebServiceText.SuccessfullyCreatedDataSource.FormatWith(folderPath, resourceName));
             }, null);
@@ -545,7 +545,7 @@ namespace GarmeFen.Portal.WebServices.v60
                 // reset either way.
                 if (server.IsNotEmpty() || defaultCube.IsNotEmpty())
                 {
-                    _resourceRepository.SaveOrCreate(dataSourceResource, ResourceRevision.HEAD);
+                    _resourceRepository.SaveOrCreate(dataSourceResource, ResourceRevision.Amend);
                 }
 
                 // Dependents are re-pointed using the data source's current server and default
@@ -568,7 +568,7 @@ namespace GarmeFen.Portal.WebServices.v60
                 allDependentResources = dataSource.GetDependentResourcesAsSystem(false).Select(r => r.Clone()).ToList();
             }
             
-            var resourcesWithConnections = allDependentResources.Where(resource => SecurityService.CanManageResources(resource, GarmeFen.Core.Security.User.CurrentUser)).OfType<IHasCubeConnections>().ToList();
+            var resourcesWithConnections = allDependentResources.Where(resource => GarmeFen.Core.Security.SecurityService.CanManageResources(resource, GarmeFen.Core.Security.User.CurrentUser)).OfType<IHasCubeConnections>().ToList();
 
             // Each distinct connection key is mapped once. The resources that use it are then
             // updated together.
@@ -643,7 +643,7 @@ namespace GarmeFen.Portal.WebServices.v60
                 // follows.
                 DataSourceMapper.MapConnection(resourceForWrite, connectionKey, cubeConnectionInfo);
 
-                _resourceRepository.SaveOrCreate(resourceForWrite, ResourceRevision.HEAD);
+                _resourceRepository.SaveOrCreate(resourceForWrite, ResourceRevision.Amend);
 
                 return new WebServiceResult(true, WebServiceText.ConnectionsSuccessfullyReset);
             }, null);

@@ -85,7 +85,7 @@ namespace GarmeFen.Portal.WebServices.v60
 		{
 			return _webServiceSecurityContextHelper.RunAsSoapUser(SoapHeader, () =>
 			{
-				CoreSecurityService.EnsureCanPerform(GlobalPermissionAction.Manage, SecurityUser.CurrentUser);
+				CoreSecurityService.EnsureCanPerform(GlobalPermissionAction.ManageOrganizations, SecurityUser.CurrentUser);
 
 				// check input
 				if (!name.IsNotEmptyOrWhiteSpace())
@@ -118,7 +118,7 @@ namespace GarmeFen.Portal.WebServices.v60
 		{
 			return _webServiceSecurityContextHelper.RunAsSoapUser(SoapHeader, () =>
 			{
-				CoreSecurityService.EnsureCanPerform(GlobalPermissionAction.Manage, SecurityUser.CurrentUser);
+				CoreSecurityService.EnsureCanPerform(GlobalPermissionAction.ManageOrganizations, SecurityUser.CurrentUser);
 
 				// find organization
 				var organization = Organization.GetOrganization(organizationName);

@@ -37,6 +37,10 @@ namespace GarmeFen.Portal.WebServices.v60
         {
         }
 
+        public ListWebServiceResult(bool success, string message) : base(success, message)
+        {
+        }
+
         public ListWebServiceResult(bool success, string message, string[] list) : base(success, message)
         {
             List = list;
@@ -51,6 +55,10 @@ namespace GarmeFen.Portal.WebServices.v60
         {
         }
         
+        public PermissionListWebServiceResult(bool success, string message) : base(success, message)
+        {
+        }
+
         public PermissionListWebServiceResult(bool success, string message, IEnumerable<PermissionList> permissionList)
             : base(success, message)
         {

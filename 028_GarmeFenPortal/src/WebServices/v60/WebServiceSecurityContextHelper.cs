@@ -37,8 +37,8 @@ namespace GarmeFen.Portal.WebServices.v60
         {
             try
             {
-                if (Security.IdentityProvider.Current.HasIdentity
-                    && Security.IdentityProvider.Current.CurrentIdentity.IsAuthenticated)
+                if (Pelvazo.Security.IdentityProvider.Current.HasIdentity
+                    && Pelvazo.Security.IdentityProvider.Current.CurrentIdentity.IsAuthenticated)
                 {
                     // The existing identity is used as is, so header credentials are never checked
                     // on this path.
@@ -118,7 +118,7 @@ namespace GarmeFen.Portal.WebServices.v60
             HttpContext.Current.User = new GenericPrincipal(new GenericIdentity(soapHeader.UserName), new string[] { "" });
             // The cache entry is tied to the security and directory-access dependencies, so a
             // change to either evicts it.
-            CacheProvider.CurrentUser.Insert(User.UserCacheKey, PrincipalHelper.GetPrincipal(soapHeader.UserName) as User, CacheDependencies.Security.Or(CacheDependencies.DirectoryAccess));
+            CacheProvider.CurrentUser.Insert(User.UserCacheKey, User.UserFromStore(soapHeader.UserName), CacheDependencies.Security.Or(CacheDependencies.DirectoryAccess));
         }
 
         private void ValidateUserAsLocalAdministrator(WebServiceSecurityHeader soapHeader)
@@ -130,8 +130,8 @@ namespace GarmeFen.Portal.WebServices.v60
 
             // A new directory access object is built on each call, so the administrator check is
             // never answered from this helper's state.
-            var adDirectoryAccess = new ADDirectoryAccess(Log.Logger, 
-                new ActiveDirectoryService(Log.Logger, groupPrincipalService, activeDirectoryServiceOptions));
+            var adDirectoryAccess = new ActiveDirectoryAccess(
+                new ActiveDirectoryService(activeDirectoryServiceOptions, groupPrincipalService));
             
             if (!adDirectoryAccess.IsUserLocalAdmin(soapHeader.UserName))
             {
