@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using GarmeFen.Core.Settings.New;
 using GarmeFen.Portal.Controllers;
-using GarmeFen.Portal.Modules;
 using GarmeFen.Portal.WebServices.v60;
 using Moq;
 using Pelvazo.Security;
@@ -14,24 +13,24 @@ namespace GarmeFen.Portal.Tests
     public class SoapServiceTests
     {
         [Fact]
-        public void SecurityServiceCallWithoutCredentialsIsRefusedBeforeItRuns()
+        public void SoapCallWithoutAPasswordIsRefusedBeforeItRuns()
         {
             AppDomain.CurrentDomain.SetData(".appPath", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..")));
             var builder = new PortalContainerBuilderFactory().Create(Mock.Of<IIsInCloudSetting>());
             builder.RegisterInstance(new AmbientRequestContext(), true).As<IRequestContext>();
-            var container = builder.Build();
+            var helper = builder.Build().Resolve<WebServiceSecurityContextHelper>();
+            var ran = false;
             var identity = IdentityProvider.Current;
             IdentityProvider.Current = Mock.Of<ICurrentIdentityProvider>();
             try
             {
-                using (FakeInjection.Override(container.Resolve<IFakeInjector>()))
-                {
-                    var result = new SecurityService { SoapHeader = new WebServiceSecurityHeader { UserName = "admin" } }.ListOrganizations();
+                var result = helper.RunAsSoapUser(new WebServiceSecurityHeader { UserName = "admin" },
+                    () => { ran = true; return new ListWebServiceResult(true, null, new[] { "Default Organization" }); },
+                    message => new ListWebServiceResult(false, message));
 
-                    Assert.False(result.Success);
-                    Assert.Equal("Missing login credentials", result.Message);
-                    Assert.Null(result.List);
-                }
+                Assert.False(ran);
+                Assert.False(result.Success);
+                Assert.Equal("Missing login credentials", result.Message);
             }
             finally
             {
