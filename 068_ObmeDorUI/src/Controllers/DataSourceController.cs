@@ -7,6 +7,7 @@ using Pelvazo.Attributes;
 using Pelvazo.JsonSerialization;
 using ObmeDor.Core.Actions;
 using ObmeDor.Core.DomainModel.Parameters;
+using ObmeDor.UI.Models.Parameters;
 using ObmeDor.Core.Source;
 using ObmeDor.UI.Controllers.Helper;
 using ObmeDor.UI.DataSource;
@@ -176,9 +177,9 @@ namespace ObmeDor.UI.Controllers
 			// {Information, Warning} gives Warning. Any other types, including an empty set, fall
 			// through to Information.
 			var resultTypes = testConnectionResult.Results.Select(r => r.ResultType).ToHashSet();
-			if (resultTypes.Contains(ActionResultType.NonTechnicalError))
+			if (resultTypes.Contains(ActionResultType.Failed))
 			{
-				return ActionResultType.NonTechnicalError; // Emphasize from user's perspective
+				return ActionResultType.Failed; // Emphasize from user's perspective
 			}
 
 			if (resultTypes.Contains(ActionResultType.Warning))
@@ -186,7 +187,7 @@ namespace ObmeDor.UI.Controllers
 				return ActionResultType.Warning; // Being a warning takes precedence over ActionResultType.Information
 			}
 
-			return ActionResultType.Information;
+			return ActionResultType.Success;
 		}
 
 		private IParameterViewModel ParameterViewModel(IParameter parameter)

@@ -3,6 +3,7 @@ using Pelvazo.Collections;
 using Pelvazo.DataSource.Api.Metadata.Model;
 using ObmeDor.Core.Source;
 using ObmeDor.UI.DataSourceMetadata;
+using ObmeDor.UI.Models;
 using ObmeDor.UICommon;
 using Pelvazo.Text;
 using Pelvazo.Web.Core.Models.Summaries;

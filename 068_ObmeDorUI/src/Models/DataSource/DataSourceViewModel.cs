@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Pelvazo.Attributes;
 using GarmeFen.Core.OAuthTokens;
@@ -14,6 +15,7 @@ using ObmeDor.Core.Source;
 using ObmeDor.UI.DataSource;
 using ObmeDor.UI.DataSourceMetadata;
 using ObmeDor.UI.Helper;
+using ObmeDor.UI.Models.Parameters;
 using ObmeDor.UI.Resources;
 using Pelvazo.Text;
 using Pelvazo.Utilities;
@@ -66,7 +68,7 @@ public class DataSourceViewModelFactory {
   /// life instead of fetching it again.
   /// </summary>
   public async Task<DataSourceViewModel> Create() {
-    var metadata = await _dataSourceMetadataProvider.GetMetadataAsync(_dataSourceResource.Data.PackageId)
+    var metadata = await _dataSourceMetadataProvider.GetMetadataAsync(_dataSourceResource.Data.PackageId, CancellationToken.None)
       .ConfigureAwait(false);
     return new(
       _dataSourceResource,
@@ -105,6 +107,33 @@ public class DataSourceViewModel : ResourceViewModel<DataSourceResource>, IPersi
   /// and trial values stay fixed for its lifetime.
   /// </summary>
   private readonly Lazy<DataSourceLicenseUsage> _usage;
+
+  public DataSourceViewModel(
+    DataSourceResource dataSourceResource,
+    IModelResourceProvider modelResourceProvider,
+    MetadataBasedDataSourceResourceSettingsViewModelBuilder metadataBasedDataSourceSettingsViewModelBuilder,
+    IConfiguredDataSource configuredDataSource,
+    IDataSourceSettingDictionaryConverter dataSourceSettingDictionaryConverter,
+    IContentUrlResolver contentUrlResolver,
+    IDataSourceMetadataModel dataSourceMetadataModel,
+    IDataSourceVersionChecker dataSourceVersionChecker,
+    IDisabledOnConditionConverter disabledOnConditionConverter,
+    ICachingOAuthTokensRepository oAuthTokensRepository,
+    IDataSourceLicenseUsageProvider licenseUsageProvider
+  ) : base(dataSourceResource) {
+    _modelResourceProvider = modelResourceProvider;
+    _metadataBasedDataSourceSettingsViewModelBuilder = metadataBasedDataSourceSettingsViewModelBuilder;
+    _configuredDataSource = configuredDataSource;
+    _dataSourceSettingDictionaryConverter = dataSourceSettingDictionaryConverter;
+    _contentUrlResolver = contentUrlResolver;
+    _dataSourceMetadataModel = dataSourceMetadataModel;
+    _dataSourceVersionChecker = dataSourceVersionChecker;
+    _disabledOnConditionConverter = disabledOnConditionConverter;
+    _oAuthTokensRepository = oAuthTokensRepository;
+    _usage = new(() => licenseUsageProvider.GetLicenseUsage(dataSourceResource.Data.PackageId, CancellationToken.None)
+      .GetAwaiter().GetResult());
+  }
+
   public Guid Id => _configuredDataSource.Id.Value;
 
   public Guid ResourceId => Resource.Id;
@@ -192,7 +221,7 @@ public class DataSourceViewModel : ResourceViewModel<DataSourceResource>, IPersi
     _dataSourceMetadataModel.DisableIsCloud.Select(c => _disabledOnConditionConverter.Convert(c));
 
   public bool IsFromFuture
-    => _dataSourceVersionChecker.IsSettingsFromFuture(Resource.Data.Settings, Resource.Data.PackageId);
+    => _dataSourceVersionChecker.IsSettingsFromFuture(Resource.Data.Settings, Resource.Data.PackageId, CancellationToken.None);
 
   /// <summary>
   /// A new dictionary is built on every read, so changes made to a returned dictionary are not
