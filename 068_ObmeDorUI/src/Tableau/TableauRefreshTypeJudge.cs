@@ -14,9 +14,9 @@ namespace ObmeDor.UI.Tableau
     /// </summary>
     internal class TableauRefreshTypeJudge : ITableauRefreshTypeJudge
     {
-        private readonly IDerivedLoaderIncrementalLoadTypeConfiguration derivedLoaderIncrementalLoadTypeConfiguration;
+        private readonly IDerivedIncrementalLoadTypeConfiguration derivedLoaderIncrementalLoadTypeConfiguration;
 
-        public TableauRefreshTypeJudge(IDerivedLoaderIncrementalLoadTypeConfiguration derivedLoaderIncrementalLoadTypeConfiguration)
+        public TableauRefreshTypeJudge(IDerivedIncrementalLoadTypeConfiguration derivedLoaderIncrementalLoadTypeConfiguration)
         {
             this.derivedLoaderIncrementalLoadTypeConfiguration = derivedLoaderIncrementalLoadTypeConfiguration;
         }
@@ -54,7 +54,7 @@ namespace ObmeDor.UI.Tableau
 
         private IncrementalLoadType PipelineIncrementalType(IPipeline pipeline, ProcessDataLoadType processDataLoadType)
         {
-            var configuration = derivedLoaderIncrementalLoadTypeConfiguration.Get(pipeline.Loader);
+            var configuration = derivedLoaderIncrementalLoadTypeConfiguration.Get(pipeline);
             // Regular loads use the default type; every other non-reload load type uses the quick
             // type.
             return processDataLoadType switch
