@@ -22,14 +22,14 @@ public class RelationshipChangeForReportingLegacyCommand(
     {
         // The view model is rebuilt from RelationshipId on every access, so each read reflects the
         // current relationship.
-        Relationship.Kind = ForReporting ? RelationshipType.ForReporting : RelationshipType.ForModelling;
+        Relationship.Kind = ForReporting ? RelationshipType.ForReporting : RelationshipType.Flexible;
     });
     public void Revert() => _validationRunner.RunAndValidate(() =>
     {
         // Revert toggles the current kind rather than restoring a stored value, so it only undoes
         // Execute when called exactly once after it.
         Relationship.Kind = Relationship.Kind is RelationshipType.ForReporting
-            ? RelationshipType.ForModelling
+            ? RelationshipType.Flexible
             : RelationshipType.ForReporting;
     });
 

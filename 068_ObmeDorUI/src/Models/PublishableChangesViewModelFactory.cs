@@ -1,6 +1,5 @@
 namespace ObmeDor.UI.Models;
 
-using ApplicationCommon.Extensions;
 using Autofac;
 using GarmeFen.Core.Persistence;
 using GarmeFen.Core.Persistence.SearchFilters;

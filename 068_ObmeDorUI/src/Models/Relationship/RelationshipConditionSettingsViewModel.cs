@@ -5,6 +5,7 @@ using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Filter;
+using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Lookup;
 using ObmeDor.UI.Models.Shared;
 using ObmeDor.UI.Models.Step;

@@ -108,8 +108,8 @@ namespace ObmeDor.UI.Models.Relationship
             return new SmartRegularRelationshipViewModel(
                 regular.Caption?.DefaultValue ?? regular.CubeDimensionName.Value,
                 regular.Description?.DefaultValue,
-                isNoDescription: true,
-                customError: null,
+                IsActive: true,
+                InactiveReason: null,
                 ((IHasDomainId)regular.DimensionPipeline).Id.ToString(),
                 regular.DimensionPipeline.Name.Display.Value);
         }
@@ -119,8 +119,8 @@ namespace ObmeDor.UI.Models.Relationship
             return new SmartReferenceRelationshipViewModel(
                 reference.Caption?.DefaultValue ?? reference.CubeDimensionName.Value,
                 reference.Description?.DefaultValue,
-                isNoDescription: true,
-                customError: null,
+                IsActive: true,
+                InactiveReason: null,
                 ((IHasDomainId)reference.ReferencedDimensionPipeline).Id.ToString(),
                 reference.ReferencedDimensionPipeline.Name.Display.Value);
         }
