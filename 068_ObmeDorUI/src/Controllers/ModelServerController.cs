@@ -142,7 +142,7 @@ namespace ObmeDor.UI.Controllers
                     {
                         Server = connectionSettingsModel.WarehouseSettings.MsSqlServerSettings.Server,
                         ConnectAs = GetConnectAs(connectionSettingsModel.WarehouseSettings.MsSqlServerSettings.Authentication),
-                        WarehouseServerType = WebModels.WarehouseServerType.MsSqlServer,
+                        WarehouseServerType = WebModels.WarehouseServerType.MsSql,
                         DomainUserName = connectionSettingsModel.WarehouseSettings.MsSqlServerSettings.UserName,
                         Password = connectionSettingsModel.WarehouseSettings.MsSqlServerSettings.Password,
                         IsPasswordDirty = true,
@@ -153,7 +153,7 @@ namespace ObmeDor.UI.Controllers
                     {
                         Server = connectionSettingsModel.WarehouseSettings.ByoAzureSqlSettings.Server,
                         ConnectAs = GetConnectAs(connectionSettingsModel.WarehouseSettings.ByoAzureSqlSettings.Authentication),
-                        WarehouseServerType = WebModels.WarehouseServerType.AzureSqlDatabase,
+                        WarehouseServerType = WebModels.WarehouseServerType.ByoAzureSql,
                         DomainUserName = connectionSettingsModel.WarehouseSettings.ByoAzureSqlSettings.UserName,
                         Password = connectionSettingsModel.WarehouseSettings.ByoAzureSqlSettings.Password,
                         IsPasswordDirty = true,
@@ -177,12 +177,12 @@ namespace ObmeDor.UI.Controllers
         {
             switch (authentication)
             {
-                case DatabaseAuthentication.Integrated:
-                    return ConnectAsAccount.ServiceAccount;
-                case DatabaseAuthentication.SqlServer:
-                    return ConnectAsAccount.SqlServerAccount;
+                case DatabaseAuthentication.Service:
+                    return ConnectAsAccount.AppPoolServiceAccount;
+                case DatabaseAuthentication.Sql:
+                    return ConnectAsAccount.SqlUser;
                 case DatabaseAuthentication.Windows:
-                    return ConnectAsAccount.DomainAccount;
+                    return ConnectAsAccount.AlternateAccount;
                 default:
                     throw new ArgumentOutOfRangeException(string.Format("Unexpected authentication type {0}", authentication));
             }
@@ -196,12 +196,12 @@ namespace ObmeDor.UI.Controllers
         {
             switch (authentication)
             {
-                case AzureSqlAuthentication.SqlServer:
-                    return ConnectAsAccount.SqlServerAccount;
-                case AzureSqlAuthentication.ActiveDirectoryPassword:
-                    return ConnectAsAccount.DomainAccount;
-                case AzureSqlAuthentication.ServicePrincipal:
-                    return ConnectAsAccount.ServicePrincipal;
+                case AzureSqlAuthentication.Sql:
+                    return ConnectAsAccount.SqlUser;
+                case AzureSqlAuthentication.User:
+                    return ConnectAsAccount.AzureUserPassword;
+                case AzureSqlAuthentication.Entra:
+                    return ConnectAsAccount.AzureUserInteractive;
                 default:
                     throw new ArgumentOutOfRangeException(string.Format("Unexpected authentication type {0}", authentication));
             }

@@ -76,7 +76,7 @@ namespace ObmeDor.UI.Controllers
             if(pipelineViewModel == null) return null;
             // SingleOrDefault throws if two stored picklists share a source pipeline; a pipeline
             // with no stored picklist gets an empty member list rather than null.
-            var members           = picklists.SingleOrDefault(u => u.SourcePipelineId == pipeline.GetDomainObjectId())?.Members ?? Array.Empty<BI.Core.Persistence.PicklistMember>();
+            var members           = picklists.SingleOrDefault(u => u.SourcePipelineId == pipeline.GetDomainObjectId())?.Members ?? Array.Empty<GarmeFen.Core.Persistence.PicklistMember>();
             var memberViewModels  = members.Select(m => new PicklistMemberViewModel(m.Value, m.Caption)).ToList();
             return new PicklistViewModel(pipelineViewModel, memberViewModels);
         }
@@ -111,7 +111,7 @@ namespace ObmeDor.UI.Controllers
         /// PicklistInfo then becomes null when the pipeline is not a picklist.
         /// </summary>
         private static PicklistInfo? PicklistInfo(GarmeFen.Core.Resources.ResourceProperties properties) =>
-            properties.ExtendedProperties.As<PipelineResourceProperties>().NotNull().PicklistInfo.OrNull();
+            properties.ExtendedProperties.OfTypeOrDefault<PipelineResourceProperties>()!.PicklistInfo.OrNull();
 
         /// <summary>
         /// A manual refresh always queues, with a fixed 60 second timeout, and skips the health and
@@ -149,7 +149,7 @@ namespace ObmeDor.UI.Controllers
         /// Only error severity counts: warnings do not block an automatic refresh, and a failed
         /// last refresh blocks it whatever validation finds.
         /// </summary>
-        private bool PipelineIsHealthy(LastRefreshResult lastRefreshResult, CancellationToken cancellationToken) => (lastRefreshResult is LastRefreshResult.Succeeded &&
+        private bool PipelineIsHealthy(LastRefreshResult lastRefreshResult, CancellationToken cancellationToken) => (lastRefreshResult is LastRefreshResult.Successful &&
             validator.ValidateSeverity(pipelineIsHealthyRuleSet, Severity.Error, cancellationToken).Errors().None());
     }
 }

@@ -117,7 +117,7 @@ namespace ObmeDor.UI.Controllers.Helper
         /// </summary>
         private static CompositeTestConnectionResult CreateError(string message)
         {
-            return new CompositeTestConnectionResult(new[] { new TestConnectionResult(ActionResultType.Error, string.Empty, message) });
+            return new CompositeTestConnectionResult(new[] { new TestConnectionResult(ActionResultType.Failed, string.Empty, message) });
         }
 
         /// <summary>
@@ -177,7 +177,7 @@ namespace ObmeDor.UI.Controllers.Helper
                             this.dataSource.Name,
                             key,
                             testConnectionResult.Message);
-                        return new TestConnectionResult(ActionResultType.Error, key, testConnectionResult.Message);
+                        return new TestConnectionResult(ActionResultType.Failed, key, testConnectionResult.Message);
                 }
             }
         }

@@ -22,9 +22,9 @@ namespace ObmeDor.UI.Controllers.Helper
             result.Details.AddRange(connectionDetails);
             // Error outranks Warning, which outranks Ok. For example, details [Ok, Warning] give
             // Warning, and [Warning, Error] give Error.
-            result.OverallStatus = AnyResultWithStatus(connectionDetails, Status.Error)
-                ? Status.Error
-                : AnyResultWithStatus(connectionDetails, Status.Warning) ? Status.Warning : Status.Ok;
+            result.OverallStatus = AnyResultWithStatus(connectionDetails, Status.Fail)
+                ? Status.Fail
+                : AnyResultWithStatus(connectionDetails, Status.Warning) ? Status.Warning : Status.Pass;
 
             return result;
         }
