@@ -14,7 +14,7 @@ namespace GarmeFen.Portal.Copilot
             var key = "ToolActionText_" + toolName;
             // Returns null when no resource with this key exists, falling back through parent
             // cultures to the neutral resources first.
-            return CopilotText.ResourceManager.GetString(key, Cultures.CurrentCultures.Content);
+            return CopilotText.ResourceManager.GetString(key, GarmeFen.Core.Cultures.CurrentCultures.Content);
         }
     }
 }
