@@ -7,6 +7,7 @@ using GarmeFen.Resources.Dashboards;
 using GarmeFen.Resources.Query;
 using GarmeFen.Resources.Themes;
 using GarmeFen.Resources.Themes.ThemeComponents;
+using CommonComponents = GarmeFen.Resources.Themes.ThemeComponents.CommonComponents;
 using Pelvazo.Query;
 using Pelvazo.Query.QueryParts;
 

@@ -10,7 +10,7 @@ namespace Pelvazo.Query.QueryParts
     /// </summary>
     public static class QueryParameterFinder
     {
-        public static IEnumerable<TypedTemplateInstance> FindParameterizedTemplateInstances(IEnumerable<IQueryPart> queryParts) =>
+        public static IEnumerable<TypedTemplateInstance> FindParameterizedTemplateInstances(this IEnumerable<IQueryPart> queryParts) =>
             queryParts.RecurseOnQueryParts(qp => qp is TypedTemplateInstance t && t.ResourceTemplateFields.Any())
                 .Cast<TypedTemplateInstance>()
                 .ToList();
