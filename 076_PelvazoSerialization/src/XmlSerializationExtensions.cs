@@ -21,7 +21,7 @@ namespace Pelvazo.Serialization
 
 		/// <summary>
 		/// Serializes value as its static type T; rootElementName, when given, replaces the name
-		/// of the root element.
+		/// of the root element (keeping the type's [XmlRoot] namespace), and the value is then written as its own type.
 		/// </summary>
 		public static XElement Serialize<T>(this T value, XmlSerializerNamespaces? namespaces = null, string? rootElementName = null)
 		{

@@ -72,10 +72,13 @@ public class ActiveDirectoryAccess : IDirectoryAccess
     public bool IsUserLocalAdmin(string userName)
     {
         var administrators = PrincipalHelper.FromBuiltInGroup(WindowsBuiltInRole.Administrator);
-        if (!(Principal(userName) is IUserPrincipal user) || !(Principal(administrators.Id) is IGroupPrincipal group))
+        // A bare account name is this machine's account, as PrincipalHelper.ValidateUser reads it.
+        var userId = PrincipalId.FromUserName(userName);
+        userId.ContextType ??= ContextType.Machine;
+        if (!(Principal(userId) is IUserPrincipal user) || !(Principal(administrators.Id) is IGroupPrincipal group))
             return false;
-        var userId = new PrincipalId(user);
-        return _activeDirectory.AllUsersInGroup(group).Any(member => Equals(member.Id, userId));
+        var memberId = new PrincipalId(user);
+        return _activeDirectory.AllUsersInGroup(group).Any(member => Equals(member.Id, memberId));
     }
 
     private static IGroupPrincipal GroupPrincipal(Group group) => Principal(group.Id) as IGroupPrincipal;

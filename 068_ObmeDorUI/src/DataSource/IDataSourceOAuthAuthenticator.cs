@@ -16,7 +16,7 @@ public interface IDataSourceOAuthAuthenticator
 {
     Task<OAuthAccessResponse> Authenticate(OAuthTokenContext context, string authorizationCode, string redirectUrl, string? codeVerifier, CancellationToken cancellationToken);
     /// <summary>
-    /// Also returns the data-source user name; an empty Maybe means no OAuth user was resolved.
+    /// Also returns the name the data source gave the token; an empty Maybe means no OAuth user was resolved.
     /// </summary>
     Task<(OAuthTokens Tokens, string TokenName, Maybe<OAuthUser> AuthorizingUser)> AuthenticateNamedToken(OAuthTokenContext context, string authorizationCode, string redirectUrl, IDictionary<string,string> extraParameters, string? codeVerifier, CancellationToken cancellationToken);
     /// <summary>

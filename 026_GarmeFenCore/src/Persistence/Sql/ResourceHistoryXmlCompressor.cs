@@ -26,7 +26,9 @@ namespace GarmeFen.Core.Persistence.Sql
 			using var connection = new SqlConnection(connectionString);
 			connection.Open();
 			using var command = new SqlCommand(
-				"SELECT TOP 1 CAST([xml_compression] AS INT) FROM sys.partitions WHERE [object_id] = OBJECT_ID(N'[dbo].[ResourceHistory]') AND [index_id] IN (0, 1)",
+				// sys.partitions has xml_compression from SQL Server 2022 on; an older server answers nothing (Off).
+				"IF COL_LENGTH('sys.partitions', 'xml_compression') IS NOT NULL " +
+				"EXEC (N'SELECT TOP 1 CAST([xml_compression] AS INT) FROM sys.partitions WHERE [object_id] = OBJECT_ID(N''[dbo].[ResourceHistory]'') AND [index_id] IN (0, 1)')",
 				connection);
 			var compression = command.ExecuteScalar();
 			return compression is int value && value == 1 ? XmlCompressionStatus.On : XmlCompressionStatus.Off;

@@ -68,12 +68,12 @@ namespace GarmeFen.Core.Persistence.Sql.Configuration
 			}
 		}
 
-		public void InitializeDatabase(SqlDatabaseConnectionInfo connectionInfo) =>
-			Run(connectionInfo.ServerConnectionInfo, connectionInfo.DatabaseName, connection =>
-			{
-				Upgrade(connection.ConnectionString);
-				return true;
-			});
+		// The connection string is built again: an open connection's string no longer holds the SQL login's password.
+		public void InitializeDatabase(SqlDatabaseConnectionInfo connectionInfo)
+		{
+			using (_impersonationContextFactory.Create(connectionInfo.ServerConnectionInfo))
+				Upgrade(ConnectionString(connectionInfo.ServerConnectionInfo, connectionInfo.DatabaseName));
+		}
 
 		public void InitializeDatabase(DatabaseConfiguration databaseConfiguration) => Upgrade(databaseConfiguration.DbConnectionString);
 
