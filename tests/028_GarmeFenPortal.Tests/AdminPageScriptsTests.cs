@@ -17,15 +17,21 @@ namespace GarmeFen.Portal.Tests
     [Collection("PortalStatics")]
     public class AdminPageScriptsTests
     {
-        [Fact]
-        public void AdminPageScriptsResolveAndTheirApiModelGivesTheTypeScriptServicesActionUrls()
+        // The portal's container as the start builds it, with the application's path set as the host sets it.
+        private static Pelvazo.DependencyInjection.IContainer BuildPortalContainer()
         {
             AppDomain.CurrentDomain.SetData(".appPath", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..")));
             AppDomain.CurrentDomain.SetData(".appVPath", "/");
             var builder = new PortalContainerBuilderFactory().Create(Mock.Of<IIsInCloudSetting>());
             builder.RegisterInstance(new AmbientRequestContext(), true).As<IRequestContext>();
             builder.RegisterInstance(Mock.Of<GarmeFen.Core.Logging.ILoggerControl>());
-            var container = builder.Build();
+            return builder.Build();
+        }
+
+        [Fact]
+        public void AdminPageScriptsResolveAndTheirApiModelGivesTheTypeScriptServicesActionUrls()
+        {
+            var container = BuildPortalContainer();
             var previous = HttpContext.Current;
             HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(TextWriter.Null));
             try
@@ -60,12 +66,7 @@ namespace GarmeFen.Portal.Tests
         [Fact]
         public void TheAdminClientObjectsScriptCarriesThePortalsClientTexts()
         {
-            AppDomain.CurrentDomain.SetData(".appPath", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..")));
-            AppDomain.CurrentDomain.SetData(".appVPath", "/");
-            var builder = new PortalContainerBuilderFactory().Create(Mock.Of<IIsInCloudSetting>());
-            builder.RegisterInstance(new AmbientRequestContext(), true).As<IRequestContext>();
-            builder.RegisterInstance(Mock.Of<GarmeFen.Core.Logging.ILoggerControl>());
-            var container = builder.Build();
+            var container = BuildPortalContainer();
             var previous = HttpContext.Current;
             HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(TextWriter.Null));
             try
@@ -88,12 +89,7 @@ namespace GarmeFen.Portal.Tests
         [Fact]
         public void WithoutADatabaseTheStartPageIsTheAdminPageWithItsStyleSheetsAndClientModel()
         {
-            AppDomain.CurrentDomain.SetData(".appPath", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..")));
-            AppDomain.CurrentDomain.SetData(".appVPath", "/");
-            var builder = new PortalContainerBuilderFactory().Create(Mock.Of<IIsInCloudSetting>());
-            builder.RegisterInstance(new AmbientRequestContext(), true).As<IRequestContext>();
-            builder.RegisterInstance(Mock.Of<GarmeFen.Core.Logging.ILoggerControl>());
-            var container = builder.Build();
+            var container = BuildPortalContainer();
             var previous = HttpContext.Current;
             // A request with the application's path, from which the style sheets' image URLs are made.
             HttpContext.Current = new HttpContext(new System.Web.Hosting.SimpleWorkerRequest("Admin/Initialization", "", TextWriter.Null));
