@@ -95,7 +95,7 @@ namespace GarmeFen.Core.Persistence.Sql.Configuration
 
 		public void BackupDatabase(SqlDatabaseConnectionInfo connectionInfo) =>
 			Execute(connectionInfo.ServerConnectionInfo, "master",
-				"DECLARE @sql NVARCHAR(MAX) = N'BACKUP DATABASE ' + QUOTENAME(@name) + N' TO DISK = ' + QUOTENAME(@name + N'_' + FORMAT(GETDATE(), 'yyyyMMddHHmmss') + N'.bak', '''') + N' WITH COPY_ONLY'; EXEC (@sql)",
+				"DECLARE @sql NVARCHAR(MAX) = N'BACKUP DATABASE ' + QUOTENAME(@name) + N' TO DISK = N''' + REPLACE(@name + N'_' + FORMAT(GETDATE(), 'yyyyMMddHHmmss') + N'.bak', N'''', N'''''') + N''' WITH COPY_ONLY'; EXEC (@sql)",
 				("@name", connectionInfo.DatabaseName));
 
 		public bool DatabaseExists(SqlDatabaseConnectionInfo connectionInfo) =>
