@@ -6,16 +6,16 @@ namespace ObmeDor.UI.ModelServers
     public static class ActionResultTypeExtension
     {
         /// <summary>
-        /// Only Success and Fail have a mapping; any other value, including members added to the
-        /// enum later, falls through to Inactive.
+        /// Only Success and Failed have a mapping; any other value, including members added to the
+        /// enum later, falls through to Warning.
         /// </summary>
         public static Status ToStatus(this ActionResultType result)
         {
             switch (result)
             {
-                case ActionResultType.Success: return Status.Healthy;
-                case ActionResultType.Fail: return Status.Problems;
-                default: return Status.Inactive;
+                case ActionResultType.Success: return Status.Pass;
+                case ActionResultType.Failed: return Status.Fail;
+                default: return Status.Warning;
             }
         }
     }

@@ -15,10 +15,10 @@ public class MsSqlServerWarehouseServerSummaryBuilder : IMsSqlServerWarehouseSer
   {
     yield return new PropertyRowNode(ModelServerText.Server_InputCaption, new StringNode(connectionInfo.Server));
     yield return new PropertyRowNode(ModelServerText.Label_Authentication, new ValueNode(connectionInfo.Authentication.GetLocalized()));
-    // Only SQL Server user-and-password and Kerberos sign-ins show a user name; every other method
+    // Only SQL Server user-and-password and Windows (a given account) sign-ins show a user name; every other method
     // yields just the server and authentication rows.
-    if (connectionInfo.Authentication == DatabaseAuthentication.SqlServerUserAndPassword ||
-        connectionInfo.Authentication == DatabaseAuthentication.Kerberos)
+    if (connectionInfo.Authentication == DatabaseAuthentication.Sql ||
+        connectionInfo.Authentication == DatabaseAuthentication.Windows)
     {
       yield return new PropertyRowNode(ModelServerText.UserName_InputCaption, new StringNode(connectionInfo.UserName));
     }

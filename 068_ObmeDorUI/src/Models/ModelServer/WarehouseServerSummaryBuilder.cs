@@ -62,15 +62,15 @@ namespace ObmeDor.UI.Models.ModelServer
             yield return WarehouseOptions(new[] { BulkCopyBatchSize(state.BulkCopyBatchSize) });
         }
 
-        // Only SqlServer and ActiveDirectory authentication yield user name and password rows. Any
+        // Only Sql and Windows (a given account) authentication yield user name and password rows. Any
         // other mode yields no rows, so its summary shows just server and authentication.
         private static IEnumerable<PropertyRowNode> CredentialsSummary(MsSqlServerServerConnectionInfo connectionInfo,
             IKeyProvider keyProvider)
         {
             switch (connectionInfo.Authentication)
             {
-                case DatabaseAuthentication.SqlServer:
-                case DatabaseAuthentication.ActiveDirectory:
+                case DatabaseAuthentication.Sql:
+                case DatabaseAuthentication.Windows:
                     yield return UserName(connectionInfo.UserName);
                     yield return Password(keyProvider, connectionInfo.Password);
                     break;

@@ -38,11 +38,11 @@ public class PipelineDatabaseOptionSummaryBuilder : IPipelineDatabaseOptionSumma
     {
         return mode switch
                    {
-                       Modeller.Core.DomainModel.PipelineMaterializationMode.Automatic => MaterializationModeText.MaterializationMode_Auto,
-                       Modeller.Core.DomainModel.PipelineMaterializationMode.View => MaterializationModeText.MaterializationMode_View,
-                       Modeller.Core.DomainModel.PipelineMaterializationMode.Table => MaterializationModeText.MaterializationMode_Table,
-                       Modeller.Core.DomainModel.PipelineMaterializationMode.OptimizedForReporting => MaterializationModeText.MaterializationMode_OptimizedForReporting,
-                       Modeller.Core.DomainModel.PipelineMaterializationMode.TrackChanges => MaterializationModeText.MaterializationMode_TrackChanges,
+                       ObmeDor.Core.DomainModel.PipelineMaterializationMode.Auto => MaterializationModeText.MaterializationMode_Auto,
+                       ObmeDor.Core.DomainModel.PipelineMaterializationMode.View => MaterializationModeText.MaterializationMode_View,
+                       ObmeDor.Core.DomainModel.PipelineMaterializationMode.Table => MaterializationModeText.MaterializationMode_Table,
+                       ObmeDor.Core.DomainModel.PipelineMaterializationMode.OptimizedForReporting => MaterializationModeText.MaterializationMode_OptimizedForReporting,
+                       ObmeDor.Core.DomainModel.PipelineMaterializationMode.TrackChanges => MaterializationModeText.MaterializationMode_TrackChanges,
                        _ => throw new ArgumentOutOfRangeException(nameof(mode), mode, null)
                    };
     }

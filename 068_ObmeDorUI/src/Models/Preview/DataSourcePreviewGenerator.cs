@@ -29,13 +29,13 @@ public class DataSourcePreviewGenerator : IDataSourcePreviewGenerator
 
     public async Task<IPreviewResultViewModel> Preview(IConfiguredDataSource dataSource, VirtualTableId tableId, int rowLimit, CancellationToken cancellationToken)
     {
-        var dataTable = await dataSourceResourceTablePreviewer.Preview(dataSource, tableId, SourcePreviewSize.Small, cancellationToken).ConfigureAwait(false);
+        var dataTable = await dataSourceResourceTablePreviewer.Preview(dataSource, tableId, SourcePreviewSize.Regular, cancellationToken).ConfigureAwait(false);
         return previewViewModelGenerator.CreatePreviewResultViewModel(columnIdProvider, dataTable, rowLimit);
     }
     
     public async Task<IPreviewResultViewModel> PreviewSql(IConfiguredDataSource dataSource, string sqlExpression, int rowLimit, CancellationToken cancellationToken)
     {
-        var dataTable = await dataSourceSqlPreviewGenerator.Preview(dataSource, sqlExpression, SourcePreviewSize.Small, cancellationToken).ConfigureAwait(false);
+        var dataTable = await dataSourceSqlPreviewGenerator.Preview(dataSource, sqlExpression, SourcePreviewSize.Regular, cancellationToken).ConfigureAwait(false);
         return previewViewModelGenerator.CreatePreviewResultViewModel(columnIdProvider, dataTable, rowLimit);
     }
 }

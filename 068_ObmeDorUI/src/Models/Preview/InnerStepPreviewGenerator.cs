@@ -61,7 +61,7 @@ public class InnerStepPreviewGenerator : IInnerStepPreviewGenerator
             stepId,
             Array.Empty<string>(),
             lookupSettings,
-            SourcePreviewSize.Sample,
+            SourcePreviewSize.Regular,
             useProcessedDataIfAvailable,
             cancellationToken).ConfigureAwait(false);
 
@@ -88,7 +88,7 @@ public class InnerStepPreviewGenerator : IInnerStepPreviewGenerator
             pipeline,
             stepId,
             sqlExpression,
-            SourcePreviewSize.Sample,
+            SourcePreviewSize.Regular,
             true,
             cancellationToken).ConfigureAwait(false);
 

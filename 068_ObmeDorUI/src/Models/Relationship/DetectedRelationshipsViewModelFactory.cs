@@ -7,7 +7,6 @@ using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Filter;
 using ObmeDor.UI.Helper;
 using Pelvazo.Primitives;
-using Pelvazo.Web.Core.Metadata;
 
 namespace ObmeDor.UI.Models.Relationship
 {

@@ -11,7 +11,7 @@ namespace ObmeDor.UI.Models.Shared;
 /// </summary>
 public static class DataTypeViewModelConverter
 {
-    public static DataTypeViewModel ToViewModel(Core.Relational.DataType dataType)
+    public static DataTypeViewModel ToViewModel(this Core.Relational.DataType dataType)
     {
         // Match takes one lambda per data type in a fixed positional order; the order must stay in
         // step with ToViewDataType, which maps the same cases.

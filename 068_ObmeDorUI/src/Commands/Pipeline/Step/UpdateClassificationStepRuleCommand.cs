@@ -5,13 +5,11 @@ using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Filter;
 using ObmeDor.Core.DomainModel.Pipelines.Steps;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Classification;
-using ObmeDor.Core.DomainModel.Pipelines.Transforms.Classification.MatchGroup;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Helpers;
 using ObmeDor.Core.Relational;
 using ObmeDor.UI.Models.Step.Classification;
 using ObmeDor.UICommon.Validation;
 using Pelvazo.Text;
-using static ObmeDor.Core.DomainModel.Pipelines.Steps.IClassificationStepExtensions;
 
 namespace ObmeDor.UI.Commands.Pipeline.Step
 {

@@ -39,9 +39,10 @@ namespace ObmeDor.UI.Controllers.Helper.Solution
             // the shape Unpack expects when reading it back.
             var resourceSet = new DisconnectedResourceSet(new DirectlyPreparedResourceSet(new []{ solutionResource }, Enumerable.Empty<Resource>()));
 
-            // The format is pinned to Version1; changing it also changes what UpgradeBinary writes
-            // out for every stored solution.
-            return _resourceExporter.Export(resourceSet, true, ExportVersion.Version1);
+            // The format is pinned to Latest (the other version's Version1: the format this build
+            // writes and reads); changing it also changes what UpgradeBinary writes out for every
+            // stored solution.
+            return _resourceExporter.Export(resourceSet, true, ExportVersion.Latest);
         }
     }
 

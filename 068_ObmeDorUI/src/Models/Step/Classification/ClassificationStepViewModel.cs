@@ -48,7 +48,7 @@ public class ClassificationStepViewModel : StepViewModel
             group: group => new ClassificationClauseViewModel(
                 children: CreateClauseGroupViewModel(group),
                 column: default),
-            column: column => new ClassificationClauseViewModel(
+            clause: column => new ClassificationClauseViewModel(
                 children: default,
                 column: CreateColumnClauseViewModel(column)));
 

@@ -97,7 +97,7 @@ namespace ObmeDor.UI.Models.Step.SummaryBuilders
             // shown, not the column's name.
             return columnSettings.SourceTimeZoneId.Match(
                 column => new ValueNode(CalculationTimeZoneSource.InputColumn.GetLocalized()), 
-                parameter => new ValueNode(new Modeller.Core.Relational.Query.ParameterToken(parameter).ToTemplateString()), 
+                parameter => new ValueNode(new ObmeDor.Core.Relational.Query.ParameterToken(parameter).ToTemplateString()), 
                 timeZone => new ValueNode((TypedString)timeZone));
         }
 
@@ -105,7 +105,7 @@ namespace ObmeDor.UI.Models.Step.SummaryBuilders
         {
             // The target zone has no column case; it is either a parameter or a fixed zone.
             return columnSettings.TargetTimeZoneId.Match(
-                parameter => new ValueNode(new Modeller.Core.Relational.Query.ParameterToken(parameter).ToTemplateString()), 
+                parameter => new ValueNode(new ObmeDor.Core.Relational.Query.ParameterToken(parameter).ToTemplateString()), 
                 timeZone => new ValueNode((TypedString)timeZone));
         }
     }

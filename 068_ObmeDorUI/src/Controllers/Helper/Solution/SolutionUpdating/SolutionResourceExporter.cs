@@ -22,7 +22,7 @@ namespace ObmeDor.UI.Controllers.Helper.Solution.SolutionUpdating
 			if (resourceSet.AllResources.None())
 				return null;
 
-			var zipBytes = importExport.Export(resourceSet, true, ExportVersion.V1);
+			var zipBytes = importExport.Export(resourceSet, true, ExportVersion.Latest);
 
 			// The archive bytes are returned as base64 text.
 			return Convert.ToBase64String(zipBytes);
