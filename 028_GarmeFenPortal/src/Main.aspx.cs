@@ -61,7 +61,7 @@ namespace GarmeFen.Portal
 			base.OnPreInit(e);
 			// Fields are filled here, before base.OnPreInit returns control to later stages;
 			// PreInit below reads _pageRequestInitializer, so this call must come first.
-			Construct.With<MainPageRequestInitializer, IDefaultRolesSetup, IPortalCacheClearingService, IEventEvaluator, ILicenseStore, IUrlResolver, IBranding, IOrganizationScopedProfile>(
+			FakeInjection.Construct.With<MainPageRequestInitializer, IDefaultRolesSetup, IPortalCacheClearingService, IEventEvaluator, ILicenseStore, IUrlResolver, IBranding, IOrganizationScopedProfile>(
 				(pageRequestInitializer, defaultRolesSetup, cacheClearing, eventEvaluator, licenseStore, urlResolver, branding, profile) =>
 				{
 					_pageRequestInitializer = pageRequestInitializer;
@@ -229,7 +229,7 @@ namespace GarmeFen.Portal
 		public void Ribbon_PurgeDeleted(object sender, OptionItemEventArgs args)
 		{
 			// Without the permission nothing happens and no message is shown.
-			if (SecurityService.CanPerform(GlobalPermissionAction.EditAllFoldersDeletedResources, User.CurrentUser))
+			if (SecurityService.CanPerform(GlobalPermissionAction.EditAllFoldersDeletedResources, GarmeFen.Core.Security.User.CurrentUser))
 			{
 				// Int32.MaxValue is passed as the limit so every deleted resource is included.
 				PersistenceSettings.Manager.RemoveDeletedResources(Int32.MaxValue);
@@ -239,7 +239,7 @@ namespace GarmeFen.Portal
 
 		public void Ribbon_ResetDefaultRoles(object sender, OptionItemEventArgs args)
 		{
-			if (SecurityService.CanPerform(GlobalPermissionAction.ReadAllGroups, User.CurrentUser))
+			if (SecurityService.CanPerform(GlobalPermissionAction.ReadAllGroups, GarmeFen.Core.Security.User.CurrentUser))
 			{
 				ILicenseWrapper license = _licenseStore.GetLicense();
 				// Every organization is reset with the same license, fetched once beforehand.

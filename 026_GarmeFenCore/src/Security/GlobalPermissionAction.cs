@@ -14,4 +14,7 @@ public enum GlobalPermissionAction
 	ConfigureSiteSettings,
 	ManageOrganizations,
 	ManageSecurity,
+	// Named by 028's Main.aspx debug items (purge deleted resources, reset default roles).
+	EditAllFoldersDeletedResources,
+	ReadAllGroups,
 }

@@ -48,6 +48,16 @@ internal class BrandingSettingsBootstrapPane : BaseBootstrapPane
 	private readonly DefaultBranding _defaultBranding;
 	private readonly Core.IBrandingParameters _brandingParameters;
 
+	public BrandingSettingsBootstrapPane(IViewStateRepository viewStateRepository, IThemeManager themeManager, IBranding branding, DefaultBranding defaultBranding, Core.IBrandingParameters brandingParameters)
+		: base(Settings.SettingsText.TaskBranding, PortalContent.Pages_Images_Settings_svg, IconNames.Settings)
+	{
+		_viewStateRepository = viewStateRepository;
+		_themeManager = themeManager;
+		_branding = branding;
+		_defaultBranding = defaultBranding;
+		_brandingParameters = brandingParameters;
+	}
+
 	public override string? LegacyPaneHelpTag => "branding";
 
 	public override PanedControl CreateControlInstance(System.Web.UI.TemplateControl container, string id)
@@ -58,9 +68,9 @@ internal class BrandingSettingsBootstrapPane : BaseBootstrapPane
 		var parameters = new BrandingSettingsViewParameters
 		{
 			viewStateKey = viewStateKey,
-			darkBrandColor = _themeManager[ThemeComponents.Branding.BrandDark],
-			highlightLightColor = _themeManager[ThemeComponents.Branding.HighlightLight],
-			highlightDarkColor = _themeManager[ThemeComponents.Branding.HighlightDark],
+			darkBrandColor = _themeManager[ThemeComponents.Branding.DarkBrandColor],
+			highlightLightColor = _themeManager[ThemeComponents.Branding.LightHighlightColor],
+			highlightDarkColor = _themeManager[ThemeComponents.Branding.DarkHighlightColor],
 			defaultDarkBrandColor = BaseThemeBuilder.DefaultDarkBrandColor,
 			defaultHighlightLightColor = BaseThemeBuilder.DefaultLightHighlightColor,
 			defaultHighlightDarkColor = BaseThemeBuilder.DefaultDarkHighlightColor,

@@ -32,6 +32,14 @@ namespace GarmeFen.Portal.Controls
 			LegacyPaneHelpTag = legacyPaneHelpTag;
 		}
 		
+		/// <summary>
+		/// The form a fixed pane with no view state key and no parameters calls (WelcomePane,
+		/// SettingsDisplay).
+		/// </summary>
+		public AngularBootstrapPane(string templatePath, string title, ContentPath image, IconName icon)
+			: this(templatePath, title, image, icon, null, null)
+		{ }
+
 		public override string LegacyPaneHelpTag { get; }
 
 		/// <summary>

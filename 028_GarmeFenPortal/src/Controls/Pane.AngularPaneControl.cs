@@ -27,6 +27,15 @@ namespace GarmeFen.Portal.Controls
 			_clientControlType = clientControlType ?? GetType().FullName;
 		}
 
+		/// <summary>
+		/// The form the Angular-module views (summary, branding) call: the module name is the view
+		/// path; no module dependencies are passed on by this version (callers give none).
+		/// </summary>
+		protected AngularPaneControl(string angularModuleName, string viewStateKey, string id, string parametersJson, IEnumerable<string> angularModuleDependencies)
+			: this(angularModuleName, viewStateKey, id, parametersJson)
+		{
+		}
+
 		#region Script Control
 
 		public IEnumerable<ScriptDescriptor> GetScriptDescriptors()

@@ -34,6 +34,19 @@ namespace GarmeFen.Portal.Controls
         }
 
         /// <summary>
+        /// Whether the pane holding this control is the page's active pane (broadcast events are
+        /// handled by the active pane's control only).
+        /// </summary>
+        protected bool IsActivePane
+        {
+            get
+            {
+                var pane = FindContainingPane();
+                return pane != null && pane == MultipaneViewController.ForPageKey(PageKey.Current).ActivePane;
+            }
+        }
+
+        /// <summary>
         /// The pane whose slot container holds this control; null when it is in none.
         /// </summary>
         public PortalPane FindContainingPane()

@@ -17,6 +17,14 @@ internal class ResourceSummaryBootstrapPane : BaseBootstrapPane
 {
 	private readonly string _parametersJson;
 
+	// ResourceLoadManager's form: the "resourceSummary" named pane with its parameters as JSON
+	// (ResourceSummaryViewParameters), either an existing view state key or the resources to compare.
+	public ResourceSummaryBootstrapPane(string parametersJson)
+		: base(ResourceSummaryText.Label_Summary, PortalContent.Controls_UserControls_Images_Summary_svg, IconNames.Document)
+	{
+		_parametersJson = parametersJson;
+	}
+
 	public override string? LegacyPaneHelpTag => null;
 
 	public override PanedControl CreateControlInstance(TemplateControl container, string id)

@@ -3,6 +3,7 @@ namespace GarmeFen.Portal.Controls;
 using System;
 using System.Collections.Generic;
 using System.Web.UI;
+using GarmeFen.Portal.Client.ResourceTranslation;
 using Pelvazo.JsonSerialization;
 
 internal class ResourceTranslationPane : AngularBootstrapPane
@@ -14,11 +15,12 @@ internal class ResourceTranslationPane : AngularBootstrapPane
 	public ResourceTranslationPane(IEnumerable<Guid> resourceIds) : base(
 		templatePath: @"BI/Portal/Client/ResourceTranslation/ResourceTranslation.html",
 		title: ResourceTranslationText.Label_ResourceTranslation,
-		image: PortalContent.Images_Translation_svg,
-		icon: Pelvazo.Web.Core.IconNames.Translate,
+		imageContentPath: PortalContent.Images_Translation_svg,
+		iconName: Pelvazo.Web.Core.IconNames.Translate,
+		viewStateKey: null,
 		legacyPaneHelpTag: null,
 		parametersJson: resourceIds.PelvazoToCleanJson(),
-		angularModuleName: typeof(ResourceTranslationPane).FullName!)
+		clientControlType: typeof(ResourceTranslationPane).FullName!)
 	{
 	}
 }

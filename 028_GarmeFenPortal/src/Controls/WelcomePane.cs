@@ -1,3 +1,4 @@
+using GarmeFen.Portal.Client.Welcome;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Localization;
 

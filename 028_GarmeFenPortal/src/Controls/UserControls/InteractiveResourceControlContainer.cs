@@ -97,7 +97,7 @@ public class InteractiveResourceControlContainer : PanedControl, ICanHasStatePoc
     {
         get
         {
-            return this.OptionProviderService.FromStatePocketKey<InteractiveResourceControlContainerOptionProvider>(this.StatePocket.StatePocketKey);
+            return OptionProviderService.FromStatePocketKey<InteractiveResourceControlContainerOptionProvider>(this.StatePocket.StatePocketKey);
         }
     }
 
@@ -475,7 +475,7 @@ public class InteractiveResourceControlContainer : PanedControl, ICanHasStatePoc
         // The name is checked against the parent folder in the default culture; any status other
         // than Valid is reported and nothing is saved.
         var status = this._resourceNameValidator.Validate(resource, resource.Parent, resource.Name.DefaultCultureValue);
-        if (status == NameValidateStatus.Valid)
+        if (status == NameValidateStatus.Success)
         {
             this.SaveResource(resource);
             return;

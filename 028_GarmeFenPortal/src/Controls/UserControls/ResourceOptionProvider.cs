@@ -297,7 +297,7 @@ namespace GarmeFen.Portal.Controls.UserControls
             // The group label depends on the interface: "Print" in the new interface and
             // "Distribute" in the old one. The provider receives null when the resource lacks
             // IHasPrintSettings.
-            var printOptionItemProvider = new PrintOptionItemProvider(Resource as IHasPrintSettings, _profile.IsUsingNewUI() ? UserControlText.Label_Print : UserControlText.Group_Distribute, SortOrder: 14, _profile);
+            var printOptionItemProvider = new PrintOptionItemProvider(Resource as IHasPrintSettings, _profile.IsUsingNewUI() ? UserControlText.Label_Print : UserControlText.Group_Distribute, initialSortOrder: 14, _profile);
 
             // The new interface gets standalone print buttons only when the resource has print
             // settings. Otherwise it falls back to the single preview button, just like the old
@@ -353,7 +353,7 @@ namespace GarmeFen.Portal.Controls.UserControls
                 yield break;
             }
 
-            ResourceViewIndex resourceIndex = ResourceViewIndex.Static;
+            IResourceViewIndex resourceIndex = ResourceViewIndex.Static;
 
             // The indexer expects every resource type to be registered. LayoutTheme checks
             // ContainsKey first, but this method does not.
@@ -881,7 +881,7 @@ namespace GarmeFen.Portal.Controls.UserControls
             // A cube connection inherited from elsewhere cannot be changed here. IfIs returns a
             // nullable result, so the comparison with true treats resources that are not
             // cube-bound as not matching.
-            if (Resource.IfIs((IRequiresACubeConnection r) => r.Connection is Pelvazo.Query.Connections.IInheritedCubeConnectionInfo) == true)
+            if (Resource.IfIs((IRequiresACubeConnection r) => r.Connection is GarmeFen.Core.Resources.DataSources.IInheritedCubeConnectionInfo) == true)
             {
                 return false;
             }
