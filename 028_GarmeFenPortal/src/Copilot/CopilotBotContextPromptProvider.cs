@@ -2,7 +2,6 @@ using System;
 using Autofac.AttributeExtensions;
 using GarmeFen.Core.Copilot;
 using GarmeFen.Core.Settings;
-using Pelvazo.Connections;
 
 namespace GarmeFen.Portal.Copilot;
 

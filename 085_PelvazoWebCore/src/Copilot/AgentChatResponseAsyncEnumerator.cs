@@ -4,6 +4,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Microsoft.Extensions.AI;
+using TextContent = Microsoft.Extensions.AI.TextContent;
 using GarmeFen.Core.Copilot;
 using Pelvazo.Collections;
 using Pelvazo.Time;

@@ -11,6 +11,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using GarmeFen.Core.Copilot;
 using Microsoft.Extensions.AI;
+using TextContent = Microsoft.Extensions.AI.TextContent;
 
 namespace Pelvazo.Web.Core.Copilot;
 

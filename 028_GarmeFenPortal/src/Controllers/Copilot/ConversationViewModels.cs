@@ -1,4 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
+using Pelvazo.Attributes;
 
 namespace GarmeFen.Portal.Controllers.Copilot;
 

@@ -1,4 +1,5 @@
 using GarmeFen.Core.Copilot;
+using Pelvazo.Attributes;
 
 namespace GarmeFen.Portal.Controllers.Copilot;
 
