@@ -37,7 +37,7 @@ namespace ObmeDor.UI.Controllers
             {
                 Schema = schema,
                 Query = query.Query,
-                Inputs = query.Variables.ToInputs(),
+                Variables = query.Variables?.ToObject<Dictionary<string, object?>>()?.ToInputs(),
                 OperationName = query.OperationName,
                 Listeners = { documentListener },
             };

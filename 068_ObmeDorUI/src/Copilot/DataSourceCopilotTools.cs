@@ -6,6 +6,7 @@ using GarmeFen.Core.Resources;
 using ObmeDor.UI.Resources;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.ClientMessaging;
+using GarmeFen.Portal.Helpers;
 using Pelvazo.Web.Core.Copilot;
 using Pelvazo.Web.Core.Resources;
 
@@ -52,7 +53,7 @@ namespace ObmeDor.UI.Copilot
         private CopilotTool PatchDataSourceTool => new CopilotTool(PatchDataSource)
         {
             Caption = (_, _) => ModellerCopilotToolsText.Tool_PatchDataSource,
-            Category = ToolCategory.DataEditing,
+            Category = ToolCategory.Change,
             ShouldInclude = CanDesignOpenModel,
             ApprovalRequestMessage = (_, _) => ModellerCopilotToolsText.Tool_PatchDataSource,
             Description = """

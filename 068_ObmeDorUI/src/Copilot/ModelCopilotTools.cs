@@ -38,6 +38,7 @@ using ObmeDor.UICore;
 using Pelvazo.Utilities;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.ClientMessaging;
+using GarmeFen.Portal.Helpers;
 using Pelvazo.Web.Core.Copilot;
 using Pelvazo.Web.Core.Resources;
 using IContainer = Pelvazo.DependencyInjection.IContainer;
@@ -150,7 +151,7 @@ public partial class ModelCopilotTools: ICopilotToolSource
         ShouldInclude = context => context.IsApiRequest
     };
 
-    private CopilotTool GetModelDetailsTool => new CopilotTool((Func<CopilotContext, ModelIdentifier, CModel>) GetModelDetails)
+    private CopilotTool GetModelDetailsTool => new CopilotTool((Func<CopilotContext, ModelIdentifier, PipelineSummary.CModel>) GetModelDetails)
     {
         Caption = (_, _) => ModellerCopilotToolsText.GetModelSummary,
         ShouldInclude = ModellerCopilotResourceHelper.HasOpenModel, // Requires an open design view
@@ -181,7 +182,7 @@ public partial class ModelCopilotTools: ICopilotToolSource
     private CopilotTool PatchCurrentModelDetailsTool => new CopilotTool((Func<CopilotContext, string, JsonPatching.JsonPatchOperation[], string>) PatchCurrentModelDetails)
     {
         Caption = (_, _) => ModellerCopilotToolsText.Tool_PatchModelConfiguration,
-        Category = ToolCategory.Modification,
+        Category = ToolCategory.Change,
         ShouldInclude = CanDesignOpenModel,
         ApprovalRequestMessage = (_, _) => ModellerCopilotToolsText.Tool_PatchModelConfiguration,
         Description = """
@@ -200,7 +201,7 @@ public partial class ModelCopilotTools: ICopilotToolSource
     private CopilotTool ProcessModelTool => new CopilotTool((Func<CopilotContext, string, CancellationToken, Task<string>>) ProcessModel)
     {
         Caption = (_, _) => ModellerCopilotToolsText.Tool_ProcessModel,
-        Category = ToolCategory.Modification,
+        Category = ToolCategory.Change,
         ShouldInclude = CanDesignOpenModel,
         ApprovalRequestMessage = (_, _) => ModellerCopilotToolsText.Tool_ProcessModel,
         Description = "Saves the current resource, then queues a model process and waits for the processing operation to finish."
@@ -226,7 +227,7 @@ public partial class ModelCopilotTools: ICopilotToolSource
             .ToArray();
     }
 
-    private CModel GetModelDetails(CopilotContext context, ModelIdentifier model)
+    private PipelineSummary.CModel GetModelDetails(CopilotContext context, ModelIdentifier model)
     {
         var resource = _resourceHelper.ResolveModelResource(context, model);
         return _modelSerializer.ToCopilotModelConfiguration(resource);
@@ -297,7 +298,7 @@ public partial class ModelCopilotTools: ICopilotToolSource
                 RFC 6902 JSON Patch operations to apply to the current model configuration. Use GetModelDetails to get the current state and build patches from it.
                 It is safe to omit irrelevant properties when creating new objects - the deserializer will replace with the defaults.
                 It is not necessary to replace properties with their previous values.
-                """), SchemaReference(typeof(CModel))] JsonPatching.JsonPatchOperation[] patch)
+                """), SchemaReference(typeof(PipelineSummary.CModel))] JsonPatching.JsonPatchOperation[] patch)
     {
         // Access is re-checked here because the tool may be invoked after access has changed since
         // the tool list was built.

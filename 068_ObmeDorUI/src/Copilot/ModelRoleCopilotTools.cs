@@ -10,6 +10,7 @@ using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.ClientMessaging;
+using GarmeFen.Portal.Helpers;
 using Pelvazo.Web.Core.Copilot;
 using Pelvazo.Web.Core.Resources;
 
@@ -75,7 +76,7 @@ namespace ObmeDor.UI.Copilot
         private CopilotTool PatchModelRoleTool => new(PatchModelRole)
         {
             Caption = (_, _) => ModellerCopilotToolsText.Tool_PatchModelRole,
-            Category = ToolCategory.Design,
+            Category = ToolCategory.Change,
             ShouldInclude = CanDesignOpenModel,
             ApprovalRequestMessage = (_, _) => ModellerCopilotToolsText.Tool_PatchModelRole,
             Description = """

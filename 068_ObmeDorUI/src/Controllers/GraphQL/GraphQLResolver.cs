@@ -4,8 +4,8 @@ using Pelvazo.DependencyInjection;
 
 namespace ObmeDor.UI.Controllers.GraphQL
 {
-    [InstancePerDependency(As = new[] { typeof(IDependencyResolver) })]
-    public class GraphQLResolver : IDependencyResolver, IDisposable
+    [InstancePerDependency(As = new[] { typeof(IServiceProvider) })]
+    public class GraphQLResolver : IServiceProvider, IDisposable
     {
         private readonly ILifetimeScope scope;
 
@@ -23,6 +23,8 @@ namespace ObmeDor.UI.Controllers.GraphQL
         {
             return scope.Resolve(type);
         }
+
+        public object GetService(Type serviceType) => scope.TryResolve(serviceType, out var service) ? service : null;
 
         public void Dispose()
         {

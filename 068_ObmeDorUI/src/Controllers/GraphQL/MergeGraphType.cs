@@ -9,6 +9,7 @@ using ObmeDor.Core.DomainModel.Merge;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.Relational;
 using ObmeDor.UI.Helper;
+using ResourceHelper = ObmeDor.UI.Helper.ResourceHelper;
 using ObmeDor.UI.Resources;
 using Pelvazo.Primitives;
 

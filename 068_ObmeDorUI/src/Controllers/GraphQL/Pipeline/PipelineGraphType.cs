@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using GraphQL;
 using GraphQL.DataLoader;
 using GraphQL.Types;
 using GarmeFen.Core.Resources;
@@ -15,6 +16,7 @@ using Pelvazo.Serialization;
 using Pelvazo.Threading.Tasks;
 using ObmeDor.UI.Controllers.SolutionUpgrade;
 using ObmeDor.UI.Helper;
+using ResourceHelper = ObmeDor.UI.Helper.ResourceHelper;
 using ObmeDor.UI.Modules;
 
 namespace ObmeDor.UI.Controllers.GraphQL.Pipeline
@@ -80,7 +82,7 @@ namespace ObmeDor.UI.Controllers.GraphQL.Pipeline
         /// <summary>
         /// Walks the pipeline's ancestors and takes the first one typed as a model resource.
         /// </summary>
-        private (ResourceProperties, ModelResourceProperties) ResolveModel(ResolveFieldContext<PipelineResource> context)
+        private (ResourceProperties, ModelResourceProperties) ResolveModel(IResolveFieldContext<PipelineResource> context)
         {
            var model = _resourceAncestryService
                 .AncestryProperties(context.Source.Properties)

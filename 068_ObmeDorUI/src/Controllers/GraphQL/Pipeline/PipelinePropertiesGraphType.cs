@@ -6,6 +6,7 @@ using ObmeDor.UI.Resources;
 using Pelvazo.Serialization;
 using Pelvazo.Collections;
 using ObmeDor.UI.Helper;
+using ResourceHelper = ObmeDor.UI.Helper.ResourceHelper;
 
 namespace ObmeDor.UI.Controllers.GraphQL.Pipeline
 {
