@@ -42,12 +42,12 @@ public class ModelSerializer
             {
                 TimeZoneId = state.TimeZoneId,
                 DefaultCulture = state.DefaultCultureName,
-                SemanticLayer = state.ForceWarehouseOnly ? CSemanticLayer.None : CSemanticLayer.Vertipaq,
+                SemanticLayer = state.ForceWarehouseOnly ? CSemanticLayer.None : CSemanticLayer.Default,
                 WarehouseDesign = state.OptimizeForWarehouseReporting ? CWarehouseDesign.OptimizedForWarehouse : CWarehouseDesign.Default,
                 DeployCalculations = state.DeployCalculations,
                 EnableOData = state.EnableOData,
                 TabularMeasureNaming = state.SemanticLayerType == SemanticLayerType.Tabular
-                    ? state.MeasuresHaveNamePriorityInTabular ? CTabularMeasureNaming.Default : CTabularMeasureNaming.Strict
+                    ? state.MeasuresHaveNamePriorityInTabular ? CTabularMeasureNaming.Default : CTabularMeasureNaming.Legacy
                     : null,
             },
             DatabaseSettings = new CModelDatabaseSettings

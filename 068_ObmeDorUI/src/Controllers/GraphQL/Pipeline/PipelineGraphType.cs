@@ -129,7 +129,7 @@ namespace ObmeDor.UI.Controllers.GraphQL.Pipeline
                 // Resolution is synchronous; the result is wrapped only to fit the loader's task
                 // signature.
                 return Task.FromResult(modelScopeResources.Resolve<IPipeline>());
-            }).LoadAsync();
+            }).LoadAsync().GetResultAsync();
         }
 
         public void Dispose()
