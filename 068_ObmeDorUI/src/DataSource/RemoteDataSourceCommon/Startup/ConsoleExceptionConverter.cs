@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Pelvazo.DataSourceProcess.Startup.Api.Dto;
 using Pelvazo.Utilities;
@@ -33,11 +34,29 @@ namespace ObmeDor.UI.DataSource.RemoteDataSourceCommon.Startup
 
     public class RemoteAggregateProcessException : AggregateException
     {
+        public RemoteAggregateProcessException(string message, string stackTrace, string exceptionType, IList<Exception> innerExceptions)
+            : base(message, innerExceptions)
+        {
+            StackTrace = stackTrace;
+            ExceptionType = exceptionType;
+        }
+
+        public string ExceptionType { get; }
+
         public override string StackTrace { get; }
     }
 
     public class RemoteProcessException : Exception
     {
+        public RemoteProcessException(string message, string stackTrace, string exceptionType, Exception? innerException)
+            : base(message, innerException)
+        {
+            StackTrace = stackTrace;
+            ExceptionType = exceptionType;
+        }
+
+        public string ExceptionType { get; }
+
         public override string StackTrace { get; }
     }
 }
