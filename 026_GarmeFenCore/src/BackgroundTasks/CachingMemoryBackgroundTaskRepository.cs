@@ -7,7 +7,7 @@ namespace GarmeFen.Core.BackgroundTasks;
 /// <summary>
 /// Registered as the only writable repository; callers never see the store chosen at runtime.
 /// </summary>
-[SingleInstance(As = new[] { typeof(IWritableBackgroundTaskRepository) })]
+[SingleInstance(As = new[] { typeof(IWritableBackgroundTaskRepository), typeof(IBackgroundTaskRepository) })]
 public class CachingMemoryBackgroundTaskRepository : IWritableBackgroundTaskRepository
 {
     private readonly IWritableBackgroundTaskRepositoryProvider repositoryProvider;

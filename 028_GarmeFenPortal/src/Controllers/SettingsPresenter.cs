@@ -35,7 +35,7 @@ where TVisibleSetting : IVisibleSetting<TStore>
         DistinctSettings
             .Where(HasRequiredRights)
             .Where(IsVisibleInCloud)
-            .Select(setting => setting.Accept(new SettingViewModelFactory()));
+            .Select(setting => Describe(setting.Accept(new SettingViewModelFactory()), setting));
 
     /// <summary>
     /// A setting is shown if the hide switch is off, if the setting is cloud-visible, or if hosting

@@ -35,6 +35,9 @@ namespace GarmeFen.Portal.Controllers
     public class ChangeSettingsRequest
     {
         public Dictionary<string, string> Changes { get; set; }
+
+        /// <summary>The changes as the settings presenter applies them, one per setting.</summary>
+        public IEnumerable<SettingsMutation> Settings { get; set; }
     }
     
     /// <summary>

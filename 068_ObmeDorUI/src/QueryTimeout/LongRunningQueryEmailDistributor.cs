@@ -5,6 +5,7 @@ using System.Net;
 using Autofac.AttributeExtensions;
 using ObmeDor.UICore;
 using GarmeFen.Core;
+using GarmeFen.Core.Email;
 using GarmeFen.Core.Security;
 using GarmeFen.Core.Settings.New;
 using Pelvazo.Collections;

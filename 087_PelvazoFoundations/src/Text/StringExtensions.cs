@@ -277,6 +277,9 @@ namespace Pelvazo.Text
         /// <summary>A stand-in for a password: asterisks for a password that is set, the empty text for one that isn't.</summary>
         public static string ToPasswordMask(this string password) => string.IsNullOrEmpty(password) ? password : PasswordMask;
 
+        /// <summary>Undoes <see cref="ToPasswordMask"/>: the mask itself becomes the empty text, any other text stays.</summary>
+        public static string RemovePasswordMask(this string value) => value == PasswordMask ? string.Empty : value;
+
         private const string PasswordMask = "**********";
 
         public static int ToInt(this string value) => int.Parse(value, NumberStyles.Integer, CultureInfo.InvariantCulture);

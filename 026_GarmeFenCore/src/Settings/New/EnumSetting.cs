@@ -5,7 +5,7 @@ namespace GarmeFen.Core.Settings.New
     /// <summary>
     /// Uses member names, not numbers, so renaming an enum member breaks values already stored.
     /// </summary>
-    public abstract class EnumSetting<TStore, TEnum> : SettingBase<TStore, TEnum>
+    public abstract class EnumSetting<TStore, TEnum> : SettingBase<TStore, TEnum>, IEnumSetting
         where TStore : ISettingsStore
         where TEnum : struct
     {

@@ -23,6 +23,9 @@ namespace GarmeFen.Core.Settings.New
             return serializedValue;
         }
 
+        /// <summary>Whether the text holds a comma-separated list (the settings page stores it item by item).</summary>
+        public virtual bool IsList => false;
+
         public T Accept<T>(ISettingVisitor<TStore, T> visitor)
         {
             return visitor.String(this);

@@ -341,3 +341,15 @@ CREATE TABLE [dbo].[LongRunningCubeQuery] (
     [RecordedAtUtc] DateTime NOT NULL,
     CONSTRAINT [PK_LongRunningCubeQuery] PRIMARY KEY ([LongRunningCubeQueryId])
 );
+
+-- The background tasks' message logs, one row per message (SqlMessageRepository)
+IF OBJECT_ID(N'[dbo].[TaskMessage]') IS NULL
+CREATE TABLE [dbo].[TaskMessage] (
+    [MessageId] UniqueIdentifier NOT NULL,
+    [TaskId] UniqueIdentifier NOT NULL,
+    [ParentId] UniqueIdentifier NOT NULL,
+    [Timestamp] DateTime NOT NULL,
+    [IsStatusMessage] Bit NOT NULL,
+    [MessageJson] NVARCHAR(MAX) NOT NULL,
+    CONSTRAINT [PK_TaskMessage] PRIMARY KEY ([MessageId])
+);
