@@ -18,13 +18,14 @@ namespace GarmeFen.Portal.Tests
     public class AdminPageScriptsTests
     {
         // The portal's container as the start builds it, with the application's path set as the host sets it.
-        private static Pelvazo.DependencyInjection.IContainer BuildPortalContainer()
+        internal static Pelvazo.DependencyInjection.IContainer BuildPortalContainer(Action<Pelvazo.DependencyInjection.ContainerBuilder> hosts = null)
         {
             AppDomain.CurrentDomain.SetData(".appPath", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..")));
             AppDomain.CurrentDomain.SetData(".appVPath", "/");
             var builder = new PortalContainerBuilderFactory().Create(Mock.Of<IIsInCloudSetting>());
             builder.RegisterInstance(new AmbientRequestContext(), true).As<IRequestContext>();
             builder.RegisterInstance(Mock.Of<GarmeFen.Core.Logging.ILoggerControl>());
+            hosts?.Invoke(builder);
             return builder.Build();
         }
 

@@ -8,9 +8,10 @@ namespace GarmeFen.Core.ApiIntegration
     /// <summary>
     /// The API users of the portal database (dbo.ApiUsers, the data context's ApiUsers table), turned into the domain
     /// model by <see cref="IApiUserConverter"/>. An id no row holds gives <see cref="ApiUser.Null"/> (no credentials).
+    /// The API integration page writes them through <see cref="ISecureApiUserRepository"/>.
     /// </summary>
-    [SingleInstance(As = new[] { typeof(IApiUserRepository) })]
-    public class SqlApiUserRepository : IApiUserRepository
+    [SingleInstance(As = new[] { typeof(IApiUserRepository), typeof(ISecureApiUserRepository) })]
+    public class SqlApiUserRepository : ISecureApiUserRepository
     {
         private readonly ZentaRelConnector _zentaRelConnector;
         private readonly IApiUserConverter _converter;
@@ -32,6 +33,37 @@ namespace GarmeFen.Core.ApiIntegration
         {
             using var context = _zentaRelConnector.FetchContext();
             return context.ApiUsers.ToList().Select(_converter.ToDomainModel).ToList();
+        }
+
+        public void Create(ApiUser user)
+        {
+            using var context = _zentaRelConnector.FetchContext();
+            context.ApiUsers.InsertOnSubmit(new Persistence.Sql.ApiUser
+            {
+                Id = user.Id.Value,
+                OrganizationId = user.OrganizationId,
+                Username = user.Username,
+                DisplayName = user.DisplayName,
+                PasswordHash = user.PasswordHash,
+                Salt = user.Salt,
+                Iterations = user.Iterations,
+                Password = user.EncryptedPassword?.EncryptedValue
+            });
+            context.SubmitChanges();
+        }
+
+        public void ChangeDisplayName(ApiUserId id, string displayName)
+        {
+            using var context = _zentaRelConnector.FetchContext();
+            context.ApiUsers.Single(user => user.Id == id.Value).DisplayName = displayName;
+            context.SubmitChanges();
+        }
+
+        public void Delete(ApiUserId id)
+        {
+            using var context = _zentaRelConnector.FetchContext();
+            context.ApiUsers.DeleteAllOnSubmit(context.ApiUsers.Where(user => user.Id == id.Value));
+            context.SubmitChanges();
         }
     }
 }

@@ -25,8 +25,13 @@ namespace GarmeFen.Core.Security
         [ForXmlSerializationOnly]
         public Role() { }
 
-        public static Role New(Organization organization) =>
-            new Role { Id = Guid.NewGuid(), Organization = organization };
+        public static Role New(Organization organization) => New(organization, Guid.NewGuid());
+
+        /// <summary>
+        /// A new role under an id the client chose (the roles page sends new roles with their ids).
+        /// </summary>
+        public static Role New(Organization organization, Guid id) =>
+            new Role { Id = id, Organization = organization };
 
         public static Role NewGlobal() => new Role { Id = Guid.NewGuid(), Global = true };
 
@@ -76,6 +81,12 @@ namespace GarmeFen.Core.Security
         public bool IsBuiltInPartnerRole { get; set; }
         public bool IsBuiltInViewerRole { get; set; }
         public bool IsBuiltInApiUserRole { get; set; }
+
+        /// <summary>
+        /// A role the portal's role pages don't show: the API-user role, which only the API integration page assigns.
+        /// </summary>
+        [XmlIgnore]
+        public bool IsHiddenRole => IsBuiltInApiUserRole;
 
         public override bool Equals(object obj) => obj is Role other && other.Id == Id;
 

@@ -5,7 +5,6 @@ using Serilog;
 using GarmeFen.Core.ApiIntegration;
 using GarmeFen.Core.Security;
 using GarmeFen.Portal.Controls.Settings;
-using GarmeFen.Portal.Extensions;
 using Pelvazo.Collections;
 using Pelvazo.Cryptography;
 using Pelvazo.Cryptography.Bouncy;

@@ -6,12 +6,10 @@ using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.Blobs;
 using GarmeFen.Core.Security;
 using GarmeFen.Core.Settings.New;
-using GarmeFen.Core.Util;
 using GarmeFen.Portal.Helpers;
+using GarmeFen.Portal.Client.Controller.Helpers;
 using GarmeFen.Portal.Helpers.Branding;
-using GarmeFen.Portal.Util;
 using GarmeFen.Portal.WebServices.v60;
-using GarmeFen.Resources.I18N;
 using GarmeFen.Resources.Themes;
 using GarmeFen.Resources.Themes.ThemeComponents;
 using GarmeFen.Licensing;
@@ -72,7 +70,7 @@ namespace GarmeFen.Portal.Controllers
         {
             // Both conditions must hold. Failing either one throws an HttpException with status
             // 403 and a "Reason" entry, and nothing is saved.
-            if (!_securityService.CanPerform(_organization, GlobalPermissionAction.System, _user.User) || !_licensedFeaturesProvider.IsLicensed("GlobalPermissionAction.Customization"))
+            if (!_securityService.CanPerform(_organization, GlobalPermissionAction.ConfigureSiteSettings, _user.User) || !_licensedFeaturesProvider.IsLicensed("GlobalPermissionAction.Customization"))
             {
                 var exception = new HttpException(403, WebServiceText.NotLicensedToCustomizeApplication);
                 exception.Data.Add("Reason", "Not licensed to customize application");
@@ -96,7 +94,7 @@ namespace GarmeFen.Portal.Controllers
 
         private void SaveThemeComponent(Branding themeComponent, string value)
         {
-            if (!_securityService.CanPerform(_organization, GlobalPermissionAction.System, _user.User) || !_licensedFeaturesProvider.IsLicensed("GlobalPermissionAction.Customization"))
+            if (!_securityService.CanPerform(_organization, GlobalPermissionAction.ConfigureSiteSettings, _user.User) || !_licensedFeaturesProvider.IsLicensed("GlobalPermissionAction.Customization"))
             {
                 HttpException exception = new HttpException(403, WebServiceText.NotLicensedToCustomizeApplication);
                 exception.Data.Add("Reason", "Not licensed to customize application");
@@ -116,7 +114,7 @@ namespace GarmeFen.Portal.Controllers
 
         private void SaveUploadedBlob(string resourceName)
         {
-            if (!_securityService.CanPerform(_organization, GlobalPermissionAction.System, _user.User) || !_licensedFeaturesProvider.IsLicensed("GlobalPermissionAction.Customization"))
+            if (!_securityService.CanPerform(_organization, GlobalPermissionAction.ConfigureSiteSettings, _user.User) || !_licensedFeaturesProvider.IsLicensed("GlobalPermissionAction.Customization"))
             {
                 var exception = new HttpException(403, WebServiceText.NotLicensedToCustomizeApplication);
                 exception.Data.Add("Reason", "Not licensed to customize application");

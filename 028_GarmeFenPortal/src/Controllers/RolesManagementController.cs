@@ -349,7 +349,7 @@ namespace GarmeFen.Portal.Controllers
 
                 var partnerModeLicenses = _licenseStore.GetLicense();
                 if (CoreSwitch.PartnerAccess.Enabled && partnerModeLicenses.PartnerEmailDomains.Any()
-                    && partnerModeLicenses.EnableEditingSolution == GalveDor.Core.Licensing.New.EnableEditingSolution.True)
+                    && partnerModeLicenses.EnableEditingSolution == GalveDor.Core.Licensing.New.EnableEditingSolution.PartnersOnly)
                 {
                     yield return _partnerPermissions;
                 }

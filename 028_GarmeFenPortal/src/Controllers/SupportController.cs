@@ -6,13 +6,9 @@ using System.Web.Mvc;
 using Microsoft.Owin.Security;
 using Pelvazo.Attributes;
 using GarmeFen.Core;
-using GarmeFen.Core.CoreApi;
-using GarmeFen.Core.CustomerSystem.Support;
-using GarmeFen.Core.LabsSystem.ExtensionPoints;
 using GarmeFen.Core.Persistence;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;
-using GarmeFen.Core.Serialization;
 using GarmeFen.Core.Settings.New;
 using GarmeFen.Portal.Helpers.Authentication;
 using Pelvazo.JsonSerialization;
@@ -84,7 +80,7 @@ namespace GarmeFen.Portal.Controllers
         {
             // The permission check runs first, so a caller without it is refused before the mode
             // and locality checks can say anything about the setup.
-            security.EnsureCanPerform(GlobalPermissionAction.GloballyManageOrganizations, userProvider.User);
+            security.EnsureCanPerform(GlobalPermissionAction.ManageOrganizations, userProvider.User);
 
             if (!CoreSwitch.FakeCloudMode.Enabled)
                 throw new InvalidOperationException(CoreSwitch.FakeCloudMode.Key + " must be enabled");
@@ -99,7 +95,7 @@ namespace GarmeFen.Portal.Controllers
 
         public Task MigrateB2CUsers()
         {
-            security.EnsureCanPerform(GlobalPermissionAction.GloballyManageOrganizations, userProvider.User);
+            security.EnsureCanPerform(GlobalPermissionAction.ManageOrganizations, userProvider.User);
 
             // Runs with no cancellation, so a migration that has started keeps going even if the
             // client disconnects.
@@ -113,7 +109,7 @@ namespace GarmeFen.Portal.Controllers
             // denial as well as the export.
             return downloadNotifier.NotifyAfter(() =>
             {
-                security.EnsureCanPerform(GlobalPermissionAction.GloballyManageOrganizations, userProvider.User);
+                security.EnsureCanPerform(GlobalPermissionAction.ManageOrganizations, userProvider.User);
                 var baseAddress = new Uri(externalUrl);
 
                 var result = b2CUserExporter.Export();
@@ -131,7 +127,7 @@ namespace GarmeFen.Portal.Controllers
         /// </summary>
         public void ClearModelProcessArtifacts()
         {
-            security.EnsureCanPerform(GlobalPermissionAction.GloballyManageOrganizations, userProvider.User);
+            security.EnsureCanPerform(GlobalPermissionAction.ManageOrganizations, userProvider.User);
 
             foreach (var organization in organizations.AllOrganizations)
                 modelProcessArtifactsCleaner.ClearModelProcessArtifactsForOrg(organization, userProvider.User);

@@ -4,15 +4,12 @@ using System.Linq;
 using System.Threading;
 using System.Web.Mvc;
 using Pelvazo.Attributes;
-using GarmeFen.Core.CloudSystem.ExtensionPoints;
 using GarmeFen.Core.Licensing;
 using GarmeFen.Core.Localization;
 using GarmeFen.Core.Persistence.SearchFilters;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;
 using GarmeFen.Core.Settings.New;
-using GarmeFen.CoreApi;
-using GarmeFen.DesignToQueryProcessor.Run.Persistence.Models;
 using GarmeFen.Licensing.LicenseProvider;
 using Pelvazo.Collections;
 using Pelvazo.Text;
@@ -90,7 +87,7 @@ namespace GarmeFen.Portal.Controllers
                 .ToList();
 
             //without the global permission, hide profiles of other organizations
-            var filtered = (security.CanPerform(GlobalPermissionAction.GloballyViewOrganizations, user.User)
+            var filtered = (security.CanPerform(GlobalPermissionAction.ManageOrganizations, user.User)
                     ? model
                     : model.Where(t => t.Item2 == null || Equals(t.Item2.Id, organization.Organization.Id))
                 ).ToList();

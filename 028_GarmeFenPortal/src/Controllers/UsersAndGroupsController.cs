@@ -121,7 +121,7 @@ namespace GarmeFen.Portal.Controllers
                     new OrganizationPolicyViewModel(o.RootPolicy.Id, o.Name.Value,
                         GetAvailableRoles(o.RootPolicy).ToList(), o.RootPolicy.Value.HasViewerAccess)).ToList();
 
-            if (securityService.CanPerform(GlobalPermissionAction.ManageGlobalSecurity, userProvider.User))
+            if (securityService.CanPerform(GlobalPermissionAction.ManageSecurity, userProvider.User))
             {
                 var globalSecurityPolicy = PolicyHelper.Static.GlobalPolicy;
                 policies.Add(new OrganizationPolicyViewModel(PolicyHelper.GlobalPolicyId,
@@ -167,7 +167,7 @@ namespace GarmeFen.Portal.Controllers
 
             // Both permission checks run before the policy is changed in any way, so a caller
             // without rights leaves it untouched.
-            if (policy.IsGlobalPolicy && !securityService.CanPerform(GlobalPermissionAction.ManageGlobalSecurity))
+            if (policy.IsGlobalPolicy && !securityService.CanPerform(GlobalPermissionAction.ManageSecurity))
             {
                 throw new SecurityException("User does not have permission to manage global security",
                     SettingsText.Message_InsufficientPermissionToManageGlobalSecurity);
@@ -322,7 +322,7 @@ namespace GarmeFen.Portal.Controllers
             return !policy.IsGlobalPolicy && policy.UserRoleMapping.Users.Contains(principal) && principal.Equals(userProvider.User);
         }
 
-        private List<RoleViewModel> GetAvailableRoles(Policy policy)
+        private List<Models.Security.RoleViewModel> GetAvailableRoles(Policy policy)
         {
             // The viewer and API-user roles are never offered for assignment. Viewer access is
             // carried by the HasViewerAccess flag instead.
@@ -345,9 +345,9 @@ namespace GarmeFen.Portal.Controllers
             return directlyMappedRoles.ToList();
         }
 
-        private RoleViewModel CreateRoleViewModel(Role r)
+        private Models.Security.RoleViewModel CreateRoleViewModel(Role r)
         {
-            return new RoleViewModel(r.Id.ToString(), r.LocalizedName, IsRoleAssignable(r));
+            return new Models.Security.RoleViewModel(r.Id.ToString(), r.LocalizedName, IsRoleAssignable(r));
         }
 
         private bool IsRoleAssignable(Role r)
@@ -368,7 +368,7 @@ namespace GarmeFen.Portal.Controllers
         {
             if (policy.IsGlobalPolicy)
             {
-                securityService.EnsureCanPerform(GlobalPermissionAction.ManageGlobalSecurity, userProvider.User);
+                securityService.EnsureCanPerform(GlobalPermissionAction.ManageSecurity, userProvider.User);
                 // The roleIds must all parse as GUIDs, or Guid.Parse throws. The permission check
                 // above runs first, so an unauthorized call sends no invitation.
                 return await userInvitations.InviteUserForGlobalPolicy(emailAddress, roleIds.Select(Guid.Parse), policy);
@@ -406,12 +406,12 @@ namespace GarmeFen.Portal.Controllers
         {
             List<Role> mappedRoles = GetMappedRoles(principal, policy);
             var roleIds = mappedRoles.Select(r => r.Id.ToString()).ToList();
-            return new UserViewModel(userId: principal.UserId, fullName: principal.FullName,
+            return new UserViewModel(userName: principal.UserId, fullName: principal.FullName,
                 hashCode: principal.GetHashCode(), roleIds: roleIds,
-                isCurrentUser: IsCurrentUserAccess(principal, policy),
-                hasPartnerRole: mappedRoles.Any(r => r.IsBuiltInPartnerRole),
-                isPendingInvite: principal.IsInvitedUser,
-                b2CDirectoryDescription: b2CDirectoryMasker.MaskB2CDirectory(principal.DirectoryDescription));
+                isCurrentUserAccess: IsCurrentUserAccess(principal, policy),
+                isPartner: mappedRoles.Any(r => r.IsBuiltInPartnerRole),
+                pendingInvite: principal.IsInvitedUser,
+                directoryDescription: b2CDirectoryMasker.MaskB2CDirectory(principal.DirectoryDescription));
         }
 
         public JsonNetResult<AuthenticationProtocol> GetAuthenticationProtocol()

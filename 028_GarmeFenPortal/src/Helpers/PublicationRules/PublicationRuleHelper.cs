@@ -51,8 +51,8 @@ namespace GarmeFen.Portal.Helpers.PublicationRules
             {
                 // The search runs as the system user so every publication in the organization is
                 // found, and each one is cloned before being published.
-                publications = Organization.Current.TypedId
-                    .SearchAllResources(RelationshipCondition.Any, CachedResourceTypeFilter<Resources.PublicationRules.PublicationRule>())
+                publications = CurrentUserResourceService.Static
+                    .SearchAllResources(Organization.Current.TypedId, new GarmeFen.Core.Persistence.SearchFilters.CachedResourceTypeFilter<Resources.PublicationRules.PublicationRule>())
                     .OfType<Resources.PublicationRules.PublicationRule>()
                     .Where(p=>!p.Disabled)
                     .Select(r=>(Resources.PublicationRules.PublicationRule)r.Clone()).ToList();
