@@ -69,7 +69,7 @@ namespace GarmeFen.Portal.Controllers
         {
             // The generated password is returned in plain text only in this response, so the
             // client must show it at creation time.
-            var password = passwordGenerator.GeneratePassword(minimumLength: 15);
+            var password = passwordGenerator.GeneratePassword(length: 15);
             var apiUser = CreateApiUser(password);
 
             // Role assignment runs after the user is stored; if it throws, the user remains in the
