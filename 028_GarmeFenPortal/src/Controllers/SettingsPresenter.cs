@@ -58,6 +58,22 @@ where TVisibleSetting : IVisibleSetting<TStore>
             .ToDictionary(setting => setting.Key);
         _settingsStore.ChangeSettings(writer =>
         {
+            if (settings.Settings == null)
+            {
+                // The client's changes come as strings by key (ChangeSettingsRequest.Changes): each setting parses its own.
+                foreach (var change in settings.Changes ?? new Dictionary<string, string>())
+                {
+                    var changed = settingByKey[change.Key];
+                    if (changed is SecureStringSetting<TStore> secure)
+                        MutateSecureString(new SettingsMutation.SecureString { Key = change.Key, Value = change.Value }, secure);
+                    else if (string.IsNullOrWhiteSpace(change.Value))
+                        writer.Clear(changed);
+                    else
+                        changed.WriteTo(writer, change.Value);
+                }
+                return;
+            }
+
             foreach (var setting in settings.Settings)
             {
                 // The cast to the mutation type must match the setting kind, or it throws

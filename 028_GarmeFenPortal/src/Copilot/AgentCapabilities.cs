@@ -61,7 +61,7 @@ public class AgentCapabilitiesGenerator : IAgentCapabilitiesGenerator
         {
             User = user,
             Views = viewState is null ? [] : [viewState],
-            AutoApproveTools = true,
+            AutoApproveTools = false,
         };
         var tools = provider.GetTools(viewState, contextTypes).SelectMany(source => Functions(source, copilotContext)).ToArray();
 

@@ -67,9 +67,9 @@ public class CopilotAgent : ICopilotAgent
 
         for (var request = 0; request < MaxModelRequests; request++)
         {
-            // After a failed tool call the model is asked again under the mode's retry prompt, when it has one.
+            // After a failed tool call the model is asked again with the mode's retry prompt added, when it has one.
             var systemPrompt = toolFailed && !string.IsNullOrEmpty(capabilities.Prompts.ToolRetryPrompt)
-                ? capabilities.Prompts.ToolRetryPrompt
+                ? capabilities.Prompts.SystemPrompt + "\r\n\r\n" + capabilities.Prompts.ToolRetryPrompt
                 : capabilities.Prompts.SystemPrompt;
             var response = await client.GetResponseAsync([new ChatMessage(ChatRole.System, systemPrompt), .. conversation], options, cancellationToken)
                                        .ConfigureAwait(false);
@@ -110,6 +110,11 @@ public class CopilotAgent : ICopilotAgent
         if (function == null)
         {
             return new ToolResultContent { Id = call.CallId, Content = $"There is no tool named '{call.Name}'.", IsError = true };
+        }
+        if (function is ApprovalRequiredAIFunction)
+        {
+            // The agent's turn has no one to ask: a tool that needs the user's approval is not run.
+            return new ToolResultContent { Id = call.CallId, Content = $"The tool '{call.Name}' needs the user's approval.", IsError = true };
         }
 
         try

@@ -14,8 +14,11 @@ namespace ObmeDor.UI.DataSource;
 [SingleInstance(As = new[] { typeof(IDataSourceCache) })]
 public class DataSourceCache : ThreadSafeCache<string>, IDataSourceCache
 {
+    private readonly ICacheProvider cache;
+
     public DataSourceCache(ICacheProvider cache) : base(cache)
     {
+        this.cache = cache;
     }
 
     protected override TimeSpan Timeout => TimeSpan.FromHours(8.0);
@@ -24,36 +27,48 @@ public class DataSourceCache : ThreadSafeCache<string>, IDataSourceCache
 
     public Task<string> GetOrAdd(ICacheScope scope, string key, Func<Task<string>> valueFactory, Version version)
     {
-        return GetOrAdd(CacheKey("key", Generation(scope.KeyGenerations, key), key, version), valueFactory);
+        return GetOrAddCompleted(CacheKey("key", Generation(scope.KeyGenerations, key), key, version), valueFactory);
     }
 
     public Task<string> Overwrite(ICacheScope scope, string key, Func<Task<string>> valueFactory, Version version)
     {
         // The key's schema changed: a new generation for it, and for the data source as a whole.
-        scope.KeyGenerations[key] = Guid.NewGuid();
+        lock (scope.KeyGenerations)
+            scope.KeyGenerations[key] = Guid.NewGuid();
         scope.GlobalGenerationId = GlobalGenerationId.New();
         return GetOrAdd(scope, key, valueFactory, version);
     }
 
     public Task<string> GetOrAddTableProperty(ICacheScope scope, VirtualTableId tableId, string key, Func<Task<string>> valueFactory, Version version)
     {
-        return GetOrAdd(CacheKey("table", Generation(scope.TableKeyGenerations, tableId), key, version), valueFactory);
+        return GetOrAddCompleted(CacheKey("table", Generation(scope.TableKeyGenerations, tableId), key, version), valueFactory);
     }
 
     public Task<string> GetOrAddTablesProperty(ICacheScope scope, string key, Func<Task<string>> valueFactory, Version version)
     {
         // A value over the table list goes stale with the list as well as with its key.
-        return GetOrAdd(CacheKey("tables", Generation(scope.TablesKeyGenerations, key), key + ";list:" + scope.TablesGenerationId.Value, version), valueFactory);
+        return GetOrAddCompleted(CacheKey("tables", Generation(scope.TablesKeyGenerations, key), key + ";list:" + scope.TablesGenerationId.Value, version), valueFactory);
+    }
+
+    // A value whose fetch failed or was cancelled (with the first caller's token) is not kept for later callers.
+    private Task<string> GetOrAddCompleted(string cacheKey, Func<Task<string>> valueFactory)
+    {
+        var task = GetOrAdd(cacheKey, valueFactory);
+        task.ContinueWith(_ => cache.Shared.Remove(cacheKey), TaskContinuationOptions.NotOnRanToCompletion);
+        return task;
     }
 
     private static Guid Generation<TKey>(IDictionary<TKey, Guid> generations, TKey key)
     {
-        if (!generations.TryGetValue(key, out var generation))
+        lock (generations)
         {
-            generation = Guid.NewGuid();
-            generations[key] = generation;
+            if (!generations.TryGetValue(key, out var generation))
+            {
+                generation = Guid.NewGuid();
+                generations[key] = generation;
+            }
+            return generation;
         }
-        return generation;
     }
 
     private static string CacheKey(string kind, Guid generation, string key, Version version) => $"dataSourceCache;{kind};gen:{generation};key:{key};version:{version}";

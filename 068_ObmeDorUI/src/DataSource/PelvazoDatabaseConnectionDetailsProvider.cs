@@ -6,7 +6,8 @@ using Pelvazo.DataSource.PelvazoDataSource.Api;
 namespace ObmeDor.UI.DataSource;
 
 /// <summary>
-/// The portal database's connection, opened read-only, for the Pelvazo data source's process.
+/// The portal database's connection for the Pelvazo data source's process: the portal's own credentials, with a
+/// read-only application intent (which routes to a readable secondary only where the database has one).
 /// </summary>
 [SingleInstance(As = new[] { typeof(IPelvazoDatabaseConnectionDetailsProvider) })]
 public class PelvazoDatabaseConnectionDetailsProvider : IPelvazoDatabaseConnectionDetailsProvider

@@ -49,8 +49,15 @@ public sealed class WampConnectionPool : IWampConnectionPool
                     await connection.EnsureValid(cancellationToken).ConfigureAwait(false);
                     return Loan(connection);
                 }
-                catch (Exception) when (!cancellationToken.IsCancellationRequested)
+                catch (Exception)
                 {
+                    if (cancellationToken.IsCancellationRequested)
+                    {
+                        // The loan was cancelled during the check: the connection goes back to the pool.
+                        lock (idle)
+                            idle.AddFirst((connection, clock.UtcNow));
+                        throw;
+                    }
                     // Invalidated, or its process no longer answers: it leaves the pool.
                     await connection.DisposeAsync().ConfigureAwait(false);
                 }
@@ -83,6 +90,9 @@ public sealed class WampConnectionPool : IWampConnectionPool
         }
         slots.Release();
         await DisposeAll(toDispose.Concat(TakeExpired()).ToList()).ConfigureAwait(false);
+        // A connection left idle is disposed once its idle time is up, even if the pool isn't used again.
+        if (IdleCleanupDelay is { } delay)
+            _ = Task.Delay(delay).ContinueWith(_ => DisposeAll(TakeExpired())).Unwrap();
     }
 
     private IWampConnection? TakeIdle()

@@ -19,8 +19,8 @@ namespace GarmeFen.Core.Persistence.Sql
     public class SqlMessageRepository : IMessageRepository, ISqlMessageRepository
     {
         private const string InsertSql = "INSERT INTO [dbo].[TaskMessage] ([MessageId], [TaskId], [ParentId], [Timestamp], [IsStatusMessage], [MessageJson]) VALUES ({0}, {1}, {2}, {3}, {4}, {5})";
-        private const string ForTaskSql = "SELECT [TaskId], [MessageId], [ParentId], [Timestamp], [MessageJson] FROM [dbo].[TaskMessage] WHERE [TaskId] = {0} ORDER BY [Timestamp]";
-        private const string MutatingSql = "SELECT [TaskId], [MessageId], [ParentId], [Timestamp], [MessageJson] FROM [dbo].[TaskMessage] WHERE [TaskId] IN (SELECT [TaskId] FROM [dbo].[TaskMessage] WHERE [IsStatusMessage] = 1 AND [Timestamp] >= {0}) ORDER BY [TaskId], [Timestamp]";
+        private const string ForTaskSql = "SELECT [TaskId], [MessageId], [ParentId], [Timestamp], [MessageJson] FROM [dbo].[TaskMessage] WHERE [TaskId] = {0} ORDER BY [Sequence]";
+        private const string MutatingSql = "SELECT [TaskId], [MessageId], [ParentId], [Timestamp], [MessageJson] FROM [dbo].[TaskMessage] WHERE [TaskId] IN (SELECT [TaskId] FROM [dbo].[TaskMessage] WHERE [IsStatusMessage] = 1 AND [Timestamp] >= {0}) ORDER BY [TaskId], [Sequence]";
         private const string DeleteSql = "DELETE TOP ({0}) FROM [dbo].[TaskMessage] WHERE [Timestamp] < {1}";
 
         private readonly ZentaRelConnector _zentaRelConnector;

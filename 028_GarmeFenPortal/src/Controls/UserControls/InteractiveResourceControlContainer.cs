@@ -473,7 +473,7 @@ public class InteractiveResourceControlContainer : PanedControl, ICanHasStatePoc
     private void ValidateAndSaveResource(Resource resource)
     {
         // The name is checked against the parent folder in the default culture; any status other
-        // than Valid is reported and nothing is saved.
+        // than Success is reported and nothing is saved.
         var status = this._resourceNameValidator.Validate(resource, resource.Parent, resource.Name.DefaultCultureValue);
         if (status == NameValidateStatus.Success)
         {

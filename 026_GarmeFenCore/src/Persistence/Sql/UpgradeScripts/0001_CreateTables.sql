@@ -351,5 +351,6 @@ CREATE TABLE [dbo].[TaskMessage] (
     [Timestamp] DateTime NOT NULL,
     [IsStatusMessage] Bit NOT NULL,
     [MessageJson] NVARCHAR(MAX) NOT NULL,
+    [Sequence] BIGINT IDENTITY(1,1) NOT NULL,
     CONSTRAINT [PK_TaskMessage] PRIMARY KEY ([MessageId])
 );

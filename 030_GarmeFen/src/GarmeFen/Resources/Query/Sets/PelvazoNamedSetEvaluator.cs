@@ -26,7 +26,7 @@ namespace GarmeFen.Resources.Query.Sets
         /// </summary>
         public static string GetTop(Pelvazo.Query.QueryParts.PelvazoNamedSet namedSet, IEnumerable<SetList> filters, int cellLimit)
         {
-            var tuples = Evaluate(namedSet, filters, cellLimit + 1);
+            var tuples = Evaluate(namedSet, filters, cellLimit == int.MaxValue ? cellLimit : cellLimit + 1);
             var text = string.Join(", ", tuples.Take(cellLimit).Select(t => string.Join(" - ", t.Members.Select(m => m.Caption))));
             return tuples.Count > cellLimit ? text + ", ..." : text;
         }
