@@ -11,7 +11,6 @@ using ObmeDor.Core.DomainModel.Pipelines.Results;
 using ObmeDor.Core.DomainModel.Pipelines.Steps;
 using ObmeDor.Core.DomainModel.Pipelines.Transforms.Classification;
 using ObmeDor.Core.Relational;
-using ObmeDor.CubeModelBuilders;
 using ObmeDor.SqlGraph;
 using ObmeDor.UI.Commands;
 using ObmeDor.UI.Commands.Pipeline.Step;
@@ -20,7 +19,6 @@ using ObmeDor.UI.Models.Step.Classification;
 using ObmeDor.UI.Modules;
 using ObmeDor.UI.Validation;
 using Pelvazo.DependencyInjection.Autofac;
-using Pelvazo.Reflection.Assemblies;
 using Serilog;
 using Xunit;
 
@@ -91,23 +89,12 @@ public class ClassificationStepViewModelTests
         return (pipeline.Object, step);
     }
 
-    // The portal's start: the product's attributed classes, its default registrations and the plug-in's modules.
+    // The portal's start (ModellerModuleContainerTests' container), with the portal's licensed features: unlicensed
+    // (licence code stays unwritten).
     private static AutofacContainerBuilder PluginContainer()
     {
-        var builder = new AutofacContainerBuilder();
-        var assemblies = new ProductAssemblies();
-        builder.RegisterAttributedClasses(assemblies.Assemblies.ToArray());
-        builder.DefaultRegistrations(assemblies);
-        builder.RegisterMaybe();
-        foreach (var module in new ModellerPlugin().Modules)
-            builder.RegisterModule(module);
-        // The portal's licensed features (licence code stays unwritten): unlicensed.
+        var builder = ModellerModuleContainerTests.PluginContainer();
         builder.RegisterInstance(Mock.Of<GarmeFen.Licensing.ILicensedFeaturesProvider>()).As<GarmeFen.Licensing.ILicensedFeaturesProvider>();
         return builder;
-    }
-
-    private class ProductAssemblies : IPelvazoAssemblyProvider
-    {
-        public IEnumerable<System.Reflection.Assembly> Assemblies => new[] { typeof(ModellerModule).Assembly, typeof(ModellerCoreModule).Assembly, typeof(CubeModelBuildersModule).Assembly, typeof(GarmeFen.Core.Resources.ResourceProperties).Assembly, typeof(Pelvazo.Web.Core.Models.Summaries.SummaryNodes.ResourceNode).Assembly };
     }
 }

@@ -83,7 +83,7 @@ namespace ObmeDor.UI.Tests
         }
 
         // The portal's start: the product's attributed classes, its default registrations and the plug-in's modules.
-        private static AutofacContainerBuilder PluginContainer()
+        internal static AutofacContainerBuilder PluginContainer()
         {
             var builder = new AutofacContainerBuilder();
             var assemblies = new ProductAssemblies();
