@@ -106,7 +106,7 @@ namespace ObmeDor.UI.Tests
         }
 
         // The data source process: answers pings and lists one table, labelled with the settings' version it got.
-        private class TablesProcess : IPingProxy, IDataSourceTableSchemasProxy
+        internal class TablesProcess : IPingProxy, IDataSourceTableSchemasProxy
         {
             public Task<long> Ping(long unixTime, CancellationToken cancellationToken) => Task.FromResult(0L);
 

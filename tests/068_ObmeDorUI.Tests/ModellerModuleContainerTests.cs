@@ -83,10 +83,10 @@ namespace ObmeDor.UI.Tests
         }
 
         // The portal's start: the product's attributed classes, its default registrations and the plug-in's modules.
-        internal static AutofacContainerBuilder PluginContainer()
+        internal static AutofacContainerBuilder PluginContainer(params System.Reflection.Assembly[] moreProductAssemblies)
         {
             var builder = new AutofacContainerBuilder();
-            var assemblies = new ProductAssemblies();
+            var assemblies = new ProductAssemblies(moreProductAssemblies);
             builder.RegisterAttributedClasses(assemblies.Assemblies.ToArray());
             builder.DefaultRegistrations(assemblies);
             builder.RegisterMaybe();
@@ -97,7 +97,9 @@ namespace ObmeDor.UI.Tests
 
         private class ProductAssemblies : IPelvazoAssemblyProvider
         {
-            public IEnumerable<System.Reflection.Assembly> Assemblies => new[] { typeof(ModellerModule).Assembly, typeof(ModellerCoreModule).Assembly, typeof(CubeModelBuildersModule).Assembly, typeof(ResourceProperties).Assembly, typeof(ResourceNode).Assembly };
+            private readonly System.Reflection.Assembly[] more;
+            public ProductAssemblies(System.Reflection.Assembly[] more) => this.more = more;
+            public IEnumerable<System.Reflection.Assembly> Assemblies => new[] { typeof(ModellerModule).Assembly, typeof(ModellerCoreModule).Assembly, typeof(CubeModelBuildersModule).Assembly, typeof(ResourceProperties).Assembly, typeof(ResourceNode).Assembly }.Concat(more);
         }
 
         // Resource's constructor reads only the type's schema version.

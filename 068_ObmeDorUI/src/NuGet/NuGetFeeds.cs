@@ -46,13 +46,13 @@ namespace ObmeDor.UI.NuGet
             NugetFeedMode mode = _nugetFeedMode.Value;
             switch (mode)
             {
-                case NugetFeedMode.Testing:
+                case NugetFeedMode.Development:
                     feed = "https://packages.example/F/development/auth/YOUR_FEED_KEY/api/v2";
                     break;
-                case NugetFeedMode.TestingNuget:
+                case NugetFeedMode.Staging:
                     feed = _testingFeedUrl.Value;
                     break;
-                case NugetFeedMode.LiveNuget:
+                case NugetFeedMode.Production:
                     feed = _productionFeedUrl.Value;
                     break;
                 default:

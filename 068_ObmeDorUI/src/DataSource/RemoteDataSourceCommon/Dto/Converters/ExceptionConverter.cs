@@ -24,7 +24,7 @@ namespace ObmeDor.UI.DataSource.RemoteDataSourceCommon.Dto.Converters
         {
             var aggregateException = exception as AggregateException;
             var inner = 
-                (aggregateException?.InnerExceptions ?? exception.InnerException.ToEnumerableOrEmpty());
+                ((System.Collections.Generic.IEnumerable<Exception>)aggregateException?.InnerExceptions ?? exception.InnerException.ToEnumerableOrEmpty());
             var innerConverted = inner.Select(ToSerializationModel).ToArray();
 
             return new ExceptionDto
@@ -67,11 +67,29 @@ namespace ObmeDor.UI.DataSource.RemoteDataSourceCommon.Dto.Converters
 
     public class RemoteAggregateProcessException : AggregateException
     {
+        public RemoteAggregateProcessException(string message, string stackTrace, string exceptionType, System.Collections.Generic.IList<Exception> innerExceptions)
+            : base(message, innerExceptions)
+        {
+            StackTrace = stackTrace;
+            ExceptionType = exceptionType;
+        }
+
+        public string ExceptionType { get; }
+
         public override string StackTrace { get; }
     }
 
     public class RemoteProcessException : Exception
     {
+        public RemoteProcessException(string message, string stackTrace, string exceptionType, Exception innerException)
+            : base(message, innerException)
+        {
+            StackTrace = stackTrace;
+            ExceptionType = exceptionType;
+        }
+
+        public string ExceptionType { get; }
+
         public override string StackTrace { get; }
     }
 }
