@@ -1,3 +1,4 @@
+using Autofac.AttributeExtensions;
 using GarmeFen.Core.Resources;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.UI.Helper.Warehouse;
@@ -5,19 +6,23 @@ using ObmeDor.UI.Processing;
 
 namespace ObmeDor.UI.Jobs;
 
-public class ApplyCollectionJobFactory : IApplyCollectionJobFactory
+[InstancePerDependency(As = new[] { typeof(IApplyCollationJobFactory) })]
+public class ApplyCollectionJobFactory : IApplyCollationJobFactory
 {
+    private readonly IReadOnlyModel model;
     private readonly IWarehouseOperationContext warehouseOperationContext;
     private readonly IInitializeWarehouseJobFactory initializeWarehouseJobFactory;
     private readonly IResourceRepository resourceRepository;
     private readonly IPublishedModelResourceProvider publishedModelResourceProvider;
 
     public ApplyCollectionJobFactory(
+        IReadOnlyModel model,
         IWarehouseOperationContext warehouseOperationContext,
         IInitializeWarehouseJobFactory initializeWarehouseJobFactory,
         IResourceRepository resourceRepository,
         IPublishedModelResourceProvider publishedModelResourceProvider)
     {
+        this.model = model;
         this.warehouseOperationContext = warehouseOperationContext;
         this.initializeWarehouseJobFactory = initializeWarehouseJobFactory;
         this.resourceRepository = resourceRepository;
@@ -32,7 +37,7 @@ public class ApplyCollectionJobFactory : IApplyCollectionJobFactory
     public ApplyCollationJob CreateApplyCollationJob()
     {
         var dropWarehouseJob = new DropWarehouseJob(this.warehouseOperationContext);
-        var initializeWarehouseJob = this.initializeWarehouseJobFactory.CreateInitializeWarehouseJob();
+        var initializeWarehouseJob = this.initializeWarehouseJobFactory.CreateInitializeWarehouseJob(this.model, this.warehouseOperationContext);
         // Clears the stored warehouse information for the published model, since the dropped
         // warehouse no longer matches it.
         var clearWarehouseInfoJob =

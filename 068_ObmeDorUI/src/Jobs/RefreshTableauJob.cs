@@ -35,7 +35,7 @@ namespace ObmeDor.UI.Jobs
         private readonly ITableauConnectionInfoProvider tableauConnectionInfoProvider;
         private readonly IModelSearchForPipelineByTable modelSearchForPipelineByTable;
         private readonly ITableauRefreshTypeJudge tableauRefreshTypeJudge;
-        private readonly IProcessOptions processOptions;
+        private readonly ProcessOptions processOptions;
         private readonly IWarehouseCreatedTimesRetriever warehouseCreatedTimesRetriever;
         private readonly ITableauConnectionTester tableauConnectionTester;
 
@@ -48,7 +48,7 @@ namespace ObmeDor.UI.Jobs
             ITableauConnectionInfoProvider tableauConnectionInfoProvider,
             IModelSearchForPipelineByTable modelSearchForPipelineByTable,
             ITableauRefreshTypeJudge tableauRefreshTypeJudge,
-            IProcessOptions processOptions,
+            ProcessOptions processOptions,
             IWarehouseCreatedTimesRetriever warehouseCreatedTimesRetriever,
             ITableauConnectionTester tableauConnectionTester)
         {

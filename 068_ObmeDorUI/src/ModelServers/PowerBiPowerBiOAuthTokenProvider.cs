@@ -11,6 +11,7 @@ using Autofac.AttributeExtensions;
 using Pelvazo.Time;
 using System.Collections.Generic;
 using GarmeFen.Core.Settings.New;
+using IHttpClientFactory = GarmeFen.Core.Http.IHttpClientFactory;
 
 namespace ObmeDor.UI.ModelServers
 {
@@ -81,7 +82,7 @@ namespace ObmeDor.UI.ModelServers
 			req.Content = new FormUrlEncodedContent(new[]
 				{
 					("client_id",     (string)powerBiApplicationId),
-					("client_secret", (string)powerBiApplicationSecret.Value),
+					("client_secret", powerBiApplicationSecret.Value.Value),
 					("grant_type",    "refresh_token"),
 					("refresh_token", refreshToken)
 				}.Select(kvp => new KeyValuePair<string, string>(kvp.Item1, kvp.Item2))

@@ -33,4 +33,8 @@ public record ModelProcessConfiguration(
     IReadOnlyList<CompanyValue> SelectedCompanies,
     bool AllCompaniesSelected,
     bool RunWarehouseMaintenance,
-    bool Reorganize);
+    bool Reorganize)
+{
+    /// <summary>Whether the run publishes the model (its warehouse, and with it the cube).</summary>
+    public bool PublishModel() => PublishWarehouse || PublishCube;
+}

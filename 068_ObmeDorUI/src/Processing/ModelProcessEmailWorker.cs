@@ -109,10 +109,10 @@ namespace ObmeDor.UI.Processing
             {
                 // Failed and cancelled share one rule: an OnFailure trigger fires for both.
                 case TaskStatus.Failed:
-                    return item.EmailOn == ProcessEmailTrigger.OnFailure || item.EmailOn == ProcessEmailTrigger.Always;
+                    return item.EmailOn == ProcessEmailTrigger.Failure || item.EmailOn == ProcessEmailTrigger.Always;
 
                 case TaskStatus.Cancelled:
-                    return item.EmailOn == ProcessEmailTrigger.OnFailure || item.EmailOn == ProcessEmailTrigger.Always;
+                    return item.EmailOn == ProcessEmailTrigger.Failure || item.EmailOn == ProcessEmailTrigger.Always;
 
                 case TaskStatus.Succeeded:
                     return item.EmailOn == ProcessEmailTrigger.Always;
@@ -149,13 +149,13 @@ namespace ObmeDor.UI.Processing
 
             // The from address is also copied in, so the sender keeps a record of every notice.
             return new ContentBasedEmailInfo(
-                recipients: item.EmailTo.Select(this.GetUserEmail),
+                to: item.EmailTo.Select(this.GetUserEmail),
                 subject: subject,
-                message: message.ToString(),
-                fromAddress: this.publicationRuleFromAddress,
+                messageHtml: message.ToString(),
+                from: this.publicationRuleFromAddress,
                 attachments: emailAttachments,
-                inlineFiles: null,
-                ccAddresses: new List<string> { this.publicationRuleFromAddress });
+                images: null,
+                cc: new List<string> { this.publicationRuleFromAddress });
         }
 
         private string GetUserEmail(User user) => this.userEmailProvider.GetUserEmail(user);

@@ -63,11 +63,11 @@ namespace ObmeDor.UI.Processing
                 }
 
                 // Load types other than these two add no text.
-                if (configuration.ProcessDataLoadType == ProcessDataLoadType.FullRefreshAllData)
+                if (configuration.ProcessDataLoadType == ProcessDataLoadType.FullRefresh)
                 {
                     yield return ProcessText.FullRefresh;
                 }
-                else if (configuration.ProcessDataLoadType == ProcessDataLoadType.QuickIncremental)
+                else if (configuration.ProcessDataLoadType == ProcessDataLoadType.Quick)
                 {
                     yield return ProcessText.QuickIncremental;
                 }
@@ -96,7 +96,7 @@ namespace ObmeDor.UI.Processing
         }
 
         // Cube backup is never mentioned in the cloud, even when it is set.
-        private IEnumerable<string> GetProcessCubeSummary(IProcessOptions options)
+        private IEnumerable<string> GetProcessCubeSummary(ModelProcessConfiguration options)
         {
             if (options.ProcessCube)
             {
@@ -117,7 +117,7 @@ namespace ObmeDor.UI.Processing
         }
 
         // Maintenance is reported whether or not the warehouse is processed.
-        private static IEnumerable<string> GetMaintenanceSummary(IProcessOptions options)
+        private static IEnumerable<string> GetMaintenanceSummary(ModelProcessConfiguration options)
         {
             if (options.RunWarehouseMaintenance)
             {

@@ -106,7 +106,7 @@ namespace ObmeDor.UI.Processing
                     {
                         return " ";
                     }
-                case JobStateViewModel.Executing:
+                case JobStateViewModel.Running:
                     {
                         return "⚙";
                     }
@@ -120,10 +120,10 @@ namespace ObmeDor.UI.Processing
                         // the render, unlike template failures.
                         return node.Result switch
                         {
-                            JobResultViewModel.Unavailable => "❗",
-                            JobResultViewModel.Succeeded => "✓",
-                            JobResultViewModel.Failed => "⚠",
-                            JobResultViewModel.Cancelled => "✋",
+                            JobResultViewModel.Error => "❗",
+                            JobResultViewModel.Success => "✓",
+                            JobResultViewModel.Warning => "⚠",
+                            JobResultViewModel.Canceled => "✋",
                             _ => throw new ArgumentOutOfRangeException(),
                         };
                     }
@@ -145,16 +145,16 @@ namespace ObmeDor.UI.Processing
                     {
                         return "⚠";
                     }
-                case JobMessageTypeViewModel.Failure:
+                case JobMessageTypeViewModel.Error:
                     {
                         return "❗";
                     }
-                case JobMessageTypeViewModel.Exception:
+                case JobMessageTypeViewModel.ErrorWithHtml:
                     {
                         return "❗";
                     }
 
-                // Failure and Exception share a symbol; any new message type must be added or
+                // Error and ErrorWithHtml share a symbol; any new message type must be added or
                 // rendering throws.
                 default:
                     throw new ArgumentOutOfRangeException(nameof(type), type, null);

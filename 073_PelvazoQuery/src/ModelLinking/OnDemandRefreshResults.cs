@@ -17,7 +17,9 @@ namespace Pelvazo.Query.ModelLinking
         ContainsSqlStep,
         ContainsAggregateStep,
         CalculationExpensiveExpression,
-        UnsupportedModel
+        UnsupportedModel,
+        /// <summary>Stored for a pipeline that isn't unsupported.</summary>
+        None
     }
 
     /// <summary>
@@ -28,6 +30,8 @@ namespace Pelvazo.Query.ModelLinking
     {
         DateTimePipeline,
         DisabledDataSource,
+        /// <summary>Stored for a pipeline that isn't skipped.</summary>
+        None
     }
 
     /// <summary>

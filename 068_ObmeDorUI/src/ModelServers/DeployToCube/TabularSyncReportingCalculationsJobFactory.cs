@@ -3,7 +3,6 @@ using Autofac.AttributeExtensions;
 using ObmeDor.Core.Cube;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Ssas.Tabular;
-using ObmeDor.UI.ModelServers.Connections;
 using ObmeDor.UI.Resources;
 
 namespace ObmeDor.UI.ModelServers.DeployToCube

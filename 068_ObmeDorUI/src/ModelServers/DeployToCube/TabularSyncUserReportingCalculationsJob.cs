@@ -10,7 +10,6 @@ using ObmeDor.Core.Cube;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.Jobs;
 using ObmeDor.Ssas.Tabular;
-using ObmeDor.UI.ModelServers.Connections;
 using ObmeDor.UI.Resources;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Web.Core;

@@ -20,18 +20,18 @@ namespace ObmeDor.UI.Processing.OnDemandRefresh
 		{
 			if (!_licensedFeaturesProvider.IsLicensed("Feature.OnDemandRefresh"))
 			{
-				return OnDemandRefreshLicenseStatus.None;
+				return OnDemandRefreshLicenseStatus.Unlicensed;
 			}
 
 
-			// The base licence without the consumer feature gives AllPipelines; both features give
-			// All.
+			// The base licence without the consumer feature gives DesignersOnly; both features give
+			// AllUsers.
 			if (!_licensedFeaturesProvider.IsLicensed("Feature.ConsumerOnDemandRefresh"))
 			{
-				return OnDemandRefreshLicenseStatus.AllPipelines;
+				return OnDemandRefreshLicenseStatus.DesignersOnly;
 			}
 
-			return OnDemandRefreshLicenseStatus.All;
+			return OnDemandRefreshLicenseStatus.AllUsers;
 		}
 	}
 }

@@ -76,8 +76,8 @@ internal class OnDemandRefreshProcessor
             // report.
             return finishedTask.Status switch
             {
-                TaskStatus.Failed => RefreshFailedProcessingReason.ProcessingFailed,
-                TaskStatus.Cancelled => RefreshFailedProcessingReason.ProcessCancelled,
+                TaskStatus.Failed => RefreshFailedProcessingReason.Failed,
+                TaskStatus.Cancelled => RefreshFailedProcessingReason.Cancelled,
                 TaskStatus.Succeeded => null,
                 _ => null,
             };
@@ -90,7 +90,7 @@ internal class OnDemandRefreshProcessor
             await Task.Delay(TimeSpan.FromMinutes(timeoutMinutes.Value), cts.Token);
             // On timeout the queued run is cancelled before the timed-out reason is returned.
             await workBus.Cancel(workItem.TaskId);
-            return RefreshFailedProcessingReason.ProcessTimedOut;
+            return RefreshFailedProcessingReason.TimedOut;
         }
     }
 
@@ -115,26 +115,27 @@ internal class OnDemandRefreshProcessor
     /// comes from the model's own process options.
     /// </summary>
     static ModelProcessConfiguration CreateQuickProcessConfiguration(IModelResource modelResource, IReadOnlyList<DomainObjectId> pipelines, string companyId) => new(
-        ProcessInReverse: false,
-        SuppressFlipDurations: false,
+        PublishWarehouse: false,
+        PublishCube: false,
         ProcessWarehouse: true,
-        ProcessAnalytics: true,
-        RebuildIndexes: false,
-        ResetCapturedNotices: true,
-        ForceRefreshCaches: true,
-        ImportData: true,
-        DryRun: false,
-        JustValidateQueries: false,
-        DataLoadType: Core.IncrementalLoad.ProcessDataLoadType.Incremental,
+        MigrateSourceData: true,
+        SkipPreviouslyMigratedPipelines: false,
+        MaterializeResult: true,
+        ExcludeDependencies: true,
+        ProcessCube: true,
+        ProcessCubeOffline: false,
+        BackupCube: false,
+        ProcessDataLoadType: Core.IncrementalLoad.ProcessDataLoadType.Quick,
         MaxParallelMaterializeResult: modelResource.Data.ProcessOptions.MaxParallelMaterializeResult,
         MaxParallelMaterializeSource: modelResource.Data.ProcessOptions.MaxParallelMaterializeSource,
-        ExpressionNames: pipelines,
-        driversPersistenceEnabled: false,
-        ProcessAnalysisScripts: [],
-        ProcessAnalysisScriptsOverride: false,
-        ProcessAnalysisScriptDependencies: [],
-        EnablePartitionDeepEvaluation: true,
-        CompanyValue: companyId != null ? [new(companyId)] : [],
-        IsDefaultCompany: companyId == null,
-        PopulateUnmappedCompanyRows: false);
+        SelectedPipelineIds: pipelines,
+        AllPipelinesSelected: false,
+        SelectedDataScriptIds: [],
+        AllDataScriptsSelected: false,
+        SelectedDataSourceIds: [],
+        AllDataSourcesSelected: true,
+        SelectedCompanies: companyId != null ? [new(companyId)] : [],
+        AllCompaniesSelected: companyId == null,
+        RunWarehouseMaintenance: false,
+        Reorganize: false);
 }

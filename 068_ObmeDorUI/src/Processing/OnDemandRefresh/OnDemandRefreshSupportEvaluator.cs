@@ -1,5 +1,4 @@
 using Autofac.AttributeExtensions;
-using Pelvazo.Cache;
 using Pelvazo.Collections;
 using ObmeDor.Core.Analytics.CubeModel;
 using ObmeDor.Core.DomainModel;
@@ -78,7 +77,7 @@ internal class OnDemandRefreshSupportEvaluator(
         // switch is enabled and otherwise are unsupported.
         var supported = IsAccessSolution(solutionMetadata) ? new PipelineSupportsOnDemandRefresh()
                             : ModellerSwitch.NonAccessSolutionOnDemandRefreshSupport.Enabled ? CalculateOnDemandRefreshSupport(pipeline)
-                            : new PipelineDoesNotSupportOnDemandRefresh(UnsupportedOnDemandRefreshReason.NonAccessSolution);
+                            : new PipelineDoesNotSupportOnDemandRefresh(UnsupportedOnDemandRefreshReason.UnsupportedModel);
         var newSupport = new PipelineOnDemandRefreshSupport(pipeline.Id, pipeline.Name.Display.Value, supported);
         cache.Add(pipeline, newSupport);
         return newSupport;
@@ -108,7 +107,6 @@ internal class OnDemandRefreshSupportEvaluator(
     /// is linked in several ways.
     /// </summary>
     static IEnumerable<IPipeline> GetMinimalPipelineDependencies(IPipeline pipeline) => pipeline.CategorizedDependencies
-                                                                                               .Where(dep => dep.DependencyType != PipelineDependencyType.ScriptDependency)
                                                                                                .Select(dep => dep.Pipeline)
                                                                                                .ResolveValid()
                                                                                                .DistinctBy(pr => pr.Id);

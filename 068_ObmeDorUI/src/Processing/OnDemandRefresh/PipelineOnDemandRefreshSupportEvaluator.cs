@@ -80,12 +80,12 @@ public class PipelineOnDemandRefreshSupportEvaluator
         pipeline.Loader.Match<PipelineOnDemandRefreshReasons>(
             KnownFromTableLoader,
             KnownFromQueryLoader,
-            _ => PipelineOnDemandRefreshReasons.Skipped(SkipOnDemandRefreshReason.Date),
+            _ => PipelineOnDemandRefreshReasons.Skipped(SkipOnDemandRefreshReason.DateTimePipeline),
             dataEntryLoader =>
                 dataEntryLoader.KeysSupportIncremental() ? null :
-                PipelineOnDemandRefreshReasons.Unsupported(UnsupportedOnDemandRefreshReason.Entry),
+                PipelineOnDemandRefreshReasons.Unsupported(UnsupportedOnDemandRefreshReason.DataEntryMissingKey),
             _ => null,
-            _ => PipelineOnDemandRefreshReasons.Unsupported(UnsupportedOnDemandRefreshReason.Warehouse));
+            _ => PipelineOnDemandRefreshReasons.Unsupported(UnsupportedOnDemandRefreshReason.WarehouseQueryPipeline));
 
     /// <summary>
     /// Only a judge result of false yields no reason; any other result reports
@@ -96,14 +96,14 @@ public class PipelineOnDemandRefreshSupportEvaluator
         _loaderDataAlwaysFullLoadsJudge.TableLoaderAlwaysFullLoads(dataSourceTableLoader) is false
             ? null
             : PipelineOnDemandRefreshReasons.Unsupported(
-                UnsupportedOnDemandRefreshReason.SourceAlwaysFullLoads);
+                UnsupportedOnDemandRefreshReason.NonIncrementalSourceLoad);
 
     private PipelineOnDemandRefreshReasons KnownFromQueryLoader(
         IFromDataSourceQueryLoader dataSourceQueryLoader) =>
         _loaderDataAlwaysFullLoadsJudge.QueryLoaderAlwaysFullLoads(dataSourceQueryLoader) is false
             ? null
             : PipelineOnDemandRefreshReasons.Unsupported(
-                UnsupportedOnDemandRefreshReason.SourceAlwaysFullLoads);
+                UnsupportedOnDemandRefreshReason.NonIncrementalSourceLoad);
 
     private static IEnumerable<PipelineOnDemandRefreshReasons> KnownFromSteps(
         IPipeline pipeline) => pipeline.State.Steps.Select(KnownFromStepType);
@@ -118,10 +118,10 @@ public class PipelineOnDemandRefreshSupportEvaluator
             _ => null,
             _ => null,
             _ => PipelineOnDemandRefreshReasons.Unsupported(
-                UnsupportedOnDemandRefreshReason.RawSqlStep),
+                UnsupportedOnDemandRefreshReason.ContainsSqlStep),
             _ => null,
             _ => PipelineOnDemandRefreshReasons.Unsupported(
-                UnsupportedOnDemandRefreshReason.AggregateStep),
+                UnsupportedOnDemandRefreshReason.ContainsAggregateStep),
             _ => null,
             _ => null,
             _ => null,
@@ -134,7 +134,7 @@ public class PipelineOnDemandRefreshSupportEvaluator
         !_warehouseIncrementalMergeJudge.AlwaysFullLoadsWarehouseData(pipeline)
             ? null
             : PipelineOnDemandRefreshReasons.Unsupported(
-                UnsupportedOnDemandRefreshReason.WarehouseAlwaysFullLoads);
+                UnsupportedOnDemandRefreshReason.NonIncrementalWarehouseLoad);
 
     /// <summary>
     /// Judged only when the pipeline feeds a measure group and isn't materialized as a data source
@@ -143,9 +143,8 @@ public class PipelineOnDemandRefreshSupportEvaluator
     private PipelineOnDemandRefreshReasons KnownFromIncrementalLoadType(
         IPipeline pipeline) =>
         pipeline.Analytics.MeasureGroupEnabled &&
-        pipeline.MaterializationMode != PipelineMaterializationMode.DataSourceConnection &&
-        _derivedIncrementalLoadTypeConfiguration.Get(pipeline) is not {QuickIncrementalType: IncrementalLoadType.NotSupported}
+        _derivedIncrementalLoadTypeConfiguration.Get(pipeline) is not {QuickIncrementalType: IncrementalLoadType.Add}
             ? PipelineOnDemandRefreshReasons.Unsupported(
-                UnsupportedOnDemandRefreshReason.IncrementalLoadType)
+                UnsupportedOnDemandRefreshReason.NonAddOnlyQuickIncrementalType)
             : null;
 }

@@ -51,7 +51,7 @@ namespace ObmeDor.UI.Processing.OnDemandRefresh
         /// <summary>
         /// A failure here is reported as a warning; it does not fail the surrounding processing.
         /// </summary>
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Warn;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Continue;
 
         protected override void PerformAction(ILogger logger, CancellationToken cancellationToken)
         {
@@ -82,7 +82,7 @@ namespace ObmeDor.UI.Processing.OnDemandRefresh
             publishedModelResource.OnDemandRefreshAnalysisInfo = CalculateOnDemandRefreshSupport(solutionInfo);
             // The analysis replaces the previous one on the resource and is saved against the
             // current revision.
-            _resourceRepository.SystemSave(publishedModelResource, ResourceRevision.Current);
+            _resourceRepository.SystemSave(publishedModelResource, ResourceRevision.Amend);
         }
 
         private OnDemandRefreshAnalysisInfo CalculateOnDemandRefreshSupport(SolutionMetadata? solutionMetadata)

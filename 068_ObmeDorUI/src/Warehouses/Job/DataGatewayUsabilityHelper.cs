@@ -10,7 +10,6 @@ using ObmeDor.Core.Source;
 using ObmeDor.UI.DataSource;
 using ObmeDor.UI.DataSourceMetadata;
 using ObmeDor.UI.Resources;
-using ObmeDor.UI.Warehouses.GatewayUsability;
 
 namespace ObmeDor.UI.Warehouses.Job;
 
