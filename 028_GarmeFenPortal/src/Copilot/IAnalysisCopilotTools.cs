@@ -2,6 +2,8 @@ using GarmeFen.Portal.ViewStates;
 using GarmeFen.Resources.CellSets;
 using GarmeFen.Resources.CellSets.SerializationModel;
 using Pelvazo.Web.Core.Copilot;
+using CellSetResource = GarmeFen.Resources.CellSets.CellSetResource;
+using Analysis = GarmeFen.Resources.CellSets.SerializationModel.Analysis;
 
 namespace GarmeFen.Portal.Copilot
 {

@@ -1,5 +1,4 @@
 using Autofac.AttributeExtensions;
-using GarmeFen.Portal.CellSets.Filters;
 using GarmeFen.Resources.Olap.SerializationModel;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Text;

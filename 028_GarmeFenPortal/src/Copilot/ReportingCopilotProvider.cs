@@ -8,7 +8,6 @@ using GarmeFen.Core.Security;
 using GarmeFen.Core.Settings;
 using GarmeFen.Portal.ViewStates;
 using GarmeFen.Resources.CellSets;
-using Pelvazo.Connections;
 using Pelvazo.Web.Core.Copilot;
 using ICopilotProvider = Pelvazo.Web.Core.Copilot.ICopilotProvider;
 using Pelvazo.Web.Core.Resources;

@@ -9,6 +9,9 @@ namespace Pelvazo.Query.CubeModel
         Pelvazo,
         // 028's DimensionTreeNodeSpecifierFactory (another version) names the portal's own calculated
         // resources this way.
-        PelvazoCalculatedResource = Pelvazo
+        PelvazoCalculatedResource = Pelvazo,
+        // 028's copilot DimensionTreeBuilder names the portal's saved resources (named sets, calculated members kept
+        // on the portal server, not in the cube) this way.
+        Server = Pelvazo
     }
 }

@@ -38,6 +38,8 @@ namespace GarmeFen.Core.Persistence.Sql
         public Table<Queue> Queues => GetTable<Queue>();
         public Table<AINotificationConfig> AINotificationConfigs => GetTable<AINotificationConfig>();
         public Table<AINotificationEvaluation> AINotificationEvaluations => GetTable<AINotificationEvaluation>();
+        public Table<TeamsAiNotification> TeamsAiNotifications => GetTable<TeamsAiNotification>();
+        public Table<TeamsConversation> TeamsConversations => GetTable<TeamsConversation>();
         public Table<WebFarmStatus> WebFarmStatus => GetTable<WebFarmStatus>();
         public Table<StoredOrganization> Organizations => GetTable<StoredOrganization>();
         public Table<StoredPolicy> Policies => GetTable<StoredPolicy>();
