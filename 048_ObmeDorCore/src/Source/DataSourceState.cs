@@ -104,7 +104,7 @@ public class DataSourceState : IDataSourceState
     public IncrementalLoadType DefaultIncrementalType { get; set; }
     public IncrementalLoadType QuickIncrementalType { get; set; }
     public PreviewSettings PreviewSettings { get; set; }
-    public ProcessSettings ProcessSettings { get; }
+    public ProcessSettings ProcessSettings { get; set; }
     public IDataSourceSettingCollection Settings { get; set; }
 
     /// <summary>

@@ -26,7 +26,7 @@ public interface IDataSourceState : IDomainState, IHasDomainId, IUserParameterPr
     IncrementalLoadType DefaultIncrementalType { get; set; }
     IncrementalLoadType QuickIncrementalType { get; set; }
     PreviewSettings PreviewSettings { get; set; }
-    ProcessSettings ProcessSettings { get; }
+    ProcessSettings ProcessSettings { get; set; }
     IDataSourceSettingCollection Settings { get; set; }
     void UpdateSetting(IDataSourceSetting setting);
     /// <summary>

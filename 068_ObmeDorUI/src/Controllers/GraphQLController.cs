@@ -44,7 +44,11 @@ namespace ObmeDor.UI.Controllers
 
             var result = await this.documentExecuter.ExecuteAsync(options);
 
-            var serializer = Newtonsoft.Json.JsonSerializer.Create(new Newtonsoft.Json.JsonSerializerSettings());
+            // GraphQL 8's ExecutionResult carries no Json.NET converter of its own: its Json.NET package's converters write it.
+            var serializer = Newtonsoft.Json.JsonSerializer.Create(new Newtonsoft.Json.JsonSerializerSettings
+            {
+                Converters = { new global::GraphQL.NewtonsoftJson.ExecutionResultJsonConverter(), new global::GraphQL.NewtonsoftJson.ExecutionErrorJsonConverter(new ErrorInfoProvider()) },
+            });
             return new JsonNetResult<ExecutionResult>(result, serializer);
         }
     }

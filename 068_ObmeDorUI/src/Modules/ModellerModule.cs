@@ -163,6 +163,14 @@ namespace ObmeDor.UI.Modules
 
 			// Solution content is registered for read-only access in this module.
 			builder.RegisterType<ReadOnlySolutionAccess>().As<ISolutionContentAccess>();
+
+			// GraphQLController's executer and its listener: the data-loader listener dispatches the loaders the graph
+			// types queue (PipelineGraphType's hydrated pipelines) through the one context accessor they share.
+			builder.Register(c => new global::GraphQL.DocumentExecuter()).As<global::GraphQL.IDocumentExecuter>().SingleInstance();
+			builder.RegisterType<global::GraphQL.DataLoader.DataLoaderContextAccessor>().As<global::GraphQL.DataLoader.IDataLoaderContextAccessor>().SingleInstance();
+			builder.RegisterType<global::GraphQL.DataLoader.DataLoaderDocumentListener>().As<global::GraphQL.Execution.IDocumentExecutionListener>();
+			// BIAppSchema sets itself up in its constructor: no schema configurations (GraphQL asks its service provider for them).
+			builder.RegisterInstance(new global::GraphQL.DI.IConfigureSchema[0]).As<IEnumerable<global::GraphQL.DI.IConfigureSchema>>();
 			
 		}
 	}

@@ -129,7 +129,7 @@ public class DataSourceSerializer
         state.SetProcessorArchitecture(update.ProcessorArchitecture);
         state.UserDisabled = update.UserDisabled;
         state.SourceTimeZoneId = new BclTimeZoneId(update.SourceTimeZoneId);
-        state.ProcessSettings.MaxParallelMaterializeSource = update.ProcessSettings.MaxParallelMaterializeSource;
+        state.ProcessSettings = new ProcessSettings(update.ProcessSettings.MaxParallelMaterializeSource);
 
         ApplyRetrySettings(state, update.RetrySettings);
         ApplyIncrementalSettings(state, update.DefaultPipelineIncrementalSettings);
