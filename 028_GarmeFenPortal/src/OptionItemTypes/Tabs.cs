@@ -45,6 +45,10 @@ namespace GarmeFen.Portal.OptionItemTypes.Tabs
 
     internal partial class New
     {
+        // The New tab's folder item (FolderViewOptionProvider); the Folder tab's own item is Folder.NewFolder.
+        internal class Folder
+        {
+        }
     }
 
     internal partial class Scorecard

@@ -90,16 +90,16 @@ namespace GarmeFen.Portal.Controls.Settings
             return new[]
             {
                 new SettingsItem(
-                    SettingsGroup.OrganizationSettings, 0, "EditUserProfile",
+                    SettingsGroup.User, 0, "EditUserProfile",
                     new SettingsOpenPaneInfo(
-                        PaneType.TabControl,
+                        PaneType.WebForms,
                         "UserSettings.ascx",
                         SettingsText.TaskUserProfile),
                     (c, i) => c.ChangeTabContents(i)),
                 ManageUserProfiles,
                 CanPerform(OrganizationPermissionAction.UserAdmin) && _licensedFeaturesProvider.IsLicensed("Feature.Reporting")
                     ? new SettingsItem(
-                        SettingsGroup.OrganizationSettings, 0, "RunAs",
+                        SettingsGroup.User, 0, "RunAs",
                         new SettingsOpenPaneInfo(
                             PaneType.None,
                             null,
@@ -184,9 +184,9 @@ namespace GarmeFen.Portal.Controls.Settings
                 ? new[]
                 {
                     new SettingsItem(
-                        SettingsGroup.Administration, 0, "ManagePermissions",
+                        SettingsGroup.Security, 0, "ManagePermissions",
                         new SettingsOpenPaneInfo(
-                            PaneType.UserControl,
+                            PaneType.Angular,
                             "usersAndGroups",
                             SettingsText.Label_UsersAndGroups,
                             WebCoreContent.Images_Settings_png,
@@ -196,17 +196,17 @@ namespace GarmeFen.Portal.Controls.Settings
                         (c, i) => c.OpenExistingOrNewPane(i)),
                     _profile.IsUsingNewUI()
                         ? new SettingsItem(
-                            SettingsGroup.Administration, 0, "ManageOrganizationRoles",
+                            SettingsGroup.Security, 0, "ManageOrganizationRoles",
                             new SettingsOpenPaneInfo(
-                                PaneType.PaneContent,
+                                PaneType.React,
                                 "Pelvazo.RolesManagement",
                                 SettingsText.Label_Roles,
                                 WebCoreContent.Images_Settings_png),
                             (c, i) => c.OpenExistingOrNewReactPane(i))
                         : new SettingsItem(
-                            SettingsGroup.Administration, 0, "ManageOrganizationRoles",
+                            SettingsGroup.Security, 0, "ManageOrganizationRoles",
                             new SettingsOpenPaneInfo(
-                                PaneType.TabControl,
+                                PaneType.WebForms,
                                 "RolesManagement.ascx",
                                 SettingsText.Label_Roles),
                             (c, i) => c.ChangeTabContents(i))
@@ -224,17 +224,17 @@ namespace GarmeFen.Portal.Controls.Settings
                 return CanPerform(TenantPermissionAction.LicenseManagement)
                     ? _profile.IsUsingNewUI()
                         ? new SettingsItem(
-                            SettingsGroup.Licensing, 1, "ManageLicenses",
+                            SettingsGroup.Features, 1, "ManageLicenses",
                             new SettingsOpenPaneInfo(
-                                PaneType.PaneContent,
+                                PaneType.React,
                                 "Pelvazo.LicenseManagement",
                                 SettingsText.TaskManageLicense,
                                 WebCoreContent.Images_Settings_png),
                             (c, i) => c.OpenExistingOrNewReactPane(i))
                         : new SettingsItem(
-                            SettingsGroup.Licensing, 0, "ManageLicenses",
+                            SettingsGroup.Features, 0, "ManageLicenses",
                             new SettingsOpenPaneInfo(
-                                PaneType.TabControl,
+                                PaneType.WebForms,
                                 "LicenseManagement.ascx",
                                 SettingsText.TaskManageLicense),
                             (c, i) => c.ChangeTabContents(i))
@@ -253,9 +253,9 @@ namespace GarmeFen.Portal.Controls.Settings
                 return CanPerform(TenantPermissionAction.LicenseManagement) &&
                        CoreSwitch.DataLimitsManagement.Enabled
                     ? new SettingsItem(
-                        SettingsGroup.Licensing, 1, "DataLimits",
+                        SettingsGroup.Features, 1, "DataLimits",
                         new SettingsOpenPaneInfo(
-                            PaneType.PaneContent,
+                            PaneType.React,
                             "Pelvazo.DataLimits",
                             SettingsText.TaskDataLimits,
                             WebCoreContent.Images_Settings_png),
@@ -270,9 +270,9 @@ namespace GarmeFen.Portal.Controls.Settings
             {
                 return CanPerform(GlobalPermissionAction.SystemAdministration)
                     ? new SettingsItem(
-                        SettingsGroup.Admin, 2, "SystemSettings",
+                        SettingsGroup.ApplicationSettings, 2, "SystemSettings",
                         new SettingsOpenPaneInfo(
-                            PaneType.UserControl,
+                            PaneType.Angular,
                             "BI/Portal/Client/Settings/DesignerSettings.html",
                             SettingsText.TaskConfigureApplicationSettings,
                             WebCoreContent.Images_Settings_png,
@@ -291,9 +291,9 @@ namespace GarmeFen.Portal.Controls.Settings
                 return CanPerform(OrganizationPermissionAction.MapConfiguration) &&
                        _licensedFeaturesProvider.IsLicensed("Feature.Reporting")
                     ? new SettingsItem(
-                        SettingsGroup.Admin, 1, "ConfigureMapSettings",
+                        SettingsGroup.ApplicationSettings, 1, "ConfigureMapSettings",
                         new SettingsOpenPaneInfo(
-                            PaneType.UserControl,
+                            PaneType.Angular,
                             "mapSettings",
                             SettingsText.TaskConfigureMapSettings,
                             WebCoreContent.Images_Settings_png,
@@ -315,9 +315,9 @@ namespace GarmeFen.Portal.Controls.Settings
             {
                 return CanPerformConfigureAuthentication()
                     ? new SettingsItem(
-                        SettingsGroup.Admin, 1, "ConfigureSecuritySettings",
+                        SettingsGroup.ApplicationSettings, 1, "ConfigureSecuritySettings",
                         new SettingsOpenPaneInfo(
-                            PaneType.UserControl,
+                            PaneType.Angular,
                             "securityConfiguration",
                             AuthenticationText.TaskConfigureSecuritySettings,
                             WebCoreContent.Images_Settings_png,
@@ -354,9 +354,9 @@ namespace GarmeFen.Portal.Controls.Settings
             {
                 return CanPerformConfigureBranding()
                     ? new SettingsItem(
-                        SettingsGroup.Admin, 1, "Branding",
+                        SettingsGroup.ApplicationSettings, 1, "Branding",
                         new SettingsOpenPaneInfo(
-                            PaneType.TabControl,
+                            PaneType.WebForms,
                             null,
                             SettingsText.TaskBranding),
                         (_, _) => OpenBrandingSettings(),
@@ -379,9 +379,9 @@ namespace GarmeFen.Portal.Controls.Settings
             {
                 return CanPerform(GlobalPermissionAction.TenantManagement)
                        ? new SettingsItem(
-                           SettingsGroup.Tenants, 2, "TenantManagement",
+                           SettingsGroup.Organizations, 2, "TenantManagement",
                            new SettingsOpenPaneInfo(
-                               PaneType.UserControl,
+                               PaneType.Angular,
                                "tenantManagement",
                                SettingsText.TaskManageTenants,
                                WebCoreContent.Images_Settings_png,
@@ -414,7 +414,7 @@ namespace GarmeFen.Portal.Controls.Settings
                 return CanPerform(GlobalPermissionAction.SystemAdministration) &&
                        !_isInCloudSetting.Value
                     ? new SettingsItem(
-                        SettingsGroup.Host, 2, "Database",
+                        SettingsGroup.System, 2, "Database",
                         new SettingsOpenPaneInfo(
                             PaneType.None,
                             null,
@@ -434,9 +434,9 @@ namespace GarmeFen.Portal.Controls.Settings
             {
                 return CanPerform(OrganizationPermissionAction.BackgroundTasks)
                     ? new SettingsItem(
-                        SettingsGroup.Host, 0, "ManageBackgroundTasks",
+                        SettingsGroup.System, 0, "ManageBackgroundTasks",
                         new SettingsOpenPaneInfo(
-                            PaneType.UserControl,
+                            PaneType.Angular,
                             "backgroundTasks",
                             BackgroundTasksBootstrapPane.BackgroundTasksTitle,
                             BackgroundTasksBootstrapPane.BackgroundTasksIcon,
@@ -462,25 +462,25 @@ namespace GarmeFen.Portal.Controls.Settings
                     ? new[]
                     {
                         new SettingsItem(
-                            SettingsGroup.Host, 2, "WebFarmManagement",
+                            SettingsGroup.System, 2, "WebFarmManagement",
                             new SettingsOpenPaneInfo(
-                                PaneType.UserControl,
+                                PaneType.Angular,
                                 "webFarmManagement",
                                 DiagnosticText.Title_WebFarmManagement,
                                 WebCoreContent.Images_Settings_png,
                                 IconNames.Settings),
                             (c, i) => c.OpenExistingOrNewPane(i)),
                         new SettingsItem(
-                            SettingsGroup.Host, 2, "Diagnostics",
+                            SettingsGroup.System, 2, "Diagnostics",
                             new SettingsOpenPaneInfo(
-                                PaneType.UserControl,
+                                PaneType.Angular,
                                 "diagnostics",
                                 DiagnosticText.Title_Diagnostics,
                                 WebCoreContent.Images_Settings_png,
                                 IconNames.Memory),
                             (c, i) => c.OpenExistingOrNewPane(i)),
                         new SettingsItem(
-                            SettingsGroup.Host, 2, "ApplicationLog",
+                            SettingsGroup.System, 2, "ApplicationLog",
                             new SettingsOpenPaneInfo(
                                 PaneType.None,
                                 null,
@@ -496,9 +496,9 @@ namespace GarmeFen.Portal.Controls.Settings
             {
                 return CanPerform(TenantPermissionAction.AdvancedConfiguration)
                     ? new SettingsItem(
-                        SettingsGroup.Host, 0, "ApiIntegration",
+                        SettingsGroup.System, 0, "ApiIntegration",
                         new SettingsOpenPaneInfo(
-                            PaneType.UserControl,
+                            PaneType.Angular,
                             "apiIntegration",
                             DiagnosticText.Title_ApiIntegration,
                             WebCoreContent.Images_Settings_png,
@@ -521,17 +521,17 @@ namespace GarmeFen.Portal.Controls.Settings
                        CanPerform(GlobalPermissionAction.UserProfileManagement)
                     ? _profile.IsUsingNewUI()
                         ? new SettingsItem(
-                            SettingsGroup.OrganizationSettings, 2, "ManageUserProfiles",
+                            SettingsGroup.User, 2, "ManageUserProfiles",
                             new SettingsOpenPaneInfo(
-                                PaneType.PaneContent,
+                                PaneType.React,
                                 "Pelvazo.UserProfiles",
                                 SettingsText.TaskManageUserProfiles,
                                 WebCoreContent.Images_Settings_png),
                             (c, i) => c.OpenExistingOrNewReactPane(i))
                         : new SettingsItem(
-                            SettingsGroup.OrganizationSettings, 2, "ManageUserProfiles",
+                            SettingsGroup.User, 2, "ManageUserProfiles",
                             new SettingsOpenPaneInfo(
-                                PaneType.TabControl,
+                                PaneType.WebForms,
                                 "UserProfiles.ascx",
                                 SettingsText.TaskManageUserProfiles),
                             (c, i) => c.ChangeTabContents(i))

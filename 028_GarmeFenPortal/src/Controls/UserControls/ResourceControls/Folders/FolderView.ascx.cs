@@ -622,40 +622,38 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Folders
             var result = _clipboard.Paste(ResourceInstance, SelectedConflictResolution);
             switch (result.Status)
             {
-                case InsertionResult.PasteTargetIsSystemContent:
+                case InsertionResult.DestinationIsSystemContent:
                     ShowSimpleMessage(
                         ModalPopupText.MessageTitle_CannotOverwriteSystemContent,
                         ModalPopupText.MessageText_CannotOverwriteSystemContent);
                     break;
-                case InsertionResult.PasteTargetIsReadOnly:
+                case InsertionResult.DestinationIsReadOnlyContent:
                     ShowSimpleMessage(
                         ModalPopupText.MessageTitle_CannotOverwriteReadOnlyContent,
                         ModalPopupText.MessageText_CannotOverwriteReadOnlyContent);
                     break;
                 // A conflict shows the popup. Its Closed handler stores the chosen resolution and
                 // calls AttemptToPaste again, so this switch can run twice for one paste.
-                case InsertionResult.PasteConflict:
+                case InsertionResult.ResourcesExistWithSameName:
                     LaunchConflictsPopup(_confirmReplacePastePopup, FolderText.Title_PasteConflict, result.ConflictingResources);
                     break;
-                case InsertionResult.ParentDoesNotExist:
+                case InsertionResult.DestinationDoesNotExist:
                     ShowSimpleMessage(FolderText.Title_PasteConflict, FolderText.Message_DestinationDoesNotExist);
                     break;
-                case InsertionResult.PasteIntoSelf:
+                case InsertionResult.DestinationDescendantOfSource:
                     ShowSimpleMessage(FolderText.Title_PasteIntoSelf, FolderText.Message_PasteIntoSelf);
                     break;
-                case InsertionResult.PasteTargetCannotBeParent:
+                case InsertionResult.ResourcesCannotBePasted:
                     ShowSimpleMessage(FolderText.Title_PasteConflict, CoreResourceText.Message_SelectedItemsCannotBePasted);
                     break;
-                case InsertionResult.InsertionExcludedResources:
+                case InsertionResult.SuccessfulWithExcludedResources:
                     ShowSimpleMessage(FolderText.Title_PasteConflict, FolderText.Message_PasteSuccessfulWithExcludedResources
                         + CreateResourceListHtml(result.ExcludedResources));
                     break;
                 // Only a resolved conflict refreshes the grid here. InsertionResolved leaves the
                 // view as it is.
-                case InsertionResult.PasteConflictResolved:
+                case InsertionResult.Successful:
                     RefreshFolderContents();
-                    break;
-                case InsertionResult.InsertionResolved:
                     break;
             }
         }
@@ -666,7 +664,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Folders
             var args = new ResourceRenameDisplayArgs()
             {
                 Title = FolderText.Label_RenameResource,
-                ResourceReference = new ResourceReference<Resource>(resource, ResourceReferenceType.Persistent)
+                ResourceReference = new ResourceReference<Resource>(resource, ResourceReferenceType.Persisted)
             };
             _resourceRenamePopup.Show(args);
         }
@@ -677,7 +675,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Folders
             {
                 // The refresh clears the selection, so the renamed row has to be reselected after
                 // it, not before.
-                if (e.Action == ResourceRenameClosedEventArgs.ResourceRenamedAction)
+                if (e.Action == ResourceRenameClosedEventArgs.RenamedAction)
                 {
                     RefreshFolderContents();
                     FolderItemGridViewDX.Selection.SelectRowByKey(args.ResourceId);
@@ -706,19 +704,19 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Folders
         {
             if (args.Action == ReplaceAction)
             {
-                SelectedConflictResolution = Core.Resources.ConflictResolution.Overwrite;
+                SelectedConflictResolution = Core.Resources.ConflictResolution.MergeAndOverwrite;
             }
             else if (args.Action == ResolveManuallyAction)
             {
-                SelectedConflictResolution = Core.Resources.ConflictResolution.ResolveManually;
+                SelectedConflictResolution = Core.Resources.ConflictResolution.MergeWithConflicts;
             }
             else if (args.Action == SkipAction)
             {
-                SelectedConflictResolution = Core.Resources.ConflictResolution.SkipExisting;
+                SelectedConflictResolution = Core.Resources.ConflictResolution.MergeAndSkip;
             }
             else if (args.Action == RenameAction)
             {
-                SelectedConflictResolution = Core.Resources.ConflictResolution.Rename;
+                SelectedConflictResolution = Core.Resources.ConflictResolution.MergeAndRename;
             }
         }
 
@@ -726,7 +724,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Folders
         {
             var newResource = new ResourceReference<Import>(
                 new Import(ResourceInstance, e.Blob.BinaryData) { Name = e.Blob.Name },
-                ResourceReferenceType.Persistent);
+                ResourceReferenceType.Persisted);
             EventManager.Current.InvokeLoadResourceRequest(this, new ResourceLoadRequestEventArgs(newResource));
         }
 

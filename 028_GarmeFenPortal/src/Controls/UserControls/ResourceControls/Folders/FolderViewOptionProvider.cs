@@ -162,7 +162,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Folders
             }
 
             // The folder is the only item this provider adds to the shared New tab.
-            var optionNewTab = Tabs.New.CreateTab();
+            var optionNewTab = OptionItemTypes.Tabs.New.CreateTab();
 
             var optionFolderCreate = new RibbonItem(EventHandlerLocation.Client)
             {
@@ -187,7 +187,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Folders
         {
             var optionFolder = new RibbonItem(EventHandlerLocation.None)
             {
-                Name = typeof(Tabs.Folder),
+                Name = typeof(OptionItemTypes.Tabs.Folder),
                 Text = FolderText.Label_Category_Folder,
                 ToolTip = FolderText.ToolTip_Category_Folder,
                 SortOrder = 3,
@@ -211,7 +211,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Folders
             // no items.
             var solutionsTab = new RibbonItem(EventHandlerLocation.None)
             {
-                Name = typeof(Tabs.Solutions),
+                Name = typeof(OptionItemTypes.Tabs.Solutions),
                 Text = "Solutions",
                 ToolTip = "Solutions",
                 SortOrder = 4
@@ -314,7 +314,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Folders
                     ToolTip = FolderText.ToolTip_Paste,
                     Group = UserControlText.Label_Edit,
                     SortOrder = 34,
-                    Enabled = _clipboard.PendingOperation != ClipboardOperation.None,
+                    Enabled = _clipboard.PendingOperation != PasteOperation.None,
                     ImageContentPath = PortalContent.Controls_UserControls_Images_Paste_svg,
                     Shortcuts = {"ctrl+v"}
                 };

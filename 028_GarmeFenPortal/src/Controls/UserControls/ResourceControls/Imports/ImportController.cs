@@ -280,6 +280,20 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Imports
 				.GroupBy(r => r.Key, r => r.Value);
 		}
 
+		/// <summary>
+		/// The wizard's "remove resources with errors": the imported resources that fail validation
+		/// are deleted and dropped from the import's references.
+		/// </summary>
+		public void RemoveErrorResources()
+		{
+			var errorMap = new GarmeFen.Resources.Resolutions.ResourceErrorChecker(ResourceInstance.ImportReferences).BuildErrorMap();
+			foreach (var rref in errorMap.Where(e => e.Value.IsNotEmpty()).Select(e => e.Key).ToList())
+			{
+				_resourceRepository.Delete(rref.ResourceForWrite);
+				RemoveImportReference(rref);
+			}
+		}
+
 		private void RemoveImportReference(IResourceReference rref)
 		{
 			ResourceInstance.ImportReferences.Remove(rref);

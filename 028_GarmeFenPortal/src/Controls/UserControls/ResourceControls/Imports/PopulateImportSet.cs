@@ -34,7 +34,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Imports
             {
                 throw new CriticalImportException(ImportErrorType.FileCorrupt, ImportText.Message_FileCorrupt, ex);
             }
-            catch (Exception ex) when (ex.IfIs((AggregateException ae) => ae.InnerExceptions.OfType<ResourceVersionMismatchException>().Any(e => e.ComparisonType == ResourceVersionComparison.OlderVersion)))
+            catch (Exception ex) when (ex.IfIs((AggregateException ae) => ae.InnerExceptions.OfType<ResourceVersionMismatchException>().Any(e => e.ComparisonType == ResourceVersionComparison.VersionTooOld)))
             {
                 throw new CriticalImportException(ImportErrorType.ResourcesTooOld, string.Format(ImportText.Message_SomeResourcesAreTooOld, SupportLink), ex);
             }
@@ -44,7 +44,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Imports
             }
         }
 
-        private string SupportLink => _helpUrlRedirectServiceUrl.Value + "?key=support-ticket";
+        private string SupportLink => _helpUrlRedirectServiceUrl.Url("support-ticket");
 
         private static ImportException BuildImportSetFailed(Exception exc)
         {

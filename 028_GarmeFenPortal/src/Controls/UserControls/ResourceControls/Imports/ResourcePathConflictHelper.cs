@@ -16,7 +16,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Imports
         /// <summary>
         /// Returns the resource path abbreviated, from the passed in resources folder
         /// </summary>
-        public static IEnumerable<string> BuildImportResourceRelativePathList(IReadOnlyCollection<ResourceProperties> importedResources, Resource destination)
+        public static IEnumerable<string> BuildImportResourceRelativePathList(this IReadOnlyCollection<ResourceProperties> importedResources, Resource destination)
         {
             // A destination with no parent has only its own name as path; otherwise the folder
             // path and name are joined so the import's prefix can be stripped.
