@@ -341,7 +341,7 @@ namespace GarmeFen.Portal.Controls.Settings
         {
             divResults.InnerHtml = message;
             // Colour comes from the current theme's good or bad component.
-            divResults.Style["color"] = PortalThemeManager.Current[messageGoodness == MessageGoodness.Good ? ThemeComponents.Component_Good : ThemeComponents.Component_Bad];
+            divResults.Style["color"] = PortalThemeManager.Current[messageGoodness == MessageGoodness.Good ? GarmeFen.Resources.Themes.ThemeComponents.BaseComponent.GoodColor : GarmeFen.Resources.Themes.ThemeComponents.BaseComponent.BadColor];
             divResults.Visible = true;
 
             // Ensures the message is sent back on a partial postback.

@@ -161,12 +161,12 @@ namespace GarmeFen.Portal.Models.Scorecard
 
 		private Color GoodColor(IScorecardResultNode node)
 		{
-			return GetColor(node, Gauge.Good);
+			return GetColor(node, Gauge.BestCaseColor);
 		}
 
 		private Color BadColor(IScorecardResultNode node)
 		{
-			return GetColor(node, Gauge.Bad);
+			return GetColor(node, Gauge.WorstCaseColor);
 		}
 
 		private Color GetColor(IScorecardResultNode node, Gauge colorComponent)
@@ -181,12 +181,12 @@ namespace GarmeFen.Portal.Models.Scorecard
 
 		private Color GoodColor()
 		{
-			return GetColor(Gauge.Good);
+			return GetColor(Gauge.BestCaseColor);
 		}
 
 		private Color BadColor()
 		{
-			return GetColor(Gauge.Bad);
+			return GetColor(Gauge.WorstCaseColor);
 		}
 
 		private Color GetColor(Enum colorComponent)
@@ -248,7 +248,7 @@ namespace GarmeFen.Portal.Models.Scorecard
 		{
 			// Non-themeable nodes always fall back to the percent format.
 			return node.IsThemeable ?
-				node.GetKpi().GetFormatString((_nodeThemeManagerFactory.ForNode(node)[Gauge.Format]).ToInt()) :
+				node.GetKpi().GetFormatString((_nodeThemeManagerFactory.ForNode(node)[Gauge.DecimalDigits]).ToInt()) :
 				NumberFormat.Percent.StringFormatString;
 		}
 	}

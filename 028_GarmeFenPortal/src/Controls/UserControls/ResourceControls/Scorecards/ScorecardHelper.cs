@@ -203,7 +203,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards
                     scorecardNode.NodeValue.CachedThemeManager = scorecardNode.IsDimensionKpiSlice() ? scorecardNode.Parent.NodeValue.CachedThemeManager : nodeThemeManagerFactory.ForNode(scorecardNode);
                 }
 
-                formatString = scorecardNode.GetKpi().GetFormatString(scorecardNode.NodeValue.CachedThemeManager[ThemeComponents.CommonComponents.Kpis.Gauge.BorderSize].ToInt());
+                formatString = scorecardNode.GetKpi().GetFormatString(scorecardNode.NodeValue.CachedThemeManager[ThemeComponents.CommonComponents.Kpis.Gauge.DecimalDigits].ToInt());
             }
             else
             {
@@ -558,7 +558,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards
             // Builds one colour per band between adjacent boundaries, which is Boundaries.Count -
             // 1. GetColorString indexes Boundaries[i + 1] for each colour, so the two counts must
             // stay in step.
-            colorList.AddRange(ColorHandler.GetColorsBetween(themeManager.GetComponent(ThemeComponents.CommonComponents.Kpis.Gauge.MinimumColor).AsColor(), themeManager.GetComponent(ThemeComponents.CommonComponents.Kpis.Gauge.MaximumColor).AsColor(), result.Boundaries.Count - 1));
+            colorList.AddRange(ColorHandler.GetColorsBetween(themeManager.GetComponent(ThemeComponents.CommonComponents.Kpis.Gauge.WorstCaseColor).AsColor(), themeManager.GetComponent(ThemeComponents.CommonComponents.Kpis.Gauge.BestCaseColor).AsColor(), result.Boundaries.Count - 1));
             // Reversing puts the maximum colour on the lowest band, so a small value reads as good
             // when less is better.
             if (lessIsBetter)
@@ -593,7 +593,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards
             // A zero trend uses the base colour. Otherwise the maximum colour is used when the
             // direction counts as good, either falling while less is better or rising while it is
             // not. Any other non-zero trend uses the minimum colour.
-            var color = trendValue == 0 ? themeManager[ThemeComponents.BaseComponent.BaseColor] : lessIsBetter == trendValue < 0 ? themeManager[ThemeComponents.CommonComponents.Kpis.Gauge.MaximumColor] : themeManager[ThemeComponents.CommonComponents.Kpis.Gauge.MinimumColor];
+            var color = trendValue == 0 ? themeManager[ThemeComponents.BaseComponent.Black] : lessIsBetter == trendValue < 0 ? themeManager[ThemeComponents.CommonComponents.Kpis.Gauge.BestCaseColor] : themeManager[ThemeComponents.CommonComponents.Kpis.Gauge.WorstCaseColor];
             var parameters = new List<Pelvazo.Web.Core.UrlParameter>(3)
             {
                 new Pelvazo.Web.Core.UrlParameter("Size", GetStatusImageRenderSize(forPrint).ToPlainString()),
@@ -612,7 +612,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards
         {
             // The icon is added only once per placeholder. It returns null when the placeholder
             // already holds controls.
-            if (placeholder.Controls.Any())
+            if (placeholder.Controls.Count > 0)
             {
                 return null;
             }
