@@ -1,9 +1,7 @@
 using Autofac.AttributeExtensions;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.Drillthrough;
-using GarmeFen.Core.Resources.Id;
 using Pelvazo.Query.QueryParts;
-using Pelvazo.Query.QueryParts.Id;
 using GarmeFen.Resources;
 
 namespace GarmeFen.Portal.Modules

@@ -1,6 +1,10 @@
 using Pelvazo.Wamp.Authentication;
 using Pelvazo.Reflection;
 using ObmeDor.UI.DataSource.Proxy;
+using Pelvazo.DataSourceProcess.Host.Api.Proxies;
+using Pelvazo.DataSource.MYOB.Api;
+using Pelvazo.DataSource.PelvazoDataSource.Api;
+using Pelvazo.DataSource.SageX3.Api;
 
 namespace ObmeDor.UI.DataSource;
 

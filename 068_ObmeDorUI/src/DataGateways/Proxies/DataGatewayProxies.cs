@@ -1,4 +1,5 @@
 using System.Collections.Concurrent;
+using System.Reactive;
 using Autofac.AttributeExtensions;
 using Serilog;
 using WampSharp.V2;

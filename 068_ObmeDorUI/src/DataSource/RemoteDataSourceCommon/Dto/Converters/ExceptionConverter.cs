@@ -24,7 +24,7 @@ namespace ObmeDor.UI.DataSource.RemoteDataSourceCommon.Dto.Converters
         {
             var aggregateException = exception as AggregateException;
             var inner = 
-                (aggregateException?.InnerExceptions ?? exception.InnerException.ToEnumerableOrEmpty());
+                (aggregateException?.InnerExceptions.AsEnumerable() ?? exception.InnerException.ToEnumerableOrEmpty());
             var innerConverted = inner.Select(ToSerializationModel).ToArray();
 
             return new ExceptionDto
@@ -48,14 +48,14 @@ namespace ObmeDor.UI.DataSource.RemoteDataSourceCommon.Dto.Converters
         {
             if (exception.IsAggregateException)
             {
-                return new RemoteAggregateProcessException(
+                return new Startup.RemoteAggregateProcessException(
                     exception.Message,
                     exception.StackTrace,
                     exception.ExceptionType,
                     exception.InnerExceptions.Select(FromSerializationModel)
                         .ToList());
             }
-            return new RemoteProcessException(
+            return new Startup.RemoteProcessException(
                 exception.Message,
                 exception.StackTrace,
                 exception.ExceptionType,
