@@ -5,6 +5,7 @@ using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Core.Settings.New;
 using GarmeFen.Portal.Controllers;
 using Moq;
+using ObmeDor.UI.Resources;
 using Pelvazo.Query.Connections;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Web.Core;
@@ -20,11 +21,8 @@ namespace GarmeFen.Portal.Tests
         [Fact]
         public void ACalculatedMemberSavedUnderAModelTakesTheModelsCubeConnection()
         {
-            var modelConnection = Mock.Of<IInheritedCubeConnectionInfo>();
-            var model = new Mock<Resource>();
-            model.As<ICanProvideACubeConnection>().Setup(m => m.GetCubeConnection()).Returns(modelConnection);
             var folder = new ResourceProperties { Id = Guid.NewGuid(), ResourceType = "Folder" };
-            var modelProperties = new ResourceProperties { Id = Guid.NewGuid(), ResourceType = "Model" };
+            var modelProperties = new ResourceProperties { Id = Guid.NewGuid(), ResourceType = nameof(ModelResource) };
 
             AppDomain.CurrentDomain.SetData(".appPath", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..")));
             AppDomain.CurrentDomain.SetData(".appVPath", "/");
@@ -32,14 +30,26 @@ namespace GarmeFen.Portal.Tests
             builder.RegisterInstance(new AmbientRequestContext(), true).As<IRequestContext>();
             // The portal database's answers: the member's ancestry, the ancestors' types and the model itself.
             builder.RegisterInstance(Mock.Of<IResourceAncestryService>(a => a.AncestryProperties(It.IsAny<ResourceProperties>()) == new[] { folder, modelProperties }));
-            builder.RegisterInstance(Mock.Of<IResourceTypeInfoManager>(t => t.GetType("Model") == model.Object.GetType()));
-            builder.RegisterInstance(Mock.Of<IInsecureResourceService>(r => r.GetResourceForRead(modelProperties.Id) == model.Object));
+            var resources = new Mock<IInsecureResourceService>();
+            builder.RegisterInstance(resources.Object);
             var container = builder.Build();
+            var previousTypes = ResourceTypeInfoManager.Instance;
+            // As Application_Start sets it: resources read their type names through it.
+            ResourceTypeInfoManager.Instance = container.Resolve<IResourceTypeInfoManager>();
+            try
+            {
+                var model = new ModelResource();
+                resources.Setup(r => r.GetResourceForRead(modelProperties.Id)).Returns(model);
+                var member = new PelvazoCalculatedMember();
 
-            var member = new PelvazoCalculatedMember();
-            container.Resolve<IResourcePersistHandler>().HandlePersist(member);
+                container.Resolve<IResourcePersistHandler>().HandlePersist(member);
 
-            Assert.Same(modelConnection, member.Connection);
+                Assert.IsType<ModelResourceCubeConnectionInfo>(member.Connection);
+            }
+            finally
+            {
+                ResourceTypeInfoManager.Instance = previousTypes;
+            }
         }
     }
 }

@@ -71,20 +71,19 @@ namespace GarmeFen.Portal.Tests
 
             var tokens = container.Resolve<IWampRouterAuthenticationTokens>();
             Assert.True(Guid.TryParse(tokens.LoggingCaller, out _));
-            var process = container.Resolve<IInMemoryChannelFactory>().CreateChannel("logging", tokens.LoggingCaller);
-            await process.Open();
-            var logger = process.RealmProxy.Services.GetCalleeProxy<ILoggerProxy>();
             var written = new LogEvent
             {
                 Level = LogEventLevelDto.Information, MessageTemplate = "Read {Rows} rows", Timestamp = DateTimeOffset.Now,
                 Properties = new Dictionary<string, string> { ["Rows"] = "42" }
             };
-            // The logging channel opens on the thread pool: the call is retried until its callee is registered.
+            // The logging channel opens on the thread pool: the process joins and calls until its callee is registered.
             for (var tries = 0; ; tries++)
             {
                 try
                 {
-                    await logger.Write(written, CancellationToken.None);
+                    var process = container.Resolve<IInMemoryChannelFactory>().CreateChannel("logging", tokens.LoggingCaller);
+                    await process.Open();
+                    await process.RealmProxy.Services.GetCalleeProxy<ILoggerProxy>().Write(written, CancellationToken.None);
                     break;
                 }
                 catch (Exception) when (tries < 300)
