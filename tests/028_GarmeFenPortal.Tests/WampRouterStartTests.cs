@@ -63,7 +63,6 @@ namespace GarmeFen.Portal.Tests
             builder.RegisterInstance(new LoggerConfiguration().MinimumLevel.Verbose().WriteTo.Sink(events).CreateLogger()).As<ILogger>();
             var container = builder.Build();
 
-            container.Resolve<IEnumerable<IStartable>>().OfType<WampLoggingChannel>().Single().Start();
             container.Resolve<IOwinWebSocketTransportProvider>().Configure(new AppBuilder(), "/ws");
             var starter = container.Resolve<IEnumerable<IOwinStartable>>().OfType<WampRouterStarter>().Single();
             ((IOwinStartable)starter).Start();
@@ -71,18 +70,21 @@ namespace GarmeFen.Portal.Tests
 
             var tokens = container.Resolve<IWampRouterAuthenticationTokens>();
             Assert.True(Guid.TryParse(tokens.LoggingCaller, out _));
+            var process = container.Resolve<IInMemoryChannelFactory>().CreateChannel("logging", tokens.LoggingCaller);
+            await process.Open();
+            // The logging channel starts as the start's startables do; the starter's next trigger tells it the router runs.
+            container.Resolve<IEnumerable<IStartable>>().OfType<WampLoggingChannel>().Single().Start();
+            ((GarmeFen.Core.Initialization.IAppStartupStatusObserver)starter).OnNext(InitializationStatus.PersistenceUpgraded);
             var written = new LogEvent
             {
                 Level = LogEventLevelDto.Information, MessageTemplate = "Read {Rows} rows", Timestamp = DateTimeOffset.Now,
                 Properties = new Dictionary<string, string> { ["Rows"] = "42" }
             };
-            // The logging channel opens on the thread pool: the process joins and calls until its callee is registered.
+            // The logging channel opens on the thread pool: the process calls until its callee is registered.
             for (var tries = 0; ; tries++)
             {
                 try
                 {
-                    var process = container.Resolve<IInMemoryChannelFactory>().CreateChannel("logging", tokens.LoggingCaller);
-                    await process.Open();
                     await process.RealmProxy.Services.GetCalleeProxy<ILoggerProxy>().Write(written, CancellationToken.None);
                     break;
                 }
