@@ -11,7 +11,7 @@ using GarmeFen.Resources.ImportExport;
 using GarmeFen.Resources.PublicationRules;
 using Pelvazo.DependencyInjection;
 using Pelvazo.Web.Core;
-using Pelvazo.Web.Core.Resources;
+using IResourceRegister = Pelvazo.Web.Core.Resources.IResourceRegister;
 using ConflictResource = GarmeFen.Core.Resources.Conflicts.ConflictResource;
 using Folder = GarmeFen.Core.Resources.Folder;
 using NullResource = GarmeFen.Core.Resources.NullResource;
@@ -68,7 +68,7 @@ namespace GarmeFen.Portal.Plugins
             RegisterDefault<XmlBlob>(register);
             RegisterDefault<CompressedBlob>(register);
             RegisterDefault<Resources.Scorecards.StatusIconSet>(register);
-            RegisterDefault<Query.QueryParts.ExpressionTemplate>(register);
+            RegisterDefault<Pelvazo.Query.QueryParts.ExpressionTemplate>(register);
             RegisterDefault<ResourceChangedEvent>(register);
             RegisterDefault<ScheduledEvent>(register);
             RegisterDefault<Resources.Kpis.GaugeStyle>(register);
@@ -108,8 +108,8 @@ namespace GarmeFen.Portal.Plugins
             register.Resource<ConflictResource, ConflictResourceViewStateFactory, ConflictResourceModule>();
             // The resources from here on are also registered without a module.
             register.Resource<PublicationRule, PublicationRuleViewStateFactory>();
-            register.Resource<Query.QueryParts.PelvazoCalculatedMember, CalculatedMemberViewStateFactory>();
-            register.Resource<Query.QueryParts.PelvazoNamedSet, NamedSetViewStateFactory>();
+            register.Resource<Pelvazo.Query.QueryParts.PelvazoCalculatedMember, CalculatedMemberViewStateFactory>();
+            register.Resource<Pelvazo.Query.QueryParts.PelvazoNamedSet, NamedSetViewStateFactory>();
             register.Resource<QueryConditionEvent, HasConnectionsViewStateFactory<QueryConditionEvent>>();
             register.Resource<ConditionalEvent, HasConnectionsViewStateFactory<ConditionalEvent>>();
             register.Resource<CubeChangedEvent, HasConnectionsViewStateFactory<CubeChangedEvent>>();

@@ -244,7 +244,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.ContextMenus
         /// The folder uses the Context handler location so that clicking it opens its child
         /// entries; the children use Client.
         /// </summary>
-        private static PelvazoOptionItemBase KpiDisplayFolder(int sortOrder) => ContextMenuItemBuilder.BuildOptionItem(EventHandlerLocation.Context, typeof(InlineResourceDisplayType), KpiText.Label_InlineKpiDisplay, sortOrder, KpiText.Label_InlineKpiDisplay, null, null, PortalContent.Images_Sprited_kpi_svg, true);
+        private static PelvazoOptionItemBase KpiDisplayFolder(int sortOrder) => ContextMenuItemBuilder.BuildOptionItem(EventHandlerLocation.None, typeof(InlineResourceDisplayType), KpiText.Label_InlineKpiDisplay, sortOrder, KpiText.Label_InlineKpiDisplay, null, null, PortalContent.Images_Sprited_kpi_svg, true);
 
         private static PelvazoOptionItemBase GaugeOption(IEnumerable<ResourcePart> resourceParts)
         {
@@ -276,7 +276,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.ContextMenus
             int sortOrder2 = sortOrder;
             // With one part the tooltip names it by caption; with several it gives their count
             // instead.
-            return ContextMenuItemBuilder.BuildOptionItem(EventHandlerLocation.Client, typeof(Copy), TemplateInstanceEditorText.MenuItem_Copy, sortOrder2, _context.InnerQueryParts.IsSingular<IQueryPart>() ? TemplateInstanceEditorText.ToolTip_CopySingle.FormatLocal(_context.InnerQueryParts.Single().Caption) : TemplateInstanceEditorText.ToolTip_CopyMultiple.FormatLocal(_context.InnerQueryParts.Count()), null, PortalContent.Controls_UserControls_Images_Copy_svg, true);
+            return ContextMenuItemBuilder.BuildOptionItem(EventHandlerLocation.Client, typeof(Copy), TemplateInstanceEditorText.MenuItem_Copy, sortOrder2, _context.InnerQueryParts.IsSingular<IQueryPart>() ? TemplateInstanceEditorText.ToolTip_CopySingle.FormatLocal(_context.InnerQueryParts.Single().Caption) : TemplateInstanceEditorText.ToolTip_CopyMultiple.FormatLocal(_context.InnerQueryParts.Count()), null, null, PortalContent.Controls_UserControls_Images_Copy_svg, true);
         }
 
 
@@ -310,7 +310,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.ContextMenus
             int sortOrder2 = sortOrder;
             // A clipboard holding exactly one part shows its caption; any other count shows the
             // number of parts.
-            return ContextMenuItemBuilder.BuildOptionItem(EventHandlerLocation.Client, typeof(Paste), (_context.ClipboardOperation.Count == 1) ? TemplateInstanceEditorText.MenuItem_PasteSingle.FormatLocal(_context.ClipboardOperation.Caption) : TemplateInstanceEditorText.MenuItem_PasteMultiple.FormatLocal(_context.ClipboardOperation.Count), sortOrder2, (_context.ClipboardOperation.Count == 1) ? TemplateInstanceEditorText.ToolTip_PasteSingle.FormatLocal(_context.ClipboardOperation.Caption) : TemplateInstanceEditorText.ToolTip_PasteMultiple.FormatLocal(_context.ClipboardOperation.Count), null, PortalContent.Controls_UserControls_Images_Paste_svg, true);
+            return ContextMenuItemBuilder.BuildOptionItem(EventHandlerLocation.Client, typeof(Paste), (_context.ClipboardOperation.Count == 1) ? TemplateInstanceEditorText.MenuItem_PasteSingle.FormatLocal(_context.ClipboardOperation.Caption) : TemplateInstanceEditorText.MenuItem_PasteMultiple.FormatLocal(_context.ClipboardOperation.Count), sortOrder2, (_context.ClipboardOperation.Count == 1) ? TemplateInstanceEditorText.ToolTip_PasteSingle.FormatLocal(_context.ClipboardOperation.Caption) : TemplateInstanceEditorText.ToolTip_PasteMultiple.FormatLocal(_context.ClipboardOperation.Count), null, null, PortalContent.Controls_UserControls_Images_Paste_svg, true);
         }
 
        

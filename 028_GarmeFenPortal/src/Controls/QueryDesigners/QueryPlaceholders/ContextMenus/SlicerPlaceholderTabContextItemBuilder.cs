@@ -22,7 +22,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.ContextMenus
         {
             // Display-type choices apply only to set slicers, and a single sub-cube filter part on
             // the tab hides them entirely.
-            if (Context.Kind == SliceSetupKind.Set &&
+            if (Context.Kind == ContextKind.Tab &&
                 Context.TabQueryParts.None(QueryPart.IsSubCubeFilter))
             {
                 return base.GetItems()

@@ -132,7 +132,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
                 {
                     try
                     {
-                        result.InsertIndex = SetListQueryPlaceholderAddSet(newSet, allowHierarchyConflictPopup: true);
+                        result.InsertIndex = SetListQueryPlaceholderAddSet(newSet, designer: true);
                     }
                     catch (OlapException ex)
                     {

@@ -121,7 +121,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
         /// This is true for ToggleType.Multi, which is the type that gets the radio-style handling
         /// here.
         /// </summary>
-        private bool IsRadioStyleReferenceTemplateGroup => ApplicatorTemplateInstance.TemplateInstance.ReferenceTemplateToggleType == ToggleType.Multi;
+        private bool IsRadioStyleReferenceTemplateGroup => ApplicatorTemplateInstance.TemplateInstance.ReferenceTemplateToggleType == ToggleType.RadioButton;
 
         private bool IsTemplateInstanceApplied(ITemplateAugmentable templateAugmentable)
         {
@@ -140,7 +140,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
             FieldType fieldType = DefaultFieldType;
             if (fieldType == FieldType.Hierarchy || fieldType == FieldType.Member)
             {
-                return queryParts.Select(qp => qp.UnwrapPastReferencedQueryPart(keepSlicerValue: true));
+                return queryParts.Select(qp => qp.UnwrapPastReferencedQueryPart(ignoreReferenceTemplates: true));
             }
             return queryParts;
         }

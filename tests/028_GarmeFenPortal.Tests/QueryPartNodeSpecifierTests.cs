@@ -1,0 +1,32 @@
+using System;
+using GarmeFen.Core.Resources;
+using GarmeFen.Portal.Models.DimensionTree;
+using Moq;
+using Pelvazo.Query.CubeModel;
+using Pelvazo.Query.QueryParts;
+using Pelvazo.Query.UI.DimensionTree;
+using Xunit;
+
+namespace GarmeFen.Portal.Tests
+{
+    public class QueryPartNodeSpecifierTests
+    {
+        // The query designer's "find in dimension tree" entry carries the node of the selected query part: a level is
+        // found by its unique name and the number the cube gives it, a calculated member resource by its id, and a
+        // formula has no node (the entry is left out).
+        [Fact]
+        public void AQueryPartLeadsToItsDimensionTreeNode()
+        {
+            var level = Mock.Of<IPelvazoLevel>(l => l.LevelNumber == 2);
+            var cube = Mock.Of<ICubeDefinition>(c => c.GetLevel("[Date].[Calendar].[Month]") == level);
+            var id = Guid.NewGuid();
+            var calculation = new PelvazoCalculatedMemberInstance(new ResourceReference<PelvazoCalculatedMember>(id));
+
+            Assert.Equal(new LevelNodeSpecifier("[Date].[Calendar].[Month]", 2),
+                QueryPartToNodeSpecifierConverter.GetDimensionTreeNodeSpecifier(new Level("[Date].[Calendar].[Month]"), cube));
+            Assert.Equal(new PelvazoCalculatedMemberNodeSpecifier(id),
+                QueryPartToNodeSpecifierConverter.GetDimensionTreeNodeSpecifier(calculation, cube));
+            Assert.Null(QueryPartToNodeSpecifierConverter.GetDimensionTreeNodeSpecifier(new Formula(), cube));
+        }
+    }
+}
