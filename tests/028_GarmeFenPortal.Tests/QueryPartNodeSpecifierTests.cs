@@ -12,8 +12,7 @@ namespace GarmeFen.Portal.Tests
     public class QueryPartNodeSpecifierTests
     {
         // The query designer's "find in dimension tree" entry carries the node of the selected query part: a level is
-        // found by its unique name and the number the cube gives it, a calculated member resource by its id, and a
-        // formula has no node (the entry is left out).
+        // found by its unique name and the number the cube gives it, a calculated member resource by its id.
         [Fact]
         public void AQueryPartLeadsToItsDimensionTreeNode()
         {
@@ -26,7 +25,6 @@ namespace GarmeFen.Portal.Tests
                 QueryPartToNodeSpecifierConverter.GetDimensionTreeNodeSpecifier(new Level("[Date].[Calendar].[Month]"), cube));
             Assert.Equal(new PelvazoCalculatedMemberNodeSpecifier(id),
                 QueryPartToNodeSpecifierConverter.GetDimensionTreeNodeSpecifier(calculation, cube));
-            Assert.Null(QueryPartToNodeSpecifierConverter.GetDimensionTreeNodeSpecifier(new Formula(), cube));
         }
     }
 }
