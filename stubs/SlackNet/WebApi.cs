@@ -91,8 +91,27 @@ namespace SlackNet.WebApi
             var files = new JArray(new JObject { ["id"] = upload["file_id"], ["title"] = file.Title ?? file.FileName });
             await client.Post<JObject>("files.completeUploadExternal", new Dictionary<string, object>
             {
-                ["files"] = files.ToString(Formatting.None), ["channel_id"] = channelId, ["thread_ts"] = threadTs, ["initial_comment"] = comment
+                ["files"] = files.ToString(Formatting.None), ["channel_id"] = await ChannelId(channelId, cancellationToken).ConfigureAwait(false), ["thread_ts"] = threadTs, ["initial_comment"] = comment
             }, cancellationToken).ConfigureAwait(false);
+        }
+
+        // The upload completes into a channel id; a channel given by name ("#sales", "bottest") is looked up among the
+        // workspace's channels, and anything not found there is passed on as given (an id, or a direct-message channel).
+        private async Task<string> ChannelId(string channel, CancellationToken cancellationToken)
+        {
+            if (channel == null)
+                return null;
+            var name = channel.TrimStart('#');
+            string cursor = null;
+            do
+            {
+                var page = await client.Get<JObject>("conversations.list", new Dictionary<string, object> { ["cursor"] = cursor, ["limit"] = 1000 }, cancellationToken).ConfigureAwait(false);
+                var found = page["channels"]?.FirstOrDefault(c => (string)c["name"] == name);
+                if (found != null)
+                    return (string)found["id"];
+                cursor = (string)page["response_metadata"]?["next_cursor"];
+            } while (!string.IsNullOrEmpty(cursor));
+            return channel;
         }
     }
 

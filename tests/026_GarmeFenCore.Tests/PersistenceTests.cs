@@ -11,21 +11,25 @@ namespace GarmeFen.Core.Tests
 {
     public class PersistenceTests
     {
-        private const string CreateTablesScript = "GarmeFen.Core.Persistence.Sql.UpgradeScripts.0001_CreateTables.sql";
+        private const string UpgradeScripts = "GarmeFen.Core.Persistence.Sql.UpgradeScripts.";
 
         /// <summary>
-        /// Every table and column the data context maps is created by the DbUp script the upgrader
+        /// Every table and column the data context maps is created by the DbUp scripts the upgrader
         /// reads (under the name UpgradeScriptsProvider looks for).
         /// </summary>
         [Fact]
         public void UpgradeScriptCreatesEveryMappedTableAndColumn()
         {
-            string script;
-            using (var stream = typeof(PelvazoDBDataContext).Assembly.GetManifestResourceStream(CreateTablesScript))
-            using (var reader = new StreamReader(stream!))
-            {
-                script = reader.ReadToEnd();
-            }
+            var assembly = typeof(PelvazoDBDataContext).Assembly;
+            var script = string.Concat(assembly.GetManifestResourceNames()
+                .Where(name => name.StartsWith(UpgradeScripts) && name.EndsWith(".sql"))
+                .Select(name =>
+                {
+                    using (var reader = new StreamReader(assembly.GetManifestResourceStream(name)!))
+                    {
+                        return reader.ReadToEnd();
+                    }
+                }));
 
             var model = new AttributeMappingSource().GetModel(typeof(PelvazoDBDataContext));
             foreach (var table in model.GetTables())

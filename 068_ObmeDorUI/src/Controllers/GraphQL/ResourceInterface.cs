@@ -9,6 +9,9 @@ namespace ObmeDor.UI.Controllers.GraphQL
         {
             Name = "Resource";
             this.AddResourceFields();
+            // The object types resolve these fields; GraphQL 8 refuses resolvers on an interface's fields.
+            foreach (var field in Fields)
+                field.Resolver = null;
         }
     }
 }

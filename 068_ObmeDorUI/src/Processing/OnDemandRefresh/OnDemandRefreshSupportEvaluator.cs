@@ -103,8 +103,8 @@ internal class OnDemandRefreshSupportEvaluator(
     }
 
     /// <summary>
-    /// Script dependencies are left out, and each dependent pipeline is visited once even when it
-    /// is linked in several ways.
+    /// Each dependent pipeline is visited once even when it is linked in several ways (scripts are
+    /// not pipeline dependencies).
     /// </summary>
     static IEnumerable<IPipeline> GetMinimalPipelineDependencies(IPipeline pipeline) => pipeline.CategorizedDependencies
                                                                                                .Select(dep => dep.Pipeline)

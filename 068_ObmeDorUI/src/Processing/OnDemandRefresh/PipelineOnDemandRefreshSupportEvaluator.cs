@@ -137,8 +137,7 @@ public class PipelineOnDemandRefreshSupportEvaluator
                 UnsupportedOnDemandRefreshReason.NonIncrementalWarehouseLoad);
 
     /// <summary>
-    /// Judged only when the pipeline feeds a measure group and isn't materialized as a data source
-    /// connection.
+    /// Judged only when the pipeline feeds a measure group.
     /// </summary>
     private PipelineOnDemandRefreshReasons KnownFromIncrementalLoadType(
         IPipeline pipeline) =>

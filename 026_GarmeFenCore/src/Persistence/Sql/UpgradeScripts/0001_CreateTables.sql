@@ -283,38 +283,6 @@ CREATE TABLE [dbo].[AINotificationEvaluation] (
     CONSTRAINT [FK_AINotificationEvaluation_AINotificationConfig] FOREIGN KEY ([ConfigId]) REFERENCES [dbo].[AINotificationConfig] ([Id]) ON DELETE CASCADE
 );
 
--- Teams bot: its AI notifications and the conversations it knows (028 SqlTeamsAiNotificationRepository,
--- SqlTeamsConversationRepository)
-IF OBJECT_ID(N'[dbo].[TeamsAiNotification]') IS NULL
-CREATE TABLE [dbo].[TeamsAiNotification] (
-    [Id] UniqueIdentifier NOT NULL,
-    [ConversationId] NVarChar(400) NOT NULL,
-    [UserId] NVarChar(400) NOT NULL,
-    [ConditionPrompt] NVarChar(MAX) NOT NULL,
-    [SchedulePrompt] NVarChar(MAX) NULL,
-    [ScheduleCron] NVarChar(200) NULL,
-    [TimeZoneId] NVarChar(200) NOT NULL,
-    [EventType] Int NOT NULL,
-    [CreatedAt] DateTimeOffset NOT NULL,
-    [LastTriggered] DateTimeOffset NULL,
-    [LastResult] NVarChar(MAX) NULL,
-    [LastConditionMet] Bit NULL,
-    [IsActive] Bit NOT NULL,
-    [MonitorResourceId] UniqueIdentifier NOT NULL,
-    [FirstFailureAt] DateTimeOffset NULL,
-    [ConsecutiveFailures] Int NOT NULL,
-    CONSTRAINT [PK_TeamsAiNotification] PRIMARY KEY ([Id])
-);
-
-IF OBJECT_ID(N'[dbo].[TeamsConversation]') IS NULL
-CREATE TABLE [dbo].[TeamsConversation] (
-    [ConversationId] NVarChar(400) NOT NULL,
-    [BotEnvironment] Int NOT NULL,
-    [UserId] NVarChar(400) NOT NULL,
-    [LastUpdated] DateTimeOffset NOT NULL,
-    CONSTRAINT [PK_TeamsConversation] PRIMARY KEY ([ConversationId])
-);
-
 IF OBJECT_ID(N'[dbo].[WebFarmStatus]') IS NULL
 CREATE TABLE [dbo].[WebFarmStatus] (
     [Node] NVarChar(256) NOT NULL,

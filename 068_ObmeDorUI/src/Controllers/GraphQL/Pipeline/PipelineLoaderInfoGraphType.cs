@@ -23,8 +23,8 @@ namespace ObmeDor.UI.Controllers.GraphQL.Pipeline
     }
 
     /// <summary>
-    /// Exposes no fields of its own, only the type name, so a client can tell this loader kind
-    /// apart.
+    /// Exposes only its kind (the type name), so a client can tell this loader kind apart; GraphQL 8
+    /// refuses an object type with no fields.
     /// </summary>
     public class FromWarehouseQueryLoaderInfoGraphType : ObjectGraphType<FromWarehouseQueryLoaderInfo>
     {
@@ -32,6 +32,7 @@ namespace ObmeDor.UI.Controllers.GraphQL.Pipeline
         {
             Name = "FromWarehouseQueryLoaderInfo";
             Description = "From Warehouse Query Loader Info";
+            Field<StringGraphType, string>("Kind").Resolve(_ => Name);
         }
     }
 

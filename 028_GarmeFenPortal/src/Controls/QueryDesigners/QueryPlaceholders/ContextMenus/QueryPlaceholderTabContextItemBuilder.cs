@@ -241,8 +241,8 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.ContextMenus
         }
 
         /// <summary>
-        /// The folder uses the Context handler location so that clicking it opens its child
-        /// entries; the children use Client.
+        /// The folder has no handler of its own (None); clicking it opens its child entries, which
+        /// use Client.
         /// </summary>
         private static PelvazoOptionItemBase KpiDisplayFolder(int sortOrder) => ContextMenuItemBuilder.BuildOptionItem(EventHandlerLocation.None, typeof(InlineResourceDisplayType), KpiText.Label_InlineKpiDisplay, sortOrder, KpiText.Label_InlineKpiDisplay, null, null, PortalContent.Images_Sprited_kpi_svg, true);
 

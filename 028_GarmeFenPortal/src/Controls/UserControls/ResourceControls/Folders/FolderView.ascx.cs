@@ -650,8 +650,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Folders
                     ShowSimpleMessage(FolderText.Title_PasteConflict, FolderText.Message_PasteSuccessfulWithExcludedResources
                         + CreateResourceListHtml(result.ExcludedResources));
                     break;
-                // Only a resolved conflict refreshes the grid here. InsertionResolved leaves the
-                // view as it is.
+                // A successful paste refreshes the grid.
                 case InsertionResult.Successful:
                     RefreshFolderContents();
                     break;

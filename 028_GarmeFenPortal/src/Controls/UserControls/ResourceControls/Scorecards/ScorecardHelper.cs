@@ -559,7 +559,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards
             // 1. GetColorString indexes Boundaries[i + 1] for each colour, so the two counts must
             // stay in step.
             colorList.AddRange(ColorHandler.GetColorsBetween(themeManager.GetComponent(ThemeComponents.CommonComponents.Kpis.Gauge.WorstCaseColor).AsColor(), themeManager.GetComponent(ThemeComponents.CommonComponents.Kpis.Gauge.BestCaseColor).AsColor(), result.Boundaries.Count - 1));
-            // Reversing puts the maximum colour on the lowest band, so a small value reads as good
+            // Reversing puts the best-case colour on the lowest band, so a small value reads as good
             // when less is better.
             if (lessIsBetter)
             {
@@ -590,9 +590,9 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards
             // Maps the trend to a rotation, where a trend of 1 gives -90 and -1 gives 90. A trend
             // of 0.5 gives -45.
             var angle = -1 * trendValue * 90;
-            // A zero trend uses the base colour. Otherwise the maximum colour is used when the
+            // A zero trend uses black. Otherwise the best-case colour is used when the
             // direction counts as good, either falling while less is better or rising while it is
-            // not. Any other non-zero trend uses the minimum colour.
+            // not. Any other non-zero trend uses the worst-case colour.
             var color = trendValue == 0 ? themeManager[ThemeComponents.BaseComponent.Black] : lessIsBetter == trendValue < 0 ? themeManager[ThemeComponents.CommonComponents.Kpis.Gauge.BestCaseColor] : themeManager[ThemeComponents.CommonComponents.Kpis.Gauge.WorstCaseColor];
             var parameters = new List<Pelvazo.Web.Core.UrlParameter>(3)
             {

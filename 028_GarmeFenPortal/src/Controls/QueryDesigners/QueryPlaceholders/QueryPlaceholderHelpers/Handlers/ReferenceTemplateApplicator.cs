@@ -118,7 +118,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
         }
 
         /// <summary>
-        /// This is true for ToggleType.Multi, which is the type that gets the radio-style handling
+        /// This is true for ToggleType.RadioButton, which is the type that gets the radio-style handling
         /// here.
         /// </summary>
         private bool IsRadioStyleReferenceTemplateGroup => ApplicatorTemplateInstance.TemplateInstance.ReferenceTemplateToggleType == ToggleType.RadioButton;
