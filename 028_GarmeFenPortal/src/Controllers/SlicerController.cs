@@ -103,7 +103,7 @@ namespace GarmeFen.Portal.Controllers
             var sliceGroup = clientSliceGroupJson.PelvazoFromJson<TreeClientSliceGroup>();
             // Each string is taken as a member's unique name; order is kept so the chain follows
             // the path.
-            IEnumerable<IPelvazoMember> members = memberChain.Select(s => new PelvazoMember(s));
+            IEnumerable<IPelvazoMember> members = memberChain.Select(s => new PelvazoMember(s, hierarchy: null));
             var result = Presenter.ExpandTuple(sliceGroup, new MemberChain(members));
             return new JsonNetResult<SliceTreeNodeChildrenResult>(result);
         }
@@ -115,7 +115,7 @@ namespace GarmeFen.Portal.Controllers
         private SlicerPresenter Presenter
         {
             get { return new SlicerPresenter(
-                state: new SimpleSlicerControllerState()
+                viewState: new SimpleSlicerControllerState()
                 {
                     Slicers = { _resourceViewState.Slicer },
                     GetConnections = () => ((IHasConnectionsViewState)_resourceViewState).Connections

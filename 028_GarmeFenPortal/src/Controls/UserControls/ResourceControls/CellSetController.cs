@@ -331,7 +331,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
                     // If the faulty query part lies among the resource filters for this
                     // connection, the diagnosis is shown in the filters pocket. Otherwise it is
                     // shown in this resource's pocket.
-                    placeholderHelper = PlaceholderHelper.FromStatePocketKey(ResourceInstance.Filters.ForConnection(ResourceInstance.Connection).RecurseOnQuery(qp => qp.Guid == exception.FaultyQueryPartId).Any() ? FiltersStatePocket.StatePocketKey : StatePocket.StatePocketKey);
+                    placeholderHelper = PlaceholderHelper.FromStatePocketKey(ResourceInstance.Filters.ForConnection(ResourceInstance.Connection).RecurseOnQuery(qp => qp.Guid == exception.FaultyQueryPartId, null, null, null, null, out _).Any() ? FiltersStatePocket.StatePocketKey : StatePocket.StatePocketKey);
                 }
                 else
                 {
@@ -347,7 +347,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
 
         internal void PopulateSelections(CellSetSelectionSetBuilder selectionSetBuilder)
         {
-            ViewState.PopulateSelections(selectionSetBuilder);
+            ((CellSetViewState)ViewState).PopulateSelections(selectionSetBuilder);
         }
 
         /// <summary>
@@ -360,51 +360,51 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
             var alreadyToggled = OptionProvider.VisualColumnSummaries;
             if (summaryItem.Name == typeof(Average))
             {
-                ToggleSummary(AxisIndex.Column, SystemResources.SummaryAverage, alreadyToggled
+                ToggleSummary(AxisIndex.XAxis, SystemResources.SummaryAverage, alreadyToggled
                     ? new GarmeFen.Core.Localization.LocalizableString(CellSetText.Label_VisualAverage)
                     : null);
             }
             else if (summaryItem.Name == typeof(Maximum))
             {
-                ToggleSummary(AxisIndex.Column, SystemResources.SummaryMaximum, alreadyToggled
+                ToggleSummary(AxisIndex.XAxis, SystemResources.SummaryMaximum, alreadyToggled
                     ? new GarmeFen.Core.Localization.LocalizableString(CellSetText.Label_VisualMaximum)
                     : null);
             }
             else if (summaryItem.Name == typeof(Minimum))
             {
-                ToggleSummary(AxisIndex.Column, SystemResources.SummaryMinimum, alreadyToggled
+                ToggleSummary(AxisIndex.XAxis, SystemResources.SummaryMinimum, alreadyToggled
                     ? new GarmeFen.Core.Localization.LocalizableString(CellSetText.Label_VisualMinimum)
                     : null);
             }
             else if (summaryItem.Name == typeof(Total))
             {
-                ToggleSummary(AxisIndex.Column, SystemResources.SummaryTotal, alreadyToggled
+                ToggleSummary(AxisIndex.XAxis, SystemResources.SummaryTotal, alreadyToggled
                     ? new GarmeFen.Core.Localization.LocalizableString(CellSetText.Label_VisualSum)
                     : null);
             }
             else if (summaryItem.Name == typeof(Subtotal))
             {
-                ToggleSubTotal(AxisIndex.Column, SystemResources.SummaryTotal);
+                ToggleSubTotal(AxisIndex.XAxis, SystemResources.SummaryTotal);
             }
             else if (summaryItem.Name == typeof(GarmeFen.Portal.OptionItemTypes.Data.RowSummaries.Average))
             {
-                ToggleSummary(AxisIndex.Row, SystemResources.SummaryAverage, null);
+                ToggleSummary(AxisIndex.YAxis, SystemResources.SummaryAverage, null);
             }
             else if (summaryItem.Name == typeof(GarmeFen.Portal.OptionItemTypes.Data.RowSummaries.Maximum))
             {
-                ToggleSummary(AxisIndex.Row, SystemResources.SummaryMaximum, null);
+                ToggleSummary(AxisIndex.YAxis, SystemResources.SummaryMaximum, null);
             }
             else if (summaryItem.Name == typeof(GarmeFen.Portal.OptionItemTypes.Data.RowSummaries.Minimum))
             {
-                ToggleSummary(AxisIndex.Row, SystemResources.SummaryMinimum, null);
+                ToggleSummary(AxisIndex.YAxis, SystemResources.SummaryMinimum, null);
             }
             else if (summaryItem.Name == typeof(GarmeFen.Portal.OptionItemTypes.Data.RowSummaries.Total))
             {
-                ToggleSummary(AxisIndex.Row, SystemResources.SummaryTotal, null);
+                ToggleSummary(AxisIndex.YAxis, SystemResources.SummaryTotal, null);
             }
             else if (summaryItem.Name == typeof(GarmeFen.Portal.OptionItemTypes.Data.RowSummaries.Subtotal))
             {
-                ToggleSubTotal(AxisIndex.Row, SystemResources.SummaryTotal);
+                ToggleSubTotal(AxisIndex.YAxis, SystemResources.SummaryTotal);
             }
         }
 
