@@ -40,7 +40,7 @@ public class ProcessWarehousePlanTests
         builder.RegisterInstance(worker.Object);
         builder.RegisterInstance(logging.Object);
         builder.RegisterInstance(Mock.Of<IActivityLoggingProcessScriptJobFactory>());
-        builder.RegisterInstance(Mock.Of<IMaterializeLoaderSourceJobsFactory>()); // no implementation in the tree; source migration is off here
+        builder.RegisterInstance(Mock.Of<IMaterializeLoaderSourceJobsFactory>()); // source migration is off here
         builder.RegisterInstance(Mock.Of<ObmeDor.Core.DomainModel.Pipelines.Steps.Rest.IRestResultTableMaterializer>()); // the REST service's client is not in the tree
         var model = Mock.Of<IReadOnlyModel>(m => m.ModelProcessOptions == ModelProcessOptions.Default && m.DataScripts == new IDataScript[0]);
         builder.RegisterInstance(model);

@@ -28,7 +28,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Loaders
 
         private readonly ISourceTableMaterializationDefinition _materializationDefinition;
 
-        // Lost constructor (nothing in the tree builds this job yet): one data supplier of the table loader.
+        // Lost constructor (MaterializeLoaderSourceJobsFactory builds this job): one data supplier of the table loader.
         public MaterializeFromDataSourceTableLoaderSourceJob(IPipeline<IFromDataSourceTableLoader> pipeline,
             IDataSupplier dataSupplier, IReadOnlyModel readOnlyModel,
             ISourceTableMaterializationDefinition materializationDefinition, ISourceLoadPlanResolver sourceLoadPlanResolver,
