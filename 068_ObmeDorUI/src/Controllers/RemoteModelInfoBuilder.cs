@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using ObmeDor.UI.Helper;
+using Pelvazo.Collections;
 
 namespace ObmeDor.UI.Controllers
 {
@@ -53,7 +54,7 @@ namespace ObmeDor.UI.Controllers
         {
             return _insecureResourceService
                 .SearchDescendantResourceProperties(modelResource.Id,
-                    new BI.Core.Persistence.SearchFilters.CachedResourceTypeFilter(typeof(Resources.DataSourceResource)))
+                    new GarmeFen.Core.Persistence.SearchFilters.CachedResourceTypeFilter<Resources.DataSourceResource>())
                 .Select(properties => properties.ExtendedProperties.OfTypeOrDefault<Resources.DataSourceResourceProperties>())
                 .Where(IsEnabledDataSource)
                 .Select(dataSourceResourceProperties => dataSourceResourceProperties.PackageId);
@@ -83,7 +84,7 @@ namespace ObmeDor.UI.Controllers
                     .ProcessConfigurations
                     .SingleOrDefault(configuration => configuration.Id == task.ProcessConfigurationId)?
                     .Name,
-                failureReasons.Select(reason => reason.GetMessage(new BI.Core.Cultures.InvariantCultureProvider())).ToList(),
+                failureReasons.Select(reason => reason.GetMessage(GarmeFen.Core.Cultures.CultureSet.Invariant)).ToList(),
                 failureReasons.Select(reason => reason.Category).ToList());
         }
     }

@@ -1,5 +1,6 @@
 using Autofac.AttributeExtensions;
 using NuGet;
+using PackageName = NuGet.PackageName;
 using System;
 using System.Reflection;
 using GarmeFen.Core;

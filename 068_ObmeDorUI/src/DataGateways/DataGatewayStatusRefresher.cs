@@ -200,7 +200,7 @@ namespace ObmeDor.UI.DataGateways
             {
                 return await action().ConfigureAwait(false);
             }
-            catch (WampException e) when (DataSourceProcess.GatewayExceptionTypes.IsGatewayConnectionError(e))
+            catch (WampException e) when (DataSource.DataSourceProcess.GatewayExceptionTypes.IsGatewayConnectionError(e))
             {
                 _logger.Debug(e, "Unable to fetch status from gateway");
                 return null;

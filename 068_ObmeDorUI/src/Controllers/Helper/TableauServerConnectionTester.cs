@@ -124,8 +124,8 @@ namespace ObmeDor.UI.Controllers.Helper
         {
             return new TableauTestConnectionResult
                    {
-                       OverallStatus = Status.Error,
-                       Details = { new TestConnectionResultDetails(Status.Error, errorMessage)}
+                       OverallStatus = Status.Fail,
+                       Details = { new TestConnectionResultDetails(Status.Fail, errorMessage)}
                    };
         }
     }

@@ -13,6 +13,7 @@ using ObmeDor.Core.Relational;
 using ObmeDor.UI.Resources;
 using Pelvazo.Query;
 using Pelvazo.Query.QueryParts;
+using MeasureGroup = Pelvazo.Query.QueryParts.MeasureGroup;
 
 namespace ObmeDor.UI.ModelServers.DeployToCube
 {
@@ -140,8 +141,8 @@ namespace ObmeDor.UI.ModelServers.DeployToCube
                 UniqueNameForDeployment = QueryPart.HistoricalMeasureUniqueName(fullMeasureName, dateDimensionName, dateHierarchyName),
                 DisplayFolder = displayFolderName,
                 MeasureGroup = new MeasureGroup(measureGroupName),
-                Formula = new Formula(FormulaType.MdxExpression, this.systemTemplateFactory.TotalToDateNoAggregationOptimization(
-                    new FormulaMember(FormulaType.MdxExpression, new Measure(fullMeasureName)),
+                Formula = new Formula(FormulaType.Numeric, this.systemTemplateFactory.TotalToDateNoAggregationOptimization(
+                    new FormulaMember(FormulaType.Numeric, new Measure(fullMeasureName)),
                     dateHierarchyMember
                 ))
             };

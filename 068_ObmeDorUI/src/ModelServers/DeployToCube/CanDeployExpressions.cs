@@ -8,7 +8,6 @@ using ObmeDor.Core.DomainModel;
 using ObmeDor.Ssas.Common;
 using ObmeDor.Ssas.Tabular;
 using ObmeDor.UI.ModelServers;
-using ObmeDor.UI.ModelServers.Connections;
 using ObmeDor.UI.ModelServers.Provisioning.AzureAnalysisServices;
 
 namespace ObmeDor.UI.ModelServers.DeployToCube

@@ -61,7 +61,7 @@ namespace ObmeDor.UI.ModelServers.DeployToCube
         {
             // An empty list still generates and deploys a script; it is how existing calculations
             // get removed.
-            this.canDeployReportingCalculations.DeployCalculationsToCube(new System.Collections.Generic.List<Query.OlapResource>());
+            this.canDeployReportingCalculations.DeployCalculationsToCube(new System.Collections.Generic.List<Pelvazo.Query.OlapResource>());
         }
 
         protected override bool IsInError => NotSupportedException != null;

@@ -139,7 +139,7 @@ namespace ObmeDor.UI.ModelServers.DeployToCube
             // All is true for an empty sequence, so a calculation with no references outside model
             // resources passes.
             var hasInvalidReference = this.resourceReferenceProvider
-                .GetPersistedReferences(olapResource)
+                .GetPersistedReferences(olapResource, recursive: false)
                 .Where(r => r.ResourceTypeName != nameof(ModelResource))
                 .All(r =>
                 {

@@ -71,7 +71,7 @@ namespace ObmeDor.UI.ModelServers.Processing
 
                 // Saved with ResourceRevision.None, so no revision is passed to guard against
                 // concurrent edits.
-                _resourceRepository.SaveOrCreate( writeModel, ResourceRevision.None );
+                _resourceRepository.SaveOrCreate( writeModel, ResourceRevision.NoRevision );
             }
         }
 
@@ -80,7 +80,7 @@ namespace ObmeDor.UI.ModelServers.Processing
         private ModelResource FindModelForDatabase( OrganizationId organizationId, string databaseName )
         {
             return _insecureResourceService.SearchAllResourceProperties( organizationId,
-                    new ResourceTypeFilter { ResourceType = typeof(ModelResource) } )
+                    ResourceTypeFilter.For<ModelResource>() )
                 .Select( p => _insecureResourceService.GetResourceForRead( p.Id ) as ModelResource )
                 .NotNull()
                 .FirstOrDefault( m => (m.Data as IReadOnlyDatabaseOwner)?.DatabaseName == databaseName );
