@@ -1,6 +1,8 @@
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using System.Text.Json.Serialization.Metadata;
+using GarmeFen.Resources.Serialization.JsonConverters;
+using Pelvazo.Cryptography;
 
 namespace GarmeFen.Core.Resources.Serialization;
 
@@ -19,7 +21,8 @@ public static class JsonSerializationOptions
 
     /// <summary>
     /// The same settings for storing or downloading a resource model; a new instance each time, so a caller may
-    /// change it (e.g. WriteIndented).
+    /// change it (e.g. WriteIndented). Secure strings are written encrypted with the portal's key provider (as the
+    /// stored Json.NET models write them).
     /// </summary>
     public static JsonSerializerOptions ForPersistence => Create(makeReadOnly: false);
 
@@ -34,6 +37,10 @@ public static class JsonSerializationOptions
         if (makeReadOnly)
         {
             options.MakeReadOnly();
+        }
+        else
+        {
+            options.Converters.Add(new SecureStringConverter(EncryptionSettingsProvider.KeyProvider));
         }
 
         return options;

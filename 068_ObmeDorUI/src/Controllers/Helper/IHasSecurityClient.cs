@@ -10,6 +10,7 @@ using ObmeDor.Core.DataGateways;
 using ObmeDor.Core.Source;
 using Pelvazo.DataSource.Api.Common.Dto;
 using SecurityGroupMember = Pelvazo.DataSourceProcess.Api.Dto.SecurityGroupMember;
+using SecurityGroup = Pelvazo.DataSourceProcess.Api.Dto.SecurityGroup;
 
 namespace ObmeDor.UI.Controllers.Helper {
 	public interface IHasSecurityClient {

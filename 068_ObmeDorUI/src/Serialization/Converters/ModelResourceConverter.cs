@@ -22,6 +22,11 @@ using SerializationModels = ObmeDor.UI.Resources.SerializationModels;
 using ModelResource = ObmeDor.UI.Resources.ModelResource;
 using ProcessConfiguration = ObmeDor.Core.DomainModel.ProcessConfiguration;
 using Resource = GarmeFen.Core.Resources.Resource;
+using ModelCollationOptions = ObmeDor.UI.Resources.SerializationModels.ModelCollationOptions;
+using BinaryCollation = ObmeDor.UI.Resources.SerializationModels.BinaryCollation;
+using DictionaryCollation = ObmeDor.UI.Resources.SerializationModels.DictionaryCollation;
+using DatabaseOptions = ObmeDor.UI.Resources.SerializationModels.DatabaseOptions;
+using UserReference = ObmeDor.UI.Resources.SerializationModels.UserReference;
 
 namespace ObmeDor.UI.Serialization.Converters
 {
@@ -43,62 +48,44 @@ namespace ObmeDor.UI.Serialization.Converters
     public GarmeFen.Core.Resources.SerializationModels.Resource ToSerialized(ModelResource model)
     {
       IModelState data = model.Data;
-      SerializationModels.ModelResource modelResource1 = new SerializationModels.ModelResource();
-      modelResource1.DomainObjectId = data.Id;
-      SerializationModels.ModelResource modelResource2 = modelResource1;
       ResourceReference<ModellerResource<IModelServer>> serverResourceReference = model.ModelServerResourceReference;
-      ResourceReference? nullable1;
-      if (!(serverResourceReference == null))
-      {
-        nullable1 = ResourceReferenceConverter.ToSerializedReference((IResourcePointer) serverResourceReference);
-      }
-      else
-      {
-        nullable1 = null;
-      }
-      modelResource2.ModelServer = nullable1;
-      SerializationModels.ModelResource modelResource3 = modelResource1;
       ResourceReference<DataSourceResource> primaryDataSourceRef = model.PrimaryDataSource;
-      ResourceReference? nullable2;
-      if (!(primaryDataSourceRef == null))
+      SerializationModels.ModelResource modelResource1 = new SerializationModels.ModelResource()
       {
-        nullable2 = ResourceReferenceConverter.ToSerializedReference((IResourcePointer) primaryDataSourceRef);
-      }
-      else
-      {
-        nullable2 = null;
-      }
-      modelResource3.PrimaryDataSource = nullable2;
-      // Null is written when the display name doubles as the database name. ToModelState reads a
-      // null back as "use display name", so an explicit name is saved only when it differs in
-      // meaning.
-      modelResource1.CustomDatabaseName = data.Name.ShouldUseDisplayForDatabase ? (string) null : data.Name.Database;
-      modelResource1.DatabaseOptions = new DatabaseOptions()
-      {
-        Collation = ModelResourceConverter.ToModelCollationOptions(data.LastKnownCollation),
-        OptimizedForWarehouseReporting = (bool) data.OptimizeForWarehouseReporting
+        DomainObjectId = data.Id,
+        ModelServer = serverResourceReference != null ? GarmeFen.Core.Resources.SerializationModels.ResourceReferenceConverter.ToSerializedReference((IResourcePointer) serverResourceReference) : null,
+        PrimaryDataSource = primaryDataSourceRef != null ? GarmeFen.Core.Resources.SerializationModels.ResourceReferenceConverter.ToSerializedReference((IResourcePointer) primaryDataSourceRef) : null,
+        // Null is written when the display name doubles as the database name. ToModelState reads a
+        // null back as "use display name", so an explicit name is saved only when it differs in
+        // meaning.
+        CustomDatabaseName = data.Name.ShouldUseDisplayForDatabase ? null : data.Name.Database,
+        DatabaseOptions = new DatabaseOptions()
+        {
+          Collation = ModelResourceConverter.ToModelCollationOptions(data.LastKnownCollation),
+          OptimizedForWarehouseReporting = (bool) data.OptimizeForWarehouseReporting
+        },
+        WarehouseOnly = (bool) data.ForceWarehouseOnly,
+        SemanticLayerType = data.SemanticLayerType,
+        ProfileWithProcessedData = data.ProfileOptions.UseProcessedDataIfAvailable,
+        ProcessingOptions = ModelResourceConverter.ToProcessingOptions(data.ProcessOptions),
+        ReportingTimeZone = data.TimeZoneId,
+        EnableOData = (bool) data.EnableOData,
+        // The OData password is wrapped in a SecureString for saving, and ToModelState reads the
+        // same Value back.
+        ODataUserCredentials = new SecureString()
+        {
+          Value = data.ODataUserCredentials.Password
+        },
+        DefaultReportingCulture = data.DefaultCultureName,
+        DeployCalculations = (bool) data.DeployCalculations,
+        // Modules come from the resource rather than from the model state.
+        Modules = ModelResourceConverter.ToSerializedModules((IReadOnlyList<ModelModuleInfo>) model.Modules),
+        ProcessConfigurations = ((IEnumerable<ProcessConfiguration>) data.ProcessConfigurations).Select<ProcessConfiguration, SerializationModels.ProcessConfiguration>(new Func<ProcessConfiguration, SerializationModels.ProcessConfiguration>(ModelResourceConverter.ToSerializationModel)).ToArray<SerializationModels.ProcessConfiguration>(),
+        Parameters = ((IEnumerable<UserParameter>) data.UserParameters).Select<UserParameter, SerializationModels.ModelParameter>((Func<UserParameter, SerializationModels.ModelParameter>) (parameter => ModelResourceConverter.ToSerialized(parameter))).ToArray<SerializationModels.ModelParameter>(),
+        ModelOwners = ((IEnumerable<User>) model.ModelOwners).Select<User, UserReference>(new Func<User, UserReference>(this.userConverter.ToUserReference)).ToArray<UserReference>(),
+        SourceDimensionVersion = data.SourceDimensionsVersion,
+        MeasuresHaveNamePriorityInTabular = (bool) data.MeasuresHaveNamePriorityInTabular
       };
-      modelResource1.WarehouseOnly = (bool) data.ForceWarehouseOnly;
-      modelResource1.SemanticLayerType = data.SemanticLayerType;
-      modelResource1.ProfileWithProcessedData = data.ProfileOptions.UseProcessedDataIfAvailable;
-      modelResource1.ProcessingOptions = ModelResourceConverter.ToProcessingOptions(data.ProcessOptions);
-      modelResource1.ReportingTimeZone = data.TimeZoneId;
-      modelResource1.EnableOData = (bool) data.EnableOData;
-      // The OData password is wrapped in a SecureString for saving, and ToModelState reads the
-      // same Value back.
-      modelResource1.ODataUserCredentials = new SecureString()
-      {
-        Value = data.ODataUserCredentials.Password
-      };
-      modelResource1.DefaultReportingCulture = data.DefaultCultureName;
-      modelResource1.DeployCalculations = (bool) data.DeployCalculations;
-      // Modules come from the resource rather than from the model state.
-      modelResource1.Modules = ModelResourceConverter.ToSerializedModules((IReadOnlyList<ModelModuleInfo>) model.Modules);
-      modelResource1.ProcessConfigurations = ((IEnumerable<ProcessConfiguration>) data.ProcessConfigurations).Select<ProcessConfiguration, SerializationModels.ProcessConfiguration>(new Func<ProcessConfiguration, SerializationModels.ProcessConfiguration>(ModelResourceConverter.ToSerializationModel)).ToArray<SerializationModels.ProcessConfiguration>();
-      modelResource1.Parameters = ((IEnumerable<UserParameter>) data.UserParameters).Select<UserParameter, SerializationModels.ModelParameter>((Func<UserParameter, SerializationModels.ModelParameter>) (parameter => ModelResourceConverter.ToSerialized(parameter))).ToArray<SerializationModels.ModelParameter>();
-      modelResource1.ModelOwners = ((IEnumerable<User>) model.ModelOwners).Select<User, UserReference>(new Func<User, UserReference>(this.userConverter.ToUserReference)).ToArray<UserReference>();
-      modelResource1.SourceDimensionVersion = data.SourceDimensionsVersion;
-      modelResource1.MeasuresHaveNamePriorityInTabular = (bool) data.MeasuresHaveNamePriorityInTabular;
       return ((SerializationModels.ModelResource) modelResource1).WithSerializedResourceProperties((Resource) model);
     }
 
@@ -116,14 +103,15 @@ namespace ObmeDor.UI.Serialization.Converters
     private static ObmeDor.UI.Resources.SerializationModels.ProcessingOptions ToProcessingOptions(
       ModelProcessOptions options)
     {
-      ObmeDor.UI.Resources.SerializationModels.ProcessingOptions processingOptions = new ObmeDor.UI.Resources.SerializationModels.ProcessingOptions();
-      processingOptions.CompatibilityMode = options.CompatibilityMode;
       // The domain parallel limits are renamed to read and write counts. ToModelProcessOptions
       // passes them back to the constructor by position: source reads first, then result writes.
-      processingOptions.MaxSourceReadOperations = options.MaxParallelMaterializeSource;
-      processingOptions.MaxResultWriteOperations = options.MaxParallelMaterializeResult;
-      processingOptions.SkipOfflineDataSources = options.SkipOfflineDataSourcesWhenProcessing;
-      return processingOptions;
+      return new ObmeDor.UI.Resources.SerializationModels.ProcessingOptions()
+      {
+        CompatibilityMode = options.CompatibilityMode,
+        MaxSourceReadOperations = options.MaxParallelMaterializeSource,
+        MaxResultWriteOperations = options.MaxParallelMaterializeResult,
+        SkipOfflineDataSources = options.SkipOfflineDataSourcesWhenProcessing
+      };
     }
 
     private static SortedDictionary<string, SerializationModels.ModelModule> ToSerializedModules(
@@ -143,53 +131,56 @@ namespace ObmeDor.UI.Serialization.Converters
     private static SerializationModels.ProcessConfiguration ToSerializationModel(
       ProcessConfiguration item)
     {
-      SerializationModels.ProcessConfiguration serializationModel = new SerializationModels.ProcessConfiguration();
-      serializationModel.Id = item.Id;
-      serializationModel.Name = item.Name;
-      serializationModel.ProcessWarehouse = item.Options.ProcessWarehouse;
-      SerializationModels.WarehouseProcessOptions warehouseProcessOptions = new SerializationModels.WarehouseProcessOptions();
-      // The saved form states inclusion, while the domain stores exclusion, so the flag is negated
-      // here and again in ToScheduledProcessOptions.
-      warehouseProcessOptions.IncludeDependencies = !item.Options.ExcludeDependencies;
-      warehouseProcessOptions.PerformTransformations = item.Options.MaterializeResult;
-      warehouseProcessOptions.MigrateSourceData = item.Options.MigrateSourceData;
-      serializationModel.ProcessWarehouseOptions = warehouseProcessOptions;
-      serializationModel.ProcessCube = item.Options.ProcessCube;
-      SerializationModels.CubeProcessOptions cubeProcessOptions = new SerializationModels.CubeProcessOptions();
-      cubeProcessOptions.ProcessOffline = item.Options.ProcessCubeOffline;
-      cubeProcessOptions.CreateBackup = item.Options.BackupCube;
-      serializationModel.ProcessCubeOptions = cubeProcessOptions;
-      serializationModel.AllPipelines = item.Options.AllPipelinesSelected;
-      serializationModel.SelectedPipelines = item.Options.SelectedPipelineIds;
-      serializationModel.SelectedTags = item.Options.SelectedTags;
-      serializationModel.AllDatabaseScripts = item.Options.AllDataScriptsSelected;
-      serializationModel.SelectedDatabaseScripts = item.Options.SelectedDataScriptIds;
-      serializationModel.AllCompanies = item.Options.AllCompaniesSelected;
-      serializationModel.SelectedCompanies = item.Options.SelectedCompanies;
-      serializationModel.AllDataSources = item.Options.AllDataSourcesSelected;
-      serializationModel.SelectedDataSources = item.Options.SelectedDataSourceIds;
-      serializationModel.ProcessType = item.Options.ProcessDataLoadType;
-      // Overriding is the negation of inheriting. Both parallel limits are written either way, so
-      // they survive even while the model's settings are inherited.
-      serializationModel.OverrideModelParallelSettings = !item.Options.InheritParallelSettingsFromModel;
-      serializationModel.MaxSourceReadingOperations = item.Options.MaxParallelMaterializeSource;
-      serializationModel.MaxResultWritingOperations = item.Options.MaxParallelMaterializeResult;
-      serializationModel.UseSchedule = item.UseSchedule;
-      serializationModel.Schedule = item.Schedule.Match<ObmeDor.UI.Resources.SerializationModels.ProcessSchedule>((Func<DailySchedule, ObmeDor.UI.Resources.SerializationModels.ProcessSchedule>) (daily => (ObmeDor.UI.Resources.SerializationModels.ProcessSchedule) new DailyProcessSchedule()
+      return new SerializationModels.ProcessConfiguration()
       {
-        TimeZone = daily.TimeZone,
-        Time = daily.Time,
-        Days = new SortedSet<ScheduledDay>(((IEnumerable) daily.Days).Cast<bool>().Select<bool, (bool, DayOfWeek)>((Func<bool, int, (bool, DayOfWeek)>) ((include, i) => (include, (DayOfWeek) i))).Where<(bool, DayOfWeek)>((Func<(bool, DayOfWeek), bool>) (option => option.Item1)).Select<(bool, DayOfWeek), ScheduledDay>((Func<(bool, DayOfWeek), ScheduledDay>) (option => EnumTypeHelper.ConvertByName<ScheduledDay>((Enum) option.Item2))))
-      }), (Func<IntervalSchedule, ObmeDor.UI.Resources.SerializationModels.ProcessSchedule>) (interval => (ObmeDor.UI.Resources.SerializationModels.ProcessSchedule) new IntervalProcessSchedule()
-      {
-        TimeZone = interval.TimeZone,
-        Interval = interval.Interval,
-        Start = interval.Start,
-        End = interval.End
-      }));
-      serializationModel.EmailOn = item.SendEmail;
-      serializationModel.LastModified = item.LastModified;
-      return serializationModel;
+        Id = item.Id,
+        Name = item.Name,
+        ProcessWarehouse = item.Options.ProcessWarehouse,
+        // The saved form states inclusion, while the domain stores exclusion, so the flag is negated
+        // here and again in ToScheduledProcessOptions.
+        ProcessWarehouseOptions = new SerializationModels.WarehouseProcessOptions()
+        {
+          IncludeDependencies = !item.Options.ExcludeDependencies,
+          PerformTransformations = item.Options.MaterializeResult,
+          MigrateSourceData = item.Options.MigrateSourceData
+        },
+        ProcessCube = item.Options.ProcessCube,
+        ProcessCubeOptions = new SerializationModels.CubeProcessOptions()
+        {
+          ProcessOffline = item.Options.ProcessCubeOffline,
+          CreateBackup = item.Options.BackupCube
+        },
+        AllPipelines = item.Options.AllPipelinesSelected,
+        SelectedPipelines = item.Options.SelectedPipelineIds,
+        SelectedTags = item.Options.SelectedTags,
+        AllDatabaseScripts = item.Options.AllDataScriptsSelected,
+        SelectedDatabaseScripts = item.Options.SelectedDataScriptIds,
+        AllCompanies = item.Options.AllCompaniesSelected,
+        SelectedCompanies = item.Options.SelectedCompanies,
+        AllDataSources = item.Options.AllDataSourcesSelected,
+        SelectedDataSources = item.Options.SelectedDataSourceIds,
+        ProcessType = item.Options.ProcessDataLoadType,
+        // Overriding is the negation of inheriting. Both parallel limits are written either way, so
+        // they survive even while the model's settings are inherited.
+        OverrideModelParallelSettings = !item.Options.InheritParallelSettingsFromModel,
+        MaxSourceReadingOperations = item.Options.MaxParallelMaterializeSource,
+        MaxResultWritingOperations = item.Options.MaxParallelMaterializeResult,
+        UseSchedule = item.UseSchedule,
+        Schedule = item.Schedule.Match<ObmeDor.UI.Resources.SerializationModels.ProcessSchedule>((Func<DailySchedule, ObmeDor.UI.Resources.SerializationModels.ProcessSchedule>) (daily => (ObmeDor.UI.Resources.SerializationModels.ProcessSchedule) new DailyProcessSchedule()
+        {
+          TimeZone = daily.TimeZone,
+          Time = daily.Time,
+          Days = new SortedSet<ScheduledDay>(((IEnumerable) daily.Days).Cast<bool>().Select<bool, (bool, DayOfWeek)>((Func<bool, int, (bool, DayOfWeek)>) ((include, i) => (include, (DayOfWeek) i))).Where<(bool, DayOfWeek)>((Func<(bool, DayOfWeek), bool>) (option => option.Item1)).Select<(bool, DayOfWeek), ScheduledDay>((Func<(bool, DayOfWeek), ScheduledDay>) (option => EnumTypeHelper.ConvertByName<ScheduledDay>((Enum) option.Item2))))
+        }), (Func<IntervalSchedule, ObmeDor.UI.Resources.SerializationModels.ProcessSchedule>) (interval => (ObmeDor.UI.Resources.SerializationModels.ProcessSchedule) new IntervalProcessSchedule()
+        {
+          TimeZone = interval.TimeZone,
+          Interval = interval.Interval,
+          Start = interval.Start,
+          End = interval.End
+        })),
+        EmailOn = item.SendEmail,
+        LastModified = item.LastModified
+      };
     }
 
     private static SerializationModels.ModelParameter ToSerialized(UserParameter parameter)
@@ -212,12 +203,13 @@ namespace ObmeDor.UI.Serialization.Converters
       LocalizableString description = TranslationsConverter.ToLocalizableString(model.Description, model.DescriptionTranslations);
       ModelResource modelResource = new ModelResource();
       ResourceReference serverRef = model.ModelServer;
-      modelResource.ModelServerResourceReference = serverRef != null ? ResourceReferenceConverter.ToDomainReference<ModellerResource<IModelServer>>(serverRef) : (ResourceReference<ModellerResource<IModelServer>>) null;
+      modelResource.ModelServerResourceReference = serverRef != null ? GarmeFen.Core.Resources.SerializationModels.ResourceReferenceConverter.ToDomainReference<ModellerResource<IModelServer>>(serverRef) : (ResourceReference<ModellerResource<IModelServer>>) null;
       serverRef = model.PrimaryDataSource;
-      modelResource.PrimaryDataSource = serverRef != null ? ResourceReferenceConverter.ToDomainReference<DataSourceResource>(serverRef) : (ResourceReference<DataSourceResource>) null;
+      modelResource.PrimaryDataSource = serverRef != null ? GarmeFen.Core.Resources.SerializationModels.ResourceReferenceConverter.ToDomainReference<DataSourceResource>(serverRef) : (ResourceReference<DataSourceResource>) null;
       // The module order on load follows the sorted keys of the saved dictionary, not the order
-      // they had before saving. Hidden is negated back into the dimension-browser flag.
-      modelResource.Modules = model.Modules.Select<KeyValuePair<string, ObmeDor.UI.Resources.SerializationModels.ModelModule>, ModelModuleInfo>((Func<KeyValuePair<string, ObmeDor.UI.Resources.SerializationModels.ModelModule>, ModelModuleInfo>) (m => new ModelModuleInfo(m.Key, m.Value.Description, !m.Value.Hidden, m.Value.Required))).ToArray<ModelModuleInfo>();
+      // they had before saving. Hidden is negated back into the dimension-browser flag, Required
+      // into the solution-deployment flag (ToSerializedModules stores both inverted).
+      modelResource.Modules = model.Modules.Select<KeyValuePair<string, ObmeDor.UI.Resources.SerializationModels.ModelModule>, ModelModuleInfo>((Func<KeyValuePair<string, ObmeDor.UI.Resources.SerializationModels.ModelModule>, ModelModuleInfo>) (m => new ModelModuleInfo(m.Key, m.Value.Description, !m.Value.Hidden, !m.Value.Required))).ToArray<ModelModuleInfo>();
       // Owners whose reference resolves to no user are dropped by NotNull rather than kept as
       // nulls. A model can therefore reload with fewer owners than were saved.
       modelResource.SerializableModelOwners = model.ModelOwners.Select<UserReference, User>(new Func<UserReference, User>(this.userConverter.ToDomainUser)).NotNull<User>().ToList<User>();
@@ -257,7 +249,7 @@ namespace ObmeDor.UI.Serialization.Converters
       EnableOData enableOData = new EnableOData(model.EnableOData);
       ObmeDor.Core.DomainModel.ODataUserCredentials credentials = new ObmeDor.Core.DomainModel.ODataUserCredentials(model.ODataUserCredentials.Value);
       var semanticLayerType = model.SemanticLayerType;
-      string sourceDimensionsVersion = model.SourceDimensionVersion;
+      int sourceDimensionsVersion = model.SourceDimensionVersion;
       MeasuresHaveNamePriorityInTabular nullableTabular = new MeasuresHaveNamePriorityInTabular(model.MeasuresHaveNamePriorityInTabular);
       // The constructor arguments are positional and must stay in this order.
       return new ModelState(id, modelName, localizableString, processConfigurations, reportTimeZone, culture, userParameters, processOptions, warehouseOnly, profileOptions, lastKnownCollation, optimizeForWarehouseReporting, deployCalculations, enableOData, credentials, semanticLayerType, sourceDimensionsVersion, nullableTabular);

@@ -24,6 +24,8 @@ using SerializationModels = ObmeDor.UI.Resources.SerializationModels;
 using SerializationMeasureAnalytics = ObmeDor.UI.Resources.SerializationModels.MeasureAnalytics;
 using MeasureAnalytics = ObmeDor.Core.Analytics.MeasureAnalytics;
 using AttributeAnalytics = ObmeDor.Core.Analytics.AttributeAnalytics;
+using PipelineIndex = ObmeDor.UI.Resources.SerializationModels.PipelineIndex;
+using CommonOutputStepTemplateReferenceHydrater = ObmeDor.UI.Copilot.PipelineSummary.CommonOutputStepTemplateReferenceHydrater;
 
 namespace ObmeDor.UI.Serialization.Converters;
 
@@ -121,24 +123,24 @@ public class PipelineResourceConverter : IDomainResourceConverter<PipelineResour
 
         return new PipelineState
         (
-            domainObjectId:                  pipeline.DomainObjectId,
+            id:                              pipeline.DomainObjectId,
             name:                            new PipelineName(name, pipeline.CustomDatabaseName, pipeline.CustomDatabaseName is null),
             loader:                          new FromDataEntryLoaderState(),
-            analytics:                       ToPipelineAnalytics(pipeline.SemanticLayer, pipeline.Hierarchies, name, pipeline.PrimaryKeyColumn, allColumns, columnLookup),
-            columnCaptions:                  new ColumnTranslations(allColumns.ToDictionary(id => id, id => measures.Get(id) is { } measure ? TranslationsConverter.ToLocalizableString(measure.Caption, measure.CaptionTranslations) : TranslationsConverter.ToLocalizableString(attributes[id].Caption, attributes[id].CaptionTranslations))),
-            columnDescriptions:              new ColumnTranslations(allColumns.ToDictionary(id => id, id => measures.Get(id) is { } measure ? TranslationsConverter.ToLocalizableString(measure.Description, measure.DescriptionTranslations) : TranslationsConverter.ToLocalizableString(attributes[id].Description, attributes[id].DescriptionTranslations))),
-            pipelineDescription:             description,
+            pipelineAnalytics:               ToPipelineAnalytics(pipeline.SemanticLayer, pipeline.Hierarchies, name, pipeline.PrimaryKeyColumn, allColumns, columnLookup),
+            columnCaptions:                  new ColumnTranslations(allColumns.ToDictionary(id => id, id => ((IDictionary<ColumnId, SerializationMeasureAnalytics>)measures).Get(id) is { } measure ? TranslationsConverter.ToLocalizableString(measure.Caption, measure.CaptionTranslations) : TranslationsConverter.ToLocalizableString(attributes[id].Caption, attributes[id].CaptionTranslations))),
+            columnDescriptions:              new ColumnTranslations(allColumns.ToDictionary(id => id, id => ((IDictionary<ColumnId, SerializationMeasureAnalytics>)measures).Get(id) is { } measure ? TranslationsConverter.ToLocalizableString(measure.Description, measure.DescriptionTranslations) : TranslationsConverter.ToLocalizableString(attributes[id].Description, attributes[id].DescriptionTranslations))),
+            description:                     description,
             additionalWarehouseKeys:         pipeline.AdditionalWarehouseKeys.Select(i => columnLookup[i]).ToArray(),
-            processScriptDependencies:       pipeline.ProcessScriptDependencies
+            processScripts:                  pipeline.ProcessScriptDependencies
                                                   .Select(ResourceReferenceConverter.ToDomainReferenceState)
                                                   .ToArray(),
-            cubeRelationships:               new CubeRelationshipsState(),
-            flexibleRelationships:           new FlexibleRelationshipsState(),
-            manyToManyRelationships:         new ManyToManyRelationshipsState(),
-            referenceRelationships:          new ReferenceRelationshipsState(),
-            customIndexes:                   pipeline.Indexes.Select(i => ToPipelineIndex(i, columnLookup)),
-            materializationType:             pipeline.CreatePipelineAs,
-            pipelineErrorConfiguration:      new PipelineErrorConfiguration
+            cubeRelationshipsState:          new CubeRelationshipsState(),
+            flexibleRelationshipsState:      new FlexibleRelationshipsState(),
+            manyToManyRelationshipsState:    new ManyToManyRelationshipsState(),
+            referenceRelationshipsState:     new ReferenceRelationshipsState(),
+            userIndexes:                     pipeline.Indexes.Select(i => ToPipelineIndex(i, columnLookup)),
+            materializationMode:             pipeline.CreatePipelineAs,
+            errorConfiguration:              new PipelineErrorConfiguration
                                              {
                                                  ErrorMode = pipeline.ErrorMode
                                              },
@@ -174,7 +176,7 @@ public class PipelineResourceConverter : IDomainResourceConverter<PipelineResour
                 id => id,
                 id => (IColumnAnalytics)new ColumnAnalytics(attributeAnalytics.Get(id) ?? new AttributeAnalytics(), measureAnalytics.Get(id) ?? new MeasureAnalytics())
             ),
-            primaryKeyColumn:      primaryKey.Safe(id => columnLookup[id]),
+            primaryKeyReference:   primaryKey.Safe(id => columnLookup[id]),
             tabularAnalytics:      semanticLayer.TabularDaxMeasures
                                                 .Select(kvp => ToTabularDaxMeasureAnalytics(kvp.Key, kvp.Value))
                                                 .ToDictionary(m => m.Id)
@@ -202,10 +204,10 @@ public class PipelineResourceConverter : IDomainResourceConverter<PipelineResour
     private static DimensionAnalytics ToDimensionAnalytics(SemanticLayerDesign analytics, IReadOnlyList<Hierarchy> hierarchies)
         => new
         (
-            dimensionEnabled: analytics.IsDimension, 
+            enabled:          analytics.IsDimension, 
             dimensionType:    analytics.Dimension.DimensionType,
-            dimensionHierarchies: hierarchies.Select(ToHierarchyAnalytics),
-            liteModeEnabled: analytics.Dimension.IsStandalone
+            hierarchies:      hierarchies.Select(ToHierarchyAnalytics),
+            liteMode:        analytics.Dimension.IsStandalone
         );
 
     /// <summary>

@@ -1,6 +1,7 @@
 using Autofac.AttributeExtensions;
 using GarmeFen.Core.Resources;
-using GarmeFen.Resources.Serialization.Converters;
+using Resource = GarmeFen.Core.Resources.Resource;
+using GarmeFen.Core.Resources.SerializationModels;
 using ObmeDor.UI.Resources;
 
 namespace ObmeDor.UI.Serialization.Converters;
@@ -9,13 +10,13 @@ namespace ObmeDor.UI.Serialization.Converters;
 // ReSharper disable once UnusedType.Global
 public class ResourceConverter
 {
-    private readonly IResourceConverter<ModelResource, GarmeFen.Resources.Serialization.SerializationModels.ModelResource> modelResourceConverter;
+    private readonly IDomainResourceConverter<ModelResource> modelResourceConverter;
 
     /// <summary>
     /// Creates a new instance
     /// </summary>
     /// <param name="modelResourceConverter">A model resource converter</param>
-    public ResourceConverter(IResourceConverter<ModelResource, GarmeFen.Resources.Serialization.SerializationModels.ModelResource> modelResourceConverter)
+    public ResourceConverter(IDomainResourceConverter<ModelResource> modelResourceConverter)
     {
         this.modelResourceConverter = modelResourceConverter;
     }
@@ -25,7 +26,7 @@ public class ResourceConverter
     /// </summary>
     /// <param name="domain">The domain resource to convert</param>
     /// <returns>The converted resource, or null if the resource type has no converter</returns>
-    public GarmeFen.Resources.Serialization.SerializationModels.Resource? Convert(Resource domain)
+    public GarmeFen.Core.Resources.SerializationModels.Resource? Convert(Resource domain)
     {
         return domain switch
         {

@@ -1,5 +1,6 @@
 using Pelvazo.DataSourceProcess.Api.Dto;
 using ObmeDor.DataSource.Security;
+using SecurityGroup = ObmeDor.DataSource.Security.SecurityGroup;
 
 namespace ObmeDor.UI.DataSource.RemoteDataSourceCommon.Dto.Converters;
 

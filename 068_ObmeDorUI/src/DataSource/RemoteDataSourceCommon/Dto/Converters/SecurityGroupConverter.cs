@@ -2,7 +2,6 @@ using Pelvazo.DataSourceProcess.Api.Dto;
 namespace ObmeDor.UI.DataSource.RemoteDataSourceCommon.Dto.Converters;
 
 using Autofac.AttributeExtensions;
-using ObmeDor.DataSource.Names;
 using ObmeDor.DataSource.Schema;
 using ObmeDor.DataSource.Security;
 using Pelvazo.Primitives;

@@ -59,7 +59,7 @@ public class DataSourceFilterClauseGroupConverter : IDataSourceFilterClauseGroup
         {
             // A child group becomes a node wrapping a full group dto, carrying its own operator
             // and children.
-            NodeType = DataSourceProcessDto.Filter.ClauseNodeType.ClauseGroup,
+            NodeType = DataSourceProcessDto.Filter.ClauseNodeType.Group,
             ClauseGroup = ToSerializationModel(clauseGroup, convertClause)
         };
 
@@ -83,7 +83,7 @@ public class DataSourceFilterClauseGroupConverter : IDataSourceFilterClauseGroup
         {
             // Nested groups are rebuilt by the public overload, mirroring the recursion of the
             // outbound conversion.
-            DataSourceProcessDto.Filter.ClauseNodeType.ClauseGroup => FromSerializationModel(clauseNode.ClauseGroup, convertClause),
+            DataSourceProcessDto.Filter.ClauseNodeType.Group => FromSerializationModel(clauseNode.ClauseGroup, convertClause),
             DataSourceProcessDto.Filter.ClauseNodeType.Clause => convertClause(clauseNode.Clause),
             _ => throw new ArgumentOutOfRangeException(nameof(clauseNode.NodeType))
         };
