@@ -49,7 +49,7 @@ public class CurrentAnalysisCopilotTool : IToolSource
         return ToonNet.Encode(BuildUnpivotedRows(snapshot));
     }
 
-    private static List<Dictionary<string, string>> BuildUnpivotedRows(CellSetSnapshot snapshot)
+    internal static List<Dictionary<string, string>> BuildUnpivotedRows(CellSetSnapshot snapshot)
     {
         // Keys are the distinct hierarchies from both axes. A hierarchy without a caption is
         // labelled with the dynamic dimensionality text.

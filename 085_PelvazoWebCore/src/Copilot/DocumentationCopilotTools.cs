@@ -12,10 +12,10 @@ using Pelvazo.Text;
 namespace Pelvazo.Web.Core.Copilot;
 
 /// <summary>
-/// Registered once and exposed only as ICopilotToolSource; it holds only the injected setting and
-/// client, so calls share no other state.
+/// Registered once, as ICopilotToolSource and as itself (028's ReportingCopilotProvider takes it); it holds only
+/// the injected setting and client, so calls share no other state.
 /// </summary>
-[SingleInstance(As = [typeof(ICopilotToolSource)])]
+[SingleInstance(As = [typeof(ICopilotToolSource), typeof(DocumentationCopilotTools)])]
 public class DocumentationCopilotTools : ICopilotToolSource
 {
     /// <summary>

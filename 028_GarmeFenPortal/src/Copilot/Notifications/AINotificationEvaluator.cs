@@ -22,7 +22,6 @@ using GarmeFen.Resources;
 using GarmeFen.Resources.CellSets;
 using GarmeFen.Resources.DataSources;
 using Pelvazo.Query.Connections;
-using GarmeFen.Resources.Resources;
 using Pelvazo.Query;
 using Pelvazo.Text;
 using Pelvazo.Time;
@@ -200,7 +199,7 @@ namespace GarmeFen.Portal.Copilot.Notifications
       /// </summary>
       bool IsDueToEvaluate(AINotificationConfig config)
       {
-         if (config.Schedule.HasValue())
+         if (config.Schedule.IsNotEmpty())
          {
             // An alert that has never been checked counts from its creation time.
             var lastChecked = config.LastChecked ?? config.Created;
@@ -225,8 +224,8 @@ namespace GarmeFen.Portal.Copilot.Notifications
       bool ShouldRunQueryForConditionType(AINotificationConfig config, Analysis resource) =>
          config.ConditionType switch
          {
-            AINotificationConditionType.Ongoing => true,
-            AINotificationConditionType.NextTimeIsTrue => QueryResultsCouldHaveChanged(config, resource),
+            AINotificationConditionType.State => true,
+            AINotificationConditionType.Transition => QueryResultsCouldHaveChanged(config, resource),
             _ => throw new InvalidOperationException()
          };
 
@@ -397,10 +396,10 @@ namespace GarmeFen.Portal.Copilot.Notifications
             config.ConditionType switch
             {
                // If the condition is "ongoing" we want to notify every time it is met
-               AINotificationConditionType.Ongoing => true,
+               AINotificationConditionType.State => true,
 
                // If the condition is "the next time..." we only want to notify if it was false in the previous evaluation
-               AINotificationConditionType.NextTimeIsTrue => notificationRepository.GetLatestSuccessfulEvaluation(config.Id) is { ConditionMet: false },
+               AINotificationConditionType.Transition => notificationRepository.GetLatestSuccessfulEvaluation(config.Id) is { ConditionMet: false },
                _ => false
             };
       }

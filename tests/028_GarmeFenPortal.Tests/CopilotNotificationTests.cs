@@ -1,0 +1,152 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using System.Threading;
+using System.Threading.Tasks;
+using Autofac;
+using GarmeFen.Core.Copilot;
+using GarmeFen.Core.Copilot.Notifications;
+using GarmeFen.Core.Localization;
+using GarmeFen.Core.Persistence;
+using GarmeFen.Core.Resources;
+using GarmeFen.Core.Resources.DataSources;
+using GarmeFen.Core.Security;
+using GarmeFen.Core.Settings.New;
+using GarmeFen.Portal.Controllers;
+using GarmeFen.Portal.Copilot;
+using GarmeFen.Portal.Copilot.Notifications;
+using GarmeFen.Portal.Copilot.TeamsBot;
+using GarmeFen.Presentation.CellSets;
+using GarmeFen.Resources.CellSets;
+using Microsoft.Extensions.AI;
+using Moq;
+using Pelvazo.Query.Connections;
+using Pelvazo.Query.QueryParts;
+using Pelvazo.Threading;
+using Pelvazo.Web.Core.Api;
+using Pelvazo.Web.Core.Copilot;
+using Xunit;
+using ICopilotClientProvider = Pelvazo.Web.Core.Copilot.ICopilotClientProvider;
+
+namespace GarmeFen.Portal.Tests
+{
+    public class CopilotNotificationTests
+    {
+        /// <summary>
+        /// The language model (a host): records what it was given and answers with the verdict as JSON.
+        /// </summary>
+        private class VerdictModel : IChatClient
+        {
+            public List<ChatMessage> Received { get; } = [];
+
+            public Task<ChatResponse> GetResponseAsync(IEnumerable<ChatMessage> messages, ChatOptions? options = null, CancellationToken cancellationToken = default)
+            {
+                Received.AddRange(messages);
+                return Task.FromResult(new ChatResponse(new ChatMessage(ChatRole.Assistant, "{\"ConditionMet\":true,\"Response\":\"Sales fell below target.\"}")));
+            }
+
+            public IAsyncEnumerable<ChatResponseUpdate> GetStreamingResponseAsync(IEnumerable<ChatMessage> messages, ChatOptions? options = null, CancellationToken cancellationToken = default)
+                => throw new NotSupportedException();
+
+            public object? GetService(Type serviceType, object? serviceKey = null) => null;
+
+            public void Dispose()
+            {
+            }
+        }
+
+        /// <summary>
+        /// An analysis whose cube (SSAS, a host) has no rows for its query.
+        /// </summary>
+        private class EmptyCubeAnalysis : Analysis
+        {
+            public override ICellSetEvaluator CreateEvaluator() => Mock.Of<ICellSetEvaluator>();
+        }
+
+        private static Pelvazo.DependencyInjection.ContainerBuilder PortalContainer()
+        {
+            AppDomain.CurrentDomain.SetData(".appPath", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..")));
+            var builder = new PortalContainerBuilderFactory().Create(Mock.Of<IIsInCloudSetting>());
+            builder.RegisterInstance(Mock.Of<IResourceUrlResolver>()).As<IResourceUrlResolver>();
+            builder.RegisterInstance(Mock.Of<IPersistenceManager>()).As<IPersistenceManager>();
+            builder.RegisterInstance(Mock.Of<ICellSetResultBuilder>()).As<ICellSetResultBuilder>();
+            builder.RegisterInstance(Mock.Of<IResourceOrganizationResolver>()).As<IResourceOrganizationResolver>();
+            return builder;
+        }
+
+        [Fact]
+        public async Task RepeatedTaskEvaluatesAnActiveNotificationWithTheModelAndPostsTheVerdictToTeams()
+        {
+            var owner = new User("Ann", "Ann", "ann", "ann");
+            var analysis = new Mock<ISecureResourceService>();
+            var config = new AINotificationConfig
+            {
+                UserId = "ann", TeamsConversationId = "conversation-1", ConditionPrompt = "Tell me when sales fall below target",
+                ConditionType = AINotificationConditionType.State
+            };
+            var repository = new Mock<IAINotificationRepository>();
+            repository.Setup(r => r.GetActiveConfigs()).Returns([config]);
+            var teams = new Mock<ITeamsAiNotificationSender>();
+            var model = new VerdictModel();
+
+            var builder = PortalContainer();
+            builder.RegisterInstance(Mock.Of<IUserDirectory>(d => d.GetUser("ann") == owner)).As<IUserDirectory>();
+            builder.RegisterInstance(analysis.Object).As<ISecureResourceService>();
+            builder.RegisterInstance(repository.Object).As<IAINotificationRepository>();
+            builder.RegisterInstance(teams.Object).As<ITeamsAiNotificationSender>();
+            builder.RegisterInstance(Mock.Of<ICanQueryService>()).As<ICanQueryService>();
+            builder.RegisterInstance(Mock.Of<ICopilotAccessLevels>(a => a.HasFullAccess && a.CanAccessData)).As<ICopilotAccessLevels>();
+            builder.RegisterInstance(Mock.Of<ICopilotClientProvider>(p => p.ForNotificationEvaluation() == model)).As<ICopilotClientProvider>();
+            var container = builder.Build();   // not disposed: the repeated tasks made beside the runner (the WAMP router) were never started
+            ResourceTypeInfoManager.Instance = container.Resolve<IResourceTypeInfoManager>();   // as the portal's start does
+            var report = new EmptyCubeAnalysis();
+            report.Properties.CopilotEnabled = true;
+            analysis.Setup(s => s.GetResourceForRead(config.ResourceId, owner)).Returns(report);
+
+            // The repeated tasks the start's runner takes; the AI notification runner is among them.
+            var runner = container.Resolve<IEnumerable<Lazy<IRepeatedTask>>>()
+                .Select(t => { try { return t.Value; } catch (Autofac.Core.DependencyResolutionException) { return null; } })
+                .OfType<AINotificationRunner>().Single();
+            await runner.Run(CancellationToken.None);
+
+            // The analysis results reach the model as the GetAnalysisResults tool's answer (TOON rows).
+            Assert.Equal(config.ConditionPrompt, model.Received[0].Text);
+            Assert.Equal("[1]: No results available.", model.Received.SelectMany(m => m.Contents).OfType<FunctionResultContent>().Single().Result?.ToString()?.Trim());
+            repository.Verify(r => r.AddEvaluation(It.Is<AINotificationEvaluation>(e => e.ConfigId == config.Id && e.ConditionMet == true)));
+            teams.Verify(t => t.SendNotification(config.Environment, "conversation-1", "ann",
+                It.Is<IReadOnlyList<string>>(m => m.Single() == "Condition met. Sales fell below target."), It.IsAny<IReadOnlyList<CopilotImageAttachment>>(), It.IsAny<CancellationToken>()));
+        }
+
+        [Fact]
+        public async Task NamedSetDesignToolResolvesTheIdentifierTheModelSendsToTheStoredNamedSet()
+        {
+            var resources = new Mock<IUserResourceService>();
+            var builder = PortalContainer();
+            builder.RegisterInstance(resources.Object).As<IUserResourceService>();
+            using var container = builder.Build();
+            ResourceTypeInfoManager.Instance = container.Resolve<IResourceTypeInfoManager>();   // as the portal's start does
+            var namedSet = new PelvazoNamedSet { DisplayFolder = new LocalizableString("Top customers") };
+            namedSet.Properties.Name = new LocalizableString("Best 10");
+            resources.Setup(r => r.GetResourceForRead(namedSet.Properties.Id)).Returns(namedSet);
+            resources.Setup(r => r.GetResourceProperties(namedSet.Properties.Id)).Returns(namedSet.Properties);
+
+            var tools = container.Resolve<ICopilotToolProvider>();
+            var context = new CopilotContext { User = new User("Ann", "Ann", "ann", "ann") };
+            var call = new FunctionCallContent("call-1", "GetNamedSetDesign", new AIFunctionArguments
+            {
+                ["namedSet"] = JsonDocument.Parse($"{{\"resourceId\":\"{namedSet.Properties.Id}\"}}").RootElement
+            });
+
+            var result = await tools.GetAIFunction(call.Name, context)!.InvokeAsync(new AIFunctionArguments(call.Arguments));
+
+            Assert.Contains("\"displayFolder\":\"Top customers\"", JsonSerializer.Serialize(result));
+            Assert.Equal("Reading the design of named set Best 10", tools.GetDisplayName(call, context));
+            await Assert.ThrowsAsync<InvalidToolUsageException>(async () => await tools.GetAIFunction(call.Name, context)!.InvokeAsync(new AIFunctionArguments
+            {
+                ["namedSet"] = JsonDocument.Parse($"{{\"resourceId\":\"{Guid.NewGuid()}\"}}").RootElement
+            }));
+        }
+    }
+}
