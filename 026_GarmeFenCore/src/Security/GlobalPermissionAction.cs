@@ -17,4 +17,6 @@ public enum GlobalPermissionAction
 	// Named by 028's Main.aspx debug items (purge deleted resources, reset default roles).
 	EditAllFoldersDeletedResources,
 	ReadAllGroups,
+	// Branding and theming of the site (SecurityText carries its name and description).
+	Customization,
 }

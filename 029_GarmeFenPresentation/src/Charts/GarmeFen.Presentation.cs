@@ -450,6 +450,12 @@ namespace GarmeFen.Presentation.PivotTables {
         FreezePanes = 16,
         IncludeAnnotations = 32,
         Styled = 64,
+        // Named by 028's attachment generators (CSV and Excel exports).
+        ExcludeHierarchyCaptions = 128,
+        IgnoreTotalsOnFlatAxes = 256,
+        ApplyValueFormattingToTextValues = 512,
+        ResultMembersOnly = 1024,
+        SeriesPerColumn = 2048,
     }
 }
 

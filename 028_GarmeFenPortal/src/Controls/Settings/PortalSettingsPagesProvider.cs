@@ -268,7 +268,7 @@ namespace GarmeFen.Portal.Controls.Settings
         {
             get
             {
-                return CanPerform(GlobalPermissionAction.SystemAdministration)
+                return CanPerform(GlobalPermissionAction.ConfigureSiteSettings)
                     ? new SettingsItem(
                         SettingsGroup.ApplicationSettings, 2, "SystemSettings",
                         new SettingsOpenPaneInfo(
@@ -337,7 +337,7 @@ namespace GarmeFen.Portal.Controls.Settings
         private bool CanPerformConfigureAuthentication()
         {
             return _isInCloudSetting.Value
-                ? CanPerform(GlobalPermissionAction.SystemAdministration) &&
+                ? CanPerform(GlobalPermissionAction.ConfigureSiteSettings) &&
                   (!PortalSwitch.RequireLicenseForCustomAuth.Enabled ||
                    _licensedFeaturesProvider.IsLicensed("Feature.CustomAuthentication"))
                 : CanPerform(TenantPermissionAction.AdvancedConfiguration);
@@ -369,7 +369,7 @@ namespace GarmeFen.Portal.Controls.Settings
         private bool CanPerformConfigureBranding()
         {
             return _legacyBranding.Value &&
-                   CanPerform(GlobalPermissionAction.SystemAdministration) &&
+                   CanPerform(GlobalPermissionAction.ConfigureSiteSettings) &&
                    _licensedFeaturesProvider.IsLicensed("GlobalPermissionAction.Customization");
         }
 
@@ -377,7 +377,7 @@ namespace GarmeFen.Portal.Controls.Settings
         {
             get
             {
-                return CanPerform(GlobalPermissionAction.TenantManagement)
+                return CanPerform(GlobalPermissionAction.ManageOrganizations)
                        ? new SettingsItem(
                            SettingsGroup.Organizations, 2, "TenantManagement",
                            new SettingsOpenPaneInfo(
@@ -411,7 +411,7 @@ namespace GarmeFen.Portal.Controls.Settings
         {
             get
             {
-                return CanPerform(GlobalPermissionAction.SystemAdministration) &&
+                return CanPerform(GlobalPermissionAction.ConfigureSiteSettings) &&
                        !_isInCloudSetting.Value
                     ? new SettingsItem(
                         SettingsGroup.System, 2, "Database",
@@ -444,7 +444,7 @@ namespace GarmeFen.Portal.Controls.Settings
                             null,
                             typeof(BackgroundTasksBootstrapPane).FullName),
                         (c, i) => c.OpenNewBackgroundTasksPane(i),
-                        forceReload: false,
+                        handledByClient: false,
                         "backgroundTasks")
                     : null;
             }
@@ -458,7 +458,7 @@ namespace GarmeFen.Portal.Controls.Settings
         {
             get
             {
-                return CanPerform(GlobalPermissionAction.SystemAdministration)
+                return CanPerform(GlobalPermissionAction.ConfigureSiteSettings)
                     ? new[]
                     {
                         new SettingsItem(
@@ -518,7 +518,7 @@ namespace GarmeFen.Portal.Controls.Settings
             get
             {
                 return CanPerform(OrganizationPermissionAction.UserAdmin) ||
-                       CanPerform(GlobalPermissionAction.UserProfileManagement)
+                       CanPerform(GlobalPermissionAction.ManageSecurity)
                     ? _profile.IsUsingNewUI()
                         ? new SettingsItem(
                             SettingsGroup.User, 2, "ManageUserProfiles",

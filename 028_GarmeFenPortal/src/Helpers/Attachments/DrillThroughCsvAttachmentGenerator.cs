@@ -1,7 +1,5 @@
 using Autofac.AttributeExtensions;
 using GarmeFen.Core.Resources;
-using GarmeFen.Portal.CellSets;
-using GarmeFen.Portal.CsvExport;
 using GarmeFen.Presentation.PivotTables;
 using GarmeFen.Resources;
 using GarmeFen.Resources.CellSets;

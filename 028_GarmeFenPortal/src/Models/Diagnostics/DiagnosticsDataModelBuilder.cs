@@ -1,3 +1,4 @@
+using Autofac.AttributeExtensions;
 using GarmeFen.Core.Cultures;
 using GarmeFen.Core.Licensing;
 using GarmeFen.Licensing.AccessPointProvider;
@@ -14,6 +15,7 @@ namespace GarmeFen.Portal.Models.Diagnostics;
 /// <summary>
 /// Assembles the diagnostics page model: environment key/value rows plus the log record count.
 /// </summary>
+[InstancePerDependency(As = new[] { typeof(IDiagnosticsDataModelBuilder) })]
 public class DiagnosticsDataModelBuilder
     : IDiagnosticsDataModelBuilder
 {
