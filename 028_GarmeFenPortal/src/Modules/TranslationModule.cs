@@ -1,4 +1,5 @@
 using GarmeFen.Portal.Controllers;
+using GarmeFen.Portal.Helpers;
 using Pelvazo.DependencyInjection;
 
 namespace GarmeFen.Portal.Modules

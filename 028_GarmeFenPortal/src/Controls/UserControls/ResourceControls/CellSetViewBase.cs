@@ -80,7 +80,7 @@ public abstract partial class CellSetView<T> : CellSetInteractive<T>, IExpressio
     protected override void OnLoadWhenRenderingSafe(EventArgs e) // Called on full render only
     {
         base.OnLoadWhenRenderingSafe(e);
-        if(ResourceInstance.DisplayChart && ResourceInstance.ChartAppearance.ChartType == ChartType.Shape)
+        if(ResourceInstance.DisplayChart && ResourceInstance.ChartAppearance.ChartType == ChartType.Shapes)
         {
             InitialVisiblePlaceholders.Add("shapesPlaceholder");
         }
@@ -281,7 +281,7 @@ public abstract partial class CellSetView<T> : CellSetInteractive<T>, IExpressio
             // via InitialQueryActions; otherwise the stack controller exposes it directly.
             if(Profile.Options.IsUsingQueryDesignPanel())
             {
-                _initialQueryActions.AddRange(TemplateInstanceStackController.FetchQueryDiagnosis(SlicersPlaceholderHelper, diagnosis));
+                _initialQueryActions.Actions.AddRange(TemplateInstanceStackController.FetchQueryDiagnosis(SlicersPlaceholderHelper, diagnosis));
             }
             else
             {
@@ -292,7 +292,7 @@ public abstract partial class CellSetView<T> : CellSetInteractive<T>, IExpressio
         {
             if(Profile.Options.IsUsingQueryDesignPanel())
             {
-                _initialQueryActions.AddRange(TemplateInstanceStackController.FetchQueryDiagnosis(FiltersPlaceholderHelper, diagnosis));
+                _initialQueryActions.Actions.AddRange(TemplateInstanceStackController.FetchQueryDiagnosis(FiltersPlaceholderHelper, diagnosis));
             }
             else
             {
@@ -303,7 +303,7 @@ public abstract partial class CellSetView<T> : CellSetInteractive<T>, IExpressio
         {
             if(Profile.Options.IsUsingQueryDesignPanel())
             {
-                _initialQueryActions.AddRange(TemplateInstanceStackController.FetchQueryDiagnosis(PlaceholderHelper, diagnosis));
+                _initialQueryActions.Actions.AddRange(TemplateInstanceStackController.FetchQueryDiagnosis(PlaceholderHelper, diagnosis));
             }
             else
             {
