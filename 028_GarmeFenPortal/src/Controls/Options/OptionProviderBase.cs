@@ -87,6 +87,12 @@ namespace GarmeFen.Portal.Controls
             items.ForEach(i => Update(i));
         }
 
+        /// <summary>The first item (menus searched through) of the given option type, so a service can sync its state.</summary>
+        public PelvazoOptionItemBase Find(Type name)
+        {
+            return Items.TreePreorder(i => i.Items).FirstOrDefault(i => i.Name == name);
+        }
+
         void ISerializable.GetObjectData(SerializationInfo info, StreamingContext context)
         {
             GetObjectData(info, context);

@@ -183,20 +183,20 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
                         controller.ResourceInstance.AggregatePosition == AggregatePosition.Default;
 
                     provider.Find(typeof(OptionItemTypes.Data.AggregatePositions.AggregateFirst)).Checked =
-                        controller.ResourceInstance.AggregatePosition == AggregatePosition.AggregateFirst;
+                        controller.ResourceInstance.AggregatePosition == AggregatePosition.First;
 
                     provider.Find(typeof(OptionItemTypes.Data.AggregatePositions.AggregateLast)).Checked =
-                        controller.ResourceInstance.AggregatePosition == AggregatePosition.AggregateLast;
+                        controller.ResourceInstance.AggregatePosition == AggregatePosition.Last;
                     return;
                 }
                 
                 // The old interface has no Default item. With Default, both toggles end up
                 // unchecked.
                 provider.Find(typeof(OptionItemTypes.Data.AggregateFirst)).Checked =
-                    controller.ResourceInstance.AggregatePosition == AggregatePosition.AggregateFirst;
+                    controller.ResourceInstance.AggregatePosition == AggregatePosition.First;
 
                 provider.Find(typeof(OptionItemTypes.Data.AggregateLast)).Checked =
-                    controller.ResourceInstance.AggregatePosition == AggregatePosition.AggregateLast;
+                    controller.ResourceInstance.AggregatePosition == AggregatePosition.Last;
             }
         }
 
@@ -293,7 +293,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
             {
                 ExceptionType = typeof(FilterByCalculationException).FullName,
                 filterByCalculationException.Message,
-                Url = filterByCalculationException.HelpLink.Url()
+                Url = HelpUrlGenerator.ForError(filterByCalculationException)
             }.PelvazoToClientJson();
         }
     }

@@ -531,7 +531,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
         {
             // Free-form selections are stored per header, cell and row or column address. Every
             // other mode writes a theme component that applies to the whole group.
-            if (selections.Mode == NewSelectionMode.FreeForm)
+            if (selections.Mode == NewSelectionMode.Freeform)
             {
                 FormatHeaderSelections(selections, styleProperty, value);
                 FormatCellSelections(selections, styleProperty, value);
@@ -640,7 +640,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
             {
                 _formattingCleaner.RemoveUnusedFormatting();
             }
-            else if (dataSelections.Mode == NewSelectionMode.FreeForm)
+            else if (dataSelections.Mode == NewSelectionMode.Freeform)
             {
                 ClearFreeFormCellFormatting(dataSelections);
             }
@@ -686,7 +686,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
 
                 // Entire table clears the header, cell and table border formatting. AllCells
                 // clears the header styles only.
-                case NewSelectionMode.EntireTable:
+                case NewSelectionMode.AllCells:
                     ClearHeadersCellFormatting();
                     ClearAllCellFormatting();
                     ClearTableBorder();
@@ -712,7 +712,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
         private void ClearColumnHeadersCellFormatting()
         {
             RemoveThemeComponent(NewSelectionMode.AllColumnHeaders);
-            RemoveAxisFromStyleDictionary(ResourceInstance.PivotTableAppearance.HeaderStyles, AxisIndex.OneBasedColumns);
+            RemoveAxisFromStyleDictionary(ResourceInstance.PivotTableAppearance.HeaderStyles, AxisIndex.XAxis);
             ResourceInstance.DefaultNumberFormat = null;
             ResourceInstance.PivotTableAppearance.HierarchyHeaderStyles.Clear();
             ResourceInstance.PivotTableAppearance.MasterCellHeight = null;
@@ -721,13 +721,13 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
         private void ClearRowHeadersCellFormatting()
         {
             RemoveThemeComponent(NewSelectionMode.AllRowHeaders);
-            RemoveAxisFromStyleDictionary(ResourceInstance.PivotTableAppearance.HeaderStyles, AxisIndex.OneBasedRows);
+            RemoveAxisFromStyleDictionary(ResourceInstance.PivotTableAppearance.HeaderStyles, AxisIndex.YAxis);
             ResourceInstance.DefaultNumberFormat = null;
         }
 
         private void ClearAllCellFormatting()
         {
-            RemoveThemeComponent(NewSelectionMode.EntireTable);
+            RemoveThemeComponent(NewSelectionMode.AllCells);
             ResourceInstance.PivotTableAppearance.RowAndColumnStyles.Clear();
             ResourceInstance.PivotTableAppearance.CellStyles.Clear();
             ResourceInstance.ClearAllNumberFormatting();
@@ -812,7 +812,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
                 }
                 UpdateCellFormatting();
             }
-            else if (selections.Mode != NewSelectionMode.FreeForm)
+            else if (selections.Mode != NewSelectionMode.Freeform)
             {
                 ResourceInstance.SetNumberFormatting(formatString);
                 UpdateCellFormatting();
@@ -960,7 +960,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
         public Dictionary<StyleProperty, string> GetCellFormatting(IDataSelections selections)
         {
             var result = new Dictionary<StyleProperty, string>();
-            foreach (StyleComponent styleComponent in StyleComponentHelper.GetStyleComponents(NewSelectionMode.EntireTable))
+            foreach (StyleComponent styleComponent in StyleComponentHelper.GetStyleComponents(NewSelectionMode.AllCells))
             {
                 result[styleComponent.StyleProperty] = GetCellFormattingForProperty(
                     selections, styleComponent.StyleProperty);
@@ -1061,7 +1061,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
 
         private string GetThemeValueForSelection(IDataSelections selections, StyleProperty property)
         {
-            if (selections.AnythingSelected && selections.Mode == NewSelectionMode.FreeForm)
+            if (selections.AnythingSelected && selections.Mode == NewSelectionMode.Freeform)
             {
                 CellSetSnapshot snapshot = ViewState.GetCurrentSnapshot();
                 if (snapshot != null)
@@ -1142,7 +1142,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
         {
             switch (selections.Mode)
             {
-                case NewSelectionMode.FreeForm:
+                case NewSelectionMode.Freeform:
                     // Headers alone map to header theme levels. A header selection mixed with
                     // cells or nodes falls through to the cell level.
                     if (selections.Headers.Any() && selections.Cells.None() && selections.Nodes.None())
@@ -1150,12 +1150,12 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
                         List<NTreeNode<PartialTupleTreeNodeInfo>> selectedHeaderNodes =
                             selections.Headers.Select(FindNode).NotNull().ToList();
 
-                        if (selections.Headers.AllNotEmpty(h => h.Tree == SnapshotTree.Column))
+                        if (selections.Headers.AllNotEmpty(h => h.Tree == SnapshotTree.Columns))
                         {
                             // Grand totals map to the Subtotal levels and subtotals map to the
                             // Summary levels. The order of checks decides which level applies when
                             // both match.
-                            if (AllHeadersAreSummaries(selectedHeaderNodes, SummaryType.Grand))
+                            if (AllHeadersAreSummaries(selectedHeaderNodes, SummaryType.OverallSummary))
                             {
                                 return ThemeLevel.SubtotalColumnHeaders;
                             }
@@ -1169,9 +1169,9 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
                             }
                             return ThemeLevel.ColumnHeaders;
                         }
-                        if (selections.Headers.AllNotEmpty(h => h.Tree == SnapshotTree.Row))
+                        if (selections.Headers.AllNotEmpty(h => h.Tree == SnapshotTree.Rows))
                         {
-                            if (AllHeadersAreSummaries(selectedHeaderNodes, SummaryType.Grand))
+                            if (AllHeadersAreSummaries(selectedHeaderNodes, SummaryType.OverallSummary))
                             {
                                 return ThemeLevel.SubtotalRowHeaders;
                             }
@@ -1189,7 +1189,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
                     }
                     if (selections.Cells.Any() && selections.NodesAndHeaders.None())
                     {
-                        if (AllCellsAreSummaries(selections, SummaryType.Grand))
+                        if (AllCellsAreSummaries(selections, SummaryType.OverallSummary))
                         {
                             return ThemeLevel.SubtotalCells;
                         }
@@ -1214,7 +1214,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
                 case NewSelectionMode.AllRowHeaders:
                     return ThemeLevel.RowHeaders;
 
-                case NewSelectionMode.EntireTable:
+                case NewSelectionMode.AllCells:
                     return ThemeLevel.Cells;
 
                 default:
@@ -1315,7 +1315,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
                 FormatType = GetNumberFormatPart(n => n.FormatType),
                 NumberDecimalDigits = GetNumberFormatPart(n => n.NumberDecimalDigits),
                 CurrencySymbol = GetNumberFormatPart(n => n.CurrencySymbol),
-                DisplayUnits = GetNumberFormatPart(n => n.DisplayUnits, DisplayUnitType.NoDisplayUnits),
+                DisplayUnits = GetNumberFormatPart(n => n.DisplayUnits, DisplayUnitType.None),
                 HasRedNegatives = GetNumberFormatPart(n => n.HasRedNegatives),
                 CustomFormat = GetNumberFormatPart(n => n.CustomFormat)
             };
@@ -1432,7 +1432,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
 
         internal void ClearSorting(object sender, OptionItemEventArgs args)
         {
-            ApplyToContextHeaderNode(header => Sort(header, SortOrder.None, false));
+            ApplyToContextHeaderNode(header => Sort(header, SortOrder.Default, false));
         }
 
         #endregion ContextMenu sorting
@@ -1452,7 +1452,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
 
             // A column header sorts the rows and a row header sorts the columns, so the sorted
             // axis is the opposite of the header's tree.
-            AxisIndex axis = header.IsColumnHeader ? AxisIndex.OneBasedRows : AxisIndex.OneBasedColumns;
+            AxisIndex axis = header.IsColumnHeader ? AxisIndex.YAxis : AxisIndex.XAxis;
             Sort(axis, node, direction, appendSort);
         }
 
@@ -1464,7 +1464,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
                 return;
             }
 
-            AxisIndex axis = header.IsColumnNode ? AxisIndex.OneBasedRows : AxisIndex.OneBasedColumns;
+            AxisIndex axis = header.IsColumnNode ? AxisIndex.YAxis : AxisIndex.XAxis;
             Sort(axis, node, sortOrder, appendSort);
         }
 
@@ -1530,7 +1530,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
                 dropNode = dropNode.Parent;
             }
 
-            AxisIndex axis = dragHeader.IsColumnHeader ? AxisIndex.OneBasedColumns : AxisIndex.OneBasedRows;
+            AxisIndex axis = dragHeader.IsColumnHeader ? AxisIndex.XAxis : AxisIndex.YAxis;
 
             int pageStartIndex = 0; // Index 0 indicates, that the pageStart should not be used
             CellSetSnapshot snapshot = ExistingSnapshot;
@@ -1538,7 +1538,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
             {
                 // When this is the first page of the axis, the start is reduced by one. A result
                 // of 0 tells ReorderMember to ignore the page start.
-                pageStartIndex = (axis == AxisIndex.OneBasedColumns ? snapshot.Page.ColumnsStart : snapshot.Page.RowsStart) - (snapshot.IsFirstPage((int)axis) ? 1 : 0);
+                pageStartIndex = (axis == AxisIndex.XAxis ? snapshot.Page.ColumnsStart : snapshot.Page.RowsStart) - (snapshot.IsFirstPage((int)axis) ? 1 : 0);
             }
 
             ResourceInstance.ReorderMember(dragNode, dropNode, axis, onRight, pageStartIndex);
@@ -1557,7 +1557,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
                 CellSetSnapshot snapshot = ExistingSnapshot;
                 if (snapshot.Page != null)
                 {
-                    pageStartIndex = header.Tree == SnapshotTree.Column ? snapshot.Page.ColumnsStart : snapshot.Page.RowsStart;
+                    pageStartIndex = header.Tree == SnapshotTree.Columns ? snapshot.Page.ColumnsStart : snapshot.Page.RowsStart;
                     if (snapshot.IsFirstPage((int)axis))
                     {
                         pageStartIndex--;
@@ -1709,7 +1709,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
             // This is true for any theme-level mode other than the "all headers" mode of the
             // resized header's own tree, and in that case every visible header at that level is
             // resized.
-            return selections.Mode != NewSelectionMode.FreeForm && selections.Mode != selectionMode;
+            return selections.Mode != NewSelectionMode.Freeform && selections.Mode != selectionMode;
         }
 
         private IEnumerable<NTreeNode<PartialTupleTreeNodeInfo>> AllHeadersAtSameLevel(
@@ -1795,8 +1795,8 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
             if (clickedNodeAddress != null)
             { // If the call has come through a request for Context Menu or Details Pane the current selection should be overruled, 
                 // and replaced with the selection context
-                ViewState.Selections = new DataSelections(NewSelectionMode.FreeForm, Enumerable.Empty<NodeSelection>(),
-                                           new NodeSelection(clickedNodeAddress, header.IsColumnHeader ? SnapshotTree.Column : SnapshotTree.Row).ToEnumerable(),
+                ViewState.Selections = new DataSelections(NewSelectionMode.Freeform, Enumerable.Empty<NodeSelection>(),
+                                           new NodeSelection(clickedNodeAddress, header.IsColumnHeader ? SnapshotTree.Columns : SnapshotTree.Rows).ToEnumerable(),
                                            Enumerable.Empty<CellSelection>());
             }
 

@@ -581,8 +581,8 @@ public class PivotTableService : System.Web.Services.WebService
                 // menu would show a stale check state; for Both neither is checked.
                 var instance = controller.PivotTableViewOptionProvider;
 
-                instance.Find(typeof(OptionItemTypes.View.XAxisOnly)).Checked = displayAxes == DisplayAxis.ColumnHeaders;
-                instance.Find(typeof(OptionItemTypes.View.YAxisOnly)).Checked = displayAxes == DisplayAxis.RowHeaders;
+                instance.Find(typeof(OptionItemTypes.View.XAxisOnly)).Checked = displayAxes == DisplayAxis.XAxisOnly;
+                instance.Find(typeof(OptionItemTypes.View.YAxisOnly)).Checked = displayAxes == DisplayAxis.YAxisOnly;
             }
         }
     }

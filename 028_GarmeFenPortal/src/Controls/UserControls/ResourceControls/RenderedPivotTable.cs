@@ -529,7 +529,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
             }
 
             classList.Add(PivotTableCssHelper.HeaderSummaryClass(node.NodeValue.SummaryType, node.NodeValue.ExpandableState));
-            if (IsHidden(node, AxisIndex.OnColumns))
+            if (IsHidden(node, AxisIndex.XAxis))
             {
                 classList.Add("hid");
             }
@@ -969,7 +969,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
             // children.
             classList.Add(PivotTableCssHelper.SiblingGroupIdToClass(GetSiblingGroupId(node.IsAggregate() ? node.Parent : node)));
             classList.Add(node.IsRowOrColumn() ? "lh" : "nlh");
-            if (IsHidden(node, AxisIndex.OnRows))
+            if (IsHidden(node, AxisIndex.YAxis))
             {
                 classList.Add("hid");
             }
@@ -1159,12 +1159,12 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
         {
             if (CellSet.HeaderFormattingColumn != null)
             {
-                CellSet.RowTree.Root.Children.ForEach(h => CalculateConditionalHeaderFormatting(h, AxisIndex.OnRows));
+                CellSet.RowTree.Root.Children.ForEach(h => CalculateConditionalHeaderFormatting(h, AxisIndex.YAxis));
             }
 
             if (CellSet.HeaderFormattingRow != null)
             {
-                CellSet.ColumnTree.Root.Children.ForEach(h => CalculateConditionalHeaderFormatting(h, AxisIndex.OnColumns));
+                CellSet.ColumnTree.Root.Children.ForEach(h => CalculateConditionalHeaderFormatting(h, AxisIndex.XAxis));
             }
         }
 
@@ -1179,7 +1179,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
 
             if (headerNode.IsLeafNode)
             {
-                var formattingTuple = axis == AxisIndex.OnColumns ? CellSet.HeaderFormattingRow : CellSet.HeaderFormattingColumn;
+                var formattingTuple = axis == AxisIndex.XAxis ? CellSet.HeaderFormattingRow : CellSet.HeaderFormattingColumn;
                 // A leaf's colours come from the cell where the formatting row or column crosses
                 // the leaf. Row headers use the formatting column, and column headers use the
                 // formatting row.

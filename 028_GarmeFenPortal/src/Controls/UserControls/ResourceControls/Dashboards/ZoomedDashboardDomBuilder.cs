@@ -78,7 +78,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards
             {
                 var zoomMode = Dashboard.Layout.ZoomMode;
                 // DrawingSize mode, or a layout that already fits, is drawn at natural size.
-                if (zoomMode == DashboardZoomMode.DrawingSize || (maxSize.Width <= contentSize.Width.Value && maxSize.Height <= contentSize.Height.Value))
+                if (zoomMode == DashboardZoomMode.FixedSize || (maxSize.Width <= contentSize.Width.Value && maxSize.Height <= contentSize.Height.Value))
                     return 1.0f;
                 // The axis that overflows most sets the ratio, so both axes fit. For example, a
                 // 2000x900 layout in a 1000x600 area gives max(2, 1.5) = 2.
@@ -86,7 +86,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards
             }
             // With zoom off, 100% sizing or a zero layout dimension leaves the dashboard unscaled;
             // otherwise the ratio is clamped to at least 1.
-            if(Dashboard.Layout.SizeMode != DashboardSizeMode.Size_100Perc && maxSize.Width != 0 && maxSize.Height != 0)
+            if(Dashboard.Layout.SizeMode != DashboardSizeMode.FixedSize && maxSize.Width != 0 && maxSize.Height != 0)
                 return Math.Max(Math.Max(maxSize.Width / contentSize.Width.Value, maxSize.Height / contentSize.Height.Value), 1f);
             return 1.0f;
         }
