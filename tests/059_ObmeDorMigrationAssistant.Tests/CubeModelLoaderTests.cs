@@ -33,7 +33,7 @@ namespace ObmeDor.MigrationAssistant.Tests
                 group.Measures.Select(m => (m.Name, m.SourceColumn, m.AggregationType, m.IsCountMeasure)));
             var relationship = Assert.Single(group.Relationships);
             Assert.Equal("Customer", relationship.DimensionId);
-            Assert.Equal(new[] { "CustomerId" }, relationship.KeyColumns);
+            Assert.Equal(new[] { "CustomerId" }, relationship.ForeignKeyColumns);
             Assert.Equal(new[] { new CxTableId("dbo", "Customer"), new CxTableId("dbo", "Sales") }, model.Tables.Select(t => t.TableId));
         }
 

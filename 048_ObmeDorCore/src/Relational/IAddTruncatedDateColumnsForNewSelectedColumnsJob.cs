@@ -7,7 +7,7 @@ namespace ObmeDor.Core.Relational;
 /// The job that adds truncated date columns for the columns newly selected in a pipeline's loader (what its factory
 /// returns and the modeller's new-selected-columns job runs and shows).
 /// </summary>
-public interface IAddTruncatedDateColumnsForNewSelectedColumnsJob : IJob
+public interface IAddTruncatedDateColumnsForNewSelectedColumnsJob : IJob, IAddedTruncatedDateColumnsProvider
 {
     IReadOnlyList<ColumnId> AddedTruncatedDateColumns { get; }
 }

@@ -17,7 +17,7 @@ public record CubeModelInformation(
 /// <summary>A data source view table: its columns, its calculations, its date value and dimension key lookup columns.</summary>
 public record CubeModelDsvTableInformation(
     CxTableId TableId,
-    IReadOnlyList<CubeModelDsvColumnInformation> Columns,
+    IReadOnlyList<CubeModelDsvColumnInformation> DsvColumns,
     IReadOnlyList<CubeModelCalculatedColumnInformation> CalculatedColumns,
     IReadOnlyList<CubeModelDateValueColumnInformation> DateValueColumns,
     IReadOnlyList<CubeModelDsvLookupInformation> DimensionFkColumns);
@@ -25,8 +25,8 @@ public record CubeModelDsvTableInformation(
 /// <summary>A column's data type is null where it can't be converted.</summary>
 public record CubeModelDsvColumnInformation(string ColumnName, DataType DataType, string SpecialColumnType);
 
-/// <summary>A column holding the date part of the table's column <see cref="TableColumnName"/>.</summary>
-public record CubeModelDateValueColumnInformation(string ColumnName, string TableColumnName);
+/// <summary>A column holding the date part of the table's column <see cref="SourceColumn"/>.</summary>
+public record CubeModelDateValueColumnInformation(string ColumnName, string SourceColumn);
 
 /// <summary>A column "key - dimension table" that looks a table's column up in a dimension's table.</summary>
 public record CubeModelDsvLookupInformation(string ColumnName, string DimensionTableId, string TableColumnName);
@@ -63,4 +63,4 @@ public record CubeModelMeasureInformation(
     bool IsCountMeasure);
 
 /// <summary>A measure group's regular relationship to a cube dimension, by the fact table's key columns.</summary>
-public record CubeModelRelationshipInformation(string Id, string Name, string DimensionId, IReadOnlyList<string> KeyColumns);
+public record CubeModelRelationshipInformation(string Id, string Name, string DimensionId, IReadOnlyList<string> ForeignKeyColumns);

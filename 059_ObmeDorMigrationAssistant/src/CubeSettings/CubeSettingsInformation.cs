@@ -8,9 +8,9 @@ namespace ObmeDor.MigrationAssistant.CubeSettings;
 /// none is valid) and its date dimension (null when the cube has none).
 /// </summary>
 public record CubeSettingsInformation(
-    IReadOnlyList<CubeSettingsFinancialDimensionInformation> FinancialDimensions,
+    IReadOnlyList<CubeSettingsFinancialDimensionInformation> FinancialDimensionInformation,
     IReadOnlyList<CubeSettingsTableInformation> TableInformation,
-    IReadOnlyList<int> Languages,
+    IReadOnlyList<int> AvailableLanguages,
     DateDimensionSettingsInformation DateDimensionSettings);
 
 /// <summary>A selected (not computed) column of a table.</summary>

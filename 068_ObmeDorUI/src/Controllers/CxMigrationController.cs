@@ -112,7 +112,7 @@ namespace ObmeDor.UI.Controllers
                 // Sorted case-insensitively by schema, then by table. Each table runs its own
                 // pipeline search, so the cost grows with the number of tables.
                 List<CubeSettingsTableInformationViewModel> tables = cubeSettingsInformation.TableInformation.OrderBy(t => t.UnsanitizedTableId.Schema, StringComparer.OrdinalIgnoreCase).ThenBy(t => t.UnsanitizedTableId.Table, StringComparer.OrdinalIgnoreCase).Select(ti => new CubeSettingsTableInformationViewModel(ti.UnsanitizedTableId, isSingleSchema, this.PipelineExistsForTable(ti.UnsanitizedTableId))).ToList();
-                IReadOnlyList<CxLanguageOption> languages = cubeSettingsInformation.AvailableLanguages.Select(l => new CxLanguageOption(l.GetNativeName(), l)).ToList();
+                IReadOnlyList<CxLanguageOption> languages = cubeSettingsInformation.AvailableLanguages.Select(l => new CxLanguageOption(System.Globalization.CultureInfo.GetCultureInfo(l).NativeName, l)).ToList();
                 // Date settings are offered only when the cube has date dimension settings.
                 bool dateSettingsAvailable = cubeSettingsInformation.DateDimensionSettings != null;
                 return new JsonNetResult(new CubeModelResponse(tables, languages, dateSettingsAvailable));

@@ -1,18 +1,14 @@
 using Autofac.AttributeExtensions;
 
 using ObmeDor.Core.DataSources;
-using ObmeDor.Core.DataSources.ComposedModels;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 using ObmeDor.Core.DomainModel.Processing;
-using ObmeDor.Core.DomainModel.Tables;
 using ObmeDor.Core.DomainModel.Validation;
 using ObmeDor.Core.DomainModel.Validation.Model;
 using ObmeDor.Core.DomainModel.Workers;
 using ObmeDor.Core.Relational;
 using ObmeDor.Core.Relational.Profiling;
-using ObmeDor.Core.SourceProviders.Columnar;
-using ObmeDor.Core.SourceProviders.Relational;
 using ObmeDor.UI.Controllers.Helper;
 using ObmeDor.UI.Resources;
 using ObmeDor.UI.Resources.Repository;

@@ -31,6 +31,15 @@ namespace ObmeDor.UI.Jobs
 
         private readonly ISourceLookupsImporter sourceLookupsImporter;
 
+        // The lost constructor, in the form its factory calls.
+        public ConfigurePipelineFromSourceJob(IPipeline<IFromDataSourceTableLoader> pipeline, IDataSourceModelUpdater dataSourceModelUpdater, ISourceLookupsImporter sourceLookupsImporter)
+            : base(pipeline)
+        {
+            fromDataSourceTableLoaderPipeline = pipeline;
+            this.dataSourceModelUpdater = dataSourceModelUpdater;
+            this.sourceLookupsImporter = sourceLookupsImporter;
+        }
+
         public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
         protected override async Task PerformActionForPipeline(ILogger logger, CancellationToken cancellationToken)

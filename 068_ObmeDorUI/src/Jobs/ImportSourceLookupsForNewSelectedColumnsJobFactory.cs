@@ -1,9 +1,7 @@
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 using ObmeDor.Core.DomainModel.Pipelines.Updaters;
-using ObmeDor.Core.DomainModel.Tables;
 using ObmeDor.Core.DomainModel.Workers;
-using ObmeDor.Core.SourceProviders.Columnar;
 using ObmeDor.UI.Controllers.Helper;
 
 namespace ObmeDor.UI.Jobs

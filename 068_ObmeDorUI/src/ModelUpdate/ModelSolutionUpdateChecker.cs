@@ -2,6 +2,7 @@ using Autofac.AttributeExtensions;
 using Serilog;
 using System;
 using System.Threading.Tasks;
+using GarmeFen.Core.Settings;
 using GarmeFen.Core.Settings.New;
 using GarmeFen.Core;
 using Pelvazo.DependencyInjection;
@@ -12,10 +13,8 @@ using GarmeFen.Core.Backup;
 using GarmeFen.Core.BackgroundTasks;
 using NodaTime;
 using GarmeFen.Core.Security;
-using GarmeFen.Core.Security.Adapters;
 using GarmeFen.Core.Persistence;
 using System.Linq;
-using GarmeFen.Core.Resources.File;
 using ObmeDor.Ssas.Common;
 
 namespace ObmeDor.UI.ModelUpdate
@@ -52,20 +51,20 @@ namespace ObmeDor.UI.ModelUpdate
     /// <summary>
     /// Registered as a repeated task too, so the task runner schedules it alongside its own type.
     /// </summary>
-    [SingleInstance(As = new []{typeof(ModelSolutionUpdateChecker), typeof(Threading.IRepeatedTask)})]
+    [SingleInstance(As = new []{typeof(ModelSolutionUpdateChecker), typeof(Pelvazo.Threading.IRepeatedTask)})]
     public class ModelSolutionUpdateChecker : WeeklyRepeatedTask
     {
         private readonly IContainer globalContainer;
         private readonly IPersistenceManager persistenceManager;
         private readonly UpdateReadOnlySolutions updateReadOnlySolutions;
         private readonly TenantId tenantId;
-        private readonly ITenantUpgradeService tenantUpgradeService;
+        private readonly Pelvazo.UpgradeService.V3.ITenants tenantUpgradeService;
         private readonly IIsInCloudSetting isInCloud;
         private readonly ModelUpgradeIntervalOverrideSetting modelUpgradeIntervalOverrideSetting;
         private readonly ILogger _logger;
 
         public ModelSolutionUpdateChecker(IContainer globalContainer, IPersistenceManager persistenceManager,
-            UpdateReadOnlySolutions updateReadOnlySolutions, TenantId id, ITenantUpgradeService tenantUpgradeService,
+            UpdateReadOnlySolutions updateReadOnlySolutions, TenantId id, Pelvazo.UpgradeService.V3.ITenants tenantUpgradeService,
             IClock clock, IIsInCloudSetting isInCloud,
             ModelUpgradeIntervalOverrideSetting modelUpgradeIntervalOverrideSetting, 
             ITenantTimeZone tenantTimeZone,
@@ -166,7 +165,7 @@ namespace ObmeDor.UI.ModelUpdate
 
             try
             {
-                return await tenantUpgradeService.GetTenant(id, cancellationToken).ConfigureAwait(false);
+                return await tenantUpgradeService.GetAsync(id, cancellationToken).ConfigureAwait(false);
             }
             catch (Exception e)
             {

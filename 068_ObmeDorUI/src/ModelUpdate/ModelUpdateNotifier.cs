@@ -28,15 +28,14 @@ namespace ObmeDor.UI.ModelUpdate
         public void NotifyOwners(ModelResource model)
         {
             var emailInfo = new ContentBasedEmailInfo(
-                recipients: model.ModelOwners.Select(GetUserEmail),
+                to: model.ModelOwners.Select(GetUserEmail),
                 subject: EmailSubject(),
-                body: EmailHtml(model.Name.DefaultCultureValue),
+                messageHtml: EmailHtml(model.Name.DefaultCultureValue),
                 from: fromAddress.Value,
                 attachments: null,
-                blobAttachments: null,
-                replyAddresses: new List<string>{fromAddress.Value});
+                images: null);
 
-            runner.Run<DistributeEmailAction, EmailInfo>(emailInfo);
+            runner.Run<GarmeFen.Core.Email.DistributeEmailAction, EmailInfo>(emailInfo);
         }
 
         private string GetUserEmail(GarmeFen.Core.Security.User user)

@@ -74,7 +74,7 @@ namespace ObmeDor.UI.Helper.CxMigration
             if (cxDateSettings.TimeZoneId != null)
             {
                 modelResource.Data.TimeZoneId = new BclTimeZoneId(cxDateSettings.TimeZoneId);
-                resourceRepository.SaveOrCreate(modelResource.Resource(), ResourceRevision.First);
+                resourceRepository.SaveOrCreate(modelResource.Resource(), ResourceRevision.Amend);
             }
         }
 

@@ -43,17 +43,17 @@ namespace ObmeDor.UI.Helper.CxMigration
             switch (weekPattern)
             {
                 case CxWeekPattern.RestOfCalendarAfterFirstDayOfTheYear:
-                    return WeekPattern.RestOfCalendarAfterFirstDayOfTheYear;
+                    return WeekPattern.CalendarWeeks;
                 case CxWeekPattern.SevenDayPeriodsStartingOnFirstDayOfTheYear:
-                    return WeekPattern.SevenDayPeriodsStartingOnFirstDayOfTheYear;
+                    return WeekPattern.WholeWeeks52;
                 case CxWeekPattern.FirstFourWeeksAreInFirstMonth:
-                    return WeekPattern.FirstFourWeeksAreInFirstMonth;
+                    return WeekPattern.W445;
                 case CxWeekPattern.SecondFourWeeksAreInFirstMonth:
-                    return WeekPattern.SecondFourWeeksAreInFirstMonth;
+                    return WeekPattern.W454;
                 case CxWeekPattern.FirstFiveWeeksAreInFirstMonth:
-                    return WeekPattern.FirstFiveWeeksAreInFirstMonth;
+                    return WeekPattern.W544;
                 case CxWeekPattern.LastThreeWeeksHaveThirteenWeeks:
-                    return WeekPattern.LastThreeWeeksHaveThirteenWeeks;
+                    return WeekPattern.WholeMonths13;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(weekPattern));
             }
@@ -64,11 +64,11 @@ namespace ObmeDor.UI.Helper.CxMigration
             switch (yearNamingConvention)
             {
                 case CxYearNamingConvention.HighestNumberedCalendarYear:
-                    return YearNamingConvention.HighestNumberedCalendarYear;
+                    return YearNamingConvention.EndYear;
                 case CxYearNamingConvention.LowestNumberedCalendarYear:
-                    return YearNamingConvention.LowestNumberedCalendarYear;
+                    return YearNamingConvention.StartYear;
                 case CxYearNamingConvention.CalendarYearWithMostDays:
-                    return YearNamingConvention.CalendarYearWithMostDays;
+                    return YearNamingConvention.StartYearSlashEndYear;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(yearNamingConvention));
             }
@@ -83,12 +83,11 @@ namespace ObmeDor.UI.Helper.CxMigration
             // Flags are translated one by one because the two enums' numeric values are not
             // assumed to match. Any legacy flag not listed is dropped. For example, Day|Month|Year
             // maps to TimePeriods.Day|Month|Year.
-            newTimePeriods = AddNewFlag(cxTimePeriods, TimePeriodFlag.Day, newTimePeriods, TimePeriods.Day);
+            newTimePeriods = AddNewFlag(cxTimePeriods, TimePeriodFlag.Day, newTimePeriods, TimePeriods.Date);
             newTimePeriods = AddNewFlag(cxTimePeriods, TimePeriodFlag.Week, newTimePeriods, TimePeriods.Week);
             newTimePeriods = AddNewFlag(cxTimePeriods, TimePeriodFlag.Month, newTimePeriods, TimePeriods.Month);
             newTimePeriods = AddNewFlag(cxTimePeriods, TimePeriodFlag.Quarter, newTimePeriods, TimePeriods.Quarter);
             newTimePeriods = AddNewFlag(cxTimePeriods, TimePeriodFlag.Year, newTimePeriods, TimePeriods.Year);
-            newTimePeriods = AddNewFlag(cxTimePeriods, TimePeriodFlag.Hour, newTimePeriods, TimePeriods.Hour);
 
             return newTimePeriods;
         }

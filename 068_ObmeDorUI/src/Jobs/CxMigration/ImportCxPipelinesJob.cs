@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Serilog;
 using Pelvazo.DataSource.Api.Common.Schema;
-using ObmeDor.Core.Conventions.Extensions;
-using ObmeDor.Core.Database.Schema;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Pipelines.Updaters;
 using ObmeDor.Core.DomainModel.Processing.Jobs;
@@ -68,7 +66,7 @@ namespace ObmeDor.UI.Jobs.CxMigration
         protected override void CreateChildren(ILogger logger)
         {
             // First throws if the data source id is not in the model.
-            var dataSource = _model.DataSources.First(ds => ds.Id.Id == _dataSourceId);
+            var dataSource = _model.DataSources.First(ds => ds.Id.Value == _dataSourceId);
             var cubeSettingsInformation = _loadCubeSettingsJob.CubeSettingsInformation;
             var cubeModelInformation = _loadCubeModelJob.CubeModelInformation;
 

@@ -8,7 +8,7 @@ namespace ObmeDor.UI.Models.Jobs.CxMigration;
 /// <summary>
 /// Root of the migration tree; only the save step is always present.
 /// </summary>
-internal class ImportCxPipelinesRootJobViewModel(IImportCxPipelinesRootJob job, ITimeFormatter timeFormatter) : JobViewModelTreeNode, IJobViewModelTreeRootNode
+internal class ImportCxPipelinesRootJobViewModel(IImportCxPipelinesRootJob job, ITimeFormatter timeFormatter) : JobViewModelTreeNode(new JobStateProvider(job)), IJobViewModelTreeRootNode
 {
     public override IEnumerable<IJobViewModelTreeNode> ChildJobs
     {
