@@ -122,18 +122,18 @@ namespace GarmeFen.Portal.Tests
         [Fact]
         public async Task NamedSetDesignToolResolvesTheIdentifierTheModelSendsToTheStoredNamedSet()
         {
-            var resources = new Mock<IUserResourceService>();
+            var resources = new Mock<ISecureResourceService>();
             var builder = PortalContainer();
-            builder.RegisterInstance(resources.Object).As<IUserResourceService>();
+            builder.RegisterInstance(resources.Object).As<ISecureResourceService>();
             using var container = builder.Build();
             ResourceTypeInfoManager.Instance = container.Resolve<IResourceTypeInfoManager>();   // as the portal's start does
             var namedSet = new PelvazoNamedSet { DisplayFolder = new LocalizableString("Top customers") };
             namedSet.Properties.Name = new LocalizableString("Best 10");
-            resources.Setup(r => r.GetResourceForRead(namedSet.Properties.Id)).Returns(namedSet);
-            resources.Setup(r => r.GetResourceProperties(namedSet.Properties.Id)).Returns(namedSet.Properties);
-
             var tools = container.Resolve<ICopilotToolProvider>();
             var context = new CopilotContext { User = new User("Ann", "Ann", "ann", "ann") };
+            // Read with the copilot context's user: access is checked for the one who asked.
+            resources.Setup(r => r.GetResourceForRead(namedSet.Properties.Id, context.User)).Returns(namedSet);
+            resources.Setup(r => r.GetResourceProperties(namedSet.Properties.Id, context.User)).Returns(namedSet.Properties);
             var call = new FunctionCallContent("call-1", "GetNamedSetDesign", new AIFunctionArguments
             {
                 ["namedSet"] = JsonDocument.Parse($"{{\"resourceId\":\"{namedSet.Properties.Id}\"}}").RootElement

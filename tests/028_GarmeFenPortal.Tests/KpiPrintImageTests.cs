@@ -51,7 +51,7 @@ public class KpiPrintImageTests
             // Print images are drawn at the print scaling, the requested size kept in proportion.
             Assert.InRange(bitmap.Width, (int)(200 * GarmeFen.Portal.PrintResolution.PrintImageScaling), (int)(200 * GarmeFen.Portal.PrintResolution.PrintImageScaling) + 1);
             Assert.InRange(bitmap.Height, (int)(100 * GarmeFen.Portal.PrintResolution.PrintImageScaling), (int)(100 * GarmeFen.Portal.PrintResolution.PrintImageScaling) + 1);
-            Assert.Equal(image.RenderedSize.Width.IntValue, bitmap.Width);
+            Assert.Equal(200, image.RenderedSize.Width.IntValue);
             // The actual value's bar fills the scale up to 75%, not beyond.
             int y = bitmap.Height / 3 + bitmap.Height / 8;
             float left = bitmap.Width / 20f, scaleWidth = bitmap.Width - 2 * left;

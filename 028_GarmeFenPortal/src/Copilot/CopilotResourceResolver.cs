@@ -8,7 +8,7 @@ using Pelvazo.Web.Core.Copilot;
 namespace GarmeFen.Portal.Copilot
 {
     /// <summary>
-    /// Reads the resource a tool call names through the current user's resource service, so the user's read access
+    /// Reads the resource a tool call names through the secure resource service with the copilot context's user, so that user's read access
     /// decides; a missing resource, or one of another type, is reported to the assistant as not found.
     /// </summary>
     [SingleInstance(As = new[] { typeof(ICopilotResourceResolver) })]
@@ -16,9 +16,9 @@ namespace GarmeFen.Portal.Copilot
     {
         private static readonly ILogger Log = Serilog.Log.ForContext<CopilotResourceResolver>();
 
-        private readonly IUserResourceService _resourceService;
+        private readonly ISecureResourceService _resourceService;
 
-        public CopilotResourceResolver(IUserResourceService resourceService)
+        public CopilotResourceResolver(ISecureResourceService resourceService)
         {
             _resourceService = resourceService;
         }
@@ -26,7 +26,7 @@ namespace GarmeFen.Portal.Copilot
         public T Resolve<T>(CopilotContext context, ResourceIdentifier identifier) where T : Resource
         {
             Guid resourceId = identifier?.ResourceId ?? throw new InvalidToolUsageException("No resource id given.");
-            return _resourceService.GetResourceForRead(resourceId) as T
+            return _resourceService.GetResourceForRead(resourceId, context.User) as T
                    ?? throw new InvalidToolUsageException("Resource not found");
         }
 
@@ -35,7 +35,7 @@ namespace GarmeFen.Portal.Copilot
         /// </summary>
         public string ResolveName(CopilotContext context, ResourceIdentifier identifier, string toolName)
         {
-            if (identifier?.ResourceId is Guid resourceId && _resourceService.GetResourceProperties(resourceId) is { } properties)
+            if (identifier?.ResourceId is Guid resourceId && _resourceService.GetResourceProperties(resourceId, context.User) is { } properties)
                 return properties.Name.Value;
 
             Log.Debug("The resource {Identifier} named in a call of {ToolName} has no properties to read", identifier, toolName);

@@ -16,8 +16,7 @@ namespace ObmeDor.MigrationAssistant.CubeXpress
         Month = 8,
         Week = 16,
         Date = 32,
-        // Read by the modeller's CubeXpress calendar converter: a day is the date level; hours sit below it.
+        // Read by the modeller's CubeXpress calendar converter: a day is the date level.
         Day = Date,
-        Hour = 64,
     }
 }

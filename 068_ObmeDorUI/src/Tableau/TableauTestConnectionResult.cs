@@ -5,7 +5,7 @@ namespace ObmeDor.UI.Tableau
 {
     /// <summary>
     /// The result of testing a Tableau server connection (TableauServerConnectionTester): a default result is a
-    /// pass; a failure carries Error and one detail with its message, as the other test connection results do.
+    /// pass; a failure carries Fail and one detail with its message, as the other test connection results do.
     /// </summary>
     [UsedInTypeScript]
     public class TableauTestConnectionResult : TestConnectionResult

@@ -22,7 +22,7 @@ namespace ObmeDor.UI.Helper.CxMigration
                 timePeriods: ConvertTimePeriods(c.TimePeriods),
                 calendarStartDay: c.CalendarStartDay,
                 calendarStartMonth: c.CalendarStartMonth,
-                yearNamingConvention: ConvertYearNamingConvention(c.YearNamingConvention),
+                yearNamingConvention: ConvertYearNamingConvention(c.YearNamingConvention, c.CalendarStartMonth, c.CalendarStartDay),
                 firstDayOfWeek: c.FirstDayOfWeek,
                 weekPattern: ConvertWeekPattern(c.WeekPattern));
         }
@@ -59,7 +59,7 @@ namespace ObmeDor.UI.Helper.CxMigration
             }
         }
 
-        private static YearNamingConvention ConvertYearNamingConvention(CxYearNamingConvention yearNamingConvention)
+        private static YearNamingConvention ConvertYearNamingConvention(CxYearNamingConvention yearNamingConvention, int calendarStartMonth, int calendarStartDay)
         {
             switch (yearNamingConvention)
             {
@@ -68,7 +68,10 @@ namespace ObmeDor.UI.Helper.CxMigration
                 case CxYearNamingConvention.LowestNumberedCalendarYear:
                     return YearNamingConvention.StartYear;
                 case CxYearNamingConvention.CalendarYearWithMostDays:
-                    return YearNamingConvention.StartYearSlashEndYear;
+                    // A fiscal year starting on or before 2 July has most of its days in its start year.
+                    return calendarStartMonth < 7 || (calendarStartMonth == 7 && calendarStartDay <= 2)
+                        ? YearNamingConvention.StartYear
+                        : YearNamingConvention.EndYear;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(yearNamingConvention));
             }
@@ -76,13 +79,13 @@ namespace ObmeDor.UI.Helper.CxMigration
 
         private static TimePeriods ConvertTimePeriods(TimePeriodFlag cxTimePeriods)
         {
-            // Starts with no flags set. A legacy value with none of the six flags below yields an
+            // Starts with no flags set. A legacy value with none of the five flags below yields an
             // empty TimePeriods.
             var newTimePeriods = default(TimePeriods);
 
             // Flags are translated one by one because the two enums' numeric values are not
             // assumed to match. Any legacy flag not listed is dropped. For example, Day|Month|Year
-            // maps to TimePeriods.Day|Month|Year.
+            // maps to TimePeriods.Date|Month|Year.
             newTimePeriods = AddNewFlag(cxTimePeriods, TimePeriodFlag.Day, newTimePeriods, TimePeriods.Date);
             newTimePeriods = AddNewFlag(cxTimePeriods, TimePeriodFlag.Week, newTimePeriods, TimePeriods.Week);
             newTimePeriods = AddNewFlag(cxTimePeriods, TimePeriodFlag.Month, newTimePeriods, TimePeriods.Month);

@@ -77,7 +77,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards
             if (ResourceSwitch.DashboardZoom.Enabled)
             {
                 var zoomMode = Dashboard.Layout.ZoomMode;
-                // DrawingSize mode, or a layout that already fits, is drawn at natural size.
+                // FixedSize mode, or a layout that already fits, is drawn at natural size.
                 if (zoomMode == DashboardZoomMode.FixedSize || (maxSize.Width <= contentSize.Width.Value && maxSize.Height <= contentSize.Height.Value))
                     return 1.0f;
                 // The axis that overflows most sets the ratio, so both axes fit. For example, a

@@ -17,7 +17,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis.Gauges
     /// Renders a KPI result as a PNG gauge image for the web views, print and the inline KPI cells.
     /// The XAML gauges (<see cref="ScaleXamlGauge"/> and its kinds) are WPF/Telerik templates
     /// rasterized on Windows; here the same parts are drawn with System.Drawing: a linear scale
-    /// from the lowest to the highest of the result's values, the boundary bands, a bar for the
+    /// from the lowest to the highest of the result's values (boundaries included), a bar for the
     /// actual value, a marker for the target and the caption with the formatted actual value.
     /// <see cref="GaugeRenderingOptions.LegendOnly"/> draws the legend (the names of the values)
     /// alone.
@@ -31,8 +31,11 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis.Gauges
         public static KpiImage RenderImage(IKpiRenderable kpiResult, IThemeManager themeManager, GaugeRenderingOptions options)
         {
             double scale = options.QualityScaleFactor > 0 ? options.QualityScaleFactor : 1.0;
-            int width = Math.Max(1, (int)Math.Round((options.AvailableWidth ?? DefaultWidth) * scale));
-            int height = Math.Max(1, (int)Math.Round((options.AvailableHeight ?? DefaultHeight) * scale));
+            // The bitmap carries the quality factor's extra pixels; the rendered size stays the layout size.
+            int layoutWidth = Math.Max(1, (int)Math.Round(options.AvailableWidth ?? DefaultWidth));
+            int layoutHeight = Math.Max(1, (int)Math.Round(options.AvailableHeight ?? DefaultHeight));
+            int width = Math.Max(1, (int)Math.Round(layoutWidth * scale));
+            int height = Math.Max(1, (int)Math.Round(layoutHeight * scale));
 
             using (var bitmap = new Bitmap(width, height, PixelFormat.Format32bppArgb))
             {
@@ -52,7 +55,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis.Gauges
                 var stream = new MemoryStream();
                 bitmap.Save(stream, ImageFormat.Png);
                 stream.Position = 0;
-                return new KpiImage(new Size<Pixels>(new Pixels(width), new Pixels(height)), stream, PngMimeType);
+                return new KpiImage(new Size<Pixels>(new Pixels(layoutWidth), new Pixels(layoutHeight)), stream, PngMimeType);
             }
         }
 
