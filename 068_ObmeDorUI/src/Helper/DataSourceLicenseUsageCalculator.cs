@@ -21,11 +21,11 @@ namespace ObmeDor.UI.Helper
         }
 
         /// <inheritdoc />
-        public DataSourceLicenseUsage Calculate(DataSourcePackageId dataSourcePackageId, bool hasEnabledDataSource, bool isLicensed)
+        public DataSourceLicenseStatistics Calculate(DataSourcePackageId dataSourcePackageId, bool hasEnabledDataSource, bool isLicensed)
         {
             if (isLicensed)
             {
-                return new DataSourceLicenseUsage
+                return new DataSourceLicenseStatistics
                 {
                     PackageId = dataSourcePackageId,
                     UnlicensedDays = 0,
@@ -60,7 +60,7 @@ namespace ObmeDor.UI.Helper
             }
 
             // No stored record: start at zero, dating it only when something is enabled.
-            return new DataSourceLicenseUsage
+            return new DataSourceLicenseStatistics
             {
                 PackageId = dataSourcePackageId,
                 UnlicensedDays = 0,

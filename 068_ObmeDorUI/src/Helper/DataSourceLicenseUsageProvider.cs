@@ -78,12 +78,12 @@ namespace ObmeDor.UI.Helper
 		{
 			if (!ModellerCoreSwitch.UnlicensedDataSourceDisablingWithTrialPeriod.Enabled)
 			{
-				return new DataSourceLicenseUsage(IsEnabled: true, UnlicensedDaysRemaining: 0);
+				return new DataSourceLicenseUsage(IsLicensed: true, TrialPeriodDaysRemaining: 0);
 			}
 			var isLicensed = await IsLicensed(dataSourcePackageId, metadataProvider, cancellationToken).ConfigureAwait(false);
 			return isLicensed
-				? new DataSourceLicenseUsage(IsEnabled: true, UnlicensedDaysRemaining: 0)
-				: new DataSourceLicenseUsage(IsEnabled: false, UnlicensedDaysRemaining: TrialPeriodDaysRemaining(dataSourcePackageId));
+				? new DataSourceLicenseUsage(IsLicensed: true, TrialPeriodDaysRemaining: 0)
+				: new DataSourceLicenseUsage(IsLicensed: false, TrialPeriodDaysRemaining: TrialPeriodDaysRemaining(dataSourcePackageId));
 		}
 
 		private async ValueTask<bool> IsLicensed(DataSourcePackageId dataSourcePackageId, Func<CancellationToken, Task<Pelvazo.DataSource.Api.Metadata.Model.IDataSourceMetadataModel>> metadataProvider, CancellationToken cancellationToken)
@@ -111,8 +111,8 @@ namespace ObmeDor.UI.Helper
 			return licenseLevel switch
 			{
 				Pelvazo.DataSource.Api.Metadata.Model.LicenseLevel.Free => true,
-				Pelvazo.DataSource.Api.Metadata.Model.LicenseLevel.StandardEdition => true,
-				Pelvazo.DataSource.Api.Metadata.Model.LicenseLevel.AdvancedEdition => false,
+				Pelvazo.DataSource.Api.Metadata.Model.LicenseLevel.Standard => true,
+				Pelvazo.DataSource.Api.Metadata.Model.LicenseLevel.Advanced => false,
 				_ => throw new ArgumentOutOfRangeException(nameof(licenseLevel), licenseLevel, $"Unexpected LicenseLevel {licenseLevel} for data source {dataSourcePackageId}."),
 			};
 		}

@@ -9,5 +9,5 @@ namespace ObmeDor.UI.Helper;
 /// licensed.
 /// </summary>
 public interface IDataSourceLicenseUsageCalculator{
-    DataSourceLicenseUsage Calculate(DataSourcePackageId dataSourcePackageId, bool hasEnabledDataSource, bool isLicensed);
+    DataSourceLicenseStatistics Calculate(DataSourcePackageId dataSourcePackageId, bool hasEnabledDataSource, bool isLicensed);
 }

@@ -8,6 +8,6 @@ namespace ObmeDor.UI.Helper;
 /// Stores license usage per package; SaveUsage overwrites what LoadUsage returns for that package.
 /// </summary>
 public interface IDataSourceLicenseUsagePersistence{
-    DataSourceLicenseUsage LoadUsage(DataSourcePackageId dataSourcePackageId);
-    void SaveUsage(DataSourcePackageId packageId, DataSourceLicenseUsage usage);
+    DataSourceLicenseStatistics LoadUsage(DataSourcePackageId dataSourcePackageId);
+    void SaveUsage(DataSourcePackageId packageId, DataSourceLicenseStatistics usage);
 }
