@@ -1,6 +1,5 @@
 using System.Linq;
 using Autofac.AttributeExtensions;
-using ToonNetSerializer;
 using GarmeFen.Core.Copilot;
 using GarmeFen.Portal.Helpers;
 using GarmeFen.Portal.ViewStates;
@@ -40,11 +39,7 @@ namespace GarmeFen.Portal.Copilot
             if (tempResourceKey != null && temporaryResources.TryGetResource(tempResourceKey, out var stored) && stored is CellSetResource copy)
                 resource = copy;
 
-            CellSetSnapshot snapshot = resource.CreateEvaluator().Evaluate();
-            if (snapshot is null)
-                return ToonNet.Encode(new[] { "No results available." });
-
-            return ToonNet.Encode(CurrentAnalysisCopilotTool.BuildUnpivotedRows(snapshot));
+            return CurrentAnalysisCopilotTool.EvaluateToRows(resource);
         }
 
         public ICellSetResourceViewState GetCellSetResourceViewState(CopilotContext context, string viewStateKey)

@@ -40,9 +40,14 @@ public class CurrentAnalysisCopilotTool : IToolSource
     }
 
     [CopilotTool("Get the results data for the currently opened analysis resource.")]
-    public string GetCurrentAnalysisResults()
+    public string GetCurrentAnalysisResults() => EvaluateToRows(viewState.Resource);
+
+    /// <summary>
+    /// The resource's results as the model reads them: unpivoted rows in TOON.
+    /// </summary>
+    internal static string EvaluateToRows(GarmeFen.Resources.CellSets.CellSetResource resource)
     {
-        CellSetSnapshot snapshot = viewState.Resource.CreateEvaluator().Evaluate();
+        CellSetSnapshot snapshot = resource.CreateEvaluator().Evaluate();
         if (snapshot is null)
             return ToonNet.Encode(new [] { "No results available." });
 
