@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Moq;
@@ -14,6 +16,12 @@ using ObmeDor.UI.Models.Jobs;
 using ObmeDor.UI.Models.Jobs.Processing;
 using ObmeDor.UI.Processing;
 using Pelvazo.Time.Formatting.TimeFormatter;
+using GarmeFen.Core.Licensing;
+using GarmeFen.Core.Resources;
+using GarmeFen.Licensing;
+using GarmeFen.Licensing.LicenseProvider;
+using ObmeDor.UI.Resources;
+using ObmeDor.UICore.JobViewModels;
 using Serilog;
 using Xunit;
 
@@ -47,6 +55,37 @@ public class ProcessModelJobTreeTests
         Assert.Equal(JobResult.Error, cubeCheck.Result);
         Assert.True(cubeCheck.NeedsRepublishing);
         Assert.Null(cubeCheck.Exception);
+    }
+
+    // The licence check of a processing run finds the model's data sources over the licensed count (10 in all, 3 of
+    // them published by this model, 5 in its design: 12 of 11); outside grace the run's tree shows that node failed,
+    // with the quota message.
+    [Fact]
+    public async Task A_licence_check_over_the_data_source_quota_shows_failed_in_the_tree_with_its_message()
+    {
+        var published = new List<ResourceProperties>();
+        var design = new List<ResourceProperties>();
+        var counts = Mock.Of<ILicensedDataSourceCountProvider>(c => c.GetTotalLicensedDataSourceCount() == 10
+            && c.GetLicensedDataSourceCount(It.Is<IReadOnlyList<ResourceProperties>>(l => l == published)) == 3
+            && c.GetLicensedDataSourceCount(It.Is<IReadOnlyList<ResourceProperties>>(l => l == design)) == 5);
+        var licenceCheck = new CheckDataSourceLicenseJob(
+            Mock.Of<IDesignModelSubResourcePropertiesProvider>(p => p.DataSources == design),
+            Mock.Of<IPublishedModelSubResourcePropertiesProvider>(p => p.DataSources == published),
+            counts,
+            Mock.Of<ICurrentLicenseEvaluator>(e => e.IsInGrace() == false),
+            Mock.Of<ILicenseStore>(s => s.GetLicense() == Mock.Of<ILicenseWrapper>(l => l.DataSourcesCount == 11)));
+        await licenceCheck.RunAsync(new LoggerConfiguration().CreateLogger(), CancellationToken.None);
+        var job = new ProcessModelResourceJob(null, null, null, licenceCheck,
+            await RunCubeCheck(processCube: true, publishCube: true, cubeNeedsRepublishing: false), null, null,
+            new PostProcessCleanupJob(null, null, null), null, null);
+
+        var tree = new ProcessModelResourceJobViewModel(job, new ProcessModelResourceJobViewModelProvider(TimeFormatter, null, null, null), TimeFormatter);
+
+        var node = Assert.IsType<CheckDataSourceLicenseJobViewModel>(tree.ChildJobs.Single(n => n is CheckDataSourceLicenseJobViewModel));
+        Assert.Equal(JobResultViewModel.Error, node.Result);
+        var message = Assert.Single(node.Messages);
+        Assert.Equal(JobMessageTypeViewModel.Error, message.MessageType);
+        Assert.Equal("Licensed data sources quota exceeded", message.Message);
     }
 
     private static async Task<CheckCubeNeedsRepublishingJob> RunCubeCheck(bool processCube, bool publishCube, bool cubeNeedsRepublishing)
