@@ -14,7 +14,7 @@ namespace ObmeDor.UI.Resources
         {
             // The time zone parameter is disabled and holds the model's TimeZoneId, tied to that
             // property by name.
-            return new SystemParameter(ModelParameterNames_NonLocal.TimeZone, StringDataType.Max, model.TimeZoneId, enabled: false, description: ModelParameterDescriptions.TimeZone, propertyKey: nameof(IModelParameters.TimeZoneId));
+            return new SystemParameter(ModelParameterNames_NonLocal.TimeZone, StringDataType.Max, model.TimeZoneId, isList: false, description: ModelParameterDescriptions.TimeZone, settingsKey: nameof(IReadOnlyModel.TimeZoneId));
         }
 
         #endregion

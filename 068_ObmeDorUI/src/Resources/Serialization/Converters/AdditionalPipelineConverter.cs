@@ -40,14 +40,14 @@ public class AdditionalPipelineConverter :
                                .MatchColumnMappings
                                .ToDictionary(
                                              c => columnIdConverter.ToSerializationModel(c.Key),
-                                             c => (columnIdConverter.ToSerializationModel(c.Value.Model),
-                                                   displayNameConverter.ToSerializationModel(c.Value.Name))),
+                                             c => (columnIdConverter.ToSerializationModel(c.Value.AdditionalColumn),
+                                                   displayNameConverter.ToSerializationModel(c.Value.DisplayName))),
         AdditionalColumnMappings = domainModel
                                   .MappedColumnMappings
                                   .ToDictionary(
                                                 c => columnIdConverter.ToSerializationModel(c.Key),
-                                                c => (columnIdConverter.ToSerializationModel(c.Value.Model),
-                                                      displayNameConverter.ToSerializationModel(c.Value.Name)))
+                                                c => (columnIdConverter.ToSerializationModel(c.Value.AdditionalColumn),
+                                                      displayNameConverter.ToSerializationModel(c.Value.DisplayName)))
     };
 
     /// <summary>

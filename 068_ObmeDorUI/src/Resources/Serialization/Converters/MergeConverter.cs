@@ -45,12 +45,12 @@ public class MergeConverter :
                                          .Select(p => additionalPipelineConverter.ToSerializationModel(p))
                                          .ToList(),
         MatchColumns = domainModel.MatchColumns
-                                  .Select(c => (columnIdConverter.ToSerializationModel(c.Model),
-                                                displayNameConverter.ToSerializationModel(c.Name)))
+                                  .Select(c => (columnIdConverter.ToSerializationModel(c.ColumnId),
+                                                displayNameConverter.ToSerializationModel(c.DisplayName)))
                                   .ToList(),
         MappedColumns = domainModel.MappedColumns
-                                   .Select(c => (columnIdConverter.ToSerializationModel(c.Model),
-                                                 displayNameConverter.ToSerializationModel(c.Name)))
+                                   .Select(c => (columnIdConverter.ToSerializationModel(c.ColumnId),
+                                                 displayNameConverter.ToSerializationModel(c.DisplayName)))
                                    .ToList()
     };
 
