@@ -120,7 +120,7 @@ namespace ObmeDor.UI.Controllers
         public async Task<JsonNetResult<IEnumerable<CompanyViewModel>>> GetSelectedCompanies(CancellationToken cancellationToken)
         {
             var enabledDataSources = await _userResourceService.SearchDescendantResourcesOfType<DataSourceResource>(_modelResourceProvider.FindModelResource().Id)
-                .WhereAsync(IsDataSourceEnabled)
+                .ToAsyncEnumerable().WhereAwaitWithCancellation(IsDataSourceEnabled)
                 .ToListAsync(cancellationToken);
 
             return JsonNetResult.Create((await enabledDataSources.Select(d => SelectedCompanies(d, cancellationToken)).WhenAll()).Flatten());
@@ -147,7 +147,7 @@ namespace ObmeDor.UI.Controllers
             IDataSourceSetting? companySetting = dataSource.Data.Settings.GetSetting(DefaultSelectedCompaniesSettingKey);
             if (companySetting == null)
             {
-                DataSourceMetadataContainer metadata = await _dataSourceMetadataProvider
+                Pelvazo.DataSource.Api.Metadata.Model.IDataSourceMetadataModel metadata = await _dataSourceMetadataProvider
                     .GetMetadataAsync(dataSource.Data.PackageId, cancellationToken);
 
                 var settingkey = metadata.Capabilities.CompanyOptions?.SettingKey;

@@ -82,7 +82,7 @@ public class PipelineProvider : IPipelineProvider
 
 		// With no matching resource, the persisted reference gets a placeholder state with an
 		// empty resource id.
-		IPipelineReference? pipelineReference = pipelineProperty is null
+		var pipelineReference = pipelineProperty is null
 			? new PersistedPipelineReference<PipelineResource>(
 				repository, 
 				new PipelineReferenceState(id, Guid.Empty, null)) 

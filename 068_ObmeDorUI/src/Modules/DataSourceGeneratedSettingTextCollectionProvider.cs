@@ -27,7 +27,7 @@ namespace ObmeDor.UI.Modules
         {
             // Generated labels are appended after the inner entries. ToDictionarySafe is used so
             // that a key present in both sources does not throw on a duplicate.
-            return new TextCollection(_inner.TextCollection(culture).GetValues().Select(kv => kv).Concat(GeneratedSettingText(culture)).ToDictionarySafe(k => k.Key, k => k.Value, null));
+            return new TextCollection(_inner.TextCollection(culture).GetValues().Select(kv => kv).Concat(GeneratedSettingText(culture)).ToDictionarySafe(k => k.Key, k => k.Value));
         }
 
         /// <summary>
