@@ -81,22 +81,22 @@ namespace GarmeFen.Portal.Controllers
                                                                         {
                                                                             {
                                                                                 "DataBackground",
-                                                                                ThemePortalPivotTableBase.Background
+                                                                                ThemePortalPivotTableBase.BackgroundColor
                                                                             },
                                                                             {
-                                                                                "DataColor", ThemePortalPivotTableBase.Color
+                                                                                "DataColor", ThemePortalPivotTableBase.FontColor
                                                                             },
                                                                             {
                                                                                 "DataBorderTopColor",
-                                                                                ThemePortalPivotTableBase.BorderTopColor
+                                                                                ThemePortalPivotTableBase.TopBorderColor
                                                                             },
                                                                             {
                                                                                 "ParentBackground",
-                                                                                ThemePortalPivotTableItemsParent.Background
+                                                                                ThemePortalPivotTableItemsParent.BackgroundColor
                                                                             },
                                                                             {
                                                                                 "ParentColor",
-                                                                                ThemePortalPivotTableItemsParent.Color
+                                                                                ThemePortalPivotTableItemsParent.FontColor
                                                                             },
                                                                             {
                                                                                 "ParentBorderTopColor",
@@ -110,11 +110,11 @@ namespace GarmeFen.Portal.Controllers
                                                                             },
                                                                             {
                                                                                 "SummaryBackground",
-                                                                                ThemePortalPivotTableItemsSummary.Background
+                                                                                ThemePortalPivotTableItemsSummary.BackgroundColor
                                                                             },
                                                                             {
                                                                                 "SummaryColor",
-                                                                                ThemePortalPivotTableItemsSummary.Color
+                                                                                ThemePortalPivotTableItemsSummary.FontColor
                                                                             },
                                                                             {
                                                                                 "SummaryBorderTopColor",
@@ -128,11 +128,11 @@ namespace GarmeFen.Portal.Controllers
                                                                             },
                                                                             {
                                                                                 "HeaderBackground",
-                                                                                ThemePortalPivotTableHeaderBase.Background
+                                                                                ThemePortalPivotTableHeaderBase.BackgroundColor
                                                                             },
                                                                             {
                                                                                 "HeaderFontColor",
-                                                                                ThemePortalPivotTableHeaderBase.Color
+                                                                                ThemePortalPivotTableHeaderBase.FontColor
                                                                             }
                                                                         };
 
@@ -225,7 +225,7 @@ namespace GarmeFen.Portal.Controllers
             // The data row takes the width as a plain number; the other borders go through
             // GetThickness, which removes a px suffix and allows for double style.
             container.Resources["DataBorderTopWidth"] =
-                new Thickness(0, themeManager[ThemePortalPivotTableBase.BorderTopWidth].ToDouble(), 0, 0);
+                new Thickness(0, themeManager[ThemePortalPivotTableBase.TopBorderWidth].ToDouble(), 0, 0);
             container.Resources["ParentBorderTopWidth"] = GetThickness(
                 themeManager,
                 top: true,

@@ -36,12 +36,12 @@ namespace GarmeFen.Portal.Controllers
                     CreatedBy = InternalUsers.SystemUser,
                     Parent = organization.PublicFolder,
                     ApplicableResourceTypes = {"Color"},
-                    [ThemeComponents.BaseComponent.Main1] = Accent(0),
-                    [ThemeComponents.BaseComponent.Main2] = Accent(1),
-                    [ThemeComponents.BaseComponent.Main3] = Accent(2),
-                    [ThemeComponents.BaseComponent.Accent1] = Accent(3),
-                    [ThemeComponents.BaseComponent.Accent2] = Accent(4),
-                    [ThemeComponents.BaseComponent.Accent3] = Accent(5)
+                    [ThemeComponents.BaseComponent.Accent1] = Accent(0),
+                    [ThemeComponents.BaseComponent.Accent2] = Accent(1),
+                    [ThemeComponents.BaseComponent.Accent3] = Accent(2),
+                    [ThemeComponents.BaseComponent.Accent4] = Accent(3),
+                    [ThemeComponents.BaseComponent.Accent5] = Accent(4),
+                    [ThemeComponents.BaseComponent.Accent6] = Accent(5)
                 };
 
                 string Accent(int index)
@@ -55,9 +55,9 @@ namespace GarmeFen.Portal.Controllers
                     new DirectlyPreparedExportResourceSet(theme.ToEnumerable(), Enumerable.Empty<Resource>());
 
                 // A single theme with no other resources goes into the package, written in the
-                // Position export version.
+                // latest export version.
                 var file = exportFileCreator.Create(preparedExportResourceSet,
-                    false, ExportVersion.Position);
+                    false, ExportVersion.Latest);
 
                 return File(file.Data, file.MimeType, file.FileName);
             });

@@ -1,6 +1,7 @@
 namespace GarmeFen.Portal.Models
 {
     using GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets;
+    using System.Linq;
     using GarmeFen.Resources.CellSets;
     using Pelvazo.Collections;
     using Pelvazo.Query.CubeModel;
@@ -32,6 +33,19 @@ namespace GarmeFen.Portal.Models
                    ?? member.Properties.Get("MEMBER_CAPTION")
                    ?? CellSetText.Label_UnknownMember;
         }
+
+        /// <summary>
+        /// A tuple's display name: its members' names (as <see cref="MemberName"/> picks them)
+        /// joined with commas, as query part tuples are captioned.
+        /// </summary>
+        public static string TupleCaption(this CellSetResource cellSet, IPelvazoTuple tuple) =>
+            tuple.Members.Select(member => cellSet.MemberName(member)).Join(", ");
+
+        /// <summary>
+        /// A cell's display name: the caption of the tuple its address is.
+        /// </summary>
+        public static string AddressCaption(this CellSetResource cellSet, CellAddress address) =>
+            cellSet.TupleCaption(address);
 
         /// <summary>
         /// Same order as member names, except the hierarchy name replaces the caption properties as

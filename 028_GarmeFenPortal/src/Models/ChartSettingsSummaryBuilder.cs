@@ -9,6 +9,7 @@ using GarmeFen.Portal.Controls.UserControls.ResourceControls.Charts;
 using GarmeFen.Resources.Charts;
 using GarmeFen.Resources.Themes;
 using ThemeComponents = GarmeFen.Resources.Themes.ThemeComponents;
+using Pelvazo.Collections;
 using Pelvazo.Text;
 using Enum = System.Enum;
 using PelvazoChartText = GarmeFen.Portal.Controls.UserControls.UserControlText;
@@ -69,9 +70,9 @@ public class ChartSettingsSummaryBuilder : IChartSettingsSummaryBuilder
     {
         yield return new Web.Core.Models.Summaries.SummaryNodes.PropertyNode(ChartText.Label_SwapSeriesAxis, new Web.Core.Models.Summaries.SummaryNodes.BooleanNode(appearance.SwapSeries));
 
-        // The totals setting is only shown for the two chart types where it appears, PolarArea and
-        // Pyramid.
-        if (appearance.ChartType is ChartType.PolarArea or ChartType.Pyramid)
+        // The totals setting is only shown for the two chart types where it appears, the two
+        // waterfalls.
+        if (appearance.ChartType is ChartType.ColumnWaterfall or ChartType.BarWaterfall)
         {
             yield return new Web.Core.Models.Summaries.SummaryNodes.PropertyNode(ChartText.Label_TreatAggregatesAsTotals, new Web.Core.Models.Summaries.SummaryNodes.BooleanNode(appearance.TreatAggregatesAsTotals));
         }
@@ -155,8 +156,8 @@ public class ChartSettingsSummaryBuilder : IChartSettingsSummaryBuilder
             yield return new Web.Core.Models.Summaries.SummaryNodes.BasicCollapsibleNode(ChartText.Label_Points, pointsSummary);
         }
 
-        // Map options appear only for Bubble and GeographicalMap charts.
-        if (appearance.ChartType is ChartType.Bubble or ChartType.GeographicalMap)
+        // Map options appear only for Bubble and Maps charts.
+        if (appearance.ChartType is ChartType.Bubble or ChartType.Maps)
         {
             yield return new Web.Core.Models.Summaries.SummaryNodes.CategoryNode(ChartText.Label_Maps, MapAppearanceSummary(appearance.MapAppearance));
         }
@@ -184,9 +185,9 @@ public class ChartSettingsSummaryBuilder : IChartSettingsSummaryBuilder
         // AppearanceLabelsSummary.
         yield return new Web.Core.Models.Summaries.SummaryNodes.PropertyRowNode(ChartText.Label_Labels, new Web.Core.Models.Summaries.SummaryNodes.ListNode([..AppearanceLabelsSummary(appearance)]));
 
-        if (appearance.ChartType is ChartType.PolarArea or ChartType.Pyramid)
+        if (appearance.ChartType is ChartType.ColumnWaterfall or ChartType.BarWaterfall)
         {
-            // Increase, decrease and total colours are listed only for PolarArea and Pyramid,
+            // Increase, decrease and total colours are listed only for the two waterfalls,
             // matching the totals option in the data group.
             yield return new Web.Core.Models.Summaries.SummaryNodes.PropertyRowNode(ChartText.Group_ColorCoding, new Web.Core.Models.Summaries.SummaryNodes.ListNode([..ColorCodingSummary(appearance)]));
         }
@@ -225,19 +226,19 @@ public class ChartSettingsSummaryBuilder : IChartSettingsSummaryBuilder
     // the same rule.
     private static string MajorGridLabel(AxisIndex index) => index switch
     {
-        AxisIndex.XAxis => ChartText.Label_XAxisMajorGrid,
+        AxisIndex.X => ChartText.Label_XAxisMajorGrid,
         _ => ChartText.Label_YAxisMajorGrid
     };
 
     private static string MinorGridLabel(AxisIndex index) => index switch
     {
-        AxisIndex.XAxis => ChartText.Label_XAxisMinorGrid,
+        AxisIndex.X => ChartText.Label_XAxisMinorGrid,
         _ => ChartText.Label_YAxisMinorGrid
     };
 
     private static string InterlacedLabel(AxisIndex index) => index switch
     {
-        AxisIndex.XAxis => ChartText.Label_XAxisInterlaced,
+        AxisIndex.X => ChartText.Label_XAxisInterlaced,
         _ => ChartText.Label_YAxisInterlaced
     };
 
@@ -246,7 +247,7 @@ public class ChartSettingsSummaryBuilder : IChartSettingsSummaryBuilder
 
     private static string PrimaryAxisLabel(AxisIndex index) => index switch
     {
-        AxisIndex.XAxis => ChartText.Label_PrimaryXAxis,
+        AxisIndex.X => ChartText.Label_PrimaryXAxis,
         _ => ChartText.Label_PrimaryYAxis
     };
 
@@ -255,7 +256,7 @@ public class ChartSettingsSummaryBuilder : IChartSettingsSummaryBuilder
     private static string OtherAxisLabel(AxisIndex index, int axisCount) =>
         (index switch
         {
-            AxisIndex.XAxis => ChartText.Label_OtherXAxis,
+            AxisIndex.X => ChartText.Label_OtherXAxis,
             _ => ChartText.Label_OtherYAxis
         }).FormatLocal(axisCount);
 
@@ -458,14 +459,14 @@ public class ChartSettingsSummaryBuilder : IChartSettingsSummaryBuilder
         // default label shown.
         yield return new Web.Core.Models.Summaries.SummaryNodes.PropertyNode(ChartText.Label_LabelColor, new Web.Core.Models.Summaries.SummaryNodes.ValueNode(appearance.UseChartColor ? ChartText.Label_UseChartColor : appearance.LabelColor ?? ChartText.Label_Default));
 
-        // Outside-label placement applies to both Pie and Doughnut; the total label applies to
-        // Doughnut only.
-        if (appearance.ChartType is ChartType.Doughnut or ChartType.Pie)
+        // Outside-label placement applies to both Pie and Donut; the total label applies to
+        // Donut only.
+        if (appearance.ChartType is ChartType.Donut or ChartType.Pie)
         {
             yield return new Web.Core.Models.Summaries.SummaryNodes.PropertyNode(ChartText.Label_PieLabelsOutside, new Web.Core.Models.Summaries.SummaryNodes.BooleanNode(appearance.LabelsOutsidePie));
         }
 
-        if (appearance.ChartType is ChartType.Doughnut)
+        if (appearance.ChartType is ChartType.Donut)
         {
             yield return new Web.Core.Models.Summaries.SummaryNodes.PropertyNode(ChartText.Label_ToggleTotalLabel, new Web.Core.Models.Summaries.SummaryNodes.BooleanNode(appearance.ShowTotalLabel));
         }

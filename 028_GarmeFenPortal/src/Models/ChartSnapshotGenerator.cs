@@ -3,6 +3,7 @@ using GarmeFen.Portal.Controls.UserControls.ResourceControls;
 using GarmeFen.Portal.ViewStates;
 using GarmeFen.Presentation.Charts;
 using GarmeFen.Resources.CellSets;
+using Pelvazo.Query.Connections;
 using Pelvazo.Threading;
 
 namespace GarmeFen.Portal.Models

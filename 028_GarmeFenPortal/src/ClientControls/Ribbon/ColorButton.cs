@@ -33,6 +33,14 @@ namespace GarmeFen.Portal.ClientControls.Ribbon
         }
 
         /// <summary>
+        /// No colour is set here: the client shows the current one (the waterfall colour buttons).
+        /// </summary>
+        public ColorButton(EventHandlerLocation handledOn, IThemeManager themeManager)
+            : this(handledOn, themeManager, (ComponentValueInfo)null)
+        {
+        }
+
+        /// <summary>
         /// The colour is the given expression (a colour or a theme reference).
         /// </summary>
         public ColorButton(EventHandlerLocation handledOn, IThemeManager themeManager, string colorExpression)

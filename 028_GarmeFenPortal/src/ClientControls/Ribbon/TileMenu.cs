@@ -20,5 +20,10 @@ namespace GarmeFen.Portal.ClientControls.Ribbon
             : base(handledOn)
         {
         }
+
+        /// <summary>
+        /// How many tiles the menu lays out on a row; 0 leaves the ribbon's default.
+        /// </summary>
+        public int ItemsPerRow { get; set; }
     }
 }

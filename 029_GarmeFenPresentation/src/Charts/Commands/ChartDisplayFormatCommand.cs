@@ -20,9 +20,9 @@ namespace GarmeFen.Presentation.Charts.Commands
             // starting point instead of parsing the literal "Custom".
             if (CoreSwitch.SectionsForNumberFormatting.Enabled && ChartDisplayFormat == "Custom")
             {
-                // Plain and ProcessKpi formats have no string worth carrying over, so they start
+                // Cube and Inherit formats have no string worth carrying over, so they start
                 // from an empty format; a null previous format also gives "".
-                var previousOrUnformattedFormat = _previousChartDisplayFormat?.FormatType is NumberFormatType.Plain or NumberFormatType.ProcessKpi
+                var previousOrUnformattedFormat = _previousChartDisplayFormat?.FormatType is NumberFormatType.Cube or NumberFormatType.Inherit
                     ? ""
                     : _previousChartDisplayFormat?.FormatString ?? "";
                 // This overwrites the public property, so running Execute again works from the

@@ -95,3 +95,57 @@ namespace GarmeFen.Presentation.Charts.Commands
         }
     }
 }
+
+namespace GarmeFen.Presentation.Charts.Commands
+{
+    /// <summary>
+    /// Cascading colour of the selected series or points (the whole chart when nothing is
+    /// selected); an empty colour expression becomes null, as the label colour's does.
+    /// </summary>
+    public class ChangeSelectionColorCommand : CascadingChartAppearanceCommand<string>
+    {
+        public ChangeSelectionColorCommand(IChartViewState viewState) : base(viewState) { }
+
+        public ComponentValueInfo Color { get; set; }
+
+        protected override string NewValue => Color?.Expression.NullIfEmpty();
+
+        protected override string NodeState(SeriesAppearance appearance) => appearance.Color;
+
+        protected override string CellState(PointAppearance appearance) => appearance.Color;
+
+        protected override string ChartState(ChartAppearanceSettings appearance) => appearance.Color;
+
+        protected override void SetNodeState(SeriesAppearance appearance, string newValue) => appearance.Color = newValue;
+
+        protected override void SetCellState(PointAppearance appearance, string newValue) => appearance.Color = newValue;
+
+        protected override void SetChartState(ChartAppearanceSettings appearance, string newValue) => appearance.Color = newValue;
+    }
+
+    /// <summary>
+    /// Cascading series size (one of <see cref="ChartAppearanceSettings.AvailableSizes"/>). Points
+    /// carry no size, so nothing is captured or set for them; the chart level falls back to the
+    /// default size.
+    /// </summary>
+    public class ChangeSeriesSizeCommand : CascadingChartAppearanceCommand<int?>
+    {
+        public ChangeSeriesSizeCommand(IChartViewState viewState) : base(viewState) { }
+
+        public int Size { get; set; }
+
+        protected override int? NewValue => Size;
+
+        protected override int? NodeState(SeriesAppearance appearance) => appearance.Size;
+
+        protected override int? CellState(PointAppearance appearance) => null;
+
+        protected override int? ChartState(ChartAppearanceSettings appearance) => appearance.Size;
+
+        protected override void SetNodeState(SeriesAppearance appearance, int? newValue) => appearance.Size = newValue;
+
+        protected override void SetCellState(PointAppearance appearance, int? newValue) { }
+
+        protected override void SetChartState(ChartAppearanceSettings appearance, int? newValue) => appearance.Size = newValue ?? ChartAppearanceSettings.DefaultSize;
+    }
+}

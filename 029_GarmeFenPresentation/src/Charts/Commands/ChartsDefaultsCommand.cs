@@ -42,8 +42,8 @@ namespace GarmeFen.Presentation.Charts.Commands
 
             _appearanceSettings.XAxes.Primary.DisplayLabels = true;
             _appearanceSettings.YAxes.Primary.DisplayLabels = true;
-            _appearanceSettings.XAxes.Primary.ChartDisplayUnits = DisplayUnitType.Whole;
-            _appearanceSettings.YAxes.Primary.ChartDisplayUnits = DisplayUnitType.Whole;
+            _appearanceSettings.XAxes.Primary.ChartDisplayUnits = DisplayUnitType.None;
+            _appearanceSettings.YAxes.Primary.ChartDisplayUnits = DisplayUnitType.None;
             _appearanceSettings.XAxes.Primary.ChartDisplayFormat = NumberFormat.Cube;
             _appearanceSettings.YAxes.Primary.ChartDisplayFormat = NumberFormat.Cube;
             // Decimal places and currency symbol come from the culture current when Execute runs,
@@ -54,10 +54,10 @@ namespace GarmeFen.Presentation.Charts.Commands
             _appearanceSettings.YAxes.Primary.ChartCurrencySymbol = CurrentCultures.Formatting.NumberFormat.CurrencySymbol;
             _appearanceSettings.XAxes.Primary.DisplayTicks = true;
             _appearanceSettings.YAxes.Primary.DisplayTicks = true;
-            _appearanceSettings.LabelOptions = LabelOptions.Labels;
+            _appearanceSettings.LabelOptions = LabelOptions.Category;
             // This is the baseline for every chart type. The type blocks below override parts of
             // it, so they must stay after it.
-            ThemeLegendPlacement = LegendPlacement.GradientBottom.ToValueString();
+            ThemeLegendPlacement = LegendPlacement.BottomCenter.ToValueString();
 
             // Bars and rows
             if (IsBar(_appearanceSettings.ChartType))
@@ -65,11 +65,11 @@ namespace GarmeFen.Presentation.Charts.Commands
                 _appearanceSettings.XAxes.Primary.DisplayLabels = false;
                 _appearanceSettings.XAxes.Primary.DisplayTicks = false;
                 _appearanceSettings.YAxes.Primary.DisplayTicks = false;
-                _appearanceSettings.LabelOptions = LabelOptions.LabelsAndValues;
+                _appearanceSettings.LabelOptions = LabelOptions.Category | LabelOptions.Value;
             }
-            // Scatterbar also counts as a bar, so it gets the bar settings above and also hides
+            // BarMarker also counts as a bar, so it gets the bar settings above and also hides
             // the Y major grid.
-            if (_appearanceSettings.ChartType == ChartType.Scatterbar)
+            if (_appearanceSettings.ChartType == ChartType.BarMarker)
             {
                 _appearanceSettings.YAxes.DisplayMajorGrid = false;
             }
@@ -80,11 +80,11 @@ namespace GarmeFen.Presentation.Charts.Commands
                 _appearanceSettings.XAxes.Primary.DisplayTicks = false;
                 _appearanceSettings.YAxes.Primary.DisplayTicks = false;
             }
-            // Milestone also counts as a column type. It gets ticks off on both axes from the
+            // ColumnMarker also counts as a column type. It gets ticks off on both axes from the
             // column block, then labels with values.
-            if (_appearanceSettings.ChartType == ChartType.Milestone)
+            if (_appearanceSettings.ChartType == ChartType.ColumnMarker)
             {
-                _appearanceSettings.LabelOptions = LabelOptions.LabelsAndValues;
+                _appearanceSettings.LabelOptions = LabelOptions.Category | LabelOptions.Value;
             }
 
             // lines, spline, area
@@ -98,8 +98,8 @@ namespace GarmeFen.Presentation.Charts.Commands
             {
                 // The legend moves to the right and labels become linked values, replacing the
                 // baseline label option.
-                ThemeLegendPlacement = LegendPlacement.Right.ToValueString();
-                _appearanceSettings.LabelOptions = LabelOptions.LinkedValues;
+                ThemeLegendPlacement = LegendPlacement.RightCenter.ToValueString();
+                _appearanceSettings.LabelOptions = LabelOptions.Value;
             }
 
             // Bubble
@@ -111,21 +111,21 @@ namespace GarmeFen.Presentation.Charts.Commands
         }
 
         /// <summary>
-        /// Scatterbar is part of the bar family here.
+        /// BarMarker is part of the bar family here.
         /// </summary>
         public bool IsBar(ChartType type)
         {
-            return type == ChartType.Bar || type == ChartType.ClusteredBar || type == ChartType.StackedBar || type == ChartType.Scatterbar;
+            return type == ChartType.Bar || type == ChartType.StackedBar100 || type == ChartType.StackedBar || type == ChartType.BarMarker;
         }
 
         public bool IsColumn(ChartType type)
         {
-            return type == ChartType.Column || type == ChartType.ClusteredColumn || type == ChartType.StackedColumn || type == ChartType.Milestone;
+            return type == ChartType.Column || type == ChartType.StackedColumn100 || type == ChartType.StackedColumn || type == ChartType.ColumnMarker;
         }
 
         public bool IsLineSplineArea(ChartType type)
         {
-            return type == ChartType.Line || type == ChartType.SmoothLine || type == ChartType.Area || type == ChartType.SmoothArea || type == ChartType.Spline;
+            return type == ChartType.Line || type == ChartType.Area || type == ChartType.StackedArea || type == ChartType.Spline;
         }
 
         private string ThemeLegendPlacement

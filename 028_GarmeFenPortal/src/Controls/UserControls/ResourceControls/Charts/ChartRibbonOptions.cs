@@ -123,7 +123,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Charts
                                   ChartText.Tooltip_LegendPlacement,
                                   "T_Chart_LegendPlacement"),
                 Group = ChartText.Label_View,
-                ImageContentPath = ResourceControlHelper.LegendPlacementImage[LegendPlacement.ManualPlot_VFill],
+                ImageContentPath = ResourceControlHelper.LegendPlacementImage[LegendPlacementDefault.Value],
                 SortOrder = sortOrder++,
                 Size = OptionItemSize.Big,
                 ItemsPerRow = 3,
@@ -163,7 +163,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Charts
             // literal text, while the other items use localized ChartText entries.
             return new DropDown
             {
-                Name = typeof(TreeMapTheme),
+                Name = typeof(OptionItemTypes.Chart.TreeMapTheme),
                 Text = "Theme",
                 ToolTip = "Theme",
                 ImageContentPath = PortalContent.Controls_UserControls_ResourceControls_Images_IconTheme_svg,

@@ -44,7 +44,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Charts
             yield return ChartType.StackedArea100;
             yield return ChartType.Line;
             yield return ChartType.Spline;
-            yield return ChartType.Marker;
+            yield return ChartType.ColumnMarker;
             yield return ChartType.Point;
             yield return ChartType.Bubble;
             yield return ChartType.BarMarker;
@@ -75,7 +75,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Charts
 
             yield return ChartType.ForceDirected;
             yield return ChartType.Maps;
-            yield return ChartType.PieV5;
+            yield return ChartType.Shapes;
         }
 
         public static Dictionary<ChartType, ContentPath> ChartTypeImage
@@ -104,7 +104,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Charts
                         {ChartType.StackedArea100, PortalContent.Controls_UserControls_ResourceControls_Charts_Images_Graphs___Stacked_Area_100_svg},
                         {ChartType.Point, PortalContent.Controls_UserControls_ResourceControls_Charts_Images_Graphs___Point_svg},
                         {ChartType.Bubble, PortalContent.Controls_UserControls_ResourceControls_Charts_Images_Graphs___Bubble_svg},
-                        {ChartType.Marker, PortalContent.Controls_UserControls_ResourceControls_Charts_Images_Graphs___ColumnMarker_svg},
+                        {ChartType.ColumnMarker, PortalContent.Controls_UserControls_ResourceControls_Charts_Images_Graphs___ColumnMarker_svg},
                         {ChartType.BarMarker, PortalContent.Controls_UserControls_ResourceControls_Charts_Images_Graphs___BarMarker_svg},
                         {ChartType.WordCloud, PortalContent.Controls_UserControls_ResourceControls_Charts_Images_Graphs___Word_Cloud_svg},
                         {ChartType.Pyramid, PortalContent.Controls_UserControls_ResourceControls_Charts_Images_Graphs___Pyramid_svg},
@@ -114,7 +114,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Charts
                         {ChartType.CircularGauge, PortalContent.Controls_UserControls_ResourceControls_Charts_Images_Graphs___CircularGauge_svg},
                         {ChartType.ForceDirected, PortalContent.Controls_UserControls_ResourceControls_Charts_Images_Graphs___Force_Directed_svg},
                         {ChartType.Maps, PortalContent.Controls_UserControls_ResourceControls_Charts_Images_Graphs___Maps_svg},
-                        {ChartType.PieV5, PortalContent.Controls_UserControls_ResourceControls_Shapes_IconShape_svg}
+                        {ChartType.Shapes, PortalContent.Controls_UserControls_ResourceControls_Shapes_IconShape_svg}
                     };
                 }
 
@@ -132,8 +132,8 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Charts
                     // the buttons built in TreeMapThemeItems.
                     _treeMapTheme = new Dictionary<TreeMapTheme, ContentPath>
                     {
-                        {TreeMapTheme.Default, null},
-                        {TreeMapTheme.CartesianReference, null}
+                        {TreeMapTheme.GradientByLevel, null},
+                        {TreeMapTheme.HeatMap, null}
                     };
                 }
 
@@ -159,9 +159,9 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Charts
         /// </summary>
         public static IEnumerable<LabelOptions> LabelOptionsOrder()
         {
-            yield return LabelOptions.BindingName;
-            yield return LabelOptions.MemberCaption;
-            yield return LabelOptions.BindingValue;
+            yield return LabelOptions.Series;
+            yield return LabelOptions.Category;
+            yield return LabelOptions.Value;
         }
 
         public static Dictionary<LabelOptions, ContentPath> LabelOptionsImages
@@ -172,9 +172,9 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Charts
                 {
                     _labelOptionsImages = new Dictionary<LabelOptions, ContentPath>
                     {
-                        {LabelOptions.BindingValue, PortalContent.Controls_UserControls_Images_FormattingNumberGeneral_svg},
-                        {LabelOptions.BindingName, PortalContent.Controls_TreeViews_DimensionTrees_Images_Measure_svg},
-                        {LabelOptions.MemberCaption, PortalContent.Controls_TreeViews_DimensionTrees_Images_Member_svg}
+                        {LabelOptions.Value, PortalContent.Controls_UserControls_Images_FormattingNumberGeneral_svg},
+                        {LabelOptions.Series, PortalContent.Controls_TreeViews_DimensionTrees_Images_Measure_svg},
+                        {LabelOptions.Category, PortalContent.Controls_TreeViews_DimensionTrees_Images_Member_svg}
                     };
                 }
 
@@ -188,13 +188,13 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Charts
         /// </summary>
         public static IEnumerable<NumberFormatType> SupportedChartNumberFormats(IOrganizationScopedProfile profile)
         {
-            yield return NumberFormatType.OrganizationDefault;
-            yield return NumberFormatType.TreatFirstCellAsPivotContext;
+            yield return NumberFormatType.Cube;
+            yield return NumberFormatType.Inherit;
             yield return NumberFormatType.General;
             yield return NumberFormatType.Number;
             yield return NumberFormatType.Currency;
             yield return NumberFormatType.Accounting;
-            yield return NumberFormatType.Percentage;
+            yield return NumberFormatType.Percent;
             yield return NumberFormatType.Scientific;
             // Custom is offered only when the profile's options use sections for number
             // formatting. The profile is read during enumeration, not when this method is called,
@@ -211,11 +211,11 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Charts
         /// </summary>
         public static IEnumerable<DisplayUnitType> SupportedChartDisplayUnits()
         {
-            yield return DisplayUnitType.Default;
+            yield return DisplayUnitType.Auto;
             yield return DisplayUnitType.Thousands;
             yield return DisplayUnitType.Millions;
             yield return DisplayUnitType.Billions;
-            yield return DisplayUnitType.Units;
+            yield return DisplayUnitType.None;
         }
 
         public static Dictionary<NumberFormatType, ContentPath> ChartNumberFormatImage
@@ -226,13 +226,13 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Charts
                 {
                     _chartNumberFormatImage = new Dictionary<NumberFormatType, ContentPath>
                     {
-                        {NumberFormatType.TreatFirstCellAsPivotContext, PortalContent.Controls_UserControls_ResourceControls_CellSets_Images_ShowPivotTable_svg},
-                        {NumberFormatType.OrganizationDefault, PortalContent.Controls_TreeViews_DimensionTrees_Images_Cube_svg},
+                        {NumberFormatType.Inherit, PortalContent.Controls_UserControls_ResourceControls_CellSets_Images_ShowPivotTable_svg},
+                        {NumberFormatType.Cube, PortalContent.Controls_TreeViews_DimensionTrees_Images_Cube_svg},
                         {NumberFormatType.General, PortalContent.Controls_UserControls_Images_FormattingNumberGeneral_svg},
                         {NumberFormatType.Number, PortalContent.Controls_UserControls_Images_FormattingNumberNumber_svg},
                         {NumberFormatType.Currency, PortalContent.Controls_UserControls_Images_FormattingNumberCurrency_svg},
                         {NumberFormatType.Accounting, PortalContent.Controls_UserControls_Images_FormattingNumberAccounting_svg},
-                        {NumberFormatType.Percentage, PortalContent.Controls_UserControls_Images_FormattingNumberPercent_svg},
+                        {NumberFormatType.Percent, PortalContent.Controls_UserControls_Images_FormattingNumberPercent_svg},
                         {NumberFormatType.Scientific, PortalContent.Controls_UserControls_Images_FormattingNumberScientific_svg},
                         {NumberFormatType.Custom, PortalContent.Controls_UserControls_Images_FormattingNumberCustom_svg}
                     };
@@ -490,7 +490,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Charts
             // that name.
             var options =
                 RibbonNumberFormatComboHelper.DisplayUnitOptions(EventHandlerLocation.Command, typeof (ChartDisplayUnits),
-                    DisplayUnitType.Default, "ChartDisplayUnitsCommand")
+                    DisplayUnitType.Auto, "ChartDisplayUnitsCommand")
                                              .ToArray();
 
             // ToArray above matters here. SetOwnerIds changes the items inside this array. If the
