@@ -18,8 +18,18 @@ using PelvazoTuple = Pelvazo.CubeModel.PelvazoTuple;
 
 namespace GarmeFen.Portal.Tests
 {
-    public class ChartSettingsSummaryTests
+    [Collection("PortalStatics")]
+    public class ChartSettingsSummaryTests : System.IDisposable
     {
+        private readonly IResourceTypeInfoManager _typeInfos = ResourceTypeInfoManager.Instance;
+
+        // A theme is a resource: its constructor looks up its type info (as ThemeTests sets it up).
+        public ChartSettingsSummaryTests() =>
+            ResourceTypeInfoManager.Instance = Mock.Of<IResourceTypeInfoManager>(m =>
+                m.GetType(It.IsAny<string>()) == typeof(Theme) && m.GetTypeInfo(typeof(Theme)) == new ThemeTypeInfo());
+
+        public void Dispose() => ResourceTypeInfoManager.Instance = _typeInfos;
+
         [Fact]
         public void WaterfallChartSummaryListsItsTotalsOptionAndEachSeriesUnderItsMemberName()
         {
