@@ -85,16 +85,15 @@ namespace GarmeFen.Portal.Models
         }
 
         /// <summary>
-        /// Drill-through cell sets get cell formatting and tooltips; every other resource renders
-        /// empty pivot tables instead. Both apply the resource's axis display mode.
+        /// Drill-through cell sets get the drill-through styles (their cell formatting); every other
+        /// resource renders with no extra options. Both apply the resource's axis display mode.
         /// </summary>
         private PivotTableOptions GetPivotTableOptions()
         {
             return
                 (this.ultraPivotTableViewState.Resource is DrillThroughCellSet
-                    ? PivotTableOptions.EnableCellFormatting |
-                      PivotTableOptions.EnableCellTooltips
-                    : PivotTableOptions.RenderEmptyPivotTables)
+                    ? PivotTableOptions.DrillThroughStyles
+                    : PivotTableOptions.None)
                 .WithAxisMode(this.ultraPivotTableViewState.Resource.PivotTableAppearance.DisplayAxes);
         }
 

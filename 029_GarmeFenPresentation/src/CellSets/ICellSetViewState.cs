@@ -10,7 +10,7 @@ namespace GarmeFen.Presentation.CellSets;
 /// A cell set's per-request view state: its resource, snapshot caches, paging, selections and the
 /// current user's rights on it (the portal's CellSetViewState; ChartViewState decorates it).
 /// </summary>
-public interface ICellSetViewState : ICellSetAppearance
+public interface ICellSetViewState : ICellSetAppearance, ICellSetSnapshotProvider
 {
     CellSetResource ResourceInstance { get; }
     ThemeStack ThemeOverrides { get; }
@@ -38,7 +38,6 @@ public interface ICellSetViewState : ICellSetAppearance
     IEnumerable<INodeAddress> SelectedRowNodes { get; }
     IEnumerable<IPelvazoTuple> SelectedCells { get; }
 
-    ICellSetSnapshot GetSnapshot();
     CellSetSnapshot GetCurrentSnapshot();
     CellSetSnapshot GetExistingSnapshot();
     CellSetSnapshot GetExistingSnapshotFromCache(ISnapshotCache cache);

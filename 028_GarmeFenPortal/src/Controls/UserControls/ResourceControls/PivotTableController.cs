@@ -46,6 +46,9 @@ using Enum = System.Enum;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
 {
+    // The ribbon's spin edit, not the Web control UserControls.SpinEdit (found first from this namespace).
+    using SpinEdit = GarmeFen.Portal.ClientControls.Ribbon.SpinEdit;
+
     public partial class PivotTableController : CellSetController, IPivotTableOptionContext
     {
         private static readonly Regex WhitespaceBetweenTags = new Regex(@"(</\w+>)\s+(<\w+)", RegexOptions.Compiled | RegexOptions.Singleline);
@@ -138,8 +141,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
                 {
                     // With design components hidden, these buttons are removed even when they were
                     // requested.
-                    result &= ~(PivotTableOptions.ShowLinkAttributesButton |
-                                PivotTableOptions.ShowReorderingButtons);
+                    result |= PivotTableOptions.DisableLinkAttributes;
                 }
 
                 return result;
@@ -208,9 +210,9 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
                 // Then the Pivot Table's query
                 .Append(ResourceInstance.Query)
                 // Check each query if any dimension is a resource part then yes
-                .Any(q => q.RecurseOnQuery(qp => qp is ResourcePart, 
+                .Any(q => q.RecurseOnQuery(qp => qp is ResourcePart, null, null,
                                            postTraverseProcessNode: null, 
-                                           predicate: qp => !qp.Dimensionality.Contains("[Measures]")).Any());
+                                           doNotRecurseOnPredicate: qp => !qp.Dimensionality.Contains("[Measures]")).Any());
         }
 
         /// <summary>
@@ -484,7 +486,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
         }
         private void SetTableBorderWidthToMinimumForStyle(string themeComponentValue)
         {
-            string minimumBorderWidth = themeComponentValue.GetMinimumBorderWidth().ToPlainString() + "px";
+            string minimumBorderWidth = BorderStyleExtensions.GetMinimumBorderWidth(themeComponentValue).ToPlainString() + "px";
             ResourceInstance.ResourceTheme[ResourceInstance.CellSetThemeSettings.TableBorderWidthKey] = minimumBorderWidth;
         }
         internal void SetCellBorderStyle(IDataSelections selections, PelvazoOptionItemBase optionItem)
@@ -498,7 +500,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
         private void SetBorderWidthToMinimumForStyle(IDataSelections selections, PelvazoOptionItemBase optionItem)
         {
             StyleProperty styleWidthPropertyName = GetWidthProperty(RibbonFormattingHelper.StyleProperties[optionItem.Name]);
-            string minimumBorderWidth = optionItem.Value.GetMinimumBorderWidth().ToPlainString() + "px";
+            string minimumBorderWidth = BorderStyleExtensions.GetMinimumBorderWidth(optionItem.Value).ToPlainString() + "px";
             FormatSelections(selections, styleWidthPropertyName, minimumBorderWidth);
         }
 
@@ -543,7 +545,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
             }
             // The resource stylesheet is marked dirty so the client reloads the CSS after any
             // formatting change.
-            PortalThemeManager.StylesheetGroupCssHasChanged(PortalThemeManager.ResourceStyleSheetsLinkId, PageKey);
+            PortalThemeManager.StylesheetGroupCssHasChanged(PortalThemeManager.ResourceStyleSheetsLinkId, PageKey.Current);
         }
 
         private void FormatHeaderSelections(IDataSelections selections, StyleProperty styleProperty, string value)
@@ -602,7 +604,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
                 case StyleProperty.BorderRightWidth:
                     return optionItem.Value;
 
-                case StyleProperty.PaddingBottom:
+                case StyleProperty.Margin:
                     return ((SpinEdit) optionItem).IntValue.ToPlainString() + "px";
 
                 case StyleProperty.FontWeight:
@@ -610,11 +612,9 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
 
                 case StyleProperty.FontStyle:
                 case StyleProperty.TextDecoration:
-                case StyleProperty.HorizontalBorderWidth:
                     return optionItem.Checked ? optionItem.Value : "none";
 
-                case StyleProperty.ForegroundColor:
-                case StyleProperty.Color:
+                case StyleProperty.ForeColor:
                 case StyleProperty.BorderTopColor:
                 case StyleProperty.BorderRightColor:
                 case StyleProperty.BorderBottomColor:
@@ -672,7 +672,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
         {
             switch (selectionMode)
             {
-                case NewSelectionMode.AllCells:
+                case NewSelectionMode.AllHeaders:
                     ClearHeadersCellFormatting();
                     break;
 
@@ -695,12 +695,12 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
                 default:
                     throw new InvalidOperationException("Unexpected selection mode.");
             }
-            PortalThemeManager.StylesheetGroupCssHasChanged(PortalThemeManager.ResourceStyleSheetsLinkId, PageKey);
+            PortalThemeManager.StylesheetGroupCssHasChanged(PortalThemeManager.ResourceStyleSheetsLinkId, PageKey.Current);
         }
 
         private void ClearHeadersCellFormatting()
         {
-            RemoveThemeComponent(NewSelectionMode.AllCells);
+            RemoveThemeComponent(NewSelectionMode.AllHeaders);
             RemoveThemeComponent(NewSelectionMode.AllColumnHeaders);
             RemoveThemeComponent(NewSelectionMode.AllRowHeaders);
             ResourceInstance.PivotTableAppearance.HeaderStyles.Clear();
@@ -731,8 +731,8 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
             ResourceInstance.PivotTableAppearance.RowAndColumnStyles.Clear();
             ResourceInstance.PivotTableAppearance.CellStyles.Clear();
             ResourceInstance.ClearAllNumberFormatting();
-            ResourceInstance.ResourceTheme.RemoveComponent(ThemeComponents.Portal.PivotTable.Items.Base.Even);
-            ResourceInstance.ResourceTheme.RemoveComponent(ThemeComponents.Portal.PivotTable.Items.AlternateRow.Odd);
+            ResourceInstance.ResourceTheme.RemoveComponent(ThemeComponents.Portal.PivotTable.Items.Base.BackgroundColor);
+            ResourceInstance.ResourceTheme.RemoveComponent(ThemeComponents.Portal.PivotTable.Items.AlternateRow.BackgroundColor);
             UpdateCellFormatting();
         }
 
@@ -952,7 +952,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
         {
             get
             {
-                return PortalThemeManager.GetRegisterStylesheetScript(PageKey,
+                return PortalThemeManager.GetRegisterStylesheetScript(PageKey.Current,
                     new List<string>() {PortalThemeManager.ResourceStyleSheetsLinkId});
             }
         }
@@ -1107,6 +1107,22 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
             return false;
         }
 
+        private static bool OnlyLastRowCellsSelected(IDataSelections selections, CellSetSnapshot snapshot)
+        {
+            // The bottom edge: every selected cell lies in the last visible row.
+            if (snapshot.VisibleRowNodes.None() || selections.Cells.None()) { return false; }
+            NodeAddressHash lastRow = snapshot.VisibleRowNodes.Last().NodeValue.Address.Hash;
+            return selections.Cells.All(cell => new[] { cell.Node1, cell.Node2 }.Any(n => n.IsRowNode && lastRow.Equals(n.Address.Hash)));
+        }
+
+        private static bool OnlyLastColumnCellsSelected(IDataSelections selections, CellSetSnapshot snapshot)
+        {
+            // The right edge: every selected cell lies in the last visible column.
+            if (snapshot.VisibleColumnNodes.None() || selections.Cells.None()) { return false; }
+            NodeAddressHash lastColumn = snapshot.VisibleColumnNodes.Last().NodeValue.Address.Hash;
+            return selections.Cells.All(cell => new[] { cell.Node1, cell.Node2 }.Any(n => n.IsColumnNode && lastColumn.Equals(n.Address.Hash)));
+        }
+
         private static bool OnlyTopEdgeColumnHeaderCellsSelected(IDataSelections selections, CellSetSnapshot snapshot)
         {
             // Both edge checks guard on visible row nodes, so an empty table never reports edge
@@ -1205,7 +1221,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
                     }
                     return ThemeLevel.Cells;
 
-                case NewSelectionMode.AllCells:
+                case NewSelectionMode.AllHeaders:
                     return ThemeLevel.Headers;
 
                 case NewSelectionMode.AllColumnHeaders:
@@ -1354,7 +1370,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
                 ResourceInstance.ResourceTheme[key] = value;
             }
 
-            PortalThemeManager.StylesheetGroupCssHasChanged(PortalThemeManager.ResourceStyleSheetsLinkId, PageKey);
+            PortalThemeManager.StylesheetGroupCssHasChanged(PortalThemeManager.ResourceStyleSheetsLinkId, PageKey.Current);
         }
 
         #endregion StyleComponents
@@ -1611,7 +1627,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
             IDataSelections selections = clientSelections.ToDataSelections(snapshot);
             NodeSelection resizeHeader = snapshot.FindNode(NodeAddressHash.Parse(resizeHeaderHash));
 
-            var resizingProperty = widthResize ? StyleProperty.HeaderWidth : StyleProperty.Height;
+            var resizingProperty = widthResize ? StyleProperty.Width : StyleProperty.Height;
             if (resizeHeader.IsColumnNode)
             {
                 if (resizingProperty == StyleProperty.Height)
@@ -1751,7 +1767,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
             NTreeNode<PartialTupleTreeNodeInfo> node, bool isRowNode)
         {
             return isRowNode
-                ? new NodeAddress(node.NodeValue.Address.Tuple, ignoreNumberOfMembers: true)
+                ? new NodeAddress(node.NodeValue.Address.Tuple, isAggregate: true)
                 : node.NodeValue.Address;
         }
 
@@ -1763,7 +1779,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
             {
                 var styleProperties = ResourceInstance.PivotTableAppearance.HeaderStyles.GetOrAdd(
                     rowHeaderSelection.FormattingAddress, _ => new SerializableDictionary<StyleProperty, string>());
-                var indentionString = styleProperties[StyleProperty.HorizontalIndention] ?? "0";
+                var indentionString = styleProperties[StyleProperty.Indents] ?? "0";
                 // Indents are always stored in invariant form by ToPlainString, so they are parsed
                 // back with the invariant culture. A missing value counts as "0".
                 int indenting = int.Parse(indentionString, CultureInfo.InvariantCulture);
@@ -1774,7 +1790,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
                 // example, at depth 2 with a stored indent of -5, the value becomes max(max(-5,
                 // -2) - 1, -2) = -2.
                 var newIndenting = Math.Max(Math.Max(indenting, -depth) + (increase ? 1 : -1), -depth);
-                styleProperties[StyleProperty.HorizontalIndention] = newIndenting.ToPlainString();
+                styleProperties[StyleProperty.Indents] = newIndenting.ToPlainString();
             }
         }
         
@@ -1958,7 +1974,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
 
         internal void SetMemberLevelGradient(object sender, OptionItemEventArgs args)
         {
-            ResourceInstance.ResourceTheme[ThemeComponents.Portal.PivotTable.Formatting.DecreaseIndentationByOneForEachLevelDown] = args.Item.Checked.ToString();
+            ResourceInstance.ResourceTheme[ThemeComponents.Portal.PivotTable.Formatting.MemberLevelGradient] = args.Item.Checked.ToString();
         }
 
         internal void IncreaseHeaderIndenting(object sender, OptionItemEventArgs args)

@@ -122,7 +122,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
         {
             get
             {
-                return (_columnsContainResourcePart ?? (_columnsContainResourcePart = CellSet.ColumnTree.LeafNodesOnly.Any(n => n.FindResourcePart(ResourceInstance.Query).IfIs(rp => rp.DisplayType == InlineResourceDisplay.Inline)))).Value;
+                return (_columnsContainResourcePart ?? (_columnsContainResourcePart = CellSet.ColumnTree.LeafNodesOnly.Any(n => n.FindResourcePart(ResourceInstance.Query).IfIs<ResourcePart>(rp => rp.DisplayType == InlineResourceDisplay.Default)))).Value;
             }
         }
 
@@ -130,7 +130,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
         {
             get
             {
-                return (_rowsContainResourcePart ?? (_rowsContainResourcePart = CellSet.RowTree.LeafNodesOnly.Any(n => n.FindResourcePart(ResourceInstance.Query).IfIs(rp => rp.DisplayType == InlineResourceDisplay.Inline)))).Value;
+                return (_rowsContainResourcePart ?? (_rowsContainResourcePart = CellSet.RowTree.LeafNodesOnly.Any(n => n.FindResourcePart(ResourceInstance.Query).IfIs<ResourcePart>(rp => rp.DisplayType == InlineResourceDisplay.Default)))).Value;
             }
         }
 
@@ -452,6 +452,12 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
             CellSet.RowHierarchies.ForEach((node, i) => headerRow.Cells.Add(BuildHierarchyHeader(node, i)));
         }
 
+        /// <summary>
+        /// The node's address hash in the form the client sends back in its selections (read with
+        /// NodeAddressHash.Parse).
+        /// </summary>
+        private static string GetClientSideAddressHash(NTreeNode<PartialTupleTreeNodeInfo> node) => node.NodeValue.Address.Hash.ToString();
+
         private HtmlTableCell BuildHierarchyHeader(NTreeNode<PartialTupleTreeNodeInfo> node, int sectionIndex)
         {
             var headerCell = new HtmlTableCell();
@@ -468,11 +474,11 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
             else
             {
                 headerCell.InnerHtml = NumberedRows ? string.Empty : CreateRenderedNodeCaption(node, false);
-                headerCell.Controls.AddAt(0, BuildExpandCollapseButton(ExpandableState.None));
+                headerCell.Controls.AddAt(0, BuildExpandCollapseButton(ExpandableState.NoExpand));
             }
 
             AddHierarchyHeaderStyle(node, sectionIndex);
-            var classList = new List<string> { PivotTableCssHelper.HeaderClass, PivotTableCssHelper.RowHeaderSectionHeaderClass, PivotTableCssHelper.RowHeaderColumnToClass(sectionIndex), PivotTableCssHelper.MemberLevelToClass(0), PivotTableCssHelper.ExpandableStateToClass(ExpandableState.None) };
+            var classList = new List<string> { PivotTableCssHelper.HeaderClass, PivotTableCssHelper.RowHeaderSectionHeaderClass, PivotTableCssHelper.RowHeaderColumnToClass(sectionIndex), PivotTableCssHelper.MemberLevelToClass(0), PivotTableCssHelper.ExpandableStateToClass(ExpandableState.NoExpand) };
             headerCell.Attributes.Add("class", classList.Join(" "));
             return headerCell;
         }
@@ -754,7 +760,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
                             {
                                 // An empty value uses the theme's null text as markup. NullIfEmpty
                                 // makes an empty theme value produce no content.
-                                cell.InnerHtml = ResourceInstance.ResourceTheme[ThemeComponents.Portal.PivotTable.Formatting.NullFormatting].NullIfEmpty();
+                                cell.InnerHtml = ResourceInstance.ResourceTheme[ThemeComponents.Portal.PivotTable.Formatting.EmptyCellDefaultValue].NullIfEmpty();
                             }
                         }
                     }
@@ -929,7 +935,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
             var cubeTuple = new NodeAddress(node.NodeValue.Address.Tuple, true);
             if (ResourceInstance.PivotTableAppearance.HeaderStyles.ContainsKey(cubeTuple))
             {
-                indents += int.Parse(ResourceInstance.PivotTableAppearance.HeaderStyles[cubeTuple][StyleProperty.Indent] ?? "0", CultureInfo.InvariantCulture);
+                indents += int.Parse(ResourceInstance.PivotTableAppearance.HeaderStyles[cubeTuple][StyleProperty.Indents] ?? "0", CultureInfo.InvariantCulture);
             }
 
             // The largest indent seen decides how many indent rules BuildStyleTag writes, so this
@@ -1245,7 +1251,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
             var selector = PivotTableCssHelper.ColumnHeaderSelector(level, col, isLastColumn);
             // If any row leaf holds an inline resource, every column header is widened, so each
             // column has room for the embedded content.
-            if (RowsContainResourcePart || (node.IsLeafNode && node.FindResourcePart(ResourceInstance.Query).IfIs(rp => rp.DisplayType == InlineResourceDisplay.Inline)))
+            if (RowsContainResourcePart || (node.IsLeafNode && node.FindResourcePart(ResourceInstance.Query).IfIs<ResourcePart>(rp => rp.DisplayType == InlineResourceDisplay.Default)))
             {
                 _styleGenerator.AddStyle(selector, StyleProperty.Width, DefaultInlineResourceWidth);
             }
@@ -1286,7 +1292,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
             }
 
             // Inline resources on columns give every row the default height, for the same reason.
-            if (ColumnsContainResourcePart || (node.IsLeafNode && node.FindResourcePart(ResourceInstance.Query).IfIs(rp => rp.DisplayType == InlineResourceDisplay.Inline)))
+            if (ColumnsContainResourcePart || (node.IsLeafNode && node.FindResourcePart(ResourceInstance.Query).IfIs<ResourcePart>(rp => rp.DisplayType == InlineResourceDisplay.Default)))
             {
                 _styleGenerator.AddStyle(selector, StyleProperty.Height, DefaultInlineResourceHeight);
             }
@@ -1448,7 +1454,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
         {
             get
             {
-                var value = _themeManager[GarmeFen.Resources.Themes.ThemeComponents.Portal.PivotTable.Formatting.EnableMemberLevelGradient];
+                var value = _themeManager[GarmeFen.Resources.Themes.ThemeComponents.Portal.PivotTable.Formatting.MemberLevelGradient];
                 // The gradient is on only when the theme value parses as true; a missing or bad
                 // value means off.
                 return bool.TryParse(value, out var enabled) && enabled;
@@ -1481,7 +1487,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
             {
                 if (_headerMargin == null)
                 {
-                    var themeValue = _themeManager[GarmeFen.Resources.Themes.ThemeComponents.Portal.PivotTable.Header.Base.LeftMargin].NullIfEmpty() ?? _themeManager[GarmeFen.Resources.Themes.ThemeComponents.Portal.PivotTable.Base.LeftMargin].NullIfEmpty() ?? "0px";
+                    var themeValue = _themeManager[GarmeFen.Resources.Themes.ThemeComponents.Portal.PivotTable.Header.Base.Margin].NullIfEmpty() ?? _themeManager[GarmeFen.Resources.Themes.ThemeComponents.Portal.PivotTable.Base.Padding].NullIfEmpty() ?? "0px";
                     var unit = new System.Web.UI.WebControls.Unit(themeValue, CultureInfo.InvariantCulture);
                     // Any CSS unit is read for its number only, so "8em" counts as 8 pixels.
                     _headerMargin = (int)unit.Value;
@@ -1494,7 +1500,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
         private SerializableDictionary<StyleProperty, string> BuildIndentStyle(int indents)
         {
             var cellStyle = new SerializableDictionary<StyleProperty, string>();
-            cellStyle.Add(StyleProperty.LeftMargin, $"{GetIndentAmount(indents)}px !important");
+            cellStyle.Add(StyleProperty.PaddingLeft, $"{GetIndentAmount(indents)}px !important");
             return cellStyle;
         }
 

@@ -23,10 +23,11 @@ namespace GarmeFen.Resources.CellSets
 
         /// <summary>
         /// Row nodes are formatted through a fresh NodeAddress made from the tuple with the flag
-        /// set to true; nodes in other trees use their own address. The cast to PelvazoTuple fails if
+        /// set to true; nodes in other trees use their own address (a NodeAddress, the only kind; the
+        /// appearance's style dictionaries are keyed by it). The cast to PelvazoTuple fails if
         /// the tuple is another IPelvazoTuple type.
         /// </summary>
-        public INodeAddress FormattingAddress
+        public NodeAddress FormattingAddress
         {
             get
             {
@@ -34,7 +35,7 @@ namespace GarmeFen.Resources.CellSets
                 {
                     return new NodeAddress((PelvazoTuple)Address.Tuple, true);
                 }
-                return Address;
+                return (NodeAddress)Address;
             }
         }
 

@@ -96,27 +96,25 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.PivotTables
                 // down still apply.
                 if (!headerNode.NodeValue.ExpansionSuppressed)
                 {
-                    // ExpandableExpanded and ExpandableSummary yield Expand, while NotExpandable
-                    // and NotExpandableSummary yield Collapse. Any other state yields neither.
-                    if (headerNode.NodeValue.ExpandableState == ExpandableState.ExpandableExpanded ||
-                        headerNode.NodeValue.ExpandableState == ExpandableState.ExpandableSummary)
+                    // Expandable yields Expand, while Collapsible yields Collapse (ordinary and
+                    // summary nodes share these states). Any other state yields neither.
+                    if (headerNode.NodeValue.ExpandableState == ExpandableState.Expandable)
                     {
                         yield return new AnalysisContextAction(AnalysisContextActionType.Expand);
                     }
-                    else if (headerNode.NodeValue.ExpandableState == ExpandableState.NotExpandable ||
-                        headerNode.NodeValue.ExpandableState == ExpandableState.NotExpandableSummary)
+                    else if (headerNode.NodeValue.ExpandableState == ExpandableState.Collapsible)
                     {
                         yield return new AnalysisContextAction(AnalysisContextActionType.Collapse);
                     }
                 }
 
-                // CollapseLevel needs both the NotExpandable state and at least one expansion
+                // CollapseLevel needs both the Collapsible state and at least one expansion
                 // recorded on the member's level in the resource.
-                if (headerNode.NodeValue.ExpandableState == ExpandableState.ExpandableExpanded)
+                if (headerNode.NodeValue.ExpandableState == ExpandableState.Expandable)
                 {
                     yield return new AnalysisContextAction(AnalysisContextActionType.ExpandLevel);
                 }
-                else if (headerNode.NodeValue.ExpandableState == ExpandableState.NotExpandable &&
+                else if (headerNode.NodeValue.ExpandableState == ExpandableState.Collapsible &&
                          resource.LevelHasExpansions(header.NodeMember))
                 {
                     yield return new AnalysisContextAction(AnalysisContextActionType.CollapseLevel);

@@ -73,17 +73,17 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.PivotTables
         /// base theme, then the pivot table base theme. NullIfEmpty lets an empty theme value fall
         /// through to the next one.
         /// </summary>
-        private int SectionHeaderPadding(SerializableDictionary<StyleProperty, string> sectionHeaderStyles) => Parse(sectionHeaderStyles.GetOrDefault(StyleProperty.Padding) ?? _themeManager[ThemeComponents.Header.Column.Padding].NullIfEmpty() ?? _themeManager[HeaderThemeComponents.Base.Padding].NullIfEmpty() ?? _themeManager[ThemeBase.Padding]);
-        private int SectionHeaderLeftBorderWidth(SerializableDictionary<StyleProperty, string> sectionHeaderStyles) => Parse(sectionHeaderStyles.GetOrDefault(StyleProperty.BorderLeftWidth) ?? _themeManager[ThemeComponents.Header.Column.BorderLeftWidth].NullIfEmpty() ?? _themeManager[ThemeBase.BorderLeftWidth]);
-        private int SectionHeaderRightBorderWidth(SerializableDictionary<StyleProperty, string> sectionHeaderStyles) => Parse(sectionHeaderStyles.GetOrDefault(StyleProperty.BorderRightWidth) ?? _themeManager[ThemeComponents.Header.Column.BorderRightWidth].NullIfEmpty() ?? _themeManager[ThemeBase.BorderRightWidth]);
+        private int SectionHeaderPadding(SerializableDictionary<StyleProperty, string> sectionHeaderStyles) => Parse(sectionHeaderStyles.GetOrDefault(StyleProperty.Margin) ?? _themeManager[ThemeComponents.Header.Column.Margin].NullIfEmpty() ?? _themeManager[HeaderThemeComponents.Base.Margin].NullIfEmpty() ?? _themeManager[ThemeBase.Padding]);
+        private int SectionHeaderLeftBorderWidth(SerializableDictionary<StyleProperty, string> sectionHeaderStyles) => Parse(sectionHeaderStyles.GetOrDefault(StyleProperty.BorderLeftWidth) ?? _themeManager[ThemeComponents.Header.Column.LeftBorderWidth].NullIfEmpty() ?? _themeManager[ThemeBase.LeftBorderWidth]);
+        private int SectionHeaderRightBorderWidth(SerializableDictionary<StyleProperty, string> sectionHeaderStyles) => Parse(sectionHeaderStyles.GetOrDefault(StyleProperty.BorderRightWidth) ?? _themeManager[ThemeComponents.Header.Column.VerticalBorderWidth].NullIfEmpty() ?? _themeManager[ThemeBase.VerticalBorderWidth]);
 
         /// <summary>
         /// Same fallback chain as the section header, but starting from this header's own style and
         /// the row header theme.
         /// </summary>
-        private int RowHeaderPadding(NodeAddress headerAddress) => Parse(HeaderStyle(headerAddress, StyleProperty.Padding) ?? _themeManager[ThemeComponents.Header.Row.Padding].NullIfEmpty() ?? _themeManager[HeaderThemeComponents.Base.Padding].NullIfEmpty() ?? _themeManager[ThemeBase.Padding]);
-        private int RowHeaderLeftBorderWidth(NodeAddress headerAddress) => Parse(HeaderStyle(headerAddress, StyleProperty.BorderLeftWidth) ?? _themeManager[ThemeComponents.Header.Row.BorderLeftWidth].NullIfEmpty() ?? _themeManager[ThemeBase.BorderLeftWidth]);
-        private int RowHeaderRightBorderWidth(NodeAddress headerAddress) => Parse(HeaderStyle(headerAddress, StyleProperty.BorderRightWidth) ?? _themeManager[ThemeComponents.Header.Row.BorderRightWidth].NullIfEmpty() ?? _themeManager[ThemeBase.BorderRightWidth]);
+        private int RowHeaderPadding(NodeAddress headerAddress) => Parse(HeaderStyle(headerAddress, StyleProperty.Margin) ?? _themeManager[ThemeComponents.Header.Row.Margin].NullIfEmpty() ?? _themeManager[HeaderThemeComponents.Base.Margin].NullIfEmpty() ?? _themeManager[ThemeBase.Padding]);
+        private int RowHeaderLeftBorderWidth(NodeAddress headerAddress) => Parse(HeaderStyle(headerAddress, StyleProperty.BorderLeftWidth) ?? _themeManager[ThemeComponents.Header.Row.LeftBorderWidth].NullIfEmpty() ?? _themeManager[ThemeBase.LeftBorderWidth]);
+        private int RowHeaderRightBorderWidth(NodeAddress headerAddress) => Parse(HeaderStyle(headerAddress, StyleProperty.BorderRightWidth) ?? _themeManager[ThemeComponents.Header.Row.VerticalBorderWidth].NullIfEmpty() ?? _themeManager[ThemeBase.VerticalBorderWidth]);
 
         /// <summary>
         /// Unit.Parse accepts values like "4px" or "4". The fraction is truncated, so "1.5px"

@@ -20,13 +20,13 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.PivotTables
         {
             switch (selectionMode)
             {
-                case NewSelectionMode.Headers:
+                case NewSelectionMode.AllHeaders:
                     return GetStyleComponents(ThemeLevel.Headers);
-                case NewSelectionMode.ColumnHeaders:
+                case NewSelectionMode.AllColumnHeaders:
                     return GetStyleComponents(ThemeLevel.ColumnHeaders);
-                case NewSelectionMode.RowHeaders:
+                case NewSelectionMode.AllRowHeaders:
                     return GetStyleComponents(ThemeLevel.RowHeaders);
-                case NewSelectionMode.Cells:
+                case NewSelectionMode.AllCells:
                     return GetStyleComponents(ThemeLevel.Cells);
             }
 
@@ -108,7 +108,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.PivotTables
         {
             return new StyleComponentCollection
                        {
-                           new StyleComponent(StyleProperty.FontFace,
+                           new StyleComponent(StyleProperty.FontFamily,
                                               componentNamespaces, "FontFace"),
                            new StyleComponent(StyleProperty.FontSize, 
                                               componentNamespaces, "FontSize"),
@@ -116,7 +116,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.PivotTables
                                               componentNamespaces, "FontWeight"),
                            new StyleComponent(StyleProperty.FontStyle, 
                                               componentNamespaces, "FontStyle"),
-                           new StyleComponent(StyleProperty.Color, 
+                           new StyleComponent(StyleProperty.ForeColor, 
                                               componentNamespaces, "FontColor"),
                            new StyleComponent(StyleProperty.BackgroundColor, 
                                               componentNamespaces, "BackgroundColor"),
@@ -129,7 +129,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.PivotTables
                            new StyleComponent(StyleProperty.BorderLeftWidth, 
                                               componentNamespaces, 
                                               "LeftBorderWidth"),
-                           new StyleComponent(StyleProperty.BorderVerticalWidth, 
+                           new StyleComponent(StyleProperty.BorderRightWidth, 
                                               componentNamespaces, 
                                               "VerticalBorderWidth"),
                            new StyleComponent(StyleProperty.BorderBottomWidth, 
@@ -143,7 +143,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.PivotTables
                            new StyleComponent(StyleProperty.BorderLeftColor, 
                                               componentNamespaces, 
                                               "LeftBorderColor"),
-                           new StyleComponent(StyleProperty.BorderVerticalColor, 
+                           new StyleComponent(StyleProperty.BorderRightColor, 
                                               componentNamespaces, 
                                               "VerticalBorderColor"),
                            new StyleComponent(StyleProperty.BorderBottomColor, 
@@ -157,7 +157,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.PivotTables
                            new StyleComponent(StyleProperty.BorderLeftStyle, 
                                               componentNamespaces, 
                                               "LeftBorderStyle"),
-                           new StyleComponent(StyleProperty.BorderVerticalStyle, 
+                           new StyleComponent(StyleProperty.BorderRightStyle, 
                                               componentNamespaces, 
                                               "VerticalBorderStyle"),
                            new StyleComponent(StyleProperty.BorderBottomStyle, 
@@ -167,7 +167,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.PivotTables
                            new StyleComponent(StyleProperty.Margin, 
                                               componentNamespaces, 
                                               "Margin"),
-                           new StyleComponent(StyleProperty.TextAlign, 
+                           new StyleComponent(StyleProperty.Alignment, 
                                               componentNamespaces, 
                                               "TextAlign"),
                        };
