@@ -16,8 +16,8 @@ public class DrillThroughCellSetInteractive : CellSetInteractive<DrillThroughCel
     {
         base.OnInitSafe(e);
         pivotTableView.OptionProvider.RibbonOptions = PivotTableRibbonOptions.Minimal;
-        // Clears only the drill-through flag, leaving other enabled modules as they are.
-        pivotTableView.EnabledModules &= ~PivotTableModules.DrillThrough;
+        // Clears only the drill-down flag (no drilling from a drill-through table), leaving other enabled modules as they are.
+        pivotTableView.EnabledModules &= ~PivotTableModules.DrillDown;
         if(FirstTimeLoaded)
         {
             // Options are set only on first load so later postbacks keep any changes held in
