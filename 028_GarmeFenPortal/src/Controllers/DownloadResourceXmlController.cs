@@ -81,7 +81,7 @@ namespace GarmeFen.Portal.Controllers
         {
             try
             {
-                var isJsonResource = resourceXml.Element(nameof(ModelResource.JsonString));
+                var isJsonResource = resourceXml.Element(nameof(IJsonResource.JsonString));
                 if (isJsonResource != null)
                 {
                     // This changes the Formatting of the JsonSettings.Persistence object that the

@@ -4,6 +4,7 @@ using GarmeFen.Portal.Models;
 using GarmeFen.Resources.Query;
 using GarmeFen.Resources.ReportPacks;
 using Pelvazo.Query;
+using Pelvazo.Query.QueryParts;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Api;
 using Pelvazo.Web.Core.Mvc;

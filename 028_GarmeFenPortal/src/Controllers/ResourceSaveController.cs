@@ -77,7 +77,7 @@ namespace GarmeFen.Portal.Controllers
             // Name rules are checked first so a bad name fails without loading the target or
             // destination.
             if (_resourceNameValidator.ValidateResourceName(resourceName) is var nameValidateStatus
-                and not NameValidateStatus.Valid)
+                and not NameValidateStatus.Success)
             {
                 // The name is invalid, exit early
                 return JsonNetResult.CreateForTypeScript(new SaveValidation(SaveValidationAction.Failed, nameValidateStatus.ToMessage()));
@@ -97,8 +97,8 @@ namespace GarmeFen.Portal.Controllers
             // duplicate and replace fails.
             var action = result.Status switch
             {
-                ValidateSaveStatus.NoDuplicateFound => SaveValidationAction.Succeeded,
-                ValidateSaveStatus.DuplicateFoundForReplace => SaveValidationAction.ConfirmationRequired,
+                ValidateSaveStatus.Success => SaveValidationAction.Succeeded,
+                ValidateSaveStatus.Overwrite => SaveValidationAction.ConfirmationRequired,
                 _ => SaveValidationAction.Failed,
             };
 
@@ -106,11 +106,11 @@ namespace GarmeFen.Portal.Controllers
             // message.
             var message = result.Status switch
             {
-                ValidateSaveStatus.DuplicateFolderExists => ModalPopupText.MessageBoxText_UserDoesNotHavePermissionNew,
-                ValidateSaveStatus.DuplicateFileExists => ModalPopupText.MessageBoxText_CannotReplaceResource,
-                ValidateSaveStatus.SystemContentReplacement => ModalPopupText.MessageText_CannotOverwriteSystemContent,
-                ValidateSaveStatus.ReadOnlyResourceReplacement => ModalPopupText.MessageText_CannotOverwriteReadOnlyContent,
-                ValidateSaveStatus.DestinationResourceDeleted => ModalPopupText.MessageBoxText_SelectedDestinationNoLongerExists,
+                ValidateSaveStatus.NoAccess => ModalPopupText.MessageBoxText_UserDoesNotHavePermissionNew,
+                ValidateSaveStatus.CannotOverwrite => ModalPopupText.MessageBoxText_CannotReplaceResource,
+                ValidateSaveStatus.SystemContent => ModalPopupText.MessageText_CannotOverwriteSystemContent,
+                ValidateSaveStatus.ReadOnlyContent => ModalPopupText.MessageText_CannotOverwriteReadOnlyContent,
+                ValidateSaveStatus.DestinationNoLongerExists => ModalPopupText.MessageBoxText_SelectedDestinationNoLongerExists,
                 _ => result.Message
             };
 

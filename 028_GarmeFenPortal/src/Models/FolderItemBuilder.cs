@@ -4,6 +4,7 @@ using GarmeFen.Core.Persistence.SearchFilters;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;
 using Pelvazo.Web.Core.Resources;
+using Pelvazo.Web.Core;
 
 namespace GarmeFen.Portal.Models;
 

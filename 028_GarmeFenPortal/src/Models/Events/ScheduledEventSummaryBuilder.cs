@@ -57,15 +57,15 @@ namespace GarmeFen.Portal.Models.Events
 			// earlier offset, so the shown instant can differ from the stored wall clock.
 			yield return new PropertyRowNode(
 				UserControlText.Label_StartDate,
-				new DateTimeNode(item.StartDateTime.InZoneLeniently(item.TimeZone).ToDateTimeUtc(),DateTimeFormat.DateTime));
+				new DateTimeNode(item.StartDateTime.InZoneLeniently(item.TimeZone).ToDateTimeUtc(),DateTimeFormat.ShortDateShortTime));
 			yield return new PropertyRowNode(
 				UserControlText.Label_EndDate,
 				item.RecurrenceRange switch{
 					RecurrenceRange.NoEndDate => new ValueNode(ScheduledEventText.Label_NoEndDate),
-					RecurrenceRange.Occurrences => new ValueNode(ScheduledEventText.Label_NOccurrences.FormatWith(item.OccurrenceCount)),
-					RecurrenceRange.Date => new DateTimeNode(
+					RecurrenceRange.OccurrenceCount => new ValueNode(ScheduledEventText.Label_NOccurrences.FormatWith(item.OccurrenceCount)),
+					RecurrenceRange.EndByDate => new DateTimeNode(
 						item.EndDate!.At(new NodaTime.LocalTime(23, 59)).InZoneLeniently(item.TimeZone).ToDateTimeUtc(),
-						DateTimeFormat.DateTime),
+						DateTimeFormat.ShortDateShortTime),
 					_ => throw new ArgumentOutOfRangeException()
 		});
 		}
@@ -73,7 +73,7 @@ namespace GarmeFen.Portal.Models.Events
 		{
 			yield return new PropertyRowNode(
 				UserControlText.Label_PublicationTime,
-				new DateTimeNode(item.StartDateTime.InZoneLeniently(item.TimeZone).ToDateTimeUtc(), DateTimeFormat.Clock));
+				new DateTimeNode(item.StartDateTime.InZoneLeniently(item.TimeZone).ToDateTimeUtc(), DateTimeFormat.ShortTime));
 
 			foreach (var recurrence in RecurrenceSummary(item.RecurrenceEvent))
 				yield return recurrence;
