@@ -507,9 +507,9 @@ namespace Pelvazo.Collections
             source.ToDictionarySafe(keySelector, item => item);
 
         [Pure]
-        public static Dictionary<TKey, TValue> ToDictionarySafe<T, TKey, TValue>(this IEnumerable<T> source, Func<T, TKey> keySelector, Func<T, TValue> valueSelector)
+        public static Dictionary<TKey, TValue> ToDictionarySafe<T, TKey, TValue>(this IEnumerable<T> source, Func<T, TKey> keySelector, Func<T, TValue> valueSelector, IEqualityComparer<TKey> comparer = null)
         {
-            var result = new Dictionary<TKey, TValue>();
+            var result = new Dictionary<TKey, TValue>(comparer);
             foreach (var item in source)
                 result[keySelector(item)] = valueSelector(item);
             return result;

@@ -9,6 +9,7 @@ using Serilog;
 using GarmeFen.Core.OAuthTokens;
 using OAuthUser = GarmeFen.Core.OAuthTokens.OAuthUser;
 using Pelvazo.Collections;
+using Pelvazo.JsonSerialization;
 using ObmeDor.Core.Source;
 using ObmeDor.SerializationModel;
 using ObmeDor.Serialization.Converters.DataSources;
@@ -139,7 +140,7 @@ public partial class OAuthTokensResourceUpdater : IOAuthTokensResourceUpdater
         // The data source's current settings are stored with the tokens as persisted JSON, so the
         // tokens can later be matched against the connection state they were granted for.
         var dataSourceConnectionStateJson = dataSourceResource.Data.Settings
-            .To(_dataSourceSettingCollectionSerializationConverter.ToSerializationModel)
+            .Let(_dataSourceSettingCollectionSerializationConverter.ToSerializationModel)
             .PelvazoToPersistedJson();
         // The authorization time is taken from the injected clock after the exchange completes,
         // and it is this time the user's screen shows.

@@ -9,6 +9,7 @@ using Pelvazo.DataSource.Api.Common.Dto;
 using Pelvazo.DataSource.Api.Common.Schema;
 using Pelvazo.DataSourceProcess.Api.Dto;
 using Pelvazo.DataSourceProcess.Api.Proxies;
+using ObmeDor.Core;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 using ObmeDor.Core.DomainModel.Source;
 using ObmeDor.Core.Source;
@@ -72,7 +73,7 @@ namespace ObmeDor.UI.DataSource
             supportedRowDeleteTables.AddRange(result.TableIds?.Select(id=> new SourceTableId(id.Schema, id.Table)) ?? Array.Empty<SourceTableId>());
             supportedRowDeleteTables.AddRange(result.CompanyTableIds?.Select(EncodeCompanyId) ?? Array.Empty<SourceTableId>());
 
-            return new ArrayView<SourceTableId>(supportedRowDeleteTables);
+            return new ReadOnlyArray<SourceTableId>(supportedRowDeleteTables);
         }
 
         private DataSourceTables CreateDataSourceTable(IEnumerable<SourceTableId> sourceTables, IConfiguredDataSource dataSource)

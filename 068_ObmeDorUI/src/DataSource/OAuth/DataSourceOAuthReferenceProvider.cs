@@ -28,8 +28,7 @@ namespace ObmeDor.UI.DataSource.OAuth
         {
             var dataSourceResourceFilter = new ResourceTypeFilter(new[] { typeof(DataSourceResource), typeof(PublishedDataSourceResource) });
             var tokenIds = persistenceManager.SearchAllResourceProperties(organization.Id, dataSourceResourceFilter)
-                .SelectMany(p => p.ExtendedProperties.OfTypeOrDefault<DataSourceResourceProperties>().OAuthTokens)
-                .NotNull();
+                .SelectMany(p => p.ExtendedProperties.OfTypeOrDefault<DataSourceResourceProperties>().OAuthTokens);
             return tokenIds.Select(i => new OAuthTokenId(i));
         }
     }

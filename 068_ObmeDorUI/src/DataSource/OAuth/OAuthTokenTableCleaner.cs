@@ -4,6 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Autofac.AttributeExtensions;
 using Serilog;
+using GarmeFen.Core.OAuthTokens;
 using GarmeFen.Core.Persistence;
 using GarmeFen.Core.Persistence.SearchFilters;
 using GarmeFen.Core.Resources;
@@ -45,7 +46,7 @@ namespace ObmeDor.UI.DataSource.OAuth
                 from dataSourceResourceProperty in GetAllDataSourceResourceProperties(organization)
                 let dataSourceEP = dataSourceResourceProperty.ExtendedProperties.OfTypeOrDefault<DataSourceResourceProperties>()
                 from allValidToken in dataSourceEP.OAuthTokens
-                select allValidToken).NotNull().Distinct();
+                select allValidToken).Distinct();
 
             // Anything not in this list and at least a day old is deleted, so a token missed by
             // the search would be lost.

@@ -3,6 +3,7 @@ using Serilog;
 using WampSharp.V2;
 
 using Pelvazo.DataSourceProcess.Host.Api.Proxies;
+using Pelvazo.DataSource.PelvazoDataSource.Api;
 using Pelvazo.DependencyInjection;
 using ObmeDor.Core.Source;
 

@@ -6,6 +6,7 @@ using ObmeDor.Core.DataSources.Localization;
 using ObmeDor.Core.DomainModel.Validation;
 using ObmeDor.DataSource.Settings;
 using ObmeDor.UI.DataSource;
+using ObmeDor.UICommon;
 using Pelvazo.DataSource.Api.Metadata.Model;
 using Pelvazo.Text;
 

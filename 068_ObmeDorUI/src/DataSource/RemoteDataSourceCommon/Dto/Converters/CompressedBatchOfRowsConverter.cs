@@ -31,15 +31,15 @@ namespace ObmeDor.UI.DataSource.RemoteDataSourceCommon.Dto.Converters
             switch (compressionType)
             {
                 case BatchCompressionType.None:
-                case BatchCompressionType.Gzip:
+                case BatchCompressionType.Zip:
                 case BatchCompressionType.Deflate:
-                case BatchCompressionType.Lz4BlockStream:
-                case BatchCompressionType.Lz4ChainedBlockStream:
+                case BatchCompressionType.Lz4:
+                case BatchCompressionType.Lz4Optimal:
                     return new CompressedBatchOfRowsConverterImpl(GetStream(compressionType));
-                case BatchCompressionType.ColumnarGzip:
-                case BatchCompressionType.ColumnarDeflate:
-                case BatchCompressionType.ColumnarLz4BlockStream:
-                case BatchCompressionType.ColumnarLz4ChainedBlockStream:
+                case BatchCompressionType.ZipTransposed:
+                case BatchCompressionType.DeflateTransposed:
+                case BatchCompressionType.Lz4Transposed:
+                case BatchCompressionType.Lz4OptimalTransposed:
                     return new TransposingCompressedBatchOfRowsConverterImpl(new CompressedBatchOfRowsConverterImpl(GetStream(compressionType)));
                 default:
                     throw new ArgumentOutOfRangeException(nameof(compressionType), compressionType, null);
@@ -52,17 +52,17 @@ namespace ObmeDor.UI.DataSource.RemoteDataSourceCommon.Dto.Converters
             {
                 case BatchCompressionType.None:
                     return (stream, mode) => stream;
-                case BatchCompressionType.Gzip:
-                case BatchCompressionType.ColumnarGzip:
+                case BatchCompressionType.Zip:
+                case BatchCompressionType.ZipTransposed:
                     return (stream, mode) => new GZipStream(stream, mode);
                 case BatchCompressionType.Deflate:
-                case BatchCompressionType.ColumnarDeflate:
+                case BatchCompressionType.DeflateTransposed:
                     return (stream, mode) => new DeflateStream(stream, mode);
-                case BatchCompressionType.Lz4BlockStream:
-                case BatchCompressionType.ColumnarLz4BlockStream:
+                case BatchCompressionType.Lz4:
+                case BatchCompressionType.Lz4Transposed:
                     return (stream, mode) => new LZ4Stream(stream, mode, LZ4StreamFlags.None, 1024*1024);
-                case BatchCompressionType.Lz4ChainedBlockStream:
-                case BatchCompressionType.ColumnarLz4ChainedBlockStream:
+                case BatchCompressionType.Lz4Optimal:
+                case BatchCompressionType.Lz4OptimalTransposed:
                     return (stream, mode) => new LZ4Stream(stream, mode, LZ4StreamFlags.HighCompression, 1024 * 1024);
                 default:
                     throw new ArgumentOutOfRangeException(nameof(compressionType), compressionType, null);

@@ -20,14 +20,14 @@ public class SourceAttributeDisplayTypeConverter : ISourceAttributeDisplayTypeCo
         {
             case DataSourceProcessApiDto.SourceAttributeDisplayType.Attribute:
                 return ModellerDataSource.Analytics.SourceAttributeDisplayType.Attribute;
-            case DataSourceProcessApiDto.SourceAttributeDisplayType.Owc:
-                return ModellerDataSource.Analytics.SourceAttributeDisplayType.Owc;
-            case DataSourceProcessApiDto.SourceAttributeDisplayType.Property:
-                return ModellerDataSource.Analytics.SourceAttributeDisplayType.Property;
-            case DataSourceProcessApiDto.SourceAttributeDisplayType.Tabular:
-                return ModellerDataSource.Analytics.SourceAttributeDisplayType.Tabular;
-            case DataSourceProcessApiDto.SourceAttributeDisplayType.OwcAsTabular:
-                return ModellerDataSource.Analytics.SourceAttributeDisplayType.OwcAsTabular;
+            case DataSourceProcessApiDto.SourceAttributeDisplayType.Level:
+                return ModellerDataSource.Analytics.SourceAttributeDisplayType.Level;
+            case DataSourceProcessApiDto.SourceAttributeDisplayType.MemberProperty:
+                return ModellerDataSource.Analytics.SourceAttributeDisplayType.MemberProperty;
+            case DataSourceProcessApiDto.SourceAttributeDisplayType.Hierarchy:
+                return ModellerDataSource.Analytics.SourceAttributeDisplayType.Hierarchy;
+            case DataSourceProcessApiDto.SourceAttributeDisplayType.ParentChildHierarchy:
+                return ModellerDataSource.Analytics.SourceAttributeDisplayType.ParentChildHierarchy;
             default:
                 // An unmapped value throws here instead of passing through as an undefined enum
                 // value.

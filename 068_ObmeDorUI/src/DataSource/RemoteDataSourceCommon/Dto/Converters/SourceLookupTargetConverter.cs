@@ -30,12 +30,12 @@ public class SourceLookupTargetConverter : ISourceLookupTargetConverter
 
         switch (lookupTarget.Type)
         {
-            case LookupTargetType.FixedCaption:
+            case LookupTargetType.Column:
                 // A fixed-caption target may only hold fixed parts. A Name or Caption part here
                 // makes Cast throw InvalidCastException when the sequence is enumerated.
                 return new ObmeDor.DataSource.Schema.SourceLookupTarget(nameParts.Cast<FixedSourceLookupTargetNamePart>(),
                     captionParts.Cast<FixedSourceLookupTargetNamePart>());
-            case LookupTargetType.NameExpression:
+            case LookupTargetType.NameColumn:
                 // Name-expression targets also take the value columns, wrapped as typed column
                 // names.
                 return new NameColumnSourceLookupTarget(nameParts, captionParts,
