@@ -26,10 +26,10 @@ namespace ObmeDor.UI.DataSource.OAuth
     public class OAuthTokenTableCleaner : IRepeatedTask
     {
         private readonly IPersistenceManager persistenceManager;
-        private readonly IDataSourceOAuthTokensStore oAuthTokensStore;
+        private readonly ICachingOAuthTokensRepository oAuthTokensStore;
         private readonly ILogger logger;
 
-        public OAuthTokenTableCleaner(IPersistenceManager persistenceManager, IDataSourceOAuthTokensStore oAuthTokensStore,
+        public OAuthTokenTableCleaner(IPersistenceManager persistenceManager, ICachingOAuthTokensRepository oAuthTokensStore,
             ILogger logger)
         {
             this.persistenceManager = persistenceManager;
