@@ -26,6 +26,14 @@ namespace ObmeDor.UI.DataLimits {
             set { resourceCulture = value; }
         }
 
+        public static string WarningEmail_Subject => ResourceManager.GetString("WarningEmail_Subject", resourceCulture);
+
+        public static string WarningEmail_Opening => ResourceManager.GetString("WarningEmail_Opening", resourceCulture);
+
+        public static string BlockedEmail_Subject => ResourceManager.GetString("BlockedEmail_Subject", resourceCulture);
+
+        public static string BlockedEmail_Opening => ResourceManager.GetString("BlockedEmail_Opening", resourceCulture);
+
         public static string WarningEmail_Close => ResourceManager.GetString("WarningEmail_Close", resourceCulture);
 
         public static string Regards => ResourceManager.GetString("Regards", resourceCulture);
