@@ -5,6 +5,7 @@ using Pelvazo.Collections;
 
 namespace ObmeDor.UI.Controllers
 {
+    [Autofac.AttributeExtensions.SingleInstance(As = new[] { typeof(IRemoteModelInfoBuilder) })]
     public class RemoteModelInfoBuilder : IRemoteModelInfoBuilder
     {
         private readonly Processing.IFindPublishedModelResource _publishedModelResourceFinder;

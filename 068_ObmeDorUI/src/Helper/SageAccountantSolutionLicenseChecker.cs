@@ -12,6 +12,7 @@ namespace ObmeDor.UI.Helper
 	/// Restricts only the listed data source packages to those named in the licence; every other
 	/// package is always allowed.
 	/// </summary>
+	[Autofac.AttributeExtensions.SingleInstance(As = new[] { typeof(IIsLicensedForDataSource) })]
 	internal class SageAccountantSolutionLicenseChecker : IIsLicensedForDataSource
 	{
 		private readonly ILicenseStore _licenseStore;
