@@ -29,7 +29,7 @@ using System;
  
      public IScoped<ICopilotPipelineProvider> Create(ModelResource model)
      {
-         return new Scoped<ICopilotPipelineProvider>(ModelApi.ModelScopeFactory.CreateScope(model, _rootScope));
+         return new Scoped<ICopilotPipelineProvider>(ModelScopeFactory.CreateScope(model, _rootScope));
      }
  }
  

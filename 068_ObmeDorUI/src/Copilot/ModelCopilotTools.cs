@@ -272,7 +272,7 @@ public partial class ModelCopilotTools: ICopilotToolSource
                 {
                     ResourceId = r.Id,
                     Name = r.Name.Value!,
-                    PackageId = dataSourceProperties.PackageId,
+                    PackageId = new DataSourcePackageId(dataSourceProperties.PackageId),
                     Description = r.CopilotDescription.Value ?? r.Description.Value
                 };
             })
@@ -505,14 +505,14 @@ public partial class ModelCopilotTools: ICopilotToolSource
             return;
 
         // The save goes to the head revision.
-        _resourceRepository.SaveOrCreate(resource, ResourceRevision.Head);
+        _resourceRepository.SaveOrCreate(resource, ResourceRevision.CreateNew);
     }
 
     private bool IsModelProcessInProgress(Guid modelId)
     {
         // Only tasks returned for this time range are checked. A queued or running process outside
         // it is not seen, and a second process could then be queued.
-        var tasks = _backgroundTaskRepository.GetTasks(new TaskTimeRange(TaskTimeRangeType.Absolute, 12));
+        var tasks = _backgroundTaskRepository.GetTasks(new TaskTimeRange(TaskTimeRangeType.LastHours, 12));
 
         return tasks
             .OfType<ModelProcessTask>()
@@ -599,28 +599,28 @@ public partial class ModelCopilotTools: ICopilotToolSource
             return _publishRolesProcessConfigurationFactory.Create(processOptions);
 
         return new ModelProcessConfiguration(
-            refreshDataSourceAnalysis: true,
-            refreshDatabaseAnalysis: true,
-            refreshDimensions: true,
-            refreshPipelines: true,
-            refreshPackages: true,
-            rebuildDataIndices: true,
-            clearCacheOnly: false,
-            force: true,
-            forceFlatModel: false,
-            forceDatasourceValidation: false,
-            dataLoadType: ProcessDataLoadType.Full,
-            maximumParallelMaterializeResults: processOptions.MaxParallelMaterializeResult,
-            maximumParallelMaterializeSource: processOptions.MaxParallelMaterializeSource,
-            selectedPipelineIds: scope.SelectedPipelineId is null ? [] : [scope.SelectedPipelineId],
-            selectedAllPipelines: scope.SelectedPipelineId is null,
-            selectedProcessingScripts: [],
-            includeProcessingScripts: true,
-            dataSourceIds: scope.SelectedDataSourceId is null ? [] : [scope.SelectedDataSourceId],
-            selectedAllDataSources: scope.SelectedDataSourceId is null,
-            companies: [],
-            processDefaultCompany: true,
-            ignoreFullLoadRestriction: false,
-            forceIfDataUnchanged: false);
+            PublishWarehouse: true,
+            PublishCube: true,
+            ProcessWarehouse: true,
+            MigrateSourceData: true,
+            SkipPreviouslyMigratedPipelines: false,
+            MaterializeResult: true,
+            ExcludeDependencies: false,
+            ProcessCube: true,
+            ProcessCubeOffline: false,
+            BackupCube: false,
+            ProcessDataLoadType: ProcessDataLoadType.FullRefresh,
+            MaxParallelMaterializeResult: processOptions.MaxParallelMaterializeResult,
+            MaxParallelMaterializeSource: processOptions.MaxParallelMaterializeSource,
+            SelectedPipelineIds: scope.SelectedPipelineId is null ? [] : [scope.SelectedPipelineId],
+            AllPipelinesSelected: scope.SelectedPipelineId is null,
+            SelectedDataScriptIds: [],
+            AllDataScriptsSelected: true,
+            SelectedDataSourceIds: scope.SelectedDataSourceId is null ? [] : [scope.SelectedDataSourceId],
+            AllDataSourcesSelected: scope.SelectedDataSourceId is null,
+            SelectedCompanies: [],
+            AllCompaniesSelected: true,
+            RunWarehouseMaintenance: false,
+            Reorganize: false);
     }
 }

@@ -52,7 +52,7 @@ namespace ObmeDor.UI.Processing
       // An empty child list gives a constant 0 rather than a sum over an empty named set.
       if (childUniqueNames.None())
       {
-        var formulaMember1 = new FormulaMember(new Formula(FormulaType.Literal, new IQueryPart[1]
+        var formulaMember1 = new FormulaMember(new Formula(FormulaType.Constant, new IQueryPart[1]
         {
           0.ToQueryPart()
         }));
@@ -62,7 +62,7 @@ namespace ObmeDor.UI.Processing
       // connection.
       var pelvazoNamedSet = CreateNamedSet(childUniqueNames, hierarchyName, cubeConnectionInfo, label, pelvazoCalc);
       // The sum refers to the named set by name, not by inlining its members.
-      var setList = new SetList((QueryPart.GetInstance(pelvazoNamedSet, ResourceReferenceType.Name)));
+      var setList = new SetList((QueryPart.GetInstance(pelvazoNamedSet, ResourceReferenceType.Persisted)));
       var sum = SystemTemplate.Sum(setList);
       return QueryPart.ToSetComponent(sum);
     }
