@@ -61,6 +61,8 @@ namespace GarmeFen.Portal.Tests
 
             AppDomain.CurrentDomain.SetData(".appPath", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..")));
             var builder = new PortalContainerBuilderFactory().Create(Mock.Of<IIsInCloudSetting>());
+            // The modeller's tools read the request's organization, which the portal resolves per request.
+            builder.RegisterInstance(Mock.Of<IOrganizationSource>()).As<IOrganizationSource>();
             builder.RegisterInstance(resources).As<IUserResourceService>();
             builder.RegisterInstance(urls).As<IResourceUrlResolver>();
             builder.RegisterInstance(Mock.Of<IPersistenceManager>()).As<IPersistenceManager>();

@@ -20,8 +20,11 @@ using Xunit;
 namespace GarmeFen.Portal.Tests
 {
     [Collection("PortalStatics")]
-    public class ModellerCommandRouteTests
+    public class ModellerCommandRouteTests : IDisposable
     {
+        // The container's routes are the application's route table, which other tests map again.
+        public void Dispose() => RouteTable.Routes.Clear();
+
         // The started portal's path for a modeller command: its routes as MvcInitializer maps them, the command binder
         // the command runner uses, and the OWIN chain's error page and database check as OwinStartup orders them.
         [Fact]
