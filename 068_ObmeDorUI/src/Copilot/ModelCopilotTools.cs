@@ -504,7 +504,7 @@ public partial class ModelCopilotTools: ICopilotToolSource
             || resourceViewState.Resource is not { UnsavedChanges: true } resource)
             return;
 
-        // The save goes to the head revision.
+        // Saved with the repository's default revision (CreateNew), as ProcessController saves.
         _resourceRepository.SaveOrCreate(resource, ResourceRevision.CreateNew);
     }
 

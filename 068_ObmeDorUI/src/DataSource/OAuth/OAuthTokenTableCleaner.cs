@@ -4,7 +4,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Autofac.AttributeExtensions;
 using Serilog;
-using GarmeFen.Core.OAuthTokens;
 using GarmeFen.Core.Persistence;
 using GarmeFen.Core.Persistence.SearchFilters;
 using GarmeFen.Core.Resources;
@@ -26,10 +25,10 @@ namespace ObmeDor.UI.DataSource.OAuth
     public class OAuthTokenTableCleaner : IRepeatedTask
     {
         private readonly IPersistenceManager persistenceManager;
-        private readonly ICachingOAuthTokensRepository oAuthTokensStore;
+        private readonly IDataSourceOAuthTokensStore oAuthTokensStore;
         private readonly ILogger logger;
 
-        public OAuthTokenTableCleaner(IPersistenceManager persistenceManager, ICachingOAuthTokensRepository oAuthTokensStore,
+        public OAuthTokenTableCleaner(IPersistenceManager persistenceManager, IDataSourceOAuthTokensStore oAuthTokensStore,
             ILogger logger)
         {
             this.persistenceManager = persistenceManager;
@@ -46,7 +45,7 @@ namespace ObmeDor.UI.DataSource.OAuth
                 from dataSourceResourceProperty in GetAllDataSourceResourceProperties(organization)
                 let dataSourceEP = dataSourceResourceProperty.ExtendedProperties.OfTypeOrDefault<DataSourceResourceProperties>()
                 from allValidToken in dataSourceEP.OAuthTokens
-                select allValidToken).Distinct();
+                select allValidToken).NotNull().Distinct();
 
             // Anything not in this list and at least a day old is deleted, so a token missed by
             // the search would be lost.

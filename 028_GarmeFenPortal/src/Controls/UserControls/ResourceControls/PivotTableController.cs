@@ -684,7 +684,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
                     ClearRowHeadersCellFormatting();
                     break;
 
-                // Entire table clears the header, cell and table border formatting. AllCells
+                // AllCells clears the header, cell and table border formatting. AllHeaders
                 // clears the header styles only.
                 case NewSelectionMode.AllCells:
                     ClearHeadersCellFormatting();
