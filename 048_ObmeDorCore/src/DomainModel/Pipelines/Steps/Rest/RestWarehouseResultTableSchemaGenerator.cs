@@ -35,8 +35,8 @@ public class RestWarehouseResultTableSchemaGenerator : IRestWarehouseResultTable
         return new WarehouseTableSchema(
                 CreateTempTableColumns(schema.Inputs, schema.Outputs),
                 [],
-                isTemporary: true,
-                isColumnarStoreEnabled: false
+                PrimaryKeyIsClustered: true,
+                IsColumnStore: false
         );
     }
 
@@ -79,9 +79,10 @@ public class RestWarehouseResultTableSchemaGenerator : IRestWarehouseResultTable
         yield return new WarehouseTableColumn(
                 input.Name,
                 input.UseHashedWarehouseColumn ? SqlStringDataType.Md5Hash : input.DataType.ToSqlDataType(),
-                isPrimaryKey: true,
-                isOutputOfPipeline: false,
-                columnInitializationOrder: index);
+                IsKey: true,
+                IsNullable: false,
+                KeyOrdinal: index,
+                Collation: null);
 
         if (input.UseHashedWarehouseColumn)
         {
@@ -90,7 +91,7 @@ public class RestWarehouseResultTableSchemaGenerator : IRestWarehouseResultTable
                     RestResultSchemaHelper.GetUnhashedColumnName(input.Name),
                     input.DataType.ToSqlDataType(),
                     isPrimaryKey: false,
-                    isOutputOfPipeline: false);
+                    isNullable: true);
         }
     }
 
@@ -98,8 +99,8 @@ public class RestWarehouseResultTableSchemaGenerator : IRestWarehouseResultTable
     /// Staging columns keep the raw input type with no hashing and no key.
     /// </summary>
     private static WarehouseTableColumn TempTableColumnForInput(RestResultInput input)
-        => new(input.Name, input.DataType.ToSqlDataType(), isPrimaryKey: false, isOutputOfPipeline: false);
+        => new(input.Name, input.DataType.ToSqlDataType(), isPrimaryKey: false, isNullable: true);
     
     private static WarehouseTableColumn TableColumnForOutput(RestResultOutput output)
-        => new(output.Name, output.DataType.ToSqlDataType(), isPrimaryKey: false, isOutputOfPipeline: true);
+        => new(output.Name, output.DataType.ToSqlDataType(), isPrimaryKey: false, isNullable: true);
 }

@@ -80,7 +80,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Settings
 		{
 			// Advanced and simple queries produce different summary types, but both share the same
 			// response output column from the enclosing configuration.
-			return openAI.Query.MatchQuery(
+			return openAI.Query.MatchQuery<IRestSettingsConfigurationSummary>(
 				(OpenAIAdvancedQuery advanced) =>
 					new OpenAIAdvancedQuerySummary(
 						advanced.SystemPrompt,
@@ -121,8 +121,8 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Settings
 			// A query parameter is either a literal or a column reference; the summary fills
 			// exactly one of the two and leaves the other null.
 			return parameter.Value.Match(
-				literal => new CustomQueryParameterSummary(parameter.Key, literal.Value, column: null),
-				column => new CustomQueryParameterSummary(parameter.Key, literal: null, column.Column?.ColumnId));
+				literal => new CustomQueryParameterSummary(parameter.Key, literal.Value, Column: null),
+				column => new CustomQueryParameterSummary(parameter.Key, Literal: null, column.Column?.ColumnId));
 		}
 
 		private static RestOutputColumnSummary SummarizeOutputConfiguration(RestOutputColumnConfiguration configuration)
