@@ -1,3 +1,4 @@
+using Autofac.AttributeExtensions;
 using OneOf;
 using GarmeFen.Core.Resources;
 using ObmeDor.Core.DomainModel;
@@ -9,6 +10,7 @@ using ObmeDor.UI.Resources.Repository;
 // ReSharper disable once CheckNamespace
 namespace ObmeDor.UI.Resources
 {
+    [InstancePerDependency(As = new[] { typeof(IReadOnlyModelFactory) })]
     public class ReadOnlyModelFactory : IReadOnlyModelFactory
     {
         public ReadOnlyModelFactory(IInsecureResourceService insecureResourceService,
