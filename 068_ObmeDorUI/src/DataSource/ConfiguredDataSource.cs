@@ -5,39 +5,29 @@ using System.Threading;
 using System.Threading.Tasks;
 using Pelvazo.Collections;
 using ObmeDor.Core;
-using ObmeDor.Core.CommandPalette;
 using ObmeDor.Core.DataSources;
-using ObmeDor.Core.Diagnostics;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Parameters;
 using ObmeDor.Core.DomainModel.Preview;
 using ObmeDor.Core.IncrementalLoad;
 using ObmeDor.Core.IncrementalLoad.Auto;
-using ObmeDor.Core.IncrementalLoad.Automatic;
-using ObmeDor.Core.IncrementalLoad.Columns;
 using ObmeDor.Core.Relational;
 using ObmeDor.Core.Source;
-using ObmeDor.Core.Updating;
 using ObmeDor.Serialization.Converters;
 using ObmeDor.Serialization.Converters.DataSources;
 using ObmeDor.UI.Resources;
 using ObmeDor.UI.Resources.DomainReferences;
 using ObmeDor.UI.DataSourceMetadata;
-using ObmeDor.Updating;
 using GarmeFen.Core;
-using GarmeFen.Core.ComponentStore.Indexing;
 using GarmeFen.Core.OAuthTokens;
 using GarmeFen.Core.Persistence;
 using GarmeFen.Core.Resources;
-using GarmeFen.Core.Resources.Properties;
-using GarmeFen.Core.Resources.Services;
 using GarmeFen.Licensing;
 using Pelvazo.Collections;
 using Pelvazo.DataSource.Api.Common.Schema;
 using Pelvazo.DataSource.Api.Metadata.Model;
 using Pelvazo.JsonSerialization;
 using ObmeDor.DataSource;
-using ObmeDor.Updating.Commands.DataSource;
 using Pelvazo.Primitives;
 using Pelvazo.Threading.Tasks;
 
@@ -352,7 +342,7 @@ namespace ObmeDor.UI.DataSource
         /// parts of the pair come from the same token. An empty token list gives None, which
         /// AreOAuthTokensFresh treats as not fresh.
         /// </summary>
-        public Maybe<(IDataSourceSettingCollection Settings, Version Version)> LastOAuthSettings => !this.OAuthTokens.Any<OAuthTokenId>() ? Maybe.None<(IDataSourceSettingCollection Settings, Version Version)>() : (Maybe<(IDataSourceSettingCollection Settings, Version Version)>)(this.ParseTokenSettings(), this.oAuthTokensRepository.GetOAuthTokens(this.OAuthTokens.First<OAuthTokenId>()).Version);
+        public Maybe<(IDataSourceSettingCollection, Version)> LastOAuthSettings => !this.OAuthTokens.Any<OAuthTokenId>() ? Maybe.None<(IDataSourceSettingCollection Settings, Version Version)>() : (Maybe<(IDataSourceSettingCollection Settings, Version Version)>)(this.ParseTokenSettings(), this.oAuthTokensRepository.GetOAuthTokens(this.OAuthTokens.First<OAuthTokenId>()).Version);
 
         private IDataSourceSettingCollection ParseTokenSettings() => ((ISerializationConverter<IDataSourceSettingCollection, ObmeDor.SerializationModel.SDataSourceSettingCollection>)this.settingCollectionSerializationConverter).ToDomainModel(JsonSerializerExtensions.PelvazoFromPersistedJson<ObmeDor.SerializationModel.SDataSourceSettingCollection>(this.oAuthTokensRepository.GetOAuthTokens(this.OAuthTokens.First<OAuthTokenId>()).AuthorizedSettings));
 

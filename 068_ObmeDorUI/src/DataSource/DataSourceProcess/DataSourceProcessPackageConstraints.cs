@@ -1,4 +1,5 @@
 using Autofac.AttributeExtensions;
+using NuGet;
 using ObmeDor.NuGet;
 using ObmeDor.NuGet.Search;
 using IPackageConstraint = ObmeDor.NuGet.Search.IPackageConstraint;
@@ -17,22 +18,22 @@ namespace ObmeDor.UI.DataSource.DataSourceProcess
         // plug-ins may target any minor at or above ours within the same major.
         public IPackageConstraint ClientApiPackageConstraint =>
             new HasDependencyConstraint(
-                dataSourceProcessApiPackages.DataSourceProcessApi.Id,
-                dataSourceProcessApiPackages.DataSourceProcessApi.Version.AsRangeFromMinorToNextMajor()
+                dataSourceProcessApiPackages.DataSourceProcessApi.Name,
+                new SemanticVersion(dataSourceProcessApiPackages.DataSourceProcessApi.Version).AsRangeFromMinorToNextMajor()
             );
 
         public IPackageConstraint StartupApiPackageConstraint =>
             new HasDependencyConstraint(
-                dataSourceProcessApiPackages.DataSourceProcessStartupApi.Id,
-                dataSourceProcessApiPackages.DataSourceProcessStartupApi.Version.AsRangeFromMinorToNextMajor()
+                dataSourceProcessApiPackages.DataSourceProcessStartupApi.Name,
+                new SemanticVersion(dataSourceProcessApiPackages.DataSourceProcessStartupApi.Version).AsRangeFromMinorToNextMajor()
             );
 
         // The host API uses a narrower range than client and startup, running from the major up to
         // our minor rather than to the next major.
         public IPackageConstraint HostApiPackageConstraint =>
             new HasDependencyConstraint(
-                dataSourceProcessApiPackages.DataSourceProcessHostApi.Id,
-                dataSourceProcessApiPackages.DataSourceProcessHostApi.Version.AsRangeFromMajorToMinor()
+                dataSourceProcessApiPackages.DataSourceProcessHostApi.Name,
+                new SemanticVersion(dataSourceProcessApiPackages.DataSourceProcessHostApi.Version).AsRangeFromMajorToMinor()
             );
     }
 }

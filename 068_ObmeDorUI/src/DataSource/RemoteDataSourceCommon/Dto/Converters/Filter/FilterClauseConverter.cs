@@ -87,7 +87,10 @@ namespace ObmeDor.UI.DataSource.RemoteDataSourceCommon.Dto.Converters.Filter
                 },
                 unaryString => new FilterClause
                 {
-                    Not = unaryString.Not,
+                    // HasValue travels as the transfer form's IsWhiteSpace with Not flipped: the
+                    // transfer form has no HasValue, and "has no value" (null, empty or blank) is
+                    // what IsWhiteSpace asks.
+                    Not = unaryString.Operator == UnaryStringOperator.HasValue ? !unaryString.Not : unaryString.Not,
                     ClauseOperator = ToSerializationModel(unaryString.Operator),
                     ColumnName = unaryString.ColumnName
                 });
@@ -112,7 +115,7 @@ namespace ObmeDor.UI.DataSource.RemoteDataSourceCommon.Dto.Converters.Filter
             {
                 return new UnaryStringClause(
                     clause.ColumnName,
-                    clause.Not,
+                    clause.ClauseOperator == FilterClauseOperator.IsWhiteSpace ? !clause.Not : clause.Not,
                     UnaryStringOperatorFromSerializationModel(clause.ClauseOperator));
             }
 
@@ -156,7 +159,7 @@ namespace ObmeDor.UI.DataSource.RemoteDataSourceCommon.Dto.Converters.Filter
             switch (clauseOperator)
             {
                 case FilterClauseOperator.BeginsWith:
-                    return SubstringOperator.BeginsWith;
+                    return SubstringOperator.StartsWith;
                 case FilterClauseOperator.Contains:
                     return SubstringOperator.Contains;
                 case FilterClauseOperator.EndsWith:
@@ -173,7 +176,7 @@ namespace ObmeDor.UI.DataSource.RemoteDataSourceCommon.Dto.Converters.Filter
                 case FilterClauseOperator.IsEmpty:
                     return UnaryStringOperator.IsEmpty;
                 case FilterClauseOperator.IsWhiteSpace:
-                    return UnaryStringOperator.IsWhiteSpace;
+                    return UnaryStringOperator.HasValue;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(clauseOperator), clauseOperator, null);
             }
@@ -214,7 +217,7 @@ namespace ObmeDor.UI.DataSource.RemoteDataSourceCommon.Dto.Converters.Filter
             {
                 case UnaryStringOperator.IsEmpty:
                     return FilterClauseOperator.IsEmpty;
-                case UnaryStringOperator.IsWhiteSpace:
+                case UnaryStringOperator.HasValue:
                     return FilterClauseOperator.IsWhiteSpace;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(@operator), @operator, null);
@@ -225,7 +228,7 @@ namespace ObmeDor.UI.DataSource.RemoteDataSourceCommon.Dto.Converters.Filter
         {
             switch (@operator)
             {
-                case SubstringOperator.BeginsWith:
+                case SubstringOperator.StartsWith:
                     return FilterClauseOperator.BeginsWith;
                 case SubstringOperator.Contains:
                     return FilterClauseOperator.Contains;
