@@ -122,7 +122,7 @@ public class InsertStepCommand : ICommand
 }
 
 /// <summary>
-/// Creates an aggregate step preset to the single aggregated value template.
+/// Creates an aggregate step preset to the default template (as 057's sibling factory; the single-aggregated-value template is in no file).
 /// </summary>
 public class ConfiguredAggregateStepFactory : IStepFactory
 {
@@ -157,7 +157,7 @@ public class ConfiguredAggregateStepFactory : IStepFactory
         
         // A do-nothing cascader is passed so setting the template does not push column changes
         // into other steps while the new step is still being built.
-        setAggregateStepTemplateUpdater.SetTemplate(parentPipeline, step, AggregationTemplate.SingleAggregatedValue,
+        setAggregateStepTemplateUpdater.SetTemplate(parentPipeline, step, AggregationTemplate.Default,
             new NullAddAndUpdateColumnStepCascader());
         
         // The state is returned, not the hydrated step; the template changes are expected to be

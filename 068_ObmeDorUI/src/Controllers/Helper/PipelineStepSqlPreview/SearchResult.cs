@@ -23,6 +23,14 @@ namespace ObmeDor.UI.Controllers.Helper.PipelineStepSqlPreview
     /// </summary>
     public abstract class SearchResult<T> : OneOfBase<Found<T>, NotFound<T>>
     {
+        // OneOf 3 takes the case as a value passed to its constructor, which a case class can't pass
+        // (itself); as with OneOf 2's parameterless constructor, the case is the runtime type (as 048's ActualLoadType).
+        protected SearchResult() : base(default(OneOf<Found<T>, NotFound<T>>))
+        {
+        }
+
+        public new TResult Match<TResult>(System.Func<Found<T>, TResult> f0, System.Func<NotFound<T>, TResult> f1) =>
+            this switch { Found<T> v => f0(v), NotFound<T> v => f1(v), _ => throw new System.InvalidOperationException() };
     }
 
     public class Found<T> : SearchResult<T>
