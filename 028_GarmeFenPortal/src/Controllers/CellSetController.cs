@@ -7,7 +7,7 @@ using Pelvazo.Attributes;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls;
 using GarmeFen.Resources;
 using GarmeFen.Resources.CellSets;
-using GarmeFen.Resources.VanillaSelectors;
+using GarmeFen.Presentation.CellSets;
 using Pelvazo.Collections;
 using Pelvazo.Collections.Trees;
 using Pelvazo.CubeModel;
@@ -28,17 +28,23 @@ namespace GarmeFen.Portal.Controllers;
 public class CellSetController : Controller
 {
     private readonly CellSetResource _resource;
+    private readonly ICellSetResultBuilder _resultBuilder;
 
-    public CellSetController(CellSetResource resource)
+    public CellSetController(CellSetResource resource, ICellSetResultBuilder resultBuilder)
     {
         _resource = resource;
+        _resultBuilder = resultBuilder;
     }
 
+    /// <summary>
+    /// The MDX's cell set laid out for the viewer by 029's result builder (members, headers, cells), with the query's
+    /// duration.
+    /// </summary>
     [SystemAdministratorsOnly]
     public JsonNetResult<CellSetResult> ExecuteMdx(string mdx)
     {
         Stopwatch timer = Stopwatch.StartNew();
-        IPelvazoCellSet result = StaticAdomdDataManagerFactory.CreateAdomdDataManager(_resource.Connection).Execute(mdx, "");
+        IPelvazoCellSet result = StaticAdomdDataManagerFactory.CreateAdomdDataManager(_resource.Connection).Execute(mdx, new CubeQueryDetails(_resource));
         timer.Stop();
         _resource.Query.QueryMemberPopulator(_resource.Connection).PopulateResults(result);
 
@@ -48,54 +54,6 @@ public class CellSetController : Controller
             _ => new CellSetSnapshot(_resource, page)
         }).Build(result, null, new[] { Array.Empty<IPelvazoLevel>(), Array.Empty<IPelvazoLevel>() }, false);
 
-        List<IPelvazoMember> usedMembers = parts.VisibleColumnNodes.Concat(parts.VisibleRowNodes)
-            .SelectMany(n => n.GetClosestNonSpacer()
-                .NodeValue.Address.Tuple.Members).Distinct().ToList();
-
-        Dictionary<string, int> index = new();
-
-        for (var i = 0; i < usedMembers.Count; i++)
-        {
-            index[usedMembers[i].UniqueName] = i;
-        }
-
-        var members = usedMembers
-            .Select(m => new CellSetMemberInfo(m.UniqueName, m.Caption)).ToArray();
-
-        var rowHierarchies = parts.RowHierarchies.Select(n =>
-            new CellSetMemberInfo(n.NodeValue.Member.UniqueName, n.NodeValue.Member.Caption)).ToArray();
-
-        var columnHierarchies = parts.VisibleColumnNodes.First().GetClosestNonSpacer().NodeValue.Address.Tuple.Dimensionality
-            .Select(h => _resource.CubeDef.GetHierarchy(h)).NotNull()
-            .Select(h => new CellSetMemberInfo(h.UniqueName, h.Caption)).ToArray();
-
-        return JsonNetResult.CreateClean(new CellSetResult(members, rowHierarchies, columnHierarchies,
-            MemberTree(parts.ColumnTree.Root.Children, index), MemberTree(parts.RowTree.Root.Children, index),
-            CellGrid(parts), timer.ElapsedMilliseconds));
+        return JsonNetResult.CreateClean(_resultBuilder.Build(parts, new CellSetResultOptions(), null) with { DurationMs = timer.ElapsedMilliseconds });
     }
-
-    private CellSetHeader[] MemberTree(List<NTreeNode<PartialTupleTreeNodeInfo>> nodes,
-        IReadOnlyDictionary<string, int> memberIndex) =>
-        nodes.Select(n => new CellSetHeader(n.NodeValue.HasMember ? memberIndex.GetStruct(n.NodeValue.Member.UniqueName) ?? -1 : -1,
-            MemberTree(n.Children, memberIndex),
-            HeaderDepth(n),
-            n.IsBlank() ? n.NodeValue.Caption : null)).ToArray();
-
-    private int? HeaderDepth(NTreeNode<PartialTupleTreeNodeInfo> node)
-    {
-        int depth = node.NodeValue.IsSummary
-            ? RenderedPivotTable.NodesToMeasure(node).Count()
-            : RenderedPivotTable.GetCountOfSpacerNodesBelowMe(node);
-        return depth == 1 ? null : depth;
-    }
-
-    private static List<List<CellSetCell>> CellGrid(CellSetSnapshot snapshot) =>
-        snapshot.VisibleRowNodes.Select(row => snapshot.VisibleColumnNodes.Select(col =>
-        {
-            IFormattedCell cell = snapshot.Cell(col, row);
-            if (cell == null || !cell.HasContent)
-                return new CellSetCell(string.Empty, null);
-            return new CellSetCell(cell.Content.FormattedValue,
-                cell.Content.HasNumericValue && cell.Content.IsRealNumber ? (double?)cell.Content.NumericValue : null);
-        }).ToList()).ToList();
 }

@@ -38,6 +38,15 @@ namespace GarmeFen.Portal.Controls
 			statePocket[ControllerTypeKey] = controllerType;
 		}
 
+		/// <summary>
+		/// A controller of the type <see cref="RegisterInStatePocket"/> recorded in the (existing) pocket, made for its key.
+		/// </summary>
+		public static Controller FromStatePocketKey(string statePocketKey)
+		{
+			var controllerType = (System.Type)StaticStatePocketProvider.GetExisting(statePocketKey)[ControllerTypeKey];
+			return (Controller)System.Activator.CreateInstance(controllerType, statePocketKey);
+		}
+
 		private const string ControllerTypeKey = "ControllerType";
 	}
 }

@@ -75,7 +75,7 @@ namespace GarmeFen.Portal.Models
           get
           {
               return cellSetResource.Slicers.SliceGroups.Any()
-                  || RenderableQueryParameterFinder.FindParameterizedTemplateInstances(cellSetResource.TopLevelQueryParts()).Any();
+                  || Pelvazo.Query.QueryParts.QueryParameterFinder.FindParameterizedTemplateInstances(cellSetResource.TopLevelQueryParts()).Any();
           }
       }
 
@@ -125,8 +125,8 @@ namespace GarmeFen.Portal.Models
       /// <summary>Gets a chart snapshot for the resource instance.</summary>
       private IFormattedChartSnapshot GetChartSnapshot()
       {
-         // Null when the resource does not display a chart; size information is always requested.
-         return !ResourceInstance.DisplayChart ? null : chartSnapshotGenerator.Generate(includeSizeInformation: true);
+         // Null when the resource does not display a chart; the view state's snapshot is used when it has one.
+         return !ResourceInstance.DisplayChart ? null : chartSnapshotGenerator.Generate(forceQuery: false);
       }
 
       private PivotTableViewModel GetPivotTableViewModel()

@@ -77,10 +77,10 @@ namespace GarmeFen.Portal.Models
 			switch (pivotTableAppearance.DisplayAxes)
 			{
 				// Each single-axis choice maps to the header label of that axis.
-				case DisplayAxis.Columns:
+				case DisplayAxis.XAxisOnly:
 					return PivotTableText.Label_ColumnHeaders;
 
-				case DisplayAxis.Rows:
+				case DisplayAxis.YAxisOnly:
 					return PivotTableText.Label_RowHeaders;
 
 				// Any other axis value, including one that shows both axes, has no "show only"
@@ -295,7 +295,7 @@ namespace GarmeFen.Portal.Models
 			if (textIndent != null)
 				yield return new PropertyRowNode(UserControlText.StyleProperty_TextIndent, new ValueNode(textIndent));
 
-			var padding = cellStyles.Get(StyleProperty.Padding);
+			var padding = cellStyles.Get(StyleProperty.PaddingLeft);
 			if (padding != null)
 				yield return new PropertyRowNode(UserControlText.StyleProperty_Padding, new ValueNode(padding));
 
@@ -308,7 +308,7 @@ namespace GarmeFen.Portal.Models
 			if (borderNodes != null && borderNodes.Count > 0)
 				yield return new PropertyRowNode(
 					UserControlText.StyleProperty_Border,
-					new ListNode(borderNodes, ordered: false, compare: CompareChildren.Ordinally));
+					new ListNode(borderNodes, ordered: false, childComparison: CompareChildren.Individually));
 
 			var overflow = cellStyles.Get(StyleProperty.Overflow);
 			if (overflow != null)
@@ -328,7 +328,7 @@ namespace GarmeFen.Portal.Models
 
 			// The font colour gets no Key, unlike the other font entries, and is shown as a
 			// resolved colour swatch with its caption.
-			if (properties.TryGetValue(StyleProperty.Color, out value))
+			if (properties.TryGetValue(StyleProperty.ForeColor, out value))
 				yield return new ColorNode(themeManager.ResolveReference(value, ComponentType.Color),
 					themeManager.GetComponentValueCaption(value));
 
@@ -341,8 +341,6 @@ namespace GarmeFen.Portal.Models
 			if (properties.TryGetValue(StyleProperty.FontStyle, out value))
 				yield return new ValueNode(value) { Key = StyleProperty.FontStyle.ToString() };
 
-			if (properties.TryGetValue(StyleProperty.VerticalAlign, out value))
-				yield return new ValueNode(value) { Key = StyleProperty.VerticalAlign.ToString() };
 		}
 
 		/// <summary>
@@ -396,33 +394,33 @@ namespace GarmeFen.Portal.Models
 				case BorderDirection.Top:
 					return new[]
 					{
-						StyleProperty.BorderStyleTop,
-						StyleProperty.BorderColorTop,
-						StyleProperty.BorderWidthTop
+						StyleProperty.BorderTopStyle,
+						StyleProperty.BorderTopColor,
+						StyleProperty.BorderTopWidth
 					};
 
 				case BorderDirection.Right:
 					return new[]
 					{
-						StyleProperty.BorderStyleRight,
-						StyleProperty.BorderColorRight,
-						StyleProperty.BorderWidthRight
+						StyleProperty.BorderRightStyle,
+						StyleProperty.BorderRightColor,
+						StyleProperty.BorderRightWidth
 					};
 
 				case BorderDirection.Bottom:
 					return new[]
 					{
-						StyleProperty.BorderStyleBottom,
-						StyleProperty.BorderColorBottom,
-						StyleProperty.BorderWidthBottom
+						StyleProperty.BorderBottomStyle,
+						StyleProperty.BorderBottomColor,
+						StyleProperty.BorderBottomWidth
 					};
 
 				case BorderDirection.Left:
 					return new[]
 					{
-						StyleProperty.BorderStyleLeft,
-						StyleProperty.BorderColorLeft,
-						StyleProperty.BorderWidthLeft
+						StyleProperty.BorderLeftStyle,
+						StyleProperty.BorderLeftColor,
+						StyleProperty.BorderLeftWidth
 					};
 					
 				default:

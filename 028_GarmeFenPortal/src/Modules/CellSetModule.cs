@@ -1,5 +1,6 @@
 using GarmeFen.Portal.Controls.UserControls.ResourceControls;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets;
+using GarmeFen.Portal.Controls.UserControls.ResourceControls.PivotTables;
 using GarmeFen.Portal.Models;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls.DrillThroughCellSets;
 using GarmeFen.Portal.Helpers;

@@ -49,3 +49,11 @@ internal class BreakHierarchy;
 internal class RemoveSorting;
 
 internal class RemoveOrdering;
+
+// Read by AnalysisOptionProvider, AnalysisViewOptionProvider and CellSetViewOptionProvider (the analysis Data tab).
+
+internal class DefaultDetailReportDrillThrough;
+
+internal class RemoveSignFlipping;
+
+internal class Transpose;

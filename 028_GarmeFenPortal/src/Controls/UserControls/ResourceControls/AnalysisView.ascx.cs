@@ -187,12 +187,12 @@ public partial class AnalysisView : CellSetView<Analysis>
 
 	public void ColumnFilterMenuItem_Action(object sender, OptionItemEventArgs e)
 	{
-		HandleFilterMenuItemAction(e, AxisIndex.Columns);
+		HandleFilterMenuItemAction(e, AxisIndex.XAxis);
 	}
 
 	public void RowFilterMenuItem_Action(object sender, OptionItemEventArgs e)
 	{
-		HandleFilterMenuItemAction(e, AxisIndex.Rows);
+		HandleFilterMenuItemAction(e, AxisIndex.YAxis);
 	}
 
 	/// <summary>

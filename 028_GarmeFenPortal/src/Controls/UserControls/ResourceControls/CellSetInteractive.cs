@@ -73,6 +73,8 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
 
             chartView.ControllerStatePocketKey = StatePocketKey;
             pivotTableView.ControllerStatePocketKey = StatePocketKey;
+            // The view's option provider finds this pocket's controller through the pocket (Controller.FromStatePocketKey).
+            GarmeFen.Portal.Controls.Controller.RegisterInStatePocket(StatePocket, typeof(CellSetController));
 
             // Limits the pivot table styles to this state pocket's content block, so several
             // reports on one page don't share styling.

@@ -104,7 +104,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets
                 Text = CellSetText.Label_RowAverage,
                 ToolTip = CellSetText.Tooltip_RowAverage,
                 Enabled = true,
-                Checked = Query.IsSummaryTemplateApplied(AxisIndex.Columns, SystemResources.SummaryAverage)
+                Checked = Query.IsSummaryTemplateApplied(AxisIndex.XAxis, SystemResources.SummaryAverage)
             };
             menu.Items.Add(rowAverage);
 
@@ -116,7 +116,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets
                 Text = CellSetText.Label_RowMaximum,
                 ToolTip = CellSetText.Tooltip_RowMaximum,
                 Enabled = true,
-                Checked = Query.IsSummaryTemplateApplied(AxisIndex.Columns, SystemResources.SummaryMaximum)
+                Checked = Query.IsSummaryTemplateApplied(AxisIndex.XAxis, SystemResources.SummaryMaximum)
             };
             menu.Items.Add(rowMaximum);
 
@@ -128,7 +128,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets
                 Text = CellSetText.Label_RowMinimum,
                 ToolTip = CellSetText.Tooltip_RowMinimum,
                 Enabled = true,
-                Checked = Query.IsSummaryTemplateApplied(AxisIndex.Columns, SystemResources.SummaryMinimum)
+                Checked = Query.IsSummaryTemplateApplied(AxisIndex.XAxis, SystemResources.SummaryMinimum)
             };
             menu.Items.Add(rowMinimum);
 
@@ -141,7 +141,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets
                 ToolTip = CellSetText.Tooltip_RowSum,
                 Enabled = true,
                 Checked =
-                    Query.IsSummaryTemplateApplied(AxisIndex.Columns, SystemResources.SummaryTotal) && !Query.IsSubtotalApplied(AxisIndex.Columns)
+                    Query.IsSummaryTemplateApplied(AxisIndex.XAxis, SystemResources.SummaryTotal) && !Query.IsSubtotalApplied(AxisIndex.XAxis)
             };
             menu.Items.Add(rowTotal);
 
@@ -154,7 +154,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets
                 ToolTip = CellSetText.Tooltip_RowSubtotal,
                 Enabled = true,
                 Checked =
-                    Query.IsSummaryTemplateApplied(AxisIndex.Columns, SystemResources.SummaryTotal) && Query.IsSubtotalApplied(AxisIndex.Columns)
+                    Query.IsSummaryTemplateApplied(AxisIndex.XAxis, SystemResources.SummaryTotal) && Query.IsSubtotalApplied(AxisIndex.XAxis)
             };
             menu.Items.Add(rowSubtotal);
 
@@ -177,7 +177,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets
                 ToolTip = CellSetText.Tooltip_ColumnSubtotal,
                 Enabled = true,
                 Checked =
-                    Query.IsSummaryTemplateApplied(AxisIndex.Rows, SystemResources.SummaryTotal) && Query.IsSubtotalApplied(AxisIndex.Rows)
+                    Query.IsSummaryTemplateApplied(AxisIndex.YAxis, SystemResources.SummaryTotal) && Query.IsSubtotalApplied(AxisIndex.YAxis)
             };
             ribbonMenu.Items.Add(columnSubtotal);
 
@@ -441,7 +441,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets
                     ToolTip = CellSetText.Tooltip_NoColumnFilter,
                     Enabled = true,
                     Size = OptionItemSize.VerySmall,
-                    Checked = GetAxisFilter(Query, AxisIndex.Columns) == AxisFilter.NoFilter
+                    Checked = GetAxisFilter(Query, AxisIndex.XAxis) == AxisFilter.NoFilter
                 };
                 columnFilter.Items.Add(columnNoFilter);
 
@@ -453,7 +453,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets
                     ToolTip = CellSetText.Tooltip_ColumnFilterEmpty,
                     Enabled = true,
                     Size = OptionItemSize.VerySmall,
-                    Checked = GetAxisFilter(Query, AxisIndex.Columns) == AxisFilter.FilterEmpty
+                    Checked = GetAxisFilter(Query, AxisIndex.XAxis) == AxisFilter.FilterEmpty
                 };
                 columnFilter.Items.Add(columnFilterEmpty);
 
@@ -465,7 +465,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets
                     ToolTip = CellSetText.Tooltip_ColumnFilterEmptyOrZero,
                     Enabled = true,
                     Size = OptionItemSize.VerySmall,
-                    Checked = GetAxisFilter(Query, AxisIndex.Columns) == AxisFilter.FilterEmptyOrZero
+                    Checked = GetAxisFilter(Query, AxisIndex.XAxis) == AxisFilter.FilterEmptyOrZero
                 };
                 columnFilter.Items.Add(columnFilterEmptyOrZero);
 
@@ -495,7 +495,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets
                     ToolTip = CellSetText.Tooltip_NoRowFilter,
                     Enabled = true,
                     Size = OptionItemSize.VerySmall,
-                    Checked = GetAxisFilter(Query, AxisIndex.Rows) == AxisFilter.NoFilter
+                    Checked = GetAxisFilter(Query, AxisIndex.YAxis) == AxisFilter.NoFilter
                 };
                 rowFilter.Items.Add(rowNoFilter);
 
@@ -507,7 +507,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets
                     ToolTip = CellSetText.Tooltip_RowFilterEmpty,
                     Enabled = true,
                     Size = OptionItemSize.VerySmall,
-                    Checked = GetAxisFilter(Query, AxisIndex.Rows) == AxisFilter.FilterEmpty
+                    Checked = GetAxisFilter(Query, AxisIndex.YAxis) == AxisFilter.FilterEmpty
                 };
                 rowFilter.Items.Add(rowFilterEmpty);
 
@@ -519,7 +519,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets
                     ToolTip = CellSetText.Tooltip_RowFilterEmptyOrZero,
                     Enabled = true,
                     Size = OptionItemSize.VerySmall,
-                    Checked = GetAxisFilter(Query, AxisIndex.Rows) == AxisFilter.FilterEmptyOrZero
+                    Checked = GetAxisFilter(Query, AxisIndex.YAxis) == AxisFilter.FilterEmptyOrZero
                 };
                 rowFilter.Items.Add(rowFilterEmptyOrZero);
             }

@@ -70,7 +70,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets {
 					// Drill-across items to the linked resources come first. The default
 					// drill-through item, when allowed, is added after them.
 					if(CanExplore && !PortalSwitch.SimplePivotView.Enabled) {
-						foreach(var item in CreateDrillAcrossItems(_cellSetResource))
+						foreach(var item in CreateDrillAcrossItems((IDrillSource) _cellSetResource))
 							yield return item;
 						if(CanCreateDefaultDrillThrough) yield return CreateDrillThroughItem();
 					}

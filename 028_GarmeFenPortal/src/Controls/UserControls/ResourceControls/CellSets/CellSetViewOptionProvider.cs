@@ -18,6 +18,7 @@ using GarmeFen.Portal.OptionItemTypes.Home;
 using GarmeFen.Portal.OptionItemTypes.Home.ExportTypes;
 using GarmeFen.Portal.Modules;
 using Pelvazo.XpressionGrid;
+using AggregatePosition = Pelvazo.XpressionGrid.AggregatePosition;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets
 {
@@ -84,9 +85,9 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CellSets
                 new ClientEventMapping(control, "removeSignFlipping", typeof(RemoveSignFlipping)),
                 new ClientEventMapping(control, "changeAggregatePosition", new { position = 1 }, typeof(AggregateFirst)),
                 new ClientEventMapping(control, "changeAggregatePosition", new { position = 2 }, typeof(AggregateLast)),
-                new ClientEventMapping(control, "changeAggregatePosition", new { position = AggregatePosition.Auto }, typeof(OptionItemTypes.Data.AggregatePositions.Default)),
-                new ClientEventMapping(control, "changeAggregatePosition", new { position = AggregatePosition.Prepend }, typeof(OptionItemTypes.Data.AggregatePositions.AggregateFirst)),
-                new ClientEventMapping(control, "changeAggregatePosition", new { position = AggregatePosition.Append }, typeof(OptionItemTypes.Data.AggregatePositions.AggregateLast)),
+                new ClientEventMapping(control, "changeAggregatePosition", new { position = AggregatePosition.Default }, typeof(OptionItemTypes.Data.AggregatePositions.Default)),
+                new ClientEventMapping(control, "changeAggregatePosition", new { position = AggregatePosition.First }, typeof(OptionItemTypes.Data.AggregatePositions.AggregateFirst)),
+                new ClientEventMapping(control, "changeAggregatePosition", new { position = AggregatePosition.Last }, typeof(OptionItemTypes.Data.AggregatePositions.AggregateLast)),
                 new ClientEventMapping(control, "export", typeof(Export)),
                 new ClientEventMapping(control, "export", new { showIcon = true, iconUrl = ContentUrlResolver.Instance.Create(ExportTypeDefinition.Pdf.IconPath) }, typeof(Pdf)),
                 new ClientEventMapping(control, "export", new { showIcon = true, iconUrl = ContentUrlResolver.Instance.Create(ExportTypeDefinition.Excel.IconPath) }, typeof(OpenXml)),

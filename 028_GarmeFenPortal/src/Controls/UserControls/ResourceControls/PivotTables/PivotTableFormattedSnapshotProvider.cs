@@ -40,7 +40,8 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.PivotTables
             _exportFileCellLimiter.EnsureBelowCellLimit( snapshot );
             // The settings are flags, so the caller's options are combined with the theme and
             // snapshot flags rather than replaced.
-            return CreateFormattedSnapshotFactory().Create( snapshot, settings | GetThemeSettings() | GetSnapshotSettings(snapshot) );
+            // (Banded rows need no flag here: 029's formatter alternates the theme's row colours itself.)
+            return CreateFormattedSnapshotFactory().Create( snapshot, settings | GetSnapshotSettings(snapshot) );
 
         }
 
@@ -49,23 +50,13 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.PivotTables
                         new FormattedCellFactory( new ThemeComponentProvider( _themeManager ), new CellContentBuilder(), new XmlCellReader() ),
                         _themeManager ) );
 
-        private PivotTableSettings GetThemeSettings()
-        {
-            // A missing or unparsable Banded value counts as false, so no zebra striping is
-            // applied.
-            if( bool.TryParse( _themeManager[ThemeComponents.Portal.PivotTable.Formatting.Banded], out bool zebraStripe ) && zebraStripe )
-                return PivotTableSettings.ZebraStripe;
-            return 0;
-        }
-
-
         private static PivotTableSettings GetSnapshotSettings( CellSetSnapshot snapshot )
         {
             var cellSetResource = snapshot.ResourceInstance;
 
             // A snapshot with no resource instance or no appearance gets no frozen panes.
             if( cellSetResource?.PivotTableAppearance != null && cellSetResource.PivotTableAppearance.FreezePanes  )
-                return PivotTableSettings.FreezePane;
+                return PivotTableSettings.FreezePanes;
 
             return 0;
         }
