@@ -53,5 +53,17 @@ namespace GarmeFen.Portal.Controls
         {
             return "$find('" + control.ClientID + "')";
         }
+
+        /// <summary>
+        /// Calls a method of the control's script component once the page has loaded (the
+        /// component exists only then): <paramref name="methodCall"/> is the call, e.g.
+        /// "_populate(...);".
+        /// </summary>
+        public static void CallClientMethod(this Control control, string methodCall)
+        {
+            string startupScript =
+                $"Sys.Application.add_load(function() {{ {control.JavaScriptObjectName()}.{methodCall} Sys.Application.remove_load(arguments.callee); }});";
+            ScriptManager.RegisterStartupScript(control, control.GetType(), System.Guid.NewGuid().ToString(), startupScript, true);
+        }
     }
 }

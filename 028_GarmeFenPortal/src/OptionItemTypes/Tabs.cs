@@ -43,6 +43,11 @@ namespace GarmeFen.Portal.OptionItemTypes.Tabs
     {
     }
 
+    // The expression template designer's tab; its items are in OptionItemTypes.TemplateFunctions.
+    internal partial class TemplateFunctions
+    {
+    }
+
     internal partial class New
     {
         // The New tab's folder item (FolderViewOptionProvider); the Folder tab's own item is Folder.NewFolder.

@@ -17,7 +17,8 @@ namespace GarmeFen.Portal.Controls.QueryParameters.SimpleParameters
       {
          // One client editor per supported field of every parameterized template instance in the
          // given parts.
-         return RenderableQueryParameterFinder.FindParameterizedTemplateInstances(queryParts).SelectMany(GetClientParameters);
+         // 073's finder: a template instance none of whose fields gets an editor below adds nothing (NotNull).
+         return QueryParameterFinder.FindParameterizedTemplateInstances(queryParts).SelectMany(GetClientParameters);
       }
 
       private static IEnumerable<ClientParameter> GetClientParameters(TypedTemplateInstance typedTemplateInstance)
@@ -54,8 +55,8 @@ namespace GarmeFen.Portal.Controls.QueryParameters.SimpleParameters
                            parameterConfig.Name.Value, 
                            parameterConfig.Description.Value, 
                            TemplateInstanceEditor.GetInitialDouble(typedTemplateInstance, fieldKey), 
-                           parameterConfig.Minimum, 
-                           parameterConfig.Maximum,
+                           parameterConfig.Minimum ?? 0, 
+                           parameterConfig.Maximum ?? 0,
                            expressionTemplateField.UserInputFieldType == UserInputType.Integer || expressionTemplateField.UserInputFieldType == UserInputType.UnsignedInteger);
                      case ResourceTemplateFieldUserInputControlType.Slider:
                         return new SliderClientParameter(
@@ -64,8 +65,8 @@ namespace GarmeFen.Portal.Controls.QueryParameters.SimpleParameters
                            parameterConfig.Name.Value, 
                            parameterConfig.Description.Value, 
                            TemplateInstanceEditor.GetInitialDouble(typedTemplateInstance, fieldKey), 
-                           parameterConfig.Minimum, 
-                           parameterConfig.Maximum,
+                           parameterConfig.Minimum ?? 0, 
+                           parameterConfig.Maximum ?? 0,
                            expressionTemplateField.UserInputFieldType == UserInputType.Integer || expressionTemplateField.UserInputFieldType == UserInputType.UnsignedInteger);
                   }
                   // Numeric fields whose configured control is neither spin edit nor slider get no

@@ -644,7 +644,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
             FormatFieldArea.Visible = ResourceInstance.Type == TemplateType.Function;
             ReferenceTemplateToggleType.Enabled = ReferenceTemplate.Checked;
             // A group id is only meaningful for XOR toggling of a reference template.
-            ReferenceTemplateToggleGroupId.Enabled = ReferenceTemplate.Checked && (ReferenceTemplateToggleType.SelectedValue == ToggleType.XOR.ToString());
+            ReferenceTemplateToggleGroupId.Enabled = ReferenceTemplate.Checked && (ReferenceTemplateToggleType.SelectedValue == ToggleType.RadioButton.ToString());
             ReferenceOrder.Enabled = ReferenceTemplate.Checked;
             ReferenceOrderValidator.Enabled = ReferenceTemplate.Checked;
             ReferenceTemplate.Visible = (Type.SelectedValue == TemplateType.Array.ToString()) || (Type.SelectedValue == TemplateType.FixedArray.ToString());
@@ -1109,7 +1109,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
                 ReadOnly = false,
                 Value = ResourceInstance.CalculationOrder.ToString(System.Globalization.CultureInfo.InvariantCulture),
                 Items = pelvazoOptionItems,
-                Attributes = ["calculationOrder"],
+                Attributes = new[] { "calculationOrder" },
                 Width = 10
             };
 

@@ -58,7 +58,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.RichTextObjects
             string evaluatedTokenHtml = null;
             // Used only by the date tokens. Without a "format" attribute the culture's full date,
             // short time and UTC offset pattern applies.
-            string format = pelvazoTokenNode.Attributes["format"]?.Value ?? CurrentCultures.Formatting.FullDateShortTimeWithUtcOffset();
+            string format = pelvazoTokenNode.Attributes["format"]?.Value ?? DateTimeFormattingExtensions.FullDateShortTimeWithUtcOffset(CurrentCultures.Formatting);
 
             // Null for an unsaved or missing context, which makes the created and modified tokens
             // fall through to the bracketed placeholder.
@@ -71,10 +71,10 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.RichTextObjects
                     // not a user name.
                     evaluatedTokenHtml = skipExecutedForTokenEvaluation ? null : ExecutedFor;
                     break;
-                case RichTextInsertToken.DateAndTime:
+                case RichTextInsertToken.ExecutedOn:
                     evaluatedTokenHtml = DateTime.Now.FormatWithSafeLocal(CurrentCultures.Formatting, format);
                     break;
-                case RichTextInsertToken.DatasourceTimestamp:
+                case RichTextInsertToken.LastProcessedTime:
                     // A value comes only from exactly one cube connection; with zero or several,
                     // or a context without connections, the label for that case is shown instead.
                     evaluatedTokenHtml =

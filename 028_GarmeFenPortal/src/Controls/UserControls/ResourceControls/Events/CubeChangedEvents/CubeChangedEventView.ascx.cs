@@ -64,7 +64,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.CubeChan
         /// </summary>
         private String LastActionTime()
         {
-            var last = Pelvazo.Web.Core.DateTimeHtmlConversion.DateTimeHtml(AmoDataManagerFactory.CreateAmoDataManager(((OlapEvent)ResourceInstance).Connection).FetchCubeLastUpdated(),Pelvazo.Web.Core.DateTimeFormat.DateTimeShortUpper);
+            var last = Pelvazo.Web.Core.DateTimeHtmlConversion.DateTimeHtml(AmoDataManagerFactory.CreateAmoDataManager(((OlapEvent)ResourceInstance).Connection).FetchCubeLastUpdated(),Pelvazo.Web.Core.DateTimeFormat.ShortDateShortTime);
             return last;
         }
 

@@ -131,11 +131,11 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.QueryCon
         {
             if (Enum.TryParse(OperationDropDown.SelectedValue, out ConditionType conditionType))
             {
-                // The stored operator and transitional flag encode the four condition types: Gt
-                // and Gte map to And, Lt and Lte to Or, and only Gt and Lt are transitional. An
-                // unparsable dropdown value leaves both unchanged.
-                ResourceInstance.Operator = conditionType is ConditionType.Gt or ConditionType.Gte ? QueryConditionOperator.And : QueryConditionOperator.Or;
-                ResourceInstance.IsTransitional = conditionType is ConditionType.Gt or ConditionType.Lt;
+                // The stored operator and transitional flag encode the four condition types: RisesAbove
+                // and IsAbove map to GreaterThan, FallsBelow and IsBelow to LessThan, and only RisesAbove
+                // and FallsBelow are transitional. An unparsable dropdown value leaves both unchanged.
+                ResourceInstance.Operator = conditionType is ConditionType.RisesAbove or ConditionType.IsAbove ? QueryConditionOperator.GreaterThan : QueryConditionOperator.LessThan;
+                ResourceInstance.IsTransitional = conditionType is ConditionType.RisesAbove or ConditionType.FallsBelow;
             }
         }
 
@@ -146,14 +146,14 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.QueryCon
 
             if (ResourceInstance.IsTransitional)
             {
-                // Reverses the mapping in UpdateResource: transitional plus And gives Gt,
-                // non-transitional plus Or gives Lte. Both methods must change together or a saved
+                // Reverses the mapping in UpdateResource: transitional plus GreaterThan gives RisesAbove,
+                // non-transitional plus LessThan gives IsBelow. Both methods must change together or a saved
                 // event reloads with a different operator.
-                conditionType = ResourceInstance.Operator == QueryConditionOperator.And ? ConditionType.Gt : ConditionType.Lt;
+                conditionType = ResourceInstance.Operator == QueryConditionOperator.GreaterThan ? ConditionType.RisesAbove : ConditionType.FallsBelow;
             }
             else
             {
-                conditionType = ResourceInstance.Operator == QueryConditionOperator.And ? ConditionType.Gte : ConditionType.Lte;
+                conditionType = ResourceInstance.Operator == QueryConditionOperator.GreaterThan ? ConditionType.IsAbove : ConditionType.IsBelow;
             }
 
             // The value set here is the enum name, matching the item values added in OnInitSafe.
@@ -213,7 +213,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.QueryCon
 
         public override IEnumerable<ResourceControlType> AdvertisedViewModes => [ResourceControlType.Interact];
 
-        public override string DesignUserControlPath => ResourceControlPath("Events/QueryConditionEvents/QueryConditionEventView.ascx");
+        public override string DesignUserControlPath => ResourceControl.ResourceControlPath("Events/QueryConditionEvents/QueryConditionEventView.ascx");
 
         protected override ContentPath DefaultIconPath => PortalContent.Controls_UserControls_ResourceControls_Events_QueryConditionEvents_QueryConditionEvent_svg;
 
