@@ -14,20 +14,20 @@ namespace GarmeFen.Portal.Copilot
     using Autofac.AttributeExtensions;
     using GarmeFen.Core.Security;
     using Microsoft.Extensions.AI;
-    using Olap;
-    using Olap.Adomd;
+    using Pelvazo.Olap;
+    using Pelvazo.Olap.Adomd;
     using Resources.DataSources;
     using Resources.Olap.Connection.Amo;
     using Pelvazo.Query;
     using Pelvazo.Text;
 
-    using CubeModel;
+    using Pelvazo.CubeModel;
 
-    using Query.CubeModel;
+    using Pelvazo.Query.CubeModel;
 
-    using Query.UI.DimensionTree;
+    using Pelvazo.Query.UI.DimensionTree;
 
-    using Security;
+    using Pelvazo.Security;
 
     /// <summary>
     /// Registered as a single instance, so all state held here must stay request-independent;
@@ -137,7 +137,7 @@ Use the returned ModelServerResourceId together with a database name to construc
 Includes a legend mapping each node-type symbol to its kind.
 When discussing specific nodes with the user, use the GetDimensionTreeNodeDetails tool to fetch the nodes details and the `Link` property.",
                 CacheInvalidationKey = GetDimensionTreeCacheKey,
-                RetentionPolicy = ToolRetentionPolicy.RetainInContext
+                RetentionPolicy = ToolRetentionPolicy.Keep
             };
 
         DimensionTreeView GetDimensionTree(CopilotContext context, ConnectionIdentifier connectionIdentifier)

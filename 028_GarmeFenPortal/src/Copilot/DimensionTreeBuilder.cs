@@ -167,7 +167,8 @@ public class DimensionTreeBuilder : IDimensionTreeBuilder
         IReadOnlyDictionary<string, IReadOnlyList<IPelvazoMeasure>> baseMeasuresByGroup = dataManager.GetMeasures()
             .Where(m => m.ObjectSource != ObjectSource.Server)
             .Where(m => m.MeasureGroup.IsNotEmpty())
-            .ToGroupedDictionary(g => g.MeasureGroup!);
+            .GroupBy(g => g.MeasureGroup!)
+            .ToDictionary(g => g.Key, g => (IReadOnlyList<IPelvazoMeasure>)g.ToList());
 
         // The group keys are the union of measure group names from base measures and from
         // calculated members, with duplicates removed. A group that has only calculated members

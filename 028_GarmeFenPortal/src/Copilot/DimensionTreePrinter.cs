@@ -33,7 +33,7 @@ namespace GarmeFen.Portal.Copilot {
             // The caption falls back from the definition to the connection's caption and then to
             // the cube name. The same value is passed as both arguments of NodeLink.
             var cubeCaption = cubeDef.Caption ?? connection.CubeCaption?.Value ?? connection.CubeName;
-            var cube = DimensionTreeBuilder.NodeLink(cubeCaption, cubeCaption, connection, NodeType.Cube);
+            var cube = DimensionTreeBuilder.NodeLink(cubeCaption, cubeCaption, connection, NodeType.Cube, connection.CubeName);
             // This header uses "\r\n" literally, while the sections are joined with
             // Environment.NewLine inside and "\r\n" between them. On Windows both are the same.
             return "Cube: " + cube + "\r\n"
