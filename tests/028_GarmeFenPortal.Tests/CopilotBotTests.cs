@@ -61,6 +61,8 @@ namespace GarmeFen.Portal.Tests
 
             AppDomain.CurrentDomain.SetData(".appPath", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..")));
             var builder = new PortalContainerBuilderFactory().Create(Mock.Of<IIsInCloudSetting>());
+            // The cube tools' cube definitions (read from SSAS through the portal's cache) are a host here.
+            builder.RegisterInstance(Mock.Of<Pelvazo.Query.ICubeDefinitionFactory>()).As<Pelvazo.Query.ICubeDefinitionFactory>();
             // The modeller's tools read the request's organization, which the portal resolves per request.
             builder.RegisterInstance(Mock.Of<IOrganizationSource>()).As<IOrganizationSource>();
             builder.RegisterInstance(resources).As<IUserResourceService>();

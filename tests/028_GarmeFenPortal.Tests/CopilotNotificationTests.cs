@@ -127,6 +127,8 @@ namespace GarmeFen.Portal.Tests
             var resources = new Mock<ISecureResourceService>();
             var builder = PortalContainer();
             builder.RegisterInstance(resources.Object).As<ISecureResourceService>();
+            // The cube tools' cube definitions (read from SSAS through the portal's cache) are a host here.
+            builder.RegisterInstance(Mock.Of<Pelvazo.Query.ICubeDefinitionFactory>()).As<Pelvazo.Query.ICubeDefinitionFactory>();
             using var container = builder.Build();
             ResourceTypeInfoManager.Instance = container.Resolve<IResourceTypeInfoManager>();   // as the portal's start does
             var namedSet = new PelvazoNamedSet { DisplayFolder = new LocalizableString("Top customers") };
