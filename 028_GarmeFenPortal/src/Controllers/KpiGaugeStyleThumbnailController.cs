@@ -106,20 +106,20 @@ namespace GarmeFen.Portal.Controllers
             kpiSnapshot.ShowNumeric = true;
 
             Theme kpiTheme = kpiSnapshot.ResourceTheme;
-            kpiTheme[ThemeComponents.CommonComponents.Kpis.Gauge.ShowNumbers] = LegendPlacement.RightOrBottom.ToString();
+            kpiTheme[ThemeComponents.CommonComponents.Kpis.Gauge.LegendPlacement] = GarmeFen.Resources.LegendPlacement.RightBottom.ToString();
 
             KpiResult result = new KpiResult
             {
-                Actual = 50.Num(),
-                PreviousResult = new SerializableUnknownType<IKpiResult>(new KpiResult { Actual = 25.Num() }),
-                Target = 75.Num(),
-                Anchor = 0.Num(),
+                Actual = (FormattedNumber)50d,
+                PreviousResult = new SerializableUnknownType<IKpiResult>(new KpiResult { Actual = (FormattedNumber)25d }),
+                Target = (FormattedNumber)75d,
+                Anchor = (FormattedNumber)0d,
                 Boundaries = new List<NamedKpiResult>()
                 {
-                    new(0.Num()),
-                    new(33.Num()),
-                    new(66.Num()),
-                    new(100.Num())
+                    new((FormattedNumber)0d),
+                    new((FormattedNumber)33d),
+                    new((FormattedNumber)66d),
+                    new((FormattedNumber)100d)
                 }
             };
             return new KpiSnapshot(kpiSnapshot, result);

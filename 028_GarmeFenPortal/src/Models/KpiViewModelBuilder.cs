@@ -55,7 +55,7 @@ public class KpiViewModelBuilder : IKpiViewModelBuilder
             GaugeSupportsLegend = gaugeInfo.IsLegendSupported(kpiRenderable),
             MinimumReadableGaugeWidth = gaugeInfo.MinimumReadableGaugeWidth,
             MinimumReadableGaugeHeight = gaugeInfo.MinimumReadableGaugeHeight,
-            GaugeBackgroundColor = themeManager.EvaluateComponentValue(ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Kpis.Gauge.BackgroundColor))
+            GaugeBackgroundColor = themeManager.EvaluateComponentValue(ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Kpis.Gauge.Background))
         };
         return viewModel;
     }
@@ -72,14 +72,14 @@ public class KpiViewModelBuilder : IKpiViewModelBuilder
     /// </summary>
     private static double GaugeAspectRatio(GaugeType gaugeType)
     {
-        // Ratios are width over height: a circular gauge is 3 wide for 8 high (0.375), a linear
-        // gauge is 26 wide for 9 high (about 2.89). Rectangle and any unlisted type fall back to
-        // square.
+        // Ratios are width over height: a linear gauge is 3 wide for 8 high (0.375), a numeric
+        // gauge is 26 wide for 9 high (about 2.89), as the XAML gauges' AspectRatio. Radial and any
+        // unlisted type fall back to square.
         return gaugeType switch
         {
-            GaugeType.Circular => 3/8d,
-            GaugeType.Linear => 26 / 9d,
-            GaugeType.Rectangle => 1d,
+            GaugeType.Linear => 3/8d,
+            GaugeType.Numeric => 26 / 9d,
+            GaugeType.Radial => 1d,
             _ => 1d
         };
     }

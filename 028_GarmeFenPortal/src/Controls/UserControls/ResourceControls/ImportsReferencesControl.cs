@@ -21,7 +21,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
 
 		public bool DisplayLegendOnHover(int width, int height, IThemeManager themeManager) =>
 			IsGaugeTooSmallToReadLegend(width, height) ||
-			themeManager[ThemeComponents.CommonComponents.Kpis.Gauge.LegendPlacement] == LegendPlacement.Hover.ToString();
+			themeManager[ThemeComponents.CommonComponents.Kpis.Gauge.LegendPlacement] == LegendPlacement.None.ToString();
 
 		/// <summary>
 		/// A zero or negative size means unknown and never counts as too small; either dimension

@@ -77,7 +77,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis
                 Group = UserControlText.Group_Data,
                 Text = KpiText.Label_PreviousMember,
                 ToolTip = KpiText.ToolTip_PreviousMember,
-                Checked = kpi.Query.PreviousType == PreviousType.PreviousMember
+                Checked = kpi.Query.PreviousType == PreviousType.PreviousMemberInPeriod
             };
             tabGaugeData.Items.Add(previousMemberToggle);
 
@@ -89,7 +89,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis
                 Group = UserControlText.Group_Data,
                 Text = KpiText.Label_ParallelMember,
                 ToolTip = KpiText.ToolTip_ParallelMember,
-                Checked = kpi.Query.PreviousType == PreviousType.ParallelMember
+                Checked = kpi.Query.PreviousType == PreviousType.ParallelMemberInPreviousPeriod
             };
             tabGaugeData.Items.Add(parallelMemberToggle);
 
@@ -164,7 +164,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis
                 Text = KpiText.Label_LegendPlacement,
                 ToolTip = KpiText.Tooltip_LegendPlacement,
                 Group = UserControlText.Group_Options,
-                ImageContentPath = ResourceControlHelper.LegendPlacementImage[GarmeFen.Resources.LegendPlacement.BottomLeftPlacement],
+                ImageContentPath = ResourceControlHelper.LegendPlacementImage[GarmeFen.Resources.LegendPlacement.BottomLeft],
                 SortOrder = 10,
                 Size = OptionItemSize.Big,
                 ItemsPerRow = 3,
@@ -324,7 +324,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis
                 ToolTip = KpiText.ToolTip_LabelFontSize,
                 Increment = 1,
                 Group = UserControlText.Group_GaugeStyle,
-                NumericValue = float.Parse(kpiThemeManager[Gauge.LabelFontSize], CultureInfo.InvariantCulture),
+                NumericValue = float.Parse(kpiThemeManager[Gauge.FontSize], CultureInfo.InvariantCulture),
                 Minimum = 8,
                 Maximum = 400,
                 IntegerOnly = true,
@@ -351,7 +351,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis
                 ToolTip = KpiText.ToolTip_LabelTicks,
                 Increment = 1,
                 Group = UserControlText.Group_GaugeStyle,
-                NumericValue = kpiThemeManager[Gauge.NumberOfMajorTicks].ToInt(),
+                NumericValue = kpiThemeManager[Gauge.MajorTickMarks].ToInt(),
                 Minimum = 2,
                 Maximum = 2147483647,
                 IntegerOnly = true,
@@ -369,7 +369,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis
                 ToolTip =  KpiText.ToolTip_MediumTicksCount,
                 Group = UserControlText.Group_GaugeStyle,
                 Increment = 1,
-                NumericValue = kpiThemeManager[Gauge.NumberOfMediumTicks].ToInt(),
+                NumericValue = kpiThemeManager[Gauge.MediumTickMarks].ToInt(),
                 Minimum = 0,
                 Maximum = 2147483647,
                 IntegerOnly = true,
@@ -389,7 +389,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis
                 ToolTip = KpiText.ToolTip_MinorTicksCount,
                 Group = UserControlText.Group_GaugeStyle,
                 Increment = 1,
-                NumericValue = kpiThemeManager[Gauge.NumberOfMinorTicks].ToInt(),
+                NumericValue = kpiThemeManager[Gauge.MinorTickMarks].ToInt(),
                 Minimum = 0,
                 Maximum = 2147483647,
                 IntegerOnly = true,
@@ -445,12 +445,12 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis
                 Minimum = 0,
                 Maximum = 100,
                 IntegerOnly = true,
-                NumericValue = kpiThemeManager[Gauge.NumberOfDecimals].ToInt(),
+                NumericValue = kpiThemeManager[Gauge.DecimalDigits].ToInt(),
                 Increment = 1,
                 ToolTip = KpiText.ToolTip_DecimalDigitCount,
                 Size = OptionItemSize.Small,
                 Row = RibbonItemRow.Bottom,
-                Enabled = kpi.NumberFormat.FormatType != FormatType.General
+                Enabled = kpi.NumberFormat.FormatType != Pelvazo.Olap.NumberFormatType.General
             };
             tabGauge.Items.Add(gaugeMajorTicksCount);
 
@@ -487,10 +487,10 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis
             // Each colour button is given the theme manager and its theme component, so the button
             // has access to the component's current colour. ThemeComponentName repeats that
             // component as text.
-            ColorButton innerBackgroundColor = new ColorButton(EventHandlerLocation.Server, kpiThemeManager, Gauge.InnerBackground)
+            ColorButton innerBackgroundColor = new ColorButton(EventHandlerLocation.Server, kpiThemeManager, Gauge.BackgroundColor1)
             {
                 Name = typeof(Colors.InnerBackground),
-                ThemeComponentName = Gauge.InnerBackground.ToString(),
+                ThemeComponentName = Gauge.BackgroundColor1.ToString(),
                 Text = KpiText.Label_InnerBackground,
                 ToolTip = KpiText.ToolTip_InnerBackground,
                 Group = UserControlText.Group_GaugeColors,
@@ -501,10 +501,10 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis
             };
             tabColors.Items.Add(innerBackgroundColor);
 
-            ColorButton outerBackgroundColor = new ColorButton(EventHandlerLocation.Server, kpiThemeManager, Gauge.OuterBackground)
+            ColorButton outerBackgroundColor = new ColorButton(EventHandlerLocation.Server, kpiThemeManager, Gauge.BackgroundColor2)
             {
                 Name = typeof(Colors.OuterBackground),
-                ThemeComponentName = Gauge.OuterBackground.ToString(),
+                ThemeComponentName = Gauge.BackgroundColor2.ToString(),
                 Text = KpiText.Label_OuterBackground,
                 ToolTip = KpiText.ToolTip_OuterBackground,
                 Group = UserControlText.Group_GaugeColors,
@@ -543,10 +543,10 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis
             };
             tabColors.Items.Add(worstCaseColor);
 
-            ColorButton actualIndicatorColor = new ColorButton(EventHandlerLocation.Server, kpiThemeManager, Gauge.ActualIndicatorColor)
+            ColorButton actualIndicatorColor = new ColorButton(EventHandlerLocation.Server, kpiThemeManager, Gauge.ActualIndicator)
             {
                 Name = typeof(Colors.ActualIndicator),
-                ThemeComponentName = Gauge.ActualIndicatorColor.ToString(),
+                ThemeComponentName = Gauge.ActualIndicator.ToString(),
                 SortOrder = 60,
                 ImageUrl = ImageGeneratorUrlHelper.GetContentUrl("GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis.Images.ActualIndicator.xaml",
                                                                 new UrlParameter("Size", "32"), ColorButton.VariableColorParameter),
@@ -557,10 +557,10 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis
             };
             tabColors.Items.Add(actualIndicatorColor);
 
-            ColorButton previousIndicatorColor = new ColorButton(EventHandlerLocation.Server, kpiThemeManager, Gauge.PreviousIndicatorColor)
+            ColorButton previousIndicatorColor = new ColorButton(EventHandlerLocation.Server, kpiThemeManager, Gauge.PreviousIndicator)
             {
                 Name = typeof(Colors.PreviousIndicator),
-                ThemeComponentName = Gauge.PreviousIndicatorColor.ToString(),
+                ThemeComponentName = Gauge.PreviousIndicator.ToString(),
                 SortOrder = 62,
                 ImageUrl = ImageGeneratorUrlHelper.GetContentUrl("GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis.Images.PreviousIndicator.xaml",
                                                                 new UrlParameter("Size", "32"), ColorButton.VariableColorParameter),
@@ -571,10 +571,10 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis
             };
             tabColors.Items.Add(previousIndicatorColor);
 
-            ColorButton targetIndicatorColor = new ColorButton(EventHandlerLocation.Server, kpiThemeManager, Gauge.TargetColor)
+            ColorButton targetIndicatorColor = new ColorButton(EventHandlerLocation.Server, kpiThemeManager, Gauge.TargetIndicator)
             {
                 Name = typeof(Colors.TargetIndicator),
-                ThemeComponentName = Gauge.TargetColor.ToString(),
+                ThemeComponentName = Gauge.TargetIndicator.ToString(),
                 SortOrder = 65,
                 ImageUrl = ImageGeneratorUrlHelper.GetContentUrl("GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis.Images.TargetIndicatorColor.xaml",
                                                                 new UrlParameter("Size", "32"), ColorButton.VariableColorParameter),
@@ -599,10 +599,10 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis
             };
             tabColors.Items.Add(tickMarksColor);
 
-            ColorButton additionalIndicatorColor = new ColorButton(EventHandlerLocation.Server, kpiThemeManager, Gauge.AdditionalIndicatorColor)
+            ColorButton additionalIndicatorColor = new ColorButton(EventHandlerLocation.Server, kpiThemeManager, Gauge.AdditionalIndicatorAccent)
             {
                 Name = typeof(Colors.AdditionalIndicator),
-                ThemeComponentName = Gauge.AdditionalIndicatorColor.ToString(),
+                ThemeComponentName = Gauge.AdditionalIndicatorAccent.ToString(),
                 SortOrder = 67,
                 ImageUrl = ImageGeneratorUrlHelper.GetContentUrl("GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis.Images.AdditionalIndicatorAccent.xaml",
                                                                 new UrlParameter("Size", "32"), ColorButton.VariableColorParameter),
@@ -631,10 +631,10 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis
 
             // The numeric display colours use NumericIndicator components, not Gauge ones, and sit
             // in the numeric style group with SortOrder 81 to 83, after all gauge colours.
-            ColorButton numericInnerBackgroundColor = new ColorButton(EventHandlerLocation.Server, kpiThemeManager, NumericIndicator.InnerBackground)
+            ColorButton numericInnerBackgroundColor = new ColorButton(EventHandlerLocation.Server, kpiThemeManager, NumericIndicator.BackgroundColor1)
             {
                 Name = typeof(Colors.NumericInnerBackground),
-                ThemeComponentName = NumericIndicator.InnerBackground.ToString(),
+                ThemeComponentName = NumericIndicator.BackgroundColor1.ToString(),
                 Text = KpiText.Label_NumericInnerBackground,
                 ToolTip = KpiText.ToolTip_NumericInnerBackground,
                 Group = UserControlText.Group_NumericStyle,
@@ -645,10 +645,10 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis
             };
             tabColors.Items.Add(numericInnerBackgroundColor);
 
-            ColorButton numericOuterBackgroundColor = new ColorButton(EventHandlerLocation.Server, kpiThemeManager, NumericIndicator.OuterBackground)
+            ColorButton numericOuterBackgroundColor = new ColorButton(EventHandlerLocation.Server, kpiThemeManager, NumericIndicator.BackgroundColor2)
             {
                 Name = typeof(Colors.NumericOuterBackground),
-                ThemeComponentName = NumericIndicator.OuterBackground.ToString(),
+                ThemeComponentName = NumericIndicator.BackgroundColor2.ToString(),
                 Text = KpiText.Label_NumericOuterBackground,
                 ToolTip = KpiText.ToolTip_NumericOuterBackground,
                 Group = UserControlText.Group_NumericStyle,
@@ -661,10 +661,10 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis
 
             // The digit colour icon comes from the shared formatting image set, not from the KPI
             // image folder.
-            ColorButton digitColor = new ColorButton(EventHandlerLocation.Server, kpiThemeManager, NumericIndicator.Digit)
+            ColorButton digitColor = new ColorButton(EventHandlerLocation.Server, kpiThemeManager, NumericIndicator.DigitColor)
             {
                 Name = typeof(Colors.Digit),
-                ThemeComponentName = NumericIndicator.Digit.ToString(),
+                ThemeComponentName = NumericIndicator.DigitColor.ToString(),
                 Text = KpiText.Label_DigitColor,
                 ToolTip = KpiText.ToolTip_DigitColor,
                 Group = UserControlText.Group_NumericStyle,

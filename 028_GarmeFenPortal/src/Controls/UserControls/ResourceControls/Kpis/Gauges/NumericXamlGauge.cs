@@ -156,12 +156,12 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis.Gauges
 
             // A value that is not a real number gets a transparent label, so no text is shown.
             if (kpiData.Actual.IsRealNumber)
-                LabelColor = themeManager[NumericIndicatorTheme.LabelColor].HtmlToXamlColor();
+                LabelColor = themeManager[NumericIndicatorTheme.DigitColor].HtmlToXamlColor();
             else
                 LabelColor = System.Windows.Media.Colors.Transparent;
 
-            Background1 = themeManager[NumericIndicatorTheme.Background1].HtmlToXamlColor();
-            Background2 = themeManager[NumericIndicatorTheme.Background2].HtmlToXamlColor();
+            Background1 = themeManager[NumericIndicatorTheme.BackgroundColor1].HtmlToXamlColor();
+            Background2 = themeManager[NumericIndicatorTheme.BackgroundColor2].HtmlToXamlColor();
 
             SetValue(kpiData);
             // A non-real actual is coloured as if it were 0.
@@ -173,7 +173,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis.Gauges
             var kpi = (Kpi)kpiData.Kpi;
             // The number format comes from a theme setting turned into an integer and passed to
             // the KPI.
-            LabelFormat = kpi.GetFormatString(themeManager[Gauge.NumericFormat].ToInt());
+            LabelFormat = kpi.GetFormatString(themeManager[ThemeComponents.CommonComponents.Kpis.Gauge.DecimalDigits].ToInt());
         }
 
         protected override void Refresh()

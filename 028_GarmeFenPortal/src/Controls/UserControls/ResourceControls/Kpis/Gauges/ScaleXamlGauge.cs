@@ -67,7 +67,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis.Gauges
 		{
 			base.Configure( kpiData, themeManager, renderOptions );
 
-			Kpi myGauge = kpiData.Kpi;
+			Kpi myGauge = (Kpi)kpiData.Kpi;
 			// Boundaries are expected in ascending order, so the first is the scale minimum and
 			// the last the maximum. An empty list gives 0 for both.
 			IList<double> boundaries = RemoveDuplicatesBoundaries(kpiData);
@@ -76,9 +76,9 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis.Gauges
 			
 			// Tick step is (max - min) / (count - 1). For example, 0 to 100 with 5 ticks gives a
 			// step of 25.
-			SetNumberMajorTicks( min, max, themeManager[ ThemeComponents.CommonComponents.Kpis.Gauge.MajorTickCount ].ToInt() ); //will get overriden by configurePins
-			MediumTickPeriod = themeManager[ ThemeComponents.CommonComponents.Kpis.Gauge.MediumTicks ].ToInt();
-			MinorTickPeriod = themeManager[ ThemeComponents.CommonComponents.Kpis.Gauge.MinorTicks ].ToInt();
+			SetNumberMajorTicks( min, max, themeManager[ ThemeComponents.CommonComponents.Kpis.Gauge.MajorTickMarks ].ToInt() ); //will get overriden by configurePins
+			MediumTickPeriod = themeManager[ ThemeComponents.CommonComponents.Kpis.Gauge.MediumTickMarks ].ToInt();
+			MinorTickPeriod = themeManager[ ThemeComponents.CommonComponents.Kpis.Gauge.MinorTickMarks ].ToInt();
 
 			ConfigureRange( boundaries, myGauge.LessIsBetter );
 
@@ -88,12 +88,12 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis.Gauges
 			Minimum = min;
 			Maximum = max;
 
-			string format = myGauge.GetFormatString( themeManager[ ThemeComponents.CommonComponents.Kpis.Gauge.LabelPrecision ].ToInt() );
+			string format = myGauge.GetFormatString( themeManager[ ThemeComponents.CommonComponents.Kpis.Gauge.DecimalDigits ].ToInt() );
 			LabelFormat = format;
 
 			LabelColor = themeManager[ ThemeComponents.CommonComponents.Kpis.Gauge.LabelColor ].HtmlToColor();
-			LegendLabelColor = themeManager[ ThemeComponents.BaseComponent.Text].HtmlToColor();
-			FontSize = themeManager[ ThemeComponents.CommonComponents.Kpis.Gauge.TextSize ].ToFloat();
+			LegendLabelColor = themeManager[ ThemeComponents.BaseComponent.LabelText].HtmlToColor();
+			FontSize = themeManager[ ThemeComponents.CommonComponents.Kpis.Gauge.FontSize ].ToFloat();
 			
 			// Other pins are appended with onTop false. Target, previous and actual are added
 			// afterwards, and the legend order they get depends on the onTop choice each subclass
@@ -108,7 +108,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis.Gauges
 				{
 					targetName = targetName + " (" + kpiData.TimeMembersOfTarget + ")";
 				}
-				AddTargetIndicator(targetName, kpiData.Target.NumericValue, themeManager[ ThemeComponents.CommonComponents.Kpis.Gauge.TargetIndicatorColor ].HtmlToXamlColor(), format);
+				AddTargetIndicator(targetName, kpiData.Target.NumericValue, themeManager[ ThemeComponents.CommonComponents.Kpis.Gauge.TargetIndicator ].HtmlToXamlColor(), format);
 			}
 			//actuals
 			if ( kpiData.Previous.IsRealNumber )
@@ -119,7 +119,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis.Gauges
 					previousName = previousName + " (" + kpiData.PreviousResult.Value.TimeMembersOfActual + ")";
 				}
 				AddAdditionalIndicator( previousName, kpiData.Previous.NumericValue,
-					themeManager[ ThemeComponents.CommonComponents.Kpis.Gauge.PreviousIndicatorColor ].HtmlToXamlColor(), format );
+					themeManager[ ThemeComponents.CommonComponents.Kpis.Gauge.PreviousIndicator ].HtmlToXamlColor(), format );
 			}
 
 			if ( kpiData.Actual.IsRealNumber )
@@ -130,17 +130,17 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis.Gauges
 					actualName = actualName + " (" + kpiData.TimeMembersOfActual + ")";
 				}
 				AddActualIndicator( actualName, kpiData.Actual.NumericValue,
-					themeManager[ ThemeComponents.CommonComponents.Kpis.Gauge.ActualIndicatorColor ].HtmlToXamlColor(), format );
+					themeManager[ ThemeComponents.CommonComponents.Kpis.Gauge.ActualIndicator ].HtmlToXamlColor(), format );
 			}
 
 			ConfigureLegend(themeManager);
 
-			GaugeBackground1 = themeManager[ ThemeComponents.CommonComponents.Kpis.Gauge.Background1Colour ].HtmlToXamlColor();
-			GaugeBackground2 = themeManager[ ThemeComponents.CommonComponents.Kpis.Gauge.Background2Colour ].HtmlToXamlColor();
+			GaugeBackground1 = themeManager[ ThemeComponents.CommonComponents.Kpis.Gauge.BackgroundColor1 ].HtmlToXamlColor();
+			GaugeBackground2 = themeManager[ ThemeComponents.CommonComponents.Kpis.Gauge.BackgroundColor2 ].HtmlToXamlColor();
 			
 			if ( myGauge.ShowLabels )
 			{
-				var tickMarkColor = themeManager[ ThemeComponents.CommonComponents.Kpis.Gauge.TickMarkColor ].HtmlToXamlColor();
+				var tickMarkColor = themeManager[ ThemeComponents.CommonComponents.Kpis.Gauge.TickMarksColor ].HtmlToXamlColor();
 				SetTickMarksColor(tickMarkColor);
 			}
 			else
@@ -286,39 +286,39 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis.Gauges
 			else
 			{
 				Legend.Background = GetSolidBrush( TransparentColor);
-				switch ( themeManager[ ThemeComponents.CommonComponents.Kpis.Gauge.LegendPosition ].ToEnum<LegendPlacement>() )
+				switch ( themeManager[ ThemeComponents.CommonComponents.Kpis.Gauge.LegendPlacement ].ToEnum<LegendPlacement>() )
 				{
-					case LegendPlacement.Top:
+					case LegendPlacement.TopLeft:
 						SetLegendPosition( Dock.Top, HorizontalAlignment.Left );
 						break;
-					case LegendPlacement.TopCentered:
+					case LegendPlacement.TopCenter:
 						SetLegendPosition( Dock.Top, HorizontalAlignment.Center );
 						break;
 					case LegendPlacement.TopRight:
 						SetLegendPosition( Dock.Top, HorizontalAlignment.Right );
 						break;
-					case LegendPlacement.Bottom:
+					case LegendPlacement.BottomLeft:
 						SetLegendPosition( Dock.Bottom, HorizontalAlignment.Left );
 						break;
-					case LegendPlacement.BottomCentered:
+					case LegendPlacement.BottomCenter:
 						SetLegendPosition( Dock.Bottom, HorizontalAlignment.Center );
 						break;
 					case LegendPlacement.BottomRight:
 						SetLegendPosition( Dock.Bottom, HorizontalAlignment.Right );
 						break;
-					case LegendPlacement.Left:
+					case LegendPlacement.LeftTop:
 						SetLegendPosition( Dock.Left, VerticalAlignment.Top );
 						break;
-					case LegendPlacement.LeftCentered:
+					case LegendPlacement.LeftCenter:
 						SetLegendPosition( Dock.Left, VerticalAlignment.Center );
 						break;
 					case LegendPlacement.LeftBottom:
 						SetLegendPosition( Dock.Left, VerticalAlignment.Bottom );
 						break;
-					case LegendPlacement.Right:
+					case LegendPlacement.RightTop:
 						SetLegendPosition( Dock.Right, VerticalAlignment.Top );
 						break;
-					case LegendPlacement.RightCentered:
+					case LegendPlacement.RightCenter:
 						SetLegendPosition( Dock.Right, VerticalAlignment.Center );
 						break;
 					case LegendPlacement.RightBottom:
@@ -672,7 +672,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis.Gauges
 						actualName = actualName + " (" + pin.TimeMembers + ")";
 					}
 					AddAdditionalIndicator( actualName, pin.Value.NumericValue,
-						themeManager.EvaluateComponentValue(ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Kpis.Gauge.OtherIndicatorColor, i++ * 10)).HtmlToXamlColor(), format, onTop:false );
+						themeManager.EvaluateComponentValue(ThemeComponents.Helper.ComponentReference(ThemeComponents.CommonComponents.Kpis.Gauge.AdditionalIndicatorAccent, i++ * 10)).HtmlToXamlColor(), format, onTop:false );
 				}
 				// The title is recorded even when the value is not a real number, so generated
 				// "other" names never repeat a title that already exists.
@@ -703,7 +703,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis.Gauges
 							previousName = previousName + " (" + previousPin.TimeMembers + ")";
 						}
 						AddAdditionalIndicator( previousName, previousPin.Value.NumericValue,
-							themeManager.EvaluateComponentValue( ThemeComponents.Helper.ComponentReference( ThemeComponents.CommonComponents.Kpis.Gauge.OtherIndicatorColor, i++ * 10 ) ).HtmlToXamlColor(), format, onTop:false );
+							themeManager.EvaluateComponentValue( ThemeComponents.Helper.ComponentReference( ThemeComponents.CommonComponents.Kpis.Gauge.AdditionalIndicatorAccent, i++ * 10 ) ).HtmlToXamlColor(), format, onTop:false );
 					}
 					// Previous names are tracked separately from actual ones, because myOtherNames
 					// was cleared above.
