@@ -83,8 +83,10 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis.Gauges
 
         #region Properties
 
-        private NumericScale Scale { get; }
-        private NumericIndicator Indicator { get; }
+        // Held as object (see XamlGauge): WPF-typed fields stop the class loading under Mono.
+        private object scale, indicator;
+        private NumericScale Scale { get => (NumericScale)scale; set => scale = value; }
+        private NumericIndicator Indicator { get => (NumericIndicator)indicator; set => indicator = value; }
 
         #endregion
 

@@ -36,14 +36,16 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis.Gauges
 		private const string GuageBlurOpacity = "GaugeBlurOpacity";
 		private const string IndicatorBlurOpacity = "IndicatorBlurOpacity";
 		private const string IndicatorBlurRadius = "IndicatorBlurRadius";
-		private static readonly Color TransparentColor = Color.FromArgb(0, 0, 0, 0);
+		private static Color TransparentColor => Color.FromArgb(0, 0, 0, 0);
 		private const int topBottomWidth = 550;
 		private const int leftRightWidth = 300;
 		private const double LabelFontScale = 3.5;
 
-		protected Panel Container { get; set; }
-		protected ScaleBase Scale { get; set; }
-		protected NumericIndicator Numeric { get; set; }
+		// Held as object (see XamlGauge): WPF-typed fields stop the class loading under Mono.
+		private object container, scale, numeric;
+		protected Panel Container { get => (Panel)container; set => container = value; }
+		protected ScaleBase Scale { get => (ScaleBase)scale; set => scale = value; }
+		protected NumericIndicator Numeric { get => (NumericIndicator)numeric; set => numeric = value; }
 
 		/// <summary>
 		/// Holds the theme value of each blur resource, captured the first time it is zeroed, so it

@@ -35,24 +35,28 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis.Gauges
 
 		private GaugeRenderingOptions renderOptions = GaugeRenderingOptions.DefaultOptions();
 
+		// WPF values are held as object: a field of a WPF type stops the class loading where WPF is
+		// absent (Mono), and the portal's type scans touch every public class (030's Rasterizer does the same).
+		private object gaugeXaml, gauge, legend, defaultSize, size, worstCaseColor, bestCaseColor;
+
 		/// <summary>The root of the loaded template; what is rasterized.</summary>
-		public FrameworkElement GaugeXaml { get; protected set; }
+		public FrameworkElement GaugeXaml { get => (FrameworkElement)gaugeXaml; protected set => gaugeXaml = value; }
 
 		/// <summary>The Telerik gauge inside the template.</summary>
-		protected Telerik.Windows.Controls.RadGauge Gauge { get; set; }
+		protected Telerik.Windows.Controls.RadGauge Gauge { get => (Telerik.Windows.Controls.RadGauge)gauge; set => gauge = value; }
 
 		/// <summary>The legend panel inside the template (scale gauges).</summary>
-		protected Panel Legend { get; set; }
+		protected Panel Legend { get => (Panel)legend; set => legend = value; }
 
 		/// <summary>The gauge's natural size, grown by a docked legend.</summary>
-		public Size DefaultSize { get; protected set; }
+		public Size DefaultSize { get => defaultSize is Size size ? size : default; protected set => defaultSize = value; }
 
 		/// <summary>The size the gauge is laid out at.</summary>
-		public Size Size { get; protected set; }
+		public Size Size { get => this.size is Size size ? size : default; protected set => this.size = value; }
 
 		/// <summary>The theme's worst-case and best-case colours, read on each <see cref="Configure"/>.</summary>
-		protected Color WorstCaseColor { get; private set; }
-		protected Color BestCaseColor { get; private set; }
+		protected Color WorstCaseColor { get => worstCaseColor is Color color ? color : default; private set => worstCaseColor = value; }
+		protected Color BestCaseColor { get => bestCaseColor is Color color ? color : default; private set => bestCaseColor = value; }
 
 		public abstract GaugeType GaugeType { get; }
 
