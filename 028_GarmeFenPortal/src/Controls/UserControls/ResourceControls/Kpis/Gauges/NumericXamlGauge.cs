@@ -83,8 +83,10 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis.Gauges
 
         #region Properties
 
-        private NumericScale Scale { get; }
-        private NumericIndicator Indicator { get; }
+        // Held as object (see XamlGauge): WPF-typed fields stop the class loading under Mono.
+        private object scale, indicator;
+        private NumericScale Scale { get => (NumericScale)scale; set => scale = value; }
+        private NumericIndicator Indicator { get => (NumericIndicator)indicator; set => indicator = value; }
 
         #endregion
 
@@ -156,12 +158,12 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis.Gauges
 
             // A value that is not a real number gets a transparent label, so no text is shown.
             if (kpiData.Actual.IsRealNumber)
-                LabelColor = themeManager[NumericIndicatorTheme.LabelColor].HtmlToXamlColor();
+                LabelColor = themeManager[NumericIndicatorTheme.DigitColor].HtmlToXamlColor();
             else
                 LabelColor = System.Windows.Media.Colors.Transparent;
 
-            Background1 = themeManager[NumericIndicatorTheme.Background1].HtmlToXamlColor();
-            Background2 = themeManager[NumericIndicatorTheme.Background2].HtmlToXamlColor();
+            Background1 = themeManager[NumericIndicatorTheme.BackgroundColor1].HtmlToXamlColor();
+            Background2 = themeManager[NumericIndicatorTheme.BackgroundColor2].HtmlToXamlColor();
 
             SetValue(kpiData);
             // A non-real actual is coloured as if it were 0.
@@ -173,7 +175,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis.Gauges
             var kpi = (Kpi)kpiData.Kpi;
             // The number format comes from a theme setting turned into an integer and passed to
             // the KPI.
-            LabelFormat = kpi.GetFormatString(themeManager[Gauge.NumericFormat].ToInt());
+            LabelFormat = kpi.GetFormatString(themeManager[ThemeComponents.CommonComponents.Kpis.Gauge.DecimalDigits].ToInt());
         }
 
         protected override void Refresh()
