@@ -53,6 +53,9 @@ cp -r "$PORTAL_BIN/." "$SITE/bin/"
 for out in "$ROOT"/[0-9][0-9][0-9]_*/bin/"$CONFIGURATION"/net48; do
     cp -rn "$out/." "$SITE/bin/"
 done
+# Mono's page parser loads every dll in bin while it looks up a registered namespace; the SqlClient SNI files are
+# Windows-native libraries, not assemblies (BadImageFormatException failed Main.aspx's compile): not laid out.
+rm -f "$SITE/bin"/Microsoft.Data.SqlClient.SNI.*
 # Mono has no System.DirectoryServices.AccountManagement (the parts compile against the framework's): its stand-in.
 cp "$ROOT/stubs/System.DirectoryServices.AccountManagement/bin/$CONFIGURATION/net48/System.DirectoryServices.AccountManagement.dll" "$SITE/bin/"
 echo "$(ls "$SITE/bin"/*.dll | wc -l) assemblies in $SITE/bin"

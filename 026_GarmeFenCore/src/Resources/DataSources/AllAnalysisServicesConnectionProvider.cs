@@ -25,9 +25,10 @@ public class AllAnalysisServicesConnectionProvider : IAllAnalysisServicesConnect
 	public IEnumerable<AnalysisServicesConnectionIdentifier> GetAvailableConnectionIdentifiers(Guid organizationId)
 		=> _providers.SelectMany(p => p.GetAvailableConnectionIdentifiers(organizationId));
 
-	// The provider that owns the data source answers; the others give null or the null connection.
+	// The provider that owns the data source answers; the others give null or the null connection. None: null, which
+	// is what the callers test for.
 	public IServerConnectionInfo GetServerConnectionInfo(Guid dataSourceId)
-		=> _providers.Select(p => p.GetServerConnectionInfo(dataSourceId)).FirstOrDefault(s => !ServerConnectionInfo.IsNull(s)) ?? ServerConnectionInfo.Null;
+		=> _providers.Select(p => p.GetServerConnectionInfo(dataSourceId)).FirstOrDefault(s => !ServerConnectionInfo.IsNull(s))!;
 
 	public IEnumerable<IServerConnectionInfo> All(Guid organizationId)
 		=> _providers.SelectMany(p => p.All(organizationId));

@@ -12,7 +12,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls;
 /// A single registered instance shared by every request, so it must hold no per-request state.
 /// </summary>
 [SingleInstance(As = [typeof(IResourceView), typeof(IWebFormsResourceView)])]
-public class AnalysisResourceView : CellSetResourceView<Analysis>
+public class AnalysisResourceView : CellSetResourceView<Analysis>, IWebFormsResourceView
 {
 	public static readonly string AnalysisChartViewName = "AnalysisChart";
 

@@ -61,12 +61,12 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis
 	}
 
 	/// <summary>
-	/// Pools the gauges of each gauge style, so a gauge's XAML is parsed once and then configured
-	/// again for each KPI.
+	/// Pools the gauges of each gauge style (and layout: an edited style gets a new pool), so a gauge's XAML is
+	/// parsed once and then configured again for each KPI.
 	/// </summary>
 	public static class XamlGaugeThreadPairFactory
 	{
-		private static readonly ConcurrentDictionary<Guid, ResourcePool<XamlGaugeThreadPair>> Pools = new ConcurrentDictionary<Guid, ResourcePool<XamlGaugeThreadPair>>();
+		private static readonly ConcurrentDictionary<(Guid, string), ResourcePool<XamlGaugeThreadPair>> Pools = new ConcurrentDictionary<(Guid, string), ResourcePool<XamlGaugeThreadPair>>();
 
 		/// <summary>
 		/// Loans a gauge of the KPI's gauge style from that style's pool (made on first use with
@@ -75,7 +75,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis
 		public static IPooledResourceContext<XamlGaugeThreadPair> XamlGaugeThreadPairPoolContext(IKpi kpi, int minimumPooledItems, int maximumPooledItems)
 		{
 			var gaugeStyle = kpi.GaugeStyle.ResourceForRead;
-			var pool = Pools.GetOrAdd(gaugeStyle.Id, _ => ResourcePoolBuilder.ResourcePool<XamlGaugeThreadPair>()
+			var pool = Pools.GetOrAdd((gaugeStyle.Id, gaugeStyle.SerializedGaugeLayout), _ => ResourcePoolBuilder.ResourcePool<XamlGaugeThreadPair>()
 				.WithMinimumPooledItems(minimumPooledItems)
 				.WithMaximumPooledItems(maximumPooledItems)
 				.Build(() => new XamlGaugeThreadPair(gaugeStyle), pair => true));
