@@ -603,6 +603,9 @@ namespace GarmeFen.Portal
         /// </summary>
         protected void Application_Error(object sender, EventArgs e)
         {
+            // Mono's System.Web completes an async MVC action's error on a pool thread with no current context; this
+            // request's own context is the one .NET gives here.
+            HttpContext.Current ??= Context;
             Exception lastError = Server.GetLastError();
             if (lastError is HttpUnhandledException && lastError.InnerException != null)
                 lastError = lastError.InnerException;
