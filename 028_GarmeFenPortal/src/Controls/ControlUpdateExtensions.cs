@@ -61,9 +61,7 @@ namespace GarmeFen.Portal.Controls
         /// </summary>
         public static void CallClientMethod(this Control control, string methodCall)
         {
-            string startupScript =
-                $"Sys.Application.add_load(function() {{ {control.JavaScriptObjectName()}.{methodCall} Sys.Application.remove_load(arguments.callee); }});";
-            ScriptManager.RegisterStartupScript(control, control.GetType(), System.Guid.NewGuid().ToString(), startupScript, true);
+            control.RunOnceOnLoad($"{control.JavaScriptObjectName()}.{methodCall}");
         }
     }
 }

@@ -35,11 +35,17 @@ namespace GarmeFen.Portal.Controls
 
 		private static void SetControlFocus(PelvazoScriptManager scriptManager, Control targetControl)
 		{
-			string script =
-				$"{scriptManager.JavaScriptObjectName()}.SetControlFocus('{targetControl.ClientID}')";
+			targetControl.RunOnceOnLoad($"{scriptManager.JavaScriptObjectName()}.SetControlFocus('{targetControl.ClientID}')");
+		}
+
+		/// <summary>
+		/// Registers <paramref name="script"/> to run once, when the page's client application has loaded.
+		/// </summary>
+		internal static void RunOnceOnLoad(this Control control, string script)
+		{
 			string startupScript =
 				$"Sys.Application.add_load(function() {{ {script}; Sys.Application.remove_load(arguments.callee); }});";
-			ScriptManager.RegisterStartupScript(targetControl, targetControl.GetType(),
+			ScriptManager.RegisterStartupScript(control, control.GetType(),
 				Guid.NewGuid().ToString(), startupScript, true);
 		}
 	}

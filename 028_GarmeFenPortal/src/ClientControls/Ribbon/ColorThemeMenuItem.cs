@@ -26,7 +26,7 @@ namespace GarmeFen.Portal.ClientControls.Ribbon
             Colors = ThemeManager.SwatchComponents.Select(c => theme[c] ?? string.Empty).ToArray();
             Checked = resource is IThemeable themeable
                 && Colors.Any(c => c.Length > 0)
-                && ThemeManager.SwatchComponents.All(c => (themeable.LocalTheme[c] ?? string.Empty) == (theme[c] ?? string.Empty));
+                && ThemeManager.SwatchComponents.Select(c => themeable.LocalTheme[c] ?? string.Empty).SequenceEqual(Colors);
         }
 
         /// <summary>The theme's swatch colours (white, black, accents 1-6), empty where unset.</summary>
