@@ -107,7 +107,7 @@ public class DataLimitsController : Controller
             }
 
             publishedModel.WarehouseInfo.RequestedLimitMb = model.RequestedLimitMb;
-            resourceRepository.SystemSave(publishedModel, ResourceRevision.Latest);
+            resourceRepository.SystemSave(publishedModel, ResourceRevision.Amend);
         });
     }
 
@@ -132,10 +132,10 @@ public class DataLimitsController : Controller
 
         // Days left is the breach allowance minus days already used, for example 7 - 3 = 4.
         return new DataLimitsViewModel(
-            license.WarehouseSizeMb?.Pipe(i => (double)i),
+            (double?)license.WarehouseSizeMb,
             modelLimits,
             allModelsLimitInfoManager.BreachingDaysLimit - allModelsLimitInfoManager.BreachingDaysCount,
-            ModelProcessingLimitHelper.LicensedProcessingDurationLimit(license)?.Pipe(ts => Math.Truncate(ts.TotalMilliseconds)),
+            ModelProcessingLimitHelper.LicensedProcessingDurationLimit(license) is { } limit ? Math.Truncate(limit.TotalMilliseconds) : null,
             ModelProcessingLimitHelper.ModelProcessRecoveryDate(license, modelProcessingTimes.Values.ToArray())
         );
     }

@@ -4,6 +4,7 @@ using GarmeFen.Core.BackgroundTasks;
 using ObmeDor.UI.Resources;
 using ObmeDor.UI.Processing;
 using Pelvazo.Time;
+using TaskStatus = GarmeFen.Core.BackgroundTasks.TaskStatus;
 
 namespace ObmeDor.UI.DataLimits;
 
@@ -41,7 +42,7 @@ public class ModelProcessingTimeProvider : IModelProcessingTimeProvider
         var utcNow = _clock.UtcNow;
 
         return _taskRepository.GetTasks(
-                new TaskTimeRange(TaskTimeRangeType.Last, 7))
+                new TaskTimeRange(TaskTimeRangeType.LastDays, 7))
             .OfType<ModelProcessTask>()
             .GroupBy(task => task.SourceId)
             .Where(group => publishedModelIds.Contains(group.Key))

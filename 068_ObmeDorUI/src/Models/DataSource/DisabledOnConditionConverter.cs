@@ -16,7 +16,7 @@ public class DisabledOnConditionConverter : IDisabledOnConditionConverter
     /// </summary>
     public DisabledOnExpressionViewModel Convert(IDisabledOnCondition expression)
     {
-        return expression.Match(literal => new LiteralExpressionViewModel
+        return expression.Match<DisabledOnExpressionViewModel>(literal => new LiteralExpressionViewModel
         {
             Value = literal.Value
         },
@@ -58,7 +58,7 @@ public class DisabledOnConditionConverter : IDisabledOnConditionConverter
     /// </summary>
     private DisabledOnExpressionViewModel ConvertExpression(IDisabledOnExpression expression)
     {
-        return expression.Match(literal => new LiteralExpressionViewModel
+        return expression.Match<DisabledOnExpressionViewModel>(literal => new LiteralExpressionViewModel
                                 {
                                     Value = literal.Value
                                 },

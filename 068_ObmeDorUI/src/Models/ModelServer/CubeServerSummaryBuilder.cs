@@ -1,6 +1,7 @@
 using Autofac.AttributeExtensions;
 using System.Collections.Generic;
 using System.Linq;
+using GarmeFen.Core;
 using GarmeFen.Core.Cultures;
 using GarmeFen.Core.Localization;
 using GarmeFen.Core.Security;
