@@ -389,6 +389,24 @@ namespace ObmeDor.UI.Commands.Pipeline.Experimental
         }
 
         /// <summary>
+        /// The loader filter's clauses name source columns: each name is looked up in the source
+        /// table schema and its column taken from the loader's source schema. Names the source lacks
+        /// are dropped.
+        /// </summary>
+        private static IEnumerable<IColumn> FilterColumns(IFromDataSourceLoader loader)
+        {
+            var sourceSchema = loader.SourceSchema;
+
+            return loader.FilterSettings.RootClauseGroup
+                .Clauses()
+                .SelectMany(LoaderClauseFilterColumnNames)
+                .Select(name => loader.SourceTableSchema.GetColumn(name))
+                .NotNull()
+                .Select(column => sourceSchema[FromDataSourceLoaderColumnIdGenerator.GetColumnIdFromSourceColumn(column)])
+                .NotNull();
+        }
+
+        /// <summary>
         /// A clause can name a column on its left and, when its value is a column, on its right.
         /// Literal and parameter values add nothing.
         /// </summary>
@@ -734,7 +752,7 @@ namespace ObmeDor.UI.Commands.Pipeline.Experimental
             var schema = aggregateStep.GetSchema();
 
             return aggregateStep.AggregateSettings.ColumnSettings
-                .Where(c => c.ColumnAggregationType == ColumnAggregationType.GroupBy)
+                .Where(c => c.ColumnAggregationType == ColumnAggregationType.Group)
                 .Select(c => schema[c.OutputColumnId])
                 .NotNull()
                 .Select(c => (c, because: "it is a group column in an aggregate step"));

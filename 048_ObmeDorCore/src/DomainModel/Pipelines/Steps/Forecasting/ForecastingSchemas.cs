@@ -13,7 +13,7 @@ public static class ForecastingSchemas
     /// <summary>
     /// Gets the column that describes the granularity in the shared forecasting pipeline schema.
     /// </summary>
-    public static IColumn GetPipelineGranularity(ForecastingGranularity granularity)
+    public static IColumn GetPipelineGranularity(this ForecastingGranularity granularity)
     {
         // An unrecognised granularity falls back to the generic "Granularity" name instead of
         // throwing, unlike ToCalendarColumnType.
