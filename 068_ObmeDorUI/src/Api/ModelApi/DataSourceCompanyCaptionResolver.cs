@@ -11,7 +11,7 @@ using ObmeDor.UI.DataSourceMetadata;
 using ObmeDor.UI.Resources;
 using ObmeDor.UI.Resources.DomainReferences;
 using Pelvazo.Text;
-using Pelvazo.Wrappers.Iterables;
+using Company = Pelvazo.DataSource.Api.Common.Dto.Company;
 using IScope = Pelvazo.DependencyInjection.ILifetimeScope;
 
 namespace ObmeDor.UI.Api.ModelApi;
