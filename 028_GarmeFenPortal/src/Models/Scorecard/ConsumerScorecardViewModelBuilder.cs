@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using GarmeFen.Portal.Controls.QueryParameters.SimpleParameters;
 using GarmeFen.Resources.Query;
 using GarmeFen.Resources.Scorecards;
 using Pelvazo.Query;
@@ -32,8 +33,10 @@ namespace GarmeFen.Portal.Models.Scorecard
         {
             get
             {
-                return RenderableQueryParameterFinder
-                    .FindParameterizedTemplateInstances(scorecard.TopLevelQueryParts())
+                // 030's RenderableQueryParameterFinder is another version's (field kinds this version lacks):
+                // a parameter renders here when the client parameter factory makes an editor for it.
+                return new ClientParameterFactory()
+                    .Create(scorecard.TopLevelQueryParts())
                     .Any();
             }
         }

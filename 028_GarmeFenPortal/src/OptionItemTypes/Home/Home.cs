@@ -45,3 +45,19 @@ internal class ViewProperties;
 internal class ViewResource;
 
 internal class ViewSecurity;
+
+// The calculated member's Home tab (CalculatedMemberOptionProvider): its number format, display units, decimal
+// places, currency, custom format sections, display folder and calculation order.
+internal class NumberFormat;
+
+internal class DisplayUnits;
+
+internal class DecimalPlaces;
+
+internal class CurrencySymbol;
+
+internal class CustomNumberFormat;
+
+internal class DisplayFolder;
+
+internal class CalculationOrder;

@@ -12,10 +12,12 @@ using GarmeFen.Portal.Modules;
 using GarmeFen.Portal.OptionItemTypes;
 using GarmeFen.Portal.OptionItemTypes.Home;
 using GarmeFen.Portal.OptionItemTypes.Tabs;
+using GarmeFen.Portal.OptionItemTypes.TableFormatting;
 using GarmeFen.Portal.Controls.UserControls;
 using GarmeFen.Presentation;
 using Pelvazo.Collections;
 using Pelvazo.Olap.Query;
+using static Pelvazo.Olap.NumberFormatSupport;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Text;
 using Pelvazo.UI.OptionItems;
@@ -181,7 +183,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CalculatedMembe
 				Name = typeof(CustomNumberFormat),
 				Group = UserControlText.Group_NumberStyle,
 				Accelerator = "n",
-				Hidden = ResourceInstance.NumberFormat.FormatType != Olap.NumberFormatType.Custom,
+				Hidden = ResourceInstance.NumberFormat.FormatType != Pelvazo.Olap.NumberFormatType.Custom,
 				Value = ResourceInstance.NumberFormat.CustomFormat,
 			};
 		}

@@ -6,6 +6,19 @@ using Pelvazo.Query.Diagnosis;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.UI.OptionItems;
 using NumberFormat = Pelvazo.Olap.NumberFormat;
+using System.Globalization;
+using GarmeFen.Core;
+using GarmeFen.Core.Resources;
+using GarmeFen.Portal.Helpers;
+using GarmeFen.Resources.Query;
+using Microsoft.AnalysisServices.AdomdClient;
+using Pelvazo.Collections;
+using Pelvazo.JsonSerialization;
+using Pelvazo.Olap;
+using Pelvazo.Olap.Query;
+using Pelvazo.Query.Connections;
+using Pelvazo.Text;
+using GarmeFen.Core.Localization;
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.CalculatedMembers;
 
 /// <summary>
@@ -193,7 +206,7 @@ public class CalculatedMemberView(): InteractiveResourceControl<PelvazoCalculate
             ReadOnly = false,
             Value = ResourceInstance.CalculationOrder.ToString(CultureInfo.InvariantCulture),
             Items = items,
-            Attributes = ["calculationOrder"]
+            Attributes = new[] { "calculationOrder" }
         };
 
         calculationOrderBootstrap.ClientType = typeof(ClientControls.ComboBox);
@@ -410,7 +423,7 @@ public class CalculatedMemberView(): InteractiveResourceControl<PelvazoCalculate
                     .AddPlaceholder(_placeholderHelper,
                                     captionPlaceholder,
                                     CalculatedMemberText.Label_Caption,
-                                    placeholderDescription: CalculatedMemberText.Description_Caption);
+                                    longCaption: CalculatedMemberText.Description_Caption);
             }
         }
         else
@@ -537,7 +550,7 @@ public class CalculatedMemberView(): InteractiveResourceControl<PelvazoCalculate
     {
         if (_profile.Options.IsUsingQueryDesignPanel())
         {
-            _initialQueryActions.AddRange(TemplateInstanceStackController.FetchQueryDiagnosis(_placeholderHelper, diagnosis));
+            _initialQueryActions.Actions.AddRange(TemplateInstanceStackController.FetchQueryDiagnosis(_placeholderHelper, diagnosis));
         }
         else
         {

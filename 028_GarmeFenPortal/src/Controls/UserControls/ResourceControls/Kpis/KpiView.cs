@@ -321,7 +321,7 @@ public class KpiView : InteractiveResourceControl<Resources.Kpis.Kpi>, IScaleabl
 
     internal void ParallelMember_Action(object sender, OptionItemEventArgs e)
     {
-        ResourceInstance.Query.PreviousType = Pelvazo.Olap.Query.PreviousType.Parallel;
+        ResourceInstance.Query.PreviousType = Pelvazo.Olap.Query.PreviousType.ParallelMemberInPreviousPeriod;
         RefreshParallelLevelDropdown();
         // The dropdown is rebuilt before Updated so it appears in the same response.
         Updated();
@@ -335,7 +335,7 @@ public class KpiView : InteractiveResourceControl<Resources.Kpis.Kpi>, IScaleabl
         // Cleared first so repeated calls do not stack a second label and dropdown.
         divParallelLevelDropDown.Controls.Clear();
 
-        if (ResourceInstance.Query.PreviousType == Pelvazo.Olap.Query.PreviousType.Parallel)
+        if (ResourceInstance.Query.PreviousType == Pelvazo.Olap.Query.PreviousType.ParallelMemberInPreviousPeriod)
         {
             ParallelLevelDropDown.Visible = true;
 
@@ -383,7 +383,7 @@ public class KpiView : InteractiveResourceControl<Resources.Kpis.Kpi>, IScaleabl
     
     internal void PreviousMember_Action(object sender, OptionItemEventArgs e)
     {
-        ResourceInstance.Query.PreviousType = Pelvazo.Olap.Query.PreviousType.Previous;
+        ResourceInstance.Query.PreviousType = Pelvazo.Olap.Query.PreviousType.PreviousMemberInPeriod;
         Updated();
     }
 
@@ -394,7 +394,7 @@ public class KpiView : InteractiveResourceControl<Resources.Kpis.Kpi>, IScaleabl
         // The spin value is a percentage and is stored as a factor with invariant culture, so 150
         // becomes "1.5".
         var zoomFactor = ((ClientControls.Ribbon.SpinEdit)e.Item).NumericValue;
-        ResourceInstance.ResourceTheme[GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Kpis.Gauge.Zoom] = (zoomFactor / 100).ToString(System.Globalization.CultureInfo.InvariantCulture);
+        ResourceInstance.ResourceTheme[GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Kpis.Gauge.ZoomFactor] = (zoomFactor / 100).ToString(System.Globalization.CultureInfo.InvariantCulture);
             
         Updated();
     }
@@ -403,29 +403,29 @@ public class KpiView : InteractiveResourceControl<Resources.Kpis.Kpi>, IScaleabl
     {
         // Convert.ToInt32 rounds to the nearest integer with ties to even, so 2.5 gives 2 and 3.5
         // gives 4.
-        ResourceInstance.ResourceTheme[GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Kpis.Gauge.NumericValues] = Convert.ToInt32(((ClientControls.Ribbon.SpinEdit)e.Item).NumericValue).ToPlainString();
+        ResourceInstance.ResourceTheme[GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Kpis.Gauge.DecimalDigits] = Convert.ToInt32(((ClientControls.Ribbon.SpinEdit)e.Item).NumericValue).ToPlainString();
         Updated();
     }
 
     internal void LabelFontSize_Action(object sender, OptionItemEventArgs e)
     {
-        ResourceInstance.ResourceTheme[GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Kpis.Gauge.LabelsFontSize] = ((ClientControls.Ribbon.SpinEdit)e.Item).IntValue.ToPlainString();
+        ResourceInstance.ResourceTheme[GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Kpis.Gauge.FontSize] = ((ClientControls.Ribbon.SpinEdit)e.Item).IntValue.ToPlainString();
         Updated();
     }
 
     internal void NumMajorTicks_Action(object sender, OptionItemEventArgs e)
     {
-        ResourceInstance.ResourceTheme[GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Kpis.Gauge.MajorTickIntervalCount] = ((ClientControls.Ribbon.SpinEdit)e.Item).IntValue.ToPlainString();
+        ResourceInstance.ResourceTheme[GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Kpis.Gauge.MajorTickMarks] = ((ClientControls.Ribbon.SpinEdit)e.Item).IntValue.ToPlainString();
         Updated();
     }
     internal void NumMediumTicks_Action(object sender, OptionItemEventArgs e)
     {
-        ResourceInstance.ResourceTheme[GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Kpis.Gauge.MediumTicksBetweenMajorTicksCount] = ((ClientControls.Ribbon.SpinEdit)e.Item).IntValue.ToPlainString();
+        ResourceInstance.ResourceTheme[GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Kpis.Gauge.MediumTickMarks] = ((ClientControls.Ribbon.SpinEdit)e.Item).IntValue.ToPlainString();
         Updated();
     }
     internal void NumMinorTicks_Action(object sender, OptionItemEventArgs e)
     {
-        ResourceInstance.ResourceTheme[GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Kpis.Gauge.MinorTicksBetweenMediumTicksCount] = ((ClientControls.Ribbon.SpinEdit)e.Item).IntValue.ToPlainString();
+        ResourceInstance.ResourceTheme[GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Kpis.Gauge.MinorTickMarks] = ((ClientControls.Ribbon.SpinEdit)e.Item).IntValue.ToPlainString();
         Updated();
     }
 
@@ -438,7 +438,7 @@ public class KpiView : InteractiveResourceControl<Resources.Kpis.Kpi>, IScaleabl
     internal void ToggleLegendPositionChange_Action(object sender, OptionItemEventArgs e)
     {
         // The id suffix of the chosen item is stored as the anchor location.
-        ResourceInstance.ResourceTheme[GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Kpis.Gauge.AnchorLocation] = e.Item.IdSuffix;
+        ResourceInstance.ResourceTheme[GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Kpis.Gauge.LegendPlacement] = e.Item.IdSuffix;
         Updated();
     }
 
