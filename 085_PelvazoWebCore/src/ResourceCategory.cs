@@ -24,6 +24,10 @@ namespace Pelvazo.Web.Core
         Package         = 5,
         Miscellaneous   = 6,
         DataModel       = 7,
-        Legacy          = 8
+        Legacy          = 8,
+        /// <summary>
+        /// The new-resource picker's Favourite tab, where SelectResourcePopup lists every type a second time.
+        /// </summary>
+        Favourite       = 9
     }
 }

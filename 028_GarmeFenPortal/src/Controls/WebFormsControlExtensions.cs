@@ -22,6 +22,12 @@ namespace GarmeFen.Portal.Controls
             }
         }
 
+        /// <summary>The nearest parent of the given type (the scorecard rows' table row), or null.</summary>
+        public static Control FindFirstAncestor(this Control control, System.Type type)
+        {
+            return control.Parents().FirstOrDefault(type.IsInstanceOfType);
+        }
+
         /// <summary>
         /// The child element with this id, or a new one (tag and CSS class given) inserted at <paramref name="index"/>
         /// (appended when no index is given).

@@ -43,6 +43,7 @@ using GarmeFen.Portal.ClientControls;
 using System.Web.UI.WebControls;
 using GarmeFen.Portal.Modules;
 using Image = System.Web.UI.WebControls.Image;
+using TextBox = System.Web.UI.WebControls.TextBox;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards
 {
@@ -357,13 +358,13 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards
                 if (resource != null && !(resource is NullResource))
                 {
                     drillLinkImage.ImageUrl = _urlResolver.Create(ResourceViewIndex.Static[resource.ResourceTypeName].IconPath(resource.Properties));
-                    drillLinkImage.Attributes["onclick"] = new StringBuilder(100).Append(JavaScriptObjectName(this)).Append(".drillIntoRow('").Append(itemId.ToString()).Append("');").ToString();
+                    drillLinkImage.Attributes["onclick"] = new StringBuilder(100).Append(this.JavaScriptObjectName()).Append(".drillIntoRow('").Append(itemId.ToString()).Append("');").ToString();
                     
                     // The remove-link action is wired only for links the row owns itself.
                     // Visibility still follows edit rights.
                     if ((bool)eval.Row.GetValue("OwnLink"))
                     {
-                        removeLinkImage.Attributes["onclick"] = JavaScriptObjectName(this) + ".removeLink('" + itemId + "');";
+                        removeLinkImage.Attributes["onclick"] = this.JavaScriptObjectName() + ".removeLink('" + itemId + "');";
                         removeLinkImage.CssClass += " OwnsLink LinkImage";
                         removeLinkImage.ToolTip = ScorecardViewText.ToolTip_RemoveLink;
                     }
@@ -451,7 +452,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards
             {
                 ResourceInstance.FindItem(StatusIconEditId).NodeValue.StatusIcons =
                     new ResourceReference<StatusIconSet>(args.IconSet);
-                RequestUpdate();
+                this.RequestUpdate();
                 ResourceInstance.MarkAsUnsaved();
             }
         }
@@ -466,7 +467,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards
                 var controller = new ScorecardController(StatePocketKey);
                 controller.RemoveLink(RemoveLinkItemId);
                 ResourceInstance.MarkAsUnsaved();
-                RequestUpdate();
+                this.RequestUpdate();
                 EnsureViewTreeCreated(true);
             }
         }
@@ -539,7 +540,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards
                 ParentStatePocketKey = StatePocketKey,
                 Title = ScorecardViewText.Title_EditStatusIcons
             });
-            RequestUpdate();
+            this.RequestUpdate();
         }
 
         private void RenameHeader(string headerName, string newCaption)
@@ -675,14 +676,14 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards
                 ResourceInstance.FindItem(dropTarget.ItemId).NodeValue.Appearance.DrillThroughLink =
                     new ResourceReference<Resource>(resId);
                 EnsureViewTreeCreated(true);
-                RequestUpdate();
+                this.RequestUpdate();
                 ResourceInstance.MarkAsUnsaved();
             }
             else if (props.ResourceType == "StatusIconSet")
             {
                 ResourceInstance.FindItem(dropTarget.ItemId).NodeValue.StatusIcons =
                     new ResourceReference<StatusIconSet>(resId);
-                RequestUpdate();
+                this.RequestUpdate();
                 ResourceInstance.MarkAsUnsaved();
             }
         }
@@ -718,15 +719,15 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards
 
         internal void HeaderBackColorHandler(object sender, OptionItemEventArgs optionItem)
         {
-            ChangeColor(GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Grids.Header.Color, GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Grids.Header.FontColor, optionItem);
+            ChangeColor(GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Grids.Header.BackgroundColor, GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Grids.Header.FontColor, optionItem);
         }
         internal void RowBackColorHandler(object sender, OptionItemEventArgs optionItem)
         {
-            ChangeColor(GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Grids.Item.Color, GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Grids.Item.FontColor, optionItem);
+            ChangeColor(GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Grids.Item.BackgroundColor, GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Grids.Item.FontColor, optionItem);
         }
         internal void AltRowBackColorHandler(object sender, OptionItemEventArgs optionItem)
         {
-            ChangeColor(GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Grids.AltItem.Color, GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Grids.AltItem.FontColor, optionItem);
+            ChangeColor(GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Grids.AltItem.BackgroundColor, GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Grids.AltItem.FontColor, optionItem);
         }
 
         private void ChangeColor(Enum backgroundComponent, Enum fontColorComponent, OptionItemEventArgs optionItem)
@@ -744,13 +745,13 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards
         {
             // A background lightness above 0.5 gives the dark font key, and anything else gives
             // the light key. The key is wrapped in curly brackets to make a theme reference.
-            return (ColorTranslator.FromHtml(backgroundColor.Value).GetLightness() > 0.5
-                            ? BaseComponent.DarkColor : BaseComponent.LightColor).EnumKeyToStringKey().SurroundWith(SurroundType.CurlyBracket);
+            return Helper.EnumKeyToStringKey(ColorTranslator.FromHtml(backgroundColor.Value).GetLightness() > 0.5
+                            ? BaseComponent.DarkText : BaseComponent.LightText).SurroundWith(SurroundType.CurlyBracket);
         }
 
         internal void WorstChildRollup(object sender, OptionItemEventArgs e)
         {
-            SetActiveRollupType(ScorecardRollupType.WorstChild);
+            SetActiveRollupType(ScorecardRollupType.PercolateIssues);
         }
 
         internal void WeightedAverageRollup(object sender, OptionItemEventArgs e)
@@ -812,7 +813,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards
         {
             MyOptionProvider.MarkAsDirty();
             ClearResults();
-            RequestUpdate();
+            this.RequestUpdate();
             ResourceInstance.MarkAsUnsaved();
         }
 
@@ -894,7 +895,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards
             ClearResults();
             ScorecardHelper.SetColumnCaptions(ScorecardTree, ResourceInstance);
             ResourceInstance.RefreshResourceContent();
-            RequestUpdate();
+            this.RequestUpdate();
         }
 
         #endregion //Refreshing MultiQueryReviewer Code

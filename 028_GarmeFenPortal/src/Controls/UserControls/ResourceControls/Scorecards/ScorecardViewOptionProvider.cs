@@ -36,7 +36,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards
 			base.Init();
 			// Runs at Init, so _profile is filled from the state pocket before GetItems reads it;
 			// if the pocket holds no profile, _profile stays null and building the tabs throws.
-			ControlStatePocket.StatePocketKey.ForStatePocket().With<IOrganizationScopedProfile>(profile => _profile = profile);
+			FakeInjection.ForStatePocket(ControlStatePocket.StatePocketKey).With<IOrganizationScopedProfile>(profile => _profile = profile);
 		}
 
 		/// <summary>
@@ -156,7 +156,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards
 
 			IEnumerable<ColorButton> Colors()
 			{
-				yield return new ColorButton(Pelvazo.UI.OptionItems.EventHandlerLocation.Server, Controller.ThemeManager, Controller.ThemeManager.GetComponent(ThemeComponents.CommonComponents.Grids.Header.HeaderBackground).Expression)
+				yield return new ColorButton(Pelvazo.UI.OptionItems.EventHandlerLocation.Server, Controller.ThemeManager, Controller.ThemeManager.GetComponent(ThemeComponents.CommonComponents.Grids.Header.BackgroundColor).Expression)
 				{
 					Name = typeof(HeaderBackgroundColor),
 					Text = ScorecardViewText.Label_HeadingColor,
@@ -170,7 +170,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards
 					IconName = Pelvazo.Web.Core.IconNames.BackgroundColor,
 				};
 
-				yield return new ColorButton(Pelvazo.UI.OptionItems.EventHandlerLocation.Server, Controller.ThemeManager, Controller.ThemeManager.GetComponent(ThemeComponents.CommonComponents.Grids.Item.UnGrouped).Expression)
+				yield return new ColorButton(Pelvazo.UI.OptionItems.EventHandlerLocation.Server, Controller.ThemeManager, Controller.ThemeManager.GetComponent(ThemeComponents.CommonComponents.Grids.Item.BackgroundColor).Expression)
 				{
 					Name = typeof(RowBackgrondColor),
 					Text = ScorecardViewText.Label_RowBackColor,
@@ -184,7 +184,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards
 					IconName = Pelvazo.Web.Core.IconNames.PrimaryRowColor,
 				};
 
-				yield return new ColorButton(Pelvazo.UI.OptionItems.EventHandlerLocation.Server, Controller.ThemeManager, Controller.ThemeManager.GetComponent(ThemeComponents.CommonComponents.Grids.AltItem.AlternativeGrouping).Expression)
+				yield return new ColorButton(Pelvazo.UI.OptionItems.EventHandlerLocation.Server, Controller.ThemeManager, Controller.ThemeManager.GetComponent(ThemeComponents.CommonComponents.Grids.AltItem.BackgroundColor).Expression)
 				{
 					Name = typeof(AltRowBackgroundColor),
 					Text = ScorecardViewText.Label_AltRowBackColor,
@@ -235,8 +235,8 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards
 					SortOrder = sortOrder++,
 					Group = UserControlText.Group_RollUp,
 					ImageContentPath = PortalContent.Controls_UserControls_ResourceControls_Scorecards_Images_PercolateIssues_svg,
-					Checked = Controller.ActiveRollupType == ScorecardRollupType.WorstCase,
-					Enabled = Controller.CanToggleRollup(ScorecardRollupType.WorstCase)
+					Checked = Controller.ActiveRollupType == ScorecardRollupType.PercolateIssues,
+					Enabled = Controller.CanToggleRollup(ScorecardRollupType.PercolateIssues)
 				};
 
 				yield return new RibbonItem(Pelvazo.UI.OptionItems.EventHandlerLocation.Server)
