@@ -79,6 +79,28 @@ namespace DevExpress.Web.ASPxGridView
             _rows = DataSource is IEnumerable rows ? rows.Cast<object>().ToList() : new List<object>();
             if (ViewState["SortField"] is string field)
                 Sort(field, (ColumnSortOrder)ViewState["SortOrder"]);
+            CreateTemplates();
+        }
+
+        private readonly Dictionary<(int, GridViewColumn), GridViewDataItemTemplateContainer> _templates = new Dictionary<(int, GridViewColumn), GridViewDataItemTemplateContainer>();
+
+        /// <summary>
+        /// A data column's DataItemTemplate is made once a row, as the grid's child (its controls post back), and bound
+        /// with the row's descriptor as its data item.
+        /// </summary>
+        private void CreateTemplates()
+        {
+            Controls.Clear();
+            _templates.Clear();
+            for (var i = 0; i < _rows.Count; i++)
+                foreach (var column in Columns.OfType<GridViewDataColumn>().Where(c => c.DataItemTemplate != null))
+                {
+                    var container = new GridViewDataItemTemplateContainer(new DevExpress.Web.Data.WebDescriptorRowBase(i, _rows[i])) { ID = "t" + i + "_" + Columns.IndexOf(column) };
+                    column.DataItemTemplate.InstantiateIn(container);
+                    Controls.Add(container);
+                    container.DataBind();
+                    _templates[(i, column)] = container;
+                }
         }
 
         public object GetRow(int visibleIndex) => visibleIndex >= 0 && visibleIndex < _rows.Count ? _rows[visibleIndex] : null;
@@ -242,6 +264,11 @@ namespace DevExpress.Web.ASPxGridView
                     }
                     HtmlCommandCellPrepared?.Invoke(this, new ASPxGridViewTableCommandCellEventArgs(visibleIndex, cell));
                     break;
+                case GridViewDataColumn templated when _templates.TryGetValue((visibleIndex, templated), out var container):
+                    var html = new System.IO.StringWriter();
+                    container.RenderControl(new HtmlTextWriter(html));
+                    cell.Controls.Add(new LiteralControl(html.ToString()));
+                    break;
                 case GridViewDataDateColumn date when date.FieldName != null:
                     cell.Text = System.Web.HttpUtility.HtmlEncode(DataBinder.Eval(GetRow(visibleIndex), date.FieldName, "{0:" + (date.PropertiesDateEdit.DisplayFormatString ?? "d") + "}"));
                     break;
@@ -268,6 +295,18 @@ namespace DevExpress.Web.ASPxGridView
     public class GridViewDataColumn : GridViewColumn
     {
         public string FieldName { get; set; }
+
+        [PersistenceMode(PersistenceMode.InnerProperty), TemplateContainer(typeof(GridViewDataItemTemplateContainer))]
+        public ITemplate DataItemTemplate { get; set; }
+    }
+
+    /// <summary>The container of a data item template: its data item is the row's descriptor.</summary>
+    public class GridViewDataItemTemplateContainer : Control, IDataItemContainer, INamingContainer
+    {
+        public GridViewDataItemTemplateContainer(DevExpress.Web.Data.WebDescriptorRowBase row) => DataItem = row;
+        public object DataItem { get; }
+        int IDataItemContainer.DataItemIndex => ((DevExpress.Web.Data.WebDescriptorRowBase)DataItem).VisibleIndex;
+        int IDataItemContainer.DisplayIndex => ((DevExpress.Web.Data.WebDescriptorRowBase)DataItem).VisibleIndex;
     }
 
     public class GridViewDataDateColumn : GridViewDataColumn

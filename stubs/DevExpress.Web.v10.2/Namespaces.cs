@@ -2,6 +2,5 @@
 // name these namespaces in using lines but call nothing in them; one internal marker type keeps
 // each namespace present so those using lines bind.
 namespace DevExpress.Web.Internal { internal static class NamespaceMarker { } }
-namespace DevExpress.Web.Data { internal static class NamespaceMarker { } }
 namespace DevExpress.Web.ASPxTreeList.Internal { internal static class NamespaceMarker { } }
 namespace DevExpress.Utils.Extensions { internal static class NamespaceMarker { } }

@@ -21,6 +21,9 @@ using Pelvazo.Web.Core.Resources;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
 {
+    // 002 holds an AssemblyInfo in the global namespace, which hides the ASExtension's one.
+    using AssemblyInfo = GarmeFen.Resources.ASExtensions.AssemblyInfo;
+
 	#region Class ASExtensionView
 
 	/// <summary>
