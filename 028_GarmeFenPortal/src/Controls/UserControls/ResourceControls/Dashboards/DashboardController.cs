@@ -88,7 +88,8 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards
 			var cellStatePocketKey = CellManager.BuildCellStatePocketKey(instanceId);
 			var resource = cellInfo.Resource;
 
-			// A resize only renders again; the slicer's placeholders and the menus stay as they are.
+			// Populating a cell (resizing true, as DashboardWebServices.PopulateCellContents passes it) can change the
+			// slicer of the selected cell, so its placeholders are filled again; a plain render leaves them.
 			var placeholderActions = resizing ? RepopulateSlicerPlaceholders(instanceId) : new ActionCollection();
 
 			return new DashboardCellRenderData(
@@ -235,16 +236,19 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards
 				.GetLinkResourcesOptionItems(cellInstanceId, ResourceInstance.GetCellInfo(cellInstanceId));
 		}
 
-		/// <summary>The space between cells: the dashboard's own theme value, in pixels.</summary>
+		/// <summary>
+		/// The space between cells: the dashboard's own theme value, in pixels. The web service passes the
+		/// dashboard's pocket key again (the key this controller was made for).
+		/// </summary>
 		public void SetCellSpacing(string statePocketKey, int value)
 		{
-			SetLocalThemeValue(statePocketKey, ThemeComponents.CommonComponents.Dashboards.Cell.Spacing, value);
+			SetLocalThemeValue(ThemeComponents.CommonComponents.Dashboards.Cell.Spacing, value);
 		}
 
 		/// <summary>The padding inside cells: the dashboard's own theme value, in pixels.</summary>
 		public void SetContentPadding(string statePocketKey, int value)
 		{
-			SetLocalThemeValue(statePocketKey, ThemeComponents.CommonComponents.Dashboards.Cell.ContentPadding, value);
+			SetLocalThemeValue(ThemeComponents.CommonComponents.Dashboards.Cell.ContentPadding, value);
 		}
 
 		/// <summary>The colours of every cell and of the background, keyed by cell id.</summary>
@@ -296,13 +300,10 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards
 			}
 		}
 
-		private void SetLocalThemeValue(string statePocketKey, Enum component, int value)
+		private void SetLocalThemeValue(Enum component, int value)
 		{
 			ResourceInstance.LocalTheme[component] = value + "px";
 			ResourceInstance.MarkAsUnsaved();
-			// The pocket's view state caches the theme manager's values for its cells: its cells are
-			// set up again so they take the new value.
-			new StatePocketDashboardCellManager(statePocketKey, ResourceInstance, CellThemeOverrides).EnsureCellSetup();
 		}
 
 		private ActionCollection RepopulatePlaceholders()
