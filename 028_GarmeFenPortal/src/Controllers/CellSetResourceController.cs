@@ -8,16 +8,13 @@ using Pelvazo.Attributes;
 using GarmeFen.Core.Copilot;
 using GarmeFen.Core.Localization;
 using GarmeFen.Core.Security;
-using GarmeFen.Core.Validation;
 using GarmeFen.Portal.Copilot;
 using GarmeFen.Portal.ViewStates;
 using GarmeFen.Presentation.CellSets;
 using GarmeFen.Resources;
 using GarmeFen.Resources.CellSets;
 using GarmeFen.Resources.CellSets.SerializationModel;
-using Pelvazo.Core.TreeStructuring;
 using Pelvazo.CubeModel;
-using Pelvazo.Functional;
 using Pelvazo.Olap.Adomd;
 using Pelvazo.Olap.Query;
 using Pelvazo.Query;
@@ -27,6 +24,7 @@ using Pelvazo.Web.Core.Api;
 using Pelvazo.Web.Core.Model;
 using Pelvazo.Web.Core.Mvc;
 using Pelvazo.Web.Core.Routing;
+using SerilogTracing;
 
 namespace GarmeFen.Portal.Controllers
 {
@@ -95,12 +93,13 @@ namespace GarmeFen.Portal.Controllers
                 .Build(
                        cellSet,
                        page: null,
-                       axesLevels: new List<IEnumerable<IPelvazoLevel>> {Array.Empty<IPelvazoLevel>(), Array.Empty<IPelvazoLevel>()});
+                       knownAxisLevels: new List<IEnumerable<IPelvazoLevel>> {Array.Empty<IPelvazoLevel>(), Array.Empty<IPelvazoLevel>()},
+                       isRowsOnlyQuery: false);
 
             // Slicers are left out and numbers come back in raw syntax, so the ad hoc result
             // carries unformatted values.
             var result = resultBuilder.Build(snapshot,
-                                             new CellSetResultOptions {IncludeSlicers = false, NumberFormatting = NumberFormatSyntax.Raw})
+                                             new CellSetResultOptions {IncludeSlicers = false, NumberFormatting = NumberFormatSyntax.DotNet}, null)
                 with {DurationMs = timer.ElapsedMilliseconds};
 
             return JsonNetResult.CreateClean(result);
@@ -139,6 +138,7 @@ namespace GarmeFen.Portal.Controllers
             var refreshResult = await onDemandRefreshService.RefreshData(
                 resource.Connection,
                 primaryMeasureGroups,
+                companyId: null,
                 trigger: new OnDemandTriggerDetails(resource.Name.Value, userProvider.User.Name)).ConfigureAwait(false);
 
             // Completing here keeps the span to the refresh itself; the mapping below is not

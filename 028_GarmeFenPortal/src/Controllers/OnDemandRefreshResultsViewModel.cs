@@ -34,9 +34,9 @@ namespace GarmeFen.Portal.Controllers
                         OnDemandRefreshEvaluationResult.MissingModel,
                     OnDemandRefreshResultFailure.Unpublished =>
                         OnDemandRefreshEvaluationResult.Unpublished,
-                    OnDemandRefreshResultFailure.OutOfDate =>
+                    OnDemandRefreshResultFailure.EvaluationOutOfDate =>
                         OnDemandRefreshEvaluationResult.EvaluationOutOfDate,
-                    OnDemandRefreshResultFailure.CurrentlyProcessing =>
+                    OnDemandRefreshResultFailure.ModelAlreadyProcessing =>
                         OnDemandRefreshEvaluationResult.ModelAlreadyProcessing,
                     _ =>
                         throw new ArgumentOutOfRangeException(nameof(results.Failure))
