@@ -40,5 +40,11 @@ namespace GarmeFen.Core.ApiService
 
         public Task<MyobApp> AllocatedMyobApp(string tenantName, CancellationToken cancellationToken) =>
             Send<MyobApp>(HttpMethod.Get, "myob/app" + Query("tenant", tenantName), null, cancellationToken);
+
+        public Task<HelpItemsResponse> HelpItems(CancellationToken cancellationToken) =>
+            Send<HelpItemsResponse>(HttpMethod.Get, "help/items", null, cancellationToken);
+
+        public Task<QAndASessionsResponse> GetQAndASessions(CancellationToken cancellationToken) =>
+            Send<QAndASessionsResponse>(HttpMethod.Get, "help/qanda", null, cancellationToken);
     }
 }

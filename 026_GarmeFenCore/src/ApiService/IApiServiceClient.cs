@@ -10,7 +10,7 @@ namespace GarmeFen.Core.ApiService
 {
     /// <summary>
     /// The API service as the portal and the modeller call it (written from its callers: WelcomeController,
-    /// SupportTicketController, AuditingChatClient, RemoteConfigFetcher, UserDetailsSender, 068's
+    /// SupportTicketController, HelpMenuController, AuditingChatClient, RemoteConfigFetcher, UserDetailsSender, 068's
     /// ProcessRunInfoReporter and MyoboAuthAppProvider). ApiServiceClient implements it.
     /// </summary>
     public interface IApiServiceClient
@@ -34,6 +34,12 @@ namespace GarmeFen.Core.ApiService
         Task ReportAllRunInfos(string tenantAlias, string reportContent, CancellationToken cancellationToken);
 
         Task<MyobApp> AllocatedMyobApp(string tenantName, CancellationToken cancellationToken);
+
+        /// <summary>The help menu's feed (HelpMenuController); null when none.</summary>
+        Task<HelpItemsResponse> HelpItems(CancellationToken cancellationToken);
+
+        /// <summary>The scheduled Q&amp;A sessions (HelpMenuController); null when none.</summary>
+        Task<QAndASessionsResponse> GetQAndASessions(CancellationToken cancellationToken);
     }
 
     /// <summary>The service's configuration for an installation (RemoteConfigFetcher stores each value in its setting).</summary>

@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
+using Autofac.AttributeExtensions;
 using Pelvazo.Attributes;
 using GarmeFen.Core.Settings.New;
 
 namespace GarmeFen.Portal.Helpers
 {
+    [InstancePerDependency(As = new[] { typeof(IAboutItemsProvider) })]
     public class AboutItemsProvider : IAboutItemsProvider
     {
         private readonly TenantPackage _tenantPackage;
