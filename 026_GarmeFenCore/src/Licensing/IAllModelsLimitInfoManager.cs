@@ -1,3 +1,5 @@
+using System;
+
 namespace GarmeFen.Core.Licensing
 {
     /// <summary>
@@ -14,5 +16,12 @@ namespace GarmeFen.Core.Licensing
         int BreachingDaysCount { get; }
         int BreachingDaysLimit { get; }
         bool BreachingDaysExtensionPeriodUsed { get; }
+
+        // The processing-time licence (read by the portal's ModelLimitsApiController): the time all published models
+        // have spent processing, the grace period's length and start, and the licensed time (null: unlimited).
+        TimeSpan TotalProcessingTimeConsumed();
+        TimeSpan ProcessingTimeGracePeriodDaysLimit { get; }
+        TimeSpan? ProcessingTimeLicenseLimit { get; }
+        DateTime? ProcessingTimeGracePeriodStart { get; }
     }
 }

@@ -49,6 +49,11 @@ public class AllModelsDataLimitManager : IAllModelsDataLimitManager
         this.allModelsLimitInfoManager = allModelsLimitInfoManager;
     }
 
+    public TimeSpan TotalProcessingTimeConsumed() =>
+        processingTimeProvider.Value
+            .ModelProcessingTimeDetails(allPublishedModelResourceProvider.Get().Select(m => m.SourceId).ToHashSet())
+            .Sum(details => details.TotalProcessingTime);
+
     public DataLimitsViewModel GetViewModel()
     {
         var license = licenseStore.GetLicense();

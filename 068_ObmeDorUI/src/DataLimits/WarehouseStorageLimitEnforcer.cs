@@ -73,6 +73,14 @@ namespace ObmeDor.UI.DataLimits
         // The one extension of the breaching days is used once its start has been stored.
         public bool BreachingDaysExtensionPeriodUsed => licenseStore.GetLicenseInfo().BreachingExtensionPeriodStarted.HasValue;
 
+        public TimeSpan TotalProcessingTimeConsumed() => allModelsLimitInfoManager.TotalProcessingTimeConsumed();
+
+        public TimeSpan ProcessingTimeGracePeriodDaysLimit => ObmeDor.Core.DomainModel.Validation.Model.ModelLimits.ProcessingTimeGracePeriodDaysLimit;
+
+        public TimeSpan? ProcessingTimeLicenseLimit => ProcessingTimeLimits.ModelProcessingLimitHelper.LicensedProcessingDurationLimit(licenseStore.GetLicense());
+
+        public DateTime? ProcessingTimeGracePeriodStart => licenseStore.GetLicenseInfo().ProcessingTimeGracePeriodStart;
+
         // True only when a licensed size exists, the enforcement switch is on, and consumption is
         // strictly above the licence; equal usage is not a breach.
         public bool StorageLimitExceeded()
@@ -151,5 +159,7 @@ namespace ObmeDor.UI.DataLimits
         void UpdateLimit(IEnumerable<ModelLimitUpdateModel> models);
         SizeInKilobytes TotalConsumedKbSafe();
         SizeInMegabytes TotalConsumedMbExceptModel(Guid modelId);
+        /// <summary>The processing time of all published models (as the processing-time limit evaluator totals it).</summary>
+        TimeSpan TotalProcessingTimeConsumed();
     }
 }
