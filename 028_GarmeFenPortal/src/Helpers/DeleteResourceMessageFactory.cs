@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using Autofac.AttributeExtensions;
 using GarmeFen.Core.Localization;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;
@@ -13,6 +14,7 @@ using Pelvazo.Text;
 
 namespace GarmeFen.Portal.Helpers
 {
+    [InstancePerDependency(As = new[] { typeof(IDeleteResourceMessageFactory) })]
     public partial class DeleteResourceMessageFactory : IDeleteResourceMessageFactory
     {
         private readonly IInsecureResourceService insecureResourceService;

@@ -1,13 +1,16 @@
 using System.Collections.Generic;
 using System.Linq;
+using Autofac.AttributeExtensions;
 using DocumentFormat.OpenXml.Packaging;
 using GarmeFen.Core.Settings.New;
 using GarmeFen.Portal.Controllers;
 using GarmeFen.Presentation.PivotTables.Renderer;
 using Pelvazo.Text;
+using ResourceMapping = GarmeFen.Presentation.PivotTables.Renderer.ResourceMapping;
 
 namespace GarmeFen.Portal.Helpers
 {
+    [SingleInstance(As = new[] { typeof(IExcelWorkbookMappingInitializer) })]
     public class ExcelWorkbookMappingInitializer : IExcelWorkbookMappingInitializer
     {
         private readonly ExternalUrl externalUrl;

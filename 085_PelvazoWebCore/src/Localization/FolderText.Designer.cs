@@ -213,6 +213,12 @@ namespace Pelvazo.Web.Core.Localization {
             }
         }
 
+        public static string Message_DependentResources {
+            get {
+                return ResourceManager.GetString("Message_DependentResources", resourceCulture);
+            }
+        }
+
         public static string Message_ConflictPromptNoReplace {
             get {
                 return ResourceManager.GetString("Message_ConflictPromptNoReplace", resourceCulture);
