@@ -97,7 +97,7 @@ namespace GarmeFen.Portal.Models.DimensionTree
 
 				return dimensions.Where(d => d.UniqueName != MeasuresUniqueName)
 								 .OrderBy(d => d.Caption)
-								 .Prepend(measuresDimension)
+								 .Prepend(measuresDimension.ToArray())
 								 .Select(_idFactory.Dimension)
 								 .Select(_nodeFactory.CreateNode);
 			}
@@ -246,7 +246,7 @@ namespace GarmeFen.Portal.Models.DimensionTree
 			{
 				// One more row than the limit is requested, so AppendSearchNodeIfTooManyResults
 				// can tell that the list was cut off without counting every member.
-				var members = _dimensionTreeDataManager.GetMembersForLevel(level.UniqueName, level.LevelNumber, (int)_treeViewChildLimit + 1, new Search(_searchText))
+				var members = _dimensionTreeDataManager.GetMembersForLevel(level.UniqueName, level.LevelNumber, (int)_treeViewChildLimit + 1, new Search(_searchText, FilterType.Contains))
 													   .Select(_idFactory.Member);
 				var results = AppendSearchNodeIfTooManyResults(members);
 				return results.Select(Node);
@@ -259,7 +259,7 @@ namespace GarmeFen.Portal.Models.DimensionTree
 
 			public IEnumerable<DimensionTreeNode> Member(MemberNodeSpecifier node)
 			{
-				var members = _dimensionTreeDataManager.GetMembersForParent(node.UniqueName, (int)_treeViewChildLimit + 1, new Search(_searchText))
+				var members = _dimensionTreeDataManager.GetMembersForParent(node.UniqueName, (int)_treeViewChildLimit + 1, new Search(_searchText, FilterType.Contains))
 													   .Select(_idFactory.Member);
 
 				var results = AppendSearchNodeIfTooManyResults(members);
@@ -292,7 +292,7 @@ namespace GarmeFen.Portal.Models.DimensionTree
 														 .Select(_idFactory.Member)
 														 .Select(Node);
 				var childPelvazoNamedSets = resources.OfType<Pelvazo.Query.QueryParts.PelvazoNamedSet>()
-												 .Select(ns => new Pelvazo.CubeModel.PelvazoNamedSet(ns.Id.ToString(), ns.ParentHierarchy.Value?.UniqueName, ns.Name.Value, ns.Name.Value, ns.Description.Value, string.Empty, ObjectSource.PelvazoResource))
+												 .Select(ns => new Pelvazo.CubeModel.PelvazoNamedSet(ns.Id.ToString(), ns.ParentHierarchy.Value?.UniqueName, ns.Name.Value, ns.Name.Value, ns.Description.Value, string.Empty, ObjectSource.Pelvazo))
 												 .Select(_idFactory.NamedSet)
 												 .Select(Node);
 
@@ -314,13 +314,13 @@ namespace GarmeFen.Portal.Models.DimensionTree
 				var calcMembers = _dimensionTreeDataManager.GetCalculatedMembers(parentId.UniqueName);
 				foreach (var calcMember in calcMembers)
 				{
-					AddCalcMemberOrNamedSet(result, parentId, calcMember, _idFactory.Member, DisplayFolderType.CalculatedMembers);
+					AddCalcMemberOrNamedSet(result, parentId, calcMember, _idFactory.Member, DisplayFolderType.SetsAndCalculatedMeasures);
 				}
 
 				var namedSets = _dimensionTreeDataManager.GetNamedSets(parentId.UniqueName);
 				foreach (var namedSet in namedSets)
 				{
-					AddCalcMemberOrNamedSet(result, parentId, namedSet, _idFactory.NamedSet, DisplayFolderType.CalculatedMembers);
+					AddCalcMemberOrNamedSet(result, parentId, namedSet, _idFactory.NamedSet, DisplayFolderType.SetsAndCalculatedMeasures);
 				}
 
 				return result;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Autofac.AttributeExtensions;
 using GarmeFen.Core.Persistence.SearchFilters;
 using GarmeFen.Core.Persistence.Sql;
 using GarmeFen.Core.Resources;
@@ -17,6 +18,7 @@ using Pelvazo.Web.Core.Resources;
 
 namespace GarmeFen.Portal.Models.ResourceExplorer
 {
+    [InstancePerDependency(As = new[] { typeof(IResourceExplorerPresenter) })]
     public partial class ResourceExplorerPresenter : IResourceExplorerPresenter
     {
         private readonly IUserResourceService m_resourceService;
@@ -149,7 +151,7 @@ namespace GarmeFen.Portal.Models.ResourceExplorer
             if (parentId is null)
             {
                 var rootProperties = m_resourceService.GetRootResourceProperties(m_organization,
-                        IncludeRootFolders.Public | IncludeRootFolders.Hidden | IncludeRootFolders.System | IncludeRootFolders.Personal);
+                        IncludeRootFolders.Public | IncludeRootFolders.OrganizationPersonal | IncludeRootFolders.SystemContent | IncludeRootFolders.Personal);
 
                 return rootProperties;
             }
