@@ -1,10 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
+using Autofac.AttributeExtensions;
 using GarmeFen.Core.Security;
 using Pelvazo.Collections;
 
 namespace GarmeFen.Core.Resources;
 
+[InstancePerDependency(As = new[] { typeof(ITagsInfoProvider) })]
 public class TagsInfoProvider(IUserResourceService resourceService, IResourceTypeInfoManager typeInfoManager)
     : ITagsInfoProvider
 {
