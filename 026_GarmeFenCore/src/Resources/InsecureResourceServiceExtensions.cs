@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using GarmeFen.Core.Persistence.SearchFilters;
 using GarmeFen.Core.Security;
+using Pelvazo.Collections;
 
 namespace GarmeFen.Core.Resources
 {
@@ -14,6 +15,13 @@ namespace GarmeFen.Core.Resources
 			// Returns the first child whose name matches, or null when none does; if several share
 			// the name, which one comes back depends on the search order.
 			return ((IContextualResourceService)insecureResourceService).SearchChildResources(parentId, new ResourceNameFilter(resourceName)).FirstOrDefault();
+		}
+
+		public static Maybe<T> TryGetResource<T>(this IInsecureResourceService insecureResourceService, Guid resourceId) where T : Resource
+		{
+			// An id with no stored resource (the provider answers null) or a resource of another
+			// type gives None.
+			return (((IContextualResourceService)insecureResourceService).GetResourceForRead(resourceId) as T).Maybe();
 		}
 
 		public static IEnumerable<Resource> GetDependentResourcesDerivingFromType(this IInsecureResourceService insecureResourceService, OrganizationId organizationId, Guid resourceId, bool recursive, Type baseType)

@@ -99,6 +99,9 @@ namespace GarmeFen.Core.Resources
                 case ResourceReferenceType.Weak:
                     _resourceReferenceDetails = new PersistedResourceReferenceDetails<T>(resource.Id, resource.Name);
                     break;
+                case ResourceReferenceType.ToConnectionTarget:
+                    _resourceReferenceDetails = new InstancedResourceReferenceDetails<T>(resource);
+                    break;
             }
         }
 

@@ -20,6 +20,9 @@ namespace GarmeFen.Core.Resources
 		Reference,
 		// Named by 068's ModelResource (a calculation it references without depending on it):
 		// held by id like a persisted reference, but not counted among the persisted references.
-		Weak
+		Weak,
+		// Named by 068's ResourceQueryPartProvider (a saved named set loaded to be used on the cube
+		// connection it was matched to): holds the loaded instance; appended.
+		ToConnectionTarget
 	}
 }
