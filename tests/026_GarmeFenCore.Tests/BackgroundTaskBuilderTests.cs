@@ -56,7 +56,7 @@ namespace GarmeFen.Core.Tests
             public DateTime? DeferredTime => null;
             public DateTime? StartTime => null;
             public DateTime? EndTime { get; private set; }
-            public int? NumberOfAttempts => null;
+            public int? NumberOfAttempts { get; set; }
             public IEnumerable<ITaskFailureContext> FailureReasons => Array.Empty<ITaskFailureContext>();
             public void MarkAsCancelled(DateTime timestamp) { Changes.Add("cancelled"); Status = TaskStatus.Cancelled; EndTime = timestamp; }
             public void MarkAsCancelling() { Changes.Add("cancelling"); Status = TaskStatus.Cancelling; }

@@ -20,7 +20,7 @@ namespace GarmeFen.Core.BackgroundTasks
 		DateTime? DeferredTime { get; }
 		DateTime? StartTime { get; }
 		DateTime? EndTime { get; }
-		int? NumberOfAttempts { get; }
+		int? NumberOfAttempts { get; set; }
 		IEnumerable<ITaskFailureContext> FailureReasons { get; }
 		void MarkAsCancelled( DateTime timestamp );
 		void MarkAsCancelling();

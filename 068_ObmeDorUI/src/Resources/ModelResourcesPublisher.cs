@@ -170,6 +170,21 @@ namespace ObmeDor.UI.Resources
 			}
 		}
 
+		private void CopyChildrenUnderPublishedResource(Guid sourceId, Resource publishedResource)
+		{
+			// The source's own children (its stored file and other blobs, metadata) are copied with new ids under the
+			// published copy, where SubResourceFile looks for them. Children that are published themselves (a data
+			// source inside a data source) are left to PublishSubResources and re-parenting.
+			foreach (Resource child in ((IContextualResourceService)_insecureResourceService).SearchChildResources(sourceId)
+				.Where(c => c is not IPublishableResource)
+				.ToList())
+			{
+				Resource copy = child.CloneAndReplaceGuid();
+				copy.Parent = publishedResource;
+				_repository.Create(copy);
+			}
+		}
+
 		private IEnumerable<(Guid, Resource)> PublishCpdResources(
 			IReadOnlyList<PipelineResource> pipelineResources,
 			PublishedModelResource parent,
