@@ -12,6 +12,7 @@ namespace GarmeFen.Core.Resources.Conflicts
     [ResourceTypeInfo(typeof(ConflictResourceTypeInfo))]
     public class ConflictResource : Resource
     {
+        public PersistedObjectReference<Resource> OriginalResource { get; set; }
         public PersistedObjectReference<Resource> IncomingResource { get; set; }
     }
 }

@@ -53,7 +53,7 @@ namespace GarmeFen.Portal.Printing.Resources.ReportPacks
 
 		private RepeatByContext EmptySetContext()
 		{
-			return new RepeatByContext(new SetList(_reportPack.RepeatBy.Dimensionality.EmptySlicer()), SlicingConnection);
+			return new RepeatByContext(new SetList(SlicerExtensions.EmptySlicer(_reportPack.RepeatBy.Dimensionality)), SlicingConnection);
 		}
 
 		private IEnumerable<PelvazoTuple> EvaluateRepeatBySetList()
@@ -69,7 +69,7 @@ namespace GarmeFen.Portal.Printing.Resources.ReportPacks
 					new SlicerFilterProvider(_reportPack.Slicer, () => _reportPack.Connections)
 				}
 			};
-			analysis.Axes.Add(new Axis(AxisEnum.COLUMNS));
+			analysis.Axes.Add(new Axis(AxisEnum.Columns));
 			// Distinct stops duplicate members from producing duplicate report copies.
 			analysis.ColumnsAxis.Sets.Sets.Add(SystemTemplate.Distinct(_reportPack.RepeatBy));
 

@@ -13,11 +13,9 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Conflicts
             : base(resource, viewStateKey)
         {
             // Throws if either side of the conflict is missing, since both ids are read here.
-            SummaryViewState = new ResourceSummaryViewState(viewStateKey)
-            {
-                From = new PersistedResourceSummary(resource.OriginalResource.Id),
-                To = new PersistedResourceSummary(resource.IncomingResource.Id),
-            };
+            SummaryViewState = new ResourceSummaryViewState(viewStateKey,
+                new PersistedResourceSummary(resource.OriginalResource.Id),
+                new PersistedResourceSummary(resource.IncomingResource.Id));
         }
 
         public ResourceSummaryViewState SummaryViewState { get; }

@@ -35,6 +35,7 @@ using GarmeFen.Resources.RichTextObjects;
 using GarmeFen.Resources.Themes;
 using IThemeManagerFactory = GarmeFen.Resources.Themes.IThemeManagerFactory;
 using TextBox = System.Web.UI.WebControls.TextBox;
+using Folder = GarmeFen.Core.Resources.Folder;
 using Pelvazo.Collections;
 using Pelvazo.Exceptions;
 using Pelvazo.Helpers;
@@ -153,7 +154,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.PublicationRule
         {
             base.OnInitSafe(e);
 
-            this.SetupParameters(filterPane.SimpleParameterView);
+            SimpleParameterController.SetupParameters(this, filterPane.SimpleParameterView);
 
             RTOMessage.Evaluator = _evaluatorFactory.CreateForStatePocket(StatePocketKey, ResourceInstance.Message.ResourceForWrite, ResourceInstance);
             RTOMessage.ThemeManager = _themeManagerFactory.Create(ResourceInstance);
@@ -181,8 +182,8 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.PublicationRule
             MyOptionProvider.Bind(this);
             EnsureInitialValidation();
 
-            DragDropManager.RegisterDropTarget(divAttachments, this);
-            DragDropManager.RegisterDropTarget(divEvents, this);
+            DragDropManager.RegisterDropTarget(divAttachments, this, false);
+            DragDropManager.RegisterDropTarget(divEvents, this, false);
 
             SetDisableStates();
         }
@@ -469,7 +470,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.PublicationRule
 
         internal void NumberTestSlices_Action(object sender, OptionItemEventArgs e)
         {
-            ResourceInstance.NumberTestSlices = (int)((SpinEdit)e.Item).NumericValue;
+            ResourceInstance.NumberTestSlices = (int)((ClientControls.Ribbon.SpinEdit)e.Item).NumericValue;
             ResourceInstance.MarkAsUnsaved();
         }
 
@@ -918,7 +919,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.PublicationRule
             {
                 if (_profile.Options.IsUsingQueryDesignPanel())
                 {
-                    _initialQueryActions.AddRange(TemplateInstanceStackController.FetchQueryDiagnosis(RecipientSlicerPlaceholderHelper, diagnosis));
+                    _initialQueryActions.Actions.AddRange(TemplateInstanceStackController.FetchQueryDiagnosis(RecipientSlicerPlaceholderHelper, diagnosis));
                 }
                 else
                 {
@@ -936,7 +937,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.PublicationRule
                     InitializePlaceholderHelper();
                     if (_profile.Options.IsUsingQueryDesignPanel())
                     {
-                        _initialQueryActions.AddRange(TemplateInstanceStackController.FetchQueryDiagnosis(FilterPlaceholderHelper, diagnosis));
+                        _initialQueryActions.Actions.AddRange(TemplateInstanceStackController.FetchQueryDiagnosis(FilterPlaceholderHelper, diagnosis));
                     }
                     else
                     {

@@ -33,8 +33,8 @@ public class PublicationRuleViewOptionProvider : ControlOptionProvider<Publicati
     {
         {FileFormat.Pdf, PortalContent.Images_Sprited_pdf_blob_svg},
         {FileFormat.Excel, PortalContent.Images_Sprited_excel_blob_svg},
-        {FileFormat.ShowPivotTable, PortalContent.Controls_UserControls_ResourceControls_CellSets_Images_ShowPivotTable_svg},
-        {FileFormat.Html, PortalContent.Images_Sprited_chart_svg}
+        {FileFormat.Csv, PortalContent.Controls_UserControls_ResourceControls_CellSets_Images_ShowPivotTable_svg},
+        {FileFormat.ChartImage, PortalContent.Images_Sprited_chart_svg}
     };
 
     public PublicationRuleViewOptionProvider()
@@ -147,7 +147,7 @@ public class PublicationRuleViewOptionProvider : ControlOptionProvider<Publicati
 
         // Without ResourceManagement permission on the rule's organization, the history item is
         // still shown but disabled, and its tooltip explains why.
-        var hasPermissionForHistory = ResourceInstance.Organization.CanPerform(OrganizationPermissionAction.ResourceManagement, User.CurrentUser);
+        var hasPermissionForHistory = SecurityService.CanPerform(ResourceInstance.Organization, OrganizationPermissionAction.ResourceManagement, User.CurrentUser);
 
         RibbonItem historyRibbonElement = new RibbonItem(EventHandlerLocation.Server)
         {

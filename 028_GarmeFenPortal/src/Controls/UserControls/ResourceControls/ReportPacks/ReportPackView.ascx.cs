@@ -1012,7 +1012,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.ReportPacks
             {
                 if (_profile.Options.IsUsingQueryDesignPanel())
                 {
-                    _initialQueryActions.AddRange(TemplateInstanceStackController.FetchQueryDiagnosis(_repeatByPlaceholderHelper, diagnosis));
+                    _initialQueryActions.Actions.AddRange(TemplateInstanceStackController.FetchQueryDiagnosis(_repeatByPlaceholderHelper, diagnosis));
                 }
                 else
                 {
@@ -1029,7 +1029,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.ReportPacks
                     {
                         if (_profile.Options.IsUsingQueryDesignPanel())
                         {
-                            _initialQueryActions.AddRange(TemplateInstanceStackController.FetchQueryDiagnosis(_filterPlaceholderHelper, diagnosis));
+                            _initialQueryActions.Actions.AddRange(TemplateInstanceStackController.FetchQueryDiagnosis(_filterPlaceholderHelper, diagnosis));
                         }
                         else
                         {
@@ -1040,7 +1040,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.ReportPacks
                     {
                         if (_profile.Options.IsUsingQueryDesignPanel())
                         {
-                            _initialQueryActions.AddRange(TemplateInstanceStackController.FetchQueryDiagnosis(_slicersPlaceholderHelper, diagnosis));
+                            _initialQueryActions.Actions.AddRange(TemplateInstanceStackController.FetchQueryDiagnosis(_slicersPlaceholderHelper, diagnosis));
                         }
                         else
                         {

@@ -5,6 +5,7 @@ using Pelvazo.Text;
 using Pelvazo.Web.Core.Resources;
 using GarmeFen.Portal.Controls.UserControls;
 using GarmeFen.Portal.OptionItemTypes.Data;
+using GarmeFen.Portal.Modules;
 
 using UIText = GarmeFen.Portal.Controls.UserControls.UserControlText;
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.ReportingServicesReports

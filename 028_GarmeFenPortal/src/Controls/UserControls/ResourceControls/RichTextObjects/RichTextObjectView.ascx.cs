@@ -18,18 +18,9 @@ using Pelvazo.Exceptions;
 using Pelvazo.Primitives;
 using Pelvazo.Utilities;
 using Pelvazo.Web.Core.Resources;
-using static GarmeFen.Portal.Builtins;
-using static GarmeFen.Portal.Controls.ControlExtensions;
-using static GarmeFen.Portal.Controls.ControlResolution;
-using static GarmeFen.Portal.Controls.ControlUtility;
 using static GarmeFen.Portal.Controls.StaticStatePocketProvider;
-using static GarmeFen.Portal.ElementReferences;
-using static GarmeFen.Portal.ElementReferenceTypes;
 using static GarmeFen.Portal.PortalContent;
-using static GarmeFen.Portal.PortalNameUtility;
-using static GarmeFen.Portal.QueryFlattenerExtensions;
 using static Pelvazo.Web.Core.Resources.ResourceControlType;
-using Bar = GarmeFen.Visualization.Gauges.Bar;
 using Resource = GarmeFen.Core.Resources.Resource;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.RichTextObjects

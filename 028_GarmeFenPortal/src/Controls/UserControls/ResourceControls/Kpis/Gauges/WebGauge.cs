@@ -59,6 +59,21 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis.Gauges
             }
         }
 
+        /// <summary>
+        /// The gauge as an image control at its rendered size, served from the application's image pool
+        /// (the conditional event view shows the KPI it watches this way).
+        /// </summary>
+        public static System.Web.UI.WebControls.Image RenderKpiAsImage(IKpiRenderable kpiResult, IThemeManager themeManager, GaugeRenderingOptions options)
+        {
+            var kpiImage = RenderImage(kpiResult, themeManager, options);
+            return new System.Web.UI.WebControls.Image
+            {
+                ImageUrl = GarmeFen.Portal.Helpers.ApplicationImagePool.Instance.Add(kpiImage.Stream, kpiImage.MimeType),
+                Width = System.Web.UI.WebControls.Unit.Pixel((int)kpiImage.RenderedSize.Width.Value),
+                Height = System.Web.UI.WebControls.Unit.Pixel((int)kpiImage.RenderedSize.Height.Value)
+            };
+        }
+
         private static void DrawGauge(Graphics g, Font font, IKpiResult result, int width, int height, bool gaugeOnly)
         {
             double?[] values = new[] { Value(result.Actual), Value(result.Target), Value(result.Anchor) }
