@@ -279,7 +279,7 @@ namespace GarmeFen.Portal.Controls.Settings
 
                 try
                 {
-                    role.Save();
+                    _roles.Save(role);
                 }
                 catch (SecurityException ex)
                 {
@@ -365,7 +365,7 @@ namespace GarmeFen.Portal.Controls.Settings
         {
             var role = Role.New(_organization);
             role.Name = new LocalizableString(NewRoleName.Text); 
-            role.Create();
+            _roles.Create(role);
             NewRoleName.Text = string.Empty;
 
             DisplaySuccessText(SettingsText.Label_RoleAdded);
@@ -382,7 +382,7 @@ namespace GarmeFen.Portal.Controls.Settings
             PopulateRoleGridView();
 
             var role = (Role)RolesGridView.GetRow(RolesGridView.FocusedRowIndex);
-            role.Delete();
+            _roles.Delete(role);
             // The cached snapshot for the deleted role is dropped so AttemptSave does not try to
             // load and write it later.
             RoleMappings.RemoveAll(r => r.RoleId == role.Id);
@@ -422,7 +422,7 @@ namespace GarmeFen.Portal.Controls.Settings
                 // The partner permission group shows only when the partner switch is on, the
                 // license lists at least one partner email domain and partner editing is licensed.
                 // All three must hold.
-                if (CoreSwitch.PartnerAccess.Enabled && license.PartnerEmailDomains.Any() && license.EnableEditingSolution == GalveDor.Core.Licensing.New.EnableEditingSolution.Partner)
+                if (CoreSwitch.PartnerAccess.Enabled && license.PartnerEmailDomains.Any() && license.EnableEditingSolution == GalveDor.Core.Licensing.New.EnableEditingSolution.PartnersOnly)
                 {
                     yield return PartnerPermissionActionInfo.Instance;
                 }

@@ -560,7 +560,7 @@ namespace GarmeFen.Portal.Controls.Settings
             _selectProfilePopup.Show(new SelectMemberDisplayArgs()
             {
                 Title = SettingsText.Title_SelectUsers,
-                MemberType = UserGroupSelector.MemberType.Users
+                MemberType = UserControls.UserGroupSelector.MemberType.Users
             });
         }
 

@@ -15,6 +15,9 @@ namespace GarmeFen.Resources.ReportPacks
     [XmlInclude(typeof(SectionBreakReportPackItem))]
     public abstract class ReportPackItem
     {
+        /// <summary>Names the item within its pack (the designer's selection and table-of-contents entries).</summary>
+        public Guid Id { get; set; } = Guid.NewGuid();
+
         public abstract ReportPackItemType ItemType { get; }
 
         public abstract T Accept<TArg, T>(IReportPackItemVisitor<TArg, T> visitor, TArg arg);

@@ -125,7 +125,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.ReportPacks
 
         private IEnumerable<PelvazoOptionItemBase> RibbonTabSectionOptions()
         {
-            if (Controller.ControlType != ResourceControlType.ReportPack)
+            if (Controller.ControlType != ResourceControlType.Design)
             {
                 yield break;
             }
@@ -178,7 +178,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.ReportPacks
 
         private IEnumerable<PelvazoOptionItemBase> RibbonTabInsert()
         {
-            if (Controller.ControlType != ResourceControlType.ReportPack)
+            if (Controller.ControlType != ResourceControlType.Design)
             {
                 yield break;
             }
@@ -232,7 +232,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.ReportPacks
 
         private IEnumerable<PelvazoOptionItemBase> RibbonTabTableOfContents()
         {
-            if (Controller.ControlType != ResourceControlType.ReportPack)
+            if (Controller.ControlType != ResourceControlType.Design)
             {
                 yield break;
             }

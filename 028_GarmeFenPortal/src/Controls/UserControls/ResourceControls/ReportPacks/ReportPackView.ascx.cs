@@ -319,7 +319,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.ReportPacks
             var item = (ReportPackItem)e.Item.DataItem;
             switch (item.ItemType)
             {
-                case ReportPackItemType.Section:
+                case ReportPackItemType.SectionBreak:
                     itemIcon.Src = ContentUrlResolver.Create(PortalContent.Controls_UserControls_ResourceControls_ReportPacks_Section_Break_svg);
                     itemLabel.InnerText = ReportPackText.Label_SectionBreak;
                     break;
@@ -926,7 +926,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.ReportPacks
 
                     var availableSets = ResourceInstance.Filters.ForConnection(connection);
                     if (availableSets.Sets.Any())
-                        availableSets.ValidateSetList(connection);
+                        QueryHelper.ValidateSetList(availableSets, connection);
                 }
             }
             catch (QueryPartDiagnosisException ex)
@@ -938,7 +938,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.ReportPacks
             {
                 try
                 {
-                    ResourceInstance.RepeatBy.ValidateSetList(ResourceInstance.RepeatByConnection);
+                    QueryHelper.ValidateSetList(ResourceInstance.RepeatBy, ResourceInstance.RepeatByConnection);
                 }
                 catch (QueryPartDiagnosisException ex)
                 {
