@@ -319,7 +319,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.ReportPacks
             var item = (ReportPackItem)e.Item.DataItem;
             switch (item.ItemType)
             {
-                case ReportPackItemType.Section:
+                case ReportPackItemType.SectionBreak:
                     itemIcon.Src = ContentUrlResolver.Create(PortalContent.Controls_UserControls_ResourceControls_ReportPacks_Section_Break_svg);
                     itemLabel.InnerText = ReportPackText.Label_SectionBreak;
                     break;
@@ -926,7 +926,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.ReportPacks
 
                     var availableSets = ResourceInstance.Filters.ForConnection(connection);
                     if (availableSets.Sets.Any())
-                        availableSets.ValidateSetList(connection);
+                        QueryHelper.ValidateSetList(availableSets, connection);
                 }
             }
             catch (QueryPartDiagnosisException ex)
@@ -938,7 +938,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.ReportPacks
             {
                 try
                 {
-                    ResourceInstance.RepeatBy.ValidateSetList(ResourceInstance.RepeatByConnection);
+                    QueryHelper.ValidateSetList(ResourceInstance.RepeatBy, ResourceInstance.RepeatByConnection);
                 }
                 catch (QueryPartDiagnosisException ex)
                 {
@@ -1012,7 +1012,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.ReportPacks
             {
                 if (_profile.Options.IsUsingQueryDesignPanel())
                 {
-                    _initialQueryActions.AddRange(TemplateInstanceStackController.FetchQueryDiagnosis(_repeatByPlaceholderHelper, diagnosis));
+                    _initialQueryActions.Actions.AddRange(TemplateInstanceStackController.FetchQueryDiagnosis(_repeatByPlaceholderHelper, diagnosis));
                 }
                 else
                 {
@@ -1029,7 +1029,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.ReportPacks
                     {
                         if (_profile.Options.IsUsingQueryDesignPanel())
                         {
-                            _initialQueryActions.AddRange(TemplateInstanceStackController.FetchQueryDiagnosis(_filterPlaceholderHelper, diagnosis));
+                            _initialQueryActions.Actions.AddRange(TemplateInstanceStackController.FetchQueryDiagnosis(_filterPlaceholderHelper, diagnosis));
                         }
                         else
                         {
@@ -1040,7 +1040,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.ReportPacks
                     {
                         if (_profile.Options.IsUsingQueryDesignPanel())
                         {
-                            _initialQueryActions.AddRange(TemplateInstanceStackController.FetchQueryDiagnosis(_slicersPlaceholderHelper, diagnosis));
+                            _initialQueryActions.Actions.AddRange(TemplateInstanceStackController.FetchQueryDiagnosis(_slicersPlaceholderHelper, diagnosis));
                         }
                         else
                         {
