@@ -31,11 +31,12 @@ public record CPipelineDimensionAnalytics
 
 public record CHierarchyAnalytics
 {
+    public static CHierarchyAnalytics Disabled { get; } = new() { Enabled = false };
     public string Id { get; init; } = string.Empty;
     public string Name { get; init; } = string.Empty;
     public string Description { get; init; } = string.Empty;
     public bool Enabled { get; init; }
-    public bool ForceNatural { get; init; }
+    public bool? ForceNatural { get; init; }
     public CHierarchyLevel[] Levels { get; init; } = [];
 }
 
@@ -53,6 +54,7 @@ public record CColumnAnalytics
 
 public record CColumnAttributeAnalytics
 {
+    public static CColumnAttributeAnalytics Disabled(string[] additionalKeyColumns) => new() { Enabled = false, AdditionalKeyColumns = additionalKeyColumns };
     public bool Enabled { get; init; }
     public SAttributeType? AttributeType { get; init; }
     public SAttributeDisplayType? AttributeDisplayType { get; init; }
@@ -65,6 +67,7 @@ public record CColumnAttributeAnalytics
 
 public record CColumnMeasureAnalytics
 {
+    public static CColumnMeasureAnalytics Disabled { get; } = new() { Enabled = false };
     public bool Enabled { get; init; }
     public SAggregationType? AggregationType { get; init; }
     public string? FormatString { get; init; }

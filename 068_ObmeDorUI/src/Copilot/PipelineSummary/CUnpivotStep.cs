@@ -12,7 +12,7 @@ public record CUnpivotStep : CStepWithTransforms
 
     public CUnpivotMeasureColumnSettings[] MeasureColumnSettings { get; init; } = [];
 
-    public CPivotColumnSettings PivotColumnSettings { get; init; } = new();
+    public CPivotColumnSettings PivotColumnSettings { get; init; }
 }
 
 public record CUnpivotColumnSettings

@@ -41,18 +41,18 @@ namespace ObmeDor.UI.Copilot.PipelineSummary
                 parameter => parameter.Name) ?? string.Empty;
             var op = clause.Operator switch
             {
-                SOperatorType.EqualTo => "= " + value,
+                SOperatorType.Equal => "= " + value,
                 SOperatorType.GreaterThan => "> " + value,
-                SOperatorType.GreaterThanOrEqualTo => ">= " + value,
+                SOperatorType.GreaterThanOrEqual => ">= " + value,
                 SOperatorType.LessThan => "< " + value,
-                SOperatorType.LessThanOrEqualTo => "<= " + value,
+                SOperatorType.LessThanOrEqual => "<= " + value,
                 SOperatorType.Contains => $"LIKE *{value}*",
                 SOperatorType.StartsWith => $"LIKE {value}*",
                 SOperatorType.EndsWith => $"LIKE *{value}",
                 SOperatorType.IsNotNull => "IS NOT NULL",
                 SOperatorType.IsNull => "IS NULL",
-                SOperatorType.ValueIsNotEmpty => "IS NOT NULL",
-                SOperatorType.ValueIsEmpty => "= ''",
+                SOperatorType.HasValue => "IS NOT NULL",
+                SOperatorType.IsEmpty => "= ''",
                 SOperatorType.In => $"IN ({value})",
                 _ => throw new ArgumentOutOfRangeException()
             };

@@ -63,9 +63,9 @@ public static class LoaderFilterSerialization
 
         var clauseExpression = clause.Operator switch
         {
-            OperatorType.EqualTo => $"{Ident(clause.ColumnName)} = {expression}",
+            OperatorType.Equal => $"{Ident(clause.ColumnName)} = {expression}",
             OperatorType.GreaterThan => $"{Ident(clause.ColumnName)} > {expression}",
-            OperatorType.GreaterThanOrEqualTo => $"{Ident(clause.ColumnName)} >= {expression}",
+            OperatorType.GreaterThanOrEqual => $"{Ident(clause.ColumnName)} >= {expression}",
             OperatorType.LessThan => $"{Ident(clause.ColumnName)} < {expression}",
             OperatorType.LessThanOrEqual => $"{Ident(clause.ColumnName)} <= {expression}",
             OperatorType.Contains => $"{Ident(clause.ColumnName)} CONTAINS {expression}",
@@ -74,8 +74,8 @@ public static class LoaderFilterSerialization
             OperatorType.IsNull => $"{Ident(clause.ColumnName)} IS NULL",
             OperatorType.IsNotNull => $"{Ident(clause.ColumnName)} IS NOT NULL",
             OperatorType.IsEmpty => $"{Ident(clause.ColumnName)} IS EMPTY",
-            OperatorType.IsInList => $"{Ident(clause.ColumnName)} IN ({expression})",
-            OperatorType.IsBlank => $"{Ident(clause.ColumnName)} HAS VALUE",
+            OperatorType.In => $"{Ident(clause.ColumnName)} IN ({expression})",
+            OperatorType.HasValue => $"{Ident(clause.ColumnName)} HAS VALUE",
             _ => throw new ArgumentOutOfRangeException()
         };
 
@@ -214,14 +214,14 @@ public static class LoaderFilterSerialization
         // so ValueExpression stays null.
         if (op != OperatorType.IsNull
             && op != OperatorType.IsNotNull
-            && op != OperatorType.IsBlank
+            && op != OperatorType.HasValue
             && op != OperatorType.IsEmpty
             && pos < tokens.Count
             && !IsGroupOrLogicalToken(tokens[pos]))
         {
             // For IN, "(" is skipped only when something other than ")" follows; only one value
             // expression is read from the list.
-            var inList = op == OperatorType.IsInList && tokens[pos] == "(" && pos + 1 < tokens.Count && tokens[pos + 1] != ")";
+            var inList = op == OperatorType.In && tokens[pos] == "(" && pos + 1 < tokens.Count && tokens[pos + 1] != ")";
             var (exp, newExpPos) = ParseValueExpression(tokens, inList ? pos + 1 : pos);
             valueExp = exp;
             pos = newExpPos;
@@ -294,11 +294,11 @@ public static class LoaderFilterSerialization
         switch (token)
         {
             case "=":
-                return (OperatorType.EqualTo, pos + 1);
+                return (OperatorType.Equal, pos + 1);
             case ">":
                 return (OperatorType.GreaterThan, pos + 1);
             case ">=":
-                return (OperatorType.GreaterThanOrEqualTo, pos + 1);
+                return (OperatorType.GreaterThanOrEqual, pos + 1);
             case "<":
                 return (OperatorType.LessThan, pos + 1);
             case "<=":
@@ -320,11 +320,11 @@ public static class LoaderFilterSerialization
                 }
                 break;
             case "IN":
-                return (OperatorType.IsInList, pos + 1);
+                return (OperatorType.In, pos + 1);
             case "HAS":
                 if (pos + 1 < tokens.Count && tokens[pos + 1] == "VALUE")
                 {
-                    return (OperatorType.IsBlank, pos + 2);
+                    return (OperatorType.HasValue, pos + 2);
                 }
                 break;
             case "IS":

@@ -3,6 +3,7 @@ using System.Linq;
 using ObmeDor.Core.Analytics;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Pipelines;
+using GarmeFen.Core.Localization;
 using ObmeDor.Core.Relational;
 using ObmeDor.SerializationModel;
 using Pelvazo.Text;

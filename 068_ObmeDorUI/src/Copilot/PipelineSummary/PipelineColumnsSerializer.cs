@@ -9,7 +9,7 @@ namespace ObmeDor.UI.Copilot.PipelineSummary;
 /// </summary>
 public static class PipelineColumnsSerializer
 {
-    public static CColumnWithAnalytics[] SerializedOutputColumns(SPipeline pipeline, bool includeAnalytics)
+    public static CColumnWithAnalytics[] SerializedOutputColumns(this SPipeline pipeline, bool includeAnalytics)
     {
         // Entries without a column id are skipped; ToDictionary throws if two entries share the
         // same id.
@@ -36,8 +36,8 @@ public static class PipelineColumnsSerializer
         return new CColumnWithAnalytics()
         {
             ColumnId = column.Id.Value,
-            Name = column.Name.SerializedDatabaseObjectName(),
-            DataType = column.DataType.SerializedDataType(),
+            Name = DatabaseObjectNameSerialization.SerializedDatabaseObjectName(column.Name),
+            DataType = DataTypeSerialization.SerializedDataType(column.DataType),
             SemanticLayerConfiguration = analytics.Safe(a => new CColumnSemanticLayerConfiguration()
             {
                 MeasureConfiguration = SerializedMeasureAnalytics(a.MeasureAnalytics),

@@ -85,7 +85,7 @@ public static class RelationshipClauseSerialization
 
         var operatorStr = clause.Operator switch
         {
-            OperatorType.Equals => $"{fkSide} = {pkSide}",
+            OperatorType.Equal => $"{fkSide} = {pkSide}",
             OperatorType.GreaterThan => $"{fkSide} > {pkSide}",
             OperatorType.GreaterThanOrEqual => $"{fkSide} >= {pkSide}",
             OperatorType.LessThan => $"{fkSide} < {pkSide}",
@@ -96,7 +96,7 @@ public static class RelationshipClauseSerialization
             OperatorType.IsNull => $"{condition} IS NULL",
             OperatorType.IsNotNull => $"{condition} IS NOT NULL",
             OperatorType.IsEmpty => $"{condition} IS EMPTY",
-            OperatorType.Include => $"{fkSide} IN {pkSide}",
+            OperatorType.In => $"{fkSide} IN {pkSide}",
             OperatorType.HasValue => $"{condition} HAS VALUE",
             _ => throw new ArgumentOutOfRangeException()
         };
@@ -337,7 +337,7 @@ public static class RelationshipClauseSerialization
         switch (token)
         {
             case "=":
-                return (OperatorType.Equals, pos + 1);
+                return (OperatorType.Equal, pos + 1);
             case ">":
                 return (OperatorType.GreaterThan, pos + 1);
             case ">=":
@@ -355,7 +355,7 @@ public static class RelationshipClauseSerialization
             case "ENDS" when pos + 1 < tokens.Count && tokens[pos + 1] == "WITH":
                 return (OperatorType.EndsWith, pos + 2);
             case "IN":
-                return (OperatorType.Include, pos + 1);
+                return (OperatorType.In, pos + 1);
             case "HAS" when pos + 1 < tokens.Count && tokens[pos + 1] == "VALUE":
                 return (OperatorType.HasValue, pos + 2);
             case "IS" when pos + 1 < tokens.Count && tokens[pos + 1] == "EMPTY":

@@ -244,9 +244,10 @@ namespace ObmeDor.UI.Copilot.PipelineSummary
 
             var name = update.IsDefaultRelationship ? null : new GarmeFen.Core.Localization.LocalizableString(update.Name ?? string.Empty);
 
-            // Relationships created from a summary are always marked as originating from the
-            // assistant.
-            var relationship = new CubeRelationshipState(update.Id, name, new GarmeFen.Core.Localization.LocalizableString(update.Description), primaryKeyPipelineId, mappings, RelationshipOrigin.Copilot);
+            // Relationships created from a summary are marked as user-added (048 has no assistant origin), many-to-one and
+            // active, as a flexible relationship converted to the cube form.
+            var relationship = new CubeRelationshipState(update.Id, name, new GarmeFen.Core.Localization.LocalizableString(update.Description), primaryKeyPipelineId, mappings, RelationshipOrigin.UserAdded, 1d,
+                historyRevisionInferenceColumn: null, isActive: true, cardinality: RelationshipCardinality.ManyToOne, isAttributeRelationship: false);
             pipeline.CubeRelationshipsState.AddCubeRelationship(relationship);
         }
 
@@ -313,9 +314,9 @@ namespace ObmeDor.UI.Copilot.PipelineSummary
             IPipelineReferenceState? primaryKeyPipelineId = update.PrimaryKeyPipelineId != null ? pipelineReferenceStateFactory.CreateReferenceState(update.PrimaryKeyPipelineId) : null;
             var name = update.IsDefaultRelationship ? null : new GarmeFen.Core.Localization.LocalizableString(update.Name ?? string.Empty);
             IClauseGroupState<IRelationshipClauseState> joinCondition = RelationshipClauseSerialization.Parse(update.JoinCondition);
-            // New flexible relationships are marked as created by the assistant and given a weight
+            // New flexible relationships are marked as user-added (048 has no assistant origin) and given a weight
             // of 1.
-            var relationship = new FlexibleRelationshipState(update.Id, name, new GarmeFen.Core.Localization.LocalizableString(update.Description), primaryKeyPipelineId, joinCondition, RelationshipOrigin.Copilot, 1d);
+            var relationship = new FlexibleRelationshipState(update.Id, name, new GarmeFen.Core.Localization.LocalizableString(update.Description), primaryKeyPipelineId, joinCondition, RelationshipOrigin.UserAdded, 1d);
             pipeline.FlexibleRelationshipsState.AddFlexibleRelationship(relationship);
         }
     }

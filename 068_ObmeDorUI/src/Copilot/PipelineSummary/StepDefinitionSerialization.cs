@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using ObmeDor.Core.DomainModel;
+using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.SerializationModel;
 using Pelvazo.Utilities;
 using static ObmeDor.UI.Copilot.PipelineSummary.ColumnSerializer;
@@ -26,7 +28,7 @@ namespace ObmeDor.UI.Copilot.PipelineSummary
                 SInitialMappingStep initial   => InitialMapping(initial, step.InputSchema),
                 SInitialPassThroughStep _     => new CInitialPassThroughStep
                 {
-                    InputSchema = step.InputSchema.Columns.Select(SerializedColumn).ToArray()
+                    SourceSchema = step.InputSchema.Columns.Select(SerializedColumn).ToArray()
                 },
                 SMappingStep mapping          => Mapping(mapping),
                 SRestStep _                   => new CExternalLookupStep(),
@@ -88,32 +90,32 @@ namespace ObmeDor.UI.Copilot.PipelineSummary
         /// </summary>
         private static CHistorySettings HistorySettings(SHistorySettings settings)
         {
-            var revision = new CColumn
+            var revision = new CHistoryReportingColumn
             {
                 ColumnId = settings.RevisionColumnSettings.ColumnId!.Value,
-                Options  = SerializedColumnUpdateOptions(settings.RevisionColumnSettings.Name, settings.RevisionColumnSettings.DataType)
+                Name     = SerializedDatabaseObjectName(settings.RevisionColumnSettings.Name), DataType = SerializedDataType(settings.RevisionColumnSettings.DataType)
             };
 
-            var revisionStart = new CColumn
+            var revisionStart = new CHistoryReportingColumn
             {
                 ColumnId = settings.RevisionStartColumnSettings.ColumnId!.Value,
-                Options  = SerializedColumnUpdateOptions(settings.RevisionStartColumnSettings.Name, settings.RevisionStartColumnSettings.DataType)
+                Name     = SerializedDatabaseObjectName(settings.RevisionStartColumnSettings.Name), DataType = SerializedDataType(settings.RevisionStartColumnSettings.DataType)
             };
-            var revisionEnd = new CColumn
+            var revisionEnd = new CHistoryReportingColumn
             {
                 ColumnId = settings.RevisionEndColumnSettings.ColumnId!.Value,
-                Options  = SerializedColumnUpdateOptions(settings.RevisionEndColumnSettings.Name, settings.RevisionEndColumnSettings.DataType)
+                Name     = SerializedDatabaseObjectName(settings.RevisionEndColumnSettings.Name), DataType = SerializedDataType(settings.RevisionEndColumnSettings.DataType)
             };
 
-            var isCurrent = new CColumn
+            var isCurrent = new CHistoryReportingColumn
             {
                 ColumnId = settings.IsCurrentColumnSettings.ColumnId!.Value,
-                Options  = SerializedColumnUpdateOptions(settings.IsCurrentColumnSettings.Name, settings.IsCurrentColumnSettings.DataType)
+                Name     = SerializedDatabaseObjectName(settings.IsCurrentColumnSettings.Name), DataType = SerializedDataType(settings.IsCurrentColumnSettings.DataType)
             };
-            var duration = new CColumn
+            var duration = new CHistoryReportingColumn
             {
                 ColumnId = settings.DurationColumnSettings.ColumnId!.Value,
-                Options  = SerializedColumnUpdateOptions(settings.DurationColumnSettings.Name, settings.DurationColumnSettings.DataType)
+                Name     = SerializedDatabaseObjectName(settings.DurationColumnSettings.Name), DataType = SerializedDataType(settings.DurationColumnSettings.DataType)
             };
 
             // Each tracked column keeps its own update options and its tracking type.
@@ -133,31 +135,31 @@ namespace ObmeDor.UI.Copilot.PipelineSummary
 
         /// <summary>
         /// Which optional column is filled depends on the reporting format. Compensating is filled
-        /// only for Transactional, snapshot date only for Snapshot, and revision date for Audit or
-        /// Transactional. For any other format all three stay null.
+        /// only for Compensating, snapshot date only for Snapshotting, and revision date for None (the SCD form) or
+        /// Compensating.
         /// </summary>
         private static CHistoryReportingSettings ReportingSettings(SHistoryReportingSettings settings)
         {
             // The settings for the matching format must be present when that format is chosen, or
             // the ! dereference throws.
-            var compensatingColumn = settings.ReportingFormat == SHistoryReportingFormat.Transactional
-                                         ? new CColumn
+            var compensatingColumn = settings.ReportingFormat == SHistoryReportingFormat.Compensating
+                                         ? new CHistoryReportingColumn
                                            {
                                                ColumnId  = settings.CompensatingColumnSettings!.ColumnId!.Value,
-                                               Options = SerializedColumnUpdateOptions(settings.CompensatingColumnSettings.Name, settings.CompensatingColumnSettings.DataType)
+                                               Name = SerializedDatabaseObjectName(settings.CompensatingColumnSettings.Name), DataType = SerializedDataType(settings.CompensatingColumnSettings.DataType)
                                            }
                                          : null;
 
-            var snapshotDateColumn = settings.ReportingFormat == SHistoryReportingFormat.Snapshot
+            var snapshotDateColumn = settings.ReportingFormat == SHistoryReportingFormat.Snapshotting
                                          ? new CHistorySnapshotDateColumnSettings
                                            {
                                                ColumnId        = settings.SnapshotDateColumnSettings!.ColumnId!.Value,
                                                Name            = SerializedDatabaseObjectName(settings.SnapshotDateColumnSettings!.Name)!,
-                                               DateRelationship = settings.SnapshotDateColumnSettings.DateRelationship.Id
+                                               DateRelationship = new RelationshipId(settings.SnapshotDateColumnSettings.DateRelationship.Id)
                                            }
                                          : null;
 
-            var revisionDateColumn = settings.ReportingFormat is SHistoryReportingFormat.Audit or SHistoryReportingFormat.Transactional
+            var revisionDateColumn = settings.ReportingFormat is SHistoryReportingFormat.None or SHistoryReportingFormat.Compensating
                                          ? new CHistoryRevisionDateColumnSettings
                                            {
                                                ColumnId = settings.RevisionDateColumnSettings!.ColumnId!.Value,
@@ -168,9 +170,9 @@ namespace ObmeDor.UI.Copilot.PipelineSummary
             return new()
             {
                 ReportingFormat        = settings.ReportingFormat,
-                CompensatingColumnSettings = compensatingColumn,
-                SnapshotDateColumnSettings = snapshotDateColumn,
-                RevisionDateColumnSettings = revisionDateColumn
+                CompensatingColumn = compensatingColumn,
+                SnapshotDateColumn = snapshotDateColumn,
+                RevisionDateColumn = revisionDateColumn
             };
         }
 
@@ -181,15 +183,18 @@ namespace ObmeDor.UI.Copilot.PipelineSummary
         private static CInitialMappingStep InitialMapping(SInitialMappingStep step, SPipelineTableSchema inputSchema) =>
             new()
             {
-                Mappings    = step.ColumnMapping.Options!.Select(m => new CColumn { ColumnId = m.ColumnId!.Value, Options = SerializedColumnUpdateOptions(m.Options) }).ToArray(),
-                InputSchema = inputSchema.Columns.Select(SerializedColumn).ToArray()
+                Mappings    = step.ColumnMapping.Options!.Select(ColumnMapping).ToArray(),
+                SourceSchema = inputSchema.Columns.Select(SerializedColumn).ToArray()
             };
 
         private static CMappingStep Mapping(SMappingStep step) =>
             new()
             {
-                ColumnMappings = step.ColumnMapping.Options!.Select(m => new CColumn { ColumnId = m.ColumnId!.Value, Options = SerializedColumnUpdateOptions(m.Options) }).ToArray()
+                ColumnMappings = step.ColumnMapping.Options!.Select(ColumnMapping).ToArray()
             };
+
+        private static CColumnMapping ColumnMapping(SColumnUpdateOptionsMapping m) =>
+            new() { ColumnId = m.ColumnId!.Value, Name = SerializedDatabaseObjectName(m.Options), DataType = m.Options.DataType.Safe(SerializedDataType) };
 
         private static CSqlStep Sql(SSqlStep step)
         {
@@ -198,9 +203,9 @@ namespace ObmeDor.UI.Copilot.PipelineSummary
             return new()
             {
                 ExpressionStatus = step.SqlStatementSettings.ExpressionStatus,
-                ValidationMessage = step.SqlStatementSettings.ExpressionStatus == SSqlExpressionStatus.Correct ? null : step.SqlStatementSettings.ValidationMessage,
+                ValidationMessage = step.SqlStatementSettings.ExpressionStatus == SSqlExpressionStatus.Valid ? null : step.SqlStatementSettings.ValidationMessage,
                 SqlStatement      = ((SSqlStatement)step.SqlStatementSettings.SqlStatement).Statement,
-                ColumnMappings    = step.SqlStatementSettings.ColumnOptions.Select(SerializedColumn).ToArray(),
+                ColumnMappings    = step.SqlStatementSettings.ColumnOptions.Select(ColumnMapping).ToArray(),
                 OutputSchema      = step.SqlStatementSettings.OutputSchema.Columns.Select(SerializedColumn).ToArray()
             };
         }
@@ -212,8 +217,8 @@ namespace ObmeDor.UI.Copilot.PipelineSummary
         private static CUnionStep Union(SUnionStep step) =>
             new()
             {
-                UnionPipeline = step.UnionSettings.UnionPipelineResourceId.DomainId,
-                Mappings = step.UnionSettings.Mappings.Select(m => m switch
+                UnionPipeline = new DomainObjectId(step.UnionSettings.UnionPipelineResourceId.DomainId),
+                Mappings = step.UnionSettings.Mappings.Select(CUnionMapping (m) => m switch
                     {
                         SBothSideUnionMapping both => new CBothSideUnionMapping
                                                       {
@@ -259,15 +264,15 @@ namespace ObmeDor.UI.Copilot.PipelineSummary
                         Options  = SerializedColumnUpdateOptions(c.Options)
                     }).ToArray(),
                 MeasureColumnSettings = step.UnpivotSettings.MeasureColumnSettings.Select(c =>
-                    new CColumn
+                    new CUnpivotMeasureColumnSettings
                     {
                         ColumnId = c.ColumnId!.Value,
-                        Options = SerializedColumnUpdateOptions(c.Name, c.DataType)
+                        Name = SerializedDatabaseObjectName(c.Name), DataType = SerializedDataType(c.DataType)
                     }).ToArray(),
-                 PivotColumnSettings = new CColumn
+                 PivotColumnSettings = new CPivotColumnSettings
                                    {
                                        ColumnId = step.UnpivotSettings.PivotColumnSettings.ColumnId!.Value,
-                                       Options = SerializedColumnUpdateOptions(step.UnpivotSettings.PivotColumnSettings.Name, step.UnpivotSettings.PivotColumnSettings.DataType)
+                                       Name = SerializedDatabaseObjectName(step.UnpivotSettings.PivotColumnSettings.Name), DataType = SerializedDataType(step.UnpivotSettings.PivotColumnSettings.DataType)
                                    }
             };
     }

@@ -47,18 +47,18 @@ public static class StepFilterSerialization
 
 		String result = clause.Operator switch
 		{
-			OperatorType.Equals => columnName + " = " + value,
+			OperatorType.Equal => columnName + " = " + value,
 			OperatorType.GreaterThan => columnName + " > " + value,
 			OperatorType.GreaterThanOrEqual => columnName + " >= " + value,
 			OperatorType.LessThan => columnName + " < " + value,
 			OperatorType.LessThanOrEqual => columnName + " <= " + value,
-			OperatorType.ContainsText => columnName + " CONTAINS " + value,
-			OperatorType.StartsWithText => columnName + " STARTS WITH " + value,
-			OperatorType.EndsWithText => columnName + " ENDS WITH " + value,
+			OperatorType.Contains => columnName + " CONTAINS " + value,
+			OperatorType.StartsWith => columnName + " STARTS WITH " + value,
+			OperatorType.EndsWith => columnName + " ENDS WITH " + value,
 			OperatorType.IsNull => columnName + " IS NULL",
 			OperatorType.IsNotNull => columnName + " IS NOT NULL",
 			OperatorType.IsEmpty => columnName + " IS EMPTY",
-			OperatorType.IsInSet => columnName + " IN (" + value + ")",
+			OperatorType.In => columnName + " IN (" + value + ")",
 			OperatorType.HasValue => columnName + " HAS VALUE",
 			_ => throw new ArgumentOutOfRangeException()
 		};
@@ -226,7 +226,7 @@ public static class StepFilterSerialization
 		switch(token)
 		{
 			case "=":
-				return (OperatorType.Equals, pos + 1);
+				return (OperatorType.Equal, pos + 1);
 			case ">":
 				return (OperatorType.GreaterThan, pos + 1);
 			case ">=":
@@ -236,17 +236,17 @@ public static class StepFilterSerialization
 			case "<=":
 				return (OperatorType.LessThanOrEqual, pos + 1);
 			case "CONTAINS":
-				return (OperatorType.ContainsText, pos + 1);
+				return (OperatorType.Contains, pos + 1);
 			case "STARTS":
 				if(pos + 1 < tokens.Count && tokens[pos + 1] == "WITH")
-					return (OperatorType.StartsWithText, pos + 2);
+					return (OperatorType.StartsWith, pos + 2);
 				break;
 			case "ENDS":
 				if(pos + 1 < tokens.Count && tokens[pos + 1] == "WITH")
-					return (OperatorType.EndsWithText, pos + 2);
+					return (OperatorType.EndsWith, pos + 2);
 				break;
 			case "IN":
-				return (OperatorType.IsInSet, pos + 1);
+				return (OperatorType.In, pos + 1);
 			case "HAS":
 				if(pos + 1 < tokens.Count && tokens[pos + 1] == "VALUE")
 					return (OperatorType.HasValue, pos + 2);

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ObmeDor.SerializationModel;
 using Pelvazo.Collections;
+using Pelvazo.Utilities;
 using static ObmeDor.UI.Copilot.PipelineSummary.FilterSerialization;
 using static ObmeDor.UI.Copilot.PipelineSummary.DatabaseObjectNameSerialization;
 using static ObmeDor.UI.Copilot.PipelineSummary.DataTypeSerialization;
@@ -13,7 +14,7 @@ namespace ObmeDor.UI.Copilot.PipelineSummary
         /// <summary>
         /// Keeps the input order, one summary per step.
         /// </summary>
-        public static CStep[] SerializedSteps(IList<SStep> steps) =>
+        public static CStep[] SerializedSteps(this IList<SStep> steps) =>
             steps.Select(SerializedStep).ToArray();
 
         /// <summary>
@@ -61,21 +62,21 @@ namespace ObmeDor.UI.Copilot.PipelineSummary
             };
 
         /// <summary>
-        /// Uses the data-type override when there is one, and otherwise falls back to the source
-        /// type. The reference column type always comes from the source.
+        /// The data-type override stays null unless the lookup sets one (as the step serializer
+        /// reports it). The remote column type always comes from the source.
         /// </summary>
         private static CLookup SerializedLookup(SLookup lookup) =>
             new CLookup
             {
                 RelationshipPath = lookup.Path.Select(p => p.RelationshipReference.Id).ToArray(),
-                ReferenceColumn = new()
+                RemoteColumn = new()
                 {
                     ColumnId = lookup.LookupColumn.ColumnId?.Value ?? "ERROR",
                     ColumnName = lookup.LookupColumn.Name ?? "ERROR"
                 },
-                ReferenceColumnDataType = SerializedDataType(lookup.SourceDataType),
+                RemoteColumnDataType = SerializedDataType(lookup.SourceDataType),
                 Name = SerializedDatabaseObjectName(lookup.Name),
-                DataType = SerializedDataType(lookup.DataTypeOverride ?? lookup.SourceDataType),
+                DataTypeOverride = lookup.DataTypeOverride.Safe(SerializedDataType),
                 IsAddOnly = lookup.IsAddOnly
             };
     }

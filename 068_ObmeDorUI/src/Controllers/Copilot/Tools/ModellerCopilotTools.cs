@@ -11,7 +11,6 @@ using ObmeDor.Core.Relational;
 using ObmeDor.Serialization.Converters;
 using ObmeDor.SerializationModel;
 using Pelvazo.Utilities;
-using ObmeDor.UI.Controllers.Copilot.Tools.CopilotSerializedTypes;
 using ObmeDor.UI.Resources;
 using ObmeDor.UI.Resources.Repository;
 using Pelvazo.Primitives;
@@ -44,14 +43,14 @@ public class ModellerCopilotTools(IUserResourceService resourceService, IInsecur
 	public class ScopedTools(ModelResource modelResource, IUserResourceService resourceService, IResourceResolver resourceResolver, IReadOnlyModelFactory modelFactory, IPipelineConverter pipelineConverter, IPersistenceManager persistenceManager, IPipelineTableSchemaConverter tableSchemaConverter) : IToolSource
 	{
 		[CopilotTool("Get the lists of models available")]
-		public List<ModelSummary> GetModelList()
+		public List<CModelSummary> GetModelList()
 		{
 			// Lists models across all organizations, searching each one for resources of the model
 			// type only.
 			return
 				persistenceManager.AllOrganizations
 					.SelectMany(ModelResourcesInOrg)
-					.Select(r => new ModelSummary(r.Name.Value, r.Id, r.Description.Value))
+					.Select(r => new CModelSummary { Name = r.Name.Value, ResourceId = r.Id, Description = r.Description.Value })
 					.ToList()
 					;
 		}
@@ -99,16 +98,16 @@ public class ModellerCopilotTools(IUserResourceService resourceService, IInsecur
 
 			var steps = includeSteps ? state.Steps.SerializedSteps() : null;
 
-			var relationships = includeRelationships ? state.SerializedRelationships() : null;
+			var relationships = includeRelationships ? RelationshipSerializer.SerializedRelationships(pipeline.State) : null;
 
 			var dependencies = includeDependencies ? LoadPipelineDependencies(pipeline) : null;
 			// Semantic layer analytics are returned on their own; column-level semantic data also
 			// needs output columns requested.
-			var analytics = includeSemanticLayer ? state.SerializedPipelineAnalytics() : null;
+			var analytics = includeSemanticLayer ? PipelineAnalyticsSerializer.SerializedPipelineAnalytics(pipeline.State) : null;
 
 			var outputColumns = includeOutputColumns ? state.SerializedOutputColumns(includeSemanticLayer) : null;
 
-			var warehouseConfig = includeWarehouseConfig ? state.SerializedWarehouseSettings() : null;
+			var warehouseConfig = includeWarehouseConfig ? PipelineWarehouseSerializer.SerializedWarehouseSettings(pipeline.State) : null;
 
 			// The second id comes from the pipeline's resource and is the default value when the
 			// resource has none.
@@ -128,7 +127,7 @@ public class ModellerCopilotTools(IUserResourceService resourceService, IInsecur
 				.Where(p => p.CategorizedDependencies.Select(d => d.Pipeline.Id).Contains(pipeline.Id))
 				.Select(p => p.Id.Value).ToArray()
 				;
-			return new PipelineReferences(usedIds, usedByIds);
+			return new PipelineReferences { Uses = usedIds, UsedBy = usedByIds };
 		}
 
 		private IReadOnlyModel LoadModelFromScope()
