@@ -1,3 +1,4 @@
+using Autofac.AttributeExtensions;
 using ObmeDor.UI.Copilot.PipelineSummary;
 using Pelvazo.Web.Core.Copilot;
 using Pelvazo.Collections;
@@ -25,6 +26,7 @@ namespace ObmeDor.UI.Controllers.Copilot.Tools;
 /// Builds per-model tool sets for the copilot; the services here are shared by every scope it
 /// creates.
 /// </summary>
+[InstancePerDependency(As = [typeof(IModellerCopilotTools)])]
 public class ModellerCopilotTools(IUserResourceService resourceService, IInsecureResourceService insecureResourceService,
 		IResourceRepository resourceRepository, IReadOnlyModelFactory modelFactory, IPipelineConverter pipelineConverter, IPersistenceManager persistenceManager, IPipelineTableSchemaConverter tableSchemaConverter)
 	: IModellerCopilotTools
