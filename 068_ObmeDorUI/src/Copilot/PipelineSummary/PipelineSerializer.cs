@@ -612,14 +612,14 @@ namespace ObmeDor.UI.Copilot.PipelineSummary
             // load types are not exposed.
             return loader.SourceLoadType switch
             {
-                SourceLoadType.CreateAndModifyDates => new CAutoSourceLoad
+                SourceLoadType.Auto => new CAutoSourceLoad
                 {
                     CreatedDateColumnName = loader.AutoLoadSettings.CreatedDateColumnName,
                     ModifiedDateColumnName = loader.AutoLoadSettings.ModifiedDateColumnName,
                     HasDeletes = loader.AutoLoadSettings.HasDeletes,
                     ActiveDataRange = loader.AutoLoadSettings.ActiveDataRange
                 },
-                SourceLoadType.IncrementalTimestamp => new CIncrementalSourceLoad
+                SourceLoadType.Incremental => new CIncrementalSourceLoad
                 {
                     InheritFromDataSource = !loader.OverrideSourceIncrementalSettings,
                     TimestampSettings = loader.OverrideSourceIncrementalSettings
@@ -635,7 +635,7 @@ namespace ObmeDor.UI.Copilot.PipelineSummary
                     PartitionSettings = SerializePartitionSettings(loader.PartitionConfiguration)
                 },
                 SourceLoadType.FullRefresh => new CFullRefreshSourceLoad(),
-                SourceLoadType.OneTimeSync => new COneTimeSourceLoad(),
+                SourceLoadType.OneTime => new COneTimeSourceLoad(),
                 _ => throw new ArgumentOutOfRangeException(nameof(loader.SourceLoadType), loader.SourceLoadType, null)
             };
         }
@@ -739,13 +739,13 @@ namespace ObmeDor.UI.Copilot.PipelineSummary
             switch (update)
             {
                 case CAutoSourceLoad auto:
-                    loader.SourceLoadType = SourceLoadType.CreateAndModifyDates;
+                    loader.SourceLoadType = SourceLoadType.Auto;
                     // The auto load settings are replaced as a whole with the four values from the
                     // update.
                     loader.AutoLoadSettings = new AutoLoadSettings(auto.CreatedDateColumnName, auto.ModifiedDateColumnName, auto.HasDeletes, auto.ActiveDataRange);
                     break;
                 case CIncrementalSourceLoad incremental:
-                    loader.SourceLoadType = SourceLoadType.IncrementalTimestamp;
+                    loader.SourceLoadType = SourceLoadType.Incremental;
                     if (!incremental.InheritFromDataSource)
                     {
                         loader.OverrideSourceIncrementalSettings = true;
@@ -800,7 +800,7 @@ namespace ObmeDor.UI.Copilot.PipelineSummary
                     loader.SourceLoadType = SourceLoadType.FullRefresh;
                     break;
                 case COneTimeSourceLoad:
-                    loader.SourceLoadType = SourceLoadType.OneTimeSync;
+                    loader.SourceLoadType = SourceLoadType.OneTime;
                     break;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(update));

@@ -60,7 +60,7 @@ public class StepSerializer
         // The handlers must stay in the order of the step kinds that Match expects. The last four
         // kinds produce definitions that carry only Id and Name, so the assistant sees no settings
         // for them.
-        var stepDefinition = step.Match(
+        var stepDefinition = step.Match<CStepDefinition>(
             InitialMappingStep,
             initialPassthrough => InitialPassthroughStep(initialPassthrough, loader),
             MappingStep,
@@ -314,7 +314,7 @@ public class StepSerializer
         return reportingSettings.Match(
             historyScdSettings => new CHistoryReportingSettings
             {
-                ReportingFormat = SerializationModel.SHistoryReportingFormat.Scd,
+                ReportingFormat = SerializationModel.SHistoryReportingFormat.None,
                 RevisionDateColumn = historyScdSettings.RevisionDateColumnSettings.Safe(RevisionDateColumn)
             },
             historyCompensatingSettings => new CHistoryReportingSettings
@@ -441,7 +441,7 @@ public class StepSerializer
             Id = new StepId(step.Id),
             Name = step.Name,
             ExpressionStatus = EnumTypeHelper.ConvertByName<SerializationModel.SSqlExpressionStatus>(settings.ExpressionStatus),
-            ValidationMessage = settings.ExpressionStatus is SqlExpressionStatus.Validated ? null : settings.ValidationMessage,
+            ValidationMessage = settings.ExpressionStatus is SqlExpressionStatus.Valid ? null : settings.ValidationMessage,
             ColumnMappings  = settings.ColumnSettings.Select(c => new CColumnMapping
             {
                 ColumnId = c.OutputColumnId.Value,
@@ -482,7 +482,7 @@ public class StepSerializer
 
     private static CUnionMapping UnionMappingFromState(IUnionMapping union)
     {
-        return union.Match(
+        return union.Match<CUnionMapping>(
             bothSideUnionMapping => new CBothSideUnionMapping
             {
                 InColumnId = bothSideUnionMapping.InColumnId?.Value ?? string.Empty,
@@ -592,9 +592,9 @@ public class StepSerializer
             _ => SerializationModel.SCalculationStatusType.Valid,
             _ => SerializationModel.SCalculationStatusType.Untested,
             invalid => invalid.Match(
-                _ => SerializationModel.SCalculationStatusType.Warehouse,
-                _ => SerializationModel.SCalculationStatusType.Dependency,
-                _ => SerializationModel.SCalculationStatusType.UnexpectedError
+                _ => SerializationModel.SCalculationStatusType.WarehouseError,
+                _ => SerializationModel.SCalculationStatusType.DependencyError,
+                _ => SerializationModel.SCalculationStatusType.UnknownError
             )
         );
     }
