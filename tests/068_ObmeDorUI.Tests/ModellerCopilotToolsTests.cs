@@ -13,6 +13,7 @@ using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
+using ObmeDor.Core.DomainModel.Pipelines.Steps;
 using ObmeDor.Core.IncrementalLoad;
 using ObmeDor.Core.Source;
 using ObmeDor.UI.Controllers.Copilot.Tools;
@@ -38,6 +39,8 @@ public class ModellerCopilotToolsTests
         var customers = new PipelineReferenceState(DomainObjectId.New(), Guid.NewGuid(), "Customers");
         var orders = new PipelineState(new PipelineName(new LocalizableString("Orders"), new DatabaseName("Orders"), true),
             new FromDataSourceTableLoaderState(dataSource, new VirtualTableId("dbo", "Order"), AdditionalTablesSelection.Empty, SourceLoadType.FullRefresh));
+        orders.AddStep(new InitialPassThroughStepState("Source", new PipelineTableSchema()));
+        orders.AddStep(new MappingStepState(Guid.NewGuid(), "Clean", new PipelineTableSchema()));
         orders.CubeRelationshipsState.AddCubeRelationship(new CubeRelationshipState(customers, new LocalizableString("Customer")));
         var pipeline = new Mock<IPipeline>();
         pipeline.Setup(p => p.Id).Returns(orders.Id);
@@ -70,7 +73,9 @@ public class ModellerCopilotToolsTests
         Assert.Contains("Sales orders from the ERP", answer);
         Assert.Contains(orders.Id.Value.ToString(), answer);
         Assert.Contains(customers.Id.Value.ToString(), answer);
-        Assert.Equal(orders.Steps.Count(), Assert.Single(System.Text.Json.JsonDocument.Parse(answer).RootElement.EnumerateArray())
+        Assert.Contains("\"Clean\"", answer);
+        Assert.Contains("\"stepType\":\"initial pass through\"", answer);
+        Assert.Equal(2, Assert.Single(System.Text.Json.JsonDocument.Parse(answer).RootElement.EnumerateArray())
             .EnumerateObject().Single(p => p.Name.Equals("Steps", StringComparison.OrdinalIgnoreCase)).Value.GetArrayLength());
     }
 }

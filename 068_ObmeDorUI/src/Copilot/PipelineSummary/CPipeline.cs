@@ -1,4 +1,5 @@
 using System;
+using System.Text.Json.Serialization;
 
 namespace ObmeDor.UI.Copilot.PipelineSummary;
 
@@ -8,8 +9,15 @@ namespace ObmeDor.UI.Copilot.PipelineSummary;
 public record CPipeline : CPipelineDetails;
 
 /// <summary>
-/// Where a pipeline loads from.
+/// Where a pipeline loads from. The "sourceType" tag names the kind of source.
 /// </summary>
+[JsonPolymorphic(TypeDiscriminatorPropertyName = "sourceType", IgnoreUnrecognizedTypeDiscriminators = true)]
+[JsonDerivedType(typeof(CDataSourceTableSource), "data source table")]
+[JsonDerivedType(typeof(CDataSourceQuerySource), "data source query")]
+[JsonDerivedType(typeof(CDateSettingsSource), "date settings")]
+[JsonDerivedType(typeof(CDataEntrySource), "data entry")]
+[JsonDerivedType(typeof(CPipelineLoaderSource), "pipeline")]
+[JsonDerivedType(typeof(CWarehouseQuerySource), "warehouse query")]
 public abstract record CPipelineSource;
 
 public record CDataSourceTableSource : CPipelineSource

@@ -1,12 +1,25 @@
 using System;
+using System.Text.Json.Serialization;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.SerializationModel;
 
 namespace ObmeDor.UI.Copilot.PipelineSummary;
 
 /// <summary>
-/// One step of a pipeline as the assistant sees it.
+/// One step of a pipeline as the assistant sees it. The "stepType" tag names the kind of step.
 /// </summary>
+[JsonPolymorphic(TypeDiscriminatorPropertyName = "stepType", IgnoreUnrecognizedTypeDiscriminators = true)]
+[JsonDerivedType(typeof(CInitialMappingStep), "initial mapping")]
+[JsonDerivedType(typeof(CInitialPassThroughStep), "initial pass through")]
+[JsonDerivedType(typeof(CMappingStep), "mapping")]
+[JsonDerivedType(typeof(CSqlStep), "sql")]
+[JsonDerivedType(typeof(CUnionStep), "union")]
+[JsonDerivedType(typeof(CAggregateStep), "aggregate")]
+[JsonDerivedType(typeof(CUnpivotStep), "unpivot")]
+[JsonDerivedType(typeof(CHistoryStep), "history")]
+[JsonDerivedType(typeof(CClassificationStep), "classification")]
+[JsonDerivedType(typeof(CExternalLookupStep), "external lookup")]
+[JsonDerivedType(typeof(CForecastingStep), "forecasting")]
 public record CStepDefinition
 {
     public StepId Id { get; init; }
