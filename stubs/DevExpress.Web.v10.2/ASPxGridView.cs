@@ -164,6 +164,7 @@ namespace DevExpress.Web.ASPxGridView
                     ViewState["SortField"] = parts[1];
                     ViewState["SortOrder"] = order;
                     Sort(parts[1], order);
+                    CreateTemplates();
                     break;
                 case "button":
                     var b = parts[1].Split(':');

@@ -96,8 +96,8 @@ namespace GarmeFen.Portal.Controllers
                        knownAxisLevels: new List<IEnumerable<IPelvazoLevel>> {Array.Empty<IPelvazoLevel>(), Array.Empty<IPelvazoLevel>()},
                        isRowsOnlyQuery: false);
 
-            // Slicers are left out and numbers come back in raw syntax, so the ad hoc result
-            // carries unformatted values.
+            // Slicers are left out and numbers come back in the default syntax (the cube's own
+            // format strings beside the values), so the ad hoc result carries unformatted values.
             var result = resultBuilder.Build(snapshot,
                                              new CellSetResultOptions {IncludeSlicers = false, NumberFormatting = NumberFormatSyntax.DotNet}, null)
                 with {DurationMs = timer.ElapsedMilliseconds};

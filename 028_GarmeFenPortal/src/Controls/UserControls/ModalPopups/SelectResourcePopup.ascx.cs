@@ -339,7 +339,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ModalPopups
 
 			var newResourceTypeItems = new List<ResourceTypeDisplay>();
 
-			// Each item is added twice: once under its own category and once under All. The
+			// Each item is added twice: once under its own category and once under Favourite. The
 			// list therefore holds two entries per available type.
 			foreach (var newResourceItem in AvailableNewResourceItems.OrderBy(i => i.Text))
 			{
@@ -357,8 +357,8 @@ namespace GarmeFen.Portal.Controls.UserControls.ModalPopups
 						IconUrl = _urlGenerator.Create(newResourceItem.Icon),
 						ResourceTypeName = newResourceItem.Name,
 						LocalizedResourceTypeName = newResourceItem.Text,
-						Category = ResourceCategory.All.ToString(),
-						LocalizedCategory = ResourceCategory.All.GetLocalized()
+						Category = ResourceCategory.Favourite.ToString(),
+						LocalizedCategory = ResourceCategory.Favourite.GetLocalized()
 					});
 			}
 

@@ -437,7 +437,7 @@ public class KpiView : InteractiveResourceControl<Resources.Kpis.Kpi>, IScaleabl
 
     internal void ToggleLegendPositionChange_Action(object sender, OptionItemEventArgs e)
     {
-        // The id suffix of the chosen item is stored as the anchor location.
+        // The id suffix of the chosen item is stored as the legend placement.
         ResourceInstance.ResourceTheme[GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Kpis.Gauge.LegendPlacement] = e.Item.IdSuffix;
         Updated();
     }

@@ -233,7 +233,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards
 			FocusedTab = tabId;
 			// The cube follows the item when the current one is not among its cubes.
 			var connections = ApplicableConnections.ToList();
-			if (!connections.Contains(Connection))
+			if (!connections.Any(c => c.EqualsConnection(Connection)))
 				Connection = connections.FirstOrDefault();
 
 			response.Add(ClientAction.HighlightTabAction, new HighlightTabInfo(tabId, data.TargetPlaceholderClientId, data.TargetPlaceholderId, true));
