@@ -10,6 +10,9 @@ namespace GarmeFen.Core.Persistence
     {
         public Guid SourcePipelineId { get; set; }
 
+        /// <summary>The members' value type, stored as each row's PicklistDataType.</summary>
+        public PicklistKind Kind { get; set; }
+
         public IReadOnlyList<PicklistMember> Members { get; set; } = Array.Empty<PicklistMember>();
     }
 
