@@ -2,7 +2,7 @@ using Pelvazo.Web.Core.Api;
 
 namespace ObmeDor.UI.Controllers.Helper
 {
-    public class DataSourceOAuthRedirectUrlResolver : IDataSourceOAuthRedirectUrlResolver
+    public class DataSourceOAuthRedirectUrlResolver : IDataSourceOAuthRedirectUrlResolver, IOAuthRedirectUrlResolver
     {
         private readonly IAbsoluteUrlResolver absoluteUrlResolver;
 
@@ -15,5 +15,10 @@ namespace ObmeDor.UI.Controllers.Helper
         /// Absolute URL so the external OAuth service can redirect back to this site.
         /// </summary>
         public string DataSourceOAuthRedirectUrl => absoluteUrlResolver.Action("DataSource", "DataSourceOAuth");
+
+        // IOAuthRedirectUrlResolver (the OAuth login controllers' name for this resolver): each OAuth controller's
+        // callback action.
+        public string DataSourceRedirectUrl => DataSourceOAuthRedirectUrl;
+        public string ModelServerRedirectUrl => absoluteUrlResolver.Action("ModelServer", "ModelServerOAuth");
     }
 }
