@@ -1,7 +1,9 @@
+using Autofac.AttributeExtensions;
 using Pelvazo.Web.Core.Api;
 
 namespace ObmeDor.UI.Controllers.Helper
 {
+    [InstancePerDependency(As = new[] { typeof(IDataSourceOAuthRedirectUrlResolver), typeof(IOAuthRedirectUrlResolver) })]
     public class DataSourceOAuthRedirectUrlResolver : IDataSourceOAuthRedirectUrlResolver, IOAuthRedirectUrlResolver
     {
         private readonly IAbsoluteUrlResolver absoluteUrlResolver;
