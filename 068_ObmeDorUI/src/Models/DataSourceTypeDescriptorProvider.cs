@@ -106,9 +106,11 @@ public class DataSourceTypeDescriptorProvider : IDataSourceTypeDescriptorProvide
                                                             })).ConfigureAwait(false);
     }
 
-    // The metadata's unlicensed flag decides. (Under the simpler scheme the license level was to
-    // decide, but this version's LicenseLevel, 036's Free/Standard/Advanced, has no Unlicensed level.)
-    private static bool CountsTowardsLicense(DataSourcePackageNameWithMetadata package) => package.Metadata.Unlicensed == false;
+    // The switch picks which metadata field decides licensing. Only under the simpler scheme does
+    // the license level count; otherwise the unlicensed flag does.
+    private static bool CountsTowardsLicense(DataSourcePackageNameWithMetadata package) => ModellerSwitch.SimplerDataSourceLicensing.Enabled
+                                                                                           ? package.Metadata.LicenseLevel != LicenseLevel.Unlicensed
+                                                                                           : package.Metadata.Unlicensed == false;
 
     // An empty description key gives an empty string without loading any text collection.
     // Otherwise the text comes from the current content culture.
@@ -154,7 +156,7 @@ public class DataSourceTypeDescriptorProvider : IDataSourceTypeDescriptorProvide
     private DataSourceTypeDescriptor GetDescriptor(DataSourcePackageId packageId, IDataSourceMetadataModel dataSourceMetadataModel, SupportedProcessorArchitecture architecture, bool isLicensed)
         => new()
         {
-            Name = dataSourceMetadataModel.Name + (architecture == SupportedProcessorArchitecture.X86 ? " (32 bit)" : ""),
+            Name = dataSourceMetadataModel.Name + (architecture == SupportedProcessorArchitecture.Any32Bit ? " (32 bit)" : ""),
             Category = dataSourceMetadataModel.Group,
             ProcessorArchitecture = architecture.ConvertByName<Models.DataSource.SupportedProcessorArchitecture>(),                 
             IconUrl = DataSourceIconUrl(packageId),
