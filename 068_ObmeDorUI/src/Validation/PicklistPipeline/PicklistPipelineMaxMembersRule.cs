@@ -41,7 +41,7 @@ namespace ObmeDor.UI.Validation.PicklistPipeline
         /// </summary>
         public bool? Validate()
         {
-            var picklist = _picklistRepository.GetPicklist(_modelResource.Id, _pipeline.Id);
+            var picklist = _picklistRepository.GetPicklist(_pipeline.Id, _modelResource.Id);
             var picklistCount = picklist?.Members.Count;
             var maximumMemberCount = _maximumPicklistMemberCount.Value;
             return picklistCount != maximumMemberCount;
