@@ -2,8 +2,18 @@ using System;
 
 namespace GarmeFen.Core
 {
-    public static class HelpUrlGenerator
+    public class HelpUrlGenerator : IHelpUrlGenerator
     {
+        // The injected form (IHelpUrlGenerator) answers what the static members answer; the client's help base is the docs base.
+        string IHelpUrlGenerator.LearningHubBaseUrl => DocsBaseUrl();
+        string IHelpUrlGenerator.Url(string context) => Url(context);
+        string IHelpUrlGenerator.ForTooltip(string key) => ForTooltip(key);
+        string IHelpUrlGenerator.ForTooltip(string contextKey, string key) => ForTooltip(contextKey, key);
+        string IHelpUrlGenerator.ForError(string key) => ForError(key);
+        string IHelpUrlGenerator.ForError(Exception exception) => ForError(exception);
+        string IHelpUrlGenerator.KnowledgeBase(string kbId) => KnowledgeBase(kbId);
+        string IHelpUrlGenerator.DocsBaseUrl() => DocsBaseUrl();
+
         public static string ForTooltip(string key)
         {
             // Tooltip context ids start with "T_". Example: key "Save" gives "?contextId=T_Save".

@@ -10,7 +10,9 @@ using Pelvazo.Web.Core.Models.BackgroundTasks;
 using GarmeFen.Core.Persistence.Sql;
 using Pelvazo.Text;
 using Pelvazo.Web.Core.Controllers;
+using global::Autofac.AttributeExtensions;
 
+[InstancePerDependency(As = [typeof(ITaskLogBuilder)])]
 public class TaskLogBuilder(
     ITaskLogMessageProvider taskLogMessageProvider,
     ITaskLogFileNameBuilder taskLogFileNameBuilder,
