@@ -44,12 +44,12 @@ public class PicklistRepository : IPicklistRepository
     }
 
     /// <summary>
-    /// Replaces the pipeline's stored members with the picklist's.
+    /// Replaces the pipeline's stored members under this model with the picklist's.
     /// </summary>
     public void UpdatePicklist(Guid modelId, UserPicklist userPicklist)
     {
         using var context = _zentaRelConnector.FetchContext();
-        context.PicklistStores.DeleteAllOnSubmit(context.PicklistStores.Where(row => row.SourcePipelineId == userPicklist.SourcePipelineId));
+        context.PicklistStores.DeleteAllOnSubmit(context.PicklistStores.Where(row => row.SourcePipelineId == userPicklist.SourcePipelineId && row.ModelResourceId == modelId));
         context.PicklistStores.InsertAllOnSubmit(userPicklist.Members.Select(member => new PicklistStore
         {
             SourcePipelineId = userPicklist.SourcePipelineId,
