@@ -150,6 +150,7 @@ namespace ObmeDor.UI.Modules
 			builder.RegisterType<ModuleNamesProvider>().As<IModuleNamesProvider>();
 			builder.RegisterType<ModelRolesProvider>().As<IModelRolesProvider>();
 			builder.RegisterType<PipelinePreviewErrorMessageProvider>().As<IPreviewErrorMessageProvider>();
+			builder.RegisterType<ErrorCatchingLoaderPreviewGenerator>().As<ILoaderPreviewGenerator>();
 			builder.RegisterType<DefaultDataSourceTablesViewModelFilter>().As<IDataSourceTablesViewModelFilter>();
 			builder.RegisterType<SettingsPropertySetter>().As<ISettingsPropertySetter>();
 			builder.RegisterType<JobStateMessenger>().As<IJobStateMessenger>();

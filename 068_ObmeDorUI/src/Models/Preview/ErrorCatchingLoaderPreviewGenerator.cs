@@ -13,13 +13,13 @@ namespace ObmeDor.UI.Models.Preview;
 
 public class ErrorCatchingLoaderPreviewGenerator : ILoaderPreviewGenerator
 {
-    private readonly ILoaderPreviewGenerator previewGenerator;
+    private readonly IUnsafeLoaderPreviewGenerator previewGenerator;
     private readonly IPreviewErrorsMessageGenerator previewErrorsMessageGenerator;
     private readonly IPreviewErrorMessageProvider previewErrorMessageProvider;
     private readonly ILogger logger;
 
     public ErrorCatchingLoaderPreviewGenerator(
-        ILoaderPreviewGenerator previewGenerator,
+        IUnsafeLoaderPreviewGenerator previewGenerator,
         IPreviewErrorsMessageGenerator previewErrorsMessageGenerator,
         IPreviewErrorMessageProvider previewErrorMessageProvider,
         ILogger logger)
