@@ -12,6 +12,7 @@ using ObmeDor.Core.DomainModel.Pipelines.Transforms.Lookup;
 using ObmeDor.Core.DomainModel.Preview;
 using ObmeDor.Core.DomainModel.Processing;
 using ObmeDor.Core.Exceptions;
+using ObmeDor.Core.Source;
 using ObmeDor.UI.Controllers;
 using ObmeDor.UI.Controllers.Helper;
 using ObmeDor.UI.Controllers.Helper.PipelineStepSqlPreview;
@@ -81,5 +82,30 @@ public class PreviewControllersTests
 
         var error = Assert.IsType<PreviewErrorViewModel>(result.Data);
         Assert.Equal(PipelineText.PreviewError_Loader.FormatLocal(ModellerText.Type_DataSource, "Login failed"), error.ErrorMessage);
+    }
+
+    // The data source page's table preview: the controller resolves from the plug-in's container through the
+    // error-catching generator, so a failing source answers with the data-source preview error.
+    [Fact]
+    public async Task A_data_source_table_preview_whose_source_fails_answers_with_the_preview_error()
+    {
+        var previewer = new Mock<IDataSourceResourceTablePreviewer>();
+        previewer.Setup(p => p.Preview(It.IsAny<IConfiguredDataSource>(), It.IsAny<Pelvazo.DataSource.Api.Common.Schema.VirtualTableId>(), SourcePreviewSize.Regular, It.IsAny<CancellationToken>()))
+                 .ThrowsAsync(new DataSourceException("Login failed"));
+        var builder = ModellerModuleContainerTests.PluginContainer();
+        builder.RegisterInstance(Serilog.Core.Logger.None).As<Serilog.ILogger>();
+        builder.RegisterInstance(Mock.Of<IConfiguredDataSource>()).As<IConfiguredDataSource>();
+        builder.RegisterInstance(previewer.Object).As<IDataSourceResourceTablePreviewer>();
+        builder.RegisterInstance(Mock.Of<IDataSourceSqlPreviewGenerator>()).As<IDataSourceSqlPreviewGenerator>();
+        builder.RegisterInstance(Mock.Of<IPreviewFileGenerator>()).As<IPreviewFileGenerator>();
+        builder.RegisterInstance(Mock.Of<IDownloadNotifier>()).As<IDownloadNotifier>();
+        builder.RegisterInstance(Mock.Of<ICacheProvider>()).As<ICacheProvider>();
+        builder.RegisterType<DataSourcePreviewController>();
+
+        var tableId = new Pelvazo.DataSource.Api.Common.Schema.VirtualTableId("dbo", "Orders").EncodedId;
+        var result = await builder.Build().Resolve<DataSourcePreviewController>().Preview(tableId, 10, CancellationToken.None);
+
+        var error = Assert.IsType<PreviewErrorViewModel>(result.Data);
+        Assert.Equal(ModellerText.PreviewError.FormatWith(ModellerText.Type_DataSource, "Login failed"), error.ErrorMessage);
     }
 }

@@ -151,6 +151,8 @@ namespace ObmeDor.UI.Modules
 			builder.RegisterType<ModelRolesProvider>().As<IModelRolesProvider>();
 			builder.RegisterType<PipelinePreviewErrorMessageProvider>().As<IPreviewErrorMessageProvider>();
 			builder.RegisterType<ErrorCatchingLoaderPreviewGenerator>().As<ILoaderPreviewGenerator>();
+			builder.RegisterType<DataSourcePreviewGenerator>().As<IUnsafeDataSourcePreviewGenerator>();
+			builder.RegisterType<ErrorCatchingDataSourcePreviewGenerator>().As<IDataSourcePreviewGenerator>();
 			builder.RegisterType<DefaultDataSourceTablesViewModelFilter>().As<IDataSourceTablesViewModelFilter>();
 			builder.RegisterType<SettingsPropertySetter>().As<ISettingsPropertySetter>();
 			builder.RegisterType<JobStateMessenger>().As<IJobStateMessenger>();

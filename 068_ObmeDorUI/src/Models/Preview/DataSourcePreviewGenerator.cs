@@ -8,7 +8,7 @@ using Pelvazo.Text;
 
 namespace ObmeDor.UI.Models.Preview;
 
-public class DataSourcePreviewGenerator : IDataSourcePreviewGenerator
+public class DataSourcePreviewGenerator : IUnsafeDataSourcePreviewGenerator
 {
     private readonly IDataSourceResourceTablePreviewer dataSourceResourceTablePreviewer;
     private readonly IPreviewWithSourceSchemaResultViewModelFactory previewViewModelGenerator;

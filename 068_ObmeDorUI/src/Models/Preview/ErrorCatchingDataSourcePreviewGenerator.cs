@@ -11,10 +11,10 @@ namespace ObmeDor.UI.Models.Preview;
 
 public class ErrorCatchingDataSourcePreviewGenerator : IDataSourcePreviewGenerator
     {
-        private readonly IDataSourcePreviewGenerator previewGenerator;
+        private readonly IUnsafeDataSourcePreviewGenerator previewGenerator;
         private readonly ILogger logger;
 
-        public ErrorCatchingDataSourcePreviewGenerator(IDataSourcePreviewGenerator previewGenerator, ILogger logger)
+        public ErrorCatchingDataSourcePreviewGenerator(IUnsafeDataSourcePreviewGenerator previewGenerator, ILogger logger)
         {
             this.previewGenerator = previewGenerator;
             this.logger = logger;
