@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Autofac.AttributeExtensions;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;
 
@@ -11,15 +10,14 @@ namespace Pelvazo.Web.Core.Resources
 	/// The current user's favorites, kept in the profile options of the current organization
 	/// (IProfileOptions.Favorites) and saved through the profile service after each change.
 	/// </summary>
-	[InstancePerDependency]
-	public class ProfileFavoritesRepository :
+	public class FavoritesRepository :
 		IFavoritesRepository
 	{
 		private readonly IProfileOptions _profileOptions;
 		private readonly IProfileService _profileService;
 		private readonly IInsecureResourceService _insecureResourceService;
 
-		public ProfileFavoritesRepository(IProfileOptions profileOptions, IProfileService profileService, IInsecureResourceService insecureResourceService)
+		public FavoritesRepository(IProfileOptions profileOptions, IProfileService profileService, IInsecureResourceService insecureResourceService)
 		{
 			_profileOptions = profileOptions;
 			_profileService = profileService;
