@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -36,13 +35,13 @@ namespace ObmeDor.UI.Controllers.Helper
             using var timeoutSource = new CancellationTokenSource(timeout);
             try
             {
-                var kind = Kind(pipeline);
+                var kind = PicklistUpdater.KeyKind(pipeline, PicklistKind.Integer, PicklistKind.String);
                 var rows = await _picklistFetcher.FetchEnumMembers(pipeline, timeoutSource.Token).ConfigureAwait(false);
                 _picklistRepository.UpdatePicklist(modelResourceId, new UserPicklist
                 {
                     SourcePipelineId = pipeline.Id.Value,
                     Kind = kind,
-                    Members = rows.Select(row => new PicklistMember { Value = Text(row.Value.Value), Caption = Text(row.Caption.Value) }).ToList()
+                    Members = rows.Select(row => new PicklistMember { Value = PicklistUpdater.Text(row.Value.Value), Caption = PicklistUpdater.Text(row.Caption.Value) }).ToList()
                 });
                 _statusStore.RefreshFinished(modelResourceId, pipeline.Id);
             }
@@ -57,18 +56,5 @@ namespace ObmeDor.UI.Controllers.Helper
                 throw;
             }
         }
-
-        private static PicklistKind Kind(IPipeline pipeline)
-        {
-            var primaryKey = pipeline.Analytics.PrimaryKeyColumnReference?.Resolve(pipeline.Schema)
-                             ?? throw new PicklistFetchException("Primary key for pipeline was not found");
-
-            return primaryKey.DataType.MatchSupportedEnumValueTypes(
-                _ => PicklistKind.Integer,
-                _ => PicklistKind.String,
-                () => throw new PicklistFetchException($"The primary key's data type {primaryKey.DataType} can't be a picklist value"));
-        }
-
-        private static string Text(object value) => Convert.ToString(value, CultureInfo.InvariantCulture);
     }
 }

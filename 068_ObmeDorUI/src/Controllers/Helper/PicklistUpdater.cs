@@ -27,24 +27,28 @@ namespace ObmeDor.UI.Controllers.Helper
 
         public async Task UpdateEnum(Guid modelId, IPipeline pipeline, CancellationToken cancellationToken)
         {
-            var enumType = EnumType(pipeline);
+            var enumType = KeyKind(pipeline, GarmeFen.Core.Persistence.EnumType.Integer, GarmeFen.Core.Persistence.EnumType.String);
             var rows = await _picklistFetcher.FetchEnumMembers(pipeline, cancellationToken).ConfigureAwait(false);
 
             var members = rows.Select(row => new UserEnumMember(Text(row.Value.Value), Text(row.Caption.Value))).ToList();
             _enumRepository.UpdateEnum(modelId, new UserEnum(pipeline.Id.Value, enumType, members));
         }
 
-        private static EnumType EnumType(IPipeline pipeline)
+        /// <summary>
+        /// The stored members' kind follows the pipeline's primary key column: integer or string. Shared with
+        /// PicklistMemberRefresher, which stores the same members in the picklist table.
+        /// </summary>
+        internal static TKind KeyKind<TKind>(IPipeline pipeline, TKind integer, TKind text)
         {
             var primaryKey = pipeline.Analytics.PrimaryKeyColumnReference?.Resolve(pipeline.Schema)
                              ?? throw new PicklistFetchException("Primary key for pipeline was not found");
 
             return primaryKey.DataType.MatchSupportedEnumValueTypes(
-                _ => GarmeFen.Core.Persistence.EnumType.Integer,
-                _ => GarmeFen.Core.Persistence.EnumType.String,
+                _ => integer,
+                _ => text,
                 () => throw new PicklistFetchException($"The primary key's data type {primaryKey.DataType} can't be a picklist value"));
         }
 
-        private static string Text(object value) => Convert.ToString(value, CultureInfo.InvariantCulture);
+        internal static string Text(object value) => Convert.ToString(value, CultureInfo.InvariantCulture);
     }
 }
