@@ -92,6 +92,14 @@ namespace ObmeDor.UI.Jobs
     /// </summary>
     public abstract class TableauWorkbookPublishResult : OneOfBase<TableauWorkbookPublishResult.SuccessResult, TableauWorkbookPublishResult.FailureResult>
     {
+        // OneOf 3 takes the case as a constructor value; as with OneOf 2, the case is the runtime type (see 048's DeployWorkbookError).
+        protected TableauWorkbookPublishResult() : base(default(OneOf<SuccessResult, FailureResult>))
+        {
+        }
+
+        public new TResult Match<TResult>(System.Func<SuccessResult, TResult> f0, System.Func<FailureResult, TResult> f1) =>
+            this switch { SuccessResult v => f0(v), FailureResult v => f1(v), _ => throw new System.InvalidOperationException() };
+
         public static TableauWorkbookPublishResult Success()
         {
             return new SuccessResult();

@@ -74,5 +74,9 @@ namespace ObmeDor.UI.Jobs
         LoadPicklistMembers,
 
         WarehouseMaintenance,
+
+        DeployToTableau,
+        RefreshTableauDatasources,
+        RefreshTableauDatasource,
     }
 }

@@ -73,8 +73,8 @@ namespace ObmeDor.UI.Jobs
 
             try
             {
-                var datasourceMaybe = ContextualResourceService.GetForRead<GarmeFen.Core.Resources.Blobs.Blob>(resourceService, tableauDatasource.Id)
-                    .BinaryData.FromBytes(tableauDatasource.Name.Value);
+                var datasourceMaybe = FromBytes(ContextualResourceService.GetForRead<GarmeFen.Core.Resources.Blobs.Blob>(resourceService, tableauDatasource.Id)
+                    .BinaryData, tableauDatasource.Name.Value);
 
                 var connectionInfoMaybe = tableauConnectionInfoProvider.ConnectionInfo(model);
 
@@ -143,8 +143,8 @@ namespace ObmeDor.UI.Jobs
             // justify an incremental one. For example, verdicts [Incremental, Full, Incremental]
             // give Full, and [Incremental, Incremental] give Incremental.
             var refreshTypeToUse = refreshType.Any(reason => reason.ProcessType == Tableau.RefreshType.Full) || refreshType.None()
-                ? Modeller.Tableau.Vizportal.RefreshType.Full
-                : Modeller.Tableau.Vizportal.RefreshType.Incremental;
+                ? ObmeDor.Tableau.Vizportal.RefreshType.Full
+                : ObmeDor.Tableau.Vizportal.RefreshType.Incremental;
             logger.Debug(
                 "Refreshing Tableau datasource using refreshType: {RefreshType}. Reasons: {FullRefreshReasons}",
                 refreshTypeToUse,

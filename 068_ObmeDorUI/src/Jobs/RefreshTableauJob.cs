@@ -134,7 +134,7 @@ namespace ObmeDor.UI.Jobs
         /// Unlike real datasource jobs, this one asks execution to stop, since no other refresh can
         /// succeed without the server.
         /// </summary>
-        public JobErrorBehavior ErrorBehavior => JobErrorBehavior.StopExecution;
+        public JobErrorBehavior ErrorBehavior => JobErrorBehavior.Fail;
 
         /// <summary>
         /// Failure is recorded as data rather than thrown, matching how real datasource jobs report

@@ -44,6 +44,15 @@ namespace ObmeDor.UI.Localization {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Tableau.
+        /// </summary>
+        public static string Heading {
+            get {
+                return ResourceManager.GetString("Heading", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Server.
         /// </summary>
         public static string Server {

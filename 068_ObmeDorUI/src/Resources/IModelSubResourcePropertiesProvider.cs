@@ -18,5 +18,7 @@ namespace ObmeDor.UI.Resources
         /// own pipelines.
         /// </summary>
         IReadOnlyList<ResourceProperties> CommonPipelineDefinitions { get;}
+        IReadOnlyList<ResourceProperties> TableauDatasources { get; }
+        IReadOnlyList<ResourceProperties> TableauWorkbooks { get; }
     }
 }

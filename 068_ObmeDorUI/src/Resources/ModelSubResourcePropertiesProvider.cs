@@ -3,6 +3,7 @@ using System.Linq;
 using Autofac.AttributeExtensions;
 using GarmeFen.Core.Persistence.SearchFilters;
 using GarmeFen.Core.Resources;
+using GarmeFen.Core.Resources.Blobs;
 using ObmeDor.UI.Helper;
 using Pelvazo.Query.QueryParts;
 
@@ -55,6 +56,16 @@ namespace ObmeDor.UI.Resources
         public IReadOnlyList<ResourceProperties> CommonPipelineDefinitions
         {
             get { return GetPropertiesFor<CommonPipelineDefinitionResource>().ToList(); }
+        }
+
+        public IReadOnlyList<ResourceProperties> TableauDatasources
+        {
+            get { return GetPropertiesFor<TableauDataSourceBlob>().ToList(); }
+        }
+
+        public IReadOnlyList<ResourceProperties> TableauWorkbooks
+        {
+            get { return GetPropertiesFor<TableauWorkbookBlob>().ToList(); }
         }
 
         #endregion

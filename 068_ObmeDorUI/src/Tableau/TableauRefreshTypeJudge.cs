@@ -23,7 +23,7 @@ namespace ObmeDor.UI.Tableau
 
         public RefreshTypeAndReason RefreshType(IPipeline pipeline, ProcessDataLoadType processDataLoadType, DateTime? lastProcessedTimestamp, IReadOnlyDictionary<IPipeline, WarehouseCreatedTimestamps> createdTimesFromWarehouse)
         {
-            if (processDataLoadType == ProcessDataLoadType.Reload)
+            if (processDataLoadType == ProcessDataLoadType.FullRefresh)
                 return new RefreshTypeAndReason(Tableau.RefreshType.Full, "Full Refresh requested");
 
             // The pipeline must have an entry in the dictionary; a null value means the warehouse
@@ -59,7 +59,7 @@ namespace ObmeDor.UI.Tableau
             // type.
             return processDataLoadType switch
             {
-                ProcessDataLoadType.Regular => configuration.DefaultIncrementalType,
+                ProcessDataLoadType.Default => configuration.DefaultIncrementalType,
                 _ => configuration.QuickIncrementalType
             };
         }

@@ -233,6 +233,30 @@ namespace ObmeDor.Core.DomainModel.Processing {
             }
         }
         
+        public static string TableauDatasourceMissingMapping {
+            get {
+                return ResourceManager.GetString("TableauDatasourceMissingMapping", resourceCulture);
+            }
+        }
+        
+        public static string TableauDatasourceMissingRepositoryLocation {
+            get {
+                return ResourceManager.GetString("TableauDatasourceMissingRepositoryLocation", resourceCulture);
+            }
+        }
+        
+        public static string TableauPublishDatasourceCouldNotBeFound {
+            get {
+                return ResourceManager.GetString("TableauPublishDatasourceCouldNotBeFound", resourceCulture);
+            }
+        }
+        
+        public static string TableauPublishedDatasourceCouldNotBeParsed {
+            get {
+                return ResourceManager.GetString("TableauPublishedDatasourceCouldNotBeParsed", resourceCulture);
+            }
+        }
+        
         public static string Validation {
             get {
                 return ResourceManager.GetString("Validation", resourceCulture);

@@ -87,6 +87,8 @@ namespace ObmeDor.UI.Resources.Serialization
                     new CompressedJObjectUpgraderAdapter(new Upgraders.ModelResource.V2018P1.FromV2017P3OptimizeForWarehouse()),
                     new CompressedJObjectUpgraderAdapter(new Upgraders.ModelResource.V2018P2.FromV2018P1ProcessConfigurationParallelSettingsUpgrader()),
                     new CompressedJObjectUpgraderAdapter(new Upgraders.ModelResource.V2018P3.FromV2018P2ProcessConfigurationExpandedMigrationOptionsUpgrader()),
+                    new CompressedJObjectUpgraderAdapter(new Upgraders.ModelResource.V2019P1.FromV2018P3AddTableauOptions()),
+                    new CompressedJObjectUpgraderAdapter(new Upgraders.ModelResource.V2019P2.FromV2019P1AddTableauReaderCredentials()),
                     new Upgraders.ModelResource.V2019P3.FromV2019P2AddDomainId(),
                     new CompressedJObjectUpgraderAdapter(new Upgraders.ModelResource.V2019P4.FromV2019P3AddODataUserCredentials()),
                     new CompressedJObjectUpgraderAdapter(new Upgraders.ModelResource.V2020P1.FromV2019P4AddForceSequentialProcessingOption()),

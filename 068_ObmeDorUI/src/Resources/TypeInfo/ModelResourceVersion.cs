@@ -21,6 +21,8 @@ namespace ObmeDor.UI.Resources.TypeInfo
 		/// With three parts, 2018.3.1 sorts after 2018.3 and before 2019.3.
 		/// </summary>
 		public static readonly Version V2018P3P1 = new Version("2018.3.1");
+		public static readonly Version V2019P1 = new Version("2019.1");
+		public static readonly Version V2019P2 = new Version("2019.2");
 		public static readonly Version V2019P3 = new Version("2019.3");
 		public static readonly Version V2019P4 = new Version("2019.4");
 		public static readonly Version V2020P1 = new Version("2020.1");

@@ -27,5 +27,6 @@ namespace ObmeDor.UI.Controllers.Helper.Solution
         IReadOnlyList<Resource> AllModelSubResources { get; }
         IReadOnlyList<ModelRoleResource> RoleResources { get; }
         IReadOnlyList<QueryPartContainerResource> QueryPartContainerResources { get; }
+        IReadOnlyList<TableauWorkbookBlob> TableauWorkbooks { get; }
     }
 }

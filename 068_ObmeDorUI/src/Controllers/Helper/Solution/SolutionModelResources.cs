@@ -23,6 +23,7 @@ namespace ObmeDor.UI.Controllers.Helper.Solution
         private readonly Lazy<IReadOnlyList<ProcessScriptResource>> _processScriptResources;
         private readonly Lazy<IReadOnlyList<QueryPartContainerResource>> _queryPartContainerResources;
         private readonly Lazy<IReadOnlyList<ModelRoleResource>> _roleResources;
+        private readonly Lazy<IReadOnlyList<TableauWorkbookBlob>> _tableauWorkbooks;
         private readonly Lazy<ModelResource> _modelResource;
 
         public SolutionModelResources(ISolutionResourcesProvider solutionResourcesProvider, SolutionResource solutionResource)
@@ -35,6 +36,7 @@ namespace ObmeDor.UI.Controllers.Helper.Solution
             _processScriptResources = new(GetProcessScriptResources);
             _queryPartContainerResources = new(GetQueryPartContainerResources);
             _roleResources = new(GetRoleResources);
+            _tableauWorkbooks = new(GetTableauWorkbooks);
             _modelResource = new(GetModelResource);
         }
 
@@ -93,6 +95,13 @@ namespace ObmeDor.UI.Controllers.Helper.Solution
         private IReadOnlyList<ModelRoleResource> GetRoleResources()
         {
             return _solutionResourcesProvider.ModelResources.OfType<ModelRoleResource>().ToList();
+        }
+
+        public IReadOnlyList<TableauWorkbookBlob> TableauWorkbooks => _tableauWorkbooks.Value;
+
+        private IReadOnlyList<TableauWorkbookBlob> GetTableauWorkbooks()
+        {
+            return _solutionResourcesProvider.ModelResources.OfType<TableauWorkbookBlob>().ToList();
         }
 
         public IReadOnlyList<QueryPartContainerResource> QueryPartContainerResources => _queryPartContainerResources.Value;
