@@ -13,7 +13,7 @@ public static class ResourceSessionExtensions
 {
 	public const string ResourceReferenceSessionKey = "ResourceReference";
 
-	/// <summary>The slot of a pocket holding the theme its view shows over the resource's own (an <see cref="ITheme"/>).</summary>
+	/// <summary>The slot of a pocket holding the theme its view shows over the resource's own (a <see cref="ThemeStack"/>).</summary>
 	public const string ThemeOverridesSessionKey = "ThemeOverrides";
 
 	/// <summary>The pocket's resource, or null when the session holds no such pocket or resource.</summary>
@@ -28,9 +28,17 @@ public static class ResourceSessionExtensions
 		return statePocketKey == null ? null : GetResourceReferenceFromSession(statePocketKey);
 	}
 
-	/// <summary>The theme kept in the pocket over the resource's own; an empty theme when the pocket holds none.</summary>
-	public static ITheme GetThemeOverrides(this IStatePocket statePocket)
+	/// <summary>
+	/// The themes kept in the pocket over the resource's own (a dashboard cell's, StatePocketDashboardCellManager);
+	/// an empty stack is stored in the pocket when it holds none, so themes added to it stay.
+	/// </summary>
+	public static ThemeStack GetThemeOverrides(this IStatePocket statePocket)
 	{
-		return statePocket[ThemeOverridesSessionKey] as ITheme ?? new EmptyTheme();
+		if (!(statePocket[ThemeOverridesSessionKey] is ThemeStack themeOverrides))
+		{
+			themeOverrides = new ThemeStack();
+			statePocket[ThemeOverridesSessionKey] = themeOverrides;
+		}
+		return themeOverrides;
 	}
 }

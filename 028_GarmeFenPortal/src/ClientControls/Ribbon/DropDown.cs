@@ -31,5 +31,10 @@ namespace GarmeFen.Portal.ClientControls.Ribbon
         public bool KeepOpenOnItemSelected { get; set; }
 
         public bool AutoUpdateText { get; set; }
+
+        /// <summary>
+        /// Text shown while none of the items matches the current value.
+        /// </summary>
+        public string NullText { get; set; }
     }
 }

@@ -42,6 +42,11 @@ namespace GarmeFen.Portal.ClientControls.Ribbon
         public string ZeroValueCaption { get; set; }
 
         /// <summary>
+        /// Sends each change at once, without waiting for the box to lose focus.
+        /// </summary>
+        public bool InstantApply { get; set; }
+
+        /// <summary>
         /// CSS width of the box, e.g. "5em"; empty leaves the ribbon's default.
         /// </summary>
         public string Width { get; set; }

@@ -31,6 +31,8 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards
 	using Pelvazo.Web.Core;
 	using GarmeFen.Portal.Controls.UserControls;
 	using Pelvazo.UI.OptionItems;
+	using Insert = GarmeFen.Portal.OptionItemTypes.Layout.Insert;
+	using SpinEdit = GarmeFen.Portal.ClientControls.Ribbon.SpinEdit;
 
 	/// <summary>
 	/// Ribbon provider for the dashboard designer. The menus are rebuilt from the profile, the
@@ -761,7 +763,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards
                 Minimum        = 0,
                 Maximum        = 200,
                 IntegerOnly    = true,
-                NumericValue   = (int)new Unit(file.ThemeManager[ThemeComponents.CommonComponents.Dashboards.Cell.DefaultMargin]).Value
+                NumericValue   = (int)new Unit(file.ThemeManager[ThemeComponents.CommonComponents.Dashboards.Cell.ContentPadding]).Value
             };
 
             // Spacing cannot go below 3, whereas padding can be 0. Its default is read from the
@@ -779,7 +781,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards
                 Minimum        = 3,
                 Maximum        = 200,
                 IntegerOnly    = true,
-                NumericValue   = (int)new Unit(file.ThemeManager[ThemeComponents.CommonComponents.Dashboards.Cell.CellDefaultPadding]).Value
+                NumericValue   = (int)new Unit(file.ThemeManager[ThemeComponents.CommonComponents.Dashboards.Cell.Spacing]).Value
             };
         }
 

@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" Class="GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards.DashboardWebServices" %>
