@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using GarmeFen.Portal.Controls.UserControls.ModalPopups;
+using GarmeFen.Portal.Modules;
 using GarmeFen.Resources.Dashboards;
 using Pelvazo.Collections;
 using Pelvazo.UI.OptionItems;
@@ -24,6 +25,14 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards
 
 		public override IEnumerable<string> ResourceStyleSheets => StyleSheets;
 
+		private static readonly Guid FiltersPlaceholderGuid = new Guid("{DA5B0A2D-F117-4E75-9C7B-0D2A3B1E5F01}");
+		private static readonly Guid SlicersPlaceholderGuid = new Guid("{DA5B0A2D-511C-4E75-9C7B-0D2A3B1E5F02}");
+
+		// Bound from DashboardView.ascx: the designer's slicer and filter panel.
+		protected TemplateInstanceStack TemplateInstanceStack;
+		protected QueryPlaceholder filtersPlaceholder;
+		protected QueryPlaceholder slicersPlaceholder;
+
 		private ModalPopupContainer _renameCellPopup;
 		private ModalPopupContainer _backgroundPopup;
 
@@ -45,6 +54,46 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards
 			_backgroundPopup = new ModalPopupContainer { ControlPath = "~/Controls/UserControls/ModalPopups/SelectResourcePopup.ascx", ID = "BackgroundPopup" };
 			_backgroundPopup.Closed += BackgroundPopup_Closed;
 			Controls.Add(_backgroundPopup);
+
+			filtersPlaceholder.PlaceholderGuid = FiltersPlaceholderGuid;
+			slicersPlaceholder.PlaceholderGuid = SlicersPlaceholderGuid;
+			InitializePlaceholderHelpers();
+		}
+
+		private WebFormsDashboardViewState DashboardViewState => (WebFormsDashboardViewState)ResourceViewState;
+
+		/// <summary>
+		/// The slicer and filters of the current selection (WebFormsDashboardViewState) are edited in the
+		/// designer's panel through helpers kept in the view state's slicer and filter pockets, which
+		/// DashboardController repopulates as the selection changes; they are made on the first load and
+		/// read back from their pockets after it.
+		/// </summary>
+		private void InitializePlaceholderHelpers()
+		{
+			var viewState = DashboardViewState;
+			var slicersStatePocket = StaticStatePocketProvider.GetOrCreate(viewState.SlicersStatePocketKey);
+			var filtersStatePocket = StaticStatePocketProvider.GetOrCreate(viewState.FiltersStatePocketKey);
+			var firstLoad = FirstTimeLoaded;
+
+			var slicerHelper = firstLoad
+				? new DashboardSlicerPlaceholderHelper(null, StatePocket, slicersStatePocket, null, TemplateInstanceStack.Controller, ResourceInstance.PlaceholderSizes)
+				: new DashboardSlicerPlaceholderHelper(slicersStatePocket);
+			var filterHelper = firstLoad
+				? new FilterCollectionPlaceholderHelper(null, filtersStatePocket, null, TemplateInstanceStack.Controller, ResourceInstance.PlaceholderSizes)
+				: new FilterCollectionPlaceholderHelper(filtersStatePocket);
+			viewState.UpdatePlaceholderHelpers(slicerHelper, filterHelper);
+
+			if (firstLoad)
+			{
+				viewState.QueryDesign.SetStackControllerStatePocketKey(TemplateInstanceStack.Controller.StatePocket.StatePocketKey)
+					.AddPlaceholder(filterHelper, filterHelper.AddFilterQueryPlaceholder(filtersPlaceholder), ResourceControlText.Label_Filters)
+					.AddPlaceholder(slicerHelper, slicerHelper.AddLayersQueryPlaceholder(slicersPlaceholder), ResourceControlText.Label_Slicers);
+			}
+			else
+			{
+				filterHelper.UpdateQueryPlaceholders(filtersPlaceholder);
+				slicerHelper.UpdateQueryPlaceholders(slicersPlaceholder);
+			}
 		}
 
 		protected override void OnLoadSafe(EventArgs e)
