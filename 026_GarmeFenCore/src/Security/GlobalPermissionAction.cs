@@ -19,4 +19,6 @@ public enum GlobalPermissionAction
 	ReadAllGroups,
 	// Branding and theming of the site (SecurityText carries its name and description).
 	Customization,
+	// Named by 028's user profiles panel: may list the profiles of users outside the current organization.
+	EditUsers,
 }
