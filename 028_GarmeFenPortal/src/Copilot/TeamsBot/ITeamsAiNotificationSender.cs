@@ -11,5 +11,11 @@ namespace GarmeFen.Portal.Copilot.TeamsBot
     public interface ITeamsAiNotificationSender
     {
         Task SendNotification(TeamsBotEnvironment botEnvironment, string conversationId, string userId, IReadOnlyList<string> messages, IReadOnlyList<CopilotImageAttachment> imageAttachments, CancellationToken cancellationToken);
+
+        /// <summary>
+        /// Sends an evaluated Teams notification's messages and images to its conversation, through the bot the
+        /// conversation came in by (TeamsAiNotificationSchedulerService, TeamsAiNotificationCopilotTool).
+        /// </summary>
+        Task SendNotification(TeamsAiNotification notification, NotificationEvaluationResult result, CancellationToken cancellationToken);
     }
 }

@@ -11,5 +11,5 @@ public record NotificationEvaluationResult(
     bool IsConditionMet,
     IReadOnlyList<string> Messages,
     IReadOnlyList<CopilotImageAttachment> ImageAttachments,
-    string? Error,
-    bool ImmediatelyDisable );
+    string? Error = null,
+    bool ImmediatelyDisable = false );

@@ -58,8 +58,7 @@ namespace GarmeFen.Portal.Copilot.TeamsBot
                         false,
                         Array.Empty<string>(),
                         Array.Empty<CopilotImageAttachment>(),
-                        $"User '{notification.UserId}' no longer exists in the directory. This notification will be automatically disabled if the user is not found consistently.",
-                        ResetFailures: true);
+                        $"User '{notification.UserId}' no longer exists in the directory. This notification will be automatically disabled if the user is not found consistently.");
                 }
 
                 AgentCapabilities capabilities;
@@ -78,7 +77,7 @@ namespace GarmeFen.Portal.Copilot.TeamsBot
                             Array.Empty<string>(),
                             Array.Empty<CopilotImageAttachment>(),
                             $"Resource '{notification.MonitorResourceId}' no longer exists. This notification will be automatically disabled.",
-                            ResetFailures: true);
+                            ImmediatelyDisable: true);
                     }
                     
                     // Build the evaluation prompt
@@ -97,7 +96,7 @@ namespace GarmeFen.Portal.Copilot.TeamsBot
                     // Create message with resource context
                     var messages = new[]
                     {
-                        new Message(Role.User, new [] { new TextContent { Text = evaluationPrompt } })
+                        new Message(GarmeFen.Core.Copilot.Role.User, new [] { new TextContent { Text = evaluationPrompt } })
                     };
 
                     // Execute the copilot turn to evaluate the condition

@@ -25,16 +25,26 @@ public class TeamsAiNotificationSender : ITeamsAiNotificationSender
     TeamsBotSettings teamsBotSettings;
     IClock clock;
     ExternalUrl externalUrl;
+    ITeamsConversationRepository conversations;
 
     /// <summary>
     /// Initializes a new instance of the <see cref="TeamsAiNotificationSender"/> class.
     /// </summary>
-    public TeamsAiNotificationSender(IHttpClientFactory httpClientFactory, TeamsBotSettings teamsBotSettings, IClock clock, ExternalUrl externalUrl)
+    public TeamsAiNotificationSender(IHttpClientFactory httpClientFactory, TeamsBotSettings teamsBotSettings, IClock clock, ExternalUrl externalUrl, ITeamsConversationRepository conversations)
     {
         this.httpClientFactory = httpClientFactory;
         this.teamsBotSettings = teamsBotSettings;
         this.clock = clock;
         this.externalUrl = externalUrl;
+        this.conversations = conversations;
+    }
+
+    /// <inheritdoc/>
+    public Task SendNotification(TeamsAiNotification notification, NotificationEvaluationResult result, CancellationToken cancellationToken)
+    {
+        // The notification stores no bot; its conversation does. An unknown conversation is Disabled, which has no bot to send to.
+        TeamsBotEnvironment botEnvironment = conversations.GetByConversationId(notification.ConversationId)?.BotEnvironment ?? TeamsBotEnvironment.Disabled;
+        return SendNotification(botEnvironment, notification.ConversationId, notification.UserId, result.Messages, result.ImageAttachments, cancellationToken);
     }
 
     /// <inheritdoc/>
