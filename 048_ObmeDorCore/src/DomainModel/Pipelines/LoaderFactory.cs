@@ -124,9 +124,9 @@ public class LoaderFactory
 		// column is used only if it has a date type.
 		var modified = dataSource.AutoSourceLoadDefaults?.ModifiedTimestampColumn ?? GetUsableIncrementalColumn(loader, dataSource);
 		bool deleted = capabilities.SupportsRowDeletes;
-		var timestampMapping =
-			created != null ? ActiveDataRange.AddedAndModified :
-				ActiveDataRange.All;
+		// Added-and-modified (a created column) and all rows both keep every row active here:
+		// this version's range has no created-only value apart from Inactive.
+		var timestampMapping = ActiveDataRange.AllActive;
 		return new AutoLoadSettings(created, modified,
 			deleted, timestampMapping);
 	}

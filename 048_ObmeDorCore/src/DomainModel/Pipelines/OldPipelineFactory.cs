@@ -90,7 +90,7 @@ public class OldPipelineFactory : IOldPipelineFactory
         // becomes the display name, falling back to the table name when the label is empty, and
         // the table name is kept as the database name. Otherwise the table name alone is used.
         PipelineName pipelineName = ((!ModellerCoreSwitch.PreferDisplayNames.Enabled || !dataSource.SourceTables.ContainsTable(virtualTableId)) ? new PipelineName(new LocalizableString(virtualTableId.Table)) : new PipelineName(new LocalizableString(dataSource.SourceTables.GetTable(virtualTableId).Label.NullIfEmpty() ?? virtualTableId.Table), new DatabaseName(virtualTableId.Table), true));
-        using PipelineNameAndDescriptionsUpdater pipelineNameAndDescriptionsUpdater = new PipelineNameAndDescriptionsUpdater(dataSource, virtualTableId, _sourceTableDescriptionsProvider);
+        using PipelineNameAndDescriptionsUpdater pipelineNameAndDescriptionsUpdater = new PipelineNameAndDescriptionsUpdater(dataSource, new[] { virtualTableId }, _sourceTableDescriptionsProvider);
         return CreateSourcePipeline(model, dataSource, virtualTableId, pipelineName, AdditionalTablesSelection.Empty, pipelineNameAndDescriptionsUpdater, cancellationToken);
     }
 
@@ -102,7 +102,7 @@ public class OldPipelineFactory : IOldPipelineFactory
 
     public Task<IPipeline<IFromDataSourceTableLoader>> CreateSourcePipeline(IModel model, IConfiguredDataSource dataSource, VirtualTableId virtualTableId, PipelineName pipelineName, CancellationToken cancellationToken)
     {
-        using PipelineNameAndDescriptionsUpdater pipelineNameAndDescriptionsUpdater = new PipelineNameAndDescriptionsUpdater(dataSource, virtualTableId, _sourceTableDescriptionsProvider);
+        using PipelineNameAndDescriptionsUpdater pipelineNameAndDescriptionsUpdater = new PipelineNameAndDescriptionsUpdater(dataSource, new[] { virtualTableId }, _sourceTableDescriptionsProvider);
         return CreateSourcePipeline(model, dataSource, virtualTableId, pipelineName, AdditionalTablesSelection.Empty, pipelineNameAndDescriptionsUpdater, cancellationToken);
     }
 
