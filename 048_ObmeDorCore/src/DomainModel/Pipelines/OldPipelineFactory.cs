@@ -84,14 +84,15 @@ public class OldPipelineFactory : IOldPipelineFactory
         _templateReferenceHydrater = templateReferenceHydrater;
     }
 
-    public Task<IPipeline<IFromDataSourceTableLoader>> CreateSourcePipeline(IReadOnlyModel model, IConfiguredDataSource dataSource, VirtualTableId virtualTableId, CancellationToken cancellationToken)
+    public async Task<IPipeline<IFromDataSourceTableLoader>> CreateSourcePipeline(IReadOnlyModel model, IConfiguredDataSource dataSource, VirtualTableId virtualTableId, CancellationToken cancellationToken)
     {
         // With display names preferred and the table known to the source, the table's label
         // becomes the display name, falling back to the table name when the label is empty, and
         // the table name is kept as the database name. Otherwise the table name alone is used.
         PipelineName pipelineName = ((!ModellerCoreSwitch.PreferDisplayNames.Enabled || !dataSource.SourceTables.ContainsTable(virtualTableId)) ? new PipelineName(new LocalizableString(virtualTableId.Table)) : new PipelineName(new LocalizableString(dataSource.SourceTables.GetTable(virtualTableId).Label.NullIfEmpty() ?? virtualTableId.Table), new DatabaseName(virtualTableId.Table), true));
         using PipelineNameAndDescriptionsUpdater pipelineNameAndDescriptionsUpdater = new PipelineNameAndDescriptionsUpdater(dataSource, new[] { virtualTableId }, _sourceTableDescriptionsProvider);
-        return CreateSourcePipeline(model, dataSource, virtualTableId, pipelineName, AdditionalTablesSelection.Empty, pipelineNameAndDescriptionsUpdater, cancellationToken);
+        // Awaited inside the using: the updater's description read must outlive the loader's await.
+        return await CreateSourcePipeline(model, dataSource, virtualTableId, pipelineName, AdditionalTablesSelection.Empty, pipelineNameAndDescriptionsUpdater, cancellationToken).ConfigureAwait(false);
     }
 
     public Task<IPipeline<IFromDataSourceTableLoader>> CreateSourcePipeline(IReadOnlyModel model, IConfiguredDataSource dataSource, VirtualTableId virtualTableId, AdditionalTablesSelection additionalTablesSelection, PipelineNameAndDescriptionsUpdater nameAndDescriptionsUpdater, CancellationToken cancellationToken)
@@ -100,10 +101,11 @@ public class OldPipelineFactory : IOldPipelineFactory
         return CreateSourcePipeline(model, dataSource, virtualTableId, pipelineName, additionalTablesSelection, nameAndDescriptionsUpdater, cancellationToken);
     }
 
-    public Task<IPipeline<IFromDataSourceTableLoader>> CreateSourcePipeline(IModel model, IConfiguredDataSource dataSource, VirtualTableId virtualTableId, PipelineName pipelineName, CancellationToken cancellationToken)
+    public async Task<IPipeline<IFromDataSourceTableLoader>> CreateSourcePipeline(IModel model, IConfiguredDataSource dataSource, VirtualTableId virtualTableId, PipelineName pipelineName, CancellationToken cancellationToken)
     {
         using PipelineNameAndDescriptionsUpdater pipelineNameAndDescriptionsUpdater = new PipelineNameAndDescriptionsUpdater(dataSource, new[] { virtualTableId }, _sourceTableDescriptionsProvider);
-        return CreateSourcePipeline(model, dataSource, virtualTableId, pipelineName, AdditionalTablesSelection.Empty, pipelineNameAndDescriptionsUpdater, cancellationToken);
+        // Awaited inside the using: the updater's description read must outlive the loader's await.
+        return await CreateSourcePipeline(model, dataSource, virtualTableId, pipelineName, AdditionalTablesSelection.Empty, pipelineNameAndDescriptionsUpdater, cancellationToken).ConfigureAwait(false);
     }
 
     /// <summary>
