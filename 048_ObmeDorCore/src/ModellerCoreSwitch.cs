@@ -341,6 +341,15 @@ namespace ObmeDor.Core
             "Tableau deployment of the warehouse",
             stage: FeatureSwitchStage.Available);
 
+        // Appended: the solution-folder merge cluster (068's CreateMergeResource, ConvertModelToSolutionFolder, the merge
+        // configuring job and judge, the solution-folder view and validation) does its work only when it is on.
+        public static readonly FeatureSwitch Merge = new FeatureSwitch(
+            nameof(Merge),
+            FeatureSwitchGroup.Experimental,
+            description:
+            "Merge pipelines of the models in a solution folder",
+            stage: FeatureSwitchStage.Partial);
+
         public static readonly FeatureSwitch EntityRecognitionRestStep = new FeatureSwitch(
             nameof(EntityRecognitionRestStep),
             FeatureSwitchGroup.V2024_10,

@@ -22,6 +22,11 @@ public sealed class Result<TValue, TError>
 
     public static Result<TValue, TError> Error(TError error) => new(default!, error, false);
 
+    /// <summary>
+    /// A plain value is an Ok result (068's solution-folder validation returns values where an Ok result is due).
+    /// </summary>
+    public static implicit operator Result<TValue, TError>(TValue value) => Ok(value);
+
     public T Match<T>(Func<TValue, T> ok, Func<TError, T> error) => _isOk ? ok(_value) : error(_error);
 
     public void Switch(Action<TValue> ok, Action<TError> error)

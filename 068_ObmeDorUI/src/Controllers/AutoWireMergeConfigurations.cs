@@ -112,13 +112,13 @@ namespace ObmeDor.UI.Controllers
         private static MergeResource CreateNewMerge(
             (PipelineResource,ModelResource) existing, (PipelineResource,ModelResource) created)
         {
-            var merge = (MergeResource)Resource.CreateDefault(typeof(MergeResource));
+            var merge = (MergeResource)Resource.CreateDefault(typeof(MergeResource), GarmeFen.Core.Security.OrganizationProfile.Current);
 
             merge.Data = new MergeState(
                 mergeTarget: CreateModelPipelineReference(existing.Item1,existing.Item2),
                 additionalPipelines: CreateAdditionalPipelinesReferences(created.Item1, created.Item2),
-                sourceToMergedMapping: new List<(ColumnId,DisplayName)>(),
-                targetToMergedMapping: new List<(ColumnId,DisplayName)>()
+                matchColumns: new List<(ColumnId,DisplayName)>(),
+                mappedColumns: new List<(ColumnId,DisplayName)>()
             );
             // Named after the primary model and its pipeline, e.g. model "Sales" with pipeline
             // "Orders" gives "Merge Sales_Orders".
@@ -142,8 +142,8 @@ namespace ObmeDor.UI.Controllers
             return new MergeState(
                 mergeState.MergeTarget,
                 mergeState.AdditionalPipelines.Concat(CreateAdditionalPipelinesReferences(additionalPipeline, additionalPipelineModel)).ToList(),
-                sourceToMergedMapping: new List<(ColumnId, DisplayName)>(),
-                targetToMergedMapping: new List<(ColumnId, DisplayName)>());
+                matchColumns: new List<(ColumnId, DisplayName)>(),
+                mappedColumns: new List<(ColumnId, DisplayName)>());
         }
 
         private static IReadOnlyList<IAdditionalPipeline> CreateAdditionalPipelinesReferences(
@@ -153,8 +153,8 @@ namespace ObmeDor.UI.Controllers
             {
                 new AdditionalPipeline(
                     CreateModelPipelineReference(createdPipeline, createdModel),
-                    sourceToMergedMapping: ImmutableDictionary<ColumnId, (ColumnId, DisplayName)>.Empty,
-                    targetToMergedMapping: ImmutableDictionary<ColumnId, (ColumnId, DisplayName)>.Empty
+                    matchColumnMappings: ImmutableDictionary<ColumnId, (ColumnId, DisplayName)>.Empty,
+                    mappedColumnMappings: ImmutableDictionary<ColumnId, (ColumnId, DisplayName)>.Empty
                 )
             };
         }

@@ -53,6 +53,9 @@ namespace ObmeDor.UI.Modules
             register.Resource<ModelResource, ModelResourceViewStateFactory, ModelResourceModule>();
 
             RegisterModellerResource<ProcessScriptResource, ProcessScriptModule>(register);
+            // Solution folders and the merges inside them: their view modules register the views.
+            RegisterModellerResource<SolutionFolderResource, SolutionFolderResourceModule>(register);
+            RegisterModellerResource<MergeResource, MergeResourceModule>(register);
 		}
 
         /// <summary>

@@ -92,6 +92,12 @@ namespace ObmeDor.UI.Resources
         [CanBeNull]
         public string? RequestedDatasourcePackageId { get; private set; }
 
+        /// <summary>
+        /// The solution folder the wizard was opened in (solution folders hold wizards as hidden
+        /// children), or null when its parent is no solution folder; the merge wiring reads it.
+        /// </summary>
+        public Guid? SolutionFolderId => (Parent as SolutionFolderResource)?.Id;
+
         private void InitializeModel(IOrganizationScopedProfile userProfile)
         {
             // Owners are added only for non-support users. The new model becomes the root of a new

@@ -56,7 +56,7 @@ namespace ObmeDor.UI.Resources.SolutionFolder
             // Moving the model under the folder and saving it as a draft finishes the move; if
             // this save fails, the created folder remains without the model.
             modelResource.Parent = solutionFolder;
-            persistenceManager.SaveResource(modelResource, ResourceRevision.Draft);
+            persistenceManager.SaveResource(modelResource, ResourceRevision.Amend);
         }
     }
 }

@@ -4,6 +4,7 @@ using System.Collections.Immutable;
 using System.Linq;
 using GarmeFen.Core.Localization;
 using GarmeFen.Core.Persistence;
+using GarmeFen.Core.Persistence.SearchFilters;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;
 using Pelvazo.Collections;
@@ -45,9 +46,9 @@ namespace ObmeDor.UI.Resources.SolutionFolder
                 return null;
             }
 
-            var parentModel = FindResourceInAncestors<ModelResource>(pipelineResource, resourceService)
+            var parentModel = pipelineResource.FindResourceInAncestors<ModelResource>(resourceService)
                 .Or(() => throw new InvalidOperationException("pipeline should be in a model"));
-            var parentSolutionFolder = FindResourceInAncestors<SolutionFolderResource>(parentModel, resourceService)
+            var parentSolutionFolder = parentModel.FindResourceInAncestors<SolutionFolderResource>(resourceService)
                 .Or(() => throw new InvalidOperationException("model should be in a solution folder"));
             // The merge item is placed in the solution folder itself, beside the models, so it can
             // reference pipelines across all of them.
@@ -94,7 +95,7 @@ namespace ObmeDor.UI.Resources.SolutionFolder
             // The resource must be created before it is saved as a draft; the returned id is the
             // new merge item.
             persistenceManager.CreateResource(mergeResource);
-            persistenceManager.SaveResource(mergeResource, ResourceRevision.Draft);
+            persistenceManager.SaveResource(mergeResource, ResourceRevision.Amend);
             return mergeResource.Id;
         }
 

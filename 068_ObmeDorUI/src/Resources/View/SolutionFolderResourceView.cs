@@ -24,7 +24,7 @@ namespace ObmeDor.UI.Resources.View
         /// </summary>
         protected override ResourceSelectionDisplayTargets DisplayTargets =>
             ModellerCoreSwitch.Merge.Enabled
-                ? ResourceSelectionDisplayTargets.Toolbox | ResourceSelectionDisplayTargets.Designer
+                ? ResourceSelectionDisplayTargets.Ribbon | ResourceSelectionDisplayTargets.NewResource
                 : ResourceSelectionDisplayTargets.None;
     }
 
