@@ -12,6 +12,7 @@ namespace ObmeDor.UI.Controllers.Helper
     /// Deploys the analytics resource set stored under the model into the model's parent and
     /// reports whether it is deployed.
     /// </summary>
+    [Autofac.AttributeExtensions.InstancePerDependency]
     public class ModelAnalyticsDeployer : IModelAnalyticsDeployer
     {
         private readonly Resources.IModelResource _modelResource;

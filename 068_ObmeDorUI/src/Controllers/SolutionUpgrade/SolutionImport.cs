@@ -35,6 +35,7 @@ namespace ObmeDor.UI.Controllers.SolutionUpgrade
     /// - Rename the <see cref="DataSourceResource" /> to be the "Primary Data Source" per the requirements of the v3 Model,
     ///   i.e., Rename the <see cref="DataSourceResource" /> whose <see cref="IDataSourceMetadata.Id" /> equals the <see cref="SolutionResource.PrimaryDataSource" /> Id.
     /// </remarks>
+    [Autofac.AttributeExtensions.InstancePerDependency]
     public class SolutionImport : ISolutionImport
     {
         private readonly ILifetimeScope scope;
@@ -89,7 +90,7 @@ namespace ObmeDor.UI.Controllers.SolutionUpgrade
         {
             logger.Information("Creating new model");
 
-            var modelResource = (ModelResource) Resource.CreateDefault(typeof(ModelResource));
+            var modelResource = (ModelResource) Resource.CreateDefault(typeof(ModelResource), OrganizationProfile.Current);
             modelResource.Parent = solutionUpgradeContext.ImportFolder;
 
             // A child scope wires the solution, target model and metadata into
@@ -138,7 +139,7 @@ namespace ObmeDor.UI.Controllers.SolutionUpgrade
             DeployAnalytics(solutionUpgradeContext, modelScope);
             // Runs for every import; only granting all-member access depends on
             // ShouldEnableAllUserAccess.
-            await modelScope.Resolve<IPelvazoUsersModelRoleCreator>().CreateOrUpdate();
+            await modelScope.Resolve<IPelvazoUsersModelRoleCreator>().CreateOrUpdate(System.Threading.CancellationToken.None);
             if (solutionUpgradeContext.ShouldEnableAllUserAccess)
                 ConfigureModelRoles(modelResource);
             // Relationships whose primary key no longer resolves to a pipeline in this model are
@@ -175,7 +176,9 @@ namespace ObmeDor.UI.Controllers.SolutionUpgrade
                 .FirstOrDefault();
 
             // Update the Analytics resource to latest.
-            modelContext.Resolve<SolutionUpgradeModelAnalyticsDeployer>().Deploy(solutionAnalytics, context.ImportFolder);
+            // The model's analytics deployer imports the analytics under the model into its parent, the import folder.
+            if (solutionAnalytics != null)
+                modelContext.Resolve<Controllers.Helper.IModelAnalyticsDeployer>().Deploy();
         }
 
         private static void RemapReferencesToPrimaryDataSource(IResourceRepository resourceRepository, Resource remappingResource, Guid existingPrimaryDatasourceId, Guid primaryDatasourceId)
@@ -201,7 +204,7 @@ namespace ObmeDor.UI.Controllers.SolutionUpgrade
             var newDataSource = new DataSourceResource(this.importResourceConfigurator.PrimaryDataSourceName(solutionDataSource), dataSourceState);
             // The reference is system-embedded, and the model is saved at once so the new data
             // source is attached to it before settings are copied or the old one is removed.
-            modelResource.PrimaryDataSource = new ResourceReference<DataSourceResource>(newDataSource, ResourceReferenceType.SystemEmbedded);
+            modelResource.PrimaryDataSource = new ResourceReference<DataSourceResource>(newDataSource.Id, newDataSource.Name);
             resourceRepository.SystemSave(modelResource);
 
             this.solutionDataSourceSettingsCopier.CopySettings(solutionDataSource, newDataSource);

@@ -27,6 +27,7 @@ using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.OnlineContent;
 using GalveDor.Core.ContentModels.V2;
 using Folder = GarmeFen.Core.Resources.Folder;
+using LocalizableString = GarmeFen.Core.Localization.LocalizableString;
 
 namespace ObmeDor.UI.Controllers.SolutionUpgrade
 {
@@ -128,7 +129,7 @@ namespace ObmeDor.UI.Controllers.SolutionUpgrade
 
         public async Task<ISolutionUpgradeResponse> RunDeployFromLatestSolution(User contextUser, Folder solutionFolder, IModulesToDeploy modules, string solutionId, ISolutionNamesProvider solutionNamesProvider, ForceUpgrade forceUpgrade, PostUpgradeProcedure postUpgradeProcedure, Organization organization, bool isReadOnly, Guid? modelResourceId)
         {
-            var downloadedContent = await solutionResourceProvider.DownloadContent(solutionId, SolutionUpgradeSwitch.SolutionUpgradeUseTestingSolutions.Enabled ? ContentStatus.Testing : ContentStatus.Live).ConfigureAwait(false);
+            var downloadedContent = await solutionResourceProvider.DownloadContent(solutionId, SolutionUpgradeSwitch.SolutionUpgradeUseTestingSolutions.Enabled ? ContentStatus.TestingOrReleased : ContentStatus.ReleasedOnly).ConfigureAwait(false);
             return await RunDeployFromSolution(contextUser, solutionFolder, modules, solutionId, solutionNamesProvider, forceUpgrade, postUpgradeProcedure, organization, isReadOnly, modelResourceId, downloadedContent);
         }
 
@@ -331,7 +332,7 @@ namespace ObmeDor.UI.Controllers.SolutionUpgrade
         {
             UpdateDeploymentData(folder, new DeploymentData(deploymentInfo, new Complete()), logger.ForContext("DeploymentInfo", deploymentInfo, true));
             if (CoreSwitch.StoreResourceHistory.Enabled && ModellerSwitch.CreateCheckpointsDuringUpgrade.Enabled)
-                resourceHistoryRepository.CreateCheckpoint(folder.Id, SolutionUpgradeProgressText.SolutionUpgradeCheckpoint_PostUpgradeCheckpointName, SolutionUpgradeProgressText.SolutionUpgradeCheckpoint_PostUpgradeCheckpointDescription, InternalUsers.SystemUser, CheckpointSource.SystemUpgrade);
+                resourceHistoryRepository.CreateCheckpoint(folder.Id, SolutionUpgradeProgressText.SolutionUpgradeCheckpoint_PostUpgradeCheckpointName, SolutionUpgradeProgressText.SolutionUpgradeCheckpoint_PostUpgradeCheckpointDescription, InternalUsers.SystemUser, CheckpointSource.PostSolutionUpgrade);
         }
 
         private void UpdateDeploymentData(Folder folder, DeploymentData data, global::Serilog.ILogger loggerWithContext)
@@ -361,7 +362,7 @@ namespace ObmeDor.UI.Controllers.SolutionUpgrade
         private async Task<ISolutionUpgradeResponse> Upgrade(Folder existingFolder, IModulesToDeploy modules, SolutionResource solution, Folder rootFolder, RestrictAccessLevels restrictAccessLevel, PostUpgradeProcedure forceProcess, DeploymentInfo deploymentInfo, ISolutionNamesProvider namesProvider, SolutionMetadata solutionMetadata, IOrganization organization, Guid? modelResourceId, bool shouldEnableAllUserAccess)
         {
             if (CoreSwitch.StoreResourceHistory.Enabled && ModellerSwitch.CreateCheckpointsDuringUpgrade.Enabled)
-                resourceHistoryRepository.CreateCheckpoint(existingFolder.Id, SolutionUpgradeProgressText.SolutionUpgradeCheckpoint_PreUpgradeCheckpointName, SolutionUpgradeProgressText.SolutionUpgradeCheckpoint_PreUpgradeCheckpointDescription, InternalUsers.SystemUser, CheckpointSource.SolutionUpgrade);
+                resourceHistoryRepository.CreateCheckpoint(existingFolder.Id, SolutionUpgradeProgressText.SolutionUpgradeCheckpoint_PreUpgradeCheckpointName, SolutionUpgradeProgressText.SolutionUpgradeCheckpoint_PreUpgradeCheckpointDescription, InternalUsers.SystemUser, CheckpointSource.PreSolutionUpgrade);
 
             // Rename folder which is being upgraded to the same name as the new folder we are about to create
             existingFolder = ExistingFolderWithUpdatedName(existingFolder, namesProvider.SolutionFolderName.Value);
@@ -462,7 +463,7 @@ namespace ObmeDor.UI.Controllers.SolutionUpgrade
             copyResourceTransactionBuilder.WithResourceImportOrPastedHandler(new NullImportOrPasteHandler())
                 .WithSensitiveInfoCleaner(new NullSensitiveInfoCleaner())
                 .WithResourceShouldBeCopied(new AllResourcesShouldBeCopied())
-                .Build().Process(resourcesToClone, tempFolder);
+                .Build().Process(resourcesToClone, tempFolder, ConflictResolution.Abort); // the temp folder is new and empty: no name can clash
             readOnlySolutionAccess.ApplyReadOnlyToSolution(tempFolder, restrictAccessLevel);
         }
 
@@ -470,7 +471,7 @@ namespace ObmeDor.UI.Controllers.SolutionUpgrade
         {
             // Read-only existing folders keep their current resources when names conflict, while
             // editable ones are merged.
-            var conflictResolution = existingFolder.IsReadOnly ? ConflictResolution.Skip : ConflictResolution.Merge;
+            var conflictResolution = existingFolder.IsReadOnly ? ConflictResolution.MergeAndSkip : ConflictResolution.MergeAndOverwrite;
             logger.ForContext("ExistingFolderPath", resourceAncestry.ResourcePath(existingFolder.Properties), false).ForContext("CloneTempFolderId", cloneTempFolderId, false).ForContext("ConflictResolution", conflictResolution, false).Debug("Copying resources from clone folder to existing folder");
             // Only the direct children of the clone folder are moved. Their descendants move with
             // them.
@@ -618,7 +619,7 @@ namespace ObmeDor.UI.Controllers.SolutionUpgrade
         {
             var resources = insecureResourceService.SearchDescendantResources(folder.Id);
             using (var scope = new ModelScopeFactory(parentScope).Create(modelResource))
-                scope.Resolve<Controllers.Helper.ICanMapCubeConnections>().MapCubeConnectionsAndSave(resources.Select(r => new ResourceReference<Resource>(r, ResourceReferenceType.ResourceResolvedAtRoot)));
+                scope.Resolve<Controllers.Helper.ICanMapCubeConnections>().MapCubeConnectionsAndSave(resources.Select(r => new ResourceReference<Resource>(r.Id, r.Name)));
         }
 
         private T GetResourceById<T>(Guid id) where T : Resource => (T)insecureResourceService.GetResourceForWrite(id);

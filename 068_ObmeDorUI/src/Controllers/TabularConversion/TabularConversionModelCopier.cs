@@ -37,8 +37,8 @@ namespace ObmeDor.UI.Controllers.TabularConversion
             // The folder is created before the paste and is not removed when the paste fails.
             Folder modelCopyFolder = _folderCreator.Create(GetTabularModelCopyName(resource), resourceParent);
             var resourcesToCopy = new List<Guid>() { modelId };
-            ClipboardPasteResult clipboardPasteResult = _clipboardService.Paste(modelCopyFolder, resourcesToCopy, PasteOperation.Copy, _userProvider.User, ConflictResolution.OpenOldModelResource);
-            if(clipboardPasteResult.Status != InsertionResult.Inserted)
+            PasteResult clipboardPasteResult = _clipboardService.Paste(modelCopyFolder, resourcesToCopy, PasteOperation.Copy, _userProvider.User, null); // the new folder holds nothing: a name clash would fail the paste
+            if(clipboardPasteResult.Status != InsertionResult.Successful)
             {
                 return null;
             }
