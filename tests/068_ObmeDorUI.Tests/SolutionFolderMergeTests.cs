@@ -1,0 +1,136 @@
+using System;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using GarmeFen.Core;
+using GarmeFen.Core.Localization;
+using GarmeFen.Core.Persistence;
+using GarmeFen.Core.Persistence.SearchFilters;
+using GarmeFen.Core.Resources;
+using Moq;
+using ObmeDor.Core;
+using ObmeDor.Core.DomainModel;
+using ObmeDor.Core.DomainModel.Merge;
+using ObmeDor.Core.DomainModel.Pipelines;
+using ObmeDor.Core.DomainModel.Pipelines.Loaders;
+using ObmeDor.Core.DomainModel.Pipelines.Steps;
+using ObmeDor.Core.DomainModel.Pipelines.Transforms.Settings;
+using ObmeDor.Core.DomainModel.Processing.Jobs;
+using ObmeDor.Core.Jobs;
+using ObmeDor.Core.Source;
+using ObmeDor.Core.IncrementalLoad;
+using ObmeDor.Core.DomainModel.Pipelines.Results;
+using ObmeDor.UI.Controllers;
+using ObmeDor.UI.Controllers.Helper.Solution;
+using Pelvazo.DataSource.Api.Common.Schema;
+using ObmeDor.Core.DomainModel.Validation;
+using ObmeDor.UI.Helper;
+using ObmeDor.UI.Resources;
+using ObmeDor.UI.Resources.DomainReferences;
+using ObmeDor.UI.Resources.SolutionFolder;
+using ObmeDor.UI.Validation.Model;
+using Pelvazo.Collections;
+using Pelvazo.FeatureSwitching;
+using Xunit;
+
+namespace ObmeDor.UI.Tests;
+
+public class SolutionFolderMergeTests : IDisposable
+{
+    public SolutionFolderMergeTests()
+    {
+        ResourceTypeInfoManager.Instance = Mock.Of<IResourceTypeInfoManager>(m => m.GetTypeInfo(It.IsAny<Type>()) == new NullResourceTypeInfo());
+        FeatureSwitchOverrides.SetOverrideProvider(Mock.Of<IFeatureSwitchOverrideProvider>(p => p.GetOverride(ModellerCoreSwitch.Merge.Key) == true));
+    }
+
+    public void Dispose() => FeatureSwitchOverrides.SetOverrideProvider(null);
+
+    // Converting a model: a solution folder takes the model's place (its parent and time zone) and the model moves into it.
+    [Fact]
+    public void A_model_converted_to_a_solution_folder_moves_into_a_new_folder_in_its_place()
+    {
+        var parent = new Folder { Id = Guid.NewGuid(), Name = new LocalizableString("Public") };
+        var model = NewModel("Sales");
+        model.Parent = parent;
+        model.Data.TimeZoneId = new BclTimeZoneId("Tokyo Standard Time");
+        var persistence = new Mock<IPersistenceManager>();
+
+        new ConvertModelToSolutionFolder(Mock.Of<IResourceFactory>(f => f.Create<SolutionFolderResource>() == new SolutionFolderResource { Id = Guid.NewGuid(), Data = new SolutionFolderState(new BclTimeZoneId("UTC")) }), persistence.Object)
+            .Convert(model);
+
+        var folder = Assert.IsType<SolutionFolderResource>(model.Parent);
+        Assert.Equal(parent.Id, folder.Parent.Id);
+        Assert.Equal("Tokyo Standard Time", folder.Data.TimeZoneId.Value);
+        persistence.Verify(p => p.CreateResource(folder));
+        persistence.Verify(p => p.SaveResource(model, ResourceRevision.Amend));
+    }
+
+    // Merge rules: a merge whose target pipeline is gone from its model yields the model's "does not exist" rule.
+    [Fact]
+    public void A_merge_targeting_a_missing_pipeline_gives_a_validation_error()
+    {
+        var folder = new SolutionFolderResource { Id = Guid.NewGuid(), Data = new SolutionFolderState(new BclTimeZoneId("UTC")) };
+        var model = NewModel("Sales");
+        var merge = new MergeResource
+        {
+            Id = Guid.NewGuid(), Name = new LocalizableString("Merge Sales_Orders"),
+            Data = new MergeState(new ModelPipelineReferenceState(new ModelReferenceState(model.Id, "Sales"), new PipelineReferenceState(new DomainObjectId(Guid.NewGuid()), Guid.NewGuid(), "Orders")), [], [], [])
+        };
+        var insecure = new Mock<IInsecureResourceService>();
+        insecure.Setup(s => s.SearchDescendantResources(It.IsAny<Guid>(), It.IsAny<ISearchFilter[]>())).Returns([]);
+        insecure.Setup(s => s.SearchChildResources(It.IsAny<Guid>(), It.IsAny<ISearchFilter[]>())).Returns([]);
+        insecure.Setup(s => s.SearchDescendantResources(folder.Id, It.Is<ISearchFilter[]>(f => f.Any(x => x is CachedResourceTypeFilter<MergeResource>)))).Returns([merge]);
+        insecure.Setup(s => s.SearchDescendantResources(folder.Id, It.Is<ISearchFilter[]>(f => f.Any(x => x is CachedResourceTypeFilter<ModelResource>)))).Returns([model]);
+        var provider = new UnpublishedValidatedSolutionFolderWithErrorsProvider(
+            Mock.Of<ISolutionFolderResourceProvider>(p => p.FindSolutionFolderResource() == MaybeEx.Maybe(folder)), insecure.Object, Mock.Of<IReadOnlyModelFactory>());
+
+        var rule = Assert.Single(new ModelMergeValidationRules(provider, Mock.Of<IReadOnlyModel>()).Rules);
+
+        var (code, _, _) = rule.Validate(CancellationToken.None).Result;
+        Assert.Equal(ValidationCode.ModelDoesNotExist, code);
+        Assert.Equal(Severity.Error, rule.Severity);
+    }
+
+    // The model wizard's merge wiring: a model created in a solution folder beside one other model gets a merge, kept in
+    // the folder, from its pipeline into the other model's pipeline built on the same common pipeline definition.
+    [Fact]
+    public async Task The_configure_merges_job_merges_the_new_models_pipeline_into_the_primary_models()
+    {
+        var folder = new SolutionFolderResource { Id = Guid.NewGuid(), Data = new SolutionFolderState(new BclTimeZoneId("UTC")) };
+        var definition = new CommonPipelineDefinitionResource { Id = Guid.NewGuid(), Name = new LocalizableString("Orders") };
+        var (primary, primaryPipeline) = (NewModel("Sales"), Pipeline("Orders", definition));
+        var (created, createdPipeline) = (NewModel("Sales US"), Pipeline("US orders", definition));
+        var wizard = new ModelWizardResource { Id = Guid.NewGuid(), Parent = folder };
+        typeof(ModelWizardResource).GetProperty(nameof(ModelWizardResource.ModelResource))!.SetValue(wizard, created);
+        var resources = new Mock<IUserResourceService>();
+        resources.Setup(s => s.GetResourceForRead(folder.Id)).Returns(folder);
+        resources.Setup(s => s.GetResourceForRead(definition.Id)).Returns(definition);
+        resources.Setup(s => s.SearchDescendantResources(It.IsAny<Guid>(), It.IsAny<ISearchFilter[]>())).Returns([]);
+        resources.Setup(s => s.SearchDescendantResources(folder.Id, It.Is<ISearchFilter[]>(f => f.Any(x => x is CachedResourceTypeFilter<ModelResource>)))).Returns([primary, created]);
+        resources.Setup(s => s.SearchDescendantResources(primary.Id, It.Is<ISearchFilter[]>(f => f.Any(x => x is CachedResourceTypeFilter<PipelineResource>)))).Returns([primaryPipeline]);
+        resources.Setup(s => s.SearchDescendantResources(created.Id, It.Is<ISearchFilter[]>(f => f.Any(x => x is CachedResourceTypeFilter<PipelineResource>)))).Returns([createdPipeline]);
+        var repository = new Mock<IResourceRepository>();
+
+        var job = new ConfigureMergesJob(new AutoWireMergeConfigurations(resources.Object, repository.Object), wizard);
+        await job.RunAsync(Serilog.Core.Logger.None, CancellationToken.None);
+
+        Assert.NotEqual(JobResult.Error, job.Result);
+
+        repository.Verify(r => r.Create(It.Is<MergeResource>(m => m.Parent == folder
+            && m.Data.MergeTarget.PipelineReference.ResourceId == primaryPipeline.Id
+            && m.Data.AdditionalPipelines.Single().Pipeline.PipelineReference.ResourceId == createdPipeline.Id)));
+    }
+
+    private static PipelineResource Pipeline(string name, CommonPipelineDefinitionResource definition)
+    {
+        var state = new PipelineState(new PipelineName(new LocalizableString(name), new DatabaseName(name.Replace(" ", "")), true),
+            new FromDataSourceTableLoaderState(new DataSourceReferenceState(DomainObjectId.New(), Guid.NewGuid(), "ERP"), new VirtualTableId("dbo", "Order"), AdditionalTablesSelection.Empty, SourceLoadType.FullRefresh));
+        var output = new CommonOutputStepState(Guid.NewGuid(), "Output", new PipelineTableSchema());
+        output.CommonOutputTransformSettings.Template = MaybeEx.Maybe(Mock.Of<ICommonOutputStepTemplateReferenceState>(t => t.ResourceId == definition.Id));
+        state.AddStep(output);
+        return new PipelineResource { Id = Guid.NewGuid(), Name = new LocalizableString(name), Data = state };
+    }
+
+    private static ModelResource NewModel(string name) =>
+        new() { Id = Guid.NewGuid(), Name = new LocalizableString(name), Data = new ModelState(new ModelName(new LocalizableString(name))) };
+}
