@@ -28,12 +28,14 @@ namespace ObmeDor.UI
             // built.
             if (CanPerform(OrganizationPermissionAction.Manage))
             {
+                // This version's settings groups have no integrations group (028's group provider
+                // heads only these); PaneType names the pane's technology: an Angular route name.
                 yield return new SettingsItem(
-                    SettingsGroup.IntegrationsAndCustomizations,
+                    SettingsGroup.ApplicationSettings,
                     0,
                     "DataGatewayManagementView",
                     new SettingsOpenPaneInfo(
-                        PaneType.DataGatewayManagement,
+                        PaneType.Angular,
                         "dataGatewayManagement",
                         DataGatewayManagementText.Label_GatewayManagement,
                         WebCoreContent.Images_Settings_png,

@@ -1,3 +1,4 @@
+using System.Linq;
 using Pelvazo.Attributes;
 using Pelvazo.Web.Core.Commands;
 using ObmeDor.UICommon.Validation;
@@ -28,8 +29,10 @@ namespace ObmeDor.UI.Commands
             // passed straight through.
             this.validationRunner.RunAndValidate(() =>
             {
-                this.pipeline.Analytics[new ColumnId(this.ColumnId)].AttributeAnalytics.RemoveLinkFormatAttribute(
-                    new ColumnId(this.FormatColumnId));
+                // Link formats are keyed by token here: every token bound to the format column is unbound.
+                var attributeAnalytics = this.pipeline.Analytics[new ColumnId(this.ColumnId)].AttributeAnalytics;
+                attributeAnalytics.SetLinkFormatAttributes(attributeAnalytics.LinkFormatAttributes
+                    .Where(a => !a.Value.ColumnId.Equals(new ColumnId(this.FormatColumnId))).Select(a => (a.Key, a.Value)));
             });
         }
 

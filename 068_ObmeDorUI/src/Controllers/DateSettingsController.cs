@@ -7,7 +7,7 @@ using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Api;
 using Pelvazo.Web.Core.Controllers;
 using Pelvazo.Web.Core.Mvc;
-using Pelvazo.Web.Core.Security;
+using ObmeDor.UI.Resources;
 
 namespace ObmeDor.UI.Controllers
 {
@@ -19,11 +19,11 @@ namespace ObmeDor.UI.Controllers
     [TypeScriptService]
     public class DateSettingsController : Controller
     {
-        private readonly IPipeline _datePipeline;
+        private readonly ISimpleModelDatePipelineContext _datePipeline;
         private readonly DateSettingsViewModelFactory _dateSettingsViewModelFactory;
 
         public DateSettingsController(
-            [ResourceSubResource(ModelResourceSubResource.DatePipeline)] IPipeline datePipeline, 
+            ISimpleModelDatePipelineContext datePipeline, 
             DateSettingsViewModelFactory dateSettingsViewModelFactory)
         {
             _datePipeline = datePipeline;
@@ -32,9 +32,9 @@ namespace ObmeDor.UI.Controllers
 
         public JsonNetResult<DateSettingsViewModel> Load()
         {
-            // The injected pipeline is wrapped so its loader is typed as IFromDateSettingsLoader.
-            // The factory can only build date settings from a pipeline of that shape.
-            var viewModel = _dateSettingsViewModelFactory.Build(new Pipeline<IFromDateSettingsLoader>(_datePipeline));
+            // The model's date pipeline comes from the context (the sub-resource injection is in no part),
+            // typed with its IFromDateSettingsLoader. The factory can only build date settings from a pipeline of that shape.
+            var viewModel = _datePipeline.RunForDatePipeline(_dateSettingsViewModelFactory.Build);
             return JsonNetResult.Create(viewModel);
         }
     }

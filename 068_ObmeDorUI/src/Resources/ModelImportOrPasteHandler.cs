@@ -25,10 +25,8 @@ namespace ObmeDor.UI.Resources
         /// <inheritdoc />
         public void OnPreImportOrPaste(ModelResource resource, PasteSource source, Resource destinationRoot)
         {
-            // Without a paste source nothing is altered, so the model keeps its id, schedules and
-            // credentials.
-            if (source == PasteSource.None)
-                return;
+            // Every import or paste has a source here (PasteSource has no empty value), so the
+            // model is always altered.
             // A pasted copy must not start processing on its own schedule alongside the source
             // model.
             resource.Data.ProcessConfigurations.ForEach(c => c.UseSchedule = false);

@@ -50,10 +50,13 @@ namespace ObmeDor.UI.Commands.Pipeline.Step.Rest
 		private static ObmeDor.Core.DomainModel.Pipelines.Steps.Rest.OpenAIConfiguration CreateUpdatedConfig(string query, IReadOnlyList<string> parameterColumnIds, IRestStep step)
 		{
 			var schema = step.InputSchema;
-			return step.RestSettings.OpenAIConfiguration with
+			// The query and parameter columns live in the advanced query here; its system prompt stays.
+			var config = step.RestSettings.OpenAIConfiguration;
+			return config with
 			{
-				Query = query,
-				ParameterColumns = parameterColumnIds.Select(id => GetColumnReference(id, schema)).ToList()
+				Query = config.Query with { AdvancedQuery = config.Query.AdvancedQuery with {
+					Query = query,
+					ParameterColumns = parameterColumnIds.Select(id => GetColumnReference(id, schema)).ToList() } }
 			};
 		}
 
