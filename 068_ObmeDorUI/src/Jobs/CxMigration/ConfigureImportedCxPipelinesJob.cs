@@ -144,7 +144,7 @@ namespace ObmeDor.UI.Jobs.CxMigration
         /// <summary>
         /// Failures are neither retried nor allowed to stop the job chain.
         /// </summary>
-        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.NoRetryIgnore;
+        public override JobErrorBehavior ErrorBehavior => JobErrorBehavior.Continue;
 
         /// <summary>
         /// The phases run one after another across all imported pipelines, and each phase finishes
@@ -273,14 +273,14 @@ namespace ObmeDor.UI.Jobs.CxMigration
         {
             // Imported relationships get a fresh id, a fixed description, pipeline origin and a
             // weight of 1.0.
-            return new FlexibleRelationshipState(new RelationshipId(Guid.NewGuid()), new GarmeFen.Core.Localization.LocalizableString(relationshipName), new GarmeFen.Core.Localization.LocalizableString(CxMigrationText.ImportedRelationshipDescription), targetPipeline, clauseGroup, Core.Relational.Profiling.RelationshipOrigin.Pipeline, 1.0);
+            return new FlexibleRelationshipState(new RelationshipId(Guid.NewGuid()), new GarmeFen.Core.Localization.LocalizableString(relationshipName), new GarmeFen.Core.Localization.LocalizableString(CxMigrationText.ImportedRelationshipDescription), targetPipeline, clauseGroup, Core.Relational.Profiling.RelationshipOrigin.UserAdded, 1.0);
         }
 
         private static CubeRelationshipState CreateRelationship(string relationshipName, IPipelineReferenceState targetPipeline, IEnumerable<ICubeRelationshipMapping> mappings)
         {
             // Cube relationships are created enabled, without a reverse relationship, and with a
             // cardinality of one-or-many.
-            return new CubeRelationshipState(new RelationshipId(Guid.NewGuid()), new GarmeFen.Core.Localization.LocalizableString(relationshipName), new GarmeFen.Core.Localization.LocalizableString(CxMigrationText.ImportedRelationshipDescription), targetPipeline, mappings, Core.Relational.Profiling.RelationshipOrigin.Pipeline, 1.0, null, isEnabled: true, RelationshipCardinality.MayRelateToOneOrMany, hasReverseRelationship: false);
+            return new CubeRelationshipState(new RelationshipId(Guid.NewGuid()), new GarmeFen.Core.Localization.LocalizableString(relationshipName), new GarmeFen.Core.Localization.LocalizableString(CxMigrationText.ImportedRelationshipDescription), targetPipeline, mappings, Core.Relational.Profiling.RelationshipOrigin.UserAdded, 1.0, null, isActive: true, RelationshipCardinality.ManyToOne, isAttributeRelationship: false);
         }
 
         private void AddConfigurationStep(ImportCxPipelineJobInformation cxPipelineJobInformation)
@@ -689,9 +689,9 @@ namespace ObmeDor.UI.Jobs.CxMigration
             CxMigrationCalculationConfigurationWorker calculationConfigurationWorker = CalculationConfigurationWorker(pipeline, dsvInfoProvider, attributeInfoProvider, measureInfoProvider);
             ChangeColumnStepCascader cascader = new ChangeColumnStepCascader();
             List<ColumnId> list = new List<ColumnId>();
-            // Only calculated columns of the ProcessOnce stage are added here. Other stages are
+            // Only calculated columns of the ProcessOnce stage (StagingCalc here) are added here. Other stages are
             // left out.
-            foreach (CubeSettingsCalculatedColumnInformation item in pipelineJobInfo.TableInformation.CalculatedColumns.Where((CubeSettingsCalculatedColumnInformation c) => c.CalculationStage == ComputedCalcType.ProcessOnce))
+            foreach (CubeSettingsCalculatedColumnInformation item in pipelineJobInfo.TableInformation.CalculatedColumns.Where((CubeSettingsCalculatedColumnInformation c) => c.CalculationStage == ComputedCalcType.StagingCalc))
             {
                 AddMessage("Adding calculated column " + item.ColumnName + ": " + item.Expression, showInJobTree: false);
                 SqlExpressionCalculationSettings sqlExpressionCalculationSettings = AddCalculatedColumn(pipeline, step, item.Expression, _addCalculationUpdater);

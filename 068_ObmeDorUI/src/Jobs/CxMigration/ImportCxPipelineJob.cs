@@ -169,8 +169,8 @@ namespace ObmeDor.UI.Jobs.CxMigration
             // Only the one source table is imported; no related tables are pulled in.
             var additionalTablesSelection = AdditionalTablesSelection.Empty;
 
-            // No refresh-model job is created here; refreshing is left to whoever runs this job.
-            var job = _addPipelineJobFactory.CreateJob(_dataSource, tableId, additionalTablesSelection, _nameAndDescriptionsUpdater, createRefreshModelJob: false);
+            // No refresh-model job is created here (the add-pipeline job makes none); refreshing is left to whoever runs this job.
+            var job = _addPipelineJobFactory.CreateJob(_dataSource, tableId, additionalTablesSelection, _nameAndDescriptionsUpdater);
 
             await job.RunAsync(logger, cancellationToken).ConfigureAwait(false);
 
@@ -302,9 +302,9 @@ namespace ObmeDor.UI.Jobs.CxMigration
             var columnCascader = new ChangeColumnStepCascader();
             var calcColumnIds = new List<ColumnId>();
 
-            // Only remote-stage calculated columns are imported; columns at other stages are
-            // skipped.
-            foreach (var calculatedColumn in _tableInformation.CalculatedColumns.Where(c => c.CalculationStage == ObmeDor.MigrationAssistant.CubeXpress.StagingModel.ComputedCalcType.Remote))
+            // Only remote-stage calculated columns (populated into staging from the source) are
+            // imported; columns at other stages are skipped.
+            foreach (var calculatedColumn in _tableInformation.CalculatedColumns.Where(c => c.CalculationStage == ObmeDor.MigrationAssistant.CubeXpress.StagingModel.ComputedCalcType.PopulateStaging))
             {
                 AddMessage("Adding calculated column " + calculatedColumn.ColumnName + ": " + calculatedColumn.Expression, false);
                 var calculationSettings = AddCalculatedColumn(pipeline, firstStep, calculatedColumn.Expression, _addCalculationUpdater);
