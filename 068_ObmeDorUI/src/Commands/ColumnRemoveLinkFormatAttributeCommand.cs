@@ -32,7 +32,7 @@ namespace ObmeDor.UI.Commands
                 // Link formats are keyed by token here: every token bound to the format column is unbound.
                 var attributeAnalytics = this.pipeline.Analytics[new ColumnId(this.ColumnId)].AttributeAnalytics;
                 attributeAnalytics.SetLinkFormatAttributes(attributeAnalytics.LinkFormatAttributes
-                    .Where(a => !a.Value.ColumnId.Equals(new ColumnId(this.FormatColumnId))).Select(a => (a.Key, a.Value)));
+                    .Where(a => !a.Value.ColumnId.Equals(new ColumnId(this.FormatColumnId))).Select(a => (a.Key, a.Value)).ToList());
             });
         }
 
