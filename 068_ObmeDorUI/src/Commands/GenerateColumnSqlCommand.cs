@@ -92,7 +92,7 @@ namespace ObmeDor.UI.Commands
 
                 // Runs only after both Expression and the condition are set, so it sees the final
                 // text.
-                await mek.Apply(mem, StepId, new ColumnId(ColumnId));
+                await mek.Apply(mem, StepId, new ColumnId(ColumnId), System.Threading.CancellationToken.None);
             }
         }
 
