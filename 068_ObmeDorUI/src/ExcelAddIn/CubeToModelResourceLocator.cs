@@ -8,6 +8,7 @@ using GarmeFen.Core.Resources.DataSources;
 using ObmeDor.UI.Helper;
 using ObmeDor.UI.Resources;
 using Pelvazo.Query;
+using Pelvazo.Query.ModelLinking;
 
 namespace ObmeDor.UI.ExcelAddIn
 {
@@ -17,11 +18,11 @@ namespace ObmeDor.UI.ExcelAddIn
     [InstancePerDependency(As = new[] {typeof(ICubeToModelResourceLocator)})]
     public class CubeToModelResourceLocator : ICubeToModelResourceLocator
     {
-        private readonly ICubeToModelLocator _cubeToModelLocator;
+        private readonly ICubeToIdFinder _cubeToModelLocator;
         private readonly IPersistenceManager _persistenceManager;
         private readonly IUserResourceService _resourceService;
 
-        public CubeToModelResourceLocator(ICubeToModelLocator cubeToModelLocator, IPersistenceManager persistenceManager, IUserResourceService resourceService)
+        public CubeToModelResourceLocator(ICubeToIdFinder cubeToModelLocator, IPersistenceManager persistenceManager, IUserResourceService resourceService)
         {
             _cubeToModelLocator = cubeToModelLocator;
             _persistenceManager = persistenceManager;

@@ -15,7 +15,6 @@ using GarmeFen.Core.BackgroundTasks.Messaging;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Core.Security;
-using ObmeDor.Core.Configuration.ProcessingSolution;
 using ObmeDor.UI.Controllers.Helper;
 using ObmeDor.UI.Processing;
 using ObmeDor.UI.Resources;
@@ -100,7 +99,7 @@ namespace ObmeDor.UI.ExcelAddIn
                 return JsonNetResult.Create(new ProcessResultResponse(ProcessResult.NoModel));
             }
 
-            var processParams = _solutionProcessParametersProvider.GetPipelinesForSolution(modelResource);
+            var processParams = _solutionProcessParametersProvider.GetPipelinesForSolution(modelResource.Properties);
             if (processParams == null)
             {
                 _logger.Warning("Model is not a solution");
@@ -176,38 +175,41 @@ namespace ObmeDor.UI.ExcelAddIn
         private ModelProcessWorkItem StartProcessingModel(IReadOnlyList<IPipelineResource> pipelines, ModelResource modelResource)
         {
             var modelProcessConfiguration = CreateQuickProcessConfiguration(modelResource, pipelines);
-            var workItem = _modelProcessWorkItemFactory.CreateModelProcessWorkItem(modelResource.Id, modelProcessConfiguration, _userProvider.User, "Excel action");
+            var workItem = _modelProcessWorkItemFactory.CreateModelProcessWorkItem(modelResource.Id, modelProcessConfiguration, _userProvider.User, TriggerInfo.ClientTools("Excel action"));
             _enqueuer.Enqueue(workItem, modelResource.Name.DefaultCultureValue);
             return workItem;
         }
 
         private static ModelProcessConfiguration CreateQuickProcessConfiguration(ModelResource model, IReadOnlyList<IPipelineResource> pipelines)
         {
+            // This version's process options, as the on-demand refresh's quick process: the given
+            // pipelines' warehouse and cube, no source load, no publishing or backup, default loads.
             return new ModelProcessConfiguration(
-                reloadTablesMarkedForManualReload: false,
-                processUpdatedTables: false,
-                updateAllTables: true,
-                processRecompute: true,
-                repairModel: false,
-                regenerateSchema: true,
-                refreshExtracts: true,
-                materialiseExternalBuckets: true,
-                disableExtractCache: false,
-                useChunking: false,
-                processDataLoadType: ObmeDor.Core.IncrementalLoad.ProcessDataLoadType.Default,
-                backupCreated: false,
+                PublishWarehouse: false,
+                PublishCube: false,
+                ProcessWarehouse: true,
+                MigrateSourceData: false,
+                SkipPreviouslyMigratedPipelines: false,
+                MaterializeResult: true,
+                ExcludeDependencies: true,
+                ProcessCube: true,
+                ProcessCubeOffline: false,
+                BackupCube: false,
+                ProcessDataLoadType: ObmeDor.Core.IncrementalLoad.ProcessDataLoadType.Default,
 
-                maxParallelMaterializeResult: model.Data.ProcessOptions.MaxParallelMaterializeResult,
-                maxParallelMaterializeSource: model.Data.ProcessOptions.MaxParallelMaterializeSource,
+                MaxParallelMaterializeResult: model.Data.ProcessOptions.MaxParallelMaterializeResult,
+                MaxParallelMaterializeSource: model.Data.ProcessOptions.MaxParallelMaterializeSource,
 
-                processingPaths: pipelines.Select(p => p.Data.Id).ToList(),
-                updateFromDataSource: false,
-                processingStageIds: Array.Empty<ObmeDor.Core.DomainModel.Processing.Scripts.ProcessScriptId>(),
-                forceTransformRebuild: false,
-                incrementalRangePath: Array.Empty<ObmeDor.Core.DomainModel.DomainObjectId>(),
-                refreshVirtualisation: true,
-                companyValues: Array.Empty<ObmeDor.DataSource.Schema.CompanyValue>(),
-                processCalculationTemplateTablesOnly: true
+                SelectedPipelineIds: pipelines.Select(p => p.Data.Id).ToList(),
+                AllPipelinesSelected: false,
+                SelectedDataScriptIds: Array.Empty<ObmeDor.Core.DomainModel.Processing.Scripts.ProcessScriptId>(),
+                AllDataScriptsSelected: false,
+                SelectedDataSourceIds: Array.Empty<ObmeDor.Core.DomainModel.DomainObjectId>(),
+                AllDataSourcesSelected: true,
+                SelectedCompanies: Array.Empty<ObmeDor.DataSource.Schema.CompanyValue>(),
+                AllCompaniesSelected: true,
+                RunWarehouseMaintenance: false,
+                Reorganize: false
             );
         }
     }
