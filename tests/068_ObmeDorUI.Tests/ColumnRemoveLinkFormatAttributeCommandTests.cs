@@ -2,6 +2,7 @@ using System.Linq;
 using Moq;
 using ObmeDor.Core.Analytics;
 using ObmeDor.Core.DomainModel;
+using ObmeDor.Core.DomainModel.Parameters;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.Relational;
 using ObmeDor.UI.Commands;
@@ -27,5 +28,21 @@ public class ColumnRemoveLinkFormatAttributeCommandTests
             { ColumnId = "Link", FormatColumnId = "Code" }.Execute();
 
         Assert.Equal(new[] { "name" }, attributeAnalytics.LinkFormatAttributes.Keys.ToArray());
+    }
+    [Fact]
+    public void A_new_link_template_keeps_the_bindings_of_the_tokens_it_still_names()
+    {
+        var attributeAnalytics = new AttributeAnalytics();
+        attributeAnalytics.SetLinkFormat("id", new LocalColumnReference(new ColumnId("Code"), new DisplayName("Code"), new DatabaseName("Code")));
+        attributeAnalytics.SetLinkFormat("gone", new LocalColumnReference(new ColumnId("Name"), new DisplayName("Name"), new DatabaseName("Name")));
+        var pipeline = new Mock<IPipeline>();
+        pipeline.Setup(p => p.Analytics[new ColumnId("Link")]).Returns(Mock.Of<IColumnAnalytics>(a => a.AttributeAnalytics == attributeAnalytics));
+        var parameter = Mock.Of<IParameter>(p => p.Name == new ParameterName("Url") && p.Value == "https://example.test/{id}");
+
+        new ColumnSetLinkTemplateCommand(new ValidationRunner(Mock.Of<IViewStateValidationManager>(), Mock.Of<ILogger>()), pipeline.Object,
+                Mock.Of<IPipelineParametersProvider>(pp => pp.ParametersFor(pipeline.Object) == new[] { parameter }))
+            { ColumnId = "Link", LinkTemplate = "Url" }.Execute();
+
+        Assert.Equal(new[] { "id" }, attributeAnalytics.LinkFormatAttributes.Keys.ToArray());
     }
 }

@@ -109,10 +109,12 @@ namespace ObmeDor.Core.Analytics
 
         public void SetLinkFormatAttributes(IEnumerable<(string, ILocalColumnReference)> attributes)
         {
+            // The attributes may be read lazily from this dictionary, so they are taken before it is cleared.
+            var given = attributes.ToList();
             _linkFormatAttributes.Clear();
 
             // A repeated token name keeps the last column given.
-            foreach (var (name, column) in attributes)
+            foreach (var (name, column) in given)
                 _linkFormatAttributes[name] = column;
         }
 

@@ -21,8 +21,8 @@ using GarmeFen.Core.Resources.DataSources;
 
 namespace GarmeFen.Resources.DataSources
     {
-    [SingleInstanceAttribute(As = new[] { typeof(ICubeToIdFinder) })]
-    public class CubeToIdFinder : ICubeToIdFinder
+    [SingleInstanceAttribute(As = new[] { typeof(ICubeToIdFinder), typeof(ICubeToModelLocator) })]
+    public class CubeToIdFinder : ICubeToIdFinder, ICubeToModelLocator
         {
         private readonly IPowerBIApiService powerBiApiService;
 
