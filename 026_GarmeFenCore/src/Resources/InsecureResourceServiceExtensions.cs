@@ -35,5 +35,21 @@ namespace GarmeFen.Core.Resources
 		{
 			return ((IContextualResourceService)insecureResourceService).SearchChildResourceProperties(parentResourceId, [.. searchFilters, new DerivedResourceTypesFilter(typeof (T))]);
 		}
-	}
+	
+		/// <summary>
+		/// The resource and the stored resources its values reference (through every level); references whose
+		/// resource is gone are left out, and an unknown id gives none.
+		/// </summary>
+		public static IEnumerable<Guid> GetValueReferences(this IInsecureResourceService insecureResourceService, Guid resourceId)
+		{
+			var resource = ((IContextualResourceService)insecureResourceService).GetResourceForWrite(resourceId);
+			if (resource == null)
+				return [];
+			return resource.GetPersistedReferences(recursive: true)
+				.Where(r => r.ResourceForWrite != null)
+				.Select(r => r.Id)
+				.Prepend(resource.Id)
+				.Distinct();
+		}
+}
 }

@@ -368,7 +368,7 @@ namespace GarmeFen.Portal.Controllers
             CancellationToken cancellationToken = default)
         {
             // Get the resources we need
-            var resources = await resourceIds
+            var resources = resourceIds
                 .Select(resourceService.GetResourceForWrite)
                 .NotNull()
                 .Select(r => r.Properties)
@@ -377,10 +377,11 @@ namespace GarmeFen.Portal.Controllers
                 .Select(p => p.Id)
                 .DistinctBy(x => x)
                 .Select(resourceService.GetResourceForWrite)
-                .ToArrayAsync(AsyncConstant.FALSE);
+                .ToArray();
 
             // clear solution info
-            solutionInfoCleaner.ClearSolutionInfo(resources);
+            foreach (var resource in resources)
+                await solutionInfoCleaner.Clean(resource, cancellationToken);
 
             // Save the rsources
             resources
