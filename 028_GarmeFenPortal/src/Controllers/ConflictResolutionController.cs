@@ -18,7 +18,6 @@ using GarmeFen.Core.Resources.History.Checkpoints;
 using GarmeFen.Core.Security;
 using GarmeFen.Licensing;
 using GarmeFen.Portal.Controls.UserControls;
-using GarmeFen.Presentation.Conventions;
 using GarmeFen.Resources;
 using Pelvazo.Collections;
 using ObmeDor.UI.Resources;
@@ -175,7 +174,7 @@ namespace GarmeFen.Portal.Controllers
         {
             if (reference == null) return null;
 
-            return reference.Match(
+            return reference.Match<ISummaryResourceProvider>(
                 revision => new HistoricalSummaryResourceProvider(resourceHistoryRepository, NextMillisecond(revision.SavedTime), versionIndex, userProvider.User),
                 checkpoint => new CheckpointSummaryResourceProvider(resourceHistoryRepository, new CheckpointId(checkpoint.CheckpointId), userProvider.User)
             );
@@ -209,7 +208,7 @@ namespace GarmeFen.Portal.Controllers
             // four (or two) summaries started by the callers run side by side rather than one
             // after another.
             await Task.Yield();
-            IReadOnlyCollection<ISummaryNode> summaryNodes = await summaryBuilder.Build(resource, summaryResourceProvider, cancellationToken).ConfigureAwait(false);
+            IReadOnlyCollection<ISummaryNode> summaryNodes = [await summaryBuilder.Build(resource, summaryResourceProvider, cancellationToken).ConfigureAwait(false)];
 
             return summaryNodes.ToList();
         }
@@ -224,7 +223,7 @@ namespace GarmeFen.Portal.Controllers
             {
                 resource.Properties.Conflict = null;
 
-                resourceRepository.SystemSave(resource, ResourceRevision.Zero);
+                resourceRepository.SystemSave(resource, ResourceRevision.NoRevision);
             }
 
             return await GetConflictInfo(resourceId, null, CancellationToken.None);
@@ -292,7 +291,7 @@ namespace GarmeFen.Portal.Controllers
                 if (existingResource is not null)
                     await nonRestoredDataCopier.CopyNonRestoredData(existingResource, historicalResource, cancellationToken);
 
-                resourceRepository.SaveOrCreate(historicalResource, ResourceRevision.Zero);
+                resourceRepository.SaveOrCreate(historicalResource, ResourceRevision.NoRevision);
             }
         }
 
@@ -338,7 +337,7 @@ namespace GarmeFen.Portal.Controllers
                         if (existingResource is not null)
                             await nonRestoredDataCopier.CopyNonRestoredData(existingResource, oldResource, cancellationToken);
 
-                        resourceRepository.SaveOrCreate(oldResource, ResourceRevision.Zero);
+                        resourceRepository.SaveOrCreate(oldResource, ResourceRevision.NoRevision);
                     }
                 }
             }
@@ -363,7 +362,7 @@ namespace GarmeFen.Portal.Controllers
                 // ^2 takes the second-to-last available version. With only one version,
                 // ElementAtOrDefault yields null and the last (only) version is used. With no
                 // versions, Last throws.
-                ResourceProperties resolvedVersion = versions.ElementAtOrDefault(^2) ?? versions.Last();
+                ResourceProperties resolvedVersion = versions.ElementAtOrDefault(versions.Count - 2) ?? versions.Last();
 
                 // This flips the flag per resource, so a mixed selection ends up mixed the other
                 // way round.
@@ -371,7 +370,7 @@ namespace GarmeFen.Portal.Controllers
                     ? null
                     : new() { ConflictVersion = resolvedVersion.LastSaved };
 
-                resourceRepository.SystemSave(resource, ResourceRevision.Zero);
+                resourceRepository.SystemSave(resource, ResourceRevision.NoRevision);
             }
         }
 
@@ -388,7 +387,7 @@ namespace GarmeFen.Portal.Controllers
             foreach (var resource in resourcesToClear)
             {
                 resource.Properties.UserModified = false;
-                resourceRepository.SystemSave(resource, ResourceRevision.Zero);
+                resourceRepository.SystemSave(resource, ResourceRevision.NoRevision);
             }
         }
 
@@ -405,7 +404,7 @@ namespace GarmeFen.Portal.Controllers
             foreach (Resource resource in resources)
             {
                 resource.Properties.IsReadOnly = !resourcesAreReadOnly;
-                resourceRepository.SystemSave(resource, ResourceRevision.Zero);
+                resourceRepository.SystemSave(resource, ResourceRevision.NoRevision);
             }
 
             return !resourcesAreReadOnly;
@@ -415,7 +414,7 @@ namespace GarmeFen.Portal.Controllers
         {
             EnsureCanUseHistory();
 
-            CheckpointDetails checkpoint = resourceHistoryRepository.CreateCheckpoint(rootResourceId, name, description, userProvider.User, CheckpointSource.User);
+            CheckpointDetails checkpoint = resourceHistoryRepository.CreateCheckpoint(rootResourceId, name, description, userProvider.User, CheckpointSource.UserGenerated);
             return JsonNetResult.Create(CheckpointInfo(checkpoint));
         }
 

@@ -47,6 +47,28 @@ namespace GarmeFen.Core.Resources.History
         public IReadOnlyCollection<ResourceProperties> GetResourceAndDescendantsPropertiesAt(Guid resourceId, DateTimeOffset asAt, VersionIndex versionIndex, User user)
             => Visible(_persistence.GetResourceAndDescendantPropertiesAt(resourceId, asAt), user);
 
+        /// <summary>
+        /// The versions of the resource's conflict as it stood at asAt. Final is the resource at asAt. When it is
+        /// conflicted, Previous is the version its conflict names (the one an update replaced) and Updated the
+        /// version saved next; the persistence keeps one history line, so there is no separate Base (null).
+        /// Outside a conflict only Final is given.
+        /// </summary>
+        public (T Base, T Previous, T Updated, T Final) GetConflictVersions<T>(Guid resourceId, DateTimeOffset asAt, User user) where T : Resource
+        {
+            var final = GetResourceAt<T>(resourceId, asAt, user);
+            var conflictVersion = final?.Properties.Conflict?.ConflictVersion;
+            if (conflictVersion == null)
+                return (null, null, null, final);
+
+            var versions = AvailableVersions(resourceId, user).Where(v => v.LastSaved != null && v.LastSaved.Value <= asAt).OrderBy(v => v.LastSaved).ToList();
+            var previous = versions.LastOrDefault(v => v.LastSaved <= conflictVersion.Value);
+            var updated = versions.FirstOrDefault(v => v.LastSaved > conflictVersion.Value);
+            return (null,
+                previous == null ? null : GetResourceAt<T>(resourceId, previous.LastSaved.Value, user),
+                updated == null ? null : GetResourceAt<T>(resourceId, updated.LastSaved.Value, user),
+                final);
+        }
+
         public IReadOnlyCollection<CheckpointDetails> GetCheckpoints(ResourceProperties resource, User user)
             => CanOpen(resource, user) ? _persistence.GetCheckpoints(resource) : Array.Empty<CheckpointDetails>();
 
