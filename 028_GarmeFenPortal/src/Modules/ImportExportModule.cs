@@ -12,5 +12,6 @@ public class ImportExportModule : Module {
 		// The fully qualified name is required because the class shares its name with its
 		// namespace.
 		builder.RegisterType<GarmeFen.Resources.ImportExport.ImportExport>().As<IImportExport>();
+		builder.RegisterType<Helpers.ResourceExportFileCreator>().As<IResourceExportFileCreator>();
 	}
 }
