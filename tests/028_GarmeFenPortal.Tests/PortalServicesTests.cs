@@ -47,6 +47,8 @@ namespace GarmeFen.Portal.Tests
                     {
                         container.Resolve<Pelvazo.Web.Core.ISessionModule>().Configure(b, Mock.Of<HttpSessionStateBase>(s => s.SessionID == "session1"));
                         b.RegisterInstance(new Pelvazo.Web.Core.PageKey("page")).As<Pelvazo.Web.Core.PageKey>();
+                        // As UserModule registers them for a user without a profile.
+                        b.RegisterInstance(new GarmeFen.Core.Security.ProfileOptions(null, Guid.Empty)).As<GarmeFen.Core.Security.IProfileOptions>();
                     });
                 return work(scope);
             }
@@ -66,6 +68,8 @@ namespace GarmeFen.Portal.Tests
                 Assert.NotNull(scope.Resolve<UpgradeController>());
                 Assert.NotNull(scope.Resolve<DiagnosticsController>());
                 Assert.NotNull(scope.Resolve<TemplateExplorerController>());
+                // In a session the favourites tell the session's other pages of each change.
+                Assert.IsType<Pelvazo.Web.Core.Resources.SessionMessengerFavoritesRepository>(scope.Resolve<Pelvazo.Web.Core.Resources.IFavoritesRepository>());
                 return 0;
             });
         }

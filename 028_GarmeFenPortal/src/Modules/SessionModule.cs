@@ -23,6 +23,11 @@ namespace GarmeFen.Portal.Modules
             // through ReadOnlySessionViewStateRepository.
             builder
                 .RegisterType<ReadOnlySessionViewStateRepository>().As<IViewStateRepository>();
+            // The session's other pages hear of favourite changes (SessionMessengerFavoritesRepository needs the
+            // session id, so it wraps the favourites only here).
+            builder
+                .RegisterDecorated<Pelvazo.Web.Core.Resources.IFavoritesRepository>(typeof(Pelvazo.Web.Core.Resources.FavoritesRepository), typeof(Pelvazo.Web.Core.Resources.SessionMessengerFavoritesRepository))
+                .As<Pelvazo.Web.Core.Resources.IFavoritesRepository>();
         }
     }
 }
