@@ -15,7 +15,7 @@ namespace ObmeDor.AnalyticEngine.AnalysisServices
     /// Registered as a single shared instance, so it holds no per-call state; connection, owner and
     /// logger all arrive as arguments.
     /// </summary>
-    [SingleInstance(As = new[] {typeof (IAnalysisServicesCubeNeedsRepublishingJudge)})]
+    [SingleInstance(As = new[] {typeof (IAnalysisServicesCubeNeedsRepublishingJudge), typeof(ObmeDor.Core.Analytics.ICubeNeedsRepublishingJudge<IAnalysisServicesServerConnectionInfo>)})]
     public class AnalysisServicesCubeNeedsRepublishingJudge : IAnalysisServicesCubeNeedsRepublishingJudge
     {
         private readonly IAmoServerConnectionFactory m_amoConnectionFactory;

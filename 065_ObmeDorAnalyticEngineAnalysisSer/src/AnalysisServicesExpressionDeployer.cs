@@ -12,7 +12,7 @@ namespace ObmeDor.AnalyticEngine.AnalysisServices
     /// Registered as a single shared instance, so it must hold no per-call state; only the
     /// connection factory is kept.
     /// </summary>
-    [SingleInstance(As = new []{ typeof(IAnalysisServicesExpressionDeployer) })]
+    [SingleInstance(As = new []{ typeof(IAnalysisServicesExpressionDeployer), typeof(ObmeDor.Core.Cube.ICanDeployExpressions<IAnalysisServicesServerConnectionInfo>) })]
     public class AnalysisServicesExpressionDeployer : IAnalysisServicesExpressionDeployer
     {
         private readonly IAmoServerConnectionFactory _connectionFactory;

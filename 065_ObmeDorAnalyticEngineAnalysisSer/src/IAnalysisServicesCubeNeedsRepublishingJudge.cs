@@ -1,11 +1,12 @@
 using Serilog;
 using System.Threading;
+using ObmeDor.Core.Analytics;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Ssas.Common;
 
 namespace ObmeDor.AnalyticEngine.AnalysisServices
 {
-    public interface IAnalysisServicesCubeNeedsRepublishingJudge
+    public interface IAnalysisServicesCubeNeedsRepublishingJudge : ICubeNeedsRepublishingJudge<IAnalysisServicesServerConnectionInfo>
     {
         /// <summary>
         /// Decides whether the owner's cube must be published again. retryOnTransientFailure

@@ -1,9 +1,10 @@
+using ObmeDor.Core.Cube;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Ssas.Common;
 
 namespace ObmeDor.AnalyticEngine.AnalysisServices
 {
-    public interface IAnalysisServicesExpressionDeployer
+    public interface IAnalysisServicesExpressionDeployer : ICanDeployExpressions<IAnalysisServicesServerConnectionInfo>
     {
         /// <summary>
         /// Deploys mdx as the script identified by scriptId in the owner's database.

@@ -24,7 +24,7 @@ namespace ObmeDor.UI.Helper
         {
             // Azure Analysis Services cubes are never reported as needing republishing; the typed
             // judge is not consulted for them.
-            if (_cubeServerProvider.Cube.StorageEngine == StorageEngine.AzureAnalysisServices)
+            if (_cubeServerProvider.Cube is IConfiguredAzureAnalysisServicesCubeServer)
             {
                 return false;
             }

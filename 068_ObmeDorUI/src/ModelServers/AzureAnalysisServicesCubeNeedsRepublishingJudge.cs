@@ -10,11 +10,11 @@ namespace ObmeDor.UI.ModelServers
     /// fall behind, so they are never reported as needing republishing (as GenericCubeNeedsRepublishingJudge
     /// answers for Azure cube servers).
     /// </summary>
-    [SingleInstance(As = new[] { typeof(IAzureAnalysisServicesCubeNeedsRepublishingJudge) })]
+    [SingleInstance(As = new[] { typeof(IAzureAnalysisServicesCubeNeedsRepublishingJudge), typeof(ObmeDor.Core.Analytics.ICubeNeedsRepublishingJudge<Ssas.Common.IAzureAnalysisServicesServerConnectionInfo>) })]
     public class AzureAnalysisServicesCubeNeedsRepublishingJudge : IAzureAnalysisServicesCubeNeedsRepublishingJudge
     {
         public bool NeedsRepublishing(
-            AzureAnalysisServicesServerConnectionInfo connectionInfo,
+            Ssas.Common.IAzureAnalysisServicesServerConnectionInfo connectionInfo,
             IReadOnlyDatabaseOwner databaseOwner,
             bool retryOnTransientFailure,
             ILogger logger,

@@ -1,6 +1,8 @@
 using System.Threading;
 using Serilog;
+using ObmeDor.Core.Analytics;
 using ObmeDor.Core.DomainModel;
+using ObmeDor.Ssas.Common;
 
 namespace ObmeDor.UI.ModelServers
 {
@@ -8,10 +10,10 @@ namespace ObmeDor.UI.ModelServers
     /// Decides whether an Azure Analysis Services model must be published again (CubeNeedsRepublishingJudge
     /// asks it for Azure cube servers, as it asks IAnalysisServicesCubeNeedsRepublishingJudge for the others).
     /// </summary>
-    public interface IAzureAnalysisServicesCubeNeedsRepublishingJudge
+    public interface IAzureAnalysisServicesCubeNeedsRepublishingJudge : ICubeNeedsRepublishingJudge<IAzureAnalysisServicesServerConnectionInfo>
     {
         bool NeedsRepublishing(
-            AzureAnalysisServicesServerConnectionInfo connectionInfo,
+            IAzureAnalysisServicesServerConnectionInfo connectionInfo,
             IReadOnlyDatabaseOwner databaseOwner,
             bool retryOnTransientFailure,
             ILogger logger,

@@ -17,7 +17,7 @@ using ObmeDor.Ssas.Tabular;
 namespace ObmeDor.UI.ModelServers.Processing
 {
     using ModelSecurity = ObmeDor.Core.Security.ModelSecurity;
-    [InstancePerDependency( As = new[] {typeof( IConfiguredAnalysisServicesCubeProcessorFactory )} )]
+    [InstancePerDependency( As = new[] {typeof( IConfiguredAnalysisServicesCubeProcessorFactory ), typeof( ICubeProcessorFactory<IAnalysisServicesServerConnectionInfo> )} )]
     class ConfiguredAnalysisServicesCubeProcessorFactory : IConfiguredAnalysisServicesCubeProcessorFactory
     {
         private readonly IAnalysisServicesCubeProcessorFactory _analysisServicesCubeProcessorFactory;

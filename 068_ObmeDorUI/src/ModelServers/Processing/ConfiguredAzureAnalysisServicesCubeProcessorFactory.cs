@@ -19,7 +19,7 @@ namespace ObmeDor.UI.ModelServers.Processing
     /// <summary>
     /// A new instance per resolution, so the injected model is the one in the current scope.
     /// </summary>
-    [InstancePerDependency( As = new[] {typeof( IConfiguredAzureAnalysisServicesCubeProcessorFactory )} )]
+    [InstancePerDependency( As = new[] {typeof( IConfiguredAzureAnalysisServicesCubeProcessorFactory ), typeof( ICubeProcessorFactory<IAzureAnalysisServicesServerConnectionInfo> )} )]
     class ConfiguredAzureAnalysisServicesCubeProcessorFactory : IConfiguredAzureAnalysisServicesCubeProcessorFactory
     {
         private readonly IModelSecurityFactory _securityFactory;

@@ -7,7 +7,7 @@ using ObmeDor.Ssas.Common;
 
 namespace ObmeDor.UI.ModelServers.Processing
 {
-    public interface IConfiguredAnalysisServicesCubeProcessorFactory
+    public interface IConfiguredAnalysisServicesCubeProcessorFactory : ICubeProcessorFactory<IAnalysisServicesServerConnectionInfo>
     {
         /// <summary>
         /// Creates a cube processor for an Analysis Services server that processes only the given
@@ -16,7 +16,7 @@ namespace ObmeDor.UI.ModelServers.Processing
         Task<ICubeProcessor> CreateProcessor(IAnalysisServicesServerConnectionInfo connectionInfo, IReadOnlyList<IPipeline> pipelinesToProcess, CancellationToken cancellationToken);
     }
 
-    public interface IConfiguredAzureAnalysisServicesCubeProcessorFactory
+    public interface IConfiguredAzureAnalysisServicesCubeProcessorFactory : ICubeProcessorFactory<IAzureAnalysisServicesServerConnectionInfo>
     {
         /// <summary>
         /// Same as the Analysis Services factory, but takes Azure Analysis Services connection

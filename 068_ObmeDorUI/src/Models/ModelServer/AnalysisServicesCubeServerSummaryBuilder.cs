@@ -19,12 +19,12 @@ public class AnalysisServicesCubeServerSummaryBuilder : IAnalysisServicesCubeSer
   {
     yield return new PropertyRowNode(
       AnalysisServicesConnectionText.Label_Server, new StringNode(connectionInfo.Server));
-    ConnectAsAccount authentication = connectionInfo.ConnectAsAccount;
+    AnalysisServicesLoginType authentication = connectionInfo.ConnectAsAccount;
     yield return new PropertyRowNode(
       AnalysisServicesConnectionText.Label_Authentication, new ValueNode(authentication.GetLocalized()));
     // Only an Azure AD password sign-in carries a user name worth showing; other sign-in methods
     // skip the user row, so the row count varies by authentication.
-    if (authentication == ConnectAsAccount.AzureAdPassword)
+    if (authentication == AnalysisServicesLoginType.Credentials)
     {
       yield return new PropertyRowNode(
         AnalysisServicesConnectionText.SpecifyCredentials_DomainUserNameLabel, new StringNode(connectionInfo.UserName));

@@ -37,5 +37,6 @@ namespace ObmeDor.UI.Models.OutColumn
         /// </summary>
         RestResultOutput = 19,
         ForecastingPredictionTimestampColumn = 20,
+        ClassificationPassThrough = 21,
     }
 }

@@ -10,7 +10,7 @@ public class ClauseOperandConflictNode : ConflictNode<ClauseOperandNodeInfo>
     /// <summary>
     /// Versions holds the competing operand versions; the base class holds them.
     /// </summary>
-    public ClauseOperandConflictNode(IReadOnlyCollection<ClauseOperandNodeInfo> versions) : base(versions)
+    public ClauseOperandConflictNode(IReadOnlyCollection<ClauseOperandNodeInfo> versions) : base(versions, null)
     {
     }
 

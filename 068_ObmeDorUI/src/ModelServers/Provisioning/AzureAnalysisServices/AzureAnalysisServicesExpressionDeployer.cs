@@ -10,7 +10,7 @@ namespace ObmeDor.UI.ModelServers.Provisioning.AzureAnalysisServices
     /// server (its connection info is an IAnalysisServicesServerConnectionInfo), so the script goes through the
     /// Analysis Services deployer, which leaves tabular databases (all Azure models) untouched.
     /// </summary>
-    [SingleInstance(As = new[] { typeof(IAzureAnalysisServicesExpressionDeployer) })]
+    [SingleInstance(As = new[] { typeof(IAzureAnalysisServicesExpressionDeployer), typeof(Core.Cube.ICanDeployExpressions<IAzureAnalysisServicesServerConnectionInfo>) })]
     public class AzureAnalysisServicesExpressionDeployer : IAzureAnalysisServicesExpressionDeployer
     {
         private readonly IAnalysisServicesExpressionDeployer _analysisServicesExpressionDeployer;

@@ -1,3 +1,4 @@
+using ObmeDor.Core.Cube;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Ssas.Common;
 
@@ -7,7 +8,7 @@ namespace ObmeDor.UI.ModelServers.Provisioning.AzureAnalysisServices
     /// Deploys an MDX expression script to an Azure Analysis Services model (CanDeployExpressions asks it for
     /// Azure cube servers, as it asks IAnalysisServicesExpressionDeployer for the others).
     /// </summary>
-    public interface IAzureAnalysisServicesExpressionDeployer
+    public interface IAzureAnalysisServicesExpressionDeployer : ICanDeployExpressions<IAzureAnalysisServicesServerConnectionInfo>
     {
         void DeployExpressions(
             IAzureAnalysisServicesServerConnectionInfo connectionInfo,
