@@ -7,7 +7,6 @@ using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.Relational;
 using ObmeDor.UI.Localization;
 using Pelvazo.Text;
-using Pelvazo.Web.Core.Models.Summaries.Factories;
 using Pelvazo.Web.Core.Models.Summaries.SummaryNodes;
 
 namespace ObmeDor.UI.Models.Pipeline
@@ -40,7 +39,7 @@ namespace ObmeDor.UI.Models.Pipeline
                 item.Id.Value,
                 item.Name.Display,
                 item.Name.Database,
-                new ListNode(ColumnProperties(item, context), isEnabled:true));
+                new ListNode(ColumnProperties(item, context)));
         }
 
         private IEnumerable<ISummaryNode> ColumnProperties(IColumn item, PipelineSummaryContext context)
@@ -51,7 +50,7 @@ namespace ObmeDor.UI.Models.Pipeline
 
             // Data type, key, friendly name and the attribute and measure flags are grouped into
             // one removable inline list shown first.
-            yield return new InlineListNode(canBeRemoved: true, BasicColumnProperties(item, columnSettings, context));
+            yield return new InlineListNode(false, BasicColumnProperties(item, columnSettings, context));
 
             string? description = context.GetColumnDescription(item.Id);
             // An empty or missing description adds no node rather than an empty property.
@@ -92,7 +91,7 @@ namespace ObmeDor.UI.Models.Pipeline
                     if (columns != null)
                     {
                         yield return new PropertyNode(ColumnText.Label_AdditionalWarehouseKeyColumns, new InlineListNode(
-                            canBeRemoved: true, columns.Select(AdditionalKeyColumn)));
+                            false, columns.Select(AdditionalKeyColumn)));
                     }
                 }
             }

@@ -30,7 +30,7 @@ namespace ObmeDor.UI.Models.Step.SummaryBuilders
 				yield break;
 			}
 
-			if (analytics.AttributeDisplayType != AttributeDisplayType.Default)
+			if (analytics.AttributeDisplayType != AttributeDisplayType.Attribute)
 				yield return new PropertyNode(
 					ColumnText.Label_AttributeDisplayType,
 					new ValueNode(analytics.AttributeDisplayType.GetLocalized()));
@@ -55,7 +55,7 @@ namespace ObmeDor.UI.Models.Step.SummaryBuilders
 					ColumnText.Label_PropertyOf,
 					new StringNode(analytics.PropertyOf.Name));
 
-			if (analytics.ReportingType != ReportingType.Label)
+			if (analytics.ReportingType != ReportingType.Regular)
 				yield return new PropertyNode(
 					ColumnText.Label_ReportingType,
 					new ValueNode(analytics.ReportingType.GetLocalized()));

@@ -41,7 +41,7 @@ namespace ObmeDor.UI.Models.Step.SummaryBuilders
 
         private static IEnumerable<ISummaryNode> Build(SqlExpressionCalculationSettings columnSettings)
         {
-            yield return new PropertyNode(ObmeDor.UI.Client.PipelineResource.Calculations.EditCalculationText.CalculationType, new[] { new ValueNode(CalculationType.SqlExpression.GetLocalized()) });
+            yield return new PropertyNode(ObmeDor.UI.Client.PipelineResource.Calculations.EditCalculationText.CalculationType, new[] { new ValueNode(Pipeline.Calculations.CalculationType.SqlExpression.GetLocalized()) });
 
             IEnumerable<string> inputs = GetDependencyNamesFormatted(columnSettings.Dependencies);
 
@@ -52,7 +52,7 @@ namespace ObmeDor.UI.Models.Step.SummaryBuilders
 
         private static IEnumerable<ISummaryNode> Build(TimeZoneConversionSettings columnSettings)
         {
-            yield return new PropertyNode(ObmeDor.UI.Client.PipelineResource.Calculations.EditCalculationText.CalculationType, new[] { new ValueNode(CalculationType.TimeZoneConversion.GetLocalized()) });
+            yield return new PropertyNode(ObmeDor.UI.Client.PipelineResource.Calculations.EditCalculationText.CalculationType, new[] { new ValueNode(Pipeline.Calculations.CalculationType.TimeZoneConversion.GetLocalized()) });
 
             yield return new IndentedNode(new ISummaryNode[] { 
                 new PropertyNode(ObmeDor.UI.Client.PipelineResource.Calculations.TimeZoneConversionCalculationText.InputColumn, new[] { new StringNode(columnSettings.InputColumn?.Name ?? string.Empty) }), 
@@ -97,7 +97,7 @@ namespace ObmeDor.UI.Models.Step.SummaryBuilders
             // shown, not the column's name.
             return columnSettings.SourceTimeZoneId.Match(
                 column => new ValueNode(CalculationTimeZoneSource.InputColumn.GetLocalized()), 
-                parameter => new ValueNode(new ObmeDor.Core.Relational.Query.ParameterToken(parameter).ToTemplateString()), 
+                parameter => new ValueNode(new ObmeDor.Core.Relational.Query.ParameterToken(parameter, null).ToTemplateString()), 
                 timeZone => new ValueNode((TypedString)timeZone));
         }
 
@@ -105,7 +105,7 @@ namespace ObmeDor.UI.Models.Step.SummaryBuilders
         {
             // The target zone has no column case; it is either a parameter or a fixed zone.
             return columnSettings.TargetTimeZoneId.Match(
-                parameter => new ValueNode(new ObmeDor.Core.Relational.Query.ParameterToken(parameter).ToTemplateString()), 
+                parameter => new ValueNode(new ObmeDor.Core.Relational.Query.ParameterToken(parameter, null).ToTemplateString()), 
                 timeZone => new ValueNode((TypedString)timeZone));
         }
     }

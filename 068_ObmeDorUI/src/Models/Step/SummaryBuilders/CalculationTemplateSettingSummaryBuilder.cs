@@ -38,7 +38,7 @@ namespace ObmeDor.UI.Models.Step.SummaryBuilders
                 {
                     // An unset parameter shows as an empty value rather than being left out, so
                     // the label still appears.
-                    return WrapWithLabelIfExists(metadata, new ISummaryNode[] { new ValueNode(parameter.Value.Select(v => new ParameterToken(v).ToTemplateString()).Or(string.Empty)) });
+                    return WrapWithLabelIfExists(metadata, new ISummaryNode[] { new ValueNode(parameter.Value.Select(v => new ParameterToken(v, null).ToTemplateString()).Or(string.Empty)) });
                 },
                 column =>
                 {
@@ -67,7 +67,7 @@ namespace ObmeDor.UI.Models.Step.SummaryBuilders
                     // When there is only one item setting, the results go into a single list with
                     // line breaks between entries. Otherwise each result is kept as its own node.
                     var nodes = arrayMetadata.ItemSettings.IsSingular() 
-                        ? new[] { new ListNode(values, includeLineBreaks: true) } 
+                        ? new[] { new ListNode(values) } 
                         : values.ToArray();
 
                     return WrapWithLabelIfExists(metadata, nodes);

@@ -39,8 +39,8 @@ namespace ObmeDor.UI.Models.Step.SummaryBuilders
             var lookupPath = GetRelationshipParts(item, context)
                 .ToList();
             yield return new PropertyNode(ColumnText.Label_Lookup_Path,
-                new InlineListNode(showCommas: true,
-                    items: lookupPath.Select(l => new StringNode(l.relationshipName))));
+                new InlineListNode(true,
+                    lookupPath.Select(l => new StringNode(l.relationshipName))));
 
             // Last() throws on an empty lookup path, so every lookup is expected to have at least
             // one relationship. The cast lets the null-conditional below skip the schema when the

@@ -52,9 +52,9 @@ namespace ObmeDor.UI.Models.Step.SummaryBuilders
             // Each of the three reporting-settings cases maps to its own format, so a new case
             // must be added here too.
             var historyReportingFormat = step.ReportingSettings.Match(
-                scd => HistoryReportingFormat.Scd,
+                scd => HistoryReportingFormat.None,
                 compensating => HistoryReportingFormat.Compensating,
-                snapshot => HistoryReportingFormat.Snapshot
+                snapshot => HistoryReportingFormat.Snapshotting
             );
 
             yield return StepTypeNode(StepType.History);
