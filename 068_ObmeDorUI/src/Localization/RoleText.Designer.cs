@@ -215,6 +215,15 @@ namespace ObmeDor.UI.Localization {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Pelvazo groups provider.
+        /// </summary>
+        public static string PelvazoGroupsProvider {
+            get {
+                return ResourceManager.GetString("PelvazoGroupsProvider", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Pelvazo users provider.
         /// </summary>
         public static string PelvazoUsersProvider {

@@ -52,6 +52,9 @@ namespace ObmeDor.UI.Modules
             // RoleModelRolesProvider decorates ModelRolesProvider; callers of IModelRolesProvider
             // get the decorated one.
             builder.RegisterDecorated<IModelRolesProvider>(typeof(Helper.ModelRolesProvider),typeof(Helper.RoleModelRolesProvider)).As<IModelRolesProvider>();
+
+            // Resolves dropped cube members into the role's dimension permissions (ModelRoleCubeMemberResolutionController, RoleDimensionAddMembersCommand).
+            builder.RegisterType<Helper.ModelRoleCubeMemberResolverFactory>().As<IModelRoleCubeMemberResolverFactory>();
         }
     }
 }

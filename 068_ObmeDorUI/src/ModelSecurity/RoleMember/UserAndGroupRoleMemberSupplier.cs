@@ -95,7 +95,7 @@ namespace ObmeDor.UI.ModelSecurity.RoleMember
         /// ignores the model resource, but resolving users needs it; member type and cancellation
         /// are not used.
         /// </summary>
-        private class GroupsProviderWrapper : IRoleMemberProvider
+        internal class GroupsProviderWrapper : IRoleMemberProvider
         {
             private readonly IPelvazoGroupsProvider _groupsProvider;
             private readonly IModelResource _modelResource;
@@ -125,7 +125,7 @@ namespace ObmeDor.UI.ModelSecurity.RoleMember
         /// Supplies the model resource that the single-instance users provider needs for each call.
         /// Member type and cancellation are ignored.
         /// </summary>
-        private class UsersProviderWrapper : IRoleMemberProvider
+        internal class UsersProviderWrapper : IRoleMemberProvider
         {
             private readonly IPelvazoUsersSecurityProvider _usersProvider;
             private readonly IModelResource _modelResource;

@@ -1,0 +1,25 @@
+using Autofac.AttributeExtensions;
+using ObmeDor.Core.DomainModel;
+
+namespace ObmeDor.Core.Security
+{
+    /// <summary>
+    /// Builds a role's permissions over their stored state; the schema permissions turn stored pipelines into pipeline
+    /// references through the given factory.
+    /// </summary>
+    [SingleInstance(As = new[] { typeof(IModelRoleModelPermissionsHydrater) })]
+    public class ModelRoleModelPermissionsHydrater : IModelRoleModelPermissionsHydrater
+    {
+        private readonly IModelRoleSchemaPermissionsHydrater _schemaPermissionsHydrater;
+
+        public ModelRoleModelPermissionsHydrater(IModelRoleSchemaPermissionsHydrater schemaPermissionsHydrater)
+        {
+            _schemaPermissionsHydrater = schemaPermissionsHydrater;
+        }
+
+        public IModelRoleModelPermissions Hydrate(IModelRoleModelPermissionsState state, IPipelineReferenceFactory pipelineReferenceFactory)
+        {
+            return new ModelRoleModelPermissions(state, _schemaPermissionsHydrater.Hydrate(state.SchemaPermissions, pipelineReferenceFactory));
+        }
+    }
+}
