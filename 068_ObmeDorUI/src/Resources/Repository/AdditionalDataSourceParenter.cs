@@ -1,5 +1,6 @@
 using ObmeDor.UI.Commands;
 using System;
+using Autofac.AttributeExtensions;
 using System.Collections.Generic;
 using System.Linq;
 using GarmeFen.Core.Persistence;
@@ -10,6 +11,8 @@ using ObmeDor.UI.Helper;
 
 namespace ObmeDor.UI.Resources.Repository;
 
+// Its interface sits in ObmeDor.UI.Commands, so the IFoo -> Foo convention misses it (DeleteDataSourceCommand).
+[InstancePerDependency(As = new[] { typeof(IAdditionalDataSourceParenter) })]
 public class AdditionalDataSourceParenter(
     IModelSubResourcePropertiesProvider modelSubResourcePropertiesProvider,
     IUserResourceService resourceService,

@@ -1,4 +1,5 @@
 using System;
+using Autofac.AttributeExtensions;
 using System.Threading;
 using System.Threading.Tasks;
 using ObmeDor.Core.DomainModel.Pipelines.StepCascaders;
@@ -13,6 +14,8 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Updaters.CalculatedColumnUpdaters
     /// Recomputes what a calculated column's expression produces, then invalidates data info on
     /// this step and on the steps after it.
     /// </summary>
+    // Its interface sits in the parent namespace, so the IFoo -> Foo convention misses it.
+    [InstancePerDependency(As = new[] { typeof(ICalculatedColumnExpressionApplier) })]
     public class CalculatedColumnExpressionApplier : ICalculatedColumnExpressionApplier
     {
         private readonly ICalculatedColumnTypeUpdater _typeUpdater;
