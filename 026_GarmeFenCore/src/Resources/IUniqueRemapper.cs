@@ -7,5 +7,7 @@ namespace GarmeFen.Core.Resources
     /// </summary>
     public interface IUniqueRemapper
     {
+        /// <summary>Points the resource's references to uniques at their new ids (old id to new id).</summary>
+        void Remap(System.Collections.Generic.IReadOnlyDictionary<System.Guid, System.Guid> remappedUniqueIds, Resource resource);
     }
 }
