@@ -148,6 +148,16 @@ namespace GarmeFen.Core.Localization
             }
         }
 
+        /// <summary>Takes one culture's translation out (the default culture value stays).</summary>
+        public void RemoveTranslation(string cultureName)
+        {
+            if (cultureName == DefaultCultureName) return;
+            lock (_values)
+            {
+                _values.Remove(cultureName);
+            }
+        }
+
         public void SetDefaultCultureValue(string value)
         {
             _resx = null;

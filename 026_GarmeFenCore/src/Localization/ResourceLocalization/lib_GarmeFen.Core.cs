@@ -36,6 +36,7 @@ namespace GarmeFen.Core.Localization.ResourceLocalization
         public System.Collections.Generic.List<GarmeFen.Core.Localization.ResourceLocalization.ResourceLocalizationRow> Rows { get; set; }
     }
 
+    [Autofac.AttributeExtensions.SingleInstance(As = new[] { typeof(GarmeFen.Core.Localization.ResourceLocalization.IResourceSetLocalizationExporter) })]
     public class ResourceSetLocalizationExporter : GarmeFen.Core.Localization.ResourceLocalization.IResourceSetLocalizationExporter
     {
         public byte[] Export(System.Collections.Generic.IEnumerable<GarmeFen.Core.Localization.ResourceLocalization.ResourceLocalizationSet> resourceLocalizationSets, System.Globalization.CultureInfo culture)
