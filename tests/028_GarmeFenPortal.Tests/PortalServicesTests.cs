@@ -58,6 +58,22 @@ namespace GarmeFen.Portal.Tests
             }
         }
 
+        // The translation controller's localization services now have classes; an image summary builder keyed by two blob
+        // types (two ImplementationFor attributes) registers under both.
+        [Fact]
+        public void ThePortalContainerResolvesTheTranslationControllerAndKeysTheImageSummaryBuilderByBothBlobTypes()
+        {
+            var container = PortalContainer();
+            InRequest(container, scope =>
+            {
+                Assert.NotNull(scope.Resolve<TranslationController>());
+                var builders = scope.Resolve<IIndex<Type, GarmeFen.Portal.Models.Blobs.IBlobResourceSummaryBuilder>>();
+                Assert.IsType<GarmeFen.Portal.Models.Blobs.ImageBlobResourceSummaryBuilder>(builders[typeof(GarmeFen.Resources.Blobs.ImageBlob)]);
+                Assert.IsType<GarmeFen.Portal.Models.Blobs.ImageBlobResourceSummaryBuilder>(builders[typeof(GarmeFen.Resources.Blobs.SvgBlob)]);
+                return 0;
+            });
+        }
+
         // The controllers whose services had no class now resolve as the portal builds them.
         [Fact]
         public void ThePortalContainerResolvesTheUpgradeDiagnosticsAndTemplateExplorerControllers()
