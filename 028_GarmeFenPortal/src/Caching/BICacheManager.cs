@@ -13,8 +13,8 @@ using Pelvazo.Threading;
 namespace GarmeFen.Portal.Caching
 {
     /// <summary>
-    /// Single instance, and the constructor reads HttpContext.Current.Cache, so it must first be
-    /// resolved while a request context exists.
+    /// Single instance over the application's cache (the request's cache where a request context
+    /// exists; a repeated task may resolve it first, off any request).
     /// </summary>
     [SingleInstance(As = new[] { typeof(ICacheManager) })]
     public class BICacheManager : ICacheManager
@@ -24,7 +24,7 @@ namespace GarmeFen.Portal.Caching
         public BICacheManager(CacheTimeoutMinutes cacheTimeoutMinutes)
         {
             _cacheTimeoutMinutes = cacheTimeoutMinutes;
-            _cache = HttpContext.Current.Cache;
+            _cache = HttpContext.Current?.Cache ?? HttpRuntime.Cache;
         }
 
         // Configured minutes below 1 are raised to 1, so items never expire at once; e.g. 0 gives
