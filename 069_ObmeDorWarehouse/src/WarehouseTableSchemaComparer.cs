@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Autofac.AttributeExtensions;
 using System.Linq;
 using ObmeDor.Core.Relational;
 
@@ -8,6 +9,7 @@ namespace ObmeDor.Warehouse
     /// Compares a warehouse table's existing schema with the one wanted: columns (by name, through
     /// <see cref="WarehouseColumnComparer"/>), unique constraints and the primary key's clustering.
     /// </summary>
+    [InstancePerDependency(As = new[] { typeof(IWarehouseTableSchemaComparer) })]
     public class WarehouseTableSchemaComparer : IWarehouseTableSchemaComparer
     {
         private readonly WarehouseColumnComparer _columnComparer;

@@ -19,7 +19,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Steps.Rest;
 /// values of the step's input that have no row yet are sent to the endpoint; the answers go through
 /// a temp table into the result table, hashing the inputs the result table stores hashed.
 /// </summary>
-[SingleInstance(As = [typeof(IRestResultTableMaterializer)])]
+[InstancePerDependency(As = [typeof(IRestResultTableMaterializer)])]
 public class RestResultTableMaterializer : IRestResultTableMaterializer
 {
     private readonly IPipelineWarehouseTableIds pipelineWarehouseTableIds;
