@@ -2,6 +2,7 @@ using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Jobs;
 using System.Collections.Generic;
 using System.Linq;
+using Autofac.AttributeExtensions;
 using GarmeFen.Core;
 using GarmeFen.Core.Resources.DataSources;
 using GarmeFen.Core.Settings.New;
@@ -15,6 +16,7 @@ namespace ObmeDor.Core.DomainModel.Processing.Jobs;
 /// <summary>
 /// Factory for creating <see cref="IProcessJob"/> instances.
 /// </summary>
+[InstancePerDependency(As = new[] { typeof(IProcessJobFactory) })]
 internal class ProcessJobFactory : IProcessJobFactory
 {
     private readonly IReadOnlyModel _model;
