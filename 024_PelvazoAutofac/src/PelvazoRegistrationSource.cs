@@ -204,12 +204,12 @@ namespace Pelvazo.Autofac
 
             private static void RegisterAsKeyedImplementation(Type type, IRegistrationBuilder<object, ConcreteReflectionActivatorData, SingleRegistrationStyle> registrationBuilder)
             {
-                var implementationFor = type.GetCustomAttribute<ImplementationForAttribute>();
+                var implementationFors = type.GetCustomAttributes<ImplementationForAttribute>();
                 foreach (var interfaceType in ImplementedCollectionInterfaces(type))
                 {
                     // Every key in KeyedBy is paired with every collection interface; two keys and
                     // three interfaces give six keyed services.
-                    foreach (var key in implementationFor.KeyedBy)
+                    foreach (var key in implementationFors.SelectMany(i => i.KeyedBy))
                     {
                         registrationBuilder.Keyed(key, interfaceType);
                     }
