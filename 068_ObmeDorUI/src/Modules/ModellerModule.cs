@@ -123,6 +123,7 @@ namespace ObmeDor.UI.Modules
 			builder.RegisterType<ModelConnectionProvider>().As<IModelConnectionProvider>()
 				.InstancePerLifetimeScope();
 			builder.RegisterType<ModelSubResourcePropertiesProvider>().As<IModelSubResourcePropertiesProvider>();
+			builder.RegisterType<UnpublishedValidatedSolutionFolderWithErrorsProvider>().As<IValidatedSolutionFolderWithErrorsProvider>();
 
 			builder.RegisterType<ModelServerProvider>().As<IModelServerProvider>().InstancePerLifetimeScope();
 			builder.RegisterType<ModelWarehouseServerProvider>().As<IWarehouseServerProvider>();

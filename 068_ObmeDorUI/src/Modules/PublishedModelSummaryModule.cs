@@ -28,6 +28,7 @@ namespace ObmeDor.UI.Modules
             builder.RegisterType<PublishedDataSourceReferenceFactory>().As<IDataSourceReferenceFactory>();
             builder.RegisterType<PublishedMutableProcessScriptReferenceFactory>().As<IMutableProcessScriptReferenceFactory>();
             builder.RegisterType<PublishedModelSubResourcePropertiesProvider>().As<IModelSubResourcePropertiesProvider>();
+            builder.RegisterType<PublishedValidatedSolutionFolderWithErrorsProvider>().As<IValidatedSolutionFolderWithErrorsProvider>();
         }
     }
 }

@@ -25,6 +25,7 @@ public class ModelProcessingModule
     {
         builder.RegisterType<PublishedPipelineReferenceFactory>().As<IPipelineReferenceFactory>();
         builder.RegisterType<PublishedModelSubResourcePropertiesProvider>().As<IModelSubResourcePropertiesProvider>();
+        builder.RegisterType<PublishedValidatedSolutionFolderWithErrorsProvider>().As<IValidatedSolutionFolderWithErrorsProvider>();
 
         builder.RegisterType<PublishedDataSourceReferenceFactory>().As<IDataSourceReferenceFactory>();
         builder.RegisterType<PublishedMutableProcessScriptReferenceFactory>().As<IMutableProcessScriptReferenceFactory>();
