@@ -8,5 +8,10 @@ namespace Pelvazo.DataSource.Api.Metadata.Model
         Free,
         Standard,
         Advanced,
+
+        // Not produced by this version's metadata (DataSourceMetadataBuilder maps only the three levels above); the
+        // modeller's licence counts name them, so a package is never taken as unknown or unlicensed.
+        Unknown,
+        Unlicensed,
     }
 }

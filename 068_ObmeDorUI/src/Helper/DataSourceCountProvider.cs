@@ -98,7 +98,7 @@ public class DataSourceCountProvider : IDataSourceCountProvider
         DataSourcePackageId dataSourcePackageId,
         CancellationToken cancellationToken
     ) =>
-        decayingCache.GetOrAdd(
+        decayingCache.GetOrAdd<ILatestDataSourceMetadataProvider, Pelvazo.DataSource.Api.Metadata.Model.IDataSourceMetadataModel?>(
             $"dataSourceMetadata:{dataSourcePackageId}",
             CacheDependencies.ExternalServices,
             p => LatestMetadata(p, dataSourcePackageId, cancellationToken),

@@ -156,7 +156,7 @@ public class DataSourceTypeDescriptorProvider : IDataSourceTypeDescriptorProvide
     private DataSourceTypeDescriptor GetDescriptor(DataSourcePackageId packageId, IDataSourceMetadataModel dataSourceMetadataModel, SupportedProcessorArchitecture architecture, bool isLicensed)
         => new()
         {
-            Name = dataSourceMetadataModel.Name + (architecture == SupportedProcessorArchitecture.Any32Bit ? " (32 bit)" : ""),
+            Name = dataSourceMetadataModel.Name + (architecture == SupportedProcessorArchitecture.X86 ? " (32 bit)" : ""),
             Category = dataSourceMetadataModel.Group,
             ProcessorArchitecture = architecture.ConvertByName<Models.DataSource.SupportedProcessorArchitecture>(),                 
             IconUrl = DataSourceIconUrl(packageId),
