@@ -57,7 +57,7 @@ namespace GarmeFen.Core.Tests
             Mock.Get(resources).Setup(s => s.GetResourceForWrite(moved.Id)).Returns(moved);
             var transaction = new MoveResourceTransaction(repository.Object, resources);
 
-            Assert.ThrowsAny<Exception>(() => transaction.MoveResources(new[] { moved.Id }, destination, ConflictResolution.Abort));
+            Assert.Throws<InvalidClipboardOperationException>(() => transaction.MoveResources(new[] { moved.Id }, destination, ConflictResolution.Abort));
             repository.Verify(r => r.SystemMove(It.IsAny<Resource>(), It.IsAny<Resource>()), Times.Never);
 
             transaction.MoveResources(new[] { moved.Id }, destination, ConflictResolution.MergeAndOverwrite);

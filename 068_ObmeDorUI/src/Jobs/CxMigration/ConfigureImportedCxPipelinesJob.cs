@@ -271,15 +271,15 @@ namespace ObmeDor.UI.Jobs.CxMigration
 
         private static FlexibleRelationshipState CreateRelationship(string relationshipName, IPipelineReferenceState targetPipeline, IClauseGroupState<IRelationshipClauseState> clauseGroup)
         {
-            // Imported relationships get a fresh id, a fixed description, pipeline origin and a
+            // Imported relationships get a fresh id, a fixed description, the user-added origin and a
             // weight of 1.0.
             return new FlexibleRelationshipState(new RelationshipId(Guid.NewGuid()), new GarmeFen.Core.Localization.LocalizableString(relationshipName), new GarmeFen.Core.Localization.LocalizableString(CxMigrationText.ImportedRelationshipDescription), targetPipeline, clauseGroup, Core.Relational.Profiling.RelationshipOrigin.UserAdded, 1.0);
         }
 
         private static CubeRelationshipState CreateRelationship(string relationshipName, IPipelineReferenceState targetPipeline, IEnumerable<ICubeRelationshipMapping> mappings)
         {
-            // Cube relationships are created enabled, without a reverse relationship, and with a
-            // cardinality of one-or-many.
+            // Cube relationships are created active, not as attribute relationships, and many-to-one
+            // (each row relates to one primary-key row).
             return new CubeRelationshipState(new RelationshipId(Guid.NewGuid()), new GarmeFen.Core.Localization.LocalizableString(relationshipName), new GarmeFen.Core.Localization.LocalizableString(CxMigrationText.ImportedRelationshipDescription), targetPipeline, mappings, Core.Relational.Profiling.RelationshipOrigin.UserAdded, 1.0, null, isActive: true, RelationshipCardinality.ManyToOne, isAttributeRelationship: false);
         }
 
