@@ -92,7 +92,7 @@ namespace GarmeFen.Core.Resources
                     Create(item, parentId, option, plan, names);
                     continue;
                 }
-                if (IsConflictingResource(incoming)) plan.Clashes.Add(incoming.Name?.Value);
+                if (ResourceCollectionOperations.IsConflictingResource(incoming)) plan.Clashes.Add(incoming.Name?.Value);
 
                 if (option == ConflictResolution.RenameRoot && isRoot || option == ConflictResolution.MergeAndRename && !BothFolders(clash, incoming))
                 {
@@ -143,8 +143,6 @@ namespace GarmeFen.Core.Resources
         }
 
         private static bool BothFolders(Resource existing, Resource incoming) => existing is Folder && incoming is Folder;
-
-        private static bool IsConflictingResource(Resource resource) => !ResourceTypeInfoManager.Instance.GetTypeInfo(resource.GetType()).CanBePastedWithoutConflict;
 
         private class Plan
         {

@@ -34,7 +34,7 @@ namespace GarmeFen.Core.Resources
             if (conflictResolution == ConflictResolution.Abort)
             {
                 var existingNames = ChildrenByName(destination.Id).Keys;
-                var clashes = resources.Where(r => existingNames.Contains(r.NameConflictKey) && IsConflictingResource(r)).ToList();
+                var clashes = resources.Where(r => existingNames.Contains(r.NameConflictKey) && ResourceCollectionOperations.IsConflictingResource(r)).ToList();
                 if (clashes.Any())
                     throw new InvalidClipboardOperationException($"Resources named like {string.Join(", ", clashes.Select(r => r.Name?.Value))} exist under '{destination.Id}'", CoreResourceText.Message_SelectedItemsCannotBePasted);
             }
@@ -99,7 +99,5 @@ namespace GarmeFen.Core.Resources
         private Dictionary<string, Resource> ChildrenByName(Guid parentId) => ChildResources(parentId).GroupBy(r => r.NameConflictKey).ToDictionary(g => g.Key, g => g.First());
 
         private static bool BothFolders(Resource existing, Resource incoming) => existing is Folder && incoming is Folder;
-
-        private static bool IsConflictingResource(Resource resource) => !ResourceTypeInfoManager.Instance.GetTypeInfo(resource.GetType()).CanBePastedWithoutConflict;
     }
 }

@@ -82,7 +82,7 @@ namespace GarmeFen.Core.Resources
         /// <summary>
         /// Types marked CanBePastedWithoutConflict are never reported as conflicts.
         /// </summary>
-        private static bool IsConflictingResource(Resource resource)
+        internal static bool IsConflictingResource(Resource resource)
         {
             var typeInfo = ResourceTypeInfoManager.Instance.GetTypeInfo(resource.GetType());
             return !typeInfo.CanBePastedWithoutConflict;
