@@ -1,7 +1,4 @@
 using System;
-using System.IO;
-using System.Web;
-using System.Web.SessionState;
 using GarmeFen.Core.Resources;
 using GarmeFen.Portal.Controls;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards;
@@ -9,7 +6,6 @@ using GarmeFen.Portal.Modules;
 using GarmeFen.Resources.Dashboards;
 using GarmeFen.Resources.Slicers;
 using GarmeFen.Resources.Themes;
-using Moq;
 using Xunit;
 using CellComponent = GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Dashboards.Cell;
 
@@ -18,30 +14,8 @@ namespace GarmeFen.Portal.Tests
     // The Web Forms dashboard designer keeps each cell in a child pocket of the dashboard's: the cell's pocket holds
     // its resource and the cell's colours over the dashboard's, which the cell's view state takes from the pocket.
     [Collection("PortalStatics")]
-    public class DashboardCellManagerTests : IDisposable
+    public class DashboardCellManagerTests : WebFormsSessionTests
     {
-        private readonly IResourceTypeInfoManager _typeInfos = ResourceTypeInfoManager.Instance;
-        private readonly HttpContext _context = HttpContext.Current;
-
-        public DashboardCellManagerTests()
-        {
-            var builder = new Pelvazo.DependencyInjection.Autofac.AutofacContainerBuilder();
-            builder.RegisterInstance(Mock.Of<Pelvazo.Reflection.Assemblies.IPelvazoAssemblyProvider>(p =>
-                p.Assemblies == new[] { typeof(Resource).Assembly, typeof(Theme).Assembly })).As<Pelvazo.Reflection.Assemblies.IPelvazoAssemblyProvider>();
-            builder.RegisterAttributedClasses(typeof(Resource).Assembly, typeof(Theme).Assembly);
-            ResourceTypeInfoManager.Instance = builder.Build().Resolve<IResourceTypeInfoManager>();
-
-            HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(TextWriter.Null));
-            SessionStateUtility.AddHttpSessionStateToContext(HttpContext.Current, new HttpSessionStateContainer("session", new SessionStateItemCollection(),
-                new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
-        }
-
-        public void Dispose()
-        {
-            ResourceTypeInfoManager.Instance = _typeInfos;
-            HttpContext.Current = _context;
-        }
-
         [Fact]
         public void A_cells_pocket_keeps_the_cells_colours_over_the_dashboards()
         {

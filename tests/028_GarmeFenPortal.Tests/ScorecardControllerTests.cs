@@ -1,8 +1,5 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Web;
-using System.Web.SessionState;
 using GarmeFen.Core.Resources;
 using GarmeFen.Portal.Controls;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards;
@@ -18,31 +15,8 @@ namespace GarmeFen.Portal.Tests
     // The scorecard designer's items placeholder (the Web Forms ScorecardController over the view's state pocket): a
     // tab dropped on a group's tab moves that item under the group; the root tab can't go to the bin.
     [Collection("PortalStatics")]
-    public class ScorecardControllerTests : IDisposable
+    public class ScorecardControllerTests : WebFormsSessionTests
     {
-        private readonly IResourceTypeInfoManager _typeInfos = ResourceTypeInfoManager.Instance;
-        private readonly HttpContext _context = HttpContext.Current;
-
-        // Resources look their type info up on construction (as CellSetControllerTests sets it up).
-        public ScorecardControllerTests()
-        {
-            var builder = new Pelvazo.DependencyInjection.Autofac.AutofacContainerBuilder();
-            builder.RegisterInstance(Mock.Of<Pelvazo.Reflection.Assemblies.IPelvazoAssemblyProvider>(p =>
-                p.Assemblies == new[] { typeof(Resource).Assembly, typeof(Theme).Assembly })).As<Pelvazo.Reflection.Assemblies.IPelvazoAssemblyProvider>();
-            builder.RegisterAttributedClasses(typeof(Resource).Assembly, typeof(Theme).Assembly);
-            ResourceTypeInfoManager.Instance = builder.Build().Resolve<IResourceTypeInfoManager>();
-
-            HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(TextWriter.Null));
-            SessionStateUtility.AddHttpSessionStateToContext(HttpContext.Current, new HttpSessionStateContainer("session", new SessionStateItemCollection(),
-                new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
-        }
-
-        public void Dispose()
-        {
-            ResourceTypeInfoManager.Instance = _typeInfos;
-            HttpContext.Current = _context;
-        }
-
         [Fact]
         public void A_tab_dropped_on_a_group_moves_under_it_and_the_root_stays()
         {
