@@ -45,5 +45,7 @@ namespace GarmeFen.Core.Persistence.Sql
         public Table<StoredPolicy> Policies => GetTable<StoredPolicy>();
         public Table<StoredRole> Roles => GetTable<StoredRole>();
         public Table<StoredProfile> Profiles => GetTable<StoredProfile>();
+        public Table<ActivityLog> ActivityLogs => GetTable<ActivityLog>();
+        public Table<StoredContent> InstalledContents => GetTable<StoredContent>();
     }
 }
