@@ -1,6 +1,7 @@
 -- 0004: the activity log (028 ActivityLogRepository over SqlActivityLogRepository: one row per timed activity, pruned
 -- in batches by PersistenceCleaner) and the installed content versions (SqlContentRepository: found by id, or by type
--- name, content key and version).
+-- name, content key and version); and the application log (028 ZentaRelSink bulk-copies its rows by column position,
+-- in this column order; SqlApplicationLogRepository reads and prunes it).
 IF OBJECT_ID(N'[dbo].[ActivityLog]') IS NULL
 CREATE TABLE [dbo].[ActivityLog] (
     [Id] BigInt IDENTITY(1,1) NOT NULL,
@@ -28,4 +29,16 @@ CREATE TABLE [dbo].[InstalledContent] (
     [InstalledAt] DateTimeOffset NOT NULL,
     [Data] VarBinary(MAX) NOT NULL,
     CONSTRAINT [PK_InstalledContent] PRIMARY KEY ([Id])
+);
+
+IF OBJECT_ID(N'[dbo].[ApplicationLog]') IS NULL
+CREATE TABLE [dbo].[ApplicationLog] (
+    [Code] Int NOT NULL,
+    [Severity] NVarChar(50) NOT NULL,
+    [Message] NVarChar(MAX) NULL,
+    [DateTime] DateTimeOffset NOT NULL,
+    [Details] NVarChar(MAX) NULL,
+    [Id] UniqueIdentifier NOT NULL,
+    [MessageTemplate] NVarChar(MAX) NULL,
+    CONSTRAINT [PK_ApplicationLog] PRIMARY KEY ([Id])
 );
