@@ -4,6 +4,9 @@ using Pelvazo.Web.Core.Commands;
 using ObmeDor.UICommon.Validation;
 using ObmeDor.Core.Relational;
 using ObmeDor.Core.DomainModel.Pipelines;
+using ObmeDor.Core.Analytics;
+using ObmeDor.Core.DomainModel.Parameters;
+using Pelvazo.Utilities;
 
 namespace ObmeDor.UI.Commands
 {
@@ -12,11 +15,16 @@ namespace ObmeDor.UI.Commands
     {
         private IValidationRunner validationRunner;
         private IPipeline pipeline;
+        private ILinkTemplateResolver linkTemplateResolver;
+        private IPipelineParametersProvider parametersProvider;
 
-        public ColumnAddLinkFormatAttributeCommand(IValidationRunner validationRunner, IPipeline pipeline)
+        public ColumnAddLinkFormatAttributeCommand(IValidationRunner validationRunner, IPipeline pipeline,
+            ILinkTemplateResolver linkTemplateResolver, IPipelineParametersProvider parametersProvider)
         {
             this.validationRunner = validationRunner;
             this.pipeline = pipeline;
+            this.linkTemplateResolver = linkTemplateResolver;
+            this.parametersProvider = parametersProvider;
         }
 
         public string ColumnId { get; set; }
@@ -36,8 +44,14 @@ namespace ObmeDor.UI.Commands
                 {
                     // Throws if ColumnId has no entry in Analytics; the format column is
                     // referenced by the column object found above, not by raw id.
-                    this.pipeline.Analytics[new ColumnId(this.ColumnId)].AttributeAnalytics.AddLinkFormatAttribute(
-                        new LocalColumnReference(formatColumn));
+                    // Link formats are keyed by token here: the column fills the first token of the
+                    // column's link template that has no column yet; with none free nothing is added.
+                    var attributeAnalytics = this.pipeline.Analytics[new ColumnId(this.ColumnId)].AttributeAnalytics;
+                    var token = (this.linkTemplateResolver.Resolve(attributeAnalytics, new ParameterResolver(this.parametersProvider.ParametersFor(this.pipeline)))
+                        .Safe(NamedLinkTemplateConverter.ExtractTokens) ?? new string[0])
+                        .FirstOrDefault(t => !attributeAnalytics.LinkFormatAttributes.ContainsKey(t));
+                    if (token != null)
+                        attributeAnalytics.SetLinkFormat(token, new LocalColumnReference(formatColumn));
                 }
             });
         }

@@ -65,7 +65,7 @@ namespace ObmeDor.UI.Resources
             ConflictResolution conflictResolution)
         {
             // Merging is tried only when the user chose to keep the existing resource.
-            var conflictsResolved = conflictResolution == ConflictResolution.Keep
+            var conflictsResolved = conflictResolution == ConflictResolution.MergeWithConflicts
                                     && ResolveConflicts(resource);
             var resetCountMeasureNameIfRequired = ResetCountMeasureNameIfRequired(resource);
 
@@ -177,8 +177,8 @@ namespace ObmeDor.UI.Resources
                 {
                     // The last two of the four returned versions are not needed here.
                     var (baseVersion, previousVersion, _, _) =
-                        resourceHistoryRepository.GetConflictVersions<PipelineResource>(pipelineResource,
-                            user.User);
+                        resourceHistoryRepository.GetConflictVersions<PipelineResource>(pipelineResource.Id,
+                            DateTimeOffset.Now, user.User);
 
                     if (baseVersion == null)
                     {
