@@ -45,4 +45,22 @@ public class ColumnRemoveLinkFormatAttributeCommandTests
 
         Assert.Equal(new[] { "id" }, attributeAnalytics.LinkFormatAttributes.Keys.ToArray());
     }
+
+    [Fact]
+    public void Adding_a_format_column_binds_it_to_the_first_token_of_the_template_without_a_column()
+    {
+        var attributeAnalytics = new AttributeAnalytics { CustomLinkTemplate = "https://example.test/{id}/{name}" };
+        attributeAnalytics.SetLinkFormat("id", new LocalColumnReference(new ColumnId("Code"), new DisplayName("Code"), new DatabaseName("Code")));
+        var pipeline = new Mock<IPipeline>();
+        pipeline.Setup(p => p.Analytics[new ColumnId("Link")]).Returns(Mock.Of<IColumnAnalytics>(a => a.AttributeAnalytics == attributeAnalytics));
+        var nameColumn = Mock.Of<IColumn>(c => c.Id == new ColumnId("Name") && c.Name.Display == new DisplayName("Name") && c.Name.Database == new DatabaseName("Name"));
+        pipeline.Setup(p => p.Schema.Columns).Returns(new[] { nameColumn });
+
+        new ColumnAddLinkFormatAttributeCommand(new ValidationRunner(Mock.Of<IViewStateValidationManager>(), Mock.Of<ILogger>()), pipeline.Object,
+                new LinkTemplateResolver(), Mock.Of<IPipelineParametersProvider>())
+            { ColumnId = "Link", FormatColumnId = "Name" }.Execute();
+
+        Assert.Equal(new[] { "id", "name" }, attributeAnalytics.LinkFormatAttributes.Keys.OrderBy(k => k).ToArray());
+        Assert.Equal(new ColumnId("Name"), attributeAnalytics.LinkFormatAttributes["name"].ColumnId);
+    }
 }
