@@ -14,6 +14,7 @@ using GarmeFen.Portal.Helpers.PublicationRules;
 using GarmeFen.Resources;
 using GarmeFen.Resources.PublicationRules;
 using GarmeFen.Resources.RichTextObjects;
+using Pelvazo.Exceptions;
 using Pelvazo.Text;
 using Pelvazo.Threading;
 
@@ -62,25 +63,19 @@ namespace GarmeFen.Portal.Helpers.Email
         {
           // Cultures are resolved per recipient, so attachment and body for each recipient are
           // localized independently.
-          CultureSet cultureSet = RecipientCultures(recipient, from, resourceReference.Organization.OrganizationId);
+          CultureSet cultureSet = RecipientCultures(recipient.User, from, organization.TypedId);
 
-          IResourceAttachmentDispatcher attachmentDispatcher = attachmentDispatcherCreator.Create(resourceReference.AbsoluteResourcePath, fileFormat, recipient);
+          ContentBasedEmailInfo distributionInfo;
+          // The attachment and the message are made under the attachment context (the sender's security, the
+          // recipient's cultures); the context is process-wide, so it ends before the first await.
+          using (AttachmentGenerationContext.BuildContext(cultureSet, from, from, recipient.Caption, organization))
+          {
+            IFile attachment = attachmentDispatcherCreator.GetGenerator(attachmentResource, fileFormat, from).Create(attachmentResource);
 
-          AttachmentGenerationContext attachmentGenerationContext = new AttachmentGenerationContext(
-            recipient,
-            from,
-            organization,
-            resourceReference,
-            attachmentResource,
-            attachmentDispatcher,
-            fileFormat,
-            cultureSet);
+            string resolvedContent = evaluatorFactory.Create(message, attachmentResource, embedImages: true).Evaluate();
 
-          // The message is resolved through the attachment context, which is where the attachments
-          // collected below are produced.
-          RichText resolvedContent = await evaluatorFactory.ForResource(attachmentGenerationContext).Resolve(message, cancellationToken).ConfigureAwait(false);
-
-          TemplateBasedEmailInfo distributionInfo = new TemplateBasedEmailInfo(fileFormat, recipient.Recipient.ActiveEmail, subject, resolvedContent, from.ActiveEmail, attachmentGenerationContext.Attachments);
+            distributionInfo = new ContentBasedEmailInfo(recipient.EmailAddress, subject, resolvedContent, from.ActiveEmail, attachment == null ? [] : [attachment], message.InlineImages);
+          }
 
           await emailDistributor.DistributeSafe(distributionInfo, cancellationToken).ConfigureAwait(false);
         }
@@ -88,7 +83,7 @@ namespace GarmeFen.Portal.Helpers.Email
         {
           // Failure details go to the sender rather than the recipient; DistributeSafe swallows
           // its own errors, so this catch never throws again.
-          await SendFailureNotification(from, recipient.Recipient.ActiveEmail, subject, e.ToLongString(), cancellationToken).ConfigureAwait(false);
+          await SendFailureNotification(from, recipient.EmailAddress, subject, e.GetTextVerbose(), cancellationToken).ConfigureAwait(false);
         }
       }));
     }
