@@ -24,6 +24,8 @@ namespace ObmeDor.SerializationModel
 		public SModelProcessOptions ModelProcessOptions { get; set; }
 		public bool DeployCalculations { get; set; }
 		public SODataUserCredentials ReportingUserCredentials { get; set; }
+		public STableauOptions TableauOptions { get; set; }
+		public STableauReaderCredentials TableauReaderCredentials { get; set; }
 		public SSemanticLayerType SemanticLayerType { get; set; }
 		/// <summary>
 		/// Kept as a plain number alongside the known source dimensions.

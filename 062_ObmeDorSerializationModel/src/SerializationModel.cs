@@ -62,6 +62,7 @@ namespace ObmeDor.SerializationModel
         /// </summary>
         public SCubeServer Cube { get; set; }
         public SWarehouseServer Warehouse { get; set; }
+        public STableauServer Tableau { get; set; }
     }
 
     public abstract class SCubeServer

@@ -8,6 +8,7 @@ using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Processing;
 using ObmeDor.Core.DomainModel.Processing.Scripts;
 using ObmeDor.Core.Jobs;
+using ObmeDor.Core.Tableau;
 using ObmeDor.SqlGraph;
 
 namespace ObmeDor.Core.DomainModel
@@ -32,6 +33,8 @@ namespace ObmeDor.Core.DomainModel
         new ModelProfileOptions ProfileOptions { get; }
         EnableOData EnableOData { get; set; }
         ODataUserCredentials ODataUserCredentials { get; set; }
+        TableauOptions TableauOptions { get; set; }
+        TableauReaderCredentials TableauReaderCredentials { get; set; }
         SemanticLayerType SemanticLayerType { get; set; }
         /// <summary>
         /// SourceDimensionsVersion is stored so models saved with older source dimension layouts

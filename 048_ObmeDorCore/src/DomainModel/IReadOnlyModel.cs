@@ -7,6 +7,7 @@ using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Processing;
 using ObmeDor.Core.DomainModel.Processing.Scripts;
 using ObmeDor.Core.Source;
+using ObmeDor.Core.Tableau;
 using System.Collections.Generic;
 
 namespace ObmeDor.Core.DomainModel
@@ -40,6 +41,8 @@ namespace ObmeDor.Core.DomainModel
         ModelProcessOptions ModelProcessOptions { get; }
         ModelProfileOptions ProfileOptions { get; }
         ODataUserCredentials ODataUserCredentials { get; }
+        TableauOptions TableauOptions { get; }
+        TableauReaderCredentials TableauReaderCredentials { get; }
         /// <summary>
         /// StorageEngine and SemanticLayerType decide which cube kind is published.
         /// </summary>

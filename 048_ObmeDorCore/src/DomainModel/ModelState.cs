@@ -9,6 +9,7 @@ using GarmeFen.Core.Resources.DataSources;
 using Pelvazo.Cryptography.Bouncy;
 using ObmeDor.Core.DomainModel.Parameters;
 using ObmeDor.Core.DomainModel.Processing;
+using ObmeDor.Core.Tableau;
 using ObmeDor.DataSource;
 using ObmeDor.SqlGraph;
 using Pelvazo.Primitives;
@@ -48,7 +49,10 @@ namespace ObmeDor.Core.DomainModel
                 SemanticLayerType.Tabular,
                 sourceDimensionsVersion,
                 ModelDefaults.DefaultMeasuresHaveNamePriorityInTabular
-                ) { }
+                )
+        {
+            TableauReaderCredentials = TableauReaderCredentials.Create(passwordGenerator);
+        }
 
         /// <summary>
         /// The full constructor the others chain to; the model converters (061 ModelConverter, 068
@@ -91,6 +95,7 @@ namespace ObmeDor.Core.DomainModel
             SemanticLayerType = semanticLayerType;
             SourceDimensionsVersion = sourceDimensionsVersion;
             MeasuresHaveNamePriorityInTabular = measuresHaveNamePriorityInTabular;
+            TableauOptions = TableauOptions.Default;
         }
        
         public static class ModelDefaults
@@ -130,6 +135,8 @@ namespace ObmeDor.Core.DomainModel
         public ModelProfileOptions ProfileOptions { get; }
         public EnableOData EnableOData { get; set; }
         public ODataUserCredentials ODataUserCredentials { get; set; }
+        public TableauOptions TableauOptions { get; set; }
+        public TableauReaderCredentials TableauReaderCredentials { get; set; }
 
         #region ProcessConfiguration
 

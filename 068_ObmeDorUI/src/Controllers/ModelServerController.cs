@@ -218,7 +218,7 @@ namespace ObmeDor.UI.Controllers
             
             // This must run after the update, because the update writes the edits into the current
             // state object, which is read here.
-            this.serverResource.Data = new ModelServerState(this.serverResource.Data.Cube, CreateWarehouseServer(connectionSettingsModel.WarehouseSettings.Type));
+            this.serverResource.Data = new ModelServerState(this.serverResource.Data.Cube, CreateWarehouseServer(connectionSettingsModel.WarehouseSettings.Type), this.serverResource.Data.Tableau);
         }
 
         /// <summary>
@@ -251,7 +251,7 @@ namespace ObmeDor.UI.Controllers
             // First update the existing settings so we don't lose any changes that we made before change this.
             this.modelServerConnectionAdapter.UpdateConnectionDetails(this.serverResource, connectionSettingsModel);
             
-            this.serverResource.Data = new ModelServerState(CreateCubeServer(connectionSettingsModel.CubeServerType), this.serverResource.Data.Warehouse);
+            this.serverResource.Data = new ModelServerState(CreateCubeServer(connectionSettingsModel.CubeServerType), this.serverResource.Data.Warehouse, this.serverResource.Data.Tableau);
         }
 
         /// <summary>

@@ -1,3 +1,6 @@
+using Pelvazo.Collections;
+using ObmeDor.Tableau.Server;
+
 namespace ObmeDor.UI.ModelServers
 {
     public interface IModelServerState
@@ -8,5 +11,9 @@ namespace ObmeDor.UI.ModelServers
         /// </summary>
         ICubeServerState Cube { get; }
         IWarehouseServerState Warehouse { get; }
+        /// <summary>
+        /// The Tableau server the model publishes to, if one is configured.
+        /// </summary>
+        Maybe<TableauServerConnection> Tableau { get; }
     }
 }

@@ -12,6 +12,7 @@ using ObmeDor.Core.DomainModel.Processing;
 using ObmeDor.Core.DomainModel.Processing.Scripts;
 using ObmeDor.Core.DomainModel.CommonDataModel;
 using ObmeDor.Core.Source;
+using ObmeDor.Core.Tableau;
 using ObmeDor.SqlGraph;
 using ObmeDor.UI.Resources.DomainReferences;
 using ObmeDor.UI.Resources.Repository;
@@ -229,6 +230,10 @@ namespace ObmeDor.UI.Resources
         public ModelProfileOptions ProfileOptions => State.ProfileOptions;
 
         public ODataUserCredentials ODataUserCredentials => State.ODataUserCredentials;
+
+        public TableauOptions TableauOptions => State.TableauOptions;
+
+        public TableauReaderCredentials TableauReaderCredentials => State.TableauReaderCredentials;
 
         /// <summary>
         /// Yields the enum's default value when the server resource or its data cannot be reached.

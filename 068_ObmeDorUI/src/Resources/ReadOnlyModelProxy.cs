@@ -12,6 +12,7 @@ using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Processing;
 using ObmeDor.Core.DomainModel.Processing.Scripts;
 using ObmeDor.Core.Source;
+using ObmeDor.Core.Tableau;
 using ObmeDor.SqlGraph;
 using ObmeDor.UI.Resources.DomainReferences;
 using StructureScriptAdapter = ObmeDor.Core.DomainModel.Processing.Scripts.StructureScriptAdapter;
@@ -154,6 +155,10 @@ namespace ObmeDor.UI.Resources
         public ModelProfileOptions ProfileOptions => _modelResource.Data.ProfileOptions;
 
         public ODataUserCredentials ODataUserCredentials => _modelResource.Data.ODataUserCredentials;
+
+        public TableauOptions TableauOptions => _modelResource.Data.TableauOptions;
+
+        public TableauReaderCredentials TableauReaderCredentials => _modelResource.Data.TableauReaderCredentials;
 
         /// <summary>
         /// Falls back to the enum's default value when no usable server is referenced.

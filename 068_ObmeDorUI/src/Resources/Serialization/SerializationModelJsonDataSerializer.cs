@@ -128,23 +128,38 @@ namespace ObmeDor.UI.Resources.Serialization
     public class ModelJsonDataSerializer : SerializationModelJsonDataSerializer<IModelState, SModel>
     {
         private readonly IModelConverter _converter;
+        private readonly UI.Serialization.ITableauOptionsConverter _tableauOptionsConverter;
+        private readonly ITableauReaderCredentialsConverter _tableauReaderCredentialsConverter;
 
         private ModelJsonDataSerializer()
         {
             _converter = SerializationContainer
                 .Container
                 .Resolve<IModelConverter>();
+            _tableauOptionsConverter = SerializationContainer.Container.Resolve<UI.Serialization.ITableauOptionsConverter>();
+            _tableauReaderCredentialsConverter = SerializationContainer.Container.Resolve<ITableauReaderCredentialsConverter>();
         }
 
 
         protected override SModel ConvertToSerializationModel(IModelState data)
         {
-            return _converter.ToSerializationModel(data);
+            var model = _converter.ToSerializationModel(data);
+            model.TableauOptions = _tableauOptionsConverter.ToSerializationModel(data.TableauOptions);
+            model.TableauReaderCredentials = _tableauReaderCredentialsConverter.ToSerializationModel(data.TableauReaderCredentials);
+            return model;
         }
 
+        /// <summary>
+        /// A model saved without Tableau settings keeps the defaults: the "Default" project and
+        /// newly generated reader credentials, as the V2019P2 upgrader gives older models.
+        /// </summary>
         protected override IModelState ConvertToDomainModel(SModel settings)
         {
-            return _converter.ToDomainModel(settings);
+            var model = _converter.ToDomainModel(settings);
+            model.TableauOptions = _tableauOptionsConverter.ToDomainModel(settings.TableauOptions) ?? model.TableauOptions;
+            model.TableauReaderCredentials = _tableauReaderCredentialsConverter.ToDomainModel(settings.TableauReaderCredentials)
+                                             ?? Core.Tableau.TableauReaderCredentials.Create(new Pelvazo.Cryptography.Bouncy.PasswordGenerator());
+            return model;
         }
 
         public static readonly ModelJsonDataSerializer Instance = new ModelJsonDataSerializer();

@@ -8,6 +8,7 @@ using Pelvazo.Collections;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Parameters;
 using ObmeDor.Core.DomainModel.Processing;
+using ObmeDor.Core.Tableau;
 using ObmeDor.SqlGraph;
 using ObmeDor.UI.Helper;
 
@@ -65,6 +66,8 @@ namespace ObmeDor.UI.Resources.SummaryBuilders
             public int SourceDimensionsVersion { get; set; }
             public EnableOData EnableOData { get; set; } = new EnableOData(false);
             public ODataUserCredentials ODataUserCredentials { get; set; } = new ODataUserCredentials(string.Empty);
+            public TableauOptions TableauOptions { get; set; } = TableauOptions.Default;
+            public TableauReaderCredentials TableauReaderCredentials { get; set; } = new TableauReaderCredentials(string.Empty, string.Empty);
             public IReadOnlyList<ProcessConfiguration> ProcessConfigurations { get; set; } = Array.Empty<ProcessConfiguration>();
             public MeasuresHaveNamePriorityInTabular MeasuresHaveNamePriorityInTabular { get; set; } = ModelState.ModelDefaults.DefaultMeasuresHaveNamePriorityInTabular;
             /// <summary>

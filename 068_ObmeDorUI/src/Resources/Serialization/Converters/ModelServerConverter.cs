@@ -12,11 +12,13 @@ namespace ObmeDor.UI.Resources.Serialization.Converters
     {
         private readonly IWarehouseServerConverter warehouseServerConverter;
         private readonly ICubeServerConverter cubeServerConverter;
+        private readonly ITableauServerConverter tableauServerConverter;
 
-        public ModelServerConverter(IWarehouseServerConverter warehouseServerConverter, ICubeServerConverter cubeServerConverter)
+        public ModelServerConverter(IWarehouseServerConverter warehouseServerConverter, ICubeServerConverter cubeServerConverter, ITableauServerConverter tableauServerConverter)
         {
             this.warehouseServerConverter = warehouseServerConverter;
             this.cubeServerConverter = cubeServerConverter;
+            this.tableauServerConverter = tableauServerConverter;
         }
 
         protected override SModelServer ToSerializationModelWhenNotNull(IModelServer domainModel)
@@ -25,6 +27,7 @@ namespace ObmeDor.UI.Resources.Serialization.Converters
             {
                 Cube = this.cubeServerConverter.ToSerializationModel(domainModel.Cube),
                 Warehouse = this.warehouseServerConverter.ToSerializationModel(domainModel.Warehouse),
+                Tableau = this.tableauServerConverter.ToSerializationModel(domainModel.Tableau),
             };
         }
 
@@ -34,7 +37,8 @@ namespace ObmeDor.UI.Resources.Serialization.Converters
             // ModelServerState signature changes.
             return new ModelServerState(
                 this.cubeServerConverter.ToDomainModel(serializationModel.Cube),
-                this.warehouseServerConverter.ToDomainModel(serializationModel.Warehouse));
+                this.warehouseServerConverter.ToDomainModel(serializationModel.Warehouse),
+                this.tableauServerConverter.ToDomainModel(serializationModel.Tableau));
         }
     }
 }
