@@ -9,6 +9,19 @@ using ObmeDor.Core.IncrementalLoad;
 using ObmeDor.UI.Resources.Serialization;
 using ObmeDor.UI.Resources.TypeInfo;
 using ObmeDor.UI.Tableau;
+using GarmeFen.Core.Localization;
+using ObmeDor.Core;
+using ObmeDor.Core.DomainModel;
+using ObmeDor.Tableau.Server;
+using ObmeDor.UI.Commands;
+using ObmeDor.UI.Helper;
+using ObmeDor.UI.ModelServers;
+using ObmeDor.UI.Models;
+using ObmeDor.UI.Processing;
+using ObmeDor.UI.Resources;
+using Pelvazo.Collections;
+using Pelvazo.FeatureSwitching;
+using Pelvazo.Web.Core.Commands;
 using Pelvazo.Cryptography;
 using Pelvazo.Serialization;
 using Xunit;
@@ -60,6 +73,62 @@ namespace ObmeDor.UI.Tests
             var credentials = upgraded.ValueAs<JsonObject>("TableauReaderCredentials");
             Assert.Equal("TableauSqlUser", credentials.ValueAs<string>("Username"));
             Assert.Equal(20, credentials.ValueAs<string>("Password").Decrypt(EncryptionSettingsProvider.KeyProvider).Length);
+        }
+    
+        // The Tableau panel's project field: the command sets it through the view model, the model keeps it in its saved
+        // state, and Revert restores the project the model had.
+        [Fact]
+        public void The_set_Tableau_project_command_changes_the_models_saved_project()
+        {
+            EncryptionSettingsProvider.KeyProvider = new BasicKeyProvider("test key");
+            ResourceTypeInfoManager.Instance = Mock.Of<IResourceTypeInfoManager>(m => m.GetTypeInfo(It.IsAny<Type>()) == new NullResourceTypeInfo());
+            var resource = new ModelResource { Data = new ModelState(new ModelName(new LocalizableString("Sales"))) };
+            var command = new SetTableauProjectCommand(new PelvazoPropertyBinder(), new TableauViewModel(resource))
+            {
+                PropertyName = nameof(TableauViewModel.TableauProjectName),
+                PropertyValue = "Finance"
+            };
+
+            command.Execute();
+            var loaded = ModelJsonDataSerializer.Instance.Deserialize(ModelJsonDataSerializer.Instance.Serialize(resource.Data));
+            Assert.Equal("Finance", (string)loaded.TableauOptions.ProjectName);
+            Assert.Equal(resource.Data.TableauReaderCredentials.Password, loaded.TableauReaderCredentials.Password);
+
+            command.Revert();
+            Assert.Equal("Default", (string)resource.Data.TableauOptions.ProjectName);
+        }
+
+        // A model has a Tableau connection when its model server (as saved) holds one and the Tableau switch is on.
+        [Fact]
+        public void A_model_has_a_Tableau_connection_only_when_its_server_holds_one_and_the_switch_is_on()
+        {
+            EncryptionSettingsProvider.KeyProvider = new BasicKeyProvider("test key");
+            ResourceTypeInfoManager.Instance = Mock.Of<IResourceTypeInfoManager>(m => m.GetTypeInfo(It.IsAny<Type>()) == new NullResourceTypeInfo());
+            var serializer = MicrosoftModelServerJsonDataSerializer.Instance;
+            ModellerResource<IModelServer> Server(Maybe<TableauServerConnection> tableau) => new MicrosoftModelServerResource
+            {
+                Data = serializer.Deserialize(serializer.Serialize(new ModelServerState(new NullCubeServerState(), new ProvisionedMsSqlServerWarehouseServerState(), tableau)))
+            };
+            var withTableau = Mock.Of<IModelResourceBase>();
+            var withoutTableau = Mock.Of<IModelResourceBase>();
+            var serverWithTableau = Server(new TableauServerConnection("https://tableau.local", "admin", "secret", new SiteName("sales"))).Maybe();
+            var serverWithoutTableau = Server(Maybe.None<TableauServerConnection>()).Maybe();
+            var resolver = Mock.Of<IModelServerResourceResolver>(r =>
+                r.ResolveFor(withTableau) == serverWithTableau && r.ResolveFor(withoutTableau) == serverWithoutTableau);
+            var judge = new ModelResourceHasTableauConnectionJudge(resolver);
+
+            Assert.False(judge.HasTableauConnection(withTableau));
+            FeatureSwitchOverrides.SetOverrideProvider(Mock.Of<IFeatureSwitchOverrideProvider>(p => p.GetOverride(ModellerCoreSwitch.Tableau.Key) == true));
+            try
+            {
+                Assert.True(judge.HasTableauConnection(withTableau));
+                Assert.False(judge.HasTableauConnection(withoutTableau));
+                Assert.Equal("sales", (string)new TableauConnectionInfoProvider(resolver).ConnectionInfo(withTableau).Select(c => c.SiteName).Or(new SiteName("")));
+            }
+            finally
+            {
+                FeatureSwitchOverrides.SetOverrideProvider(null);
+            }
         }
     }
 }

@@ -28,7 +28,7 @@ namespace ObmeDor.UI.Tableau
         private readonly IWarehouseServerProvider warehouseServerProvider;
         private readonly IReadOnlyModel model;
         private readonly ITableauWarehouseServerConnection tableauWarehouseServerConnection;
-        private readonly ITableauCommandFactory tableauConnectionFactory;
+        private readonly ITableauCommandExecutorFactory tableauConnectionFactory;
         private readonly IPublishedTableauDatasourceRepository publishedTableauDatasourceRepository;
         private readonly ITableauConnectionInfoProvider connectionInfoProvider;
         private readonly IDelayer delayer;
@@ -38,7 +38,7 @@ namespace ObmeDor.UI.Tableau
             IWarehouseServerProvider warehouseServerProvider,
             IReadOnlyModel model,
             ITableauWarehouseServerConnection tableauWarehouseServerConnection, 
-            ITableauCommandFactory tableauConnectionFactory,
+            ITableauCommandExecutorFactory tableauConnectionFactory,
             IPublishedTableauDatasourceRepository publishedTableauDatasourceRepository,
             ITableauConnectionInfoProvider connectionInfoProvider,
             IDelayer delayer)

@@ -14,9 +14,9 @@ namespace ObmeDor.UI.Tableau
     [SingleInstance(As = new[] { typeof(ITableauProjectsFetcher) })]
     public class TableauProjectsFetcher : ITableauProjectsFetcher
     {
-        private readonly ITableauCommandFactory tableauConnectionFactory;
+        private readonly ITableauCommandExecutorFactory tableauConnectionFactory;
 
-        public TableauProjectsFetcher(ITableauCommandFactory tableauConnectionFactory)
+        public TableauProjectsFetcher(ITableauCommandExecutorFactory tableauConnectionFactory)
         {
             this.tableauConnectionFactory = tableauConnectionFactory;
         }

@@ -27,11 +27,11 @@ namespace ObmeDor.UI.Controllers.Helper
 
     public class TableauServerConnectionTester : ITableauServerConnectionTester
     {
-        private readonly ITableauCommandFactory tableauConnectionFactory;
+        private readonly ITableauCommandExecutorFactory tableauConnectionFactory;
         private readonly ITableauConnectionToWarehouseTester tableauConnectionToWarehouseTester;
         private readonly ILogger logger;
 
-        public TableauServerConnectionTester(ITableauCommandFactory tableauConnectionFactory,
+        public TableauServerConnectionTester(ITableauCommandExecutorFactory tableauConnectionFactory,
                                              ITableauConnectionToWarehouseTester tableauConnectionToWarehouseTester,
                                              ILogger logger)
         {
