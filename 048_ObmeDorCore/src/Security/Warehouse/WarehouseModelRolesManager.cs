@@ -53,18 +53,14 @@ public class WarehouseModelRolesManager : IWarehouseModelRolesManager
         executor.DropRoleMembers(roleName, cancellationToken);
 
         // A user that fails is reported and the others are still published.
+        var roleUsers = users.ToList();
+        var sqlUserName = roleUsers.OfType<SqlUser>().Select(u => u.UserName).FirstOrDefault();
         var failedUsers = new List<IUser>();
-        string sqlUserName = null;
-        foreach (var user in users)
+        foreach (var user in roleUsers)
         {
             try
             {
-                executor.CreateOrUpdateUser(user, cancellationToken).Do(name =>
-                {
-                    executor.AddRoleMember(roleName, name, cancellationToken);
-                    if (user is SqlUser)
-                        sqlUserName = name.Value;
-                });
+                executor.CreateOrUpdateUser(user, cancellationToken).Do(name => executor.AddRoleMember(roleName, name, cancellationToken));
             }
             catch (WarehouseException)
             {
@@ -72,6 +68,7 @@ public class WarehouseModelRolesManager : IWarehouseModelRolesManager
             }
         }
 
+        // The role's former SQL user goes when the role no longer makes it.
         if (previous?.SqlUserName != null && previous.SqlUserName != sqlUserName)
             executor.DropUser(previous.SqlUserName, cancellationToken);
 
