@@ -6,6 +6,7 @@ using ObmeDor.UI.Models.ModelServer;
 using ObmeDor.UI.Resources;
 using ObmeDor.Warehouse.AzureSql;
 using ObmeDor.Warehouse.MsSqlServer;
+using Pelvazo.Security;
 using Pelvazo.Text;
 using Pelvazo.Web.Core.Models.DataSource;
 using Pelvazo.Web.Core.Resources.DataSource;
@@ -47,7 +48,7 @@ namespace ObmeDor.UI.Controllers.Helper
                 CubeServerType = state.Cube.Match(_ => CubeServerType.ByoMultiDimensional, _ => CubeServerType.ProvisionedMultiDimensional,
                     _ => CubeServerType.AzureAnalysisServices, _ => CubeServerType.None),
                 AnalysisServicesSettings = state.Cube.Match(
-                    analysisServices => WithMaxParallel(_connectionDetailsAdapter.GetConnectionSettings(analysisServices.ConnectionInfo), analysisServices.ConnectionInfo.MaxParallel),
+                    analysisServices => AnalysisServicesSettings(analysisServices.ConnectionInfo),
                     _ => new ClientConnectionSettingsModel(),
                     azure => AzureSettings(azure.ConnectionInfo),
                     _ => new ClientConnectionSettingsModel()),
@@ -165,9 +166,15 @@ namespace ObmeDor.UI.Controllers.Helper
             }
         }
 
-        private static ClientConnectionSettingsModel WithMaxParallel(ClientConnectionSettingsModel model, int maxParallel)
+        /// <summary>
+        /// As the portal's adapter shows an OLAP data source, but the screen's three choices only: a login kind it has
+        /// no choice for (the current user or a transient impersonation, a new server's default) shows as the service
+        /// account, which saving then stores.
+        /// </summary>
+        private ClientConnectionSettingsModel AnalysisServicesSettings(AnalysisServicesServerConnectionInfo info)
         {
-            model.MaxParallel = maxParallel;
+            var model = _connectionDetailsAdapter.GetConnectionSettings(new ShownLogin(info));
+            model.MaxParallel = info.MaxParallel;
             return model;
         }
 
@@ -229,6 +236,32 @@ namespace ObmeDor.UI.Controllers.Helper
             info.EntraIdClientSecret = model.EntraIdClientSecret.RemovePasswordMask().IsNullOrEmpty() && model.EntraIdClientSecret.IsNotEmpty()
                 ? info.EntraIdClientSecret
                 : model.EntraIdClientSecret;
+        }
+
+        /// <summary>The connection details as the screen reads them: only the login kind is mapped.</summary>
+        private class ShownLogin : IAnalysisServicesConnectionDetailsStore
+        {
+            private readonly AnalysisServicesServerConnectionInfo _info;
+
+            public ShownLogin(AnalysisServicesServerConnectionInfo info) => _info = info;
+
+            public AnalysisServicesLoginType ConnectAsAccount
+            {
+                get => _info.ConnectAsAccount is AnalysisServicesLoginType.Domain or AnalysisServicesLoginType.SqlServerUsername
+                    ? _info.ConnectAsAccount
+                    : AnalysisServicesLoginType.AppPoolIdentity;
+                set => throw new NotSupportedException();
+            }
+
+            public string Server { get => _info.Server; set => throw new NotSupportedException(); }
+            public IImpersonationCredentials ImpersonationCredentials => _info.ImpersonationCredentials;
+            public bool RunQueryAsCurrentUser { get => _info.RunQueryAsCurrentUser; set => throw new NotSupportedException(); }
+            public int Timeout { get => _info.Timeout; set => throw new NotSupportedException(); }
+            public bool CacheQueryResults { get => _info.CacheQueryResults; set => throw new NotSupportedException(); }
+            public string DefaultCatalog { get => _info.DefaultCatalog; set => throw new NotSupportedException(); }
+            public bool ShowHiddenObjects { get => _info.ShowHiddenObjects; set => throw new NotSupportedException(); }
+            public StorageEngine StorageEngine { get => _info.StorageEngine; set => throw new NotSupportedException(); }
+            public ServerEdition ServerEdition { get => _info.ServerEdition; set => throw new NotSupportedException(); }
         }
 
         private static string NewPassword(bool isDirty, string posted, string stored) => isDirty ? posted : stored;
