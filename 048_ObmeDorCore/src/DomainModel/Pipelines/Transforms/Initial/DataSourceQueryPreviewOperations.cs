@@ -14,7 +14,6 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Initial
     /// capped at the preview size, with the preview filter and the global date filter, through the loader's
     /// transforms); after the preview table is filled, the preview staging table's migration time is recorded.
     /// </summary>
-    [SingleInstance(As = new[] { typeof(IDataSourceQueryPreviewOperations) })]
     public class DataSourceQueryPreviewOperations : IDataSourceQueryPreviewOperations
     {
         private readonly IFromDataSourceQueryLoaderPreviewDataProvider _previewDataProvider;
