@@ -18,6 +18,8 @@ namespace ObmeDor.Core
         {
             // Open generic registration: IValidationJob<X> resolves to ValidationJob<X> for any X.
             builder.RegisterGeneric(typeof(ValidationJob<>)).As(typeof(IValidationJob<>));
+            // Likewise IValidator<TRuleSet>: the view's rule set validated by Validator<TRuleSet> (the views' background validation).
+            builder.RegisterGeneric(typeof(DomainModel.Validation.Validator<>)).As(typeof(DomainModel.Validation.IValidator<>));
             // One factory type serves both interfaces, so callers needing either the
             // cycle-checking refresh job factory or the schema job factory get this type.
             builder.RegisterType<RefreshPipelinesSchemasJobFactory>().As<IRefreshPipelinesJobFactory<DependencyCycleCheckingRefreshPipelinesSchemasJob>>().As<IRefreshPipelinesSchemasJobFactory>();

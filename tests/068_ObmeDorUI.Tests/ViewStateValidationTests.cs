@@ -42,7 +42,9 @@ namespace ObmeDor.UI.Tests
             builder.RegisterAttributedClasses(typeof(ViewStateValidationManager).Assembly);
             builder.RegisterResourceRuleSet<NoServerRuleSet>();
             builder.RegisterType<NoServerRuleSet>();
-            builder.RegisterGeneric(typeof(OneByOneValidator<>)).As(typeof(IValidator<>));
+            builder.RegisterModule<ObmeDor.Core.ModellerCoreModule>(); // IValidator<TRuleSet> as the plug-in registers it
+            builder.RegisterInstance(new GarmeFen.Core.Settings.New.DegreeOfParallelismSetting(Mock.Of<GarmeFen.Core.Settings.New.ISystemSettingsStore>()));
+            builder.RegisterInstance(Mock.Of<IValidationLogPropertiesBuilder>()).As<IValidationLogPropertiesBuilder>();
             builder.RegisterInstance(new RunManager()).As<IValidationRunManager>();
             builder.RegisterInstance(Mock.Of<IBackgroundValidationModule>()).As<IBackgroundValidationModule>();
             builder.RegisterInstance(sender.Object).As<IViewStateMessageSender>();
@@ -70,14 +72,6 @@ namespace ObmeDor.UI.Tests
                     yield return new ModelServerNotAvailableValidationRule(context, Mock.Of<IModelServerProvider>(p => p.ModelServer == Maybe.None<ModelServers.IConfiguredModelServer>()));
                 }
             }
-        }
-
-        private class OneByOneValidator<T>(T ruleSet) : IValidator<T> where T : IRuleSet
-        {
-            public ParallelQuery<IValidationResult> Validate(CancellationToken cancellationToken)
-                => ruleSet.Rules.Where(r => r.Validate() == false).Select(r => Mock.Of<IValidationResult>(v => v.Code == r.Code && v.Severity == r.Severity)).AsParallel();
-
-            public ParallelQuery<IValidationResult> ValidateSeverity(Severity severity, CancellationToken cancellationToken) => throw new NotSupportedException();
         }
 
         private class RunManager : IValidationRunManager
