@@ -6,6 +6,7 @@ using ObmeDor.UI.ModelServers;
 using ObmeDor.UI.Resources;
 using ObmeDor.UI.Resources.Repository;
 using ObmeDor.UI.Resources.View;
+using ObmeDor.UI.Validation;
 using ObmeDor.UI.Validation.ModelServer;
 using Pelvazo.Query.Connections;
 using Pelvazo.Web.Core.Resources;
@@ -25,10 +26,12 @@ namespace ObmeDor.UI.Modules
         public void ConfigureForView(ContainerBuilder builder)
         {
             builder.RegisterResourceRuleSet<IModelServerRuleSet>();
+            builder.RegisterType<ModelServerBackgroundValidationModule>().As<IBackgroundValidationModule>();
 
             // One configured server instance is exposed under four interfaces; resolving any of
             // them reads the same resource Data.
-            builder.Register(c => c.Resolve<ModellerResource<IConfiguredModelServer>>().Data).As<IConfiguredModelServer>().As<IWarehouseServerProvider>().As<ICubeServerProvider>().As<ILegacyModelServer>();
+            // The resource holds the server's state (ModellerResource<IModelServer>); the configured server is made from it.
+            builder.Register(c => c.Resolve<IConfiguredModelServerFactory>().Create(c.Resolve<ModellerResource<IModelServer>>())).As<IConfiguredModelServer>().As<IWarehouseServerProvider>().As<ICubeServerProvider>().As<ILegacyModelServer>();
 
             builder.RegisterType<MicrosoftModelServerResourceView>().As<IResourceViewInfo>();
         }
