@@ -1,0 +1,43 @@
+using System.Linq;
+using Autofac;
+using Pelvazo.DependencyInjection.Autofac;
+using Pelvazo.Web.Core.Models.Summaries;
+using Pelvazo.Web.Core.Models.Summaries.DifferenceNodes;
+using Pelvazo.Web.Core.Models.Summaries.SummaryNodes;
+using Xunit;
+
+namespace Pelvazo.Web.Core.Tests
+{
+    public class SummaryDifferenceTests
+    {
+        /// <summary>
+        /// Two summaries differing in one value: the differ's tree keeps the unchanged category, marked as having
+        /// differences, with the value shown as a change from the old caption to the new one.
+        /// </summary>
+        [Fact]
+        public void A_changed_value_shows_as_a_difference_under_its_unchanged_category()
+        {
+            var autofac = new ContainerBuilder();
+            autofac.RegisterType<ValueNodeComparer>().As<ISummaryNodeComparer<ValueNode>>();
+            autofac.RegisterType<CategoryNodeComparer>().As<ISummaryNodeComparer<CategoryNode>>();
+            autofac.RegisterType<SummaryNodeComparer>().As<ISummaryNodeComparer>().SingleInstance();
+            autofac.RegisterType<SummaryTreeSplitter>().AsSelf().SingleInstance();
+            autofac.RegisterType<SummaryTreeComparer>().As<ISummaryTreeComparer>().SingleInstance();
+            autofac.RegisterType<SummaryChangeComparer>().As<ISummaryChangeComparer>().SingleInstance();
+            autofac.RegisterType<ComparisonToSummaryTranslator>().As<IComparisonToSummaryTranslator>().SingleInstance();
+            autofac.RegisterType<SummaryDiffer>().As<ISummaryDiffer>().SingleInstance();
+            var differ = new AutofacContainerBuilder(autofac).Build().Resolve<ISummaryDiffer>();
+
+            var summary = differ.DifferenceSummary(
+                new ISummaryNode[] { new CategoryNode("Settings", new ValueNode("Monthly") { Key = "Schedule" }) },
+                new ISummaryNode[] { new CategoryNode("Settings", new ValueNode("Weekly") { Key = "Schedule" }) }).ToList();
+
+            var marker = Assert.IsType<HasDifferencesMarkerNode>(Assert.Single(summary));
+            Assert.True(marker.HasDifferences);
+            var category = Assert.IsType<CategoryNode>(marker.Node);
+            var diff = Assert.IsType<ValueDiffNode>(Assert.Single(category.Children));
+            Assert.Equal("Monthly", diff.From);
+            Assert.Equal("Weekly", diff.To);
+        }
+    }
+}
