@@ -1,4 +1,5 @@
 #nullable enable
+using Autofac.AttributeExtensions;
 using GarmeFen.Core.Localization;
 using GarmeFen.Core.Resources;
 using ObmeDor.UI.ModelServers;
@@ -6,6 +7,7 @@ using ObmeDor.UI.Resources;
 
 namespace ObmeDor.UI.Controllers.SolutionUpgrade;
 
+[SingleInstance(As = new[] { typeof(ISolutionImportResourceConfigurator) })]
 public class SolutionTestImportResourceConfigurator : ISolutionImportResourceConfigurator
 {
   /// <inheritdoc />
