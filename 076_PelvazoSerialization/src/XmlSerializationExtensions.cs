@@ -20,8 +20,9 @@ namespace Pelvazo.Serialization
 		private static readonly ConcurrentDictionary<(Type, string?), XmlSerializer> Serializers = new ConcurrentDictionary<(Type, string?), XmlSerializer>();
 
 		/// <summary>
-		/// Serializes value as its static type T; rootElementName, when given, replaces the name
-		/// of the root element (keeping the type's [XmlRoot] namespace), and the value is then written as its own type.
+		/// Serializes value as its static type T, or as its own type where T is abstract or an interface (a resource
+		/// written through Resource.Serialize); rootElementName, when given, replaces the name of the root element
+		/// (keeping the type's [XmlRoot] namespace), and the value is then written as its own type.
 		/// </summary>
 		public static XElement Serialize<T>(this T value, XmlSerializerNamespaces? namespaces = null, string? rootElementName = null)
 		{
@@ -30,7 +31,7 @@ namespace Pelvazo.Serialization
 			{
 				// A node under a given name is written as the value's own type (an interface-typed value such as a
 				// resource's connection can't be written as its static type); a root left unnamed keeps the static type.
-				GetSerializer(rootElementName != null && value != null ? value.GetType() : typeof(T), rootElementName).Serialize(writer, value, namespaces);
+				GetSerializer((rootElementName != null || typeof(T).IsAbstract) && value != null ? value.GetType() : typeof(T), rootElementName).Serialize(writer, value, namespaces);
 			}
 
 			return document.Root!;

@@ -545,13 +545,7 @@ namespace GarmeFen.Core.Resources
         /// <returns>XML serialization of this instance</returns>
         public XElement Serialize()
         {
-            // Written as its own type (the type ResourceXml.Deserialize reads it as): the abstract Resource can't be.
-            var document = new XDocument();
-            using (var writer = document.CreateWriter())
-            {
-                new XmlSerializer(GetType()).Serialize(writer, this, ResourceXml.ResourceSerializerNamespaces);
-            }
-            return document.Root;
+            return this.Serialize(ResourceXml.ResourceSerializerNamespaces);
         }
 
         #region SearchMetadata
