@@ -30,7 +30,8 @@ namespace Pelvazo.Serialization
 			using (var writer = document.CreateWriter())
 			{
 				// A node under a given name is written as the value's own type (an interface-typed value such as a
-				// resource's connection can't be written as its static type); a root left unnamed keeps the static type.
+				// resource's connection can't be written as its static type); a root left unnamed keeps the static type unless
+				// that type is abstract.
 				GetSerializer((rootElementName != null || typeof(T).IsAbstract) && value != null ? value.GetType() : typeof(T), rootElementName).Serialize(writer, value, namespaces);
 			}
 

@@ -37,7 +37,8 @@ namespace GarmeFen.Portal.Tests
         // A posted modeller command runs in the scope CommandController gets for its view (the resource type's view
         // module from ModellerPlugin): a pipeline view's AddCalculationCommand adds the calculation to the open
         // pipeline resource's step, and a data-source view's DataSourceSetGatewayIdCommand clears the open source's gateway.
-        // The pipeline view's step preview resolves too (its finalizer reads the preview row count setting).
+        // The pipeline view's step preview resolves too (its finalizer reads the preview row count setting), and so does the
+        // data-source view's OAuth sign-in controller (its login state provider).
         [Fact]
         public void Pipeline_and_data_source_view_commands_run_through_the_portals_view_scopes()
         {
@@ -67,7 +68,8 @@ namespace GarmeFen.Portal.Tests
 
             Run(root, pipeline, "{\"$type\":\"ObmeDor.UI.Commands.AddCalculationCommand, ObmeDor.UI\",\"StepId\":\"" + orders.Steps.Last().Id + "\",\"ColumnId\":\"Net\"}",
                 scope => scope.Resolve<ObmeDor.UI.Controllers.StepPreviewController>());
-            Run(root, dataSource, "{\"$type\":\"ObmeDor.UI.Commands.DataSourceSetGatewayIdCommand, ObmeDor.UI\",\"GatewayId\":null}");
+            Run(root, dataSource, "{\"$type\":\"ObmeDor.UI.Commands.DataSourceSetGatewayIdCommand, ObmeDor.UI\",\"GatewayId\":null}",
+                scope => scope.Resolve<ObmeDor.UI.Controllers.DataSourceOAuthLoginController>());
 
             var calculation = Assert.IsType<ObmeDor.Core.DomainModel.Pipelines.Transforms.Calculation.SqlExpressionCalculationSettings>(
                 orders.Steps.Last().CalculationTransformSettings.ColumnSettings.Single());

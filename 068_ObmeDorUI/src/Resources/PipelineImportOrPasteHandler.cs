@@ -64,7 +64,7 @@ namespace ObmeDor.UI.Resources
         public bool OnPostImportOrPaste(PipelineResource resource, PasteSource source,
             ConflictResolution conflictResolution)
         {
-            // Merging is tried only when the user chose to keep the existing resource.
+            // Merging is tried only when the user chose to merge with conflicts (the existing resource is kept).
             var conflictsResolved = conflictResolution == ConflictResolution.MergeWithConflicts
                                     && ResolveConflicts(resource);
             var resetCountMeasureNameIfRequired = ResetCountMeasureNameIfRequired(resource);

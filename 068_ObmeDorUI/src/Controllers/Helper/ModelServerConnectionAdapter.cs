@@ -65,7 +65,12 @@ namespace ObmeDor.UI.Controllers.Helper
                 state.Cube.Switch(
                     analysisServices =>
                     {
+                        var storedLogin = analysisServices.ConnectionInfo.ConnectAsAccount;
                         _connectionDetailsAdapter.UpdateConnectionDetails(analysisServices.ConnectionInfo, cube);
+                        // A login kind shown as the service account (the screen has no choice for it) stays while that choice is kept.
+                        if (storedLogin is not (AnalysisServicesLoginType.Domain or AnalysisServicesLoginType.SqlServerUsername or AnalysisServicesLoginType.AppPoolIdentity)
+                            && cube.ConnectAsRadioValue == ConnectAsAccount.AppPoolServiceAccount)
+                            analysisServices.ConnectionInfo.ConnectAsAccount = storedLogin;
                         analysisServices.ConnectionInfo.MaxParallel = cube.MaxParallel;
                     },
                     _ => { },
@@ -169,7 +174,7 @@ namespace ObmeDor.UI.Controllers.Helper
         /// <summary>
         /// As the portal's adapter shows an OLAP data source, but the screen's three choices only: a login kind it has
         /// no choice for (the current user or a transient impersonation, a new server's default) shows as the service
-        /// account, which saving then stores.
+        /// account, and saving keeps it unless another choice is made.
         /// </summary>
         private ClientConnectionSettingsModel AnalysisServicesSettings(AnalysisServicesServerConnectionInfo info)
         {
