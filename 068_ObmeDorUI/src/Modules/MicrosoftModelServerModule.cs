@@ -9,6 +9,8 @@ using ObmeDor.UI.Resources.View;
 using ObmeDor.UI.Validation;
 using ObmeDor.UI.Validation.ModelServer;
 using Pelvazo.Query.Connections;
+using Pelvazo.Collections;
+using ObmeDor.Core.DomainModel.Validation.ModelServers;
 using Pelvazo.Web.Core.Resources;
 
 namespace ObmeDor.UI.Modules
@@ -34,6 +36,21 @@ namespace ObmeDor.UI.Modules
             builder.Register(c => c.Resolve<IConfiguredModelServerFactory>().Create(c.Resolve<ModellerResource<IModelServer>>())).As<IConfiguredModelServer>().As<IWarehouseServerProvider>().As<ICubeServerProvider>().As<ILegacyModelServer>();
 
             builder.RegisterType<MicrosoftModelServerResourceView>().As<IResourceViewInfo>();
+
+            // A server view has no model: its warehouse rules read the view's own server, and the model the rule set
+            // names only when no warehouse is found stays null.
+            builder.Register(c => new OwnModelServerProvider(c.Resolve<IConfiguredModelServer>())).As<IModelServerProvider>();
+            builder.Register(c => new WarehouseServerRuleSet(c.Resolve<IModelServerProvider>(), null)).As<IWarehouseServerRuleSet>();
+        }
+
+        private class OwnModelServerProvider : IModelServerProvider
+        {
+            public OwnModelServerProvider(IConfiguredModelServer modelServer)
+            {
+                ModelServer = MaybeEx.Maybe(modelServer);
+            }
+
+            public Maybe<IConfiguredModelServer> ModelServer { get; }
         }
     }
 }
