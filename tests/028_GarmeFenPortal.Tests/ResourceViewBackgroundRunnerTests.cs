@@ -23,6 +23,7 @@ namespace GarmeFen.Portal.Tests
             var assemblies = StartTests.PortalAssemblies();
             builder.RegisterAttributedClasses(assemblies.Assemblies.ToArray());
             builder.DefaultRegistrations(assemblies);
+            builder.RegisterMaybe();
             builder.RegisterInstance(Serilog.Core.Logger.None).As<Serilog.ILogger>();
             var container = builder.Build();
             var resource = (OlapDataSource)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(OlapDataSource));

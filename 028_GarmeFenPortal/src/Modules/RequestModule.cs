@@ -35,6 +35,8 @@ namespace GarmeFen.Portal.Modules
             // PageKey comes from RequestViewStateInfo, so this resolve fails in any scope where
             // that type is not registered.
             builder.Register((c) => c.Resolve<RequestViewStateInfo>().PageKey).As<Pelvazo.Web.Core.PageKey>();
+            // The request's view state, as the modeller's background runner reads it (nothing registered it).
+            builder.RegisterType<RequestViewStateInfo>().AsSelf().As<IRequestViewStateInfo>();
             builder.Register((c) => c.Resolve<UserAgentFactory>().Create()).As<IUserAgent>();
             RegisterAuthenticationMechanisms(builder);
             RegisterBranding(builder);

@@ -5,6 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Autofac.AttributeExtensions;
 using GarmeFen.Core.Security;
+using Pelvazo.Collections;
 using Pelvazo.DependencyInjection;
 using Pelvazo.Threading;
 using Pelvazo.Web.Core;
@@ -15,7 +16,7 @@ namespace GarmeFen.Portal.Modules
 {
     /// <summary>
     /// Runs a background action in a scope of its own over the resource's view state: the stored resource view state's
-    /// scope (ViewScopeBuilder: the view state and the user who asked) with the resource's view configuration, as the
+    /// scope (ViewScopeBuilder: the view state and the user who asked, and the session it was asked from) with the resource's view configuration, as the
     /// request's view scope has it, and the configuration the caller adds (the modeller's, IModellerViewScopedBackgroundRunner);
     /// the request may be over by the time it runs. As BackgroundRunner: fire-and-forget, failures are logged. The
     /// action is the one the scope holds for the config type (a caller's wrapper), else the action type itself.
@@ -26,21 +27,23 @@ namespace GarmeFen.Portal.Modules
         private readonly IViewScopeBuilder _viewScopeBuilder;
         private readonly IResourceViewState _viewState;
         private readonly User _user;
+        private readonly SessionId _sessionId;
         private readonly ILogger _log;
         private readonly IReadOnlyList<Action<ContainerBuilder>> _configuration;
 
-        public ResourceViewStateScopedBackgroundRunner(IViewScopeBuilder viewScopeBuilder, IResourceViewState viewState, ILogger log)
-            : this(viewScopeBuilder, viewState, User.CurrentUser, log, Array.Empty<Action<ContainerBuilder>>())
+        public ResourceViewStateScopedBackgroundRunner(IViewScopeBuilder viewScopeBuilder, IResourceViewState viewState, ILogger log, Maybe<System.Web.HttpSessionStateBase> session)
+            : this(viewScopeBuilder, viewState, User.CurrentUser, session.Select(s => new SessionId(s.SessionID)).OrNull(), log, Array.Empty<Action<ContainerBuilder>>())
         {
         }
 
-        private ResourceViewStateScopedBackgroundRunner(IViewScopeBuilder viewScopeBuilder, IResourceViewState viewState, User user, ILogger log,
+        private ResourceViewStateScopedBackgroundRunner(IViewScopeBuilder viewScopeBuilder, IResourceViewState viewState, User user, SessionId sessionId, ILogger log,
             IReadOnlyList<Action<ContainerBuilder>> configuration)
             : base(log)
         {
             _viewScopeBuilder = viewScopeBuilder;
             _viewState = viewState;
             _user = user;
+            _sessionId = sessionId;
             _log = log;
             _configuration = configuration;
         }
@@ -56,12 +59,15 @@ namespace GarmeFen.Portal.Modules
 
         public IResourceViewStateScopedBackgroundRunner WithConfiguration(Action<ContainerBuilder> configurationAction)
         {
-            return new ResourceViewStateScopedBackgroundRunner(_viewScopeBuilder, _viewState, _user, _log, _configuration.Concat(new[] { configurationAction }).ToArray());
+            return new ResourceViewStateScopedBackgroundRunner(_viewScopeBuilder, _viewState, _user, _sessionId, _log, _configuration.Concat(new[] { configurationAction }).ToArray());
         }
 
         protected override async Task RunInner<TAction, TConfig>(TConfig config)
         {
             var context = _viewScopeBuilder.ForResourceViewState(_viewState, _user).WithViewConfiguration();
+            // The session that asked hears of the action's progress (the modeller's session messenger needs its id).
+            if (_sessionId != null)
+                context = context.WithConfiguration(b => b.RegisterInstance(_sessionId));
             foreach (var configurationAction in _configuration)
                 context = context.WithConfiguration(configurationAction);
 
