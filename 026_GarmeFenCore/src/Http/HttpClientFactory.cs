@@ -5,14 +5,22 @@ using Microsoft.Extensions.DependencyInjection;
 using Pelvazo.FeatureSwitching;
 
 namespace GarmeFen.Core.Http {
-    [SingleInstance(As = new[] { typeof(System.Net.Http.IHttpClientFactory) })]
-    public class HttpClientFactory : System.Net.Http.IHttpClientFactory, IDisposable {
+    [SingleInstance(As = new[] { typeof(System.Net.Http.IHttpClientFactory), typeof(IHttpClientFactory) })]
+    public class HttpClientFactory : System.Net.Http.IHttpClientFactory, IHttpClientFactory, IDisposable {
         public HttpClient CreateClient(string name) {
             // With the switch off, every call gets a new unpooled client and the name is ignored.
             if (!CoreSwitch.HttpClientFactory.Enabled) {
                 return new HttpClient();
             }
             return Factory.CreateClient(name);
+        }
+
+        // The default client, wrapped; a timeout is set as HttpClientBuilder sets it.
+        public IHttpClient Create(TimeSpan? timeout = null) {
+            var client = CreateClient(string.Empty);
+            if (timeout.HasValue)
+                client.Timeout = timeout.Value;
+            return new HttpClientWrapper(client);
         }
 
         // Both the provider and the factory are built lazily on first use with the switch on, and

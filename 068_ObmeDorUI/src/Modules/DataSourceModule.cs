@@ -32,6 +32,7 @@ namespace ObmeDor.UI.Modules
             // The caching decorator is per lifetime scope, so cached relationships are shared
             // within one scope and dropped with it.
             builder.RegisterDecorated<IDataSourceRelationshipsProvider>(typeof(DataSourceRelationshipsProvider),typeof(CachingDataSourceRelationshipsProvider)).As<IDataSourceRelationshipsProvider>().InstancePerLifetimeScope();
+            builder.RegisterType<DataSourceLookupsProvider>().As<ISourceLookupsProvider>();
             builder.RegisterType<DataSourceSourceTablesReader>().As<IDataSourceSourceTablesReader>();
             builder.RegisterType<DataSourceConnectionSettingsRuleSet>().As<IDataSourceConnectionSettingsRuleSet>();
             builder.RegisterType<DataSourceMetadataFullRuleSet>().As<IDataSourceMetadataFullRuleSet>();
