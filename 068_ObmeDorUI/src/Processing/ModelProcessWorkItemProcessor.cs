@@ -1,0 +1,65 @@
+using System.Threading;
+using GarmeFen.Core.BackgroundTasks;
+using GarmeFen.Core.BackgroundTasks.Messaging;
+using ObmeDor.UI.Helper;
+using ObmeDor.UI.Models.Jobs.Processing;
+using ObmeDor.UICore;
+using Pelvazo.DependencyInjection;
+using Pelvazo.Time;
+using Pelvazo.Time.Formatting.TimeFormatter;
+using TaskStatus = GarmeFen.Core.BackgroundTasks.TaskStatus;
+
+namespace ObmeDor.UI.Processing;
+
+/// <summary>
+/// Runs a queued model process work item in the scope its <see cref="ModelProcessWorkItemModule"/> set up: the task
+/// is marked running, the upgrade-and-process job runs under the processing logger while the running-tasks store
+/// shows its progress, its final log is saved, the task gets its end status (with the job's failure reasons) and the
+/// process notification e-mail goes out.
+/// </summary>
+public class ModelProcessWorkItemProcessor(
+    ILifetimeScope scope,
+    IMessengerFactory messengerFactory,
+    IModelProcessingLoggerFactory loggerFactory,
+    IRunningProcessTasksStore runningProcessTasksStore,
+    ISimpleProgressLogRecorder progressLogRecorder,
+    IModelProcessEmailWorker emailWorker,
+    ITimeFormatter timeFormatter,
+    IProcessModelResourceJobViewModelProvider processVmProvider,
+    IClock clock) : IModelProcessWorkItemProcessor
+{
+    public async Task Process(ModelProcessWorkItem item, CancellationToken cancellationToken)
+    {
+        item.Attempts++;
+        item.FirstRunTime ??= clock.UtcNow;
+
+        var messenger = messengerFactory.ForTask(item.TaskId);
+        messenger.Send(new SetStatusMessage(TaskStatus.Running));
+        var logger = loggerFactory.ForProcessing(messenger, item.TaskId, item.ModelId);
+
+        var status = TaskStatus.Failed;
+        IEnumerable<ITaskFailureContext> failureReasons = [];
+        try
+        {
+            var job = scope.Resolve<IUpgradeAndProcessModelResourceJob>();
+            var progressTask = new ModelProcessProgressTask(job, (ModelProcessWorkItemLogInfo)item.LogInfo, timeFormatter, processVmProvider);
+            using (runningProcessTasksStore.RegisterProgressTask(progressTask))
+            {
+                var result = await progressTask.Run(logger, cancellationToken).ConfigureAwait(false);
+                status = result switch
+                {
+                    StatefulTaskResult.Success => TaskStatus.Succeeded,
+                    StatefulTaskResult.Canceled => TaskStatus.Cancelled,
+                    _ => TaskStatus.Failed
+                };
+                failureReasons = job.FailureReasons.ToList();
+                progressLogRecorder.SaveFinalProcessLog(progressTask, item.Attempts, logger);
+            }
+        }
+        finally
+        {
+            messenger.Send(new SetStatusMessage(status, failureReasons));
+            emailWorker.SendProcessNotification(item, status);
+        }
+    }
+}
