@@ -43,6 +43,8 @@ namespace ObmeDor.UI.Tests
                 new MessengerFactory(new[] { new StatusApplier(task) }),
                 Mock.Of<IModelProcessingLoggerFactory>(f => f.ForProcessing(It.IsAny<IMessenger>(), item.TaskId, item.ModelId) == Logger.None),
                 store, recorder.Object, email.Object, Mock.Of<ITimeFormatter>(), Mock.Of<IProcessModelResourceJobViewModelProvider>(),
+                Mock.Of<IProcessingTimeLimitEvaluator>(e => e.EvaluateProcessingTime(TriggerType.Unknown) == new NotExceedingProcessingTimeEvaluation()),
+                Mock.Of<ObmeDor.UI.DataLimits.ProcessingTimeLimits.IProcessingTimeEmailManager>(MockBehavior.Strict),
                 Mock.Of<IClock>(c => c.UtcNow == new DateTime(2026, 5, 1)));
             await processor.Process(item, CancellationToken.None);
 

@@ -1,6 +1,8 @@
 using System.Threading;
 using GarmeFen.Core.BackgroundTasks;
 using GarmeFen.Core.BackgroundTasks.Messaging;
+using ObmeDor.Core.DomainModel.Processing.FailureReasons;
+using ObmeDor.UI.DataLimits.ProcessingTimeLimits;
 using ObmeDor.UI.Helper;
 using ObmeDor.UI.Models.Jobs.Processing;
 using ObmeDor.UICore;
@@ -13,7 +15,8 @@ namespace ObmeDor.UI.Processing;
 
 /// <summary>
 /// Runs a queued model process work item in the scope its <see cref="ModelProcessWorkItemModule"/> set up: the task
-/// is marked running, the upgrade-and-process job runs under the processing logger while the running-tasks store
+/// is marked running; unless the licensed monthly processing time blocks it (then it fails for that reason), the
+/// upgrade-and-process job runs under the processing logger while the running-tasks store
 /// shows its progress, its final log is saved, the task gets its end status (with the job's failure reasons) and the
 /// process notification e-mail goes out.
 /// </summary>
@@ -26,6 +29,8 @@ public class ModelProcessWorkItemProcessor(
     IModelProcessEmailWorker emailWorker,
     ITimeFormatter timeFormatter,
     IProcessModelResourceJobViewModelProvider processVmProvider,
+    IProcessingTimeLimitEvaluator processingTimeLimitEvaluator,
+    IProcessingTimeEmailManager processingTimeEmailManager,
     IClock clock) : IModelProcessWorkItemProcessor
 {
     public async Task Process(ModelProcessWorkItem item, CancellationToken cancellationToken)
@@ -41,6 +46,19 @@ public class ModelProcessWorkItemProcessor(
         IEnumerable<ITaskFailureContext> failureReasons = [];
         try
         {
+            // The licence's processing-time limit for this trigger: a warning is mailed and the run goes on; a block is
+            // mailed and the task fails without running.
+            var blocked = processingTimeLimitEvaluator.EvaluateProcessingTime(item.TriggerInfo.Type).Match(
+                unrestricted => false,
+                notExceeding => false,
+                warning => { processingTimeEmailManager.SendWarningEmail(warning); return false; },
+                blockedEvaluation => { processingTimeEmailManager.SendBlockedEmail(blockedEvaluation); return true; });
+            if (blocked)
+            {
+                failureReasons = [new ProcessingTimeLimitExceededFailureContext()];
+                return;
+            }
+
             var job = scope.Resolve<IUpgradeAndProcessModelResourceJob>();
             var progressTask = new ModelProcessProgressTask(job, (ModelProcessWorkItemLogInfo)item.LogInfo, timeFormatter, processVmProvider);
             using (runningProcessTasksStore.RegisterProgressTask(progressTask))
