@@ -11,6 +11,7 @@ using ObmeDor.Core.Warehouse;
 using ObmeDor.UI.Controllers.Helper.ModelCreation;
 using ObmeDor.UI.Helper.Warehouse;
 using ObmeDor.UI.ModelServers;
+using ObmeDor.UI.ModelWizard.Validation;
 using Serilog.Core;
 using Xunit;
 
@@ -18,8 +19,8 @@ namespace ObmeDor.UI.Tests
 {
     public class InitializeModelValidationJobTests
     {
-        // Model creation: with the model server's rules passing, a warehouse its executor finds uninitialized is
-        // created, while a cube whose database exists is left alone.
+        // Model creation: the initialized-model rules find only the warehouse needing initialization, so the warehouse
+        // is created and the cube is left alone.
         [Fact]
         public async Task Only_the_uninitialized_warehouse_is_created_after_validation()
         {
@@ -30,11 +31,11 @@ namespace ObmeDor.UI.Tests
             var cubeClient = new Mock<ICubeCommandExecutor>();
             cubeClient.Setup(c => c.IsCreated()).Returns(true);
             var cubes = Mock.Of<ICubeConnectionProvider>(p => p.CreateCommandExecutor(model) == cubeClient.Object);
-            var cube = Mock.Of<IConfiguredCubeServer>();
-            var validator = Mock.Of<IValidator>(v => v.Validate(It.IsAny<IRuleSet>(), It.IsAny<CancellationToken>()) == Enumerable.Empty<IValidationResult>().AsParallel());
-            var validation = new InitializeModelValidationJob(validator, Mock.Of<IWarehouseServerRuleSet>(r => r.Rules == Enumerable.Empty<IValidationRule>()),
-                Mock.Of<ICubeServerRuleSet>(r => r.Rules(cube) == Enumerable.Empty<IValidationRule>()), Mock.Of<ICubeServerProvider>(p => p.Cube == cube),
-                Mock.Of<IHasCubeServerJudge>(j => j.HasCubeServer(cube) == true), context, cubes, model);
+            var needsWarehouse = Mock.Of<IValidationResult>(r => r.Code == (System.Enum)ValidationCode.WarehouseNeedsInitialization);
+            var validator = Mock.Of<IValidator>(v => v.ValidateSeverity(It.IsAny<IRuleSet>(), Severity.Error, It.IsAny<CancellationToken>()) == new[] { needsWarehouse }.AsParallel());
+            var validation = new InitializeModelValidationJob(validator, new ModelInitializedRuleSet(Mock.Of<IReadOnlyModel>(),
+                Mock.Of<ObmeDor.Core.DomainModel.Validation.Model.ICubeUsageRuleSet>(), Mock.Of<ObmeDor.Core.DomainModel.Validation.Model.IWarehouseUsageRuleSet>(),
+                Mock.Of<IModelServerConnectionRuleSet>()));
 
             var job = new CreateWarehouseAndCubeJob(validation, new CreateCubeJob(cubes, model), new CreateWarehouseJob(context, model));
             await job.RunAsync(Logger.None, CancellationToken.None);
