@@ -8,8 +8,8 @@ namespace GarmeFen.Core.Resources
 	/// <summary>
 	/// A model keeps the results of its last process checks in a child resource of type
 	/// ModelProcessArtifactResource (the modeller's), and makes a new one when it finds none. Clearing
-	/// deletes every such resource of the organization the user can see, each only if the user may
-	/// manage it, and as that user.
+	/// deletes every such resource of the organization the user can see, as that user and in the two steps of
+	/// ResourceRepository.Delete: one the user may not manage throws there and stops the clearing.
 	/// </summary>
 	public class ModelProcessArtifactsCleaner : IModelProcessArtifactsCleaner
 	{
