@@ -13,7 +13,6 @@ using ObmeDor.Core.Jobs;
 using ObmeDor.Core.Security;
 using ObmeDor.Core.Security.Warehouse;
 using ObmeDor.Core.Warehouse;
-using Pelvazo.FeatureSwitching;
 using Xunit;
 
 namespace ObmeDor.Core.Tests;
@@ -23,20 +22,9 @@ namespace ObmeDor.Core.Tests;
 /// PublishJobViewModel's order: with schema binding off cleanup (+ timestamp) comes first, then the pre-structure
 /// scripts and the pipelines, then the model roles; the OData jobs are left out with OData off.
 /// </summary>
-public class PublishJobFactoryTests : IDisposable
+[Collection(nameof(WithoutSchemaBinding))]
+public class PublishJobFactoryTests : WithoutSchemaBinding
 {
-    private sealed class SettingsStore : ISystemSettingsStore
-    {
-        public string GetSetting(ISetting setting) => "2";
-        public void RemoveSetting(string key) { }
-        public void ChangeSettings(Action<ISettingWriter> doChanges) { }
-    }
-
-    public PublishJobFactoryTests() =>
-        FeatureSwitchOverrides.SetOverrideProvider(Mock.Of<IFeatureSwitchOverrideProvider>(p => p.GetOverride(ModellerCoreSwitch.SchemaBinding.Key) == false));
-
-    public void Dispose() => FeatureSwitchOverrides.SetOverrideProvider(null);
-
     [Fact]
     public void Without_schema_binding_cleanup_comes_first_and_the_OData_jobs_are_left_out_when_OData_is_off()
     {
@@ -59,7 +47,7 @@ public class PublishJobFactoryTests : IDisposable
         builder.RegisterInstance(Mock.Of<IWarehouseOperationContext>());
         builder.RegisterInstance(scripts.Object);
         builder.RegisterInstance(logging.Object);
-        builder.RegisterInstance<ISystemSettingsStore>(new SettingsStore());
+        builder.RegisterInstance(Mock.Of<ISystemSettingsStore>(s => s.GetSetting(It.IsAny<ISetting>()) == "2"));
         builder.RegisterInstance(Mock.Of<IModelRolesProvider>(p => p.ModelRoles() == new IModelRole[0]));
         builder.RegisterInstance(Mock.Of<IWarehouseModelRolesManager>());
         builder.RegisterInstance(Mock.Of<IWarehouseConnectionProvider>());

@@ -17,7 +17,6 @@ using ObmeDor.Core.Security.Warehouse;
 using ObmeDor.Core.Warehouse;
 using ObmeDor.SqlGraph;
 using ObmeDor.SqlGraph.DataTypes;
-using Pelvazo.FeatureSwitching;
 using Serilog.Core;
 using Xunit;
 
@@ -28,20 +27,9 @@ namespace ObmeDor.Core.Tests;
 /// the model no longer has and publish the current one: a warehouse role with select on the reporting tables of the
 /// pipelines in its schema, its SQL user as member, recorded in the published roles table.
 /// </summary>
-public class WarehouseModelRolesPublishTests : IDisposable
+[Collection(nameof(WithoutSchemaBinding))]
+public class WarehouseModelRolesPublishTests : WithoutSchemaBinding
 {
-    private sealed class SettingsStore : ISystemSettingsStore
-    {
-        public string GetSetting(ISetting setting) => "2";
-        public void RemoveSetting(string key) { }
-        public void ChangeSettings(Action<ISettingWriter> doChanges) { }
-    }
-
-    public WarehouseModelRolesPublishTests() =>
-        FeatureSwitchOverrides.SetOverrideProvider(Mock.Of<IFeatureSwitchOverrideProvider>(p => p.GetOverride(ModellerCoreSwitch.SchemaBinding.Key) == false));
-
-    public void Dispose() => FeatureSwitchOverrides.SetOverrideProvider(null);
-
     [Fact]
     public void The_old_role_is_dropped_and_the_model_role_is_published_with_its_tables_and_sql_user()
     {
@@ -72,7 +60,7 @@ public class WarehouseModelRolesPublishTests : IDisposable
         var logging = new Mock<IActivityLoggingJobFactory>();
         logging.Setup(f => f.CreatePublishModelJob(It.IsAny<IPublishJob>())).Returns<IPublishJob>(j => j);
         builder.RegisterInstance(logging.Object);
-        builder.RegisterInstance<ISystemSettingsStore>(new SettingsStore());
+        builder.RegisterInstance(Mock.Of<ISystemSettingsStore>(s => s.GetSetting(It.IsAny<ISetting>()) == "2"));
         builder.RegisterInstance(Mock.Of<IModelRolesProvider>(p => p.ModelRoles() == new[] { role }));
         builder.RegisterInstance(Mock.Of<IModelRoleSchemaPipelinesResolver>(r => r.PipelinesInSchema(schema) == new[] { pipeline }));
         builder.RegisterInstance(Mock.Of<IWarehouseConnectionProvider>(p => p.CreateCommandExecutor() == executor.Object));
