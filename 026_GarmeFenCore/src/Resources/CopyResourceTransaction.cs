@@ -94,22 +94,23 @@ namespace GarmeFen.Core.Resources
                 }
                 if (ResourceCollectionOperations.IsConflictingResource(incoming)) plan.Clashes.Add(incoming.Name?.Value);
 
-                if (option == ConflictResolution.RenameRoot && isRoot || option == ConflictResolution.MergeAndRename && !BothFolders(clash, incoming))
+                var settlement = ResourceClash.Settle(option, isRoot, clash, incoming);
+                if (settlement == ResourceClashSettlement.Rename)
                 {
                     new SafeResourceRenamer(new CopyOfNameConflictFormatter()).RenameOnConflict(incoming, names);
                     Create(item, parentId, option, plan, names);
                 }
-                else if (option != ConflictResolution.Abort && option != ConflictResolution.RenameRoot && BothFolders(clash, incoming))
+                else if (settlement == ResourceClashSettlement.MergeFolders)
                 {
                     // GoDeeper: the existing folder takes the incoming one's place; its children are compared in turn.
                     plan.OldToNew[incoming.Id] = clash.Id;
                     PlanChildren(item.Children.Where(ShouldBeCopied).ToList(), clash.Id, option, plan, isRoot: false);
                 }
-                else if (option == ConflictResolution.MergeAndSkip)
+                else if (settlement == ResourceClashSettlement.Skip)
                 {
                     plan.OldToNew[incoming.Id] = clash.Id;
                 }
-                else if (option == ConflictResolution.MergeWithConflicts)
+                else if (settlement == ResourceClashSettlement.Conflict)
                 {
                     var conflict = new ConflictResource
                     {
@@ -141,8 +142,6 @@ namespace GarmeFen.Core.Resources
             foreach (var child in item.Children.Where(ShouldBeCopied))
                 Create(child, newId, option, plan, new HashSet<string>());
         }
-
-        private static bool BothFolders(Resource existing, Resource incoming) => existing is Folder && incoming is Folder;
 
         private class Plan
         {

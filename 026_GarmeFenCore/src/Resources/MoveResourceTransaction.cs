@@ -50,19 +50,22 @@ namespace GarmeFen.Core.Resources
                 if (!existing.TryGetValue(incoming.NameConflictKey, out var clash))
                 {
                     MoveInto(incoming, destination, names);
+                    continue;
                 }
-                else if (option == ConflictResolution.RenameRoot && isRoot || option == ConflictResolution.MergeAndRename && !BothFolders(clash, incoming))
+
+                var settlement = ResourceClash.Settle(option, isRoot, clash, incoming);
+                if (settlement == ResourceClashSettlement.Rename)
                 {
                     new SafeResourceRenamer(new CopyOfNameConflictFormatter()).RenameOnConflict(incoming, names);
                     MoveInto(incoming, destination, names);
                 }
-                else if (option != ConflictResolution.Abort && option != ConflictResolution.RenameRoot && BothFolders(clash, incoming))
+                else if (settlement == ResourceClashSettlement.MergeFolders)
                 {
                     Move(ChildResources(incoming.Id), clash, option, isRoot: false);
                     // Children skipped by the merge stay in the folder, which then stays where it was.
                     if (!ChildResources(incoming.Id).Any()) resourceRepository.Delete(incoming);
                 }
-                else if (option == ConflictResolution.MergeWithConflicts)
+                else if (settlement == ResourceClashSettlement.Conflict)
                 {
                     var conflict = new ConflictResource
                     {
@@ -75,7 +78,7 @@ namespace GarmeFen.Core.Resources
                     resourceRepository.SystemMove(clash, conflict);
                     resourceRepository.SystemMove(incoming, conflict);
                 }
-                else if (option != ConflictResolution.MergeAndSkip)
+                else if (settlement == ResourceClashSettlement.Overwrite)
                 {
                     // MergeAndOverwrite (and types pasted over without a conflict): the existing resource makes way.
                     resourceRepository.Delete(clash);
@@ -97,7 +100,5 @@ namespace GarmeFen.Core.Resources
         }
 
         private Dictionary<string, Resource> ChildrenByName(Guid parentId) => ChildResources(parentId).GroupBy(r => r.NameConflictKey).ToDictionary(g => g.Key, g => g.First());
-
-        private static bool BothFolders(Resource existing, Resource incoming) => existing is Folder && incoming is Folder;
     }
 }
