@@ -84,7 +84,9 @@ namespace GarmeFen.Portal.Tests
             http.Setup(h => h.Session).Returns(Mock.Of<HttpSessionStateBase>(s => s.SessionID == "session"));
             http.Setup(h => h.Request).Returns(Mock.Of<HttpRequestBase>(r => r.Form == new NameValueCollection { { "pageKey", "page" } } && r.QueryString == new NameValueCollection()));
             var viewState = root.ResolveKeyed<IResourceViewStateFactory>(resource.GetType()).Create(resource, new ViewStateKey(resource.GetType().Name));
-            using var scope = root.Resolve<IViewScopeBuilder>().ForRequestViewState(viewState, new RequestContext(http.Object, new RouteData())).BeginScope();
+            // The view stays open, as in the program: the commands start its background validation in child scopes of
+            // this one, and disposing it under them races their registrations.
+            var scope = root.Resolve<IViewScopeBuilder>().ForRequestViewState(viewState, new RequestContext(http.Object, new RouteData())).BeginScope();
             scope.Resolve<ISerializedCommandRunner>().Execute(command).GetAwaiter().GetResult();
             inView?.Invoke(scope);
         }
