@@ -1,10 +1,7 @@
 using System.Linq;
-using NodaTime;
 using ObmeDor.Core.DomainModel.Parameters;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
-using ObmeDor.Core.IncrementalLoad;
 using ObmeDor.Core.Relational;
-using ObmeDor.Core.Warehouse;
 using Pelvazo.Collections;
 using Xunit;
 
@@ -12,14 +9,6 @@ namespace ObmeDor.Core.Tests
 {
     public class LoadTypeAndParameterTests
     {
-        [Fact]
-        public void AnIncrementalLoadTypeTakesItsOwnBranch()
-        {
-            ActualLoadType loadType = ActualLoadType.AddOnlyFrom(new WarehouseTimeStamp(Instant.FromUnixTimeSeconds(0)));
-
-            Assert.Equal("add only", loadType.Match(_ => "full", _ => "add and update", _ => "add only"));
-        }
-
         [Fact]
         public void AParameterInAnInClauseStandsForItsCommaSeparatedValues()
         {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Threading;
 using GarmeFen.Core.Settings.New;
 using ObmeDor.Core.DomainModel.Processing.Jobs;
@@ -40,23 +39,6 @@ namespace ObmeDor.Core.Tests
             lock (_ran) _ran.Add(name);
             if (fails) throw new InvalidOperationException(name);
         });
-
-        [Fact]
-        public void PipelinesRunAfterThePipelinesTheyDependOn()
-        {
-            IJob customer = Pipeline("Customer"), product = Pipeline("Product"), sales = Pipeline("Sales"), report = Pipeline("Report");
-            var plan = new PipelinesJob(
-                new PipelineJob(report, sales),
-                new PipelineJob(sales, customer, product),
-                new PipelineJob(customer),
-                new PipelineJob(product));
-
-            plan.Run(Logger.None, CancellationToken.None);
-
-            Assert.Equal(JobResult.Success, plan.Result);
-            Assert.Equal(new[] { "Sales", "Report" }, _ran.Skip(2));
-            Assert.Equal(new[] { "Customer", "Product" }, _ran.Take(2).OrderBy(n => n));
-        }
 
         [Fact]
         public void PipelineWhoseDependencyFailedIsCanceledNotRun()

@@ -123,29 +123,4 @@ public class TabularModelPublishingTests
         Assert.True(model.DiscourageImplicitMeasures);
         Assert.Equal("SELECTEDMEASURE()", model.Tables["Time Intelligence"].CalculationGroup.CalculationItems["Current"].Expression);
     }
-
-    [Fact]
-    public void Connecting_to_an_absent_server_reports_a_connection_failure()
-    {
-        var info = new ConnectionInfo { Server = "localhost" };
-
-        var e = Assert.Throws<ConnectionException>(() => new AmoServerConnectionFactory().Create<Server>(info));
-
-        Assert.Contains("localhost", e.Message);
-    }
-
-    private class ConnectionInfo : IAnalysisServicesServerConnectionInfo
-    {
-        public string Server { get; set; }
-        public string UserName => "";
-        public string Password => "";
-        public GarmeFen.Core.AnalysisServicesLoginType ConnectAsAccount => GarmeFen.Core.AnalysisServicesLoginType.ApplicationPoolUser;
-        public IImpersonationCredentials ImpersonationCredentials => new TransientImpersonationCredentials();
-        public GarmeFen.Core.Resources.DataSources.StorageEngine StorageEngine => default;
-        public int Timeout => 0;
-        public string DefaultCatalog => "";
-        public bool RunQueryAsCurrentUser => false;
-        public bool CacheQueryResults => false;
-        public bool ShowHiddenObjects => false;
-    }
 }

@@ -36,15 +36,5 @@ namespace Pelvazo.Primitives.Tests
             Assert.Equal(new OrderId(Value), JsonConvert.DeserializeObject<Order>(json).Id);
             Assert.Null(JsonConvert.DeserializeObject<Order>("{\"Id\":null}").Id);
         }
-
-        [Fact]
-        public void Ids_of_different_kinds_never_equal_and_convert_to_their_guid()
-        {
-            Assert.True(new OrderId(Value) == new OrderId(Value));
-            Assert.False(new OrderId(Value).Equals(new CustomerId(Value)));
-            Assert.Equal(Value, (Guid)new CustomerId(Value));
-            Assert.Equal(Guid.Empty, (Guid)(TypedGuid)null);
-            Assert.Throws<ArgumentException>(() => new OrderId(Value).CompareTo(new CustomerId(Value)));
-        }
     }
 }

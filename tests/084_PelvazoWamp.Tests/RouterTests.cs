@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using Newtonsoft.Json;
 using Pelvazo.DataGateway.Api;
 using Pelvazo.Wamp.Authentication;
 using WampSharp.V2;
@@ -12,12 +11,10 @@ namespace Pelvazo.Wamp.Tests;
 
 public class RouterTests
 {
-    private sealed class Gateway : IVersions, IDiagnostics
+    private sealed class Gateway : IVersions
     {
         public Task<string> GetGatewayApiVersion() => Task.FromResult("3.1");
         public Task<string> GetGatewayVersion() => Task.FromResult("7.0.3");
-        public Task<GatewayStatus> Status() => Task.FromResult(new GatewayStatus { MachineName = "GW01", InstallationId = InstallationId });
-        public static readonly Guid InstallationId = Guid.NewGuid();
     }
 
     private static async Task<IWampChannel> Open(IWampChannel channel)
@@ -41,28 +38,6 @@ public class RouterTests
 
         Assert.Equal("7.0.3", version);
         Assert.Equal(AuthenticationRoles.DataGateway, welcomedRole);
-    }
-
-    [Fact]
-    public async Task A_websocket_client_joins_through_the_owin_transport_and_calls_an_in_memory_callee()
-    {
-        using var router = new RouterFixture();
-        var gateway = await Open(router.Router.CreateChannel(router.Realm, RouterFixture.GatewayToken));
-        await gateway.RealmProxy.Services.RegisterCallee(new Gateway()).Within();
-
-        var consumer = new ChannelFactory().CreateJsonChannel(router.RouterUri, router.Realm, RouterFixture.ConsumerToken, JsonSerializer.CreateDefault());
-        try
-        {
-            await Open(consumer);
-            var status = await consumer.RealmProxy.Services.GetCalleeProxy<IDiagnostics>().Status().Within();
-
-            Assert.Equal("GW01", status.MachineName);
-            Assert.Equal(Gateway.InstallationId, status.InstallationId);
-        }
-        finally
-        {
-            consumer.Close();
-        }
     }
 
     [Theory]

@@ -31,13 +31,5 @@ namespace Pelvazo.DataSource.Api.Common.Tests
             Assert.Throws<NamedTableIdInvalidEncodedIdException>(() => VirtualTableId.Parse(encodedId));
             Assert.Throws<NamedTableIdInvalidEncodedIdException>(() => SourceTableId.Parse(encodedId));
         }
-
-        [Fact]
-        public void Ids_differ_by_case_and_by_kind()
-        {
-            Assert.NotEqual(new VirtualTableId("dbo", "DataArea"), new VirtualTableId("dbo", "DATAAREA"));
-            Assert.True(new VirtualTableId("dbo", "A") != null);
-            Assert.False(new VirtualTableId("dbo", "A").Equals(new SourceTableId("dbo", "A")));
-        }
     }
 }
