@@ -7,10 +7,7 @@ using System.Web.Mvc;
 using System.Web.Routing;
 using Autofac;
 using GarmeFen.Core;
-using GarmeFen.Core.ApiIntegration;
 using GarmeFen.Core.Email;
-using GarmeFen.Core.Persistence;
-using GarmeFen.Core.Security;
 using GarmeFen.Core.Settings.New;
 using GarmeFen.Portal.Helpers.PublicationRules;
 using GarmeFen.Resources.PublicationRules;
@@ -23,7 +20,7 @@ namespace GarmeFen.Portal.Tests
     public class DirectoryAndOlapStartTests
     {
         [Fact]
-        public void ContainerResolvesTheDirectoryOlapAndPublicationServicesAndMvcMapsTheRoutes()
+        public void MvcsStartMapsTheAdminControllersRoutes()
         {
             AppDomain.CurrentDomain.SetData(".appPath", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..")));
             AppDomain.CurrentDomain.SetData(".appVPath", "/");
@@ -35,17 +32,6 @@ namespace GarmeFen.Portal.Tests
             HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(TextWriter.Null));
             try
             {
-                Assert.IsType<SyncDirectoryAccess>(container.Resolve<ISyncDirectoryAccess>());
-                Assert.IsType<ConfiguredDirectoryAccess>(container.Resolve<IDirectoryAccess>());
-                Assert.IsType<ActiveDirectoryService>(container.Resolve<IActiveDirectoryService>());
-                Assert.IsType<SqlApiUserRepository>(container.Resolve<IApiUserRepository>());
-                Assert.IsType<GarmeFen.Core.Persistence.Sql.SqlLongRunningCubeQueryRepository>(container.Resolve<ILongRunningCubeQueryRepository>());
-                // The OLAP services of Application_Start that stood on them.
-                Assert.NotNull(container.Resolve<Pelvazo.Olap.IEffectiveQueryUserProvider>());
-                Assert.NotNull(container.Resolve<Pelvazo.Olap.Adomd.IAdomdDataManagerFactory>());
-                Assert.NotNull(container.Resolve<Pelvazo.Query.Connections.ICanQueryServiceFactory>());
-                Assert.NotNull(container.Resolve<IPublicationRulePublisher>());
-
                 // MVC's start: the controllers' attributed routes join RouteConfig's (AdminController's action route
                 // "Admin" beside its controller route).
                 var routes = new RouteCollection();

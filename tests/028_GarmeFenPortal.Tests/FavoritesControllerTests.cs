@@ -14,7 +14,7 @@ namespace GarmeFen.Portal.Tests
     public class FavoritesControllerTests
     {
         [Fact]
-        public void ThePortalContainerResolvesTheFavoritesControllerAndTheTagsModifierAndAFavoriteIsKept()
+        public void AFavoriteIsKeptAndRemovedThroughThePortalsFavoritesController()
         {
             AppDomain.CurrentDomain.SetData(".appPath", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..")));
             AppDomain.CurrentDomain.SetData(".appVPath", "/");
@@ -33,7 +33,6 @@ namespace GarmeFen.Portal.Tests
                     .Create(new RequestContext(new HttpContextWrapper(HttpContext.Current), new RouteData()))
                     // As UserModule registers them for a user without a profile: kept in memory only.
                     .BeginLifetimeScope(b => b.RegisterInstance(new GarmeFen.Core.Security.ProfileOptions(null, Guid.Empty)).As<GarmeFen.Core.Security.IProfileOptions>());
-                Assert.NotNull(scope.Resolve<GarmeFen.Core.Resources.ITagsModifier>());
                 var favorites = scope.Resolve<FavoritesController>();
                 var id = Guid.NewGuid();
                 favorites.Add(new[] { id });

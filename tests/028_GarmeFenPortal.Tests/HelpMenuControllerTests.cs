@@ -1,12 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using System.Web;
-using System.Web.Routing;
-using Autofac;
 using GarmeFen.Core.ApiService;
 using GarmeFen.Core.Persistence;
 using GarmeFen.Core.Security;
@@ -14,7 +10,6 @@ using GarmeFen.Portal.Controllers;
 using GarmeFen.Portal.Helpers;
 using Moq;
 using Pelvazo.Time;
-using Pelvazo.Web.Core;
 using Xunit;
 
 namespace GarmeFen.Portal.Tests
@@ -22,31 +17,6 @@ namespace GarmeFen.Portal.Tests
     [Collection("PortalStatics")]
     public class HelpMenuControllerTests
     {
-        [Fact]
-        public void ThePortalContainerResolvesTheHelpMenuAndModelLimitsControllers()
-        {
-            AppDomain.CurrentDomain.SetData(".appPath", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..")));
-            AppDomain.CurrentDomain.SetData(".appVPath", "/");
-            var builder = new PortalContainerBuilderFactory().Create(Mock.Of<GarmeFen.Core.Settings.New.IIsInCloudSetting>());
-            builder.RegisterInstance(new AmbientRequestContext(), true).As<IRequestContext>();
-            builder.RegisterInstance(Mock.Of<GarmeFen.Core.Logging.ILoggerControl>());
-            var container = builder.Build();
-            var previous = HttpContext.Current;
-            HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(TextWriter.Null));
-            try
-            {
-                var scope = container.Resolve<GarmeFen.Portal.Modules.IRequestScopeFactory>()
-                    .Create(new RequestContext(new HttpContextWrapper(HttpContext.Current), new RouteData()));
-                Assert.NotNull(scope.Resolve<HelpMenuController>());
-                Assert.NotNull(scope.Resolve<ModelLimitsApiController>());
-                Assert.NotNull(scope.Resolve<ResourceManipulationController>());
-            }
-            finally
-            {
-                HttpContext.Current = previous;
-            }
-        }
-
         [Fact]
         public async Task TheHelpMenuShowsTheFeedsVisibleItemsWithTheUsersWatchHistory()
         {

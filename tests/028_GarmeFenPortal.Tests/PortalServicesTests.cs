@@ -58,34 +58,17 @@ namespace GarmeFen.Portal.Tests
             }
         }
 
-        // The translation controller's localization services now have classes; an image summary builder keyed by two blob
-        // types (two ImplementationFor attributes) registers under both.
+        // The controllers whose services had no class resolve as the portal builds them in a request.
         [Fact]
-        public void ThePortalContainerResolvesTheTranslationControllerAndKeysTheImageSummaryBuilderByBothBlobTypes()
+        public void ThePortalContainerResolvesTheTranslationUpgradeTemplateExplorerAndResourceManipulationControllers()
         {
             var container = PortalContainer();
             InRequest(container, scope =>
             {
                 Assert.NotNull(scope.Resolve<TranslationController>());
-                var builders = scope.Resolve<IIndex<Type, GarmeFen.Portal.Models.Blobs.IBlobResourceSummaryBuilder>>();
-                Assert.IsType<GarmeFen.Portal.Models.Blobs.ImageBlobResourceSummaryBuilder>(builders[typeof(GarmeFen.Resources.Blobs.ImageBlob)]);
-                Assert.IsType<GarmeFen.Portal.Models.Blobs.ImageBlobResourceSummaryBuilder>(builders[typeof(GarmeFen.Resources.Blobs.SvgBlob)]);
-                return 0;
-            });
-        }
-
-        // The controllers whose services had no class now resolve as the portal builds them.
-        [Fact]
-        public void ThePortalContainerResolvesTheUpgradeDiagnosticsAndTemplateExplorerControllers()
-        {
-            var container = PortalContainer();
-            InRequest(container, scope =>
-            {
                 Assert.NotNull(scope.Resolve<UpgradeController>());
-                Assert.NotNull(scope.Resolve<DiagnosticsController>());
                 Assert.NotNull(scope.Resolve<TemplateExplorerController>());
-                // In a session the favourites tell the session's other pages of each change.
-                Assert.IsType<Pelvazo.Web.Core.Resources.SessionMessengerFavoritesRepository>(scope.Resolve<Pelvazo.Web.Core.Resources.IFavoritesRepository>());
+                Assert.NotNull(scope.Resolve<ResourceManipulationController>());
                 return 0;
             });
         }

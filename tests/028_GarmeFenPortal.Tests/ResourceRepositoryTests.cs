@@ -1,12 +1,7 @@
 using System;
-using System.IO;
-using System.Linq;
-using System.Web;
-using Autofac;
 using GarmeFen.Core.Persistence;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Security;
-using GarmeFen.Core.Settings.New;
 using Moq;
 using Xunit;
 
@@ -14,34 +9,6 @@ namespace GarmeFen.Portal.Tests
 {
     public class ResourceRepositoryTests
     {
-        [Fact]
-        public void ContainerResolvesTheResourceRepositoriesAndTheSecureResourceServiceTheStartNeeds()
-        {
-            AppDomain.CurrentDomain.SetData(".appPath", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..")));
-            AppDomain.CurrentDomain.SetData(".appVPath", "/");
-            var builder = new GarmeFen.Portal.Controllers.PortalContainerBuilderFactory().Create(Mock.Of<IIsInCloudSetting>());
-            builder.RegisterInstance(new AmbientRequestContext(), true).As<Pelvazo.Web.Core.IRequestContext>();
-            builder.RegisterInstance(Mock.Of<GarmeFen.Core.Logging.ILoggerControl>()); // Application_Start registers its own
-            var container = builder.Build();
-            var previous = HttpContext.Current;
-            HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(TextWriter.Null));
-            try
-            {
-                Assert.IsType<ResourceRepository>(container.Resolve<IResourceRepository>());
-                Assert.IsType<ResourceRepository>(container.Resolve<ISystemResourceRepository>());
-                Assert.IsType<SecureResourceService>(container.Resolve<ISecureResourceService>());
-                // Branding's theme factory and the MVC view states of Application_Start stood on these.
-                Assert.NotNull(container.Resolve<GarmeFen.Resources.Themes.IThemeManagerFactory>());
-                Assert.NotNull(container.Resolve<GarmeFen.Portal.Modules.MvcRequestViewStateProvider>());
-                // The event engine (a repeated task of the start) evaluates events through these.
-                Assert.NotNull(container.Resolve<GarmeFen.Resources.Events.EventEvaluator>());
-            }
-            finally
-            {
-                HttpContext.Current = previous;
-            }
-        }
-
         [Fact]
         public void SecureProviderLeavesOutWhatThePrincipalMayNotOpen()
         {

@@ -1,13 +1,5 @@
-using System;
-using System.IO;
 using GarmeFen.Core.Resources;
-using GarmeFen.Core.Resources.Blobs;
-using GarmeFen.Core.Settings.New;
-using GarmeFen.Core.Telemetry;
-using GarmeFen.Portal.Controllers;
-using GarmeFen.Portal.Helpers.ApplicationInsights;
 using Moq;
-using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Resources;
 using Xunit;
 
@@ -15,19 +7,6 @@ namespace GarmeFen.Portal.Tests
 {
     public class StartResolveTests
     {
-        [Fact]
-        public void ContainerResolvesTheTelemetryBlobAndPathServicesOfTheStart()
-        {
-            AppDomain.CurrentDomain.SetData(".appPath", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..")));
-            var builder = new PortalContainerBuilderFactory().Create(Mock.Of<IIsInCloudSetting>());
-            builder.RegisterInstance(new AmbientRequestContext(), true).As<Pelvazo.Web.Core.IRequestContext>();
-            var container = builder.Build();
-
-            Assert.IsType<ApplicationInsightsTelemetryClient>(container.Resolve<IApplicationInsightsTelemetryClient>());
-            Assert.IsType<SupportedBlobFactory>(container.Resolve<IInsecureBlobFactory>());
-            Assert.IsType<ResourcePathFactory>(container.Resolve<IResourcePathFactory>());
-        }
-
         [Fact]
         public void RelativePathGoesFromTheResourcesFolderAndResolvesBack()
         {

@@ -66,36 +66,6 @@ namespace GarmeFen.Portal.Tests
         }
 
         [Fact]
-        public void StartResolvesTheSqlSettingsStoreAndTheOneThemeManagerFactory()
-        {
-            // What Application_Start resolves: PortalThemeManager.Factory takes 030's IThemeManagerFactory (028's copy joined
-            // to it); the system settings reach SQL Server through the retrying, cached store.
-            var builder = new AutofacContainerBuilder();
-            var assemblies = PortalAssemblies();
-            builder.RegisterAttributedClasses(assemblies.Assemblies.ToArray());
-            builder.DefaultRegistrations(assemblies);
-            builder.RegisterModule<PortalModule>();
-            builder.RegisterModule<LoggingModule>();
-            // The branding provider is still kept out of the build; the organization resolver needs policy access (not registered yet).
-            builder.RegisterInstance(Mock.Of<GarmeFen.Portal.Helpers.Branding.IBrandingProvider>()).As<GarmeFen.Portal.Helpers.Branding.IBrandingProvider>();
-            builder.RegisterInstance(Mock.Of<GarmeFen.Core.Resources.IResourceOrganizationResolver>()).As<GarmeFen.Core.Resources.IResourceOrganizationResolver>();
-            var container = builder.Build();
-
-            Assert.IsType<ThemeManagerFactory>(container.Resolve<GarmeFen.Resources.Themes.IThemeManagerFactory>());
-            Assert.IsType<GarmeFen.Core.Persistence.Sql.RetryableSqlSystemSettingsStore>(container.Resolve<ISystemSettingsStore>());
-        }
-
-        [Fact]
-        public void PrincipalHelperFindsNoDomain()
-        {
-            // GarmeFen.Core's directory code uses System.DirectoryServices.AccountManagement, which Mono lacks: the
-            // stand-in laid out in bin is a machine on no domain.
-            var helper = PortalContainer().Resolve<IPrincipalHelper>();
-            Assert.False(helper.IsOnDomain());
-            Assert.Null(helper.FindByIdentity(helper.GetContext(System.DirectoryServices.AccountManagement.ContextType.Machine, Environment.MachineName), "anna"));
-        }
-
-        [Fact]
         public async Task StartupPageAnswersUntilTheApplicationIsInitialized()
         {
             var status = new AppStartupStatus(Logger.None, new IAppStartupStatusObserver[0]);

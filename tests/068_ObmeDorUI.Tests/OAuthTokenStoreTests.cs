@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
+using System.Threading;
+using System.Threading.Tasks;
 using Autofac;
 using Autofac.AttributeExtensions;
 using GarmeFen.Core.BackgroundTasks;
@@ -25,23 +28,52 @@ namespace ObmeDor.UI.Tests
 {
     public class OAuthTokenStoreTests
     {
-        [Fact]
-        public void AnalysisServicesTokenProviderResolvesOverTheJoinedTokenStores()
+        private class SignInEndpoint : HttpMessageHandler
         {
+            public readonly List<string> Requests = new();
+
+            protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+            {
+                Requests.Add(request.RequestUri + " " + await request.Content.ReadAsStringAsync());
+                return new HttpResponseMessage(HttpStatusCode.OK)
+                {
+                    Content = new StringContent("{\"access_token\":\"fresh\",\"refresh_token\":\"r2\",\"expires_in\":3600}")
+                };
+            }
+        }
+
+        [Fact]
+        public void AnalysisServicesTokensAboutToExpireAreRefreshedAtTheSignInEndpointAndOthersHandedOutAsStored()
+        {
+            var now = new DateTime(2026, 6, 1, 10, 0, 0, DateTimeKind.Utc);
+            var expiring = new OAuthTokenId(Guid.NewGuid());
+            var valid = new OAuthTokenId(Guid.NewGuid());
+            UserAuthorizedTokens Stored(DateTime received) => new(new OAuthTokens(new AccessToken("stored"), 3600, new RefreshToken("r1"), null, received),
+                Maybe<OAuthUser>.Nothing, Instant.MinValue, "", new Version(1, 0));
+            // The SQL store's rows, read through the caching store as the container joins them.
+            var rows = new Mock<IOAuthTokensRepository>();
+            rows.Setup(r => r.GetOAuthTokens(expiring)).Returns(Stored(now.AddMinutes(-59.5)));
+            rows.Setup(r => r.GetOAuthTokens(valid)).Returns(Stored(now.AddMinutes(-30)));
+            rows.Setup(r => r.GetTokenType(It.IsAny<OAuthTokenId>())).Returns("PowerBi");
+            var endpoint = new SignInEndpoint();
             var builder = new ContainerBuilder();
             builder.RegisterAttributedClasses(typeof(AnalysisServicesOAuthTokenProvider).Assembly, typeof(IOAuthTokenRefreshQueue).Assembly);
-            builder.RegisterInstance(Mock.Of<IDatabaseConfigurationStore>());
+            builder.RegisterInstance(rows.Object);
             builder.RegisterInstance(Mock.Of<IServerNameChecker>());
             builder.RegisterInstance(Mock.Of<IServiceBus>());
-            builder.RegisterInstance(Mock.Of<ICacheProvider>());
-            builder.RegisterInstance(Mock.Of<IHttpClientFactory>());
-            builder.RegisterInstance(Mock.Of<Pelvazo.Time.IClock>());
-            builder.RegisterInstance(Mock.Of<IClock>());
-            var container = builder.Build();
+            builder.RegisterInstance(Mock.Of<ICacheProvider>(p => p.Shared == new Mock<ICacheManager>().Object));
+            builder.RegisterInstance(Mock.Of<IHttpClientFactory>(f => f.CreateClient(It.IsAny<string>()) == new HttpClient(endpoint)));
+            builder.RegisterInstance(Mock.Of<Pelvazo.Time.IClock>(c => c.UtcNow == now));
+            var provider = builder.Build().Resolve<IAnalysisServicesOAuthTokenProvider>();
 
-            Assert.IsType<AnalysisServicesOAuthTokenProvider>(container.Resolve<IAnalysisServicesOAuthTokenProvider>());
-            Assert.IsType<CachingDataSourceOAuthTokensStore>(container.Resolve<ICachingOAuthTokensRepository>());
-            Assert.IsType<SqlDataSourceOAuthTokensStore>(container.Resolve<IOAuthTokensRepository>());
+            var refreshed = provider.FreshTokens(expiring, CancellationToken.None).Result;
+            var kept = provider.FreshTokens(valid, CancellationToken.None).Result;
+
+            Assert.Equal(("fresh", "r2", now), ((string)refreshed.AccessToken, (string)refreshed.RefreshToken, refreshed.ReceivedTime));
+            Assert.Equal("stored", (string)kept.AccessToken);
+            var request = Assert.Single(endpoint.Requests);
+            Assert.StartsWith("https://login.microsoftonline.com/common/oauth2/v2.0/token ", request);
+            Assert.Contains("grant_type=refresh_token&refresh_token=r1", request);
         }
 
         [Fact]
