@@ -2,12 +2,13 @@ using System.Linq;
 using NodaTime;
 using GarmeFen.Licensing.AccessPointProvider;
 using GarmeFen.Licensing.LicenseProvider;
+using GarmeFen.Licensing.Restrictions;
 
 namespace GarmeFen.Licensing
 {
     /// <summary>
     /// Validates a JSON-format licence: it must be a real licence, within its contract term, kept
-    /// up to date, and the installation's users must fit its counts. The outcome is recorded in
+    /// up to date, run on one of its servers, and the installation's users must fit its counts. The outcome is recorded in
     /// the wrapper's FailureReason.
     /// </summary>
     public class LicenseValidator
@@ -15,9 +16,11 @@ namespace GarmeFen.Licensing
         private readonly ILicenseGracePeriodChecker _licenseGracePeriodChecker;
         private readonly UsersCountValidator _usersCountValidator;
         private readonly PartnerCountValidator _partnerCountValidator;
+        private readonly ServerNameValidator _serverNameValidator;
 
-        public LicenseValidator(ILicenseGracePeriodChecker licenseGracePeriodChecker, UsersCountValidator usersCountValidator, PartnerCountValidator partnerCountValidator)
+        public LicenseValidator(ILicenseGracePeriodChecker licenseGracePeriodChecker, UsersCountValidator usersCountValidator, PartnerCountValidator partnerCountValidator, ServerNameValidator serverNameValidator)
         {
+            _serverNameValidator = serverNameValidator;
             _licenseGracePeriodChecker = licenseGracePeriodChecker;
             _usersCountValidator = usersCountValidator;
             _partnerCountValidator = partnerCountValidator;
@@ -48,6 +51,7 @@ namespace GarmeFen.Licensing
             isLicensed = !accessPoint.LicenseHasNoExpiryDateButNotUpdatedForTooLong(licenseWrapper) & isLicensed;
             isLicensed = _usersCountValidator.IsValid(licenseWrapper, accessPoint) & isLicensed;
             isLicensed = _partnerCountValidator.IsValid(licenseWrapper, accessPoint) & isLicensed;
+            isLicensed = _serverNameValidator.IsValid(licenseWrapper.ServerNamesRegex, licenseWrapper.SandboxServerNamesRegex) & isLicensed;
 
             licenseWrapper.FailureReason = isLicensed ? string.Empty : LicensingText.Failure_Restriction;
             return isLicensed;

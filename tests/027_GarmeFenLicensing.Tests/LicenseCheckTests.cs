@@ -24,7 +24,7 @@ public class LicenseCheckTests
         var graceChecker = new LicenseGracePeriodChecker(new NoReports(), new Clock());
         return new SwitchingLicenseValidator(
             new LegacyLicenseValidator(graceChecker, new SwitchingRestrictionRenderer(new Renderers())),
-            new LicenseValidator(graceChecker, new UsersCountValidator(), new PartnerCountValidator()));
+            new LicenseValidator(graceChecker, new UsersCountValidator(), new PartnerCountValidator(), new ServerNameValidator(new Pelvazo.SystemInfo.SystemInformation())));
     }
 
     [Fact]
