@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using GarmeFen.Core.Security;
+using Pelvazo.Reflection;
 using Pelvazo.Reflection.Assemblies;
 
 namespace GarmeFen.Core.Resources
@@ -21,7 +22,7 @@ namespace GarmeFen.Core.Resources
 
         public IEnumerable<IPermissionActionInfo> PermissionTypes =>
             _assemblyProvider.Assemblies
-                .SelectMany(assembly => assembly.GetTypes())
+                .SelectMany(assembly => assembly.GetTypesSafe())
                 .Where(type => typeof(IPermissionActionInfo).IsAssignableFrom(type) && type.IsClass && !type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null)
                 .Select(type => (IPermissionActionInfo)Activator.CreateInstance(type))
                 .ToList();
