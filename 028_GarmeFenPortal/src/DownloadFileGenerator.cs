@@ -6,9 +6,11 @@ using GarmeFen.Portal.Helpers.Attachments;
 using GarmeFen.Resources;
 using Pelvazo.Web.Core;
 using GarmeFen.Portal.Helpers;
+using Autofac.AttributeExtensions;
 
 namespace GarmeFen.Portal;
 
+[InstancePerDependency]
 public class DownloadFileGenerator : IDownloadFileGenerator
 {
     private readonly IUserActionLogger _userActionLogger;
