@@ -65,14 +65,14 @@ namespace GarmeFen.Portal.Modules
             }
 
             /// <summary>
-            /// Modules are registered keyed by resource type; a view state without a resource, or a
-            /// resource type with no such module, adds nothing.
+            /// Modules are registered keyed by resource type, or by view state type for views of no
+            /// resource (ResourceResolutionsModule); a view with neither adds nothing.
             /// </summary>
             public IViewScopeBuilderContext WithRegisteredConfiguration<TModule>(Action<TModule, ContainerBuilder> configurationAction) where TModule : class
             {
-                var module = (_viewState as IResourceViewState)?.Resource is { } resource
+                var module = ((_viewState as IResourceViewState)?.Resource is { } resource
                                  ? _parentScope.ResolveOptionalKeyed<TModule>(resource.GetType())
-                                 : null;
+                                 : null) ?? _parentScope.ResolveOptionalKeyed<TModule>(_viewState.GetType());
                 if (module != null)
                 {
                     _configuration.Add(b => configurationAction(module, b));
