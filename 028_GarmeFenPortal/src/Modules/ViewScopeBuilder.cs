@@ -65,8 +65,9 @@ namespace GarmeFen.Portal.Modules
             }
 
             /// <summary>
-            /// Modules are registered keyed by resource type, or by view state type for views of no
-            /// resource (ResourceResolutionsModule); a view with neither adds nothing.
+            /// Modules are registered keyed by resource type, or by view state type
+            /// (ResourceResolutionsModule): the resource's type is looked up first, then the view
+            /// state's; a view with neither module adds nothing.
             /// </summary>
             public IViewScopeBuilderContext WithRegisteredConfiguration<TModule>(Action<TModule, ContainerBuilder> configurationAction) where TModule : class
             {
