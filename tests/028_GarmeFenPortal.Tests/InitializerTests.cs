@@ -31,8 +31,12 @@ namespace GarmeFen.Portal.Tests
             store.Setup(s => s.ChangeSettings(It.IsAny<Action<ISettingWriter>>()))
                  .Callback((Action<ISettingWriter> change) => change(writer.Object));
             _status = new AppStartupStatus(Logger.None, new IAppStartupStatusObserver[] { _observer });
+            // The application upgrade (its own tests: ApplicationUpgraderTests, ApplicationUpgradeStartTests) finds nothing to do.
+            var runner = new Mock<Pelvazo.Threading.IForegroundRunner>();
+            runner.Setup(r => r.Run<TimedApplicationUpgrader, Action<InitializationInfo>>(It.IsAny<Action<InitializationInfo>>()))
+                  .Callback((Action<InitializationInfo> done) => done(InitializationInfo.NoUpgradeRequired())).Returns(System.Threading.Tasks.Task.CompletedTask);
             _initializer = new ApplicationInitializer(_status, _databaseConfig.Object, Mock.Of<IAppDatabaseOnlineStatus>(o => o.IsOnline),
-                new DatabaseProductVersion(store.Object), ProductInformation.Current, _upgrader.Object, store.Object, new ExternalUrl(store.Object), Logger.None);
+                new DatabaseProductVersion(store.Object), ProductInformation.Current, _upgrader.Object, runner.Object, store.Object, new ExternalUrl(store.Object), Logger.None);
         }
 
         private void ConfigureDatabase(string storedVersion)

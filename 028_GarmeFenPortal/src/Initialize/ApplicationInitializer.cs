@@ -6,6 +6,7 @@ using GarmeFen.Core.Initialization;
 using GarmeFen.Core.Persistence;
 using GarmeFen.Core.Persistence.Sql;
 using GarmeFen.Core.Settings.New;
+using Pelvazo.Threading;
 using Pelvazo.Web.Core;
 using Serilog;
 
@@ -13,10 +14,11 @@ namespace GarmeFen.Portal
 {
     /// <summary>
     /// The portal's start, written from its callers: with a configured, online database whose
-    /// stored product version this build can take, it upgrades the database (IPersistenceUpgrader),
-    /// stores this build's version and moves <see cref="AppStartupStatus"/> through
+    /// stored product version this build can take, it upgrades the database schema (IPersistenceUpgrader),
+    /// then the application (TimedApplicationUpgrader over IApplicationUpgrader: settings, system upgraders,
+    /// contents, resources), stores this build's version and moves <see cref="AppStartupStatus"/> through
     /// Uninitialized → PersistenceUpgrading → PersistenceUpgraded → Complete, in the background while
-    /// the start page shows. With no database it does nothing: the status stays Uninitialized and
+    /// the start page shows (it shows the application upgrade's progress once the schema is upgraded). With no database it does nothing: the status stays Uninitialized and
     /// DatabaseInitializationMiddleware sends requests to the database setup. A new database
     /// configuration resets the status (AppStartupStatus is a database-configured observer), so the
     /// next request initializes again.
@@ -30,6 +32,7 @@ namespace GarmeFen.Portal
         private readonly DatabaseProductVersion _databaseProductVersion;
         private readonly IProductInformation _productInformation;
         private readonly IPersistenceUpgrader _persistenceUpgrader;
+        private readonly IForegroundRunner _foregroundRunner;
         private readonly ISystemSettingsStore _systemSettings;
         private readonly ExternalUrl _externalUrl;
         private readonly ILogger _logger;
@@ -42,6 +45,7 @@ namespace GarmeFen.Portal
                                       DatabaseProductVersion databaseProductVersion,
                                       IProductInformation productInformation,
                                       IPersistenceUpgrader persistenceUpgrader,
+                                      IForegroundRunner foregroundRunner,
                                       ISystemSettingsStore systemSettings,
                                       ExternalUrl externalUrl,
                                       ILogger logger)
@@ -52,6 +56,7 @@ namespace GarmeFen.Portal
             _databaseProductVersion = databaseProductVersion;
             _productInformation = productInformation;
             _persistenceUpgrader = persistenceUpgrader;
+            _foregroundRunner = foregroundRunner;
             _systemSettings = systemSettings;
             _externalUrl = externalUrl;
             _logger = logger;
@@ -107,9 +112,14 @@ namespace GarmeFen.Portal
                     _status.Status = InitializationStatus.PersistenceUpgrading;
                     _logger.Information("Upgrading the database from {DatabaseVersion} to {BuildVersion}", _databaseProductVersion.Value, _productInformation.BuildVersionNumber);
                     _persistenceUpgrader.Upgrade();
-                    _systemSettings.ChangeSettings(w => w.Set(_databaseProductVersion, _productInformation.BuildVersionNumber.ToString()));
                 }
                 _status.Status = InitializationStatus.PersistenceUpgraded;
+                if (upgrade)
+                {
+                    // The application upgrade logs the stored versions as its start, so this build's is stored after it.
+                    UpgradeApplication();
+                    _systemSettings.ChangeSettings(w => w.Set(_databaseProductVersion, _productInformation.BuildVersionNumber.ToString()));
+                }
                 _status.Status = InitializationStatus.Complete;
             }
             catch (Exception e)
@@ -123,6 +133,18 @@ namespace GarmeFen.Portal
                 lock (_lock)
                     _running = false;
             }
+        }
+
+        /// <summary>
+        /// Runs the application upgrade in its own scope and waits for it; it reports a failure through its callback
+        /// (and the runner only logs one it can't start), so no result or a failed one stops the start here.
+        /// </summary>
+        private void UpgradeApplication()
+        {
+            InitializationInfo? result = null;
+            _foregroundRunner.Run<TimedApplicationUpgrader, Action<InitializationInfo>>(info => result = info).Wait();
+            if (result == null || result.Exception != null)
+                throw new InvalidOperationException("The application upgrade did not complete", result?.Exception);
         }
 
         public void EnsureExternalUrlInitialized(IRequest request)

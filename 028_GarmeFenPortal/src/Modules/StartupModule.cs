@@ -16,5 +16,8 @@ public class StartupModule : Module {
 		// Registered with the default lifetime, so each resolve yields a new upgrader.
 		builder.RegisterType<ApplicationUpgrader>()
 			.As<IApplicationUpgrader>();
+
+		// The start runs the application upgrade through it (timed and logged), as a foreground action.
+		builder.RegisterType<TimedApplicationUpgrader>();
 	}
 }
