@@ -18,10 +18,10 @@ namespace GarmeFen.Portal
     /// then the application (TimedApplicationUpgrader over IApplicationUpgrader: settings, system upgraders,
     /// contents, resources), stores this build's version and moves <see cref="AppStartupStatus"/> through
     /// Uninitialized → PersistenceUpgrading → PersistenceUpgraded → Complete, in the background while
-    /// the start page shows (it shows the application upgrade's progress once the schema is upgraded). With no database it does nothing: the status stays Uninitialized and
-    /// DatabaseInitializationMiddleware sends requests to the database setup. A new database
-    /// configuration resets the status (AppStartupStatus is a database-configured observer), so the
-    /// next request initializes again.
+    /// the start page shows (it shows the application upgrade's progress once the schema is upgraded).
+    /// With no database it does nothing: the status stays Uninitialized and DatabaseInitializationMiddleware
+    /// sends requests to the database setup. A new database configuration resets the status
+    /// (AppStartupStatus is a database-configured observer), so the next request initializes again.
     /// </summary>
     [SingleInstance(As = new[] { typeof(IApplicationInitializer) })]
     public class ApplicationInitializer : IApplicationInitializer
