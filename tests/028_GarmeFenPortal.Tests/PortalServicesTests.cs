@@ -19,7 +19,7 @@ namespace GarmeFen.Portal.Tests
     [Collection("PortalStatics")]
     public class PortalServicesTests
     {
-        private static IContainer PortalContainer(Action<ContainerBuilder> extra = null)
+        internal static IContainer PortalContainer(Action<ContainerBuilder> extra = null)
         {
             AppDomain.CurrentDomain.SetData(".appPath", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..")));
             AppDomain.CurrentDomain.SetData(".appVPath", "/");
@@ -34,10 +34,11 @@ namespace GarmeFen.Portal.Tests
             return builder.Build();
         }
 
-        private static T InRequest<T>(IContainer container, Func<ILifetimeScope, T> work)
+        internal static T InRequest<T>(IContainer container, Func<ILifetimeScope, T> work)
         {
             var previous = HttpContext.Current;
-            HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(TextWriter.Null));
+            // A request of a page under the application's path, from which action and content URLs are made.
+            HttpContext.Current = new HttpContext(new System.Web.Hosting.SimpleWorkerRequest("Home", "", TextWriter.Null));
             try
             {
                 var scope = container.Resolve<GarmeFen.Portal.Modules.IRequestScopeFactory>()
@@ -56,21 +57,6 @@ namespace GarmeFen.Portal.Tests
             {
                 HttpContext.Current = previous;
             }
-        }
-
-        // The controllers whose services had no class resolve as the portal builds them in a request.
-        [Fact]
-        public void ThePortalContainerResolvesTheTranslationUpgradeTemplateExplorerAndResourceManipulationControllers()
-        {
-            var container = PortalContainer();
-            InRequest(container, scope =>
-            {
-                Assert.NotNull(scope.Resolve<TranslationController>());
-                Assert.NotNull(scope.Resolve<UpgradeController>());
-                Assert.NotNull(scope.Resolve<TemplateExplorerController>());
-                Assert.NotNull(scope.Resolve<ResourceManipulationController>());
-                return 0;
-            });
         }
 
         // A blob is downloaded only when its kind takes its extension and its content doesn't say otherwise.
