@@ -3,7 +3,7 @@ namespace Pelvazo.Query {
 
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.
-    ///   (written for the names the part reads; its .resx is not in the tree)
+    ///   (written for the names the part reads)
     /// </summary>
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]

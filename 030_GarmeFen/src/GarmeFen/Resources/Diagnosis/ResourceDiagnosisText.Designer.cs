@@ -3,7 +3,7 @@ namespace GarmeFen.Resources.Diagnosis {
 
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.
-    ///   (written for the names 030 reads: MissingResourceDiagnosis's message; its .resx is not in the tree)
+    ///   (written for the names 030 reads: MissingResourceDiagnosis's message)
     /// </summary>
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
