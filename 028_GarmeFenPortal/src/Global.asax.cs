@@ -258,6 +258,8 @@ namespace GarmeFen.Portal
             PersistenceSettings.DatabaseConfigurationStore = container.Resolve<IDatabaseConfigurationStore>();
             PersistenceSettings.AppDatabaseOnlineStatus = container.Resolve<IAppDatabaseOnlineStatus>();
             InsecureResourceService.Static = container.Resolve<IInsecureResourceService>();
+            SecureResourceService.Static = container.Resolve<ISecureResourceService>();
+            SystemResourceService.Static = container.Resolve<ISystemResourceService>();
             EncryptionSettingsProvider.KeyProvider = container.Resolve<IKeyProvider>();
             EncryptDecrypt.SetAesKeyProvider(container.Resolve<IAesKeyProvider>());
             PelvazoDataProtectionProvider.Instance = container.Resolve<IPelvazoDataProtectionProvider>();
