@@ -1,12 +1,19 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Web;
+using System.Web.SessionState;
+using System.Web.UI;
+using GarmeFen.Core;
 using GarmeFen.Core.Persistence;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Settings.New;
 using GarmeFen.Portal.Controllers;
 using GarmeFen.Portal.Modules;
 using Moq;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using GarmeFen.Portal.Controls;
 using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.Models;
 using Pelvazo.Web.Core.Resources;
@@ -17,11 +24,11 @@ namespace GarmeFen.Portal.Tests
     [Collection("PortalStatics")]
     public class ResourceViewInitTests
     {
-        // A Web Forms resource view's init (InteractiveResourceControl.OnInitSafe) takes its parts from its state
-        // pocket's scope through the portal's injector, among them the before-save handler and the info model
-        // factory, whose model is what the view hands its client script.
+        // A Web Forms resource view (the properties view the resource container loads for the Properties mode) runs its
+        // init in its state pocket: it takes its parts through the portal's injector and keeps the resource's view
+        // state; the script it hands its client carries the info model the portal's factory builds for the resource.
         [Fact]
-        public void AResourceViewsInitResolvesItsPartsAndItsInfoModelDescribesTheResource()
+        public void AResourceViewsInitHandsItsClientTheResourcesInfoModel()
         {
             AppDomain.CurrentDomain.SetData(".appPath", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..")));
             AppDomain.CurrentDomain.SetData(".appVPath", "/");
@@ -37,41 +44,40 @@ namespace GarmeFen.Portal.Tests
             ResourceTypeInfoManager.Instance = container.Resolve<IResourceTypeInfoManager>();
             var persistence = PersistenceSettings.Manager;
             PersistenceSettings.Manager = Mock.Of<IPersistenceManager>(); // no database: the resource is not stored
+            var (previous, global) = (HttpContext.Current, GlobalScope.GlobalContainer);
+            GlobalScope.GlobalContainer = container;
+            // A request of a page with a session, as the resource container's: the state pockets live in the session.
+            HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(TextWriter.Null));
+            SessionStateUtility.AddHttpSessionStateToContext(HttpContext.Current, new HttpSessionStateContainer("session", new SessionStateItemCollection(),
+                new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
             try
             {
-                IResourceControlBeforeSaveHandler beforeSave = null;
-                IResourceInfoViewModelFactory infoFactory = null;
+                var folder = new Folder("Sales") { Notes = "Regional reports" };
+                var view = new ResourcePropertiesView { ID = "ResourceControlProperties" };
+                view.InitializeStatePocket("pocket");
+                view.ResourceReference = new MemoryResourceReference(folder);
+                string script;
+                IViewState kept = null;
                 using (FakeInjection.Override(container.Resolve<IFakeInjector>()))
                 {
-                    FakeInjection.ForStatePocket("pocket").With(delegate(IResourceControlBeforeSaveHandler resourceControlBeforeSaveHandler, IResourceInfoViewModelFactory viewModelFactory)
-                    {
-                        beforeSave = resourceControlBeforeSaveHandler;
-                        infoFactory = viewModelFactory;
-                    });
+                    // The page's init, as it reaches the view once the resource container has added it.
+                    typeof(Control).GetMethod("OnInit", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view, new object[] { EventArgs.Empty });
+                    var descriptor = Assert.Single(view.GetScriptDescriptors());
+                    script = (string)typeof(ScriptDescriptor).GetMethod("GetScript", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(descriptor, null);
+                    FakeInjection.Construct.With((IViewStateRepository viewStates) => kept = viewStates.Load((string)StaticStatePocketProvider.GetExisting("pocket")["ResourceViewStateKey"]));
                 }
 
-                var folder = new Folder("Sales") { Notes = "Regional reports" };
-                beforeSave.OnBeforeSave(folder);
-                var previous = HttpContext.Current;
-                HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(TextWriter.Null));
-                ResourceInfoViewModel info;
-                try
-                {
-                    info = infoFactory.Create(folder);
-                }
-                finally
-                {
-                    HttpContext.Current = previous;
-                }
-
-                Assert.Equal(folder.Id, info.ResourceId);
-                Assert.Equal("Sales", info.Name);
-                Assert.Equal("Regional reports", info.Notes);
-                Assert.False(info.IsPersisted);
-                Assert.Equal(0, info.PermalinkCount);
+                Assert.Same(folder, Assert.IsType<ResourcePropertiesViewState>(kept).Resource);
+                const string infoProperty = "\"ResourceInfo\":";
+                var info = JObject.Load(new JsonTextReader(new StringReader(script.Substring(script.IndexOf(infoProperty, StringComparison.Ordinal) + infoProperty.Length))));
+                Assert.Equal(folder.Id, (Guid)info["ResourceId"]);
+                Assert.Equal("Sales", (string)info["Name"]);
+                Assert.Equal("Regional reports", (string)info["Notes"]);
+                Assert.False((bool)info["IsPersisted"]);
             }
             finally
             {
+                (HttpContext.Current, GlobalScope.GlobalContainer) = (previous, global);
                 PersistenceSettings.Manager = persistence;
             }
         }

@@ -19,7 +19,7 @@ using Pelvazo.Web.Core.Resources;
 /// Base class for Angular resource views that keep their resource in a view state referenced from
 /// the state pocket.
 /// </summary>
-internal abstract class AngularBootstrapResourceControl : AngularBootstrapControl, IResourceControl
+internal abstract class AngularBootstrapResourceControl : AngularBootstrapControl, IResourceControl, ICanHasStatePocket
 {
 	IViewStateRepository _viewStateRepository = null!;
 	IResourceInfoViewModelFactory _resourceInfoViewModelFactory = null!;
