@@ -4,6 +4,8 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Moq;
+using ObmeDor.UI.DataSource.DataSourceProcess;
+using ObmeDor.UI.DataSource.Proxy;
 using ObmeDor.Core;
 using ObmeDor.Core.DomainModel;
 using ObmeDor.Core.DomainModel.Pipelines;
@@ -26,12 +28,19 @@ using GarmeFen.Core.Resources;
 using Pelvazo.DataSource.Api.Common.Schema;
 using Pelvazo.DataSource.DynamicsAx.Api.Capabilities;
 using Pelvazo.DataSource.DynamicsAx.Api.VirtualTables;
+using Pelvazo.DataSourceProcess.Api.Proxies;
+using Pelvazo.DataSourceProcess.Api.Realms;
 using Pelvazo.DependencyInjection;
 using Pelvazo.DependencyInjection.Autofac;
 using Pelvazo.Reflection.Assemblies;
+using Pelvazo.Wamp;
+using Pelvazo.Wamp.Tests;
+using Pelvazo.Web.Core;
 using Pelvazo.Web.Core.ClientMessaging;
 using Pelvazo.Web.Core.Models.Summaries.SummaryNodes;
 using Serilog.Core;
+using WampSharp.V2;
+using WampSharp.V2.Core.Contracts;
 using Xunit;
 using ApiDto = Pelvazo.DataSource.Api.Common.Dto;
 using AxDto = Pelvazo.DataSource.DynamicsAx.Api.Dto;
@@ -39,13 +48,17 @@ using AxDto = Pelvazo.DataSource.DynamicsAx.Api.Dto;
 namespace ObmeDor.DataSource.DynamicsAx7.Smart.Tests;
 
 /// <summary>
-/// The AX source-dimension panels as the modeller's container joins them for a data source, with the data source
-/// process answering the AX org hierarchies and dimensions proxies.
+/// The AX source-dimension panels as the modeller's container joins them for a data source; the container's data
+/// source client reaches, over the portal's router, a data source process that answers the AX org hierarchies and
+/// dimensions proxies.
 /// </summary>
-public class OrgHierarchySourceDimensionsTests
+public sealed class OrgHierarchySourceDimensionsTests : IDisposable
 {
     private readonly IConfiguredDataSource ax7 = DataSource("Pelvazo.DataSource.DynamicsAx7");
     private readonly Mock<IDynamicsAxOrgHierarchiesProxy> hierarchies = new();
+    private readonly IDynamicsAx7DimensionsProxy dimensions = Mock.Of<IDynamicsAx7DimensionsProxy>(p => p.GetDimensions(It.IsAny<ApiDto.DataSourceSettingCollection>(), It.IsAny<CancellationToken>())
+        == Task.FromResult<IEnumerable<AxDto.DynamicsAx7Dimension>>(new[] { new AxDto.DynamicsAx7Dimension(5637144580, "Project", DynamicsAxDimensionFinancialTagTable.TableName, "Project_Value") }));
+    private readonly RouterFixture router = new(new RouterFixture.TokenProvider(DataSourceRealms.IsDataSourceRealm));
     private readonly Mock<IModel> model = new();
 
     public OrgHierarchySourceDimensionsTests()
@@ -57,6 +70,8 @@ public class OrgHierarchySourceDimensionsTests
         });
         model.Setup(m => m.AllPipelines).Returns(new IPipeline[0]);
     }
+
+    public void Dispose() => router.Dispose();
 
     [Fact]
     public async Task The_ax7_panel_lists_the_sources_org_hierarchies_and_financial_dimensions_and_a_refresh_reads_them_again()
@@ -160,7 +175,22 @@ public class OrgHierarchySourceDimensionsTests
         builder.RegisterInstance(Mock.Of<ObmeDor.Core.DomainModel.Validation.DataSource.IDataSourceRuleSet>()).As<ObmeDor.Core.DomainModel.Validation.DataSource.IDataSourceRuleSet>();
         builder.RegisterInstance(Mock.Of<ObmeDor.Core.DomainModel.Validation.Model.IWarehouseUsageRuleSet>()).As<ObmeDor.Core.DomainModel.Validation.Model.IWarehouseUsageRuleSet>();
         builder.RegisterInstance(Mock.Of<IModellerViewScopedBackgroundRunner>()).As<IModellerViewScopedBackgroundRunner>();
-        builder.RegisterInstance(Process()).As<IDataSourceClient>();
+        // The portal's router and its tokens; the data source process is started in memory on it, under the package
+        // name no feed holds here.
+        builder.RegisterInstance(router.Router).As<IInMemoryChannelFactory>();
+        builder.RegisterInstance(Mock.Of<Pelvazo.Web.Core.WebFarm.IRouterConnectionInfoProvider>(r => r.RouterUri == router.RouterUri && r.HasRouterUri)).As<Pelvazo.Web.Core.WebFarm.IRouterConnectionInfoProvider>();
+        builder.RegisterInstance(Mock.Of<IWampRouterAuthenticationTokens>(t => t.DataSourceConsumer == RouterFixture.ConsumerToken)).As<IWampRouterAuthenticationTokens>();
+        builder.RegisterInstance(Mock.Of<GarmeFen.Core.Cultures.ICultureProvider>(c => c.ContentCulture == System.Globalization.CultureInfo.InvariantCulture)).As<GarmeFen.Core.Cultures.ICultureProvider>();
+        builder.RegisterInstance(Mock.Of<IDataSourcePackageNameProvider>(p => p.GetLatest(It.IsAny<DataSourcePackageId>(), It.IsAny<CancellationToken>())
+            == Task.FromResult(new DataSourcePackageName(dataSource.PackageId, new global::NuGet.SemanticVersion("1.0.0"))))).As<IDataSourcePackageNameProvider>();
+        // The portal's host parts the connection factory's web farm settings, OAuth token store and log-level proxy take.
+        builder.RegisterInstance(Mock.Of<GarmeFen.Core.BackgroundTasks.IServerNameChecker>()).As<GarmeFen.Core.BackgroundTasks.IServerNameChecker>();
+        builder.RegisterInstance(Mock.Of<Pelvazo.ServiceBus.Api.IServiceBus>()).As<Pelvazo.ServiceBus.Api.IServiceBus>();
+        builder.RegisterInstance(Mock.Of<GarmeFen.Core.Logging.ILoggerControl>()).As<GarmeFen.Core.Logging.ILoggerControl>();
+        builder.RegisterInstance(Mock.Of<Pelvazo.Cryptography.IKeyProvider>()).As<Pelvazo.Cryptography.IKeyProvider>();
+        builder.RegisterInstance(NodaTime.SystemClock.Instance).As<NodaTime.IClock>();
+        builder.RegisterInstance(Mock.Of<GarmeFen.Core.Persistence.IDatabaseConfigurationStore>()).As<GarmeFen.Core.Persistence.IDatabaseConfigurationStore>();
+        builder.RegisterInstance(new InMemoryAxProcess(router, hierarchies.Object, dimensions)).As<IDataSourceProcessCreator>();
         // The portal's logger and its settings store (no database here).
         builder.RegisterInstance<Serilog.ILogger>(Logger.None).As<Serilog.ILogger>();
         builder.RegisterInstance(Mock.Of<GarmeFen.Core.Settings.New.ISystemSettingsStore>()).As<GarmeFen.Core.Settings.New.ISystemSettingsStore>();
@@ -168,17 +198,38 @@ public class OrgHierarchySourceDimensionsTests
         return builder.Build();
     }
 
-    // The data source process: its AX org hierarchies and AX 7 dimensions proxies answer whatever the call asks of them.
-    private IDataSourceClient Process()
+    // The data source process started in memory: it joins the realm it is given on the router and answers pings and
+    // the AX org hierarchies and AX 7 dimensions proxies.
+    private class InMemoryAxProcess : IDataSourceProcessCreator, IPingProxy
     {
-        var dimensions = Mock.Of<IDynamicsAx7DimensionsProxy>(p => p.GetDimensions(It.IsAny<ApiDto.DataSourceSettingCollection>(), It.IsAny<CancellationToken>())
-            == Task.FromResult<IEnumerable<AxDto.DynamicsAx7Dimension>>(new[] { new AxDto.DynamicsAx7Dimension(5637144580, "Project", DynamicsAxDimensionFinancialTagTable.TableName, "Project_Value") }));
-        var client = new Mock<IDataSourceClient>();
-        client.Setup(c => c.Get(It.IsAny<IDataSourceProxyConnectionInfo>(), It.IsAny<Func<IDynamicsAxOrgHierarchiesProxy, CancellationToken, Task<IEnumerable<AxDto.DynamicsAxOrgHierarchy>>>>(), It.IsAny<TimeSpan>(), It.IsAny<CancellationToken>()))
-            .Returns((IDataSourceProxyConnectionInfo _, Func<IDynamicsAxOrgHierarchiesProxy, CancellationToken, Task<IEnumerable<AxDto.DynamicsAxOrgHierarchy>>> call, TimeSpan _, CancellationToken ct) => call(hierarchies.Object, ct));
-        client.Setup(c => c.Get(It.IsAny<IDataSourceProxyConnectionInfo>(), It.IsAny<Func<IDynamicsAx7DimensionsProxy, CancellationToken, Task<IEnumerable<AxDto.DynamicsAx7Dimension>>>>(), It.IsAny<TimeSpan>(), It.IsAny<CancellationToken>()))
-            .Returns((IDataSourceProxyConnectionInfo _, Func<IDynamicsAx7DimensionsProxy, CancellationToken, Task<IEnumerable<AxDto.DynamicsAx7Dimension>>> call, TimeSpan _, CancellationToken ct) => call(dimensions, ct));
-        return client.Object;
+        private readonly RouterFixture router;
+        private readonly object[] proxies;
+
+        public InMemoryAxProcess(RouterFixture router, params object[] proxies) => (this.router, this.proxies) = (router, proxies);
+
+        public Task<long> Ping(long unixTime, CancellationToken cancellationToken) => Task.FromResult(0L);
+
+        public async Task<IAsyncDisposable> StartProcess(ObmeDor.UI.DataSource.IDataSourceProcessConnectionInfo connectionInfo, System.Globalization.CultureInfo processUICulture, Guid dataSourceRealmId,
+            Guid dataSourceProcessId, CancellationToken cancellationToken)
+        {
+            var channel = router.Router.CreateChannel(DataSourceRealms.DataSourceRealm(dataSourceRealmId), RouterFixture.GatewayToken);
+            await channel.Open().ConfigureAwait(false);
+            foreach (var proxy in proxies.Prepend(this))
+                await channel.RealmProxy.Services.RegisterCallee(proxy, new CapabilityRegistrationInterceptor(new CalleeRegistrationInterceptor(new RegisterOptions()))).ConfigureAwait(false);
+            return new Closing(channel);
+        }
+
+        private sealed class Closing : IAsyncDisposable
+        {
+            private readonly IWampChannel channel;
+            public Closing(IWampChannel channel) => this.channel = channel;
+
+            public ValueTask DisposeAsync()
+            {
+                channel.Close();
+                return default;
+            }
+        }
     }
 
     private class ProductAssemblies : IPelvazoAssemblyProvider
