@@ -39,7 +39,8 @@ namespace GarmeFen.Client
             var command = (ClientToolsParameters)Activator.CreateInstance(type);
             for (var i = 1; i < args.Length; i += 2)
             {
-                var property = ArgumentProperties(type).FirstOrDefault(p => "-" + p.Name == args[i] || "/" + p.Name == args[i])
+                var property = ArgumentProperties(type).FirstOrDefault(p => ("-" + p.Name).Equals(args[i], StringComparison.OrdinalIgnoreCase)
+                                                                       || ("/" + p.Name).Equals(args[i], StringComparison.OrdinalIgnoreCase))
                     ?? throw new ArgumentException("Unknown argument '" + args[i] + "'.");
                 if (i + 1 == args.Length)
                     throw new ArgumentException("Argument '" + args[i] + "' has no value.");
