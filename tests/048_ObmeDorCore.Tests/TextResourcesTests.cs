@@ -10,7 +10,7 @@ using Xunit;
 namespace ObmeDor.Core.Tests;
 
 /// <summary>
-/// #56: 048's text classes find their resources: a modeller enum's captions through the LocalizableEnum helper, and a
+/// 048's text classes find their resources: a modeller enum's captions through the LocalizableEnum helper, and a
 /// processing failure's message through the failure reason builder the container gives.
 /// </summary>
 public class TextResourcesTests
