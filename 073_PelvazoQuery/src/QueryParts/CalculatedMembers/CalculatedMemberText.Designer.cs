@@ -3,7 +3,6 @@ namespace Pelvazo.Query.QueryParts.CalculatedMembers {
 
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.
-    ///   (written for the names the part reads; its .resx is not in the tree)
     /// </summary>
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
