@@ -4,7 +4,7 @@ namespace GarmeFen.Resources.Events {
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.
     ///   (written for the names 030 and 028 read: the event captions, errors and messages, and the captions of
-    ///   the enums that name it in [LocalizableEnum]; its .resx is not in the tree)
+    ///   the enums that name it in [LocalizableEnum])
     /// </summary>
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]

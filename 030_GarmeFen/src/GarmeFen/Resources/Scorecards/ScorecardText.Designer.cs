@@ -3,8 +3,7 @@ namespace GarmeFen.Resources.Scorecards {
 
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.
-    ///   (written for the names the part reads: the captions of the enum that names it in [LocalizableEnum];
-    ///   its .resx is not in the tree)
+    ///   (written for the names the part reads: the captions of the enum that names it in [LocalizableEnum])
     /// </summary>
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
