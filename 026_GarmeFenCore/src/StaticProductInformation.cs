@@ -4,11 +4,13 @@ namespace GarmeFen.Core;
 
 /// <summary>
 /// Product facts fixed at build time, which ProductInformation passes on. The numbers are chosen here (no
-/// build stamps them): database version 1 matches the one upgrade script shipped.
+/// build stamps them). The database version is stored once the application upgrade completes, and the next
+/// upgrade runs each ISystemUpgrader whose FromDatabaseVersion is at or above the stored one: 76 is one past the
+/// highest FromDatabaseVersion of any system upgrader (75), so a database this build has upgraded has passed them all.
 /// </summary>
 public static class StaticProductInformation
 {
-    public const int DatabaseVersion = 1;
+    public const int DatabaseVersion = 76;
     public const int LicenseVersion = 1;
     public const int SettingsVersion = 1;
     public const string ProgramDataSubdirectory = "GarmeFen";

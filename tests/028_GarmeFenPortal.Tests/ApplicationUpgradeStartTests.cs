@@ -20,9 +20,10 @@ namespace GarmeFen.Portal.Tests
 {
     // The start's upgrade step as the portal's container joins it: with a database older than this build, the
     // initializer upgrades the schema, then runs the application upgrade (TimedApplicationUpgrader over
-    // ApplicationUpgrader: settings, contents from the stored database version, resources, external resources), each
-    // once, stores this build's version and completes. The database stands in: its settings are a dictionary, the schema,
-    // contents and resources upgraders record their runs.
+    // ApplicationUpgrader: settings, system upgraders and contents from the stored database version, resources, external
+    // resources), each once, stores this build's version, database version and marketing version and completes. The
+    // database stands in: its settings are a dictionary, the schema, contents and resources upgraders record their runs,
+    // and a system upgrader from database version 75 (the highest any upgrader in the tree starts from) records its own.
     [Collection("PortalStatics")]
     public class ApplicationUpgradeStartTests
     {
@@ -60,26 +61,41 @@ namespace GarmeFen.Portal.Tests
             builder.RegisterInstance(contents.Object).As<IAllContentsUpgrader>();
             _resources.Setup(r => r.Upgrade()).Callback(() => _ran.Add("resources")).Returns(Array.Empty<Guid>());
             builder.RegisterInstance(_resources.Object).As<IAllResourcesUpgrader>();
+            var system = new Mock<ISystemUpgrader>();
+            system.Setup(u => u.FromDatabaseVersion).Returns(75);
+            system.Setup(u => u.Upgrade()).Callback(() => _ran.Add("system from 75"));
+            builder.RegisterInstance(system.Object).As<ISystemUpgrader>();
             var status = new AppStartupStatus(Logger.None, new IAppStartupStatusObserver[] { new Observer(this) });
             builder.RegisterInstance(status).As<AppStartupStatus>();
             _container = builder.Build();
             _initializer = _container.Resolve<IApplicationInitializer>();
 
-            // A database at the oldest version this build takes, whose stored database version every system upgrader has passed.
+            // A database at the oldest version this build takes, whose stored database version only the last system upgrader starts from.
             _settings["ProductVersion"] = ProductInformation.Current.MinimumSupportedVersion.ToString();
-            _settings["DatabaseVersion"] = "80";
+            _settings["DatabaseVersion"] = "75";
         }
 
         [Fact]
-        public void An_older_database_is_upgraded_schema_first_then_the_application_and_the_start_completes()
+        public void An_older_database_is_upgraded_schema_first_then_the_application_and_a_second_upgrade_runs_no_system_upgrader()
         {
             Assert.Equal(InitializationResult.InitializationStarted, _initializer.InitializeIfRequired(initializing: true));
 
             Assert.True(_settled.Wait(TimeSpan.FromSeconds(30)));
-            Assert.Equal("schema, contents from 80, resources", string.Join(", ", _ran));
+            Assert.Equal("schema, system from 75, contents from 75, resources", string.Join(", ", _ran));
             Assert.Equal("Uninitialized PersistenceUpgrading PersistenceUpgraded Complete", string.Join(" ", _seen));
             Assert.Equal(ProductInformation.Current.BuildVersionNumber.ToString(), _settings["ProductVersion"]);
+            Assert.Equal(StaticProductInformation.DatabaseVersion.ToString(), _settings["DatabaseVersion"]);
+            Assert.Equal(ProductInformation.Current.MarketingVersion, _settings["ProductInformationalVersion"]);
             Assert.Equal(100, _container.Resolve<IApplicationUpgradeProgressTracker>().PercentComplete);
+
+            // Started again with an older build number stored, as the next build finds it: the database has passed every system upgrader.
+            _settings["ProductVersion"] = ProductInformation.Current.MinimumSupportedVersion.ToString();
+            _container.Resolve<AppStartupStatus>().Status = InitializationStatus.Uninitialized;
+            _ran.Clear();
+            _settled.Reset();
+            Assert.True(SpinWait.SpinUntil(() => _initializer.InitializeIfRequired(initializing: true) == InitializationResult.InitializationStarted, TimeSpan.FromSeconds(30)));
+            Assert.True(_settled.Wait(TimeSpan.FromSeconds(30)));
+            Assert.Equal("schema, contents from " + StaticProductInformation.DatabaseVersion + ", resources", string.Join(", ", _ran));
         }
 
         [Fact]

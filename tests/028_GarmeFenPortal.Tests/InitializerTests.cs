@@ -36,7 +36,7 @@ namespace GarmeFen.Portal.Tests
             runner.Setup(r => r.Run<TimedApplicationUpgrader, Action<InitializationInfo>>(It.IsAny<Action<InitializationInfo>>()))
                   .Callback((Action<InitializationInfo> done) => done(InitializationInfo.NoUpgradeRequired())).Returns(System.Threading.Tasks.Task.CompletedTask);
             _initializer = new ApplicationInitializer(_status, _databaseConfig.Object, Mock.Of<IAppDatabaseOnlineStatus>(o => o.IsOnline),
-                new DatabaseProductVersion(store.Object), ProductInformation.Current, _upgrader.Object, runner.Object, store.Object, new ExternalUrl(store.Object), Logger.None);
+                new DatabaseProductVersion(store.Object), new DatabaseVersion(store.Object), new MarketingVersion(store.Object), ProductInformation.Current, _upgrader.Object, runner.Object, store.Object, new ExternalUrl(store.Object), Logger.None);
         }
 
         private void ConfigureDatabase(string storedVersion)

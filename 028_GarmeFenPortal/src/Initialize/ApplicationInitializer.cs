@@ -16,7 +16,7 @@ namespace GarmeFen.Portal
     /// The portal's start, written from its callers: with a configured, online database whose
     /// stored product version this build can take, it upgrades the database schema (IPersistenceUpgrader),
     /// then the application (TimedApplicationUpgrader over IApplicationUpgrader: settings, system upgraders,
-    /// contents, resources), stores this build's version and moves <see cref="AppStartupStatus"/> through
+    /// contents, resources), stores this build's version, database version and marketing version and moves <see cref="AppStartupStatus"/> through
     /// Uninitialized → PersistenceUpgrading → PersistenceUpgraded → Complete, in the background while
     /// the start page shows (it shows the application upgrade's progress once the schema is upgraded).
     /// With no database it does nothing: the status stays Uninitialized and DatabaseInitializationMiddleware
@@ -30,6 +30,8 @@ namespace GarmeFen.Portal
         private readonly IDatabaseConfigurationStore _databaseConfigurationStore;
         private readonly IAppDatabaseOnlineStatus _onlineStatus;
         private readonly DatabaseProductVersion _databaseProductVersion;
+        private readonly DatabaseVersion _databaseVersion;
+        private readonly MarketingVersion _marketingVersion;
         private readonly IProductInformation _productInformation;
         private readonly IPersistenceUpgrader _persistenceUpgrader;
         private readonly IForegroundRunner _foregroundRunner;
@@ -43,6 +45,8 @@ namespace GarmeFen.Portal
                                       IDatabaseConfigurationStore databaseConfigurationStore,
                                       IAppDatabaseOnlineStatus onlineStatus,
                                       DatabaseProductVersion databaseProductVersion,
+                                      DatabaseVersion databaseVersion,
+                                      MarketingVersion marketingVersion,
                                       IProductInformation productInformation,
                                       IPersistenceUpgrader persistenceUpgrader,
                                       IForegroundRunner foregroundRunner,
@@ -54,6 +58,8 @@ namespace GarmeFen.Portal
             _databaseConfigurationStore = databaseConfigurationStore;
             _onlineStatus = onlineStatus;
             _databaseProductVersion = databaseProductVersion;
+            _databaseVersion = databaseVersion;
+            _marketingVersion = marketingVersion;
             _productInformation = productInformation;
             _persistenceUpgrader = persistenceUpgrader;
             _foregroundRunner = foregroundRunner;
@@ -116,9 +122,14 @@ namespace GarmeFen.Portal
                 _status.Status = InitializationStatus.PersistenceUpgraded;
                 if (upgrade)
                 {
-                    // The application upgrade logs the stored versions as its start, so this build's is stored after it.
+                    // The application upgrade logs the stored versions as its start, so this build's are stored after it.
                     UpgradeApplication();
-                    _systemSettings.ChangeSettings(w => w.Set(_databaseProductVersion, _productInformation.BuildVersionNumber.ToString()));
+                    _systemSettings.ChangeSettings(w =>
+                    {
+                        w.Set(_databaseProductVersion, _productInformation.BuildVersionNumber.ToString());
+                        w.Set(_databaseVersion, _productInformation.DatabaseVersion);
+                        w.Set(_marketingVersion, _productInformation.MarketingVersion);
+                    });
                 }
                 _status.Status = InitializationStatus.Complete;
             }
