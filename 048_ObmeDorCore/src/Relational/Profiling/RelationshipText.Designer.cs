@@ -23,12 +23,12 @@ namespace ObmeDor.Core.Relational.Profiling
             set => resourceCulture = value;
         }
 
-        public static string None => ResourceManager.GetString("None", resourceCulture);
+        public static string None => ResourceManager.GetString("RelationshipOrigin_None", resourceCulture);
 
-        public static string FromProfiling => ResourceManager.GetString("FromProfiling", resourceCulture);
+        public static string FromProfiling => ResourceManager.GetString("RelationshipOrigin_FromProfiling", resourceCulture);
 
-        public static string FromDataSource => ResourceManager.GetString("FromDataSource", resourceCulture);
+        public static string FromDataSource => ResourceManager.GetString("RelationshipOrigin_FromDataSource", resourceCulture);
 
-        public static string UserAdded => ResourceManager.GetString("UserAdded", resourceCulture);
+        public static string UserAdded => ResourceManager.GetString("RelationshipOrigin_UserAdded", resourceCulture);
     }
 }

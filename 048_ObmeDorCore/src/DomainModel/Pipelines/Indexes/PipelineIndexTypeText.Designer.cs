@@ -23,10 +23,10 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Indexes
             set => resourceCulture = value;
         }
 
-        public static string Default => ResourceManager.GetString("Default", resourceCulture);
+        public static string Default => ResourceManager.GetString("PipelineIndexType_Default", resourceCulture);
 
-        public static string Unique => ResourceManager.GetString("Unique", resourceCulture);
+        public static string Unique => ResourceManager.GetString("PipelineIndexType_Unique", resourceCulture);
 
-        public static string ColumnStore => ResourceManager.GetString("ColumnStore", resourceCulture);
+        public static string ColumnStore => ResourceManager.GetString("PipelineIndexType_ColumnStore", resourceCulture);
     }
 }
