@@ -1,17 +1,26 @@
+using System;
 using System.Linq;
+using System.Threading;
+using Moq;
 using GarmeFen.Core.BackgroundTasks;
 using GarmeFen.Core.Cultures;
 using GarmeFen.Core.Localization;
+using GarmeFen.Core.Settings.New;
 using ObmeDor.Core.Analytics;
+using ObmeDor.Core.Date;
+using ObmeDor.Core.DomainModel.Validation;
+using ObmeDor.Core.DomainModel.Validation.Loader;
 using ObmeDor.Core.DomainModel.Processing.FailureReasons;
 using ObmeDor.Core.Source;
+using ObmeDor.UICore;
 using Xunit;
 
 namespace ObmeDor.Core.Tests;
 
 /// <summary>
 /// 048's text classes find their resources: a modeller enum's captions through the LocalizableEnum helper, and a
-/// processing failure's message through the failure reason builder the container gives.
+/// processing failure's message through the failure reason builder the container gives, and a validation rule's
+/// message, filled with its arguments, as 011's ValidationMessageProvider shows it in the job tree.
 /// </summary>
 public class TextResourcesTests
 {
@@ -31,5 +40,25 @@ public class TextResourcesTests
 
         Assert.Equal("Gateway", reason.Category);
         Assert.Equal("Data gateway 'Gateway A' ran out of memory.", reason.GetMessage(CultureSet.Invariant));
+    }
+
+    [Fact]
+    public void A_calendar_whose_name_another_calendar_has_is_reported_by_its_name()
+    {
+        var builder = ModellerContainer.Builder();
+        builder.RegisterInstance(Mock.Of<ISystemSettingsStore>(s => s.GetSetting(It.IsAny<ISetting>()) == "1"));
+        var container = builder.Build();
+        var fiscal = new RegularCalendarHierarchy(Guid.NewGuid(), "Fiscal", TimePeriods.Year);
+        var rules = container.Resolve<CalendarRuleSet>().GetRules(new ValidationContext(), fiscal,
+            new[] { fiscal, new RegularCalendarHierarchy(Guid.NewGuid(), "FISCAL", TimePeriods.Year) }).ToArray();
+
+        var result = Assert.Single(container.Resolve<IValidator>().Validate(new RuleSet(rules), CancellationToken.None).ToList());
+
+        Assert.Equal("More than one calendar is named 'Fiscal'.", new ValidationMessageProvider().GetMessage(result));
+    }
+
+    private sealed class RuleSet(IValidationRule[] rules) : IRuleSet
+    {
+        public System.Collections.Generic.IEnumerable<IValidationRule> Rules => rules;
     }
 }
