@@ -9,6 +9,7 @@ using GarmeFen.Core.Settings.New;
 using GarmeFen.Licensing.AccessPointProvider;
 using GarmeFen.Licensing.LicenseProvider;
 using GarmeFen.Portal.Controllers;
+using GarmeFen.Portal.Models;
 using GarmeFen.Portal.Models.Diagnostics;
 using GarmeFen.Portal.Pages.Diagnostics;
 using Moq;
@@ -33,13 +34,14 @@ namespace GarmeFen.Portal.Tests
             }
         }
 
-        private static IContainer PortalContainer(ISystemSettingsStore settings)
+        private static IContainer PortalContainer(ISystemSettingsStore settings, Action<ContainerBuilder> register = null)
         {
             AppDomain.CurrentDomain.SetData(".appPath", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..")));
             var builder = new PortalContainerBuilderFactory().Create(Mock.Of<IIsInCloudSetting>());
             builder.RegisterInstance(new AmbientRequestContext(), true).As<IRequestContext>();
             if (settings != null)
                 builder.RegisterInstance(settings).As<ISystemSettingsStore>();
+            register?.Invoke(builder);
             return builder.Build();
         }
 
@@ -61,6 +63,27 @@ namespace GarmeFen.Portal.Tests
             Assert.Equal(Environment.ProcessorCount.ToString(CultureInfo.CurrentCulture), rows[DiagnosticText.ADDiagnostics_CPUCount]);
             Assert.False(string.IsNullOrEmpty(rows[DiagnosticText.ADDiagnostics_PelvazoVersion]));
             Assert.Null(rows[DiagnosticText.ADDiagnostics_SqlServerName]);
+        }
+
+        // A database too old to upgrade stops the portal's checks; its troubleshooting page is headed in words.
+        [Fact]
+        public void TheDatabaseTooOldPageHasItsHeading()
+        {
+            using var container = PortalContainer(null, b => b.RegisterInstance(Mock.Of<IApplicationInitializer>(a => a.DatabaseIsTooOld)).As<IApplicationInitializer>());
+
+            var failure = Assert.Throws<DatabaseIsTooOldException>(() => container.Resolve<AppInitialized>().Execute());
+
+            // As Application_Start sets it: the page's images are made into image blobs.
+            var typeInfos = GarmeFen.Core.Resources.ResourceTypeInfoManager.Instance;
+            GarmeFen.Core.Resources.ResourceTypeInfoManager.Instance = container.Resolve<GarmeFen.Core.Resources.IResourceTypeInfoManager>();
+            try
+            {
+                Assert.Equal("Database Upgrade Required", container.Resolve<ITroubleshootViewModelBuilder>().Build(failure).Heading);
+            }
+            finally
+            {
+                GarmeFen.Core.Resources.ResourceTypeInfoManager.Instance = typeInfos;
+            }
         }
 
         // The browser's tooltip object: every portal tooltip namespace comes with its texts.
