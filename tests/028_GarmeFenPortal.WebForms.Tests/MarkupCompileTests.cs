@@ -8,6 +8,10 @@ using System.Reflection;
 using System.Web;
 using System.Web.Compilation;
 using System.Web.Hosting;
+using System.Web.Mvc;
+using System.Web.Routing;
+using GarmeFen.Portal.Controllers;
+using GarmeFen.Portal.Models;
 using Xunit;
 
 /// <summary>
@@ -30,6 +34,15 @@ public class MarkupCompileTests(MarkupSite site) : IClassFixture<MarkupSite>
         var failures = site.Host.Compile(paths);
 
         Assert.True(failures.Length == 0, $"Of {paths.Length} files:\n" + string.Join("\n", failures));
+    }
+
+    [Fact]
+    public void SignInViewRendersItsFormPostingToAuthenticate()
+    {
+        var html = site.Host.RenderSignIn();
+
+        Assert.Contains("<form action=\"/User/Authenticate\" method=\"post\">", html);
+        Assert.All(new[] { "Username", "Password", "IsPersistent" }, field => Assert.Contains($"name=\"{field}\"", html));
     }
 }
 
@@ -83,23 +96,35 @@ public class MarkupHost : MarshalByRefObject
         // What the first request does before it compiles anything: the bin assemblies' PreApplicationStartMethods
         // (Web Pages registers its Razor build provider for .cshtml there).
         typeof(BuildManager).GetMethod("CallPreStartMethods", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
-        // The page parsers read the current request and application, as in the request that compiles at run time.
-        HttpContext.Current = new HttpContext(new SimpleWorkerRequest("", "", TextWriter.Null)) { ApplicationInstance = new HttpApplication() };
+        RouteTable.Routes.MapRoute("Default", "{controller}/{action}");
+    }
+
+    /// <summary>The page parsers read the current request and application, as in the request that compiles at run time.</summary>
+    private static void InRequest()
+        => HttpContext.Current = new HttpContext(new SimpleWorkerRequest("User/Login", "", TextWriter.Null)) { ApplicationInstance = new HttpApplication() };
+
+    public string RenderSignIn()
+    {
+        InRequest();
+        return new RazorViewRenderer().Render(new LoginViewModel { AuthSupportsForm = true, ReturnUrl = "/" }, "~/Views/User/Login.cshtml");
     }
 
     public string[] Compile(string[] virtualPaths)
-        => virtualPaths.SelectMany(path =>
-                           {
-                               try
+    {
+        InRequest();
+        return virtualPaths.SelectMany(path =>
                                {
-                                   return HiddenBaseFields(BuildManager.GetCompiledType(path)).Select(failure => path + ": " + failure);
-                               }
-                               catch (Exception ex)
-                               {
-                                   return new[] { path + ": " + Describe(ex.GetBaseException()) };
-                               }
-                           })
-                       .ToArray();
+                                   try
+                                   {
+                                       return HiddenBaseFields(BuildManager.GetCompiledType(path)).Select(failure => path + ": " + failure);
+                                   }
+                                   catch (Exception ex)
+                                   {
+                                       return new[] { path + ": " + Describe(ex.GetBaseException()) };
+                                   }
+                               })
+                           .ToArray();
+    }
 
     /// <summary>
     /// Mono's page compiler declares a control whose type the code-behind's field of that ID can't take as a new field
