@@ -123,14 +123,15 @@ namespace DevExpress.Web.ASPxGridView
 
         /// <summary>
         /// For a grid inside another grid's row (a detail grid), the values of that master row: the
-        /// data item of the nearest data item container around this grid.
+        /// data item of the nearest data item container around this grid (a row template's: the row's).
         /// </summary>
         public object GetMasterRowFieldValues(params string[] fieldNames)
         {
             for (var c = NamingContainer; c != null; c = c.NamingContainer)
                 if (c is IDataItemContainer container)
                 {
-                    var values = fieldNames.Select(f => DataBinder.Eval(container.DataItem, f)).ToArray();
+                    var row = container.DataItem is DevExpress.Web.Data.WebDescriptorRowBase descriptor ? descriptor.DataItem : container.DataItem;
+                    var values = fieldNames.Select(f => DataBinder.Eval(row, f)).ToArray();
                     return values.Length == 1 ? values[0] : values;
                 }
             return null;
