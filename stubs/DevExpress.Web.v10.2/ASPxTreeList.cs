@@ -2,8 +2,9 @@
 // scorecard uses: an unbound tree of nodes (AppendNode with a key and named values) rendered as a
 // plain HTML table, one row per visible node indented by its level, one cell per visible column:
 // the column's DataCellTemplate (its data item a TreeListTemplateDataItem, read with
-// Page.GetDataItem()) or the node's value for FieldName. The +/- link of a node posts back and
-// raises NodeExpanded or NodeCollapsed.
+// Page.GetDataItem()) or the node's value for FieldName. Each cell's container is data-bound once
+// its row stands in the tree, so the template's DataBinding handlers run once a row with its node.
+// The +/- link of a node posts back and raises NodeExpanded or NodeCollapsed.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -99,6 +100,8 @@ namespace DevExpress.Web.ASPxTreeList
                         row.Cells[0].Controls.AddAt(0, new LiteralControl("<a href=\"" + (Page == null ? "#" : Page.ClientScript.GetPostBackClientHyperlink(this, "toggle:" + node.Key)) + "\">" + (node.Expanded ? "&#8722;" : "+") + "</a> "));
                 }
                 Controls.Add(row);
+                foreach (var container in row.Cells.Cast<TableCell>().SelectMany(c => c.Controls.OfType<TreeListDataCellTemplateContainer>()))
+                    container.DataBind();
             }
         }
 

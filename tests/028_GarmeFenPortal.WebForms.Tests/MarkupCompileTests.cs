@@ -10,6 +10,14 @@ using System.Web.Compilation;
 using System.Web.Hosting;
 using System.Web.Mvc;
 using System.Web.Routing;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using DevExpress.Web.ASPxTreeList;
+using GarmeFen.Core.Resources;
+using GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards;
+using GarmeFen.Resources.Scorecards;
+using Pelvazo.Collections.Trees;
+using Pelvazo.Reflection.Assemblies;
 using GarmeFen.Portal.Controllers;
 using GarmeFen.Portal.Models;
 using Xunit;
@@ -43,6 +51,15 @@ public class MarkupCompileTests(MarkupSite site) : IClassFixture<MarkupSite>
 
         Assert.Contains("<form action=\"/User/Authenticate\" method=\"post\">", html);
         Assert.All(new[] { "Username", "Password", "IsPersistent" }, field => Assert.Contains($"name=\"{field}\"", html));
+    }
+
+    [Fact]
+    public void ScorecardViewerRowsAreFilledByTheirCellTemplatesHandlers()
+    {
+        var rows = site.Host.ScorecardViewerRows();
+
+        // North is collapsed, so its child Harbour has no row; each row's status and trend cells hold one icon.
+        Assert.Equal(new[] { "North|1|1", "South|1|1" }, rows);
     }
 }
 
@@ -108,6 +125,41 @@ public class MarkupHost : MarshalByRefObject
         InRequest();
         return new RazorViewRenderer().Render(new LoginViewModel { AuthSupportsForm = true, ReturnUrl = "/" }, "~/Views/User/Login.cshtml");
     }
+
+    /// <summary>
+    /// The scorecard viewer's tree as its markup declares it, built by ScorecardHelper.BuildTree and given its rows (the page's
+    /// pre-render creates them): each row's title, status and trend cell contents.
+    /// </summary>
+    public string[] ScorecardViewerRows()
+    {
+        InRequest();
+        var page = new Page();
+        var viewer = page.LoadControl("~/Controls/UserControls/ResourceControls/Scorecards/ScorecardInteractive.ascx");
+        page.Controls.Add(viewer);
+        var tree = (ASPxTreeList)viewer.FindControl("ScorecardTree");
+        ResourceTypeInfoManager.Instance = new ResourceTypeInfoManager(new ResourceTypeProvider(new ResourceAssemblies()));
+        var scorecard = new CompositeKpi("Sales");
+        var north = scorecard.ItemTree.Root.AddChild(new NTreeNode<ScorecardItemNodeInfo>(new ScorecardItemNodeInfo(ScorecardNodeType.Group)));
+        north.SetCaption("North");
+        north.NodeValue.Appearance.Expanded = false;
+        north.AddChild(new NTreeNode<ScorecardItemNodeInfo>(new ScorecardItemNodeInfo(ScorecardNodeType.Group))).SetCaption("Harbour");
+        scorecard.ItemTree.Root.AddChild(new NTreeNode<ScorecardItemNodeInfo>(new ScorecardItemNodeInfo(ScorecardNodeType.Group))).SetCaption("South");
+
+        ScorecardHelper.BuildTree(tree, scorecard);
+        tree.FindControl("none"); // ensures the child controls, as pre-render does
+
+        return tree.Controls.OfType<TableRow>()
+                   .Select(row => ((Label)Find(row, "RowTitleText")).Text + "|" + Find(row, "StatusPlaceholder").Controls.Count + "|" + Find(row, "TrendPlaceholder").Controls.Count)
+                   .ToArray();
+    }
+
+    private sealed class ResourceAssemblies : IPelvazoAssemblyProvider
+    {
+        public IEnumerable<Assembly> Assemblies => new[] { typeof(Resource).Assembly, typeof(CompositeKpi).Assembly };
+    }
+
+    private static Control Find(Control control, string id)
+        => control.ID == id ? control : control.Controls.Cast<Control>().Select(child => Find(child, id)).FirstOrDefault(found => found != null);
 
     public string[] Compile(string[] virtualPaths)
     {

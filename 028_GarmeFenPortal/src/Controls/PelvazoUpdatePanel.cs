@@ -45,6 +45,12 @@ namespace GarmeFen.Portal.Controls
             }
         }
 
+        /// <summary>
+        /// The panel's own attributes, rendered on its outer element: Mono 6.8's UpdatePanel has no Attributes, and its
+        /// JIT refuses a method that calls a missing member.
+        /// </summary>
+        public new AttributeCollection Attributes { get; } = new AttributeCollection(new StateBag(true));
+
         public string CssClass
         {
             get { return Attributes["class"]; }
@@ -62,6 +68,7 @@ namespace GarmeFen.Portal.Controls
                 // outer element.
                 writer.AddStyleAttribute(HtmlTextWriterStyle.Height, "100%");
             }
+            Attributes.AddAttributes(writer);
             base.Render(writer);
         }
     }
