@@ -14,7 +14,7 @@ using Xunit;
 namespace ObmeDor.Core.Tests;
 
 /// <summary>
-/// #61: a from-pipeline loader's rule set and the validator as the container builds them; a loader that reads a
+/// A from-pipeline loader's rule set and the validator as the container builds them; a loader that reads a
 /// pipeline which reads it back is reported with its caption, naming the pipelines in the cycle (quoted and
 /// delimited by ValidationCodeText's identifier texts).
 /// </summary>
@@ -44,10 +44,5 @@ public class CycleMessageTests
         Assert.Equal(ValidationCode.LoaderDependencyCycle, result.Code);
         Assert.Matches("^The loader takes part in a dependency cycle: (\"Sales\", \"Customers\"|\"Customers\", \"Sales\")\\.$",
             container.Resolve<IValidationLogPropertiesBuilder>().GetFormattedMessage(result));
-    }
-
-    private sealed class RuleSet(IValidationRule[] rules) : IRuleSet
-    {
-        public System.Collections.Generic.IEnumerable<IValidationRule> Rules => rules;
     }
 }

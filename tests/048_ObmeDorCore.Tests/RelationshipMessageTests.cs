@@ -37,9 +37,4 @@ public class RelationshipMessageTests
         Assert.Equal("The referenced dimension 'Country' of the reference relationship through 'Customer' no longer exists.",
             container.Resolve<IValidationLogPropertiesBuilder>().GetFormattedMessage(result));
     }
-
-    private sealed class RuleSet(IValidationRule[] rules) : IRuleSet
-    {
-        public System.Collections.Generic.IEnumerable<IValidationRule> Rules => rules;
-    }
 }

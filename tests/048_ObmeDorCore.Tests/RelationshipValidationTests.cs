@@ -28,11 +28,6 @@ namespace ObmeDor.Core.Tests
             public void SetReferencedDimension(Maybe<RelationshipId> relationshipId) { }
         }
 
-        private class RuleSet(params IValidationRule[] rules) : IRuleSet
-        {
-            public System.Collections.Generic.IEnumerable<IValidationRule> Rules => rules;
-        }
-
         private class SettingsStore : ISystemSettingsStore
         {
             public string GetSetting(ISetting setting) => "1";

@@ -56,9 +56,4 @@ public class TextResourcesTests
 
         Assert.Equal("More than one calendar is named 'Fiscal'.", new ValidationMessageProvider().GetMessage(result));
     }
-
-    private sealed class RuleSet(IValidationRule[] rules) : IRuleSet
-    {
-        public System.Collections.Generic.IEnumerable<IValidationRule> Rules => rules;
-    }
 }
