@@ -179,6 +179,7 @@ namespace Pelvazo.IisManager
             ValidateForCreate(websiteSettings);
             var website = _serverManager.Sites.Add(websiteSettings.Name, websiteSettings.PhysicalPath,
                 websiteSettings.Port);
+            website.Applications[0].ApplicationPoolName = websiteSettings.ApplicationPool.Name;
             ModifyWebsite(website, website.Applications[0], existingPortNumber: websiteSettings.Port, newSettings: websiteSettings);
         }
 
