@@ -19,7 +19,7 @@ public class SignalRClientFactory: ISignalRClientFactory
     {
         // The token audience is the service root, not the hub URL.
         var signalRTokenProvider = new SharedKeyTokenProvider(serviceUrl, sharedKeyBase64, null, claims);
-        var hubUrl = new Uri(new Uri(serviceUrl), hubPath).ToString();
+        var hubUrl = new Uri(new Uri(serviceUrl.TrimEnd('/') + "/"), hubPath.TrimStart('/')).ToString();
         // TClient needs a public constructor of (THandler, string, ITokenProvider); the base
         // constructor is protected, so subclasses must declare their own public one.
         return (TClient) System.Activator.CreateInstance(typeof(TClient), handler, hubUrl, signalRTokenProvider);
