@@ -43,10 +43,12 @@ namespace ObmeDor.UICore
             }
             catch (Exception e)
             {
-                // Exceptions for which AlwaysThrow holds are rethrown here, before Task is
-                // completed with any outcome.
+                // Exceptions for which AlwaysThrow holds fault Task and are then rethrown here.
                 if (e.AlwaysThrow())
+                {
+                    _taskCompletionSource.SetException(e);
                     throw;
+                }
 
                 logger.Warning(e, "Unexpected error running job {JobType}", Job.GetType().Name);
                 // Task is faulted with the same exception, and the caller gets Error instead of an

@@ -43,5 +43,22 @@ namespace ObmeDor.UICore.Tests
             await pending.RunAsync(Logger.None, CancellationToken.None);
             Assert.Equal(JobStateViewModel.Finished, group.State);
         }
+
+        private class ProgressTask : JobProgressTask<IJob>
+        {
+            public ProgressTask(IJob job) : base(job) { }
+            public override string DispatchId => "dispatch";
+            public override IJobViewModelTreeRootNode CreateViewModel() => null;
+        }
+
+        [Fact]
+        public async Task A_job_whose_work_was_cancelled_completes_the_task_that_callers_await()
+        {
+            var task = new ProgressTask(JobBuilder.Create(() => Task.Run(() => { }, new CancellationToken(true)).Wait()));
+
+            await Assert.ThrowsAsync<AggregateException>(() => task.Run(Logger.None, CancellationToken.None));
+
+            Assert.True(task.Task.IsFaulted);
+        }
     }
 }
