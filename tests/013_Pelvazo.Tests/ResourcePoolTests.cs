@@ -129,5 +129,21 @@ namespace Pelvazo.Pooling.Tests
             Assert.Equal(2, inner.ResourceCount);
             Assert.DoesNotContain(created, c => c.Disposed);
         }
+
+        [Fact]
+        public void A_loan_given_back_on_another_thread_is_not_lent_again()
+        {
+            var created = new List<Connection>();
+            using var inner = Pool(created, min: 0, max: 2);
+            var pool = new ThreadSharedResourcePool<Connection>(inner);
+
+            var first = pool.GetResourceContext();
+            var other = new Thread(() => first.Dispose());
+            other.Start();
+            other.Join();
+
+            using var second = pool.GetResourceContext();
+            Assert.NotSame(first, second);
+        }
     }
 }

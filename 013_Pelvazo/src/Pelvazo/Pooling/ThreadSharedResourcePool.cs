@@ -1,6 +1,7 @@
 namespace Pelvazo.Pooling
 {
   using System.Collections.Concurrent;
+  using System.Collections.Generic;
   using System.Threading;
 
   /// <summary>
@@ -35,31 +36,39 @@ namespace Pelvazo.Pooling
       _ = _contextsPerThread.TryRemove(Thread.CurrentThread.ManagedThreadId, out _);
     }
 
+    private void ReleaseThread(int threadId, object context)
+    {
+      var entry = new KeyValuePair<int, ThreadResourceContext<T>>(threadId, (ThreadResourceContext<T>)context);
+      _ = ((ICollection<KeyValuePair<int, ThreadResourceContext<T>>>)_contextsPerThread).Remove(entry);
+    }
+
     class ThreadResourceContext<TContext> : IPooledResourceContext<TContext>
     {
       private readonly ThreadSharedResourcePool<TContext> _sourcePool;
       private readonly IPooledResourceContext<TContext> _innerContext;
       /// <summary>
-      /// Changed without locking. Lookup and removal both key on the current thread.
+      /// Changed atomically. Removal keys on the thread that created this context.
       /// </summary>
       private int _referenceCount;
+      private readonly int _threadId;
 
       public ThreadResourceContext(ThreadSharedResourcePool<TContext> sourcePool, IPooledResourceContext<TContext> innerContext)
       {
         _sourcePool = sourcePool;
         _innerContext = innerContext;
+        _threadId = Thread.CurrentThread.ManagedThreadId;
       }
 
       public void Dispose()
       {
-        _referenceCount--;
+        int remaining = Interlocked.Decrement(ref _referenceCount);
 
         // When the last reference on the thread is disposed, the inner loan is disposed and the
         // entry removed, so the next call takes a fresh loan.
-        if (_referenceCount == 0)
+        if (remaining == 0)
         {
           _innerContext.Dispose();
-          _sourcePool.ReleaseCurrentThread();
+          _sourcePool.ReleaseThread(_threadId, this);
         }
       }
 
@@ -67,7 +76,7 @@ namespace Pelvazo.Pooling
 
       public void AddReference()
       {
-        _referenceCount++;
+        Interlocked.Increment(ref _referenceCount);
       }
     }
 
