@@ -23,7 +23,7 @@ namespace Pelvazo.JsonSerialization
             {
                 var enumText = reader.Value?.ToString();
 
-                var field = objectType.GetFields(BindingFlags.Public | BindingFlags.Static)
+                var field = (System.Nullable.GetUnderlyingType(objectType) ?? objectType).GetFields(BindingFlags.Public | BindingFlags.Static)
                     .FirstOrDefault(@field => previousNames(@field).Contains(enumText));
 
                 var newValue = field?.GetValue(null);

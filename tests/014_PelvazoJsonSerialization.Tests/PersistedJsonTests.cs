@@ -15,6 +15,7 @@ namespace Pelvazo.JsonSerialization.Tests
     {
         public string Name { get; set; }
         public RefreshMode Mode { get; set; }
+        public RefreshMode? LastMode { get; set; }
         public LocalDate Start { get; set; }
         public Instant Created { get; set; }
         public decimal Threshold { get; set; }
@@ -74,6 +75,16 @@ namespace Pelvazo.JsonSerialization.Tests
             Assert.Equal(RefreshMode.Daily, json.Replace("\"Daily\"", "\"EveryNight\"").PelvazoFromPersistedJson<Schedule>().Mode);
             Assert.Equal(RefreshMode.Daily, json.Replace("\"Daily\"", "\"Nightly\"").PelvazoFromPersistedJson<Schedule>().Mode);
             Assert.Throws<JsonSerializationException>(() => json.Replace("\"Daily\"", "\"Weekly\"").PelvazoFromPersistedJson<Schedule>());
+        }
+
+        [Fact]
+        public void A_nullable_enum_stored_under_a_previous_name_reads_as_its_current_value()
+        {
+            var model = Sample();
+            model.LastMode = RefreshMode.Daily;
+            var json = model.PelvazoToPersistedJson();
+
+            Assert.Equal(RefreshMode.Daily, json.Replace("\"Daily\"", "\"Nightly\"").PelvazoFromPersistedJson<Schedule>().LastMode);
         }
 
         [Fact]
