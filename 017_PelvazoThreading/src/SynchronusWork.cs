@@ -31,7 +31,7 @@ public static class SynchronusWork {
             if (shouldTriggerAbortPollingAction != null && shouldTriggerAbortPollingAction()) {
                 // The thread is aborted only if no abort is already pending.
                 if (t.ThreadState != ThreadState.AbortRequested) {
-                    t.Abort();
+                    try { t.Abort(); } catch (PlatformNotSupportedException) { }
                     result = default;
                     return false;
                 }
@@ -44,7 +44,7 @@ public static class SynchronusWork {
 
         // Still running after the time budget, so it is abandoned as timed out.
         if (t.IsAlive) {
-            t.Abort();
+            try { t.Abort(); } catch (PlatformNotSupportedException) { }
             result = default;
             return false;
         }
