@@ -13,7 +13,8 @@ namespace Pelvazo.Utilities
             var log = Math.Log(value, @base);
             var ceil = Math.Ceiling(log);
 
-            return Math.Pow(@base, (ceil > log) ? ceil : ceil + 1);
+            var next = Math.Pow(@base, ceil);
+            return (next > value) ? next : next * @base;
         }
 
         public static float RoundDown(this float number, int decimalPlaces)
