@@ -230,7 +230,7 @@ namespace ObmeDor.NuGet
         public bool IsSatisfiedBy(IPackage package)
         {
             // Splits on single spaces, which matches the padding rule used in Apply.
-            return package.Tags.Split(' ').Contains(_tag);
+            return (package.Tags ?? string.Empty).Split(' ').Contains(_tag);
         }
 
         public string CacheKey => "HasTag(" + _tag + ")";
