@@ -252,11 +252,13 @@ public class PackageManager : IPackageManager {
 
 				// A failed verification throws, so InstallPackage below is never reached for that
 				// package.
-				_packageVerifier.Verify(File.Open(verificationFilePath, FileMode.Open))
-				                     .Match(
-					                     () => true,
-					                     error => LogAndThrowVerificationException(package, packageManager, error)
-				                     );
+				using (var verificationStream = File.Open(verificationFilePath, FileMode.Open)) {
+					_packageVerifier.Verify(verificationStream)
+					                     .Match(
+						                     () => true,
+						                     error => LogAndThrowVerificationException(package, packageManager, error)
+					                     );
+				}
 
 				packageManager.InstallPackage(package.Id, package.Version, true, true);
 			}
