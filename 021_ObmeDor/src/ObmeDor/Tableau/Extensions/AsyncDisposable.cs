@@ -19,8 +19,8 @@ namespace ObmeDor.Tableau.Extensions
         public static FSharpAsync<T> TryFinally<T>(FSharpAsync<T> body, FSharpAsync<Unit> finallyF)
         {
             FSharpAsyncBuilder builder = ExtraTopLevelOperators.DefaultAsyncBuilder;
-            // The cancellation token is read when the workflow starts, and both body and finallyF
-            // run under it.
+            // The cancellation token is read when the workflow starts, and body and finallyF run
+            // under it, except that finallyF runs uncancelled after the body is cancelled.
             return builder.Delay(ToFunc<Unit, FSharpAsync<T>>(unitVar =>
                 builder.Bind(FSharpAsync.CancellationToken, ToFunc<CancellationToken, FSharpAsync<T>>(ct =>
                     FSharpAsync.FromContinuations(
@@ -58,11 +58,24 @@ namespace ObmeDor.Tableau.Extensions
                                 return null;
                             });
 
+                            // On cancellation, finallyF still runs, then the cancellation is
+                            // passed on; an exception from finallyF is reported instead.
+                            FSharpFunc<OperationCanceledException, Unit> finallyCancelHandler = ToFunc<OperationCanceledException, Unit>(cancelled =>
+                            {
+                                FSharpAsync.StartWithContinuations(
+                                    finallyF,
+                                    ToFunc<Unit, Unit>(unitVar0 => cancelContinuation.Invoke(cancelled)),
+                                    exceptionContinuation,
+                                    cancelContinuation,
+                                    FSharpOption<CancellationToken>.Some(CancellationToken.None));
+                                return null;
+                            });
+
                             FSharpAsync.StartWithContinuations(
                                 body,
                                 finallyContinuation,
                                 finallyExceptionHandler,
-                                cancelContinuation,
+                                finallyCancelHandler,
                                 FSharpOption<CancellationToken>.Some(ct));
                             return null;
                         }))))));
