@@ -19,10 +19,10 @@ namespace ObmeDor.Tableau.Server
 	{
 		internal static string toISO8601(System.DateTimeOffset dt)
 		{
-			// This always appends a literal Z and does not convert to UTC. An offset other than
-			// zero produces local clock time mislabelled as UTC. For example, 10:00 at +02:00
-			// becomes "…T10:00:00Z".
-			return dt.ToString("yyyy-MM-dd\\THH:mm:ss\\Z", CultureInfo.InvariantCulture);
+			// This converts to UTC before appending a literal Z, so an offset other than zero is
+			// applied first. For example, 10:00 at +02:00
+			// becomes "…T08:00:00Z".
+			return dt.ToUniversalTime().ToString("yyyy-MM-dd\\THH:mm:ss\\Z", CultureInfo.InvariantCulture);
 		}
 	}
 }
