@@ -7,7 +7,7 @@ namespace Pelvazo.Colors {
 	public static class ColorExtensionMethods {
 		public static Color RotateHue (this Color color, float hueAdjust) {
 			// HueToRgb wraps a hue past 360 degrees back by at most one turn.
-			return ColorFactory.FromHsla (color.GetHue () + hueAdjust, color.GetSaturation (), color.GetLightness (), color.GetOpacity ());
+			return ColorFactory.FromHsla (((color.GetHue () + hueAdjust) % 360f + 360f) % 360f, color.GetSaturation (), color.GetLightness (), color.GetOpacity ());
 		}
 
 		public static Color Saturate (this Color color, float percentSaturated) {
