@@ -42,6 +42,10 @@ namespace Pelvazo.Colors {
 				// Add the # if it is missing
 				colorNameOrHex = "#" + colorNameOrHex;
 
+			// Expand the short #argb form to #aarrggbb
+			if (colorNameOrHex.Length == 5 && colorNameOrHex.StartsWith ("#", StringComparison.Ordinal) && colorNameOrHex.IsValidHexColor ())
+				colorNameOrHex = "#" + new string (colorNameOrHex[1], 2) + new string (colorNameOrHex[2], 2) + new string (colorNameOrHex[3], 2) + new string (colorNameOrHex[4], 2);
+
 			if (colorNameOrHex.StartsWith ("#", StringComparison.Ordinal))
 				return ColorTranslator.FromHtml (colorNameOrHex);
 			return Color.FromName (colorNameOrHex);
