@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
+using System.Runtime.ExceptionServices;
 using System.Threading.Tasks;
 using GarmeFen.Core.BackgroundTasks;
 using Pelvazo.Exceptions;
@@ -23,6 +24,7 @@ namespace GarmeFen.Client
         private const Int32 PollInterval = 500;
         private Boolean _useAdminEndpoints;
         private TaskStatus _currentStatus;
+        private volatile ExceptionDispatchInfo _pollError;
 
         public override String CommandLineDescription => ClientText.PublishModel_Desc;
 
@@ -68,10 +70,11 @@ namespace GarmeFen.Client
             // Only the first poll runs here; later polls run on delayed continuations, so Execute
             // waits on the finished flag instead of returning.
             UpdateStatusUntilTaskFinished(client, taskId);
-            while (ProcessIsRunning)
+            while (ProcessIsRunning && _pollError == null)
             {
                 Task.Delay(PollInterval).Wait();
             }
+            _pollError?.Throw();
         }
 
         /// <summary>
@@ -134,7 +137,17 @@ namespace GarmeFen.Client
             if (ProcessIsRunning)
             {
                 Console.Write(".");
-                Task.Delay(PollInterval).ContinueWith(t => UpdateStatusUntilTaskFinished(authenticatedHttpClient, pollUri));
+                Task.Delay(PollInterval).ContinueWith(t =>
+                {
+                    try
+                    {
+                        UpdateStatusUntilTaskFinished(authenticatedHttpClient, pollUri);
+                    }
+                    catch (Exception ex)
+                    {
+                        _pollError = ExceptionDispatchInfo.Capture(ex);
+                    }
+                });
             }
         }
 
