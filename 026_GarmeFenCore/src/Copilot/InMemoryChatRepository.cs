@@ -80,25 +80,22 @@ internal class InMemoryChatRepository : IChatMessageRepository
         // Throws KeyNotFoundException when the user or conversation does not exist; there is no
         // create path here.
         var userSessions = _sessions[user.UserId];
-        var original = userSessions[conversationId];
-        var updated = original with
+        InMemoryChatSession original, updated;
+        // Repeated until nobody changed the session meanwhile, so a concurrent append is kept.
+        do
         {
-            Entries = ReplaceAfterMatchingMessageId(original.Entries, message),
-        };
-
-        // Only if nobody changed the session meanwhile is the old version kept as a new, unpinned
-        // conversation with a fresh id.
-        if (userSessions.TryUpdate(conversationId, updated, original))
-        {
-            userSessions[Guid.NewGuid()] = original with
+            original = userSessions[conversationId];
+            updated = original with
             {
-                Pinned = false,
+                Entries = ReplaceAfterMatchingMessageId(original.Entries, message),
             };
-        }
+        } while (!userSessions.TryUpdate(conversationId, updated, original));
 
-        // Written unconditionally, so a concurrent append that raced this call is overwritten; in
-        // that case no copy is made either.
-        userSessions[conversationId] = updated;
+        // The old version is kept as a new, unpinned conversation with a fresh id.
+        userSessions[Guid.NewGuid()] = original with
+        {
+            Pinned = false,
+        };
     }
 
     public void UpdateSessionPin(User user, Guid conversationId, bool pinned)
