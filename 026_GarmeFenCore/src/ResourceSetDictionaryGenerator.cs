@@ -23,6 +23,7 @@ namespace GarmeFen.Core
             {
                 // A null value from GetString is kept as null in the dictionary.
                 return resourceSet.Cast<DictionaryEntry>()
+                                  .Where(entry => entry.Value is string)
                                   .ToDictionary(entry => (string)entry.Key,
                                                 entry => resourceManager.GetString((string)entry.Key, culture));
             }

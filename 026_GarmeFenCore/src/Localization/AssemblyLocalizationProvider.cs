@@ -59,6 +59,8 @@ namespace GarmeFen.Core.Localization
                     foreach (DictionaryEntry entry in englishResx)
                     {
                         var key = (string)entry.Key;
+                        if (!(entry.Value is string))
+                            continue;
                         // The key is the base name, "_" and the entry key, e.g.
                         // "A.B.Strings_Title".
                         yield return new LanguageKey
