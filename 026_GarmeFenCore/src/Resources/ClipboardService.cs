@@ -43,9 +43,9 @@ namespace GarmeFen.Core.Resources
                                                  .Where(r => CanBeCut(r, user))
                                                  .ToList();
 
-      // A selection passes if at least one item can be cut, and an empty selection always passes.
-      // Items that cannot be cut are dealt with later, by the per-destination exclusion.
-      if (resourceIds.Any() && cutableResourceProperties.None()) throw new InvalidClipboardOperationException("Selected resources cannot be cut", CoreResourceText.Message_SelectedItemsCannotBeCut);
+      // A selection passes only if every item can be cut, and an empty selection always passes.
+      // A move is all or nothing, so no item that cannot be cut may be carried along.
+      if (cutableResourceProperties.Count < resourceIds.Count) throw new InvalidClipboardOperationException("Selected resources cannot be cut", CoreResourceText.Message_SelectedItemsCannotBeCut);
     }
 
     /// <summary>
