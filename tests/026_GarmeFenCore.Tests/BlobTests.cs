@@ -27,6 +27,23 @@ namespace GarmeFen.Core.Tests
             Assert.Equal((string)upgraded.Element("Hash"), blob.Hash);
         }
 
+        /// <summary>
+        /// A blob referenced as persisted before it is stored (as an uploaded import is opened) gives its id,
+        /// name and the blob itself.
+        /// </summary>
+        [Fact]
+        public void PersistedReferenceToANewBlobGivesTheBlob()
+        {
+            ResourceTypeInfoManager.Instance = new BlobOnlyTypes();
+            var blob = new Blob { Name = new Localization.LocalizableString("Report") };
+
+            var reference = new ResourceReference<Blob>(blob, ResourceReferenceType.Persisted);
+
+            Assert.Equal(blob.Id, reference.Id);
+            Assert.Equal("Report", reference.Name.DefaultCultureValue);
+            Assert.Same(blob, reference.ResourceForRead);
+        }
+
         internal class BlobOnlyTypes : IResourceTypeInfoManager
         {
             public IEnumerable<Type> ResourceTypes => new[] { typeof(Blob) };

@@ -74,8 +74,8 @@ namespace GarmeFen.Core.Resources
 
             ReferenceType = referenceType;
 
-            // Persisted has no case here, so ReferenceType is set but the details field stays
-            // unassigned for that value.
+            // Persisted references keep the given instance, which need not be stored yet (an
+            // uploaded import is opened before it is saved).
             switch (referenceType)
             {
                 case ResourceReferenceType.Null:
@@ -90,6 +90,9 @@ namespace GarmeFen.Core.Resources
                     }
                     else
                         _resourceReferenceDetails = new InstancedResourceReferenceDetails<T>(resource);
+                    break;
+                case ResourceReferenceType.Persisted:
+                    _resourceReferenceDetails = new InstancedResourceReferenceDetails<T>(resource);
                     break;
                 case ResourceReferenceType.Embedded:
                     // The resource is wrapped in a DisconnectedResource, which is also what
