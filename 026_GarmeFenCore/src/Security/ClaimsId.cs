@@ -67,8 +67,8 @@ namespace GarmeFen.Core.Security
 
 		public override int GetHashCode()
 		{
-			// The hash is built from the issuer and name text only, as ToString formats them.
-			return ToString().GetHashCode();
+			// The hash is constant, since equality may rest on the ObjectId or on the issuer and name, ignoring case.
+			return 0;
 		}
 
 		public static bool operator ==( ClaimsId claimsIdA, ClaimsId claimsIdB )
@@ -100,12 +100,12 @@ namespace GarmeFen.Core.Security
 				return claimsIdA.ObjectId.Equals( claimsIdB.ObjectId, StringComparison.OrdinalIgnoreCase );
 			}
 			else {
-				// This throws if the left side's OriginalIssuer or Name is null.
-				if(!claimsIdA.OriginalIssuer.Equals( claimsIdB.OriginalIssuer, StringComparison.OrdinalIgnoreCase )) {
+				// A null OriginalIssuer or Name only equals another null.
+				if(!string.Equals( claimsIdA.OriginalIssuer, claimsIdB.OriginalIssuer, StringComparison.OrdinalIgnoreCase )) {
 					return false;
 				}
 
-				if(!claimsIdA.Name.Equals( claimsIdB.Name, StringComparison.OrdinalIgnoreCase )) {
+				if(!string.Equals( claimsIdA.Name, claimsIdB.Name, StringComparison.OrdinalIgnoreCase )) {
 					return false;
 				}
 			}
