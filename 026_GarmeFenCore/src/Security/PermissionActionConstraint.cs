@@ -38,8 +38,8 @@ namespace GarmeFen.Core.Security
 
         protected bool Equals(PermissionActionConstraint other)
         {
-            // Equality compares only hash codes, so collisions compare equal.
-            return GetHashCode() == other.GetHashCode();
+            // Equality compares the actions in order, including each action's enum type.
+            return System.Linq.Enumerable.SequenceEqual(PermissionActions, other.PermissionActions);
         }
 
         public override int GetHashCode()
