@@ -77,8 +77,12 @@ namespace GarmeFen.Core.Security
 
         protected bool Equals(PermissionActionConstraintGroup other)
         {
-            // Equality compares only hash codes, so collisions compare equal.
-            return GetHashCode() == other.GetHashCode();
+            // Equality compares hash codes, then the operator and the constraints regardless of order.
+            return GetHashCode() == other.GetHashCode()
+                && Constraints.Count() == other.Constraints.Count()
+                && (Constraints.Count() <= 1 || Operator.Equals(other.Operator))
+                && Constraints.All(c =>
+                    Constraints.Count(x => x.Equals(c)) == other.Constraints.Count(x => x.Equals(c)));
         }
 
         public override int GetHashCode()
