@@ -228,6 +228,7 @@ namespace GarmeFen.Core.Settings
             catch (SqlException e)
             {
                 Log.Warning(e, "An error occurred in {TypeName}", GetType().Name);
+                throw;
             }
         }
 
