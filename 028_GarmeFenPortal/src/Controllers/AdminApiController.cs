@@ -572,11 +572,15 @@ namespace GarmeFen.Portal.Controllers
         /// </summary>
         public async Task InviteAdminsAndPartners(string adminEmailsString)
         {
-            var emailParts = adminEmailsString.Split(',');
+            var emailParts = adminEmailsString.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
             foreach (var emailPart in emailParts)
             {
-                var splitByTld = emailPart.Split('@');
+                var splitByTld = emailPart.Trim().Split('@');
+                if (splitByTld.Length < 2)
+                {
+                    continue;
+                }
                 await _userInvitation.InviteAdminOrPartner(splitByTld[0], splitByTld[1]).ConfigureAwait(false);
             }
         }
