@@ -259,6 +259,11 @@ namespace GarmeFen.Portal.Controllers
             // restored from one consistent point.
             DateTimeOffset savedTime = NextMillisecond(request.SavedTime);
 
+            // The descendants' permissions are checked before the root is saved, so a refusal
+            // below the root stops the rollback before anything is changed.
+            if (request.IncludeSubResources)
+                DescendantsToRollBack(request, savedTime);
+
             await RollBackResource(request, savedTime, CancellationToken.None);
 
             // Descendants are rolled back only after the root, so new descendants are found under
@@ -281,6 +286,7 @@ namespace GarmeFen.Portal.Controllers
             {
                 // The parent comes from the request, taken from PrepareRollbackRequest, rather
                 // than from the historical copy. An existing resource keeps its current name.
+                security.EnsureCanManageResource(currentProperties ?? historicalResource.Properties, userProvider.User);
                 historicalResource.Parent = resourceService.GetResourceForRead(request.Parent, userProvider.User);
                 if (currentProperties is not null)
                     historicalResource.Name = currentProperties.Name;
@@ -295,7 +301,11 @@ namespace GarmeFen.Portal.Controllers
             }
         }
 
-        private async Task RollBackDescendants(RollBackRequest request, DateTimeOffset savedTime, CancellationToken cancellationToken)
+        /// <summary>
+        /// The resources a rollback of the descendants deletes and restores, each checked for the
+        /// right to manage it.
+        /// </summary>
+        private (List<ResourceProperties> NewResources, List<ResourceProperties> ResourcesToRestore) DescendantsToRollBack(RollBackRequest request, DateTimeOffset savedTime)
         {
             ResourceProperties? currentProperties = resourceService.GetResourceProperties(request.ResourceId, userProvider.User);
             var allCurrentResourceProperties = currentProperties.ToEnumerable()
@@ -313,6 +323,13 @@ namespace GarmeFen.Portal.Controllers
             // stops the rollback before anything is changed.
             foreach (ResourceProperties resource in newResources.Concat(resourcesToRestore))
                 security.EnsureCanManageResource(resource, userProvider.User);
+
+            return (newResources, resourcesToRestore);
+        }
+
+        private async Task RollBackDescendants(RollBackRequest request, DateTimeOffset savedTime, CancellationToken cancellationToken)
+        {
+            (List<ResourceProperties> newResources, List<ResourceProperties> resourcesToRestore) = DescendantsToRollBack(request, savedTime);
 
             foreach (ResourceProperties newResource in newResources)
             {
@@ -453,7 +470,7 @@ namespace GarmeFen.Portal.Controllers
                 resource.Name.Value,
                 resource.LocalizedFolderPath,
                 iconProvider.GetIconUrl(resource.Properties),
-                true,
+                resource.Properties.ResourceType is "Folder",
                 false,
                 deletedByUser,
                 resourceService.ResourceExists(resource.Id)
