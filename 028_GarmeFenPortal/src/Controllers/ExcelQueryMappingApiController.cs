@@ -73,11 +73,11 @@ namespace GarmeFen.Portal.Controllers
                     excelWorkbookMappingInitializer.PopulateMappingParameters(output,
                         mappings.OfType<WorkbookResourceMapping>(), mappings.OfType<WorkbookConnectionMapping>());
 
-                    // This read happens inside the document's using block, so it relies on the
-                    // extension reading the stream from its start; saved changes not yet flushed
-                    // by disposal are not guaranteed to be included.
-                    return File(memoryStream.ReadAllBytes(), contentType: "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet");
                 }
+
+                // This read happens after the document is disposed, so its saved changes are in
+                // the stream; ToArray copies the whole buffer regardless of position.
+                return File(memoryStream.ToArray(), contentType: "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet");
             }
         }
 
