@@ -59,5 +59,34 @@ namespace GarmeFen.Portal.Tests
             Assert.Equal(watched.ToLocalTime().DateTime, video.LastWatched);
             Assert.Equal("Basics", menu.HelpItems.Categories.Single().Caption);
         }
+
+        [Fact]
+        public async Task AWeeklySessionInProgressIsShownNextWeekEndingAnHourAfterItStarts()
+        {
+            // Wednesday 16 December 2026, 10:30: the Wednesday 10:00-11:00 session is running.
+            var now = new DateTime(2026, 12, 16, 10, 30, 0, DateTimeKind.Utc);
+            var feed = new QAndASessionsResponse
+            {
+                Sessions =
+                {
+                    new QAndASessionResponse
+                    {
+                        Title = "Weekly Q&A", IsRecurring = true,
+                        Start = new DateTime(2026, 1, 7, 10, 0, 0, DateTimeKind.Utc), End = new DateTime(2026, 1, 7, 11, 0, 0, DateTimeKind.Utc),
+                    },
+                },
+            };
+            var controller = new HelpMenuController(
+                Mock.Of<IApiServiceClient>(c => c.GetQAndASessions(It.IsAny<CancellationToken>()) == Task.FromResult(feed)),
+                Mock.Of<IAboutItemsProvider>(),
+                Mock.Of<IUserProvider>(),
+                Mock.Of<IWatchHistoryRepository>(),
+                Mock.Of<IClock>(c => c.UtcNow == now));
+
+            var session = Assert.Single((await controller.GetQAndASession(CancellationToken.None)).Data.Sessions);
+
+            Assert.Equal(new DateTime(2026, 12, 23, 10, 0, 0), session.Start);
+            Assert.Equal(new DateTime(2026, 12, 23, 11, 0, 0), session.End);
+        }
     }
 }

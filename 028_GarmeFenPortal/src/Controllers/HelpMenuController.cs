@@ -155,12 +155,12 @@ namespace GarmeFen.Portal.Controllers
                 ? RecurringSessionHelper.AdjustRecurringSessionForCurrentWeek(responseItem.Start , _clock)
                 : responseItem.Start;
 
-            // Start and end are moved separately, each to its own next occurrence. If the start
-            // has passed but the end has not, start lands next week and end this week.
+            // For recurring sessions the end is placed after the moved start, keeping the
+            // session's original duration.
             var end = responseItem.End == null
                 ? null
                 : responseItem.IsRecurring == true
-                    ? (DateTime?) RecurringSessionHelper.AdjustRecurringSessionForCurrentWeek(responseItem.End.Value , _clock)
+                    ? (DateTime?) start.Add(responseItem.End.Value - responseItem.Start)
                     : responseItem.End;
 
             return new QAndASession(responseItem.Title ,
