@@ -48,6 +48,8 @@ namespace GarmeFen.Portal.Controllers
             OrganizationResourcePath organizationResourcePath = resourceId.HasValue ?
                 _organizationResourcePathFactory.Build(resourceId.Value) :
                 _organizationResourcePathFactory.Build(resourcePath, _organizationSource.Organization);
+            if (organizationResourcePath == null)
+                return RedirectToAction("Index", "Home");
 
             // Old viewer links open the resource in embedded mode. The mobile redirects below
             // don't add that flag.
@@ -66,6 +68,8 @@ namespace GarmeFen.Portal.Controllers
                 return RedirectToAction("Index", "Home");
 
             OrganizationResourcePath organizationResourcePath = _organizationResourcePathFactory.Build(id.Value);
+            if (organizationResourcePath == null)
+                return RedirectToAction("Index", "Home");
             return RedirectFromMobileToConsumer(organizationResourcePath);
         }
 
