@@ -120,7 +120,7 @@ namespace GarmeFen.Portal.Controllers
 
             return new PermalinkInfo(
                 link.LinkId,
-                link.LinkId != null && link.Slug != null ? _urlResolver.Permalink(link) : null,
+                link.LinkId != null ? _urlResolver.Permalink(link) : null,
                 link.CreatedAt,
                 createdBy?.Name ?? link.CreatedBy,
                 createdBy?.FullName ?? link.CreatedBy,
