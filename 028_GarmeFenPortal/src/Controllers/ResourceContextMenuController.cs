@@ -281,6 +281,10 @@ namespace GarmeFen.Portal.Controllers
             if (resourceProperties is not null)
             {
                 var resource = resourceService.GetResourceForRead(resourceProperties.Id);
+                if (resource is null)
+                {
+                    return;
+                }
                 
                 resourceContextMenuInfo.CanChangeSecurity = CanChangeSecurity(resourceProperties);
                 resourceContextMenuInfo.CanHaveChildren = resourceTypeInfoManager.GetTypeInfo(resourceProperties.ResourceType).IsContainer;
