@@ -96,9 +96,9 @@ namespace GarmeFen.Portal.Controllers
 		public string Name => ResourceSummaryText.Label_Compare;
 		public string Description => ResourceSummaryText.Description_Compare.FormatWith(_expectedType);
 		/// <summary>
-		/// An empty Type keeps the placeholder from being treated as a real resource type.
+		/// The Type is the expected resource type that a dropped resource must match.
 		/// </summary>
-		public string Type => string.Empty;
+		public string Type => _expectedType;
 
 		public string IconUrl => _contentUrlResolver.Create(PortalContent.Controls_UserControls_Images_Compare_svg);
 	}
