@@ -55,8 +55,8 @@ namespace GarmeFen.Portal.Controllers
         public FileResult Download() => downloadNotifier.NotifyAfter(CreateShapeFile);
 
         /// <summary>
-        /// Encoding.Default is the system ANSI code page, not UTF-8.
+        /// The JSON is encoded as UTF-8.
         /// </summary>
-        FileResult CreateShapeFile() => File(Encoding.Default.GetBytes(shapeFile.ShapeJson), "application/json", new ShapeFileViewModel(shapeFile).FileName);
+        FileResult CreateShapeFile() => File(Encoding.UTF8.GetBytes(shapeFile.ShapeJson), "application/json", new ShapeFileViewModel(shapeFile).FileName);
     }
 }
