@@ -204,6 +204,7 @@ namespace GarmeFen.Portal.Controllers
                 // archive holding several tables.
                 if (!ZipFile.IsZipFile(file.InputStream, false))
                 {
+                    file.InputStream.Seek(0, SeekOrigin.Begin);
                     ImportSystemTranslations(file);
                 }
                 else
