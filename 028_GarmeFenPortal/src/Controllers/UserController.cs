@@ -310,7 +310,7 @@ public class UserController : Controller
             await userInvitations.AcceptInvitation(user.User, token).ConfigureAwait(false);
         }
 
-        return Redirect(urlResolver.Content("~/" + (redirectPath ?? string.Empty)));
+        return Redirect(urlResolver.Content("~/" + (redirectPath ?? string.Empty).TrimStart('/', '\\')));
     }
 }
 
