@@ -45,6 +45,8 @@ internal abstract class AngularBootstrapResourceControl : AngularBootstrapContro
 			ViewStateKey = viewStateKey;
 			_viewStateRepository.Save(ViewStateKey, CreateViewState(viewStateKey));
 		}
+
+		base.OnInit(e);
 	}
 
 	protected virtual ResourceViewState<Resource> CreateViewState(ViewStateKey viewStateKey)
