@@ -49,7 +49,7 @@ public class DummyScriptControl : Control, IScriptControl
             writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
             writer.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID);
             writer.RenderBeginTag(HtmlTextWriterTag.A);
-            writer.WriteEndTag("A");
+            writer.RenderEndTag();
         }
     }
 
