@@ -568,6 +568,10 @@ namespace GarmeFen.Portal.Controls
 			{
 				titleHolder.Style[HtmlTextWriterStyle.Display] = "none";
 			}
+			else
+			{
+				titleHolder.Style.Remove(HtmlTextWriterStyle.Display);
+			}
 			return titleHolder;
 		}
 
