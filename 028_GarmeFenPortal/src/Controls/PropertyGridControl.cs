@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Runtime.Serialization;
+using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using GarmeFen.Core.Settings;
@@ -523,7 +524,7 @@ namespace GarmeFen.Portal.Controls
             }
             else
             {
-              writer.Write("<a href=\"#\" title=\"{2}\"><span id=\"{0}\">{1}</span></a>", (object) this.controlid, (object) this.PropertyValue, (object) PropertyGridText.Title_ClickToEdit);
+              writer.Write("<a href=\"#\" title=\"{2}\"><span id=\"{0}\">{1}</span></a>", (object) this.controlid, (object) HttpUtility.HtmlEncode(this.PropertyValue), (object) PropertyGridText.Title_ClickToEdit);
               writer.Write("<input style=\"display:none\" type=\"text\" />", (object) this.ParentGrid.ClientID);
             }
           }
