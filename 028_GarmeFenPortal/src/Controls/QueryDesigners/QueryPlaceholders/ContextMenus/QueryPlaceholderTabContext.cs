@@ -156,8 +156,8 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.ContextMenus
         bool OnlyOperatorsSelected => InnerQueryParts.All(qp => qp is OperatorTemplateInstance);
 
         static bool IsMemberInSetList(IEnumerable<IQueryPart> innerQueryParts, FieldType placeholderFieldType) =>
-            innerQueryParts.SingleOrDefaultIfMore() is IMember && placeholderFieldType is FieldType.Set ||
-            placeholderFieldType is FieldType.Tuple;
+            innerQueryParts.SingleOrDefaultIfMore() is IMember && (placeholderFieldType is FieldType.Set ||
+            placeholderFieldType is FieldType.Tuple);
 
         static bool IsSelectionTypeTemplate(TypedTemplateInstance typedTemplateInstance) => typedTemplateInstance.TemplateResourceReference.ResourceForRead.SelectionType;
 
