@@ -43,9 +43,9 @@ public class QueryFormulaDropHandler(QueryDropContext context) : FormulaDropHand
 		var index = Context.GetDropIndex(formula.Components);
 
 		// Consecutive indexes keep the moved parts in their original order, e.g. three parts
-		// dropped at 4 land at 4, 5 and 6.
+		// dropped at 4 land at 4, 5 and 6; at -1 each part is appended.
 		for (var i = 0; i < clonedParts.Count(); i++)
-			Context.GetQueryBuilder(Query).AddToFormula(formula, true, clonedParts[i], index + i);
+			Context.GetQueryBuilder(Query).AddToFormula(formula, true, clonedParts[i], index == -1 ? -1 : index + i);
 
 		// Within the same formula the sources come straight out of it; from elsewhere the source
 		// placeholder removes them.

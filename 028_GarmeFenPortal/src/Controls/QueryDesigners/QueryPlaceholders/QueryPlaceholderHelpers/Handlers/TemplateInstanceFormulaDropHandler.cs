@@ -159,7 +159,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
             {
                 try
                 {
-                    Context.GetQueryBuilder(templateInstance).AddToFormula(field, sourceQueryPart, insertPosition++);
+                    Context.GetQueryBuilder(templateInstance).AddToFormula(field, sourceQueryPart, insertPosition == -1 ? -1 : insertPosition++);
                 }
                 catch
                 {
