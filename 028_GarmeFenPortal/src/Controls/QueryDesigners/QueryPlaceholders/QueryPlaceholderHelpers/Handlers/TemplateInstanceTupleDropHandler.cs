@@ -110,9 +110,8 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 				sourcePlaceholderHelper.RemoveQueryPart( wrapper.Guid, true );
 			}
 
-			// The third argument is also true for a part from another query, where wrapper is null
-			// and nothing was removed.
-			return new QueryPartMoveResult( newQueryPart.ToEnumerable(), index, !autoDelete );
+			// The third argument is true only when the wrapper was removed here.
+			return new QueryPartMoveResult( newQueryPart.ToEnumerable(), index, !autoDelete && wrapper != null );
 		}
 
 		protected override QueryModificationResult PasteMember( ISetComponent member )
