@@ -72,5 +72,44 @@ namespace GarmeFen.Portal.Tests
             parameter.SetValue(instance);
             Assert.Equal(12L, instance.GetInstanceValue("@Count"));
         }
+
+        [Fact]
+        public void AnOfferedItemFieldWithNoValueYetBecomesADropDownWithNothingSelected()
+        {
+            using var container = AdminPageScriptsTests.BuildPortalContainer();
+            var previousTypes = ResourceTypeInfoManager.Instance;
+            var previousResources = InsecureResourceService.Static;
+            var previousSystem = SystemResourceService.Static;
+            ResourceTypeInfoManager.Instance = container.Resolve<IResourceTypeInfoManager>();
+            try
+            {
+                var template = new ExpressionTemplate { Id = System.Guid.NewGuid(), Type = TemplateType.Numeric, DefaultField = "@Mode" };
+                var resources = new Moq.Mock<IInsecureResourceService>();
+                resources.Setup(r => r.GetResourceForRead(template.Id)).Returns(template);
+                InsecureResourceService.Static = resources.Object;
+                var system = new Moq.Mock<ISystemResourceService>();
+                system.Setup(r => r.GetSystemResourceForRead(template.Id)).Returns(template);
+                SystemResourceService.Static = system.Object;
+                template.TemplateFields["@Mode"] = new ExpressionTemplateField
+                {
+                    FieldType = FieldType.ItemDrivenInputField,
+                    FieldItems = { new Item("sum", new LocalizableString("Sum"), LocalizableString.Empty), new Item("avg", new LocalizableString("Average"), LocalizableString.Empty) }
+                };
+                var instance = TemplateInstanceCreation.CreateTemplateInstance(new ResourceReference<ExpressionTemplate>(template.Id));
+                instance.SetTemplateFieldValue("@Mode", new ResourceTemplateField { Name = new LocalizableString("Mode"), Description = new LocalizableString("How to total") });
+
+                // No value is set for the field yet: the editor is still made, with no selection.
+                var parameter = Assert.IsType<DropDownClientParameter>(new ClientParameterFactory().Create(new IQueryPart[] { instance }).Single());
+
+                Assert.Equal(new[] { "sum", "avg" }, parameter.Items.Select(i => i.Value));
+                Assert.Null(parameter.SelectedValue);
+            }
+            finally
+            {
+                ResourceTypeInfoManager.Instance = previousTypes;
+                InsecureResourceService.Static = previousResources;
+                SystemResourceService.Static = previousSystem;
+            }
+        }
     }
 }

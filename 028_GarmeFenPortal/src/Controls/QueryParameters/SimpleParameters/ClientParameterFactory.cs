@@ -73,9 +73,9 @@ namespace GarmeFen.Portal.Controls.QueryParameters.SimpleParameters
                   // editor.
                   break;
                case FieldType.ItemDrivenInputField:
-                  // The current value is converted with ToString, so a null instance value throws
-                  // here.
-                  return new DropDownClientParameter(typedTemplateInstance.Guid, fieldKey, parameterConfig.Name.Value, parameterConfig.Description.Value, expressionTemplateField.FieldItems, typedTemplateInstance.GetInstanceValue(fieldKey).ToString());
+                  // The current value is converted with ToString; a null instance value is passed
+                  // on as null.
+                  return new DropDownClientParameter(typedTemplateInstance.Guid, fieldKey, parameterConfig.Name.Value, parameterConfig.Description.Value, expressionTemplateField.FieldItems, typedTemplateInstance.GetInstanceValue(fieldKey)?.ToString());
             }
          }
          return null;
