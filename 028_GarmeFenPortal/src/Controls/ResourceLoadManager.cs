@@ -367,9 +367,20 @@ namespace GarmeFen.Portal.Controls
             }
 
             // A missing resource, or the error placeholder built in
-            // GetRequestedResourceOrHomepage, opens nothing here.
+            // GetRequestedResourceOrHomepage, opens nothing here. A missing resource shows a
+            // message, and a missing homepage is cleared.
             if (!page.ResourceExists)
+            {
+                if (!(page is MemoryResourceReference))
+                {
+                    if (_profileOptions.ResourceHomepage.Id == page.Id)
+                        _profileOptions.ClearHomepage();
+
+                    EventManager.Current.ShowSimpleMessageBox(this, UserControlText.Title_CannotOpenResource, UserControlText.Message_CannotOpenResource);
+                }
+
                 return;
+            }
 
             if (page.ResourceProperties == null || _securityService.CanOpen(page.ResourceProperties) == false)
             {
@@ -410,6 +421,7 @@ namespace GarmeFen.Portal.Controls
             catch (Exception exception)
             {
                 string actualMessage = ExceptionExtensions.GetLocalizedMessage(exception) ?? (PageText.Message_UnknownError);
+                EventManager.Current.ShowSimpleMessageBox(this, UserControlText.Title_CannotOpenResource, actualMessage);
                 return new MemoryResourceReference(new NullResource { Description = new Core.Localization.LocalizableString(actualMessage) });
             }
         }
