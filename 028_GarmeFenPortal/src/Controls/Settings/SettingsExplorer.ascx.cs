@@ -216,8 +216,9 @@ namespace GarmeFen.Portal.Controls.Settings
             _settingsWidgetDirty = true;
 
             // The new page starts clean, so returning home does not prompt for changes from the
-            // previous page.
+            // previous page, and a Yes given there does not close a later page on save.
             PaneController.ActiveHasChanged = false;
+            CloseSettingsControlOnSave = false;
 
             // the pane state has changed, so the portal pane tabs are refreshed
             EventManager.Current.InvokePortalPaneCollectionChanged( this );
