@@ -100,9 +100,9 @@ namespace GarmeFen.Portal.Controls.Settings
                                 ? ProfileTuples
                                 : ProfileTuples.Where(t => t.Item2?.Id == Organization.Current.Id)).ToList();
 
-            // The grid gets an unordered parallel query, so row order can differ between binds
-            // unless the grid sorts it.
-            UserGridView.DataSource = ProfileTuples.AsParallel().WithDegreeOfParallelism(_degreeOfParallelismSetting)
+            // The grid gets an ordered parallel query, so row order follows ProfileTuples on
+            // every bind.
+            UserGridView.DataSource = ProfileTuples.AsParallel().AsOrdered().WithDegreeOfParallelism(_degreeOfParallelismSetting)
                                                    .Select(tuple => BuildProfileDisplayItem(tuple.Item1, tuple.Item2));
             UserGridView.DataBind();
         }
