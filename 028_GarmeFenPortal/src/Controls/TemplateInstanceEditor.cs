@@ -639,7 +639,7 @@ namespace GarmeFen.Portal.Controls
         dropDownValues = BuildReferenceDropDownContent(TemplateInfo.GetReferenceableKpiPins());
       }
 
-      var index = 0;
+      var index = optional ? -1 : 0;
 
       var selectedPart = (ReferenceQueryPart)TemplateInfo.TypedTemplateInstance.GetInstanceValue(key);
 
@@ -664,7 +664,7 @@ namespace GarmeFen.Portal.Controls
                              (selectedPart is ReferencePin ? TemplateInstanceEditorText.DeletedTitle_KpiPin :
                               (selectedPart is ReferenceMember ? TemplateInstanceEditorText.DeletedTitle_Member : TemplateInstanceEditorText.DeletedTitle_Set)));
 
-      AddDropDownRow(table, key, name, description, optional, dropDownValues, index, snapshotName, false);
+      AddDropDownRow(table, key, name, description, optional, dropDownValues, index, selectedPart != null ? snapshotName : null, false);
     }
 
     private List<Item> BuildReferenceDropDownContent(IEnumerable<IQueryPart> queryParts)
