@@ -63,7 +63,7 @@ namespace GarmeFen.Portal.Controls
         /// </summary>
         public FormulaValidationReport ValidateFormulaPlaceholder(PlaceholderHelper helper) {
             //if it is a formula validate it
-            FormulaMember formula = (FormulaMember) GetPlaceholderDataFromHelper((TemplateInstanceQueryPlaceholderHelper) helper);
+            FormulaMember formula = GetPlaceholderDataFromHelper((TemplateInstanceQueryPlaceholderHelper) helper) as FormulaMember;
             // A null result means the template instance or its field value is missing, or the
             // value is not a FormulaMember; either way the field passes validation.
             if (formula != null)
@@ -78,11 +78,11 @@ namespace GarmeFen.Portal.Controls
         public override void Bind(PlaceholderHelper helper) {
             base.Bind(helper);
 
-            // The invalid flag is only updated when the value is a Formula, so the previous flag
+            // The invalid flag is only updated when the value is a FormulaMember, so the previous flag
             // stays in place for any other value.
-            if (GetPlaceholderDataFromHelper((TemplateInstanceQueryPlaceholderHelper) helper) is Formula formula)
+            if (GetPlaceholderDataFromHelper((TemplateInstanceQueryPlaceholderHelper) helper) is FormulaMember member)
             {
-                QueryPlaceholder.InvalidFormula = !new FormulaValidator(formula).Validate(helper.Connection).IsValid;
+                QueryPlaceholder.InvalidFormula = !new FormulaValidator(member.Formula).Validate(helper.Connection).IsValid;
             }
         }
 
