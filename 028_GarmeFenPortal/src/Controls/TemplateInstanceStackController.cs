@@ -81,8 +81,8 @@ public class TemplateInstanceStackController {
      public void ExposeFaultyQueryPart(QueryPartDiagnosisException queryPartException, PlaceholderHelper baseHelper) {
           ExposedQueryPartInfo info = InternalExposeQueryPart(baseHelper, queryPartException.FaultyQueryPartId, openEditors: false);
           DisplayErrorInfo errorInfo = _errorInfoFactory.ErrorInfo(queryPartException, info.FieldId);
-          errorInfo.BasePlaceholderClientId = info.QueryPartPlaceholder.PlaceholderClientId;
-          errorInfo.PlaceholderId = info.QueryPartPlaceholder.PlaceholderGuid;
+          errorInfo.BasePlaceholderClientId = info.QueryPartPlaceholder?.PlaceholderClientId ?? string.Empty;
+          errorInfo.PlaceholderId = info.QueryPartPlaceholder?.PlaceholderGuid;
           ErrorsToDisplay.Add(errorInfo);
      }
 
