@@ -58,7 +58,7 @@ public class DimensionTreePopulationStrategy : TreeNodePopulationStrategy
         // Levels and members are filtered by the server through the search passed down, so only
         // the other node types are matched here. The regex ignores case and times out after one
         // second, so a costly pattern cannot stall the request.
-        if (!fetchResult.NodesArePreFiltered && !searchContext.IsEmpty)
+        if (!fetchResult.NodesArePreFiltered && searchContext != null && !searchContext.IsEmpty)
         {
             var searchRegex = new Regex(searchContext.SearchExpression, RegexOptions.IgnoreCase | RegexOptions.Compiled, TimeSpan.FromSeconds(1));
             return fetchResult.Nodes.Where(n => searchRegex.IsMatch(n.Text));
