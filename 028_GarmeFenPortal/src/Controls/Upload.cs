@@ -42,7 +42,7 @@ namespace GarmeFen.Portal.Controls
             
             // NaN cannot be detected with ==, so Equals is used; when absent, 30000000 bytes is
             // assumed.
-            return maxContentLength.Equals(Double.NaN) ? 30000000 : (int)maxContentLength;
+            return maxContentLength.Equals(Double.NaN) ? 30000000 : (int)Math.Min(maxContentLength, int.MaxValue);
         }
         
         private ConfigurationSection GetSection(string section)
