@@ -638,8 +638,16 @@ public class InteractiveResourceControlContainer : PanedControl, ICanHasStatePoc
             return false;
         }
 
-        this.ValidateAndSaveResource(this.GenericResourceInstance);
-        // True only when the save was attempted immediately; every popup path returns false, so
+        var resource = this.GenericResourceInstance;
+        var status = this._resourceNameValidator.Validate(resource, resource.Parent, resource.Name.DefaultCultureValue);
+        if (status != NameValidateStatus.Success)
+        {
+            InvalidResourceNameHelper.NotifyInvalidResourceName(this, status);
+            return false;
+        }
+
+        this.SaveResource(resource);
+        // True only when the save was done immediately; every popup path returns false, so
         // Save and Close does not close a pane whose save is still pending.
         return true;
     }
@@ -1004,9 +1012,9 @@ public class InteractiveResourceControlContainer : PanedControl, ICanHasStatePoc
 
     private void ResourceControlRequestedSave(object sender, EventArgs e)
     {
-        // The same remembered flag drives both dialogs: after a deferred save-as, the conflict
-        // check is also applied.
-        this.ConditionalSaveResource(this.SaveAsMode, this.SaveAsMode);
+        // The remembered flag drives the save-as dialog; the conflict check compares the stored
+        // copy's modified time with this copy's own.
+        this.ConditionalSaveResource(this.SaveAsMode, this.GenericResourceInstance.PersistedModifiedTime > this.GenericResourceInstance.Modified);
     }
 
     private void ResourceControlRequestedClose(object sender, EventArgs e)
