@@ -45,7 +45,9 @@ namespace GarmeFen.Portal.Controls.UserControls
             var items = new List<PelvazoOptionItemBase>();
 
             // The resource's own items come first and the debug tab is appended after them.
-            items.AddRange(CreateOptionProvider().Items);
+            var provider = CreateOptionProvider();
+            if (provider != null)
+                items.AddRange(provider.Items);
 
             AddDebugTabItems(items);
 
@@ -54,8 +56,8 @@ namespace GarmeFen.Portal.Controls.UserControls
 
         private ResourceOptionProvider CreateOptionProvider()
         {
-            // Stays null if no factory is found for the child state pocket, and Items is then read
-            // from null.
+            // Stays null if no factory is found for the child state pocket, and no resource items
+            // are then added.
             ResourceOptionProvider provider = null;
 
             FakeInjection.ForStatePocket(ChildStatePocketKey).With<ResourceOptionProviderFactory>(
