@@ -140,6 +140,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ModalPopups
                 // Edits a clone so Cancel leaves the caller's icon set untouched; only OK hands
                 // the edited set back.
                 IconSet = DisplayArgs.IconSet.Clone() as StatusIconSet;
+                StatePocket["ParentStatePocketKey"] = DisplayArgs.ParentStatePocketKey;
             }
 
             //Load states and data structures from state pocket
@@ -186,7 +187,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ModalPopups
                     // Icons held only in the parent's state pocket get their URL through the
                     // parent pocket key, since they are not yet stored resources.
                     var imageUrl = icon.Icon.ReferenceType == ResourceReferenceType.Local
-                        ? _resourceContentUrlHelper.GetContentUrlWithStatePocketKey(DisplayArgs.ParentStatePocketKey, icon.Icon.Id)
+                        ? _resourceContentUrlHelper.GetContentUrlWithStatePocketKey(StatePocket["ParentStatePocketKey"] as string, icon.Icon.Id)
                         : _resourceContentUrlHelper.GetContentUrl(icon.Icon.Id);
 
                     imagePanel.Controls.Add(new Image { ImageUrl = imageUrl });
