@@ -239,7 +239,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ModalPopups.SetConnection {
             result.AddProperty("RequiresCubeConnection", TargetResource is IRequiresACubeConnection);
             result.AddProperty("RequiresNativeCube", RequiresNativeCube);
             // A null or empty error is still sent, so the client always receives the property.
-            result.AddProperty("InitialError", DisplayArgs.ErrorMessage);
+            result.AddProperty("InitialError", DisplayArgs?.ErrorMessage);
 
             var initialConnection = _connectionFactory.GetForServerConnection(TargetResource);
 
