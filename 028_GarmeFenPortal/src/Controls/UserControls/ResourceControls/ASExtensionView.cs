@@ -168,8 +168,8 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
         {
             base.OnPreRenderSafe(e);
             // Focuses the main assembly on first load only, so later postbacks keep the row the
-            // user focused. First throws if assemblies exist but none is marked Main.
-            if (FirstTimeLoaded && ResourceInstance.Assemblies.Any())
+            // user focused. Nothing is focused if no assembly is marked Main.
+            if (FirstTimeLoaded && ResourceInstance.Assemblies.Any(a => a.Main))
             {
                 var visibleIndex =ResourceInstance.Assemblies.First(a => a.Main).Name;
                 AssembliesGridView.FocusedRowIndex = AssembliesGridView.FindVisibleIndexByKeyValue(visibleIndex);
@@ -350,8 +350,8 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
             // Upload matching is by file name only; an existing name asks for confirmation first.
             if (ResourceInstance.Assemblies.Exists(ai => ai.Name == e.Blob.Name.DefaultCultureValue))
             {
-                // Kept in state for the confirmation; AddAssembly appends a new entry and does not
-                // replace the old one with the same name.
+                // Kept in state for the confirmation; AddAssembly replaces the old entry with the
+                // same name.
                 Blob = e.Blob;
 
                 _confirmOverwritePopup.Show(new SimpleMessageBoxDisplayArgs()
@@ -391,6 +391,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
             }
             // The first assembly added while none is Main becomes Main. For example, adding A and
             // then B to an empty list leaves A as Main.
+            ResourceInstance.Assemblies.RemoveAll(a => a.Name == blobby.Name.DefaultCultureValue);
             bool deployedAsMainAssembly = !ResourceInstance.Assemblies.Any(a => a.Main);
             ResourceInstance.Assemblies.Add(new AssemblyInfo()
             {
