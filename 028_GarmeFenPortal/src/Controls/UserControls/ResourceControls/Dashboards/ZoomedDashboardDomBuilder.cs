@@ -38,7 +38,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards
             // 1600x1200 and scaled by 0.5.
             ScriptedHtmlGenericControlFragment dashboardFragment = base.RenderDashboard(contentSize * scaleRatio);
             // Only the -webkit- prefixed transform is set.
-            dashboardFragment.Control.Style["-webkit-transform"] = $"scale({(1/scaleRatio)})";
+            dashboardFragment.Control.Style["-webkit-transform"] = FormattableString.Invariant($"scale({(1/scaleRatio)})");
             // The scaled dashboard sits at the top-left corner of the container, which carries the
             // content offset instead.
             dashboardFragment.Control.Style[HtmlTextWriterStyle.Top] = "0px";
