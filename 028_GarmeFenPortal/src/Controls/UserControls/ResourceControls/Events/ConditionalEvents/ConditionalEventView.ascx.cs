@@ -149,6 +149,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Events.Conditio
             ShowSimpleMessage(EventsText.Title_InvalidKpi, message);
             // Clearing the reference makes EvaluateKpi a no-op until a new KPI is dropped.
             ResourceInstance.KpiResource = null;
+            KpiResult = null;
         }
 
         private void LaunchInvalidConfigPopup(string errorMsg)
