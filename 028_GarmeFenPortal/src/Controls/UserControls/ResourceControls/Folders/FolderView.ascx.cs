@@ -766,7 +766,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Folders
             conflictBuilder.Append("<div class=\"resourceListWrapper shown\"><div class=\"resourceListContainer\"><ul>");
 
             conflicts.BuildImportResourceRelativePathList(ResourceInstance)
-                .ForEach(path => conflictBuilder.Append($"<li>{path}</li>"));
+                .ForEach(path => conflictBuilder.Append($"<li>{HttpUtility.HtmlEncode(path)}</li>"));
 
             conflictBuilder.Append("</ul></div></div>");
             return conflictBuilder.ToString();
