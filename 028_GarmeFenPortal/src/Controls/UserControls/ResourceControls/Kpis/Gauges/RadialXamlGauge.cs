@@ -80,8 +80,8 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis.Gauges
             if (Container.Resources.Contains(NativeSizeName))
             {
                 var size = (Size)Container.Resources[NativeSizeName];
-                size.Height = DefaultSize.Height/2;
-                size.Width = DefaultSize.Width/2;
+                size.Height = size.Height/2;
+                size.Width = size.Width/2;
                 DefaultSize = size;
             }
             else
