@@ -1632,11 +1632,11 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
             {
                 if (resizingProperty == StyleProperty.Height)
                 {
-                    // Column header height is a single table-wide master value. A negative size
-                    // stores an empty string instead of clearing the value.
-                    ResourceInstance.PivotTableAppearance.MasterCellHeight = newSize >= 0 
+                    // Column header height is a single table-wide master value. A size of 0 or
+                    // less clears the value.
+                    ResourceInstance.PivotTableAppearance.MasterCellHeight = newSize > 0 
                         ? newSize.ToPlainString() + "px"
-                        : string.Empty;
+                        : null;
                 }
                 else
                 {
