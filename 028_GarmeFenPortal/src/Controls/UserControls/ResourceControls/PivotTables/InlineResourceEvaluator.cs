@@ -96,7 +96,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.PivotTables
                 // naming the resource. Anything that is neither a failing OLAP resource nor a
                 // queryable KPI falls through to an empty response.
                 response = GetInlineError(resource as OlapResource) ??
-                           GetInlineKpi(resource as Kpi, _height, _width, forPrint, resourcePart.DisplayType) ??
+                           GetInlineKpi(resource as Kpi, _width, _height, forPrint, resourcePart.DisplayType) ??
                            new InlineResourceResponse();
             }
             catch (LocalizedException ex)
@@ -109,7 +109,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.PivotTables
             // For print, gauge HTML is wrapped in a div with fixed pixel dimensions.
             if (forPrint && resourcePart.DisplayType == InlineResourceDisplay.KpiGauge)
             {
-                response.ResourceHtml = string.Format("<div style=\"width: {0}px; height: {1}px\">{2}</div>", _height, _width, response.ResourceHtml);
+                response.ResourceHtml = string.Format("<div style=\"width: {0}px; height: {1}px\">{2}</div>", _width, _height, response.ResourceHtml);
             }
 
             return response;
