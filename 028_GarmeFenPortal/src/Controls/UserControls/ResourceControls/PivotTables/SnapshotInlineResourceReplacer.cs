@@ -74,7 +74,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.PivotTables
                 var resourceHtml = _inlineResourceEvaluator.GetInlineResource(colNode, rowNode, resourcePart, forPrint, _snapshot).ResourceHtml;
                 // The value is passed as null and only the HTML is supplied, so the rendered cell
                 // shows the evaluated resource markup.
-                _snapshot.OverrideCellValue(node, otherAxisNode, null, resourceHtml);
+                _snapshot.OverrideCellValue(colNode, rowNode, null, resourceHtml);
             }
         }
     }
