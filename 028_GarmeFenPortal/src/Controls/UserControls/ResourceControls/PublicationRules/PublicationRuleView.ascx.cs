@@ -426,7 +426,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.PublicationRule
 
             ChannelContainer.Visible = slack;
             RecipientsContainer.Visible = !slack;
-            MessageBlockPanel.Style["display"] = email || slack ? "none" : "block";
+            MessageBlockPanel.Style["display"] = email || slack ? "block" : "none";
             txtSubject.Enabled = email || slack;
         }
 
@@ -571,7 +571,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.PublicationRule
 
             if (invalidDataSources.Any())
             {
-                string message = PublicationRuleText.Message_Warning.FormatWith(PublicationRuleText.Message_InvalidDataSource.FormatWith(invalidDataSources.Select(ds => $"{ds.Caption} ({ds.Path})").Join("<br>-")));
+                string message = PublicationRuleText.Message_Warning.FormatWith(PublicationRuleText.Message_InvalidDataSource.FormatWith(invalidDataSources.Select(ds => $"{ds.Caption} ({ds.Path})".EscapeForHtml()).Join("<br>-")));
 
                 ShowSimpleMessage(PublicationRuleText.Title_InvalidDataSource, message);
             }
