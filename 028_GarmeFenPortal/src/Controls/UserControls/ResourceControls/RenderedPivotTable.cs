@@ -1219,14 +1219,16 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
                 foreach (var styleProperty in Enum.GetValues(typeof(StyleProperty)).Cast<StyleProperty>())
                 {
                     string value = null;
+                    var isFirstChild = true;
                     foreach (var child in headerNode.Children)
                     {
-                        if ((child.NodeValue.Style[styleProperty] != value) && (value != null))
+                        if (!isFirstChild && (child.NodeValue.Style[styleProperty] != value))
                         {
                             value = null;
                             break;
                         }
 
+                        isFirstChild = false;
                         value = child.NodeValue.Style[styleProperty];
                     }
 
