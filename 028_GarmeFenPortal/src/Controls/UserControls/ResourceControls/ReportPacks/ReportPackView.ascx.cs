@@ -1004,7 +1004,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.ReportPacks
         /// <summary>
         /// A faulty part is looked for in repeat-by first; otherwise each accessible connection is
         /// made current in turn and its filter and slicer helpers are searched, which leaves
-        /// CurrentConnection on the last connection in the loop.
+        /// CurrentConnection on the connection where the part is found, or else on the last one.
         /// </summary>
         public void ExposeFaultyQueryPart(QueryPartDiagnosisException diagnosis)
         {
@@ -1035,6 +1035,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.ReportPacks
                         {
                             TemplateInstanceStackController.ExposeFaultyQueryPart(diagnosis, _filterPlaceholderHelper);
                         }
+                        break;
                     }
                     else if (_slicersPlaceholderHelper.FindQueryPart(diagnosis.FaultyQueryPartId) != null)
                     {
@@ -1046,6 +1047,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.ReportPacks
                         {
                             TemplateInstanceStackController.ExposeFaultyQueryPart(diagnosis, _slicersPlaceholderHelper);
                         }
+                        break;
                     }
                 }
             }
