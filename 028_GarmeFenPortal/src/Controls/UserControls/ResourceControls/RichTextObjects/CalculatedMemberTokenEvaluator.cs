@@ -60,7 +60,11 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.RichTextObjects
 						{
 							// One value is appended per connection that has filter sets; a
 							// provider with none adds nothing.
-							node.InnerHtml += GetApplicableFilters(calculatedMember, connectableFilterProvider.AccessibleConnections.Distinct(), externalFilterProviders);
+							string providerValues = GetApplicableFilters(calculatedMember, connectableFilterProvider.AccessibleConnections.Distinct(), externalFilterProviders);
+							if (!providerValues.IsNullOrEmpty())
+							{
+								node.InnerHtml += providerValues + ", ";
+							}
 						}
 					}
 				}
