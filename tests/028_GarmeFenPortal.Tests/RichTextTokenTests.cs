@@ -1,8 +1,12 @@
 using System;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Settings.New;
+using GarmeFen.Portal.Controls.UserControls.ResourceControls.RichTextObjects;
+using GarmeFen.Portal.Helpers;
 using GarmeFen.Resources;
+using GarmeFen.Resources.Blobs;
 using GarmeFen.Resources.RichTextObjects;
+using HtmlAgilityPack;
 using Moq;
 using Pelvazo.DependencyInjection;
 using Xunit;
@@ -39,6 +43,29 @@ namespace GarmeFen.Portal.Tests
 
             Assert.Contains(">" + DateTime.Now.ToString("yyyy-MM") + "</span>", html);
             Assert.DoesNotContain("[Executed on]", html);
+        }
+
+        [Fact]
+        public void AnImageWiderThanTheMaximumWidthIsScaledDownKeepingItsAspectRatio()
+        {
+            var previousTypes = ResourceTypeInfoManager.Instance;
+            ResourceTypeInfoManager.Instance = Mock.Of<IResourceTypeInfoManager>(m =>
+                m.GetType(It.IsAny<string>()) == typeof(ImageBlob) && m.GetTypeInfo(typeof(ImageBlob)) == new ImageBlobTypeInfo());
+            var node = HtmlNode.CreateNode("<img class=\"PelvazoResourceReference\" />");
+            try
+            {
+                var image = new ImageBlob { Width = 800, Height = 600 };
+
+                new ImageBlobTokenEvaluator(Mock.Of<IResourceContentUrlHelper>())
+                    .Evaluate(node, new RichTextContext { EmbedImages = true, MaxImageWidth = 500 }, image);
+            }
+            finally
+            {
+                ResourceTypeInfoManager.Instance = previousTypes;
+            }
+
+            Assert.Equal("500", node.GetAttributeValue("width", null));
+            Assert.Equal("375", node.GetAttributeValue("height", null));
         }
     }
 }

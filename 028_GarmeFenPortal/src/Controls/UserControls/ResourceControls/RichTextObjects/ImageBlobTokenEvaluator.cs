@@ -43,14 +43,19 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.RichTextObjects
 
 		private static void SetDimensionAttributes(HtmlNode node, RichTextContext context, ImageBlob image)
 		{
-			// Sizes already on the node win over the image's own size; only the width is capped,
-			// so capping can change the aspect ratio. Example: width 800, height 600, cap 500
-			// gives 500 by 600.
+			// Sizes already on the node win over the image's own size; when the width is capped,
+			// the height is scaled to keep the aspect ratio. Example: width 800, height 600, cap 500
+			// gives 500 by 375.
 			int width = node.GetAttributeValue("width", image.GetSize().Width);
 			int height = node.GetAttributeValue("height", image.GetSize().Height);
 
 			if (context.MaxImageWidth > 0)
 			{
+				if (width > context.MaxImageWidth)
+				{
+					height = (int)((long)height * context.MaxImageWidth / width);
+				}
+
 				width = System.Math.Min(context.MaxImageWidth, width);
 			}
 
