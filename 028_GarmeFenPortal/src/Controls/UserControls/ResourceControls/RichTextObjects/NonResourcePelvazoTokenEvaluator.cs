@@ -3,6 +3,7 @@ using HtmlAgilityPack;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using GarmeFen.Core.Cultures;
 using GarmeFen.Core.Localization;
 using GarmeFen.Core.Resources;
@@ -69,7 +70,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.RichTextObjects
                 case RichTextInsertToken.ExecutedFor:
                     // Returning null here on purpose makes the node show the bracketed token name,
                     // not a user name.
-                    evaluatedTokenHtml = skipExecutedForTokenEvaluation ? null : ExecutedFor;
+                    evaluatedTokenHtml = skipExecutedForTokenEvaluation ? null : WebUtility.HtmlEncode(ExecutedFor);
                     break;
                 case RichTextInsertToken.ExecutedOn:
                     evaluatedTokenHtml = DateTime.Now.FormatWithSafeLocal(CurrentCultures.Formatting, format);
@@ -85,14 +86,14 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.RichTextObjects
                         ?? RichTextObjectText.Label_NoConnectionOrMoreThan1;
                     break;
                 case RichTextInsertToken.CreatedBy:
-                    evaluatedTokenHtml = tokenContextProperties.Safe(p => p.CreatedBy.Name);
+                    evaluatedTokenHtml = tokenContextProperties.Safe(p => WebUtility.HtmlEncode(p.CreatedBy.Name));
                     break;
                 case RichTextInsertToken.CreatedOn:
                     evaluatedTokenHtml = tokenContextProperties.Safe(p =>
                         p.Created.FormatWithSafeLocal(CurrentCultures.Formatting, format));
                     break;
                 case RichTextInsertToken.ModifiedBy:
-                    evaluatedTokenHtml = tokenContextProperties.Safe(p => p.ModifiedBy.Name);
+                    evaluatedTokenHtml = tokenContextProperties.Safe(p => WebUtility.HtmlEncode(p.ModifiedBy.Name));
                     break;
                 case RichTextInsertToken.ModifiedOn:
                     evaluatedTokenHtml = tokenContextProperties.Safe(p =>
