@@ -180,10 +180,10 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.RichTextObjects
         {
             var resourceReferenceParser = new RichTextReferenceParser("PelvazoResourceId");
             var resourceIds = resourceReferenceParser.Parse(pelvazoTokenNode);
-            // Lazy sequence: it is run once by ForEach and again by SingleOrDefault, which throws
-            // if more than one id still exists.
+            // Built once, so the existence checks run a single time; the last existing id is
+            // returned, matching the class left on the node.
             var resourceReferences = resourceIds.Select(referenceId => new ResourceReference<Resource>(referenceId))
-                .Where(reference => reference.ResourceExists);
+                .Where(reference => reference.ResourceExists).ToList();
 
             resourceReferences.ForEach(reference =>
             {
@@ -193,7 +193,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.RichTextObjects
                     RichTextEvaluatorHelper.CreateResourceReferenceAndGetClass<Resource>(resourceInstance, reference.Id);
             });
 
-            return resourceReferences.SingleOrDefault();
+            return resourceReferences.LastOrDefault();
         }
     }
 }
