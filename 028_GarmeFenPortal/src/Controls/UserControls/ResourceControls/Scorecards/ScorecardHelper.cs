@@ -196,11 +196,11 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards
             if (scorecardNode.IsKpi() || scorecardNode.IsDimensionKpiSlice() || scorecardNode.IsGroupWithKpiRollup())
             {
                 // The theme manager is cached on the node. A dimension slice reuses its parent's
-                // manager, so the parent has to be populated first, and the parent-before-children
-                // order of PopulateTreeDataRecursive provides that.
+                // manager, which is created and cached on the parent here when the parent was not
+                // populated, for example because it hides its values.
                 if (scorecardNode.NodeValue.CachedThemeManager == null)
                 {
-                    scorecardNode.NodeValue.CachedThemeManager = scorecardNode.IsDimensionKpiSlice() ? scorecardNode.Parent.NodeValue.CachedThemeManager : nodeThemeManagerFactory.ForNode(scorecardNode);
+                    scorecardNode.NodeValue.CachedThemeManager = scorecardNode.IsDimensionKpiSlice() ? (scorecardNode.Parent.NodeValue.CachedThemeManager ?? (scorecardNode.Parent.NodeValue.CachedThemeManager = nodeThemeManagerFactory.ForNode(scorecardNode.Parent))) : nodeThemeManagerFactory.ForNode(scorecardNode);
                 }
 
                 formatString = scorecardNode.GetKpi().GetFormatString(scorecardNode.NodeValue.CachedThemeManager[ThemeComponents.CommonComponents.Kpis.Gauge.DecimalDigits].ToInt());
