@@ -299,9 +299,9 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards
 				if (node.IsKpi())
 				{
 					// The KPI name may be null, in which case the label is formatted with a null
-					// argument; the resource id travels as ParameterValue so the OpenKpi postback
+					// argument; the resource id travels as ParameterValue so the OpenKpi client event
 					// knows which KPI to open.
-					yield return ContextMenuItemBuilder.BuildOptionItem(Pelvazo.UI.OptionItems.EventHandlerLocation.Server, typeof(OpenKpi),
+					yield return ContextMenuItemBuilder.BuildOptionItem(Pelvazo.UI.OptionItems.EventHandlerLocation.Client, typeof(OpenKpi),
 						ControlText.Label_OpenResource.FormatWith(node.NodeValue.Resource.Name?.Value), 10, ParameterValue: node.NodeValue.Resource.Id.ToString());
 				}
 
