@@ -45,5 +45,18 @@ namespace GarmeFen.Portal.Tests
             Assert.Equal("https://portal/resource/" + enabled, tool.GetCopilotResourceUrl(enabled));
             Assert.Throws<InvalidToolUsageException>(() => tool.GetCopilotResourceUrl(disabled));
         }
+
+        [Fact]
+        public void TheCellSetToolRefusesAReadableResourceThatIsNotCopilotEnabledWithoutReadingIt()
+        {
+            var disabled = Guid.NewGuid();
+            var resources = new Mock<IUserResourceService>();
+            resources.Setup(r => r.GetResourceProperties(disabled)).Returns(new ResourceProperties { Id = disabled });
+            var tool = new ReportingCopilotTool(resources.Object, Mock.Of<IPersistenceManager>(), Mock.Of<IResourceUrlResolver>(),
+                null, Mock.Of<ICellSetResultBuilder>(), Mock.Of<IResourceOrganizationResolver>());
+
+            Assert.Throws<InvalidToolUsageException>(() => tool.GetCopilotCellSetResult(disabled));
+            resources.Verify(r => r.GetResourceForRead(disabled), Times.Never);
+        }
     }
 }

@@ -69,6 +69,9 @@ public class ReportingCopilotTool : IToolSource
 	{
 		// Anything that is not a cell set, including a missing resource, surfaces to the model as
 		// the same "not found" usage error.
+		var properties = _resourceService.GetResourceProperties(resourceId);
+		if(properties == null || !properties.CopilotEnabled)
+			throw new InvalidToolUsageException("Resource not found");
 		var cellSetResource = _resourceService.GetResourceForRead(resourceId) as CellSetResource ?? throw new InvalidToolUsageException("Resource not found");
 		// Evaluation must run under the resource's own organization, which may differ from the
 		// current one; disposing restores it at method exit.
