@@ -70,7 +70,7 @@ namespace GarmeFen.Portal
     /// </summary>
     public static Route MapRelativeAndPhysicalPageRoute(this RouteCollection routes, string relativePath)
     {
-      var relativePathWithAppendedPathInfoParameter = relativePath + "/{{*pathInfo}}";
+      var relativePathWithAppendedPathInfoParameter = relativePath + "/{*pathInfo}";
       var physicalFile = "~/" + relativePathWithAppendedPathInfoParameter;
       return routes.MapPageRoute(null, relativePathWithAppendedPathInfoParameter, physicalFile, false, DefaultParameters);
     }
