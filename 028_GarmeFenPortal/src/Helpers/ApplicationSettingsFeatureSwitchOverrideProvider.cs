@@ -84,7 +84,7 @@ namespace GarmeFen.Portal.Helpers
 			return (GetOverridesValue() ?? string.Empty).Split('&')
 				.Select(s => s.NullIfEmpty()?.Split('='))
 				.NotNull()
-				.ToDictionary(pair => pair[0], pair => bool.TryParse(pair[1], out var parsedValue) ? parsedValue : (bool?)null);
+				.ToDictionary(pair => pair[0], pair => bool.TryParse(pair[1], out var parsedValue) ? parsedValue : (bool?)null, StringComparer.OrdinalIgnoreCase);
 		}
 
 		string GetOverridesValue()
