@@ -113,6 +113,11 @@ namespace GarmeFen.Portal.Helpers.Authentication
         public void ResetConfiguration(string token)
         {
             var securityConfiguration = _securityConfigurationSerializer.ReadToken(token);
+            if (securityConfiguration == null)
+            {
+                _logger.Warning("Security configuration reset token could not be read; configuration left unchanged");
+                return;
+            }
             _inner.ChangeConfiguration(SecurityConfigurationViewModel.ToServerModel(securityConfiguration));
         }
 
