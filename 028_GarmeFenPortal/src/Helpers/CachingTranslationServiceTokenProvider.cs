@@ -35,9 +35,9 @@ namespace GarmeFen.Portal.Helpers
 
             // Concurrent misses may each call the inner provider; the last insert wins.
             var token = await innerProvider.GetToken(cancellationToken);
-            // Sliding expiry of nine minutes resets on each insert; the entry also depends on the
+            // Absolute expiry of nine minutes from each insert; the entry also depends on the
             // database cache dependency.
-            cacheProvider.Shared.Insert(TranslationServiceTokenCacheKey, token, CacheDependencies.Database, CacheExpireType.Sliding, TokenCacheTimeout);
+            cacheProvider.Shared.Insert(TranslationServiceTokenCacheKey, token, CacheDependencies.Database, CacheExpireType.Absolute, TokenCacheTimeout);
             return token;
         }
     }
