@@ -76,7 +76,7 @@ namespace GarmeFen.Portal.Helpers.WebFarm
                 .DisposeWith(_subscriptions);
             
             machineStatusStreams.Flatten()
-                .Subscribe(s => _currentStates[s.MachineName] = s)
+                .Subscribe(s => { lock (_currentStates) _currentStates[s.MachineName] = s; })
                 .DisposeWith(_subscriptions);
         }
 
@@ -140,7 +140,14 @@ namespace GarmeFen.Portal.Helpers.WebFarm
 
         // Assumes every known node already has a recorded status; a node without one makes the
         // dictionary lookup throw.
-        public IEnumerable<ConnectionStatus> NodeStates => _knownNodes.Value.Select(n => _currentStates[n]);
+        public IEnumerable<ConnectionStatus> NodeStates
+        {
+            get
+            {
+                lock (_currentStates)
+                    return _knownNodes.Value.Select(n => _currentStates[n]).ToList();
+            }
+        }
 
         // Every node goes back to Initial until its next heartbeat or timeout.
         public void ClearActiveNodes()
