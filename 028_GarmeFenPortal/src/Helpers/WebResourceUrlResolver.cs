@@ -84,9 +84,13 @@ namespace GarmeFen.Portal.Helpers
 
                 var request = WebRequest.Create(absoluteUrl);
                 request.Credentials = CredentialCache.DefaultNetworkCredentials;
-                var response = request.GetResponse();
-                var data = new BinaryReader(response.GetResponseStream()).ReadBytes((int)response.ContentLength);
-                return new PelvazoWebResource(response.ContentType, data);
+                using (var response = request.GetResponse())
+                using (var responseStream = response.GetResponseStream())
+                using (var memory = new MemoryStream())
+                {
+                    responseStream.CopyTo(memory);
+                    return new PelvazoWebResource(response.ContentType, memory.ToArray());
+                }
             }
             catch (System.Exception ex)
             {
