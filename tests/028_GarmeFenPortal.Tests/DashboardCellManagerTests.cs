@@ -1,13 +1,21 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using GarmeFen.Core.Resources;
 using GarmeFen.Portal.Controls;
 using GarmeFen.Portal.Controls.UserControls.ResourceControls.Dashboards;
+using GarmeFen.Portal.Models;
+using GarmeFen.Portal.Models.Summaries;
 using GarmeFen.Portal.Modules;
 using GarmeFen.Resources.Dashboards;
 using GarmeFen.Resources.Slicers;
 using GarmeFen.Resources.Printing;
 using GarmeFen.Resources.Themes;
 using Moq;
+using Pelvazo.Web.Core.Models.Summaries;
+using Pelvazo.Web.Core.Models.Summaries.SummaryNodes;
 using Xunit;
 using CellComponent = GarmeFen.Resources.Themes.ThemeComponents.CommonComponents.Dashboards.Cell;
 
@@ -66,6 +74,24 @@ namespace GarmeFen.Portal.Tests
             {
                 System.Threading.Thread.CurrentThread.CurrentCulture = previous;
             }
+        }
+
+        [Fact]
+        public async Task A_dashboards_summary_skips_a_cell_whose_information_holds_no_resource()
+        {
+            var cell = new DashboardCell { HasResource = true };
+            var dashboard = new Dashboard();
+            dashboard.Layout.RootNode = new DashboardNode { Children = { new DashboardNode { Cell = cell } } };
+            dashboard.CellInformation[cell.InstanceId] = new DashboardCellInfo();
+            var nodeFactory = new Mock<IResourceNodeFactory>();
+            nodeFactory.Setup(f => f.Create(dashboard, It.IsAny<IEnumerable<ISummaryNode>>()))
+                .Returns((Resource resource, IEnumerable<ISummaryNode> children) => new ResourceNode(Guid.NewGuid(), "Sales", "", "Dashboard", "", children));
+            var builder = new DashboardSummaryBuilder(Mock.Of<IResourcePropertiesSummaryBuilder>(), Mock.Of<IDashboardCellSummaryBuilder>(),
+                Mock.Of<IFiltersSummaryBuilder>(), Mock.Of<ISlicerSummaryBuilder>(), nodeFactory.Object);
+
+            var summary = await builder.Build(dashboard, Mock.Of<ISummaryResourceProvider>(), CancellationToken.None);
+
+            Assert.Equal(3, summary.Children.Count());
         }
     }
 }

@@ -86,12 +86,12 @@ namespace GarmeFen.Portal.Models {
             // A missing cell-information entry gives null, and OfType then drops that cell instead
             // of failing.
             var cellInfo = dashboard.CellInformation.GetOrDefault(cell.InstanceId);
-            if (cellInfo == null)
+            if (cellInfo == null || cellInfo.ResourceReference == null)
             {
                 return null;
             }
-            // This dereferences the resource reference without a null check, unlike the cell
-            // builder, which returns early when it is missing.
+            // A missing resource reference also gives null, matching the cell builder, which
+            // returns early when it is missing.
             return resourceProvider.GetResource(cellInfo.ResourceReference.Id) ?? cellInfo.Resource;
         }
 
