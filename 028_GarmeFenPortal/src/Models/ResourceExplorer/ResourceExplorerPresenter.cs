@@ -180,11 +180,11 @@ namespace GarmeFen.Portal.Models.ResourceExplorer
                 return siteResults;
             }
 
-            // Each root contributes only the first node of its search tree. Roots that yield
-            // nothing are dropped by NotNull.
+            // Each root contributes every node of its search tree. Roots that yield
+            // nothing contribute no nodes.
             var results =
                 rootIds
-                .Select(id => TreeSearch(id, searchExpression).FirstOrDefault())
+                .SelectMany(id => TreeSearch(id, searchExpression))
                 .NotNull();
 
             return results;
