@@ -202,8 +202,8 @@ public class MicrosoftTeamsUserAuthenticator : IMicrosoftTeamsUserAuthenticator
 	{
 		var oid = claimsIdentity.GetUserClaim("oid")!;
 		var logger = _logger.ForContext("Oid", oid.Value);
-		var userPrincipalName = claimsIdentity.GetUserClaim("unique_name")!;
-		using var activity = logger.StartActivity(Serilog.Events.LogEventLevel.Information, $"Getting Pelvazo user from Teams sso token for User principal name: {{UserPrincipalName}}", userPrincipalName.Value);
+		var userPrincipalName = claimsIdentity.GetUserClaim("unique_name");
+		using var activity = logger.StartActivity(Serilog.Events.LogEventLevel.Information, $"Getting Pelvazo user from Teams sso token for User principal name: {{UserPrincipalName}}", userPrincipalName?.Value);
 		try
 		{
 			var user = await _directoryAccess.GetPelvazoUser(claimsIdentity).ConfigureAwait(false);
