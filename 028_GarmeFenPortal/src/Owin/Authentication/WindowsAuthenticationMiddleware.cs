@@ -75,10 +75,14 @@ namespace GarmeFen.Portal.Owin.Authentication
                 }
             }
 
-            // The principal is replaced only if an identity remains. A principal made of Windows
-            // identities alone is kept as is.
-            if (removeWindowsIdentity && remainingIdentities.Any())
+            // The principal is replaced whenever a Windows identity was found. A principal made of
+            // Windows identities alone becomes an anonymous one.
+            if (removeWindowsIdentity)
             {
+                if (!remainingIdentities.Any())
+                {
+                    remainingIdentities.Add(new ClaimsIdentity());
+                }
                 context.Authentication.User = new ClaimsPrincipal(remainingIdentities);
             }
         }
