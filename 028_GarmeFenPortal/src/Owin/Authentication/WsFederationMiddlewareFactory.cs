@@ -1,5 +1,6 @@
 namespace GarmeFen.Portal.Owin.Authentication
 {
+    using System.Collections.Generic;
     using System.Threading.Tasks;
     using global::Owin;
     using Microsoft.IdentityModel.Protocols.WsFederation;
@@ -57,12 +58,28 @@ namespace GarmeFen.Portal.Owin.Authentication
                 MetadataAddress = this._securityConfiguration.WSFederationAuthenticationProvider,
                 Wtrealm = this._securityConfiguration.WSFederationWTRealm,
                 AuthenticationType = IdentityStartup.AuthenticationType, // Must match cookie type
-                TokenValidationParameters = new TokenValidationParameters { ValidateAudience = false }, // SALES-2252
+                TokenValidationParameters = new TokenValidationParameters { ValidateAudience = !string.IsNullOrEmpty(this._securityConfiguration.WSFederationWTRealm), ValidAudiences = RealmAudiences(this._securityConfiguration.WSFederationWTRealm) },
                 UseTokenLifetime = false, // If you want to re-evaluate your rights (see ValidateClaim()), then ignore the SAML token lifetime settings
                 Notifications = new WsFederationAuthenticationNotifications { SecurityTokenValidated = this.ValidateClaim, RedirectToIdentityProvider = AvoidSignOutLoop }
             };
 
             return opts;
+        }
+
+        /// <summary>
+        /// The audiences a token issued for this realm carries: the realm as configured, with or
+        /// without its trailing slash, or the "spn:" form Azure AD gives when the realm is the
+        /// application id. A token issued for another relying party carries none of them.
+        /// </summary>
+        private static IEnumerable<string> RealmAudiences(string realm)
+        {
+            if (string.IsNullOrEmpty(realm))
+            {
+                return new string[0];
+            }
+
+            var bareRealm = realm.TrimEnd('/');
+            return new[] { realm, bareRealm, bareRealm + "/", "spn:" + realm };
         }
 
         /// <summary>
