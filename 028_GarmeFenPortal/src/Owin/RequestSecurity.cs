@@ -10,7 +10,11 @@ namespace GarmeFen.Portal.Owin
         {
             if (returnUrl != null)
             {
-                var isLocal = Uri.IsWellFormedUriString(returnUrl, System.UriKind.Absolute) && new Uri(returnUrl).Host == host;
+                var isLocal = (returnUrl.StartsWith("/", StringComparison.Ordinal)
+                        && !returnUrl.StartsWith("//", StringComparison.Ordinal)
+                        && !returnUrl.StartsWith("/\\", StringComparison.Ordinal)
+                        && Uri.IsWellFormedUriString(returnUrl, System.UriKind.Relative))
+                    || (Uri.IsWellFormedUriString(returnUrl, System.UriKind.Absolute) && new Uri(returnUrl).Host == host);
 
                 if (!isLocal)
                 {
