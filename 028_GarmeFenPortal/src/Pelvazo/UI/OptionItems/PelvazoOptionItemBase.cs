@@ -66,7 +66,7 @@ namespace Pelvazo.UI.OptionItems
         public Type? Name
         {
             get => _name;
-            set { _name = value; _assemblyQualifiedName = _name!.AssemblyQualifiedName; }
+            set { _name = value; _assemblyQualifiedName = _name?.AssemblyQualifiedName; }
         }
         
         public string? AssemblyQualifiedName
