@@ -14,6 +14,7 @@ namespace GarmeFen.Portal.Printing.Phantom
         private const int MinItems = 0;
         private int _currentMaxItems;
         private ResourcePool<T> _appPool;
+        private readonly object _poolLock = new object();
 
         protected abstract T CreateApp();
 
@@ -39,19 +40,22 @@ namespace GarmeFen.Portal.Printing.Phantom
             get
             {
                 // A size change disposes the old pool and its processes before building a new one;
-                // the check and swap have no lock.
-                if (_appPool is null || _printingServicePoolSize.Value != _currentMaxItems)
+                // the check and swap run under a lock.
+                lock (_poolLock)
                 {
-                    _currentMaxItems = _printingServicePoolSize.Value;
-                    _appPool?.Dispose();
-                    _appPool = ResourcePoolBuilder.ResourcePool<T>()
-                        .WithMinimumPooledItems(MinItems)
-                        .WithMaximumPooledItems(_currentMaxItems)
-                        .WithIdleCleanupDelay(TimeSpan.FromMinutes(1))
-                        .Build(CreateApp, IsApplicationValid);
-                }
+                    if (_appPool is null || _printingServicePoolSize.Value != _currentMaxItems)
+                    {
+                        _currentMaxItems = _printingServicePoolSize.Value;
+                        _appPool?.Dispose();
+                        _appPool = ResourcePoolBuilder.ResourcePool<T>()
+                            .WithMinimumPooledItems(MinItems)
+                            .WithMaximumPooledItems(_currentMaxItems)
+                            .WithIdleCleanupDelay(TimeSpan.FromMinutes(1))
+                            .Build(CreateApp, IsApplicationValid);
+                    }
 
-                return _appPool;
+                    return _appPool;
+                }
             }
         }
 
