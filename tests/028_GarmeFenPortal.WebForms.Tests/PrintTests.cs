@@ -3,7 +3,10 @@ using System.IO;
 using GarmeFen.Core.Settings.New;
 using GarmeFen.Portal.Modules;
 using GarmeFen.Portal.Printing;
+using GarmeFen.Portal.Printing.HtmlFragment.Scripts;
 using GarmeFen.Portal.Printing.Phantom;
+using GarmeFen.Portal.Printing.Resources.CellSets;
+using GarmeFen.Resources.CellSets;
 using GarmeFen.Resources.Printing;
 using Pelvazo.Phantom;
 using Pelvazo.Reflection;
@@ -40,6 +43,18 @@ public class PrintTests
         var failed = Assert.Throws<PhantomExecutionFailedException>(() => parser.ParseOutput<string>(
             $"{{\"CoherenceId\":\"{id}\",\"errors\":[{{\"message\":\"boom\",\"trace\":[{{\"line\":3,\"function\":\"render\"}}]}}]}}", id, Serilog.Log.Logger));
         Assert.Contains("boom\nline: 3 (render)", failed.Message);
+    }
+
+    [Fact]
+    public void PivotTablePagesOfDifferentRowRangesAreCachedApart()
+    {
+        var cache = new PivotTableHtmlCache();
+        var columns = new CellRange(0, 5);
+
+        cache.GetOrAdd(new CellRange(1, 12), columns, 0, 1f, () => new ScriptedHtmlFragment("rows 1 to 12"));
+        var second = cache.GetOrAdd(new CellRange(11, 2), columns, 0, 1f, () => new ScriptedHtmlFragment("rows 11 to 12"));
+
+        Assert.Equal("rows 11 to 12", second.Contents);
     }
 
     private class TestBin : IBinPathProvider

@@ -12,11 +12,11 @@ namespace GarmeFen.Portal.Printing.Resources.CellSets
 	{
 		private static string CacheKey(CellRange rows, CellRange columns, int footnotesOffset, float scaleFactor)
 		{
-			// The parts are joined without separators, so different ranges can produce the same
-			// key. Example: start 1 with count 12 and start 11 with count 2 both give "112".
-			return rows.StartIndex.ToPlainString() + rows.Count.ToPlainString()
-				+ columns.StartIndex.ToPlainString() + columns.Count.ToPlainString() + footnotesOffset.ToPlainString()
-				+ Math.Round(scaleFactor, 4).ToPlainString();
+			// The parts are joined with separators, so different ranges produce different keys.
+			// Example: start 1 with count 12 gives "1|12" and start 11 with count 2 gives "11|2".
+			return rows.StartIndex.ToPlainString() + "|" + rows.Count.ToPlainString()
+				+ "|" + columns.StartIndex.ToPlainString() + "|" + columns.Count.ToPlainString() + "|" + footnotesOffset.ToPlainString()
+				+ "|" + Math.Round(scaleFactor, 4).ToPlainString();
 		}
 
 		/// <summary>
