@@ -1,11 +1,14 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using GarmeFen.Core.Settings.New;
 using GarmeFen.Portal.Modules;
 using GarmeFen.Portal.Printing;
 using GarmeFen.Portal.Printing.HtmlFragment.Scripts;
 using GarmeFen.Portal.Printing.Phantom;
 using GarmeFen.Portal.Printing.Resources.CellSets;
+using GarmeFen.Portal.Printing.Resources.PivotTables;
 using GarmeFen.Resources.CellSets;
 using GarmeFen.Resources.Printing;
 using Pelvazo.Phantom;
@@ -55,6 +58,24 @@ public class PrintTests
         var second = cache.GetOrAdd(new CellRange(11, 2), columns, 0, 1f, () => new ScriptedHtmlFragment("rows 11 to 12"));
 
         Assert.Equal("rows 11 to 12", second.Contents);
+    }
+
+    [Fact]
+    public void MeasuredPivotTableSizesAreWrittenAsCssNumbersUnderACommaCulture()
+    {
+        var culture = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            var sheet = new PivotTableDimensionsStyleBuilder().Build(new PivotTableDimensions { CellInnerWidths = { 80.5f }, CellOuterHeights = { 20.25f } });
+
+            Assert.Contains("{ width: 80.5px; min-width: 80.5px; max-width: 80.5px;}", sheet.Content.Value);
+            Assert.Contains("{ height: 20.25px; min-height: 20.25px; max-height: 20.25px;}", sheet.Content.Value);
+        }
+        finally
+        {
+            Thread.CurrentThread.CurrentCulture = culture;
+        }
     }
 
     private class TestBin : IBinPathProvider

@@ -64,12 +64,12 @@ namespace GarmeFen.Portal.Printing.Resources.PivotTables
         private static string WidthStyle(string selector, float width)
         {
             return
-                $"{selector} {{ width: {width}px; min-width: {width}px; max-width: {width}px;}} ";
+                FormattableString.Invariant($"{selector} {{ width: {width}px; min-width: {width}px; max-width: {width}px;}} ");
         }
 
         private static string HeightStyle(string selector, float height)
         {
-            return $"{selector} {{ height: {height}px; min-height: {height}px; max-height: {height}px;}} ";
+            return FormattableString.Invariant($"{selector} {{ height: {height}px; min-height: {height}px; max-height: {height}px;}} ");
         }
     }
 }
