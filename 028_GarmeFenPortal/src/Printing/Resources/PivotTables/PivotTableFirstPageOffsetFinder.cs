@@ -37,8 +37,8 @@ namespace GarmeFen.Portal.Printing.Resources.PivotTables
                 return titleLastPageHeight + chartHeight;
             }
 
-            // If the chart does not fit below the title, it starts on a new page.
-            if ((pageHeight - titleLastPageHeight) <= chartHeight)
+            // If the chart fits below the title, the table starts on a new page.
+            if ((pageHeight - titleLastPageHeight) > chartHeight)
             {
                 return (Pixels)0f;
             }
