@@ -15,7 +15,7 @@ namespace GarmeFen.Portal.Printing.Resources.PivotTables
         public IScriptedHtmlFragment ScaleFragment(IScriptedHtmlFragment pivotTable, float scaleFactor)
         {
             var scaleCss =
-                $"table.pt {{ -webkit-transform: scale({scaleFactor}); transform: scale({scaleFactor}); }}";
+                System.FormattableString.Invariant($"table.pt {{ -webkit-transform: scale({scaleFactor}); transform: scale({scaleFactor}); }}");
             IStyleSheet scaleSheet = new CustomStyleSheet("TableScaling", new Less(scaleCss), scaleFactor.ToPlainString());
             return new ScriptedHtmlFragment(pivotTable.StyleSheets.Append(scaleSheet), pivotTable.Scripts, pivotTable.ClientObjectBuilders, pivotTable.Contents);
         }
