@@ -41,8 +41,16 @@ namespace GarmeFen.Portal.Printing.Resources.ReportPacks
             // and are not repeated per filter context. Creation order matters because the unit
             // factory tracks the current section and page settings.
             var beforePrintUnits = beforeItems.Select(x => CreatePrintUnit(x, repeat: false)).ToList();
-            var tocPrintUnit = (ITableOfContentsPrintUnit)CreatePrintUnit(tocItem, repeat: true);
+            var tocUnit = CreatePrintUnit(tocItem, repeat: true);
             var afterPrintUnits = afterItems.Select(x => CreatePrintUnit(x, repeat: true)).ToList();
+
+            if (!(tocUnit is ITableOfContentsPrintUnit tocPrintUnit))
+            {
+                return new[]
+                {
+                    Slice(beforePrintUnits), tocUnit, Slice(afterPrintUnits)
+                };
+            }
 
             return SlicePrintUnits(beforePrintUnits, tocPrintUnit, afterPrintUnits);
         }
