@@ -20,4 +20,17 @@ public class TableOfContentsTests
         Assert.Equal(new[] { ("North", 3), ("South", 6) }, toc.Items[0].Items.Select(i => (i.Name, i.PageNumber)));
         Assert.Empty(toc.Items[1].Items);
     }
+
+    [Fact]
+    public void ASectionMayHoldADocumentOfItsOwnBesideItsSubsections()
+    {
+        var toc = new TableOfContentsPrintModelBuilder().Build(new TableOfContentsInfo(new[]
+        {
+            new PdfDocumentInfo("Sales", true, new[] { "Sales" }, 2),
+            new PdfDocumentInfo("North", true, new[] { "Sales", "North" }, 3),
+        }));
+
+        Assert.Equal(new[] { ("Sales", 1) }, toc.Items.Select(i => (i.Name, i.PageNumber)));
+        Assert.Equal(new[] { ("North", 3) }, toc.Items[0].Items.Select(i => (i.Name, i.PageNumber)));
+    }
 }

@@ -78,6 +78,6 @@ public class TableOfContentsPrintModelBuilder : ITableOfContentsPrintModelBuilde
         if (source.None() || source.Max(x => hierarchySelector(x).Count()) <= level) { return Enumerable.Empty<TResult>(); }
         // GroupBy keeps the order in which keys first appear, so sections follow print order. Each
         // group's first element is therefore its earliest document.
-        return source.GroupBy(x => hierarchySelector(x).ElementAt(level)).Select(g => selector(g, GroupByHierarchy(g, hierarchySelector, selector, level + 1)));
+        return source.Where(x => hierarchySelector(x).Count() > level).GroupBy(x => hierarchySelector(x).ElementAt(level)).Select(g => selector(g, GroupByHierarchy(g, hierarchySelector, selector, level + 1)));
     }
 }
