@@ -45,7 +45,7 @@ namespace GarmeFen.Portal.ViewStates
                     .SetFilter(Resource.Filters, connection);
             }
 
-            if (placeholderHelperProvider.StatePocketHasBeenInitialized(RecipientSlicesStatePocketKey))
+            if (Resource.RecipientsSlicer.Sets.None() && placeholderHelperProvider.StatePocketHasBeenInitialized(RecipientSlicesStatePocketKey))
             {
                 ((PublicationRuleRecipientSlicerPlaceholderHelper)placeholderHelperProvider.ForStatePocket(RecipientSlicesStatePocketKey))
                     .Connection = connection;
