@@ -33,7 +33,7 @@ namespace GarmeFen.Portal.WebServices
 			{
 				Name = function.Name.Value,
 				Description = function.Description.Value,
-				TypeIconClass = function.Type.GetImagePath().CssClass(),
+				TypeIconClass = function.Type.GetImagePath()?.CssClass(),
 				HelpUrl = _helpUrlBuilder.Build(function),
 				Parameters = function.TemplateFields
 					.OrderBy(t => t, new FieldSorter(function.DefaultField))
