@@ -45,7 +45,7 @@ namespace GarmeFen.Portal.WebServices.v60
                 if (resourceId == Guid.Empty)
                     return new NamedSetContentsResult(false, WebServiceText.CannotFindResource.FormatWith(path));
 
-                Resource resource = SecureResourceService.Static.GetResourceForWrite(resourceId, GarmeFen.Core.Security.User.CurrentUser);
+                Resource resource = SecureResourceService.Static.GetResourceForRead(resourceId, GarmeFen.Core.Security.User.CurrentUser);
 
                 if (resource == null)
                     return new NamedSetContentsResult(false, WebServiceText.CannotFindResource.FormatWith(resourceId));
