@@ -187,11 +187,11 @@ namespace GarmeFen.Presentation.CellSets
                 }
             }
 
-            // With an explicit id, the target must be usable and match that id. Without one, the
-            // first usable target the checker allows is taken.
+            // With an explicit id, the target must be usable, allowed by the checker and match that
+            // id. Without one, the first usable target the checker allows is taken.
             ResourceReference<Resource> drillTargetReference =
                 drillTargetId.HasValue
-                    ? drillSourceResource.DrillTargets.SingleOrDefault(rr => rr.IsUsable && rr.Id == drillTargetId.Value)
+                    ? AccessibleDrillTargets(drillSourceResource).SingleOrDefault(rr => rr.Id == drillTargetId.Value)
                     : AccessibleDrillTargets(drillSourceResource).FirstOrDefault();
             if (drillTargetReference == null)
             {
