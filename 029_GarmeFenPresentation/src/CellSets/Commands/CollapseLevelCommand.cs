@@ -45,7 +45,8 @@ namespace GarmeFen.Presentation.CellSets.Commands
             {
                 // Looked up from the current snapshot on every access, so Execute resolves the
                 // node twice.
-                return snapshotProvider.GetSnapshot().Safe(s => s.FindNode(NodeAddressHash.Parse(NodeHash)).NodeMember);
+                var node = snapshotProvider.GetSnapshot().Safe(s => s.FindNode(NodeAddressHash.Parse(NodeHash)));
+                return node != null ? node.NodeMember : null;
             }
         }
     }
