@@ -77,8 +77,7 @@ public class SimpleCellSetQueryBuilder(ICellSetConnectionResolver connectionReso
 
         // Runs as a second pass after UpdateAvailableSliceGroups, so that a slice group exists for
         // every filter dimensionality before its type is changed. Plain Filter entries also pass
-        // through here and throw the unsupported-type error, after any earlier slicers have
-        // already been added.
+        // through here, map to None and are skipped, since they are not slicers.
         foreach (var filter in filters)
         {
             var type = filter.Type switch
@@ -92,6 +91,7 @@ public class SimpleCellSetQueryBuilder(ICellSetConnectionResolver connectionReso
                 // resource.  By declining to visualize the dimension, we elide both of those functions, which is ideal since this is done at
                 // resource definition, and is unlikely to get round-tripped.
                 CellSetFilterType.Hidden => SliceGroupTypes.None,
+                CellSetFilterType.Filter => SliceGroupTypes.None,
                 _ => throw new ArgumentException($"Unsupported filter type {filter.Type}.", nameof(filter))
             };
             // Hidden maps to None and is skipped, leaving the slice group with whatever type
