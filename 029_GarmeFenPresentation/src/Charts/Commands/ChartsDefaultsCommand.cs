@@ -19,6 +19,7 @@ namespace GarmeFen.Presentation.Charts.Commands
         private ChartAxis _prevYAxis;
         private LabelOptions _prevLabelOptions;
         private string _prevLegendPlacement;
+        private bool _prevYMajorGrid;
         private readonly Theme _chartTheme;
 
         /// <summary>
@@ -36,6 +37,7 @@ namespace GarmeFen.Presentation.Charts.Commands
             _prevXAxis = _appearanceSettings.XAxes.Primary;
             _prevYAxis = _appearanceSettings.YAxes.Primary;
             _prevLabelOptions = _appearanceSettings.LabelOptions;
+            _prevYMajorGrid = _appearanceSettings.YAxes.DisplayMajorGrid;
             // This must be read before the placement is overwritten below, because Revert writes
             // this value back into the theme.
             _prevLegendPlacement = ThemeLegendPlacement;
@@ -152,6 +154,7 @@ namespace GarmeFen.Presentation.Charts.Commands
             _appearanceSettings.XAxes.Primary.ChartCurrencySymbol = _prevXAxis.ChartCurrencySymbol;
             _appearanceSettings.YAxes.Primary.ChartCurrencySymbol = _prevYAxis.ChartCurrencySymbol;
             _appearanceSettings.LabelOptions = _prevLabelOptions;
+            _appearanceSettings.YAxes.DisplayMajorGrid = _prevYMajorGrid;
             ThemeLegendPlacement = _prevLegendPlacement;
         }
     }
