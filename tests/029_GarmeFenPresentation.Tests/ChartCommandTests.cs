@@ -1,10 +1,13 @@
 using System.Collections.Generic;
 using System.Reflection;
+using System.Threading.Tasks;
 using GarmeFen.Core.Resources;
 using GarmeFen.Presentation.CellSets;
 using GarmeFen.Presentation.Charts;
 using GarmeFen.Presentation.Charts.Commands;
+using GarmeFen.Presentation.Commands;
 using GarmeFen.Resources;
+using GarmeFen.Resources.Charts;
 using GarmeFen.Resources.Themes;
 using Moq;
 using Pelvazo.DependencyInjection.Autofac;
@@ -41,5 +44,18 @@ public class ChartCommandTests
 
         command.Revert();
         Assert.Equal(LegendPlacement.RightTop, chart.LegendPlacement);
+    }
+
+    [Fact]
+    public async Task LegendTitleIsSetAgainWhenRedoneAfterUndo()
+    {
+        var appearance = new ChartAppearanceSettings();
+        var commands = new CommandStack();
+
+        await commands.Execute(new LegendTitleCommand(appearance) { Title = "Regions" });
+        await commands.Undo();
+        await commands.Redo();
+
+        Assert.Equal("Regions", appearance.LegendTitle.Value);
     }
 }

@@ -10,6 +10,10 @@ namespace GarmeFen.Presentation.Charts.Commands
 		
 		private LocalizableString _previousTitle;
 
+		private string _executedTitle;
+
+		private bool _isReverted;
+
 		public LegendTitleCommand(ChartAppearanceSettings appearanceSettings)
 		{
 			_appearanceSettings = appearanceSettings;
@@ -23,6 +27,12 @@ namespace GarmeFen.Presentation.Charts.Commands
 
 		public void Execute()
 		{
+			if (_isReverted)
+			{
+				// Redo: the title that was applied before Revert is used again.
+				Title = _executedTitle;
+				_isReverted = false;
+			}
 			_previousTitle = _appearanceSettings.LegendTitle;
 			// The plain string is wrapped in a new LocalizableString. The previous object is kept
 			// unchanged for Revert.
@@ -31,6 +41,8 @@ namespace GarmeFen.Presentation.Charts.Commands
 
 		public void Revert()
 		{
+			_executedTitle = Title;
+			_isReverted = true;
 			_appearanceSettings.LegendTitle = _previousTitle;
 			// Title is synced with the restored legend title. It becomes null when there was no
 			// previous title.
