@@ -58,4 +58,21 @@ public class ChartCommandTests
 
         Assert.Equal("Regions", appearance.LegendTitle.Value);
     }
+
+    [Fact]
+    public async Task UndoOfACommandThatCannotBeRevertedLeavesItApplied()
+    {
+        var commands = new CommandStack();
+        await commands.Execute(new RefreshCommand());
+
+        await Assert.ThrowsAsync<System.NotSupportedException>(() => commands.Undo());
+
+        Assert.True(commands.CanUndo);
+        Assert.False(commands.CanRedo);
+    }
+
+    private class RefreshCommand : Pelvazo.Web.Core.Commands.IAsyncCommand
+    {
+        public Task Execute() => Task.CompletedTask;
+    }
 }

@@ -43,9 +43,10 @@ namespace GarmeFen.Presentation.Commands
         /// <summary>
         /// Precondition: CanUndo. It reverts the current command, then steps back one.
         /// </summary>
-        public Task Undo()
+        public async Task Undo()
         {
-            return _commands[_currentIndex--].Revert();
+            await _commands[_currentIndex].Revert();
+            _currentIndex--;
         }
 
         /// <summary>
