@@ -73,9 +73,9 @@ namespace GarmeFen.Presentation.PageBreakPreview.Commands
                 PageBreaks.ReplaceWith(nonMovingBreaks);
                 LinearPaginationInfo.PageBreaksModified = true;
 
-                // Moving the last break changes where the final page ends, so the coverage of all
-                // cells is rechecked against TotalNumberOfCells.
-                if (isLastItemInDrag)
+                // Moving or sweeping away the last break changes where the final page ends, so the
+                // coverage of all cells is rechecked against TotalNumberOfCells.
+                if (isLastItemInDrag || nextPageBreakIndex == nonMovingBreaks.Count - 1)
                 {
                     LinearPaginationInfo.RecalculateCoversAllCells(TotalNumberOfCells);
                 }
