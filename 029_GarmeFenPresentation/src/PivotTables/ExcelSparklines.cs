@@ -64,7 +64,9 @@ namespace GarmeFen.Presentation.PivotTables
                 return;
             }
 
-            extLstElement.AppendChild(extensionList);
+            var extensionFragment = worksheet.WorksheetXml.CreateDocumentFragment();
+            extensionFragment.InnerXml = extensionList.OuterXml;
+            extLstElement.AppendChild(extensionFragment);
         }
 
         public void AddSparkline(int row, int column, IReadOnlyList<double?> data)
