@@ -32,7 +32,7 @@ namespace GarmeFen.Presentation.PivotTables.LiveExcel
 
 			AddResultType(modifiedResource, snapshot, mapping, model, container);
 
-			AddSlicerTypes(modifiedResource, mapping);
+			AddSlicerTypes(modifiedResource, mapping, model);
 
 			return new MappedEdmModel(model, mapping);
 		}
@@ -96,7 +96,7 @@ namespace GarmeFen.Presentation.PivotTables.LiveExcel
 
 		// Each slice group registers its own type with UN and Caption, named by its hierarchies
 		// joined with commas.
-		private static void AddSlicerTypes(CellSetResource modifiedResource, CellSetEdmModelMapping mapping)
+		private static void AddSlicerTypes(CellSetResource modifiedResource, CellSetEdmModelMapping mapping, EdmModel model)
 		{
 			foreach (SliceGroup sliceGroup in modifiedResource.Slicers.SliceGroups)
 			{
@@ -110,6 +110,8 @@ namespace GarmeFen.Presentation.PivotTables.LiveExcel
 
 				string caption = mapping.RegisterProperty(ReportNamespace, entityTypeMap, "Caption");
 				entityType.AddStructuralProperty(caption, EdmPrimitiveTypeKind.String, isNullable: false);
+
+				model.AddElement(entityType);
 			}
 		}
 
