@@ -131,8 +131,11 @@ namespace GarmeFen.Presentation.PivotTables.Styling
 
         private Action<TSource, TProperty> GetAction()
         {
-            if (ExpressionSetter<TSource, TProperty>.compiledExpressionCache.ContainsKey(this.expression))
-                return (Action<TSource, TProperty>)ExpressionSetter<TSource, TProperty>.compiledExpressionCache[this.expression];
+            lock (ExpressionSetter<TSource, TProperty>.syncLock)
+            {
+                if (ExpressionSetter<TSource, TProperty>.compiledExpressionCache.ContainsKey(this.expression))
+                    return (Action<TSource, TProperty>)ExpressionSetter<TSource, TProperty>.compiledExpressionCache[this.expression];
+            }
 
             lock (ExpressionSetter<TSource, TProperty>.syncLock)
             {
