@@ -63,6 +63,7 @@ namespace GarmeFen.Presentation.TemplateInstances
             // always gives a result, which keeps the order total for distinct keys.
             return CompareSame(x.Key, y.Key)
                    ?? CompareNullValue(x.Value, y.Value)
+                   ?? (x.Value == null ? CompareName(x.Key, y.Key) : null as int?)
                    ?? CompareSortOrder(x.Value, y.Value)
                    ?? CompareType(GroupIndex(x.Value), GroupIndex(y.Value))
                    ?? CompareDefaultField(x.Key, y.Key)

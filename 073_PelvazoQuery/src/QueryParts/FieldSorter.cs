@@ -64,6 +64,8 @@ namespace Pelvazo.Query.QueryParts
                    ??
                    CompareNullValue(x.Value, y.Value)
                    ??
+                   (x.Value == null ? CompareName(x.Key, y.Key) : (int?)null)
+                   ??
                    CompareSortOrder(x.Value, y.Value)
                    ??
                    CompareType(GroupIndex(x.Value), GroupIndex(y.Value))
@@ -115,8 +117,8 @@ namespace Pelvazo.Query.QueryParts
         }
 
         /// <summary>
-        /// Null fields sort first. When both are null, comparison falls through to the later steps,
-        /// which then dereference a null field.
+        /// Null fields sort first. When both are null, the next step orders them by key name, so
+        /// the later steps never see a null field.
         /// </summary>
         private static int? CompareNullValue(ExpressionTemplateField x, ExpressionTemplateField y)
         {
