@@ -18,7 +18,7 @@ public class CellLookup<T> where T : class
                 
             if (list != null)
             {
-                if (list.Count == 1) return list[0].Value;
+                if (list.Count == 1) return list[0].Key.Equals(address) ? list[0].Value : default;
 
                 // With no equal key, FirstOrDefault yields a default pair, whose Value is null.
                 return list.FirstOrDefault(c => c.Key.Equals(address)).Value;
@@ -45,7 +45,7 @@ public class CellLookup<T> where T : class
 
         if (list != null)
         {
-            if (list.Count == 1) _cellsByHash.Remove(hash);
+            if (list.Count == 1 && list[0].Key.Equals(address)) _cellsByHash.Remove(hash);
             else list.RemoveAll(c => c.Key.Equals(address));
         }
     }
