@@ -110,7 +110,7 @@ namespace GarmeFen.Resources.CellSets
 			bool includeAxisCounts = (page != null);
 			AnalysisQuery viewQuery = BuildViewQuery(includeAxisCounts);
 
-			IPelvazoCellSet cellSet = GetCellSet (viewQuery, IsRowsOnlyQuery ? page.SwapAxes() : page);
+			IPelvazoCellSet cellSet = GetCellSet (viewQuery, IsRowsOnlyQuery && page != null ? page.SwapAxes() : page);
 
 			return _snapshotBuilder.Build (cellSet, page, knownAxisLevels, IsRowsOnlyQuery);
 		}
