@@ -133,12 +133,12 @@ namespace GarmeFen.Resources.CellSets
 
 	    public override IEnumerable<IRemappableSchemaObject> GetSchemaObjects(ConnectionKey connectionKey, IRemappableSchemaObjectFactory schemaObjectFactory)
 	    {
-		    // Other connections get no schema objects; suppressed hierarchies are listed only for
-		    // this analysis's own connection.
+		    // Other connections get only their filter and slicer schema objects; suppressed
+		    // hierarchies are listed only for this analysis's own connection.
 		    return connectionKey.Equals(Connection.Key())
 			    ? base.GetSchemaObjects(connectionKey, schemaObjectFactory)
 				.Concat(RemappableSchemaObjectGenerator.GetSchemaObjects(SuppressedExpansionHierarchies, SchemaObjectUsages.Normal))
-			    : Enumerable.Empty<IRemappableSchemaObject>();
+			    : base.GetSchemaObjects(connectionKey, schemaObjectFactory);
 	    }
 
 	    public IEnumerable<MissingResourceDiagnosis> RemoveMissingTargets()

@@ -473,11 +473,13 @@ namespace GarmeFen.Resources.CellSets
 
         public virtual IEnumerable<IRemappableSchemaObject> GetSchemaObjects(ConnectionKey connectionKey, IRemappableSchemaObjectFactory schemaObjectFactory)
         {
-            // Only the resource's own connection has schema objects here; any other key gets an
-            // empty sequence.
+            // Query schema objects belong only to the resource's own connection; any other key
+            // gets only the filter and slicer schema objects.
             if (!connectionKey.Equals(Connection.Key()))
             {
-                return Array.Empty<IRemappableSchemaObject>();
+                return Filters.ConnectionKeyedTopLevelQueryParts()
+                    .GetSchemaObjects(connectionKey, schemaObjectFactory)
+                    .Concat(Slicers.GetSchemaObjects(connectionKey, schemaObjectFactory));
             }
 
             return
