@@ -447,7 +447,7 @@ public class CellSetSnapshot : ICellSetSnapshot, ICellSetResults {
 		// Cache hit path: BuildCellTuple depends only on (colTuple, rowTuple) — not on which pass
 		// is building this cell — so reusing the previously-allocated CellAddress for the same
 		// tuple pair is safe. Major↔minor axis rotation only swaps the lookup arguments.
-		return _cellAddressCache.GetOrDefault(CellAddressCacheKey(colTuple, rowTuple))
+		return _cellAddressCache?.GetOrDefault(CellAddressCacheKey(colTuple, rowTuple))
 			?? new CellAddress(BuildCellTuple(colTuple, rowTuple));
 	}
 
@@ -579,6 +579,7 @@ public class CellSetSnapshot : ICellSetSnapshot, ICellSetResults {
 		_visibleColumnNodes = null;
 	}
 
+	[Serializable]
 	private class NodeCacheItem {
 		public NodeCacheItem(NTreeNode<PartialTupleTreeNodeInfo> node, SnapshotTree tree) {
 			Node = node;
