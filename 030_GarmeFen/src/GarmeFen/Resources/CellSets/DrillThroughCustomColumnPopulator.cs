@@ -188,7 +188,7 @@ public class DrillThroughCustomColumnPopulator : IDrillThroughCustomColumnPopula
                     // into the property column.
                     if (RowIsAxisCount(row))
                     {
-                        resultRow.Add(cellSet.Cells[rowCounter][cellSet.Cells[0].Length - 1]);
+                        resultRow.Add(cellSet.Cells[rowCounter][cellSet.Cells[rowCounter].Length - 1]);
                     }
                     else if (RowIsSummary(row))
                     {
