@@ -41,7 +41,6 @@ namespace GarmeFen.Resources.Dashboards
       set => _cellTitle = value ?? new SerializableDashboardCellTitle();
     }
 
-    [NonSerialized]
     private SerializableDashboardCellTitle _cellTitle;
 
     public bool CenterHorizontally { get; set; }

@@ -1,7 +1,9 @@
+using System;
 using System.Xml.Serialization;
 
 namespace GarmeFen.Resources.Dashboards
 {
+  [Serializable]
   [XmlRoot]
   public class SerializableDashboardCellTitle
   {
