@@ -183,9 +183,10 @@ namespace GarmeFen.Resources
       // and a non-persisted target, the result is two sub-cube filters followed by the raw sets of
       // the last layer. Empty layers are removed before indexing, so the last non-empty layer is
       // the one left raw.
-      return new SetList(drillAcrossFilters.Where(f => f.Sets.Any()).SelectMany((setList, i) =>
+      var nonEmptyFilters = drillAcrossFilters.Where(f => f.Sets.Any()).ToList();
+      return new SetList(nonEmptyFilters.SelectMany((setList, i) =>
       {
-        if (targetIsPersisted || i != drillAcrossFilters.Count - 1)
+        if (targetIsPersisted || i != nonEmptyFilters.Count - 1)
         {
           return new SerializableUnknownTypeList<ISet>
           {
