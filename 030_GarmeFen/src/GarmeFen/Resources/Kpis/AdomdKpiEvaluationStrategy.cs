@@ -383,9 +383,9 @@ namespace GarmeFen.Resources.Kpis
 
             kpiResult.Boundaries.Sort();
 
-            if (kpiResult.AllValues().Any())
+            if (kpiResult.AllValues().Any(v => !double.IsNaN(v)))
             {
-                double min = kpiResult.AllValues().Min();
+                double min = kpiResult.AllValues().Where(v => !double.IsNaN(v)).Min();
                 if (min < kpiResult.Boundaries.First().Value.NumericValue)
                 {
                     // The scale grows to take in needle values that fall outside the boundaries,
