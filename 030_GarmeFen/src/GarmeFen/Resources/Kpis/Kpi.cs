@@ -82,6 +82,7 @@ namespace GarmeFen.Resources.Kpis
       PlaceholderSizes = new SerializableDictionary<Guid, int>();
       GaugeStyle = new ResourceReference<GaugeStyle>(GarmeFen.Resources.Kpis.GaugeStyle.DefaultGaugeStyle);
       Title = new ResourceReference<RichTextObject>(new RichTextObject());
+      ResourceThemeResource = new ResourceReference<Themes.Theme>(new Themes.Theme());
     }
 
     /// <summary>
