@@ -188,8 +188,11 @@ namespace GarmeFen.Resources.Olap
 				return parts.Length >= 4 ? parts[3] : string.Empty;
 			}
 
-			// Anything that is not a boxed double becomes NaN, so ints and decimals format as NaN.
-			var argDouble = (arg as double?).GetValueOrDefault(double.NaN);
+			// Boxed numeric values are converted to double; anything else becomes NaN.
+			var argDouble = arg is double || arg is float || arg is decimal || arg is int || arg is long || arg is short
+				|| arg is byte || arg is sbyte || arg is uint || arg is ulong || arg is ushort
+				? Convert.ToDouble(arg)
+				: double.NaN;
 
 			return string.Format(provider: GarmeFen.Core.Cultures.CurrentCultures.Formatting, format: "{0:"+format+"}", argDouble);
 		}
