@@ -5,8 +5,8 @@ namespace GarmeFen.Resources.PublicationRules
     public static class FinalRecipientExtensions
     {
         /// <summary>
-        /// Copies every field except Channel, so a slicing applied after the Slack destination has
-        /// set a channel loses it.
+        /// Copies every field, including Channel, so a slicing applied after the Slack destination has
+        /// set a channel keeps it.
         /// </summary>
         public static SlicedFinalRecipient SlicedBy(this FinalRecipient recipient, IPelvazoMember member,
             string slicingCatalog)
@@ -17,7 +17,8 @@ namespace GarmeFen.Resources.PublicationRules
                 EmailAddress = recipient.EmailAddress,
                 Folder = recipient.Folder,
                 Caption = recipient.Caption,
-                IsValid = recipient.IsValid
+                IsValid = recipient.IsValid,
+                Channel = recipient.Channel
             };
         }
     }
