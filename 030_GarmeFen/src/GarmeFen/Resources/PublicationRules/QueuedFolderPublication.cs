@@ -37,8 +37,8 @@ namespace GarmeFen.Resources.PublicationRules {
 
             Attempts = Attempts,
 
-            FolderId = Folder.Id,
-            FolderName = Folder.Name.DefaultCultureValue,
+            FolderId = Folder == null ? default : Folder.Id,
+            FolderName = Folder == null ? default : Folder.Name.DefaultCultureValue,
         };
 
         [XmlIgnore]
