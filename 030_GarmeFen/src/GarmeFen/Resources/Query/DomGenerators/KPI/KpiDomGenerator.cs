@@ -138,7 +138,6 @@ namespace GarmeFen.Resources.Query.DomGenerators.KPI
 				GetAnchorPinMdx().Safe(calculations.Merge);
 				GetBoundariesMdx().Safe(calculations.Merge);
 			}
-			GetAnchorPinMdx().Safe(calculations.Merge);
 			if (_components.HasFlag(KpiComponents.IsScorecard))
 			{
 				GetRollupMdx().Safe(calculations.Member);
@@ -587,7 +586,7 @@ namespace GarmeFen.Resources.Query.DomGenerators.KPI
 			// A single plain member with no template instances is added straight to the tuple. Any
 			// other non-empty filter is wrapped in an Aggregate member. An empty filter leaves the
 			// value unchanged.
-			if (formulaTimeFilter.Sets.FirstOrDefault() is SetComponentContainerSet componentSet && componentSet.TemplateInstances.None())
+			if (formulaTimeFilter.Sets.Count == 1 && formulaTimeFilter.Sets.FirstOrDefault() is SetComponentContainerSet componentSet && componentSet.TemplateInstances.None())
 			{
 				typedTemplateInstance.SetInstanceValue(key,
 					new FormulaMember(
