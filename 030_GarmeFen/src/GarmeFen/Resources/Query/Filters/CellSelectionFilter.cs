@@ -239,7 +239,7 @@ namespace GarmeFen.Resources.Query.Filters
                 return Maybe.None<MemberChain>();
             }
 
-            var treeNode = _cellSetSnapshot.FindNode(selection);
+            var treeNode = _cellSetSnapshot?.FindNode(selection);
 
             if (treeNode == null)
             {
