@@ -92,6 +92,13 @@ namespace GarmeFen.Resources.Query.QueryBuilders
                         TemplateInstance.SetInstanceValue(key, oldQueryPart);
                     }
                 }
+                else
+                {
+                    queryPart.IsValid = null;
+                    QueryPartTraversal.RecurseOnQuery(queryPart, null, null, null,
+                                                      MdxQuery.ClearQueryPartValidatedPostTraverseProcess, null, out _, 0);
+                    diagnosisContainer.Diagnose(queryPart);
+                }
             }
 
             // This runs after the temporary value is restored, so a thrown mismatch leaves the old
