@@ -53,8 +53,8 @@ namespace GarmeFen.Resources.Resolutions
 
         public void MapModelServer(Guid modelId, Guid modelServerId, IResourceRepository resourceRepository)
         {
-            // The mapping set is created only during initialization, so one of the properties
-            // above must have been read before this is called.
+            // The mapping set is created only during initialization, so ensure it has run.
+            EnsureInitialized();
             _modelServerMappingSet.MapServer(modelId, modelServerId, resourceRepository);
         }
 
