@@ -66,12 +66,8 @@ namespace GarmeFen.Resources.RichTextObjects
         {
             var pageDoc = new HtmlDocument();
             pageDoc.LoadHtml(contentHtml);
-            // Content with any parse errors contributes no references, so the save-time pruning
-            // would remove every reference used only in that culture.
-            if (!pageDoc.ParseErrors.None())
-            {
-                return Enumerable.Empty<string>();
-            }
+            // Content with parse errors is still searched, since the parser recovers from minor
+            // errors and references used only in that culture must be kept.
             return GetNodeClass(pageDoc);
         }
 
