@@ -230,7 +230,8 @@ namespace GarmeFen.Resources.Scorecards
                 tuple.Name = new LocalizableString(node.GetCaption()); // Since we looking on the UI, we want the caption as translated for the current user
                 MdxQuery.CalculateDimensionality(tuple, slice.Connection, slice.Query);
                 filters.Add(new SetListFilterProvider(new SetList(new SetComponentContainerSet(tuple)), slice.Connection));
-                filters.Add(node.Parent.NodeValue);  // Add the parent's filters as the 2nd to last provider so that our local definitions take precedence
+                filters.Insert(0, node.Parent.NodeValue);  // Add the parent's filters as the first provider so that the tuple and our local definitions take precedence
+                filters.Add(node.NodeValue);
             }
             else
             {
