@@ -34,7 +34,7 @@ namespace GarmeFen.Resources.Scorecards
             // Fixed thresholds for plain groups, whose RollupValue is compared directly against
             // thirds. For example, a rollup of 0.5 is below 2/3, so it takes the second of three
             // colours.
-            _rollupBoundaryLimits = new List<double> {1.0/3.0, 2.0/3.0, 1};
+            _rollupBoundaryLimits = new List<double> {0, 1.0/3.0, 2.0/3.0, 1};
         }
 
         /// <summary>
