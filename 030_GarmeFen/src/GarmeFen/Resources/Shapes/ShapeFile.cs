@@ -4,6 +4,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Xml.Serialization;
 using Newtonsoft.Json;
+using Pelvazo.Collections;
 using GarmeFen.Core.Resources;
 using Pelvazo.JsonSerialization;
 using Pelvazo.Serialization;
@@ -46,8 +47,8 @@ public class ShapeFile : Resource
     private FeatureCollection? _featureCollection;
 
     [XmlIgnore]
-    public HashSet<string> KeyPropertyValues => _keyPropertyValues ??=
-        FeatureCollection?.Features.Select(f => f.Properties?[KeyProperty!]).ToHashSet() ?? new HashSet<string>();
+    public HashSet<string> KeyPropertyValues => KeyProperty == null ? new HashSet<string>() : _keyPropertyValues ??=
+        FeatureCollection?.Features.Select(f => f.Properties?.GetOrDefault(KeyProperty)).OfType<string>().ToHashSet() ?? new HashSet<string>();
 
     private HashSet<string>? _keyPropertyValues;
 }
