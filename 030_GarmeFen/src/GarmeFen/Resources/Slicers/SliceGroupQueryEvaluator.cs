@@ -81,7 +81,7 @@ namespace GarmeFen.Resources.Slicers
 				precedingSliceGroupFilters,
 				applyFilters);
 			var cellSetResult = ExecuteGroupQuery(groupQuery, _connection);
-			return BuildResult(groupSets, cellSetResult);
+			return BuildResult(new[] { (ISet)intersectedSet }, cellSetResult);
 		}
 
 		public IReadOnlyCollection<PelvazoTuple> EvaluateExpandQuery(
