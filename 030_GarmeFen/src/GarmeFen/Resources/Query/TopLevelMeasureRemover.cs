@@ -54,8 +54,8 @@ namespace GarmeFen.Resources.Query
 			if (setTemplateInstance.Dimensionality.Contains("[Measures]") || QueryPart.IsSubCubeFilter(setTemplateInstance))
 				setTemplateInstance.Fields.Keys.Select(setTemplateInstance.GetInstanceValue).OfType<SetList>().ForEach(sl => base.Visit(sl));
 
-			// True when no unqualified field remains, so the enclosing SetList drops this
-			// template.
+			// True when a required field was left without a value, so the enclosing SetList drops
+			// this template.
 			return setTemplateInstance.UnqualifiedFields.Any();
 		}
 
