@@ -31,11 +31,6 @@ namespace Pelvazo.Pooling
       return context;
     }
 
-    private void ReleaseCurrentThread()
-    {
-      _ = _contextsPerThread.TryRemove(Thread.CurrentThread.ManagedThreadId, out _);
-    }
-
     private void ReleaseThread(int threadId, object context)
     {
       var entry = new KeyValuePair<int, ThreadResourceContext<T>>(threadId, (ThreadResourceContext<T>)context);

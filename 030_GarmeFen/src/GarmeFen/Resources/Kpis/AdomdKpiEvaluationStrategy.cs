@@ -383,9 +383,10 @@ namespace GarmeFen.Resources.Kpis
 
             kpiResult.Boundaries.Sort();
 
-            if (kpiResult.AllValues().Any(v => !double.IsNaN(v)))
+            var numericValues = kpiResult.AllValues().Where(v => !double.IsNaN(v)).ToList();
+            if (numericValues.Any())
             {
-                double min = kpiResult.AllValues().Where(v => !double.IsNaN(v)).Min();
+                double min = numericValues.Min();
                 if (min < kpiResult.Boundaries.First().Value.NumericValue)
                 {
                     // The scale grows to take in needle values that fall outside the boundaries,
@@ -393,7 +394,7 @@ namespace GarmeFen.Resources.Kpis
                     kpiResult.Boundaries.Insert(0, new NamedKpiResult("NeedleMinimum", FormattedNumberFactory.Create(min, numberFormat)));
                 }
 
-                double max = kpiResult.AllValues().Max();
+                double max = numericValues.Max();
                 if (max > kpiResult.Boundaries.Last().Value.NumericValue)
                 {
                     kpiResult.Boundaries.Add(new NamedKpiResult("NeedleMaximum", FormattedNumberFactory.Create(max, numberFormat)));
