@@ -23,7 +23,7 @@ namespace GarmeFen.Resources.Slicers
         public TimeContextSliceGroup(ICubeDefinition cubeDef, IEnumerable<string> dimensionality,
                                      IEnumerable<PelvazoTuple> slices,             IEnumerable<IEnumerable<PelvazoTuple>> extraSlices = null,
                                      string label = null, string description = null)
-            : base(cubeDef, dimensionality, slices, extraSlices, null, null)
+            : base(cubeDef, dimensionality, slices, extraSlices, label, description)
         {
         }
 
