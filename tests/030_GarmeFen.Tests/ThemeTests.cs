@@ -34,5 +34,11 @@ namespace GarmeFen.Resources.Tests
 
             Assert.Equal("[CommonComponents.Base.BorderColor]", new ThemeManager(theme)[Base.BorderColor]);
         }
+
+        [Fact]
+        public void A_transparent_rgba_colour_written_with_a_whole_alpha_is_adjusted()
+        {
+            Assert.Equal("rgba(10, 20, 30, 0.5)", new Adjustment(50, AdjustmentType.Alpha).AdjustComponent("rgba(10, 20, 30, 0)", ComponentType.Color));
+        }
     }
 }

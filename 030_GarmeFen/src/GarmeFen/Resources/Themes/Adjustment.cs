@@ -22,7 +22,7 @@ namespace GarmeFen.Resources.Themes
 			new Regex(@"^rgb\((\d{1,3}),(\d{1,3}),(\d{1,3})\)$", RegexOptions.Compiled | RegexOptions.IgnoreCase);
 
 		private static readonly Regex RgbaPattern =
-			new Regex(@"^rgba\((\d{1,3}),(\d{1,3}),(\d{1,3}),([01](\.\d{1,2}))\)$", RegexOptions.Compiled | RegexOptions.IgnoreCase);
+			new Regex(@"^rgba\((\d{1,3}),(\d{1,3}),(\d{1,3}),([01](\.\d{1,2})?)\)$", RegexOptions.Compiled | RegexOptions.IgnoreCase);
 
 		private readonly int amount;
 		private readonly AdjustmentDirection direction;
