@@ -850,8 +850,16 @@ namespace Pelvazo.CubeModel
             /// Several keys may point to one measure and failed lookups store null, so nulls are
             /// dropped and duplicates removed.
             /// </summary>
-            public IReadOnlyList<IPelvazoMeasure> Values => 
-                _innerCollection.Select(m => m.Value).NotNull().Distinct().ToArray();
+            public IReadOnlyList<IPelvazoMeasure> Values
+            {
+                get
+                {
+                    using (PelvazoLock.Lock(_measureMutex))
+                    {
+                        return _innerCollection.Select(m => m.Value).NotNull().Distinct().ToArray();
+                    }
+                }
+            }
 
             /// <summary>
             /// Looks up a measure by key, creating it on first use. A measure reached by another
@@ -860,9 +868,12 @@ namespace Pelvazo.CubeModel
             /// </summary>
             public IPelvazoMeasure? GetOrCreate(string key, Func<IPelvazoMeasure?> valueFactory)
             {
-                if (_innerCollection.Contains(key))
+                using (PelvazoLock.Lock(_measureMutex))
                 {
-                    return _innerCollection[key].Value;
+                    if (_innerCollection.Contains(key))
+                    {
+                        return _innerCollection[key].Value;
+                    }
                 }
                 // The server call runs without the lock, so two threads may both query; only the
                 // first result is stored and the other is discarded.
@@ -882,7 +893,7 @@ namespace Pelvazo.CubeModel
                     // each measure has one object.
                     if (_innerCollection.Contains(creationResult.UniqueName)) // get the local one if it allready exists (was added before we were locked)
                     {
-                        creationResult = Get(creationResult.UniqueName)!;
+                        creationResult = _innerCollection[creationResult.UniqueName].Value;
                         Add(key, creationResult);
                     }
                     else
@@ -904,11 +915,14 @@ namespace Pelvazo.CubeModel
 
             public IPelvazoMeasure? Get(string key)
             {
-                if (!_innerCollection.Contains(key))
+                using (PelvazoLock.Lock(_measureMutex))
                 {
-                    return null;
+                    if (!_innerCollection.Contains(key))
+                    {
+                        return null;
+                    }
+                    return _innerCollection[key].Value;
                 }
-                return _innerCollection[key].Value;
             }
 
             private static KeyValuePair<string, IPelvazoMeasure> CreateKeyValuePair(IPelvazoMeasure item) { return CreateKeyValuePair(item.UniqueName, item); }
@@ -1096,7 +1110,7 @@ namespace Pelvazo.CubeModel
 
         private readonly ConcurrentDictionary<string, IPelvazoMember> _members = new ConcurrentDictionary<string, IPelvazoMember>();
 
-        public bool HasMember(string memberUniqueName) => _members.ContainsKey(memberUniqueName) || _pelvazoMemberCache.GetMember(memberUniqueName) != null;
+        public bool HasMember(string memberUniqueName) => (_members.TryGetValue(memberUniqueName, out var member) && member != null) || _pelvazoMemberCache.GetMember(memberUniqueName) != null;
 
         public IPelvazoMember? GetMember(string memberUniqueName)
         {
@@ -1180,14 +1194,20 @@ namespace Pelvazo.CubeModel
             }
             // The key combines hierarchy and attribute type, for example "[Date].[Calendar]_Days".
             string valueKey = $"{hierarchyUniqueName}_{attributeType}";  // can't use a tuple because it is a sorted dictionary
-            if (!_hierarchyLevelAttributeTypes.TryGetValue(valueKey, out var value))
+            bool found;
+            string? value;
+            using (PelvazoLock.Lock(_hierarchyLevelAttributeTypes))
+            {
+                found = _hierarchyLevelAttributeTypes.TryGetValue(valueKey, out value);
+            }
+            if (!found)
             {
                 using (PelvazoLock.Lock(_hierarchyLevelAttributeTypes))
                 {
                     if (!_hierarchyLevelAttributeTypes.TryGetValue(valueKey, out value))
                     {
                         // The dictionary is written only under this lock; the first lookup above
-                        // reads it without the lock.
+                        // reads it under the same lock.
                         return _hierarchyLevelAttributeTypes[valueKey] = _amoDataManager.GetHierarchyLevelForTimeAttributeType(hierarchyUniqueName, attributeType);
                     }
                 }
