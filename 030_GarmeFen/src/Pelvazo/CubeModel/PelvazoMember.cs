@@ -115,8 +115,8 @@ namespace Pelvazo.CubeModel
         [XmlIgnore]
         public string Hierarchy
         {
-            // The indexer throws if the key was never set, so reading Hierarchy or
-            // ParentUniqueName before assignment fails.
+            // The indexer throws if the key was never set, so reading Hierarchy
+            // before assignment fails.
             get { return Properties[MemberPropertiesEnum.HIERARCHY_UNIQUE_NAME.ToString()]; }
             set { Properties[MemberPropertiesEnum.HIERARCHY_UNIQUE_NAME.ToString()] = value; }
         }
@@ -124,7 +124,11 @@ namespace Pelvazo.CubeModel
 
         public string ParentUniqueName
         {
-            get { return Properties[MemberPropertiesEnum.PARENT_UNIQUE_NAME.ToString()]; }
+            get
+            {
+                string parent;
+                return Properties.TryGetValue(MemberPropertiesEnum.PARENT_UNIQUE_NAME.ToString(), out parent) ? parent : null;
+            }
             set { Properties[MemberPropertiesEnum.PARENT_UNIQUE_NAME.ToString()] = value; }
         }
 
