@@ -361,7 +361,7 @@ namespace Pelvazo.Olap.Kpis
     private static void AddBoundariesAndOtherPins(KpiResult resultContext, Dictionary<string, FormattedNumber> boundaryContext, Dictionary<int, FormattedNumber> otherPinContext, Dictionary<int, string> otherPinTimeMembersContext)
     {
       // A single boundary that isn't a real number leaves Boundaries empty instead of partly
-      // filled. Note that this return also skips the OtherPins update at the end.
+      // filled. Other pins are still filled in before returning.
       resultContext.Boundaries.Clear();
 
       // Give up if any boundary could not be parsed.
@@ -369,6 +369,8 @@ namespace Pelvazo.Olap.Kpis
 
       if (unparseableBoundaries.Any())
       {
+        resultContext.OtherPins.Clear();
+        resultContext.OtherPins.AddRange(otherPinContext.OrderBy(p => p.Key).Select(p => new NamedKpiResult(p.Key.ToPlainString(), p.Value, otherPinTimeMembersContext.Get(p.Key))));
         return;
       }
 
