@@ -96,7 +96,8 @@ namespace Pelvazo.Olap.Query
 
         public bool IsSubtotalApplied(AxisIndex axisIndex)
         {
-            return Axes.Any() && Axes[(int)axisIndex].IncludeSubtotals;
+            Axis axis = Axes.ElementAtOrDefault((int)axisIndex);
+            return axis != null && axis.IncludeSubtotals;
         }
 
         public bool IsColumnsOnly
