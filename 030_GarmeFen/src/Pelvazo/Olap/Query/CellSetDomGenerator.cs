@@ -900,9 +900,9 @@ public abstract class CellSetDomGenerator : DomGenerator, ICalculatedMembersProv
                 GetNonLeafSetForHierarchy(axis, innerSummaryHierarchies, hierarchy, summarySetWithAscendants));
         var ascendants = DomGeneratorHelper.AggregateWithConcat(ascendantSets);
 
-        // LastPeriods is given the inner set and the concatenated ascendant sets, one for each
+        // Except removes from the inner set the concatenated ascendant sets, one for each
         // multi-level hierarchy. Single-level hierarchies are left out.
-        return new MdxFunction(FunctionName.LastPeriods).Parameter(innerSummarySet).Parameter(ascendants);
+        return new MdxFunction(FunctionName.Except).Parameter(innerSummarySet).Parameter(ascendants);
     }
 
     private static bool IsSingleLevel(Axis axis, string hierarchy)
@@ -1226,7 +1226,7 @@ public abstract class CellSetDomGenerator : DomGenerator, ICalculatedMembersProv
 
     private static IMemberObject SsasUnknownMember(string hierarchy)
     {
-        return new MdxFunction(FunctionName.UniqueName).PrefixMember(new Tuple().Member(new Member().Dimension(hierarchy)));
+        return new MdxFunction(FunctionName.UnknownMember).PrefixMember(new Tuple().Member(new Member().Dimension(hierarchy)));
     }
 
     private static IMemberObject TabularUnknownMember(string hierarchy)
