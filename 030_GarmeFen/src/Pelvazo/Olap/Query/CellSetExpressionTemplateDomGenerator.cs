@@ -99,11 +99,11 @@ namespace Pelvazo.Olap.Query
                 if (_cellSetDomGenerator.UseOppositeAxisSnapshot
                     && typedTemplateInstance.GetInstanceValue(TemplateTokens.OppositeAxisCurrentTuple) != null)
                 {
-                    // The snapshot form joins each hierarchy's CurrentMember without parentheses.
-                    // The live form below wraps the same list in parentheses as a tuple.
+                    // The snapshot form, like the live form below, wraps each hierarchy's
+                    // CurrentMember list in parentheses as a tuple.
                     expression = _oppositeAxisCurrentTupleRegex.Replace(expression,
-                        ((Tuple) typedTemplateInstance.GetInstanceValue(TemplateTokens.OppositeAxisCurrentTuple)).Dimensionality
-                        .Select(h => h + ".CurrentMember").Join(","));
+                        "(" + ((Tuple) typedTemplateInstance.GetInstanceValue(TemplateTokens.OppositeAxisCurrentTuple)).Dimensionality
+                        .Select(h => h + ".CurrentMember").Join(",") + ")");
                 }
                 else if (!emptyOppositeAxis)
                 {
