@@ -110,9 +110,10 @@ namespace Pelvazo.Olap.Query
             && cubeDef.StorageEngine != StorageEngine.Tabular;
 
         private CurrentPeriodExpression TranslateTimeHierarchyByStorageEngine(IPelvazoLevel lowestLevelInHierarchy, string hierarchy)
-            => new(cubeDef.StorageEngine == StorageEngine.Tabular
-                ? TranslateTimeHierarchyForTabular(lowestLevelInHierarchy, hierarchy)
-                : GetCurrentPeriodAtLowestLevelUniqueName(lowestLevelInHierarchy.TimeAttributeType, lowestLevelInHierarchy.UniqueName, hierarchy), IsUniqueName: true);
+            => cubeDef.StorageEngine == StorageEngine.Tabular
+                ? new CurrentPeriodExpression(TranslateTimeHierarchyForTabular(lowestLevelInHierarchy, hierarchy),
+                    IsUniqueName: amoDataManager.GetAttribute(amoDataManager.GetSourceAttributeForLevel(lowestLevelInHierarchy)).OrderByProperty != "Caption")
+                : new CurrentPeriodExpression(GetCurrentPeriodAtLowestLevelUniqueName(lowestLevelInHierarchy.TimeAttributeType, lowestLevelInHierarchy.UniqueName, hierarchy), IsUniqueName: true);
 
         private string TranslateTimeHierarchyForTabular(IPelvazoLevel lowestLevelInHierarchy, string hierarchy)
         {
