@@ -167,6 +167,7 @@ namespace Pelvazo.Olap.Query
             }
 
             this.MeasureGroupCache = this.MeasureGroup.MeasureGroupName;
+            this.DrillThroughActionCache = null;
             // The cache is set before the columns are rebuilt, so a later call with the same
             // measure group returns early without rebuilding.
             this.Axes[0].Sets.Sets.Clear();
@@ -237,6 +238,7 @@ namespace Pelvazo.Olap.Query
 
             this.Axes[0].Sets.Sets.Clear();
             this.DrillThroughActionCache = dims.Join(",");
+            this.MeasureGroupCache = null;
 
             var cubeDef = CubeDefinitionFactory.GetCubeDef(connectionInfo);
             // Dimensions of the measure group's accessible related attributes; attribute columns
