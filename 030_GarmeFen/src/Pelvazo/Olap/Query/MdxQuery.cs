@@ -243,10 +243,9 @@ namespace Pelvazo.Olap.Query
                 switch (queryPart)
                 {
                     case SetList setList:
-                        for (var i = 0; i < setList.Sets.Count; i++)
+                        foreach (var set in setList.Sets.ToArray())
                         {
-                            var set = setList.Sets[i];
-                            // The index is looked up by Guid rather than taken as i, so the
+                            // The index is looked up by Guid, so the
                             // removal targets the set's current position even if an earlier
                             // AddToSetList inserted more than one entry ahead of it.
                             var indexToReplace = setList.Sets.FindIndex(qp => qp.Guid == set.Guid);
