@@ -110,6 +110,7 @@ namespace Pelvazo.Olap.Query
                 var formulaComponentReplaceIndex = formula.Components.FindIndex(qp => qp.Guid == Id);
                 if (formulaComponentReplaceIndex >= 0)
                 {
+                    var replacementDoesNotContainOriginal = ReplacementDoesNotContainOriginal;
                     formula.RemoveAt(formulaComponentReplaceIndex);
 
                     // When the replacement does not embed the original, a wrapper holding the
@@ -117,7 +118,7 @@ namespace Pelvazo.Olap.Query
                     // original resolvable while the builder runs.
                     // MaintainReferencesToOriginalQueryPart later removes the wrapper through the
                     // query.
-                    if (ReplacementDoesNotContainOriginal)
+                    if (replacementDoesNotContainOriginal)
                         formula.Add(MakeWrapperForReferences());
 
                     var builder = new QueryPartBuilder(Query, Connection);
@@ -145,7 +146,7 @@ namespace Pelvazo.Olap.Query
                     {
                         // Rollback removes the temporary wrapper first, then the replacement, and
                         // puts the original back at its old index.
-                        if (ReplacementDoesNotContainOriginal)
+                        if (replacementDoesNotContainOriginal)
                             formula.Remove(WrapperForReferences);
 
                         formula.Remove(ReplaceWithQueryPart);
@@ -190,7 +191,7 @@ namespace Pelvazo.Olap.Query
                         if (ReplacementDoesNotContainOriginal)
                             setList.Sets.Remove(WrapperForReferences);
 
-                        setList.Sets.Remove((ISet) ReplaceWithQueryPart);
+                        setList.Sets.Remove(ReplaceWithQueryPart as ISet);
                         setList.Sets.Insert(axisSetIndexReplace, (ISet) OriginalQueryPart);
                         throw;
                     }
