@@ -181,6 +181,11 @@ namespace Pelvazo.Olap.Query
                     return LevelResult.Unknown;
                 }
 
+                if (source.Levels.Count == 0 && selections.Levels.Count == 0)
+                {
+                    return new LevelResult();
+                }
+
                 // The result is the single level with the largest level number found in either the
                 // source or the selections.
                 var highestLevel = source.Levels.Concat(selections.Levels).Max(l => l.LevelNumber);
@@ -286,10 +291,10 @@ namespace Pelvazo.Olap.Query
 
                 return (string)descendantsToDistance.GetInstanceValue("@FunctionFlag") switch
                 {
-                    "SELF" or "LEAVES" => Levels(targetLevelIndices.Select(i => levels[i])),
+                    "SELF" or "LEAVES" => Levels(targetLevelIndices.Select(i => levels[Math.Min(i, levels.Count - 1)]).Distinct()),
                     "AFTER" => Levels(levels.Skip(lowestOutputLevel + 1)),
                     "BEFORE" => Levels(levels.TakeBetween(highestInputLevel, highestOutputLevel - 1)),
-                    "BEFORE_AND_AFTER" => Levels(targetLevelIndices.SelectMany(ol => levels.Skip(highestInputLevel).Except(levels[ol].ToEnumerable())).Distinct()),
+                    "BEFORE_AND_AFTER" => Levels(targetLevelIndices.SelectMany(ol => levels.Skip(highestInputLevel).Except(levels.Skip(ol).Take(1))).Distinct()),
                     "SELF_AND_AFTER" => Levels(levels.Skip(lowestOutputLevel)),
                     "SELF_AND_BEFORE" => Levels(levels.TakeBetween(highestInputLevel, highestOutputLevel)),
                     "SELF_BEFORE_AFTER" => Levels(levels.Skip(highestInputLevel)),
