@@ -64,10 +64,9 @@ namespace Pelvazo.XpressionGrid
                 {
                     foreach (NTreeNode<PartialTupleTreeNodeInfo> baseChild in baseSiblingCollection)
                     {
-                        // A base child counts as first on the page when it is either end of its
-                        // sibling group, so the first page reaches both ends of a duplicated
-                        // member, while only the last entry carries the last-page flag down.
-                        bool childAtFirstOnPage = isFirstPage && (baseChild == baseSiblingCollection.First() || baseChild == baseSiblingCollection.Last());
+                        // Only the first entry of its sibling group carries the first-page flag
+                        // down, while only the last entry carries the last-page flag down.
+                        bool childAtFirstOnPage = isFirstPage && baseChild == baseSiblingCollection.First();
                         bool childAtLastOnPage = isLastPage && baseChild == baseSiblingCollection.Last();
 
                         MergeOnto(deltaChild, baseChild, applyOrdering, addMissingNodes, childAtFirstOnPage, childAtLastOnPage);
