@@ -259,7 +259,8 @@ namespace Pelvazo.XpressionGrid
         {
             var target = obj as PartialTupleTreeNodeInfo;
             return target != null &&
-                object.Equals(target.Member, Member) &&
+                target.HasMember == HasMember &&
+                (!HasMember || object.Equals(target.Member, Member)) &&
                 target.IsVirtual == IsVirtual;
         }
 
