@@ -25,13 +25,14 @@ namespace Pelvazo.Cryptography
 
         public void Sign(XDocument document)
         {
+            document.Root.SetAttributeValue((XName)SignatureAttribute, null);
             var bytes = document.SerializeToBytes(new XmlWriterSettings());
             // ASCII encoding turns non-ASCII key characters into '?', so different keys can give
             // the same HMAC key.
             var encryptor = new HMACSHA512(Encoding.ASCII.GetBytes(_keyProvider.PasswordKey));
             var hash = Convert.ToBase64String(encryptor.ComputeHash(bytes));
-            // Signing a document that already carries the attribute hashes the old value too, so
-            // verification then fails.
+            // Any earlier signature is removed before hashing, so the hash matches what
+            // verification computes.
             document.Root.SetAttributeValue((XName)SignatureAttribute, hash);
         }
 
@@ -50,8 +51,22 @@ namespace Pelvazo.Cryptography
             var bytes = copy.SerializeToBytes(new XmlWriterSettings());
             var encryptor = new HMACSHA512(Encoding.ASCII.GetBytes(_keyProvider.PasswordKey));
             var hash = encryptor.ComputeHash(bytes);
-            // Plain SequenceEqual stops at the first differing byte.
-            return hash.SequenceEqual(validSignature);
+            // Compares every byte regardless of where the first difference lies.
+            return FixedTimeEquals(hash, validSignature);
+        }
+
+        private static bool FixedTimeEquals(byte[] a, byte[] b)
+        {
+            if (a.Length != b.Length)
+            {
+                return false;
+            }
+            var diff = 0;
+            for (var i = 0; i < a.Length; i++)
+            {
+                diff |= a[i] ^ b[i];
+            }
+            return diff == 0;
         }
     }
 }

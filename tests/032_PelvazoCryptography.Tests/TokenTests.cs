@@ -84,5 +84,18 @@ namespace Pelvazo.Cryptography.Tests
             Assert.False(new XmlAuthenticator(new BasicKeyProvider("another-key")).HasValidSignature(document));
             Assert.False(authenticator.HasValidSignature(XDocument.Parse("<Licence><Users>25</Users></Licence>")));
         }
+
+        [Fact]
+        public void A_signed_document_signed_again_after_an_edit_has_a_valid_signature()
+        {
+            var authenticator = new XmlAuthenticator(new BasicKeyProvider("licence-key"));
+            var document = XDocument.Parse("<Licence><Users>25</Users></Licence>");
+            authenticator.Sign(document);
+
+            document.Root.Element("Users").Value = "30";
+            authenticator.Sign(document);
+
+            Assert.True(authenticator.HasValidSignature(document));
+        }
     }
 }
