@@ -64,6 +64,8 @@ namespace Pelvazo.DataGateway.Setup.Customization
                 ChangeProductName(installPackage, installerConfiguration.ProductName);
                 ChangeGatewayId(installPackage, installerConfiguration.GatewayId);
                 ChangeDestinationDirectory(installPackage, installerConfiguration.ProductName);
+
+                installPackage.Commit();
             }
         }
 

@@ -1,6 +1,7 @@
 // Stand-in for WixToolset.Dtf.WindowsInstaller (not served), written from this code base's callers: an installer
 // database opened from its file (MsiFile.cs), its views, queries, summary information and export, and the
-// installer's file hash. A database opened in Direct mode writes its changes back to the file when disposed.
+// installer's file hash. Commit writes a database's changes back to its file, as disposing one opened in Direct
+// mode does.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -60,6 +61,9 @@ namespace WixToolset.Dtf.WindowsInstaller
         }
 
         public void ExportAll(string directoryPath) => _file.ExportAll(directoryPath);
+
+        /// <summary>Writes the changes back to the file.</summary>
+        public void Commit() => _file.Save(_filePath);
 
         public void Dispose()
         {
