@@ -27,14 +27,12 @@ namespace Pelvazo.DependencyInjection.SimpleInjector
 
         public object Resolve(Type serviceType)
         {
-            // Any type that is or implements IEnumerable<T> is treated as a collection request and
-            // resolved as all registered T. Example: List<IFoo> returns every IFoo.
+            // Only IEnumerable<T> itself is treated as a collection request and resolved as all
+            // registered T. Other types, including concrete collections, resolve as ordinary services.
             var enumerable =
-                serviceType
-                    .ToEnumerable()
-                    .Concat(serviceType.GetInterfaces())
-                    .FirstOrDefault(i => typeof(IEnumerable<>).IsGenericAssignableFrom(i))
-                    ?.GenericTypeArguments[0];
+                serviceType.IsGenericType && serviceType.GetGenericTypeDefinition() == typeof(IEnumerable<>)
+                    ? serviceType.GenericTypeArguments[0]
+                    : null;
 
             if (enumerable != null)
             {
