@@ -1,8 +1,10 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Pelvazo.Attributes;
 using Pelvazo.Collections;
+using Pelvazo.DependencyInjection.SimpleInjector;
 using Pelvazo.Reflection.Assemblies;
 using Xunit;
 
@@ -23,6 +25,11 @@ namespace Pelvazo.DependencyInjection.Tests
     [RegisterAllImplementations] public interface IStep { }
     public class FirstStep : IStep { }
     public class SecondStep : IStep { }
+
+    public interface IFirstDisposableService { }
+    public interface ISecondDisposableService { }
+    public class FirstDisposableComponent : IFirstDisposableService, IDisposable { public void Dispose() { } }
+    public class SecondDisposableComponent : ISecondDisposableService, IDisposable { public void Dispose() { } }
 
     public class DefaultRegistrationTests
     {
@@ -57,6 +64,18 @@ namespace Pelvazo.DependencyInjection.Tests
             Assert.True(present.HasValue);
             Assert.Same(container.Resolve<ISingleService>(), present.Value);
             Assert.False(container.Resolve<Maybe<IAbsentService>>().HasValue);
+        }
+
+        [Fact]
+        public void Two_disposable_components_registered_as_their_interfaces_each_resolve()
+        {
+            var builder = new SimpleInjectorContainerBuilder();
+            builder.RegisterType<FirstDisposableComponent>().AsImplementedInterfaces().SingleInstance();
+            builder.RegisterType<SecondDisposableComponent>().AsImplementedInterfaces().SingleInstance();
+            using var container = builder.Build();
+
+            Assert.IsType<FirstDisposableComponent>(container.Resolve<IFirstDisposableService>());
+            Assert.IsType<SecondDisposableComponent>(container.Resolve<ISecondDisposableService>());
         }
     }
 }

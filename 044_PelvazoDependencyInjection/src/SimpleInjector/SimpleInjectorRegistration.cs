@@ -87,7 +87,7 @@ namespace Pelvazo.DependencyInjection.SimpleInjector
         public IRegistration AsImplementedInterfaces()
         {
             _asSelf ??= false;
-            _as.AddRange(_implementationType.GetInterfaces());
+            _as.AddRange(Array.FindAll(_implementationType.GetInterfaces(), t => t != typeof(IDisposable)));
             return this;
         }
 
