@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using SimpleInjector;
 using Pelvazo.ServiceBus.Api;
 
@@ -16,9 +17,9 @@ namespace Pelvazo.DependencyInjection.SimpleInjector
 
         public IEnumerable<TResponse> Respond(TRequest request)
         {
-            // The scope ends when Respond returns, so a lazily evaluated sequence is enumerated
-            // after its scope is disposed.
-            return Delegate(h => h.Respond(request));
+            // The scope ends when Respond returns, so a lazily evaluated sequence is materialized
+            // before its scope is disposed.
+            return Delegate(h => h.Respond(request).ToList());
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Pelvazo.ServiceBus.Api;
 
 namespace Pelvazo.ServiceBus.Autofac
@@ -16,8 +17,8 @@ namespace Pelvazo.ServiceBus.Autofac
 
         public IEnumerable<TResponse> Respond(TRequest request)
         {
-            // The scope is disposed when Respond returns, before the caller enumerates the result.
-            return Delegate(handler => handler.Respond(request));
+            // The result is materialized here, because the scope is disposed when Respond returns.
+            return Delegate(handler => handler.Respond(request).ToList());
         }
     }
 }
