@@ -322,15 +322,6 @@ namespace Pelvazo.Mdx.MdxClass
 			}
 			if (contentDefinitionStatementObject.DefaultMember != null)
 			{
-				parserResult.Append(",");
-				appendNewLineToOutput(0);
-				_seperator = String.Empty;
-				Visit(contentDefinitionStatementObject.DefaultMember);
-			}
-			// DefaultMember is checked twice, so when it is set, its value is printed by both
-			// blocks.
-			if (contentDefinitionStatementObject.DefaultMember != null)
-			{
 				parserResult.Append(", DEFAULT_MEMBER AS ");
 				_seperator = String.Empty;
 				Visit(contentDefinitionStatementObject.DefaultMember);
@@ -435,16 +426,17 @@ namespace Pelvazo.Mdx.MdxClass
 		/// <param name="createCellCalculationStatementObject">The object to accept the visitior</param>
 		public void Visit(CreateCellCalculationStatement createCellCalculationStatementObject)
 		{
-			// The calculation clauses are printed before the CREATE CELL CALCULATION keywords and
+			// The calculation clauses are printed after the CREATE CELL CALCULATION keywords and
 			// name.
-			if (createCellCalculationStatementObject.CellCalculationClauseList != null)
-			{
-				_seperator = string.Empty;
-				Visit(createCellCalculationStatementObject.CellCalculationClauseList);
-			}
 			parserResult.Append("CREATE CELL CALCULATION ");
 			_seperator = string.Empty;
 			Visit(createCellCalculationStatementObject.CalculationName);
+			if (createCellCalculationStatementObject.CellCalculationClauseList != null)
+			{
+				parserResult.Append(" ");
+				_seperator = string.Empty;
+				Visit(createCellCalculationStatementObject.CellCalculationClauseList);
+			}
 		}
 
 		/// <summary> Parses the CreateDimensionStatement </summary>
@@ -499,6 +491,7 @@ namespace Pelvazo.Mdx.MdxClass
 			{
 				_seperator = "";
 				Visit(createMemberStatementObject.Attributes);
+				parserResult.Append(" ");
 			}
 			parserResult.Append("MEMBER ");
 			_seperator = "";
