@@ -61,7 +61,7 @@ namespace Pelvazo.Mdx.MdxClass
         public MdxFunction(FunctionName name, IList<IMdxObject> operations)
         {
             _functionName = name.ToString();
-            _parameterList = new Collection<IMdxObject>(operations);
+            _parameterList = new Collection<IMdxObject>(new List<IMdxObject>(operations));
         }
 
         /// <summary>
