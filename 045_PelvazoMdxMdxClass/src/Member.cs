@@ -91,8 +91,9 @@ namespace Pelvazo.Mdx.MdxClass
 
             foreach (var element in _nameList)
             {
-                newMember.Add(element.Clone());
+                newMember._nameList.Add(element.Clone());
             }
+            newMember.IntrinsicMemberProperties = IntrinsicMemberProperties;
             return newMember;
         }
 
