@@ -62,10 +62,11 @@ namespace ObmeDor.Core.Date.DateFormatters
         public override int GetDayOfQuarter(LocalDate date)
         {
             var quarterStart = GetStartOfYear(date);
+            var firstOfStartMonth = quarterStart.PlusDays(1 - StartDay);
 
             for (var i = 0; i < 3; i++)
             {
-                var monthLaterStart = quarterStart.PlusMonths(3);
+                var monthLaterStart = firstOfStartMonth.PlusMonths(3 * (i + 1)).PlusDays(StartDay - 1);
                 if (monthLaterStart > date)
                     break;
 
