@@ -58,18 +58,29 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Loaders
 
         private static int GetCellHashCode(DataEntryCell value) =>
             value.Match(
-                stringCell => stringCell.Value.GetHashCode(),
+                stringCell => StableStringHash(stringCell.Value),
                 dateCell => dateCell.Date.GetHashCode(),
                 integerCell => integerCell.Value.GetHashCode(),
                 numericCell => numericCell.Value.GetHashCode(),
                 booleanCell => booleanCell.Value.GetHashCode(),
-                incompatibleCell => incompatibleCell.Value.GetHashCode(),
+                incompatibleCell => StableStringHash(incompatibleCell.Value.ToString()),
                 emptyCell => EmptyCellHash);
 
         /// <summary>
-        /// Tuple hashing depends on argument order, which keeps the position of each cell
+        /// Multiply-then-add depends on argument order, which keeps the position of each cell
         /// significant.
         /// </summary>
-        private static int CombineHash(int a, int b) => (a, b).GetHashCode();
+        private static int CombineHash(int a, int b) => unchecked(a * -1521134295 + b);
+
+        private static int StableStringHash(string s)
+        {
+            unchecked
+            {
+                var hash = (int)2166136261;
+                foreach (var c in s)
+                    hash = (hash ^ c) * 16777619;
+                return hash;
+            }
+        }
     }
 }
