@@ -179,8 +179,8 @@ public class FromPipelineLoader :
 
     /// <summary>
     /// When a column keeps its display name but gets a new id, its selection moves to the new id.
-    /// Example: "Amount" changing from id A to B removes A and adds B. The swap runs even if A was
-    /// not selected.
+    /// Example: "Amount" changing from id A to B removes A and adds B. The swap runs only if A was
+    /// selected.
     /// </summary>
     private void UpdateColumnSelectionsWithMatchingNames(
         IPipelineTableSchema previousSchema,
@@ -190,7 +190,8 @@ public class FromPipelineLoader :
         {
             if (previousSchema.GetColumnByName(newColumn.Name.Display) is { } 
                 columnInOldSchema
-                && columnInOldSchema.Id != newColumn.Id)
+                && columnInOldSchema.Id != newColumn.Id
+                && ColumnSelection.ContainsColumn(columnInOldSchema.Id))
             {
                 ColumnSelection.RemoveColumn(columnInOldSchema.Id);
                 ColumnSelection.AddColumn(newColumn.Id);
