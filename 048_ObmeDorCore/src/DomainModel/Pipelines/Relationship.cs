@@ -55,7 +55,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines
 		/// </summary>
 		private bool EqualsDefaultName(ILocalizableString name) => (name?.DefaultCultureValue).EqualsIgnoreCase(DefaultName.DefaultCultureValue);
 		private LocalizableString DefaultName => 
-				PrimaryKeyReference?.Resolve().Name.Display ?? LocalizableString.Empty;
+				PrimaryKeyReference?.Resolve()?.Name.Display ?? LocalizableString.Empty;
 	}
 
 	public static class RelationshipExtensions
