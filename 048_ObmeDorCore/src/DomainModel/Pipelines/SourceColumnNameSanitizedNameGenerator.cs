@@ -71,7 +71,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines
             // Every processed column claims its database name in the shared set, even when no
             // override is returned, so later duplicates are made unique against it.
             DatabaseName uniqueNameWithSpaces = GetUniqueAndValidDatabaseName(nameOverride.Database, validDatabaseNameGenerator, databaseNamesSoFar);
-            if (uniqueNameWithSpaces.Value != nameOverride.Display.Value)
+            if (uniqueNameWithSpaces.Value != (string)nameOverride.Database)
             {
                 nameOverride = nameOverride.CloneAndUpdate(new DatabaseObjectNameUpdateOptions
                                                             {
