@@ -52,10 +52,13 @@ public class ColumnReferenceRenamer : IColumnReferenceRenamer
     private string GetReplacedColumnText(DatabaseName oldColumn, DatabaseName newColumn,
         ExplicitlyUsedColumn sqlColumn)
     {
-        // The text is upper-cased so the replace ignores case. As a result, a qualifier in
-        // ColumnText such as a table prefix comes out upper-cased too.
-        var replacedColumn = sqlColumn.ColumnText.ToUpperInvariant()
-            .Replace(oldColumn.Value!.ToUpperInvariant(), (string)newColumn);
+        // The last case-insensitive occurrence of the old name is replaced, so a qualifier in
+        // ColumnText such as a table prefix keeps its original text.
+        var index = sqlColumn.ColumnText.LastIndexOf(oldColumn.Value!, StringComparison.OrdinalIgnoreCase);
+        var replacedColumn = index < 0
+            ? sqlColumn.ColumnText
+            : sqlColumn.ColumnText.Substring(0, index) + (string)newColumn
+              + sqlColumn.ColumnText.Substring(index + oldColumn.Value!.Length);
         // if the column wasn't surrounded by brackets before, ensure it is surrounded by brackets now
         if (sqlColumn.ColumnText == sqlColumn.ColumnName)
             replacedColumn = this.identifierSqlGenerator.GenerateSql(replacedColumn);
