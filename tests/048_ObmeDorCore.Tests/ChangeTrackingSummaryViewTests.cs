@@ -24,6 +24,20 @@ public class ChangeTrackingSummaryViewTests
         Assert.EndsWith(" AS [Key]\r\nFROM [Warehouse].[Customer] AS [Customer]\r\nWHERE [Pelvazo_RevisionEnd] IS NULL", sql);
     }
 
+    // The compensating view negates closed revisions from their end; open revisions are not negated.
+    [Fact]
+    public void CompensatingViewNegatesOnlyClosedRevisions()
+    {
+        var id = new Column(new ColumnId("Id"), new DisplayName("Id"), StringDataType.Max);
+        var amount = new Column(new ColumnId("Amount"), new DisplayName("Amount"), new IntegerDataType());
+        var sql = ChangeTrackingCompensatingView.GenerateQuery(new NamedTableId("Warehouse", "Sales"),
+                new ChangeTrackingColumns(new[] { id }, new IColumn[0], new[] { amount }),
+                new CompositeKey[0])
+            .GenerateQuerySql(new MsSqlServerWarehouseQuerySqlGenerator(new MsSqlServerIdentifierSqlGenerator(), new PhysicalNames(), new MsSqlServerQueryDataTypeNameGenerator()));
+
+        Assert.EndsWith("WHERE [Pelvazo_RevisionEnd] IS NOT NULL", sql);
+    }
+
     private sealed class PhysicalNames : INamedTableIdResolver
     {
         public NamedTableId Resolve(ITableId tableId) => (NamedTableId)tableId;

@@ -23,7 +23,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Steps
 	/// The view contains:
 	/// - All rows from the change tracking source
 	/// - Compensating rows (negated measure values) for rows whose
-	///   Pelvazo_RevisionEnd is NULL
+	///   Pelvazo_RevisionEnd is not NULL
 	/// </summary>
 	[InstancePerDependency]
 	public class ChangeTrackingCompensatingView
@@ -69,7 +69,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Steps
 				.Select(k => CreateCompositeKeyColumn(k, qTableForScope)));
 
 			// Second select:
-			// compensating rows (negated old values) with Pelvazo_RevisionEnd = NULL, Pelvazo_Compensating = -1
+			// compensating rows (negated old values) starting at Pelvazo_RevisionEnd, Pelvazo_Compensating = -1
 
 			var compensatingTable = new QTable(sourceTable);
 			var queryCompensating = new QSelect(compensatingTable);
@@ -92,10 +92,10 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Steps
 			queryCompensating.AddColumns(compositeKeys
 				.Select(k => CreateCompositeKeyColumn(k, compensatingTable)));
 
-			// Only rows whose RevisionEnd is NULL get a compensating copy; closed revisions appear
+			// Only rows whose RevisionEnd is not NULL get a compensating copy; open revisions appear
 			// once, from the tracked select.
 			queryCompensating.AddConstraint(
-				new QNullConstraint(new QColumn("Pelvazo_RevisionEnd"), NullConstraintOperator.IsNull));
+				new QNullConstraint(new QColumn("Pelvazo_RevisionEnd"), NullConstraintOperator.IsNotNull));
 
 			// UNION ALL keeps duplicates; a plain UNION could merge a tracked row with an
 			// identical-looking row and lose values to be netted.
