@@ -1,5 +1,6 @@
 using Autofac.AttributeExtensions;
 using Serilog;
+using System.Globalization;
 using System.Net.Http;
 using System.Text;
 using System.Text.Json;
@@ -71,8 +72,8 @@ public class ForecastingApiClient : IForecastingApiClient
                 {
                     fe.SeriesIdentifier,
                     Time = fe.Time.ToString("yyyy-MM-ddTHH:mm:ss"),
-                    Value = fe.Value.ToString(),
-                    AdditionalInputs = fe.AdditionalInputs.Select(ev => ev.ToString()).ToArray()
+                    Value = Convert.ToString(fe.Value, CultureInfo.InvariantCulture),
+                    AdditionalInputs = fe.AdditionalInputs.Select(ev => Convert.ToString(ev, CultureInfo.InvariantCulture)).ToArray()
                 }
             ).ToList()
         };
