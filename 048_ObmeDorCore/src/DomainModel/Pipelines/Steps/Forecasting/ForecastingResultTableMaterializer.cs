@@ -195,6 +195,9 @@ public class ForecastingResultTableMaterializer : IForecastingResultTableMateria
         // NotNull removes the series column when there is none, so the select holds only the
         // summed value and the period.
         colList.AddRange(dataCols.NotNull());
+        colList.AddRange(stepInput.Step.ForecastingSettings.AdditionalInputColumns
+            .Select(col => col.Resolve(stepInput.Step.InputSchema) ?? throw UnmappedForecastingColumnException.AdditionalInput)
+            .Select(col => new QExpressionColumn(new QAggregateExpression(new QColumn(col.Name.Database) { Table = stepInput.Table }, AggregationFunction.Sum), col.Name.Database)));
         colList.Add(new QColumn(datePipeline.GranularityColumn));
 
         var innerSelect = new QSelect(table, colList);
@@ -240,6 +243,13 @@ public class ForecastingResultTableMaterializer : IForecastingResultTableMateria
 
         var rowNumberExpression = new QExpressionColumn(new QRowNumber(new[] { seriesIdentifierColumn }, new[] { new QOrderBy(new QColumn(datePipeline.GranularityColumn), ColumnSortOrder.Desc) }), "RowNumber");
 
+        var additionalColumns = aggregatedData.Columns
+            .Where(col => col.ColumnName != datePipeline.GranularityColumn
+                          && col.ColumnName != ForecastingSchemas.ServiceResultsTable.SeriesIdentifierColumn.Name.Database
+                          && col.ColumnName != ForecastingSchemas.ServiceResultsTable.ValueColumn.Name.Database)
+            .Select(col => new QColumn(col.ColumnName) { Table = aggregatedData })
+            .ToList();
+
         aggregatedData.AddColumn(rowNumberExpression);
 
         var rankedData = new QSelect(aggregatedData);
@@ -248,6 +258,7 @@ public class ForecastingResultTableMaterializer : IForecastingResultTableMateria
             new QColumn(ForecastingSchemas.ServiceResultsTable.SeriesIdentifierColumn.Name.Database) { Table = aggregatedData},
             new QColumn(ForecastingSchemas.ServiceResultsTable.ValueColumn.Name.Database) { Table = aggregatedData },
             ]);
+        rankedData.AddColumns(additionalColumns);
 
         // Keeps ROW_NUMBER values 1 through MaxForecastInput. Numbering restarts for each series
         // and runs newest period first, so this cut is applied per series, not across the whole
