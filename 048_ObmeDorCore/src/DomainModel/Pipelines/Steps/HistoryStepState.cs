@@ -127,7 +127,7 @@ public record HistoryStepState : StepState
 	/// </summary>
 	public virtual bool Equals(HistoryStepState other)
 	{
-		return this == other || base.Equals(other) &&
+		return ReferenceEquals(this, other) || base.Equals(other) &&
 			   EqualityComparer<HistorySettings>.Default.Equals(this.historySettings, other.historySettings) &&
 			   EqualityComparer<IHistoryReportingSettingsState>.Default.Equals(this.reportingSettings,
 				   other.reportingSettings) &&
