@@ -14,9 +14,16 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Steps
 		private readonly Dictionary<ColumnId, ColumnDataInfo> _columnDataInfo = new Dictionary<ColumnId, ColumnDataInfo>();
 		
 		/// <summary>
-		/// This view is handed out without taking the lock.
+		/// This view is a copy taken under the lock.
 		/// </summary>
-		public IReadOnlyDictionary<ColumnId, ColumnDataInfo> AllColumnsDataInfo => _columnDataInfo;
+		public IReadOnlyDictionary<ColumnId, ColumnDataInfo> AllColumnsDataInfo
+		{
+			get
+			{
+				lock (_columnDataInfo)
+					return new Dictionary<ColumnId, ColumnDataInfo>(_columnDataInfo);
+			}
+		}
 
 		public StepDataInfo()
 		{
