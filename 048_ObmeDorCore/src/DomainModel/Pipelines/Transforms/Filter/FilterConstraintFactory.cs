@@ -161,12 +161,11 @@ public class FilterConstraintFactory : IConstraintFactory<Clause>
 
     private QStringCondition CreateColumnStringCondition(FilterColumnClauseExpression expression)
     {
-        // The name uses the column's database name directly, unlike the other paths, which go
-        // through the shared column creator.
+        // The column goes through the shared column creator, like the other paths.
         return expression.Column.Resolve(schema)
                    .Maybe(c =>
                    {
-                       return new QStringColumnCondition(new QColumn((string) c.Name.Database));
+                       return new QStringColumnCondition(_localColumnReferenceQColumnCreator.CreateQColumn(expression.Column));
                    }).OrThrow(
                        new InvalidOperationException(
                            $"Cannot filter column with Id {expression.Column.ColumnId?.Value}: column not found"));
