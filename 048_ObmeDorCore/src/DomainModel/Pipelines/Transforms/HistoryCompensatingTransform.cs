@@ -269,7 +269,7 @@ public class HistoryCompensatingTransform : ITransform, ISchemaTransform
     {
         // The added columns follow the same order as in the query: the input columns, then the
         // revision date, then the compensating column.
-        if (_settings.RevisionDate is null && _settings.CompensatingColumnSettings is null)
+        if (_settings.CompensatingColumnSettings is null)
         {
             return inputSchema;
         }
