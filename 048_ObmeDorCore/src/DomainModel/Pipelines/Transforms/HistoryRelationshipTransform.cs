@@ -168,7 +168,14 @@ public class HistoryRelationshipTransform : IHistoryRelationshipTransform
             _ => { },
             compensatingSettings =>
             {
-                IColumn compensatingColumn = pkSchema[compensatingSettings.CompensatingColumnSettings.OutputColumnId];
+                IColumn compensatingColumn = compensatingSettings.CompensatingColumnSettings == null
+                    ? null
+                    : pkSchema[compensatingSettings.CompensatingColumnSettings.OutputColumnId];
+                if (compensatingColumn == null)
+                {
+                    return;
+                }
+
                 query.AddColumn(new QColumn(
                     compensatingColumn.Name.Database.Value,
                     relationshipLookupColumnNames.GetCompensatingColumnName(relationship))
@@ -178,7 +185,14 @@ public class HistoryRelationshipTransform : IHistoryRelationshipTransform
             },
             snapshottingSettings =>
             {
-                IColumn snapshotDateColumn = pkSchema[snapshottingSettings.SnapshotDateColumnSettings.OutputColumnId];
+                IColumn snapshotDateColumn = snapshottingSettings.SnapshotDateColumnSettings == null
+                    ? null
+                    : pkSchema[snapshottingSettings.SnapshotDateColumnSettings.OutputColumnId];
+                if (snapshotDateColumn == null)
+                {
+                    return;
+                }
+
                 query.AddColumn(new QColumn(
                         snapshotDateColumn.Name.Database.Value,
                         relationshipLookupColumnNames.GetSnapshotDateColumnName(relationship))

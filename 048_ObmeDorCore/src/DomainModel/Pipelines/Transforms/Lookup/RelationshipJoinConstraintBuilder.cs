@@ -61,11 +61,19 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Lookup
                 scdSettings => new[] { CreateRevisionConstraint(pkSchema, pkTable, pkHistoryStep, inferenceDateTime) },
                 compensatingSettings =>
                 {
+                    // Without a compensating column only the revision constraint applies.
+                    if (compensatingSettings.CompensatingColumnSettings is null)
+                    {
+                        return new IConstraint[] { CreateRevisionConstraint(pkSchema, pkTable, pkHistoryStep, inferenceDateTime) };
+                    }
+
                     // Compensating history also requires the compensating flag column to equal 1.
                     var isCompensatingRevisionColumn = new QColumn(pkSchema[compensatingSettings.CompensatingColumnSettings.OutputColumnId].Name.Database) { Table = pkTable };
                     return new IConstraint[] { CreateRevisionConstraint(pkSchema, pkTable, pkHistoryStep, inferenceDateTime), new QTwoExpressionConstraint(isCompensatingRevisionColumn, ConstraintOperator.Equal, new QLiteral(new SqlIntegerDataType(), 1)) };
                 },
-                snapshottingSettings => new[] { new QTwoExpressionConstraint(new QColumn(pkSchema[snapshottingSettings.SnapshotDateColumnSettings.OutputColumnId].Name.Database) { Table = pkTable }, ConstraintOperator.Equal, inferenceDate) }
+                snapshottingSettings => snapshottingSettings.SnapshotDateColumnSettings is null
+                    ? new IConstraint[] { CreateRevisionConstraint(pkSchema, pkTable, pkHistoryStep, inferenceDateTime) }
+                    : new IConstraint[] { new QTwoExpressionConstraint(new QColumn(pkSchema[snapshottingSettings.SnapshotDateColumnSettings.OutputColumnId].Name.Database) { Table = pkTable }, ConstraintOperator.Equal, inferenceDate) }
             ), CompositeConstraintOperator.And);
         }
         
