@@ -124,8 +124,8 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Transforms
                 new QTwoExpressionConstraint(revisionStart, ConstraintOperator.LessThan, endOfDay)
             }, CompositeConstraintOperator.And);
 
-            // Also matches days that begin before the revision start.
-            var dateIsStart = new QTwoExpressionConstraint(revisionStart, ConstraintOperator.GreaterThan, startOfDay);
+            // Also matches the day on which the revision starts, which begins before the revision start.
+            var dateIsStart = new QTwoExpressionConstraint(revisionStart, ConstraintOperator.LessThan, endOfDay);
 
 
             // An open revision has a null end, so it passes the end test on every day. The end
@@ -134,7 +134,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Transforms
             var dateIsAfterEndDate = new QCompositeConstraint(c: new IConstraint[]
             {
                 new QNullConstraint(revisionEnd, NullConstraintOperator.IsNull),
-                new QTwoExpressionConstraint(revisionEnd, ConstraintOperator.LessThanOrEquals, endOfDay)
+                new QTwoExpressionConstraint(revisionEnd, ConstraintOperator.GreaterThan, endOfDay)
             }, CompositeConstraintOperator.Or);
 
             dateTableJoin.AddConstraint(onDate);
