@@ -176,7 +176,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Initial
 
                    !(summary.PreviewSize == null || summary.PreviewSize >= rowCountToUse);
 
-            return (needsRefreshing, summary?.PreviewSize);
+            return (needsRefreshing, rowCountToUse);
         }
 
         private static long? GetRowsCount(
