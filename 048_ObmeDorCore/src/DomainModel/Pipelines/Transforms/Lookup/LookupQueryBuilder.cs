@@ -622,9 +622,9 @@ public class LookupQueryBuilder(
       var lookupTimestampColumns = joins
         .Where(j =>
         {
-          // Unlike normal materialisation, availability is not checked here.
+          // As in normal materialisation, availability is checked here.
           var meta = _joinMetadata.Get(j);
-          return meta?.TimestampColumnRequired == true;
+          return meta?.TimestampColumnRequired == true && meta.TimestampColumnAvailable;
         })
         .Select(s => new QColumn("Pelvazo_Timestamp") { Table = s.JoinTable })
         .Concat(selectSourceTimestampColumn)
@@ -662,7 +662,7 @@ public class LookupQueryBuilder(
         .Where(j =>
         {
           var meta = _joinMetadata.Get(j);
-          return meta?.TimestampColumnRequired == true;
+          return meta?.TimestampColumnRequired == true && meta.TimestampColumnAvailable;
         })
         .Select(s => new QColumn("Pelvazo_Timestamp") { Table = s.JoinTable })
         .ToList();
