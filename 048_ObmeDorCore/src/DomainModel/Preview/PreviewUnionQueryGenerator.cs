@@ -23,9 +23,9 @@ internal class PreviewUnionQueryGenerator : IPreviewUnionQueryGenerator
     // as a sample where needed. The outer SELECT then lists the union's columns by name.
     public QSelect GenerateUnionQuery(IFromDataSourceTableLoader loader, IPreviewContext previewContext, IEnumerable<DataSourceTablePreviewSourceResult> previewResults, bool useProcessedDataIfAvailable)
     {
-        // UnionType.Union rather than a union-all type, so the outer query can drop duplicate rows
+        // UnionType.UnionAll so the preview keeps duplicate rows, matching the pipeline's union
         // across staging tables.
-        var union = new QUnion(UnionType.Union)
+        var union = new QUnion(UnionType.UnionAll)
         {
             ExplicitAlias = "TheUnion"
         };
