@@ -68,9 +68,8 @@ public class MemberKey
 
     public override int GetHashCode()
     {
-        // Hash order follows dictionary enumeration, which can differ between equal keys built in
-        // different column order.
-        return KeyValues.Join(", ", GetRowHashString).GetHashCodeSafe();
+        // Row strings are sorted so that equal keys built in different column order hash alike.
+        return string.Join(", ", KeyValues.Select(GetRowHashString).OrderBy(s => s, StringComparer.Ordinal)).GetHashCodeSafe();
     }
 
     private static string GetRowHashString(KeyValuePair<DatabaseName,string> k)
