@@ -128,7 +128,7 @@ namespace ObmeDor.Core.DomainModel.Validation.Analytics
                 return (bool?)null;
             }
 
-            var candidatePropertyOfColumnId = pipelineAnalytics.ColumnAnalytics.Get(column.Id)?.AttributeAnalytics.PropertyOf;
+            var candidatePropertyOfColumnId = pipelineAnalytics.ColumnAnalytics.Get(column.Id)?.AttributeAnalytics?.PropertyOf;
             if (candidatePropertyOfColumnId is null)
             {
                 // The current column is no longer linked as a property to the parent link column we are searching for.
