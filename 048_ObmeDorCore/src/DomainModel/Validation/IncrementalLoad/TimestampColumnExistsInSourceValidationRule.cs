@@ -34,8 +34,11 @@ namespace ObmeDor.Core.DomainModel.Validation.IncrementalLoad
 
         public bool? Validate()
         {
-            // With null settings the lookup is made with a null name. Validate then reports a pass
-            // only if the lookup still returns a column.
+            // With null settings the rule does not apply, so Validate reports null.
+            if (_incrementalTimestampSettings == null)
+            {
+                return null;
+            }
             var sourceTimestampColumnName = _incrementalTimestampSettings != null
                 ? new DatabaseName(_incrementalTimestampSettings.ColumnName)
                 : null;
