@@ -7,7 +7,6 @@ namespace ObmeDor.CubeClient
     public enum CubeStatus
     {
         NotFound,
-        CubeFound,
         Online,
         Owned,
         Unowned,

@@ -74,9 +74,10 @@ internal class CubeNameUsedByAnotherModelValidationRule : IValidationRule
         {
             try
             {
-                // The result is true exactly when CheckCubeStatus reports CubeFound. Every other
-                // status gives false.
-                return cubeCommandExecutor.CheckCubeStatus() == CubeStatus.CubeFound;
+                // The result is true when the cube is missing or belongs to this model: the executors
+                // report both as Owned (Analysis Services) or DeployedByPelvazo (tabular).
+                CubeStatus status = cubeCommandExecutor.CheckCubeStatus();
+                return status == CubeStatus.Owned || status == CubeStatus.DeployedByPelvazo;
             }
             catch (Exception e)
             {
