@@ -138,7 +138,6 @@ public class PipelineCanIntroduceDuplicatesJudge : IPipelineCanIntroduceDuplicat
                     logger.Debug(
                         "{Pipeline} may lose uniqueness guarantee because it is unknown whether lookups " +
                         "can introduce duplicates", pipeline.Name.Display.DefaultCultureValue);
-                    return null;
                 }
 
                 var sourcePipelineCanIntroduceDuplicates =
@@ -158,12 +157,11 @@ public class PipelineCanIntroduceDuplicatesJudge : IPipelineCanIntroduceDuplicat
                         "{Pipeline} may lose uniqueness guarantee because it's unknown whether " +
                         "the source pipeline is guaranteed to be unique",
                         pipeline.Name.Display.DefaultCultureValue);
-                    return null;
                 }
 
                 // This is reached only when the lookups and the source pipeline gave no
-                // duplicates. Loader kinds not listed, such as the warehouse-query loader, are
-                // assumed to allow duplicates.
+                // certain duplicates. Loader kinds not listed, such as the warehouse-query loader,
+                // are assumed to allow duplicates.
                 if (SourceDataCanIntroduceDuplicates(pipeline))
                 {
                     logger.Debug(
@@ -183,7 +181,7 @@ public class PipelineCanIntroduceDuplicatesJudge : IPipelineCanIntroduceDuplicat
                     return true;
                 }
 
-                return false;
+                return lookupsCanIntroduceDuplicates == null || sourcePipelineCanIntroduceDuplicates == null ? (bool?)null : false;
             }
             default:
                 throw new ArgumentOutOfRangeException();
