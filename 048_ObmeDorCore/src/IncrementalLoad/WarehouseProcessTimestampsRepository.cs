@@ -129,13 +129,13 @@ public class WarehouseProcessTimestampsRepository
         public WarehouseProcessTimestamp GetValueFromRow(IDataRow row, IDataTableSchema schema)
         {
             // The load type column is not nullable, so the cast to a non-null string is expected
-            // to hold. The time may be null after a full load, and Safe leaves it null.
+            // to hold. The time may be null after a full load, and then the timestamp stays null.
             var serializedType = (string)row[schema.Ordinal(WarehouseProcessTimestampsRepositorySchema.IncrementalLoadTypeColumn)];
-            var serializedTime = (string?)row[schema.Ordinal(WarehouseProcessTimestampsRepositorySchema.LastProcessTimeColumn)];
+            var serializedTime = row[schema.Ordinal(WarehouseProcessTimestampsRepositorySchema.LastProcessTimeColumn)];
 
             return new(
                 serializedType,
-                serializedTime.Safe(time => WarehouseTimeStamp.FromDbDateTime(DateTime.Parse(time)))
+                serializedTime is DateTime time ? WarehouseTimeStamp.FromDbDateTime(time) : null
             );
         }
 
