@@ -47,7 +47,7 @@ public abstract class CsvValueFormatter : ICsvValueFormatter
     /// </summary>
     private static string FormatDateTimeValue(object value) => FormatDateTime((DateTime) value);
     private static string FormatDateValue(object value) => FormatDate((DateTime)value);
-    private static string FormatNumericValue(object value) => value.ToString()!;
+    private static string FormatNumericValue(object value) => Convert.ToString(value, CultureInfo.InvariantCulture)!;
     private static string FormatBinaryValue(object value) => FormatBinary((byte[])value);
     private static string FormatBooleanValue(object value) => value.ToString()!;
         
