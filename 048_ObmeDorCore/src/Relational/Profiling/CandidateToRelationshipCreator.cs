@@ -28,8 +28,8 @@ namespace ObmeDor.Core.Relational.Profiling
 
         var candidateList = candidatesForRelationship.ToList();
         var chosenCandidates = GetBestColumnMappingCandidates(pkColumns, candidateList).ToList();
-        // With no key columns the chosen list is empty, the match passes, and averaging the empty
-        // list throws in GetDetectionScore.
+        // With no key columns the chosen list is empty, and the match fails so no relationship is
+        // scored.
         if (!CandidatesMatchToColumns(pkColumns, chosenCandidates))
         {
           logger.Debug("Relationship from {From} to {To} not added because it doesn't map ({ChosenCandidates}) to all of the key columns ({KeyColumns})", 
@@ -81,7 +81,7 @@ namespace ObmeDor.Core.Relational.Profiling
 
     static bool CandidatesMatchToColumns(IReadOnlyList<IColumn> toColumns, IReadOnlyList<ScoredRelationshipCandidate> candidates)
     {
-      if (toColumns.Count != candidates.Count)
+      if (toColumns.Count != candidates.Count || candidates.Count == 0)
       {
         return false;
       }
