@@ -256,7 +256,7 @@ namespace ObmeDor.Core.Relational.Profiling {
                 if (value < rule.Negative) {
                     normalizedScore = GetScore(value, -1, 0, 0, rule.Negative);
                 } else if (value < rule.Possible) {
-                    normalizedScore = GetScore(value, 0, relationshipDetectionOptions.RollupScores.Possible, 0, rule.Possible);
+                    normalizedScore = GetScore(value, 0, relationshipDetectionOptions.RollupScores.Possible, rule.Negative, rule.Possible);
                 } else if (value < rule.Detected) {
                     normalizedScore = GetScore(value, relationshipDetectionOptions.RollupScores.Possible, relationshipDetectionOptions.RollupScores.Detected, rule.Possible, rule.Detected);
                 } else {
