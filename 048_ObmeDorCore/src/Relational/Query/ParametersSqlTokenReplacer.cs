@@ -42,10 +42,10 @@ public class ParametersSqlTokenReplacer : ISqlTokenReplacer
 		private string ToSql(IParameter parameter)
 		{
 			var values = _parameterListValueProvider.GetValues(parameter).ToList();
-			// With zero or one value the raw value is returned unquoted; Single throws when the
+			// With zero or one value the value is returned as a typed literal; Single throws when the
 			// list is empty.
 			if(!values.CountGreaterThan(1))
-				return values.Single();
+				return _sqlGenerator.GenerateSql(new QLiteral(parameter.DataType.ToSqlDataType(), values.Single()));
 
 			// Several values become a comma-separated list of typed literals, for example 1, 2, 3,
 			// for use inside an IN clause.
