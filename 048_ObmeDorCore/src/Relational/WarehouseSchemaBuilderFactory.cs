@@ -19,6 +19,6 @@ internal class WarehouseSchemaBuilderFactory : IWarehouseSchemaBuilderFactory
     // Keys are copied to a list once so a lazy sequence is not enumerated again by the builder.
     public IWarehouseSchemaBuilder CreateForStaging(IEnumerable<ColumnId> keys, ModelProcessOptions modelProcessOptions)
         => new WarehouseSchemaBuilder(keys.ToList(),
-            allowClusteredIndexes: ModellerCoreSwitch.NonClusteredStagingIndex.Enabled,
+            allowClusteredIndexes: !ModellerCoreSwitch.NonClusteredStagingIndex.Enabled,
             columnarStoreTables: modelProcessOptions.ColumnarStoreTablesEnabled());
 }
