@@ -180,15 +180,22 @@ namespace ObmeDor.CubeModelBuilders
 
 			/// <summary>
 			/// Only time dimensions get a value column, built from the primary key. For every other
-			/// dimension type it is null.
+			/// dimension type, or when the primary key is unset or not in the schema, it is null.
 			/// </summary>
 			private CColumn GetValueColumn()
 			{
 				if (Pipeline.Analytics.DimensionType == AnalyticsDimensionType.Date)
 				{
-					// Reads PrimaryKeyColumnId without a null check. The normal path has already
-					// checked it, but lite mode for a time dimension has not.
-					IColumn primaryKey = _pipelineSchema[Pipeline.Analytics.PrimaryKeyColumnId];
+					// The normal path has already checked PrimaryKeyColumnId, but lite mode for a
+					// time dimension has not, so it is checked here.
+					IColumn primaryKey = Pipeline.Analytics.PrimaryKeyColumnId == null
+						? null
+						: _pipelineSchema[Pipeline.Analytics.PrimaryKeyColumnId];
+					
+					if (primaryKey == null)
+					{
+						return null;
+					}
 					
 					return _columnGenerator.Generate(
 						Pipeline,
@@ -397,10 +404,10 @@ namespace ObmeDor.CubeModelBuilders
 			protected override AttributeType GetAttributeType() => AttributeType.Regular;
 
 			/// <summary>
-			/// Single() throws unless there is exactly one key column. The outer check rules out
-			/// zero, but a lite-mode pipeline with several key columns fails here.
+			/// The first key column is used as the name column. The outer check rules out zero key
+			/// columns.
 			/// </summary>
-			protected override WarehouseTableColumn GetNameColumn() => KeyColumns.Single();
+			protected override WarehouseTableColumn GetNameColumn() => KeyColumns.First();
 		}
 	}
 }
