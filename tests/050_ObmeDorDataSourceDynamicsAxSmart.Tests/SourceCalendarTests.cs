@@ -53,4 +53,29 @@ public class SourceCalendarTests
         Assert.Same(first, again);
         proxy.Verify(p => p.GetCalendars(settings, It.IsAny<CancellationToken>()), Times.Once);
     }
+
+    [Fact]
+    public async Task A_failed_first_read_is_read_again_on_the_next_call()
+    {
+        var settings = new ApiDto.DataSourceSettingCollection();
+        var proxy = new Mock<IDynamicsAxCalendarsProxy>();
+        proxy.SetupSequence(p => p.GetCalendars(settings, It.IsAny<CancellationToken>()))
+            .ThrowsAsync(new TimeoutException())
+            .ReturnsAsync(new[] { new AxDto.DynamicsAxCalendar("Fiscal", "Fiscal calendar", new AxDto.DynamicsAxCalendarLevel[0]) });
+        var host = new Mock<IDataSourceClient>();
+        host.Setup(c => c.Get(It.IsAny<IDataSourceProxyConnectionInfo>(),
+                It.IsAny<Func<IDynamicsAxCalendarsProxy, CancellationToken, Task<IEnumerable<AxDto.DynamicsAxCalendar>>>>(),
+                It.IsAny<TimeSpan>(), It.IsAny<CancellationToken>()))
+            .Returns((IDataSourceProxyConnectionInfo _, Func<IDynamicsAxCalendarsProxy, CancellationToken, Task<IEnumerable<AxDto.DynamicsAxCalendar>>> call,
+                TimeSpan _, CancellationToken ct) => call(proxy.Object, ct));
+        var dataSource = Mock.Of<IConfiguredDataSource>(d => d.Id == new DomainObjectId(Guid.NewGuid()));
+        var calendars = new CachingDynamicsAxCalendars(new DynamicsAxCalendarsClient(host.Object),
+            Mock.Of<IDataSourceSettingsCollectionConverter>(c => c.ToSerializationModel(It.IsAny<IDataSourceSettingCollection>()) == settings),
+            new DynamicsAxCalendarConverter());
+
+        await Assert.ThrowsAsync<TimeoutException>(() => calendars.GetCalendars(dataSource, CancellationToken.None));
+        var calendar = Assert.Single(await calendars.GetCalendars(dataSource, CancellationToken.None));
+
+        Assert.Equal("Fiscal", calendar.Name);
+    }
 }

@@ -35,9 +35,9 @@ public class CachingDynamicsAxCalendars : IDynamicsAxCalendars
 
     public async Task<IReadOnlyList<DynamicsAxCalendar>> GetCalendars(IConfiguredDataSource dataSource, CancellationToken cancellationToken)
     {
-        // Keyed only by data source Id. After the first call the settings, token and timeout of
-        // later calls are not used, for the lifetime of this scope.
-        return await _cache
+        // Keyed only by data source Id. While a fetch is cached the settings, token and timeout of
+        // later calls are not used; a fetch that fails is removed so a later call fetches again.
+        var task = _cache
             .GetOrAdd( dataSource.Id, async _ =>
                 {
                     var dataSourceSettingsDto = _dataSourceSettingsCollectionConverter.ToSerializationModel(dataSource.Settings);
@@ -50,7 +50,16 @@ public class CachingDynamicsAxCalendars : IDynamicsAxCalendars
                     // ToList materializes the list once, so every caller awaiting the cached task
                     // gets the same converted calendars.
                     return calendarsDto.Select( _calendarConverter.FromSerializationModel ).ToList();
-                } )
-            .ConfigureAwait( false );
+                } );
+        try
+        {
+            return await task.ConfigureAwait( false );
+        }
+        catch
+        {
+            ((ICollection<KeyValuePair<DomainObjectId, Task<IReadOnlyList<DynamicsAxCalendar>>>>)_cache)
+                .Remove( new KeyValuePair<DomainObjectId, Task<IReadOnlyList<DynamicsAxCalendar>>>( dataSource.Id, task ) );
+            throw;
+        }
     }
 }
