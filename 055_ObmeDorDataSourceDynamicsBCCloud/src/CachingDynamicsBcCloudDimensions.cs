@@ -25,8 +25,8 @@ namespace ObmeDor.DataSource.DynamicsBcCloud.Smart
         private DynamicsBcCloudDimensionsConverter dimensionsConverter;
         private ICacheInvalidator cacheInvalidator;
         // Caches the task rather than the result, so concurrent callers for the same source await
-        // one fetch. A faulted or cancelled task stays cached until RefreshFinancialDimensions
-        // removes it.
+        // one fetch. A faulted task stays cached until RefreshFinancialDimensions removes it; a
+        // cancelled task is removed so the next caller starts a new fetch.
         private readonly ConcurrentDictionary<DomainObjectId, Task<IReadOnlyList<DynamicsBcCloudDimension>>> _cache;
 
         public CachingDynamicsBcCloudDimensions(IDynamicsBcCloudDimensionsClient client, IDataSourceSettingsCollectionConverter dataSourceSettingsCollectionConverter, DynamicsBcCloudDimensionsConverter dimensionsConverter, ICacheInvalidator cacheInvalidator)
@@ -42,7 +42,7 @@ namespace ObmeDor.DataSource.DynamicsBcCloud.Smart
         {
             // GetOrAdd may run the factory more than once under a race, but only one task is
             // stored. The first stored caller's token governs the shared fetch for everyone.
-            return _cache.GetOrAdd(dataSource.Id, async (_) =>
+            var task = _cache.GetOrAdd(dataSource.Id, async (_) =>
             {
                 var settings = dataSourceSettingsCollectionConverter.ToSerializationModel(dataSource.Settings);
                 var dimensions = await client.GetDimensions(dataSource, settings, TimeSpan.FromMinutes(60), cancellationToken).ConfigureAwait(false);
@@ -51,6 +51,12 @@ namespace ObmeDor.DataSource.DynamicsBcCloud.Smart
                 var v = dimensions.Select(dimensionsConverter.FromSerializationModel).ToArray();
                 return v;
             });
+            task.ContinueWith(
+                t => ((ICollection<KeyValuePair<DomainObjectId, Task<IReadOnlyList<DynamicsBcCloudDimension>>>>)_cache).Remove(new KeyValuePair<DomainObjectId, Task<IReadOnlyList<DynamicsBcCloudDimension>>>(dataSource.Id, t)),
+                CancellationToken.None,
+                TaskContinuationOptions.OnlyOnCanceled | TaskContinuationOptions.ExecuteSynchronously,
+                TaskScheduler.Default);
+            return task;
         }
 
         public void RefreshFinancialDimensions(IConfiguredDataSource dataSource)
