@@ -131,7 +131,7 @@ namespace ObmeDor.DataSource.DynamicsBCCloud.Smart.ReportingDimensions.Financial
                         [
                                 new QCaseWhenThenStatement(
                                         new QTwoExpressionConstraint(
-                                                new QColumn(dimensionNameColumn.Name.Database), ConstraintOperator.Equals,
+                                                new QColumn(dimensionNameColumn.Name.Database), ConstraintOperator.NotEqual,
                                                 QLiteral.EmptyString),
                                         new QConcat(
                                                 [
