@@ -37,6 +37,20 @@ namespace ObmeDor.MigrationAssistant.Tests
             Assert.Equal(new[] { new CxTableId("dbo", "Customer"), new CxTableId("dbo", "Sales") }, model.Tables.Select(t => t.TableId));
         }
 
+        [Fact]
+        public void An_attribute_without_a_name_column_is_read_with_no_name_column()
+        {
+            var server = Cube();
+            var region = server.Databases.FindByName("Sales").Dimensions.FindByName("Customer").Attributes.Add("Region");
+            region.KeyColumns.Add(new DataItem(new ColumnBinding("dbo_Customer", "Secret")));
+
+            var model = new CubeModelLoader(new Connection(server), "Sales", 1033).LoadCubeModel(new TableIds(), new ColumnNames());
+
+            var attribute = Assert.Single(model.Dimensions).Attributes.Single(a => a.Name == "Region");
+            Assert.Equal(new[] { "Secret" }, attribute.KeyColumns);
+            Assert.Null(attribute.NameColumn);
+        }
+
         private static Server Cube()
         {
             var server = new Server();

@@ -208,7 +208,7 @@ namespace ObmeDor.MigrationAssistant.CubeXpress
         {
             // Returns null when the name column is not bound to a column, for example an
             // expression binding.
-            if (!(attribute.NameColumn.Source is ColumnBinding nameColumn)) return null;
+            if (!(attribute.NameColumn?.Source is ColumnBinding nameColumn)) return null;
 
             return columnNameProvider.GetColumnName(nameColumn.ColumnID, tableId);
         }
