@@ -23,8 +23,8 @@ namespace ObmeDor.MigrationAssistant.CubeXpress.StagingModel
         /// <summary>
         /// Matches name[id]; this is tried before the name$id pattern.
         /// </summary>
-        private static readonly Regex PathSetItemRegex = new Regex(@"^(?<name>.+)\[(?<id>.+)\]$", RegexOptions.Compiled);
-        private static readonly Regex PathPropertyRegex = new Regex(@"^(?<name>.+)\$(?<id>.+)$", RegexOptions.Compiled);
+        private static readonly Regex PathSetItemRegex = new Regex(@"^(?<name>.*)\[(?<id>.*)\]$", RegexOptions.Compiled);
+        private static readonly Regex PathPropertyRegex = new Regex(@"^(?<name>.*)\$(?<id>.*)$", RegexOptions.Compiled);
 
         public const string Separator = "/";
 
