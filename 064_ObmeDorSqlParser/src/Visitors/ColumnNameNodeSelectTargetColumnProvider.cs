@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using ObmeDor.SqlParser.SyntaxTree.ColumnNameNodes;
 
 
@@ -20,9 +22,10 @@ internal class ColumnNameNodeSelectTargetColumnProvider : IColumnNameNodeVisitor
 
     public IQueryColumn Visit(SimpleColumnNameNode simpleColumnNameNode)
     {
-        // Exact, case-sensitive name match; with no match a bare column is created.
-        // SingleOrDefault throws if two source columns share the name.
-        return _fromColumns.Columns.SingleOrDefault(c => c.Name == simpleColumnNameNode.Name) ?? new QueryColumn(simpleColumnNameNode.Name);
+        // Case-insensitive name match; with no match a bare column is created.
+        // If two source columns share the name, the reference is ambiguous and a bare column is created.
+        var matches = _fromColumns.Columns.Where(c => string.Equals(c.Name, simpleColumnNameNode.Name, StringComparison.OrdinalIgnoreCase)).Take(2).ToList();
+        return matches.Count == 1 ? matches[0] : new QueryColumn(simpleColumnNameNode.Name);
     }
 
     public IQueryColumn Visit(QualifiedColumnNameNode qualifiedColumnNameNode)
