@@ -130,18 +130,20 @@ namespace ObmeDor.AnalyticEngine.AnalysisServices
         public string GetDatasetId([NotNull] IAnalysisServicesServerConnectionInfo connectionInfo, [NotNull] string model)
         {
             var tabularConnectionProvider = CreateTabularConnectionProvider(connectionInfo);
-            var tabularServerConnection = tabularConnectionProvider.CreateTabularServerConnection();
-
-            // Returns null when no database on the server has this name.
-            return tabularServerConnection.Databases.FindByName(model)?.ID;
+            using (var tabularServerConnection = tabularConnectionProvider.CreateTabularServerConnection())
+            {
+                // Returns null when no database on the server has this name.
+                return tabularServerConnection.Databases.FindByName(model)?.ID;
+            }
         }
 
         public string GetWorkspaceName([NotNull] IAnalysisServicesServerConnectionInfo connectionInfo)
         {
             var tabularConnectionProvider = CreateTabularConnectionProvider(connectionInfo);
-            var tabularServerConnection = tabularConnectionProvider.CreateTabularServerConnection();
-
-            return tabularServerConnection.Name;
+            using (var tabularServerConnection = tabularConnectionProvider.CreateTabularServerConnection())
+            {
+                return tabularServerConnection.Name;
+            }
         }
 
         [NotNull]
