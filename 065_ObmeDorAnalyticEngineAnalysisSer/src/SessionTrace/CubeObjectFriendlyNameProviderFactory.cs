@@ -105,6 +105,11 @@ private readonly IReadOnlyModel model;
                     return alternateCultures.FirstOrDefault();
                 }
 
+                if (numericDimension.Translations == null)
+                {
+                    return null;
+                }
+
                 var availableTranslations = numericDimension.Translations.Select(t => t.Language).ToHashSet();
 
                 return alternateCultures.FirstOrDefault(c => availableTranslations.Contains(c.LCID));
