@@ -7,8 +7,8 @@ using ObmeDor.Ssas.Common;
 namespace ObmeDor.AnalyticEngine.AnalysisServices.Validation
 {
     /// <summary>
-    /// A not-empty check on a credential field that applies only when the connection impersonates a
-    /// set account.
+    /// A not-empty check on a credential field that applies only when the connection signs in as a set
+    /// account with its user name and password.
     /// </summary>
     public class AnalysisServicesImpersonationCredentialFieldIsNotEmptyValidationRule : FieldIsNotEmptyValidationRule
     {
@@ -25,7 +25,7 @@ namespace ObmeDor.AnalyticEngine.AnalysisServices.Validation
         /// </summary>
         public override bool? DoValidate()
         {
-            if (serverConnectionInfo.ConnectAsAccount != AnalysisServicesLoginType.ImpersonateServiceAccount)
+            if (serverConnectionInfo.ConnectAsAccount is not (AnalysisServicesLoginType.AlternateAccount or AnalysisServicesLoginType.Domain or AnalysisServicesLoginType.SharedAccount))
             {
                 return null;
             }
