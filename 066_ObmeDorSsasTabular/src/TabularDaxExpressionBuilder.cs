@@ -94,7 +94,9 @@ public class TabularDaxExpressionBuilder
 
                 if (numTemplate.DefaultFieldInstanceValue is FormulaMember innerFm)
                 {
-                    sb.Append(BuildFormula(innerFm.Formula));
+                    sb.Append(ContainsOperators(innerFm.Formula)
+                        ? "(" + BuildFormula(innerFm.Formula) + ")"
+                        : BuildFormula(innerFm.Formula));
                 }
                 else if (numTemplate.DefaultFieldInstanceValue is SetList innerSetList)
                 {
@@ -285,10 +287,23 @@ public class TabularDaxExpressionBuilder
         // lets it stand for all members.
         string tableName = allLevelFilters[0].Filters[0].Table;
 
+        // When more than one level differs, per-level lists would admit key combinations that are
+        // not in the set, so the exact key tuples are applied to the level columns together.
+        int differingLevels = Enumerable.Range(0, levelCount)
+            .Count(level => allLevelFilters.Select(lf => lf.Filters[level].Key).Distinct().Count() > 1);
+        if (differingLevels > 1)
+        {
+            string tuples = string.Join(", ", allLevelFilters
+                .Select(lf => "(" + string.Join(", ", lf.Filters.Select(x => FormatValue(x.Key, x.DataType))) + ")")
+                .Distinct());
+            string columns = string.Join(", ", allLevelFilters[0].Filters.Select(x => FormatColumn(tableName, x.Column)));
+            return ["TREATAS({" + tuples + "}, " + columns + ")"];
+        }
+
         // One filter per level: a level where every member shares a key gets "=", otherwise the
         // distinct keys form an IN list. Example: keys 2024&[Q1] and 2024&[Q2] give Year = 2024
-        // and Quarter IN {"Q1", "Q2"}, which filters the cross product of the lists rather than
-        // the exact member pairs.
+        // and Quarter IN {"Q1", "Q2"}; with at most one differing level this matches the exact
+        // member set.
         return allLevelFilters[0].Filters.Select((f, level) =>
         {
             string[] distinctKeys = allLevelFilters.Select(lf => lf.Filters[level].Key).Distinct().ToArray();
