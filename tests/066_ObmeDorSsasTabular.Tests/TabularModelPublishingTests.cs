@@ -91,6 +91,19 @@ public class TabularModelPublishingTests
     }
 
     [Fact]
+    public void A_relationship_left_pointing_at_a_removed_column_is_cleared_from_the_model()
+    {
+        var model = PublishTwoTables();
+        model.Relationships.Add(new SingleColumnRelationship { Name = "Hand made",
+            FromColumn = model.Tables["Sales"].Columns["CustomerKey"], ToColumn = model.Tables["Customer"].Columns["CustomerKey"] });
+        model.Tables["Customer"].Columns.Remove("CustomerKey");
+
+        new TabularRelationshipUpdater(new TabularAnnotator()).CreateOrUpdateModelRelationships(new ModellerRelationship[0], model, Logger.None);
+
+        Assert.Empty(model.Relationships);
+    }
+
+    [Fact]
     public void Republishing_removes_only_the_objects_the_product_created()
     {
         var model = new Model();

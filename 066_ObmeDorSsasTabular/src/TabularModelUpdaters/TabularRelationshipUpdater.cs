@@ -89,11 +89,11 @@ namespace ObmeDor.Ssas.Tabular.TabularModelUpdaters
         static bool IsInvalidRelationship(SingleColumnRelationship relationship)
         {
             // A table or column detached from the model reports a null Model, which marks the
-            // relationship as dangling.
-            return relationship.FromTable.Model == null ||
-                   relationship.ToTable.Model == null ||
+            // relationship as dangling; a column removed from its table leaves no table at all.
+            return relationship.FromTable?.Model == null ||
+                   relationship.ToTable?.Model == null ||
                    relationship.FromColumn.Model == null ||
-                   relationship.ToColumn == null;
+                   relationship.ToColumn.Model == null;
         }
 
         // Must run after CreateOrUpdateModelRelationships, which removes role-playing
