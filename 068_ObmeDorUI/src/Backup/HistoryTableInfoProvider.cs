@@ -46,7 +46,7 @@ public class HistoryTableInfoProvider(IAllPublishedModelResourceProvider allPubl
         {
             return GetHistoryTablesForModel(model, cancellationToken);
         }
-        catch (Exception ex)
+        catch (Exception ex) when (ex is not OperationCanceledException || !cancellationToken.IsCancellationRequested)
         {
             logger.Warning(ex, "Cannot retrieve history tables for model {ModelName}", model.Parent.Name);
             return [];
