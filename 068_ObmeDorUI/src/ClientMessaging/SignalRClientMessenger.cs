@@ -45,9 +45,9 @@ public class SignalRClientMessenger : ClientMessenger,
 
 	public void Handle(ISignalRBroadcastEvent signalRBroadcastEvent)
 	{
-		// Parses back into a JObject so the payload nests as an object, not as a quoted string, in
+		// Parses back into a JToken so the payload nests as JSON, not as a quoted string, in
 		// the outgoing message.
-		var jsonObject = JObject.Parse(signalRBroadcastEvent.JsonMessage);
+		var jsonObject = JToken.Parse(signalRBroadcastEvent.JsonMessage);
 
 		var message = BuildMessage(jsonObject, signalRBroadcastEvent.DispatchId);
 
