@@ -602,13 +602,14 @@ namespace ObmeDor.UI.Commands.Pipeline.Experimental
         }
 
         /// <summary>
-        /// Template column references are resolved without a null filter, unlike the other
+        /// Template column references that do not resolve are skipped, like the other
         /// resolvers here.
         /// </summary>
         private static IEnumerable<(IColumn column, string because)> TemplateColumn(CalculationTemplateColumnSetting columnSetting, IPipelineTableSchema schema)
         {
             return columnSetting.Value
                 .Select(s => s.Resolve(schema))
+                .NotNull()
                 .Select(c => (column: c, because: "it is used by a calculation (function template)"));
         }
 
