@@ -77,6 +77,22 @@ public class ClassificationStepViewModelTests
         Assert.Equal(new[] { "N", ".", "rth", "*" }, matches.Values.Select(v => v.Match(_ => "*", _ => ".", s => s)).ToArray());
     }
 
+    // A rule the client adds keeps the operator of its top-level condition group.
+    [Fact]
+    public void An_added_rule_keeps_the_operator_of_its_condition_group()
+    {
+        var (pipeline, step) = PipelineWithClassificationStep(new ClassificationRule(new ClassificationClauseGroup(Array.Empty<ClassificationClause>(), LogicalOperator.And), "Old", Guid.NewGuid()));
+        var command = new AddClassificationStepRuleCommand(pipeline, new ClassificationMatchConditionParser(),
+            new ValidationRunner(Mock.Of<IViewStateValidationManager>(), Mock.Of<ILogger>())) { StepId = step.Id };
+        JsonConvert.PopulateObject($@"{{ ""Label"": ""North or big"", ""Id"": ""{Guid.NewGuid()}"", ""Index"": 1, ""Condition"": {{ ""Operator"": ""Or"", ""Children"": [
+            {{ ""Column"": {{ ""ColumnId"": ""Region"", ""ColumnLastKnownName"": ""Region"", ""Value"": ""North"", ""Not"": false, ""ClassificationClauseType"": ""Matches"" }} }},
+            {{ ""Column"": {{ ""ColumnId"": ""Amount"", ""ColumnLastKnownName"": ""Amount"", ""Value"": ""100"", ""Not"": false, ""ClassificationClauseType"": ""GreaterThan"" }} }} ] }} }}", command);
+
+        command.Execute();
+
+        Assert.Equal(LogicalOperator.Or, step.ClassificationSettings.Rules.Single(r => r.Label == "North or big").Condition.LogicalOperator);
+    }
+
     private static (IPipeline, ClassificationStep) PipelineWithClassificationStep(ClassificationRule rule)
     {
         var stepId = Guid.NewGuid();

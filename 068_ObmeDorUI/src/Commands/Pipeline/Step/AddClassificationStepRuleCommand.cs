@@ -32,12 +32,11 @@ namespace ObmeDor.UI.Commands.Pipeline.Step
 
         protected override void ExecuteValidated()
         {
-            // The top-level group always uses And; Condition.Operator is never read here, unlike
-            // the update commands.
+            // The top-level group uses Condition.Operator, as the update commands do.
             var rule = new ClassificationRule(
                 new ClassificationClauseGroup(
                     Condition!.Children.Select(FromViewModel).ToList(),
-                    LogicalOperator.And),
+                    Condition.Operator),
                 Label,
                 Id);
 
