@@ -1,4 +1,5 @@
 using GarmeFen.Core.Resources;
+using Moq;
 using ObmeDor.UI.Commands;
 using ObmeDor.UI.Resources;
 using Xunit;
@@ -20,6 +21,20 @@ namespace ObmeDor.UI.Tests
             var module = Assert.Single(model.Modules);
             Assert.Equal("Finance", module.Name);
             Assert.Contains("Finance", model.Properties.TagList);
+        }
+
+        // Renaming a module to its own name in other letters keeps the module, under the new spelling.
+        [Fact]
+        public void Renaming_a_module_to_its_name_in_other_letters_keeps_the_module()
+        {
+            ResourceTypeInfoManager.Instance = new AnyTypes();
+            var model = new ModelResource();
+            new AddModelModuleInfoCommand(model) { ModuleName = "Finance" }.Execute();
+
+            new RenameModelModuleInfoCommand(model, Mock.Of<ITagsInfoProvider>(), Mock.Of<ITagsModifier>()) { OldModuleName = "Finance", NewModuleName = "FINANCE" }.Execute();
+
+            var module = Assert.Single(model.Modules);
+            Assert.Equal("FINANCE", module.Name);
         }
 
         // Resource's constructor reads only the type's schema version.

@@ -48,7 +48,7 @@ namespace ObmeDor.UI.Commands
             // existing one keeps the new name, with its casing updated. The two modules are merged
             // rather than left as duplicates.
             ModelModuleInfo newModule = GetModuleWithName(NewModuleName);
-            if (newModule != null)
+            if (newModule != null && !NewModuleName.EqualsIgnoreCase(OldModuleName))
             {
                 _modelResource.RemoveModule(OldModuleName);
                 newModule.Name = NewModuleName;
