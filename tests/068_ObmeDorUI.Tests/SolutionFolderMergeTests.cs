@@ -121,6 +121,40 @@ public class SolutionFolderMergeTests : IDisposable
             && m.Data.AdditionalPipelines.Single().Pipeline.PipelineReference.ResourceId == createdPipeline.Id)));
     }
 
+    // A model created beside a merge that already targets the primary model's pipeline joins that merge, and no second
+    // merge is made.
+    [Fact]
+    public async Task A_new_model_joins_the_merge_already_targeting_the_primary_pipeline_and_no_other_merge_is_made()
+    {
+        var folder = new SolutionFolderResource { Id = Guid.NewGuid(), Data = new SolutionFolderState(new BclTimeZoneId("UTC")) };
+        var definition = new CommonPipelineDefinitionResource { Id = Guid.NewGuid(), Name = new LocalizableString("Orders") };
+        var (primary, primaryPipeline) = (NewModel("Sales"), Pipeline("Orders", definition));
+        var (created, createdPipeline) = (NewModel("Sales US"), Pipeline("US orders", definition));
+        var merge = new MergeResource
+        {
+            Id = Guid.NewGuid(), Name = new LocalizableString("Merge Sales_Orders"), Parent = folder,
+            Data = new MergeState(new ModelPipelineReferenceState(new ModelReferenceState(primary.Id, "Sales"), new PipelineReferenceState(primaryPipeline.Data.Id, primaryPipeline.Id, "Orders")), [], [], [])
+        };
+        var wizard = new ModelWizardResource { Id = Guid.NewGuid(), Parent = folder };
+        typeof(ModelWizardResource).GetProperty(nameof(ModelWizardResource.ModelResource))!.SetValue(wizard, created);
+        var resources = new Mock<IUserResourceService>();
+        resources.Setup(s => s.GetResourceForRead(folder.Id)).Returns(folder);
+        resources.Setup(s => s.GetResourceForRead(definition.Id)).Returns(definition);
+        resources.Setup(s => s.SearchDescendantResources(It.IsAny<Guid>(), It.IsAny<ISearchFilter[]>())).Returns([]);
+        resources.Setup(s => s.SearchDescendantResources(folder.Id, It.Is<ISearchFilter[]>(f => f.Any(x => x is CachedResourceTypeFilter<ModelResource>)))).Returns([primary, created]);
+        resources.Setup(s => s.SearchDescendantResources(folder.Id, It.Is<ISearchFilter[]>(f => f.Any(x => x is CachedResourceTypeFilter<MergeResource>)))).Returns([merge]);
+        resources.Setup(s => s.SearchDescendantResources(primary.Id, It.Is<ISearchFilter[]>(f => f.Any(x => x is CachedResourceTypeFilter<PipelineResource>)))).Returns([primaryPipeline]);
+        resources.Setup(s => s.SearchDescendantResources(created.Id, It.Is<ISearchFilter[]>(f => f.Any(x => x is CachedResourceTypeFilter<PipelineResource>)))).Returns([createdPipeline]);
+        var repository = new Mock<IResourceRepository>();
+
+        var job = new ConfigureMergesJob(new AutoWireMergeConfigurations(resources.Object, repository.Object), wizard);
+        await job.RunAsync(Serilog.Core.Logger.None, CancellationToken.None);
+
+        Assert.NotEqual(JobResult.Error, job.Result);
+        Assert.Equal(createdPipeline.Id, merge.Data.AdditionalPipelines.Single().Pipeline.PipelineReference.ResourceId);
+        repository.Verify(r => r.Create(It.IsAny<MergeResource>()), Times.Never);
+    }
+
     private static PipelineResource Pipeline(string name, CommonPipelineDefinitionResource definition)
     {
         var state = new PipelineState(new PipelineName(new LocalizableString(name), new DatabaseName(name.Replace(" ", "")), true),

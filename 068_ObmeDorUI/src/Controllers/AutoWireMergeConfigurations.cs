@@ -66,12 +66,12 @@ namespace ObmeDor.UI.Controllers
                 // so they are not added to newMerges. A new merge is built only when the primary
                 // model has a pipeline on the same template and no merge targets it yet. A created
                 // pipeline with no matching template name gets no merge.
-                var mergeResource = existingPipeline.Select(pipeline => existingMerge.SelectMaybe(merge =>
+                var mergeResource = existingPipeline.SelectMaybe(pipeline => existingMerge.Select(merge =>
                     {
                         ConfigureExistingMerge(merge, createdPipeline.Value, createdModel);
                         return Maybe.None<MergeResource>();
                     })
-                    .Or(() => CreateNewMerge((pipeline, primaryModel), (createdPipeline.Value, createdModel))));
+                    .Or(() => existingPipeline.Select(p => CreateNewMerge((p, primaryModel), (createdPipeline.Value, createdModel)))));
 
                 newMerges.AddRange(mergeResource);
             }
@@ -92,7 +92,7 @@ namespace ObmeDor.UI.Controllers
                     // With several models, the primary is the single model every existing merge
                     // targets. Merges targeting different models, or no merges at all, leave no
                     // primary and nothing is wired.
-                    var primaryModelId = existingMerges.Select(m => m.Data.MergeTarget.ModelReference.ResourceId).SingleOrNoneIfMore();
+                    var primaryModelId = existingMerges.Select(m => m.Data.MergeTarget.ModelReference.ResourceId).Distinct().SingleOrNoneIfMore();
                     return primaryModelId.SelectMaybe(t => existingModels.FirstOrNone(m => m.Id == t));
                 });
         }
