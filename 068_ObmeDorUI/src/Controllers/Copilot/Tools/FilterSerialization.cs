@@ -23,11 +23,11 @@ namespace ObmeDor.UI.Controllers.Copilot.Tools
 
 
         /// <summary>
-        /// Children are joined with the group's operator and no parentheses, so nested groups lose
-        /// their grouping, e.g. "a = 1 AND b = 2 OR c = 3".
+        /// Children are joined with the group's operator, and nested groups are wrapped in parentheses,
+        /// e.g. "a = 1 AND (b = 2 OR c = 3)".
         /// </summary>
         private static string ClauseGroup(SClauseGroup group) =>
-            group.Children.Select(SerializedFilter).Join($" {group.LogicalOperator} ");
+            group.Children.Select(child => child is SClauseGroup ? $"({SerializedFilter(child)})" : SerializedFilter(child)).Join($" {group.LogicalOperator} ");
 
 
         private static string Clause(SClause clause)
