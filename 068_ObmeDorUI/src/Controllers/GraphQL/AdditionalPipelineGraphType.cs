@@ -22,7 +22,7 @@ namespace ObmeDor.UI.Controllers.GraphQL {
 
         public AdditionalPipelineGraphType(IInsecureResourceService insecureResourceService) {
             _insecureResourceService = insecureResourceService;
-            Name = "Additional Pipeline";
+            Name = "AdditionalPipeline";
             Description = "Secondary pipeline used in a merge";
             // Resolves to the pipeline's properties when the resource still exists, otherwise to
             // the stored reference state, which the union shows as an invalid reference.
