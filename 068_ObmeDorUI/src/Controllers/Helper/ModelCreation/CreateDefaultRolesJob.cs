@@ -41,10 +41,12 @@ namespace ObmeDor.UI.Controllers.Helper.ModelCreation
                     await _pelvazoUsersModelRoleCreator.CreateOrUpdate(cancellationToken).ConfigureAwait(false);
                 }
             }
-            catch (Exception e)
+            catch (Exception e) when (!e.AlwaysThrow())
             {
-                // Any exception is kept, not thrown, so IsInError reports the failure and
-                // RunChildrenThenThrow decides what happens next.
+                // Exceptions for which AlwaysThrow is true propagate; any other is logged and kept,
+                // not thrown, so IsInError reports the failure and RunChildrenThenThrow decides what
+                // happens next.
+                logger.Error(e, "Creating or updating the default roles failed.");
                 Exception = e;
             }
         }
