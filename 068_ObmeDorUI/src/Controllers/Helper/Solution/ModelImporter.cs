@@ -119,7 +119,8 @@ namespace ObmeDor.UI.Controllers.Helper.Solution
         private bool IsPrimaryDataSource(Resource resource)
         {
             var dataSourceProperties = resource.Properties.ExtendedProperties.OfTypeOrDefault<DataSourceResourceProperties>();
-            return dataSourceProperties.DomainId == solutionModelResources.PrimaryDataSource.Data.Id;
+            return dataSourceProperties != null
+                   && dataSourceProperties.DomainId == solutionModelResources.PrimaryDataSource.Data.Id;
         }
     }
 }
