@@ -83,6 +83,10 @@ public class ModelServerOAuthController : Controller
         using var client = _httpClientFactory.CreateClient();
         var tokenResponse = await client.SendAsync(TokenRequest(code, dataSourceOAuthRedirectState.Service), cancellationToken);
         var tokenString = await tokenResponse.Content.ReadAsStringAsync();
+        if (!tokenResponse.IsSuccessStatusCode)
+        {
+            throw new HttpRequestException($"Token request failed with status {(int)tokenResponse.StatusCode}: {tokenString}");
+        }
         var accessTokens = JsonConvert.DeserializeObject<EntraTokenResponse>(tokenString);
 
         // One instant serves as both the token issue time and the authorised time, so the two
