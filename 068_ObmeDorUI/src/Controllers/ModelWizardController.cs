@@ -162,6 +162,10 @@ namespace ObmeDor.UI.Controllers
             // whenever that switch is off.
             var downloadedContent = await _solutionResourceProvider.DownloadContent(contentVersionId, !SolutionUpgradeSwitch.SolutionUpgradeUseTestingSolutions.Enabled);
             var solutionResource = _solutionPackager.Unpack(downloadedContent.Content);
+            if (_autoDeployableSolutionProvider.IsAutoDeployableSolution(solutionResource.ContentSolutionName) && !_solutionModificationPermissionChecker.CanEnableSolutionEditing(_organization, _userProvider.User))
+            {
+                throw new InvalidOperationException("Not enough permission to manually deploy auto-deployable solutions.");
+            }
             // The version is marked approved only when the numeric approval status equals
             // ApprovedApprovalStatus; any other status yields false.
             var solutionMetadata = new SolutionMetadata(
