@@ -55,7 +55,8 @@ public class DataSourceScopeFactory
     builder.Register(c => c.Resolve<IDataSourceHydrater>().Hydrate(c.Resolve<DataSourceResource>(), c.Resolve<IAdditionalDataSourcesProvider>()))
            .As<IMutableParameterProvider>()
            .As<IParameterProvider>()
-           .As<IConfiguredDataSource>();
+           .As<IConfiguredDataSource>()
+           .InstancePerLifetimeScope();
 
     // Profile settings come from the hydrated data source, so resolving them triggers the
     // hydration.
