@@ -166,7 +166,7 @@ public class ReadOnlySolutionAccess : IReadOnlySolutionAccess, ISolutionContentA
         // A lite-solutions licence restricts every model. Otherwise only solution models are
         // restricted, and only for users who cannot enable editing.
         return IsLiteSolution ||
-            (IsPartOfAutoDeployableSolution(resourceProperties) && !UserCanEnableSolutionEditing(resourceProperties.Policy.Value.Organization.Value, user));
+            (resourceProperties.Policy is not null && IsPartOfAutoDeployableSolution(resourceProperties) && !UserCanEnableSolutionEditing(resourceProperties.Policy.Value.Organization.Value, user));
     }
 
     private bool UserCanEnableSolutionEditing(IOrganization organization, SecurityPrincipal user)
