@@ -291,7 +291,7 @@ namespace ObmeDor.UI.Controllers.SolutionUpgrade
                             var existingFolder = GetResourceById<Folder>(cleanUpTempFolder.OldFolderId);
                             var newFolder = GetResourceById<Folder>(cleanUpTempFolder.NewFolderId);
                             DeleteFolder(newFolder);
-                            return await FinalizeModel(existingFolder, cleanUpTempFolder.ExistingModelProcessed, forceProcess, cleanUpTempFolder.DeploymentInfo, null, restrictAccessLevel);
+                            return await FinalizeModel(existingFolder, cleanUpTempFolder.ExistingModelProcessed, forceProcess, cleanUpTempFolder.DeploymentInfo, modelResourceId, restrictAccessLevel);
                         },
                         complete =>
                         {
