@@ -34,7 +34,7 @@ public class DataSourceSerializer
     public CDataSource ToCopilotDataSource(DataSourceResource dataSourceResource)
     {
         var dataSource = dataSourceResource.Data;
-        var sensitiveKeys = GetSensitiveSettingKeys(dataSource.PackageId);
+        var sensitiveKeys = GetSensitiveSettingKeys(dataSource.PackageId, dataSource.Settings.Settings.Select(s => s.Key));
         return new CDataSource
         {
             ResourceId = dataSourceResource.Id,
@@ -82,8 +82,7 @@ public class DataSourceSerializer
                 .OrderBy(s => s.Key, StringComparer.Ordinal)
                 .Select(s =>
                 {
-                    // If metadata lookup failed, the key set is empty and no setting is treated as
-                    // sensitive here.
+                    // If metadata lookup failed, every setting is treated as sensitive here.
                     var isSensitive = sensitiveKeys.Contains(s.Key);
                     return new CDataSourceConnectionSetting
                     {
@@ -262,10 +261,10 @@ public class DataSourceSerializer
     }
 
     /// <summary>
-    /// Any failure while reading package metadata gives an empty set, so serialization still
-    /// succeeds, but with every value exposed.
+    /// Any failure while reading package metadata gives every key, so serialization still
+    /// succeeds but no value is sent whose sensitivity is unknown.
     /// </summary>
-    private HashSet<string> GetSensitiveSettingKeys(DataSourcePackageId packageId)
+    private HashSet<string> GetSensitiveSettingKeys(DataSourcePackageId packageId, IEnumerable<string> settingKeys)
     {
         try
         {
@@ -277,7 +276,7 @@ public class DataSourceSerializer
         }
         catch
         {
-            return [];
+            return settingKeys.ToHashSet();
         }
     }
 
