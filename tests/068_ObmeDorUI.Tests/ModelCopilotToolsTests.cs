@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using GarmeFen.Core;
 using GarmeFen.Core.BackgroundTasks;
 using GarmeFen.Core.Copilot;
 using GarmeFen.Core.Cultures;
@@ -10,9 +11,12 @@ using GarmeFen.Core.Security;
 using Microsoft.Extensions.AI;
 using Moq;
 using ObmeDor.Core.DomainModel;
+using ObmeDor.Core.DomainModel.Parameters;
 using ObmeDor.Core.IncrementalLoad;
+using ObmeDor.Core.Relational;
 using ObmeDor.UI.Controllers.Helper;
 using ObmeDor.UI.Copilot;
+using ObmeDor.UI.Copilot.PipelineSummary;
 using ObmeDor.UI.Processing;
 using ObmeDor.UI.Resources;
 using Pelvazo.Web.Core.ClientMessaging;
@@ -76,5 +80,22 @@ public class ModelCopilotToolsTests
         Assert.True(configuration.AllPipelinesSelected && configuration.AllDataSourcesSelected && configuration.AllDataScriptsSelected && configuration.AllCompaniesSelected);
         Assert.Contains("Processing failed.", answer);
         Assert.Contains("The data source ERP is offline.", answer);
+    }
+
+    // The copilot's model update, given the model's parameters less one, removes that parameter and keeps the others.
+    [Fact]
+    public void A_model_update_leaving_out_a_parameter_removes_it_and_keeps_the_others()
+    {
+        ResourceTypeInfoManager.Instance = Mock.Of<IResourceTypeInfoManager>(m => m.GetTypeInfo(It.IsAny<Type>()) == new NullResourceTypeInfo());
+        var model = new ModelResource { Name = new LocalizableString("Sales model"), Data = new ModelState(new ModelName(new LocalizableString("Sales"))) };
+        var region = new UserParameter(new ParameterId(Guid.NewGuid())) { Name = new ParameterName("Region"), DataType = StringDataType.Default, Value = "North" };
+        model.Data.AddParameter(region);
+        model.Data.AddParameter(new UserParameter(new ParameterId(Guid.NewGuid())) { Name = new ParameterName("Year"), DataType = StringDataType.Default, Value = "2024" });
+        var serializer = new ModelSerializer(Mock.Of<ITimeZoneProvider>(), Mock.Of<ICulturesProvider>());
+        var update = serializer.ToCopilotModelConfiguration(model);
+
+        serializer.ApplyCopilotUpdateModel(model, update with { Parameters = update.Parameters.Where(p => p.Id == region.Id).ToArray() });
+
+        Assert.Same(region, Assert.Single(model.Data.UserParameters));
     }
 }

@@ -172,7 +172,7 @@ public class ModelSerializer
     {
         // Parameters are matched by id. Ids missing from the update are removed first, then
         // existing parameters are updated in place and new ids are added.
-        var removedParameters = state.UserParameters.Select(p => p.Id).Except(parameters.Select(p => p.Id));
+        var removedParameters = state.UserParameters.Select(p => p.Id).Except(parameters.Select(p => p.Id)).ToList();
 
         foreach (var parameter in removedParameters)
         {
