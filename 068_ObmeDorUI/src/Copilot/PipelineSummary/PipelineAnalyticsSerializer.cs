@@ -61,13 +61,12 @@ public static class PipelineAnalyticsSerializer
         };
     }
 
+    /// <summary>
+    /// A disabled hierarchy is written in full too, since applying the model back writes its
+    /// name, description and levels.
+    /// </summary>
     private static CHierarchyAnalytics SerializedHierarchyAnalytics(IHierarchyAnalytics hierarchy)
     {
-        if (!hierarchy.Enabled)
-        {
-            return CHierarchyAnalytics.Disabled;
-        }
-
         return new CHierarchyAnalytics()
         {
             Id = hierarchy.Id.Value,
