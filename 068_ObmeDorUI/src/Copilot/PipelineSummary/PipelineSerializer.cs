@@ -224,6 +224,14 @@ namespace ObmeDor.UI.Copilot.PipelineSummary
                 }
             }
 
+            // Listed existing steps must keep the pipeline's current order, checked before anything is changed.
+            var listedPositions = update.Select(s => Array.IndexOf(existingStepIds, s.Id.Value)).Where(i => i >= 0).ToArray();
+            for (var i = 1; i < listedPositions.Length; ++i)
+            {
+                if (listedPositions[i] <= listedPositions[i - 1])
+                    throw new InvalidToolUsageException("Existing steps must be listed once each, in their current pipeline order.");
+            }
+
             // appliedStepIds records both kept and deleted steps, so no step is deleted twice or
             // deleted after it has been applied.
             var appliedStepIds = new HashSet<Guid>();
@@ -249,8 +257,7 @@ namespace ObmeDor.UI.Copilot.PipelineSummary
 
                     if (unappliedStepIds.Count > 0)
                     {
-                        // This removes the listed step itself. The queue can already be empty when
-                        // a step is listed after a later step has consumed the queue.
+                        // This removes the listed step itself.
                         unappliedStepIds.Dequeue();
                     }
                     appliedStepIds.Add(step.Id.Value);
