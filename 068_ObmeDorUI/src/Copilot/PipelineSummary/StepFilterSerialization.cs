@@ -168,6 +168,9 @@ public static class StepFilterSerialization
 		}
 
 		(OperatorType op, Int32 afterOp) = ParseOperator(tokens, pos);
+		Boolean inSetParen = op == OperatorType.In && afterOp < tokens.Count && tokens[afterOp] == "(";
+		if(inSetParen)
+			afterOp++;
 		IFilterClauseExpression? valueExpr = null;
 		Int32 valuePos = afterOp;
 
@@ -179,6 +182,9 @@ public static class StepFilterSerialization
 			valueExpr = expr;
 			valuePos = newAfterValue;
 		}
+
+		if(inSetParen && valuePos < tokens.Count && tokens[valuePos] == ")")
+			valuePos++;
 
 		Clause clause = new(Guid.NewGuid()) { Not = notFlag, Operator = op };
 		clause.Column = columnRef ?? new NullLocalColumnReference();
