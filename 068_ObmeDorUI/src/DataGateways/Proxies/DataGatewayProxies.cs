@@ -158,7 +158,9 @@ public class DataGatewayProxies : IDisposable, IStartable
     {
         // Runs off the observable thread because loading every gateway and opening channels can
         // take long.
-        Task.Run(OnRouterStarted);
+        Task.Run(OnRouterStarted).ContinueWith(
+            t => _logger.Error(t.Exception, "Failed to open Gateway proxies channels after router start."),
+            TaskContinuationOptions.OnlyOnFaulted);
     }
 
     public void Dispose()
