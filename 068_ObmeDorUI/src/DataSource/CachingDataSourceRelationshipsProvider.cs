@@ -28,15 +28,18 @@ namespace ObmeDor.UI.DataSource
             // The key combines the data source id with the requested table ids, so a request for a
             // different table set gets its own cache entry.
             var cacheKey = new CacheKey(dataSource.Id, tableIds);
-            // The dictionary has no lock and no eviction, so entries live as long as this instance
-            // and concurrent callers could race on the add.
-            if (!_dataSourceRelationshipsProviders.TryGetValue(cacheKey, out var provider))
+            // The dictionary has no eviction, so entries live as long as this instance; access is
+            // serialised by locking the dictionary.
+            CachingRelationshipsProvider? provider;
+            lock (_dataSourceRelationshipsProviders)
             {
-                // The cancellation token of the first caller is captured here and reused for every
-                // later caller with the same key.
-                provider = new CachingRelationshipsProvider(dataSource, tableIds,
-                    _innerRelationshipsProvider, cancellationToken);
-                _dataSourceRelationshipsProviders.Add(cacheKey, provider);
+                if (!_dataSourceRelationshipsProviders.TryGetValue(cacheKey, out provider))
+                {
+                    // The shared lookup is not tied to any single caller's cancellation token.
+                    provider = new CachingRelationshipsProvider(dataSource, tableIds,
+                        _innerRelationshipsProvider, CancellationToken.None);
+                    _dataSourceRelationshipsProviders.Add(cacheKey, provider);
+                }
             }
 
             // Every caller with an equal key gets the same task, so a faulted or cancelled result
