@@ -120,7 +120,8 @@ namespace ObmeDor.UI.DataSource.OAuth
 
             // Events from this machine are ignored because RemoveFromCache already cleared them
             // locally before broadcasting.
-            RemoveFromCache(busEvent.TokenId);
+            cache.Shared.Remove(GetTokenCacheKey(busEvent.TokenId));
+            cache.Shared.Remove(GetTokenNameCacheKey(busEvent.TokenId));
         }
         #endregion
 
