@@ -32,6 +32,7 @@ namespace ObmeDor.UI.DataSource
         private readonly ILoggerControl _loggerControl;
         private IDisposableChannel _channel;
         private IDisposable _subscription;
+        private readonly SemaphoreSlim _routerChangeGate = new SemaphoreSlim(1, 1);
 
         public WampLoggingChannel(ILogger logger,
                                   IWampRouterStartedOrChangedObservable observable,
@@ -54,6 +55,7 @@ namespace ObmeDor.UI.DataSource
         // that callees are registered on the current router.
         private async Task OnRouterStarted()
         {
+            await _routerChangeGate.WaitAsync().ConfigureAwait(false);
             try
             {
                 // The old channel is disposed first so that two channels never hold the same
@@ -96,12 +98,16 @@ namespace ObmeDor.UI.DataSource
                 // where an exception would go unobserved. The next router event tries again.
                 _logger.Warning(ex, "An error occurred while opening logging channel");
             }
+            finally
+            {
+                _routerChangeGate.Release();
+            }
         }
 
         public void Start()
         {
-            // Each router event starts OnRouterStarted on the thread pool without awaiting it, so
-            // overlapping events can run concurrently.
+            // Each router event starts OnRouterStarted on the thread pool without awaiting it;
+            // overlapping events are run one at a time inside OnRouterStarted.
             _subscription = 
                 _routerStartedObservable.Subscribe(_ => Task.Run(OnRouterStarted));
         }
