@@ -48,9 +48,8 @@ namespace ObmeDor.UI.DataSourceMetadata
         {
             // Cached per data source id and option key, so two data sources never share dynamic
             // results.
-            return _optionsCache.GetOrAdd(new DynamicOptionKey(dataSource.Id, dynamicOptions.Key),
-                _ => new Lazy<IReadOnlyList<LabeledOption>>(() => _innerProvider.GetOptions<TOption>(dynamicOptions, dataSource).ToList(),
-                    true)).Value;
+            return GetCached(new DynamicOptionKey(dataSource.Id, dynamicOptions.Key),
+                () => _innerProvider.GetOptions<TOption>(dynamicOptions, dataSource).ToList());
         }
         private IReadOnlyList<LabeledOption> GetCompanyOptions<TOption>(
             Pelvazo.DataSource.Api.Metadata.Model.CompanyOptions<TOption> companyOptions,
@@ -58,9 +57,23 @@ namespace ObmeDor.UI.DataSourceMetadata
         {
             // All company options for one data source share a single key, whichever setting asks
             // for them.
-            return _optionsCache.GetOrAdd(new DynamicOptionKey(dataSource.Id, "Companies"),
-                _ => new Lazy<IReadOnlyList<LabeledOption>>(() => _innerProvider.GetOptions<TOption>(companyOptions, dataSource).ToList(),
-                    true)).Value;
+            return GetCached(new DynamicOptionKey(dataSource.Id, "Companies"),
+                () => _innerProvider.GetOptions<TOption>(companyOptions, dataSource).ToList());
+        }
+
+        private IReadOnlyList<LabeledOption> GetCached(DynamicOptionKey key, Func<IReadOnlyList<LabeledOption>> load)
+        {
+            var lazy = _optionsCache.GetOrAdd(key, _ => new Lazy<IReadOnlyList<LabeledOption>>(load, true));
+            try
+            {
+                return lazy.Value;
+            }
+            catch
+            {
+                ((ICollection<KeyValuePair<DynamicOptionKey, Lazy<IReadOnlyList<LabeledOption>>>>)_optionsCache).Remove(
+                    new KeyValuePair<DynamicOptionKey, Lazy<IReadOnlyList<LabeledOption>>>(key, lazy));
+                throw;
+            }
         }
 
         private readonly ConcurrentDictionary<DynamicOptionKey, Lazy<IReadOnlyList<LabeledOption>>> _optionsCache;
