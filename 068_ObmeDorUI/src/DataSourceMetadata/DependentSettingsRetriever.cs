@@ -17,8 +17,8 @@ namespace ObmeDor.UI.DataSourceMetadata
             // included, only what it depends on.
             return GetDependentSettings(settingsMetadataDefinitions.AllSettingsMetadata.First(s => s.Key == settingKey), settingsMetadataDefinitions)
                 .TreePreorder(s => GetDependentSettings(s, settingsMetadataDefinitions))
-                .DistinctBy(s => s.Key)
-                .Reverse();
+                .Reverse()
+                .DistinctBy(s => s.Key);
         }
 
         // Only dynamic options declare dependencies; static and company options, and setting kinds
