@@ -227,7 +227,7 @@ namespace ObmeDor.UI.DataSourceMetadata.Validation
             return CanConnectToDataGateway(dataSource, cancellationToken)
                 && _dataSourceSettingDependenciesValidJudge.AreDependenciesValid(setting.Key, dataSource, cancellationToken)
                 && (!settingDependsOnOAuth || dataSource.AreOAuthTokensFresh)
-                && (!settingUsesConnection || (dataSource.LastKnownConnectionStatus?.Results.None(r => r.ResultType == ActionResultType.Success) ?? false));
+                && (!settingUsesConnection || (dataSource.LastKnownConnectionStatus?.Results.Any(r => r.ResultType == ActionResultType.Success) ?? false));
         }
 
         private bool CanConnectToDataGateway(IConfiguredDataSource dataSource, CancellationToken cancellationToken)
