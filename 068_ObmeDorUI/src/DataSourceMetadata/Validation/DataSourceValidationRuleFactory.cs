@@ -189,13 +189,14 @@ public class DataSourceValidationRuleFactory
     }
         
     /// <summary>
-    /// Long settings get no deprecation rule; only the range bounds that are set produce rules.
+    /// Long settings get the deprecation rule; of the range bounds, only those that are set produce rules.
     /// </summary>
     private IEnumerable<IValidationRule> LongRules(ILongDataSourceSettingMetadata longDataSourceSettingMetadata)
     {
         // Read once and shared by both bound rules; with a range of only a maximum, only the
-        // maximum rule is returned.
+        // maximum bound rule is returned.
         var currentValue = dataSource.Settings.FindUsingMetadata(longDataSourceSettingMetadata).Value;
+        yield return new DataSourceSettingIsNotDeprecatedValidationRule(longDataSourceSettingMetadata, validationContext, cultureProvider, textCollectionProvider);
         if (longDataSourceSettingMetadata.AcceptableRange.MaximumValue.HasValue)
         {
             yield return new DataSourceLongSettingLessThanMaximumValueValidationRule(longDataSourceSettingMetadata,
