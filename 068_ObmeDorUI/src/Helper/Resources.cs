@@ -43,8 +43,13 @@ namespace ObmeDor.UI.Helper
             }
 
             // Re-reads the match through the resource service. If that gives null, the last loaded
-            // resource in the walk is cast and returned.
+            // resource in the walk is returned if it is a TResource, otherwise None.
             var returnResource = (TResource)insecureResourceService.GetResourceForRead(currentResourceProperties.Id);
+            if (returnResource is null && currentResource is not TResource)
+            {
+                return Maybe.None<TResource>();
+            }
+
             return returnResource ?? (TResource) currentResource;
         }
 
