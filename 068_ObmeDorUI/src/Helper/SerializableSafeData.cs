@@ -44,7 +44,7 @@ namespace ObmeDor.UI.Helper
 					return uint.Parse(Data);
 
 				if (type == typeof(LocalDate))
-					return DateTime.Parse(Data).ToUniversalTime().ToLocalDateTime();
+					return DateTime.Parse(Data).ToLocalDateTime().Date;
 
 				if (type == typeof(DateTime))
 					return DateTime.Parse(Data).ToUniversalTime();
