@@ -76,6 +76,38 @@ namespace ObmeDor.UI.Tests
             Assert.Contains("grant_type=refresh_token&refresh_token=r1", request);
         }
 
+        private class RejectingSignInEndpoint : HttpMessageHandler
+        {
+            protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken) =>
+                Task.FromResult(new HttpResponseMessage(HttpStatusCode.BadRequest)
+                {
+                    Content = new StringContent("{\"error\":\"invalid_grant\",\"error_description\":\"The refresh token has expired.\"}")
+                });
+        }
+
+        [Fact]
+        public async Task AnalysisServicesTokensWhoseRefreshTheSignInEndpointRejectsFailToRefreshInsteadOfComingBackEmpty()
+        {
+            var now = new DateTime(2026, 6, 1, 10, 0, 0, DateTimeKind.Utc);
+            var expiring = new OAuthTokenId(Guid.NewGuid());
+            var rows = new Mock<IOAuthTokensRepository>();
+            rows.Setup(r => r.GetOAuthTokens(expiring)).Returns(new UserAuthorizedTokens(
+                new OAuthTokens(new AccessToken("stored"), 3600, new RefreshToken("r1"), null, now.AddHours(-2)),
+                Maybe<OAuthUser>.Nothing, Instant.MinValue, "", new Version(1, 0)));
+            rows.Setup(r => r.GetTokenType(It.IsAny<OAuthTokenId>())).Returns("PowerBi");
+            var builder = new ContainerBuilder();
+            builder.RegisterAttributedClasses(typeof(AnalysisServicesOAuthTokenProvider).Assembly, typeof(IOAuthTokenRefreshQueue).Assembly);
+            builder.RegisterInstance(rows.Object);
+            builder.RegisterInstance(Mock.Of<IServerNameChecker>());
+            builder.RegisterInstance(Mock.Of<IServiceBus>());
+            builder.RegisterInstance(Mock.Of<ICacheProvider>(p => p.Shared == new Mock<ICacheManager>().Object));
+            builder.RegisterInstance(Mock.Of<IHttpClientFactory>(f => f.CreateClient(It.IsAny<string>()) == new HttpClient(new RejectingSignInEndpoint())));
+            builder.RegisterInstance(Mock.Of<Pelvazo.Time.IClock>(c => c.UtcNow == now));
+            var provider = builder.Build().Resolve<IAnalysisServicesOAuthTokenProvider>();
+
+            await Assert.ThrowsAsync<HttpRequestException>(() => provider.FreshTokens(expiring, CancellationToken.None));
+        }
+
         [Fact]
         public void RevokingDropsTheCachedTokensAndTellsTheOtherServers()
         {

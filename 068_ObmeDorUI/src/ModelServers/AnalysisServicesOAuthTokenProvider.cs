@@ -74,6 +74,7 @@ public class AnalysisServicesOAuthTokenProvider : IAnalysisServicesOAuthTokenPro
         // tenant endpoint.
         var response = await httpClient.SendAsync(RefreshTokenRequest((string)tokens.RefreshToken, TabularServiceSerialization.Parse(tokenType)), cancellationToken)
             .ConfigureAwait(false);
+        response.EnsureSuccessStatusCode();
 
         var tokenResponse =
             JsonConvert.DeserializeObject<EntraTokenResponse>(
