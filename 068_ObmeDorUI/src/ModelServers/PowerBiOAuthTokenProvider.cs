@@ -61,6 +61,7 @@ namespace ObmeDor.UI.ModelServers
 
             var response = await httpClient.SendAsync(RefreshTokenRequest(tokensToRefresh.RefreshToken!), cancellationToken)
                                            .ConfigureAwait(false);
+            response.EnsureSuccessStatusCode();
 
             var tokens = JsonConvert.DeserializeObject<EntraTokenResponse>(await response.Content.ReadAsStringAsync().ConfigureAwait(false))!;
 
