@@ -66,8 +66,10 @@ namespace ObmeDor.UI.ModelServers
 		private async Task<OAuthTokens> RefreshTokens(OAuthTokens tokensToRefresh, CancellationToken cancellationToken)
 		{
 			using var httpClient = httpClientFactory.Create();
-			// The response status is not checked before the body is deserialized.
-			var json = await (await httpClient.SendAsync(RefreshTokenRequest((string)tokensToRefresh.RefreshToken), cancellationToken).ConfigureAwait(false)).Content.ReadAsStringAsync().ConfigureAwait(false);
+			// The response status is checked before the body is deserialized.
+			using var response = await httpClient.SendAsync(RefreshTokenRequest((string)tokensToRefresh.RefreshToken), cancellationToken).ConfigureAwait(false);
+			response.EnsureSuccessStatusCode();
+			var json = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
 			var tokenResponse = JsonConvert.DeserializeObject<EntraTokenResponse>(json);
 			// The received time is taken from the clock after the response arrives, so the
 			// computed expiry errs on the early side.
