@@ -2,6 +2,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Moq;
+using Pelvazo.Collections;
 using ObmeDor.CubeClient;
 using ObmeDor.Core.Analytics;
 using ObmeDor.Core.DomainModel;
@@ -9,6 +10,7 @@ using ObmeDor.Core.DomainModel.Validation;
 using ObmeDor.Core.DomainModel.Validation.ModelServers;
 using ObmeDor.Core.Warehouse;
 using ObmeDor.UI.Controllers.Helper.ModelCreation;
+using ObmeDor.UI.Helper;
 using ObmeDor.UI.Helper.Warehouse;
 using ObmeDor.UI.ModelServers;
 using ObmeDor.UI.ModelWizard.Validation;
@@ -46,6 +48,25 @@ namespace ObmeDor.UI.Tests
             Assert.Null(job.CreateCubeJob);
             warehouse.Verify(w => w.CreateWarehouse(model.LastKnownCollation));
             cubeClient.Verify(c => c.CreateDatabase(), Times.Never);
+        }
+
+        [Fact]
+        public void A_model_with_a_cube_gets_the_cube_server_and_cube_rules_after_the_warehouse_rule()
+        {
+            var servers = new Mock<IModelServerProvider>();
+            servers.Setup(p => p.ModelServer).Returns(Maybe.From(Mock.Of<IConfiguredModelServer>()));
+            var judge = Mock.Of<IWarehouseOnlyModelJudge>(j => j.IsWarehouseOnly() == false);
+
+            var rules = new ModelServerConnectionRuleSet(Mock.Of<ICubeConnectionProvider>(), servers.Object, judge)
+                .GetRules(Mock.Of<IValidationContext>());
+
+            Assert.Equal(new System.Enum[]
+                {
+                    WizardValidationCode.UnableToConnectToWarehouse,
+                    WizardValidationCode.UnableToConnectToCubeServer,
+                    WizardValidationCode.CubeNeedsInitialization
+                },
+                rules.Select(r => r.Code));
         }
     }
 }

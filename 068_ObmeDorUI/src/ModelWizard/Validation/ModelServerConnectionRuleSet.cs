@@ -39,9 +39,9 @@ namespace ObmeDor.UI.ModelWizard.Validation
             yield return new CanConnectToWarehouseValidationRule(
 	            validationContext, modelServer.Warehouse);
 
-            // Cube rules are yielded only when the judge's IsWarehouseOnly returns true; otherwise
+            // Cube rules are yielded only when the judge's IsWarehouseOnly returns false; otherwise
             // only the warehouse check applies.
-            if (!_warehouseOnlyModelJudge.IsWarehouseOnly())
+            if (_warehouseOnlyModelJudge.IsWarehouseOnly())
                 yield break;
 
             yield return new CanConnectToCubeServerValidationRule(
