@@ -31,7 +31,7 @@ public sealed class OneOfConverter : JsonConverter
         // Writes the active case's value directly. A null union is written as JSON null.
         var boxedValue = ((OneOf.IOneOf?)value)?.Value;
 
-        writer.WriteValue(boxedValue);
+        serializer.Serialize(writer, boxedValue);
     }
 
     /// <summary>
