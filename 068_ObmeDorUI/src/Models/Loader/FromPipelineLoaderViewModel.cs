@@ -19,10 +19,9 @@ public class FromPipelineLoaderViewModel : LoaderViewModel
   }
 
   /// <summary>
-  /// When SourcePipeline is null, the null reaches the casts, so this getter relies on a source
-  /// pipeline being set.
+  /// When SourcePipeline is null, this getter yields Guid.Empty as no id.
   /// </summary>
-  public Guid SourcePipelineId => (Guid)(TypedGuid)loader.SourcePipeline?.Id;
+  public Guid SourcePipelineId => loader.SourcePipeline == null ? Guid.Empty : (Guid)(TypedGuid)loader.SourcePipeline.Id;
 
   public string? SourcePipelineName => loader.SourcePipeline?.Name;
 
