@@ -121,9 +121,9 @@ namespace ObmeDor.UI.Models.ModelProcess
             get => _dailySchedule.TimeZone.Id;
             set
             {
-                // An id unknown to the tz database yields null from GetZoneOrNull, and that null
-                // is stored.
-                _dailySchedule.TimeZone = DateTimeZoneProviders.Tzdb.GetZoneOrNull(value);
+                // An id unknown to the tz database makes the provider indexer throw, so no null
+                // zone is stored.
+                _dailySchedule.TimeZone = DateTimeZoneProviders.Tzdb[value];
                 _processConfig.LastModified = _clock.GetCurrentInstant();
             }
         }

@@ -68,8 +68,9 @@ namespace ObmeDor.UI.Models.ModelProcess
             get => _intervalSchedule.TimeZone.Id;
             set
             {
-                // An unknown zone id stores null.
-                _intervalSchedule.TimeZone = DateTimeZoneProviders.Tzdb.GetZoneOrNull(value);
+                // An id unknown to the tz database makes the provider indexer throw, so no null
+                // zone is stored.
+                _intervalSchedule.TimeZone = DateTimeZoneProviders.Tzdb[value];
                 _processConfig.LastModified = _clock.GetCurrentInstant();
             }
         }
