@@ -86,7 +86,7 @@ public class ProcessScheduleSummaryBuilder : IProcessScheduleSummaryBuilder
     /// </summary>
     string GetTime(LocalTime time)
     {
-        return time.ToString("hh\\:mm", cultureProvider.CultureSet.Formatting);
+        return time.ToString("HH\\:mm", cultureProvider.CultureSet.Formatting);
     }
 
     static PropertyNode SummarizeIsScheduled(bool isScheduled)
