@@ -199,6 +199,7 @@ class OutColumnViewModelFactory : IOutColumnViewModelFactory
 			// start and end) are matched by output id; ToDictionary throws if two of them share an
 			// id.
 			return CreatingOutputColumnSettings()
+				.Where(s => s != null)
 				.ToDictionary(s => s.OutputColumnId) //We don't need an order here as they should always be unique
 				.Get(column.Id)
 				.Safe(viewModelFactory.CreateCreatingOutputHistoryColumn);
