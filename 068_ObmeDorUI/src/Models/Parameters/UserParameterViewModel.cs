@@ -41,9 +41,13 @@ namespace ObmeDor.UI.Models.Parameters
         public DataType DataType
         {
             get => _userParameter.DataType.ToViewDataType();
-            // Only the type kind survives: a default domain type is created for it, so any extra
-            // detail of the previous type is replaced.
-            set => _userParameter.DataType = GetDomainDataTypeFromDataType(value);
+            // Only the type kind survives: when the kind changes, a default domain type is created
+            // for it, so any extra detail of the previous type is replaced.
+            set
+            {
+                if (!Equals(_userParameter.DataType.ToViewDataType(), value))
+                    _userParameter.DataType = GetDomainDataTypeFromDataType(value);
+            }
         }
 
         public string Name
