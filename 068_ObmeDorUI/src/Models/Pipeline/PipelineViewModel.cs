@@ -107,7 +107,7 @@ public class PipelineViewModel : ResourceViewModel<PipelineResource>
         set => _pipeline.OverrideMaterializationMode(value.ConvertByName<ObmeDor.Core.DomainModel.PipelineMaterializationMode>());
     }
 
-    public IEnumerable<string> Tags => _resourceTagsProvider.Tags(_modelResource.Properties);
+    public IEnumerable<string> Tags => _resourceTagsProvider.Tags(Resource.Properties);
 
     /// <summary>
     /// Reporting stays on while dimension or measure group analytics is enabled, so setting false
