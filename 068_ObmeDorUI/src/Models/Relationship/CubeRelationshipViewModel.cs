@@ -117,7 +117,7 @@ namespace ObmeDor.UI.Models.Relationship
             get => _relationship.HistoryRevisionInferenceColumn?.ColumnId?.Value;
             // Looks the column up in the owning pipeline's schema, so the id must name a column of
             // that pipeline.
-            set => _relationship.HistoryRevisionInferenceColumn = new LocalColumnReference(_pipeline.Schema[new ObmeDor.Core.Relational.ColumnId(value)]);
+            set => _relationship.HistoryRevisionInferenceColumn = value == null ? null : new LocalColumnReference(_pipeline.Schema[new ObmeDor.Core.Relational.ColumnId(value)]);
         }
 
         public string? HistoryRevisionInferenceColumnName => _relationship.HistoryRevisionInferenceColumn?.Name;
