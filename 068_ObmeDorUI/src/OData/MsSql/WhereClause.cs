@@ -156,7 +156,7 @@ namespace ObmeDor.UI.OData.MsSql
 				case Date date:
 					return new DateTime(date.Year, date.Month, date.Day);
 				case TimeOfDay timeOfDay:
-					return new TimeSpan(
+					return new TimeSpan(0,
 						timeOfDay.Hours, timeOfDay.Minutes, timeOfDay.Seconds,
 						(int) timeOfDay.Milliseconds);
 			}
@@ -169,11 +169,12 @@ namespace ObmeDor.UI.OData.MsSql
 			// Every binary expression is wrapped in parentheses, so nested and/or keep the
 			// precedence of the OData tree.
 			builder.Append("(");
+			var leftStart = builder.Length;
 			AppendQueryNode(builder, node.Left);
 
 			// contains, endswith and startswith already emit their own LIKE comparison, so a
-			// comparison such as "eq true" after them is appended with the ordinary operator and
-			// skips the null handling.
+			// comparison such as "eq true" after them compares a 1 or 0 made from that predicate
+			// with the ordinary operator and skips the null handling.
 			if (!IsMethodCall(node.Left))
 			{
 				var constantNode = GetConstantNode(node.Right);
@@ -199,6 +200,11 @@ namespace ObmeDor.UI.OData.MsSql
 			}
 			else
 			{
+				if (node.OperatorKind == BinaryOperatorKind.Equal || node.OperatorKind == BinaryOperatorKind.NotEqual)
+				{
+					builder.Insert(leftStart, "CASE WHEN ");
+					builder.Append(" THEN 1 ELSE 0 END");
+				}
 				builder.Append(" " + ToSqlOperator(node.OperatorKind) + " ");
 				AppendQueryNode(builder, node.Right);
 			}
@@ -244,11 +250,11 @@ namespace ObmeDor.UI.OData.MsSql
 					break;
 				case "indexof":
 					// CHARINDEX takes the text to find first, so the OData arguments are swapped.
-					builder.Append("CHARINDEX(");
+					builder.Append("(CHARINDEX(");
 					AppendQueryNode(builder, parameters[1]);
 					builder.Append(", ");
 					AppendQueryNode(builder, parameters[0]);
-					builder.Append(")");
+					builder.Append(") - 1)");
 					break;
 				case "trim":
 					builder.Append("LTRIM(RTRIM(");
@@ -280,15 +286,36 @@ namespace ObmeDor.UI.OData.MsSql
 					AppendQueryNode(builder, parameters[0]);
 					builder.Append(")");
 					break;
+				case "substring":
+					builder.Append("SUBSTRING(");
+					AppendQueryNode(builder, parameters[0]);
+					builder.Append(", ");
+					AppendQueryNode(builder, parameters[1]);
+					builder.Append(" + 1, ");
+					if (parameters.Count > 2)
+					{
+						AppendQueryNode(builder, parameters[2]);
+					}
+					else
+					{
+						builder.Append("DATALENGTH(");
+						AppendQueryNode(builder, parameters[0]);
+						builder.Append(")");
+					}
+					builder.Append(")");
+					break;
+				case "round":
+					builder.Append("ROUND(");
+					AppendQueryNode(builder, parameters[0]);
+					builder.Append(", 0)");
+					break;
 				case "tolower":
 				case "toupper":
 				case "ceiling":
 				case "year":
 				case "length":
 				case "concat":
-				case "substring":
 				case "month":
-				case "round":
 				case "floor":
 				case "day":
 				case "now":
@@ -391,8 +418,8 @@ namespace ObmeDor.UI.OData.MsSql
 					return "UPPER";
 				case "now":
 					return "GETUTCDATE";
-				// Names such as YEAR, MONTH, ROUND, FLOOR, CEILING, CONCAT and SUBSTRING are the
-				// same in SQL Server, so they are only upper-cased.
+				// Names such as YEAR, MONTH, FLOOR, CEILING and CONCAT are the same in SQL Server,
+				// so they are only upper-cased.
 				default:
 					// This is generally the same
 					return functionName.ToUpperInvariant();
