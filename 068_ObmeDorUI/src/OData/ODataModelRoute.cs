@@ -41,7 +41,7 @@ namespace ObmeDor.UI.OData
             var oDataPath = values.Get(ODataRouteConstants.ODataPath) as string;
             // The model properties in the route values take precedence over those stored on the
             // request.
-            var modelProperties = values.Get("ODataModelProperties") as ResourceProperties ?? request.Properties["ODataModelProperties"] as ResourceProperties;
+            var modelProperties = values.Get("ODataModelProperties") as ResourceProperties ?? request.Properties.Get("ODataModelProperties") as ResourceProperties;
             var path = GenerateLinkDirectly(modelProperties, oDataPath);
             // A null from direct generation hands the work to the standard OData link generation.
             return path ?? base.GetVirtualPath(request, values);
