@@ -28,7 +28,7 @@ public class ModelProcessWorkItemModule(IResourceOrganizationResolver organizati
         builder.RegisterInstance(new SpecifiedUserProvider(item.RunAs)).As<IUserProvider>();
         // Only a user with a profile has preferred cultures, so only then is Profile registered.
         // Without a profile the default culture set applies.
-        if (item.RunAs.HasProfile)
+        if (item.RunAs?.HasProfile == true)
         {
             builder.RegisterInstance(item.RunAs.Profile).As<Profile>();
             builder.RegisterInstance(new SpecificCultureProvider(culturePicker.PreferredCultures(item.RunAs.Profile.GetOptions(org.TypedId)))).As<ICultureProvider>();
