@@ -326,7 +326,7 @@ namespace ObmeDor.UI.Processing.RealTime
                 ClusterBackendIds: Array.Empty<DomainObjectId>(),
                 DoBackend: true,
                 Companies: companyId is null ? Array.Empty<CompanyValue>() : new List<CompanyValue>{new(companyId)},
-                SelectedCompaniesOnly: companyId is null,
+                SelectedCompaniesOnly: companyId is not null,
                 SelfSignal: false,
                 SaveResultSample: false
             );
