@@ -96,7 +96,7 @@ namespace ObmeDor.UI.Resources
             return new RecentActiveModelInformation
             {
 #pragma warning disable CS8629 // ok
-                LastProcessedTime = resource.LastProcessed.Value,
+                LastProcessedTime = resource.LastProcessed.GetValueOrDefault(),
 #pragma warning restore CS8629
                 Name = resource.Name.DefaultCultureValue,
                 DataSources = GetDataSources(resource),
