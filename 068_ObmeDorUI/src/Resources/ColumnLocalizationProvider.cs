@@ -17,14 +17,15 @@ namespace ObmeDor.UI.Resources
             if (pipelineAnalytics != null)
             {
                 // A pipeline with analytics but neither measure groups nor dimensions enabled
-                // contributes no texts. A null Analytics skips this check, but the lookup below
-                // still reads Analytics.
+                // contributes no texts. A null Analytics skips this check, and the lookup below
+                // then includes no column.
                 if (!pipelineAnalytics.MeasureGroupEnabled && !pipelineAnalytics.DimensionEnabled)
                     yield break;
             }
 
             // Columns without analytics settings are skipped.
-            if (pipeline.Analytics.ColumnAnalytics.TryGetValue(column.Id, out var columnAnalytics)
+            if (pipelineAnalytics != null
+                && pipeline.Analytics.ColumnAnalytics.TryGetValue(column.Id, out var columnAnalytics)
                 && IncludeColumn(pipeline.Analytics, columnAnalytics))
             {
                 foreach (var s in LocalizableStringsForColumn(pipeline, column))
