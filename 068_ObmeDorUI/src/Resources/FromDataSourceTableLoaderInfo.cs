@@ -21,5 +21,5 @@ public class FromDataSourceTableLoaderInfo : FromDataSourceLoaderInfo
     public VirtualTableId TableId => EncodedTableId.Safe(VirtualTableId.Parse);
 
     [XmlIgnore]
-    public IEnumerable<VirtualTableId> AdditionalSourceTablesExplicitTableSelection => EncodedAdditionalSourceTablesExplicitTableSelection.Select(VirtualTableId.Parse);
+    public IEnumerable<VirtualTableId> AdditionalSourceTablesExplicitTableSelection => (EncodedAdditionalSourceTablesExplicitTableSelection ?? Enumerable.Empty<string>()).Select(VirtualTableId.Parse);
 }
