@@ -74,7 +74,7 @@ public class ModelResource : ModellerResource<IModelState>, IModelResource, IMod
 		// This is hacky but necessary because IModelState is its own entity with its own name property. This syncs the two which need to be the same in the website.
 
 		// If the display name has changed then update the name
-		if( _lastSynchronizedDomainName != Data.Name.Display.DefaultCultureValue ) {
+		if( _lastSynchronizedDomainName != Data.Name.Display?.DefaultCultureValue ) {
 			Name = Data.Name.Display;
 		} else {
 			// Otherwise the name has changed, so update the Domain Model
@@ -90,7 +90,7 @@ public class ModelResource : ModellerResource<IModelState>, IModelResource, IMod
 		} else {
 			// Cloned so the domain model and the resource don't end up sharing one description
 			// instance.
-			Data.Description = Description.Clone();
+			Data.Description = Description?.Clone();
 		}
 		// Recorded after the copy for the same reason as the name, so an unchanged description is
 		// not taken as a domain-side edit.

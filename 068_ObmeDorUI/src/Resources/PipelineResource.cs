@@ -89,7 +89,7 @@ namespace ObmeDor.UI.Resources
 			if (_lastSynchronizedDomainDescription != Data.Description?.DefaultCultureValue)
 				Description = Data.Description;
 			else
-				Data.Description = Description.Clone();
+				Data.Description = Description?.Clone();
 			_lastSynchronizedDomainDescription = Data.Description?.DefaultCultureValue;
 		}
 
