@@ -79,8 +79,8 @@ namespace ObmeDor.UI.Resources
 		/// </summary>
 		private void SynchronizeNameAndDescription()
 		{
-			// Unlike line 72, Display is dereferenced without a null check here.
-			if (_lastSynchronizedDomainName != Data.Name.Display.DefaultCultureValue)
+			// Display may be null here, as in OnDeserializeJson.
+			if (_lastSynchronizedDomainName != Data.Name.Display?.DefaultCultureValue)
 				Name = Data.Name.Display;
 			else
 				Data.Name = Data.Name.CloneAndSet(Name);
