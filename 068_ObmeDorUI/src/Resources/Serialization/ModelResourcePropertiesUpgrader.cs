@@ -116,9 +116,10 @@ namespace ObmeDor.UI.Resources.Serialization
             Guid modelResourceId = Guid.Parse(resourcePropertiesElement.Attribute("Id").Value);
             JsonObject json = _jsonObjectSerializer.Deserialize(jsonElement.Value);
 
-            // The action changes the XML and JSON in place; the JSON is not serialized back into
+            // The action changes the XML and JSON in place; the JSON is then serialized back into
             // JsonString here.
             action(modelResourceId, modelResourcePropertiesElement, json);
+            jsonElement.Value = _jsonObjectSerializer.Serialize(json);
 
             return new ResourceUpgradeResult(resourceXml);
         }
