@@ -90,9 +90,10 @@ namespace ObmeDor.UI.Resources.Serialization
             Guid modelResourceId = Guid.Parse(resourcePropertiesElement.Attribute("Id").Value);
             JsonObject json = _jsonObjectSerializer.Deserialize(jsonElement.Value);
 
-            // The derived class edits the XML and JSON in place; the deserialized JSON is not
+            // The derived class edits the XML and JSON in place; the edited JSON is then
             // written back to JsonString in this method.
             Upgrade(modelResourceId, pipelineResourcePropertiesElement, json);
+            jsonElement.Value = _jsonObjectSerializer.Serialize(json);
 
             return new ResourceUpgradeResult(resourceXml);
         }
