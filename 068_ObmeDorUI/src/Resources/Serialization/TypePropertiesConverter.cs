@@ -146,11 +146,11 @@ namespace ObmeDor.UI.Resources.Serialization
                 return null;
             }
 
-            if (property.PropertyType.IsEnum)
+            if (GetConversionType(property.PropertyType).IsEnum)
             {
                 // Enums are stored by name, so reordering or renumbering members keeps stored data
                 // readable but renaming one does not; a value with no named member yields null.
-                return Enum.GetName(property.PropertyType, value);
+                return Enum.GetName(GetConversionType(property.PropertyType), value);
             }
 
             if (IsGuidOrSubclass(property))
@@ -189,7 +189,8 @@ namespace ObmeDor.UI.Resources.Serialization
 
         private static bool IsGuidOrSubclass(PropertyInfo property)
         {
-            return property.PropertyType == typeof(Guid) || property.PropertyType.IsSubclassOf(typeof(Guid));
+            var type = GetConversionType(property.PropertyType);
+            return type == typeof(Guid) || type.IsSubclassOf(typeof(Guid));
         }
 
         private static void SetPropertiesOnDomainModel(
@@ -234,11 +235,11 @@ namespace ObmeDor.UI.Resources.Serialization
                 return null;
             }
 
-            if (property.PropertyType.IsEnum)
+            if (GetConversionType(property.PropertyType).IsEnum)
             {
                 // Mirrors the write side: the value must be the enum member name as a string, or
                 // the cast or parse throws.
-                return Enum.Parse(property.PropertyType, (string)value);
+                return Enum.Parse(GetConversionType(property.PropertyType), (string)value);
             }
 
             if (IsGuidOrSubclass(property))
