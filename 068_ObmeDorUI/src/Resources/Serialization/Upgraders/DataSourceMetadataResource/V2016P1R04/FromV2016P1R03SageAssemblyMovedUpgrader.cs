@@ -43,11 +43,11 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.DataSourceMetadataResourc
                 // The match is on a substring, so names that wrap a mapped type, such as generic
                 // arguments inside $type, are rewritten too.
                 if (typeName != null && typeName.Contains(renameMapping.Key))
-                    json["$type"] = typeName.Replace(renameMapping.Key, renameMapping.Value);
+                    json["$type"] = typeName = typeName.Replace(renameMapping.Key, renameMapping.Value);
                 // Each key ends in the old assembly name and each value ends in SageX3Common, so a
                 // value never contains a key and can never be matched and rewritten again.
                 if (assemblyName != null && assemblyName.Contains(renameMapping.Key))
-                    json["AssemblyQualifiedName"] = assemblyName.Replace(renameMapping.Key, renameMapping.Value);
+                    json["AssemblyQualifiedName"] = assemblyName = assemblyName.Replace(renameMapping.Key, renameMapping.Value);
             }
         }
 
