@@ -47,10 +47,11 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders
             // id throws here.
             var pipelineId = Guid.Parse(propertiesElement.Attribute("Id").Value);
 
-            // The parsed object is not written back into the XML here, so subclasses only change
-            // the JSON object passed to them.
+            // Subclasses change the JSON object passed to them; it is written back into the XML
+            // afterwards.
             var json = jsonStringElement.Value.ParseJsonObject();
             Upgrade(pipelineId, legacyPipelineProperties, json);
+            jsonStringElement.Value = json.ToString();
 
             return new ResourceUpgradeResult(resourceXml);
         }
