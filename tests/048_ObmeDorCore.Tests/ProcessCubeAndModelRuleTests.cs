@@ -22,6 +22,7 @@ using ObmeDor.Core.IncrementalLoad;
 using ObmeDor.Core.Jobs;
 using ObmeDor.Core.Relational;
 using ObmeDor.Core.Warehouse;
+using ObmeDor.CubeClient;
 using Serilog.Core;
 using Xunit;
 
@@ -79,6 +80,22 @@ namespace ObmeDor.Core.Tests
             Assert.False(VersionRule(WarehouseOwnershipStatus.CanOwn, "1.5").Validate());
             Assert.Equal(ValidationCode.WarehouseNeedsUpgrade, VersionRule(WarehouseOwnershipStatus.CanOwn, "1.5").Code);
             Assert.Null(VersionRule(WarehouseOwnershipStatus.Occupied, "1.5").Validate());
+        }
+
+        [Fact]
+        public void TheCubeNameRulePassesACubeOfThisModelAndFailsAnotherModels()
+        {
+            var model = Mock.Of<IReadOnlyModel>();
+            var executor = new Mock<ICubeCommandExecutor>();
+            var rules = new CubeUsageRuleSet(model, Mock.Of<IModelConnectionProvider>(c => c.ModelServer == Mock.Of<ObmeDor.Core.ModelServers.ILegacyModelServer>()),
+                Mock.Of<ObmeDor.Core.DomainModel.Validation.ModelServers.ICubeServerRuleSet>(),
+                Mock.Of<ICubeConnectionProvider>(p => p.CreateCommandExecutor(model) == executor.Object), Mock.Of<IWarehouseOnlyModelJudge>());
+            var rule = rules.Rules.First(r => ValidationCode.CubeNameUsedByAnotherModel.Equals(r.Code));
+
+            executor.Setup(e => e.CheckCubeStatus()).Returns(CubeStatus.Owned);
+            Assert.True(rule.Validate());
+            executor.Setup(e => e.CheckCubeStatus()).Returns(CubeStatus.Unowned);
+            Assert.False(rule.Validate());
         }
 
         [Fact]
