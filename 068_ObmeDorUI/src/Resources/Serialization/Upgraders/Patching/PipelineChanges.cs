@@ -40,7 +40,7 @@ public class PipelineChanges
         // Per-step lookups and calculations are compared only when both versions have the same
         // step ids in the same order; a reorder, insert or removal returns just the hierarchy and
         // relationship additions.
-        if (!previous.Steps.Select(s => s.Id).SequenceEqual(updated.Steps.Select(s => s.Id)))
+        if (!previous.Steps.Select(s => s.Id).SequenceEqual(updated.Steps.Select(s => s.Id)) || !updated.Steps.Any())
             return patch;
 
         // One schema, built from the last updated step, is used to check the output columns of
@@ -136,7 +136,7 @@ public class PipelineChanges
     private IPipelineTableSchema GetSchema(IPipelineState pipelineState)
     {
         // Throws InvalidOperationException on a pipeline with no steps; CalculateChanges only gets
-        // here when the step id lists are equal.
+        // here when the step id lists are equal and not empty.
         return GetSchema(pipelineState.Steps.Last());
     }
 
