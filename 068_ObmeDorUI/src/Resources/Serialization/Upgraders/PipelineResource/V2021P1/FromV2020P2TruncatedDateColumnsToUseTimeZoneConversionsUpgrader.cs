@@ -60,7 +60,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.PipelineResource.V2021P1
 		/// </summary>
 		static bool PipelineHasSourceTimeZoneParameter(JsonObject pipeline)
 		{
-			var loaderType = pipeline.SafeValueAs<JsonObject>("Loader").ValueAs<string>("$type");
+			var loaderType = pipeline.SafeValueAs<JsonObject>("Loader")?.ValueAs<string>("$type");
 			return !loaderType.IsNullOrEmpty() &&
 				loaderType != "ObmeDor.SerializationModel.SFromWarehouseQueryLoader, ObmeDor.SerializationModel" &&
 				loaderType != "ObmeDor.SerializationModel.SFromDateSettingsLoader, ObmeDor.SerializationModel";
