@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 using Autofac.AttributeExtensions;
@@ -38,9 +39,12 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.System
             // the caller.
             if (t.Type == JTokenType.Null) return null;
             // User is optional, so the display name may be null.
-            var authenticatedUser = t["User"]?.Value<string>("DisplayName");
+            var authenticatedUser = t["User"]?.Type == JTokenType.Null
+                ? null
+                : t["User"]?.Value<string>("DisplayName");
             var authenticationId = Guid.Parse(t.Value<string>("AuthenticationId")!);
-            var authorizedTime = DateTimeOffset.Parse(t.Value<string>("AuthorizedTime")!);
+            var authorizedTime = DateTimeOffset.Parse(t.Value<string>("AuthorizedTime")!,
+                CultureInfo.InvariantCulture);
             var tokens = t["Tokens"]!;
             var accessToken = tokens.Value<string>("AccessToken");
             var refreshToken = tokens.Value<string>("RefreshToken");
@@ -49,7 +53,8 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.System
             var accessTokenExpiresIn = tokens.Value<int>("AccessTokenExpiresInSeconds");
             var refreshTokenExpiresInSeconds = tokens.Value<int?>("RefreshTokenExpiresInSeconds");
             // The times must parse as DateTimeOffset, or the whole upgrade fails.
-            var receivedTime = DateTimeOffset.Parse(tokens.Value<string>("ReceivedTime")!);
+            var receivedTime = DateTimeOffset.Parse(tokens.Value<string>("ReceivedTime")!,
+                CultureInfo.InvariantCulture);
             return new AuthorizedTokens(authenticatedUser, authenticationId, authorizedTime,
                 accessToken, refreshToken, accessTokenExpiresIn, refreshTokenExpiresInSeconds, receivedTime);
         }
