@@ -59,9 +59,9 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R17
         private IDependencyWrapper ComputeTestConnectionTriggerSettingSummary(JsonObject json)
         {
             var s = GetSettings(json);                       
-            // The summary header uses this upgrader's own type name, so the first line reads
-            // "Type: FromV2016P0R16PostgreSqlDataSourceLastConnectionTestUpgrader".
-            var postgreSqlDataSource = new NonPrimitiveDependencyWrapper(GetType());
+            // The summary header uses the data source's own type name, so the first line reads
+            // "Type: PostgreSqlDataSource".
+            var postgreSqlDataSource = new NonPrimitiveDependencyWrapper("PostgreSqlDataSource");
 
             // Dependencies are added in a fixed order and the summary lists them in that order.
             // Each of the four keys must be present in Settings, or the indexer throws.
@@ -91,11 +91,11 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R17
         private class NonPrimitiveDependencyWrapper : IDependencyWrapper
         {
             private readonly IDictionary<string, IEnumerable<IDependencyWrapper>> _dependencies;
-            private readonly Type _type;
+            private readonly string _typeName;
 
-            public NonPrimitiveDependencyWrapper(Type type)
+            public NonPrimitiveDependencyWrapper(string typeName)
             {
-                _type = type;
+                _typeName = typeName;
                 _dependencies = new Dictionary<string, IEnumerable<IDependencyWrapper>>();
             }
 
@@ -114,7 +114,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R17
                 // Each dependency block is indented one level under the Type line. The value lines
                 // are indented once more under their name, for example "Type: X", then "Host:"
                 // indented one level, then the host value indented two.
-                return "Type: " + _type.Name + Environment.NewLine +
+                return "Type: " + _typeName + Environment.NewLine +
                        _dependencies.Select(d => GetDependentSummary(d).IndentAllLines(1)).Join(Environment.NewLine);
             }
 
