@@ -60,7 +60,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R58
             // whatever SafeValueAs<int> returns.
             yield return new DataSourceSetting(CaptionLanguageKey, GetIntValueSafe("CaptionLanguage", typeProperties) ?? 1033);
             yield return new DataSourceSetting(PrimaryCompanyKey, GetStringValueSafe(PrimaryCompanyKey, typeProperties) ?? string.Empty);
-            yield return new DataSourceSetting(SelectedCompaniesKey, GetJsonObject(SelectedCompaniesKey, typeProperties).CloneAndClearIds());
+            yield return new DataSourceSetting(SelectedCompaniesKey, GetJsonObject(SelectedCompaniesKey, typeProperties)?.CloneAndClearIds());
             yield return new DataSourceSetting(VersionKey, GetStringValueSafe(VersionKey, typeProperties) ?? "Unknown");
             // This value is read from inside the DatabaseProperties object rather than from a
             // top-level property.
@@ -71,15 +71,15 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R58
 
         private static IEnumerable<DataSourceSetting> MsSqlConnectionInfoSettings(JsonObject connectionInfo)
         {
-            yield return new DataSourceSetting(ServerKey, connectionInfo.SafeValueAs<string>(ServerKey) ?? string.Empty);
-            yield return new DataSourceSetting(UserNameKey, connectionInfo.SafeValueAs<string>(UserNameKey) ?? string.Empty);
+            yield return new DataSourceSetting(ServerKey, connectionInfo?.SafeValueAs<string>(ServerKey) ?? string.Empty);
+            yield return new DataSourceSetting(UserNameKey, connectionInfo?.SafeValueAs<string>(UserNameKey) ?? string.Empty);
             // The password comes from the nested EncryptedValue field, not a plain string; when it
             // is absent, a fixed fallback value is written instead.
-            yield return new DataSourceSetting(PasswordKey, connectionInfo.SafeValueAs<JsonObject>(PasswordKey)?.SafeValueAs<string>("EncryptedValue") ?? "q0CNixs9dFDSQgxeEqfAYA46vSCInsOv");
+            yield return new DataSourceSetting(PasswordKey, connectionInfo?.SafeValueAs<JsonObject>(PasswordKey)?.SafeValueAs<string>("EncryptedValue") ?? "q0CNixs9dFDSQgxeEqfAYA46vSCInsOv");
             // A missing authentication mode falls back to "Windows".
-            yield return new DataSourceSetting(AuthenticationKey, connectionInfo.SafeValueAs<string>(AuthenticationKey) ?? "Windows");
-            yield return new DataSourceSetting(DatabaseKey, connectionInfo.SafeValueAs<string>(DatabaseKey) ?? string.Empty);
-            yield return new DataSourceSetting(SetupCommandsKey, connectionInfo.SafeValueAs<string>(SetupCommandsKey) ?? string.Empty);
+            yield return new DataSourceSetting(AuthenticationKey, connectionInfo?.SafeValueAs<string>(AuthenticationKey) ?? "Windows");
+            yield return new DataSourceSetting(DatabaseKey, connectionInfo?.SafeValueAs<string>(DatabaseKey) ?? string.Empty);
+            yield return new DataSourceSetting(SetupCommandsKey, connectionInfo?.SafeValueAs<string>(SetupCommandsKey) ?? string.Empty);
         }
 
         private static string GetStringValueSafe(string key, IReadOnlyList<JsonObject> typeProperties)
