@@ -141,7 +141,7 @@ public class ModelSummaryBuilder
             new PropertyRowNode(ModelText.DeploymentType, new ValueNode(GetDeploymentType(model).GetLocalized())),
             new PropertyRowNode(ModellerText.Database_DatabaseName, new StringNode(model.DatabaseName)),
             new PropertyRowNode(ModelText.ODataEnabled_Summary, new BooleanNode(model.EnableOData)),
-            new PropertyRowNode(ModelCollationText.Collation, new StringNode(collationFormatter.FormatCollation(model.LastKnownCollation))),
+            new PropertyRowNode(ModelCollationText.Collation, new StringNode(collationFormatter?.FormatCollation(model.LastKnownCollation) ?? string.Empty)),
             new PropertyRowNode(
                 caption: ModelText.MaxParallelMaterializeSource,
                 new StringNode(model.ProcessOptions.MaxParallelMaterializeSource.ToString(CurrentCultures.Formatting))),
