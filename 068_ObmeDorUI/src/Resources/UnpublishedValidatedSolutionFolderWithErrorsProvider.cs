@@ -279,11 +279,11 @@ public class UnpublishedValidatedSolutionFolderWithErrorsProvider : IValidatedSo
         // The target model counts as a member, so an additional pipeline from the target model
         // itself is caught, as are two additional pipelines from the same published model. One
         // error is raised for each repeated id.
-        return new[] { (IModelResourceBase)primary }.Concat(additionalModels)
-            .GroupBy(m => m.Id)
+        return new[] { ((IModelResourceBase)primary, primary.Data.Id) }.Concat(additionalModels.Select(m => ((IModelResourceBase)m, m.Data.Id)))
+            .GroupBy(m => m.Item2)
             .TraverseResultAEnumerable(
                 g => g.Count() > 1
-                    ? Error<Unit>(new MergingWithinModel(validatedMerges, mergeResource, g.First()))
+                    ? Error<Unit>(new MergingWithinModel(validatedMerges, mergeResource, g.First().Item1))
                     : Unit.Default)
             .Select(_ => Unit.Default);
     }
