@@ -15,10 +15,12 @@ namespace ObmeDor.Warehouse
     {
         public static TokenListParser<QueryToken, string[]> Instance { get; set; }
         /// <summary>
-        /// This static is read by the parameter parser. ParseQuery sets it before each parse, so
-        /// two threads parsing at once can see each other's mapping.
+        /// This static is read by the parameter parser. ParseQuery sets it and parses under a
+        /// lock, so concurrent ParseQuery calls do not see each other's mapping.
         /// </summary>
         public static ImmutableDictionary<string, string> ParameterMapping { get; set; }
+
+        private static readonly object ParseLock = new object();
 
         static QueryParser()
         {
@@ -46,11 +48,14 @@ namespace ObmeDor.Warehouse
             ImmutableDictionary<string, string> parameterMapping)
         {
             var sqlTextTokenList = QueryTokenizer.Instance.Tokenize(query);
-            ParameterMapping = parameterMapping;
-            ValidateParametersUsed(sqlTextTokenList, parameterMapping);
-            // Tokenizing comes first so the unused-parameter check can run before any output is
-            // built.
-            return Instance.Parse(sqlTextTokenList).Join("");
+            lock (ParseLock)
+            {
+                ParameterMapping = parameterMapping;
+                ValidateParametersUsed(sqlTextTokenList, parameterMapping);
+                // Tokenizing comes first so the unused-parameter check can run before any output is
+                // built.
+                return Instance.Parse(sqlTextTokenList).Join("");
+            }
         }
 
         private static void ValidateParametersUsed(TokenList<QueryToken> parameterTokens,
