@@ -28,8 +28,8 @@ namespace ObmeDor.Warehouse {
         }
 
         /// <summary>
-        /// Integer and numeric values use the current culture's ToString; under a culture with a
-        /// comma decimal separator, a decimal would render as 1,5.
+        /// Integer values use the current culture's ToString; numeric values use the invariant
+        /// culture, so a decimal renders as 1.5 under any culture.
         /// </summary>
         private static string FormatIntegerValue(object value) => value.ToString();
 
@@ -39,7 +39,7 @@ namespace ObmeDor.Warehouse {
 
         private static string FormatDateValue(object value) => FormatDate((DateTime)value);
 
-        private static string FormatNumericValue(object value) => value.ToString();
+        private static string FormatNumericValue(object value) => Convert.ToString(value, CultureInfo.InvariantCulture);
 
         private static string FormatBinaryValue(object value) => FormatBinary((byte[])value);
 
