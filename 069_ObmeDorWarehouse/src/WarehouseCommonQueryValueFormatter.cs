@@ -53,7 +53,7 @@ namespace ObmeDor.Warehouse
 
         private static string FormatNumericValue(object value)
         {
-            return value.ToString();
+            return Convert.ToString(value, CultureInfo.InvariantCulture);
         }
 
         private static string FormatBinaryValue(object value)
