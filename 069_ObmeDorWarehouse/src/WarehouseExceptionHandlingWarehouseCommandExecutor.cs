@@ -287,7 +287,8 @@ namespace ObmeDor.Warehouse
 
         public long IncrementalAdd(ITableId table, ITableId adds, WarehouseTableSchema tableSchema, WarehouseTimeStamp timestamp, ILogger logger, System.Threading.CancellationToken cancellationToken)
         {
-            return _wrapped.IncrementalAdd(table, adds, tableSchema, timestamp, logger, cancellationToken);
+            return _strategy.TryExecute(() =>
+                _wrapped.IncrementalAdd(table, adds, tableSchema, timestamp, logger, cancellationToken));
         }
 
         /// <summary>
