@@ -760,7 +760,23 @@ namespace ObmeDor.Warehouse
 
         private static bool IsSurroundedByParentheses(string value)
         {
-            return value.StartsWith("(") && value.EndsWith(")");
+            if (!(value.StartsWith("(") && value.EndsWith(")")))
+                return false;
+
+            // The opening parenthesis must be closed only by the last character.
+            var depth = 0;
+            for (var i = 0; i < value.Length; i++)
+            {
+                if (value[i] == '(')
+                    depth++;
+                else if (value[i] == ')')
+                {
+                    depth--;
+                    if (depth == 0 && i < value.Length - 1)
+                        return false;
+                }
+            }
+            return true;
         }
 
         public string GenerateSql(QCast sqlCast)
