@@ -38,9 +38,14 @@ namespace ObmeDor.Warehouse.AzureSql
 
         public void ClearDriverPool()
         {
-            // ClearPool finds the pool by connection string, so this must build exactly the string
-            // OpenConnection uses.
+            // ClearPool finds the pool by connection string and access token, so this must build exactly
+            // the string and token OpenConnection uses.
             using var connection = new SqlConnection(ConnectionString());
+            var accessToken = _accessTokenProvider.GetAccessToken(_connectionInfo.ServerConnectionInfo);
+            if (accessToken != null)
+            {
+                connection.AccessToken = accessToken;
+            }
             SqlConnection.ClearPool(connection);
         }
 
