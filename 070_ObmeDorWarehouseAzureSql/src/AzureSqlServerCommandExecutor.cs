@@ -112,7 +112,7 @@ public class AzureSqlServerCommandExecutor : IAzureSqlServerCommandExecutor
             case AzureSqlWarehouseDatabaseType.GeneralPurpose2:
                 return $@"CREATE DATABASE {this.querySqlGenerator.GenerateSql(databaseName)} COLLATE {collationName} (MAXSIZE = {maxSize} GB, EDITION = 'GeneralPurpose', SERVICE_OBJECTIVE = 'GP_Gen5_2' ) WITH CATALOG_COLLATION = DATABASE_DEFAULT";
             case AzureSqlWarehouseDatabaseType.GeneralPurpose4:
-                return $@"CREATE DATABASE {this.querySqlGenerator.GenerateSql(databaseName)} COLLATE {collationName} (MAXSIZE = {maxSize} GB, EDITION = 'GeneralPurpose', SERVICE_OBJECTIVE = 'GP_S_Gen5_4' ) WITH CATALOG_COLLATION = DATABASE_DEFAULT";
+                return $@"CREATE DATABASE {this.querySqlGenerator.GenerateSql(databaseName)} COLLATE {collationName} (MAXSIZE = {maxSize} GB, EDITION = 'GeneralPurpose', SERVICE_OBJECTIVE = 'GP_Gen5_4' ) WITH CATALOG_COLLATION = DATABASE_DEFAULT";
             case AzureSqlWarehouseDatabaseType.ElasticPool:
                 // Any closing bracket in the pool name is doubled so the name stays inside the
                 // bracket quoting. If the name is null it becomes empty brackets.
