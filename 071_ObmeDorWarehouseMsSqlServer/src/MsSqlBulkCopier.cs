@@ -65,7 +65,7 @@ namespace ObmeDor.Warehouse.MsSqlServer
                     catch(SqlException exception)
                     {
                         // Microsoft recommends that transient errors like "connection reset" also retry the entire batch - so we add this to the existing retries
-                        if (exception.ErrorCode == MsSqlServerErrorCodes.TimeoutExpired &&
+                        if (exception.Number == MsSqlServerErrorCodes.TimeoutExpired &&
                             exception.StackTrace.Contains("System.Data.SqlClient.SqlBulkCopy.CommitTransaction()"))
                         {
                             // Only a timeout raised while a batch was being committed is marked as
