@@ -101,7 +101,7 @@ namespace ObmeDor.Warehouse.MsSqlServer
         }
 
         /// <summary>
-        /// Here the recorded connect timeout is never applied.
+        /// Here the recorded connect timeout is applied.
         /// </summary>
         private string BuildConnectionStringForTabular()
         {
@@ -109,6 +109,7 @@ namespace ObmeDor.Warehouse.MsSqlServer
 
             SetAuthentication(builder);
             SetDatabaseName(builder);
+            SetConnectTimeout(builder);
             SetApplicationName(builder);
             SetTypeSystemVersion(builder);
 
