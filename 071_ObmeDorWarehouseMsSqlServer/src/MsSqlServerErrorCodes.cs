@@ -259,6 +259,7 @@ namespace ObmeDor.Warehouse.MsSqlServer
                 // after a clash, such as two runs creating the same object.
                 yield return ObjectAlreadyExists;
                 yield return BufferLatchTimeout;
+                yield return DatabaseNotCurrentlyAvailableRetryLater;
                 yield return TimeoutExpired;
                 yield return ErrorProcessingRequestTryAgain;
                 yield return ExistingConnectionForciblyClosedByRemoteHost;
@@ -272,8 +273,6 @@ namespace ObmeDor.Warehouse.MsSqlServer
         {
             get
             {
-                // Despite its message, database unavailable is never retried here.
-                yield return DatabaseNotCurrentlyAvailableRetryLater;
                 yield return DataConversionError;
                 yield return QueryIdentifiersLimitExceeded;
                 yield return RowSizeExceeded;
