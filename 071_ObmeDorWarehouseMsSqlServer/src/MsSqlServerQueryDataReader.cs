@@ -97,9 +97,9 @@ namespace ObmeDor.Warehouse.MsSqlServer
                 }
 
                 var columnName = row["ColumnName"].ToString();
-                // The ordinal is looked up by the raw name, while the stored name has its control
+                // The ordinal is taken from the schema row, while the stored name has its control
                 // characters removed.
-                yield return new Column(columnName.RemoveControlCharacters(), dataType, reader.GetOrdinal(columnName),
+                yield return new Column(columnName.RemoveControlCharacters(), dataType, (int)row["ColumnOrdinal"],
                     sqlDataTypeName);
             }
         }
