@@ -123,15 +123,17 @@ EXEC(@sql);";
             var setSingleUserScript = $"ALTER DATABASE {_querySqlGenerator.GenerateSql(databaseName)} SET " +
                                       "SINGLE_USER WITH ROLLBACK IMMEDIATE;";
             _serverQueryExecutor.ExecuteNonQuery(setSingleUserScript);
+            var renamed = false;
             try
             {
                 _serverCommandExecutor.RenameDatabase(databaseName, newDatabaseName);
+                renamed = true;
             }
             finally
             {
-                // Uses the new name, so if the rename fails this targets a database that may not
-                // exist and can throw from the finally block, replacing the rename error.
-                var setMultiUserScript = $"ALTER DATABASE {_querySqlGenerator.GenerateSql(newDatabaseName)} " +
+                // Uses the new name only once the rename has succeeded, otherwise the original name.
+                var currentDatabaseName = renamed ? newDatabaseName : databaseName;
+                var setMultiUserScript = $"ALTER DATABASE {_querySqlGenerator.GenerateSql(currentDatabaseName)} " +
                                          "SET MULTI_USER;";
                 _serverQueryExecutor.ExecuteNonQuery(setMultiUserScript);
             }
