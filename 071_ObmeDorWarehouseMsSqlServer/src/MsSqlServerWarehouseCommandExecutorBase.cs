@@ -677,7 +677,7 @@ WHERE [TEMP]." + keys.First() + @" IS NULL";
             var dataColumns = schema.Columns
                 .Except(keyColumns)
                 .Where(c => !c.IsWarehouseModifiedTimeColumn() && !c.IsWarehouseCreatedTimeColumn() && !c.IsSourceTimestampColumn() && !columnsToExcludeFromTimestamp.Contains(new ColumnId(c.Name))).ToList();
-            var dataChangedCheck = dataColumns.Select(c => "[Target]." + SqlQueryGenerator.GenerateSql(c.Name) + " = [Existing]." + SqlQueryGenerator.GenerateSql(c.Name)).Join(" AND ");
+            var dataChangedCheck = dataColumns.Any() ? dataColumns.Select(c => "[Target]." + SqlQueryGenerator.GenerateSql(c.Name) + " = [Existing]." + SqlQueryGenerator.GenerateSql(c.Name)).Join(" AND ") : "1 = 1";
             var createdTimeName = SqlQueryGenerator.GenerateSql("Pelvazo_CreatedTime");
             var createdTimeMerge = schema.Columns.Any(c => c.IsWarehouseCreatedTimeColumn()) ? "[Target]." + createdTimeName + " = [Existing]." + createdTimeName : null;
             var modifiedTimeName = SqlQueryGenerator.GenerateSql("Pelvazo_Timestamp");
