@@ -136,7 +136,7 @@ namespace ObmeDor.Warehouse.MsSqlServer
 			var (diffUnitStr, divisionValue) = GetDifferenceDivisionParts(dateDiff.DifferenceUnits);
 			// Dividing by a literal formatted with F1 (86400.0) makes the result a fractional day
 			// count: 129600 seconds gives 1.5.
-			return $"DATEDIFF({diffUnitStr}, {dateDiff.StartDateExpression.GenerateSql(this)}, {dateDiff.EndDateExpression.GenerateSql(this)}) / {divisionValue:F1}"; // Division to ensure floating point result
+			return $"DATEDIFF({diffUnitStr}, {dateDiff.StartDateExpression.GenerateSql(this)}, {dateDiff.EndDateExpression.GenerateSql(this)}) / {divisionValue.ToString("F1", System.Globalization.CultureInfo.InvariantCulture)}"; // Division to ensure floating point result
 		}
 
 		/// <summary>
