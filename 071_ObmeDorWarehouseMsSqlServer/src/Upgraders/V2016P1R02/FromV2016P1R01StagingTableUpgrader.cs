@@ -29,14 +29,13 @@ public class FromV2016P1R01StagingTableUpgrader : IWarehouseUpgrader
 
     private static Core.Relational.IDataTable GetStagingTablesForDataSourceTableLoader(IWarehouseCommandExecutor executor)
     {
-        // The LIKE pattern requires "_@_" after at least one character. Here "_" is a
-        // single-character wildcard, so this filter does not match exactly the same strings as the
-        // literal delimiter split in Parse.
+        // The LIKE pattern requires the "_@_" delimiter. Its "_" is bracketed so it matches
+        // literally, like the delimiter split in Parse.
         return executor.ExecuteTableQuery(new QTextQuery(
             @"SELECT [StagingSchemaName], [StagingTableName], [SourceTableId] FROM [Pelvazo].[PipelinePublishedStagingTables] 
 WHERE [DataSourceId] <> ''
     AND [SourceTableId] <> ''
-    AND [SourceTableId] NOT LIKE '_@_%' 
+    AND [SourceTableId] LIKE '%[_]@[_]%' 
     AND [StagingSchemaName] IS NOT NULL
     AND [StagingTableName] IS NOT NULL"), default);
     }
