@@ -130,8 +130,8 @@ namespace ObmeDor.Warehouse.MsSqlServer
                 // Rows that share a count form a run that begins at a non-null value, and
                 // first_value copies that value down the run. For example, revisions 3,2,1 with
                 // values null,'x',null get counts 0,1,1, so revision 1 receives 'x'. The WHERE
-                // keeps only partition 1, so only the latest non-null value is copied and older
-                // runs stay untouched.
+                // skips partition 0, so every run is filled and only rows newer than the latest
+                // non-null value stay untouched.
                 return $@"
 MERGE INTO {historyTable} AS TARGET
 USING (SELECT {keys}, {revision}, first_value({column}) over(partition by {keys}, ValuePartitions order by {revision} desc RANGE UNBOUNDED PRECEDING) as BackfillValue
@@ -139,7 +139,7 @@ USING (SELECT {keys}, {revision}, first_value({column}) over(partition by {keys}
         SELECT {keys}, {revision}, {column}, SUM(IIF({column} is null, 0, 1)) over (partition by {keys} order by {revision} desc) as ValuePartitions
         FROM {historyTable}
     ) T
-    WHERE ValuePartitions = 1) AS SOURCE 
+    WHERE ValuePartitions > 0) AS SOURCE 
 ON {KeysAreEqual("TARGET", "SOURCE")} AND TARGET.{revision} = SOURCE.{revision}
 WHEN MATCHED THEN   
     UPDATE SET {column} = SOURCE.BackfillValue;";
@@ -354,9 +354,10 @@ FROM ({4}) AS SOURCE
 LEFT OUTER JOIN {0} HISTORY
 ON ({5})
 WHERE HISTORY.{6} = @processTime
-   OR HISTORY.{3} IS NULL";
+   OR HISTORY.{3} IS NULL
+   OR (HISTORY.{6} IS NOT NULL AND HISTORY.{3} = (SELECT MAX([H_Max].{3}) FROM {0} [H_Max] WHERE {7}))";
 
-            return string.Format(sql, table, string.Join(", ", columns), SelectKeysAndTrackedColumns("SOURCE"), revision, fromSql.GenerateSelectSourceSql(_sqlGenerator), KeysAreEqual("SOURCE", "HISTORY"), revisionEnd);
+            return string.Format(sql, table, string.Join(", ", columns), SelectKeysAndTrackedColumns("SOURCE"), revision, fromSql.GenerateSelectSourceSql(_sqlGenerator), KeysAreEqual("SOURCE", "HISTORY"), revisionEnd, KeysAreEqual("[H_Max]", "HISTORY"));
         }
         #endregion
 
