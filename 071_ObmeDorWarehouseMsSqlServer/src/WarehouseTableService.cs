@@ -283,6 +283,7 @@ INNER JOIN sys.index_columns [IC] ON [IND].object_id = [IC].object_id and [IND].
 INNER JOIN sys.columns [COL] ON [IC].object_id = [COL].object_id and [IC].column_id = [COL].column_id
 WHERE [IND].is_primary_key = 0 
 AND [IND].type_desc <> N'CLUSTERED COLUMNSTORE'
+AND [IND].is_unique_constraint = 0
 AND OBJECT_SCHEMA_NAME([IND].object_id) = @schema 
 AND OBJECT_NAME([IND].object_id) = @table 
 AND [COL].name in ({columnNamesWithinClause.Join(", ")})";
