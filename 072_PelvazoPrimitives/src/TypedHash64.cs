@@ -4,7 +4,7 @@ using Newtonsoft.Json;
 namespace Pelvazo.Primitives
 {
     /// <summary>
-    /// Serialized in JSON through Hash64, which the writer is given as the value itself.
+    /// Serialized in JSON through Hash64, which the writer is given as its string form.
     /// </summary>
     [JsonConverter(typeof(TypedHash64Converter))]
     public abstract class TypedHash64 : IComparable
@@ -23,7 +23,7 @@ namespace Pelvazo.Primitives
                 var typedHash = value as TypedHash64;
                 if (typedHash != null)
                 {
-                    writer.WriteValue(typedHash.Value);
+                    writer.WriteValue(typedHash.Value.ToString());
                     return;
                 }
 
