@@ -229,33 +229,33 @@ namespace Pelvazo.Query.QueryParts
         }
 
         /// <summary>
-        /// Same dictionary as Fields, exposed for code use. Its lookups throw if DefaultField names
-        /// a key that is absent.
+        /// Same dictionary as Fields, exposed for code use. Its indexer throws for a key that is
+        /// absent.
         /// </summary>
         [XmlIgnore]
         public IDictionary<string, ExpressionTemplateField> TemplateFields => _fields;
 
         public FieldType DefaultFieldType
         {
-            // The null check only covers a key that is present with a null value; a DefaultField
-            // missing from the dictionary throws KeyNotFoundException.
-            get => !DefaultField.IsNotEmpty() || TemplateFields[DefaultField] == null ? FieldType.None : TemplateFields[DefaultField].FieldType;
+            // A DefaultField that is missing from the dictionary, or present with a null value,
+            // gives FieldType.None.
+            get => !DefaultField.IsNotEmpty() || TemplateFields.Get(DefaultField) == null ? FieldType.None : TemplateFields.Get(DefaultField).FieldType;
             [ForXmlSerializationOnly]
             set { }
         }
 
-        public LocalizableString DefaultFieldName => !DefaultField.IsNotEmpty() || TemplateFields[DefaultField] == null ? LocalizableString.Empty : TemplateFields[DefaultField].Name;
+        public LocalizableString DefaultFieldName => !DefaultField.IsNotEmpty() || TemplateFields.Get(DefaultField) == null ? LocalizableString.Empty : TemplateFields.Get(DefaultField).Name;
 
         public string DefaultFieldDimensionType
         {
-            get => !DefaultField.IsNotEmpty() || TemplateFields[DefaultField] == null ? string.Empty : TemplateFields[DefaultField].DimensionType;
+            get => !DefaultField.IsNotEmpty() || TemplateFields.Get(DefaultField) == null ? string.Empty : TemplateFields.Get(DefaultField).DimensionType;
             [ForXmlSerializationOnly]
             set { }
         }
 
         public bool SingleDimensionality
         {
-            get => DefaultField.IsNotEmpty() && (TemplateFields[DefaultField]?.SingleDimensionality ?? false);
+            get => DefaultField.IsNotEmpty() && (TemplateFields.Get(DefaultField)?.SingleDimensionality ?? false);
             [ForXmlSerializationOnly]
             set {}
         }
