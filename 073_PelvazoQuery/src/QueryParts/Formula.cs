@@ -148,13 +148,13 @@ namespace Pelvazo.Query.QueryParts
         }
 
         /// <summary>
-        /// Deep-copies each component through QueryPart.Clone. The copy always uses the
-        /// parameterless constructor, so Type and InfiniteRecursionProtectAxisFilter are not
-        /// carried over.
+        /// Deep-copies each component through QueryPart.Clone. Type and
+        /// InfiniteRecursionProtectAxisFilter are carried over.
         /// </summary>
         public Formula Clone()
         {
-            var c = new Formula();
+            var c = new Formula(Type);
+            c.InfiniteRecursionProtectAxisFilter = InfiniteRecursionProtectAxisFilter;
             foreach (var qp in this.Components)
             {
                 c.AddWithoutValidate(QueryPart.Clone(qp));
