@@ -62,7 +62,7 @@ namespace Pelvazo.Query.QueryParts
 		}
 
 		/// <summary>
-		/// Members.First() throws on an empty set, so this assumes at least one member.
+		/// An empty set has no first member and is named like a set of plain members.
 		/// </summary>
 		public override void UpdateName(CubeModel.ICubeDefinition cubeDef, IEnumerable<IQueryPart> queryParts)
 		{
@@ -73,7 +73,7 @@ namespace Pelvazo.Query.QueryParts
 			}
 
 			// Derive name from the level unique name to ensure MemberProperty sets have a translatable name.
-			if(Members.First() is MemberProperty memberProperty) {
+			if(Members.FirstOrDefault() is MemberProperty memberProperty) {
 				var level = cubeDef.GetLevel( memberProperty.LevelUniqueName );
 				if (level != null)
 					Name.Value = QueryPartText.Label_MemberPropertiesTab.FormatWith(level.Caption);
