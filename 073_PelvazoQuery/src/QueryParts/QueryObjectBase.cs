@@ -75,12 +75,11 @@ namespace Pelvazo.Query.QueryParts
 		}
 
 		/// <summary>
-		/// Uses the reference hash while Equals compares Guids, so equal parts with distinct
-		/// references may hash differently in dictionaries and sets.
+		/// Hashes the Guid, matching Equals, so equal parts hash alike in dictionaries and sets.
 		/// </summary>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return Guid.GetHashCode();
 		}
 
 		#region ISchemaPart Members
