@@ -151,9 +151,9 @@ namespace Pelvazo.Query.QueryParts
                     break;
                 }
                 unwrapped = innerSetList.Sets.First();
-                // When the single inner set is not itself a set template instance, current becomes
-                // null and the loop ends, returning that inner set.
-                current = unwrapped as SetTemplateInstance;
+                // When the single inner set is not itself a custom set, current becomes null and
+                // the loop ends, returning that inner set.
+                current = unwrapped.IsSystemTemplate(SystemResources.CustomSet) ? unwrapped as SetTemplateInstance : null;
             }
             return unwrapped;
         }
@@ -757,9 +757,9 @@ namespace Pelvazo.Query.QueryParts
         }
 
         /// <summary>
-        /// Single() is safe here because both unwrap steps map one input to exactly one output.
+        /// A set list that does not reduce to exactly one part gives back the original part.
         /// </summary>
-        public static IQueryPart UnwrapPastReferencedQueryPart(this IQueryPart queryPart, bool ignoreReferenceTemplates = false) => new[] { queryPart }.UnwrapPastReferencedQueryParts(ignoreReferenceTemplates).Single();
+        public static IQueryPart UnwrapPastReferencedQueryPart(this IQueryPart queryPart, bool ignoreReferenceTemplates = false) => new[] { queryPart }.UnwrapPastReferencedQueryParts(ignoreReferenceTemplates).SingleOrDefaultIfMore() ?? queryPart;
 
         /// <summary>
         /// Container sets are unwrapped to their members first. Then only if every part is a
