@@ -48,7 +48,7 @@ public abstract class ReferenceQueryPart : QueryObjectBase
         {
             var reference = GetBaseReference(queryParts);
             reference.UpdateDescription(cubeDef, queryParts);
-            Description = reference.Description.Clone();
+            Description = reference.Description?.Clone();
         }
     }
 
