@@ -135,8 +135,8 @@ namespace Pelvazo.Reactive
                 // from the source or pauser is missed.
                 return new CompositeDisposable(
                     s.Subscribe(observer),
-                    p.Connect(),
-                    paused.Connect());
+                    paused.Connect(),
+                    p.Connect());
             });
         }
         
