@@ -32,7 +32,8 @@ public static class PelvazoAssemblyResolver
     /// </summary>
     public static Assembly ResolveAssemblyByShortName(object sender, ResolveEventArgs resolving) =>
         // (e.Name is the long name e.g. "Toolbelt.Blazor.I18nText, PublicKeyToken=null, Version=3.2.5, PublicKey=null, Culture=en'")
-        ResolvedAssemblies.GetOrAdd(resolving.Name, resolvingName => ResolveAssemblyByShortName(new AssemblyName(resolvingName)));
+        ResolvedAssemblies.TryGetValue(resolving.Name, out var cached) ? cached
+            : ResolveAssemblyByShortName(new AssemblyName(resolving.Name)) is { } found ? ResolvedAssemblies.GetOrAdd(resolving.Name, found) : null;
 
     private static Assembly ResolveAssemblyByShortName(AssemblyName assemblyName)
     {
