@@ -12,11 +12,20 @@ namespace Pelvazo.Reflection
     public static class PropertyInfoExtensions
     {
         /// <summary>
-        /// LambdaExpression does not override equality, so entries are keyed by expression
-        /// instance.
+        /// LambdaExpression does not override equality, so entries are keyed by the member
+        /// the body reads.
         /// </summary>
         private static readonly IDictionary<LambdaExpression, string> PropertyNameLookup = 
-            new Dictionary<LambdaExpression, string>();
+            new Dictionary<LambdaExpression, string>(new MemberKeyComparer());
+
+        private sealed class MemberKeyComparer : IEqualityComparer<LambdaExpression>
+        {
+            public bool Equals(LambdaExpression x, LambdaExpression y)
+                => ReferenceEquals(x, y) || (x?.Body as MemberExpression)?.Member == (y?.Body as MemberExpression)?.Member;
+
+            public int GetHashCode(LambdaExpression obj)
+                => (obj?.Body as MemberExpression)?.Member?.GetHashCode() ?? 0;
+        }
 
         public static IEnumerable<T> GetAttributes<T>(this MemberInfo memberInfo, bool inherit) 
             where T : Attribute 
@@ -45,7 +54,11 @@ namespace Pelvazo.Reflection
         /// </summary>
         private static string InnerGetPropertyName(LambdaExpression property)
         {
-            if (PropertyNameLookup.TryGetValue(property, out var name)) return name;
+            string name;
+            lock (PropertyNameLookup)
+            {
+                if (PropertyNameLookup.TryGetValue(property, out name)) return name;
+            }
 
             if (!(property.Body is MemberExpression body))
             {
@@ -58,7 +71,10 @@ namespace Pelvazo.Reflection
             }
 
             name = propInfo.Name;
-            PropertyNameLookup.Add(property, name);
+            lock (PropertyNameLookup)
+            {
+                PropertyNameLookup[property] = name;
+            }
             return name;
         }
     }
