@@ -95,9 +95,9 @@ namespace Pelvazo.Reflection
 
             if (a == null || b == null) return false;
 
-            // Both values must be compareType or a subclass of it.
-            if (a.GetType() != compareType && !a.GetType().IsSubclassOf(compareType)) return false;
-            if (b.GetType() != compareType && !b.GetType().IsSubclassOf(compareType)) return false;
+            // Both values must be assignable to compareType.
+            if (!compareType.IsAssignableFrom(a.GetType())) return false;
+            if (!compareType.IsAssignableFrom(b.GetType())) return false;
 
             foreach (var property in GetProperties(compareType))
             {
