@@ -35,6 +35,7 @@ namespace Pelvazo.Serialization
 
             if (string.IsNullOrEmpty(typeName))
             {
+                reader.Skip();
                 return;
             }
             var type = TypeNameCompatibility.GetType(typeName);
