@@ -191,6 +191,14 @@ namespace Pelvazo.ServiceBus.Reconnection
                 {
                     _serviceBus?.Dispose();
                     _isDisposed = true;
+
+                    // Queued messages are completed against this disposed facade, so requests
+                    // finish with the same empty results as calls made after disposal.
+                    IPendingMessage message;
+                    while (_pendingMessages.TryDequeue(out message))
+                    {
+                        message.Complete(this);
+                    }
                 }
             }
         }
