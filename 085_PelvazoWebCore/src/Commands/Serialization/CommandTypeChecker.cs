@@ -23,10 +23,10 @@ namespace Pelvazo.Web.Core.Commands.Serialization
     [SingleInstance(As = new[] { typeof(ICommandTypeChecker) })]
     public class DerivedFromCommandBaseTypeChecker : ICommandTypeChecker
     {
-        // Any type implementing ICommandBase passes, even without the TypeScript attribute.
+        // Any type implementing ICommandBase passes unless it carries the disable attribute, even without the TypeScript attribute.
         public bool AllowType(Type type)
         {
-            return typeof(ICommandBase).IsAssignableFrom(type);
+            return typeof(ICommandBase).IsAssignableFrom(type) && !type.HasCustomAttribute<DisableCommandDeserializationAttribute>();
         }
     }
 
