@@ -95,7 +95,8 @@ namespace Pelvazo.Web.Core.Content
             // Resolves two folders above the app path, where the source tree sits during
             // development.
             var contentFullPath = System.IO.Path.GetFullPath(System.IO.Path.Combine(_appPath, @"..\..", path));
-            if (!WebCoreSwitch.LoadContentFromSource.Enabled || !IsInWhiteList(contentFullPath))
+            var sourceRootFullPath = System.IO.Path.GetFullPath(EnsureFolderPath(System.IO.Path.Combine(_appPath, @"..\..")));
+            if (!WebCoreSwitch.LoadContentFromSource.Enabled || !IsInWhiteList(contentFullPath) || !IsChildInFolder(sourceRootFullPath, contentFullPath))
                 return null;
 
             return FileContent(contentFullPath);
