@@ -28,14 +28,11 @@ public class CopilotToolDisplayNameProvider : ICopilotToolDisplayNameProvider
 
     public string GetDisplayName(string toolName, CopilotContext context, CultureInfo culture)
     {
-        if (_toolDisplayNames.TryGetValue(toolName, out var displayName))
-            return displayName.GetDisplayName(culture);
-
         lock (_writeLock)
         {
-            // Checked again inside the lock because another caller may have filled the entry while
-            // this one waited.
-            if (_toolDisplayNames.TryGetValue(toolName, out displayName))
+            // Cache hits are read inside the lock too, since the dictionary is not safe to read
+            // while another caller fills it.
+            if (_toolDisplayNames.TryGetValue(toolName, out var displayName))
                 return displayName.GetDisplayName(culture);
 
             // Only tools not yet cached are gathered; two providers returning the same tool name
