@@ -38,16 +38,11 @@ public class CopilotToolMetadataProvider(IEnumerable<ICopilotToolProvider> toolP
 
     private ToolMetadata GetToolMetadata(string toolName, CopilotContext context)
     {
-        // Cache hits are read without taking the lock. Only filling the cache goes through the
-        // lock.
-        if (_toolMetadata.TryGetValue(toolName, out var toolMetadata))
-            return toolMetadata;
-
         lock (_writeLock)
         {
-            // Checked again under the lock because another thread may have filled the entry while
-            // this one waited.
-            if (_toolMetadata.TryGetValue(toolName, out toolMetadata))
+            // Cache hits are read under the lock as well, since the dictionary is not safe to read
+            // while another thread fills it.
+            if (_toolMetadata.TryGetValue(toolName, out var toolMetadata))
                 return toolMetadata;
 
             // A miss loads every tool the providers return for this context, not just the
