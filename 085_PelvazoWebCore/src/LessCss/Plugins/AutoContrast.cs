@@ -37,14 +37,14 @@ public class AutoContrast : Function
     }
 
     private static Color LessColorFromColor(System.Drawing.Color contrastedColor) =>
-        new(contrastedColor.R, contrastedColor.G, contrastedColor.B, contrastedColor.A);
+        new(contrastedColor.R, contrastedColor.G, contrastedColor.B, contrastedColor.A / 255.0);
 
     /// <summary>
-    /// Channels are truncated to int, and System.Drawing throws if any channel falls outside 0 to
-    /// 255.
+    /// Colour channels are truncated to int, alpha is scaled from 0 to 1 up to 0 to 255, and
+    /// System.Drawing throws if any channel falls outside 0 to 255.
     /// </summary>
     private static System.Drawing.Color ColorFromLessColor(Color lessColor) =>
-        System.Drawing.Color.FromArgb((int)lessColor.Alpha,
+        System.Drawing.Color.FromArgb((int)Math.Round(lessColor.Alpha * 255),
                                       (int)lessColor.R,
                                       (int)lessColor.G,
                                       (int)lessColor.B);
