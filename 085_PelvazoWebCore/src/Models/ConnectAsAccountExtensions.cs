@@ -32,8 +32,8 @@ namespace Pelvazo.Web.Core.Models
 		}
 
 		/// <summary>
-		/// Maps back only the app pool, alternate account and SQL user choices. Every other client
-		/// value, including the two Azure ones produced above, throws ArgumentOutOfRangeException.
+		/// Maps back the app pool, alternate account, SQL user and the two Azure choices. Every other
+		/// client value throws ArgumentOutOfRangeException.
 		/// </summary>
 		public static global::GarmeFen.Core.AnalysisServicesLoginType ToServerModel(this ConnectAsAccount clientModel)
 		{
@@ -45,6 +45,10 @@ namespace Pelvazo.Web.Core.Models
 					return global::GarmeFen.Core.AnalysisServicesLoginType.Domain;
 				case ConnectAsAccount.SqlUser:
 					return global::GarmeFen.Core.AnalysisServicesLoginType.SqlServerUsername;
+				case ConnectAsAccount.AzureUserInteractive:
+					return global::GarmeFen.Core.AnalysisServicesLoginType.OAuthInteractive;
+				case ConnectAsAccount.AzureUserPassword:
+					return global::GarmeFen.Core.AnalysisServicesLoginType.OAuthUsernamePassword;
 				default:
 					throw new ArgumentOutOfRangeException("clientModel", clientModel, null);
 			}
