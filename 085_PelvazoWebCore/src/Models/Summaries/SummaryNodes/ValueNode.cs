@@ -55,12 +55,12 @@ namespace Pelvazo.Web.Core.Models.Summaries.SummaryNodes
             IReadOnlyCollection<ISummaryNode> comparedChildren);
 
         /// <summary>
-        /// Equal Keys win, and two nodes whose Key was never set (both null) also match as Exact.
-        /// Only when Keys differ does an equal Value give a Candidate.
+        /// Equal Keys that were set win as Exact; a Key that was never set (null) matches nothing.
+        /// Otherwise an equal Value gives a Candidate.
         /// </summary>
         public MatchConfidence IsMatch(T from, T to)
         {
-            if (from.Key == to.Key)
+            if (from.Key != null && from.Key == to.Key)
             {
                 return MatchConfidence.Exact;
             }
