@@ -103,7 +103,7 @@ namespace Pelvazo.Web.Core.Models.Summaries
                 }
 
                 // If nodes are the same and no grouped child differences exist - return node and children without any differences
-                if (!shouldCompareAsGroup || !children.OfType<DifferenceNode>().Any())
+                if (!shouldCompareAsGroup || !children.Any(c => c.HasDifferences))
                     return new MatchingNode(fromItem, children);
 
                 // Nodes are the same but structure has changed - return the grouped difference
