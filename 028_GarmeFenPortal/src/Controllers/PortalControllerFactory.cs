@@ -43,7 +43,7 @@ namespace GarmeFen.Portal.Controllers
 			_log = log;
 			_requestTimeoutProvider = requestTimeoutProvider;
 			// ToDictionary throws on duplicate controller names, so names must be unique.
-			_controllerDictionary = descriptorProvider.ControllerDescriptors.ToDictionary(d => d.ControllerName, d => d.ControllerType);
+			_controllerDictionary = descriptorProvider.ControllerDescriptors.ToDictionary(d => d.ControllerName, d => d.ControllerType, StringComparer.OrdinalIgnoreCase);
 		}
 
 		protected override Type GetControllerType(RequestContext requestContext, string controllerName)

@@ -31,10 +31,11 @@ namespace Pelvazo.Web.Core.Mvc
         private Dictionary<string, HashSet<string>> FindAllControllerActions()
         {
             // ToDictionary throws if two descriptors share a controller name. Keys and action
-            // names use the default ordinal, case-sensitive comparison.
+            // names use an ordinal, case-insensitive comparison.
             return _controllerDescriptorProvider.ControllerDescriptors
                 .ToDictionary(c => c.ControllerName, c =>
-                    c.GetCanonicalActions().Select(a => a.ActionName).ToHashSet()
+                    new HashSet<string>(c.GetCanonicalActions().Select(a => a.ActionName), StringComparer.OrdinalIgnoreCase),
+                    StringComparer.OrdinalIgnoreCase
                 );
         }
 
