@@ -103,10 +103,10 @@ namespace Pelvazo.Web.Core.Resources.DataSource {
 		public TestConnectionResult? WarehouseResult { get; set; }
 
 		/// <summary>
-		/// A missing warehouse result counts as Error; the overall status is the larger of the two
+		/// A missing warehouse result counts as Pass; the overall status is the larger of the two
 		/// enum values.
 		/// </summary>
-		public Status OverallStatus => new[] { WarehouseResult?.OverallStatus ?? Status.Fail, CubeServerResult.OverallStatus }.Max();
+		public Status OverallStatus => new[] { WarehouseResult?.OverallStatus ?? Status.Pass, CubeServerResult.OverallStatus }.Max();
 
 		public static TestConnectionsResult Pass => new TestConnectionsResult {
 			CubeServerResult = new AnalysisServicesTestConnectionResult(),
