@@ -139,7 +139,7 @@ namespace Pelvazo.Web.Core.Resources {
 		/// <summary>
 		/// For a sub-path, the nested accessor is built on the runtime type of the current value
 		/// when a model is given, so members of derived types resolve. Without a model, or when the
-		/// value is null, it falls back to the declared property type.
+		/// value is null, it falls back to the declared property type, or element type when indexed.
 		/// </summary>
 		private IResourceProperty FindPropertyAccessor(ResourcePropertyMetadata metadata, object model) {
 			IResourceProperty propertyAccessor = null;
@@ -151,7 +151,8 @@ namespace Pelvazo.Web.Core.Resources {
 					rootValue = metadata.IsIndex ? property.GetObject(model, metadata.Index) : property.GetObject(model);
 				}
 
-				var type = rootValue == null ? property.Type : rootValue.GetType();
+				var type = rootValue != null ? rootValue.GetType()
+					: metadata.IsIndex && property.Type.IsArray ? property.Type.GetElementType() : property.Type;
 				// The generic accessor is created through reflection because the nested type is
 				// only known at run time.
 				var accessor = Activator.CreateInstance(ClassType.MakeGenericType(type));
