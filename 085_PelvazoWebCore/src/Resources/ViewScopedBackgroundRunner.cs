@@ -36,11 +36,11 @@ internal class ViewScopedForegroundRunner : ForegroundRunner
         this.configure = configure;
     }
 
-    protected override Task RunInner<TAction, TConfig>(TConfig config)
+    protected override async Task RunInner<TAction, TConfig>(TConfig config)
     {
         using var scope = CreateBackgroundScope<TAction, TConfig>();
 
-        return scope.Resolve<TAction>().Run(config);
+        await scope.Resolve<TAction>().Run(config);
     }
 
     private ILifetimeScope CreateBackgroundScope<TAction, TConfig>() where TAction : IBackgroundAction<TConfig>
