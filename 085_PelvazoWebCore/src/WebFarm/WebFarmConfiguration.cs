@@ -90,7 +90,7 @@ public class WebFarmConfiguration(
         }
 
         // Port -1 drops any explicit port, so the router is reached on the scheme's default port.
-        var builder = new UriBuilder(externalUrl.Value) { Scheme = "ws", Port = -1 };
+        var builder = new UriBuilder(externalUrl.Value) { Port = -1 };
         // In the cloud the public host is kept, because individual node names are not reachable
         // from outside.
         if (!isInCloud.Value)
