@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Immutable;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -20,6 +21,7 @@ using ObmeDor.Core.Jobs;
 using ObmeDor.Core.Source;
 using ObmeDor.Core.IncrementalLoad;
 using ObmeDor.Core.DomainModel.Pipelines.Results;
+using ObmeDor.Core.Relational;
 using ObmeDor.UI.Controllers;
 using ObmeDor.UI.Controllers.Helper.Solution;
 using Pelvazo.DataSource.Api.Common.Schema;
@@ -89,6 +91,40 @@ public class SolutionFolderMergeTests : IDisposable
         var (code, _, _) = rule.Validate(CancellationToken.None).Result;
         Assert.Equal(ValidationCode.ModelDoesNotExist, code);
         Assert.Equal(Severity.Error, rule.Severity);
+    }
+
+    // Merge rules: an additional pipeline taken from the published form of the merge's own target model is a merge
+    // within one model.
+    [Fact]
+    public void A_merge_taking_an_additional_pipeline_from_its_own_target_model_gives_a_merging_within_model_error()
+    {
+        var folder = new SolutionFolderResource { Id = Guid.NewGuid(), Data = new SolutionFolderState(new BclTimeZoneId("UTC")) };
+        var definition = new CommonPipelineDefinitionResource { Id = Guid.NewGuid(), Name = new LocalizableString("Orders") };
+        var model = NewModel("Sales");
+        var pipeline = Pipeline("Orders", definition);
+        var published = new PublishedModelResource { Id = Guid.NewGuid(), Name = new LocalizableString("Sales - Published"), Data = model.Data };
+        var publishedPipeline = new PublishedPipelineResource { Id = Guid.NewGuid(), Name = pipeline.Name, Data = pipeline.Data };
+        var orders = new ModelPipelineReferenceState(new ModelReferenceState(model.Id, "Sales"), new PipelineReferenceState(pipeline.Data.Id, pipeline.Id, "Orders"));
+        var merge = new MergeResource
+        {
+            Id = Guid.NewGuid(), Name = new LocalizableString("Merge Sales_Orders"),
+            Data = new MergeState(orders, [new AdditionalPipeline(orders, ImmutableDictionary<ColumnId, (ColumnId, DisplayName)>.Empty, ImmutableDictionary<ColumnId, (ColumnId, DisplayName)>.Empty)], [], [])
+        };
+        var insecure = new Mock<IInsecureResourceService>();
+        insecure.Setup(s => s.SearchDescendantResources(It.IsAny<Guid>(), It.IsAny<ISearchFilter[]>())).Returns([]);
+        insecure.Setup(s => s.SearchChildResources(It.IsAny<Guid>(), It.IsAny<ISearchFilter[]>())).Returns([]);
+        insecure.Setup(s => s.SearchDescendantResources(folder.Id, It.Is<ISearchFilter[]>(f => f.Any(x => x is CachedResourceTypeFilter<MergeResource>)))).Returns([merge]);
+        insecure.Setup(s => s.SearchDescendantResources(folder.Id, It.Is<ISearchFilter[]>(f => f.Any(x => x is CachedResourceTypeFilter<ModelResource>)))).Returns([model]);
+        insecure.Setup(s => s.SearchChildResources(model.Id, It.Is<ISearchFilter[]>(f => f.Any(x => x is CachedResourceTypeFilter<PublishedModelResource>)))).Returns([published]);
+        insecure.Setup(s => s.SearchDescendantResources(model.Id, It.Is<ISearchFilter[]>(f => f.Any(x => x is CachedResourceTypeFilter<PipelineResource>)))).Returns([pipeline]);
+        insecure.Setup(s => s.SearchDescendantResources(published.Id, It.Is<ISearchFilter[]>(f => f.Any(x => x is CachedResourceTypeFilter<PublishedPipelineResource>)))).Returns([publishedPipeline]);
+        var provider = new UnpublishedValidatedSolutionFolderWithErrorsProvider(
+            Mock.Of<ISolutionFolderResourceProvider>(p => p.FindSolutionFolderResource() == MaybeEx.Maybe(folder)), insecure.Object, Mock.Of<IReadOnlyModelFactory>());
+
+        var rule = Assert.Single(new ModelMergeValidationRules(provider, Mock.Of<IReadOnlyModel>()).Rules);
+
+        var (code, _, _) = rule.Validate(CancellationToken.None).Result;
+        Assert.Equal(ValidationCode.MergingWithinModel, code);
     }
 
     // The model wizard's merge wiring: a model created in a solution folder beside one other model gets a merge, kept in
