@@ -2,6 +2,7 @@ using System.Xml.Linq;
 using GarmeFen.Core.Resources;
 using ObmeDor.UI.Resources.Serialization.Upgraders.DataSourceResource.V2022P4;
 using ObmeDor.UI.Resources.Serialization.Upgraders.DataSourceResource.V2022P5;
+using ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R17;
 using Pelvazo.Serialization;
 using Xunit;
 
@@ -35,6 +36,25 @@ namespace ObmeDor.UI.Tests
             var sql = Upgrade("Pelvazo.DataSource.MsSqlServer");
             Assert.Equal(false, sql.ValueAs<bool>("PipelineRetriesEnabled"));
             Assert.Equal(2, sql.ValueAs<int>("NumberOfRetries"));
+        }
+
+        private static JsonObject UpgradeWith(IJObjectUpgrader upgrader, string dataSource)
+        {
+            var resource = new XElement("Resource", new XElement("JsonString", dataSource));
+            new JObjectUpgraderAdapter(upgrader).Upgrade(resource, null, null);
+            return new JsonObjectSerializer().Deserialize(resource.Element("JsonString").Value);
+        }
+
+        [Fact]
+        public void An_old_PostgreSql_data_source_gets_a_connection_summary_headed_by_its_data_source_type()
+        {
+            var upgraded = UpgradeWith(new FromV2016P0R16PostgreSqlDataSourceLastConnectionTestUpgrader(),
+                "{\"$type\":\"ObmeDor.SerializationModel.SDataSource, ObmeDor.SerializationModel\"," +
+                "\"TypeProperties\":{\"AssemblyQualifiedName\":\"ObmeDor.DataSource.PostgreSql.PostgreSqlDataSource, ObmeDor.DataSource.PostgreSql\"}," +
+                "\"Settings\":{\"$values\":[{\"Key\":\"Host\",\"Value\":\"db\"},{\"Key\":\"Database\",\"Value\":\"sales\"}," +
+                "{\"Key\":\"UserName\",\"Value\":\"ann\"},{\"Key\":\"Password\",\"Value\":\"secret\"}]}}");
+
+            Assert.StartsWith("Type: PostgreSqlDataSource", upgraded.ValueAs<string>("LastTestConnectionTriggerSummary"));
         }
     }
 }
