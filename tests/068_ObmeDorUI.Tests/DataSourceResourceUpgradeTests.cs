@@ -1,8 +1,11 @@
+using System.Linq;
 using System.Xml.Linq;
 using GarmeFen.Core.Resources;
 using ObmeDor.UI.Resources.Serialization.Upgraders.DataSourceResource.V2022P4;
 using ObmeDor.UI.Resources.Serialization.Upgraders.DataSourceResource.V2022P5;
+using ObmeDor.UI.Resources.Serialization.Upgraders;
 using ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R17;
+using ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R58;
 using Pelvazo.Serialization;
 using Xunit;
 
@@ -55,6 +58,21 @@ namespace ObmeDor.UI.Tests
                 "{\"Key\":\"UserName\",\"Value\":\"ann\"},{\"Key\":\"Password\",\"Value\":\"secret\"}]}}");
 
             Assert.StartsWith("Type: PostgreSqlDataSource", upgraded.ValueAs<string>("LastTestConnectionTriggerSummary"));
+        }
+
+        [Fact]
+        public void An_old_NAV_data_source_without_connection_info_or_selected_companies_gets_default_settings()
+        {
+            var upgraded = UpgradeWith(new TypedPropertiesToListDataSourceSettingsUpgraderAdapter(new DynamicsNavDataSourceSettingsUpgrader()),
+                "{\"$type\":\"ObmeDor.SerializationModel.SDataSource, ObmeDor.SerializationModel\"," +
+                "\"TypeProperties\":{\"AssemblyQualifiedName\":\"ObmeDor.DataSource.DynamicsNav.DynamicsNavDataSource, ObmeDor.DataSource.DynamicsNav\"," +
+                "\"Properties\":{\"$values\":[{\"Key\":\"PrimaryCompany\",\"Value\":\"CRONUS\"}]}}}");
+
+            var settings = upgraded.ValueAs<JsonObject>("Settings").ValueAs<JsonArray>("$values").Values<JsonObject>().ToDictionary(s => s.ValueAs<string>("Key"), s => s["Value"]);
+            Assert.Equal("", settings["Server"]);
+            Assert.Equal("Windows", settings["Authentication"]);
+            Assert.Equal("CRONUS", settings["PrimaryCompany"]);
+            Assert.False(settings.ContainsKey("SelectedCompanies"));
         }
     }
 }
