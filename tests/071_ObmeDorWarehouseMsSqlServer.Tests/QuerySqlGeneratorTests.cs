@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.Threading;
 using ObmeDor.SqlGraph;
 using ObmeDor.SqlGraph.DataTypes;
 using ObmeDor.SqlGraph.Expressions;
@@ -173,6 +175,28 @@ namespace ObmeDor.Warehouse.MsSqlServer.Tests
                 "  AND [o].[OrderNo] != N''\r\n" +
                 "ORDER BY [o].[OrderNo] DESC",
                 select.GenerateQuerySql(Generator));
+        }
+
+        [Fact]
+        public void A_decimal_literal_is_written_with_a_decimal_point_under_a_comma_culture()
+        {
+            var orders = Table("Orders", "o");
+            var select = new QSelect(orders);
+            select.AddConstraint(Compare(Column(orders, "Amount"), ConstraintOperator.GreaterThan, new QLiteral(new SqlDecimalDataType(), 1.5m)));
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(
+                    "SELECT *\r\n" +
+                    "FROM [Warehouse].[Orders] AS [o]\r\n" +
+                    "WHERE [o].[Amount] > 1.5",
+                    select.GenerateQuerySql(Generator));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         private sealed class PhysicalNames : INamedTableIdResolver
