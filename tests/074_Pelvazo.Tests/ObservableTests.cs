@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using Xunit;
 
@@ -42,6 +43,19 @@ namespace Pelvazo.Reactive.Tests
             source.OnNext(3);
             pauser.OnNext(true);
             Assert.Equal(new[] { 2, 3 }, received);
+        }
+
+        [Fact]
+        public void PausableBuffered_holds_items_the_source_emits_on_subscription_until_resumed()
+        {
+            var source = new Subject<int>();
+            var pauser = new Subject<bool>();
+            var received = new List<int>();
+            using var subscription = source.StartWith(1, 2).PausableBuffered(pauser).Subscribe(received.Add);
+
+            Assert.Empty(received);
+            pauser.OnNext(true);
+            Assert.Equal(new[] { 1, 2 }, received);
         }
 
         [Fact]
