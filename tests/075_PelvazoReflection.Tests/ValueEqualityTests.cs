@@ -19,6 +19,16 @@ namespace Pelvazo.Reflection.Tests
             public int Version { get; set; }
         }
 
+        public interface ILabelled
+        {
+            string Label { get; set; }
+        }
+
+        public class Labelled : ILabelled
+        {
+            public string Label { get; set; }
+        }
+
         private static Layout Create(string name, int version, params string[] tags) =>
             new Layout { Name = name, Tags = new List<string>(tags), Order = new List<int> { 1, 2 }, Version = version };
 
@@ -32,6 +42,15 @@ namespace Pelvazo.Reflection.Tests
             var reordered = Create("a", 1, "x");
             reordered.Order.Reverse();
             Assert.False(Create("a", 1, "x").ValueEquals(reordered));
+        }
+
+        [Fact]
+        public void Values_typed_as_an_interface_compare_by_its_properties()
+        {
+            ILabelled a = new Labelled { Label = "a" };
+
+            Assert.True(a.ValueEquals<ILabelled>(new Labelled { Label = "a" }));
+            Assert.False(a.ValueEquals<ILabelled>(new Labelled { Label = "b" }));
         }
 
         [Fact]
