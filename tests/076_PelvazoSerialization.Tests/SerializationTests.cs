@@ -40,6 +40,22 @@ namespace Pelvazo.Serialization.Tests
         }
 
         [Fact]
+        public void Reading_an_empty_value_of_unknown_type_moves_past_its_element()
+        {
+            var parcel = new XElement("Parcel",
+                new SerializableUnknownType<object>().Serialize(new XmlSerializerNamespaces(), "Content"),
+                new XElement("Label", "p1"));
+            using var reader = parcel.CreateReader();
+            reader.ReadStartElement("Parcel");
+
+            var read = new SerializableUnknownType<object>();
+            read.ReadXml(reader);
+
+            Assert.False(read.HasValue);
+            Assert.Equal("Label", reader.LocalName);
+        }
+
+        [Fact]
         public void Json_objects_parse_to_nested_objects_and_arrays_and_keep_dates_as_text()
         {
             var json = "{\"name\":\"n\",\"when\":\"2024-01-02T03:04:05\",\"items\":[{\"$id\":\"1\",\"n\":1},2],\"inner\":{\"$id\":\"2\"}}";
