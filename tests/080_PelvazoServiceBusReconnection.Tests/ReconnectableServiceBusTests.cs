@@ -67,5 +67,17 @@ namespace Pelvazo.ServiceBus.Reconnection.Tests
             Assert.Same(answer, await Task.WhenAny(answer, Task.Delay(TimeSpan.FromSeconds(10))));
             Assert.True(answer.IsCanceled);
         }
+
+        [Fact]
+        public async Task A_queued_request_completes_empty_when_the_bus_is_disposed_unconnected()
+        {
+            var bus = new ReconnectableServiceBus(ImmediateScheduler.Instance);
+            var answer = bus.Request(new Question());
+
+            bus.Dispose();
+
+            Assert.Same(answer, await Task.WhenAny(answer, Task.Delay(TimeSpan.FromSeconds(10))));
+            Assert.Null(await answer);
+        }
     }
 }
