@@ -18,5 +18,13 @@ namespace Pelvazo.Web.Core.Tests
             var error = Assert.Throws<LessCssParseException>(() => ".a { color: @missing; }".CompileLess("theme"));
             Assert.Contains("variable @missing is undefined", error.Message);
         }
+
+        [Fact]
+        public void Auto_contrast_keeps_a_semi_transparent_colour_semi_transparent()
+        {
+            var css = ".header { color: autoContrast(rgba(51, 102, 153, 0.6), 50); }".CompileLess("theme");
+
+            Assert.Equal(".header {\n  color: rgba(140, 178, 216, 0.6);\n}\n", css);
+        }
     }
 }
