@@ -39,5 +39,40 @@ namespace Pelvazo.Web.Core.Tests
             Assert.Equal("Monthly", diff.From);
             Assert.Equal("Weekly", diff.To);
         }
+
+        /// <summary>
+        /// Plain values (no Key) pair by their Value: of two tags one is dropped, so that one shows as removed and the
+        /// one kept stays unchanged, rather than the first tag showing as changed into the second.
+        /// </summary>
+        [Fact]
+        public void A_dropped_plain_value_shows_as_removed_and_the_kept_one_as_unchanged()
+        {
+            var summary = Differ().DifferenceSummary(
+                new ISummaryNode[] { new CategoryNode("Tags", new ValueNode("Sales"), new ValueNode("Finance")) },
+                new ISummaryNode[] { new CategoryNode("Tags", new ValueNode("Finance")) }).ToList();
+
+            var category = Assert.IsType<CategoryNode>(Assert.IsType<HasDifferencesMarkerNode>(Assert.Single(summary)).Node);
+            var children = category.Children.ToList();
+            var removed = Assert.IsType<DisplayGroupedDifferencesNode>(children[0]);
+            Assert.Equal("Sales", Assert.IsType<ValueNode>(removed.From).Value);
+            Assert.IsType<EmptyNode>(removed.To);
+            var kept = Assert.IsType<HasDifferencesMarkerNode>(children[1]);
+            Assert.False(kept.HasDifferences);
+            Assert.Equal("Finance", Assert.IsType<ValueNode>(kept.Node).Value);
+        }
+
+        private static ISummaryDiffer Differ()
+        {
+            var autofac = new ContainerBuilder();
+            autofac.RegisterType<ValueNodeComparer>().As<ISummaryNodeComparer<ValueNode>>();
+            autofac.RegisterType<CategoryNodeComparer>().As<ISummaryNodeComparer<CategoryNode>>();
+            autofac.RegisterType<SummaryNodeComparer>().As<ISummaryNodeComparer>().SingleInstance();
+            autofac.RegisterType<SummaryTreeSplitter>().AsSelf().SingleInstance();
+            autofac.RegisterType<SummaryTreeComparer>().As<ISummaryTreeComparer>().SingleInstance();
+            autofac.RegisterType<SummaryChangeComparer>().As<ISummaryChangeComparer>().SingleInstance();
+            autofac.RegisterType<ComparisonToSummaryTranslator>().As<IComparisonToSummaryTranslator>().SingleInstance();
+            autofac.RegisterType<SummaryDiffer>().As<ISummaryDiffer>().SingleInstance();
+            return new AutofacContainerBuilder(autofac).Build().Resolve<ISummaryDiffer>();
+        }
     }
 }
