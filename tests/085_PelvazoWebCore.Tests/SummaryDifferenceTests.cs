@@ -61,11 +61,29 @@ namespace Pelvazo.Web.Core.Tests
             Assert.Equal("Finance", Assert.IsType<ValueNode>(kept.Node).Value);
         }
 
+        /// <summary>
+        /// A list whose children compare as a group shows as one grouped change, before and after, when a value below
+        /// one of its unchanged rows changes.
+        /// </summary>
+        [Fact]
+        public void A_change_below_an_unchanged_row_of_a_grouped_list_shows_the_whole_list_before_and_after()
+        {
+            var summary = Differ().DifferenceSummary(
+                new ISummaryNode[] { new ListNode(new[] { new PropertyRowNode("Region", new ValueNode("North") { Key = "Region" }) }, true, CompareChildren.AsGroup) },
+                new ISummaryNode[] { new ListNode(new[] { new PropertyRowNode("Region", new ValueNode("South") { Key = "Region" }) }, true, CompareChildren.AsGroup) }).ToList();
+
+            var grouped = Assert.IsType<DisplayGroupedDifferencesNode>(Assert.Single(summary));
+            Assert.IsType<ListNode>(grouped.From);
+            Assert.IsType<ListNode>(grouped.To);
+        }
+
         private static ISummaryDiffer Differ()
         {
             var autofac = new ContainerBuilder();
             autofac.RegisterType<ValueNodeComparer>().As<ISummaryNodeComparer<ValueNode>>();
             autofac.RegisterType<CategoryNodeComparer>().As<ISummaryNodeComparer<CategoryNode>>();
+            autofac.RegisterType<ListNodeComparer>().As<ISummaryNodeComparer<ListNode>>();
+            autofac.RegisterType<PropertyRowNodeComparer>().As<ISummaryNodeComparer<PropertyRowNode>>();
             autofac.RegisterType<SummaryNodeComparer>().As<ISummaryNodeComparer>().SingleInstance();
             autofac.RegisterType<SummaryTreeSplitter>().AsSelf().SingleInstance();
             autofac.RegisterType<SummaryTreeComparer>().As<ISummaryTreeComparer>().SingleInstance();
