@@ -25,6 +25,13 @@ namespace ObmeDor.Warehouse.AzureSql
 
         private SqlConnection OpenConnection(string connectionString)
         {
+            var sqlConnection = CreateConnection(connectionString);
+            sqlConnection.Open();
+            return sqlConnection;
+        }
+
+        private SqlConnection CreateConnection(string connectionString)
+        {
             var sqlConnection = new SqlConnection(connectionString);
             var accessToken = _accessTokenProvider.GetAccessToken(_connectionInfo.ServerConnectionInfo);
             if (accessToken != null)
@@ -32,20 +39,14 @@ namespace ObmeDor.Warehouse.AzureSql
                 sqlConnection.AccessToken = accessToken;
             }
 
-            sqlConnection.Open();
             return sqlConnection;
         }
 
         public void ClearDriverPool()
         {
-            // ClearPool finds the pool by connection string and access token, so this must build exactly
-            // the string and token OpenConnection uses.
-            using var connection = new SqlConnection(ConnectionString());
-            var accessToken = _accessTokenProvider.GetAccessToken(_connectionInfo.ServerConnectionInfo);
-            if (accessToken != null)
-            {
-                connection.AccessToken = accessToken;
-            }
+            // ClearPool finds the pool by connection string and access token, so the connection is
+            // built as OpenConnection builds it.
+            using var connection = CreateConnection(ConnectionString());
             SqlConnection.ClearPool(connection);
         }
 
