@@ -183,19 +183,43 @@ namespace ObmeDor.Warehouse.MsSqlServer.Tests
             var orders = Table("Orders", "o");
             var select = new QSelect(orders);
             select.AddConstraint(Compare(Column(orders, "Amount"), ConstraintOperator.GreaterThan, new QLiteral(new SqlDecimalDataType(), 1.5m)));
-            var culture = Thread.CurrentThread.CurrentCulture;
-            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+
+            Assert.Equal(
+                "SELECT *\r\n" +
+                "FROM [Warehouse].[Orders] AS [o]\r\n" +
+                "WHERE [o].[Amount] > 1.5",
+                GenerateUnderCulture(select, "de-DE"));
+        }
+
+        /// <summary>
+        /// The history view's duration column, as the history transform builds it, under a culture whose
+        /// decimal separator is a comma.
+        /// </summary>
+        [Fact]
+        public void A_history_duration_divides_by_the_day_with_a_decimal_point_whatever_the_culture()
+        {
+            var history = Table("Sales_H", "h");
+            var duration = new QDateDiff(Column(history, "RevisionStart"), Column(history, "RevisionEnd"), DateDifferenceUnits.Day);
+            var select = new QSelect(history, new QExpressionColumn(duration, "Duration"));
+
+            Assert.Equal(
+                "SELECT\r\n" +
+                "  DATEDIFF(SECOND, [h].[RevisionStart], [h].[RevisionEnd]) / 86400.0 AS [Duration]\r\n" +
+                "FROM [Warehouse].[Sales_H] AS [h]",
+                GenerateUnderCulture(select, "da-DK"));
+        }
+
+        private static string GenerateUnderCulture(QSelect select, string culture)
+        {
+            var previous = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo(culture);
             try
             {
-                Assert.Equal(
-                    "SELECT *\r\n" +
-                    "FROM [Warehouse].[Orders] AS [o]\r\n" +
-                    "WHERE [o].[Amount] > 1.5",
-                    select.GenerateQuerySql(Generator));
+                return select.GenerateQuerySql(Generator);
             }
             finally
             {
-                Thread.CurrentThread.CurrentCulture = culture;
+                Thread.CurrentThread.CurrentCulture = previous;
             }
         }
 

@@ -17,18 +17,7 @@ namespace Pelvazo.Web.Core.Tests
         [Fact]
         public void A_changed_value_shows_as_a_difference_under_its_unchanged_category()
         {
-            var autofac = new ContainerBuilder();
-            autofac.RegisterType<ValueNodeComparer>().As<ISummaryNodeComparer<ValueNode>>();
-            autofac.RegisterType<CategoryNodeComparer>().As<ISummaryNodeComparer<CategoryNode>>();
-            autofac.RegisterType<SummaryNodeComparer>().As<ISummaryNodeComparer>().SingleInstance();
-            autofac.RegisterType<SummaryTreeSplitter>().AsSelf().SingleInstance();
-            autofac.RegisterType<SummaryTreeComparer>().As<ISummaryTreeComparer>().SingleInstance();
-            autofac.RegisterType<SummaryChangeComparer>().As<ISummaryChangeComparer>().SingleInstance();
-            autofac.RegisterType<ComparisonToSummaryTranslator>().As<IComparisonToSummaryTranslator>().SingleInstance();
-            autofac.RegisterType<SummaryDiffer>().As<ISummaryDiffer>().SingleInstance();
-            var differ = new AutofacContainerBuilder(autofac).Build().Resolve<ISummaryDiffer>();
-
-            var summary = differ.DifferenceSummary(
+            var summary = Differ().DifferenceSummary(
                 new ISummaryNode[] { new CategoryNode("Settings", new ValueNode("Monthly") { Key = "Schedule" }) },
                 new ISummaryNode[] { new CategoryNode("Settings", new ValueNode("Weekly") { Key = "Schedule" }) }).ToList();
 
