@@ -57,25 +57,22 @@ namespace GarmeFen.Core.Resources
 
 		public System.Collections.Generic.IEnumerable<ResourceProperties> SearchChildResourceProperties(Guid parentResourceId, params ISearchFilter[] searchFilters)
 		{
-			// The cast is needed because the search methods belong to IContextualResourceService,
-			// not IUserResourceService, so the built service must implement both or this throws
-			// InvalidCastException.
-			return ((IContextualResourceService)Service).SearchChildResourceProperties(parentResourceId, searchFilters);
+			return Service.SearchChildResourceProperties(parentResourceId, searchFilters);
 		}
 
 		public System.Collections.Generic.IEnumerable<Resource> SearchChildResources(Guid parentResourceId, params ISearchFilter[] searchFilters)
 		{
-			return ((IContextualResourceService)Service).SearchChildResources(parentResourceId, searchFilters);
+			return Service.SearchChildResources(parentResourceId, searchFilters);
 		}
 
 		public System.Collections.Generic.IEnumerable<ResourceProperties> SearchDescendantResourceProperties(Guid resourceId, params ISearchFilter[] searchFilters)
 		{
-			return ((IContextualResourceService)Service).SearchDescendantResourceProperties(resourceId, searchFilters);
+			return Service.SearchDescendantResourceProperties(resourceId, searchFilters);
 		}
 
 		public System.Collections.Generic.IEnumerable<Resource> SearchDescendantResources(Guid resourceId, params ISearchFilter[] searchFilters)
 		{
-			return ((IContextualResourceService)Service).SearchDescendantResources(resourceId, searchFilters);
+			return Service.SearchDescendantResources(resourceId, searchFilters);
 		}
 
 		/// <summary>
@@ -84,12 +81,12 @@ namespace GarmeFen.Core.Resources
 		/// </summary>
 		public System.Collections.Generic.IEnumerable<ResourceProperties> SearchAllResourceProperties(OrganizationId organizationId, params ISearchFilter[] searchFilters)
 		{
-			return ((IContextualResourceService)Service).SearchAllResourceProperties(organizationId, searchFilters);
+			return Service.SearchAllResourceProperties(organizationId, searchFilters);
 		}
 
 		public System.Collections.Generic.IEnumerable<Resource> SearchAllResources(OrganizationId organizationId, params ISearchFilter[] searchFilters)
 		{
-			return ((IContextualResourceService)Service).SearchAllResources(organizationId, searchFilters);
+			return Service.SearchAllResources(organizationId, searchFilters);
 		}
 
 		public System.Collections.Generic.IEnumerable<ResourceProperties> GetRootResourceProperties(Security.Organization organization, IncludeRootFolders include = IncludeRootFolders.All)

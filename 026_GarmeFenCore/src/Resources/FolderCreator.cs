@@ -12,7 +12,7 @@ public class FolderCreator(
 {
     public Folder Create(string name, Resource parent)
     {
-        securityService.EnsureCanManageResource(parent, (SecurityPrincipal)userProvider.User);
+        securityService.EnsureCanManageResource(parent, userProvider.User);
         
         var folder = new Folder { Parent = parent, Name = GetFolderName(name) };
         // Renaming happens before Create, so the stored name does not clash with a sibling.

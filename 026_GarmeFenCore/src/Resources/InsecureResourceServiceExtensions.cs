@@ -14,14 +14,14 @@ namespace GarmeFen.Core.Resources
 		{
 			// Returns the first child whose name matches, or null when none does; if several share
 			// the name, which one comes back depends on the search order.
-			return ((IContextualResourceService)insecureResourceService).SearchChildResources(parentId, new ResourceNameFilter(resourceName)).FirstOrDefault();
+			return insecureResourceService.SearchChildResources(parentId, new ResourceNameFilter(resourceName)).FirstOrDefault();
 		}
 
 		public static Maybe<T> TryGetResource<T>(this IInsecureResourceService insecureResourceService, Guid resourceId) where T : Resource
 		{
 			// An id with no stored resource (the provider answers null) or a resource of another
 			// type gives None.
-			return (((IContextualResourceService)insecureResourceService).GetResourceForRead(resourceId) as T).Maybe();
+			return (insecureResourceService.GetResourceForRead(resourceId) as T).Maybe();
 		}
 
 		public static IEnumerable<Resource> GetDependentResourcesDerivingFromType(this IInsecureResourceService insecureResourceService, OrganizationId organizationId, Guid resourceId, bool recursive, Type baseType)
@@ -33,7 +33,7 @@ namespace GarmeFen.Core.Resources
 
 		public static IEnumerable<ResourceProperties> SearchChildResourcePropertiesDerivingFromType<T>(this IInsecureResourceService insecureResourceService, Guid parentResourceId, params ISearchFilter[] searchFilters)
 		{
-			return ((IContextualResourceService)insecureResourceService).SearchChildResourceProperties(parentResourceId, [.. searchFilters, new DerivedResourceTypesFilter(typeof (T))]);
+			return insecureResourceService.SearchChildResourceProperties(parentResourceId, [.. searchFilters, new DerivedResourceTypesFilter(typeof (T))]);
 		}
 	
 		/// <summary>
@@ -42,7 +42,7 @@ namespace GarmeFen.Core.Resources
 		/// </summary>
 		public static IEnumerable<Guid> GetValueReferences(this IInsecureResourceService insecureResourceService, Guid resourceId)
 		{
-			var resource = ((IContextualResourceService)insecureResourceService).GetResourceForWrite(resourceId);
+			var resource = insecureResourceService.GetResourceForWrite(resourceId);
 			if (resource == null)
 				return [];
 			return resource.GetPersistedReferences(recursive: true)

@@ -18,6 +18,6 @@ namespace GarmeFen.Core.Resources
         /// <summary>
         /// Evaluated lazily, so the current user and permissions are read on each enumeration.
         /// </summary>
-        public virtual IEnumerable<Resource> InaccessibleResources => AllResources.Where(r => !SecurityService.CanOpen(r.Properties, (SecurityPrincipal)User.CurrentUser));
+        public virtual IEnumerable<Resource> InaccessibleResources => AllResources.Where(r => !SecurityService.CanOpen(r.Properties, User.CurrentUser));
     }
 }

@@ -66,7 +66,7 @@ namespace GarmeFen.Core.Security
 				if(user == null)
 					return null;
 
-				((ICacheManager)Pelvazo.Caching.CacheProvider.CurrentUser).Insert(UserCacheKey, user, CacheDependencies.Security.Or(CacheDependencies.DirectoryAccess));
+				Pelvazo.Caching.CacheProvider.CurrentUser.Insert(UserCacheKey, user, CacheDependencies.Security.Or(CacheDependencies.DirectoryAccess));
 				return user;
 			}
 		}
