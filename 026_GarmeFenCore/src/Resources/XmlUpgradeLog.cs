@@ -56,8 +56,7 @@ public class XmlUpgradeLog : IUpgradeMessageLogger
 
 	public static IReadOnlyCollection<UpgradeMessage> GetLogMessagesForCurrentVersionFromResource(XElement resourceXml, IResourceSchemaVersions resourceSchemaVersions)
 	{
-		var ret = resourceXml.Descendants(UpgradeLogsName).SelectMany(e => UpgradeMessages(e, resourceSchemaVersions)).ToList();
-		return ret;
+		return resourceXml.Descendants(UpgradeLogsName).SelectMany(e => UpgradeMessages(e, resourceSchemaVersions)).ToList();
 	}
 
 	private static IEnumerable<UpgradeMessage> UpgradeMessages(XElement upgradeLogsElement, IResourceSchemaVersions resourceSchemaVersions)

@@ -14,8 +14,7 @@ namespace GarmeFen.Core.Security
             if (Profile.Current != null && Organization.Current != null)
             {
                // A new wrapper is built on each access, so results are not shared between calls.
-               IOrganizationScopedProfile organizationScopedProfile = new OrganizationScopedProfile(Profile.Current, Organization.Current);
-               return organizationScopedProfile;
+               return new OrganizationScopedProfile(Profile.Current, Organization.Current);
             }
             return Null;
          }

@@ -58,9 +58,7 @@ namespace GarmeFen.Core.Persistence.Sql
 			        fullSnapshot: r.FullSnapshot, generatedLogMessage: r.GeneratedLogMessage
 			    );
 			}).ToList();
-			var r2 = new SimpleRecords(taskId, records);
-			
-			return r2;
+			return new SimpleRecords(taskId, records);
 		}
 
 		/// <summary>

@@ -28,8 +28,7 @@ namespace GarmeFen.Core.Settings.New
             // A null, empty or whitespace-only value reads as an empty list.
             if (!serializedValue.IsNotEmptyOrWhiteSpace()) return DefaultValue;
 
-            IReadOnlyCollection<string> list = serializedValue.Split(Separator);
-            return list;
+            return serializedValue.Split(Separator);
         }
 
         public T Accept<T>(ISettingVisitor<TStore, T> visitor)
