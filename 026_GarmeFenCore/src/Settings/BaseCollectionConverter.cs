@@ -48,8 +48,8 @@ namespace GarmeFen.Core.Settings
             {
                 // Reverses the escaping applied in ConvertTo, so an item that contained a comma or
                 // ampersand comes back unchanged.
-                var itemString2 = itemString.HtmlDecodeAmpersandAndComma();
-                T item = (T)converter.ConvertFromString(itemString2);
+                var decodedItemString = itemString.HtmlDecodeAmpersandAndComma();
+                T item = (T)converter.ConvertFromString(decodedItemString);
                 newCollection.Add(item);
             }
 
