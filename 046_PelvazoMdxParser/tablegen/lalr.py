@@ -1,7 +1,7 @@
 #!/usr/bin/env python3
 """LALR(1) table generator for 046's parser (Pelvazo.Mdx.Parser.Pars).
 
-Reads grammar.txt (this folder) and writes ../src/ParsStartup.g.cs: the tables Pars.7.cs hands to
+Reads grammar.txt (this folder) and writes ../src/ParsStartup.g.cs: the tables Pars.Tables.cs hands to
 FSharp.Text.Parsing.Tables<token> (stubs/FsLexYacc.Runtime), in the layout that interpreter reads:
 
   action      16 bits: kind in the top two (0 shift, 1 reduce, 2 error, 3 accept), state/production below.
