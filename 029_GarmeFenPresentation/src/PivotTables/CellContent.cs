@@ -1,21 +1,30 @@
 namespace GarmeFen.Presentation.PivotTables;
 
 /// <summary>
-/// Error text is both the value and its display.
+/// Content holding a typed value and its display string; the required modifier makes initializers
+/// set both unless the two-argument constructor is used.
 /// </summary>
-public class ErrorContent : CellContent<string>
+[System.Diagnostics.DebuggerDisplay("{FormattedValue,nq}")]
+public abstract class CellContent<TValue> : ICellContent
 {
-    [System.Diagnostics.CodeAnalysis.SetsRequiredMembers]
-    public ErrorContent(string text)
-        : base(text, text)
-    { }
-}
-/// <summary>
-/// The true and false labels become the sections of a spreadsheet number format.
-/// </summary>
-public class BooleanContent : CellContent<double>
-{
-    public required string TrueValue { get; set; }
+    protected CellContent() { }
 
-    public required string FalseValue { get; set; }
+    [System.Diagnostics.CodeAnalysis.SetsRequiredMembers]
+    protected CellContent(TValue value, string formattedValue)
+    {
+        Value = value;
+        FormattedValue = formattedValue;
+    }
+
+    public required TValue Value { get; set; }
+
+    public required string FormattedValue { get; set; }
+
+    /// <summary>
+    /// Boxes the typed value for callers that only see the interface.
+    /// </summary>
+    object ICellContent.Value
+    {
+        get { return Value; }
+    }
 }
