@@ -32,44 +32,44 @@ namespace ObmeDor.Tableau
                 TableauDatasource.TableauDatasourceType.Extract extract2 = (TableauDatasource.TableauDatasourceType.Extract)obj;
                 string x1 = extract1._xml;
                 string y1 = extract2._xml;
-                int num1;
+                int xmlOrder;
                 // Fields compare in declaration order: xml, then filename, then entryName, then
                 // the archive bytes. The first field that differs decides the result. String
                 // comparison is ordinal, so it is case-sensitive and ignores culture.
-                int num2 = num1 = string.CompareOrdinal(x1, y1);
-                if (num2 < 0)
-                    return num2;
-                if (num1 > 0)
-                    return num1;
+                int xmlResult = xmlOrder = string.CompareOrdinal(x1, y1);
+                if (xmlResult < 0)
+                    return xmlResult;
+                if (xmlOrder > 0)
+                    return xmlOrder;
                 string x2 = extract1._filename;
                 string y2 = extract2._filename;
-                int num3;
-                int num4 = num3 = string.CompareOrdinal(x2, y2);
-                if (num4 < 0)
-                    return num4;
-                if (num3 > 0)
-                    return num3;
+                int filenameOrder;
+                int filenameResult = filenameOrder = string.CompareOrdinal(x2, y2);
+                if (filenameResult < 0)
+                    return filenameResult;
+                if (filenameOrder > 0)
+                    return filenameOrder;
                 string x3 = extract1._entryName;
                 string y3 = extract2._entryName;
-                int num5;
-                int num6 = num5 = string.CompareOrdinal(x3, y3);
-                if (num6 < 0)
-                    return num6;
+                int entryNameOrder;
+                int entryNameResult = entryNameOrder = string.CompareOrdinal(x3, y3);
+                if (entryNameResult < 0)
+                    return entryNameResult;
                 // Byte arrays are only reached when all three strings are equal. They go through
                 // the F# generic comparer rather than by reference, so two distinct arrays with
                 // the same content compare as 0.
-                return num5 > 0 ? num5 : LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<byte[]>(LanguagePrimitives.GenericComparer, extract1._data, extract2._data);
+                return entryNameOrder > 0 ? entryNameOrder : LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<byte[]>(LanguagePrimitives.GenericComparer, extract1._data, extract2._data);
             }
             TableauDatasource.TableauDatasourceType.Live live1 = (TableauDatasource.TableauDatasourceType.Live)@this;
             TableauDatasource.TableauDatasourceType.Live live2 = (TableauDatasource.TableauDatasourceType.Live)obj;
             string x4 = live1._xml;
             string y4 = live2._xml;
-            int num7;
-            int num8 = num7 = string.CompareOrdinal(x4, y4);
-            if (num8 < 0)
-                return num8;
-            if (num7 > 0)
-                return num7;
+            int liveXmlOrder;
+            int liveXmlResult = liveXmlOrder = string.CompareOrdinal(x4, y4);
+            if (liveXmlResult < 0)
+                return liveXmlResult;
+            if (liveXmlOrder > 0)
+                return liveXmlOrder;
             string x5 = live1._filename;
             string y5 = live2._filename;
             return string.CompareOrdinal(x5, y5);
@@ -92,36 +92,36 @@ namespace ObmeDor.Tableau
                 TableauDatasource.TableauDatasourceType.Extract extract2 = (TableauDatasource.TableauDatasourceType.Extract)objTemp;
                 string x1 = extract1._xml;
                 string y1 = extract2._xml;
-                int num1;
-                int num2 = num1 = string.CompareOrdinal(x1, y1);
-                if (num2 < 0)
-                    return num2;
-                if (num1 > 0)
-                    return num1;
+                int xmlOrder;
+                int xmlResult = xmlOrder = string.CompareOrdinal(x1, y1);
+                if (xmlResult < 0)
+                    return xmlResult;
+                if (xmlOrder > 0)
+                    return xmlOrder;
                 string x2 = extract1._filename;
                 string y2 = extract2._filename;
-                int num3;
-                int num4 = num3 = string.CompareOrdinal(x2, y2);
-                if (num4 < 0)
-                    return num4;
-                if (num3 > 0)
-                    return num3;
+                int filenameOrder;
+                int filenameResult = filenameOrder = string.CompareOrdinal(x2, y2);
+                if (filenameResult < 0)
+                    return filenameResult;
+                if (filenameOrder > 0)
+                    return filenameOrder;
                 string x3 = extract1._entryName;
                 string y3 = extract2._entryName;
-                int num5;
-                int num6 = num5 = string.CompareOrdinal(x3, y3);
+                int entryNameOrder;
+                int entryNameResult = entryNameOrder = string.CompareOrdinal(x3, y3);
                 // A negative entryName result returns at once. Zero falls through to the byte
                 // comparison, and a positive result is returned.
-                return num6 >= 0 ? (num5 > 0 ? num5 : LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<byte[]>(comp, extract1._data, extract2._data)) : num6;
+                return entryNameResult >= 0 ? (entryNameOrder > 0 ? entryNameOrder : LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<byte[]>(comp, extract1._data, extract2._data)) : entryNameResult;
             }
             TableauDatasource.TableauDatasourceType.Live live1 = (TableauDatasource.TableauDatasourceType.Live)@this;
             TableauDatasource.TableauDatasourceType.Live live2 = (TableauDatasource.TableauDatasourceType.Live)objTemp;
-            int num7;
-            int num8 = num7 = string.CompareOrdinal(live1._xml, live2._xml);
-            if (num8 < 0)
-                return num8;
-            if (num7 > 0)
-                return num7;
+            int liveXmlOrder;
+            int liveXmlResult = liveXmlOrder = string.CompareOrdinal(live1._xml, live2._xml);
+            if (liveXmlResult < 0)
+                return liveXmlResult;
+            if (liveXmlOrder > 0)
+                return liveXmlOrder;
             string x4 = live1._filename;
             string y4 = live2._filename;
             return string.CompareOrdinal(x4, y4);
@@ -138,44 +138,44 @@ namespace ObmeDor.Tableau
           TableauDatasource.TableauDatasourceType @this,
           Unit unitVar)
         {
-            var objArray = @this as TableauDatasource.TableauDatasourceType.Extract;
-            if (objArray != null)
+            var extractOrNull = @this as TableauDatasource.TableauDatasourceType.Extract;
+            if (extractOrNull != null)
             {
-                TableauDatasource.TableauDatasourceType.Extract extract = objArray;
+                TableauDatasource.TableauDatasourceType.Extract extract = extractOrNull;
                 // Extract's tag is 0, so the first mixing term is (0 << 6) + (0 >> 2) = 0. The
                 // first step adds only the constant and the hash of the data bytes.
-                int num1 = 0;
+                int extractTag = 0;
                 // The data bytes are hashed through comp, so arrays with equal content hash alike.
                 // This must stay consistent with Equals, which also compares the bytes by content.
-                int num2 = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<byte[]>(comp, extract._data) + ((num1 << 6) + (num1 >> 2)));
-                int num3 = -1640531527;
+                int hashWithData = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<byte[]>(comp, extract._data) + ((extractTag << 6) + (extractTag >> 2)));
+                int entryNameSeed = -1640531527;
                 string entryName = extract._entryName;
                 // A null string contributes 0 instead of throwing. This matches string.Equals,
                 // which treats two nulls as equal.
-                int num4 = entryName != null ? entryName.GetHashCode() : 0;
-                int num5 = num3 + (num4 + ((num2 << 6) + (num2 >> 2)));
-                int num6 = -1640531527;
+                int entryNameHash = entryName != null ? entryName.GetHashCode() : 0;
+                int hashWithEntryName = entryNameSeed + (entryNameHash + ((hashWithData << 6) + (hashWithData >> 2)));
+                int filenameSeed = -1640531527;
                 string filename = extract._filename;
-                int num7 = filename != null ? filename.GetHashCode() : 0;
-                int num8 = num6 + (num7 + ((num5 << 6) + (num5 >> 2)));
-                int num9 = -1640531527;
+                int filenameHash = filename != null ? filename.GetHashCode() : 0;
+                int hashWithFilename = filenameSeed + (filenameHash + ((hashWithEntryName << 6) + (hashWithEntryName >> 2)));
+                int xmlSeed = -1640531527;
                 string xml = extract._xml;
-                int num10 = xml != null ? xml.GetHashCode() : 0;
-                return num9 + (num10 + ((num8 << 6) + (num8 >> 2)));
+                int xmlHash = xml != null ? xml.GetHashCode() : 0;
+                return xmlSeed + (xmlHash + ((hashWithFilename << 6) + (hashWithFilename >> 2)));
             }
             TableauDatasource.TableauDatasourceType.Live live = (TableauDatasource.TableauDatasourceType.Live)@this;
             // Live's tag is 1, so its first mixing term is (1 << 6) + (1 >> 2) = 64 + 0 = 64. This
             // keeps a Live from hashing the same as an Extract whose extra fields happen to hash
             // to zero.
-            int num11 = 1;
-            int num12 = -1640531527;
+            int liveTag = 1;
+            int liveFilenameSeed = -1640531527;
             string filename1 = live._filename;
-            int num13 = filename1 != null ? filename1.GetHashCode() : 0;
-            int num14 = num12 + (num13 + ((num11 << 6) + (num11 >> 2)));
-            int num15 = -1640531527;
+            int liveFilenameHash = filename1 != null ? filename1.GetHashCode() : 0;
+            int liveHashWithFilename = liveFilenameSeed + (liveFilenameHash + ((liveTag << 6) + (liveTag >> 2)));
+            int liveXmlSeed = -1640531527;
             string xml1 = live._xml;
-            int num16 = xml1 != null ? xml1.GetHashCode() : 0;
-            return num15 + (num16 + ((num14 << 6) + (num14 >> 2)));
+            int liveXmlHash = xml1 != null ? xml1.GetHashCode() : 0;
+            return liveXmlSeed + (liveXmlHash + ((liveHashWithFilename << 6) + (liveHashWithFilename >> 2)));
         }
 
         /// <summary>

@@ -115,20 +115,20 @@ namespace ObmeDor.Tableau.Vizportal {
       public int CompareTo(LoginModel obj) {
         if (this != null) {
           if (obj != null) {
-            int num = string.CompareOrdinal(this.usernameBacking, obj.usernameBacking);
-            if (num < 0) {
-              return num;
+            int usernameOrder = string.CompareOrdinal(this.usernameBacking, obj.usernameBacking);
+            if (usernameOrder < 0) {
+              return usernameOrder;
             }
-            else if (num > 0) {
-              return num;
+            else if (usernameOrder > 0) {
+              return usernameOrder;
             }
             else {
-              int num2 = string.CompareOrdinal(this.encryptedPasswordBacking, obj.encryptedPasswordBacking);
-              if (num2 < 0) {
-                return num2;
+              int encryptedPasswordOrder = string.CompareOrdinal(this.encryptedPasswordBacking, obj.encryptedPasswordBacking);
+              if (encryptedPasswordOrder < 0) {
+                return encryptedPasswordOrder;
               }
-              else if (num2 > 0) {
-                return num2;
+              else if (encryptedPasswordOrder > 0) {
+                return encryptedPasswordOrder;
               }
               else {
                 return string.CompareOrdinal(this.keyIdBacking, obj.keyIdBacking);
@@ -154,20 +154,20 @@ namespace ObmeDor.Tableau.Vizportal {
         Auth.LoginModel that = (Auth.LoginModel) obj;
         if (this != null) {
           if (that != null) {
-            int num = string.CompareOrdinal(this.usernameBacking, that.usernameBacking);
-            if (num < 0) {
-              return num;
+            int usernameOrder = string.CompareOrdinal(this.usernameBacking, that.usernameBacking);
+            if (usernameOrder < 0) {
+              return usernameOrder;
             }
-            else if (num > 0) {
-              return num;
+            else if (usernameOrder > 0) {
+              return usernameOrder;
             }
             else {
-              int num2 = string.CompareOrdinal(this.encryptedPasswordBacking, that.encryptedPasswordBacking);
-              if (num2 < 0) {
-                return num2;
+              int encryptedPasswordOrder = string.CompareOrdinal(this.encryptedPasswordBacking, that.encryptedPasswordBacking);
+              if (encryptedPasswordOrder < 0) {
+                return encryptedPasswordOrder;
               }
-              else if (num2 > 0) {
-                return num2;
+              else if (encryptedPasswordOrder > 0) {
+                return encryptedPasswordOrder;
               }
               else {
                 return string.CompareOrdinal(this.keyIdBacking, that.keyIdBacking);
@@ -202,44 +202,44 @@ namespace ObmeDor.Tableau.Vizportal {
       /// </summary>
       public int GetHashCode(IEqualityComparer comp) {
         if (this != null) {
-          int num = 0;
-          int num2 = -1640531527;
-          string str = this.keyIdBacking;
-          int num3;
-          if (str == null) {
-            num3 = 
+          int hash = 0;
+          int keyIdSeed = -1640531527;
+          string keyIdValue = this.keyIdBacking;
+          int keyIdHash;
+          if (keyIdValue == null) {
+            keyIdHash = 
               0;
           }
           else {
-            num3 = 
-              str.GetHashCode();
+            keyIdHash = 
+              keyIdValue.GetHashCode();
           }
-          num = num2 + (num3 + ((num << 6) + (num >> 2)));
-          int num4 = -1640531527;
-          string str2 = this.encryptedPasswordBacking;
-          int num5;
-          if (str2 == null) {
-            num5 = 
+          hash = keyIdSeed + (keyIdHash + ((hash << 6) + (hash >> 2)));
+          int encryptedPasswordSeed = -1640531527;
+          string encryptedPasswordValue = this.encryptedPasswordBacking;
+          int encryptedPasswordHash;
+          if (encryptedPasswordValue == null) {
+            encryptedPasswordHash = 
               0;
           }
           else {
-            num5 = 
-              str2.GetHashCode();
+            encryptedPasswordHash = 
+              encryptedPasswordValue.GetHashCode();
           }
-          num = num4 + (num5 + ((num << 6) + (num >> 2)));
-          int num6 = -1640531527;
-          string str3 = this.usernameBacking;
-          int num7;
-          if (str3 == null) {
-            num7 = 
+          hash = encryptedPasswordSeed + (encryptedPasswordHash + ((hash << 6) + (hash >> 2)));
+          int usernameSeed = -1640531527;
+          string usernameValue = this.usernameBacking;
+          int usernameHash;
+          if (usernameValue == null) {
+            usernameHash = 
               0;
           }
           else {
-            num7 = 
-              str3.GetHashCode();
+            usernameHash = 
+              usernameValue.GetHashCode();
           }
-          num = num6 + (num7 + ((num << 6) + (num >> 2)));
-          return num;
+          hash = usernameSeed + (usernameHash + ((hash << 6) + (hash >> 2)));
+          return hash;
         }
         else {
           return 0;
@@ -250,18 +250,18 @@ namespace ObmeDor.Tableau.Vizportal {
       /// Returns false for null and for any object that is not a LoginModel. It never throws.
       /// </summary>
       public sealed override bool Equals(object obj) {
-        Auth.LoginModel tmp = obj as Auth.LoginModel;
-        if (tmp != null) {
-          Auth.LoginModel that = tmp;
+        Auth.LoginModel loginModel = obj as Auth.LoginModel;
+        if (loginModel != null) {
+          Auth.LoginModel that = loginModel;
           return this.Equals(that);
         }
         return false;
       }
       
       public bool Equals(object obj, IEqualityComparer comp) {
-        Auth.LoginModel tmp = obj as Auth.LoginModel;
-        if (tmp != null) {
-          Auth.LoginModel that = tmp;
+        Auth.LoginModel loginModel = obj as Auth.LoginModel;
+        if (loginModel != null) {
+          Auth.LoginModel that = loginModel;
           return this.Equals(that, comp);
         }
         return false;
