@@ -16,7 +16,7 @@ namespace Combinators
         {
             if (obj != null)
             {
-                int ObjectReference;
+                int idOrder;
                 int v1 = @this.id;
                 int v2 = obj.id;
                 int v3;
@@ -28,11 +28,11 @@ namespace Combinators
                 {
                     v3 = (v1 > v2 ? 1 : 0);
                 }
-                ObjectReference = v3;
-                if (ObjectReference < 0)
-                    return ObjectReference;
-                if (ObjectReference > 0)
-                    return ObjectReference;
+                idOrder = v3;
+                if (idOrder < 0)
+                    return idOrder;
+                if (idOrder > 0)
+                    return idOrder;
                 // Only reached when the ids are equal; CompareOrdinal gives any negative or
                 // positive value, not just -1 or 1.
                 v1 = string.CompareOrdinal(@this.name, obj.name);
@@ -47,13 +47,13 @@ namespace Combinators
                     return v1;
                 // False sorts before true, so a record without an extract comes first when all
                 // other fields match.
-                bool y1 = @this.hasIncrementalExtract;
-                bool flag = obj.hasIncrementalExtract;
-                if ((y1 ? 1 : 0) < (flag ? 1 : 0))
+                bool thisHasIncrementalExtract = @this.hasIncrementalExtract;
+                bool otherHasIncrementalExtract = obj.hasIncrementalExtract;
+                if ((thisHasIncrementalExtract ? 1 : 0) < (otherHasIncrementalExtract ? 1 : 0))
                 {
                     return -1;
                 }
-                return ((y1 ? 1 : 0) > (flag ? 1 : 0) ? 1 : 0);
+                return ((thisHasIncrementalExtract ? 1 : 0) > (otherHasIncrementalExtract ? 1 : 0) ? 1 : 0);
             }
             return 1;
         }
@@ -66,7 +66,7 @@ namespace Combinators
         {
             if ((ObmeDor.Tableau.Vizportal.Datasource)obj != null)
             {
-                int ObjectReference;
+                int idOrder;
                 int v1 = @this.id;
                 int v2 = objTemp.id;
                 int v3;
@@ -78,11 +78,11 @@ namespace Combinators
                 {
                     v3 = (v1 > v2 ? 1 : 0);
                 }
-                ObjectReference = v3;
-                if (ObjectReference < 0)
-                    return ObjectReference;
-                if (ObjectReference > 0)
-                    return ObjectReference;
+                idOrder = v3;
+                if (idOrder < 0)
+                    return idOrder;
+                if (idOrder > 0)
+                    return idOrder;
                 v1 = string.CompareOrdinal(@this.name, objTemp.name);
                 if (v1 < 0)
                     return v1;
@@ -93,13 +93,13 @@ namespace Combinators
                     return v1;
                 if (v1 > 0)
                     return v1;
-                bool y1 = @this.hasIncrementalExtract;
-                bool flag = objTemp.hasIncrementalExtract;
-                if ((y1 ? 1 : 0) < (flag ? 1 : 0))
+                bool thisHasIncrementalExtract = @this.hasIncrementalExtract;
+                bool otherHasIncrementalExtract = objTemp.hasIncrementalExtract;
+                if ((thisHasIncrementalExtract ? 1 : 0) < (otherHasIncrementalExtract ? 1 : 0))
                 {
                     return -1;
                 }
-                return ((y1 ? 1 : 0) > (flag ? 1 : 0) ? 1 : 0);
+                return ((thisHasIncrementalExtract ? 1 : 0) > (otherHasIncrementalExtract ? 1 : 0) ? 1 : 0);
             }
             return 1;
         }

@@ -101,10 +101,10 @@ namespace ObmeDor.Tableau
         {
             using (var zip = ZipFile.Read(new MemoryStream(zipData)))
             {
-                string text;
+                string entryText;
                 using (var reader = new StreamReader(zip[entryName].OpenReader(), Encoding.UTF8))
-                    text = reader.ReadToEnd();
-                zip.UpdateEntry(entryName, update.Invoke(text), Encoding.UTF8);
+                    entryText = reader.ReadToEnd();
+                zip.UpdateEntry(entryName, update.Invoke(entryText), Encoding.UTF8);
                 var output = new MemoryStream();
                 zip.Save(output);
                 return output.ToArray();

@@ -709,11 +709,11 @@ namespace ObmeDor.Tableau.Server
                 {
                     try
                     {
-                        int num = this.StateCode;
+                        int state = this.StateCode;
                         // State 0 never opened anything, so it goes straight to 4.
-                        if (num != 0)
+                        if (state != 0)
                         {
-                            if (num != 1)
+                            if (state != 1)
                             {
                                 StateCode = 1;
                                 Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.Dispose<IEnumerator<ResponseItem>>(enum0);
@@ -739,8 +739,8 @@ namespace ObmeDor.Tableau.Server
                 get
                 {
                     // Cleanup is needed only once enumeration has started and not yet finished.
-                    int num = this.StateCode;
-                    if (num == 0 || num == 4)
+                    int state = this.StateCode;
+                    if (state == 0 || state == 4)
                     {
                         return false;
                     }
@@ -1218,10 +1218,10 @@ namespace ObmeDor.Tableau.Server
                 {
                     try
                     {
-                        int num = this.StateCode;
-                        if (num != 0)
+                        int state = this.StateCode;
+                        if (state != 0)
                         {
-                            if (num != 1)
+                            if (state != 1)
                             {
                                 StateCode = 1;
                                 Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.Dispose<IEnumerator<ResponseItem>>(enum0);
@@ -1246,8 +1246,8 @@ namespace ObmeDor.Tableau.Server
             {
                 get
                 {
-                    int num = this.StateCode;
-                    if (num == 0 || num == 4)
+                    int state = this.StateCode;
+                    if (state == 0 || state == 4)
                     {
                         return false;
                     }

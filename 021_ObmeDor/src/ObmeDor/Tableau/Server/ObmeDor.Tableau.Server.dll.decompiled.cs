@@ -37,46 +37,46 @@ namespace Combinators
 		/// </summary>
 		internal static int ComputeHash(IEqualityComparer comp, CreatedAtOp _, Unit unitVar)
 		{
-			int num = 0;
+			int hash = 0;
 			switch (_.Tag)
 			{
 			// Tag 0 (Eq) is reached through default, so any tag outside 1 to 4 is cast as Eq.
 			default:
 			{
 				CreatedAtOp.Eq eq = (CreatedAtOp.Eq)_;
-				num = 0;
+				hash = 0;
 				// -1640531527 is 0x9E3779B9 read as a signed int. The addition wraps on overflow
 				// in unchecked arithmetic.
-				num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, eq.item) + ((num << 6) + (num >> 2)));
-				return num;
+				hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, eq.item) + ((hash << 6) + (hash >> 2)));
+				return hash;
 			}
 			case 1:
 			{
 				CreatedAtOp.Gt gt = (CreatedAtOp.Gt)_;
-				num = 1;
-				num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, gt.item) + ((num << 6) + (num >> 2)));
-				return num;
+				hash = 1;
+				hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, gt.item) + ((hash << 6) + (hash >> 2)));
+				return hash;
 			}
 			case 2:
 			{
 				CreatedAtOp.Gte gte = (CreatedAtOp.Gte)_;
-				num = 2;
-				num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, gte.item) + ((num << 6) + (num >> 2)));
-				return num;
+				hash = 2;
+				hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, gte.item) + ((hash << 6) + (hash >> 2)));
+				return hash;
 			}
 			case 3:
 			{
 				CreatedAtOp.Lt lt = (CreatedAtOp.Lt)_;
-				num = 3;
-				num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, lt.item) + ((num << 6) + (num >> 2)));
-				return num;
+				hash = 3;
+				hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, lt.item) + ((hash << 6) + (hash >> 2)));
+				return hash;
 			}
 			case 4:
 			{
 				CreatedAtOp.Lte lte = (CreatedAtOp.Lte)_;
-				num = 4;
-				num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, lte.item) + ((num << 6) + (num >> 2)));
-				return num;
+				hash = 4;
+				hash = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic(comp, lte.item) + ((hash << 6) + (hash >> 2)));
+				return hash;
 			}
 			}
 		}
@@ -249,11 +249,11 @@ namespace ObmeDor.Tableau.Server
 
 			public override FSharpAsync<AuthSignInResponse> Invoke(Unit unitVar)
 			{
-				string text = Auth.signInRequestXml(username, password, siteName);
+				string signInXml = Auth.signInRequestXml(username, password, siteName);
 				// Auto-redirect is turned off so that the 301 reaches the binder. The Some(true)
 				// argument lets non-success statuses come back as responses instead of exceptions,
 				// so their bodies can be read for error elements.
-				FSharpAsync<HttpResponse> computation = Http.AsyncRequest(Auth.signInUrl(url), null, null, FSharpOption<string>.Some("POST"), FSharpOption<HttpRequestBody>.Some(HttpRequestBody.NewTextRequest(text)), null, null, FSharpOption<bool>.Some(true), null, null, FSharpOption<FSharpFunc<HttpWebRequest, HttpWebRequest>>.Some(NoRedirectRequestFilter.Instance), null);
+				FSharpAsync<HttpResponse> computation = Http.AsyncRequest(Auth.signInUrl(url), null, null, FSharpOption<string>.Some("POST"), FSharpOption<HttpRequestBody>.Some(HttpRequestBody.NewTextRequest(signInXml)), null, null, FSharpOption<bool>.Some(true), null, null, FSharpOption<FSharpFunc<HttpWebRequest, HttpWebRequest>>.Some(NoRedirectRequestFilter.Instance), null);
 				FSharpFunc<HttpResponse, FSharpAsync<AuthSignInResponse>> binder = new SignInResponseBinder(url, username, password, siteName);
 				return AsyncPrimitives.MakeAsync(new BindSignInAsync(computation, binder));
 			}

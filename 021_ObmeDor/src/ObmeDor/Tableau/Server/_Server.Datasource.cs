@@ -37,10 +37,10 @@ public static class Datasource
     FSharpFunc_5 func = PrintfModule.PrintFormatToStringThen<FSharpFunc_5>(new PrintfFormat<FSharpFunc_5, Unit, string, string, Tuple<string, string, string>>("%s/api/2.3/sites/%s/datasources/%s"));
     UrlFormatClosure closure = new UrlFormatClosure(func);
     string arg0 = server;
-    object obj1 = siteId;
+    object boxedSiteId = siteId;
     string arg1;
     // A boxed Guid is never null, so this empty-string branch is never taken for siteId.
-    if (obj1 == null)
+    if (boxedSiteId == null)
     {
       arg1 = "";
     }
@@ -48,27 +48,27 @@ public static class Datasource
     {
       // Guid implements IFormattable, so this branch is the one taken. A null format gives the
       // default "D" form, e.g. 8-4-4-4-12 hex digits with hyphens and no braces.
-      IFormattable formattable2 = obj1 as IFormattable;
+      IFormattable formattable2 = boxedSiteId as IFormattable;
       if (formattable2 == null)
       {
-        object target = obj1;
+        object target = boxedSiteId;
         arg1 = target.ToString();
       }
       else
         arg1 = formattable2.ToString(null, CultureInfo.InvariantCulture);
     }
-    object obj2 = datasourceId;
+    object boxedDatasourceId = datasourceId;
     string arg2;
-    if (obj2 == null)
+    if (boxedDatasourceId == null)
     {
       arg2 = "";
     }
     else
     {
-      IFormattable formattable3 = obj2 as IFormattable;
+      IFormattable formattable3 = boxedDatasourceId as IFormattable;
       if (formattable3 == null)
       {
-        object target = obj2;
+        object target = boxedDatasourceId;
         arg2 = target.ToString();
       }
       else
