@@ -202,7 +202,7 @@ namespace GarmeFen.Resources.Kpis
     /// </summary>
     public static string ReturnKpiPinName(IEnumerable<string> existingPinNames, string prefix)
     {
-      int num = 0;
+      int pinNumber = 0;
       foreach (string existingPinName in existingPinNames)
       {
         // The match is culture-sensitive and only counts when the prefix sits at the very start of
@@ -210,13 +210,13 @@ namespace GarmeFen.Resources.Kpis
         if (existingPinName.IndexOf(prefix, StringComparison.CurrentCulture) == 0)
         {
           int result;
-          if (int.TryParse(existingPinName.Substring(prefix.Length), out result) && result > num)
-            num = result;
+          if (int.TryParse(existingPinName.Substring(prefix.Length), out result) && result > pinNumber)
+            pinNumber = result;
         }
         else
-          ++num;
+          ++pinNumber;
       }
-      return prefix + (num + 1);
+      return prefix + (pinNumber + 1);
     }
 
     public MdxQuery? BaseQuery => Query;
