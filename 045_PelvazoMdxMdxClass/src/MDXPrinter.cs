@@ -132,8 +132,8 @@ namespace Pelvazo.Mdx.MdxClass
 			{
 				// Every element is cast to IMdxObject with no null check, so this overload expects
 				// a list that holds only non-null IMdxObject values.
-				var obj = (IMdxObject)mdxObject[i];
-				obj.AcceptVisitor(this);
+				var element = (IMdxObject)mdxObject[i];
+				element.AcceptVisitor(this);
 				//If this is not the last element then append the correct seperator
 				if (i != count - 1)
 				{
