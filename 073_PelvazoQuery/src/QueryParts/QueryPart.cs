@@ -111,8 +111,7 @@ namespace Pelvazo.Query.QueryParts
             // The stream must be rewound before it is read, or Deserialize starts at the end and
             // finds no data.
             stream.Seek(0, SeekOrigin.Begin);
-            var obj = serializer.Deserialize(stream);
-            return (T)obj;
+            return (T)serializer.Deserialize(stream);
         }
 
         public static SetTemplateInstance WrapInCustomSet(this IEnumerable<ISet> sets, LocalizableString name = null)
