@@ -18,10 +18,10 @@ namespace Pelvazo.Mdx.Parser
       internal mi() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
-        Ast.stmt item = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(1));
+        Ast.stmt item = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(1));
         // This starts a one-element list that later list rules extend by prepending. The code
         // never builds an empty list, so a list from this rule always holds at least one item.
-        return (object) FSharpList<Ast.stmt>.Cons(item, FSharpList<Ast.stmt>.Empty);
+        return FSharpList<Ast.stmt>.Cons(item, FSharpList<Ast.stmt>.Empty);
       }
 
       /// <summary>
@@ -38,12 +38,12 @@ namespace Pelvazo.Mdx.Parser
       internal mj() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
-        FSharpList<Ast.stmt> list = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>((object)parseState.GetInput(1));
-        Ast.stmt item = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(3));
+        FSharpList<Ast.stmt> list = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(1));
+        Ast.stmt item = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(3));
         // The new item is prepended, so after items a, b, c the list is [c; b; a]. Every consumer
         // must reverse it once, and only once, to get source order. Prepending keeps each step
         // constant-time.
-        return (object) FSharpList<Ast.stmt>.Cons(item, list);
+        return FSharpList<Ast.stmt>.Cons(item, list);
       }
 
       internal static readonly Pars.mj ddm = new Pars.mj();
@@ -57,10 +57,10 @@ namespace Pelvazo.Mdx.Parser
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         string name = (string) parseState.GetInput(1);
-        Ast.stmt value = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(3));
+        Ast.stmt value = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(3));
         // The name is cast straight to string, so the symbol at position 1 must carry a string
         // value. The property value comes from position 3.
-        return (object) Ast.stmt.NewProperty(name, value);
+        return Ast.stmt.NewProperty(name, value);
       }
 
       internal static readonly Pars.mk ddn = new Pars.mk();
@@ -74,8 +74,8 @@ namespace Pelvazo.Mdx.Parser
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         string name = (string) parseState.GetInput(1);
-        Ast.stmt value = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(3));
-        return (object) Ast.stmt.NewProperty(name, value);
+        Ast.stmt value = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(3));
+        return Ast.stmt.NewProperty(name, value);
       }
 
       internal static readonly Pars.ml ddo = new Pars.ml();
@@ -89,8 +89,8 @@ namespace Pelvazo.Mdx.Parser
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         string name = (string) parseState.GetInput(1);
-        Ast.stmt value = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(3));
-        return (object) Ast.stmt.NewProperty(name, value);
+        Ast.stmt value = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(3));
+        return Ast.stmt.NewProperty(name, value);
       }
 
       internal static readonly Pars.mm ddp = new Pars.mm();
@@ -103,10 +103,10 @@ namespace Pelvazo.Mdx.Parser
       internal mn() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
-        Ast.stmt calculation = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(4));
+        Ast.stmt calculation = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(4));
         // Without a property list, the second slot gets an explicit Null node rather than an empty
         // list. Code reading this node must handle both Null and List in that slot.
-        return (object) Ast.stmt.NewCreateCellCalculation(calculation, Ast.stmt.NewNull(null));
+        return Ast.stmt.NewCreateCellCalculation(calculation, Ast.stmt.NewNull(null));
       }
 
       internal static readonly Pars.mn ddq = new Pars.mn();
@@ -119,10 +119,10 @@ namespace Pelvazo.Mdx.Parser
       internal mo() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
-        Ast.stmt calculation = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(4));
+        Ast.stmt calculation = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(4));
         // This is the same shape as the sibling rule, with the calculation at position 4. Keep
         // both in step if the node layout changes.
-        return (object) Ast.stmt.NewCreateCellCalculation(calculation, Ast.stmt.NewNull(null));
+        return Ast.stmt.NewCreateCellCalculation(calculation, Ast.stmt.NewNull(null));
       }
 
       internal static readonly Pars.mo ddr = new Pars.mo();
@@ -135,12 +135,12 @@ namespace Pelvazo.Mdx.Parser
       internal mp() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
-        FSharpList<Ast.stmt> list = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>((object)parseState.GetInput(1));
-        Ast.stmt calculation = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(5));
+        FSharpList<Ast.stmt> list = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(1));
+        Ast.stmt calculation = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(5));
         // The list at position 1 is built by prepending, so it holds items in reverse source
         // order. Reversing here restores the written order. Removing this would silently flip the
         // property order.
-        return (object) Ast.stmt.NewCreateCellCalculation(calculation, Ast.stmt.NewList(ListModule.Reverse(list)));
+        return Ast.stmt.NewCreateCellCalculation(calculation, Ast.stmt.NewList(ListModule.Reverse(list)));
       }
 
       internal static readonly Pars.mp dds = new Pars.mp();
@@ -153,11 +153,11 @@ namespace Pelvazo.Mdx.Parser
       internal mq() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
-        FSharpList<Ast.stmt> list = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>((object)parseState.GetInput(1));
-        Ast.stmt calculation = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(5));
+        FSharpList<Ast.stmt> list = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(1));
+        Ast.stmt calculation = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(5));
         // Same reversal as the sibling rule, for the same reason. Both rules must reverse, or the
         // two spellings of the statement would produce lists in opposite orders.
-        return (object) Ast.stmt.NewCreateCellCalculation(calculation, Ast.stmt.NewList(ListModule.Reverse(list)));
+        return Ast.stmt.NewCreateCellCalculation(calculation, Ast.stmt.NewList(ListModule.Reverse(list)));
       }
 
       internal static readonly Pars.mq ddt = new Pars.mq();
@@ -170,8 +170,8 @@ namespace Pelvazo.Mdx.Parser
       internal mr() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
-        Ast.stmt item = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(1));
-        return (object) FSharpList<Ast.stmt>.Cons(item, FSharpList<Ast.stmt>.Empty);
+        Ast.stmt item = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(1));
+        return FSharpList<Ast.stmt>.Cons(item, FSharpList<Ast.stmt>.Empty);
       }
 
       internal static readonly Pars.mr ddu = new Pars.mr();
@@ -184,11 +184,11 @@ namespace Pelvazo.Mdx.Parser
       internal ms() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
-        FSharpList<Ast.stmt> list = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>((object)parseState.GetInput(1));
-        Ast.stmt item = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(3));
+        FSharpList<Ast.stmt> list = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(1));
+        Ast.stmt item = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(3));
         // This works the same way as the other list rules. The result stays in reverse order until
         // a consumer reverses it.
-        return (object) FSharpList<Ast.stmt>.Cons(item, list);
+        return FSharpList<Ast.stmt>.Cons(item, list);
       }
 
       internal static readonly Pars.ms ddv = new Pars.ms();
@@ -201,15 +201,15 @@ namespace Pelvazo.Mdx.Parser
       internal mt() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
-        Ast.stmt target = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(3));
+        Ast.stmt target = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(3));
         string openQuote = (string) parseState.GetInput(5);
-        Ast.stmt formula = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(6));
+        Ast.stmt formula = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(6));
         string closeQuote = (string) parseState.GetInput(7);
-        Ast.stmt condition = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(8));
+        Ast.stmt condition = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(8));
         // The quoted-expression node is always built with a single quote character, whatever token
         // text sits at positions 5 and 7. A formula written with other quote characters would
         // still come out single-quoted.
-        return (object) Ast.stmt.NewWithCellCalculation(target, Ast.stmt.NewQuotedExpr("'", formula), Ast.stmt.NewNull(null), condition);
+        return Ast.stmt.NewWithCellCalculation(target, Ast.stmt.NewQuotedExpr("'", formula), Ast.stmt.NewNull(null), condition);
       }
 
       internal static readonly Pars.mt ddw = new Pars.mt();
@@ -222,16 +222,16 @@ namespace Pelvazo.Mdx.Parser
       internal mu() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
-        Ast.stmt target = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(3));
+        Ast.stmt target = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(3));
         string openQuote = (string) parseState.GetInput(5);
-        Ast.stmt formula = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(6));
+        Ast.stmt formula = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(6));
         string closeQuote = (string) parseState.GetInput(7);
-        FSharpList<Ast.stmt> properties = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>((object)parseState.GetInput(8));
-        Ast.stmt condition = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(9));
+        FSharpList<Ast.stmt> properties = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(8));
+        Ast.stmt condition = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(9));
         // The properties list arrives newest-first from the cons-building list rules, so it is
         // reversed here to restore source order. Without the reverse, properties would appear
         // last-to-first in the tree.
-        return (object) Ast.stmt.NewWithCellCalculation(target, Ast.stmt.NewQuotedExpr("'", formula), Ast.stmt.NewList(ListModule.Reverse(properties)), condition);
+        return Ast.stmt.NewWithCellCalculation(target, Ast.stmt.NewQuotedExpr("'", formula), Ast.stmt.NewList(ListModule.Reverse(properties)), condition);
       }
 
       internal static readonly Pars.mu ddx = new Pars.mu();
@@ -245,14 +245,14 @@ namespace Pelvazo.Mdx.Parser
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         string keyword = (string) parseState.GetInput(3);
-        Ast.stmt cubeName = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(4));
-        Ast.stmt sourceCube = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(6));
-        Ast.stmt measures = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(8));
-        FSharpList<Ast.stmt> items = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>((object)parseState.GetInput(10));
+        Ast.stmt cubeName = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(4));
+        Ast.stmt sourceCube = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(6));
+        Ast.stmt measures = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(8));
+        FSharpList<Ast.stmt> items = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(10));
         // The item list is reversed for the same reason as the other list-consuming actions.
         // Positions 3, 4, 6, 8 and 10 are one-based symbol positions in the matched rule. If the
         // grammar rule changes length, these indices must be updated.
-        return (object) Ast.stmt.NewGlobalCube(cubeName, sourceCube, measures, Ast.stmt.NewList(ListModule.Reverse(items)));
+        return Ast.stmt.NewGlobalCube(cubeName, sourceCube, measures, Ast.stmt.NewList(ListModule.Reverse(items)));
       }
 
       internal static readonly Pars.mv ddy = new Pars.mv();
@@ -265,8 +265,8 @@ namespace Pelvazo.Mdx.Parser
       internal mw() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
-        Ast.stmt item = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(1));
-        return (object) FSharpList<Ast.stmt>.Cons(item, FSharpList<Ast.stmt>.Empty);
+        Ast.stmt item = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(1));
+        return FSharpList<Ast.stmt>.Cons(item, FSharpList<Ast.stmt>.Empty);
       }
 
       internal static readonly Pars.mw ddz = new Pars.mw();
@@ -279,9 +279,9 @@ namespace Pelvazo.Mdx.Parser
       internal mx() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
-        FSharpList<Ast.stmt> list = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>((object)parseState.GetInput(1));
-        Ast.stmt item = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(3));
-        return (object) FSharpList<Ast.stmt>.Cons(item, list);
+        FSharpList<Ast.stmt> list = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(1));
+        Ast.stmt item = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(3));
+        return FSharpList<Ast.stmt>.Cons(item, list);
       }
 
       internal static readonly Pars.mx dea = new Pars.mx();
@@ -296,7 +296,7 @@ namespace Pelvazo.Mdx.Parser
       {
         // This passes the child node through unchanged. No wrapping node is added, so the tree
         // depth does not grow for this rule.
-        return (object) LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(1));
+        return LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(1));
       }
 
       internal static readonly Pars.my deb = new Pars.my();
@@ -309,7 +309,7 @@ namespace Pelvazo.Mdx.Parser
       internal mz() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
-        return (object) LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(1));
+        return LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(1));
       }
 
       internal static readonly Pars.mz dec = new Pars.mz();
@@ -322,9 +322,9 @@ namespace Pelvazo.Mdx.Parser
       internal na() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
-        Ast.stmt measure = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(2));
+        Ast.stmt measure = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(2));
         // Only the symbol at position 2 is kept. Position 1 is matched but dropped from the tree.
-        return (object) Ast.stmt.NewMeasure(measure);
+        return Ast.stmt.NewMeasure(measure);
       }
 
       internal static readonly Pars.na ded = new Pars.na();
@@ -337,11 +337,11 @@ namespace Pelvazo.Mdx.Parser
       internal nb() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
-        Ast.stmt measure = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(2));
+        Ast.stmt measure = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(2));
         string hiddenKeyword = (string) parseState.GetInput(3);
         // The keyword at position 3 is read but only its presence matters. The node kind records
         // it, not the token text.
-        return (object) Ast.stmt.NewMeasureHidden(measure);
+        return Ast.stmt.NewMeasureHidden(measure);
       }
 
       internal static readonly Pars.nb dee = new Pars.nb();
@@ -354,9 +354,9 @@ namespace Pelvazo.Mdx.Parser
       internal nc() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
-        Ast.stmt measure = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(2));
-        Ast.stmt alias = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(4));
-        return (object) Ast.stmt.NewMeasureAsString(measure, alias);
+        Ast.stmt measure = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(2));
+        Ast.stmt alias = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(4));
+        return Ast.stmt.NewMeasureAsString(measure, alias);
       }
 
       internal static readonly Pars.nc def = new Pars.nc();
@@ -369,12 +369,12 @@ namespace Pelvazo.Mdx.Parser
       internal nd() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
-        Ast.stmt measure = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(2));
+        Ast.stmt measure = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(2));
         string hiddenKeyword = (string) parseState.GetInput(3);
-        Ast.stmt alias = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(5));
+        Ast.stmt alias = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(5));
         // The alias comes from position 5 because the keyword occupies position 3. Shifting the
         // grammar symbols requires shifting these indices.
-        return (object) Ast.stmt.NewMeasureHiddenAsString(measure, alias);
+        return Ast.stmt.NewMeasureHiddenAsString(measure, alias);
       }
 
       internal static readonly Pars.nd deg = new Pars.nd();
@@ -387,7 +387,7 @@ namespace Pelvazo.Mdx.Parser
       internal ne() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
-        return (object) LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(1));
+        return LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(1));
       }
 
       internal static readonly Pars.ne deh = new Pars.ne();
@@ -401,10 +401,10 @@ namespace Pelvazo.Mdx.Parser
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         string keyword = (string) parseState.GetInput(1);
-        Ast.stmt dimension = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(2));
+        Ast.stmt dimension = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(2));
         // Every option slot is filled with a Null node, so the node always has six children. Code
         // reading it can index slots by position without null checks on the reference itself.
-        return (object) Ast.stmt.NewDimension(dimension, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null));
+        return Ast.stmt.NewDimension(dimension, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null));
       }
 
       internal static readonly Pars.nf dei = new Pars.nf();
@@ -418,11 +418,11 @@ namespace Pelvazo.Mdx.Parser
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         string keyword = (string) parseState.GetInput(1);
-        Ast.stmt dimension = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(2));
-        Ast.stmt firstOption = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(3));
+        Ast.stmt dimension = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(2));
+        Ast.stmt firstOption = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(3));
         // A single trailing option lands in the sixth slot. Which slot an option occupies depends
         // on the rule matched, not on the option's content.
-        return (object) Ast.stmt.NewDimension(dimension, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), firstOption);
+        return Ast.stmt.NewDimension(dimension, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), firstOption);
       }
 
       internal static readonly Pars.ng dej = new Pars.ng();
@@ -436,11 +436,11 @@ namespace Pelvazo.Mdx.Parser
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         string keyword = (string) parseState.GetInput(1);
-        Ast.stmt dimension = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(2));
-        Ast.stmt firstOption = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(4));
+        Ast.stmt dimension = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(2));
+        Ast.stmt firstOption = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(4));
         // An option after one extra symbol goes to the fifth slot, not the sixth. This is how the
         // tree tells the two forms apart.
-        return (object) Ast.stmt.NewDimension(dimension, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), firstOption, Ast.stmt.NewNull(null));
+        return Ast.stmt.NewDimension(dimension, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), firstOption, Ast.stmt.NewNull(null));
       }
 
       internal static readonly Pars.nh dek = new Pars.nh();
@@ -454,11 +454,11 @@ namespace Pelvazo.Mdx.Parser
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         string keyword = (string) parseState.GetInput(1);
-        Ast.stmt dimension = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(2));
-        Ast.stmt firstOption = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(4));
-        Ast.stmt secondOption = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(5));
+        Ast.stmt dimension = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(2));
+        Ast.stmt firstOption = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(4));
+        Ast.stmt secondOption = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(5));
         // The fifth and sixth slots are filled here. The first three stay Null.
-        return (object) Ast.stmt.NewDimension(dimension, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), firstOption, secondOption);
+        return Ast.stmt.NewDimension(dimension, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), firstOption, secondOption);
       }
 
       internal static readonly Pars.ni del = new Pars.ni();
@@ -472,11 +472,11 @@ namespace Pelvazo.Mdx.Parser
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         string keyword = (string) parseState.GetInput(1);
-        Ast.stmt dimension = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(2));
-        Ast.stmt firstOption = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(4));
+        Ast.stmt dimension = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(2));
+        Ast.stmt firstOption = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(4));
         // The option at position 4 fills the fourth slot in this rule, unlike the neighbouring
         // rules that use the fifth.
-        return (object) Ast.stmt.NewDimension(dimension, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), firstOption, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null));
+        return Ast.stmt.NewDimension(dimension, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), firstOption, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null));
       }
 
       internal static readonly Pars.nj dem = new Pars.nj();
@@ -490,12 +490,12 @@ namespace Pelvazo.Mdx.Parser
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         string keyword = (string) parseState.GetInput(1);
-        Ast.stmt dimension = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(2));
-        Ast.stmt firstOption = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(4));
-        Ast.stmt secondOption = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(5));
+        Ast.stmt dimension = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(2));
+        Ast.stmt firstOption = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(4));
+        Ast.stmt secondOption = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(5));
         // The fourth and sixth slots are filled. The fifth stays Null, so slots are not packed to
         // the left.
-        return (object) Ast.stmt.NewDimension(dimension, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), firstOption, Ast.stmt.NewNull(null), secondOption);
+        return Ast.stmt.NewDimension(dimension, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), firstOption, Ast.stmt.NewNull(null), secondOption);
       }
 
       internal static readonly Pars.nk den = new Pars.nk();
@@ -509,12 +509,12 @@ namespace Pelvazo.Mdx.Parser
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         string keyword = (string) parseState.GetInput(1);
-        Ast.stmt dimension = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(2));
-        Ast.stmt firstOption = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(4));
-        Ast.stmt secondOption = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(6));
+        Ast.stmt dimension = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(2));
+        Ast.stmt firstOption = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(4));
+        Ast.stmt secondOption = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(6));
         // The fourth and fifth slots are filled from positions 4 and 6. Position 5 is a symbol
         // whose value is not used.
-        return (object) Ast.stmt.NewDimension(dimension, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), firstOption, secondOption, Ast.stmt.NewNull(null));
+        return Ast.stmt.NewDimension(dimension, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), firstOption, secondOption, Ast.stmt.NewNull(null));
       }
 
       internal static readonly Pars.nl deo = new Pars.nl();
@@ -528,13 +528,13 @@ namespace Pelvazo.Mdx.Parser
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         string keyword = (string) parseState.GetInput(1);
-        Ast.stmt dimension = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(2));
-        Ast.stmt firstOption = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(4));
-        Ast.stmt secondOption = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(6));
-        Ast.stmt thirdOption = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>((object)parseState.GetInput(7));
+        Ast.stmt dimension = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(2));
+        Ast.stmt firstOption = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(4));
+        Ast.stmt secondOption = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(6));
+        Ast.stmt thirdOption = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(7));
         // The fourth to sixth slots are filled. The second and third slots stay Null in every rule
         // shown.
-        return (object) Ast.stmt.NewDimension(dimension, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), firstOption, secondOption, thirdOption);
+        return Ast.stmt.NewDimension(dimension, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), firstOption, secondOption, thirdOption);
       }
 
       internal static readonly Pars.nm dep = new Pars.nm();

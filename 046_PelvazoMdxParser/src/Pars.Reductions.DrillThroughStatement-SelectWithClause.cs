@@ -18,13 +18,13 @@ namespace Pelvazo.Mdx.Parser
       /// last-first; reversing restores source order before wrapping it in a List node. Input 2 is
       /// the drillthrough statement that the attributes apply to.
       /// </summary>
-      public override object Invoke(IParseState parseState) => (object)stmt.NewDrillthroughStatementAttributes(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(2)), stmt.NewList(ListModule.Reverse<stmt>(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<stmt>>((object)parseState.GetInput(4)))));
+      public override object Invoke(IParseState parseState) => stmt.NewDrillthroughStatementAttributes(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(2)), stmt.NewList(ListModule.Reverse<stmt>(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<stmt>>(parseState.GetInput(4)))));
 
       /// <summary>
       /// One shared instance serves as the action for this production; the class keeps no state, so
       /// the instance can be reused across parses.
       /// </summary>
-      internal static readonly object dmo = (object) new Pelvazo.Mdx.Parser.Pars.vn();
+      internal static readonly object dmo = new Pelvazo.Mdx.Parser.Pars.vn();
     }
 
     [Serializable]
@@ -40,9 +40,9 @@ namespace Pelvazo.Mdx.Parser
       /// node's first two fields are the reverse of their positions in the rule. Keep this order if
       /// the rule's symbols are renumbered, or the two fields will swap.
       /// </summary>
-      public override object Invoke(IParseState parseState) => (object)stmt.NewDrillthroughStatementMaxRowsAttributes(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(4)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(3)), stmt.NewList(ListModule.Reverse<stmt>(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<stmt>>((object)parseState.GetInput(6)))));
+      public override object Invoke(IParseState parseState) => stmt.NewDrillthroughStatementMaxRowsAttributes(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(4)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(3)), stmt.NewList(ListModule.Reverse<stmt>(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<stmt>>(parseState.GetInput(6)))));
 
-      internal static readonly object dmp = (object) new Pelvazo.Mdx.Parser.Pars.vo();
+      internal static readonly object dmp = new Pelvazo.Mdx.Parser.Pars.vo();
     }
 
     [Serializable]
@@ -57,9 +57,9 @@ namespace Pelvazo.Mdx.Parser
       /// Starts a reversed accumulator with a single item; the rule that extends it (vq) depends on
       /// this shape.
       /// </summary>
-      public override object Invoke(IParseState parseState) => (object)FSharpList<stmt>.Cons(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(1)), FSharpList<stmt>.Empty);
+      public override object Invoke(IParseState parseState) => FSharpList<stmt>.Cons(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(1)), FSharpList<stmt>.Empty);
 
-      internal static readonly object dmq = (object) new Pelvazo.Mdx.Parser.Pars.vp();
+      internal static readonly object dmq = new Pelvazo.Mdx.Parser.Pars.vp();
     }
 
     [Serializable]
@@ -75,9 +75,9 @@ namespace Pelvazo.Mdx.Parser
       /// new item at 3. Consing puts the newest item at the head, so whoever consumes this list
       /// must reverse it once, as the attribute and update-cube actions do.
       /// </summary>
-      public override object Invoke(IParseState parseState) => (object)FSharpList<stmt>.Cons(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(3)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<stmt>>((object)parseState.GetInput(1)));
+      public override object Invoke(IParseState parseState) => FSharpList<stmt>.Cons(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(3)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<stmt>>(parseState.GetInput(1)));
 
-      internal static readonly object dmr = (object) new Pelvazo.Mdx.Parser.Pars.vq();
+      internal static readonly object dmr = new Pelvazo.Mdx.Parser.Pars.vq();
     }
 
     [Serializable]
@@ -91,9 +91,9 @@ namespace Pelvazo.Mdx.Parser
       /// <summary>
       /// Passes the single child through unchanged; the cast only checks that the value is a stmt.
       /// </summary>
-      public override object Invoke(IParseState parseState) => (object)LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(1));
+      public override object Invoke(IParseState parseState) => LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(1));
 
-      internal static readonly object dms = (object) new Pelvazo.Mdx.Parser.Pars.vr();
+      internal static readonly object dms = new Pelvazo.Mdx.Parser.Pars.vr();
     }
 
     [Serializable]
@@ -108,9 +108,9 @@ namespace Pelvazo.Mdx.Parser
       /// A one-argument call: the name token is at input 1 and the argument is at input 3, past the
       /// opening bracket. vt and vu use the same shape and differ only in how the name is tagged.
       /// </summary>
-      public override object Invoke(IParseState parseState) => (object)stmt.NewFunction(stmt.NewFunctionName(null), FSharpList<stmt>.Cons(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(3)), FSharpList<stmt>.Empty));
+      public override object Invoke(IParseState parseState) => stmt.NewFunction(stmt.NewFunctionName(null), FSharpList<stmt>.Cons(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(3)), FSharpList<stmt>.Empty));
 
-      internal static readonly object dmt = (object) new Pelvazo.Mdx.Parser.Pars.vs();
+      internal static readonly object dmt = new Pelvazo.Mdx.Parser.Pars.vs();
     }
 
     [Serializable]
@@ -121,9 +121,9 @@ namespace Pelvazo.Mdx.Parser
       {
       }
 
-      public override object Invoke(IParseState parseState) => (object)stmt.NewFunction(stmt.NewFunctionUniqueName(null), FSharpList<stmt>.Cons(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(3)), FSharpList<stmt>.Empty));
+      public override object Invoke(IParseState parseState) => stmt.NewFunction(stmt.NewFunctionUniqueName(null), FSharpList<stmt>.Cons(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(3)), FSharpList<stmt>.Empty));
 
-      internal static readonly object dmu = (object) new Pelvazo.Mdx.Parser.Pars.vt();
+      internal static readonly object dmu = new Pelvazo.Mdx.Parser.Pars.vt();
     }
 
     [Serializable]
@@ -134,9 +134,9 @@ namespace Pelvazo.Mdx.Parser
       {
       }
 
-      public override object Invoke(IParseState parseState) => (object)stmt.NewFunction(stmt.NewFunctionUnaryOperator(null), FSharpList<stmt>.Cons(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(3)), FSharpList<stmt>.Empty));
+      public override object Invoke(IParseState parseState) => stmt.NewFunction(stmt.NewFunctionUnaryOperator(null), FSharpList<stmt>.Cons(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(3)), FSharpList<stmt>.Empty));
 
-      internal static readonly object dmv = (object) new Pelvazo.Mdx.Parser.Pars.vu();
+      internal static readonly object dmv = new Pelvazo.Mdx.Parser.Pars.vu();
     }
 
     [Serializable]
@@ -151,9 +151,9 @@ namespace Pelvazo.Mdx.Parser
       /// The trailing false tells this form apart from vw, which passes true and whose rule has one
       /// extra leading symbol, shifting the cube from input 2 to 3 and the clause list from 4 to 5.
       /// </summary>
-      public override object Invoke(IParseState parseState) => (object)stmt.NewUpdateCube(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(2)), stmt.NewList(ListModule.Reverse<stmt>(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<stmt>>((object)parseState.GetInput(4)))), false);
+      public override object Invoke(IParseState parseState) => stmt.NewUpdateCube(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(2)), stmt.NewList(ListModule.Reverse<stmt>(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<stmt>>(parseState.GetInput(4)))), false);
 
-      internal static readonly object dmw = (object) new Pelvazo.Mdx.Parser.Pars.vv();
+      internal static readonly object dmw = new Pelvazo.Mdx.Parser.Pars.vv();
     }
 
     [Serializable]
@@ -168,9 +168,9 @@ namespace Pelvazo.Mdx.Parser
       /// Every input index is one higher than in vv because of the extra leading symbol, and the
       /// flag is true. If either rule changes length, its indexes must be updated.
       /// </summary>
-      public override object Invoke(IParseState parseState) => (object)stmt.NewUpdateCube(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(3)), stmt.NewList(ListModule.Reverse<stmt>(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<stmt>>((object)parseState.GetInput(5)))), true);
+      public override object Invoke(IParseState parseState) => stmt.NewUpdateCube(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(3)), stmt.NewList(ListModule.Reverse<stmt>(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<stmt>>(parseState.GetInput(5)))), true);
 
-      internal static readonly object dmx = (object) new Pelvazo.Mdx.Parser.Pars.vw();
+      internal static readonly object dmx = new Pelvazo.Mdx.Parser.Pars.vw();
     }
 
     [Serializable]
@@ -181,9 +181,9 @@ namespace Pelvazo.Mdx.Parser
       {
       }
 
-      public override object Invoke(IParseState parseState) => (object)FSharpList<stmt>.Cons(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(1)), FSharpList<stmt>.Empty);
+      public override object Invoke(IParseState parseState) => FSharpList<stmt>.Cons(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(1)), FSharpList<stmt>.Empty);
 
-      internal static readonly object dmy = (object) new Pelvazo.Mdx.Parser.Pars.vx();
+      internal static readonly object dmy = new Pelvazo.Mdx.Parser.Pars.vx();
     }
 
     [Serializable]
@@ -198,9 +198,9 @@ namespace Pelvazo.Mdx.Parser
       /// Same reversed accumulation as vq, here for update-cube clauses; vv and vw reverse it back
       /// into source order.
       /// </summary>
-      public override object Invoke(IParseState parseState) => (object)FSharpList<stmt>.Cons(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(3)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<stmt>>((object)parseState.GetInput(1)));
+      public override object Invoke(IParseState parseState) => FSharpList<stmt>.Cons(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(3)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<stmt>>(parseState.GetInput(1)));
 
-      internal static readonly object dmz = (object) new Pelvazo.Mdx.Parser.Pars.vy();
+      internal static readonly object dmz = new Pelvazo.Mdx.Parser.Pars.vy();
     }
 
     [Serializable]
@@ -216,9 +216,9 @@ namespace Pelvazo.Mdx.Parser
       /// same clause with the third part read from input 4. Downstream code has to treat Null as
       /// "not given" rather than expect a missing field.
       /// </summary>
-      public override object Invoke(IParseState parseState) => (object)stmt.NewUpdateCubeClause(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(1)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(3)), stmt.NewNull(null), false);
+      public override object Invoke(IParseState parseState) => stmt.NewUpdateCubeClause(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(1)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(3)), stmt.NewNull(null), false);
 
-      internal static readonly object dna = (object) new Pelvazo.Mdx.Parser.Pars.vz();
+      internal static readonly object dna = new Pelvazo.Mdx.Parser.Pars.vz();
     }
 
     [Serializable]
@@ -229,9 +229,9 @@ namespace Pelvazo.Mdx.Parser
       {
       }
 
-      public override object Invoke(IParseState parseState) => (object)stmt.NewUpdateCubeClause(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(1)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(3)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(4)), false);
+      public override object Invoke(IParseState parseState) => stmt.NewUpdateCubeClause(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(1)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(3)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(4)), false);
 
-      internal static readonly object dnb = (object) new Pelvazo.Mdx.Parser.Pars.wa();
+      internal static readonly object dnb = new Pelvazo.Mdx.Parser.Pars.wa();
     }
 
     [Serializable]
@@ -242,9 +242,9 @@ namespace Pelvazo.Mdx.Parser
       {
       }
 
-      public override object Invoke(IParseState parseState) => (object)stmt.NewString((string)(object)parseState.GetInput(1));
+      public override object Invoke(IParseState parseState) => stmt.NewString((string)parseState.GetInput(1));
 
-      internal static readonly object dnc = (object) new Pelvazo.Mdx.Parser.Pars.wb();
+      internal static readonly object dnc = new Pelvazo.Mdx.Parser.Pars.wb();
     }
 
     [Serializable]
@@ -255,9 +255,9 @@ namespace Pelvazo.Mdx.Parser
       {
       }
 
-      public override object Invoke(IParseState parseState) => (object)stmt.NewString((string)(object)parseState.GetInput(1));
+      public override object Invoke(IParseState parseState) => stmt.NewString((string)parseState.GetInput(1));
 
-      internal static readonly object dnd = (object) new Pelvazo.Mdx.Parser.Pars.wc();
+      internal static readonly object dnd = new Pelvazo.Mdx.Parser.Pars.wc();
     }
 
     [Serializable]
@@ -268,9 +268,9 @@ namespace Pelvazo.Mdx.Parser
       {
       }
 
-      public override object Invoke(IParseState parseState) => (object)stmt.NewString((string)(object)parseState.GetInput(1));
+      public override object Invoke(IParseState parseState) => stmt.NewString((string)parseState.GetInput(1));
 
-      internal static readonly object dne = (object) new Pelvazo.Mdx.Parser.Pars.wd();
+      internal static readonly object dne = new Pelvazo.Mdx.Parser.Pars.wd();
     }
 
     [Serializable]
@@ -281,9 +281,9 @@ namespace Pelvazo.Mdx.Parser
       {
       }
 
-      public override object Invoke(IParseState parseState) => (object)stmt.NewString((string)(object)parseState.GetInput(1));
+      public override object Invoke(IParseState parseState) => stmt.NewString((string)parseState.GetInput(1));
 
-      internal static readonly object dnf = (object) new Pelvazo.Mdx.Parser.Pars.we();
+      internal static readonly object dnf = new Pelvazo.Mdx.Parser.Pars.we();
     }
 
     [Serializable]
@@ -298,9 +298,9 @@ namespace Pelvazo.Mdx.Parser
       /// The token text at input 1 becomes a String node combined with input 3 under a "BY"
       /// operation. wh builds exactly the same shape for a different rule.
       /// </summary>
-      public override object Invoke(IParseState parseState) => (object)stmt.NewOperation("BY", stmt.NewString((string)(object)parseState.GetInput(1)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(3)));
+      public override object Invoke(IParseState parseState) => stmt.NewOperation("BY", stmt.NewString((string)parseState.GetInput(1)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(3)));
 
-      internal static readonly object dng = (object) new Pelvazo.Mdx.Parser.Pars.wf();
+      internal static readonly object dng = new Pelvazo.Mdx.Parser.Pars.wf();
     }
 
     [Serializable]
@@ -311,9 +311,9 @@ namespace Pelvazo.Mdx.Parser
       {
       }
 
-      public override object Invoke(IParseState parseState) => (object)stmt.NewString((string)(object)parseState.GetInput(1));
+      public override object Invoke(IParseState parseState) => stmt.NewString((string)parseState.GetInput(1));
 
-      internal static readonly object dnh = (object) new Pelvazo.Mdx.Parser.Pars.wg();
+      internal static readonly object dnh = new Pelvazo.Mdx.Parser.Pars.wg();
     }
 
     [Serializable]
@@ -324,9 +324,9 @@ namespace Pelvazo.Mdx.Parser
       {
       }
 
-      public override object Invoke(IParseState parseState) => (object)stmt.NewOperation("BY", stmt.NewString((string)(object)parseState.GetInput(1)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(3)));
+      public override object Invoke(IParseState parseState) => stmt.NewOperation("BY", stmt.NewString((string)parseState.GetInput(1)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(3)));
 
-      internal static readonly object dni = (object) new Pelvazo.Mdx.Parser.Pars.wh();
+      internal static readonly object dni = new Pelvazo.Mdx.Parser.Pars.wh();
     }
 
     [Serializable]
@@ -337,9 +337,9 @@ namespace Pelvazo.Mdx.Parser
       {
       }
 
-      public override object Invoke(IParseState parseState) => (object)stmt.NewSelectStatement(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<stmt>>((object)parseState.GetInput(1)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(2)));
+      public override object Invoke(IParseState parseState) => stmt.NewSelectStatement(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<stmt>>(parseState.GetInput(1)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(2)));
 
-      internal static readonly object dnj = (object) new Pelvazo.Mdx.Parser.Pars.wi();
+      internal static readonly object dnj = new Pelvazo.Mdx.Parser.Pars.wi();
     }
 
     [Serializable]
@@ -355,9 +355,9 @@ namespace Pelvazo.Mdx.Parser
       /// through wk or wm, input 2 is the axis list and input 3 the from clause. wi is the same
       /// without definitions.
       /// </summary>
-      public override object Invoke(IParseState parseState) => (object)stmt.NewSelectStatementWith(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<stmt>>((object)parseState.GetInput(1)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<stmt>>((object)parseState.GetInput(2)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(3)));
+      public override object Invoke(IParseState parseState) => stmt.NewSelectStatementWith(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<stmt>>(parseState.GetInput(1)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<stmt>>(parseState.GetInput(2)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(3)));
 
-      internal static readonly object dnk = (object) new Pelvazo.Mdx.Parser.Pars.wj();
+      internal static readonly object dnk = new Pelvazo.Mdx.Parser.Pars.wj();
     }
 
     [Serializable]
@@ -372,9 +372,9 @@ namespace Pelvazo.Mdx.Parser
       /// This rule's list is at input 2, after a leading symbol, and is reversed here so that the
       /// select node gets its items in source order.
       /// </summary>
-      public override object Invoke(IParseState parseState) => (object)ListModule.Reverse<stmt>(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<stmt>>((object)parseState.GetInput(2)));
+      public override object Invoke(IParseState parseState) => ListModule.Reverse<stmt>(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<stmt>>(parseState.GetInput(2)));
 
-      internal static readonly object dnl = (object) new Pelvazo.Mdx.Parser.Pars.wk();
+      internal static readonly object dnl = new Pelvazo.Mdx.Parser.Pars.wk();
     }
 
     [Serializable]
@@ -389,9 +389,9 @@ namespace Pelvazo.Mdx.Parser
       /// Empty alternative: an absent clause yields an empty list rather than null, so consumers
       /// can iterate without a check.
       /// </summary>
-      public override object Invoke(IParseState parseState) => (object)FSharpList<stmt>.Empty;
+      public override object Invoke(IParseState parseState) => FSharpList<stmt>.Empty;
 
-      internal static readonly object dnm = (object) new Pelvazo.Mdx.Parser.Pars.wl();
+      internal static readonly object dnm = new Pelvazo.Mdx.Parser.Pars.wl();
     }
 
     [Serializable]
@@ -402,9 +402,9 @@ namespace Pelvazo.Mdx.Parser
       {
       }
 
-      public override object Invoke(IParseState parseState) => (object)ListModule.Reverse<stmt>(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<stmt>>((object)parseState.GetInput(2)));
+      public override object Invoke(IParseState parseState) => ListModule.Reverse<stmt>(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<stmt>>(parseState.GetInput(2)));
 
-      internal static readonly object dnn = (object) new Pelvazo.Mdx.Parser.Pars.wm();
+      internal static readonly object dnn = new Pelvazo.Mdx.Parser.Pars.wm();
     }
 
     [Serializable]
@@ -420,9 +420,9 @@ namespace Pelvazo.Mdx.Parser
       /// wq fill the second part, the third part, or both, from inputs 3 and 4, and the argument
       /// position, not the input index, decides which field each one lands in.
       /// </summary>
-      public override object Invoke(IParseState parseState) => (object)stmt.NewFromSubcube(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(2)), stmt.NewNull(null), stmt.NewNull(null));
+      public override object Invoke(IParseState parseState) => stmt.NewFromSubcube(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(2)), stmt.NewNull(null), stmt.NewNull(null));
 
-      internal static readonly object dno = (object) new Pelvazo.Mdx.Parser.Pars.wn();
+      internal static readonly object dno = new Pelvazo.Mdx.Parser.Pars.wn();
     }
 
     [Serializable]
@@ -433,9 +433,9 @@ namespace Pelvazo.Mdx.Parser
       {
       }
 
-      public override object Invoke(IParseState parseState) => (object)stmt.NewFromSubcube(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(2)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(3)), stmt.NewNull(null));
+      public override object Invoke(IParseState parseState) => stmt.NewFromSubcube(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(2)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(3)), stmt.NewNull(null));
 
-      internal static readonly object dnp = (object) new Pelvazo.Mdx.Parser.Pars.wo();
+      internal static readonly object dnp = new Pelvazo.Mdx.Parser.Pars.wo();
     }
 
     [Serializable]
@@ -450,9 +450,9 @@ namespace Pelvazo.Mdx.Parser
       /// Input 3 goes into the third field, not the second, because in this rule the item after the
       /// subcube is the second optional part while the first is absent.
       /// </summary>
-      public override object Invoke(IParseState parseState) => (object)stmt.NewFromSubcube(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(2)), stmt.NewNull(null), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(3)));
+      public override object Invoke(IParseState parseState) => stmt.NewFromSubcube(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(2)), stmt.NewNull(null), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(3)));
 
-      internal static readonly object dnq = (object) new Pelvazo.Mdx.Parser.Pars.wp();
+      internal static readonly object dnq = new Pelvazo.Mdx.Parser.Pars.wp();
     }
 
     [Serializable]
@@ -463,9 +463,9 @@ namespace Pelvazo.Mdx.Parser
       {
       }
 
-      public override object Invoke(IParseState parseState) => (object)stmt.NewFromSubcube(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(2)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(3)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(4)));
+      public override object Invoke(IParseState parseState) => stmt.NewFromSubcube(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(2)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(3)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(4)));
 
-      internal static readonly object dnr = (object) new Pelvazo.Mdx.Parser.Pars.wq();
+      internal static readonly object dnr = new Pelvazo.Mdx.Parser.Pars.wq();
     }
 
     [Serializable]
@@ -476,9 +476,9 @@ namespace Pelvazo.Mdx.Parser
       {
       }
 
-      public override object Invoke(IParseState parseState) => (object)FSharpList<stmt>.Cons(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(1)), FSharpList<stmt>.Empty);
+      public override object Invoke(IParseState parseState) => FSharpList<stmt>.Cons(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(1)), FSharpList<stmt>.Empty);
 
-      internal static readonly object dns = (object) new Pelvazo.Mdx.Parser.Pars.wr();
+      internal static readonly object dns = new Pelvazo.Mdx.Parser.Pars.wr();
     }
 
     [Serializable]
@@ -493,9 +493,9 @@ namespace Pelvazo.Mdx.Parser
       /// This list rule has no separator, so the new item is at input 2 instead of 3. The result is
       /// still newest-first, and the action that consumes it must reverse it.
       /// </summary>
-      public override object Invoke(IParseState parseState) => (object)FSharpList<stmt>.Cons(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(2)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<stmt>>((object)parseState.GetInput(1)));
+      public override object Invoke(IParseState parseState) => FSharpList<stmt>.Cons(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(2)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<stmt>>(parseState.GetInput(1)));
 
-      internal static readonly object dnt = (object) new Pelvazo.Mdx.Parser.Pars.ws();
+      internal static readonly object dnt = new Pelvazo.Mdx.Parser.Pars.ws();
     }
 
     [Serializable]
@@ -509,9 +509,9 @@ namespace Pelvazo.Mdx.Parser
       /// <summary>
       /// Only input 3 is kept; the other symbols in the rule are keywords.
       /// </summary>
-      public override object Invoke(IParseState parseState) => (object)stmt.NewSelectCellCalculation(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(3)));
+      public override object Invoke(IParseState parseState) => stmt.NewSelectCellCalculation(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(3)));
 
-      internal static readonly object dnu = (object) new Pelvazo.Mdx.Parser.Pars.wt();
+      internal static readonly object dnu = new Pelvazo.Mdx.Parser.Pars.wt();
     }
 
     [Serializable]
@@ -525,9 +525,9 @@ namespace Pelvazo.Mdx.Parser
       /// <summary>
       /// The optional trailing part of the member definition is left as Null in this rule.
       /// </summary>
-      public override object Invoke(IParseState parseState) => (object)stmt.NewWithMember(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(2)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>((object)parseState.GetInput(4)), stmt.NewNull(null));
+      public override object Invoke(IParseState parseState) => stmt.NewWithMember(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(2)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(4)), stmt.NewNull(null));
 
-      internal static readonly object dnv = (object) new Pelvazo.Mdx.Parser.Pars.wu();
+      internal static readonly object dnv = new Pelvazo.Mdx.Parser.Pars.wu();
     }
 
     [Serializable]

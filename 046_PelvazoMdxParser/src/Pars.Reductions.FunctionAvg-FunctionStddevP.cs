@@ -39,7 +39,7 @@ namespace Pelvazo.Mdx.Parser
                 // consing each argument onto the head. Reversing it restores source order, so
                 // Avg(a, b) yields [a; b]. An empty list stays empty, and a function node with no
                 // children is still produced.
-                return (object)Ast.stmt.NewFunction(Ast.stmt.NewFunctionAvg(null), ListModule.Reverse<Ast.stmt>(c1));
+                return Ast.stmt.NewFunction(Ast.stmt.NewFunctionAvg(null), ListModule.Reverse<Ast.stmt>(c1));
             }
             /// <summary>
             /// One shared instance per action. This works because Invoke reads only from the
@@ -61,7 +61,7 @@ namespace Pelvazo.Mdx.Parser
                 
                 // This node always gets an empty argument list, whatever the rule matched. Only
                 // position 1 is read, so no argument list is taken from the parse state.
-                return (object)Ast.stmt.NewFunction(Ast.stmt.NewFunctionCalculationCurrentPass(null), FSharpList<Ast.stmt>.Empty);
+                return Ast.stmt.NewFunction(Ast.stmt.NewFunctionCalculationCurrentPass(null), FSharpList<Ast.stmt>.Empty);
             }
             internal static readonly FunctionCalculationCurrentPassReduction Instance = new FunctionCalculationCurrentPassReduction();
         }
@@ -80,7 +80,7 @@ namespace Pelvazo.Mdx.Parser
                 
                 // The arguments come back in source order, the same way as the other reductions.
                 // With no trailing attribute, the argument list is the whole child list.
-                return (object)Ast.stmt.NewFunction(Ast.stmt.NewFunctionCalculationPassValue(null), ListModule.Reverse<Ast.stmt>(c1));
+                return Ast.stmt.NewFunction(Ast.stmt.NewFunctionCalculationPassValue(null), ListModule.Reverse<Ast.stmt>(c1));
             }
             internal static readonly FunctionCalculationPassValueReduction Instance = new FunctionCalculationPassValueReduction();
         }
@@ -104,7 +104,7 @@ namespace Pelvazo.Mdx.Parser
                 // after the single Reverse it lands after every argument. For example, with
                 // arguments a and b stored as [b; a] and attribute x, the list becomes [x; b; a]
                 // and then [a; b; x]. Reversing before consing would put x first.
-                return (object)Ast.stmt.NewFunction(Ast.stmt.NewFunctionCalculationPassValue(null), ListModule.Reverse<Ast.stmt>(FSharpList<Ast.stmt>.Cons(Ast.stmt.NewAttributeElement(s1), c1)));
+                return Ast.stmt.NewFunction(Ast.stmt.NewFunctionCalculationPassValue(null), ListModule.Reverse<Ast.stmt>(FSharpList<Ast.stmt>.Cons(Ast.stmt.NewAttributeElement(s1), c1)));
             }
             internal static readonly FunctionCalculationPassValueWithAttributeReduction Instance = new FunctionCalculationPassValueWithAttributeReduction();
         }
@@ -124,7 +124,7 @@ namespace Pelvazo.Mdx.Parser
                 
                 // The child list is identical to the one the non-Alt reduction builds. After
                 // reduction, the two grammar forms cannot be told apart in the tree.
-                return (object)Ast.stmt.NewFunction(Ast.stmt.NewFunctionCalculationPassValue(null), ListModule.Reverse<Ast.stmt>(FSharpList<Ast.stmt>.Cons(Ast.stmt.NewAttributeElement(s1), c1)));
+                return Ast.stmt.NewFunction(Ast.stmt.NewFunctionCalculationPassValue(null), ListModule.Reverse<Ast.stmt>(FSharpList<Ast.stmt>.Cons(Ast.stmt.NewAttributeElement(s1), c1)));
             }
             internal static readonly FunctionCalculationPassValueWithAttributeAltReduction Instance = new FunctionCalculationPassValueWithAttributeAltReduction();
         }
@@ -149,7 +149,7 @@ namespace Pelvazo.Mdx.Parser
                 // arguments. For example, [b; a] becomes [s2; s1; b; a], and the Reverse turns
                 // that into [a; b; s1; s2]. The attributes therefore follow the arguments in
                 // source order. Swapping the two Cons calls would swap the attributes in the tree.
-                return (object)Ast.stmt.NewFunction(Ast.stmt.NewFunctionCalculationPassValue(null), ListModule.Reverse<Ast.stmt>(FSharpList<Ast.stmt>.Cons(Ast.stmt.NewAttributeElement(s2), FSharpList<Ast.stmt>.Cons(Ast.stmt.NewAttributeElement(s1), c1))));
+                return Ast.stmt.NewFunction(Ast.stmt.NewFunctionCalculationPassValue(null), ListModule.Reverse<Ast.stmt>(FSharpList<Ast.stmt>.Cons(Ast.stmt.NewAttributeElement(s2), FSharpList<Ast.stmt>.Cons(Ast.stmt.NewAttributeElement(s1), c1))));
             }
             internal static readonly FunctionCalculationPassValueWithTwoAttributesReduction Instance = new FunctionCalculationPassValueWithTwoAttributesReduction();
         }
@@ -170,7 +170,7 @@ namespace Pelvazo.Mdx.Parser
                 
                 // The child list is identical to the non-Alt two-attribute reduction: arguments in
                 // source order, then s1, then s2.
-                return (object)Ast.stmt.NewFunction(Ast.stmt.NewFunctionCalculationPassValue(null), ListModule.Reverse<Ast.stmt>(FSharpList<Ast.stmt>.Cons(Ast.stmt.NewAttributeElement(s2), FSharpList<Ast.stmt>.Cons(Ast.stmt.NewAttributeElement(s1), c1))));
+                return Ast.stmt.NewFunction(Ast.stmt.NewFunctionCalculationPassValue(null), ListModule.Reverse<Ast.stmt>(FSharpList<Ast.stmt>.Cons(Ast.stmt.NewAttributeElement(s2), FSharpList<Ast.stmt>.Cons(Ast.stmt.NewAttributeElement(s1), c1))));
             }
             internal static readonly FunctionCalculationPassValueWithTwoAttributesAltReduction Instance = new FunctionCalculationPassValueWithTwoAttributesAltReduction();
         }
@@ -189,7 +189,7 @@ namespace Pelvazo.Mdx.Parser
                 
                 // The argument order is kept exactly as written. A consumer can rely on the first
                 // argument being first in the list.
-                return (object)Ast.stmt.NewFunction(Ast.stmt.NewFunctionCoalesceEmpty(null), ListModule.Reverse<Ast.stmt>(c1));
+                return Ast.stmt.NewFunction(Ast.stmt.NewFunctionCoalesceEmpty(null), ListModule.Reverse<Ast.stmt>(c1));
             }
             internal static readonly FunctionCoalesceEmptyReduction Instance = new FunctionCoalesceEmptyReduction();
         }
@@ -208,7 +208,7 @@ namespace Pelvazo.Mdx.Parser
                 
                 // The two set or expression arguments stay in source order. Swapping them would
                 // change which one a consumer reads first.
-                return (object)Ast.stmt.NewFunction(Ast.stmt.NewFunctionCorrelation(null), ListModule.Reverse<Ast.stmt>(c1));
+                return Ast.stmt.NewFunction(Ast.stmt.NewFunctionCorrelation(null), ListModule.Reverse<Ast.stmt>(c1));
             }
             internal static readonly FunctionCorrelationReduction Instance = new FunctionCorrelationReduction();
         }
@@ -227,7 +227,7 @@ namespace Pelvazo.Mdx.Parser
                 
                 // Count with no trailing name. The children are just the arguments in source
                 // order.
-                return (object)Ast.stmt.NewFunction(Ast.stmt.NewFunctionCount(null), ListModule.Reverse<Ast.stmt>(c1));
+                return Ast.stmt.NewFunction(Ast.stmt.NewFunctionCount(null), ListModule.Reverse<Ast.stmt>(c1));
             }
             internal static readonly FunctionCountReduction Instance = new FunctionCountReduction();
         }
@@ -247,7 +247,7 @@ namespace Pelvazo.Mdx.Parser
                 
                 // This uses the same ordering as the calculation-pass attribute form. For example,
                 // Count(a) with attribute x gives [a; x].
-                return (object)Ast.stmt.NewFunction(Ast.stmt.NewFunctionCount(null), ListModule.Reverse<Ast.stmt>(FSharpList<Ast.stmt>.Cons(Ast.stmt.NewAttributeElement(s1), c1)));
+                return Ast.stmt.NewFunction(Ast.stmt.NewFunctionCount(null), ListModule.Reverse<Ast.stmt>(FSharpList<Ast.stmt>.Cons(Ast.stmt.NewAttributeElement(s1), c1)));
             }
             internal static readonly FunctionCountWithAttributeReduction Instance = new FunctionCountWithAttributeReduction();
         }
@@ -267,7 +267,7 @@ namespace Pelvazo.Mdx.Parser
                 
                 // The node is identical to the non-Alt Count-with-attribute node. Only the grammar
                 // rule that fires differs.
-                return (object)Ast.stmt.NewFunction(Ast.stmt.NewFunctionCount(null), ListModule.Reverse<Ast.stmt>(FSharpList<Ast.stmt>.Cons(Ast.stmt.NewAttributeElement(s1), c1)));
+                return Ast.stmt.NewFunction(Ast.stmt.NewFunctionCount(null), ListModule.Reverse<Ast.stmt>(FSharpList<Ast.stmt>.Cons(Ast.stmt.NewAttributeElement(s1), c1)));
             }
             internal static readonly FunctionCountWithAttributeAltReduction Instance = new FunctionCountWithAttributeAltReduction();
         }
@@ -284,7 +284,7 @@ namespace Pelvazo.Mdx.Parser
                 string s = (string)parseState.GetInput(1);
                 var c1 = (FSharpList<Ast.stmt>)((FSharpList<Ast.stmt>)parseState.GetInput(3));
                 
-                return (object)Ast.stmt.NewFunction(Ast.stmt.NewFunctionCovariance(null), ListModule.Reverse<Ast.stmt>(c1));
+                return Ast.stmt.NewFunction(Ast.stmt.NewFunctionCovariance(null), ListModule.Reverse<Ast.stmt>(c1));
             }
             internal static readonly FunctionCovarianceReduction Instance = new FunctionCovarianceReduction();
         }
@@ -303,7 +303,7 @@ namespace Pelvazo.Mdx.Parser
                 
                 // This follows the same shape as Covariance but builds the N node kind. Only the
                 // node constructor differs.
-                return (object)Ast.stmt.NewFunction(Ast.stmt.NewFunctionCovarianceN(null), ListModule.Reverse<Ast.stmt>(c1));
+                return Ast.stmt.NewFunction(Ast.stmt.NewFunctionCovarianceN(null), ListModule.Reverse<Ast.stmt>(c1));
             }
             internal static readonly FunctionCovarianceNReduction Instance = new FunctionCovarianceNReduction();
         }
@@ -320,7 +320,7 @@ namespace Pelvazo.Mdx.Parser
                 string s = (string)parseState.GetInput(1);
                 var c1 = (FSharpList<Ast.stmt>)((FSharpList<Ast.stmt>)parseState.GetInput(3));
                 
-                return (object)Ast.stmt.NewFunction(Ast.stmt.NewFunctionDistinctCount(null), ListModule.Reverse<Ast.stmt>(c1));
+                return Ast.stmt.NewFunction(Ast.stmt.NewFunctionDistinctCount(null), ListModule.Reverse<Ast.stmt>(c1));
             }
             internal static readonly FunctionDistinctCountReduction Instance = new FunctionDistinctCountReduction();
         }
@@ -339,7 +339,7 @@ namespace Pelvazo.Mdx.Parser
                 
                 // The condition and branch arguments stay in source order. A consumer can read the
                 // condition as the first child.
-                return (object)Ast.stmt.NewFunction(Ast.stmt.NewFunctionIIf(null), ListModule.Reverse<Ast.stmt>(c1));
+                return Ast.stmt.NewFunction(Ast.stmt.NewFunctionIIf(null), ListModule.Reverse<Ast.stmt>(c1));
             }
             internal static readonly FunctionIIfReduction Instance = new FunctionIIfReduction();
         }
@@ -356,7 +356,7 @@ namespace Pelvazo.Mdx.Parser
                 string s = (string)parseState.GetInput(1);
                 var c1 = (FSharpList<Ast.stmt>)((FSharpList<Ast.stmt>)parseState.GetInput(3));
                 
-                return (object)Ast.stmt.NewFunction(Ast.stmt.NewFunctionLinRegIntercept(null), ListModule.Reverse<Ast.stmt>(c1));
+                return Ast.stmt.NewFunction(Ast.stmt.NewFunctionLinRegIntercept(null), ListModule.Reverse<Ast.stmt>(c1));
             }
             internal static readonly FunctionLinRegInterceptReduction Instance = new FunctionLinRegInterceptReduction();
         }
@@ -375,7 +375,7 @@ namespace Pelvazo.Mdx.Parser
                 
                 // This uses the same reversal as the other regression reductions, so the argument
                 // positions match across the LinReg family.
-                return (object)Ast.stmt.NewFunction(Ast.stmt.NewFunctionLinRegPoint(null), ListModule.Reverse<Ast.stmt>(c1));
+                return Ast.stmt.NewFunction(Ast.stmt.NewFunctionLinRegPoint(null), ListModule.Reverse<Ast.stmt>(c1));
             }
             internal static readonly FunctionLinRegPointReduction Instance = new FunctionLinRegPointReduction();
         }
@@ -392,7 +392,7 @@ namespace Pelvazo.Mdx.Parser
                 string s = (string)parseState.GetInput(1);
                 var c1 = (FSharpList<Ast.stmt>)((FSharpList<Ast.stmt>)parseState.GetInput(3));
                 
-                return (object)Ast.stmt.NewFunction(Ast.stmt.NewFunctionLinRegR2(null), ListModule.Reverse<Ast.stmt>(c1));
+                return Ast.stmt.NewFunction(Ast.stmt.NewFunctionLinRegR2(null), ListModule.Reverse<Ast.stmt>(c1));
             }
             internal static readonly FunctionLinRegR2Reduction Instance = new FunctionLinRegR2Reduction();
         }
@@ -409,7 +409,7 @@ namespace Pelvazo.Mdx.Parser
                 string s = (string)parseState.GetInput(1);
                 var c1 = (FSharpList<Ast.stmt>)((FSharpList<Ast.stmt>)parseState.GetInput(3));
                 
-                return (object)Ast.stmt.NewFunction(Ast.stmt.NewFunctionLinRegSlope(null), ListModule.Reverse<Ast.stmt>(c1));
+                return Ast.stmt.NewFunction(Ast.stmt.NewFunctionLinRegSlope(null), ListModule.Reverse<Ast.stmt>(c1));
             }
             internal static readonly FunctionLinRegSlopeReduction Instance = new FunctionLinRegSlopeReduction();
         }
@@ -426,7 +426,7 @@ namespace Pelvazo.Mdx.Parser
                 string s = (string)parseState.GetInput(1);
                 var c1 = (FSharpList<Ast.stmt>)((FSharpList<Ast.stmt>)parseState.GetInput(3));
                 
-                return (object)Ast.stmt.NewFunction(Ast.stmt.NewFunctionLinRegVariance(null), ListModule.Reverse<Ast.stmt>(c1));
+                return Ast.stmt.NewFunction(Ast.stmt.NewFunctionLinRegVariance(null), ListModule.Reverse<Ast.stmt>(c1));
             }
             internal static readonly FunctionLinRegVarianceReduction Instance = new FunctionLinRegVarianceReduction();
         }
@@ -445,7 +445,7 @@ namespace Pelvazo.Mdx.Parser
                 
                 // The arguments are passed through in source order without any inspection.
                 // Checking how many arguments there are is not done at this stage.
-                return (object)Ast.stmt.NewFunction(Ast.stmt.NewFunctionLookupCube(null), ListModule.Reverse<Ast.stmt>(c1));
+                return Ast.stmt.NewFunction(Ast.stmt.NewFunctionLookupCube(null), ListModule.Reverse<Ast.stmt>(c1));
             }
             internal static readonly FunctionLookupCubeReduction Instance = new FunctionLookupCubeReduction();
         }
@@ -462,7 +462,7 @@ namespace Pelvazo.Mdx.Parser
                 string s = (string)parseState.GetInput(1);
                 var c1 = (FSharpList<Ast.stmt>)((FSharpList<Ast.stmt>)parseState.GetInput(3));
                 
-                return (object)Ast.stmt.NewFunction(Ast.stmt.NewFunctionMax(null), ListModule.Reverse<Ast.stmt>(c1));
+                return Ast.stmt.NewFunction(Ast.stmt.NewFunctionMax(null), ListModule.Reverse<Ast.stmt>(c1));
             }
             internal static readonly FunctionMaxReduction Instance = new FunctionMaxReduction();
         }
@@ -479,7 +479,7 @@ namespace Pelvazo.Mdx.Parser
                 string s = (string)parseState.GetInput(1);
                 var c1 = (FSharpList<Ast.stmt>)((FSharpList<Ast.stmt>)parseState.GetInput(3));
                 
-                return (object)Ast.stmt.NewFunction(Ast.stmt.NewFunctionMedian(null), ListModule.Reverse<Ast.stmt>(c1));
+                return Ast.stmt.NewFunction(Ast.stmt.NewFunctionMedian(null), ListModule.Reverse<Ast.stmt>(c1));
             }
             internal static readonly FunctionMedianReduction Instance = new FunctionMedianReduction();
         }
@@ -496,7 +496,7 @@ namespace Pelvazo.Mdx.Parser
                 string s = (string)parseState.GetInput(1);
                 var c1 = (FSharpList<Ast.stmt>)((FSharpList<Ast.stmt>)parseState.GetInput(3));
                 
-                return (object)Ast.stmt.NewFunction(Ast.stmt.NewFunctionMin(null), ListModule.Reverse<Ast.stmt>(c1));
+                return Ast.stmt.NewFunction(Ast.stmt.NewFunctionMin(null), ListModule.Reverse<Ast.stmt>(c1));
             }
             internal static readonly FunctionMinReduction Instance = new FunctionMinReduction();
         }
@@ -513,7 +513,7 @@ namespace Pelvazo.Mdx.Parser
                 string s = (string)parseState.GetInput(1);
                 var c1 = (FSharpList<Ast.stmt>)((FSharpList<Ast.stmt>)parseState.GetInput(3));
                 
-                return (object)Ast.stmt.NewFunction(Ast.stmt.NewFunctionPredict(null), ListModule.Reverse<Ast.stmt>(c1));
+                return Ast.stmt.NewFunction(Ast.stmt.NewFunctionPredict(null), ListModule.Reverse<Ast.stmt>(c1));
             }
             internal static readonly FunctionPredictReduction Instance = new FunctionPredictReduction();
         }
@@ -532,7 +532,7 @@ namespace Pelvazo.Mdx.Parser
                 
                 // The children are the arguments in source order. An empty list is accepted here
                 // unchanged.
-                return (object)Ast.stmt.NewFunction(Ast.stmt.NewFunctionRank(null), ListModule.Reverse<Ast.stmt>(c1));
+                return Ast.stmt.NewFunction(Ast.stmt.NewFunctionRank(null), ListModule.Reverse<Ast.stmt>(c1));
             }
             internal static readonly FunctionRankReduction Instance = new FunctionRankReduction();
         }
@@ -551,7 +551,7 @@ namespace Pelvazo.Mdx.Parser
                 
                 // The arguments keep their source order, which matters for any positional meaning
                 // of the children.
-                return (object)Ast.stmt.NewFunction(Ast.stmt.NewFunctionRollupChildren(null), ListModule.Reverse<Ast.stmt>(c1));
+                return Ast.stmt.NewFunction(Ast.stmt.NewFunctionRollupChildren(null), ListModule.Reverse<Ast.stmt>(c1));
             }
             internal static readonly FunctionRollupChildrenReduction Instance = new FunctionRollupChildrenReduction();
         }
@@ -568,7 +568,7 @@ namespace Pelvazo.Mdx.Parser
                 string s = (string)parseState.GetInput(1);
                 var c1 = (FSharpList<Ast.stmt>)((FSharpList<Ast.stmt>)parseState.GetInput(3));
                 
-                return (object)Ast.stmt.NewFunction(Ast.stmt.NewFunctionStddev(null), ListModule.Reverse<Ast.stmt>(c1));
+                return Ast.stmt.NewFunction(Ast.stmt.NewFunctionStddev(null), ListModule.Reverse<Ast.stmt>(c1));
             }
             internal static readonly FunctionStddevReduction Instance = new FunctionStddevReduction();
         }
@@ -587,7 +587,7 @@ namespace Pelvazo.Mdx.Parser
                 
                 // This builds the P node kind. Apart from that, it is identical to the Stddev
                 // reduction.
-                return (object)Ast.stmt.NewFunction(Ast.stmt.NewFunctionStddevP(null), ListModule.Reverse<Ast.stmt>(c1));
+                return Ast.stmt.NewFunction(Ast.stmt.NewFunctionStddevP(null), ListModule.Reverse<Ast.stmt>(c1));
             }
             internal static readonly FunctionStddevPReduction Instance = new FunctionStddevPReduction();
         }

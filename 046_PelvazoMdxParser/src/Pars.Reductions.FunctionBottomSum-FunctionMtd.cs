@@ -29,7 +29,7 @@ namespace Pelvazo.Mdx.Parser
       {
         // Input positions are 1-based. Only positions 1 and 3 are read here, so the symbols at 2
         // and 4 add nothing to the node.
-        string name = ((string)(object)parseState.GetInput(1));
+        string name = ((string)parseState.GetInput(1));
         // Position 3 must hold an FSharpList of Ast.stmt. UnboxGeneric throws an
         // InvalidCastException if the grammar rule places any other value there.
         FSharpList<Ast.stmt> stmts = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(3));
@@ -61,7 +61,7 @@ namespace Pelvazo.Mdx.Parser
       
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
       {
-        string name = ((string)(object)parseState.GetInput(1));
+        string name = ((string)parseState.GetInput(1));
         FSharpList<Ast.stmt> stmts = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(3));
         return Ast.stmt.NewFunction(Ast.stmt.NewFunctionCrossjoin(null), global::Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(stmts));
       }
@@ -83,7 +83,7 @@ namespace Pelvazo.Mdx.Parser
       
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
       {
-        string name = ((string)(object)parseState.GetInput(1));
+        string name = ((string)parseState.GetInput(1));
         FSharpList<Ast.stmt> stmts = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(3));
         return Ast.stmt.NewFunction(Ast.stmt.NewFunctionDescendants(null), global::Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(stmts));
       }
@@ -106,11 +106,11 @@ namespace Pelvazo.Mdx.Parser
       
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
       {
-        string name = ((string)(object)parseState.GetInput(1));
+        string name = ((string)parseState.GetInput(1));
         FSharpList<Ast.stmt> stmts = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(3));
         // Position 5 is cast to string, so a non-string value there throws an
         // InvalidCastException. A null string passes the cast unchanged into NewAttributeElement.
-        string attribute = ((string)(object)parseState.GetInput(5));
+        string attribute = ((string)parseState.GetInput(5));
         // The attribute is consed onto the head before reversing, so it ends up as the last
         // argument. For example, stmts [b; a] with attribute x becomes [x; b; a] and then [a; b;
         // x].
@@ -134,7 +134,7 @@ namespace Pelvazo.Mdx.Parser
       
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
       {
-        string name = ((string)(object)parseState.GetInput(1));
+        string name = ((string)parseState.GetInput(1));
         FSharpList<Ast.stmt> stmts = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(3));
         return Ast.stmt.NewFunction(Ast.stmt.NewFunctionDistinct(null), global::Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(stmts));
       }
@@ -156,7 +156,7 @@ namespace Pelvazo.Mdx.Parser
       
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
       {
-        string name = ((string)(object)parseState.GetInput(1));
+        string name = ((string)parseState.GetInput(1));
         FSharpList<Ast.stmt> stmts = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(3));
         return Ast.stmt.NewFunction(Ast.stmt.NewFunctionDrilldownLevel(null), global::Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(stmts));
       }
@@ -178,7 +178,7 @@ namespace Pelvazo.Mdx.Parser
       
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
       {
-        string name = ((string)(object)parseState.GetInput(1));
+        string name = ((string)parseState.GetInput(1));
         FSharpList<Ast.stmt> stmts = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(3));
         return Ast.stmt.NewFunction(Ast.stmt.NewFunctionDrilldownLevelBottom(null), global::Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(stmts));
       }
@@ -200,7 +200,7 @@ namespace Pelvazo.Mdx.Parser
       
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
       {
-        string name = ((string)(object)parseState.GetInput(1));
+        string name = ((string)parseState.GetInput(1));
         FSharpList<Ast.stmt> stmts = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(3));
         return Ast.stmt.NewFunction(Ast.stmt.NewFunctionDrilldownLevelTop(null), global::Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(stmts));
       }
@@ -222,7 +222,7 @@ namespace Pelvazo.Mdx.Parser
       
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
       {
-        string name = ((string)(object)parseState.GetInput(1));
+        string name = ((string)parseState.GetInput(1));
         FSharpList<Ast.stmt> stmts = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(3));
         return Ast.stmt.NewFunction(Ast.stmt.NewFunctionDrilldownMember(null), global::Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(stmts));
       }
@@ -244,9 +244,9 @@ namespace Pelvazo.Mdx.Parser
       
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
       {
-        string name = ((string)(object)parseState.GetInput(1));
+        string name = ((string)parseState.GetInput(1));
         FSharpList<Ast.stmt> stmts = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(3));
-        string attribute = ((string)(object)parseState.GetInput(5));
+        string attribute = ((string)parseState.GetInput(5));
         // Like DrilldownMemberReduction, but the attribute read from position 5 is added after the
         // reversed arguments as an AttributeElement.
         return Ast.stmt.NewFunction(Ast.stmt.NewFunctionDrilldownMember(null), global::Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(FSharpList<Ast.stmt>.Cons(Ast.stmt.NewAttributeElement(attribute), stmts)));
@@ -269,7 +269,7 @@ namespace Pelvazo.Mdx.Parser
       
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
       {
-        string name = ((string)(object)parseState.GetInput(1));
+        string name = ((string)parseState.GetInput(1));
         FSharpList<Ast.stmt> stmts = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(3));
         return Ast.stmt.NewFunction(Ast.stmt.NewFunctionDrilldownMemberBottom(null), global::Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(stmts));
       }
@@ -291,9 +291,9 @@ namespace Pelvazo.Mdx.Parser
       
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
       {
-        string name = ((string)(object)parseState.GetInput(1));
+        string name = ((string)parseState.GetInput(1));
         FSharpList<Ast.stmt> stmts = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(3));
-        string attribute = ((string)(object)parseState.GetInput(5));
+        string attribute = ((string)parseState.GetInput(5));
         // The attribute comes after all the set arguments. For example, [s2; s1] with attribute x
         // gives [s1; s2; x].
         return Ast.stmt.NewFunction(Ast.stmt.NewFunctionDrilldownMemberBottom(null), global::Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(FSharpList<Ast.stmt>.Cons(Ast.stmt.NewAttributeElement(attribute), stmts)));
@@ -316,7 +316,7 @@ namespace Pelvazo.Mdx.Parser
       
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
       {
-        string name = ((string)(object)parseState.GetInput(1));
+        string name = ((string)parseState.GetInput(1));
         FSharpList<Ast.stmt> stmts = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(3));
         return Ast.stmt.NewFunction(Ast.stmt.NewFunctionDrilldownMemberTop(null), global::Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(stmts));
       }
@@ -338,9 +338,9 @@ namespace Pelvazo.Mdx.Parser
       
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
       {
-        string name = ((string)(object)parseState.GetInput(1));
+        string name = ((string)parseState.GetInput(1));
         FSharpList<Ast.stmt> stmts = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(3));
-        string attribute = ((string)(object)parseState.GetInput(5));
+        string attribute = ((string)parseState.GetInput(5));
         // The same cons-then-reverse step as the other WithAttribute reductions, so the attribute
         // is always the final argument.
         return Ast.stmt.NewFunction(Ast.stmt.NewFunctionDrilldownMemberTop(null), global::Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(FSharpList<Ast.stmt>.Cons(Ast.stmt.NewAttributeElement(attribute), stmts)));
@@ -363,7 +363,7 @@ namespace Pelvazo.Mdx.Parser
       
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
       {
-        string name = ((string)(object)parseState.GetInput(1));
+        string name = ((string)parseState.GetInput(1));
         FSharpList<Ast.stmt> stmts = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(3));
         return Ast.stmt.NewFunction(Ast.stmt.NewFunctionDrillupLevel(null), global::Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(stmts));
       }
@@ -385,7 +385,7 @@ namespace Pelvazo.Mdx.Parser
       
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
       {
-        string name = ((string)(object)parseState.GetInput(1));
+        string name = ((string)parseState.GetInput(1));
         FSharpList<Ast.stmt> stmts = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(3));
         return Ast.stmt.NewFunction(Ast.stmt.NewFunctionDrillupMember(null), global::Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(stmts));
       }
@@ -407,7 +407,7 @@ namespace Pelvazo.Mdx.Parser
       
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
       {
-        string name = ((string)(object)parseState.GetInput(1));
+        string name = ((string)parseState.GetInput(1));
         FSharpList<Ast.stmt> stmts = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(3));
         return Ast.stmt.NewFunction(Ast.stmt.NewFunctionExcept(null), global::Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(stmts));
       }
@@ -429,9 +429,9 @@ namespace Pelvazo.Mdx.Parser
       
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
       {
-        string name = ((string)(object)parseState.GetInput(1));
+        string name = ((string)parseState.GetInput(1));
         FSharpList<Ast.stmt> stmts = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(3));
-        string attribute = ((string)(object)parseState.GetInput(5));
+        string attribute = ((string)parseState.GetInput(5));
         // The attribute becomes the last argument of the Except node, after the reversed set
         // arguments.
         return Ast.stmt.NewFunction(Ast.stmt.NewFunctionExcept(null), global::Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(FSharpList<Ast.stmt>.Cons(Ast.stmt.NewAttributeElement(attribute), stmts)));
@@ -454,7 +454,7 @@ namespace Pelvazo.Mdx.Parser
       
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
       {
-        string name = ((string)(object)parseState.GetInput(1));
+        string name = ((string)parseState.GetInput(1));
         FSharpList<Ast.stmt> stmts = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(3));
         return Ast.stmt.NewFunction(Ast.stmt.NewFunctionExists(null), global::Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(stmts));
       }
@@ -476,7 +476,7 @@ namespace Pelvazo.Mdx.Parser
       
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
       {
-        string name = ((string)(object)parseState.GetInput(1));
+        string name = ((string)parseState.GetInput(1));
         FSharpList<Ast.stmt> stmts = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(3));
         return Ast.stmt.NewFunction(Ast.stmt.NewFunctionExtract(null), global::Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(stmts));
       }
@@ -498,7 +498,7 @@ namespace Pelvazo.Mdx.Parser
       
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
       {
-        string name = ((string)(object)parseState.GetInput(1));
+        string name = ((string)parseState.GetInput(1));
         FSharpList<Ast.stmt> stmts = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(3));
         return Ast.stmt.NewFunction(Ast.stmt.NewFunctionFilter(null), global::Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(stmts));
       }
@@ -520,7 +520,7 @@ namespace Pelvazo.Mdx.Parser
       
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
       {
-        string name = ((string)(object)parseState.GetInput(1));
+        string name = ((string)parseState.GetInput(1));
         FSharpList<Ast.stmt> stmts = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(3));
         return Ast.stmt.NewFunction(Ast.stmt.NewFunctionGenerate(null), global::Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(stmts));
       }
@@ -542,7 +542,7 @@ namespace Pelvazo.Mdx.Parser
       
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
       {
-        string name = ((string)(object)parseState.GetInput(1));
+        string name = ((string)parseState.GetInput(1));
         FSharpList<Ast.stmt> stmts = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(3));
         return Ast.stmt.NewFunction(Ast.stmt.NewFunctionHead(null), global::Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(stmts));
       }
@@ -564,7 +564,7 @@ namespace Pelvazo.Mdx.Parser
       
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
       {
-        string name = ((string)(object)parseState.GetInput(1));
+        string name = ((string)parseState.GetInput(1));
         FSharpList<Ast.stmt> stmts = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(3));
         return Ast.stmt.NewFunction(Ast.stmt.NewFunctionHierarchize(null), global::Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(stmts));
       }
@@ -586,9 +586,9 @@ namespace Pelvazo.Mdx.Parser
       
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
       {
-        string name = ((string)(object)parseState.GetInput(1));
+        string name = ((string)parseState.GetInput(1));
         FSharpList<Ast.stmt> stmts = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(3));
-        string attribute = ((string)(object)parseState.GetInput(5));
+        string attribute = ((string)parseState.GetInput(5));
         // The attribute follows the reversed arguments as the last element of the Hierarchize
         // node's list.
         return Ast.stmt.NewFunction(Ast.stmt.NewFunctionHierarchize(null), global::Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(FSharpList<Ast.stmt>.Cons(Ast.stmt.NewAttributeElement(attribute), stmts)));
@@ -611,7 +611,7 @@ namespace Pelvazo.Mdx.Parser
       
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
       {
-        string name = ((string)(object)parseState.GetInput(1));
+        string name = ((string)parseState.GetInput(1));
         FSharpList<Ast.stmt> stmts = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(3));
         return Ast.stmt.NewFunction(Ast.stmt.NewFunctionIntersect(null), global::Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(stmts));
       }
@@ -633,9 +633,9 @@ namespace Pelvazo.Mdx.Parser
       
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
       {
-        string name = ((string)(object)parseState.GetInput(1));
+        string name = ((string)parseState.GetInput(1));
         FSharpList<Ast.stmt> stmts = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(3));
-        string attribute = ((string)(object)parseState.GetInput(5));
+        string attribute = ((string)parseState.GetInput(5));
         // The attribute is placed last, after the set arguments of the Intersect node, in their
         // restored order.
         return Ast.stmt.NewFunction(Ast.stmt.NewFunctionIntersect(null), global::Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(FSharpList<Ast.stmt>.Cons(Ast.stmt.NewAttributeElement(attribute), stmts)));
@@ -658,7 +658,7 @@ namespace Pelvazo.Mdx.Parser
       
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
       {
-        string name = ((string)(object)parseState.GetInput(1));
+        string name = ((string)parseState.GetInput(1));
         FSharpList<Ast.stmt> stmts = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(3));
         return Ast.stmt.NewFunction(Ast.stmt.NewFunctionLastPeriods(null), global::Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(stmts));
       }
@@ -680,7 +680,7 @@ namespace Pelvazo.Mdx.Parser
       
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
       {
-        string name = ((string)(object)parseState.GetInput(1));
+        string name = ((string)parseState.GetInput(1));
         // This rule has no argument list, so it passes the empty list directly. Nothing needs
         // reversing, and an Mtd node with no arguments is valid here.
         return Ast.stmt.NewFunction(Ast.stmt.NewFunctionMtd(null), FSharpList<Ast.stmt>.Empty);
@@ -703,7 +703,7 @@ namespace Pelvazo.Mdx.Parser
       
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
       {
-        string name = ((string)(object)parseState.GetInput(1));
+        string name = ((string)parseState.GetInput(1));
         FSharpList<Ast.stmt> stmts = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(3));
         // Same argument order as the other reductions, so MtdReduction and MtdEmptyReduction
         // differ only in whether arguments are present.

@@ -457,7 +457,7 @@ namespace Pelvazo.Mdx.Parser
             public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
             {
                 string s = (string)parseState.GetInput(1);
-                return (object)global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(s);
+                return global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(s);
             }
 
             internal static readonly global::Pelvazo.Mdx.Parser.Pars.pi dgj = new global::Pelvazo.Mdx.Parser.Pars.pi();

@@ -21,7 +21,7 @@ namespace Pelvazo.Mdx.Parser
       {
         // UnboxGeneric throws InvalidCastException if slot 1 holds anything other than an
         // Ast.stmt, so the grammar must give that symbol the stmt type.
-        return (object)global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Pelvazo.Mdx.Parser.Ast.stmt>(parseState.GetInput(1));
+        return global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Pelvazo.Mdx.Parser.Ast.stmt>(parseState.GetInput(1));
       }
       /// <summary>
       /// The action keeps no state, so this one shared instance serves every reduction of its rule.
@@ -38,7 +38,7 @@ namespace Pelvazo.Mdx.Parser
       }
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
       {
-        return (object)global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Pelvazo.Mdx.Parser.Ast.stmt>(parseState.GetInput(1));
+        return global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Pelvazo.Mdx.Parser.Ast.stmt>(parseState.GetInput(1));
       }
       internal static readonly global::Pelvazo.Mdx.Parser.Pars.@ps @dgt = new global::Pelvazo.Mdx.Parser.Pars.@ps();
     }
@@ -58,7 +58,7 @@ namespace Pelvazo.Mdx.Parser
         global::Pelvazo.Mdx.Parser.Ast.stmt item = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Pelvazo.Mdx.Parser.Ast.stmt>(parseState.GetInput(1));
         // This is a one-element list. Later items are pushed onto its head by @pu, so the list
         // grows newest first.
-        return (object)global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(item, global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Empty);
+        return global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(item, global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Empty);
       }
       internal static readonly global::Pelvazo.Mdx.Parser.Pars.@pt @dgu = new global::Pelvazo.Mdx.Parser.Pars.@pt();
     }
@@ -81,7 +81,7 @@ namespace Pelvazo.Mdx.Parser
         // Cons puts the newest statement at the head. After statements s1, s2 and s3 the list is
         // [s3; s2; s1], so getting source order back takes a reversal, as the CreateMember and
         // CreateKPI actions do with their lists.
-        return (object)global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(item, list);
+        return global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(item, list);
       }
       internal static readonly global::Pelvazo.Mdx.Parser.Pars.@pu @dgv = new global::Pelvazo.Mdx.Parser.Pars.@pu();
     }
@@ -100,7 +100,7 @@ namespace Pelvazo.Mdx.Parser
       {
         string name = (string)parseState.GetInput(1);
         global::Pelvazo.Mdx.Parser.Ast.stmt definition = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Pelvazo.Mdx.Parser.Ast.stmt>(parseState.GetInput(2));
-        return (object)global::Pelvazo.Mdx.Parser.Ast.stmt.NewMemberDefinition(definition);
+        return global::Pelvazo.Mdx.Parser.Ast.stmt.NewMemberDefinition(definition);
       }
       internal static readonly global::Pelvazo.Mdx.Parser.Pars.@pv @dgw = new global::Pelvazo.Mdx.Parser.Pars.@pv();
     }
@@ -121,7 +121,7 @@ namespace Pelvazo.Mdx.Parser
         global::Pelvazo.Mdx.Parser.Ast.stmt expression = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Pelvazo.Mdx.Parser.Ast.stmt>(parseState.GetInput(3));
         // The operand order is the name first, as a String node, and then the expression from slot
         // 3.
-        return (object)global::Pelvazo.Mdx.Parser.Ast.stmt.NewOperation("AS", global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(name), expression);
+        return global::Pelvazo.Mdx.Parser.Ast.stmt.NewOperation("AS", global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(name), expression);
       }
       internal static readonly global::Pelvazo.Mdx.Parser.Pars.@pw @dgx = new global::Pelvazo.Mdx.Parser.Pars.@pw();
     }
@@ -144,7 +144,7 @@ namespace Pelvazo.Mdx.Parser
         global::Pelvazo.Mdx.Parser.Ast.stmt expression = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Pelvazo.Mdx.Parser.Ast.stmt>(parseState.GetInput(5));
         // The argument order is target, expression, levels, members. The two Null nodes fill the
         // absent levels and members, so a CreateMember node always carries four children.
-        return (object)global::Pelvazo.Mdx.Parser.Ast.stmt.NewCreateMember(target, expression, global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull(null), global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull(null));
+        return global::Pelvazo.Mdx.Parser.Ast.stmt.NewCreateMember(target, expression, global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull(null), global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull(null));
       }
       internal static readonly global::Pelvazo.Mdx.Parser.Pars.@px @dgy = new global::Pelvazo.Mdx.Parser.Pars.@px();
     }
@@ -165,7 +165,7 @@ namespace Pelvazo.Mdx.Parser
         // The level list was built newest first, so it is reversed back into source order: [l3;
         // l2; l1] becomes [l1; l2; l3]. An empty list stays empty and still yields a List node,
         // not a Null one.
-        return (object)global::Pelvazo.Mdx.Parser.Ast.stmt.NewCreateMember(target, expression, global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(global::Microsoft.FSharp.Collections.ListModule.Reverse<global::Pelvazo.Mdx.Parser.Ast.stmt>(levels)), global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull(null));
+        return global::Pelvazo.Mdx.Parser.Ast.stmt.NewCreateMember(target, expression, global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(global::Microsoft.FSharp.Collections.ListModule.Reverse<global::Pelvazo.Mdx.Parser.Ast.stmt>(levels)), global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull(null));
       }
       internal static readonly global::Pelvazo.Mdx.Parser.Pars.@py @dgz = new global::Pelvazo.Mdx.Parser.Pars.@py();
     }
@@ -182,7 +182,7 @@ namespace Pelvazo.Mdx.Parser
         string name = (string)parseState.GetInput(2);
         global::Pelvazo.Mdx.Parser.Ast.stmt target = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Pelvazo.Mdx.Parser.Ast.stmt>(parseState.GetInput(3));
         global::Pelvazo.Mdx.Parser.Ast.stmt expression = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Pelvazo.Mdx.Parser.Ast.stmt>(parseState.GetInput(5));
-        return (object)global::Pelvazo.Mdx.Parser.Ast.stmt.NewCreateMember(target, expression, global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull(null), global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull(null));
+        return global::Pelvazo.Mdx.Parser.Ast.stmt.NewCreateMember(target, expression, global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull(null), global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull(null));
       }
       internal static readonly global::Pelvazo.Mdx.Parser.Pars.@pz @dha = new global::Pelvazo.Mdx.Parser.Pars.@pz();
     }
@@ -200,7 +200,7 @@ namespace Pelvazo.Mdx.Parser
         string name = (string)parseState.GetInput(3);
         global::Pelvazo.Mdx.Parser.Ast.stmt target = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Pelvazo.Mdx.Parser.Ast.stmt>(parseState.GetInput(4));
         global::Pelvazo.Mdx.Parser.Ast.stmt expression = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Pelvazo.Mdx.Parser.Ast.stmt>(parseState.GetInput(6));
-        return (object)global::Pelvazo.Mdx.Parser.Ast.stmt.NewCreateMember(target, expression, global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(global::Microsoft.FSharp.Collections.ListModule.Reverse<global::Pelvazo.Mdx.Parser.Ast.stmt>(levels)), global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull(null));
+        return global::Pelvazo.Mdx.Parser.Ast.stmt.NewCreateMember(target, expression, global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(global::Microsoft.FSharp.Collections.ListModule.Reverse<global::Pelvazo.Mdx.Parser.Ast.stmt>(levels)), global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull(null));
       }
       internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qa @dhb = new global::Pelvazo.Mdx.Parser.Pars.@qa();
     }
@@ -222,7 +222,7 @@ namespace Pelvazo.Mdx.Parser
         global::Pelvazo.Mdx.Parser.Ast.stmt expression = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Pelvazo.Mdx.Parser.Ast.stmt>(parseState.GetInput(5));
         global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt> members = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>>(parseState.GetInput(7));
         // Only the members are reversed into source order. The levels slot stays Null.
-        return (object)global::Pelvazo.Mdx.Parser.Ast.stmt.NewCreateMember(target, expression, global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull(null), global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(global::Microsoft.FSharp.Collections.ListModule.Reverse<global::Pelvazo.Mdx.Parser.Ast.stmt>(members)));
+        return global::Pelvazo.Mdx.Parser.Ast.stmt.NewCreateMember(target, expression, global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull(null), global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(global::Microsoft.FSharp.Collections.ListModule.Reverse<global::Pelvazo.Mdx.Parser.Ast.stmt>(members)));
       }
       internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qb @dhc = new global::Pelvazo.Mdx.Parser.Pars.@qb();
     }
@@ -247,7 +247,7 @@ namespace Pelvazo.Mdx.Parser
         global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt> members = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>>(parseState.GetInput(8));
         // Both lists keep their own order after reversal. Levels never mix with members, because
         // each goes into its own List node in its fixed argument position.
-        return (object)global::Pelvazo.Mdx.Parser.Ast.stmt.NewCreateMember(target, expression, global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(global::Microsoft.FSharp.Collections.ListModule.Reverse<global::Pelvazo.Mdx.Parser.Ast.stmt>(levels)), global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(global::Microsoft.FSharp.Collections.ListModule.Reverse<global::Pelvazo.Mdx.Parser.Ast.stmt>(members)));
+        return global::Pelvazo.Mdx.Parser.Ast.stmt.NewCreateMember(target, expression, global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(global::Microsoft.FSharp.Collections.ListModule.Reverse<global::Pelvazo.Mdx.Parser.Ast.stmt>(levels)), global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(global::Microsoft.FSharp.Collections.ListModule.Reverse<global::Pelvazo.Mdx.Parser.Ast.stmt>(members)));
       }
       internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qc @dhd = new global::Pelvazo.Mdx.Parser.Pars.@qc();
     }
@@ -265,7 +265,7 @@ namespace Pelvazo.Mdx.Parser
         global::Pelvazo.Mdx.Parser.Ast.stmt target = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Pelvazo.Mdx.Parser.Ast.stmt>(parseState.GetInput(3));
         global::Pelvazo.Mdx.Parser.Ast.stmt expression = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Pelvazo.Mdx.Parser.Ast.stmt>(parseState.GetInput(5));
         global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt> members = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>>(parseState.GetInput(7));
-        return (object)global::Pelvazo.Mdx.Parser.Ast.stmt.NewCreateMember(target, expression, global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull(null), global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(global::Microsoft.FSharp.Collections.ListModule.Reverse<global::Pelvazo.Mdx.Parser.Ast.stmt>(members)));
+        return global::Pelvazo.Mdx.Parser.Ast.stmt.NewCreateMember(target, expression, global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull(null), global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(global::Microsoft.FSharp.Collections.ListModule.Reverse<global::Pelvazo.Mdx.Parser.Ast.stmt>(members)));
       }
       internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qd @dhe = new global::Pelvazo.Mdx.Parser.Pars.@qd();
     }
@@ -284,7 +284,7 @@ namespace Pelvazo.Mdx.Parser
         global::Pelvazo.Mdx.Parser.Ast.stmt target = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Pelvazo.Mdx.Parser.Ast.stmt>(parseState.GetInput(4));
         global::Pelvazo.Mdx.Parser.Ast.stmt expression = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Pelvazo.Mdx.Parser.Ast.stmt>(parseState.GetInput(6));
         global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt> members = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>>(parseState.GetInput(8));
-        return (object)global::Pelvazo.Mdx.Parser.Ast.stmt.NewCreateMember(target, expression, global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(global::Microsoft.FSharp.Collections.ListModule.Reverse<global::Pelvazo.Mdx.Parser.Ast.stmt>(levels)), global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(global::Microsoft.FSharp.Collections.ListModule.Reverse<global::Pelvazo.Mdx.Parser.Ast.stmt>(members)));
+        return global::Pelvazo.Mdx.Parser.Ast.stmt.NewCreateMember(target, expression, global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(global::Microsoft.FSharp.Collections.ListModule.Reverse<global::Pelvazo.Mdx.Parser.Ast.stmt>(levels)), global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(global::Microsoft.FSharp.Collections.ListModule.Reverse<global::Pelvazo.Mdx.Parser.Ast.stmt>(members)));
       }
       internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qe @dhf = new global::Pelvazo.Mdx.Parser.Pars.@qe();
     }
@@ -304,7 +304,7 @@ namespace Pelvazo.Mdx.Parser
         // This is a plain cast. A non-string in slot 1 throws InvalidCastException, while a null
         // passes through into the String node.
         string text = (string)parseState.GetInput(1);
-        return (object)global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(text), global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Empty);
+        return global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(text), global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Empty);
       }
       internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qf @dhg = new global::Pelvazo.Mdx.Parser.Pars.@qf();
     }
@@ -319,7 +319,7 @@ namespace Pelvazo.Mdx.Parser
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
       {
         string text = (string)parseState.GetInput(1);
-        return (object)global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(text), global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Empty);
+        return global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(text), global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Empty);
       }
       internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qg @dhh = new global::Pelvazo.Mdx.Parser.Pars.@qg();
     }
@@ -334,7 +334,7 @@ namespace Pelvazo.Mdx.Parser
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
       {
         string text = (string)parseState.GetInput(1);
-        return (object)global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(text), global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Empty);
+        return global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(text), global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Empty);
       }
       internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qh @dhi = new global::Pelvazo.Mdx.Parser.Pars.@qh();
     }
@@ -355,7 +355,7 @@ namespace Pelvazo.Mdx.Parser
         string first = (string)parseState.GetInput(1);
         string second = (string)parseState.GetInput(2);
         // The inner Cons is built first, so the parts "x" and "y" give [String "x"; String "y"].
-        return (object)global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(first), global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(second), global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Empty));
+        return global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(first), global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(second), global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Empty));
       }
       internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qi @dhj = new global::Pelvazo.Mdx.Parser.Pars.@qi();
     }
@@ -371,7 +371,7 @@ namespace Pelvazo.Mdx.Parser
       {
         string first = (string)parseState.GetInput(1);
         string second = (string)parseState.GetInput(2);
-        return (object)global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(first), global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(second), global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Empty));
+        return global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(first), global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(second), global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Empty));
       }
       internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qj @dhk = new global::Pelvazo.Mdx.Parser.Pars.@qj();
     }
@@ -387,7 +387,7 @@ namespace Pelvazo.Mdx.Parser
       {
         string first = (string)parseState.GetInput(1);
         string second = (string)parseState.GetInput(2);
-        return (object)global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(first), global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(second), global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Empty));
+        return global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(first), global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(second), global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Empty));
       }
       internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qk @dhl = new global::Pelvazo.Mdx.Parser.Pars.@qk();
     }
@@ -408,7 +408,7 @@ namespace Pelvazo.Mdx.Parser
         string second = (string)parseState.GetInput(2);
         string third = (string)parseState.GetInput(3);
         // The parts "x", "y" and "z" give [String "x"; String "y"; String "z"].
-        return (object)global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(first), global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(second), global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(third), global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Empty)));
+        return global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(first), global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(second), global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(third), global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Empty)));
       }
       internal static readonly global::Pelvazo.Mdx.Parser.Pars.@ql @dhm = new global::Pelvazo.Mdx.Parser.Pars.@ql();
     }
@@ -423,7 +423,7 @@ namespace Pelvazo.Mdx.Parser
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
       {
         global::Pelvazo.Mdx.Parser.Ast.stmt item = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Pelvazo.Mdx.Parser.Ast.stmt>(parseState.GetInput(1));
-        return (object)global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(item, global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Empty);
+        return global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(item, global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Empty);
       }
       internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qm dhn = new global::Pelvazo.Mdx.Parser.Pars.@qm();
     }
@@ -445,7 +445,7 @@ namespace Pelvazo.Mdx.Parser
         global::Pelvazo.Mdx.Parser.Ast.stmt item = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Pelvazo.Mdx.Parser.Ast.stmt>(parseState.GetInput(3));
         // The newest item goes to the head, so the finished list is in reverse source order until
         // someone reverses it.
-        return (object)global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(item, list);
+        return global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(item, list);
       }
       internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qn dho = new global::Pelvazo.Mdx.Parser.Pars.@qn();
     }
@@ -462,7 +462,7 @@ namespace Pelvazo.Mdx.Parser
       }
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
       {
-        return (object)global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Pelvazo.Mdx.Parser.Ast.stmt>(parseState.GetInput(1));
+        return global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Pelvazo.Mdx.Parser.Ast.stmt>(parseState.GetInput(1));
       }
       internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qo dhp = new global::Pelvazo.Mdx.Parser.Pars.@qo();
     }
@@ -482,7 +482,7 @@ namespace Pelvazo.Mdx.Parser
       {
         string name = (string)parseState.GetInput(1);
         string attribute = (string)parseState.GetInput(3);
-        return (object)global::Pelvazo.Mdx.Parser.Ast.stmt.NewProperty(name, global::Pelvazo.Mdx.Parser.Ast.stmt.NewAttributeElement(attribute));
+        return global::Pelvazo.Mdx.Parser.Ast.stmt.NewProperty(name, global::Pelvazo.Mdx.Parser.Ast.stmt.NewAttributeElement(attribute));
       }
       internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qp @dhq = new global::Pelvazo.Mdx.Parser.Pars.@qp();
     }
@@ -501,7 +501,7 @@ namespace Pelvazo.Mdx.Parser
       {
         string name = (string)parseState.GetInput(1);
         global::Pelvazo.Mdx.Parser.Ast.stmt value = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Pelvazo.Mdx.Parser.Ast.stmt>(parseState.GetInput(3));
-        return (object)global::Pelvazo.Mdx.Parser.Ast.stmt.NewProperty(name, value);
+        return global::Pelvazo.Mdx.Parser.Ast.stmt.NewProperty(name, value);
       }
       internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qq @dhr = new global::Pelvazo.Mdx.Parser.Pars.@qq();
     }
@@ -517,7 +517,7 @@ namespace Pelvazo.Mdx.Parser
       {
         string name = (string)parseState.GetInput(1);
         global::Pelvazo.Mdx.Parser.Ast.stmt value = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Pelvazo.Mdx.Parser.Ast.stmt>(parseState.GetInput(3));
-        return (object)global::Pelvazo.Mdx.Parser.Ast.stmt.NewProperty(name, value);
+        return global::Pelvazo.Mdx.Parser.Ast.stmt.NewProperty(name, value);
       }
       internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qr @dhs = new global::Pelvazo.Mdx.Parser.Pars.@qr();
     }
@@ -541,7 +541,7 @@ namespace Pelvazo.Mdx.Parser
         global::Pelvazo.Mdx.Parser.Ast.stmt expression = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Pelvazo.Mdx.Parser.Ast.stmt>(parseState.GetInput(7));
         // The Null node fills the children position, so a CreateKPI node always carries four
         // arguments.
-        return (object)global::Pelvazo.Mdx.Parser.Ast.stmt.NewCreateKPI(id, text, expression, global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull(null));
+        return global::Pelvazo.Mdx.Parser.Ast.stmt.NewCreateKPI(id, text, expression, global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull(null));
       }
       internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qs @dht = new global::Pelvazo.Mdx.Parser.Pars.@qs();
     }
@@ -562,7 +562,7 @@ namespace Pelvazo.Mdx.Parser
         global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt> children = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>>(parseState.GetInput(9));
         // The children were accumulated newest first and are reversed into source order before
         // being wrapped in a List node.
-        return (object)global::Pelvazo.Mdx.Parser.Ast.stmt.NewCreateKPI(id, text, expression, global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(global::Microsoft.FSharp.Collections.ListModule.Reverse<global::Pelvazo.Mdx.Parser.Ast.stmt>(children)));
+        return global::Pelvazo.Mdx.Parser.Ast.stmt.NewCreateKPI(id, text, expression, global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(global::Microsoft.FSharp.Collections.ListModule.Reverse<global::Pelvazo.Mdx.Parser.Ast.stmt>(children)));
       }
       internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qt @dhu = new global::Pelvazo.Mdx.Parser.Pars.@qt();
     }
@@ -580,7 +580,7 @@ namespace Pelvazo.Mdx.Parser
         string id = (string)parseState.GetInput(3);
         string text = (string)parseState.GetInput(5);
         global::Pelvazo.Mdx.Parser.Ast.stmt expression = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Pelvazo.Mdx.Parser.Ast.stmt>(parseState.GetInput(7));
-        return (object)global::Pelvazo.Mdx.Parser.Ast.stmt.NewCreateKPI(id, text, expression, global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull(null));
+        return global::Pelvazo.Mdx.Parser.Ast.stmt.NewCreateKPI(id, text, expression, global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull(null));
       }
       internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qu @dhv = new global::Pelvazo.Mdx.Parser.Pars.@qu();
     }
@@ -599,7 +599,7 @@ namespace Pelvazo.Mdx.Parser
         string text = (string)parseState.GetInput(5);
         global::Pelvazo.Mdx.Parser.Ast.stmt expression = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Pelvazo.Mdx.Parser.Ast.stmt>(parseState.GetInput(7));
         global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt> children = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>>(parseState.GetInput(9));
-        return (object)global::Pelvazo.Mdx.Parser.Ast.stmt.NewCreateKPI(id, text, expression, global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(global::Microsoft.FSharp.Collections.ListModule.Reverse<global::Pelvazo.Mdx.Parser.Ast.stmt>(children)));
+        return global::Pelvazo.Mdx.Parser.Ast.stmt.NewCreateKPI(id, text, expression, global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(global::Microsoft.FSharp.Collections.ListModule.Reverse<global::Pelvazo.Mdx.Parser.Ast.stmt>(children)));
       }
       internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qv @dhw = new global::Pelvazo.Mdx.Parser.Pars.@qv();
     }

@@ -17,12 +17,12 @@ namespace Pelvazo.Mdx.Parser
             {
                 // Input 1 is cast to string, so a different value type at that position throws
                 // InvalidCastException during the reduction.
-                string _dimensionName = ((string)(object)parseState.GetInput(1));
+                string _dimensionName = ((string)parseState.GetInput(1));
                 Ast.stmt _dimension = ((Ast.stmt)parseState.GetInput(2));
-                string _level = ((string)(object)parseState.GetInput(3));
+                string _level = ((string)parseState.GetInput(3));
                 // The level goes into the third slot while the second slot stays Null. The nv
                 // family below does the reverse, so the two families must not be merged.
-                return ((object)(Ast.stmt.NewDimension(_dimension, Ast.stmt.NewNull(null), Ast.stmt.NewString(_level), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null))));
+                return Ast.stmt.NewDimension(_dimension, Ast.stmt.NewNull(null), Ast.stmt.NewString(_level), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null));
             }
         }
         
@@ -34,11 +34,11 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(IParseState parseState)
             {
-                string _dimensionName = ((string)(object)parseState.GetInput(1));
+                string _dimensionName = ((string)parseState.GetInput(1));
                 Ast.stmt _dimension = ((Ast.stmt)parseState.GetInput(2));
-                string _level = ((string)(object)parseState.GetInput(3));
+                string _level = ((string)parseState.GetInput(3));
                 Ast.stmt _do = ((Ast.stmt)parseState.GetInput(4));
-                return ((object)(Ast.stmt.NewDimension(_dimension, Ast.stmt.NewNull(null), Ast.stmt.NewString(_level), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), _do)));
+                return Ast.stmt.NewDimension(_dimension, Ast.stmt.NewNull(null), Ast.stmt.NewString(_level), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), _do);
             }
         }
         
@@ -51,13 +51,13 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(IParseState parseState)
             {
-                string _dimensionName = ((string)(object)parseState.GetInput(1));
+                string _dimensionName = ((string)parseState.GetInput(1));
                 Ast.stmt _dimension = ((Ast.stmt)parseState.GetInput(2));
-                string _level = ((string)(object)parseState.GetInput(3));
+                string _level = ((string)parseState.GetInput(3));
                 // This node goes into the fifth slot. Absent clauses are Null nodes rather than
                 // null references, so consumers can match on every slot.
                 Ast.stmt _at = ((Ast.stmt)parseState.GetInput(5));
-                return ((object)(Ast.stmt.NewDimension(_dimension, Ast.stmt.NewNull(null), Ast.stmt.NewString(_level), Ast.stmt.NewNull(null), _at, Ast.stmt.NewNull(null))));
+                return Ast.stmt.NewDimension(_dimension, Ast.stmt.NewNull(null), Ast.stmt.NewString(_level), Ast.stmt.NewNull(null), _at, Ast.stmt.NewNull(null));
             }
         }
         
@@ -69,12 +69,12 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(IParseState parseState)
             {
-                string _dimensionName = ((string)(object)parseState.GetInput(1));
+                string _dimensionName = ((string)parseState.GetInput(1));
                 Ast.stmt _dimension = ((Ast.stmt)parseState.GetInput(2));
-                string _level = ((string)(object)parseState.GetInput(3));
+                string _level = ((string)parseState.GetInput(3));
                 Ast.stmt _at = ((Ast.stmt)parseState.GetInput(5));
                 Ast.stmt _do = ((Ast.stmt)parseState.GetInput(6));
-                return ((object)(Ast.stmt.NewDimension(_dimension, Ast.stmt.NewNull(null), Ast.stmt.NewString(_level), Ast.stmt.NewNull(null), _at, _do)));
+                return Ast.stmt.NewDimension(_dimension, Ast.stmt.NewNull(null), Ast.stmt.NewString(_level), Ast.stmt.NewNull(null), _at, _do);
             }
         }
         
@@ -87,11 +87,11 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(IParseState parseState)
             {
-                string _dimensionName = ((string)(object)parseState.GetInput(1));
+                string _dimensionName = ((string)parseState.GetInput(1));
                 Ast.stmt _dimension = ((Ast.stmt)parseState.GetInput(2));
-                string _level = ((string)(object)parseState.GetInput(3));
+                string _level = ((string)parseState.GetInput(3));
                 Ast.stmt _compare = ((Ast.stmt)parseState.GetInput(5));
-                return ((object)(Ast.stmt.NewDimension(_dimension, Ast.stmt.NewNull(null), Ast.stmt.NewString(_level), _compare, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null))));
+                return Ast.stmt.NewDimension(_dimension, Ast.stmt.NewNull(null), Ast.stmt.NewString(_level), _compare, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null));
             }
         }
         
@@ -103,12 +103,12 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(IParseState parseState)
             {
-                string _dimensionName = ((string)(object)parseState.GetInput(1));
+                string _dimensionName = ((string)parseState.GetInput(1));
                 Ast.stmt _dimension = ((Ast.stmt)parseState.GetInput(2));
-                string _level = ((string)(object)parseState.GetInput(3));
+                string _level = ((string)parseState.GetInput(3));
                 Ast.stmt _compare = ((Ast.stmt)parseState.GetInput(5));
                 Ast.stmt _do = ((Ast.stmt)parseState.GetInput(6));
-                return ((object)(Ast.stmt.NewDimension(_dimension, Ast.stmt.NewNull(null), Ast.stmt.NewString(_level), _compare, Ast.stmt.NewNull(null), _do)));
+                return Ast.stmt.NewDimension(_dimension, Ast.stmt.NewNull(null), Ast.stmt.NewString(_level), _compare, Ast.stmt.NewNull(null), _do);
             }
         }
         
@@ -121,12 +121,12 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(IParseState parseState)
             {
-                string _dimensionName = ((string)(object)parseState.GetInput(1));
+                string _dimensionName = ((string)parseState.GetInput(1));
                 Ast.stmt _dimension = ((Ast.stmt)parseState.GetInput(2));
-                string _level = ((string)(object)parseState.GetInput(3));
+                string _level = ((string)parseState.GetInput(3));
                 Ast.stmt _compare = ((Ast.stmt)parseState.GetInput(5));
                 Ast.stmt _at = ((Ast.stmt)parseState.GetInput(7));
-                return ((object)(Ast.stmt.NewDimension(_dimension, Ast.stmt.NewNull(null), Ast.stmt.NewString(_level), _compare, _at, Ast.stmt.NewNull(null))));
+                return Ast.stmt.NewDimension(_dimension, Ast.stmt.NewNull(null), Ast.stmt.NewString(_level), _compare, _at, Ast.stmt.NewNull(null));
             }
         }
         
@@ -139,13 +139,13 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(IParseState parseState)
             {
-                string _dimensionName = ((string)(object)parseState.GetInput(1));
+                string _dimensionName = ((string)parseState.GetInput(1));
                 Ast.stmt _dimension = ((Ast.stmt)parseState.GetInput(2));
-                string _level = ((string)(object)parseState.GetInput(3));
+                string _level = ((string)parseState.GetInput(3));
                 Ast.stmt _compare = ((Ast.stmt)parseState.GetInput(5));
                 Ast.stmt _at = ((Ast.stmt)parseState.GetInput(7));
                 Ast.stmt _do = ((Ast.stmt)parseState.GetInput(8));
-                return ((object)(Ast.stmt.NewDimension(_dimension, Ast.stmt.NewNull(null), Ast.stmt.NewString(_level), _compare, _at, _do)));
+                return Ast.stmt.NewDimension(_dimension, Ast.stmt.NewNull(null), Ast.stmt.NewString(_level), _compare, _at, _do);
             }
         }
         
@@ -157,10 +157,10 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(IParseState parseState)
             {
-                string _dimensionName = ((string)(object)parseState.GetInput(1));
+                string _dimensionName = ((string)parseState.GetInput(1));
                 Ast.stmt _dimension = ((Ast.stmt)parseState.GetInput(2));
-                string _level = ((string)(object)parseState.GetInput(3));
-                return ((object)(Ast.stmt.NewDimension(_dimension, Ast.stmt.NewString(_level), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null))));
+                string _level = ((string)parseState.GetInput(3));
+                return Ast.stmt.NewDimension(_dimension, Ast.stmt.NewString(_level), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null));
             }
         }
         
@@ -172,11 +172,11 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(IParseState parseState)
             {
-                string _dimensionName = ((string)(object)parseState.GetInput(1));
+                string _dimensionName = ((string)parseState.GetInput(1));
                 Ast.stmt _dimension = ((Ast.stmt)parseState.GetInput(2));
-                string _level = ((string)(object)parseState.GetInput(3));
+                string _level = ((string)parseState.GetInput(3));
                 Ast.stmt _do = ((Ast.stmt)parseState.GetInput(4));
-                return ((object)(Ast.stmt.NewDimension(_dimension, Ast.stmt.NewString(_level), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), _do)));
+                return Ast.stmt.NewDimension(_dimension, Ast.stmt.NewString(_level), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), _do);
             }
         }
         
@@ -188,11 +188,11 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(IParseState parseState)
             {
-                string _dimensionName = ((string)(object)parseState.GetInput(1));
+                string _dimensionName = ((string)parseState.GetInput(1));
                 Ast.stmt _dimension = ((Ast.stmt)parseState.GetInput(2));
-                string _level = ((string)(object)parseState.GetInput(3));
+                string _level = ((string)parseState.GetInput(3));
                 Ast.stmt _at = ((Ast.stmt)parseState.GetInput(5));
-                return ((object)(Ast.stmt.NewDimension(_dimension, Ast.stmt.NewString(_level), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), _at, Ast.stmt.NewNull(null))));
+                return Ast.stmt.NewDimension(_dimension, Ast.stmt.NewString(_level), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), _at, Ast.stmt.NewNull(null));
             }
         }
         
@@ -204,12 +204,12 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(IParseState parseState)
             {
-                string _dimensionName = ((string)(object)parseState.GetInput(1));
+                string _dimensionName = ((string)parseState.GetInput(1));
                 Ast.stmt _dimension = ((Ast.stmt)parseState.GetInput(2));
-                string _level = ((string)(object)parseState.GetInput(3));
+                string _level = ((string)parseState.GetInput(3));
                 Ast.stmt _at = ((Ast.stmt)parseState.GetInput(5));
                 Ast.stmt _do = ((Ast.stmt)parseState.GetInput(6));
-                return ((object)(Ast.stmt.NewDimension(_dimension, Ast.stmt.NewString(_level), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), _at, _do)));
+                return Ast.stmt.NewDimension(_dimension, Ast.stmt.NewString(_level), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), _at, _do);
             }
         }
         
@@ -221,11 +221,11 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(IParseState parseState)
             {
-                string _dimensionName = ((string)(object)parseState.GetInput(1));
+                string _dimensionName = ((string)parseState.GetInput(1));
                 Ast.stmt _dimension = ((Ast.stmt)parseState.GetInput(2));
-                string _level = ((string)(object)parseState.GetInput(3));
+                string _level = ((string)parseState.GetInput(3));
                 Ast.stmt _compare = ((Ast.stmt)parseState.GetInput(5));
-                return ((object)(Ast.stmt.NewDimension(_dimension, Ast.stmt.NewString(_level), Ast.stmt.NewNull(null), _compare, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null))));
+                return Ast.stmt.NewDimension(_dimension, Ast.stmt.NewString(_level), Ast.stmt.NewNull(null), _compare, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null));
             }
         }
         
@@ -237,12 +237,12 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(IParseState parseState)
             {
-                string _dimensionName = ((string)(object)parseState.GetInput(1));
+                string _dimensionName = ((string)parseState.GetInput(1));
                 Ast.stmt _dimension = ((Ast.stmt)parseState.GetInput(2));
-                string _level = ((string)(object)parseState.GetInput(3));
+                string _level = ((string)parseState.GetInput(3));
                 Ast.stmt _compare = ((Ast.stmt)parseState.GetInput(5));
                 Ast.stmt _do = ((Ast.stmt)parseState.GetInput(6));
-                return ((object)(Ast.stmt.NewDimension(_dimension, Ast.stmt.NewString(_level), Ast.stmt.NewNull(null), _compare, Ast.stmt.NewNull(null), _do)));
+                return Ast.stmt.NewDimension(_dimension, Ast.stmt.NewString(_level), Ast.stmt.NewNull(null), _compare, Ast.stmt.NewNull(null), _do);
             }
         }
         
@@ -254,12 +254,12 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(IParseState parseState)
             {
-                string _dimensionName = ((string)(object)parseState.GetInput(1));
+                string _dimensionName = ((string)parseState.GetInput(1));
                 Ast.stmt _dimension = ((Ast.stmt)parseState.GetInput(2));
-                string _level = ((string)(object)parseState.GetInput(3));
+                string _level = ((string)parseState.GetInput(3));
                 Ast.stmt _compare = ((Ast.stmt)parseState.GetInput(5));
                 Ast.stmt _do = ((Ast.stmt)parseState.GetInput(7));
-                return ((object)(Ast.stmt.NewDimension(_dimension, Ast.stmt.NewString(_level), Ast.stmt.NewNull(null), _compare, _do, Ast.stmt.NewNull(null))));
+                return Ast.stmt.NewDimension(_dimension, Ast.stmt.NewString(_level), Ast.stmt.NewNull(null), _compare, _do, Ast.stmt.NewNull(null));
             }
         }
         
@@ -271,13 +271,13 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(IParseState parseState)
             {
-                string _dimensionName = ((string)(object)parseState.GetInput(1));
+                string _dimensionName = ((string)parseState.GetInput(1));
                 Ast.stmt _dimension = ((Ast.stmt)parseState.GetInput(2));
-                string _level = ((string)(object)parseState.GetInput(3));
+                string _level = ((string)parseState.GetInput(3));
                 Ast.stmt _compare = ((Ast.stmt)parseState.GetInput(5));
                 Ast.stmt _do = ((Ast.stmt)parseState.GetInput(7));
                 Ast.stmt _at = ((Ast.stmt)parseState.GetInput(8));
-                return ((object)(Ast.stmt.NewDimension(_dimension, Ast.stmt.NewString(_level), Ast.stmt.NewNull(null), _compare, _do, _at)));
+                return Ast.stmt.NewDimension(_dimension, Ast.stmt.NewString(_level), Ast.stmt.NewNull(null), _compare, _do, _at);
             }
         }
         
@@ -290,11 +290,11 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(IParseState parseState)
             {
-                string _dimensionName = ((string)(object)parseState.GetInput(1));
+                string _dimensionName = ((string)parseState.GetInput(1));
                 Ast.stmt _dimension = ((Ast.stmt)parseState.GetInput(2));
-                string _level = ((string)(object)parseState.GetInput(3));
-                string _member = ((string)(object)parseState.GetInput(4));
-                return ((object)(Ast.stmt.NewDimension(_dimension, Ast.stmt.NewString(_level), Ast.stmt.NewString(_member), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null))));
+                string _level = ((string)parseState.GetInput(3));
+                string _member = ((string)parseState.GetInput(4));
+                return Ast.stmt.NewDimension(_dimension, Ast.stmt.NewString(_level), Ast.stmt.NewString(_member), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null));
             }
         }
         
@@ -306,12 +306,12 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(IParseState parseState)
             {
-                string _dimensionName = ((string)(object)parseState.GetInput(1));
+                string _dimensionName = ((string)parseState.GetInput(1));
                 Ast.stmt _dimension = ((Ast.stmt)parseState.GetInput(2));
-                string _level = ((string)(object)parseState.GetInput(3));
-                string _member = ((string)(object)parseState.GetInput(4));
+                string _level = ((string)parseState.GetInput(3));
+                string _member = ((string)parseState.GetInput(4));
                 Ast.stmt _do = ((Ast.stmt)parseState.GetInput(5));
-                return ((object)(Ast.stmt.NewDimension(_dimension, Ast.stmt.NewString(_level), Ast.stmt.NewString(_member), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), _do)));
+                return Ast.stmt.NewDimension(_dimension, Ast.stmt.NewString(_level), Ast.stmt.NewString(_member), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), _do);
             }
         }
         
@@ -323,12 +323,12 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(IParseState parseState)
             {
-                string _dimensionName = ((string)(object)parseState.GetInput(1));
+                string _dimensionName = ((string)parseState.GetInput(1));
                 Ast.stmt _dimension = ((Ast.stmt)parseState.GetInput(2));
-                string _level = ((string)(object)parseState.GetInput(3));
-                string _member = ((string)(object)parseState.GetInput(4));
+                string _level = ((string)parseState.GetInput(3));
+                string _member = ((string)parseState.GetInput(4));
                 Ast.stmt _at = ((Ast.stmt)parseState.GetInput(6));
-                return ((object)(Ast.stmt.NewDimension(_dimension, Ast.stmt.NewString(_level), Ast.stmt.NewString(_member), Ast.stmt.NewNull(null), _at, Ast.stmt.NewNull(null))));
+                return Ast.stmt.NewDimension(_dimension, Ast.stmt.NewString(_level), Ast.stmt.NewString(_member), Ast.stmt.NewNull(null), _at, Ast.stmt.NewNull(null));
             }
         }
         
@@ -340,13 +340,13 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(IParseState parseState)
             {
-                string _dimensionName = ((string)(object)parseState.GetInput(1));
+                string _dimensionName = ((string)parseState.GetInput(1));
                 Ast.stmt _dimension = ((Ast.stmt)parseState.GetInput(2));
-                string _level = ((string)(object)parseState.GetInput(3));
-                string _member = ((string)(object)parseState.GetInput(4));
+                string _level = ((string)parseState.GetInput(3));
+                string _member = ((string)parseState.GetInput(4));
                 Ast.stmt _at = ((Ast.stmt)parseState.GetInput(6));
                 Ast.stmt _do = ((Ast.stmt)parseState.GetInput(7));
-                return ((object)(Ast.stmt.NewDimension(_dimension, Ast.stmt.NewString(_level), Ast.stmt.NewString(_member), Ast.stmt.NewNull(null), _at, _do)));
+                return Ast.stmt.NewDimension(_dimension, Ast.stmt.NewString(_level), Ast.stmt.NewString(_member), Ast.stmt.NewNull(null), _at, _do);
             }
         }
         
@@ -358,12 +358,12 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(IParseState parseState)
             {
-                string _dimensionName = ((string)(object)parseState.GetInput(1));
+                string _dimensionName = ((string)parseState.GetInput(1));
                 Ast.stmt _dimension = ((Ast.stmt)parseState.GetInput(2));
-                string _level = ((string)(object)parseState.GetInput(3));
-                string _member = ((string)(object)parseState.GetInput(4));
+                string _level = ((string)parseState.GetInput(3));
+                string _member = ((string)parseState.GetInput(4));
                 Ast.stmt _do = ((Ast.stmt)parseState.GetInput(6));
-                return ((object)(Ast.stmt.NewDimension(_dimension, Ast.stmt.NewString(_level), Ast.stmt.NewString(_member), _do, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null))));
+                return Ast.stmt.NewDimension(_dimension, Ast.stmt.NewString(_level), Ast.stmt.NewString(_member), _do, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null));
             }
         }
         
@@ -375,13 +375,13 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(IParseState parseState)
             {
-                string _dimensionName = ((string)(object)parseState.GetInput(1));
+                string _dimensionName = ((string)parseState.GetInput(1));
                 Ast.stmt _dimension = ((Ast.stmt)parseState.GetInput(2));
-                string _level = ((string)(object)parseState.GetInput(3));
-                string _member = ((string)(object)parseState.GetInput(4));
+                string _level = ((string)parseState.GetInput(3));
+                string _member = ((string)parseState.GetInput(4));
                 Ast.stmt _do = ((Ast.stmt)parseState.GetInput(6));
                 Ast.stmt _at = ((Ast.stmt)parseState.GetInput(7));
-                return ((object)(Ast.stmt.NewDimension(_dimension, Ast.stmt.NewString(_level), Ast.stmt.NewString(_member), _do, Ast.stmt.NewNull(null), _at)));
+                return Ast.stmt.NewDimension(_dimension, Ast.stmt.NewString(_level), Ast.stmt.NewString(_member), _do, Ast.stmt.NewNull(null), _at);
             }
         }
         
@@ -393,13 +393,13 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(IParseState parseState)
             {
-                string _dimensionName = ((string)(object)parseState.GetInput(1));
+                string _dimensionName = ((string)parseState.GetInput(1));
                 Ast.stmt _dimension = ((Ast.stmt)parseState.GetInput(2));
-                string _level = ((string)(object)parseState.GetInput(3));
-                string _member = ((string)(object)parseState.GetInput(4));
+                string _level = ((string)parseState.GetInput(3));
+                string _member = ((string)parseState.GetInput(4));
                 Ast.stmt _do = ((Ast.stmt)parseState.GetInput(6));
                 Ast.stmt _at = ((Ast.stmt)parseState.GetInput(8));
-                return ((object)(Ast.stmt.NewDimension(_dimension, Ast.stmt.NewString(_level), Ast.stmt.NewString(_member), _do, _at, Ast.stmt.NewNull(null))));
+                return Ast.stmt.NewDimension(_dimension, Ast.stmt.NewString(_level), Ast.stmt.NewString(_member), _do, _at, Ast.stmt.NewNull(null));
             }
         }
         
@@ -412,14 +412,14 @@ namespace Pelvazo.Mdx.Parser
             /// </summary>
             public override object Invoke(IParseState parseState)
             {
-                string _dimensionName = ((string)(object)parseState.GetInput(1));
+                string _dimensionName = ((string)parseState.GetInput(1));
                 Ast.stmt _dimension = ((Ast.stmt)parseState.GetInput(2));
-                string _level = ((string)(object)parseState.GetInput(3));
-                string _member = ((string)(object)parseState.GetInput(4));
+                string _level = ((string)parseState.GetInput(3));
+                string _member = ((string)parseState.GetInput(4));
                 Ast.stmt _do = ((Ast.stmt)parseState.GetInput(6));
                 Ast.stmt _at = ((Ast.stmt)parseState.GetInput(8));
                 Ast.stmt _in = ((Ast.stmt)parseState.GetInput(9));
-                return ((object)(Ast.stmt.NewDimension(_dimension, Ast.stmt.NewString(_level), Ast.stmt.NewString(_member), _do, _at, _in)));
+                return Ast.stmt.NewDimension(_dimension, Ast.stmt.NewString(_level), Ast.stmt.NewString(_member), _do, _at, _in);
             }
         }
         
@@ -433,7 +433,7 @@ namespace Pelvazo.Mdx.Parser
             public override object Invoke(IParseState parseState)
             {
                 Ast.stmt _axes = ((Ast.stmt)parseState.GetInput(2));
-                return ((object)(Ast.stmt.NewSessionCubeDimFromClause(_axes, true)));
+                return Ast.stmt.NewSessionCubeDimFromClause(_axes, true);
             }
         }
         
@@ -447,7 +447,7 @@ namespace Pelvazo.Mdx.Parser
             public override object Invoke(IParseState parseState)
             {
                 Ast.stmt _axes = ((Ast.stmt)parseState.GetInput(1));
-                return ((object)(Ast.stmt.NewSessionCubeDimFromClause(_axes, false)));
+                return Ast.stmt.NewSessionCubeDimFromClause(_axes, false);
             }
         }
         

@@ -25,7 +25,7 @@ public static partial class Pars {
      // Positions passed to GetInput are 1-based symbol positions in the matched rule. Gaps in the
      // numbering are symbols this action never reads. Moving a symbol in the grammar rule means
      // renumbering these reads, or the casts will fail at runtime.
-     return ((object)Ast.stmt.NewMoveDimension(member,whereDimension,Ast.stmt.NewNull(null),true));
+     return Ast.stmt.NewMoveDimension(member,whereDimension,Ast.stmt.NewNull(null),true);
     }
     /// <summary>
     /// There are no fields, so this shared instance can serve every parse.
@@ -49,7 +49,7 @@ public static partial class Pars {
      // The condition is built as an "=" operation whose left side is the dimension name wrapped as
      // a String node. The name read at position 6 becomes a node, so the operation holds only stmt
      // values.
-     return ((object)Ast.stmt.NewMoveDimension(member,whereDimension,Ast.stmt.NewOperation("=",Ast.stmt.NewString(dimension),dimensionValue),false));
+     return Ast.stmt.NewMoveDimension(member,whereDimension,Ast.stmt.NewOperation("=",Ast.stmt.NewString(dimension),dimensionValue),false);
     }
     internal static readonly Pars.MoveDimensionEqualsAction Instance = new Pars.MoveDimensionEqualsAction();
     }
@@ -70,7 +70,7 @@ public static partial class Pars {
      Ast.stmt whereDimensionValue = (Ast.stmt)(parseState.GetInput(11));
      // This form passes the value read at position 11 as the target, not the name read at position
      // 10. The flag is true, matching the where-only form.
-     return ((object)Ast.stmt.NewMoveDimension(member,whereDimensionValue,Ast.stmt.NewOperation("=",Ast.stmt.NewString(dimension),dimensionValue),true));
+     return Ast.stmt.NewMoveDimension(member,whereDimensionValue,Ast.stmt.NewOperation("=",Ast.stmt.NewString(dimension),dimensionValue),true);
     }
     internal static readonly Pars.MoveDimensionEqualsWhereAction Instance = new Pars.MoveDimensionEqualsWhereAction();
     }
@@ -87,7 +87,7 @@ public static partial class Pars {
      Ast.stmt assignment = (Ast.stmt)(parseState.GetInput(8));
      // The member list arrives newest-first from its list rule, so reversing it restores script
      // order. The last slot is NewNull because this statement has no property list.
-     return ((object)Ast.stmt.NewUpdateClause(Ast.stmt.NewString("CUSTOM ROLLUP FOR MEMBER"),Ast.stmt.NewList(Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>((members))),assignment,Ast.stmt.NewNull(null)));
+     return Ast.stmt.NewUpdateClause(Ast.stmt.NewString("CUSTOM ROLLUP FOR MEMBER"),Ast.stmt.NewList(Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>((members))),assignment,Ast.stmt.NewNull(null));
     }
     internal static readonly Pars.CustomRollupUpdateAction Instance = new Pars.CustomRollupUpdateAction();
     }
@@ -103,7 +103,7 @@ public static partial class Pars {
      Ast.stmt assignment = (Ast.stmt)(parseState.GetInput(7));
      // The leading String node tags the update kind. Consumers that branch on "DIMENSION",
      // "DIMENSION MEMBER" or "CUSTOM ROLLUP FOR MEMBER" rely on these exact spellings.
-     return ((object)Ast.stmt.NewUpdateClause(Ast.stmt.NewString("DIMENSION"),dimension,assignment,Ast.stmt.NewNull(null)));
+     return Ast.stmt.NewUpdateClause(Ast.stmt.NewString("DIMENSION"),dimension,assignment,Ast.stmt.NewNull(null));
     }
     internal static readonly Pars.DimensionUpdateAction Instance = new Pars.DimensionUpdateAction();
     }
@@ -119,7 +119,7 @@ public static partial class Pars {
      Ast.stmt assignment = (Ast.stmt)(parseState.GetInput(6));
      // This has the same "DIMENSION MEMBER" tag as the properties form below. The two differ only
      // by Null versus a List in the last slot.
-     return ((object)Ast.stmt.NewUpdateClause(Ast.stmt.NewString("DIMENSION MEMBER"),member,assignment,Ast.stmt.NewNull(null)));
+     return Ast.stmt.NewUpdateClause(Ast.stmt.NewString("DIMENSION MEMBER"),member,assignment,Ast.stmt.NewNull(null));
     }
     internal static readonly Pars.DimensionMemberUpdateAction Instance = new Pars.DimensionMemberUpdateAction();
     }
@@ -136,7 +136,7 @@ public static partial class Pars {
      Microsoft.FSharp.Collections.FSharpList<Ast.stmt> properties = (Microsoft.FSharp.Collections.FSharpList<Ast.stmt>)(parseState.GetInput(7));
      // Properties are consed onto the front as they are parsed. For "a, b, c" the list goes [a],
      // [b;a], [c;b;a], and this reverse yields [a;b;c].
-     return ((object)Ast.stmt.NewUpdateClause(Ast.stmt.NewString("DIMENSION MEMBER"),member,assignment,Ast.stmt.NewList(Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>((properties)))));
+     return Ast.stmt.NewUpdateClause(Ast.stmt.NewString("DIMENSION MEMBER"),member,assignment,Ast.stmt.NewList(Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>((properties))));
     }
     internal static readonly Pars.DimensionMemberUpdateWithPropertiesAction Instance = new Pars.DimensionMemberUpdateWithPropertiesAction();
     }
@@ -153,7 +153,7 @@ public static partial class Pars {
      Ast.stmt property = (Ast.stmt)(parseState.GetInput(1));
      // This starts a property list from the first property. The list always holds at least one
      // element, so the with-properties forms never see an empty list.
-     return ((object)Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Cons(property,Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Empty));
+     return Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Cons(property,Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Empty);
     }
     internal static readonly Pars.UpdatePropertyListStartAction Instance = new Pars.UpdatePropertyListStartAction();
     }
@@ -172,7 +172,7 @@ public static partial class Pars {
      // The new property is consed in front of the list, which costs constant time per item. The
      // list therefore ends up reversed, and each consumer must reverse it once when the full list
      // is reduced.
-     return ((object)Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Cons(property,properties));
+     return Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Cons(property,properties);
     }
     internal static readonly Pars.UpdatePropertyListAppendAction Instance = new Pars.UpdatePropertyListAppendAction();
     }
@@ -186,7 +186,7 @@ public static partial class Pars {
      Ast.stmt value = (Ast.stmt)(parseState.GetInput(3));
      // The name stays a raw string rather than a String node. The value read at position 3 is kept
      // as the parsed expression node.
-     return ((object)Ast.stmt.NewProperty(name,value));
+     return Ast.stmt.NewProperty(name,value);
     }
     internal static readonly Pars.UpdatePropertyAction Instance = new Pars.UpdatePropertyAction();
     }
@@ -201,7 +201,7 @@ public static partial class Pars {
      Ast.stmt assignment = (Ast.stmt)(parseState.GetInput(7));
      // A missing property clause becomes NewNull, not an empty List. Consumers must check for Null
      // rather than for length zero.
-     return ((object)Ast.stmt.NewUpdateCellCalculation(calculation,cellQuery,assignment,Ast.stmt.NewNull(null)));
+     return Ast.stmt.NewUpdateCellCalculation(calculation,cellQuery,assignment,Ast.stmt.NewNull(null));
     }
     internal static readonly Pars.CellCalculationUpdateAction Instance = new Pars.CellCalculationUpdateAction();
     }
@@ -217,7 +217,7 @@ public static partial class Pars {
      Microsoft.FSharp.Collections.FSharpList<Ast.stmt> properties = (Microsoft.FSharp.Collections.FSharpList<Ast.stmt>)(parseState.GetInput(8));
      // The reverse is needed for the same reason as in the dimension-member form, since the
      // cell-calculation list is also built front-first.
-     return ((object)Ast.stmt.NewUpdateCellCalculation(calculation,cellQuery,assignment,Ast.stmt.NewList(Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>((properties)))));
+     return Ast.stmt.NewUpdateCellCalculation(calculation,cellQuery,assignment,Ast.stmt.NewList(Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>((properties))));
     }
     internal static readonly Pars.CellCalculationUpdateWithPropertiesAction Instance = new Pars.CellCalculationUpdateWithPropertiesAction();
     }
@@ -230,7 +230,7 @@ public static partial class Pars {
      Ast.stmt property = (Ast.stmt)(parseState.GetInput(1));
      // This is separate from the update property list start, but it builds the same single-item
      // list.
-     return ((object)Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Cons(property,Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Empty));
+     return Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Cons(property,Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Empty);
     }
     internal static readonly Pars.CellCalculationPropertyListStartAction Instance = new Pars.CellCalculationPropertyListStartAction();
     }
@@ -244,7 +244,7 @@ public static partial class Pars {
      Ast.stmt property = (Ast.stmt)(parseState.GetInput(3));
      // Consing in front reverses the order, as in the update property list. The caller at the
      // with-properties rule undoes it.
-     return ((object)Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Cons(property,properties));
+     return Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Cons(property,properties);
     }
     internal static readonly Pars.CellCalculationPropertyListAppendAction Instance = new Pars.CellCalculationPropertyListAppendAction();
     }
@@ -258,7 +258,7 @@ public static partial class Pars {
      Ast.stmt value = (Ast.stmt)(parseState.GetInput(3));
      // This gives the same node shape as the other property actions, so downstream code can handle
      // every property list alike.
-     return ((object)Ast.stmt.NewProperty(name,value));
+     return Ast.stmt.NewProperty(name,value);
     }
     internal static readonly Pars.CellCalculationPropertyAction Instance = new Pars.CellCalculationPropertyAction();
     }
@@ -271,7 +271,7 @@ public static partial class Pars {
      string name = (string)(parseState.GetInput(1));
      Ast.stmt value = (Ast.stmt)(parseState.GetInput(3));
      // This produces a Property node for the action header's property list.
-     return ((object)Ast.stmt.NewProperty(name,value));
+     return Ast.stmt.NewProperty(name,value);
     }
     internal static readonly Pars.ActionPropertyAction Instance = new Pars.ActionPropertyAction();
     }
@@ -284,7 +284,7 @@ public static partial class Pars {
      string name = (string)(parseState.GetInput(1));
      Ast.stmt value = (Ast.stmt)(parseState.GetInput(3));
      // This produces a Property node for the property list that follows an action body.
-     return ((object)Ast.stmt.NewProperty(name,value));
+     return Ast.stmt.NewProperty(name,value);
     }
     internal static readonly Pars.ActionBodyPropertyAction Instance = new Pars.ActionBodyPropertyAction();
     }
@@ -300,7 +300,7 @@ public static partial class Pars {
      Ast.stmt body = (Ast.stmt)(parseState.GetInput(6));
      // The action name parsed at position 5 is not passed on here. The node gets the fixed literal
      // instead, while the named form passes the parsed string.
-     return ((object)Ast.stmt.NewCreateAction(cubeName,"boink",body));
+     return Ast.stmt.NewCreateAction(cubeName,"boink",body);
     }
     internal static readonly Pars.CreateDefaultAction Instance = new Pars.CreateDefaultAction();
     }
@@ -315,7 +315,7 @@ public static partial class Pars {
      string actionName = (string)(parseState.GetInput(5));
      Ast.stmt body = (Ast.stmt)(parseState.GetInput(6));
      // The cube name and the action name reach the node as raw strings, not as nodes.
-     return ((object)Ast.stmt.NewCreateAction(cubeName,actionName,body));
+     return Ast.stmt.NewCreateAction(cubeName,actionName,body);
     }
     internal static readonly Pars.CreateNamedAction Instance = new Pars.CreateNamedAction();
     }
@@ -329,7 +329,7 @@ public static partial class Pars {
      Ast.stmt actionType = (Ast.stmt)(parseState.GetInput(4));
      // A cube-level body has no target expression, only the action type and an optional property
      // list, which is Null here.
-     return ((object)Ast.stmt.NewActionBodyCube(actionType,Ast.stmt.NewNull(null)));
+     return Ast.stmt.NewActionBodyCube(actionType,Ast.stmt.NewNull(null));
     }
     internal static readonly Pars.ActionBodyCubeAction Instance = new Pars.ActionBodyCubeAction();
     }
@@ -343,7 +343,7 @@ public static partial class Pars {
      Ast.stmt actionType = (Ast.stmt)(parseState.GetInput(4));
      Microsoft.FSharp.Collections.FSharpList<Ast.stmt> properties = (Microsoft.FSharp.Collections.FSharpList<Ast.stmt>)(parseState.GetInput(6));
      // The property list is reversed into script order before it is wrapped as a List node.
-     return ((object)Ast.stmt.NewActionBodyCube(actionType,Ast.stmt.NewList(Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>((properties)))));
+     return Ast.stmt.NewActionBodyCube(actionType,Ast.stmt.NewList(Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>((properties))));
     }
     internal static readonly Pars.ActionBodyCubeWithPropertiesAction Instance = new Pars.ActionBodyCubeWithPropertiesAction();
     }
@@ -358,7 +358,7 @@ public static partial class Pars {
      // The false flag marks the plain members form. The set form, which has an extra token at
      // position 3, passes true. Because of that extra token, the action type is read at position 5
      // in the set form.
-     return ((object)Ast.stmt.NewActionBodyMembers(target,false,actionType,Ast.stmt.NewNull(null)));
+     return Ast.stmt.NewActionBodyMembers(target,false,actionType,Ast.stmt.NewNull(null));
     }
     internal static readonly Pars.ActionBodyMembersAction Instance = new Pars.ActionBodyMembersAction();
     }
@@ -373,7 +373,7 @@ public static partial class Pars {
      Microsoft.FSharp.Collections.FSharpList<Ast.stmt> properties = (Microsoft.FSharp.Collections.FSharpList<Ast.stmt>)(parseState.GetInput(6));
      // This is the same as the plain members form, but it carries the reversed property list
      // instead of Null.
-     return ((object)Ast.stmt.NewActionBodyMembers(target,false,actionType,Ast.stmt.NewList(Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>((properties)))));
+     return Ast.stmt.NewActionBodyMembers(target,false,actionType,Ast.stmt.NewList(Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>((properties))));
     }
     internal static readonly Pars.ActionBodyMembersWithPropertiesAction Instance = new Pars.ActionBodyMembersWithPropertiesAction();
     }
@@ -387,7 +387,7 @@ public static partial class Pars {
      string membersToken = (string)(parseState.GetInput(3));
      Ast.stmt actionType = (Ast.stmt)(parseState.GetInput(5));
      // The true flag tells consumers the target was written with the members keyword after it.
-     return ((object)Ast.stmt.NewActionBodyMembers(target,true,actionType,Ast.stmt.NewNull(null)));
+     return Ast.stmt.NewActionBodyMembers(target,true,actionType,Ast.stmt.NewNull(null));
     }
     internal static readonly Pars.ActionBodyMemberSetAction Instance = new Pars.ActionBodyMemberSetAction();
     }
@@ -403,7 +403,7 @@ public static partial class Pars {
      Microsoft.FSharp.Collections.FSharpList<Ast.stmt> properties = (Microsoft.FSharp.Collections.FSharpList<Ast.stmt>)(parseState.GetInput(7));
      // Properties sit at position 7 here, one later than in the plain members form, because of the
      // extra keyword token.
-     return ((object)Ast.stmt.NewActionBodyMembers(target,true,actionType,Ast.stmt.NewList(Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>((properties)))));
+     return Ast.stmt.NewActionBodyMembers(target,true,actionType,Ast.stmt.NewList(Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>((properties))));
     }
     internal static readonly Pars.ActionBodyMemberSetWithPropertiesAction Instance = new Pars.ActionBodyMemberSetWithPropertiesAction();
     }
@@ -416,7 +416,7 @@ public static partial class Pars {
      string cellsToken = (string)(parseState.GetInput(2));
      Ast.stmt actionType = (Ast.stmt)(parseState.GetInput(4));
      // A cells body, like a cube body, holds no target expression.
-     return ((object)Ast.stmt.NewActionBodyCells(actionType,Ast.stmt.NewNull(null)));
+     return Ast.stmt.NewActionBodyCells(actionType,Ast.stmt.NewNull(null));
     }
     internal static readonly Pars.ActionBodyCellsAction Instance = new Pars.ActionBodyCellsAction();
     }
@@ -430,7 +430,7 @@ public static partial class Pars {
      Ast.stmt actionType = (Ast.stmt)(parseState.GetInput(4));
      Microsoft.FSharp.Collections.FSharpList<Ast.stmt> properties = (Microsoft.FSharp.Collections.FSharpList<Ast.stmt>)(parseState.GetInput(6));
      // The reverse restores script order before wrapping.
-     return ((object)Ast.stmt.NewActionBodyCells(actionType,Ast.stmt.NewList(Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>((properties)))));
+     return Ast.stmt.NewActionBodyCells(actionType,Ast.stmt.NewList(Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>((properties))));
     }
     internal static readonly Pars.ActionBodyCellsWithPropertiesAction Instance = new Pars.ActionBodyCellsWithPropertiesAction();
     }
@@ -443,7 +443,7 @@ public static partial class Pars {
      string setToken = (string)(parseState.GetInput(2));
      Ast.stmt actionType = (Ast.stmt)(parseState.GetInput(4));
      // A set body stores only the action type and an optional property list.
-     return ((object)Ast.stmt.NewActionBodySet(actionType,Ast.stmt.NewNull(null)));
+     return Ast.stmt.NewActionBodySet(actionType,Ast.stmt.NewNull(null));
     }
     internal static readonly Pars.ActionBodySetAction Instance = new Pars.ActionBodySetAction();
     }
@@ -457,7 +457,7 @@ public static partial class Pars {
      Ast.stmt actionType = (Ast.stmt)(parseState.GetInput(4));
      Microsoft.FSharp.Collections.FSharpList<Ast.stmt> properties = (Microsoft.FSharp.Collections.FSharpList<Ast.stmt>)(parseState.GetInput(6));
      // The reverse restores script order before wrapping.
-     return ((object)Ast.stmt.NewActionBodySet(actionType,Ast.stmt.NewList(Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>((properties)))));
+     return Ast.stmt.NewActionBodySet(actionType,Ast.stmt.NewList(Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>((properties))));
     }
     internal static readonly Pars.ActionBodySetWithPropertiesAction Instance = new Pars.ActionBodySetWithPropertiesAction();
     }

@@ -30,10 +30,10 @@ namespace Pelvazo.Mdx.Parser
                 // GetInput is 1-based, so this is the value of the first symbol in the matched
                 // production. The cast throws InvalidCastException if that value is not a string,
                 // and a null value passes through into the node.
-                var element = (string)(object)parseState.GetInput(1);
+                var element = (string)parseState.GetInput(1);
                 // Boxed to object because every action shares the FSharpFunc<IParseState, object>
                 // signature.
-                return (object)Ast.stmt.NewAttributeElement(element);
+                return Ast.stmt.NewAttributeElement(element);
             }
 
             /// <summary>
@@ -56,8 +56,8 @@ namespace Pelvazo.Mdx.Parser
 
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
-                var element = (string)(object)parseState.GetInput(1);
-                return (object)Ast.stmt.NewAttributeElement(element);
+                var element = (string)parseState.GetInput(1);
+                return Ast.stmt.NewAttributeElement(element);
             }
 
             internal static readonly Pars.aep dvp = new Pars.aep();
@@ -76,8 +76,8 @@ namespace Pelvazo.Mdx.Parser
 
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
-                var element = (string)(object)parseState.GetInput(1);
-                return (object)Ast.stmt.NewAttributeElement(element);
+                var element = (string)parseState.GetInput(1);
+                return Ast.stmt.NewAttributeElement(element);
             }
 
             internal static readonly Pars.aeq dvq = new Pars.aeq();
@@ -96,8 +96,8 @@ namespace Pelvazo.Mdx.Parser
 
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
-                var element = (string)(object)parseState.GetInput(1);
-                return (object)Ast.stmt.NewAttributeElement(element);
+                var element = (string)parseState.GetInput(1);
+                return Ast.stmt.NewAttributeElement(element);
             }
 
             internal static readonly Pars.aer dvr = new Pars.aer();
@@ -116,8 +116,8 @@ namespace Pelvazo.Mdx.Parser
 
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
-                var element = (string)(object)parseState.GetInput(1);
-                return (object)Ast.stmt.NewAttributeElement(element);
+                var element = (string)parseState.GetInput(1);
+                return Ast.stmt.NewAttributeElement(element);
             }
 
             internal static readonly Pars.aes dvs = new Pars.aes();
@@ -136,8 +136,8 @@ namespace Pelvazo.Mdx.Parser
 
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
-                var element = (string)(object)parseState.GetInput(1);
-                return (object)Ast.stmt.NewAttributeElement(element);
+                var element = (string)parseState.GetInput(1);
+                return Ast.stmt.NewAttributeElement(element);
             }
 
             internal static readonly Pars.aet dvt = new Pars.aet();
@@ -156,8 +156,8 @@ namespace Pelvazo.Mdx.Parser
 
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
-                var element = (string)(object)parseState.GetInput(1);
-                return (object)Ast.stmt.NewAttributeElement(element);
+                var element = (string)parseState.GetInput(1);
+                return Ast.stmt.NewAttributeElement(element);
             }
 
             internal static readonly Pars.aeu dvu = new Pars.aeu();
@@ -176,8 +176,8 @@ namespace Pelvazo.Mdx.Parser
 
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
-                var element = (string)(object)parseState.GetInput(1);
-                return (object)Ast.stmt.NewAttributeElement(element);
+                var element = (string)parseState.GetInput(1);
+                return Ast.stmt.NewAttributeElement(element);
             }
 
             internal static readonly Pars.aev dvv = new Pars.aev();
@@ -196,8 +196,8 @@ namespace Pelvazo.Mdx.Parser
 
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
-                var element = (string)(object)parseState.GetInput(1);
-                return (object)Ast.stmt.NewAttributeElement(element);
+                var element = (string)parseState.GetInput(1);
+                return Ast.stmt.NewAttributeElement(element);
             }
 
             internal static readonly Pars.aew dvw = new Pars.aew();
@@ -216,8 +216,8 @@ namespace Pelvazo.Mdx.Parser
 
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
-                var element = (string)(object)parseState.GetInput(1);
-                return (object)Ast.stmt.NewAttributeElement(element);
+                var element = (string)parseState.GetInput(1);
+                return Ast.stmt.NewAttributeElement(element);
             }
 
             internal static readonly Pars.aex dvx = new Pars.aex();
@@ -236,8 +236,8 @@ namespace Pelvazo.Mdx.Parser
 
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
-                var element = (string)(object)parseState.GetInput(1);
-                return (object)Ast.stmt.NewAttributeElement(element);
+                var element = (string)parseState.GetInput(1);
+                return Ast.stmt.NewAttributeElement(element);
             }
 
             internal static readonly Pars.aey dvy = new Pars.aey();
@@ -256,8 +256,8 @@ namespace Pelvazo.Mdx.Parser
 
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
-                var element = (string)(object)parseState.GetInput(1);
-                return (object)Ast.stmt.NewAttributeElement(element);
+                var element = (string)parseState.GetInput(1);
+                return Ast.stmt.NewAttributeElement(element);
             }
 
             internal static readonly Pars.aez dvz = new Pars.aez();
@@ -276,8 +276,8 @@ namespace Pelvazo.Mdx.Parser
 
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
-                var element = (string)(object)parseState.GetInput(1);
-                return (object)Ast.stmt.NewAttributeElement(element);
+                var element = (string)parseState.GetInput(1);
+                return Ast.stmt.NewAttributeElement(element);
             }
 
             internal static readonly Pars.afa dwa = new Pars.afa();
@@ -296,8 +296,8 @@ namespace Pelvazo.Mdx.Parser
 
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
-                var element = (string)(object)parseState.GetInput(1);
-                return (object)Ast.stmt.NewAttributeElement(element);
+                var element = (string)parseState.GetInput(1);
+                return Ast.stmt.NewAttributeElement(element);
             }
 
             internal static readonly Pars.afb dwb = new Pars.afb();
@@ -316,8 +316,8 @@ namespace Pelvazo.Mdx.Parser
 
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
-                var element = (string)(object)parseState.GetInput(1);
-                return (object)Ast.stmt.NewAttributeElement(element);
+                var element = (string)parseState.GetInput(1);
+                return Ast.stmt.NewAttributeElement(element);
             }
 
             internal static readonly Pars.afc dwc = new Pars.afc();
@@ -336,8 +336,8 @@ namespace Pelvazo.Mdx.Parser
 
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
-                var element = (string)(object)parseState.GetInput(1);
-                return (object)Ast.stmt.NewAttributeElement(element);
+                var element = (string)parseState.GetInput(1);
+                return Ast.stmt.NewAttributeElement(element);
             }
 
             internal static readonly Pars.afd dwd = new Pars.afd();
@@ -356,8 +356,8 @@ namespace Pelvazo.Mdx.Parser
 
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
-                var element = (string)(object)parseState.GetInput(1);
-                return (object)Ast.stmt.NewAttributeElement(element);
+                var element = (string)parseState.GetInput(1);
+                return Ast.stmt.NewAttributeElement(element);
             }
 
             internal static readonly Pars.afe dwe = new Pars.afe();
@@ -376,8 +376,8 @@ namespace Pelvazo.Mdx.Parser
 
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
-                var element = (string)(object)parseState.GetInput(1);
-                return (object)Ast.stmt.NewAttributeElement(element);
+                var element = (string)parseState.GetInput(1);
+                return Ast.stmt.NewAttributeElement(element);
             }
 
             internal static readonly Pars.aff dwf = new Pars.aff();
@@ -396,8 +396,8 @@ namespace Pelvazo.Mdx.Parser
 
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
-                var element = (string)(object)parseState.GetInput(1);
-                return (object)Ast.stmt.NewAttributeElement(element);
+                var element = (string)parseState.GetInput(1);
+                return Ast.stmt.NewAttributeElement(element);
             }
 
             internal static readonly Pars.afg dwg = new Pars.afg();
@@ -416,8 +416,8 @@ namespace Pelvazo.Mdx.Parser
 
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
-                var element = (string)(object)parseState.GetInput(1);
-                return (object)Ast.stmt.NewAttributeElement(element);
+                var element = (string)parseState.GetInput(1);
+                return Ast.stmt.NewAttributeElement(element);
             }
 
             internal static readonly Pars.afh dwh = new Pars.afh();
@@ -436,8 +436,8 @@ namespace Pelvazo.Mdx.Parser
 
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
-                var element = (string)(object)parseState.GetInput(1);
-                return (object)Ast.stmt.NewAttributeElement(element);
+                var element = (string)parseState.GetInput(1);
+                return Ast.stmt.NewAttributeElement(element);
             }
 
             internal static readonly Pars.afi dwi = new Pars.afi();
@@ -456,8 +456,8 @@ namespace Pelvazo.Mdx.Parser
 
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
-                var element = (string)(object)parseState.GetInput(1);
-                return (object)Ast.stmt.NewAttributeElement(element);
+                var element = (string)parseState.GetInput(1);
+                return Ast.stmt.NewAttributeElement(element);
             }
 
             internal static readonly Pars.afj dwj = new Pars.afj();
@@ -476,8 +476,8 @@ namespace Pelvazo.Mdx.Parser
 
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
-                var element = (string)(object)parseState.GetInput(1);
-                return (object)Ast.stmt.NewAttributeElement(element);
+                var element = (string)parseState.GetInput(1);
+                return Ast.stmt.NewAttributeElement(element);
             }
 
             internal static readonly Pars.afk dwk = new Pars.afk();
@@ -496,8 +496,8 @@ namespace Pelvazo.Mdx.Parser
 
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
-                var element = (string)(object)parseState.GetInput(1);
-                return (object)Ast.stmt.NewAttributeElement(element);
+                var element = (string)parseState.GetInput(1);
+                return Ast.stmt.NewAttributeElement(element);
             }
 
             internal static readonly Pars.afl dwl = new Pars.afl();
@@ -516,8 +516,8 @@ namespace Pelvazo.Mdx.Parser
 
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
-                var element = (string)(object)parseState.GetInput(1);
-                return (object)Ast.stmt.NewAttributeElement(element);
+                var element = (string)parseState.GetInput(1);
+                return Ast.stmt.NewAttributeElement(element);
             }
 
             internal static readonly Pars.afm dwm = new Pars.afm();
@@ -536,8 +536,8 @@ namespace Pelvazo.Mdx.Parser
 
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
-                var element = (string)(object)parseState.GetInput(1);
-                return (object)Ast.stmt.NewAttributeElement(element);
+                var element = (string)parseState.GetInput(1);
+                return Ast.stmt.NewAttributeElement(element);
             }
 
             internal static readonly Pars.afn dwn = new Pars.afn();
@@ -556,8 +556,8 @@ namespace Pelvazo.Mdx.Parser
 
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
-                var element = (string)(object)parseState.GetInput(1);
-                return (object)Ast.stmt.NewAttributeElement(element);
+                var element = (string)parseState.GetInput(1);
+                return Ast.stmt.NewAttributeElement(element);
             }
 
             internal static readonly Pars.afo dwo = new Pars.afo();
@@ -576,8 +576,8 @@ namespace Pelvazo.Mdx.Parser
 
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
-                var element = (string)(object)parseState.GetInput(1);
-                return (object)Ast.stmt.NewAttributeElement(element);
+                var element = (string)parseState.GetInput(1);
+                return Ast.stmt.NewAttributeElement(element);
             }
 
             internal static readonly Pars.afp dwp = new Pars.afp();
@@ -596,8 +596,8 @@ namespace Pelvazo.Mdx.Parser
 
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
-                var element = (string)(object)parseState.GetInput(1);
-                return (object)Ast.stmt.NewAttributeElement(element);
+                var element = (string)parseState.GetInput(1);
+                return Ast.stmt.NewAttributeElement(element);
             }
 
             internal static readonly Pars.afq dwq = new Pars.afq();
@@ -616,8 +616,8 @@ namespace Pelvazo.Mdx.Parser
 
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
-                var element = (string)(object)parseState.GetInput(1);
-                return (object)Ast.stmt.NewAttributeElement(element);
+                var element = (string)parseState.GetInput(1);
+                return Ast.stmt.NewAttributeElement(element);
             }
 
             internal static readonly Pars.afr dwr = new Pars.afr();
@@ -636,8 +636,8 @@ namespace Pelvazo.Mdx.Parser
 
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
-                var element = (string)(object)parseState.GetInput(1);
-                return (object)Ast.stmt.NewAttributeElement(element);
+                var element = (string)parseState.GetInput(1);
+                return Ast.stmt.NewAttributeElement(element);
             }
 
             internal static readonly Pars.afs dws = new Pars.afs();
@@ -656,8 +656,8 @@ namespace Pelvazo.Mdx.Parser
 
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
-                var element = (string)(object)parseState.GetInput(1);
-                return (object)Ast.stmt.NewAttributeElement(element);
+                var element = (string)parseState.GetInput(1);
+                return Ast.stmt.NewAttributeElement(element);
             }
 
             internal static readonly Pars.aft dwt = new Pars.aft();
@@ -676,8 +676,8 @@ namespace Pelvazo.Mdx.Parser
 
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
-                var element = (string)(object)parseState.GetInput(1);
-                return (object)Ast.stmt.NewAttributeElement(element);
+                var element = (string)parseState.GetInput(1);
+                return Ast.stmt.NewAttributeElement(element);
             }
 
             internal static readonly Pars.afu dwu = new Pars.afu();
@@ -696,8 +696,8 @@ namespace Pelvazo.Mdx.Parser
 
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
-                var element = (string)(object)parseState.GetInput(1);
-                return (object)Ast.stmt.NewAttributeElement(element);
+                var element = (string)parseState.GetInput(1);
+                return Ast.stmt.NewAttributeElement(element);
             }
 
             internal static readonly Pars.afv dwv = new Pars.afv();
@@ -720,7 +720,7 @@ namespace Pelvazo.Mdx.Parser
                 var statement = Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(1));
                 // A one-element list reads the same in either order, so the later Reverse leaves
                 // it as it is.
-                return (object)Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Cons(statement, Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Empty);
+                return Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Cons(statement, Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Empty);
             }
 
             internal static readonly Pars.afw dww = new Pars.afw();
@@ -742,7 +742,7 @@ namespace Pelvazo.Mdx.Parser
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
                 // Both entries are Null, so reversing the list later changes nothing.
-                return (object)Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Cons(Ast.stmt.NewNull(null), Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Cons(Ast.stmt.NewNull(null), Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Empty));
+                return Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Cons(Ast.stmt.NewNull(null), Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Cons(Ast.stmt.NewNull(null), Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Empty));
             }
 
             internal static readonly Pars.afx dwx = new Pars.afx();
@@ -765,7 +765,7 @@ namespace Pelvazo.Mdx.Parser
                 // Built head-first like every other argument list here. After the function
                 // builders reverse it, the Null slot comes first and the statement second: [stmt;
                 // Null] becomes [Null; stmt].
-                return (object)Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Cons(statement, Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Cons(Ast.stmt.NewNull(null), Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Empty));
+                return Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Cons(statement, Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Cons(Ast.stmt.NewNull(null), Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Empty));
             }
 
             internal static readonly Pars.afy dwy = new Pars.afy();
@@ -790,7 +790,7 @@ namespace Pelvazo.Mdx.Parser
                 // Adds at the head rather than the end, so each step costs the same whatever the
                 // list's length, but the list is kept newest-first. For arguments a, b, c in
                 // source order the stored list is [c; b; a] until a function builder reverses it.
-                return (object)Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Cons(statement, list);
+                return Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Cons(statement, list);
             }
 
             internal static readonly Pars.afz dwz = new Pars.afz();
@@ -812,7 +812,7 @@ namespace Pelvazo.Mdx.Parser
                 var list = Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Microsoft.FSharp.Collections.FSharpList<Ast.stmt>>(parseState.GetInput(1));
                 // Because the list is kept newest-first, putting Null at the head places it last
                 // once reversed. [b; a] becomes [Null; b; a] here and [a; b; Null] after Reverse.
-                return (object)Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Cons(Ast.stmt.NewNull(null), list);
+                return Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Cons(Ast.stmt.NewNull(null), list);
             }
 
             internal static readonly Pars.aga dxa = new Pars.aga();
@@ -831,12 +831,12 @@ namespace Pelvazo.Mdx.Parser
 
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
-                var name = (string)(object)parseState.GetInput(1);
+                var name = (string)parseState.GetInput(1);
                 var arguments = Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Microsoft.FSharp.Collections.FSharpList<Ast.stmt>>(parseState.GetInput(3));
                 // Reverse puts the arguments back in source order, because the list actions above
                 // build them newest-first. An empty list stays empty. Symbol 3 must already hold
                 // an FSharpList<Ast.stmt>, or the unbox fails with InvalidCastException.
-                return (object)Ast.stmt.NewFunction(Ast.stmt.NewFunctionExisting(null), Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(arguments));
+                return Ast.stmt.NewFunction(Ast.stmt.NewFunctionExisting(null), Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(arguments));
             }
 
             internal static readonly Pars.agb dxb = new Pars.agb();
@@ -856,10 +856,10 @@ namespace Pelvazo.Mdx.Parser
 
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
-                string name = (string)(object)parseState.GetInput(1);
+                string name = (string)parseState.GetInput(1);
                 var arguments = Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Microsoft.FSharp.Collections.FSharpList<Ast.stmt>>(parseState.GetInput(3));
                 // Reversed for the same reason as in agb: the stored list is newest-first.
-                return (object)Ast.stmt.NewFunction(Ast.stmt.NewFunctionAddCalculatedMembers(null), Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(arguments));
+                return Ast.stmt.NewFunction(Ast.stmt.NewFunctionAddCalculatedMembers(null), Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(arguments));
             }
 
             internal static readonly Pars.agc dxc = new Pars.agc();
@@ -879,10 +879,10 @@ namespace Pelvazo.Mdx.Parser
 
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
-                string name = (string)(object)parseState.GetInput(1);
+                string name = (string)parseState.GetInput(1);
                 var arguments = Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Microsoft.FSharp.Collections.FSharpList<Ast.stmt>>(parseState.GetInput(3));
                 // Reversed so the arguments reach the node in source order.
-                return (object)Ast.stmt.NewFunction(Ast.stmt.NewFunctionAncestors(null), Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(arguments));
+                return Ast.stmt.NewFunction(Ast.stmt.NewFunctionAncestors(null), Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(arguments));
             }
 
             internal static readonly Pars.agd dxd = new Pars.agd();
@@ -902,10 +902,10 @@ namespace Pelvazo.Mdx.Parser
 
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
-                string name = (string)(object)parseState.GetInput(1);
+                string name = (string)parseState.GetInput(1);
                 var arguments = Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Microsoft.FSharp.Collections.FSharpList<Ast.stmt>>(parseState.GetInput(3));
                 // Reversed so the arguments reach the node in source order.
-                return (object)Ast.stmt.NewFunction(Ast.stmt.NewFunctionAscendants(null), Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(arguments));
+                return Ast.stmt.NewFunction(Ast.stmt.NewFunctionAscendants(null), Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(arguments));
             }
 
             internal static readonly Pars.age dxe = new Pars.age();
@@ -924,10 +924,10 @@ namespace Pelvazo.Mdx.Parser
 
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
-                string name = (string)(object)parseState.GetInput(1);
+                string name = (string)parseState.GetInput(1);
                 var arguments = Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Microsoft.FSharp.Collections.FSharpList<Ast.stmt>>(parseState.GetInput(3));
                 // Reversed so the arguments reach the node in source order.
-                return (object)Ast.stmt.NewFunction(Ast.stmt.NewFunctionAxis(null), Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(arguments));
+                return Ast.stmt.NewFunction(Ast.stmt.NewFunctionAxis(null), Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(arguments));
             }
 
             internal static readonly Pars.agf dxf = new Pars.agf();
@@ -947,11 +947,11 @@ namespace Pelvazo.Mdx.Parser
 
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
-                string name = (string)(object)parseState.GetInput(1);
+                string name = (string)parseState.GetInput(1);
                 var arguments = Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Microsoft.FSharp.Collections.FSharpList<Ast.stmt>>(parseState.GetInput(3));
                 // Reversed so the arguments reach the node in source order. For BottomCount(s, 5)
                 // the stored list is [5; s] and the node gets [s; 5].
-                return (object)Ast.stmt.NewFunction(Ast.stmt.NewFunctionBottomCount(null), Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(arguments));
+                return Ast.stmt.NewFunction(Ast.stmt.NewFunctionBottomCount(null), Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(arguments));
             }
 
             internal static readonly Pars.agg dxg = new Pars.agg();
@@ -971,11 +971,11 @@ namespace Pelvazo.Mdx.Parser
 
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
-                string name = (string)(object)parseState.GetInput(1);
+                string name = (string)parseState.GetInput(1);
                 var arguments = Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Microsoft.FSharp.Collections.FSharpList<Ast.stmt>>(parseState.GetInput(3));
                 // Reversed so the arguments reach the node in source order. Dropping the Reverse
                 // would hand every argument to the node back to front.
-                return (object)Ast.stmt.NewFunction(Ast.stmt.NewFunctionBottomPercent(null), Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(arguments));
+                return Ast.stmt.NewFunction(Ast.stmt.NewFunctionBottomPercent(null), Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(arguments));
             }
         }
     }

@@ -39,8 +39,8 @@ public static partial class Pars {
         public override object Invoke(IParseState parseState) {
             // Input 1 must hold a string. The cast throws InvalidCastException for any other boxed
             // value but lets null through.
-            string funcName = (string)(object)parseState.GetInput(1);
-            return (object)Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionAllMembers(null));
+            string funcName = (string)parseState.GetInput(1);
+            return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionAllMembers(null));
         }
         /// <summary>
         /// Single shared instance, handed out whenever this rule reduces.
@@ -53,8 +53,8 @@ public static partial class Pars {
         internal zw() {
         }
         public override object Invoke(IParseState parseState) {
-            string funcName = (string)(object)parseState.GetInput(1);
-            return (object)Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionChildren(null));
+            string funcName = (string)parseState.GetInput(1);
+            return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionChildren(null));
         }
         internal static readonly zw dqx = new zw();
     }
@@ -64,8 +64,8 @@ public static partial class Pars {
         internal zx() {
         }
         public override object Invoke(IParseState parseState) {
-            string funcName = (string)(object)parseState.GetInput(1);
-            return (object)Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionCount(null));
+            string funcName = (string)parseState.GetInput(1);
+            return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionCount(null));
         }
         internal static readonly zx dqy = new zx();
     }
@@ -75,8 +75,8 @@ public static partial class Pars {
         internal zy() {
         }
         public override object Invoke(IParseState parseState) {
-            string funcName = (string)(object)parseState.GetInput(1);
-            return (object)Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionCurrent(null));
+            string funcName = (string)parseState.GetInput(1);
+            return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionCurrent(null));
         }
         internal static readonly zy dqz = new zy();
     }
@@ -86,8 +86,8 @@ public static partial class Pars {
         internal zz() {
         }
         public override object Invoke(IParseState parseState) {
-            string funcName = (string)(object)parseState.GetInput(1);
-            return (object)Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionCurrentMember(null));
+            string funcName = (string)parseState.GetInput(1);
+            return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionCurrentMember(null));
         }
         internal static readonly zz dra = new zz();
     }
@@ -97,8 +97,8 @@ public static partial class Pars {
         internal aaa() {
         }
         public override object Invoke(IParseState parseState) {
-            string funcName = (string)(object)parseState.GetInput(1);
-            return (object)Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionDefaultMember(null));
+            string funcName = (string)parseState.GetInput(1);
+            return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionDefaultMember(null));
         }
         internal static readonly aaa drb = new aaa();
     }
@@ -108,8 +108,8 @@ public static partial class Pars {
         internal aab() {
         }
         public override object Invoke(IParseState parseState) {
-            string funcName = (string)(object)parseState.GetInput(1);
-            return (object)Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionDimension(null));
+            string funcName = (string)parseState.GetInput(1);
+            return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionDimension(null));
         }
         internal static readonly aab drc = new aab();
     }
@@ -119,8 +119,8 @@ public static partial class Pars {
         internal aac() {
         }
         public override object Invoke(IParseState parseState) {
-            string funcName = (string)(object)parseState.GetInput(1);
-            return (object)Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionFirstChild(null));
+            string funcName = (string)parseState.GetInput(1);
+            return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionFirstChild(null));
         }
         internal static readonly aac drd = new aac();
     }
@@ -130,8 +130,8 @@ public static partial class Pars {
         internal aad() {
         }
         public override object Invoke(IParseState parseState) {
-            string funcName = (string)(object)parseState.GetInput(1);
-            return (object)Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionFirstSibling(null));
+            string funcName = (string)parseState.GetInput(1);
+            return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionFirstSibling(null));
         }
         internal static readonly aad dre = new aad();
     }
@@ -141,8 +141,8 @@ public static partial class Pars {
         internal aae() {
         }
         public override object Invoke(IParseState parseState) {
-            string funcName = (string)(object)parseState.GetInput(1);
-            return (object)Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionHierarchy(null));
+            string funcName = (string)parseState.GetInput(1);
+            return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionHierarchy(null));
         }
         internal static readonly aae drf = new aae();
     }
@@ -152,8 +152,8 @@ public static partial class Pars {
         internal aaf() {
         }
         public override object Invoke(IParseState parseState) {
-            string funcName = (string)(object)parseState.GetInput(1);
-            return (object)Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionLastChild(null));
+            string funcName = (string)parseState.GetInput(1);
+            return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionLastChild(null));
         }
         internal static readonly aaf drg = new aaf();
     }
@@ -163,8 +163,8 @@ public static partial class Pars {
         internal aag() {
         }
         public override object Invoke(IParseState parseState) {
-            string funcName = (string)(object)parseState.GetInput(1);
-            return (object)Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionLastSibling(null));
+            string funcName = (string)parseState.GetInput(1);
+            return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionLastSibling(null));
         }
         internal static readonly aag drh = new aag();
     }
@@ -174,8 +174,8 @@ public static partial class Pars {
         internal aah() {
         }
         public override object Invoke(IParseState parseState) {
-            string funcName = (string)(object)parseState.GetInput(1);
-            return (object)Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionLevel(null));
+            string funcName = (string)parseState.GetInput(1);
+            return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionLevel(null));
         }
         internal static readonly aah dri = new aah();
     }
@@ -185,10 +185,10 @@ public static partial class Pars {
         internal aai() {
         }
         public override object Invoke(IParseState parseState) {
-            string funcName = (string)(object)parseState.GetInput(1);
+            string funcName = (string)parseState.GetInput(1);
             // Argument-free Levels; the bracketed form further down builds the same Levels node
             // with an argument list.
-            return (object)Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionLevels(null));
+            return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionLevels(null));
         }
         internal static readonly aai drj = new aai();
     }
@@ -198,8 +198,8 @@ public static partial class Pars {
         internal aaj() {
         }
         public override object Invoke(IParseState parseState) {
-            string funcName = (string)(object)parseState.GetInput(1);
-            return (object)Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionMembers(null));
+            string funcName = (string)parseState.GetInput(1);
+            return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionMembers(null));
         }
         internal static readonly aaj drk = new aaj();
     }
@@ -209,8 +209,8 @@ public static partial class Pars {
         internal aak() {
         }
         public override object Invoke(IParseState parseState) {
-            string funcName = (string)(object)parseState.GetInput(1);
-            return (object)Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionName(null));
+            string funcName = (string)parseState.GetInput(1);
+            return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionName(null));
         }
         internal static readonly aak drl = new aak();
     }
@@ -220,8 +220,8 @@ public static partial class Pars {
         internal aal() {
         }
         public override object Invoke(IParseState parseState) {
-            string funcName = (string)(object)parseState.GetInput(1);
-            return (object)Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionNextMember(null));
+            string funcName = (string)parseState.GetInput(1);
+            return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionNextMember(null));
         }
         internal static readonly aal drm = new aal();
     }
@@ -231,8 +231,8 @@ public static partial class Pars {
         internal aam() {
         }
         public override object Invoke(IParseState parseState) {
-            string funcName = (string)(object)parseState.GetInput(1);
-            return (object)Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionMemberValue(null));
+            string funcName = (string)parseState.GetInput(1);
+            return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionMemberValue(null));
         }
         internal static readonly aam drn = new aam();
     }
@@ -242,8 +242,8 @@ public static partial class Pars {
         internal aan() {
         }
         public override object Invoke(IParseState parseState) {
-            string funcName = (string)(object)parseState.GetInput(1);
-            return (object)Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionParent(null));
+            string funcName = (string)parseState.GetInput(1);
+            return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionParent(null));
         }
         internal static readonly aan dro = new aan();
     }
@@ -253,8 +253,8 @@ public static partial class Pars {
         internal aao() {
         }
         public override object Invoke(IParseState parseState) {
-            string funcName = (string)(object)parseState.GetInput(1);
-            return (object)Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionPrevMember(null));
+            string funcName = (string)parseState.GetInput(1);
+            return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionPrevMember(null));
         }
         internal static readonly aao drp = new aao();
     }
@@ -264,11 +264,11 @@ public static partial class Pars {
         internal aap() {
         }
         public override object Invoke(IParseState parseState) {
-            string funcName = (string)(object)parseState.GetInput(1);
+            string funcName = (string)parseState.GetInput(1);
             Ast.stmt arg = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(3));
             // A single bracketed argument is wrapped as a one-element list. The Properties node
             // itself is built with null, like the other built-in function nodes.
-            return (object)Ast.stmt.NewMemberFunctionBrackets2(Ast.stmt.NewFunctionProperties(null), FSharpList<Ast.stmt>.Cons(arg, FSharpList<Ast.stmt>.Empty));
+            return Ast.stmt.NewMemberFunctionBrackets2(Ast.stmt.NewFunctionProperties(null), FSharpList<Ast.stmt>.Cons(arg, FSharpList<Ast.stmt>.Empty));
         }
         internal static readonly aap drq = new aap();
     }
@@ -278,13 +278,13 @@ public static partial class Pars {
         internal aaq() {
         }
         public override object Invoke(IParseState parseState) {
-            string funcName = (string)(object)parseState.GetInput(1);
+            string funcName = (string)parseState.GetInput(1);
             Ast.stmt arg = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(3));
             // Input 5 must hold a string, because the cast throws for any other boxed value.
-            string attr = (string)(object)parseState.GetInput(5);
+            string attr = (string)parseState.GetInput(5);
             // The attribute text becomes the second list element, after the bracketed argument. An
             // argument e with text s gives [e; AttributeElement s].
-            return (object)Ast.stmt.NewMemberFunctionBrackets2(Ast.stmt.NewFunctionProperties(null), FSharpList<Ast.stmt>.Cons(arg, FSharpList<Ast.stmt>.Cons(Ast.stmt.NewAttributeElement(attr), FSharpList<Ast.stmt>.Empty)));
+            return Ast.stmt.NewMemberFunctionBrackets2(Ast.stmt.NewFunctionProperties(null), FSharpList<Ast.stmt>.Cons(arg, FSharpList<Ast.stmt>.Cons(Ast.stmt.NewAttributeElement(attr), FSharpList<Ast.stmt>.Empty)));
         }
         internal static readonly aaq drr = new aaq();
     }
@@ -294,11 +294,11 @@ public static partial class Pars {
         internal aar() {
         }
         public override object Invoke(IParseState parseState) {
-            string funcName = (string)(object)parseState.GetInput(1);
+            string funcName = (string)parseState.GetInput(1);
             Ast.stmt arg = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(3));
             // Same shape as the Properties rule above: one argument in a one-element list, under
             // the Lead node.
-            return (object)Ast.stmt.NewMemberFunctionBrackets2(Ast.stmt.NewFunctionLead(null), FSharpList<Ast.stmt>.Cons(arg, FSharpList<Ast.stmt>.Empty));
+            return Ast.stmt.NewMemberFunctionBrackets2(Ast.stmt.NewFunctionLead(null), FSharpList<Ast.stmt>.Cons(arg, FSharpList<Ast.stmt>.Empty));
         }
         internal static readonly aar drs = new aar();
     }
@@ -308,10 +308,10 @@ public static partial class Pars {
         internal aas() {
         }
         public override object Invoke(IParseState parseState) {
-            string funcName = (string)(object)parseState.GetInput(1);
+            string funcName = (string)parseState.GetInput(1);
             Ast.stmt arg = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(3));
             // Item with one bracketed argument, stored as a one-element list.
-            return (object)Ast.stmt.NewMemberFunctionBrackets2(Ast.stmt.NewFunctionItem(null), FSharpList<Ast.stmt>.Cons(arg, FSharpList<Ast.stmt>.Empty));
+            return Ast.stmt.NewMemberFunctionBrackets2(Ast.stmt.NewFunctionItem(null), FSharpList<Ast.stmt>.Cons(arg, FSharpList<Ast.stmt>.Empty));
         }
         internal static readonly aas drt = new aas();
     }
@@ -321,10 +321,10 @@ public static partial class Pars {
         internal aat() {
         }
         public override object Invoke(IParseState parseState) {
-            string funcName = (string)(object)parseState.GetInput(1);
+            string funcName = (string)parseState.GetInput(1);
             Ast.stmt arg = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(3));
             // Lag with one bracketed argument, stored as a one-element list.
-            return (object)Ast.stmt.NewMemberFunctionBrackets2(Ast.stmt.NewFunctionLag(null), FSharpList<Ast.stmt>.Cons(arg, FSharpList<Ast.stmt>.Empty));
+            return Ast.stmt.NewMemberFunctionBrackets2(Ast.stmt.NewFunctionLag(null), FSharpList<Ast.stmt>.Cons(arg, FSharpList<Ast.stmt>.Empty));
         }
         internal static readonly aat dru = new aat();
     }
@@ -334,12 +334,12 @@ public static partial class Pars {
         internal aau() {
         }
         public override object Invoke(IParseState parseState) {
-            string funcName = (string)(object)parseState.GetInput(1);
+            string funcName = (string)parseState.GetInput(1);
             Ast.stmt arg = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(3));
             // Reuses the Levels node that the argument-free rule also builds. Only this bracket
             // form carries an argument list, wrapped by NewMemberFunctionBrackets2 instead of
             // NewMemberFunction2.
-            return (object)Ast.stmt.NewMemberFunctionBrackets2(Ast.stmt.NewFunctionLevels(null), FSharpList<Ast.stmt>.Cons(arg, FSharpList<Ast.stmt>.Empty));
+            return Ast.stmt.NewMemberFunctionBrackets2(Ast.stmt.NewFunctionLevels(null), FSharpList<Ast.stmt>.Cons(arg, FSharpList<Ast.stmt>.Empty));
         }
         internal static readonly aau drv = new aau();
     }
@@ -349,10 +349,10 @@ public static partial class Pars {
         internal aav() {
         }
         public override object Invoke(IParseState parseState) {
-            string funcName = (string)(object)parseState.GetInput(1);
+            string funcName = (string)parseState.GetInput(1);
             // Property here takes no argument list, and its node is separate from the bracketed
             // Properties node built below.
-            return (object)Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionProperty(null));
+            return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionProperty(null));
         }
         internal static readonly aav drw = new aav();
     }
@@ -362,8 +362,8 @@ public static partial class Pars {
         internal aaw() {
         }
         public override object Invoke(IParseState parseState) {
-            string funcName = (string)(object)parseState.GetInput(1);
-            return (object)Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionUniqueName(null));
+            string funcName = (string)parseState.GetInput(1);
+            return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionUniqueName(null));
         }
         internal static readonly aaw drx = new aaw();
     }
@@ -373,8 +373,8 @@ public static partial class Pars {
         internal aax() {
         }
         public override object Invoke(IParseState parseState) {
-            string funcName = (string)(object)parseState.GetInput(1);
-            return (object)Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionValue(null));
+            string funcName = (string)parseState.GetInput(1);
+            return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionValue(null));
         }
         internal static readonly aax dry = new aax();
     }
@@ -384,8 +384,8 @@ public static partial class Pars {
         internal aay() {
         }
         public override object Invoke(IParseState parseState) {
-            string funcName = (string)(object)parseState.GetInput(1);
-            return (object)Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionCurrentOrdinal(null));
+            string funcName = (string)parseState.GetInput(1);
+            return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionCurrentOrdinal(null));
         }
         internal static readonly aay drz = new aay();
     }
@@ -395,8 +395,8 @@ public static partial class Pars {
         internal aaz() {
         }
         public override object Invoke(IParseState parseState) {
-            string funcName = (string)(object)parseState.GetInput(1);
-            return (object)Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionDataMember(null));
+            string funcName = (string)parseState.GetInput(1);
+            return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionDataMember(null));
         }
         internal static readonly aaz dsa = new aaz();
     }
@@ -406,8 +406,8 @@ public static partial class Pars {
         internal aba() {
         }
         public override object Invoke(IParseState parseState) {
-            string funcName = (string)(object)parseState.GetInput(1);
-            return (object)Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionOrdinal(null));
+            string funcName = (string)parseState.GetInput(1);
+            return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionOrdinal(null));
         }
         internal static readonly aba dsb = new aba();
     }
@@ -417,8 +417,8 @@ public static partial class Pars {
         internal abb() {
         }
         public override object Invoke(IParseState parseState) {
-            string funcName = (string)(object)parseState.GetInput(1);
-            return (object)Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionSiblings(null));
+            string funcName = (string)parseState.GetInput(1);
+            return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionSiblings(null));
         }
         internal static readonly abb dsc = new abb();
     }
@@ -428,8 +428,8 @@ public static partial class Pars {
         internal abc() {
         }
         public override object Invoke(IParseState parseState) {
-            string funcName = (string)(object)parseState.GetInput(1);
-            return (object)Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionUnknownMember(null));
+            string funcName = (string)parseState.GetInput(1);
+            return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionUnknownMember(null));
         }
         internal static readonly abc dsd = new abc();
     }
@@ -441,10 +441,10 @@ public static partial class Pars {
         public override object Invoke(IParseState parseState) {
             // Here the token text at input 1 becomes the function name stored in the node, unlike
             // the built-in rules above.
-            string funcName = (string)(object)parseState.GetInput(1);
+            string funcName = (string)parseState.GetInput(1);
             // Empty brackets produce the same node as the argument form, holding an empty list.
             // Later stages therefore see one node kind whatever the argument count.
-            return (object)Ast.stmt.NewCustomMemberFunctionBrackets(funcName, FSharpList<Ast.stmt>.Empty);
+            return Ast.stmt.NewCustomMemberFunctionBrackets(funcName, FSharpList<Ast.stmt>.Empty);
         }
         internal static readonly abd dse = new abd();
     }
@@ -454,14 +454,14 @@ public static partial class Pars {
         internal belravel() {
         }
         public override object Invoke(IParseState parseState) {
-            string funcName = (string)(object)parseState.GetInput(1);
+            string funcName = (string)parseState.GetInput(1);
             // Input 3 is the list built by abg and abh, so it is still in reverse order at this
             // point.
             FSharpList<Ast.stmt> args = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(3));
             // The argument list arrives in reverse source order from the list rules below, and
             // reversing restores it: [c; b; a] becomes [a; b; c]. Without the reverse, the custom
             // function would receive its arguments backwards.
-            return (object)Ast.stmt.NewCustomMemberFunctionBrackets(funcName, ListModule.Reverse<Ast.stmt>(args));
+            return Ast.stmt.NewCustomMemberFunctionBrackets(funcName, ListModule.Reverse<Ast.stmt>(args));
         }
         internal static readonly belravel dsf = new belravel();
     }
@@ -473,7 +473,7 @@ public static partial class Pars {
         public override object Invoke(IParseState parseState) {
             // Passes the symbol at input 1 through unchanged. The unbox only checks that it is an
             // Ast.stmt.
-            return (object)LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(1));
+            return LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(1));
         }
         internal static readonly abf dsg = new abf();
     }
@@ -486,7 +486,7 @@ public static partial class Pars {
             // Starts an argument list with its first expression. Later expressions are prepended
             // by abh, so this element ends up last until the list is reversed.
             Ast.stmt expr = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(1));
-            return (object)FSharpList<Ast.stmt>.Cons(expr, FSharpList<Ast.stmt>.Empty);
+            return FSharpList<Ast.stmt>.Cons(expr, FSharpList<Ast.stmt>.Empty);
         }
         internal static readonly abg dsh = new abg();
     }
@@ -503,7 +503,7 @@ public static partial class Pars {
             // Input 2 is skipped, and only the list at input 1 and the expression at input 3 are
             // combined.
             Ast.stmt newExpr = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(3));
-            return (object)FSharpList<Ast.stmt>.Cons(newExpr, prevList);
+            return FSharpList<Ast.stmt>.Cons(newExpr, prevList);
         }
         internal static readonly abh dsi = new abh();
     }
@@ -515,7 +515,7 @@ public static partial class Pars {
         public override object Invoke(IParseState parseState) {
             FSharpList<Ast.stmt> strList = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(1));
             // The list is wrapped exactly as it arrives, with no reverse applied here.
-            return (object)Ast.stmt.NewStringExpression(strList);
+            return Ast.stmt.NewStringExpression(strList);
         }
         internal static readonly abi dsj = new abi();
     }
@@ -526,7 +526,7 @@ public static partial class Pars {
         }
         public override object Invoke(IParseState parseState) {
             // Pass-through like abf: the node at input 1 becomes the value of this rule.
-            return (object)LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(1));
+            return LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(1));
         }
         internal static readonly abj dsk = new abj();
     }
@@ -542,7 +542,7 @@ public static partial class Pars {
             FSharpList<Ast.stmt> prevList = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(3));
             // The new expression from input 1 goes first, followed by the list from input 3 in
             // reversed order. For example, x with [p; q] gives [x; q; p].
-            return (object)FSharpList<Ast.stmt>.Cons(newExpr, ListModule.Reverse<Ast.stmt>(prevList));
+            return FSharpList<Ast.stmt>.Cons(newExpr, ListModule.Reverse<Ast.stmt>(prevList));
         }
         internal static readonly abk dsl = new abk();
     }

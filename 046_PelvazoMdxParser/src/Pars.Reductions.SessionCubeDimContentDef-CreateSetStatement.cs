@@ -20,7 +20,7 @@ namespace Pelvazo.Mdx.Parser
         // GetInput takes the 1-based position of a symbol in the matched rule, so the lists are at
         // 2 and 4 and the trailing node at 8. The odd positions hold tokens between them. The
         // string at 6 is read but does not appear in the node.
-        return (object) Ast.stmt.NewContentDefinition(Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(list1)), Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(list2)), Ast.stmt.NewNull(null), stmt);
+        return Ast.stmt.NewContentDefinition(Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(list1)), Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(list2)), Ast.stmt.NewNull(null), stmt);
       }
       /// <summary>
       /// A single shared instance is enough because Invoke keeps no state between calls and reads
@@ -44,7 +44,7 @@ namespace Pelvazo.Mdx.Parser
         FSharpList<Ast.stmt> list3 = (FSharpList<Ast.stmt>) parseState.GetInput(6);
         // With no trailing part, the fourth slot gets a Null node rather than a .NET null. Code
         // walking a ContentDefinition can then rely on all four children being present.
-        return (object) Ast.stmt.NewContentDefinition(Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(list1)), Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(list2)), Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(list3)), Ast.stmt.NewNull(null));
+        return Ast.stmt.NewContentDefinition(Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(list1)), Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(list2)), Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(list3)), Ast.stmt.NewNull(null));
       }
       internal static readonly sz dka = new sz();
     }
@@ -64,7 +64,7 @@ namespace Pelvazo.Mdx.Parser
         FSharpList<Ast.stmt> list3 = (FSharpList<Ast.stmt>) parseState.GetInput(6);
         string s = (string) parseState.GetInput(8);
         Ast.stmt stmt = (Ast.stmt) parseState.GetInput(10);
-        return (object) Ast.stmt.NewContentDefinition(Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(list1)), Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(list2)), Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(list3)), stmt);
+        return Ast.stmt.NewContentDefinition(Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(list1)), Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(list2)), Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(list3)), stmt);
       }
       internal static readonly ta dkb = new ta();
     }
@@ -78,7 +78,7 @@ namespace Pelvazo.Mdx.Parser
         Ast.stmt stmt = (Ast.stmt) parseState.GetInput(1);
         // Base case of a front-consed list, where the first item becomes a one-element list. The
         // recursive case below conses later items onto its head.
-        return (object) FSharpList<Ast.stmt>.Cons(stmt, FSharpList<Ast.stmt>.Empty);
+        return FSharpList<Ast.stmt>.Cons(stmt, FSharpList<Ast.stmt>.Empty);
       }
       internal static readonly tb dkc = new tb();
     }
@@ -93,7 +93,7 @@ namespace Pelvazo.Mdx.Parser
         Ast.stmt stmt = (Ast.stmt) parseState.GetInput(3);
         // The earlier list sits at position 1 and the new item at 3, with a separator token at 2.
         // Consing puts the newest item first, which is why every consumer reverses the list once.
-        return (object) FSharpList<Ast.stmt>.Cons(stmt, fsharpList);
+        return FSharpList<Ast.stmt>.Cons(stmt, fsharpList);
       }
       internal static readonly tc dkd = new tc();
     }
@@ -111,7 +111,7 @@ namespace Pelvazo.Mdx.Parser
       {
         string s = (string) parseState.GetInput(1);
         Ast.stmt stmt = (Ast.stmt) parseState.GetInput(2);
-        return (object) Ast.stmt.NewLevelDefinition(stmt, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null));
+        return Ast.stmt.NewLevelDefinition(stmt, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null));
       }
       internal static readonly td dke = new td();
     }
@@ -123,7 +123,7 @@ namespace Pelvazo.Mdx.Parser
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         string s = (string) parseState.GetInput(1);
-        return (object) Ast.stmt.NewLevelDefinition((Ast.stmt) parseState.GetInput(2), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), (Ast.stmt) parseState.GetInput(3));
+        return Ast.stmt.NewLevelDefinition((Ast.stmt) parseState.GetInput(2), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), (Ast.stmt) parseState.GetInput(3));
       }
       internal static readonly te dkf = new te();
     }
@@ -136,7 +136,7 @@ namespace Pelvazo.Mdx.Parser
       {
         string s = (string) parseState.GetInput(1);
         // Here position 3 holds a token not used in the node, so the third child is read from 4.
-        return (object) Ast.stmt.NewLevelDefinition((Ast.stmt) parseState.GetInput(2), Ast.stmt.NewNull(null), (Ast.stmt) parseState.GetInput(4), Ast.stmt.NewNull(null));
+        return Ast.stmt.NewLevelDefinition((Ast.stmt) parseState.GetInput(2), Ast.stmt.NewNull(null), (Ast.stmt) parseState.GetInput(4), Ast.stmt.NewNull(null));
       }
       internal static readonly tf dkg = new tf();
     }
@@ -150,7 +150,7 @@ namespace Pelvazo.Mdx.Parser
         string s = (string) parseState.GetInput(1);
         // The trailing node sits directly after the optional part, at 5, with no separator between
         // them.
-        return (object) Ast.stmt.NewLevelDefinition((Ast.stmt) parseState.GetInput(2), Ast.stmt.NewNull(null), (Ast.stmt) parseState.GetInput(4), (Ast.stmt) parseState.GetInput(5));
+        return Ast.stmt.NewLevelDefinition((Ast.stmt) parseState.GetInput(2), Ast.stmt.NewNull(null), (Ast.stmt) parseState.GetInput(4), (Ast.stmt) parseState.GetInput(5));
       }
       internal static readonly tg dkh = new tg();
     }
@@ -165,7 +165,7 @@ namespace Pelvazo.Mdx.Parser
         string s2 = (string) parseState.GetInput(3);
         // The keyword string at 3 is wrapped as an AttributeElement in the second slot. In the
         // variants without that token the slot is Null instead.
-        return (object) Ast.stmt.NewLevelDefinition((Ast.stmt) parseState.GetInput(2), Ast.stmt.NewAttributeElement(s2), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null));
+        return Ast.stmt.NewLevelDefinition((Ast.stmt) parseState.GetInput(2), Ast.stmt.NewAttributeElement(s2), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null));
       }
       internal static readonly th dki = new th();
     }
@@ -178,7 +178,7 @@ namespace Pelvazo.Mdx.Parser
       {
         string s1 = (string) parseState.GetInput(1);
         string s2 = (string) parseState.GetInput(3);
-        return (object) Ast.stmt.NewLevelDefinition((Ast.stmt) parseState.GetInput(2), Ast.stmt.NewAttributeElement(s2), Ast.stmt.NewNull(null), (Ast.stmt) parseState.GetInput(4));
+        return Ast.stmt.NewLevelDefinition((Ast.stmt) parseState.GetInput(2), Ast.stmt.NewAttributeElement(s2), Ast.stmt.NewNull(null), (Ast.stmt) parseState.GetInput(4));
       }
       internal static readonly ti dkj = new ti();
     }
@@ -194,7 +194,7 @@ namespace Pelvazo.Mdx.Parser
         // Once the attribute token takes position 3, the optional part moves to 5 and the trailing
         // part to 6. The positions differ from the variants without an attribute by one token plus
         // its separator.
-        return (object) Ast.stmt.NewLevelDefinition((Ast.stmt) parseState.GetInput(2), Ast.stmt.NewAttributeElement(s2), (Ast.stmt) parseState.GetInput(5), Ast.stmt.NewNull(null));
+        return Ast.stmt.NewLevelDefinition((Ast.stmt) parseState.GetInput(2), Ast.stmt.NewAttributeElement(s2), (Ast.stmt) parseState.GetInput(5), Ast.stmt.NewNull(null));
       }
       internal static readonly tj dkk = new tj();
     }
@@ -207,7 +207,7 @@ namespace Pelvazo.Mdx.Parser
       {
         string s1 = (string) parseState.GetInput(1);
         string s2 = (string) parseState.GetInput(3);
-        return (object) Ast.stmt.NewLevelDefinition((Ast.stmt) parseState.GetInput(2), Ast.stmt.NewAttributeElement(s2), (Ast.stmt) parseState.GetInput(5), (Ast.stmt) parseState.GetInput(6));
+        return Ast.stmt.NewLevelDefinition((Ast.stmt) parseState.GetInput(2), Ast.stmt.NewAttributeElement(s2), (Ast.stmt) parseState.GetInput(5), (Ast.stmt) parseState.GetInput(6));
       }
       internal static readonly tk dkl = new tk();
     }
@@ -221,7 +221,7 @@ namespace Pelvazo.Mdx.Parser
         FSharpList<Ast.stmt> fsharpList = (FSharpList<Ast.stmt>) parseState.GetInput(2);
         // This wraps a bracketed list at position 2 as a List node in source order. The enclosing
         // tokens at 1 and 3 are not kept.
-        return (object) Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(fsharpList));
+        return Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(fsharpList));
       }
       internal static readonly tl dkm = new tl();
     }
@@ -234,7 +234,7 @@ namespace Pelvazo.Mdx.Parser
       {
         // A bare string token becomes a String node so it can be used wherever an Ast.stmt is
         // expected.
-        return (object) Ast.stmt.NewString((string) parseState.GetInput(1));
+        return Ast.stmt.NewString((string) parseState.GetInput(1));
       }
       internal static readonly tm dkn = new tm();
     }
@@ -245,7 +245,7 @@ namespace Pelvazo.Mdx.Parser
       }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
-        return (object) FSharpList<Ast.stmt>.Cons((Ast.stmt) parseState.GetInput(1), FSharpList<Ast.stmt>.Empty);
+        return FSharpList<Ast.stmt>.Cons((Ast.stmt) parseState.GetInput(1), FSharpList<Ast.stmt>.Empty);
       }
       internal static readonly tn dko = new tn();
     }
@@ -256,7 +256,7 @@ namespace Pelvazo.Mdx.Parser
       }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
-        return (object) FSharpList<Ast.stmt>.Cons((Ast.stmt) parseState.GetInput(3), (FSharpList<Ast.stmt>) parseState.GetInput(1));
+        return FSharpList<Ast.stmt>.Cons((Ast.stmt) parseState.GetInput(3), (FSharpList<Ast.stmt>) parseState.GetInput(1));
       }
       internal static readonly to dkp = new to();
     }
@@ -282,7 +282,7 @@ namespace Pelvazo.Mdx.Parser
       }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
-        return (object) FSharpList<Ast.stmt>.Cons((Ast.stmt) parseState.GetInput(1), FSharpList<Ast.stmt>.Empty);
+        return FSharpList<Ast.stmt>.Cons((Ast.stmt) parseState.GetInput(1), FSharpList<Ast.stmt>.Empty);
       }
       internal static readonly tq dkr = new tq();
     }
@@ -293,7 +293,7 @@ namespace Pelvazo.Mdx.Parser
       }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
-        return (object) FSharpList<Ast.stmt>.Cons((Ast.stmt) parseState.GetInput(3), (FSharpList<Ast.stmt>) parseState.GetInput(1));
+        return FSharpList<Ast.stmt>.Cons((Ast.stmt) parseState.GetInput(3), (FSharpList<Ast.stmt>) parseState.GetInput(1));
       }
       internal static readonly tr dks = new tr();
     }
@@ -308,7 +308,7 @@ namespace Pelvazo.Mdx.Parser
         // order before being wrapped, e.g. [z; y] becomes List [y; z].
         Ast.stmt stmt = (Ast.stmt) parseState.GetInput(2);
         FSharpList<Ast.stmt> fsharpList = ListModule.Reverse<Ast.stmt>((FSharpList<Ast.stmt>) parseState.GetInput(4));
-        return (object) Ast.stmt.NewGroupingEntity(stmt, Ast.stmt.NewList(fsharpList));
+        return Ast.stmt.NewGroupingEntity(stmt, Ast.stmt.NewList(fsharpList));
       }
       internal static readonly ts dkt = new ts();
     }
@@ -319,7 +319,7 @@ namespace Pelvazo.Mdx.Parser
       }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
-        return (object) FSharpList<Ast.stmt>.Cons((Ast.stmt) parseState.GetInput(1), FSharpList<Ast.stmt>.Empty);
+        return FSharpList<Ast.stmt>.Cons((Ast.stmt) parseState.GetInput(1), FSharpList<Ast.stmt>.Empty);
       }
       internal static readonly tt dku = new tt();
     }
@@ -330,7 +330,7 @@ namespace Pelvazo.Mdx.Parser
       }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
-        return (object) FSharpList<Ast.stmt>.Cons((Ast.stmt) parseState.GetInput(3), (FSharpList<Ast.stmt>) parseState.GetInput(1));
+        return FSharpList<Ast.stmt>.Cons((Ast.stmt) parseState.GetInput(3), (FSharpList<Ast.stmt>) parseState.GetInput(1));
       }
       internal static readonly tu dkv = new tu();
     }
@@ -355,7 +355,7 @@ namespace Pelvazo.Mdx.Parser
       }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
-        return (object) FSharpList<Ast.stmt>.Cons((Ast.stmt) parseState.GetInput(1), FSharpList<Ast.stmt>.Empty);
+        return FSharpList<Ast.stmt>.Cons((Ast.stmt) parseState.GetInput(1), FSharpList<Ast.stmt>.Empty);
       }
       internal static readonly tw dkx = new tw();
     }
@@ -366,7 +366,7 @@ namespace Pelvazo.Mdx.Parser
       }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
-        return (object) FSharpList<Ast.stmt>.Cons((Ast.stmt) parseState.GetInput(3), (FSharpList<Ast.stmt>) parseState.GetInput(1));
+        return FSharpList<Ast.stmt>.Cons((Ast.stmt) parseState.GetInput(3), (FSharpList<Ast.stmt>) parseState.GetInput(1));
       }
       internal static readonly tx dky = new tx();
     }
@@ -378,7 +378,7 @@ namespace Pelvazo.Mdx.Parser
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         string s = (string) parseState.GetInput(1);
-        return (object) Ast.stmt.NewMemberDefinition((Ast.stmt) parseState.GetInput(2));
+        return Ast.stmt.NewMemberDefinition((Ast.stmt) parseState.GetInput(2));
       }
       internal static readonly ty dkz = new ty();
     }
@@ -394,7 +394,7 @@ namespace Pelvazo.Mdx.Parser
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         string s = (string) parseState.GetInput(2);
-        return (object) Ast.stmt.NewCreateSet((Ast.stmt) parseState.GetInput(3), (Ast.stmt) parseState.GetInput(5), Ast.stmt.NewNull(null));
+        return Ast.stmt.NewCreateSet((Ast.stmt) parseState.GetInput(3), (Ast.stmt) parseState.GetInput(5), Ast.stmt.NewNull(null));
       }
       internal static readonly tz dla = new tz();
     }
@@ -406,7 +406,7 @@ namespace Pelvazo.Mdx.Parser
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         string s = (string) parseState.GetInput(2);
-        return (object) Ast.stmt.NewCreateSet((Ast.stmt) parseState.GetInput(3), (Ast.stmt) parseState.GetInput(5), Ast.stmt.NewNull(null));
+        return Ast.stmt.NewCreateSet((Ast.stmt) parseState.GetInput(3), (Ast.stmt) parseState.GetInput(5), Ast.stmt.NewNull(null));
       }
       internal static readonly ua dlb = new ua();
     }
@@ -424,7 +424,7 @@ namespace Pelvazo.Mdx.Parser
       {
         FSharpList<Ast.stmt> fsharpList = (FSharpList<Ast.stmt>) parseState.GetInput(2);
         string s = (string) parseState.GetInput(3);
-        return (object) Ast.stmt.NewCreateSet((Ast.stmt) parseState.GetInput(4), (Ast.stmt) parseState.GetInput(6), Ast.stmt.NewAttributeList(fsharpList));
+        return Ast.stmt.NewCreateSet((Ast.stmt) parseState.GetInput(4), (Ast.stmt) parseState.GetInput(6), Ast.stmt.NewAttributeList(fsharpList));
       }
       internal static readonly ub dlc = new ub();
     }
