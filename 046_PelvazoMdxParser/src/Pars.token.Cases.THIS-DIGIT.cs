@@ -711,11 +711,11 @@ namespace Pelvazo.Mdx.Parser
         }
       }
       /// <summary>
-      /// l is the debugger view of the EXPLANATION case. It exposes only Item, and its field
+      /// ExplanationDebugView is the debugger view of the EXPLANATION case. It exposes only Item, and its field
       /// mapping 0, 0 ties it to tag 0.
       /// </summary>
       [global::System.Runtime.CompilerServices.SpecialName]
-      internal class l
+      internal class ExplanationDebugView
       {
         /// <summary>
         /// The wrapped case is hidden so the debugger lists Item instead of the raw object.
@@ -723,7 +723,7 @@ namespace Pelvazo.Mdx.Parser
         [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
         internal Pars.token.EXPLANATION _obj;
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        public l(Pars.token.EXPLANATION obj)
+        public ExplanationDebugView(Pars.token.EXPLANATION obj)
         {
           this._obj = obj;
         }
@@ -742,16 +742,16 @@ namespace Pelvazo.Mdx.Parser
         }
       }
       /// <summary>
-      /// m is the debugger view of the SEPERATEDSTRING case, with the name kept as spelled. Its
+      /// SeperatedStringDebugView is the debugger view of the SEPERATEDSTRING case, with the name kept as spelled. Its
       /// mapping 1, 0 ties it to tag 1.
       /// </summary>
       [global::System.Runtime.CompilerServices.SpecialName]
-      internal class m
+      internal class SeperatedStringDebugView
       {
         [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
         internal Pars.token.SEPERATEDSTRING _obj;
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        public m(Pars.token.SEPERATEDSTRING obj)
+        public SeperatedStringDebugView(Pars.token.SEPERATEDSTRING obj)
         {
           this._obj = obj;
         }
@@ -763,23 +763,23 @@ namespace Pelvazo.Mdx.Parser
           [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
           get
           {
-            // This depends on the internal field name of SEPERATEDSTRING, just as l does for
+            // This depends on the internal field name of SEPERATEDSTRING, just as ExplanationDebugView does for
             // EXPLANATION.
             return this._obj.item;
           }
         }
       }
       [global::System.Runtime.CompilerServices.SpecialName]
-      internal partial class n
+      internal partial class NumberDebugView
       {
         /// <summary>
-        /// n wraps the NUMBER case for the debugger. The wrapped case is hidden the same way as in
-        /// l and m.
+        /// NumberDebugView wraps the NUMBER case for the debugger. The wrapped case is hidden the same way as in
+        /// ExplanationDebugView and SeperatedStringDebugView.
         /// </summary>
         [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
         internal Pars.token.NUMBER _obj;
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        public n(Pars.token.NUMBER obj)
+        public NumberDebugView(Pars.token.NUMBER obj)
         {
           this._obj = obj;
         }
