@@ -105,23 +105,23 @@ namespace Pelvazo.Mdx.MdxClass
 		/// </summary>
 		public string UpdateGuid(string guid)
 		{
-			int x = _statementName.ExpressionList.Count;
-			List<string> list = new List<string>();
-			for (int i = 0; i < x; i++)
+			int elementCount = _statementName.ExpressionList.Count;
+			List<string> elementNames = new List<string>();
+			for (int i = 0; i < elementCount; i++)
 			{
-				MemberElement ob = (MemberElement)_statementName.ExpressionList[i];
+				MemberElement element = (MemberElement)_statementName.ExpressionList[i];
 				if (
-						(i == (x - 1))
+						(i == (elementCount - 1))
 						&&
-						ob.Guid.IsNullOrEmpty()
+						element.Guid.IsNullOrEmpty()
 					)
 				{
-					ob.Guid = guid;
+					element.Guid = guid;
 				}
-				list.Add(ob.ElementName);
+				elementNames.Add(element.ElementName);
 			}
 
-			return list.Join(".");
+			return elementNames.Join(".");
 		}
 
 		/// <summary>
