@@ -12,10 +12,10 @@ namespace Pelvazo.Mdx.Parser
     /// per-parse state may be added here.
     /// </summary>
     [Serializable]
-    internal sealed class mi : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+    internal sealed class CreateActionOptionListReduction1 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal mi() { }
+      internal CreateActionOptionListReduction1() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         Ast.stmt item = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(1));
@@ -28,14 +28,14 @@ namespace Pelvazo.Mdx.Parser
       /// This is the shared instance the parser tables refer to. It is created once per type and
       /// reused across parses.
       /// </summary>
-      internal static readonly Pars.mi ddl = new Pars.mi();
+      internal static readonly Pars.CreateActionOptionListReduction1 Instance = new Pars.CreateActionOptionListReduction1();
     }
 
     [Serializable]
-    internal sealed class mj : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+    internal sealed class CreateActionOptionListReduction2 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal mj() { }
+      internal CreateActionOptionListReduction2() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         FSharpList<Ast.stmt> list = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(1));
@@ -46,14 +46,14 @@ namespace Pelvazo.Mdx.Parser
         return FSharpList<Ast.stmt>.Cons(item, list);
       }
 
-      internal static readonly Pars.mj ddm = new Pars.mj();
+      internal static readonly Pars.CreateActionOptionListReduction2 Instance = new Pars.CreateActionOptionListReduction2();
     }
 
     [Serializable]
-    internal sealed class mk : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+    internal sealed class CreateActionOptionReduction1 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal mk() { }
+      internal CreateActionOptionReduction1() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         string name = (string) parseState.GetInput(1);
@@ -63,14 +63,14 @@ namespace Pelvazo.Mdx.Parser
         return Ast.stmt.NewProperty(name, value);
       }
 
-      internal static readonly Pars.mk ddn = new Pars.mk();
+      internal static readonly Pars.CreateActionOptionReduction1 Instance = new Pars.CreateActionOptionReduction1();
     }
 
     [Serializable]
-    internal sealed class ml : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+    internal sealed class CreateActionOptionReduction2 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal ml() { }
+      internal CreateActionOptionReduction2() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         string name = (string) parseState.GetInput(1);
@@ -78,14 +78,14 @@ namespace Pelvazo.Mdx.Parser
         return Ast.stmt.NewProperty(name, value);
       }
 
-      internal static readonly Pars.ml ddo = new Pars.ml();
+      internal static readonly Pars.CreateActionOptionReduction2 Instance = new Pars.CreateActionOptionReduction2();
     }
 
     [Serializable]
-    internal sealed class mm : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+    internal sealed class CreateActionOptionReduction3 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal mm() { }
+      internal CreateActionOptionReduction3() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         string name = (string) parseState.GetInput(1);
@@ -93,14 +93,14 @@ namespace Pelvazo.Mdx.Parser
         return Ast.stmt.NewProperty(name, value);
       }
 
-      internal static readonly Pars.mm ddp = new Pars.mm();
+      internal static readonly Pars.CreateActionOptionReduction3 Instance = new Pars.CreateActionOptionReduction3();
     }
 
     [Serializable]
-    internal sealed class mn : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+    internal sealed class CreateCellCalculationReduction1 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal mn() { }
+      internal CreateCellCalculationReduction1() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         Ast.stmt calculation = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(4));
@@ -109,14 +109,14 @@ namespace Pelvazo.Mdx.Parser
         return Ast.stmt.NewCreateCellCalculation(calculation, Ast.stmt.NewNull(null));
       }
 
-      internal static readonly Pars.mn ddq = new Pars.mn();
+      internal static readonly Pars.CreateCellCalculationReduction1 Instance = new Pars.CreateCellCalculationReduction1();
     }
 
     [Serializable]
-    internal sealed class mo : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+    internal sealed class CreateCellCalculationReduction2 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal mo() { }
+      internal CreateCellCalculationReduction2() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         Ast.stmt calculation = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(4));
@@ -125,14 +125,14 @@ namespace Pelvazo.Mdx.Parser
         return Ast.stmt.NewCreateCellCalculation(calculation, Ast.stmt.NewNull(null));
       }
 
-      internal static readonly Pars.mo ddr = new Pars.mo();
+      internal static readonly Pars.CreateCellCalculationReduction2 Instance = new Pars.CreateCellCalculationReduction2();
     }
 
     [Serializable]
-    internal sealed class mp : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+    internal sealed class CreateCellCalculationReduction3 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal mp() { }
+      internal CreateCellCalculationReduction3() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         FSharpList<Ast.stmt> list = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(1));
@@ -143,14 +143,14 @@ namespace Pelvazo.Mdx.Parser
         return Ast.stmt.NewCreateCellCalculation(calculation, Ast.stmt.NewList(ListModule.Reverse(list)));
       }
 
-      internal static readonly Pars.mp dds = new Pars.mp();
+      internal static readonly Pars.CreateCellCalculationReduction3 Instance = new Pars.CreateCellCalculationReduction3();
     }
 
     [Serializable]
-    internal sealed class mq : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+    internal sealed class CreateCellCalculationReduction4 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal mq() { }
+      internal CreateCellCalculationReduction4() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         FSharpList<Ast.stmt> list = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(1));
@@ -160,28 +160,28 @@ namespace Pelvazo.Mdx.Parser
         return Ast.stmt.NewCreateCellCalculation(calculation, Ast.stmt.NewList(ListModule.Reverse(list)));
       }
 
-      internal static readonly Pars.mq ddt = new Pars.mq();
+      internal static readonly Pars.CreateCellCalculationReduction4 Instance = new Pars.CreateCellCalculationReduction4();
     }
 
     [Serializable]
-    internal sealed class mr : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+    internal sealed class CellCalculationListReduction1 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal mr() { }
+      internal CellCalculationListReduction1() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         Ast.stmt item = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(1));
         return FSharpList<Ast.stmt>.Cons(item, FSharpList<Ast.stmt>.Empty);
       }
 
-      internal static readonly Pars.mr ddu = new Pars.mr();
+      internal static readonly Pars.CellCalculationListReduction1 Instance = new Pars.CellCalculationListReduction1();
     }
 
     [Serializable]
-    internal sealed class ms : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+    internal sealed class CellCalculationListReduction2 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal ms() { }
+      internal CellCalculationListReduction2() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         FSharpList<Ast.stmt> list = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(1));
@@ -191,14 +191,14 @@ namespace Pelvazo.Mdx.Parser
         return FSharpList<Ast.stmt>.Cons(item, list);
       }
 
-      internal static readonly Pars.ms ddv = new Pars.ms();
+      internal static readonly Pars.CellCalculationListReduction2 Instance = new Pars.CellCalculationListReduction2();
     }
 
     [Serializable]
-    internal sealed class mt : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+    internal sealed class WithCellCalculationReduction1 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal mt() { }
+      internal WithCellCalculationReduction1() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         Ast.stmt target = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(3));
@@ -212,14 +212,14 @@ namespace Pelvazo.Mdx.Parser
         return Ast.stmt.NewWithCellCalculation(target, Ast.stmt.NewQuotedExpr("'", formula), Ast.stmt.NewNull(null), condition);
       }
 
-      internal static readonly Pars.mt ddw = new Pars.mt();
+      internal static readonly Pars.WithCellCalculationReduction1 Instance = new Pars.WithCellCalculationReduction1();
     }
 
     [Serializable]
-    internal sealed class mu : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+    internal sealed class WithCellCalculationReduction2 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal mu() { }
+      internal WithCellCalculationReduction2() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         Ast.stmt target = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(3));
@@ -234,14 +234,14 @@ namespace Pelvazo.Mdx.Parser
         return Ast.stmt.NewWithCellCalculation(target, Ast.stmt.NewQuotedExpr("'", formula), Ast.stmt.NewList(ListModule.Reverse(properties)), condition);
       }
 
-      internal static readonly Pars.mu ddx = new Pars.mu();
+      internal static readonly Pars.WithCellCalculationReduction2 Instance = new Pars.WithCellCalculationReduction2();
     }
 
     [Serializable]
-    internal sealed class mv : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+    internal sealed class CreateGlobalCubeReduction1 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal mv() { }
+      internal CreateGlobalCubeReduction1() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         string keyword = (string) parseState.GetInput(3);
@@ -255,28 +255,28 @@ namespace Pelvazo.Mdx.Parser
         return Ast.stmt.NewGlobalCube(cubeName, sourceCube, measures, Ast.stmt.NewList(ListModule.Reverse(items)));
       }
 
-      internal static readonly Pars.mv ddy = new Pars.mv();
+      internal static readonly Pars.CreateGlobalCubeReduction1 Instance = new Pars.CreateGlobalCubeReduction1();
     }
 
     [Serializable]
-    internal sealed class mw : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+    internal sealed class GlobalCubeParamListReduction1 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal mw() { }
+      internal GlobalCubeParamListReduction1() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         Ast.stmt item = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(1));
         return FSharpList<Ast.stmt>.Cons(item, FSharpList<Ast.stmt>.Empty);
       }
 
-      internal static readonly Pars.mw ddz = new Pars.mw();
+      internal static readonly Pars.GlobalCubeParamListReduction1 Instance = new Pars.GlobalCubeParamListReduction1();
     }
 
     [Serializable]
-    internal sealed class mx : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+    internal sealed class GlobalCubeParamListReduction2 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal mx() { }
+      internal GlobalCubeParamListReduction2() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         FSharpList<Ast.stmt> list = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(1));
@@ -284,14 +284,14 @@ namespace Pelvazo.Mdx.Parser
         return FSharpList<Ast.stmt>.Cons(item, list);
       }
 
-      internal static readonly Pars.mx dea = new Pars.mx();
+      internal static readonly Pars.GlobalCubeParamListReduction2 Instance = new Pars.GlobalCubeParamListReduction2();
     }
 
     [Serializable]
-    internal sealed class my : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+    internal sealed class GlobalCubeParamReduction1 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal my() { }
+      internal GlobalCubeParamReduction1() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         // This passes the child node through unchanged. No wrapping node is added, so the tree
@@ -299,27 +299,27 @@ namespace Pelvazo.Mdx.Parser
         return LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(1));
       }
 
-      internal static readonly Pars.my deb = new Pars.my();
+      internal static readonly Pars.GlobalCubeParamReduction1 Instance = new Pars.GlobalCubeParamReduction1();
     }
 
     [Serializable]
-    internal sealed class mz : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+    internal sealed class GlobalCubeParamReduction2 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal mz() { }
+      internal GlobalCubeParamReduction2() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         return LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(1));
       }
 
-      internal static readonly Pars.mz dec = new Pars.mz();
+      internal static readonly Pars.GlobalCubeParamReduction2 Instance = new Pars.GlobalCubeParamReduction2();
     }
 
     [Serializable]
-    internal sealed class na : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+    internal sealed class GlobalCubeMeasureReduction1 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal na() { }
+      internal GlobalCubeMeasureReduction1() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         Ast.stmt measure = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(2));
@@ -327,14 +327,14 @@ namespace Pelvazo.Mdx.Parser
         return Ast.stmt.NewMeasure(measure);
       }
 
-      internal static readonly Pars.na ded = new Pars.na();
+      internal static readonly Pars.GlobalCubeMeasureReduction1 Instance = new Pars.GlobalCubeMeasureReduction1();
     }
 
     [Serializable]
-    internal sealed class nb : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+    internal sealed class GlobalCubeMeasureReduction2 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal nb() { }
+      internal GlobalCubeMeasureReduction2() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         Ast.stmt measure = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(2));
@@ -344,14 +344,14 @@ namespace Pelvazo.Mdx.Parser
         return Ast.stmt.NewMeasureHidden(measure);
       }
 
-      internal static readonly Pars.nb dee = new Pars.nb();
+      internal static readonly Pars.GlobalCubeMeasureReduction2 Instance = new Pars.GlobalCubeMeasureReduction2();
     }
 
     [Serializable]
-    internal sealed class nc : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+    internal sealed class GlobalCubeMeasureReduction3 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal nc() { }
+      internal GlobalCubeMeasureReduction3() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         Ast.stmt measure = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(2));
@@ -359,14 +359,14 @@ namespace Pelvazo.Mdx.Parser
         return Ast.stmt.NewMeasureAsString(measure, alias);
       }
 
-      internal static readonly Pars.nc def = new Pars.nc();
+      internal static readonly Pars.GlobalCubeMeasureReduction3 Instance = new Pars.GlobalCubeMeasureReduction3();
     }
 
     [Serializable]
-    internal sealed class nd : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+    internal sealed class GlobalCubeMeasureReduction4 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal nd() { }
+      internal GlobalCubeMeasureReduction4() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         Ast.stmt measure = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(2));
@@ -377,27 +377,27 @@ namespace Pelvazo.Mdx.Parser
         return Ast.stmt.NewMeasureHiddenAsString(measure, alias);
       }
 
-      internal static readonly Pars.nd deg = new Pars.nd();
+      internal static readonly Pars.GlobalCubeMeasureReduction4 Instance = new Pars.GlobalCubeMeasureReduction4();
     }
 
     [Serializable]
-    internal sealed class ne : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+    internal sealed class GlobalCubeDimsDefinitionReduction1 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal ne() { }
+      internal GlobalCubeDimsDefinitionReduction1() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         return LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(1));
       }
 
-      internal static readonly Pars.ne deh = new Pars.ne();
+      internal static readonly Pars.GlobalCubeDimsDefinitionReduction1 Instance = new Pars.GlobalCubeDimsDefinitionReduction1();
     }
 
     [Serializable]
-    internal sealed class nf : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+    internal sealed class GlobalCubeSourceDimDefinitionReduction1 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal nf() { }
+      internal GlobalCubeSourceDimDefinitionReduction1() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         string keyword = (string) parseState.GetInput(1);
@@ -407,14 +407,14 @@ namespace Pelvazo.Mdx.Parser
         return Ast.stmt.NewDimension(dimension, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null));
       }
 
-      internal static readonly Pars.nf dei = new Pars.nf();
+      internal static readonly Pars.GlobalCubeSourceDimDefinitionReduction1 Instance = new Pars.GlobalCubeSourceDimDefinitionReduction1();
     }
 
     [Serializable]
-    internal sealed class ng : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+    internal sealed class GlobalCubeSourceDimDefinitionReduction2 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal ng() { }
+      internal GlobalCubeSourceDimDefinitionReduction2() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         string keyword = (string) parseState.GetInput(1);
@@ -425,14 +425,14 @@ namespace Pelvazo.Mdx.Parser
         return Ast.stmt.NewDimension(dimension, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), firstOption);
       }
 
-      internal static readonly Pars.ng dej = new Pars.ng();
+      internal static readonly Pars.GlobalCubeSourceDimDefinitionReduction2 Instance = new Pars.GlobalCubeSourceDimDefinitionReduction2();
     }
 
     [Serializable]
-    internal sealed class nh : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+    internal sealed class GlobalCubeSourceDimDefinitionReduction3 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal nh() { }
+      internal GlobalCubeSourceDimDefinitionReduction3() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         string keyword = (string) parseState.GetInput(1);
@@ -443,14 +443,14 @@ namespace Pelvazo.Mdx.Parser
         return Ast.stmt.NewDimension(dimension, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), firstOption, Ast.stmt.NewNull(null));
       }
 
-      internal static readonly Pars.nh dek = new Pars.nh();
+      internal static readonly Pars.GlobalCubeSourceDimDefinitionReduction3 Instance = new Pars.GlobalCubeSourceDimDefinitionReduction3();
     }
 
     [Serializable]
-    internal sealed class ni : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+    internal sealed class GlobalCubeSourceDimDefinitionReduction4 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal ni() { }
+      internal GlobalCubeSourceDimDefinitionReduction4() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         string keyword = (string) parseState.GetInput(1);
@@ -461,14 +461,14 @@ namespace Pelvazo.Mdx.Parser
         return Ast.stmt.NewDimension(dimension, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), firstOption, secondOption);
       }
 
-      internal static readonly Pars.ni del = new Pars.ni();
+      internal static readonly Pars.GlobalCubeSourceDimDefinitionReduction4 Instance = new Pars.GlobalCubeSourceDimDefinitionReduction4();
     }
 
     [Serializable]
-    internal sealed class nj : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+    internal sealed class GlobalCubeSourceDimDefinitionReduction5 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal nj() { }
+      internal GlobalCubeSourceDimDefinitionReduction5() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         string keyword = (string) parseState.GetInput(1);
@@ -479,14 +479,14 @@ namespace Pelvazo.Mdx.Parser
         return Ast.stmt.NewDimension(dimension, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), firstOption, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null));
       }
 
-      internal static readonly Pars.nj dem = new Pars.nj();
+      internal static readonly Pars.GlobalCubeSourceDimDefinitionReduction5 Instance = new Pars.GlobalCubeSourceDimDefinitionReduction5();
     }
 
     [Serializable]
-    internal sealed class nk : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+    internal sealed class GlobalCubeSourceDimDefinitionReduction6 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal nk() { }
+      internal GlobalCubeSourceDimDefinitionReduction6() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         string keyword = (string) parseState.GetInput(1);
@@ -498,14 +498,14 @@ namespace Pelvazo.Mdx.Parser
         return Ast.stmt.NewDimension(dimension, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), firstOption, Ast.stmt.NewNull(null), secondOption);
       }
 
-      internal static readonly Pars.nk den = new Pars.nk();
+      internal static readonly Pars.GlobalCubeSourceDimDefinitionReduction6 Instance = new Pars.GlobalCubeSourceDimDefinitionReduction6();
     }
 
     [Serializable]
-    internal sealed class nl : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+    internal sealed class GlobalCubeSourceDimDefinitionReduction7 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal nl() { }
+      internal GlobalCubeSourceDimDefinitionReduction7() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         string keyword = (string) parseState.GetInput(1);
@@ -517,14 +517,14 @@ namespace Pelvazo.Mdx.Parser
         return Ast.stmt.NewDimension(dimension, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), firstOption, secondOption, Ast.stmt.NewNull(null));
       }
 
-      internal static readonly Pars.nl deo = new Pars.nl();
+      internal static readonly Pars.GlobalCubeSourceDimDefinitionReduction7 Instance = new Pars.GlobalCubeSourceDimDefinitionReduction7();
     }
 
     [Serializable]
-    internal sealed class nm : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+    internal sealed class GlobalCubeSourceDimDefinitionReduction8 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal nm() { }
+      internal GlobalCubeSourceDimDefinitionReduction8() { }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         string keyword = (string) parseState.GetInput(1);
@@ -537,14 +537,14 @@ namespace Pelvazo.Mdx.Parser
         return Ast.stmt.NewDimension(dimension, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), firstOption, secondOption, thirdOption);
       }
 
-      internal static readonly Pars.nm dep = new Pars.nm();
+      internal static readonly Pars.GlobalCubeSourceDimDefinitionReduction8 Instance = new Pars.GlobalCubeSourceDimDefinitionReduction8();
     }
 
     [Serializable]
-    internal sealed partial class nn : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+    internal sealed partial class GlobalCubeSourceDimDefinitionReduction9 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal nn() { }
+      internal GlobalCubeSourceDimDefinitionReduction9() { }
     }
   }
 }

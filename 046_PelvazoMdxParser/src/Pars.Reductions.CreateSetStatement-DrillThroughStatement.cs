@@ -768,10 +768,10 @@ namespace Pelvazo.Mdx.Parser
         }
 
         [Serializable]
-        internal sealed partial class vn : FSharpFunc<IParseState, object>
+        internal sealed partial class DrillThroughStatementReduction3 : FSharpFunc<IParseState, object>
         {
             [DebuggerNonUserCode]
-            internal vn()
+            internal DrillThroughStatementReduction3()
             {
             }
         }

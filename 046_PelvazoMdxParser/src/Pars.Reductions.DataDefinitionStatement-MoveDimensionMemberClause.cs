@@ -9,7 +9,7 @@ namespace Pelvazo.Mdx.Parser
 {
     public static partial class Pars
     {
-        internal sealed partial class jw : FSharpFunc<IParseState, object>
+        internal sealed partial class DataDefinitionStatementReduction8 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
@@ -18,7 +18,7 @@ namespace Pelvazo.Mdx.Parser
                 // nonterminal, boxed as object.
                 stmt DataDefineStmt = (stmt)parseState.GetInput(1);
                 // The finished definition statement is wrapped in the DataDefinitionStatement
-                // case. jx through kf repeat this same action, one class per grammar rule that
+                // case. DataDefinitionStatementReduction9 through DataDefinitionStatementReduction17 repeat this same action, one class per grammar rule that
                 // uses it.
                 return stmt.NewDataDefinitionStatement(DataDefineStmt);
             }
@@ -26,19 +26,19 @@ namespace Pelvazo.Mdx.Parser
             /// <summary>
             /// Invoke keeps no state, so one shared instance serves every reduction of this rule.
             /// </summary>
-            internal static readonly Pars.jw daz = new Pars.jw();
+            internal static readonly Pars.DataDefinitionStatementReduction8 Instance = new Pars.DataDefinitionStatementReduction8();
         }
 
         [Serializable]
-        internal sealed class jx : FSharpFunc<IParseState, object>
+        internal sealed class DataDefinitionStatementReduction9 : FSharpFunc<IParseState, object>
         {
             /// <summary>
             /// There is one shared instance because Invoke reads only its argument.
             /// </summary>
-            internal static readonly Pars.jx dba = new Pars.jx();
+            internal static readonly Pars.DataDefinitionStatementReduction9 Instance = new Pars.DataDefinitionStatementReduction9();
 
             [DebuggerNonUserCode]
-            internal jx()
+            internal DataDefinitionStatementReduction9()
             {
             }
 
@@ -50,12 +50,12 @@ namespace Pelvazo.Mdx.Parser
         }
 
         [Serializable]
-        internal sealed class jy : FSharpFunc<IParseState, object>
+        internal sealed class DataDefinitionStatementReduction10 : FSharpFunc<IParseState, object>
         {
-            internal static readonly Pars.jy dbb = new Pars.jy();
+            internal static readonly Pars.DataDefinitionStatementReduction10 Instance = new Pars.DataDefinitionStatementReduction10();
 
             [DebuggerNonUserCode]
-            internal jy()
+            internal DataDefinitionStatementReduction10()
             {
             }
 
@@ -67,12 +67,12 @@ namespace Pelvazo.Mdx.Parser
         }
 
         [Serializable]
-        internal sealed class jz : FSharpFunc<IParseState, object>
+        internal sealed class DataDefinitionStatementReduction11 : FSharpFunc<IParseState, object>
         {
-            internal static readonly Pars.jz dbc = new Pars.jz();
+            internal static readonly Pars.DataDefinitionStatementReduction11 Instance = new Pars.DataDefinitionStatementReduction11();
 
             [DebuggerNonUserCode]
-            internal jz()
+            internal DataDefinitionStatementReduction11()
             {
             }
 
@@ -84,12 +84,12 @@ namespace Pelvazo.Mdx.Parser
         }
 
         [Serializable]
-        internal sealed class ka : FSharpFunc<IParseState, object>
+        internal sealed class DataDefinitionStatementReduction12 : FSharpFunc<IParseState, object>
         {
-            internal static readonly Pars.ka dbd = new Pars.ka();
+            internal static readonly Pars.DataDefinitionStatementReduction12 Instance = new Pars.DataDefinitionStatementReduction12();
 
             [DebuggerNonUserCode]
-            internal ka()
+            internal DataDefinitionStatementReduction12()
             {
             }
 
@@ -101,12 +101,12 @@ namespace Pelvazo.Mdx.Parser
         }
 
         [Serializable]
-        internal sealed class kb : FSharpFunc<IParseState, object>
+        internal sealed class DataDefinitionStatementReduction13 : FSharpFunc<IParseState, object>
         {
-            internal static readonly Pars.kb dbe = new Pars.kb();
+            internal static readonly Pars.DataDefinitionStatementReduction13 Instance = new Pars.DataDefinitionStatementReduction13();
 
             [DebuggerNonUserCode]
-            internal kb()
+            internal DataDefinitionStatementReduction13()
             {
             }
 
@@ -118,12 +118,12 @@ namespace Pelvazo.Mdx.Parser
         }
 
         [Serializable]
-        internal sealed class kc : FSharpFunc<IParseState, object>
+        internal sealed class DataDefinitionStatementReduction14 : FSharpFunc<IParseState, object>
         {
-            internal static readonly Pars.kc dbf = new Pars.kc();
+            internal static readonly Pars.DataDefinitionStatementReduction14 Instance = new Pars.DataDefinitionStatementReduction14();
 
             [DebuggerNonUserCode]
-            internal kc()
+            internal DataDefinitionStatementReduction14()
             {
             }
 
@@ -135,12 +135,12 @@ namespace Pelvazo.Mdx.Parser
         }
 
         [Serializable]
-        internal sealed class kd : FSharpFunc<IParseState, object>
+        internal sealed class DataDefinitionStatementReduction15 : FSharpFunc<IParseState, object>
         {
-            internal static readonly Pars.kd dbg = new Pars.kd();
+            internal static readonly Pars.DataDefinitionStatementReduction15 Instance = new Pars.DataDefinitionStatementReduction15();
 
             [DebuggerNonUserCode]
-            internal kd()
+            internal DataDefinitionStatementReduction15()
             {
             }
 
@@ -152,12 +152,12 @@ namespace Pelvazo.Mdx.Parser
         }
 
         [Serializable]
-        internal sealed class ke : FSharpFunc<IParseState, object>
+        internal sealed class DataDefinitionStatementReduction16 : FSharpFunc<IParseState, object>
         {
-            internal static readonly Pars.ke dbh = new Pars.ke();
+            internal static readonly Pars.DataDefinitionStatementReduction16 Instance = new Pars.DataDefinitionStatementReduction16();
 
             [DebuggerNonUserCode]
-            internal ke()
+            internal DataDefinitionStatementReduction16()
             {
             }
 
@@ -169,12 +169,12 @@ namespace Pelvazo.Mdx.Parser
         }
 
         [Serializable]
-        internal sealed class kf : FSharpFunc<IParseState, object>
+        internal sealed class DataDefinitionStatementReduction17 : FSharpFunc<IParseState, object>
         {
-            internal static readonly Pars.kf dbi = new Pars.kf();
+            internal static readonly Pars.DataDefinitionStatementReduction17 Instance = new Pars.DataDefinitionStatementReduction17();
 
             [DebuggerNonUserCode]
-            internal kf()
+            internal DataDefinitionStatementReduction17()
             {
             }
 
@@ -186,12 +186,12 @@ namespace Pelvazo.Mdx.Parser
         }
 
         [Serializable]
-        internal sealed class kg : FSharpFunc<IParseState, object>
+        internal sealed class AlterCubeStatementReduction1 : FSharpFunc<IParseState, object>
         {
-            internal static readonly Pars.kg dbj = new Pars.kg();
+            internal static readonly Pars.AlterCubeStatementReduction1 Instance = new Pars.AlterCubeStatementReduction1();
 
             [DebuggerNonUserCode]
-            internal kg()
+            internal AlterCubeStatementReduction1()
             {
             }
 
@@ -203,7 +203,7 @@ namespace Pelvazo.Mdx.Parser
                 string cubeName = (string)parseState.GetInput(1);
                 string fileName = (string)parseState.GetInput(2);
                 stmt store = (stmt)parseState.GetInput(3);
-                // The list arrives newest-first from kj, so it must be reversed before it is
+                // The list arrives newest-first from AlterClauseListReduction2, so it must be reversed before it is
                 // stored.
                 FSharpList<stmt> expressionList = (FSharpList<stmt>)parseState.GetInput(4);
                 // Reverse puts the newest-first list back into written order before it becomes the
@@ -215,12 +215,12 @@ namespace Pelvazo.Mdx.Parser
         }
 
         [Serializable]
-        internal sealed class kh : FSharpFunc<IParseState, object>
+        internal sealed class AlterCubeStatementReduction2 : FSharpFunc<IParseState, object>
         {
-            internal static readonly Pars.kh dbk = new Pars.kh();
+            internal static readonly Pars.AlterCubeStatementReduction2 Instance = new Pars.AlterCubeStatementReduction2();
 
             [DebuggerNonUserCode]
-            internal kh()
+            internal AlterCubeStatementReduction2()
             {
             }
 
@@ -230,7 +230,7 @@ namespace Pelvazo.Mdx.Parser
                 string fileName = (string)parseState.GetInput(2);
                 string pwString = (string)parseState.GetInput(3);
                 FSharpList<stmt> expressionList = (FSharpList<stmt>)parseState.GetInput(4);
-                // Unlike kg, input 3 here is a plain string. It is wrapped as an AttributeElement
+                // Unlike AlterCubeStatementReduction1, input 3 here is a plain string. It is wrapped as an AttributeElement
                 // so that NewAlterCube gets a stmt in the same slot.
                 stmt statementList = stmt.NewAlterCube(stmt.NewAttributeElement(pwString), stmt.NewWhenStmtList(ListModule.Reverse<stmt>(expressionList)));
                 return statementList;
@@ -238,12 +238,12 @@ namespace Pelvazo.Mdx.Parser
         }
 
         [Serializable]
-        internal sealed class ki : FSharpFunc<IParseState, object>
+        internal sealed class AlterClauseListReduction1 : FSharpFunc<IParseState, object>
         {
-            internal static readonly Pars.ki dbl = new Pars.ki();
+            internal static readonly Pars.AlterClauseListReduction1 Instance = new Pars.AlterClauseListReduction1();
 
             [DebuggerNonUserCode]
-            internal ki()
+            internal AlterClauseListReduction1()
             {
             }
 
@@ -259,12 +259,12 @@ namespace Pelvazo.Mdx.Parser
         }
 
         [Serializable]
-        internal sealed class kj : FSharpFunc<IParseState, object>
+        internal sealed class AlterClauseListReduction2 : FSharpFunc<IParseState, object>
         {
-            internal static readonly Pars.kj dbm = new Pars.kj();
+            internal static readonly Pars.AlterClauseListReduction2 Instance = new Pars.AlterClauseListReduction2();
 
             [DebuggerNonUserCode]
-            internal kj()
+            internal AlterClauseListReduction2()
             {
             }
 
@@ -283,31 +283,31 @@ namespace Pelvazo.Mdx.Parser
         }
 
         [Serializable]
-        internal sealed class kk : FSharpFunc<IParseState, object>
+        internal sealed class AlterClauseReduction1 : FSharpFunc<IParseState, object>
         {
-            internal static readonly Pars.kk dbn = new Pars.kk();
+            internal static readonly Pars.AlterClauseReduction1 Instance = new Pars.AlterClauseReduction1();
 
             [DebuggerNonUserCode]
-            internal kk()
+            internal AlterClauseReduction1()
             {
             }
 
             public override object Invoke(IParseState parseState)
             {
                 // The single symbol's value passes through unchanged as the value of the rule,
-                // with no new node around it. km, kn and ko do the same.
+                // with no new node around it. AlterClauseReduction3, AlterClauseReduction4 and AlterClauseReduction5 do the same.
                 stmt Arguments = (stmt)parseState.GetInput(1);
                 return Arguments;
             }
         }
 
         [Serializable]
-        internal sealed class kl : FSharpFunc<IParseState, object>
+        internal sealed class AlterClauseReduction2 : FSharpFunc<IParseState, object>
         {
-            internal static readonly Pars.kl dbo = new Pars.kl();
+            internal static readonly Pars.AlterClauseReduction2 Instance = new Pars.AlterClauseReduction2();
 
             [DebuggerNonUserCode]
-            internal kl()
+            internal AlterClauseReduction2()
             {
             }
 
@@ -319,12 +319,12 @@ namespace Pelvazo.Mdx.Parser
         }
 
         [Serializable]
-        internal sealed class km : FSharpFunc<IParseState, object>
+        internal sealed class AlterClauseReduction3 : FSharpFunc<IParseState, object>
         {
-            internal static readonly Pars.km dbp = new Pars.km();
+            internal static readonly Pars.AlterClauseReduction3 Instance = new Pars.AlterClauseReduction3();
 
             [DebuggerNonUserCode]
-            internal km()
+            internal AlterClauseReduction3()
             {
             }
 
@@ -336,12 +336,12 @@ namespace Pelvazo.Mdx.Parser
         }
 
         [Serializable]
-        internal sealed class kn : FSharpFunc<IParseState, object>
+        internal sealed class AlterClauseReduction4 : FSharpFunc<IParseState, object>
         {
-            internal static readonly Pars.kn dbq = new Pars.kn();
+            internal static readonly Pars.AlterClauseReduction4 Instance = new Pars.AlterClauseReduction4();
 
             [DebuggerNonUserCode]
-            internal kn()
+            internal AlterClauseReduction4()
             {
             }
 
@@ -353,12 +353,12 @@ namespace Pelvazo.Mdx.Parser
         }
 
         [Serializable]
-        internal sealed class ko : FSharpFunc<IParseState, object>
+        internal sealed class AlterClauseReduction5 : FSharpFunc<IParseState, object>
         {
-            internal static readonly Pars.ko dbr = new Pars.ko();
+            internal static readonly Pars.AlterClauseReduction5 Instance = new Pars.AlterClauseReduction5();
 
             [DebuggerNonUserCode]
-            internal ko()
+            internal AlterClauseReduction5()
             {
             }
 
@@ -370,12 +370,12 @@ namespace Pelvazo.Mdx.Parser
         }
 
         [Serializable]
-        internal sealed class kp : FSharpFunc<IParseState, object>
+        internal sealed class CreateDimensionMemberClauseReduction1 : FSharpFunc<IParseState, object>
         {
-            internal static readonly Pars.kp dbs = new Pars.kp();
+            internal static readonly Pars.CreateDimensionMemberClauseReduction1 Instance = new Pars.CreateDimensionMemberClauseReduction1();
 
             [DebuggerNonUserCode]
-            internal kp()
+            internal CreateDimensionMemberClauseReduction1()
             {
             }
 
@@ -393,12 +393,12 @@ namespace Pelvazo.Mdx.Parser
         }
 
         [Serializable]
-        internal sealed class kq : FSharpFunc<IParseState, object>
+        internal sealed class CreateDimensionMemberClauseReduction2 : FSharpFunc<IParseState, object>
         {
-            internal static readonly Pars.kq dbt = new Pars.kq();
+            internal static readonly Pars.CreateDimensionMemberClauseReduction2 Instance = new Pars.CreateDimensionMemberClauseReduction2();
 
             [DebuggerNonUserCode]
-            internal kq()
+            internal CreateDimensionMemberClauseReduction2()
             {
             }
 
@@ -416,19 +416,19 @@ namespace Pelvazo.Mdx.Parser
         }
 
         [Serializable]
-        internal sealed class kr : FSharpFunc<IParseState, object>
+        internal sealed class CreateDimensionPropertyListReduction1 : FSharpFunc<IParseState, object>
         {
-            internal static readonly Pars.kr dbu = new Pars.kr();
+            internal static readonly Pars.CreateDimensionPropertyListReduction1 Instance = new Pars.CreateDimensionPropertyListReduction1();
 
             [DebuggerNonUserCode]
-            internal kr()
+            internal CreateDimensionPropertyListReduction1()
             {
             }
 
             public override object Invoke(IParseState parseState)
             {
                 stmt expression = (stmt)parseState.GetInput(1);
-                // This starts the list that ks extends. Because ks puts new items at the head,
+                // This starts the list that CreateDimensionPropertyListReduction2 extends. Because CreateDimensionPropertyListReduction2 puts new items at the head,
                 // this item stays at the tail until the list is reversed.
                 FSharpList<stmt> rs2 = FSharpList<stmt>.Cons(expression, FSharpList<stmt>.Empty);
                 object obj = rs2;
@@ -437,12 +437,12 @@ namespace Pelvazo.Mdx.Parser
         }
 
         [Serializable]
-        internal sealed class ks : FSharpFunc<IParseState, object>
+        internal sealed class CreateDimensionPropertyListReduction2 : FSharpFunc<IParseState, object>
         {
-            internal static readonly Pars.ks dbv = new Pars.ks();
+            internal static readonly Pars.CreateDimensionPropertyListReduction2 Instance = new Pars.CreateDimensionPropertyListReduction2();
 
             [DebuggerNonUserCode]
-            internal ks()
+            internal CreateDimensionPropertyListReduction2()
             {
             }
 
@@ -460,12 +460,12 @@ namespace Pelvazo.Mdx.Parser
         }
 
         [Serializable]
-        internal sealed class kt : FSharpFunc<IParseState, object>
+        internal sealed class CreateDimensionPropertyReduction1 : FSharpFunc<IParseState, object>
         {
-            internal static readonly Pars.kt dbw = new Pars.kt();
+            internal static readonly Pars.CreateDimensionPropertyReduction1 Instance = new Pars.CreateDimensionPropertyReduction1();
 
             [DebuggerNonUserCode]
-            internal kt()
+            internal CreateDimensionPropertyReduction1()
             {
             }
 
@@ -480,12 +480,12 @@ namespace Pelvazo.Mdx.Parser
         }
 
         [Serializable]
-        internal sealed class ku : FSharpFunc<IParseState, object>
+        internal sealed class RemoveDimensionMemberClauseReduction1 : FSharpFunc<IParseState, object>
         {
-            internal static readonly Pars.ku dbx = new Pars.ku();
+            internal static readonly Pars.RemoveDimensionMemberClauseReduction1 Instance = new Pars.RemoveDimensionMemberClauseReduction1();
 
             [DebuggerNonUserCode]
-            internal ku()
+            internal RemoveDimensionMemberClauseReduction1()
             {
             }
 
@@ -493,7 +493,7 @@ namespace Pelvazo.Mdx.Parser
             {
                 string cubeName = (string)parseState.GetInput(2);
                 string dimName = (string)parseState.GetInput(3);
-                // The list built by ki and kj is newest-first, so it is reversed before being
+                // The list built by AlterClauseListReduction1 and AlterClauseListReduction2 is newest-first, so it is reversed before being
                 // wrapped in a List node.
                 FSharpList<stmt> expressionList = (FSharpList<stmt>)parseState.GetInput(4);
                 // The AttributeElement text tags what kind of object is being dropped. All the
@@ -505,12 +505,12 @@ namespace Pelvazo.Mdx.Parser
         }
 
         [Serializable]
-        internal sealed class kv : FSharpFunc<IParseState, object>
+        internal sealed class RemoveDimensionMemberClauseReduction2 : FSharpFunc<IParseState, object>
         {
-            internal static readonly Pars.kv dby = new Pars.kv();
+            internal static readonly Pars.RemoveDimensionMemberClauseReduction2 Instance = new Pars.RemoveDimensionMemberClauseReduction2();
 
             [DebuggerNonUserCode]
-            internal kv()
+            internal RemoveDimensionMemberClauseReduction2()
             {
             }
 
@@ -521,19 +521,19 @@ namespace Pelvazo.Mdx.Parser
                 FSharpList<stmt> expressionList = (FSharpList<stmt>)parseState.GetInput(4);
                 string fileName = (string)parseState.GetInput(5);
                 // This is the only drop action here that passes true as the last argument. It is
-                // also the only one that reads a fifth input. Everything else matches ku.
+                // also the only one that reads a fifth input. Everything else matches RemoveDimensionMemberClauseReduction1.
                 stmt statementList = stmt.NewDropDimension(stmt.NewAttributeElement("DIMENSION MEMBER"), stmt.NewList(ListModule.Reverse<stmt>(expressionList)), true);
                 return statementList;
             }
         }
 
         [Serializable]
-        internal sealed class kw : FSharpFunc<IParseState, object>
+        internal sealed class RemoveDimensionMemberClauseReduction3 : FSharpFunc<IParseState, object>
         {
-            internal static readonly Pars.kw dbz = new Pars.kw();
+            internal static readonly Pars.RemoveDimensionMemberClauseReduction3 Instance = new Pars.RemoveDimensionMemberClauseReduction3();
 
             [DebuggerNonUserCode]
-            internal kw()
+            internal RemoveDimensionMemberClauseReduction3()
             {
             }
 
@@ -548,12 +548,12 @@ namespace Pelvazo.Mdx.Parser
         }
 
         [Serializable]
-        internal sealed class kx : FSharpFunc<IParseState, object>
+        internal sealed class RemoveDimensionMemberClauseReduction4 : FSharpFunc<IParseState, object>
         {
-            internal static readonly Pars.kx dca = new Pars.kx();
+            internal static readonly Pars.RemoveDimensionMemberClauseReduction4 Instance = new Pars.RemoveDimensionMemberClauseReduction4();
 
             [DebuggerNonUserCode]
-            internal kx()
+            internal RemoveDimensionMemberClauseReduction4()
             {
             }
 
@@ -568,12 +568,12 @@ namespace Pelvazo.Mdx.Parser
         }
 
         [Serializable]
-        internal sealed class ky : FSharpFunc<IParseState, object>
+        internal sealed class RemoveDimensionMemberClauseReduction5 : FSharpFunc<IParseState, object>
         {
-            internal static readonly Pars.ky dcb = new Pars.ky();
+            internal static readonly Pars.RemoveDimensionMemberClauseReduction5 Instance = new Pars.RemoveDimensionMemberClauseReduction5();
 
             [DebuggerNonUserCode]
-            internal ky()
+            internal RemoveDimensionMemberClauseReduction5()
             {
             }
 
@@ -588,12 +588,12 @@ namespace Pelvazo.Mdx.Parser
         }
 
         [Serializable]
-        internal sealed class kz : FSharpFunc<IParseState, object>
+        internal sealed class RemoveDimensionMemberClauseReduction6 : FSharpFunc<IParseState, object>
         {
-            internal static readonly Pars.kz dcc = new Pars.kz();
+            internal static readonly Pars.RemoveDimensionMemberClauseReduction6 Instance = new Pars.RemoveDimensionMemberClauseReduction6();
 
             [DebuggerNonUserCode]
-            internal kz()
+            internal RemoveDimensionMemberClauseReduction6()
             {
             }
 
@@ -611,12 +611,12 @@ namespace Pelvazo.Mdx.Parser
         }
 
         [Serializable]
-        internal sealed class la : FSharpFunc<IParseState, object>
+        internal sealed class RemoveDimensionMemberClauseReduction7 : FSharpFunc<IParseState, object>
         {
-            internal static readonly Pars.la dcd = new Pars.la();
+            internal static readonly Pars.RemoveDimensionMemberClauseReduction7 Instance = new Pars.RemoveDimensionMemberClauseReduction7();
 
             [DebuggerNonUserCode]
-            internal la()
+            internal RemoveDimensionMemberClauseReduction7()
             {
             }
 
@@ -630,18 +630,18 @@ namespace Pelvazo.Mdx.Parser
         }
 
         [Serializable]
-        internal sealed class lb : FSharpFunc<IParseState, object>
+        internal sealed class RemoveDimensionMemberClauseReduction8 : FSharpFunc<IParseState, object>
         {
-            internal static readonly Pars.lb dce = new Pars.lb();
+            internal static readonly Pars.RemoveDimensionMemberClauseReduction8 Instance = new Pars.RemoveDimensionMemberClauseReduction8();
 
             [DebuggerNonUserCode]
-            internal lb()
+            internal RemoveDimensionMemberClauseReduction8()
             {
             }
 
             public override object Invoke(IParseState parseState)
             {
-                // Here the list is input 4 and nothing is read from positions 1 to 3. In lc the
+                // Here the list is input 4 and nothing is read from positions 1 to 3. In RemoveDimensionMemberClauseReduction9 the
                 // list is input 5. Each position has to match its grammar rule, or the cast throws
                 // InvalidCastException.
                 FSharpList<stmt> expressionList = (FSharpList<stmt>)parseState.GetInput(4);
@@ -651,19 +651,19 @@ namespace Pelvazo.Mdx.Parser
         }
 
         [Serializable]
-        internal sealed class lc : FSharpFunc<IParseState, object>
+        internal sealed class RemoveDimensionMemberClauseReduction9 : FSharpFunc<IParseState, object>
         {
-            internal static readonly Pars.lc dcf = new Pars.lc();
+            internal static readonly Pars.RemoveDimensionMemberClauseReduction9 Instance = new Pars.RemoveDimensionMemberClauseReduction9();
 
             [DebuggerNonUserCode]
-            internal lc()
+            internal RemoveDimensionMemberClauseReduction9()
             {
             }
 
             public override object Invoke(IParseState parseState)
             {
                 string cubeName = (string)parseState.GetInput(2);
-                // The list is input 5 here, one position later than in lb, which builds the same
+                // The list is input 5 here, one position later than in RemoveDimensionMemberClauseReduction8, which builds the same
                 // kind of node with a different tag.
                 FSharpList<stmt> expressionList = (FSharpList<stmt>)parseState.GetInput(5);
                 stmt statementList = stmt.NewDropDimension(stmt.NewAttributeElement("SESSION CELL CALCULATION"), stmt.NewList(ListModule.Reverse<stmt>(expressionList)), false);
@@ -672,12 +672,12 @@ namespace Pelvazo.Mdx.Parser
         }
 
         [Serializable]
-        internal sealed class ld : FSharpFunc<IParseState, object>
+        internal sealed class RemoveDimensionMemberClauseReduction10 : FSharpFunc<IParseState, object>
         {
-            internal static readonly Pars.ld dcg = new Pars.ld();
+            internal static readonly Pars.RemoveDimensionMemberClauseReduction10 Instance = new Pars.RemoveDimensionMemberClauseReduction10();
 
             [DebuggerNonUserCode]
-            internal ld()
+            internal RemoveDimensionMemberClauseReduction10()
             {
             }
 
@@ -691,12 +691,12 @@ namespace Pelvazo.Mdx.Parser
         }
 
         [Serializable]
-        internal sealed class le : FSharpFunc<IParseState, object>
+        internal sealed class MoveDimensionMemberClauseReduction1 : FSharpFunc<IParseState, object>
         {
-            internal static readonly Pars.le dch = new Pars.le();
+            internal static readonly Pars.MoveDimensionMemberClauseReduction1 Instance = new Pars.MoveDimensionMemberClauseReduction1();
 
             [DebuggerNonUserCode]
-            internal le()
+            internal MoveDimensionMemberClauseReduction1()
             {
             }
 

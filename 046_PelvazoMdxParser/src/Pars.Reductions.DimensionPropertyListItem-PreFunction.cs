@@ -7,7 +7,7 @@ namespace Pelvazo.Mdx.Parser
 {
     public static partial class Pars
     {
-        internal sealed partial class ye : FSharpFunc<IParseState, object>
+        internal sealed partial class DimensionPropertyListItemReduction2 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
@@ -25,11 +25,11 @@ namespace Pelvazo.Mdx.Parser
             /// Actions hold no state, so one shared instance per action is reused for every
             /// reduction.
             /// </summary>
-            internal static readonly ye dpf = new ye();
+            internal static readonly DimensionPropertyListItemReduction2 Instance = new DimensionPropertyListItemReduction2();
         }
 
         [Serializable]
-        internal sealed class yf : FSharpFunc<IParseState, object>
+        internal sealed class BaseStringReduction1 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
@@ -37,11 +37,11 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewString(str);
             }
 
-            internal static readonly yf dpg = new yf();
+            internal static readonly BaseStringReduction1 Instance = new BaseStringReduction1();
         }
 
         [Serializable]
-        internal sealed class yg : FSharpFunc<IParseState, object>
+        internal sealed class BaseStringReduction2 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
@@ -49,11 +49,11 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewBracketedString(ident);
             }
 
-            internal static readonly yg dph = new yg();
+            internal static readonly BaseStringReduction2 Instance = new BaseStringReduction2();
         }
 
         [Serializable]
-        internal sealed class yh : FSharpFunc<IParseState, object>
+        internal sealed class StringReduction1 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
@@ -62,22 +62,22 @@ namespace Pelvazo.Mdx.Parser
                 return LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(1));
             }
 
-            internal static readonly yh dpi = new yh();
+            internal static readonly StringReduction1 Instance = new StringReduction1();
         }
 
         [Serializable]
-        internal sealed class yi : FSharpFunc<IParseState, object>
+        internal sealed class StringReduction2 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
                 return LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(1));
             }
 
-            internal static readonly yi dpj = new yi();
+            internal static readonly StringReduction2 Instance = new StringReduction2();
         }
 
         [Serializable]
-        internal sealed class yj : FSharpFunc<IParseState, object>
+        internal sealed class StringReduction3 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
@@ -87,11 +87,11 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewStringConstant(s);
             }
 
-            internal static readonly yj dpk = new yj();
+            internal static readonly StringReduction3 Instance = new StringReduction3();
         }
 
         [Serializable]
-        internal sealed class yk : FSharpFunc<IParseState, object>
+        internal sealed class StringReduction4 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
@@ -99,11 +99,11 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewStringConstant(s);
             }
 
-            internal static readonly yk dpl = new yk();
+            internal static readonly StringReduction4 Instance = new StringReduction4();
         }
 
         [Serializable]
-        internal sealed class yl : FSharpFunc<IParseState, object>
+        internal sealed class QuotedExpressionReduction1 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
@@ -111,11 +111,11 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewStringConstant(s);
             }
 
-            internal static readonly yl dpm = new yl();
+            internal static readonly QuotedExpressionReduction1 Instance = new QuotedExpressionReduction1();
         }
 
         [Serializable]
-        internal sealed class ym : FSharpFunc<IParseState, object>
+        internal sealed class QuotedExpressionReduction2 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
@@ -128,11 +128,11 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewQuotedExpr("'", expr);
             }
 
-            internal static readonly ym dpn = new ym();
+            internal static readonly QuotedExpressionReduction2 Instance = new QuotedExpressionReduction2();
         }
 
         [Serializable]
-        internal sealed class yn : FSharpFunc<IParseState, object>
+        internal sealed class QuotedExpressionReduction3 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
@@ -146,11 +146,11 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewQuotedExpr("'", Ast.stmt.NewAttributeList(Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Cons(first, Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(rest))));
             }
 
-            internal static readonly yn dpo = new yn();
+            internal static readonly QuotedExpressionReduction3 Instance = new QuotedExpressionReduction3();
         }
 
         [Serializable]
-        internal sealed class yo : FSharpFunc<IParseState, object>
+        internal sealed class QuotedExpressionReduction4 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
@@ -162,11 +162,11 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewQuotedExpr("'", Ast.stmt.NewString(str));
             }
 
-            internal static readonly yo dpp = new yo();
+            internal static readonly QuotedExpressionReduction4 Instance = new QuotedExpressionReduction4();
         }
 
         [Serializable]
-        internal sealed class yp : FSharpFunc<IParseState, object>
+        internal sealed class QuotedExpressionReduction5 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
@@ -176,11 +176,11 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewQuotedExpr("'", expr);
             }
 
-            internal static readonly yp dpq = new yp();
+            internal static readonly QuotedExpressionReduction5 Instance = new QuotedExpressionReduction5();
         }
 
         [Serializable]
-        internal sealed class yq : FSharpFunc<IParseState, object>
+        internal sealed class StringSeriesReduction1 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
@@ -190,11 +190,11 @@ namespace Pelvazo.Mdx.Parser
                 return Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Cons(item, Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Empty);
             }
 
-            internal static readonly yq dpr = new yq();
+            internal static readonly StringSeriesReduction1 Instance = new StringSeriesReduction1();
         }
 
         [Serializable]
-        internal sealed class yr : FSharpFunc<IParseState, object>
+        internal sealed class StringSeriesReduction2 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
@@ -206,11 +206,11 @@ namespace Pelvazo.Mdx.Parser
                 return Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Cons(item, items);
             }
 
-            internal static readonly yr dps = new yr();
+            internal static readonly StringSeriesReduction2 Instance = new StringSeriesReduction2();
         }
 
         [Serializable]
-        internal sealed class ys : FSharpFunc<IParseState, object>
+        internal sealed class StringPrimitiveReduction1 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
@@ -220,11 +220,11 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewAttributeElement(expr);
             }
 
-            internal static readonly ys dpt = new ys();
+            internal static readonly StringPrimitiveReduction1 Instance = new StringPrimitiveReduction1();
         }
 
         [Serializable]
-        internal sealed class yt : FSharpFunc<IParseState, object>
+        internal sealed class StringPrimitiveReduction2 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
@@ -232,11 +232,11 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewAttributeElement(expr);
             }
 
-            internal static readonly yt dpu = new yt();
+            internal static readonly StringPrimitiveReduction2 Instance = new StringPrimitiveReduction2();
         }
 
         [Serializable]
-        internal sealed class yu : FSharpFunc<IParseState, object>
+        internal sealed class StringPrimitiveReduction3 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
@@ -246,11 +246,11 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewNumber(num);
             }
 
-            internal static readonly yu dpv = new yu();
+            internal static readonly StringPrimitiveReduction3 Instance = new StringPrimitiveReduction3();
         }
 
         [Serializable]
-        internal sealed class yv : FSharpFunc<IParseState, object>
+        internal sealed class StringPrimitiveReduction4 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
@@ -258,22 +258,22 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewString(str);
             }
 
-            internal static readonly yv dpw = new yv();
+            internal static readonly StringPrimitiveReduction4 Instance = new StringPrimitiveReduction4();
         }
 
         [Serializable]
-        internal sealed class yw : FSharpFunc<IParseState, object>
+        internal sealed class StringPrimitiveReduction5 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
                 return LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(1));
             }
 
-            internal static readonly yw dpx = new yw();
+            internal static readonly StringPrimitiveReduction5 Instance = new StringPrimitiveReduction5();
         }
 
         [Serializable]
-        internal sealed class yx : FSharpFunc<IParseState, object>
+        internal sealed class StringPrimitiveReduction6 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
@@ -281,11 +281,11 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewString("%");
             }
 
-            internal static readonly yx dpy = new yx();
+            internal static readonly StringPrimitiveReduction6 Instance = new StringPrimitiveReduction6();
         }
 
         [Serializable]
-        internal sealed class yy : FSharpFunc<IParseState, object>
+        internal sealed class NumberReduction1 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
@@ -294,11 +294,11 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewNumber(num);
             }
 
-            internal static readonly yy dpz = new yy();
+            internal static readonly NumberReduction1 Instance = new NumberReduction1();
         }
 
         [Serializable]
-        internal sealed class yz : FSharpFunc<IParseState, object>
+        internal sealed class AssignmentExpressionReduction1 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
@@ -309,11 +309,11 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewOperation("=", lhs, rhs);
             }
 
-            internal static readonly yz dqa = new yz();
+            internal static readonly AssignmentExpressionReduction1 Instance = new AssignmentExpressionReduction1();
         }
 
         [Serializable]
-        internal sealed class za : FSharpFunc<IParseState, object>
+        internal sealed class ExpressionListReduction1 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
@@ -322,11 +322,11 @@ namespace Pelvazo.Mdx.Parser
                 return Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Cons(item, Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Empty);
             }
 
-            internal static readonly za dqb = new za();
+            internal static readonly ExpressionListReduction1 Instance = new ExpressionListReduction1();
         }
 
         [Serializable]
-        internal sealed class zb : FSharpFunc<IParseState, object>
+        internal sealed class ExpressionListReduction2 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
@@ -338,121 +338,121 @@ namespace Pelvazo.Mdx.Parser
                 return Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Cons(item, items);
             }
 
-            internal static readonly zb dqc = new zb();
+            internal static readonly ExpressionListReduction2 Instance = new ExpressionListReduction2();
         }
 
         [Serializable]
-        internal sealed class zc : FSharpFunc<IParseState, object>
+        internal sealed class ExpressionNoAsReduction1 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
                 return LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(1));
             }
 
-            internal static readonly zc dqd = new zc();
+            internal static readonly ExpressionNoAsReduction1 Instance = new ExpressionNoAsReduction1();
         }
 
         [Serializable]
-        internal sealed class zd : FSharpFunc<IParseState, object>
+        internal sealed class ExpressionNoAsReduction2 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
                 return LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(1));
             }
 
-            internal static readonly zd dqe = new zd();
+            internal static readonly ExpressionNoAsReduction2 Instance = new ExpressionNoAsReduction2();
         }
 
         [Serializable]
-        internal sealed class ze : FSharpFunc<IParseState, object>
+        internal sealed class ExpressionNoAsReduction3 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
                 return LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(1));
             }
 
-            internal static readonly ze dqf = new ze();
+            internal static readonly ExpressionNoAsReduction3 Instance = new ExpressionNoAsReduction3();
         }
 
         [Serializable]
-        internal sealed class zf : FSharpFunc<IParseState, object>
+        internal sealed class ExpressionNoAsReduction4 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
                 return LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(1));
             }
 
-            internal static readonly zf dqg = new zf();
+            internal static readonly ExpressionNoAsReduction4 Instance = new ExpressionNoAsReduction4();
         }
 
         [Serializable]
-        internal sealed class zg : FSharpFunc<IParseState, object>
+        internal sealed class ExpressionNoAsReduction5 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
                 return LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(1));
             }
 
-            internal static readonly zg dqh = new zg();
+            internal static readonly ExpressionNoAsReduction5 Instance = new ExpressionNoAsReduction5();
         }
 
         [Serializable]
-        internal sealed class zh : FSharpFunc<IParseState, object>
+        internal sealed class ExpressionNoAsReduction6 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
                 return LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(1));
             }
 
-            internal static readonly zh dqi = new zh();
+            internal static readonly ExpressionNoAsReduction6 Instance = new ExpressionNoAsReduction6();
         }
 
         [Serializable]
-        internal sealed class zi : FSharpFunc<IParseState, object>
+        internal sealed class ExpressionNoAsReduction7 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
                 return LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(1));
             }
 
-            internal static readonly zi dqj = new zi();
+            internal static readonly ExpressionNoAsReduction7 Instance = new ExpressionNoAsReduction7();
         }
 
         [Serializable]
-        internal sealed class zj : FSharpFunc<IParseState, object>
+        internal sealed class ExpressionNoAsReduction8 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
                 return LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(1));
             }
 
-            internal static readonly zj dqk = new zj();
+            internal static readonly ExpressionNoAsReduction8 Instance = new ExpressionNoAsReduction8();
         }
 
         [Serializable]
-        internal sealed class zk : FSharpFunc<IParseState, object>
+        internal sealed class ExpressionNoAsReduction9 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
                 return LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(1));
             }
 
-            internal static readonly zk dql = new zk();
+            internal static readonly ExpressionNoAsReduction9 Instance = new ExpressionNoAsReduction9();
         }
 
         [Serializable]
-        internal sealed class zl : FSharpFunc<IParseState, object>
+        internal sealed class ExpressionReduction1 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
                 return LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(1));
             }
 
-            internal static readonly zl dqm = new zl();
+            internal static readonly ExpressionReduction1 Instance = new ExpressionReduction1();
         }
 
         [Serializable]
-        internal sealed class zm : FSharpFunc<IParseState, object>
+        internal sealed class ExpressionReduction2 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
@@ -463,11 +463,11 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewOperation("AS", lhs, rhs);
             }
 
-            internal static readonly zm dqn = new zm();
+            internal static readonly ExpressionReduction2 Instance = new ExpressionReduction2();
         }
 
         [Serializable]
-        internal sealed class zn : FSharpFunc<IParseState, object>
+        internal sealed class SetReduction1 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
@@ -476,11 +476,11 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewSetList(Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Empty);
             }
 
-            internal static readonly zn dqo = new zn();
+            internal static readonly SetReduction1 Instance = new SetReduction1();
         }
 
         [Serializable]
-        internal sealed class zo : FSharpFunc<IParseState, object>
+        internal sealed class SetReduction2 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
@@ -490,11 +490,11 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewSetList(Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(items));
             }
 
-            internal static readonly zo dqp = new zo();
+            internal static readonly SetReduction2 Instance = new SetReduction2();
         }
 
         [Serializable]
-        internal sealed class zp : FSharpFunc<IParseState, object>
+        internal sealed class SetReduction3 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
@@ -505,11 +505,11 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewMemberFunction(rhs, lhs);
             }
 
-            internal static readonly zp dqq = new zp();
+            internal static readonly SetReduction3 Instance = new SetReduction3();
         }
 
         [Serializable]
-        internal sealed class zq : FSharpFunc<IParseState, object>
+        internal sealed class TupleReduction1 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
@@ -519,11 +519,11 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewParenthesis(Ast.stmt.NewList(Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(items)));
             }
 
-            internal static readonly zq dqr = new zq();
+            internal static readonly TupleReduction1 Instance = new TupleReduction1();
         }
 
         [Serializable]
-        internal sealed class zr : FSharpFunc<IParseState, object>
+        internal sealed class TupleReduction2 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
@@ -534,11 +534,11 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewMemberFunction(rhs, lhs);
             }
 
-            internal static readonly zr dqs = new zr();
+            internal static readonly TupleReduction2 Instance = new TupleReduction2();
         }
 
         [Serializable]
-        internal sealed class zs : FSharpFunc<IParseState, object>
+        internal sealed class CurrentCubeStringExpressionReduction1 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
@@ -550,22 +550,22 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewStringExpression(Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Cons(Ast.stmt.NewString(str), parts));
             }
 
-            internal static readonly zs dqt = new zs();
+            internal static readonly CurrentCubeStringExpressionReduction1 Instance = new CurrentCubeStringExpressionReduction1();
         }
 
         [Serializable]
-        internal sealed class zt : FSharpFunc<IParseState, object>
+        internal sealed class PreFunctionReduction1 : FSharpFunc<IParseState, object>
         {
             public override object Invoke(IParseState parseState)
             {
                 return LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(1));
             }
 
-            internal static readonly zt dqu = new zt();
+            internal static readonly PreFunctionReduction1 Instance = new PreFunctionReduction1();
         }
 
         [Serializable]
-        internal sealed partial class zu : FSharpFunc<IParseState, object>
+        internal sealed partial class PreFunctionReduction2 : FSharpFunc<IParseState, object>
         {
         }
     }

@@ -11,7 +11,7 @@ namespace Pelvazo.Mdx.Parser
 {
   public static partial class Pars
   {
-    internal sealed partial class vn : FSharpFunc<IParseState, object>
+    internal sealed partial class DrillThroughStatementReduction3 : FSharpFunc<IParseState, object>
     {
       /// <summary>
       /// Input 4 is a list built by prepending each new item, so it holds the attributes
@@ -24,14 +24,14 @@ namespace Pelvazo.Mdx.Parser
       /// One shared instance serves as the action for this production; the class keeps no state, so
       /// the instance can be reused across parses.
       /// </summary>
-      internal static readonly object dmo = new Pelvazo.Mdx.Parser.Pars.vn();
+      internal static readonly object Instance = new Pelvazo.Mdx.Parser.Pars.DrillThroughStatementReduction3();
     }
 
     [Serializable]
-    internal sealed class vo : FSharpFunc<IParseState, object>
+    internal sealed class DrillThroughStatementReduction4 : FSharpFunc<IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal vo()
+      internal DrillThroughStatementReduction4()
       {
       }
 
@@ -42,31 +42,31 @@ namespace Pelvazo.Mdx.Parser
       /// </summary>
       public override object Invoke(IParseState parseState) => stmt.NewDrillthroughStatementMaxRowsAttributes(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(4)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(3)), stmt.NewList(ListModule.Reverse<stmt>(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<stmt>>(parseState.GetInput(6)))));
 
-      internal static readonly object dmp = new Pelvazo.Mdx.Parser.Pars.vo();
+      internal static readonly object Instance = new Pelvazo.Mdx.Parser.Pars.DrillThroughStatementReduction4();
     }
 
     [Serializable]
-    internal sealed class vp : FSharpFunc<IParseState, object>
+    internal sealed class SetOfAttributesAndMeasuresListReduction1 : FSharpFunc<IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal vp()
+      internal SetOfAttributesAndMeasuresListReduction1()
       {
       }
 
       /// <summary>
-      /// Starts a reversed accumulator with a single item; the rule that extends it (vq) depends on
+      /// Starts a reversed accumulator with a single item; the rule that extends it (SetOfAttributesAndMeasuresListReduction2) depends on
       /// this shape.
       /// </summary>
       public override object Invoke(IParseState parseState) => FSharpList<stmt>.Cons(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(1)), FSharpList<stmt>.Empty);
 
-      internal static readonly object dmq = new Pelvazo.Mdx.Parser.Pars.vp();
+      internal static readonly object Instance = new Pelvazo.Mdx.Parser.Pars.SetOfAttributesAndMeasuresListReduction1();
     }
 
     [Serializable]
-    internal sealed class vq : FSharpFunc<IParseState, object>
+    internal sealed class SetOfAttributesAndMeasuresListReduction2 : FSharpFunc<IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal vq()
+      internal SetOfAttributesAndMeasuresListReduction2()
       {
       }
 
@@ -77,14 +77,14 @@ namespace Pelvazo.Mdx.Parser
       /// </summary>
       public override object Invoke(IParseState parseState) => FSharpList<stmt>.Cons(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(3)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<stmt>>(parseState.GetInput(1)));
 
-      internal static readonly object dmr = new Pelvazo.Mdx.Parser.Pars.vq();
+      internal static readonly object Instance = new Pelvazo.Mdx.Parser.Pars.SetOfAttributesAndMeasuresListReduction2();
     }
 
     [Serializable]
-    internal sealed class vr : FSharpFunc<IParseState, object>
+    internal sealed class SetOfAttributesAndMeasuresReduction1 : FSharpFunc<IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal vr()
+      internal SetOfAttributesAndMeasuresReduction1()
       {
       }
 
@@ -93,278 +93,278 @@ namespace Pelvazo.Mdx.Parser
       /// </summary>
       public override object Invoke(IParseState parseState) => LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(1));
 
-      internal static readonly object dms = new Pelvazo.Mdx.Parser.Pars.vr();
+      internal static readonly object Instance = new Pelvazo.Mdx.Parser.Pars.SetOfAttributesAndMeasuresReduction1();
     }
 
     [Serializable]
-    internal sealed class vs : FSharpFunc<IParseState, object>
+    internal sealed class SetOfAttributesAndMeasuresReduction2 : FSharpFunc<IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal vs()
+      internal SetOfAttributesAndMeasuresReduction2()
       {
       }
 
       /// <summary>
       /// A one-argument call: the name token is at input 1 and the argument is at input 3, past the
-      /// opening bracket. vt and vu use the same shape and differ only in how the name is tagged.
+      /// opening bracket. SetOfAttributesAndMeasuresReduction3 and SetOfAttributesAndMeasuresReduction4 use the same shape and differ only in how the name is tagged.
       /// </summary>
       public override object Invoke(IParseState parseState) => stmt.NewFunction(stmt.NewFunctionName(null), FSharpList<stmt>.Cons(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(3)), FSharpList<stmt>.Empty));
 
-      internal static readonly object dmt = new Pelvazo.Mdx.Parser.Pars.vs();
+      internal static readonly object Instance = new Pelvazo.Mdx.Parser.Pars.SetOfAttributesAndMeasuresReduction2();
     }
 
     [Serializable]
-    internal sealed class vt : FSharpFunc<IParseState, object>
+    internal sealed class SetOfAttributesAndMeasuresReduction3 : FSharpFunc<IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal vt()
+      internal SetOfAttributesAndMeasuresReduction3()
       {
       }
 
       public override object Invoke(IParseState parseState) => stmt.NewFunction(stmt.NewFunctionUniqueName(null), FSharpList<stmt>.Cons(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(3)), FSharpList<stmt>.Empty));
 
-      internal static readonly object dmu = new Pelvazo.Mdx.Parser.Pars.vt();
+      internal static readonly object Instance = new Pelvazo.Mdx.Parser.Pars.SetOfAttributesAndMeasuresReduction3();
     }
 
     [Serializable]
-    internal sealed class vu : FSharpFunc<IParseState, object>
+    internal sealed class SetOfAttributesAndMeasuresReduction4 : FSharpFunc<IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal vu()
+      internal SetOfAttributesAndMeasuresReduction4()
       {
       }
 
       public override object Invoke(IParseState parseState) => stmt.NewFunction(stmt.NewFunctionUnaryOperator(null), FSharpList<stmt>.Cons(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(3)), FSharpList<stmt>.Empty));
 
-      internal static readonly object dmv = new Pelvazo.Mdx.Parser.Pars.vu();
+      internal static readonly object Instance = new Pelvazo.Mdx.Parser.Pars.SetOfAttributesAndMeasuresReduction4();
     }
 
     [Serializable]
-    internal sealed class vv : FSharpFunc<IParseState, object>
+    internal sealed class UpdateCubeStatementReduction1 : FSharpFunc<IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal vv()
+      internal UpdateCubeStatementReduction1()
       {
       }
 
       /// <summary>
-      /// The trailing false tells this form apart from vw, which passes true and whose rule has one
+      /// The trailing false tells this form apart from UpdateCubeStatementReduction2, which passes true and whose rule has one
       /// extra leading symbol, shifting the cube from input 2 to 3 and the clause list from 4 to 5.
       /// </summary>
       public override object Invoke(IParseState parseState) => stmt.NewUpdateCube(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(2)), stmt.NewList(ListModule.Reverse<stmt>(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<stmt>>(parseState.GetInput(4)))), false);
 
-      internal static readonly object dmw = new Pelvazo.Mdx.Parser.Pars.vv();
+      internal static readonly object Instance = new Pelvazo.Mdx.Parser.Pars.UpdateCubeStatementReduction1();
     }
 
     [Serializable]
-    internal sealed class vw : FSharpFunc<IParseState, object>
+    internal sealed class UpdateCubeStatementReduction2 : FSharpFunc<IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal vw()
+      internal UpdateCubeStatementReduction2()
       {
       }
 
       /// <summary>
-      /// Every input index is one higher than in vv because of the extra leading symbol, and the
+      /// Every input index is one higher than in UpdateCubeStatementReduction1 because of the extra leading symbol, and the
       /// flag is true. If either rule changes length, its indexes must be updated.
       /// </summary>
       public override object Invoke(IParseState parseState) => stmt.NewUpdateCube(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(3)), stmt.NewList(ListModule.Reverse<stmt>(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<stmt>>(parseState.GetInput(5)))), true);
 
-      internal static readonly object dmx = new Pelvazo.Mdx.Parser.Pars.vw();
+      internal static readonly object Instance = new Pelvazo.Mdx.Parser.Pars.UpdateCubeStatementReduction2();
     }
 
     [Serializable]
-    internal sealed class vx : FSharpFunc<IParseState, object>
+    internal sealed class UpdateCubeClauseListReduction1 : FSharpFunc<IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal vx()
+      internal UpdateCubeClauseListReduction1()
       {
       }
 
       public override object Invoke(IParseState parseState) => FSharpList<stmt>.Cons(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(1)), FSharpList<stmt>.Empty);
 
-      internal static readonly object dmy = new Pelvazo.Mdx.Parser.Pars.vx();
+      internal static readonly object Instance = new Pelvazo.Mdx.Parser.Pars.UpdateCubeClauseListReduction1();
     }
 
     [Serializable]
-    internal sealed class vy : FSharpFunc<IParseState, object>
+    internal sealed class UpdateCubeClauseListReduction2 : FSharpFunc<IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal vy()
+      internal UpdateCubeClauseListReduction2()
       {
       }
 
       /// <summary>
-      /// Same reversed accumulation as vq, here for update-cube clauses; vv and vw reverse it back
+      /// Same reversed accumulation as SetOfAttributesAndMeasuresListReduction2, here for update-cube clauses; UpdateCubeStatementReduction1 and UpdateCubeStatementReduction2 reverse it back
       /// into source order.
       /// </summary>
       public override object Invoke(IParseState parseState) => FSharpList<stmt>.Cons(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(3)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<stmt>>(parseState.GetInput(1)));
 
-      internal static readonly object dmz = new Pelvazo.Mdx.Parser.Pars.vy();
+      internal static readonly object Instance = new Pelvazo.Mdx.Parser.Pars.UpdateCubeClauseListReduction2();
     }
 
     [Serializable]
-    internal sealed class vz : FSharpFunc<IParseState, object>
+    internal sealed class UpdateCubeClauseReduction1 : FSharpFunc<IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal vz()
+      internal UpdateCubeClauseReduction1()
       {
       }
 
       /// <summary>
-      /// The optional third part is absent in this rule, so a Null node fills its place; wa is the
+      /// The optional third part is absent in this rule, so a Null node fills its place; UpdateCubeClauseReduction2 is the
       /// same clause with the third part read from input 4. Downstream code has to treat Null as
       /// "not given" rather than expect a missing field.
       /// </summary>
       public override object Invoke(IParseState parseState) => stmt.NewUpdateCubeClause(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(1)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(3)), stmt.NewNull(null), false);
 
-      internal static readonly object dna = new Pelvazo.Mdx.Parser.Pars.vz();
+      internal static readonly object Instance = new Pelvazo.Mdx.Parser.Pars.UpdateCubeClauseReduction1();
     }
 
     [Serializable]
-    internal sealed class wa : FSharpFunc<IParseState, object>
+    internal sealed class UpdateCubeClauseReduction2 : FSharpFunc<IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal wa()
+      internal UpdateCubeClauseReduction2()
       {
       }
 
       public override object Invoke(IParseState parseState) => stmt.NewUpdateCubeClause(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(1)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(3)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(4)), false);
 
-      internal static readonly object dnb = new Pelvazo.Mdx.Parser.Pars.wa();
+      internal static readonly object Instance = new Pelvazo.Mdx.Parser.Pars.UpdateCubeClauseReduction2();
     }
 
     [Serializable]
-    internal sealed class wb : FSharpFunc<IParseState, object>
+    internal sealed class UpdateCubeClauseAttributeDefReduction1 : FSharpFunc<IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal wb()
+      internal UpdateCubeClauseAttributeDefReduction1()
       {
       }
 
       public override object Invoke(IParseState parseState) => stmt.NewString((string)parseState.GetInput(1));
 
-      internal static readonly object dnc = new Pelvazo.Mdx.Parser.Pars.wb();
+      internal static readonly object Instance = new Pelvazo.Mdx.Parser.Pars.UpdateCubeClauseAttributeDefReduction1();
     }
 
     [Serializable]
-    internal sealed class wc : FSharpFunc<IParseState, object>
+    internal sealed class UpdateCubeClauseAttributeDefReduction2 : FSharpFunc<IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal wc()
+      internal UpdateCubeClauseAttributeDefReduction2()
       {
       }
 
       public override object Invoke(IParseState parseState) => stmt.NewString((string)parseState.GetInput(1));
 
-      internal static readonly object dnd = new Pelvazo.Mdx.Parser.Pars.wc();
+      internal static readonly object Instance = new Pelvazo.Mdx.Parser.Pars.UpdateCubeClauseAttributeDefReduction2();
     }
 
     [Serializable]
-    internal sealed class wd : FSharpFunc<IParseState, object>
+    internal sealed class UpdateCubeClauseAttributeDefReduction3 : FSharpFunc<IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal wd()
+      internal UpdateCubeClauseAttributeDefReduction3()
       {
       }
 
       public override object Invoke(IParseState parseState) => stmt.NewString((string)parseState.GetInput(1));
 
-      internal static readonly object dne = new Pelvazo.Mdx.Parser.Pars.wd();
+      internal static readonly object Instance = new Pelvazo.Mdx.Parser.Pars.UpdateCubeClauseAttributeDefReduction3();
     }
 
     [Serializable]
-    internal sealed class we : FSharpFunc<IParseState, object>
+    internal sealed class UpdateCubeClauseAttributeDefReduction4 : FSharpFunc<IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal we()
+      internal UpdateCubeClauseAttributeDefReduction4()
       {
       }
 
       public override object Invoke(IParseState parseState) => stmt.NewString((string)parseState.GetInput(1));
 
-      internal static readonly object dnf = new Pelvazo.Mdx.Parser.Pars.we();
+      internal static readonly object Instance = new Pelvazo.Mdx.Parser.Pars.UpdateCubeClauseAttributeDefReduction4();
     }
 
     [Serializable]
-    internal sealed class wf : FSharpFunc<IParseState, object>
+    internal sealed class UpdateCubeClauseAttributeDefReduction5 : FSharpFunc<IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal wf()
+      internal UpdateCubeClauseAttributeDefReduction5()
       {
       }
 
       /// <summary>
       /// The token text at input 1 becomes a String node combined with input 3 under a "BY"
-      /// operation. wh builds exactly the same shape for a different rule.
+      /// operation. UpdateCubeClauseAttributeDefReduction7 builds exactly the same shape for a different rule.
       /// </summary>
       public override object Invoke(IParseState parseState) => stmt.NewOperation("BY", stmt.NewString((string)parseState.GetInput(1)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(3)));
 
-      internal static readonly object dng = new Pelvazo.Mdx.Parser.Pars.wf();
+      internal static readonly object Instance = new Pelvazo.Mdx.Parser.Pars.UpdateCubeClauseAttributeDefReduction5();
     }
 
     [Serializable]
-    internal sealed class wg : FSharpFunc<IParseState, object>
+    internal sealed class UpdateCubeClauseAttributeDefReduction6 : FSharpFunc<IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal wg()
+      internal UpdateCubeClauseAttributeDefReduction6()
       {
       }
 
       public override object Invoke(IParseState parseState) => stmt.NewString((string)parseState.GetInput(1));
 
-      internal static readonly object dnh = new Pelvazo.Mdx.Parser.Pars.wg();
+      internal static readonly object Instance = new Pelvazo.Mdx.Parser.Pars.UpdateCubeClauseAttributeDefReduction6();
     }
 
     [Serializable]
-    internal sealed class wh : FSharpFunc<IParseState, object>
+    internal sealed class UpdateCubeClauseAttributeDefReduction7 : FSharpFunc<IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal wh()
+      internal UpdateCubeClauseAttributeDefReduction7()
       {
       }
 
       public override object Invoke(IParseState parseState) => stmt.NewOperation("BY", stmt.NewString((string)parseState.GetInput(1)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(3)));
 
-      internal static readonly object dni = new Pelvazo.Mdx.Parser.Pars.wh();
+      internal static readonly object Instance = new Pelvazo.Mdx.Parser.Pars.UpdateCubeClauseAttributeDefReduction7();
     }
 
     [Serializable]
-    internal sealed class wi : FSharpFunc<IParseState, object>
+    internal sealed class SelectStatementReduction1 : FSharpFunc<IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal wi()
+      internal SelectStatementReduction1()
       {
       }
 
       public override object Invoke(IParseState parseState) => stmt.NewSelectStatement(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<stmt>>(parseState.GetInput(1)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(2)));
 
-      internal static readonly object dnj = new Pelvazo.Mdx.Parser.Pars.wi();
+      internal static readonly object Instance = new Pelvazo.Mdx.Parser.Pars.SelectStatementReduction1();
     }
 
     [Serializable]
-    internal sealed class wj : FSharpFunc<IParseState, object>
+    internal sealed class SelectStatementReduction2 : FSharpFunc<IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal wj()
+      internal SelectStatementReduction2()
       {
       }
 
       /// <summary>
       /// The WITH variant: input 1 is the list of definitions, already in source order if it came
-      /// through wk or wm, input 2 is the axis list and input 3 the from clause. wi is the same
+      /// through WithExpressionReduction1 or SelectExpressionReduction2, input 2 is the axis list and input 3 the from clause. SelectStatementReduction1 is the same
       /// without definitions.
       /// </summary>
       public override object Invoke(IParseState parseState) => stmt.NewSelectStatementWith(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<stmt>>(parseState.GetInput(1)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<stmt>>(parseState.GetInput(2)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(3)));
 
-      internal static readonly object dnk = new Pelvazo.Mdx.Parser.Pars.wj();
+      internal static readonly object Instance = new Pelvazo.Mdx.Parser.Pars.SelectStatementReduction2();
     }
 
     [Serializable]
-    internal sealed class wk : FSharpFunc<IParseState, object>
+    internal sealed class WithExpressionReduction1 : FSharpFunc<IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal wk()
+      internal WithExpressionReduction1()
       {
       }
 
@@ -374,14 +374,14 @@ namespace Pelvazo.Mdx.Parser
       /// </summary>
       public override object Invoke(IParseState parseState) => ListModule.Reverse<stmt>(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<stmt>>(parseState.GetInput(2)));
 
-      internal static readonly object dnl = new Pelvazo.Mdx.Parser.Pars.wk();
+      internal static readonly object Instance = new Pelvazo.Mdx.Parser.Pars.WithExpressionReduction1();
     }
 
     [Serializable]
-    internal sealed class wl : FSharpFunc<IParseState, object>
+    internal sealed class SelectExpressionReduction1 : FSharpFunc<IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal wl()
+      internal SelectExpressionReduction1()
       {
       }
 
@@ -391,58 +391,58 @@ namespace Pelvazo.Mdx.Parser
       /// </summary>
       public override object Invoke(IParseState parseState) => FSharpList<stmt>.Empty;
 
-      internal static readonly object dnm = new Pelvazo.Mdx.Parser.Pars.wl();
+      internal static readonly object Instance = new Pelvazo.Mdx.Parser.Pars.SelectExpressionReduction1();
     }
 
     [Serializable]
-    internal sealed class wm : FSharpFunc<IParseState, object>
+    internal sealed class SelectExpressionReduction2 : FSharpFunc<IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal wm()
+      internal SelectExpressionReduction2()
       {
       }
 
       public override object Invoke(IParseState parseState) => ListModule.Reverse<stmt>(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<stmt>>(parseState.GetInput(2)));
 
-      internal static readonly object dnn = new Pelvazo.Mdx.Parser.Pars.wm();
+      internal static readonly object Instance = new Pelvazo.Mdx.Parser.Pars.SelectExpressionReduction2();
     }
 
     [Serializable]
-    internal sealed class wn : FSharpFunc<IParseState, object>
+    internal sealed class FromExpressionReduction1 : FSharpFunc<IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal wn()
+      internal FromExpressionReduction1()
       {
       }
 
       /// <summary>
-      /// Only the subcube at input 2 is present; both optional trailing parts are Null. wo, wp and
-      /// wq fill the second part, the third part, or both, from inputs 3 and 4, and the argument
+      /// Only the subcube at input 2 is present; both optional trailing parts are Null. FromExpressionReduction2, FromExpressionReduction3 and
+      /// FromExpressionReduction4 fill the second part, the third part, or both, from inputs 3 and 4, and the argument
       /// position, not the input index, decides which field each one lands in.
       /// </summary>
       public override object Invoke(IParseState parseState) => stmt.NewFromSubcube(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(2)), stmt.NewNull(null), stmt.NewNull(null));
 
-      internal static readonly object dno = new Pelvazo.Mdx.Parser.Pars.wn();
+      internal static readonly object Instance = new Pelvazo.Mdx.Parser.Pars.FromExpressionReduction1();
     }
 
     [Serializable]
-    internal sealed class wo : FSharpFunc<IParseState, object>
+    internal sealed class FromExpressionReduction2 : FSharpFunc<IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal wo()
+      internal FromExpressionReduction2()
       {
       }
 
       public override object Invoke(IParseState parseState) => stmt.NewFromSubcube(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(2)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(3)), stmt.NewNull(null));
 
-      internal static readonly object dnp = new Pelvazo.Mdx.Parser.Pars.wo();
+      internal static readonly object Instance = new Pelvazo.Mdx.Parser.Pars.FromExpressionReduction2();
     }
 
     [Serializable]
-    internal sealed class wp : FSharpFunc<IParseState, object>
+    internal sealed class FromExpressionReduction3 : FSharpFunc<IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal wp()
+      internal FromExpressionReduction3()
       {
       }
 
@@ -452,40 +452,40 @@ namespace Pelvazo.Mdx.Parser
       /// </summary>
       public override object Invoke(IParseState parseState) => stmt.NewFromSubcube(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(2)), stmt.NewNull(null), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(3)));
 
-      internal static readonly object dnq = new Pelvazo.Mdx.Parser.Pars.wp();
+      internal static readonly object Instance = new Pelvazo.Mdx.Parser.Pars.FromExpressionReduction3();
     }
 
     [Serializable]
-    internal sealed class wq : FSharpFunc<IParseState, object>
+    internal sealed class FromExpressionReduction4 : FSharpFunc<IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal wq()
+      internal FromExpressionReduction4()
       {
       }
 
       public override object Invoke(IParseState parseState) => stmt.NewFromSubcube(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(2)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(3)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(4)));
 
-      internal static readonly object dnr = new Pelvazo.Mdx.Parser.Pars.wq();
+      internal static readonly object Instance = new Pelvazo.Mdx.Parser.Pars.FromExpressionReduction4();
     }
 
     [Serializable]
-    internal sealed class wr : FSharpFunc<IParseState, object>
+    internal sealed class SelectWithClauseListReduction1 : FSharpFunc<IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal wr()
+      internal SelectWithClauseListReduction1()
       {
       }
 
       public override object Invoke(IParseState parseState) => FSharpList<stmt>.Cons(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(1)), FSharpList<stmt>.Empty);
 
-      internal static readonly object dns = new Pelvazo.Mdx.Parser.Pars.wr();
+      internal static readonly object Instance = new Pelvazo.Mdx.Parser.Pars.SelectWithClauseListReduction1();
     }
 
     [Serializable]
-    internal sealed class ws : FSharpFunc<IParseState, object>
+    internal sealed class SelectWithClauseListReduction2 : FSharpFunc<IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal ws()
+      internal SelectWithClauseListReduction2()
       {
       }
 
@@ -495,14 +495,14 @@ namespace Pelvazo.Mdx.Parser
       /// </summary>
       public override object Invoke(IParseState parseState) => FSharpList<stmt>.Cons(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(2)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<stmt>>(parseState.GetInput(1)));
 
-      internal static readonly object dnt = new Pelvazo.Mdx.Parser.Pars.ws();
+      internal static readonly object Instance = new Pelvazo.Mdx.Parser.Pars.SelectWithClauseListReduction2();
     }
 
     [Serializable]
-    internal sealed class wt : FSharpFunc<IParseState, object>
+    internal sealed class SelectWithClauseReduction1 : FSharpFunc<IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal wt()
+      internal SelectWithClauseReduction1()
       {
       }
 
@@ -511,14 +511,14 @@ namespace Pelvazo.Mdx.Parser
       /// </summary>
       public override object Invoke(IParseState parseState) => stmt.NewSelectCellCalculation(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(3)));
 
-      internal static readonly object dnu = new Pelvazo.Mdx.Parser.Pars.wt();
+      internal static readonly object Instance = new Pelvazo.Mdx.Parser.Pars.SelectWithClauseReduction1();
     }
 
     [Serializable]
-    internal sealed class wu : FSharpFunc<IParseState, object>
+    internal sealed class SelectWithClauseReduction2 : FSharpFunc<IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal wu()
+      internal SelectWithClauseReduction2()
       {
       }
 
@@ -527,7 +527,7 @@ namespace Pelvazo.Mdx.Parser
       /// </summary>
       public override object Invoke(IParseState parseState) => stmt.NewWithMember(LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(2)), LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<stmt>(parseState.GetInput(4)), stmt.NewNull(null));
 
-      internal static readonly object dnv = new Pelvazo.Mdx.Parser.Pars.wu();
+      internal static readonly object Instance = new Pelvazo.Mdx.Parser.Pars.SelectWithClauseReduction2();
     }
 
     [Serializable]

@@ -7,9 +7,9 @@ namespace Pelvazo.Mdx.Parser
 {
   public static partial class Pars
   {
-    internal sealed partial class agh : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+    internal sealed partial class FunctionReduction7 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
     {
-      internal static readonly Pars.agh _instance = new Pars.agh();
+      internal static readonly Pars.FunctionReduction7 _instance = new Pars.FunctionReduction7();
     }
     
     /// <summary>

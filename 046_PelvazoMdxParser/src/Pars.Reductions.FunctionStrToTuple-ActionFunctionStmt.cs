@@ -9,7 +9,7 @@ namespace Pelvazo.Mdx.Parser
 {
     public static partial class Pars
     {
-        internal sealed partial class alb : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed partial class FunctionReduction131 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             /// <summary>
             /// Semantic action that builds a string-to-tuple function node from a member list
@@ -32,13 +32,13 @@ namespace Pelvazo.Mdx.Parser
             /// <summary>
             /// The actions hold no state, so one shared instance serves every reduction.
             /// </summary>
-            internal static readonly alb Instance = new alb();
+            internal static readonly FunctionReduction131 Instance = new FunctionReduction131();
         }
         [Serializable]
-        internal sealed class alc : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class FunctionReduction132 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [DebuggerNonUserCode()]
-            internal alc()
+            internal FunctionReduction132()
             {
             }
 
@@ -51,13 +51,13 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewFunction(Ast.stmt.NewFunctionSetToArray(null), ListModule.Reverse<Ast.stmt>(exprs_member));
             }
 
-            internal static readonly alc Instance = new alc();
+            internal static readonly FunctionReduction132 Instance = new FunctionReduction132();
         }
         [Serializable]
-        internal sealed class ald : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class FunctionReduction133 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [DebuggerNonUserCode()]
-            internal ald()
+            internal FunctionReduction133()
             {
             }
 
@@ -69,31 +69,31 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewFunctionNoParamaters(Ast.stmt.NewFunctionThis(null));
             }
 
-            internal static readonly ald Instance = new ald();
+            internal static readonly FunctionReduction133 Instance = new FunctionReduction133();
         }
         [Serializable]
-        internal sealed class ale : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class FunctionReduction134 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [DebuggerNonUserCode()]
-            internal ale()
+            internal FunctionReduction134()
             {
             }
 
             public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
             {
                 string arguments = (string)((string)parseState.GetInput(1));
-                // Leaves written without arguments gives an empty argument list. alf handles the
+                // Leaves written without arguments gives an empty argument list. FunctionReduction135 handles the
                 // form with arguments, and both use the same function kind.
                 return Ast.stmt.NewFunction(Ast.stmt.NewFunctionLeaves(null), FSharpList<Ast.stmt>.Empty);
             }
 
-            internal static readonly ale Instance = new ale();
+            internal static readonly FunctionReduction134 Instance = new FunctionReduction134();
         }
         [Serializable]
-        internal sealed class alf : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class FunctionReduction135 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [DebuggerNonUserCode()]
-            internal alf()
+            internal FunctionReduction135()
             {
             }
 
@@ -104,13 +104,13 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewFunction(Ast.stmt.NewFunctionLeaves(null), ListModule.Reverse<Ast.stmt>(member));
             }
 
-            internal static readonly alf Instance = new alf();
+            internal static readonly FunctionReduction135 Instance = new FunctionReduction135();
         }
         [Serializable]
-        internal sealed class alg : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class FunctionReduction136 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [DebuggerNonUserCode()]
-            internal alg()
+            internal FunctionReduction136()
             {
             }
 
@@ -118,18 +118,18 @@ namespace Pelvazo.Mdx.Parser
             {
                 string arguments = (string)((string)parseState.GetInput(1));
                 FSharpList<Ast.stmt> member = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(3));
-                // The KPI lookups from here through alm differ only in function kind, and each
+                // The KPI lookups from here through FunctionReduction142 differ only in function kind, and each
                 // reverses its member list into source order.
                 return Ast.stmt.NewFunction(Ast.stmt.NewFunctionKPICurrentTimeMember(null), ListModule.Reverse<Ast.stmt>(member));
             }
 
-            internal static readonly alg Instance = new alg();
+            internal static readonly FunctionReduction136 Instance = new FunctionReduction136();
         }
         [Serializable]
-        internal sealed class alh : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class FunctionReduction137 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [DebuggerNonUserCode()]
-            internal alh()
+            internal FunctionReduction137()
             {
             }
 
@@ -140,13 +140,13 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewFunction(Ast.stmt.NewFunctionKPIGoal(null), ListModule.Reverse<Ast.stmt>(member));
             }
 
-            internal static readonly alh Instance = new alh();
+            internal static readonly FunctionReduction137 Instance = new FunctionReduction137();
         }
         [Serializable]
-        internal sealed class ali : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class FunctionReduction138 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [DebuggerNonUserCode()]
-            internal ali()
+            internal FunctionReduction138()
             {
             }
 
@@ -157,13 +157,13 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewFunction(Ast.stmt.NewFunctionKPIStatus(null), ListModule.Reverse<Ast.stmt>(member));
             }
 
-            internal static readonly ali Instance = new ali();
+            internal static readonly FunctionReduction138 Instance = new FunctionReduction138();
         }
         [Serializable]
-        internal sealed class alj : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class FunctionReduction139 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [DebuggerNonUserCode()]
-            internal alj()
+            internal FunctionReduction139()
             {
             }
 
@@ -174,13 +174,13 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewFunction(Ast.stmt.NewFunctionKPITrend(null), ListModule.Reverse<Ast.stmt>(member));
             }
 
-            internal static readonly alj Instance = new alj();
+            internal static readonly FunctionReduction139 Instance = new FunctionReduction139();
         }
         [Serializable]
-        internal sealed class alk : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class FunctionReduction140 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [DebuggerNonUserCode()]
-            internal alk()
+            internal FunctionReduction140()
             {
             }
 
@@ -191,13 +191,13 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewFunction(Ast.stmt.NewFunctionKPIWeight(null), ListModule.Reverse<Ast.stmt>(member));
             }
 
-            internal static readonly alk Instance = new alk();
+            internal static readonly FunctionReduction140 Instance = new FunctionReduction140();
         }
         [Serializable]
-        internal sealed class all : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class FunctionReduction141 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [DebuggerNonUserCode()]
-            internal all()
+            internal FunctionReduction141()
             {
             }
 
@@ -208,13 +208,13 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewFunction(Ast.stmt.NewFunctionKPIValue(null), ListModule.Reverse<Ast.stmt>(member));
             }
 
-            internal static readonly all Instance = new all();
+            internal static readonly FunctionReduction141 Instance = new FunctionReduction141();
         }
         [Serializable]
-        internal sealed class alm : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class FunctionReduction142 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [DebuggerNonUserCode()]
-            internal alm()
+            internal FunctionReduction142()
             {
             }
 
@@ -225,13 +225,13 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewFunction(Ast.stmt.NewFunctionNonEmpty(null), ListModule.Reverse<Ast.stmt>(member));
             }
 
-            internal static readonly alm Instance = new alm();
+            internal static readonly FunctionReduction142 Instance = new FunctionReduction142();
         }
         [Serializable]
-        internal sealed class aln : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class FunctionReduction143 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [DebuggerNonUserCode()]
-            internal aln()
+            internal FunctionReduction143()
             {
             }
 
@@ -243,13 +243,13 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewCustomFunction(arguments, FSharpList<Ast.stmt>.Empty);
             }
 
-            internal static readonly aln Instance = new aln();
+            internal static readonly FunctionReduction143 Instance = new FunctionReduction143();
         }
         [Serializable]
-        internal sealed class alo : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class FunctionReduction144 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [DebuggerNonUserCode()]
-            internal alo()
+            internal FunctionReduction144()
             {
             }
 
@@ -257,17 +257,17 @@ namespace Pelvazo.Mdx.Parser
             {
                 string arguments = (string)((string)parseState.GetInput(1));
                 FSharpList<Ast.stmt> exprs_member = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(3));
-                // Same custom function node as aln, with the arguments reversed into source order.
+                // Same custom function node as FunctionReduction143, with the arguments reversed into source order.
                 return Ast.stmt.NewCustomFunction(arguments, ListModule.Reverse<Ast.stmt>(exprs_member));
             }
 
-            internal static readonly alo Instance = new alo();
+            internal static readonly FunctionReduction144 Instance = new FunctionReduction144();
         }
         [Serializable]
-        internal sealed class alp : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class FunctionReduction145 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [DebuggerNonUserCode()]
-            internal alp()
+            internal FunctionReduction145()
             {
             }
 
@@ -275,19 +275,19 @@ namespace Pelvazo.Mdx.Parser
             {
                 string arguments = (string)((string)parseState.GetInput(1));
                 // Positions 1 to 3 supply the three strings of the script-language call in order.
-                // alq builds an identical node for its own production.
+                // FunctionReduction146 builds an identical node for its own production.
                 string values = (string)((string)parseState.GetInput(2));
                 string id = (string)((string)parseState.GetInput(3));
                 return Ast.stmt.NewVbaFunction(arguments, values, id, FSharpList<Ast.stmt>.Empty);
             }
 
-            internal static readonly alp Instance = new alp();
+            internal static readonly FunctionReduction145 Instance = new FunctionReduction145();
         }
         [Serializable]
-        internal sealed class alq : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class FunctionReduction146 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [DebuggerNonUserCode()]
-            internal alq()
+            internal FunctionReduction146()
             {
             }
 
@@ -299,13 +299,13 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewVbaFunction(arguments, values, id, FSharpList<Ast.stmt>.Empty);
             }
 
-            internal static readonly alq Instance = new alq();
+            internal static readonly FunctionReduction146 Instance = new FunctionReduction146();
         }
         [Serializable]
-        internal sealed class alr : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class FunctionReduction147 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [DebuggerNonUserCode()]
-            internal alr()
+            internal FunctionReduction147()
             {
             }
 
@@ -315,18 +315,18 @@ namespace Pelvazo.Mdx.Parser
                 string values = (string)((string)parseState.GetInput(2));
                 string id = (string)((string)parseState.GetInput(3));
                 // Position 5 holds the trailing call list, still newest-first, so it is reversed
-                // before it is stored. als builds the same node.
+                // before it is stored. FunctionReduction148 builds the same node.
                 FSharpList<Ast.stmt> additionalFunc = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(5));
                 return Ast.stmt.NewVbaFunction(arguments, values, id, ListModule.Reverse<Ast.stmt>(additionalFunc));
             }
 
-            internal static readonly alr Instance = new alr();
+            internal static readonly FunctionReduction147 Instance = new FunctionReduction147();
         }
         [Serializable]
-        internal sealed class als : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class FunctionReduction148 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [DebuggerNonUserCode()]
-            internal als()
+            internal FunctionReduction148()
             {
             }
 
@@ -339,13 +339,13 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewVbaFunction(arguments, values, id, ListModule.Reverse<Ast.stmt>(additionalFunc));
             }
 
-            internal static readonly als Instance = new als();
+            internal static readonly FunctionReduction148 Instance = new FunctionReduction148();
         }
         [Serializable]
-        internal sealed class alt : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class AxisFunctionListReduction1 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [DebuggerNonUserCode()]
-            internal alt()
+            internal AxisFunctionListReduction1()
             {
             }
 
@@ -357,13 +357,13 @@ namespace Pelvazo.Mdx.Parser
                 return FSharpList<Ast.stmt>.Cons(member, FSharpList<Ast.stmt>.Empty);
             }
 
-            internal static readonly alt Instance = new alt();
+            internal static readonly AxisFunctionListReduction1 Instance = new AxisFunctionListReduction1();
         }
         [Serializable]
-        internal sealed class alu : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class AxisFunctionListReduction2 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [DebuggerNonUserCode()]
-            internal alu()
+            internal AxisFunctionListReduction2()
             {
             }
 
@@ -379,13 +379,13 @@ namespace Pelvazo.Mdx.Parser
                 return FSharpList<Ast.stmt>.Cons(member, exprs);
             }
 
-            internal static readonly alu Instance = new alu();
+            internal static readonly AxisFunctionListReduction2 Instance = new AxisFunctionListReduction2();
         }
         [Serializable]
-        internal sealed class alv : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class ActionFunctionStmtReduction1 : FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [DebuggerNonUserCode()]
-            internal alv()
+            internal ActionFunctionStmtReduction1()
             {
             }
 
@@ -397,7 +397,7 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewParenthesis(expr);
             }
 
-            internal static readonly alv Instance = new alv();
+            internal static readonly ActionFunctionStmtReduction1 Instance = new ActionFunctionStmtReduction1();
         }
         [Serializable]
         internal sealed class alw : FSharpFunc<token, int>

@@ -15,13 +15,13 @@ namespace Pelvazo.Mdx.Parser
 		/// boxed as object, as the parser tables expect.
 		/// </summary>
 		[Serializable]
-		internal sealed class ajv : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
+		internal sealed class FunctionReduction99 : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
 		{
 			/// <summary>
 			/// Marking the constructor as non-user code keeps the debugger from stepping into it.
 			/// </summary>
 			[DebuggerNonUserCode]
-			internal ajv()
+			internal FunctionReduction99()
 			{
 			}
 
@@ -43,7 +43,7 @@ namespace Pelvazo.Mdx.Parser
 			/// This is the shared instance the parser tables refer to. The class keeps no state, so
 			/// one instance serves every parse.
 			/// </summary>
-			internal static readonly ajv eav = new ajv();
+			internal static readonly FunctionReduction99 Instance = new FunctionReduction99();
 		}
 
 		/// <summary>
@@ -51,10 +51,10 @@ namespace Pelvazo.Mdx.Parser
 		/// comes from input 5 and is added as an extra argument.
 		/// </summary>
 		[Serializable]
-		internal sealed class ajw : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
+		internal sealed class FunctionReduction100 : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
 		{
 			[DebuggerNonUserCode]
-			internal ajw()
+			internal FunctionReduction100()
 			{
 			}
 
@@ -72,14 +72,14 @@ namespace Pelvazo.Mdx.Parser
 				return stmt.NewFunction(stmt.NewFunctionStrToValue(null), ListModule.Reverse<stmt>(FSharpList<stmt>.Cons(stmt.NewAttributeElement(str2), list)));
 			}
 
-			internal static readonly ajw eaw = new ajw();
+			internal static readonly FunctionReduction100 Instance = new FunctionReduction100();
 		}
 
 		[Serializable]
-		internal sealed class ajx : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
+		internal sealed class FunctionReduction101 : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
 		{
 			[DebuggerNonUserCode]
-			internal ajx()
+			internal FunctionReduction101()
 			{
 			}
 
@@ -91,14 +91,14 @@ namespace Pelvazo.Mdx.Parser
 				return stmt.NewFunction(stmt.NewFunctionSum(null), ListModule.Reverse<stmt>(list));
 			}
 
-			internal static readonly ajx eax = new ajx();
+			internal static readonly FunctionReduction101 Instance = new FunctionReduction101();
 		}
 
 		[Serializable]
-		internal sealed class ajy : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
+		internal sealed class FunctionReduction102 : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
 		{
 			[DebuggerNonUserCode]
-			internal ajy()
+			internal FunctionReduction102()
 			{
 			}
 
@@ -110,14 +110,14 @@ namespace Pelvazo.Mdx.Parser
 				return stmt.NewFunction(stmt.NewFunctionVar(null), ListModule.Reverse<stmt>(list));
 			}
 
-			internal static readonly ajy eay = new ajy();
+			internal static readonly FunctionReduction102 Instance = new FunctionReduction102();
 		}
 
 		[Serializable]
-		internal sealed class ajz : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
+		internal sealed class FunctionReduction103 : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
 		{
 			[DebuggerNonUserCode]
-			internal ajz()
+			internal FunctionReduction103()
 			{
 			}
 
@@ -129,14 +129,14 @@ namespace Pelvazo.Mdx.Parser
 				return stmt.NewFunction(stmt.NewFunctionVarP(null), ListModule.Reverse<stmt>(list));
 			}
 
-			internal static readonly ajz eaz = new ajz();
+			internal static readonly FunctionReduction103 Instance = new FunctionReduction103();
 		}
 
 		[Serializable]
-		internal sealed class aka : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
+		internal sealed class FunctionReduction104 : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
 		{
 			[DebuggerNonUserCode]
-			internal aka()
+			internal FunctionReduction104()
 			{
 			}
 
@@ -148,18 +148,18 @@ namespace Pelvazo.Mdx.Parser
 				return stmt.NewFunction(stmt.NewFunctionAncestor(null), ListModule.Reverse<stmt>(list));
 			}
 
-			internal static readonly aka eba = new aka();
+			internal static readonly FunctionReduction104 Instance = new FunctionReduction104();
 		}
 
 		/// <summary>
-		/// This rule action is for ClosingPeriod written without arguments. The akc action handles
+		/// This rule action is for ClosingPeriod written without arguments. The FunctionReduction106 action handles
 		/// the form with arguments.
 		/// </summary>
 		[Serializable]
-		internal sealed class akb : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
+		internal sealed class FunctionReduction105 : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
 		{
 			[DebuggerNonUserCode]
-			internal akb()
+			internal FunctionReduction105()
 			{
 			}
 
@@ -172,7 +172,7 @@ namespace Pelvazo.Mdx.Parser
 				return stmt.NewFunction(stmt.NewFunctionClosingPeriod(null), FSharpList<stmt>.Empty);
 			}
 
-			internal static readonly akb ebb = new akb();
+			internal static readonly FunctionReduction105 Instance = new FunctionReduction105();
 		}
 
 		/// <summary>
@@ -180,10 +180,10 @@ namespace Pelvazo.Mdx.Parser
 		/// Reverse.
 		/// </summary>
 		[Serializable]
-		internal sealed class akc : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
+		internal sealed class FunctionReduction106 : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
 		{
 			[DebuggerNonUserCode]
-			internal akc()
+			internal FunctionReduction106()
 			{
 			}
 
@@ -194,14 +194,14 @@ namespace Pelvazo.Mdx.Parser
 				return stmt.NewFunction(stmt.NewFunctionClosingPeriod(null), ListModule.Reverse<stmt>(list));
 			}
 
-			internal static readonly akc ebc = new akc();
+			internal static readonly FunctionReduction106 Instance = new FunctionReduction106();
 		}
 
 		[Serializable]
-		internal sealed class akd : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
+		internal sealed class FunctionReduction107 : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
 		{
 			[DebuggerNonUserCode]
-			internal akd()
+			internal FunctionReduction107()
 			{
 			}
 
@@ -213,14 +213,14 @@ namespace Pelvazo.Mdx.Parser
 				return stmt.NewFunction(stmt.NewFunctionCousin(null), ListModule.Reverse<stmt>(list));
 			}
 
-			internal static readonly akd ebd = new akd();
+			internal static readonly FunctionReduction107 Instance = new FunctionReduction107();
 		}
 
 		[Serializable]
-		internal sealed class ake : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
+		internal sealed class FunctionReduction108 : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
 		{
 			[DebuggerNonUserCode]
-			internal ake()
+			internal FunctionReduction108()
 			{
 			}
 
@@ -232,14 +232,14 @@ namespace Pelvazo.Mdx.Parser
 				return stmt.NewFunction(stmt.NewFunctionLinkMember(null), ListModule.Reverse<stmt>(list));
 			}
 
-			internal static readonly ake ebe = new ake();
+			internal static readonly FunctionReduction108 Instance = new FunctionReduction108();
 		}
 
 		[Serializable]
-		internal sealed class akf : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
+		internal sealed class FunctionReduction109 : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
 		{
 			[DebuggerNonUserCode]
-			internal akf()
+			internal FunctionReduction109()
 			{
 			}
 
@@ -251,18 +251,18 @@ namespace Pelvazo.Mdx.Parser
 				return stmt.NewFunction(stmt.NewFunctionMembers(null), ListModule.Reverse<stmt>(list));
 			}
 
-			internal static readonly akf ebf = new akf();
+			internal static readonly FunctionReduction109 Instance = new FunctionReduction109();
 		}
 
 		/// <summary>
-		/// This rule action is for OpeningPeriod without arguments. The akh action covers the form
+		/// This rule action is for OpeningPeriod without arguments. The FunctionReduction111 action covers the form
 		/// with arguments.
 		/// </summary>
 		[Serializable]
-		internal sealed class akg : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
+		internal sealed class FunctionReduction110 : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
 		{
 			[DebuggerNonUserCode]
-			internal akg()
+			internal FunctionReduction110()
 			{
 			}
 
@@ -272,14 +272,14 @@ namespace Pelvazo.Mdx.Parser
 				return stmt.NewFunction(stmt.NewFunctionOpeningPeriod(null), FSharpList<stmt>.Empty);
 			}
 
-			internal static readonly akg ebg = new akg();
+			internal static readonly FunctionReduction110 Instance = new FunctionReduction110();
 		}
 
 		[Serializable]
-		internal sealed class akh : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
+		internal sealed class FunctionReduction111 : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
 		{
 			[DebuggerNonUserCode]
-			internal akh()
+			internal FunctionReduction111()
 			{
 			}
 
@@ -290,18 +290,18 @@ namespace Pelvazo.Mdx.Parser
 				return stmt.NewFunction(stmt.NewFunctionOpeningPeriod(null), ListModule.Reverse<stmt>(list));
 			}
 
-			internal static readonly akh ebh = new akh();
+			internal static readonly FunctionReduction111 Instance = new FunctionReduction111();
 		}
 
 		/// <summary>
-		/// This rule action is for ParallelPeriod without arguments. The akj action covers the form
+		/// This rule action is for ParallelPeriod without arguments. The FunctionReduction113 action covers the form
 		/// with arguments.
 		/// </summary>
 		[Serializable]
-		internal sealed class aki : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
+		internal sealed class FunctionReduction112 : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
 		{
 			[DebuggerNonUserCode]
-			internal aki()
+			internal FunctionReduction112()
 			{
 			}
 
@@ -311,14 +311,14 @@ namespace Pelvazo.Mdx.Parser
 				return stmt.NewFunction(stmt.NewFunctionParallelPeriod(null), FSharpList<stmt>.Empty);
 			}
 
-			internal static readonly aki ebi = new aki();
+			internal static readonly FunctionReduction112 Instance = new FunctionReduction112();
 		}
 
 		[Serializable]
-		internal sealed class akj : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
+		internal sealed class FunctionReduction113 : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
 		{
 			[DebuggerNonUserCode]
-			internal akj()
+			internal FunctionReduction113()
 			{
 			}
 
@@ -329,14 +329,14 @@ namespace Pelvazo.Mdx.Parser
 				return stmt.NewFunction(stmt.NewFunctionParallelPeriod(null), ListModule.Reverse<stmt>(list));
 			}
 
-			internal static readonly akj ebj = new akj();
+			internal static readonly FunctionReduction113 Instance = new FunctionReduction113();
 		}
 
 		[Serializable]
-		internal sealed class akk : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
+		internal sealed class FunctionReduction114 : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
 		{
 			[DebuggerNonUserCode]
-			internal akk()
+			internal FunctionReduction114()
 			{
 			}
 
@@ -348,18 +348,18 @@ namespace Pelvazo.Mdx.Parser
 				return stmt.NewFunction(stmt.NewFunctionStrToMember(null), ListModule.Reverse<stmt>(list));
 			}
 
-			internal static readonly akk ebk = new akk();
+			internal static readonly FunctionReduction114 Instance = new FunctionReduction114();
 		}
 
 		/// <summary>
 		/// This rule action is for StrToMember with a trailing name appended as the last argument.
-		/// The akk action covers the form without the name.
+		/// The FunctionReduction114 action covers the form without the name.
 		/// </summary>
 		[Serializable]
-		internal sealed class akl : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
+		internal sealed class FunctionReduction115 : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
 		{
 			[DebuggerNonUserCode]
-			internal akl()
+			internal FunctionReduction115()
 			{
 			}
 
@@ -375,14 +375,14 @@ namespace Pelvazo.Mdx.Parser
 				return stmt.NewFunction(stmt.NewFunctionStrToMember(null), ListModule.Reverse<stmt>(FSharpList<stmt>.Cons(stmt.NewAttributeElement(str2), list)));
 			}
 
-			internal static readonly akl ebl = new akl();
+			internal static readonly FunctionReduction115 Instance = new FunctionReduction115();
 		}
 
 		[Serializable]
-		internal sealed class akm : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
+		internal sealed class FunctionReduction116 : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
 		{
 			[DebuggerNonUserCode]
-			internal akm()
+			internal FunctionReduction116()
 			{
 			}
 
@@ -394,14 +394,14 @@ namespace Pelvazo.Mdx.Parser
 				return stmt.NewFunction(stmt.NewFunctionValidMeasure(null), ListModule.Reverse<stmt>(list));
 			}
 
-			internal static readonly akm ebm = new akm();
+			internal static readonly FunctionReduction116 Instance = new FunctionReduction116();
 		}
 
 		[Serializable]
-		internal sealed class akn : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
+		internal sealed class FunctionReduction117 : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
 		{
 			[DebuggerNonUserCode]
-			internal akn()
+			internal FunctionReduction117()
 			{
 			}
 
@@ -413,14 +413,14 @@ namespace Pelvazo.Mdx.Parser
 				return stmt.NewFunction(stmt.NewFunctionMemberToStr(null), ListModule.Reverse<stmt>(list));
 			}
 
-			internal static readonly akn ebn = new akn();
+			internal static readonly FunctionReduction117 Instance = new FunctionReduction117();
 		}
 
 		[Serializable]
-		internal sealed class ako : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
+		internal sealed class FunctionReduction118 : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
 		{
 			[DebuggerNonUserCode]
-			internal ako()
+			internal FunctionReduction118()
 			{
 			}
 
@@ -432,14 +432,14 @@ namespace Pelvazo.Mdx.Parser
 				return stmt.NewFunction(stmt.NewFunctionStrToSet(null), ListModule.Reverse<stmt>(list));
 			}
 
-			internal static readonly ako ebo = new ako();
+			internal static readonly FunctionReduction118 Instance = new FunctionReduction118();
 		}
 
 		[Serializable]
-		internal sealed class akp : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
+		internal sealed class FunctionReduction119 : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
 		{
 			[DebuggerNonUserCode]
-			internal akp()
+			internal FunctionReduction119()
 			{
 			}
 
@@ -451,19 +451,19 @@ namespace Pelvazo.Mdx.Parser
 				return stmt.NewFunction(stmt.NewFunctionTupleToStr(null), ListModule.Reverse<stmt>(list));
 			}
 
-			internal static readonly akp ebp = new akp();
+			internal static readonly FunctionReduction119 Instance = new FunctionReduction119();
 		}
 
 		/// <summary>
 		/// This rule action is for UserName written with no parentheses at all. It builds a
 		/// FunctionNoParamaters node, which is a different node kind from the empty-argument
-		/// Function that akr builds. Code that walks the tree must handle both.
+		/// Function that FunctionReduction121 builds. Code that walks the tree must handle both.
 		/// </summary>
 		[Serializable]
-		internal sealed class akq : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
+		internal sealed class FunctionReduction120 : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
 		{
 			[DebuggerNonUserCode]
-			internal akq()
+			internal FunctionReduction120()
 			{
 			}
 
@@ -475,7 +475,7 @@ namespace Pelvazo.Mdx.Parser
 				return stmt.NewFunctionNoParamaters(stmt.NewFunctionUserName(null));
 			}
 
-			internal static readonly akq ebq = new akq();
+			internal static readonly FunctionReduction120 Instance = new FunctionReduction120();
 		}
 
 		/// <summary>
@@ -483,10 +483,10 @@ namespace Pelvazo.Mdx.Parser
 		/// node whose argument list is empty.
 		/// </summary>
 		[Serializable]
-		internal sealed class akr : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
+		internal sealed class FunctionReduction121 : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
 		{
 			[DebuggerNonUserCode]
-			internal akr()
+			internal FunctionReduction121()
 			{
 			}
 
@@ -496,14 +496,14 @@ namespace Pelvazo.Mdx.Parser
 				return stmt.NewFunction(stmt.NewFunctionUserName(null), FSharpList<stmt>.Empty);
 			}
 
-			internal static readonly akr ebr = new akr();
+			internal static readonly FunctionReduction121 Instance = new FunctionReduction121();
 		}
 
 		[Serializable]
-		internal sealed class aks : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
+		internal sealed class FunctionReduction122 : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
 		{
 			[DebuggerNonUserCode]
-			internal aks()
+			internal FunctionReduction122()
 			{
 			}
 
@@ -516,14 +516,14 @@ namespace Pelvazo.Mdx.Parser
 				return stmt.NewFunction(stmt.NewFunctionIsAncestor(null), ListModule.Reverse<stmt>(list));
 			}
 
-			internal static readonly aks ebs = new aks();
+			internal static readonly FunctionReduction122 Instance = new FunctionReduction122();
 		}
 
 		[Serializable]
-		internal sealed class akt : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
+		internal sealed class FunctionReduction123 : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
 		{
 			[DebuggerNonUserCode]
-			internal akt()
+			internal FunctionReduction123()
 			{
 			}
 
@@ -535,14 +535,14 @@ namespace Pelvazo.Mdx.Parser
 				return stmt.NewFunction(stmt.NewFunctionIsEmpty(null), ListModule.Reverse<stmt>(list));
 			}
 
-			internal static readonly akt ebt = new akt();
+			internal static readonly FunctionReduction123 Instance = new FunctionReduction123();
 		}
 
 		[Serializable]
-		internal sealed class aku : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
+		internal sealed class FunctionReduction124 : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
 		{
 			[DebuggerNonUserCode]
-			internal aku()
+			internal FunctionReduction124()
 			{
 			}
 
@@ -554,14 +554,14 @@ namespace Pelvazo.Mdx.Parser
 				return stmt.NewFunction(stmt.NewFunctionIsGeneration(null), ListModule.Reverse<stmt>(list));
 			}
 
-			internal static readonly aku ebu = new aku();
+			internal static readonly FunctionReduction124 Instance = new FunctionReduction124();
 		}
 
 		[Serializable]
-		internal sealed class akv : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
+		internal sealed class FunctionReduction125 : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
 		{
 			[DebuggerNonUserCode]
-			internal akv()
+			internal FunctionReduction125()
 			{
 			}
 
@@ -573,14 +573,14 @@ namespace Pelvazo.Mdx.Parser
 				return stmt.NewFunction(stmt.NewFunctionIsLeaf(null), ListModule.Reverse<stmt>(list));
 			}
 
-			internal static readonly akv ebv = new akv();
+			internal static readonly FunctionReduction125 Instance = new FunctionReduction125();
 		}
 
 		[Serializable]
-		internal sealed class akw : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
+		internal sealed class FunctionReduction126 : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
 		{
 			[DebuggerNonUserCode]
-			internal akw()
+			internal FunctionReduction126()
 			{
 			}
 
@@ -592,14 +592,14 @@ namespace Pelvazo.Mdx.Parser
 				return stmt.NewFunction(stmt.NewFunctionIsSibling(null), ListModule.Reverse<stmt>(list));
 			}
 
-			internal static readonly akw ebw = new akw();
+			internal static readonly FunctionReduction126 Instance = new FunctionReduction126();
 		}
 
 		[Serializable]
-		internal sealed class akx : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
+		internal sealed class FunctionReduction127 : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
 		{
 			[DebuggerNonUserCode]
-			internal akx()
+			internal FunctionReduction127()
 			{
 			}
 
@@ -611,18 +611,18 @@ namespace Pelvazo.Mdx.Parser
 				return stmt.NewFunction(stmt.NewFunctionDimensions(null), ListModule.Reverse<stmt>(list));
 			}
 
-			internal static readonly akx ebx = new akx();
+			internal static readonly FunctionReduction127 Instance = new FunctionReduction127();
 		}
 
 		/// <summary>
-		/// This rule action is for Root without arguments. The akz action covers the form with
+		/// This rule action is for Root without arguments. The FunctionReduction129 action covers the form with
 		/// arguments.
 		/// </summary>
 		[Serializable]
-		internal sealed class aky : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
+		internal sealed class FunctionReduction128 : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
 		{
 			[DebuggerNonUserCode]
-			internal aky()
+			internal FunctionReduction128()
 			{
 			}
 
@@ -632,14 +632,14 @@ namespace Pelvazo.Mdx.Parser
 				return stmt.NewFunction(stmt.NewFunctionRoot(null), FSharpList<stmt>.Empty);
 			}
 
-			internal static readonly aky eby = new aky();
+			internal static readonly FunctionReduction128 Instance = new FunctionReduction128();
 		}
 
 		[Serializable]
-		internal sealed class akz : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
+		internal sealed class FunctionReduction129 : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
 		{
 			[DebuggerNonUserCode]
-			internal akz()
+			internal FunctionReduction129()
 			{
 			}
 
@@ -650,14 +650,14 @@ namespace Pelvazo.Mdx.Parser
 				return stmt.NewFunction(stmt.NewFunctionRoot(null), ListModule.Reverse<stmt>(list));
 			}
 
-			internal static readonly akz ebz = new akz();
+			internal static readonly FunctionReduction129 Instance = new FunctionReduction129();
 		}
 
 		[Serializable]
-		internal sealed class ala : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
+		internal sealed class FunctionReduction130 : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
 		{
 			[DebuggerNonUserCode]
-			internal ala()
+			internal FunctionReduction130()
 			{
 			}
 
@@ -669,14 +669,14 @@ namespace Pelvazo.Mdx.Parser
 				return stmt.NewFunction(stmt.NewFunctionStrToTuple(null), ListModule.Reverse<stmt>(list));
 			}
 
-			internal static readonly ala eca = new ala();
+			internal static readonly FunctionReduction130 Instance = new FunctionReduction130();
 		}
 
 		[Serializable]
-		internal sealed partial class alb : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
+		internal sealed partial class FunctionReduction131 : Microsoft.FSharp.Core.FSharpFunc<IParseState, object>
 		{
 			[DebuggerNonUserCode]
-			internal alb()
+			internal FunctionReduction131()
 			{
 			}
 		}

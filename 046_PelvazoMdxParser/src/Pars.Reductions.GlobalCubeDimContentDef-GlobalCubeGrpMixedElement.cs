@@ -9,7 +9,7 @@ namespace Pelvazo.Mdx.Parser
     {
         #region Parser specification
 
-        internal sealed partial class oo : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+        internal sealed partial class GlobalCubeDimContentDefReduction1 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
         {
             /// <summary>
             /// Rule with only the first part present. The list at position 2 is reversed into
@@ -32,14 +32,14 @@ namespace Pelvazo.Mdx.Parser
             /// The action holds no state, so this one shared instance serves every reduction of the
             /// rule.
             /// </summary>
-            internal static readonly global::Pelvazo.Mdx.Parser.Pars.oo dfq = new global::Pelvazo.Mdx.Parser.Pars.oo();
+            internal static readonly global::Pelvazo.Mdx.Parser.Pars.GlobalCubeDimContentDefReduction1 Instance = new global::Pelvazo.Mdx.Parser.Pars.GlobalCubeDimContentDefReduction1();
         }
 
         [Serializable]
-        internal sealed class op : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+        internal sealed class GlobalCubeDimContentDefReduction2 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
         {
             [global::System.Diagnostics.DebuggerNonUserCode]
-            internal op()
+            internal GlobalCubeDimContentDefReduction2()
             {
             }
 
@@ -55,14 +55,14 @@ namespace Pelvazo.Mdx.Parser
                     global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull((Unit)null), global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull((Unit)null), fourth);
             }
 
-            internal static readonly global::Pelvazo.Mdx.Parser.Pars.op dfr = new global::Pelvazo.Mdx.Parser.Pars.op();
+            internal static readonly global::Pelvazo.Mdx.Parser.Pars.GlobalCubeDimContentDefReduction2 Instance = new global::Pelvazo.Mdx.Parser.Pars.GlobalCubeDimContentDefReduction2();
         }
 
         [Serializable]
-        internal sealed class oq : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+        internal sealed class GlobalCubeDimContentDefReduction3 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
         {
             [global::System.Diagnostics.DebuggerNonUserCode]
-            internal oq()
+            internal GlobalCubeDimContentDefReduction3()
             {
             }
 
@@ -78,14 +78,14 @@ namespace Pelvazo.Mdx.Parser
                     global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull((Unit)null), global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(ListModule.Reverse(third)), global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull((Unit)null));
             }
 
-            internal static readonly global::Pelvazo.Mdx.Parser.Pars.oq dfs = new global::Pelvazo.Mdx.Parser.Pars.oq();
+            internal static readonly global::Pelvazo.Mdx.Parser.Pars.GlobalCubeDimContentDefReduction3 Instance = new global::Pelvazo.Mdx.Parser.Pars.GlobalCubeDimContentDefReduction3();
         }
 
         [Serializable]
-        internal sealed class os : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+        internal sealed class GlobalCubeDimContentDefReduction4 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
         {
             [global::System.Diagnostics.DebuggerNonUserCode]
-            internal os()
+            internal GlobalCubeDimContentDefReduction4()
             {
             }
 
@@ -102,14 +102,14 @@ namespace Pelvazo.Mdx.Parser
                     global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull((Unit)null), global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(ListModule.Reverse(third)), fourth);
             }
 
-            internal static readonly global::Pelvazo.Mdx.Parser.Pars.os dft = new global::Pelvazo.Mdx.Parser.Pars.os();
+            internal static readonly global::Pelvazo.Mdx.Parser.Pars.GlobalCubeDimContentDefReduction4 Instance = new global::Pelvazo.Mdx.Parser.Pars.GlobalCubeDimContentDefReduction4();
         }
 
         [Serializable]
-        internal sealed class ot : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+        internal sealed class GlobalCubeDimContentDefReduction5 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
         {
             [global::System.Diagnostics.DebuggerNonUserCode]
-            internal ot()
+            internal GlobalCubeDimContentDefReduction5()
             {
             }
 
@@ -125,14 +125,14 @@ namespace Pelvazo.Mdx.Parser
                     global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(ListModule.Reverse(second)), global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull((Unit)null), global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull((Unit)null));
             }
 
-            internal static readonly global::Pelvazo.Mdx.Parser.Pars.ot dfu = new global::Pelvazo.Mdx.Parser.Pars.ot();
+            internal static readonly global::Pelvazo.Mdx.Parser.Pars.GlobalCubeDimContentDefReduction5 Instance = new global::Pelvazo.Mdx.Parser.Pars.GlobalCubeDimContentDefReduction5();
         }
 
         [Serializable]
-        internal sealed class ou : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+        internal sealed class GlobalCubeDimContentDefReduction6 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
         {
             [global::System.Diagnostics.DebuggerNonUserCode]
-            internal ou()
+            internal GlobalCubeDimContentDefReduction6()
             {
             }
 
@@ -148,14 +148,14 @@ namespace Pelvazo.Mdx.Parser
                     global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(ListModule.Reverse(second)), global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull((Unit)null), fourth);
             }
 
-            internal static readonly global::Pelvazo.Mdx.Parser.Pars.ou dfv = new global::Pelvazo.Mdx.Parser.Pars.ou();
+            internal static readonly global::Pelvazo.Mdx.Parser.Pars.GlobalCubeDimContentDefReduction6 Instance = new global::Pelvazo.Mdx.Parser.Pars.GlobalCubeDimContentDefReduction6();
         }
 
         [Serializable]
-        internal sealed class ov : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+        internal sealed class GlobalCubeDimContentDefReduction7 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
         {
             [global::System.Diagnostics.DebuggerNonUserCode]
-            internal ov()
+            internal GlobalCubeDimContentDefReduction7()
             {
             }
 
@@ -172,14 +172,14 @@ namespace Pelvazo.Mdx.Parser
                     global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(ListModule.Reverse(second)), global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(ListModule.Reverse(third)), global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull((Unit)null));
             }
 
-            internal static readonly global::Pelvazo.Mdx.Parser.Pars.ov dfw = new global::Pelvazo.Mdx.Parser.Pars.ov();
+            internal static readonly global::Pelvazo.Mdx.Parser.Pars.GlobalCubeDimContentDefReduction7 Instance = new global::Pelvazo.Mdx.Parser.Pars.GlobalCubeDimContentDefReduction7();
         }
 
         [Serializable]
-        internal sealed class ow : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+        internal sealed class GlobalCubeDimContentDefReduction8 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
         {
             [global::System.Diagnostics.DebuggerNonUserCode]
-            internal ow()
+            internal GlobalCubeDimContentDefReduction8()
             {
             }
 
@@ -196,14 +196,14 @@ namespace Pelvazo.Mdx.Parser
                     global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(ListModule.Reverse(second)), global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(ListModule.Reverse(third)), fourth);
             }
 
-            internal static readonly global::Pelvazo.Mdx.Parser.Pars.ow dfx = new global::Pelvazo.Mdx.Parser.Pars.ow();
+            internal static readonly global::Pelvazo.Mdx.Parser.Pars.GlobalCubeDimContentDefReduction8 Instance = new global::Pelvazo.Mdx.Parser.Pars.GlobalCubeDimContentDefReduction8();
         }
 
         [Serializable]
-        internal sealed class ox : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+        internal sealed class GlobalCubeLevelListReduction1 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
         {
             [global::System.Diagnostics.DebuggerNonUserCode]
-            internal ox()
+            internal GlobalCubeLevelListReduction1()
             {
             }
 
@@ -218,14 +218,14 @@ namespace Pelvazo.Mdx.Parser
                 return FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(item, FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Empty);
             }
 
-            internal static readonly global::Pelvazo.Mdx.Parser.Pars.ox dfy = new global::Pelvazo.Mdx.Parser.Pars.ox();
+            internal static readonly global::Pelvazo.Mdx.Parser.Pars.GlobalCubeLevelListReduction1 Instance = new global::Pelvazo.Mdx.Parser.Pars.GlobalCubeLevelListReduction1();
         }
 
         [Serializable]
-        internal sealed class oy : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+        internal sealed class GlobalCubeLevelListReduction2 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
         {
             [global::System.Diagnostics.DebuggerNonUserCode]
-            internal oy()
+            internal GlobalCubeLevelListReduction2()
             {
             }
 
@@ -241,14 +241,14 @@ namespace Pelvazo.Mdx.Parser
                 return FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(item, items);
             }
 
-            internal static readonly global::Pelvazo.Mdx.Parser.Pars.oy dfz = new global::Pelvazo.Mdx.Parser.Pars.oy();
+            internal static readonly global::Pelvazo.Mdx.Parser.Pars.GlobalCubeLevelListReduction2 Instance = new global::Pelvazo.Mdx.Parser.Pars.GlobalCubeLevelListReduction2();
         }
 
         [Serializable]
-        internal sealed class oz : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+        internal sealed class GlobalCubeLevelDefReduction1 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
         {
             [global::System.Diagnostics.DebuggerNonUserCode]
-            internal oz()
+            internal GlobalCubeLevelDefReduction1()
             {
             }
 
@@ -263,14 +263,14 @@ namespace Pelvazo.Mdx.Parser
                     global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull((Unit)null), global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull((Unit)null));
             }
 
-            internal static readonly global::Pelvazo.Mdx.Parser.Pars.oz dga = new global::Pelvazo.Mdx.Parser.Pars.oz();
+            internal static readonly global::Pelvazo.Mdx.Parser.Pars.GlobalCubeLevelDefReduction1 Instance = new global::Pelvazo.Mdx.Parser.Pars.GlobalCubeLevelDefReduction1();
         }
 
         [Serializable]
-        internal sealed class pa : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+        internal sealed class GlobalCubeLevelDefReduction2 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
         {
             [global::System.Diagnostics.DebuggerNonUserCode]
-            internal pa()
+            internal GlobalCubeLevelDefReduction2()
             {
             }
 
@@ -285,14 +285,14 @@ namespace Pelvazo.Mdx.Parser
                     global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull((Unit)null), fourth);
             }
 
-            internal static readonly global::Pelvazo.Mdx.Parser.Pars.pa dgb = new global::Pelvazo.Mdx.Parser.Pars.pa();
+            internal static readonly global::Pelvazo.Mdx.Parser.Pars.GlobalCubeLevelDefReduction2 Instance = new global::Pelvazo.Mdx.Parser.Pars.GlobalCubeLevelDefReduction2();
         }
 
         [Serializable]
-        internal sealed class pb : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+        internal sealed class GlobalCubeLevelDefReduction3 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
         {
             [global::System.Diagnostics.DebuggerNonUserCode]
-            internal pb()
+            internal GlobalCubeLevelDefReduction3()
             {
             }
 
@@ -307,14 +307,14 @@ namespace Pelvazo.Mdx.Parser
                     third, global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull((Unit)null));
             }
 
-            internal static readonly global::Pelvazo.Mdx.Parser.Pars.pb dgc = new global::Pelvazo.Mdx.Parser.Pars.pb();
+            internal static readonly global::Pelvazo.Mdx.Parser.Pars.GlobalCubeLevelDefReduction3 Instance = new global::Pelvazo.Mdx.Parser.Pars.GlobalCubeLevelDefReduction3();
         }
 
         [Serializable]
-        internal sealed class pc : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+        internal sealed class GlobalCubeLevelDefReduction4 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
         {
             [global::System.Diagnostics.DebuggerNonUserCode]
-            internal pc()
+            internal GlobalCubeLevelDefReduction4()
             {
             }
 
@@ -330,14 +330,14 @@ namespace Pelvazo.Mdx.Parser
                     third, fourth);
             }
 
-            internal static readonly global::Pelvazo.Mdx.Parser.Pars.pc dgd = new global::Pelvazo.Mdx.Parser.Pars.pc();
+            internal static readonly global::Pelvazo.Mdx.Parser.Pars.GlobalCubeLevelDefReduction4 Instance = new global::Pelvazo.Mdx.Parser.Pars.GlobalCubeLevelDefReduction4();
         }
 
         [Serializable]
-        internal sealed class pd : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+        internal sealed class GlobalCubeLevelDefReduction5 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
         {
             [global::System.Diagnostics.DebuggerNonUserCode]
-            internal pd()
+            internal GlobalCubeLevelDefReduction5()
             {
             }
 
@@ -353,14 +353,14 @@ namespace Pelvazo.Mdx.Parser
                     global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull((Unit)null), global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull((Unit)null));
             }
 
-            internal static readonly global::Pelvazo.Mdx.Parser.Pars.pd dge = new global::Pelvazo.Mdx.Parser.Pars.pd();
+            internal static readonly global::Pelvazo.Mdx.Parser.Pars.GlobalCubeLevelDefReduction5 Instance = new global::Pelvazo.Mdx.Parser.Pars.GlobalCubeLevelDefReduction5();
         }
 
         [Serializable]
-        internal sealed class pe : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+        internal sealed class GlobalCubeLevelDefReduction6 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
         {
             [global::System.Diagnostics.DebuggerNonUserCode]
-            internal pe()
+            internal GlobalCubeLevelDefReduction6()
             {
             }
 
@@ -373,14 +373,14 @@ namespace Pelvazo.Mdx.Parser
                     global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull((Unit)null), fourth);
             }
 
-            internal static readonly global::Pelvazo.Mdx.Parser.Pars.pe dgf = new global::Pelvazo.Mdx.Parser.Pars.pe();
+            internal static readonly global::Pelvazo.Mdx.Parser.Pars.GlobalCubeLevelDefReduction6 Instance = new global::Pelvazo.Mdx.Parser.Pars.GlobalCubeLevelDefReduction6();
         }
 
         [Serializable]
-        internal sealed class pf : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+        internal sealed class GlobalCubeLevelDefReduction7 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
         {
             [global::System.Diagnostics.DebuggerNonUserCode]
-            internal pf()
+            internal GlobalCubeLevelDefReduction7()
             {
             }
 
@@ -396,14 +396,14 @@ namespace Pelvazo.Mdx.Parser
                     third, global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull((Unit)null));
             }
 
-            internal static readonly global::Pelvazo.Mdx.Parser.Pars.pf dgg = new global::Pelvazo.Mdx.Parser.Pars.pf();
+            internal static readonly global::Pelvazo.Mdx.Parser.Pars.GlobalCubeLevelDefReduction7 Instance = new global::Pelvazo.Mdx.Parser.Pars.GlobalCubeLevelDefReduction7();
         }
 
         [Serializable]
-        internal sealed class pg : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+        internal sealed class GlobalCubeLevelDefReduction8 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
         {
             [global::System.Diagnostics.DebuggerNonUserCode]
-            internal pg()
+            internal GlobalCubeLevelDefReduction8()
             {
             }
 
@@ -420,14 +420,14 @@ namespace Pelvazo.Mdx.Parser
                     third, fourth);
             }
 
-            internal static readonly global::Pelvazo.Mdx.Parser.Pars.pg dgh = new global::Pelvazo.Mdx.Parser.Pars.pg();
+            internal static readonly global::Pelvazo.Mdx.Parser.Pars.GlobalCubeLevelDefReduction8 Instance = new global::Pelvazo.Mdx.Parser.Pars.GlobalCubeLevelDefReduction8();
         }
 
         [Serializable]
-        internal sealed class ph : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+        internal sealed class GlobalCubeLevelContentDefReduction1 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
         {
             [global::System.Diagnostics.DebuggerNonUserCode]
-            internal ph()
+            internal GlobalCubeLevelContentDefReduction1()
             {
             }
 
@@ -440,14 +440,14 @@ namespace Pelvazo.Mdx.Parser
                 return global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(ListModule.Reverse(items));
             }
 
-            internal static readonly global::Pelvazo.Mdx.Parser.Pars.ph dgi = new global::Pelvazo.Mdx.Parser.Pars.ph();
+            internal static readonly global::Pelvazo.Mdx.Parser.Pars.GlobalCubeLevelContentDefReduction1 Instance = new global::Pelvazo.Mdx.Parser.Pars.GlobalCubeLevelContentDefReduction1();
         }
 
         [Serializable]
-        internal sealed class pi : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+        internal sealed class GlobalCubeLevelContentDefReduction2 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
         {
             [global::System.Diagnostics.DebuggerNonUserCode]
-            internal pi()
+            internal GlobalCubeLevelContentDefReduction2()
             {
             }
 
@@ -460,14 +460,14 @@ namespace Pelvazo.Mdx.Parser
                 return global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(s);
             }
 
-            internal static readonly global::Pelvazo.Mdx.Parser.Pars.pi dgj = new global::Pelvazo.Mdx.Parser.Pars.pi();
+            internal static readonly global::Pelvazo.Mdx.Parser.Pars.GlobalCubeLevelContentDefReduction2 Instance = new global::Pelvazo.Mdx.Parser.Pars.GlobalCubeLevelContentDefReduction2();
         }
 
         [Serializable]
-        internal sealed class pj : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+        internal sealed class GlobalCubePropertyListReduction1 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
         {
             [global::System.Diagnostics.DebuggerNonUserCode]
-            internal pj()
+            internal GlobalCubePropertyListReduction1()
             {
             }
 
@@ -481,14 +481,14 @@ namespace Pelvazo.Mdx.Parser
                 return FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(item, FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Empty);
             }
 
-            internal static readonly global::Pelvazo.Mdx.Parser.Pars.pj dgk = new global::Pelvazo.Mdx.Parser.Pars.pj();
+            internal static readonly global::Pelvazo.Mdx.Parser.Pars.GlobalCubePropertyListReduction1 Instance = new global::Pelvazo.Mdx.Parser.Pars.GlobalCubePropertyListReduction1();
         }
 
         [Serializable]
-        internal sealed class pk : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+        internal sealed class GlobalCubePropertyListReduction2 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
         {
             [global::System.Diagnostics.DebuggerNonUserCode]
-            internal pk()
+            internal GlobalCubePropertyListReduction2()
             {
             }
 
@@ -502,14 +502,14 @@ namespace Pelvazo.Mdx.Parser
                 return FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(item, items);
             }
 
-            internal static readonly global::Pelvazo.Mdx.Parser.Pars.pk dgl = new global::Pelvazo.Mdx.Parser.Pars.pk();
+            internal static readonly global::Pelvazo.Mdx.Parser.Pars.GlobalCubePropertyListReduction2 Instance = new global::Pelvazo.Mdx.Parser.Pars.GlobalCubePropertyListReduction2();
         }
 
         [Serializable]
-        internal sealed class pl : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+        internal sealed class GlobalCubePropertyDefReduction1 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
         {
             [global::System.Diagnostics.DebuggerNonUserCode]
-            internal pl()
+            internal GlobalCubePropertyDefReduction1()
             {
             }
 
@@ -522,14 +522,14 @@ namespace Pelvazo.Mdx.Parser
                 return (global::Pelvazo.Mdx.Parser.Ast.stmt)parseState.GetInput(2);
             }
 
-            internal static readonly global::Pelvazo.Mdx.Parser.Pars.pl dgm = new global::Pelvazo.Mdx.Parser.Pars.pl();
+            internal static readonly global::Pelvazo.Mdx.Parser.Pars.GlobalCubePropertyDefReduction1 Instance = new global::Pelvazo.Mdx.Parser.Pars.GlobalCubePropertyDefReduction1();
         }
 
         [Serializable]
-        internal sealed class pm : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+        internal sealed class GlobalCubeGroupingListReduction1 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
         {
             [global::System.Diagnostics.DebuggerNonUserCode]
-            internal pm()
+            internal GlobalCubeGroupingListReduction1()
             {
             }
 
@@ -542,14 +542,14 @@ namespace Pelvazo.Mdx.Parser
                 return FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(item, FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Empty);
             }
 
-            internal static readonly global::Pelvazo.Mdx.Parser.Pars.pm dgn = new global::Pelvazo.Mdx.Parser.Pars.pm();
+            internal static readonly global::Pelvazo.Mdx.Parser.Pars.GlobalCubeGroupingListReduction1 Instance = new global::Pelvazo.Mdx.Parser.Pars.GlobalCubeGroupingListReduction1();
         }
 
         [Serializable]
-        internal sealed class pn : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+        internal sealed class GlobalCubeGroupingListReduction2 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
         {
             [global::System.Diagnostics.DebuggerNonUserCode]
-            internal pn()
+            internal GlobalCubeGroupingListReduction2()
             {
             }
 
@@ -563,14 +563,14 @@ namespace Pelvazo.Mdx.Parser
                 return FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(item, items);
             }
 
-            internal static readonly global::Pelvazo.Mdx.Parser.Pars.pn dgo = new global::Pelvazo.Mdx.Parser.Pars.pn();
+            internal static readonly global::Pelvazo.Mdx.Parser.Pars.GlobalCubeGroupingListReduction2 Instance = new global::Pelvazo.Mdx.Parser.Pars.GlobalCubeGroupingListReduction2();
         }
 
         [Serializable]
-        internal sealed class po : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+        internal sealed class GlobalCubeGroupingEntityReduction1 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
         {
             [global::System.Diagnostics.DebuggerNonUserCode]
-            internal po()
+            internal GlobalCubeGroupingEntityReduction1()
             {
             }
 
@@ -586,14 +586,14 @@ namespace Pelvazo.Mdx.Parser
                     global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(ListModule.Reverse(items)));
             }
 
-            internal static readonly global::Pelvazo.Mdx.Parser.Pars.po dgp = new global::Pelvazo.Mdx.Parser.Pars.po();
+            internal static readonly global::Pelvazo.Mdx.Parser.Pars.GlobalCubeGroupingEntityReduction1 Instance = new global::Pelvazo.Mdx.Parser.Pars.GlobalCubeGroupingEntityReduction1();
         }
 
         [Serializable]
-        internal sealed class pp : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+        internal sealed class GlobalCubeGrpMixedListReduction1 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
         {
             [global::System.Diagnostics.DebuggerNonUserCode]
-            internal pp()
+            internal GlobalCubeGrpMixedListReduction1()
             {
             }
 
@@ -606,14 +606,14 @@ namespace Pelvazo.Mdx.Parser
                 return FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(item, FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Empty);
             }
 
-            internal static readonly global::Pelvazo.Mdx.Parser.Pars.pp dgq = new global::Pelvazo.Mdx.Parser.Pars.pp();
+            internal static readonly global::Pelvazo.Mdx.Parser.Pars.GlobalCubeGrpMixedListReduction1 Instance = new global::Pelvazo.Mdx.Parser.Pars.GlobalCubeGrpMixedListReduction1();
         }
 
         [Serializable]
-        internal sealed class pq : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+        internal sealed class GlobalCubeGrpMixedListReduction2 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
         {
             [global::System.Diagnostics.DebuggerNonUserCode]
-            internal pq()
+            internal GlobalCubeGrpMixedListReduction2()
             {
             }
 
@@ -627,14 +627,14 @@ namespace Pelvazo.Mdx.Parser
                 return FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(item, items);
             }
 
-            internal static readonly global::Pelvazo.Mdx.Parser.Pars.pq dgr = new global::Pelvazo.Mdx.Parser.Pars.pq();
+            internal static readonly global::Pelvazo.Mdx.Parser.Pars.GlobalCubeGrpMixedListReduction2 Instance = new global::Pelvazo.Mdx.Parser.Pars.GlobalCubeGrpMixedListReduction2();
         }
 
         [Serializable]
-        internal sealed partial class pr : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+        internal sealed partial class GlobalCubeGrpMixedElementReduction1 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
         {
             [global::System.Diagnostics.DebuggerNonUserCode]
-            internal pr()
+            internal GlobalCubeGrpMixedElementReduction1()
             {
             }
         }

@@ -10,7 +10,7 @@ namespace Pelvazo.Mdx.Parser
 {
   public static partial class Pars
   {
-    internal sealed partial class @pr : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+    internal sealed partial class GlobalCubeGrpMixedElementReduction1 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
     {
       /// <summary>
       /// This is a reduction action for a rule whose value is its first right-hand symbol. GetInput
@@ -26,41 +26,41 @@ namespace Pelvazo.Mdx.Parser
       /// <summary>
       /// The action keeps no state, so this one shared instance serves every reduction of its rule.
       /// </summary>
-      internal static readonly global::Pelvazo.Mdx.Parser.Pars.@pr @dgs = new global::Pelvazo.Mdx.Parser.Pars.@pr();
+      internal static readonly global::Pelvazo.Mdx.Parser.Pars.GlobalCubeGrpMixedElementReduction1 Instance = new global::Pelvazo.Mdx.Parser.Pars.GlobalCubeGrpMixedElementReduction1();
     }
     
     [global::System.Serializable()]
-    internal sealed class @ps : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+    internal sealed class GlobalCubeGrpMixedElementReduction2 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
     {
       [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-      internal @ps()
+      internal GlobalCubeGrpMixedElementReduction2()
       {
       }
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
       {
         return global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Pelvazo.Mdx.Parser.Ast.stmt>(parseState.GetInput(1));
       }
-      internal static readonly global::Pelvazo.Mdx.Parser.Pars.@ps @dgt = new global::Pelvazo.Mdx.Parser.Pars.@ps();
+      internal static readonly global::Pelvazo.Mdx.Parser.Pars.GlobalCubeGrpMixedElementReduction2 Instance = new global::Pelvazo.Mdx.Parser.Pars.GlobalCubeGrpMixedElementReduction2();
     }
     
     /// <summary>
     /// This starts a statement list with a single element.
     /// </summary>
     [global::System.Serializable()]
-    internal sealed class @pt : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+    internal sealed class GlobalCubeMemberListReduction1 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
     {
       [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-      internal @pt()
+      internal GlobalCubeMemberListReduction1()
       {
       }
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
       {
         global::Pelvazo.Mdx.Parser.Ast.stmt item = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Pelvazo.Mdx.Parser.Ast.stmt>(parseState.GetInput(1));
-        // This is a one-element list. Later items are pushed onto its head by @pu, so the list
+        // This is a one-element list. Later items are pushed onto its head by GlobalCubeMemberListReduction2, so the list
         // grows newest first.
         return global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(item, global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Empty);
       }
-      internal static readonly global::Pelvazo.Mdx.Parser.Pars.@pt @dgu = new global::Pelvazo.Mdx.Parser.Pars.@pt();
+      internal static readonly global::Pelvazo.Mdx.Parser.Pars.GlobalCubeMemberListReduction1 Instance = new global::Pelvazo.Mdx.Parser.Pars.GlobalCubeMemberListReduction1();
     }
     
     /// <summary>
@@ -68,10 +68,10 @@ namespace Pelvazo.Mdx.Parser
     /// Slot 2 is not read.
     /// </summary>
     [global::System.Serializable()]
-    internal sealed class @pu : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+    internal sealed class GlobalCubeMemberListReduction2 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
     {
       [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-      internal @pu()
+      internal GlobalCubeMemberListReduction2()
       {
       }
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
@@ -83,17 +83,17 @@ namespace Pelvazo.Mdx.Parser
         // CreateKPI actions do with their lists.
         return global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(item, list);
       }
-      internal static readonly global::Pelvazo.Mdx.Parser.Pars.@pu @dgv = new global::Pelvazo.Mdx.Parser.Pars.@pu();
+      internal static readonly global::Pelvazo.Mdx.Parser.Pars.GlobalCubeMemberListReduction2 Instance = new global::Pelvazo.Mdx.Parser.Pars.GlobalCubeMemberListReduction2();
     }
     
     /// <summary>
     /// This wraps the definition found at slot 2 in a MemberDefinition node.
     /// </summary>
     [global::System.Serializable()]
-    internal sealed class @pv : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+    internal sealed class GlobalCubeMemberDefReduction1 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
     {
       [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-      internal @pv()
+      internal GlobalCubeMemberDefReduction1()
       {
       }
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
@@ -102,17 +102,17 @@ namespace Pelvazo.Mdx.Parser
         global::Pelvazo.Mdx.Parser.Ast.stmt definition = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Pelvazo.Mdx.Parser.Ast.stmt>(parseState.GetInput(2));
         return global::Pelvazo.Mdx.Parser.Ast.stmt.NewMemberDefinition(definition);
       }
-      internal static readonly global::Pelvazo.Mdx.Parser.Pars.@pv @dgw = new global::Pelvazo.Mdx.Parser.Pars.@pv();
+      internal static readonly global::Pelvazo.Mdx.Parser.Pars.GlobalCubeMemberDefReduction1 Instance = new global::Pelvazo.Mdx.Parser.Pars.GlobalCubeMemberDefReduction1();
     }
     
     /// <summary>
     /// This builds an alias as an "AS" operation.
     /// </summary>
     [global::System.Serializable()]
-    internal sealed class @pw : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+    internal sealed class DefaultMemberReduction1 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
     {
       [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-      internal @pw()
+      internal DefaultMemberReduction1()
       {
       }
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
@@ -123,7 +123,7 @@ namespace Pelvazo.Mdx.Parser
         // 3.
         return global::Pelvazo.Mdx.Parser.Ast.stmt.NewOperation("AS", global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(name), expression);
       }
-      internal static readonly global::Pelvazo.Mdx.Parser.Pars.@pw @dgx = new global::Pelvazo.Mdx.Parser.Pars.@pw();
+      internal static readonly global::Pelvazo.Mdx.Parser.Pars.DefaultMemberReduction1 Instance = new global::Pelvazo.Mdx.Parser.Pars.DefaultMemberReduction1();
     }
     
     /// <summary>
@@ -131,10 +131,10 @@ namespace Pelvazo.Mdx.Parser
     /// at slot 3 and the expression at slot 5.
     /// </summary>
     [global::System.Serializable()]
-    internal sealed class @px : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+    internal sealed class CreateMemberReduction1 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
     {
       [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-      internal @px()
+      internal CreateMemberReduction1()
       {
       }
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
@@ -146,14 +146,14 @@ namespace Pelvazo.Mdx.Parser
         // absent levels and members, so a CreateMember node always carries four children.
         return global::Pelvazo.Mdx.Parser.Ast.stmt.NewCreateMember(target, expression, global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull(null), global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull(null));
       }
-      internal static readonly global::Pelvazo.Mdx.Parser.Pars.@px @dgy = new global::Pelvazo.Mdx.Parser.Pars.@px();
+      internal static readonly global::Pelvazo.Mdx.Parser.Pars.CreateMemberReduction1 Instance = new global::Pelvazo.Mdx.Parser.Pars.CreateMemberReduction1();
     }
     
     [global::System.Serializable()]
-    internal sealed class @py : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+    internal sealed class CreateMemberReduction2 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
     {
       [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-      internal @py()
+      internal CreateMemberReduction2()
       {
       }
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
@@ -167,14 +167,14 @@ namespace Pelvazo.Mdx.Parser
         // not a Null one.
         return global::Pelvazo.Mdx.Parser.Ast.stmt.NewCreateMember(target, expression, global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(global::Microsoft.FSharp.Collections.ListModule.Reverse<global::Pelvazo.Mdx.Parser.Ast.stmt>(levels)), global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull(null));
       }
-      internal static readonly global::Pelvazo.Mdx.Parser.Pars.@py @dgz = new global::Pelvazo.Mdx.Parser.Pars.@py();
+      internal static readonly global::Pelvazo.Mdx.Parser.Pars.CreateMemberReduction2 Instance = new global::Pelvazo.Mdx.Parser.Pars.CreateMemberReduction2();
     }
     
     [global::System.Serializable()]
-    internal sealed class @pz : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+    internal sealed class CreateMemberReduction3 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
     {
       [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-      internal @pz()
+      internal CreateMemberReduction3()
       {
       }
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
@@ -184,14 +184,14 @@ namespace Pelvazo.Mdx.Parser
         global::Pelvazo.Mdx.Parser.Ast.stmt expression = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Pelvazo.Mdx.Parser.Ast.stmt>(parseState.GetInput(5));
         return global::Pelvazo.Mdx.Parser.Ast.stmt.NewCreateMember(target, expression, global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull(null), global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull(null));
       }
-      internal static readonly global::Pelvazo.Mdx.Parser.Pars.@pz @dha = new global::Pelvazo.Mdx.Parser.Pars.@pz();
+      internal static readonly global::Pelvazo.Mdx.Parser.Pars.CreateMemberReduction3 Instance = new global::Pelvazo.Mdx.Parser.Pars.CreateMemberReduction3();
     }
     
     [global::System.Serializable()]
-    internal sealed class @qa : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+    internal sealed class CreateMemberReduction4 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
     {
       [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-      internal @qa()
+      internal CreateMemberReduction4()
       {
       }
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
@@ -202,17 +202,17 @@ namespace Pelvazo.Mdx.Parser
         global::Pelvazo.Mdx.Parser.Ast.stmt expression = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Pelvazo.Mdx.Parser.Ast.stmt>(parseState.GetInput(6));
         return global::Pelvazo.Mdx.Parser.Ast.stmt.NewCreateMember(target, expression, global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(global::Microsoft.FSharp.Collections.ListModule.Reverse<global::Pelvazo.Mdx.Parser.Ast.stmt>(levels)), global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull(null));
       }
-      internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qa @dhb = new global::Pelvazo.Mdx.Parser.Pars.@qa();
+      internal static readonly global::Pelvazo.Mdx.Parser.Pars.CreateMemberReduction4 Instance = new global::Pelvazo.Mdx.Parser.Pars.CreateMemberReduction4();
     }
     
     /// <summary>
     /// This builds a calculated member with a member list at slot 7 and no levels.
     /// </summary>
     [global::System.Serializable()]
-    internal sealed class @qb : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+    internal sealed class CreateMemberReduction5 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
     {
       [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-      internal @qb()
+      internal CreateMemberReduction5()
       {
       }
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
@@ -224,7 +224,7 @@ namespace Pelvazo.Mdx.Parser
         // Only the members are reversed into source order. The levels slot stays Null.
         return global::Pelvazo.Mdx.Parser.Ast.stmt.NewCreateMember(target, expression, global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull(null), global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(global::Microsoft.FSharp.Collections.ListModule.Reverse<global::Pelvazo.Mdx.Parser.Ast.stmt>(members)));
       }
-      internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qb @dhc = new global::Pelvazo.Mdx.Parser.Pars.@qb();
+      internal static readonly global::Pelvazo.Mdx.Parser.Pars.CreateMemberReduction5 Instance = new global::Pelvazo.Mdx.Parser.Pars.CreateMemberReduction5();
     }
     
     /// <summary>
@@ -232,10 +232,10 @@ namespace Pelvazo.Mdx.Parser
     /// built newest first and is reversed on its own.
     /// </summary>
     [global::System.Serializable()]
-    internal sealed class @qc : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+    internal sealed class CreateMemberReduction6 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
     {
       [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-      internal @qc()
+      internal CreateMemberReduction6()
       {
       }
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
@@ -249,14 +249,14 @@ namespace Pelvazo.Mdx.Parser
         // each goes into its own List node in its fixed argument position.
         return global::Pelvazo.Mdx.Parser.Ast.stmt.NewCreateMember(target, expression, global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(global::Microsoft.FSharp.Collections.ListModule.Reverse<global::Pelvazo.Mdx.Parser.Ast.stmt>(levels)), global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(global::Microsoft.FSharp.Collections.ListModule.Reverse<global::Pelvazo.Mdx.Parser.Ast.stmt>(members)));
       }
-      internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qc @dhd = new global::Pelvazo.Mdx.Parser.Pars.@qc();
+      internal static readonly global::Pelvazo.Mdx.Parser.Pars.CreateMemberReduction6 Instance = new global::Pelvazo.Mdx.Parser.Pars.CreateMemberReduction6();
     }
     
     [global::System.Serializable()]
-    internal sealed class @qd : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+    internal sealed class CreateMemberReduction7 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
     {
       [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-      internal @qd()
+      internal CreateMemberReduction7()
       {
       }
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
@@ -267,14 +267,14 @@ namespace Pelvazo.Mdx.Parser
         global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt> members = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>>(parseState.GetInput(7));
         return global::Pelvazo.Mdx.Parser.Ast.stmt.NewCreateMember(target, expression, global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull(null), global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(global::Microsoft.FSharp.Collections.ListModule.Reverse<global::Pelvazo.Mdx.Parser.Ast.stmt>(members)));
       }
-      internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qd @dhe = new global::Pelvazo.Mdx.Parser.Pars.@qd();
+      internal static readonly global::Pelvazo.Mdx.Parser.Pars.CreateMemberReduction7 Instance = new global::Pelvazo.Mdx.Parser.Pars.CreateMemberReduction7();
     }
     
     [global::System.Serializable()]
-    internal sealed class @qe : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+    internal sealed class CreateMemberReduction8 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
     {
       [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-      internal @qe()
+      internal CreateMemberReduction8()
       {
       }
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
@@ -286,17 +286,17 @@ namespace Pelvazo.Mdx.Parser
         global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt> members = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>>(parseState.GetInput(8));
         return global::Pelvazo.Mdx.Parser.Ast.stmt.NewCreateMember(target, expression, global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(global::Microsoft.FSharp.Collections.ListModule.Reverse<global::Pelvazo.Mdx.Parser.Ast.stmt>(levels)), global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(global::Microsoft.FSharp.Collections.ListModule.Reverse<global::Pelvazo.Mdx.Parser.Ast.stmt>(members)));
       }
-      internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qe @dhf = new global::Pelvazo.Mdx.Parser.Pars.@qe();
+      internal static readonly global::Pelvazo.Mdx.Parser.Pars.CreateMemberReduction8 Instance = new global::Pelvazo.Mdx.Parser.Pars.CreateMemberReduction8();
     }
     
     /// <summary>
     /// This builds a one-part name list as a single String node.
     /// </summary>
     [global::System.Serializable()]
-    internal sealed class @qf : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+    internal sealed class CreateMemberAttributeListReduction1 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
     {
       [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-      internal @qf()
+      internal CreateMemberAttributeListReduction1()
       {
       }
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
@@ -306,14 +306,14 @@ namespace Pelvazo.Mdx.Parser
         string text = (string)parseState.GetInput(1);
         return global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(text), global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Empty);
       }
-      internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qf @dhg = new global::Pelvazo.Mdx.Parser.Pars.@qf();
+      internal static readonly global::Pelvazo.Mdx.Parser.Pars.CreateMemberAttributeListReduction1 Instance = new global::Pelvazo.Mdx.Parser.Pars.CreateMemberAttributeListReduction1();
     }
     
     [global::System.Serializable()]
-    internal sealed class @qg : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+    internal sealed class CreateMemberAttributeListReduction2 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
     {
       [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-      internal @qg()
+      internal CreateMemberAttributeListReduction2()
       {
       }
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
@@ -321,14 +321,14 @@ namespace Pelvazo.Mdx.Parser
         string text = (string)parseState.GetInput(1);
         return global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(text), global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Empty);
       }
-      internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qg @dhh = new global::Pelvazo.Mdx.Parser.Pars.@qg();
+      internal static readonly global::Pelvazo.Mdx.Parser.Pars.CreateMemberAttributeListReduction2 Instance = new global::Pelvazo.Mdx.Parser.Pars.CreateMemberAttributeListReduction2();
     }
     
     [global::System.Serializable()]
-    internal sealed class @qh : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+    internal sealed class CreateMemberAttributeListReduction3 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
     {
       [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-      internal @qh()
+      internal CreateMemberAttributeListReduction3()
       {
       }
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
@@ -336,7 +336,7 @@ namespace Pelvazo.Mdx.Parser
         string text = (string)parseState.GetInput(1);
         return global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(text), global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Empty);
       }
-      internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qh @dhi = new global::Pelvazo.Mdx.Parser.Pars.@qh();
+      internal static readonly global::Pelvazo.Mdx.Parser.Pars.CreateMemberAttributeListReduction3 Instance = new global::Pelvazo.Mdx.Parser.Pars.CreateMemberAttributeListReduction3();
     }
     
     /// <summary>
@@ -344,10 +344,10 @@ namespace Pelvazo.Mdx.Parser
     /// accumulated lists it needs no reversal.
     /// </summary>
     [global::System.Serializable()]
-    internal sealed class @qi : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+    internal sealed class CreateMemberAttributeListReduction4 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
     {
       [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-      internal @qi()
+      internal CreateMemberAttributeListReduction4()
       {
       }
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
@@ -357,14 +357,14 @@ namespace Pelvazo.Mdx.Parser
         // The inner Cons is built first, so the parts "x" and "y" give [String "x"; String "y"].
         return global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(first), global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(second), global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Empty));
       }
-      internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qi @dhj = new global::Pelvazo.Mdx.Parser.Pars.@qi();
+      internal static readonly global::Pelvazo.Mdx.Parser.Pars.CreateMemberAttributeListReduction4 Instance = new global::Pelvazo.Mdx.Parser.Pars.CreateMemberAttributeListReduction4();
     }
     
     [global::System.Serializable()]
-    internal sealed class @qj : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+    internal sealed class CreateMemberAttributeListReduction5 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
     {
       [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-      internal @qj()
+      internal CreateMemberAttributeListReduction5()
       {
       }
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
@@ -373,14 +373,14 @@ namespace Pelvazo.Mdx.Parser
         string second = (string)parseState.GetInput(2);
         return global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(first), global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(second), global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Empty));
       }
-      internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qj @dhk = new global::Pelvazo.Mdx.Parser.Pars.@qj();
+      internal static readonly global::Pelvazo.Mdx.Parser.Pars.CreateMemberAttributeListReduction5 Instance = new global::Pelvazo.Mdx.Parser.Pars.CreateMemberAttributeListReduction5();
     }
     
     [global::System.Serializable()]
-    internal sealed class @qk : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+    internal sealed class CreateMemberAttributeListReduction6 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
     {
       [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-      internal @qk()
+      internal CreateMemberAttributeListReduction6()
       {
       }
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
@@ -389,17 +389,17 @@ namespace Pelvazo.Mdx.Parser
         string second = (string)parseState.GetInput(2);
         return global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(first), global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(second), global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Empty));
       }
-      internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qk @dhl = new global::Pelvazo.Mdx.Parser.Pars.@qk();
+      internal static readonly global::Pelvazo.Mdx.Parser.Pars.CreateMemberAttributeListReduction6 Instance = new global::Pelvazo.Mdx.Parser.Pars.CreateMemberAttributeListReduction6();
     }
     
     /// <summary>
     /// This builds a three-part name list, also directly in source order.
     /// </summary>
     [global::System.Serializable()]
-    internal sealed class @ql : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+    internal sealed class CreateMemberAttributeListReduction7 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
     {
       [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-      internal @ql()
+      internal CreateMemberAttributeListReduction7()
       {
       }
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
@@ -410,14 +410,14 @@ namespace Pelvazo.Mdx.Parser
         // The parts "x", "y" and "z" give [String "x"; String "y"; String "z"].
         return global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(first), global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(second), global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(global::Pelvazo.Mdx.Parser.Ast.stmt.NewString(third), global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Empty)));
       }
-      internal static readonly global::Pelvazo.Mdx.Parser.Pars.@ql @dhm = new global::Pelvazo.Mdx.Parser.Pars.@ql();
+      internal static readonly global::Pelvazo.Mdx.Parser.Pars.CreateMemberAttributeListReduction7 Instance = new global::Pelvazo.Mdx.Parser.Pars.CreateMemberAttributeListReduction7();
     }
     
     [global::System.Serializable()]
-    internal sealed class @qm : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+    internal sealed class CreateMemberPropertiesListReduction1 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
     {
       [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-      internal @qm()
+      internal CreateMemberPropertiesListReduction1()
       {
       }
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
@@ -425,7 +425,7 @@ namespace Pelvazo.Mdx.Parser
         global::Pelvazo.Mdx.Parser.Ast.stmt item = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Pelvazo.Mdx.Parser.Ast.stmt>(parseState.GetInput(1));
         return global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(item, global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Empty);
       }
-      internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qm dhn = new global::Pelvazo.Mdx.Parser.Pars.@qm();
+      internal static readonly global::Pelvazo.Mdx.Parser.Pars.CreateMemberPropertiesListReduction1 Instance = new global::Pelvazo.Mdx.Parser.Pars.CreateMemberPropertiesListReduction1();
     }
     
     /// <summary>
@@ -433,10 +433,10 @@ namespace Pelvazo.Mdx.Parser
     /// read.
     /// </summary>
     [global::System.Serializable()]
-    internal sealed class @qn : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+    internal sealed class CreateMemberPropertiesListReduction2 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
     {
       [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-      internal @qn()
+      internal CreateMemberPropertiesListReduction2()
       {
       }
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
@@ -447,24 +447,24 @@ namespace Pelvazo.Mdx.Parser
         // someone reverses it.
         return global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>.Cons(item, list);
       }
-      internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qn dho = new global::Pelvazo.Mdx.Parser.Pars.@qn();
+      internal static readonly global::Pelvazo.Mdx.Parser.Pars.CreateMemberPropertiesListReduction2 Instance = new global::Pelvazo.Mdx.Parser.Pars.CreateMemberPropertiesListReduction2();
     }
     
     /// <summary>
     /// This passes slot 1 through unchanged.
     /// </summary>
     [global::System.Serializable()]
-    internal sealed class @qo : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+    internal sealed class MemberPropertyReduction1 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
     {
       [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-      internal @qo()
+      internal MemberPropertyReduction1()
       {
       }
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
       {
         return global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Pelvazo.Mdx.Parser.Ast.stmt>(parseState.GetInput(1));
       }
-      internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qo dhp = new global::Pelvazo.Mdx.Parser.Pars.@qo();
+      internal static readonly global::Pelvazo.Mdx.Parser.Pars.MemberPropertyReduction1 Instance = new global::Pelvazo.Mdx.Parser.Pars.MemberPropertyReduction1();
     }
     
     /// <summary>
@@ -472,10 +472,10 @@ namespace Pelvazo.Mdx.Parser
     /// attribute name at slot 3, wrapped in an AttributeElement node.
     /// </summary>
     [global::System.Serializable()]
-    internal sealed class @qp : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+    internal sealed class MemberPropertyReduction2 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
     {
       [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-      internal @qp()
+      internal MemberPropertyReduction2()
       {
       }
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
@@ -484,17 +484,17 @@ namespace Pelvazo.Mdx.Parser
         string attribute = (string)parseState.GetInput(3);
         return global::Pelvazo.Mdx.Parser.Ast.stmt.NewProperty(name, global::Pelvazo.Mdx.Parser.Ast.stmt.NewAttributeElement(attribute));
       }
-      internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qp @dhq = new global::Pelvazo.Mdx.Parser.Pars.@qp();
+      internal static readonly global::Pelvazo.Mdx.Parser.Pars.MemberPropertyReduction2 Instance = new global::Pelvazo.Mdx.Parser.Pars.MemberPropertyReduction2();
     }
     
     /// <summary>
     /// This builds a property whose value is the stmt at slot 3.
     /// </summary>
     [global::System.Serializable()]
-    internal sealed class @qq : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+    internal sealed class PropertyReduction1 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
     {
       [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-      internal @qq()
+      internal PropertyReduction1()
       {
       }
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
@@ -503,14 +503,14 @@ namespace Pelvazo.Mdx.Parser
         global::Pelvazo.Mdx.Parser.Ast.stmt value = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Pelvazo.Mdx.Parser.Ast.stmt>(parseState.GetInput(3));
         return global::Pelvazo.Mdx.Parser.Ast.stmt.NewProperty(name, value);
       }
-      internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qq @dhr = new global::Pelvazo.Mdx.Parser.Pars.@qq();
+      internal static readonly global::Pelvazo.Mdx.Parser.Pars.PropertyReduction1 Instance = new global::Pelvazo.Mdx.Parser.Pars.PropertyReduction1();
     }
     
     [global::System.Serializable()]
-    internal sealed class @qr : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+    internal sealed class PropertyReduction2 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
     {
       [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-      internal @qr()
+      internal PropertyReduction2()
       {
       }
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
@@ -519,7 +519,7 @@ namespace Pelvazo.Mdx.Parser
         global::Pelvazo.Mdx.Parser.Ast.stmt value = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Pelvazo.Mdx.Parser.Ast.stmt>(parseState.GetInput(3));
         return global::Pelvazo.Mdx.Parser.Ast.stmt.NewProperty(name, value);
       }
-      internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qr @dhs = new global::Pelvazo.Mdx.Parser.Pars.@qr();
+      internal static readonly global::Pelvazo.Mdx.Parser.Pars.PropertyReduction2 Instance = new global::Pelvazo.Mdx.Parser.Pars.PropertyReduction2();
     }
     
     /// <summary>
@@ -527,10 +527,10 @@ namespace Pelvazo.Mdx.Parser
     /// expression at slot 7.
     /// </summary>
     [global::System.Serializable()]
-    internal sealed class @qs : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+    internal sealed class CreateKPIReduction1 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
     {
       [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-      internal @qs()
+      internal CreateKPIReduction1()
       {
       }
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
@@ -543,14 +543,14 @@ namespace Pelvazo.Mdx.Parser
         // arguments.
         return global::Pelvazo.Mdx.Parser.Ast.stmt.NewCreateKPI(id, text, expression, global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull(null));
       }
-      internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qs @dht = new global::Pelvazo.Mdx.Parser.Pars.@qs();
+      internal static readonly global::Pelvazo.Mdx.Parser.Pars.CreateKPIReduction1 Instance = new global::Pelvazo.Mdx.Parser.Pars.CreateKPIReduction1();
     }
     
     [global::System.Serializable()]
-    internal sealed class @qt : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+    internal sealed class CreateKPIReduction2 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
     {
       [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-      internal @qt()
+      internal CreateKPIReduction2()
       {
       }
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
@@ -564,14 +564,14 @@ namespace Pelvazo.Mdx.Parser
         // being wrapped in a List node.
         return global::Pelvazo.Mdx.Parser.Ast.stmt.NewCreateKPI(id, text, expression, global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(global::Microsoft.FSharp.Collections.ListModule.Reverse<global::Pelvazo.Mdx.Parser.Ast.stmt>(children)));
       }
-      internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qt @dhu = new global::Pelvazo.Mdx.Parser.Pars.@qt();
+      internal static readonly global::Pelvazo.Mdx.Parser.Pars.CreateKPIReduction2 Instance = new global::Pelvazo.Mdx.Parser.Pars.CreateKPIReduction2();
     }
     
     [global::System.Serializable()]
-    internal sealed class @qu : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+    internal sealed class CreateKPIReduction3 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
     {
       [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-      internal @qu()
+      internal CreateKPIReduction3()
       {
       }
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
@@ -582,14 +582,14 @@ namespace Pelvazo.Mdx.Parser
         global::Pelvazo.Mdx.Parser.Ast.stmt expression = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Pelvazo.Mdx.Parser.Ast.stmt>(parseState.GetInput(7));
         return global::Pelvazo.Mdx.Parser.Ast.stmt.NewCreateKPI(id, text, expression, global::Pelvazo.Mdx.Parser.Ast.stmt.NewNull(null));
       }
-      internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qu @dhv = new global::Pelvazo.Mdx.Parser.Pars.@qu();
+      internal static readonly global::Pelvazo.Mdx.Parser.Pars.CreateKPIReduction3 Instance = new global::Pelvazo.Mdx.Parser.Pars.CreateKPIReduction3();
     }
     
     [global::System.Serializable()]
-    internal sealed class @qv : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+    internal sealed class CreateKPIReduction4 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
     {
       [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-      internal @qv()
+      internal CreateKPIReduction4()
       {
       }
       public override object Invoke(global::FSharp.Text.Parsing.IParseState parseState)
@@ -601,14 +601,14 @@ namespace Pelvazo.Mdx.Parser
         global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt> children = global::Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<global::Microsoft.FSharp.Collections.FSharpList<global::Pelvazo.Mdx.Parser.Ast.stmt>>(parseState.GetInput(9));
         return global::Pelvazo.Mdx.Parser.Ast.stmt.NewCreateKPI(id, text, expression, global::Pelvazo.Mdx.Parser.Ast.stmt.NewList(global::Microsoft.FSharp.Collections.ListModule.Reverse<global::Pelvazo.Mdx.Parser.Ast.stmt>(children)));
       }
-      internal static readonly global::Pelvazo.Mdx.Parser.Pars.@qv @dhw = new global::Pelvazo.Mdx.Parser.Pars.@qv();
+      internal static readonly global::Pelvazo.Mdx.Parser.Pars.CreateKPIReduction4 Instance = new global::Pelvazo.Mdx.Parser.Pars.CreateKPIReduction4();
     }
     
     [global::System.Serializable()]
-    internal sealed partial class @qw : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+    internal sealed partial class KpiPropertyListReduction1 : global::Microsoft.FSharp.Core.FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
     {
       [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-      internal @qw()
+      internal KpiPropertyListReduction1()
       {
       }
     }

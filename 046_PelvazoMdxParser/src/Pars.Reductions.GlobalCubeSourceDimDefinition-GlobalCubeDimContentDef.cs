@@ -6,7 +6,7 @@ namespace Pelvazo.Mdx.Parser
     
     public static partial class Pars
     {
-        internal sealed partial class nn : FSharpFunc<IParseState, object>
+        internal sealed partial class GlobalCubeSourceDimDefinitionReduction9 : FSharpFunc<IParseState, object>
         {
             /// <summary>
             /// Reduction action for a dimension rule with only a level. GetInput is 1-based over
@@ -20,17 +20,17 @@ namespace Pelvazo.Mdx.Parser
                 string _dimensionName = ((string)parseState.GetInput(1));
                 Ast.stmt _dimension = ((Ast.stmt)parseState.GetInput(2));
                 string _level = ((string)parseState.GetInput(3));
-                // The level goes into the third slot while the second slot stays Null. The nv
+                // The level goes into the third slot while the second slot stays Null. The GlobalCubeSourceDimDefinitionReduction17
                 // family below does the reverse, so the two families must not be merged.
                 return Ast.stmt.NewDimension(_dimension, Ast.stmt.NewNull(null), Ast.stmt.NewString(_level), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null));
             }
         }
         
         [Serializable()]
-        internal sealed class no : FSharpFunc<IParseState, object>
+        internal sealed class GlobalCubeSourceDimDefinitionReduction10 : FSharpFunc<IParseState, object>
         {
             /// <summary>
-            /// Same as nn, plus the node at position 4, which goes into the last slot.
+            /// Same as GlobalCubeSourceDimDefinitionReduction9, plus the node at position 4, which goes into the last slot.
             /// </summary>
             public override object Invoke(IParseState parseState)
             {
@@ -43,7 +43,7 @@ namespace Pelvazo.Mdx.Parser
         }
         
         [Serializable()]
-        internal sealed class np : FSharpFunc<IParseState, object>
+        internal sealed class GlobalCubeSourceDimDefinitionReduction11 : FSharpFunc<IParseState, object>
         {
             /// <summary>
             /// Position 4 is not read, so the node at position 5 is taken. Changing the rule's
@@ -62,7 +62,7 @@ namespace Pelvazo.Mdx.Parser
         }
         
         [Serializable()]
-        internal sealed class nq : FSharpFunc<IParseState, object>
+        internal sealed class GlobalCubeSourceDimDefinitionReduction12 : FSharpFunc<IParseState, object>
         {
             /// <summary>
             /// Positions 5 and 6 fill the fifth and sixth slots.
@@ -79,7 +79,7 @@ namespace Pelvazo.Mdx.Parser
         }
         
         [Serializable()]
-        internal sealed class nr : FSharpFunc<IParseState, object>
+        internal sealed class GlobalCubeSourceDimDefinitionReduction13 : FSharpFunc<IParseState, object>
         {
             /// <summary>
             /// Position 4 is skipped. The node at position 5 fills the fourth slot and the others
@@ -96,7 +96,7 @@ namespace Pelvazo.Mdx.Parser
         }
         
         [Serializable()]
-        internal sealed class ns : FSharpFunc<IParseState, object>
+        internal sealed class GlobalCubeSourceDimDefinitionReduction14 : FSharpFunc<IParseState, object>
         {
             /// <summary>
             /// Fourth slot from position 5, sixth slot from position 6.
@@ -113,7 +113,7 @@ namespace Pelvazo.Mdx.Parser
         }
         
         [Serializable()]
-        internal sealed class nt : FSharpFunc<IParseState, object>
+        internal sealed class GlobalCubeSourceDimDefinitionReduction15 : FSharpFunc<IParseState, object>
         {
             /// <summary>
             /// Positions 4 and 6 are not read. Position 5 fills the fourth slot and position 7
@@ -131,10 +131,10 @@ namespace Pelvazo.Mdx.Parser
         }
         
         [Serializable()]
-        internal sealed class nu : FSharpFunc<IParseState, object>
+        internal sealed class GlobalCubeSourceDimDefinitionReduction16 : FSharpFunc<IParseState, object>
         {
             /// <summary>
-            /// The fullest form of the nn family, with inputs from positions 5, 7 and 8 filling
+            /// The fullest form of the GlobalCubeSourceDimDefinitionReduction9 family, with inputs from positions 5, 7 and 8 filling
             /// slots four to six.
             /// </summary>
             public override object Invoke(IParseState parseState)
@@ -150,10 +150,10 @@ namespace Pelvazo.Mdx.Parser
         }
         
         [Serializable()]
-        internal sealed class nv : FSharpFunc<IParseState, object>
+        internal sealed class GlobalCubeSourceDimDefinitionReduction17 : FSharpFunc<IParseState, object>
         {
             /// <summary>
-            /// Unlike nn, the level fills the second slot and the third slot is Null.
+            /// Unlike GlobalCubeSourceDimDefinitionReduction9, the level fills the second slot and the third slot is Null.
             /// </summary>
             public override object Invoke(IParseState parseState)
             {
@@ -165,7 +165,7 @@ namespace Pelvazo.Mdx.Parser
         }
         
         [Serializable()]
-        internal sealed class nw : FSharpFunc<IParseState, object>
+        internal sealed class GlobalCubeSourceDimDefinitionReduction18 : FSharpFunc<IParseState, object>
         {
             /// <summary>
             /// Second slot holds the level and the sixth slot holds the node at position 4.
@@ -181,7 +181,7 @@ namespace Pelvazo.Mdx.Parser
         }
         
         [Serializable()]
-        internal sealed class nx : FSharpFunc<IParseState, object>
+        internal sealed class GlobalCubeSourceDimDefinitionReduction19 : FSharpFunc<IParseState, object>
         {
             /// <summary>
             /// Position 4 is skipped, and the node at position 5 fills the fifth slot.
@@ -197,7 +197,7 @@ namespace Pelvazo.Mdx.Parser
         }
         
         [Serializable()]
-        internal sealed class ny : FSharpFunc<IParseState, object>
+        internal sealed class GlobalCubeSourceDimDefinitionReduction20 : FSharpFunc<IParseState, object>
         {
             /// <summary>
             /// Positions 5 and 6 fill the fifth and sixth slots, with the level in the second slot.
@@ -214,7 +214,7 @@ namespace Pelvazo.Mdx.Parser
         }
         
         [Serializable()]
-        internal sealed class nz : FSharpFunc<IParseState, object>
+        internal sealed class GlobalCubeSourceDimDefinitionReduction21 : FSharpFunc<IParseState, object>
         {
             /// <summary>
             /// The node at position 5 fills the fourth slot.
@@ -230,7 +230,7 @@ namespace Pelvazo.Mdx.Parser
         }
         
         [Serializable()]
-        internal sealed class oa : FSharpFunc<IParseState, object>
+        internal sealed class GlobalCubeSourceDimDefinitionReduction22 : FSharpFunc<IParseState, object>
         {
             /// <summary>
             /// Fourth slot from position 5, sixth slot from position 6.
@@ -247,7 +247,7 @@ namespace Pelvazo.Mdx.Parser
         }
         
         [Serializable()]
-        internal sealed class ob : FSharpFunc<IParseState, object>
+        internal sealed class GlobalCubeSourceDimDefinitionReduction23 : FSharpFunc<IParseState, object>
         {
             /// <summary>
             /// Position 6 is skipped, and the node at position 7 is used.
@@ -264,7 +264,7 @@ namespace Pelvazo.Mdx.Parser
         }
         
         [Serializable()]
-        internal sealed class oc : FSharpFunc<IParseState, object>
+        internal sealed class GlobalCubeSourceDimDefinitionReduction24 : FSharpFunc<IParseState, object>
         {
             /// <summary>
             /// Reads positions 5, 7 and 8. Positions 4 and 6 are not read.
@@ -282,7 +282,7 @@ namespace Pelvazo.Mdx.Parser
         }
         
         [Serializable()]
-        internal sealed class od : FSharpFunc<IParseState, object>
+        internal sealed class GlobalCubeSourceDimDefinitionReduction25 : FSharpFunc<IParseState, object>
         {
             /// <summary>
             /// Both the level and the member are wrapped as String nodes, in slots two and three.
@@ -299,7 +299,7 @@ namespace Pelvazo.Mdx.Parser
         }
         
         [Serializable()]
-        internal sealed class oe : FSharpFunc<IParseState, object>
+        internal sealed class GlobalCubeSourceDimDefinitionReduction26 : FSharpFunc<IParseState, object>
         {
             /// <summary>
             /// The node at position 5 follows the member directly and fills the sixth slot.
@@ -316,7 +316,7 @@ namespace Pelvazo.Mdx.Parser
         }
         
         [Serializable()]
-        internal sealed class of : FSharpFunc<IParseState, object>
+        internal sealed class GlobalCubeSourceDimDefinitionReduction27 : FSharpFunc<IParseState, object>
         {
             /// <summary>
             /// Position 5 is skipped, and the node at position 6 fills the fifth slot.
@@ -333,7 +333,7 @@ namespace Pelvazo.Mdx.Parser
         }
         
         [Serializable()]
-        internal sealed class og : FSharpFunc<IParseState, object>
+        internal sealed class GlobalCubeSourceDimDefinitionReduction28 : FSharpFunc<IParseState, object>
         {
             /// <summary>
             /// Positions 6 and 7 fill the fifth and sixth slots.
@@ -351,7 +351,7 @@ namespace Pelvazo.Mdx.Parser
         }
         
         [Serializable()]
-        internal sealed class oh : FSharpFunc<IParseState, object>
+        internal sealed class GlobalCubeSourceDimDefinitionReduction29 : FSharpFunc<IParseState, object>
         {
             /// <summary>
             /// Position 5 is skipped, and the node at position 6 is used.
@@ -368,7 +368,7 @@ namespace Pelvazo.Mdx.Parser
         }
         
         [Serializable()]
-        internal sealed class oi : FSharpFunc<IParseState, object>
+        internal sealed class GlobalCubeSourceDimDefinitionReduction30 : FSharpFunc<IParseState, object>
         {
             /// <summary>
             /// Reads positions 6 and 7, skipping position 5.
@@ -386,7 +386,7 @@ namespace Pelvazo.Mdx.Parser
         }
         
         [Serializable()]
-        internal sealed class oj : FSharpFunc<IParseState, object>
+        internal sealed class GlobalCubeSourceDimDefinitionReduction31 : FSharpFunc<IParseState, object>
         {
             /// <summary>
             /// Reads positions 6 and 8, skipping positions 5 and 7.
@@ -404,7 +404,7 @@ namespace Pelvazo.Mdx.Parser
         }
         
         [Serializable()]
-        internal sealed class ok : FSharpFunc<IParseState, object>
+        internal sealed class GlobalCubeSourceDimDefinitionReduction32 : FSharpFunc<IParseState, object>
         {
             /// <summary>
             /// The only variant filling all six slots, with input from positions 2, 3, 4, 6, 8 and
@@ -424,7 +424,7 @@ namespace Pelvazo.Mdx.Parser
         }
         
         [Serializable()]
-        internal sealed class ol : FSharpFunc<IParseState, object>
+        internal sealed class GlobalCubeDimFromClauseReduction1 : FSharpFunc<IParseState, object>
         {
             /// <summary>
             /// The axes node is at position 2 because one symbol precedes it. The flag is true only
@@ -438,7 +438,7 @@ namespace Pelvazo.Mdx.Parser
         }
         
         [Serializable()]
-        internal sealed class om : FSharpFunc<IParseState, object>
+        internal sealed class GlobalCubeDimFromClauseReduction2 : FSharpFunc<IParseState, object>
         {
             /// <summary>
             /// The axes node is the first symbol, and the flag is false. The two variants differ
@@ -452,7 +452,7 @@ namespace Pelvazo.Mdx.Parser
         }
         
         [Serializable()]
-        internal sealed partial class oo : FSharpFunc<IParseState, object>
+        internal sealed partial class GlobalCubeDimContentDefReduction1 : FSharpFunc<IParseState, object>
         {
         }
     }

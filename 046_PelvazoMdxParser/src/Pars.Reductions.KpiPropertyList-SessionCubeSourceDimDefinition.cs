@@ -11,7 +11,7 @@ using FSharp.Text.Lexing;
 using FSharp.Text.Parsing;
 /// <summary>Fragments for parsers associated with symbols</summary>
 public static partial class Pars {
-  internal sealed partial class qw : FSharpFunc<IParseState,object> {
+  internal sealed partial class KpiPropertyListReduction1 : FSharpFunc<IParseState,object> {
     /// <summary>
     /// Base case of a statement list: one item becomes a single-element list that later items are
     /// consed in front of.
@@ -22,10 +22,10 @@ public static partial class Pars {
       // back to FSharpList of stmt.
       return Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Cons(x1, FSharpList<Ast.stmt>.Empty);
     }
-    internal static readonly qw dhx = new qw();
+    internal static readonly KpiPropertyListReduction1 Instance = new KpiPropertyListReduction1();
   }
 
-  internal sealed class qx : FSharpFunc<IParseState,object> {
+  internal sealed class KpiPropertyListReduction2 : FSharpFunc<IParseState,object> {
     public override object Invoke(IParseState parseState) {
       // Left-recursive list rule: the new item at position 3 is consed onto the head, so the list
       // is built in reverse and must be reversed by whoever consumes it.
@@ -35,10 +35,10 @@ public static partial class Pars {
       // is deferred to the enclosing rule.
       return Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Cons(x3, x1);
     }
-    internal static readonly qx dhy = new qx();
+    internal static readonly KpiPropertyListReduction2 Instance = new KpiPropertyListReduction2();
   }
 
-  internal sealed class qy : FSharpFunc<IParseState,object> {
+  internal sealed class KpiPropertyReduction1 : FSharpFunc<IParseState,object> {
     public override object Invoke(IParseState parseState) {
       string x1 = ((string) parseState.GetInput(1));
       Ast.stmt x3 = ((Ast.stmt) parseState.GetInput(3));
@@ -46,10 +46,10 @@ public static partial class Pars {
       // separator token and is not read.
       return Ast.stmt.NewProperty(x1, x3);
     }
-    internal static readonly qy dhz = new qy();
+    internal static readonly KpiPropertyReduction1 Instance = new KpiPropertyReduction1();
   }
 
-  internal sealed class qz : FSharpFunc<IParseState,object> {
+  internal sealed class CreateSessionCubeReduction1 : FSharpFunc<IParseState,object> {
     public override object Invoke(IParseState parseState) {
       // Positions 2 and 3 are read but not used in the node; only the cube at 4 and the lists at 6
       // and 8 are kept.
@@ -64,84 +64,84 @@ public static partial class Pars {
         Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(x6)),
         Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(x8)));
     }
-    internal static readonly qz dia = new qz();
+    internal static readonly CreateSessionCubeReduction1 Instance = new CreateSessionCubeReduction1();
   }
 
-  internal sealed class ra : FSharpFunc<IParseState,object> {
+  internal sealed class SessionCubeNameListReduction1 : FSharpFunc<IParseState,object> {
     public override object Invoke(IParseState parseState) {
       Ast.stmt x1 = ((Ast.stmt) parseState.GetInput(1));
       return Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Cons(x1, FSharpList<Ast.stmt>.Empty);
     }
-    internal static readonly ra dib = new ra();
+    internal static readonly SessionCubeNameListReduction1 Instance = new SessionCubeNameListReduction1();
   }
 
   /// <summary>
   /// Same newest-first accumulation as the statement list above; order is only correct after a
   /// reverse.
   /// </summary>
-  internal sealed class rb : FSharpFunc<IParseState,object> {
+  internal sealed class SessionCubeNameListReduction2 : FSharpFunc<IParseState,object> {
     public override object Invoke(IParseState parseState) {
       FSharpList<Ast.stmt> x1 = ((FSharpList<Ast.stmt>) parseState.GetInput(1));
       Ast.stmt x3 = ((Ast.stmt) parseState.GetInput(3));
       return Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Cons(x3, x1);
     }
-    internal static readonly rb dic = new rb();
+    internal static readonly SessionCubeNameListReduction2 Instance = new SessionCubeNameListReduction2();
   }
 
   /// <summary>
   /// Pass-through rule: the single child node is returned unchanged, adding no wrapper to the tree.
   /// </summary>
-  internal sealed class rc : FSharpFunc<IParseState,object> {
+  internal sealed class SessionCubeNameReduction1 : FSharpFunc<IParseState,object> {
     public override object Invoke(IParseState parseState) {
       Ast.stmt x1 = ((Ast.stmt) parseState.GetInput(1));
       return x1;
     }
-    internal static readonly rc did = new rc();
+    internal static readonly SessionCubeNameReduction1 Instance = new SessionCubeNameReduction1();
   }
 
-  internal sealed class rd : FSharpFunc<IParseState,object> {
+  internal sealed class SessionCubeParamListReduction1 : FSharpFunc<IParseState,object> {
     public override object Invoke(IParseState parseState) {
       Ast.stmt x1 = ((Ast.stmt) parseState.GetInput(1));
       return Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Cons(x1, FSharpList<Ast.stmt>.Empty);
     }
-    internal static readonly rd die = new rd();
+    internal static readonly SessionCubeParamListReduction1 Instance = new SessionCubeParamListReduction1();
   }
 
-  internal sealed class re : FSharpFunc<IParseState,object> {
+  internal sealed class SessionCubeParamListReduction2 : FSharpFunc<IParseState,object> {
     public override object Invoke(IParseState parseState) {
       FSharpList<Ast.stmt> x1 = ((FSharpList<Ast.stmt>) parseState.GetInput(1));
       Ast.stmt x3 = ((Ast.stmt) parseState.GetInput(3));
       return Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Cons(x3, x1);
     }
-    internal static readonly re dif = new re();
+    internal static readonly SessionCubeParamListReduction2 Instance = new SessionCubeParamListReduction2();
   }
 
-  internal sealed class rf : FSharpFunc<IParseState,object> {
+  internal sealed class SessionCubeParamReduction1 : FSharpFunc<IParseState,object> {
     public override object Invoke(IParseState parseState) {
       Ast.stmt x1 = ((Ast.stmt) parseState.GetInput(1));
       return x1;
     }
-    internal static readonly rf dig = new rf();
+    internal static readonly SessionCubeParamReduction1 Instance = new SessionCubeParamReduction1();
   }
 
-  internal sealed class rg : FSharpFunc<IParseState,object> {
+  internal sealed class SessionCubeParamReduction2 : FSharpFunc<IParseState,object> {
     public override object Invoke(IParseState parseState) {
       Ast.stmt x1 = ((Ast.stmt) parseState.GetInput(1));
       return x1;
     }
-    internal static readonly rg dih = new rg();
+    internal static readonly SessionCubeParamReduction2 Instance = new SessionCubeParamReduction2();
   }
 
-  internal sealed class rh : FSharpFunc<IParseState,object> {
+  internal sealed class SessionCubeMeasureReduction1 : FSharpFunc<IParseState,object> {
     public override object Invoke(IParseState parseState) {
       // Position 1 is the leading keyword, so the measure expression comes from position 2.
       Ast.stmt x2 = ((Ast.stmt) parseState.GetInput(2));
       return Ast.stmt.NewMeasure(x2);
     }
-    internal static readonly rh dii = new rh();
+    internal static readonly SessionCubeMeasureReduction1 Instance = new SessionCubeMeasureReduction1();
   }
 
-  internal sealed class ri : FSharpFunc<IParseState,object> {
+  internal sealed class SessionCubeMeasureReduction2 : FSharpFunc<IParseState,object> {
     public override object Invoke(IParseState parseState) {
       Ast.stmt x2 = ((Ast.stmt) parseState.GetInput(2));
       // The token at position 3 marks the measure as hidden; its text is not stored, only the
@@ -149,10 +149,10 @@ public static partial class Pars {
       string x3 = ((string) parseState.GetInput(3));
       return Ast.stmt.NewMeasureHidden(x2);
     }
-    internal static readonly ri dij = new ri();
+    internal static readonly SessionCubeMeasureReduction2 Instance = new SessionCubeMeasureReduction2();
   }
 
-  internal sealed class rj : FSharpFunc<IParseState,object> {
+  internal sealed class SessionCubeMeasureReduction3 : FSharpFunc<IParseState,object> {
     public override object Invoke(IParseState parseState) {
       Ast.stmt x2 = ((Ast.stmt) parseState.GetInput(2));
       Ast.stmt x4 = ((Ast.stmt) parseState.GetInput(4));
@@ -160,10 +160,10 @@ public static partial class Pars {
       // position 4.
       return Ast.stmt.NewMeasureAsString(x2, x4);
     }
-    internal static readonly rj dik = new rj();
+    internal static readonly SessionCubeMeasureReduction3 Instance = new SessionCubeMeasureReduction3();
   }
 
-  internal sealed class rk : FSharpFunc<IParseState,object> {
+  internal sealed class SessionCubeMeasureReduction4 : FSharpFunc<IParseState,object> {
     public override object Invoke(IParseState parseState) {
       Ast.stmt x2 = ((Ast.stmt) parseState.GetInput(2));
       // With the hidden marker at 3, the caption shifts to position 5; the marker's text is again
@@ -172,18 +172,18 @@ public static partial class Pars {
       Ast.stmt x5 = ((Ast.stmt) parseState.GetInput(5));
       return Ast.stmt.NewMeasureHiddenAsString(x2, x5);
     }
-    internal static readonly rk dil = new rk();
+    internal static readonly SessionCubeMeasureReduction4 Instance = new SessionCubeMeasureReduction4();
   }
 
-  internal sealed class rl : FSharpFunc<IParseState,object> {
+  internal sealed class SessionCubeDimsDefinitionReduction1 : FSharpFunc<IParseState,object> {
     public override object Invoke(IParseState parseState) {
       Ast.stmt x1 = ((Ast.stmt) parseState.GetInput(1));
       return x1;
     }
-    internal static readonly rl dim = new rl();
+    internal static readonly SessionCubeDimsDefinitionReduction1 Instance = new SessionCubeDimsDefinitionReduction1();
   }
 
-  internal sealed class rm : FSharpFunc<IParseState,object> {
+  internal sealed class SessionCubeSourceDimDefinitionReduction1 : FSharpFunc<IParseState,object> {
     public override object Invoke(IParseState parseState) {
       // The keyword text at position 1 is read but not stored; only the dimension name at 2
       // reaches the node.
@@ -194,10 +194,10 @@ public static partial class Pars {
       return Ast.stmt.NewDimension(x2, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null),
         Ast.stmt.NewNull(null), Ast.stmt.NewNull(null));
     }
-    internal static readonly rm din = new rm();
+    internal static readonly SessionCubeSourceDimDefinitionReduction1 Instance = new SessionCubeSourceDimDefinitionReduction1();
   }
 
-  internal sealed class rn : FSharpFunc<IParseState,object> {
+  internal sealed class SessionCubeSourceDimDefinitionReduction2 : FSharpFunc<IParseState,object> {
     public override object Invoke(IParseState parseState) {
       string x1 = ((string) parseState.GetInput(1));
       Ast.stmt x2 = ((Ast.stmt) parseState.GetInput(2));
@@ -207,10 +207,10 @@ public static partial class Pars {
       return Ast.stmt.NewDimension(x2, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null),
         Ast.stmt.NewNull(null), x3);
     }
-    internal static readonly rn dio = new rn();
+    internal static readonly SessionCubeSourceDimDefinitionReduction2 Instance = new SessionCubeSourceDimDefinitionReduction2();
   }
 
-  internal sealed class ro : FSharpFunc<IParseState,object> {
+  internal sealed class SessionCubeSourceDimDefinitionReduction3 : FSharpFunc<IParseState,object> {
     public override object Invoke(IParseState parseState) {
       string x1 = ((string) parseState.GetInput(1));
       Ast.stmt x2 = ((Ast.stmt) parseState.GetInput(2));
@@ -220,10 +220,10 @@ public static partial class Pars {
       return Ast.stmt.NewDimension(x2, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), x4,
         Ast.stmt.NewNull(null));
     }
-    internal static readonly ro dip = new ro();
+    internal static readonly SessionCubeSourceDimDefinitionReduction3 Instance = new SessionCubeSourceDimDefinitionReduction3();
   }
 
-  internal sealed class rp : FSharpFunc<IParseState,object> {
+  internal sealed class SessionCubeSourceDimDefinitionReduction4 : FSharpFunc<IParseState,object> {
     public override object Invoke(IParseState parseState) {
       string x1 = ((string) parseState.GetInput(1));
       Ast.stmt x2 = ((Ast.stmt) parseState.GetInput(2));
@@ -232,10 +232,10 @@ public static partial class Pars {
       return Ast.stmt.NewDimension(x2, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), x4,
         x5);
     }
-    internal static readonly rp diq = new rp();
+    internal static readonly SessionCubeSourceDimDefinitionReduction4 Instance = new SessionCubeSourceDimDefinitionReduction4();
   }
 
-  internal sealed class rq : FSharpFunc<IParseState,object> {
+  internal sealed class SessionCubeSourceDimDefinitionReduction5 : FSharpFunc<IParseState,object> {
     public override object Invoke(IParseState parseState) {
       string x1 = ((string) parseState.GetInput(1));
       Ast.stmt x2 = ((Ast.stmt) parseState.GetInput(2));
@@ -245,10 +245,10 @@ public static partial class Pars {
       return Ast.stmt.NewDimension(x2, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), x4, Ast.stmt.NewNull(null),
         Ast.stmt.NewNull(null));
     }
-    internal static readonly rq dir = new rq();
+    internal static readonly SessionCubeSourceDimDefinitionReduction5 Instance = new SessionCubeSourceDimDefinitionReduction5();
   }
 
-  internal sealed class rr : FSharpFunc<IParseState,object> {
+  internal sealed class SessionCubeSourceDimDefinitionReduction6 : FSharpFunc<IParseState,object> {
     public override object Invoke(IParseState parseState) {
       string x1 = ((string) parseState.GetInput(1));
       Ast.stmt x2 = ((Ast.stmt) parseState.GetInput(2));
@@ -257,10 +257,10 @@ public static partial class Pars {
       return Ast.stmt.NewDimension(x2, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), x4, Ast.stmt.NewNull(null),
         x5);
     }
-    internal static readonly rr dis = new rr();
+    internal static readonly SessionCubeSourceDimDefinitionReduction6 Instance = new SessionCubeSourceDimDefinitionReduction6();
   }
 
-  internal sealed class rs : FSharpFunc<IParseState,object> {
+  internal sealed class SessionCubeSourceDimDefinitionReduction7 : FSharpFunc<IParseState,object> {
     public override object Invoke(IParseState parseState) {
       string x1 = ((string) parseState.GetInput(1));
       Ast.stmt x2 = ((Ast.stmt) parseState.GetInput(2));
@@ -270,10 +270,10 @@ public static partial class Pars {
       // separators at 3 and 5 are skipped.
       return Ast.stmt.NewDimension(x2, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), x4, x6, Ast.stmt.NewNull(null));
     }
-    internal static readonly rs dit = new rs();
+    internal static readonly SessionCubeSourceDimDefinitionReduction7 Instance = new SessionCubeSourceDimDefinitionReduction7();
   }
 
-  internal sealed class rt : FSharpFunc<IParseState,object> {
+  internal sealed class SessionCubeSourceDimDefinitionReduction8 : FSharpFunc<IParseState,object> {
     public override object Invoke(IParseState parseState) {
       string x1 = ((string) parseState.GetInput(1));
       Ast.stmt x2 = ((Ast.stmt) parseState.GetInput(2));
@@ -282,10 +282,10 @@ public static partial class Pars {
       Ast.stmt x7 = ((Ast.stmt) parseState.GetInput(7));
       return Ast.stmt.NewDimension(x2, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), x4, x6, x7);
     }
-    internal static readonly rt diu = new rt();
+    internal static readonly SessionCubeSourceDimDefinitionReduction8 Instance = new SessionCubeSourceDimDefinitionReduction8();
   }
 
-  internal sealed class ru : FSharpFunc<IParseState,object> {
+  internal sealed class SessionCubeSourceDimDefinitionReduction9 : FSharpFunc<IParseState,object> {
     public override object Invoke(IParseState parseState) {
       string x1 = ((string) parseState.GetInput(1));
       Ast.stmt x2 = ((Ast.stmt) parseState.GetInput(2));
@@ -295,10 +295,10 @@ public static partial class Pars {
       return Ast.stmt.NewDimension(x2, Ast.stmt.NewNull(null), Ast.stmt.NewAttributeElement(x3), Ast.stmt.NewNull(null),
         Ast.stmt.NewNull(null), Ast.stmt.NewNull(null));
     }
-    internal static readonly ru div = new ru();
+    internal static readonly SessionCubeSourceDimDefinitionReduction9 Instance = new SessionCubeSourceDimDefinitionReduction9();
   }
 
-  internal sealed class rv : FSharpFunc<IParseState,object> {
+  internal sealed class SessionCubeSourceDimDefinitionReduction10 : FSharpFunc<IParseState,object> {
     public override object Invoke(IParseState parseState) {
       string x1 = ((string) parseState.GetInput(1));
       Ast.stmt x2 = ((Ast.stmt) parseState.GetInput(2));
@@ -307,10 +307,10 @@ public static partial class Pars {
       return Ast.stmt.NewDimension(x2, Ast.stmt.NewNull(null), Ast.stmt.NewAttributeElement(x3), Ast.stmt.NewNull(null),
         Ast.stmt.NewNull(null), x4);
     }
-    internal static readonly rv diw = new rv();
+    internal static readonly SessionCubeSourceDimDefinitionReduction10 Instance = new SessionCubeSourceDimDefinitionReduction10();
   }
 
-  internal sealed class rw : FSharpFunc<IParseState,object> {
+  internal sealed class SessionCubeSourceDimDefinitionReduction11 : FSharpFunc<IParseState,object> {
     public override object Invoke(IParseState parseState) {
       string x1 = ((string) parseState.GetInput(1));
       Ast.stmt x2 = ((Ast.stmt) parseState.GetInput(2));
@@ -321,10 +321,10 @@ public static partial class Pars {
       return Ast.stmt.NewDimension(x2, Ast.stmt.NewNull(null), Ast.stmt.NewAttributeElement(x3), Ast.stmt.NewNull(null), x5,
         Ast.stmt.NewNull(null));
     }
-    internal static readonly rw dix = new rw();
+    internal static readonly SessionCubeSourceDimDefinitionReduction11 Instance = new SessionCubeSourceDimDefinitionReduction11();
   }
 
-  internal sealed class rx : FSharpFunc<IParseState,object> {
+  internal sealed class SessionCubeSourceDimDefinitionReduction12 : FSharpFunc<IParseState,object> {
     public override object Invoke(IParseState parseState) {
       string x1 = ((string) parseState.GetInput(1));
       Ast.stmt x2 = ((Ast.stmt) parseState.GetInput(2));
@@ -333,10 +333,10 @@ public static partial class Pars {
       Ast.stmt x6 = ((Ast.stmt) parseState.GetInput(6));
       return Ast.stmt.NewDimension(x2, Ast.stmt.NewNull(null), Ast.stmt.NewAttributeElement(x3), Ast.stmt.NewNull(null), x5, x6);
     }
-    internal static readonly rx diy = new rx();
+    internal static readonly SessionCubeSourceDimDefinitionReduction12 Instance = new SessionCubeSourceDimDefinitionReduction12();
   }
 
-  internal sealed class ry : FSharpFunc<IParseState,object> {
+  internal sealed class SessionCubeSourceDimDefinitionReduction13 : FSharpFunc<IParseState,object> {
     public override object Invoke(IParseState parseState) {
       string x1 = ((string) parseState.GetInput(1));
       Ast.stmt x2 = ((Ast.stmt) parseState.GetInput(2));
@@ -347,10 +347,10 @@ public static partial class Pars {
       return Ast.stmt.NewDimension(x2, Ast.stmt.NewNull(null), Ast.stmt.NewAttributeElement(x3), x5, Ast.stmt.NewNull(null),
         Ast.stmt.NewNull(null));
     }
-    internal static readonly ry diz = new ry();
+    internal static readonly SessionCubeSourceDimDefinitionReduction13 Instance = new SessionCubeSourceDimDefinitionReduction13();
   }
 
-  internal sealed class rz : FSharpFunc<IParseState,object> {
+  internal sealed class SessionCubeSourceDimDefinitionReduction14 : FSharpFunc<IParseState,object> {
     public override object Invoke(IParseState parseState) {
       string x1 = ((string) parseState.GetInput(1));
       Ast.stmt x2 = ((Ast.stmt) parseState.GetInput(2));
@@ -359,10 +359,10 @@ public static partial class Pars {
       Ast.stmt x6 = ((Ast.stmt) parseState.GetInput(6));
       return Ast.stmt.NewDimension(x2, Ast.stmt.NewNull(null), Ast.stmt.NewAttributeElement(x3), x5, Ast.stmt.NewNull(null), x6);
     }
-    internal static readonly rz dja = new rz();
+    internal static readonly SessionCubeSourceDimDefinitionReduction14 Instance = new SessionCubeSourceDimDefinitionReduction14();
   }
 
-  internal sealed partial class sa : FSharpFunc<IParseState,object> {
+  internal sealed partial class SessionCubeSourceDimDefinitionReduction15 : FSharpFunc<IParseState,object> {
   }
 }
 }

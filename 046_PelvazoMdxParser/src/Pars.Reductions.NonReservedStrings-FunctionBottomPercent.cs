@@ -7,18 +7,18 @@ namespace Pelvazo.Mdx.Parser
     public static partial class Pars
     {
         /// <summary>
-        /// Reduction action that turns symbol 1 into an attribute element. The classes from aep
-        /// through afv repeat this body unchanged, so a change to how attribute elements are built
+        /// Reduction action that turns symbol 1 into an attribute element. The classes from NonReservedStringsReduction19
+        /// through NonReservedStringsReduction51 repeat this body unchanged, so a change to how attribute elements are built
         /// has to be made in every one of them.
         /// </summary>
         [System.Serializable]
-        internal sealed class aeo : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class NonReservedStringsReduction18 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             /// <summary>
             /// Marked so the debugger steps over the empty constructor.
             /// </summary>
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal aeo()
+            internal NonReservedStringsReduction18()
             {
             }
 
@@ -40,17 +40,17 @@ namespace Pelvazo.Mdx.Parser
             /// One shared instance per action. The class has no fields, so the same instance can
             /// serve every reduction.
             /// </summary>
-            internal static readonly Pars.aeo dvo = new Pars.aeo();
+            internal static readonly Pars.NonReservedStringsReduction18 Instance = new Pars.NonReservedStringsReduction18();
         }
 
         /// <summary>
-        /// Same reduction as aeo: symbol 1 becomes an attribute element.
+        /// Same reduction as NonReservedStringsReduction18: symbol 1 becomes an attribute element.
         /// </summary>
         [System.Serializable]
-        internal sealed class aep : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class NonReservedStringsReduction19 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal aep()
+            internal NonReservedStringsReduction19()
             {
             }
 
@@ -60,17 +60,17 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewAttributeElement(element);
             }
 
-            internal static readonly Pars.aep dvp = new Pars.aep();
+            internal static readonly Pars.NonReservedStringsReduction19 Instance = new Pars.NonReservedStringsReduction19();
         }
 
         /// <summary>
-        /// Same reduction as aeo, kept as its own action.
+        /// Same reduction as NonReservedStringsReduction18, kept as its own action.
         /// </summary>
         [System.Serializable]
-        internal sealed class aeq : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class NonReservedStringsReduction20 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal aeq()
+            internal NonReservedStringsReduction20()
             {
             }
 
@@ -80,17 +80,17 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewAttributeElement(element);
             }
 
-            internal static readonly Pars.aeq dvq = new Pars.aeq();
+            internal static readonly Pars.NonReservedStringsReduction20 Instance = new Pars.NonReservedStringsReduction20();
         }
 
         /// <summary>
-        /// Same reduction as aeo, kept as its own action.
+        /// Same reduction as NonReservedStringsReduction18, kept as its own action.
         /// </summary>
         [System.Serializable]
-        internal sealed class aer : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class NonReservedStringsReduction21 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal aer()
+            internal NonReservedStringsReduction21()
             {
             }
 
@@ -100,17 +100,17 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewAttributeElement(element);
             }
 
-            internal static readonly Pars.aer dvr = new Pars.aer();
+            internal static readonly Pars.NonReservedStringsReduction21 Instance = new Pars.NonReservedStringsReduction21();
         }
 
         /// <summary>
-        /// Same reduction as aeo, kept as its own action.
+        /// Same reduction as NonReservedStringsReduction18, kept as its own action.
         /// </summary>
         [System.Serializable]
-        internal sealed class aes : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class NonReservedStringsReduction22 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal aes()
+            internal NonReservedStringsReduction22()
             {
             }
 
@@ -120,17 +120,17 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewAttributeElement(element);
             }
 
-            internal static readonly Pars.aes dvs = new Pars.aes();
+            internal static readonly Pars.NonReservedStringsReduction22 Instance = new Pars.NonReservedStringsReduction22();
         }
 
         /// <summary>
-        /// Same reduction as aeo, kept as its own action.
+        /// Same reduction as NonReservedStringsReduction18, kept as its own action.
         /// </summary>
         [System.Serializable]
-        internal sealed class aet : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class NonReservedStringsReduction23 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal aet()
+            internal NonReservedStringsReduction23()
             {
             }
 
@@ -140,17 +140,17 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewAttributeElement(element);
             }
 
-            internal static readonly Pars.aet dvt = new Pars.aet();
+            internal static readonly Pars.NonReservedStringsReduction23 Instance = new Pars.NonReservedStringsReduction23();
         }
 
         /// <summary>
-        /// Same reduction as aeo, kept as its own action.
+        /// Same reduction as NonReservedStringsReduction18, kept as its own action.
         /// </summary>
         [System.Serializable]
-        internal sealed class aeu : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class NonReservedStringsReduction24 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal aeu()
+            internal NonReservedStringsReduction24()
             {
             }
 
@@ -160,17 +160,17 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewAttributeElement(element);
             }
 
-            internal static readonly Pars.aeu dvu = new Pars.aeu();
+            internal static readonly Pars.NonReservedStringsReduction24 Instance = new Pars.NonReservedStringsReduction24();
         }
 
         /// <summary>
-        /// Same reduction as aeo, kept as its own action.
+        /// Same reduction as NonReservedStringsReduction18, kept as its own action.
         /// </summary>
         [System.Serializable]
-        internal sealed class aev : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class NonReservedStringsReduction25 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal aev()
+            internal NonReservedStringsReduction25()
             {
             }
 
@@ -180,17 +180,17 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewAttributeElement(element);
             }
 
-            internal static readonly Pars.aev dvv = new Pars.aev();
+            internal static readonly Pars.NonReservedStringsReduction25 Instance = new Pars.NonReservedStringsReduction25();
         }
 
         /// <summary>
-        /// Same reduction as aeo, kept as its own action.
+        /// Same reduction as NonReservedStringsReduction18, kept as its own action.
         /// </summary>
         [System.Serializable]
-        internal sealed class aew : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class NonReservedStringsReduction26 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal aew()
+            internal NonReservedStringsReduction26()
             {
             }
 
@@ -200,17 +200,17 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewAttributeElement(element);
             }
 
-            internal static readonly Pars.aew dvw = new Pars.aew();
+            internal static readonly Pars.NonReservedStringsReduction26 Instance = new Pars.NonReservedStringsReduction26();
         }
 
         /// <summary>
-        /// Same reduction as aeo, kept as its own action.
+        /// Same reduction as NonReservedStringsReduction18, kept as its own action.
         /// </summary>
         [System.Serializable]
-        internal sealed class aex : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class NonReservedStringsReduction27 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal aex()
+            internal NonReservedStringsReduction27()
             {
             }
 
@@ -220,17 +220,17 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewAttributeElement(element);
             }
 
-            internal static readonly Pars.aex dvx = new Pars.aex();
+            internal static readonly Pars.NonReservedStringsReduction27 Instance = new Pars.NonReservedStringsReduction27();
         }
 
         /// <summary>
-        /// Same reduction as aeo, kept as its own action.
+        /// Same reduction as NonReservedStringsReduction18, kept as its own action.
         /// </summary>
         [System.Serializable]
-        internal sealed class aey : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class NonReservedStringsReduction28 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal aey()
+            internal NonReservedStringsReduction28()
             {
             }
 
@@ -240,17 +240,17 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewAttributeElement(element);
             }
 
-            internal static readonly Pars.aey dvy = new Pars.aey();
+            internal static readonly Pars.NonReservedStringsReduction28 Instance = new Pars.NonReservedStringsReduction28();
         }
 
         /// <summary>
-        /// Same reduction as aeo, kept as its own action.
+        /// Same reduction as NonReservedStringsReduction18, kept as its own action.
         /// </summary>
         [System.Serializable]
-        internal sealed class aez : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class NonReservedStringsReduction29 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal aez()
+            internal NonReservedStringsReduction29()
             {
             }
 
@@ -260,17 +260,17 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewAttributeElement(element);
             }
 
-            internal static readonly Pars.aez dvz = new Pars.aez();
+            internal static readonly Pars.NonReservedStringsReduction29 Instance = new Pars.NonReservedStringsReduction29();
         }
 
         /// <summary>
-        /// Same reduction as aeo, kept as its own action.
+        /// Same reduction as NonReservedStringsReduction18, kept as its own action.
         /// </summary>
         [System.Serializable]
-        internal sealed class afa : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class NonReservedStringsReduction30 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal afa()
+            internal NonReservedStringsReduction30()
             {
             }
 
@@ -280,17 +280,17 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewAttributeElement(element);
             }
 
-            internal static readonly Pars.afa dwa = new Pars.afa();
+            internal static readonly Pars.NonReservedStringsReduction30 Instance = new Pars.NonReservedStringsReduction30();
         }
 
         /// <summary>
-        /// Same reduction as aeo, kept as its own action.
+        /// Same reduction as NonReservedStringsReduction18, kept as its own action.
         /// </summary>
         [System.Serializable]
-        internal sealed class afb : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class NonReservedStringsReduction31 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal afb()
+            internal NonReservedStringsReduction31()
             {
             }
 
@@ -300,17 +300,17 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewAttributeElement(element);
             }
 
-            internal static readonly Pars.afb dwb = new Pars.afb();
+            internal static readonly Pars.NonReservedStringsReduction31 Instance = new Pars.NonReservedStringsReduction31();
         }
 
         /// <summary>
-        /// Same reduction as aeo, kept as its own action.
+        /// Same reduction as NonReservedStringsReduction18, kept as its own action.
         /// </summary>
         [System.Serializable]
-        internal sealed class afc : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class NonReservedStringsReduction32 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal afc()
+            internal NonReservedStringsReduction32()
             {
             }
 
@@ -320,17 +320,17 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewAttributeElement(element);
             }
 
-            internal static readonly Pars.afc dwc = new Pars.afc();
+            internal static readonly Pars.NonReservedStringsReduction32 Instance = new Pars.NonReservedStringsReduction32();
         }
 
         /// <summary>
-        /// Same reduction as aeo, kept as its own action.
+        /// Same reduction as NonReservedStringsReduction18, kept as its own action.
         /// </summary>
         [System.Serializable]
-        internal sealed class afd : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class NonReservedStringsReduction33 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal afd()
+            internal NonReservedStringsReduction33()
             {
             }
 
@@ -340,17 +340,17 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewAttributeElement(element);
             }
 
-            internal static readonly Pars.afd dwd = new Pars.afd();
+            internal static readonly Pars.NonReservedStringsReduction33 Instance = new Pars.NonReservedStringsReduction33();
         }
 
         /// <summary>
-        /// Same reduction as aeo, kept as its own action.
+        /// Same reduction as NonReservedStringsReduction18, kept as its own action.
         /// </summary>
         [System.Serializable]
-        internal sealed class afe : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class NonReservedStringsReduction34 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal afe()
+            internal NonReservedStringsReduction34()
             {
             }
 
@@ -360,17 +360,17 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewAttributeElement(element);
             }
 
-            internal static readonly Pars.afe dwe = new Pars.afe();
+            internal static readonly Pars.NonReservedStringsReduction34 Instance = new Pars.NonReservedStringsReduction34();
         }
 
         /// <summary>
-        /// Same reduction as aeo, kept as its own action.
+        /// Same reduction as NonReservedStringsReduction18, kept as its own action.
         /// </summary>
         [System.Serializable]
-        internal sealed class aff : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class NonReservedStringsReduction35 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal aff()
+            internal NonReservedStringsReduction35()
             {
             }
 
@@ -380,17 +380,17 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewAttributeElement(element);
             }
 
-            internal static readonly Pars.aff dwf = new Pars.aff();
+            internal static readonly Pars.NonReservedStringsReduction35 Instance = new Pars.NonReservedStringsReduction35();
         }
 
         /// <summary>
-        /// Same reduction as aeo, kept as its own action.
+        /// Same reduction as NonReservedStringsReduction18, kept as its own action.
         /// </summary>
         [System.Serializable]
-        internal sealed class afg : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class NonReservedStringsReduction36 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal afg()
+            internal NonReservedStringsReduction36()
             {
             }
 
@@ -400,17 +400,17 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewAttributeElement(element);
             }
 
-            internal static readonly Pars.afg dwg = new Pars.afg();
+            internal static readonly Pars.NonReservedStringsReduction36 Instance = new Pars.NonReservedStringsReduction36();
         }
 
         /// <summary>
-        /// Same reduction as aeo, kept as its own action.
+        /// Same reduction as NonReservedStringsReduction18, kept as its own action.
         /// </summary>
         [System.Serializable]
-        internal sealed class afh : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class NonReservedStringsReduction37 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal afh()
+            internal NonReservedStringsReduction37()
             {
             }
 
@@ -420,17 +420,17 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewAttributeElement(element);
             }
 
-            internal static readonly Pars.afh dwh = new Pars.afh();
+            internal static readonly Pars.NonReservedStringsReduction37 Instance = new Pars.NonReservedStringsReduction37();
         }
 
         /// <summary>
-        /// Same reduction as aeo, kept as its own action.
+        /// Same reduction as NonReservedStringsReduction18, kept as its own action.
         /// </summary>
         [System.Serializable]
-        internal sealed class afi : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class NonReservedStringsReduction38 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal afi()
+            internal NonReservedStringsReduction38()
             {
             }
 
@@ -440,17 +440,17 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewAttributeElement(element);
             }
 
-            internal static readonly Pars.afi dwi = new Pars.afi();
+            internal static readonly Pars.NonReservedStringsReduction38 Instance = new Pars.NonReservedStringsReduction38();
         }
 
         /// <summary>
-        /// Same reduction as aeo, kept as its own action.
+        /// Same reduction as NonReservedStringsReduction18, kept as its own action.
         /// </summary>
         [System.Serializable]
-        internal sealed class afj : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class NonReservedStringsReduction39 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal afj()
+            internal NonReservedStringsReduction39()
             {
             }
 
@@ -460,17 +460,17 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewAttributeElement(element);
             }
 
-            internal static readonly Pars.afj dwj = new Pars.afj();
+            internal static readonly Pars.NonReservedStringsReduction39 Instance = new Pars.NonReservedStringsReduction39();
         }
 
         /// <summary>
-        /// Same reduction as aeo, kept as its own action.
+        /// Same reduction as NonReservedStringsReduction18, kept as its own action.
         /// </summary>
         [System.Serializable]
-        internal sealed class afk : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class NonReservedStringsReduction40 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal afk()
+            internal NonReservedStringsReduction40()
             {
             }
 
@@ -480,17 +480,17 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewAttributeElement(element);
             }
 
-            internal static readonly Pars.afk dwk = new Pars.afk();
+            internal static readonly Pars.NonReservedStringsReduction40 Instance = new Pars.NonReservedStringsReduction40();
         }
 
         /// <summary>
-        /// Same reduction as aeo, kept as its own action.
+        /// Same reduction as NonReservedStringsReduction18, kept as its own action.
         /// </summary>
         [System.Serializable]
-        internal sealed class afl : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class NonReservedStringsReduction41 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal afl()
+            internal NonReservedStringsReduction41()
             {
             }
 
@@ -500,17 +500,17 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewAttributeElement(element);
             }
 
-            internal static readonly Pars.afl dwl = new Pars.afl();
+            internal static readonly Pars.NonReservedStringsReduction41 Instance = new Pars.NonReservedStringsReduction41();
         }
 
         /// <summary>
-        /// Same reduction as aeo, kept as its own action.
+        /// Same reduction as NonReservedStringsReduction18, kept as its own action.
         /// </summary>
         [System.Serializable]
-        internal sealed class afm : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class NonReservedStringsReduction42 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal afm()
+            internal NonReservedStringsReduction42()
             {
             }
 
@@ -520,17 +520,17 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewAttributeElement(element);
             }
 
-            internal static readonly Pars.afm dwm = new Pars.afm();
+            internal static readonly Pars.NonReservedStringsReduction42 Instance = new Pars.NonReservedStringsReduction42();
         }
 
         /// <summary>
-        /// Same reduction as aeo, kept as its own action.
+        /// Same reduction as NonReservedStringsReduction18, kept as its own action.
         /// </summary>
         [System.Serializable]
-        internal sealed class afn : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class NonReservedStringsReduction43 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal afn()
+            internal NonReservedStringsReduction43()
             {
             }
 
@@ -540,17 +540,17 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewAttributeElement(element);
             }
 
-            internal static readonly Pars.afn dwn = new Pars.afn();
+            internal static readonly Pars.NonReservedStringsReduction43 Instance = new Pars.NonReservedStringsReduction43();
         }
 
         /// <summary>
-        /// Same reduction as aeo, kept as its own action.
+        /// Same reduction as NonReservedStringsReduction18, kept as its own action.
         /// </summary>
         [System.Serializable]
-        internal sealed class afo : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class NonReservedStringsReduction44 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal afo()
+            internal NonReservedStringsReduction44()
             {
             }
 
@@ -560,17 +560,17 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewAttributeElement(element);
             }
 
-            internal static readonly Pars.afo dwo = new Pars.afo();
+            internal static readonly Pars.NonReservedStringsReduction44 Instance = new Pars.NonReservedStringsReduction44();
         }
 
         /// <summary>
-        /// Same reduction as aeo, kept as its own action.
+        /// Same reduction as NonReservedStringsReduction18, kept as its own action.
         /// </summary>
         [System.Serializable]
-        internal sealed class afp : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class NonReservedStringsReduction45 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal afp()
+            internal NonReservedStringsReduction45()
             {
             }
 
@@ -580,17 +580,17 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewAttributeElement(element);
             }
 
-            internal static readonly Pars.afp dwp = new Pars.afp();
+            internal static readonly Pars.NonReservedStringsReduction45 Instance = new Pars.NonReservedStringsReduction45();
         }
 
         /// <summary>
-        /// Same reduction as aeo, kept as its own action.
+        /// Same reduction as NonReservedStringsReduction18, kept as its own action.
         /// </summary>
         [System.Serializable]
-        internal sealed class afq : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class NonReservedStringsReduction46 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal afq()
+            internal NonReservedStringsReduction46()
             {
             }
 
@@ -600,17 +600,17 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewAttributeElement(element);
             }
 
-            internal static readonly Pars.afq dwq = new Pars.afq();
+            internal static readonly Pars.NonReservedStringsReduction46 Instance = new Pars.NonReservedStringsReduction46();
         }
 
         /// <summary>
-        /// Same reduction as aeo, kept as its own action.
+        /// Same reduction as NonReservedStringsReduction18, kept as its own action.
         /// </summary>
         [System.Serializable]
-        internal sealed class afr : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class NonReservedStringsReduction47 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal afr()
+            internal NonReservedStringsReduction47()
             {
             }
 
@@ -620,17 +620,17 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewAttributeElement(element);
             }
 
-            internal static readonly Pars.afr dwr = new Pars.afr();
+            internal static readonly Pars.NonReservedStringsReduction47 Instance = new Pars.NonReservedStringsReduction47();
         }
 
         /// <summary>
-        /// Same reduction as aeo, kept as its own action.
+        /// Same reduction as NonReservedStringsReduction18, kept as its own action.
         /// </summary>
         [System.Serializable]
-        internal sealed class afs : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class NonReservedStringsReduction48 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal afs()
+            internal NonReservedStringsReduction48()
             {
             }
 
@@ -640,17 +640,17 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewAttributeElement(element);
             }
 
-            internal static readonly Pars.afs dws = new Pars.afs();
+            internal static readonly Pars.NonReservedStringsReduction48 Instance = new Pars.NonReservedStringsReduction48();
         }
 
         /// <summary>
-        /// Same reduction as aeo, kept as its own action.
+        /// Same reduction as NonReservedStringsReduction18, kept as its own action.
         /// </summary>
         [System.Serializable]
-        internal sealed class aft : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class NonReservedStringsReduction49 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal aft()
+            internal NonReservedStringsReduction49()
             {
             }
 
@@ -660,17 +660,17 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewAttributeElement(element);
             }
 
-            internal static readonly Pars.aft dwt = new Pars.aft();
+            internal static readonly Pars.NonReservedStringsReduction49 Instance = new Pars.NonReservedStringsReduction49();
         }
 
         /// <summary>
-        /// Same reduction as aeo, kept as its own action.
+        /// Same reduction as NonReservedStringsReduction18, kept as its own action.
         /// </summary>
         [System.Serializable]
-        internal sealed class afu : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class NonReservedStringsReduction50 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal afu()
+            internal NonReservedStringsReduction50()
             {
             }
 
@@ -680,17 +680,17 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewAttributeElement(element);
             }
 
-            internal static readonly Pars.afu dwu = new Pars.afu();
+            internal static readonly Pars.NonReservedStringsReduction50 Instance = new Pars.NonReservedStringsReduction50();
         }
 
         /// <summary>
-        /// Same reduction as aeo, kept as its own action.
+        /// Same reduction as NonReservedStringsReduction18, kept as its own action.
         /// </summary>
         [System.Serializable]
-        internal sealed class afv : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class NonReservedStringsReduction51 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal afv()
+            internal NonReservedStringsReduction51()
             {
             }
 
@@ -700,7 +700,7 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewAttributeElement(element);
             }
 
-            internal static readonly Pars.afv dwv = new Pars.afv();
+            internal static readonly Pars.NonReservedStringsReduction51 Instance = new Pars.NonReservedStringsReduction51();
         }
 
         /// <summary>
@@ -708,10 +708,10 @@ namespace Pelvazo.Mdx.Parser
         /// from this one by adding at the head.
         /// </summary>
         [System.Serializable]
-        internal sealed class afw : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class FunctionParamatersReduction1 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal afw()
+            internal FunctionParamatersReduction1()
             {
             }
 
@@ -723,7 +723,7 @@ namespace Pelvazo.Mdx.Parser
                 return Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Cons(statement, Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Empty);
             }
 
-            internal static readonly Pars.afw dww = new Pars.afw();
+            internal static readonly Pars.FunctionParamatersReduction1 Instance = new Pars.FunctionParamatersReduction1();
         }
 
         /// <summary>
@@ -732,10 +732,10 @@ namespace Pelvazo.Mdx.Parser
         /// list.
         /// </summary>
         [System.Serializable]
-        internal sealed class afx : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class FunctionParamatersReduction2 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal afx()
+            internal FunctionParamatersReduction2()
             {
             }
 
@@ -745,17 +745,17 @@ namespace Pelvazo.Mdx.Parser
                 return Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Cons(Ast.stmt.NewNull(null), Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Cons(Ast.stmt.NewNull(null), Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Empty));
             }
 
-            internal static readonly Pars.afx dwx = new Pars.afx();
+            internal static readonly Pars.FunctionParamatersReduction2 Instance = new Pars.FunctionParamatersReduction2();
         }
 
         /// <summary>
         /// A two-slot argument list whose statement is symbol 2, with an empty slot next to it.
         /// </summary>
         [System.Serializable]
-        internal sealed class afy : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class FunctionParamatersReduction3 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal afy()
+            internal FunctionParamatersReduction3()
             {
             }
 
@@ -768,7 +768,7 @@ namespace Pelvazo.Mdx.Parser
                 return Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Cons(statement, Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Cons(Ast.stmt.NewNull(null), Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Empty));
             }
 
-            internal static readonly Pars.afy dwy = new Pars.afy();
+            internal static readonly Pars.FunctionParamatersReduction3 Instance = new Pars.FunctionParamatersReduction3();
         }
 
         /// <summary>
@@ -776,10 +776,10 @@ namespace Pelvazo.Mdx.Parser
         /// the next statement.
         /// </summary>
         [System.Serializable]
-        internal sealed class afz : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class FunctionParamatersReduction4 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal afz()
+            internal FunctionParamatersReduction4()
             {
             }
 
@@ -793,17 +793,17 @@ namespace Pelvazo.Mdx.Parser
                 return Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Cons(statement, list);
             }
 
-            internal static readonly Pars.afz dwz = new Pars.afz();
+            internal static readonly Pars.FunctionParamatersReduction4 Instance = new Pars.FunctionParamatersReduction4();
         }
 
         /// <summary>
         /// Extends an argument list with an empty slot in the newest position.
         /// </summary>
         [System.Serializable]
-        internal sealed class aga : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class FunctionParamatersReduction5 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal aga()
+            internal FunctionParamatersReduction5()
             {
             }
 
@@ -815,17 +815,17 @@ namespace Pelvazo.Mdx.Parser
                 return Microsoft.FSharp.Collections.FSharpList<Ast.stmt>.Cons(Ast.stmt.NewNull(null), list);
             }
 
-            internal static readonly Pars.aga dxa = new Pars.aga();
+            internal static readonly Pars.FunctionParamatersReduction5 Instance = new Pars.FunctionParamatersReduction5();
         }
 
         /// <summary>
         /// Builds an Existing function call from the argument list in symbol 3.
         /// </summary>
         [System.Serializable]
-        internal sealed class agb : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class FunctionReduction1 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal agb()
+            internal FunctionReduction1()
             {
             }
 
@@ -839,18 +839,18 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewFunction(Ast.stmt.NewFunctionExisting(null), Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(arguments));
             }
 
-            internal static readonly Pars.agb dxb = new Pars.agb();
+            internal static readonly Pars.FunctionReduction1 Instance = new Pars.FunctionReduction1();
         }
 
         /// <summary>
-        /// Builds an AddCalculatedMembers call. It has the same shape as agb, and only the function
+        /// Builds an AddCalculatedMembers call. It has the same shape as FunctionReduction1, and only the function
         /// tag differs.
         /// </summary>
         [System.Serializable]
-        internal sealed class agc : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class FunctionReduction2 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal agc()
+            internal FunctionReduction2()
             {
             }
 
@@ -858,22 +858,22 @@ namespace Pelvazo.Mdx.Parser
             {
                 string name = (string)parseState.GetInput(1);
                 var arguments = Microsoft.FSharp.Core.LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Microsoft.FSharp.Collections.FSharpList<Ast.stmt>>(parseState.GetInput(3));
-                // Reversed for the same reason as in agb: the stored list is newest-first.
+                // Reversed for the same reason as in FunctionReduction1: the stored list is newest-first.
                 return Ast.stmt.NewFunction(Ast.stmt.NewFunctionAddCalculatedMembers(null), Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(arguments));
             }
 
-            internal static readonly Pars.agc dxc = new Pars.agc();
+            internal static readonly Pars.FunctionReduction2 Instance = new Pars.FunctionReduction2();
         }
 
         /// <summary>
-        /// Builds an Ancestors call. It has the same shape as agb, and only the function tag
+        /// Builds an Ancestors call. It has the same shape as FunctionReduction1, and only the function tag
         /// differs.
         /// </summary>
         [System.Serializable]
-        internal sealed class agd : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class FunctionReduction3 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal agd()
+            internal FunctionReduction3()
             {
             }
 
@@ -885,18 +885,18 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewFunction(Ast.stmt.NewFunctionAncestors(null), Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(arguments));
             }
 
-            internal static readonly Pars.agd dxd = new Pars.agd();
+            internal static readonly Pars.FunctionReduction3 Instance = new Pars.FunctionReduction3();
         }
 
         /// <summary>
-        /// Builds an Ascendants call. It has the same shape as agb, and only the function tag
+        /// Builds an Ascendants call. It has the same shape as FunctionReduction1, and only the function tag
         /// differs.
         /// </summary>
         [System.Serializable]
-        internal sealed class age : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class FunctionReduction4 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal age()
+            internal FunctionReduction4()
             {
             }
 
@@ -908,17 +908,17 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewFunction(Ast.stmt.NewFunctionAscendants(null), Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(arguments));
             }
 
-            internal static readonly Pars.age dxe = new Pars.age();
+            internal static readonly Pars.FunctionReduction4 Instance = new Pars.FunctionReduction4();
         }
 
         /// <summary>
-        /// Builds an Axis call. It has the same shape as agb, and only the function tag differs.
+        /// Builds an Axis call. It has the same shape as FunctionReduction1, and only the function tag differs.
         /// </summary>
         [System.Serializable]
-        internal sealed class agf : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class FunctionReduction5 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal agf()
+            internal FunctionReduction5()
             {
             }
 
@@ -930,18 +930,18 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewFunction(Ast.stmt.NewFunctionAxis(null), Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(arguments));
             }
 
-            internal static readonly Pars.agf dxf = new Pars.agf();
+            internal static readonly Pars.FunctionReduction5 Instance = new Pars.FunctionReduction5();
         }
 
         /// <summary>
-        /// Builds a BottomCount call. It has the same shape as agb, and only the function tag
+        /// Builds a BottomCount call. It has the same shape as FunctionReduction1, and only the function tag
         /// differs.
         /// </summary>
         [System.Serializable]
-        internal sealed class agg : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed class FunctionReduction6 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal agg()
+            internal FunctionReduction6()
             {
             }
 
@@ -954,18 +954,18 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewFunction(Ast.stmt.NewFunctionBottomCount(null), Microsoft.FSharp.Collections.ListModule.Reverse<Ast.stmt>(arguments));
             }
 
-            internal static readonly Pars.agg dxg = new Pars.agg();
+            internal static readonly Pars.FunctionReduction6 Instance = new Pars.FunctionReduction6();
         }
 
         [System.Serializable]
-        internal sealed partial class agh : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
+        internal sealed partial class FunctionReduction7 : Microsoft.FSharp.Core.FSharpFunc<FSharp.Text.Parsing.IParseState, object>
         {
             /// <summary>
-            /// Action that builds a BottomPercent call. It has the same shape as agb, and only the
+            /// Action that builds a BottomPercent call. It has the same shape as FunctionReduction1, and only the
             /// function tag differs.
             /// </summary>
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal agh()
+            internal FunctionReduction7()
             {
             }
 

@@ -9,7 +9,7 @@ using FSharp.Text.Parsing;
 using Pelvazo.Mdx;
 
 public static partial class Pars {
-    internal sealed partial class zu : FSharpFunc<IParseState, object> {
+    internal sealed partial class PreFunctionReduction2 : FSharpFunc<IParseState, object> {
         /// <summary>
         /// The unbox checks that both inputs are Ast.stmt values and throws InvalidCastException on
         /// a mismatch.
@@ -24,7 +24,7 @@ public static partial class Pars {
             // build a different node.
             return Ast.stmt.NewMemberFunction(mbrExpr, funcName);
         }
-        internal static readonly zu dqv = new zu();
+        internal static readonly PreFunctionReduction2 Instance = new PreFunctionReduction2();
     }
     /// <summary>
     /// None of these action classes holds instance state, so one static instance per class serves
@@ -32,9 +32,9 @@ public static partial class Pars {
     /// created with null and wrapped in NewMemberFunction2.
     /// </summary>
     [Serializable]
-    internal sealed class zv : FSharpFunc<IParseState, object> {
+    internal sealed class MemberFunctionReduction1 : FSharpFunc<IParseState, object> {
         [System.Diagnostics.DebuggerNonUserCode()]
-        internal zv() {
+        internal MemberFunctionReduction1() {
         }
         public override object Invoke(IParseState parseState) {
             // Input 1 must hold a string. The cast throws InvalidCastException for any other boxed
@@ -45,144 +45,144 @@ public static partial class Pars {
         /// <summary>
         /// Single shared instance, handed out whenever this rule reduces.
         /// </summary>
-        internal static readonly zv dqw = new zv();
+        internal static readonly MemberFunctionReduction1 Instance = new MemberFunctionReduction1();
     }
     [Serializable]
-    internal sealed class zw : FSharpFunc<IParseState, object> {
+    internal sealed class MemberFunctionReduction2 : FSharpFunc<IParseState, object> {
         [System.Diagnostics.DebuggerNonUserCode()]
-        internal zw() {
+        internal MemberFunctionReduction2() {
         }
         public override object Invoke(IParseState parseState) {
             string funcName = (string)parseState.GetInput(1);
             return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionChildren(null));
         }
-        internal static readonly zw dqx = new zw();
+        internal static readonly MemberFunctionReduction2 Instance = new MemberFunctionReduction2();
     }
     [Serializable]
-    internal sealed class zx : FSharpFunc<IParseState, object> {
+    internal sealed class MemberFunctionReduction3 : FSharpFunc<IParseState, object> {
         [System.Diagnostics.DebuggerNonUserCode()]
-        internal zx() {
+        internal MemberFunctionReduction3() {
         }
         public override object Invoke(IParseState parseState) {
             string funcName = (string)parseState.GetInput(1);
             return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionCount(null));
         }
-        internal static readonly zx dqy = new zx();
+        internal static readonly MemberFunctionReduction3 Instance = new MemberFunctionReduction3();
     }
     [Serializable]
-    internal sealed class zy : FSharpFunc<IParseState, object> {
+    internal sealed class MemberFunctionReduction4 : FSharpFunc<IParseState, object> {
         [System.Diagnostics.DebuggerNonUserCode()]
-        internal zy() {
+        internal MemberFunctionReduction4() {
         }
         public override object Invoke(IParseState parseState) {
             string funcName = (string)parseState.GetInput(1);
             return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionCurrent(null));
         }
-        internal static readonly zy dqz = new zy();
+        internal static readonly MemberFunctionReduction4 Instance = new MemberFunctionReduction4();
     }
     [Serializable]
-    internal sealed class zz : FSharpFunc<IParseState, object> {
+    internal sealed class MemberFunctionReduction5 : FSharpFunc<IParseState, object> {
         [System.Diagnostics.DebuggerNonUserCode()]
-        internal zz() {
+        internal MemberFunctionReduction5() {
         }
         public override object Invoke(IParseState parseState) {
             string funcName = (string)parseState.GetInput(1);
             return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionCurrentMember(null));
         }
-        internal static readonly zz dra = new zz();
+        internal static readonly MemberFunctionReduction5 Instance = new MemberFunctionReduction5();
     }
     [Serializable]
-    internal sealed class aaa : FSharpFunc<IParseState, object> {
+    internal sealed class MemberFunctionReduction6 : FSharpFunc<IParseState, object> {
         [System.Diagnostics.DebuggerNonUserCode()]
-        internal aaa() {
+        internal MemberFunctionReduction6() {
         }
         public override object Invoke(IParseState parseState) {
             string funcName = (string)parseState.GetInput(1);
             return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionDefaultMember(null));
         }
-        internal static readonly aaa drb = new aaa();
+        internal static readonly MemberFunctionReduction6 Instance = new MemberFunctionReduction6();
     }
     [Serializable]
-    internal sealed class aab : FSharpFunc<IParseState, object> {
+    internal sealed class MemberFunctionReduction7 : FSharpFunc<IParseState, object> {
         [System.Diagnostics.DebuggerNonUserCode()]
-        internal aab() {
+        internal MemberFunctionReduction7() {
         }
         public override object Invoke(IParseState parseState) {
             string funcName = (string)parseState.GetInput(1);
             return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionDimension(null));
         }
-        internal static readonly aab drc = new aab();
+        internal static readonly MemberFunctionReduction7 Instance = new MemberFunctionReduction7();
     }
     [Serializable]
-    internal sealed class aac : FSharpFunc<IParseState, object> {
+    internal sealed class MemberFunctionReduction8 : FSharpFunc<IParseState, object> {
         [System.Diagnostics.DebuggerNonUserCode()]
-        internal aac() {
+        internal MemberFunctionReduction8() {
         }
         public override object Invoke(IParseState parseState) {
             string funcName = (string)parseState.GetInput(1);
             return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionFirstChild(null));
         }
-        internal static readonly aac drd = new aac();
+        internal static readonly MemberFunctionReduction8 Instance = new MemberFunctionReduction8();
     }
     [Serializable]
-    internal sealed class aad : FSharpFunc<IParseState, object> {
+    internal sealed class MemberFunctionReduction9 : FSharpFunc<IParseState, object> {
         [System.Diagnostics.DebuggerNonUserCode()]
-        internal aad() {
+        internal MemberFunctionReduction9() {
         }
         public override object Invoke(IParseState parseState) {
             string funcName = (string)parseState.GetInput(1);
             return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionFirstSibling(null));
         }
-        internal static readonly aad dre = new aad();
+        internal static readonly MemberFunctionReduction9 Instance = new MemberFunctionReduction9();
     }
     [Serializable]
-    internal sealed class aae : FSharpFunc<IParseState, object> {
+    internal sealed class MemberFunctionReduction10 : FSharpFunc<IParseState, object> {
         [System.Diagnostics.DebuggerNonUserCode()]
-        internal aae() {
+        internal MemberFunctionReduction10() {
         }
         public override object Invoke(IParseState parseState) {
             string funcName = (string)parseState.GetInput(1);
             return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionHierarchy(null));
         }
-        internal static readonly aae drf = new aae();
+        internal static readonly MemberFunctionReduction10 Instance = new MemberFunctionReduction10();
     }
     [Serializable]
-    internal sealed class aaf : FSharpFunc<IParseState, object> {
+    internal sealed class MemberFunctionReduction11 : FSharpFunc<IParseState, object> {
         [System.Diagnostics.DebuggerNonUserCode()]
-        internal aaf() {
+        internal MemberFunctionReduction11() {
         }
         public override object Invoke(IParseState parseState) {
             string funcName = (string)parseState.GetInput(1);
             return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionLastChild(null));
         }
-        internal static readonly aaf drg = new aaf();
+        internal static readonly MemberFunctionReduction11 Instance = new MemberFunctionReduction11();
     }
     [Serializable]
-    internal sealed class aag : FSharpFunc<IParseState, object> {
+    internal sealed class MemberFunctionReduction12 : FSharpFunc<IParseState, object> {
         [System.Diagnostics.DebuggerNonUserCode()]
-        internal aag() {
+        internal MemberFunctionReduction12() {
         }
         public override object Invoke(IParseState parseState) {
             string funcName = (string)parseState.GetInput(1);
             return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionLastSibling(null));
         }
-        internal static readonly aag drh = new aag();
+        internal static readonly MemberFunctionReduction12 Instance = new MemberFunctionReduction12();
     }
     [Serializable]
-    internal sealed class aah : FSharpFunc<IParseState, object> {
+    internal sealed class MemberFunctionReduction13 : FSharpFunc<IParseState, object> {
         [System.Diagnostics.DebuggerNonUserCode()]
-        internal aah() {
+        internal MemberFunctionReduction13() {
         }
         public override object Invoke(IParseState parseState) {
             string funcName = (string)parseState.GetInput(1);
             return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionLevel(null));
         }
-        internal static readonly aah dri = new aah();
+        internal static readonly MemberFunctionReduction13 Instance = new MemberFunctionReduction13();
     }
     [Serializable]
-    internal sealed class aai : FSharpFunc<IParseState, object> {
+    internal sealed class MemberFunctionReduction14 : FSharpFunc<IParseState, object> {
         [System.Diagnostics.DebuggerNonUserCode()]
-        internal aai() {
+        internal MemberFunctionReduction14() {
         }
         public override object Invoke(IParseState parseState) {
             string funcName = (string)parseState.GetInput(1);
@@ -190,78 +190,78 @@ public static partial class Pars {
             // with an argument list.
             return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionLevels(null));
         }
-        internal static readonly aai drj = new aai();
+        internal static readonly MemberFunctionReduction14 Instance = new MemberFunctionReduction14();
     }
     [Serializable]
-    internal sealed class aaj : FSharpFunc<IParseState, object> {
+    internal sealed class MemberFunctionReduction15 : FSharpFunc<IParseState, object> {
         [System.Diagnostics.DebuggerNonUserCode()]
-        internal aaj() {
+        internal MemberFunctionReduction15() {
         }
         public override object Invoke(IParseState parseState) {
             string funcName = (string)parseState.GetInput(1);
             return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionMembers(null));
         }
-        internal static readonly aaj drk = new aaj();
+        internal static readonly MemberFunctionReduction15 Instance = new MemberFunctionReduction15();
     }
     [Serializable]
-    internal sealed class aak : FSharpFunc<IParseState, object> {
+    internal sealed class MemberFunctionReduction16 : FSharpFunc<IParseState, object> {
         [System.Diagnostics.DebuggerNonUserCode()]
-        internal aak() {
+        internal MemberFunctionReduction16() {
         }
         public override object Invoke(IParseState parseState) {
             string funcName = (string)parseState.GetInput(1);
             return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionName(null));
         }
-        internal static readonly aak drl = new aak();
+        internal static readonly MemberFunctionReduction16 Instance = new MemberFunctionReduction16();
     }
     [Serializable]
-    internal sealed class aal : FSharpFunc<IParseState, object> {
+    internal sealed class MemberFunctionReduction17 : FSharpFunc<IParseState, object> {
         [System.Diagnostics.DebuggerNonUserCode()]
-        internal aal() {
+        internal MemberFunctionReduction17() {
         }
         public override object Invoke(IParseState parseState) {
             string funcName = (string)parseState.GetInput(1);
             return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionNextMember(null));
         }
-        internal static readonly aal drm = new aal();
+        internal static readonly MemberFunctionReduction17 Instance = new MemberFunctionReduction17();
     }
     [Serializable]
-    internal sealed class aam : FSharpFunc<IParseState, object> {
+    internal sealed class MemberFunctionReduction18 : FSharpFunc<IParseState, object> {
         [System.Diagnostics.DebuggerNonUserCode()]
-        internal aam() {
+        internal MemberFunctionReduction18() {
         }
         public override object Invoke(IParseState parseState) {
             string funcName = (string)parseState.GetInput(1);
             return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionMemberValue(null));
         }
-        internal static readonly aam drn = new aam();
+        internal static readonly MemberFunctionReduction18 Instance = new MemberFunctionReduction18();
     }
     [Serializable]
-    internal sealed class aan : FSharpFunc<IParseState, object> {
+    internal sealed class MemberFunctionReduction19 : FSharpFunc<IParseState, object> {
         [System.Diagnostics.DebuggerNonUserCode()]
-        internal aan() {
+        internal MemberFunctionReduction19() {
         }
         public override object Invoke(IParseState parseState) {
             string funcName = (string)parseState.GetInput(1);
             return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionParent(null));
         }
-        internal static readonly aan dro = new aan();
+        internal static readonly MemberFunctionReduction19 Instance = new MemberFunctionReduction19();
     }
     [Serializable]
-    internal sealed class aao : FSharpFunc<IParseState, object> {
+    internal sealed class MemberFunctionReduction20 : FSharpFunc<IParseState, object> {
         [System.Diagnostics.DebuggerNonUserCode()]
-        internal aao() {
+        internal MemberFunctionReduction20() {
         }
         public override object Invoke(IParseState parseState) {
             string funcName = (string)parseState.GetInput(1);
             return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionPrevMember(null));
         }
-        internal static readonly aao drp = new aao();
+        internal static readonly MemberFunctionReduction20 Instance = new MemberFunctionReduction20();
     }
     [Serializable]
-    internal sealed class aap : FSharpFunc<IParseState, object> {
+    internal sealed class MemberFunctionReduction21 : FSharpFunc<IParseState, object> {
         [System.Diagnostics.DebuggerNonUserCode()]
-        internal aap() {
+        internal MemberFunctionReduction21() {
         }
         public override object Invoke(IParseState parseState) {
             string funcName = (string)parseState.GetInput(1);
@@ -270,12 +270,12 @@ public static partial class Pars {
             // itself is built with null, like the other built-in function nodes.
             return Ast.stmt.NewMemberFunctionBrackets2(Ast.stmt.NewFunctionProperties(null), FSharpList<Ast.stmt>.Cons(arg, FSharpList<Ast.stmt>.Empty));
         }
-        internal static readonly aap drq = new aap();
+        internal static readonly MemberFunctionReduction21 Instance = new MemberFunctionReduction21();
     }
     [Serializable]
-    internal sealed class aaq : FSharpFunc<IParseState, object> {
+    internal sealed class MemberFunctionReduction22 : FSharpFunc<IParseState, object> {
         [System.Diagnostics.DebuggerNonUserCode()]
-        internal aaq() {
+        internal MemberFunctionReduction22() {
         }
         public override object Invoke(IParseState parseState) {
             string funcName = (string)parseState.GetInput(1);
@@ -286,12 +286,12 @@ public static partial class Pars {
             // argument e with text s gives [e; AttributeElement s].
             return Ast.stmt.NewMemberFunctionBrackets2(Ast.stmt.NewFunctionProperties(null), FSharpList<Ast.stmt>.Cons(arg, FSharpList<Ast.stmt>.Cons(Ast.stmt.NewAttributeElement(attr), FSharpList<Ast.stmt>.Empty)));
         }
-        internal static readonly aaq drr = new aaq();
+        internal static readonly MemberFunctionReduction22 Instance = new MemberFunctionReduction22();
     }
     [Serializable]
-    internal sealed class aar : FSharpFunc<IParseState, object> {
+    internal sealed class MemberFunctionReduction23 : FSharpFunc<IParseState, object> {
         [System.Diagnostics.DebuggerNonUserCode()]
-        internal aar() {
+        internal MemberFunctionReduction23() {
         }
         public override object Invoke(IParseState parseState) {
             string funcName = (string)parseState.GetInput(1);
@@ -300,12 +300,12 @@ public static partial class Pars {
             // the Lead node.
             return Ast.stmt.NewMemberFunctionBrackets2(Ast.stmt.NewFunctionLead(null), FSharpList<Ast.stmt>.Cons(arg, FSharpList<Ast.stmt>.Empty));
         }
-        internal static readonly aar drs = new aar();
+        internal static readonly MemberFunctionReduction23 Instance = new MemberFunctionReduction23();
     }
     [Serializable]
-    internal sealed class aas : FSharpFunc<IParseState, object> {
+    internal sealed class MemberFunctionReduction24 : FSharpFunc<IParseState, object> {
         [System.Diagnostics.DebuggerNonUserCode()]
-        internal aas() {
+        internal MemberFunctionReduction24() {
         }
         public override object Invoke(IParseState parseState) {
             string funcName = (string)parseState.GetInput(1);
@@ -313,12 +313,12 @@ public static partial class Pars {
             // Item with one bracketed argument, stored as a one-element list.
             return Ast.stmt.NewMemberFunctionBrackets2(Ast.stmt.NewFunctionItem(null), FSharpList<Ast.stmt>.Cons(arg, FSharpList<Ast.stmt>.Empty));
         }
-        internal static readonly aas drt = new aas();
+        internal static readonly MemberFunctionReduction24 Instance = new MemberFunctionReduction24();
     }
     [Serializable]
-    internal sealed class aat : FSharpFunc<IParseState, object> {
+    internal sealed class MemberFunctionReduction25 : FSharpFunc<IParseState, object> {
         [System.Diagnostics.DebuggerNonUserCode()]
-        internal aat() {
+        internal MemberFunctionReduction25() {
         }
         public override object Invoke(IParseState parseState) {
             string funcName = (string)parseState.GetInput(1);
@@ -326,12 +326,12 @@ public static partial class Pars {
             // Lag with one bracketed argument, stored as a one-element list.
             return Ast.stmt.NewMemberFunctionBrackets2(Ast.stmt.NewFunctionLag(null), FSharpList<Ast.stmt>.Cons(arg, FSharpList<Ast.stmt>.Empty));
         }
-        internal static readonly aat dru = new aat();
+        internal static readonly MemberFunctionReduction25 Instance = new MemberFunctionReduction25();
     }
     [Serializable]
-    internal sealed class aau : FSharpFunc<IParseState, object> {
+    internal sealed class MemberFunctionReduction26 : FSharpFunc<IParseState, object> {
         [System.Diagnostics.DebuggerNonUserCode()]
-        internal aau() {
+        internal MemberFunctionReduction26() {
         }
         public override object Invoke(IParseState parseState) {
             string funcName = (string)parseState.GetInput(1);
@@ -341,12 +341,12 @@ public static partial class Pars {
             // NewMemberFunction2.
             return Ast.stmt.NewMemberFunctionBrackets2(Ast.stmt.NewFunctionLevels(null), FSharpList<Ast.stmt>.Cons(arg, FSharpList<Ast.stmt>.Empty));
         }
-        internal static readonly aau drv = new aau();
+        internal static readonly MemberFunctionReduction26 Instance = new MemberFunctionReduction26();
     }
     [Serializable]
-    internal sealed class aav : FSharpFunc<IParseState, object> {
+    internal sealed class MemberFunctionReduction27 : FSharpFunc<IParseState, object> {
         [System.Diagnostics.DebuggerNonUserCode()]
-        internal aav() {
+        internal MemberFunctionReduction27() {
         }
         public override object Invoke(IParseState parseState) {
             string funcName = (string)parseState.GetInput(1);
@@ -354,89 +354,89 @@ public static partial class Pars {
             // Properties node built below.
             return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionProperty(null));
         }
-        internal static readonly aav drw = new aav();
+        internal static readonly MemberFunctionReduction27 Instance = new MemberFunctionReduction27();
     }
     [Serializable]
-    internal sealed class aaw : FSharpFunc<IParseState, object> {
+    internal sealed class MemberFunctionReduction28 : FSharpFunc<IParseState, object> {
         [System.Diagnostics.DebuggerNonUserCode()]
-        internal aaw() {
+        internal MemberFunctionReduction28() {
         }
         public override object Invoke(IParseState parseState) {
             string funcName = (string)parseState.GetInput(1);
             return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionUniqueName(null));
         }
-        internal static readonly aaw drx = new aaw();
+        internal static readonly MemberFunctionReduction28 Instance = new MemberFunctionReduction28();
     }
     [Serializable]
-    internal sealed class aax : FSharpFunc<IParseState, object> {
+    internal sealed class MemberFunctionReduction29 : FSharpFunc<IParseState, object> {
         [System.Diagnostics.DebuggerNonUserCode()]
-        internal aax() {
+        internal MemberFunctionReduction29() {
         }
         public override object Invoke(IParseState parseState) {
             string funcName = (string)parseState.GetInput(1);
             return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionValue(null));
         }
-        internal static readonly aax dry = new aax();
+        internal static readonly MemberFunctionReduction29 Instance = new MemberFunctionReduction29();
     }
     [Serializable]
-    internal sealed class aay : FSharpFunc<IParseState, object> {
+    internal sealed class MemberFunctionReduction30 : FSharpFunc<IParseState, object> {
         [System.Diagnostics.DebuggerNonUserCode()]
-        internal aay() {
+        internal MemberFunctionReduction30() {
         }
         public override object Invoke(IParseState parseState) {
             string funcName = (string)parseState.GetInput(1);
             return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionCurrentOrdinal(null));
         }
-        internal static readonly aay drz = new aay();
+        internal static readonly MemberFunctionReduction30 Instance = new MemberFunctionReduction30();
     }
     [Serializable]
-    internal sealed class aaz : FSharpFunc<IParseState, object> {
+    internal sealed class MemberFunctionReduction31 : FSharpFunc<IParseState, object> {
         [System.Diagnostics.DebuggerNonUserCode()]
-        internal aaz() {
+        internal MemberFunctionReduction31() {
         }
         public override object Invoke(IParseState parseState) {
             string funcName = (string)parseState.GetInput(1);
             return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionDataMember(null));
         }
-        internal static readonly aaz dsa = new aaz();
+        internal static readonly MemberFunctionReduction31 Instance = new MemberFunctionReduction31();
     }
     [Serializable]
-    internal sealed class aba : FSharpFunc<IParseState, object> {
+    internal sealed class MemberFunctionReduction32 : FSharpFunc<IParseState, object> {
         [System.Diagnostics.DebuggerNonUserCode()]
-        internal aba() {
+        internal MemberFunctionReduction32() {
         }
         public override object Invoke(IParseState parseState) {
             string funcName = (string)parseState.GetInput(1);
             return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionOrdinal(null));
         }
-        internal static readonly aba dsb = new aba();
+        internal static readonly MemberFunctionReduction32 Instance = new MemberFunctionReduction32();
     }
     [Serializable]
-    internal sealed class abb : FSharpFunc<IParseState, object> {
+    internal sealed class MemberFunctionReduction33 : FSharpFunc<IParseState, object> {
         [System.Diagnostics.DebuggerNonUserCode()]
-        internal abb() {
+        internal MemberFunctionReduction33() {
         }
         public override object Invoke(IParseState parseState) {
             string funcName = (string)parseState.GetInput(1);
             return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionSiblings(null));
         }
-        internal static readonly abb dsc = new abb();
+        internal static readonly MemberFunctionReduction33 Instance = new MemberFunctionReduction33();
     }
     [Serializable]
-    internal sealed class abc : FSharpFunc<IParseState, object> {
+    internal sealed class MemberFunctionReduction34 : FSharpFunc<IParseState, object> {
         [System.Diagnostics.DebuggerNonUserCode()]
-        internal abc() {
+        internal MemberFunctionReduction34() {
         }
         public override object Invoke(IParseState parseState) {
             string funcName = (string)parseState.GetInput(1);
             return Ast.stmt.NewMemberFunction2(Ast.stmt.NewFunctionUnknownMember(null));
         }
-        internal static readonly abc dsd = new abc();
+        internal static readonly MemberFunctionReduction34 Instance = new MemberFunctionReduction34();
     }
     [Serializable]
-    internal sealed class abd : FSharpFunc<IParseState, object> {
+    internal sealed class MemberFunctionReduction35 : FSharpFunc<IParseState, object> {
         [System.Diagnostics.DebuggerNonUserCode()]
-        internal abd() {
+        internal MemberFunctionReduction35() {
         }
         public override object Invoke(IParseState parseState) {
             // Here the token text at input 1 becomes the function name stored in the node, unlike
@@ -446,7 +446,7 @@ public static partial class Pars {
             // Later stages therefore see one node kind whatever the argument count.
             return Ast.stmt.NewCustomMemberFunctionBrackets(funcName, FSharpList<Ast.stmt>.Empty);
         }
-        internal static readonly abd dse = new abd();
+        internal static readonly MemberFunctionReduction35 Instance = new MemberFunctionReduction35();
     }
     [Serializable]
     internal sealed class belravel : FSharpFunc<IParseState, object> {
@@ -455,7 +455,7 @@ public static partial class Pars {
         }
         public override object Invoke(IParseState parseState) {
             string funcName = (string)parseState.GetInput(1);
-            // Input 3 is the list built by abg and abh, so it is still in reverse order at this
+            // Input 3 is the list built by MemberListReduction1 and MemberListReduction2, so it is still in reverse order at this
             // point.
             FSharpList<Ast.stmt> args = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(3));
             // The argument list arrives in reverse source order from the list rules below, and
@@ -466,34 +466,34 @@ public static partial class Pars {
         internal static readonly belravel dsf = new belravel();
     }
     [Serializable]
-    internal sealed class abf : FSharpFunc<IParseState, object> {
+    internal sealed class MemberReduction1 : FSharpFunc<IParseState, object> {
         [System.Diagnostics.DebuggerNonUserCode()]
-        internal abf() {
+        internal MemberReduction1() {
         }
         public override object Invoke(IParseState parseState) {
             // Passes the symbol at input 1 through unchanged. The unbox only checks that it is an
             // Ast.stmt.
             return LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(1));
         }
-        internal static readonly abf dsg = new abf();
+        internal static readonly MemberReduction1 Instance = new MemberReduction1();
     }
     [Serializable]
-    internal sealed class abg : FSharpFunc<IParseState, object> {
+    internal sealed class MemberListReduction1 : FSharpFunc<IParseState, object> {
         [System.Diagnostics.DebuggerNonUserCode()]
-        internal abg() {
+        internal MemberListReduction1() {
         }
         public override object Invoke(IParseState parseState) {
             // Starts an argument list with its first expression. Later expressions are prepended
-            // by abh, so this element ends up last until the list is reversed.
+            // by MemberListReduction2, so this element ends up last until the list is reversed.
             Ast.stmt expr = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(1));
             return FSharpList<Ast.stmt>.Cons(expr, FSharpList<Ast.stmt>.Empty);
         }
-        internal static readonly abg dsh = new abg();
+        internal static readonly MemberListReduction1 Instance = new MemberListReduction1();
     }
     [Serializable]
-    internal sealed class abh : FSharpFunc<IParseState, object> {
+    internal sealed class MemberListReduction2 : FSharpFunc<IParseState, object> {
         [System.Diagnostics.DebuggerNonUserCode()]
-        internal abh() {
+        internal MemberListReduction2() {
         }
         public override object Invoke(IParseState parseState) {
             // New arguments are added by prepending, so the list is held in reverse source order.
@@ -505,35 +505,35 @@ public static partial class Pars {
             Ast.stmt newExpr = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(3));
             return FSharpList<Ast.stmt>.Cons(newExpr, prevList);
         }
-        internal static readonly abh dsi = new abh();
+        internal static readonly MemberListReduction2 Instance = new MemberListReduction2();
     }
     [Serializable]
-    internal sealed class abi : FSharpFunc<IParseState, object> {
+    internal sealed class StringExpressionReduction1 : FSharpFunc<IParseState, object> {
         [System.Diagnostics.DebuggerNonUserCode()]
-        internal abi() {
+        internal StringExpressionReduction1() {
         }
         public override object Invoke(IParseState parseState) {
             FSharpList<Ast.stmt> strList = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<FSharpList<Ast.stmt>>(parseState.GetInput(1));
             // The list is wrapped exactly as it arrives, with no reverse applied here.
             return Ast.stmt.NewStringExpression(strList);
         }
-        internal static readonly abi dsj = new abi();
+        internal static readonly StringExpressionReduction1 Instance = new StringExpressionReduction1();
     }
     [Serializable]
-    internal sealed class abj : FSharpFunc<IParseState, object> {
+    internal sealed class StringExpressionReduction2 : FSharpFunc<IParseState, object> {
         [System.Diagnostics.DebuggerNonUserCode()]
-        internal abj() {
+        internal StringExpressionReduction2() {
         }
         public override object Invoke(IParseState parseState) {
-            // Pass-through like abf: the node at input 1 becomes the value of this rule.
+            // Pass-through like MemberReduction1: the node at input 1 becomes the value of this rule.
             return LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(1));
         }
-        internal static readonly abj dsk = new abj();
+        internal static readonly StringExpressionReduction2 Instance = new StringExpressionReduction2();
     }
     [Serializable]
-    internal sealed class abk : FSharpFunc<IParseState, object> {
+    internal sealed class StringStatementListReduction1 : FSharpFunc<IParseState, object> {
         [System.Diagnostics.DebuggerNonUserCode()]
-        internal abk() {
+        internal StringStatementListReduction1() {
         }
         public override object Invoke(IParseState parseState) {
             Ast.stmt newExpr = LanguagePrimitives.IntrinsicFunctions.UnboxGeneric<Ast.stmt>(parseState.GetInput(1));
@@ -544,6 +544,6 @@ public static partial class Pars {
             // reversed order. For example, x with [p; q] gives [x; q; p].
             return FSharpList<Ast.stmt>.Cons(newExpr, ListModule.Reverse<Ast.stmt>(prevList));
         }
-        internal static readonly abk dsl = new abk();
+        internal static readonly StringStatementListReduction1 Instance = new StringStatementListReduction1();
     }
 }

@@ -679,10 +679,10 @@ namespace Pelvazo.Mdx.Parser
         }
 
         [global::System.Serializable]
-        internal sealed partial class ye : FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
+        internal sealed partial class DimensionPropertyListItemReduction2 : FSharpFunc<global::FSharp.Text.Parsing.IParseState, object>
         {
             [global::System.Diagnostics.DebuggerNonUserCode]
-            internal ye()
+            internal DimensionPropertyListItemReduction2()
             {
             }
         }

@@ -7,7 +7,7 @@ namespace Pelvazo.Mdx.Parser
 {
   public static partial class Pars
   {
-    internal sealed partial class sy : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
+    internal sealed partial class SessionCubeDimContentDefReduction6 : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         // The list rules cons each new item onto the front, so list1 arrives last-to-first.
@@ -26,12 +26,12 @@ namespace Pelvazo.Mdx.Parser
       /// A single shared instance is enough because Invoke keeps no state between calls and reads
       /// everything from parseState.
       /// </summary>
-      internal static readonly sy djz = new sy();
+      internal static readonly SessionCubeDimContentDefReduction6 Instance = new SessionCubeDimContentDefReduction6();
     }
     [Serializable]
-    internal sealed class sz : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
+    internal sealed class SessionCubeDimContentDefReduction7 : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
       [DebuggerNonUserCode]
-      internal sz() {
+      internal SessionCubeDimContentDefReduction7() {
       }
       /// <summary>
       /// This is the three-list form of a content definition. Each list is reversed for the same
@@ -46,12 +46,12 @@ namespace Pelvazo.Mdx.Parser
         // walking a ContentDefinition can then rely on all four children being present.
         return Ast.stmt.NewContentDefinition(Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(list1)), Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(list2)), Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(list3)), Ast.stmt.NewNull(null));
       }
-      internal static readonly sz dka = new sz();
+      internal static readonly SessionCubeDimContentDefReduction7 Instance = new SessionCubeDimContentDefReduction7();
     }
     [Serializable]
-    internal sealed class ta : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
+    internal sealed class SessionCubeDimContentDefReduction8 : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
       [DebuggerNonUserCode]
-      internal ta() {
+      internal SessionCubeDimContentDefReduction8() {
       }
       /// <summary>
       /// This is the three-list form followed by a token at 8 and a node at 10. Only the node at 10
@@ -66,12 +66,12 @@ namespace Pelvazo.Mdx.Parser
         Ast.stmt stmt = (Ast.stmt) parseState.GetInput(10);
         return Ast.stmt.NewContentDefinition(Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(list1)), Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(list2)), Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(list3)), stmt);
       }
-      internal static readonly ta dkb = new ta();
+      internal static readonly SessionCubeDimContentDefReduction8 Instance = new SessionCubeDimContentDefReduction8();
     }
     [Serializable]
-    internal sealed class tb : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
+    internal sealed class SessionCubeLevelListReduction1 : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
       [DebuggerNonUserCode]
-      internal tb() {
+      internal SessionCubeLevelListReduction1() {
       }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
@@ -80,12 +80,12 @@ namespace Pelvazo.Mdx.Parser
         // recursive case below conses later items onto its head.
         return FSharpList<Ast.stmt>.Cons(stmt, FSharpList<Ast.stmt>.Empty);
       }
-      internal static readonly tb dkc = new tb();
+      internal static readonly SessionCubeLevelListReduction1 Instance = new SessionCubeLevelListReduction1();
     }
     [Serializable]
-    internal sealed class tc : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
+    internal sealed class SessionCubeLevelListReduction2 : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
       [DebuggerNonUserCode]
-      internal tc() {
+      internal SessionCubeLevelListReduction2() {
       }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
@@ -95,12 +95,12 @@ namespace Pelvazo.Mdx.Parser
         // Consing puts the newest item first, which is why every consumer reverses the list once.
         return FSharpList<Ast.stmt>.Cons(stmt, fsharpList);
       }
-      internal static readonly tc dkd = new tc();
+      internal static readonly SessionCubeLevelListReduction2 Instance = new SessionCubeLevelListReduction2();
     }
     [Serializable]
-    internal sealed class td : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
+    internal sealed class SessionCubeLevelDefReduction1 : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
       [DebuggerNonUserCode]
-      internal td() {
+      internal SessionCubeLevelDefReduction1() {
       }
       /// <summary>
       /// A level definition always has four children: the name node, an attribute element, one
@@ -113,24 +113,24 @@ namespace Pelvazo.Mdx.Parser
         Ast.stmt stmt = (Ast.stmt) parseState.GetInput(2);
         return Ast.stmt.NewLevelDefinition(stmt, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null));
       }
-      internal static readonly td dke = new td();
+      internal static readonly SessionCubeLevelDefReduction1 Instance = new SessionCubeLevelDefReduction1();
     }
     [Serializable]
-    internal sealed class te : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
+    internal sealed class SessionCubeLevelDefReduction2 : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
       [DebuggerNonUserCode]
-      internal te() {
+      internal SessionCubeLevelDefReduction2() {
       }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         string s = (string) parseState.GetInput(1);
         return Ast.stmt.NewLevelDefinition((Ast.stmt) parseState.GetInput(2), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), (Ast.stmt) parseState.GetInput(3));
       }
-      internal static readonly te dkf = new te();
+      internal static readonly SessionCubeLevelDefReduction2 Instance = new SessionCubeLevelDefReduction2();
     }
     [Serializable]
-    internal sealed class tf : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
+    internal sealed class SessionCubeLevelDefReduction3 : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
       [DebuggerNonUserCode]
-      internal tf() {
+      internal SessionCubeLevelDefReduction3() {
       }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
@@ -138,12 +138,12 @@ namespace Pelvazo.Mdx.Parser
         // Here position 3 holds a token not used in the node, so the third child is read from 4.
         return Ast.stmt.NewLevelDefinition((Ast.stmt) parseState.GetInput(2), Ast.stmt.NewNull(null), (Ast.stmt) parseState.GetInput(4), Ast.stmt.NewNull(null));
       }
-      internal static readonly tf dkg = new tf();
+      internal static readonly SessionCubeLevelDefReduction3 Instance = new SessionCubeLevelDefReduction3();
     }
     [Serializable]
-    internal sealed class tg : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
+    internal sealed class SessionCubeLevelDefReduction4 : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
       [DebuggerNonUserCode]
-      internal tg() {
+      internal SessionCubeLevelDefReduction4() {
       }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
@@ -152,12 +152,12 @@ namespace Pelvazo.Mdx.Parser
         // them.
         return Ast.stmt.NewLevelDefinition((Ast.stmt) parseState.GetInput(2), Ast.stmt.NewNull(null), (Ast.stmt) parseState.GetInput(4), (Ast.stmt) parseState.GetInput(5));
       }
-      internal static readonly tg dkh = new tg();
+      internal static readonly SessionCubeLevelDefReduction4 Instance = new SessionCubeLevelDefReduction4();
     }
     [Serializable]
-    internal sealed class th : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
+    internal sealed class SessionCubeLevelDefReduction5 : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
       [DebuggerNonUserCode]
-      internal th() {
+      internal SessionCubeLevelDefReduction5() {
       }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
@@ -167,12 +167,12 @@ namespace Pelvazo.Mdx.Parser
         // variants without that token the slot is Null instead.
         return Ast.stmt.NewLevelDefinition((Ast.stmt) parseState.GetInput(2), Ast.stmt.NewAttributeElement(s2), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null));
       }
-      internal static readonly th dki = new th();
+      internal static readonly SessionCubeLevelDefReduction5 Instance = new SessionCubeLevelDefReduction5();
     }
     [Serializable]
-    internal sealed class ti : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
+    internal sealed class SessionCubeLevelDefReduction6 : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
       [DebuggerNonUserCode]
-      internal ti() {
+      internal SessionCubeLevelDefReduction6() {
       }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
@@ -180,12 +180,12 @@ namespace Pelvazo.Mdx.Parser
         string s2 = (string) parseState.GetInput(3);
         return Ast.stmt.NewLevelDefinition((Ast.stmt) parseState.GetInput(2), Ast.stmt.NewAttributeElement(s2), Ast.stmt.NewNull(null), (Ast.stmt) parseState.GetInput(4));
       }
-      internal static readonly ti dkj = new ti();
+      internal static readonly SessionCubeLevelDefReduction6 Instance = new SessionCubeLevelDefReduction6();
     }
     [Serializable]
-    internal sealed class tj : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
+    internal sealed class SessionCubeLevelDefReduction7 : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
       [DebuggerNonUserCode]
-      internal tj() {
+      internal SessionCubeLevelDefReduction7() {
       }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
@@ -196,12 +196,12 @@ namespace Pelvazo.Mdx.Parser
         // its separator.
         return Ast.stmt.NewLevelDefinition((Ast.stmt) parseState.GetInput(2), Ast.stmt.NewAttributeElement(s2), (Ast.stmt) parseState.GetInput(5), Ast.stmt.NewNull(null));
       }
-      internal static readonly tj dkk = new tj();
+      internal static readonly SessionCubeLevelDefReduction7 Instance = new SessionCubeLevelDefReduction7();
     }
     [Serializable]
-    internal sealed class tk : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
+    internal sealed class SessionCubeLevelDefReduction8 : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
       [DebuggerNonUserCode]
-      internal tk() {
+      internal SessionCubeLevelDefReduction8() {
       }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
@@ -209,12 +209,12 @@ namespace Pelvazo.Mdx.Parser
         string s2 = (string) parseState.GetInput(3);
         return Ast.stmt.NewLevelDefinition((Ast.stmt) parseState.GetInput(2), Ast.stmt.NewAttributeElement(s2), (Ast.stmt) parseState.GetInput(5), (Ast.stmt) parseState.GetInput(6));
       }
-      internal static readonly tk dkl = new tk();
+      internal static readonly SessionCubeLevelDefReduction8 Instance = new SessionCubeLevelDefReduction8();
     }
     [Serializable]
-    internal sealed class tl : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
+    internal sealed class SessionCubeLevelContentDefReduction1 : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
       [DebuggerNonUserCode]
-      internal tl() {
+      internal SessionCubeLevelContentDefReduction1() {
       }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
@@ -223,12 +223,12 @@ namespace Pelvazo.Mdx.Parser
         // tokens at 1 and 3 are not kept.
         return Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(fsharpList));
       }
-      internal static readonly tl dkm = new tl();
+      internal static readonly SessionCubeLevelContentDefReduction1 Instance = new SessionCubeLevelContentDefReduction1();
     }
     [Serializable]
-    internal sealed class tm : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
+    internal sealed class SessionCubeLevelContentDefReduction2 : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
       [DebuggerNonUserCode]
-      internal tm() {
+      internal SessionCubeLevelContentDefReduction2() {
       }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
@@ -236,34 +236,34 @@ namespace Pelvazo.Mdx.Parser
         // expected.
         return Ast.stmt.NewString((string) parseState.GetInput(1));
       }
-      internal static readonly tm dkn = new tm();
+      internal static readonly SessionCubeLevelContentDefReduction2 Instance = new SessionCubeLevelContentDefReduction2();
     }
     [Serializable]
-    internal sealed class tn : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
+    internal sealed class SessionCubePropertyListReduction1 : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
       [DebuggerNonUserCode]
-      internal tn() {
+      internal SessionCubePropertyListReduction1() {
       }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         return FSharpList<Ast.stmt>.Cons((Ast.stmt) parseState.GetInput(1), FSharpList<Ast.stmt>.Empty);
       }
-      internal static readonly tn dko = new tn();
+      internal static readonly SessionCubePropertyListReduction1 Instance = new SessionCubePropertyListReduction1();
     }
     [Serializable]
-    internal sealed class to : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
+    internal sealed class SessionCubePropertyListReduction2 : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
       [DebuggerNonUserCode]
-      internal to() {
+      internal SessionCubePropertyListReduction2() {
       }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         return FSharpList<Ast.stmt>.Cons((Ast.stmt) parseState.GetInput(3), (FSharpList<Ast.stmt>) parseState.GetInput(1));
       }
-      internal static readonly to dkp = new to();
+      internal static readonly SessionCubePropertyListReduction2 Instance = new SessionCubePropertyListReduction2();
     }
     [Serializable]
-    internal sealed class tp : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
+    internal sealed class SessionCubePropertyDefReduction1 : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
       [DebuggerNonUserCode]
-      internal tp() {
+      internal SessionCubePropertyDefReduction1() {
       }
       /// <summary>
       /// A leading keyword token is dropped and the node after it passes through unchanged.
@@ -273,34 +273,34 @@ namespace Pelvazo.Mdx.Parser
         string s = (string) parseState.GetInput(1);
         return (object) (Ast.stmt) parseState.GetInput(2);
       }
-      internal static readonly tp dkq = new tp();
+      internal static readonly SessionCubePropertyDefReduction1 Instance = new SessionCubePropertyDefReduction1();
     }
     [Serializable]
-    internal sealed class tq : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
+    internal sealed class SessionCubeGroupingListReduction1 : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
       [DebuggerNonUserCode]
-      internal tq() {
+      internal SessionCubeGroupingListReduction1() {
       }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         return FSharpList<Ast.stmt>.Cons((Ast.stmt) parseState.GetInput(1), FSharpList<Ast.stmt>.Empty);
       }
-      internal static readonly tq dkr = new tq();
+      internal static readonly SessionCubeGroupingListReduction1 Instance = new SessionCubeGroupingListReduction1();
     }
     [Serializable]
-    internal sealed class tr : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
+    internal sealed class SessionCubeGroupingListReduction2 : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
       [DebuggerNonUserCode]
-      internal tr() {
+      internal SessionCubeGroupingListReduction2() {
       }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         return FSharpList<Ast.stmt>.Cons((Ast.stmt) parseState.GetInput(3), (FSharpList<Ast.stmt>) parseState.GetInput(1));
       }
-      internal static readonly tr dks = new tr();
+      internal static readonly SessionCubeGroupingListReduction2 Instance = new SessionCubeGroupingListReduction2();
     }
     [Serializable]
-    internal sealed class ts : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
+    internal sealed class SessionCubeGroupingEntityReduction1 : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
       [DebuggerNonUserCode]
-      internal ts() {
+      internal SessionCubeGroupingEntityReduction1() {
       }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
@@ -310,34 +310,34 @@ namespace Pelvazo.Mdx.Parser
         FSharpList<Ast.stmt> fsharpList = ListModule.Reverse<Ast.stmt>((FSharpList<Ast.stmt>) parseState.GetInput(4));
         return Ast.stmt.NewGroupingEntity(stmt, Ast.stmt.NewList(fsharpList));
       }
-      internal static readonly ts dkt = new ts();
+      internal static readonly SessionCubeGroupingEntityReduction1 Instance = new SessionCubeGroupingEntityReduction1();
     }
     [Serializable]
-    internal sealed class tt : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
+    internal sealed class SessionCubeGrpMixedListReduction1 : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
       [DebuggerNonUserCode]
-      internal tt() {
+      internal SessionCubeGrpMixedListReduction1() {
       }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         return FSharpList<Ast.stmt>.Cons((Ast.stmt) parseState.GetInput(1), FSharpList<Ast.stmt>.Empty);
       }
-      internal static readonly tt dku = new tt();
+      internal static readonly SessionCubeGrpMixedListReduction1 Instance = new SessionCubeGrpMixedListReduction1();
     }
     [Serializable]
-    internal sealed class tu : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
+    internal sealed class SessionCubeGrpMixedListReduction2 : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
       [DebuggerNonUserCode]
-      internal tu() {
+      internal SessionCubeGrpMixedListReduction2() {
       }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         return FSharpList<Ast.stmt>.Cons((Ast.stmt) parseState.GetInput(3), (FSharpList<Ast.stmt>) parseState.GetInput(1));
       }
-      internal static readonly tu dkv = new tu();
+      internal static readonly SessionCubeGrpMixedListReduction2 Instance = new SessionCubeGrpMixedListReduction2();
     }
     [Serializable]
-    internal sealed class tv : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
+    internal sealed class SessionCubeGrpMixedElementReduction1 : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
       [DebuggerNonUserCode]
-      internal tv() {
+      internal SessionCubeGrpMixedElementReduction1() {
       }
       /// <summary>
       /// This is a unit rule: the single child node becomes the rule's value with no wrapping.
@@ -346,46 +346,46 @@ namespace Pelvazo.Mdx.Parser
       {
         return (object) (Ast.stmt) parseState.GetInput(1);
       }
-      internal static readonly tv dkw = new tv();
+      internal static readonly SessionCubeGrpMixedElementReduction1 Instance = new SessionCubeGrpMixedElementReduction1();
     }
     [Serializable]
-    internal sealed class tw : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
+    internal sealed class SessionCubeMemberListReduction1 : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
       [DebuggerNonUserCode]
-      internal tw() {
+      internal SessionCubeMemberListReduction1() {
       }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         return FSharpList<Ast.stmt>.Cons((Ast.stmt) parseState.GetInput(1), FSharpList<Ast.stmt>.Empty);
       }
-      internal static readonly tw dkx = new tw();
+      internal static readonly SessionCubeMemberListReduction1 Instance = new SessionCubeMemberListReduction1();
     }
     [Serializable]
-    internal sealed class tx : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
+    internal sealed class SessionCubeMemberListReduction2 : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
       [DebuggerNonUserCode]
-      internal tx() {
+      internal SessionCubeMemberListReduction2() {
       }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         return FSharpList<Ast.stmt>.Cons((Ast.stmt) parseState.GetInput(3), (FSharpList<Ast.stmt>) parseState.GetInput(1));
       }
-      internal static readonly tx dky = new tx();
+      internal static readonly SessionCubeMemberListReduction2 Instance = new SessionCubeMemberListReduction2();
     }
     [Serializable]
-    internal sealed class ty : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
+    internal sealed class SessionCubeMemberDefReduction1 : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
       [DebuggerNonUserCode]
-      internal ty() {
+      internal SessionCubeMemberDefReduction1() {
       }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         string s = (string) parseState.GetInput(1);
         return Ast.stmt.NewMemberDefinition((Ast.stmt) parseState.GetInput(2));
       }
-      internal static readonly ty dkz = new ty();
+      internal static readonly SessionCubeMemberDefReduction1 Instance = new SessionCubeMemberDefReduction1();
     }
     [Serializable]
-    internal sealed class tz : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
+    internal sealed class CreateSetStatementReduction1 : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
       [DebuggerNonUserCode]
-      internal tz() {
+      internal CreateSetStatementReduction1() {
       }
       /// <summary>
       /// The token at 2 is read but not kept. The set's name node is at 3 and its body at 5, with a
@@ -396,24 +396,24 @@ namespace Pelvazo.Mdx.Parser
         string s = (string) parseState.GetInput(2);
         return Ast.stmt.NewCreateSet((Ast.stmt) parseState.GetInput(3), (Ast.stmt) parseState.GetInput(5), Ast.stmt.NewNull(null));
       }
-      internal static readonly tz dla = new tz();
+      internal static readonly CreateSetStatementReduction1 Instance = new CreateSetStatementReduction1();
     }
     [Serializable]
-    internal sealed class ua : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
+    internal sealed class CreateSetStatementReduction2 : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
       [DebuggerNonUserCode]
-      internal ua() {
+      internal CreateSetStatementReduction2() {
       }
       public override object Invoke(FSharp.Text.Parsing.IParseState parseState)
       {
         string s = (string) parseState.GetInput(2);
         return Ast.stmt.NewCreateSet((Ast.stmt) parseState.GetInput(3), (Ast.stmt) parseState.GetInput(5), Ast.stmt.NewNull(null));
       }
-      internal static readonly ua dlb = new ua();
+      internal static readonly CreateSetStatementReduction2 Instance = new CreateSetStatementReduction2();
     }
     [Serializable]
-    internal sealed class ub : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
+    internal sealed class CreateSetStatementReduction3 : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {
       [DebuggerNonUserCode]
-      internal ub() {
+      internal CreateSetStatementReduction3() {
       }
       /// <summary>
       /// In this form the attribute list at 2 comes before the keyword at 3, so the name and body
@@ -426,7 +426,7 @@ namespace Pelvazo.Mdx.Parser
         string s = (string) parseState.GetInput(3);
         return Ast.stmt.NewCreateSet((Ast.stmt) parseState.GetInput(4), (Ast.stmt) parseState.GetInput(6), Ast.stmt.NewAttributeList(fsharpList));
       }
-      internal static readonly ub dlc = new ub();
+      internal static readonly CreateSetStatementReduction3 Instance = new CreateSetStatementReduction3();
     }
     [Serializable]
     internal sealed partial class CreateSetReduction : FSharpFunc<FSharp.Text.Parsing.IParseState, object> {

@@ -8,12 +8,12 @@ namespace Pelvazo.Mdx.Parser
 {
     public static partial class Pars
     {
-        internal sealed partial class sa : FSharpFunc<IParseState, object>
+        internal sealed partial class SessionCubeSourceDimDefinitionReduction15 : FSharpFunc<IParseState, object>
         {
             /// <summary>
             /// Builds a dimension node from rule inputs 2, 3, 5 and 7. Inputs 4 and 6 are never
             /// read. The attribute id goes in the third slot and the second slot is a Null. This
-            /// differs from sj, which reads the same positions but puts the id in the second slot.
+            /// differs from SessionCubeSourceDimDefinitionReduction24, which reads the same positions but puts the id in the second slot.
             /// </summary>
             public override object Invoke(IParseState parseState)
             {
@@ -32,20 +32,20 @@ namespace Pelvazo.Mdx.Parser
             /// parseState and keeps no fields, so sharing it between parses carries no state
             /// across.
             /// </summary>
-            internal static readonly sa djb = new sa();
+            internal static readonly SessionCubeSourceDimDefinitionReduction15 Instance = new SessionCubeSourceDimDefinitionReduction15();
         }
 
 
         [Serializable]
-        internal sealed class sb : FSharpFunc<IParseState, object>
+        internal sealed class SessionCubeSourceDimDefinitionReduction16 : FSharpFunc<IParseState, object>
         {
             [DebuggerNonUserCode]
-            internal sb()
+            internal SessionCubeSourceDimDefinitionReduction16()
             {
             }
 
             /// <summary>
-            /// This is the sa shape plus input 8, which fills the sixth slot. The id still sits in
+            /// This is the SessionCubeSourceDimDefinitionReduction15 shape plus input 8, which fills the sixth slot. The id still sits in
             /// the third slot with a Null in the second.
             /// </summary>
             public override object Invoke(IParseState parseState)
@@ -59,15 +59,15 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewDimension(arguments, Ast.stmt.NewNull(null), Ast.stmt.NewAttributeElement(id), f, s, pick_span);
             }
 
-            internal static readonly sb djc = new sb();
+            internal static readonly SessionCubeSourceDimDefinitionReduction16 Instance = new SessionCubeSourceDimDefinitionReduction16();
         }
 
 
         [Serializable]
-        internal sealed class sc : FSharpFunc<IParseState, object>
+        internal sealed class SessionCubeSourceDimDefinitionReduction17 : FSharpFunc<IParseState, object>
         {
             [DebuggerNonUserCode]
-            internal sc()
+            internal SessionCubeSourceDimDefinitionReduction17()
             {
             }
 
@@ -83,15 +83,15 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewDimension(s, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null));
             }
 
-            internal static readonly sc djd = new sc();
+            internal static readonly SessionCubeSourceDimDefinitionReduction17 Instance = new SessionCubeSourceDimDefinitionReduction17();
         }
 
 
         [Serializable]
-        internal sealed class sd : FSharpFunc<IParseState, object>
+        internal sealed class SessionCubeSourceDimDefinitionReduction18 : FSharpFunc<IParseState, object>
         {
             [DebuggerNonUserCode]
-            internal sd()
+            internal SessionCubeSourceDimDefinitionReduction18()
             {
             }
 
@@ -108,20 +108,20 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), s);
             }
 
-            internal static readonly sd dje = new sd();
+            internal static readonly SessionCubeSourceDimDefinitionReduction18 Instance = new SessionCubeSourceDimDefinitionReduction18();
         }
 
 
         [Serializable]
-        internal sealed class se : FSharpFunc<IParseState, object>
+        internal sealed class SessionCubeSourceDimDefinitionReduction19 : FSharpFunc<IParseState, object>
         {
             [DebuggerNonUserCode]
-            internal se()
+            internal SessionCubeSourceDimDefinitionReduction19()
             {
             }
 
             /// <summary>
-            /// Input 4 is skipped and input 5 goes to the fifth slot. Compare sg, which reads the
+            /// Input 4 is skipped and input 5 goes to the fifth slot. Compare SessionCubeSourceDimDefinitionReduction21, which reads the
             /// same positions but puts input 5 in the fourth slot.
             /// </summary>
             public override object Invoke(IParseState parseState)
@@ -133,21 +133,21 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), f, Ast.stmt.NewNull(null));
             }
 
-            internal static readonly se djf = new se();
+            internal static readonly SessionCubeSourceDimDefinitionReduction19 Instance = new SessionCubeSourceDimDefinitionReduction19();
         }
 
 
         [Serializable]
-        internal sealed class sf : FSharpFunc<IParseState, object>
+        internal sealed class SessionCubeSourceDimDefinitionReduction20 : FSharpFunc<IParseState, object>
         {
             [DebuggerNonUserCode]
-            internal sf()
+            internal SessionCubeSourceDimDefinitionReduction20()
             {
             }
 
             /// <summary>
-            /// This follows se, with input 6 added in the sixth slot. It needs no skipped position
-            /// between the two clause inputs, unlike si.
+            /// This follows SessionCubeSourceDimDefinitionReduction19, with input 6 added in the sixth slot. It needs no skipped position
+            /// between the two clause inputs, unlike SessionCubeSourceDimDefinitionReduction23.
             /// </summary>
             public override object Invoke(IParseState parseState)
             {
@@ -159,20 +159,20 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), f, s);
             }
 
-            internal static readonly sf djg = new sf();
+            internal static readonly SessionCubeSourceDimDefinitionReduction20 Instance = new SessionCubeSourceDimDefinitionReduction20();
         }
 
 
         [Serializable]
-        internal sealed class sg : FSharpFunc<IParseState, object>
+        internal sealed class SessionCubeSourceDimDefinitionReduction21 : FSharpFunc<IParseState, object>
         {
             [DebuggerNonUserCode]
-            internal sg()
+            internal SessionCubeSourceDimDefinitionReduction21()
             {
             }
 
             /// <summary>
-            /// Input 5 goes to the fourth slot here. In se the same input position lands in the
+            /// Input 5 goes to the fourth slot here. In SessionCubeSourceDimDefinitionReduction19 the same input position lands in the
             /// fifth slot, so the grammar rule alone decides which clause it is.
             /// </summary>
             public override object Invoke(IParseState parseState)
@@ -184,20 +184,20 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewNull(null), f, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null));
             }
 
-            internal static readonly sg djh = new sg();
+            internal static readonly SessionCubeSourceDimDefinitionReduction21 Instance = new SessionCubeSourceDimDefinitionReduction21();
         }
 
 
         [Serializable]
-        internal sealed class sh : FSharpFunc<IParseState, object>
+        internal sealed class SessionCubeSourceDimDefinitionReduction22 : FSharpFunc<IParseState, object>
         {
             [DebuggerNonUserCode]
-            internal sh()
+            internal SessionCubeSourceDimDefinitionReduction22()
             {
             }
 
             /// <summary>
-            /// This is sg plus input 6 in the sixth slot.
+            /// This is SessionCubeSourceDimDefinitionReduction21 plus input 6 in the sixth slot.
             /// </summary>
             public override object Invoke(IParseState parseState)
             {
@@ -209,15 +209,15 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewNull(null), f, Ast.stmt.NewNull(null), s);
             }
 
-            internal static readonly sh dji = new sh();
+            internal static readonly SessionCubeSourceDimDefinitionReduction22 Instance = new SessionCubeSourceDimDefinitionReduction22();
         }
 
 
         [Serializable]
-        internal sealed class si : FSharpFunc<IParseState, object>
+        internal sealed class SessionCubeSourceDimDefinitionReduction23 : FSharpFunc<IParseState, object>
         {
             [DebuggerNonUserCode]
-            internal si()
+            internal SessionCubeSourceDimDefinitionReduction23()
             {
             }
 
@@ -234,20 +234,20 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewNull(null), f, s, Ast.stmt.NewNull(null));
             }
 
-            internal static readonly si djj = new si();
+            internal static readonly SessionCubeSourceDimDefinitionReduction23 Instance = new SessionCubeSourceDimDefinitionReduction23();
         }
 
 
         [Serializable]
-        internal sealed class sj : FSharpFunc<IParseState, object>
+        internal sealed class SessionCubeSourceDimDefinitionReduction24 : FSharpFunc<IParseState, object>
         {
             [DebuggerNonUserCode]
-            internal sj()
+            internal SessionCubeSourceDimDefinitionReduction24()
             {
             }
 
             /// <summary>
-            /// This is si with input 8 added in the sixth slot, so all six slots come from the
+            /// This is SessionCubeSourceDimDefinitionReduction23 with input 8 added in the sixth slot, so all six slots come from the
             /// rule.
             /// </summary>
             public override object Invoke(IParseState parseState)
@@ -261,15 +261,15 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewNull(null), f, s, pick_span);
             }
 
-            internal static readonly sj djk = new sj();
+            internal static readonly SessionCubeSourceDimDefinitionReduction24 Instance = new SessionCubeSourceDimDefinitionReduction24();
         }
 
 
         [Serializable]
-        internal sealed class sk : FSharpFunc<IParseState, object>
+        internal sealed class SessionCubeSourceDimDefinitionReduction25 : FSharpFunc<IParseState, object>
         {
             [DebuggerNonUserCode]
-            internal sk()
+            internal SessionCubeSourceDimDefinitionReduction25()
             {
             }
 
@@ -286,15 +286,15 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewAttributeElement(id2), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null));
             }
 
-            internal static readonly sk djl = new sk();
+            internal static readonly SessionCubeSourceDimDefinitionReduction25 Instance = new SessionCubeSourceDimDefinitionReduction25();
         }
 
 
         [Serializable]
-        internal sealed class sl : FSharpFunc<IParseState, object>
+        internal sealed class SessionCubeSourceDimDefinitionReduction26 : FSharpFunc<IParseState, object>
         {
             [DebuggerNonUserCode]
-            internal sl()
+            internal SessionCubeSourceDimDefinitionReduction26()
             {
             }
 
@@ -312,15 +312,15 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewAttributeElement(id2), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), f);
             }
 
-            internal static readonly sl djm = new sl();
+            internal static readonly SessionCubeSourceDimDefinitionReduction26 Instance = new SessionCubeSourceDimDefinitionReduction26();
         }
 
 
         [Serializable]
-        internal sealed class sm : FSharpFunc<IParseState, object>
+        internal sealed class SessionCubeSourceDimDefinitionReduction27 : FSharpFunc<IParseState, object>
         {
             [DebuggerNonUserCode]
-            internal sm()
+            internal SessionCubeSourceDimDefinitionReduction27()
             {
             }
 
@@ -338,20 +338,20 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewAttributeElement(id2), Ast.stmt.NewNull(null), f, Ast.stmt.NewNull(null));
             }
 
-            internal static readonly sm djn = new sm();
+            internal static readonly SessionCubeSourceDimDefinitionReduction27 Instance = new SessionCubeSourceDimDefinitionReduction27();
         }
 
 
         [Serializable]
-        internal sealed class sn : FSharpFunc<IParseState, object>
+        internal sealed class SessionCubeSourceDimDefinitionReduction28 : FSharpFunc<IParseState, object>
         {
             [DebuggerNonUserCode]
-            internal sn()
+            internal SessionCubeSourceDimDefinitionReduction28()
             {
             }
 
             /// <summary>
-            /// This is sm plus input 7 in the sixth slot.
+            /// This is SessionCubeSourceDimDefinitionReduction27 plus input 7 in the sixth slot.
             /// </summary>
             public override object Invoke(IParseState parseState)
             {
@@ -364,20 +364,20 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewAttributeElement(id2), Ast.stmt.NewNull(null), f, s);
             }
 
-            internal static readonly sn djo = new sn();
+            internal static readonly SessionCubeSourceDimDefinitionReduction28 Instance = new SessionCubeSourceDimDefinitionReduction28();
         }
 
 
         [Serializable]
-        internal sealed class so : FSharpFunc<IParseState, object>
+        internal sealed class SessionCubeSourceDimDefinitionReduction29 : FSharpFunc<IParseState, object>
         {
             [DebuggerNonUserCode]
-            internal so()
+            internal SessionCubeSourceDimDefinitionReduction29()
             {
             }
 
             /// <summary>
-            /// Input 6 goes to the fourth slot here, while in sm the same position goes to the
+            /// Input 6 goes to the fourth slot here, while in SessionCubeSourceDimDefinitionReduction27 the same position goes to the
             /// fifth. The two are told apart only by which rule fired.
             /// </summary>
             public override object Invoke(IParseState parseState)
@@ -390,15 +390,15 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewAttributeElement(id2), s, Ast.stmt.NewNull(null), Ast.stmt.NewNull(null));
             }
 
-            internal static readonly so djp = new so();
+            internal static readonly SessionCubeSourceDimDefinitionReduction29 Instance = new SessionCubeSourceDimDefinitionReduction29();
         }
 
 
         [Serializable]
-        internal sealed class sp : FSharpFunc<IParseState, object>
+        internal sealed class SessionCubeSourceDimDefinitionReduction30 : FSharpFunc<IParseState, object>
         {
             [DebuggerNonUserCode]
-            internal sp()
+            internal SessionCubeSourceDimDefinitionReduction30()
             {
             }
 
@@ -417,15 +417,15 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewAttributeElement(id2), f, Ast.stmt.NewNull(null), s);
             }
 
-            internal static readonly sp djq = new sp();
+            internal static readonly SessionCubeSourceDimDefinitionReduction30 Instance = new SessionCubeSourceDimDefinitionReduction30();
         }
 
 
         [Serializable]
-        internal sealed class sq : FSharpFunc<IParseState, object>
+        internal sealed class SessionCubeSourceDimDefinitionReduction31 : FSharpFunc<IParseState, object>
         {
             [DebuggerNonUserCode]
-            internal sq()
+            internal SessionCubeSourceDimDefinitionReduction31()
             {
             }
 
@@ -443,15 +443,15 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewAttributeElement(id2), s, pick_span, Ast.stmt.NewNull(null));
             }
 
-            internal static readonly sq djr = new sq();
+            internal static readonly SessionCubeSourceDimDefinitionReduction31 Instance = new SessionCubeSourceDimDefinitionReduction31();
         }
 
 
         [Serializable]
-        internal sealed class sr : FSharpFunc<IParseState, object>
+        internal sealed class SessionCubeSourceDimDefinitionReduction32 : FSharpFunc<IParseState, object>
         {
             [DebuggerNonUserCode]
-            internal sr()
+            internal SessionCubeSourceDimDefinitionReduction32()
             {
             }
 
@@ -471,15 +471,15 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewDimension(arguments, Ast.stmt.NewAttributeElement(id), Ast.stmt.NewAttributeElement(id2), s, pick_span, span);
             }
 
-            internal static readonly sr djs = new sr();
+            internal static readonly SessionCubeSourceDimDefinitionReduction32 Instance = new SessionCubeSourceDimDefinitionReduction32();
         }
 
 
         [Serializable]
-        internal sealed class ss : FSharpFunc<IParseState, object>
+        internal sealed class SessionCubeDimFromClauseReduction1 : FSharpFunc<IParseState, object>
         {
             [DebuggerNonUserCode]
-            internal ss()
+            internal SessionCubeDimFromClauseReduction1()
             {
             }
 
@@ -493,15 +493,15 @@ namespace Pelvazo.Mdx.Parser
                 return arguments;
             }
 
-            internal static readonly ss djt = new ss();
+            internal static readonly SessionCubeDimFromClauseReduction1 Instance = new SessionCubeDimFromClauseReduction1();
         }
 
 
         [Serializable]
-        internal sealed class st : FSharpFunc<IParseState, object>
+        internal sealed class SessionCubeDimContentDefReduction1 : FSharpFunc<IParseState, object>
         {
             [DebuggerNonUserCode]
-            internal st()
+            internal SessionCubeDimContentDefReduction1()
             {
             }
 
@@ -517,15 +517,15 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewContentDefinition(Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(s_list)), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null));
             }
 
-            internal static readonly st dju = new st();
+            internal static readonly SessionCubeDimContentDefReduction1 Instance = new SessionCubeDimContentDefReduction1();
         }
 
 
         [Serializable]
-        internal sealed class su : FSharpFunc<IParseState, object>
+        internal sealed class SessionCubeDimContentDefReduction2 : FSharpFunc<IParseState, object>
         {
             [DebuggerNonUserCode]
-            internal su()
+            internal SessionCubeDimContentDefReduction2()
             {
             }
 
@@ -542,15 +542,15 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewContentDefinition(Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(s_list)), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null), id);
             }
 
-            internal static readonly su djv = new su();
+            internal static readonly SessionCubeDimContentDefReduction2 Instance = new SessionCubeDimContentDefReduction2();
         }
 
 
         [Serializable]
-        internal sealed class sv : FSharpFunc<IParseState, object>
+        internal sealed class SessionCubeDimContentDefReduction3 : FSharpFunc<IParseState, object>
         {
             [DebuggerNonUserCode]
-            internal sv()
+            internal SessionCubeDimContentDefReduction3()
             {
             }
 
@@ -565,20 +565,20 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewContentDefinition(Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(s_list)), Ast.stmt.NewNull(null), Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(items_only)), Ast.stmt.NewNull(null));
             }
 
-            internal static readonly sv djw = new sv();
+            internal static readonly SessionCubeDimContentDefReduction3 Instance = new SessionCubeDimContentDefReduction3();
         }
 
 
         [Serializable]
-        internal sealed class sw : FSharpFunc<IParseState, object>
+        internal sealed class SessionCubeDimContentDefReduction4 : FSharpFunc<IParseState, object>
         {
             [DebuggerNonUserCode]
-            internal sw()
+            internal SessionCubeDimContentDefReduction4()
             {
             }
 
             /// <summary>
-            /// This is sv plus input 8 in the fourth slot. The string at input 6 is read but does
+            /// This is SessionCubeDimContentDefReduction3 plus input 8 in the fourth slot. The string at input 6 is read but does
             /// not enter the node.
             /// </summary>
             public override object Invoke(IParseState parseState)
@@ -592,20 +592,20 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewContentDefinition(Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(s_list)), Ast.stmt.NewNull(null), Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(items_only)), id);
             }
 
-            internal static readonly sw djx = new sw();
+            internal static readonly SessionCubeDimContentDefReduction4 Instance = new SessionCubeDimContentDefReduction4();
         }
 
 
         [Serializable]
-        internal sealed class sx : FSharpFunc<IParseState, object>
+        internal sealed class SessionCubeDimContentDefReduction5 : FSharpFunc<IParseState, object>
         {
             [DebuggerNonUserCode]
-            internal sx()
+            internal SessionCubeDimContentDefReduction5()
             {
             }
 
             /// <summary>
-            /// Input 4 here fills the second slot, whereas in sv the same position fills the third.
+            /// Input 4 here fills the second slot, whereas in SessionCubeDimContentDefReduction3 the same position fills the third.
             /// The rule that fired decides which.
             /// </summary>
             public override object Invoke(IParseState parseState)
@@ -617,15 +617,15 @@ namespace Pelvazo.Mdx.Parser
                 return Ast.stmt.NewContentDefinition(Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(s_list)), Ast.stmt.NewList(ListModule.Reverse<Ast.stmt>(layout_list)), Ast.stmt.NewNull(null), Ast.stmt.NewNull(null));
             }
 
-            internal static readonly sx djy = new sx();
+            internal static readonly SessionCubeDimContentDefReduction5 Instance = new SessionCubeDimContentDefReduction5();
         }
 
 
         [Serializable]
-        internal sealed partial class sy : FSharpFunc<IParseState, object>
+        internal sealed partial class SessionCubeDimContentDefReduction6 : FSharpFunc<IParseState, object>
         {
             [DebuggerNonUserCode]
-            internal sy()
+            internal SessionCubeDimContentDefReduction6()
             {
             }
         }

@@ -677,10 +677,10 @@ namespace Pelvazo.Mdx.Parser
     }
 
     [Serializable]
-    internal sealed partial class jw : FSharpFunc<IParseState, object>
+    internal sealed partial class DataDefinitionStatementReduction8 : FSharpFunc<IParseState, object>
     {
       [DebuggerNonUserCode]
-      internal jw()
+      internal DataDefinitionStatementReduction8()
       {
       }
     }
