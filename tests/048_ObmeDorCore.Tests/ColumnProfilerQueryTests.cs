@@ -17,7 +17,7 @@ namespace ObmeDor.Core.Tests
             public NamedTableId Resolve(ITableId tableId) => (NamedTableId)tableId;
         }
 
-        // #18 profiling: the most frequent values of a string column, empty strings counted as no value.
+        // Profiling: the most frequent values of a string column, empty strings counted as no value.
         [Fact]
         public void ValuesQueryGroupsCountsAndSkipsEmptyStrings()
         {

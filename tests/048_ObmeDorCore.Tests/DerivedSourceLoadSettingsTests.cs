@@ -10,7 +10,7 @@ using Xunit;
 namespace ObmeDor.Core.Tests;
 
 /// <summary>
-/// #18: a loader's source load settings as the container's provider derives them (the settings the load plan
+/// A loader's source load settings as the container's provider derives them (the settings the load plan
 /// resolver reads): an automatic load tracks the modified-date column, keeps its active range on the created-date
 /// column and synchronizes the deletes the table has.
 /// </summary>

@@ -23,7 +23,7 @@ using Xunit;
 namespace ObmeDor.Core.Tests;
 
 /// <summary>
-/// #18 (d): an incremental load of a query loader, through the container's staging timestamp fetcher and data provider:
+/// An incremental load of a query loader, through the container's staging timestamp fetcher and data provider:
 /// the loader's timestamp column settings pick the staging column whose latest value bounds the rows asked of the
 /// data source (ModifiedAt &gt; that value).
 /// </summary>

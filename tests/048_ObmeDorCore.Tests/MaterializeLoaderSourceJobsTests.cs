@@ -22,7 +22,7 @@ using Xunit;
 namespace ObmeDor.Core.Tests;
 
 /// <summary>
-/// #18: materializing a table loader's source, as the container's jobs factory plans it for a process run: one job a
+/// Materializing a table loader's source, as the container's jobs factory plans it for a process run: one job a
 /// data supplier (here one virtual table in two companies), each reading its own company's source table when it runs
 /// (the load plan resolver and the data source host stand in).
 /// </summary>

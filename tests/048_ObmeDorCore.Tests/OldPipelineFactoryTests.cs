@@ -15,7 +15,7 @@ using Xunit;
 namespace ObmeDor.Core.Tests;
 
 /// <summary>
-/// #23: the source-pipeline factory the ERP connectors' model initialization uses (IOldPipelineFactory), as the container
+/// The source-pipeline factory the ERP connectors' model initialization uses (IOldPipelineFactory), as the container
 /// builds it: a table's pipeline takes its label and description from the source, also when the data source answers
 /// after a wait (a connector's process does). The source is a stand-in.
 /// </summary>

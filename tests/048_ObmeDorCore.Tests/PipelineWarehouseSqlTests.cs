@@ -25,7 +25,7 @@ using Xunit;
 namespace ObmeDor.Core.Tests;
 
 /// <summary>
-/// #18 (a): a pipeline reading a data-source table, whose first step holds a calculated column and a filter, published
+/// A pipeline reading a data-source table, whose first step holds a calculated column and a filter, published
 /// through the container's processing context, step hydrater and step transforms publisher; the views' SQL comes from 071's generator.
 /// </summary>
 public class PipelineWarehouseSqlTests

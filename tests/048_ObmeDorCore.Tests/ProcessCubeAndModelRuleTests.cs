@@ -28,7 +28,7 @@ using Xunit;
 
 namespace ObmeDor.Core.Tests
 {
-    /// <summary>#18: the cube part of a model process, and rules written for the validation rule sets brought in.</summary>
+    /// <summary>The cube part of a model process, and rules written for the validation rule sets brought in.</summary>
     public class ProcessCubeAndModelRuleTests
     {
         private static (ProcessCubeJob Job, Mock<ICubeProcessor> Processor) CubeJob(bool inCloud)

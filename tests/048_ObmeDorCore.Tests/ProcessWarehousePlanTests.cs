@@ -19,7 +19,7 @@ using Xunit;
 namespace ObmeDor.Core.Tests;
 
 /// <summary>
-/// #18 (c): the bootstrapping warehouse process job as the container builds it, its factory planning for the selected pipelines: each pipeline's
+/// The bootstrapping warehouse process job as the container builds it, its factory planning for the selected pipelines: each pipeline's
 /// result is materialized after those of the pipelines it depends on (the warehouse work itself stands in).
 /// </summary>
 public class ProcessWarehousePlanTests

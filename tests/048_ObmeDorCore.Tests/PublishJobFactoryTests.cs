@@ -18,7 +18,7 @@ using Xunit;
 namespace ObmeDor.Core.Tests;
 
 /// <summary>
-/// #21/#22: the publish job PublishAndProcessJob starts, as the container's factory builds it, runs its children in
+/// The publish job PublishAndProcessJob starts, as the container's factory builds it, runs its children in
 /// PublishJobViewModel's order: with schema binding off cleanup (+ timestamp) comes first, then the pre-structure
 /// scripts and the pipelines, then the model roles; the OData jobs are left out with OData off.
 /// </summary>

@@ -12,7 +12,7 @@ using Xunit;
 namespace ObmeDor.Core.Tests;
 
 /// <summary>
-/// #18 (b): the relationship rule set and the validator as the container builds them; a reference relationship whose
+/// The relationship rule set and the validator as the container builds them; a reference relationship whose
 /// referenced dimension was deleted is reported with its rule's message (048's ValidationCodeText).
 /// </summary>
 public class RelationshipMessageTests

@@ -18,7 +18,7 @@ using Xunit;
 namespace ObmeDor.Core.Tests;
 
 /// <summary>
-/// #22: the REST step's client as the container builds it, against a local endpoint: each input row of a custom step
+/// The REST step's client as the container builds it, against a local endpoint: each input row of a custom step
 /// goes out as a GET with its query parameters (literal and column) and headers, and the answer's values at the
 /// configured JSON paths come back as the result table's outputs beside the inputs.
 /// </summary>

@@ -19,7 +19,7 @@ using IRestClient = ObmeDor.Core.DomainModel.Pipelines.Steps.Rest.Client.IRestCl
 namespace ObmeDor.Core.Tests;
 
 /// <summary>
-/// #22: the REST step's result-table job as the container builds it (the endpoint's client is the outside service, a
+/// The REST step's result-table job as the container builds it (the endpoint's client is the outside service, a
 /// stand-in here): only the step's locations with no stored answer are sent, and the answers reach the result table
 /// with the location hashed as its key and kept unhashed beside it.
 /// </summary>

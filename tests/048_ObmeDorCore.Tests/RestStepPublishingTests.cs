@@ -20,7 +20,7 @@ using IRestResultTablePublisher = ObmeDor.Core.DomainModel.Pipelines.Steps.Rest.
 namespace ObmeDor.Core.Tests;
 
 /// <summary>
-/// #22: a REST step's warehouse side as the container builds it: publishing creates the step's result table from its
+/// A REST step's warehouse side as the container builds it: publishing creates the step's result table from its
 /// endpoint settings, and the pipeline's settings summary (which says whether the warehouse table is stale) carries the
 /// step's endpoint configuration. The warehouse (SQL Server) stands in.
 /// </summary>

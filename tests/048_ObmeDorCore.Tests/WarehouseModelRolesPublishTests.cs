@@ -23,7 +23,7 @@ using Xunit;
 namespace ObmeDor.Core.Tests;
 
 /// <summary>
-/// #21: the publish job's model roles, as the container builds them with its roles manager, drop the published role
+/// The publish job's model roles, as the container builds them with its roles manager, drop the published role
 /// the model no longer has and publish the current one: a warehouse role with select on the reporting tables of the
 /// pipelines in its schema, its SQL user as member, recorded in the published roles table.
 /// </summary>
