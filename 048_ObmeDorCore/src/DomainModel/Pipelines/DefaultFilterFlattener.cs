@@ -23,7 +23,7 @@ public class DefaultFilterFlattener :
     IReadOnlyList<ClauseGroup<IDefaultClause>> list = DefaultFilterFlattener.FindGroupsToLevel(clauseGroup.LogicalOperator, groupChildren);
     // Order is direct clauses, then children of lifted groups, then the remaining non-empty
     // groups; flattened groups with no children are dropped.
-    IEnumerable<IFilterNode<IDefaultClause>> source = groupChildren.Clauses.Concat<IFilterNode<IDefaultClause>>(list.SelectMany<ClauseGroup<IDefaultClause>, IFilterNode<IDefaultClause>>((Func<ClauseGroup<IDefaultClause>, IEnumerable<IFilterNode<IDefaultClause>>>) (g => g.Children))).Concat<IFilterNode<IDefaultClause>>((IEnumerable<IFilterNode<IDefaultClause>>) groupChildren.Groups.Where<ClauseGroup<IDefaultClause>>((Func<ClauseGroup<IDefaultClause>, bool>) (g => g.Children.Any<IFilterNode<IDefaultClause>>())).Except<ClauseGroup<IDefaultClause>>(list));
+    IEnumerable<IFilterNode<IDefaultClause>> source = groupChildren.Clauses.Concat<IFilterNode<IDefaultClause>>(list.SelectMany<ClauseGroup<IDefaultClause>, IFilterNode<IDefaultClause>>(g => g.Children)).Concat<IFilterNode<IDefaultClause>>((IEnumerable<IFilterNode<IDefaultClause>>) groupChildren.Groups.Where<ClauseGroup<IDefaultClause>>(g => g.Children.Any<IFilterNode<IDefaultClause>>()).Except<ClauseGroup<IDefaultClause>>(list));
     // When a single group is lifted, the result takes that group's operator, e.g. AND(OR(a,b))
     // becomes OR(a,b).
     return new ClauseGroup<IDefaultClause>(DefaultFilterFlattener.ChildrenIsSingleGroup(groupChildren) ? groupChildren.Groups.Single<ClauseGroup<IDefaultClause>>().LogicalOperator : clauseGroup.LogicalOperator, (IReadOnlyList<IFilterNode<IDefaultClause>>) source.ToList<IFilterNode<IDefaultClause>>());
@@ -36,7 +36,7 @@ public class DefaultFilterFlattener :
     // A lone child group with no sibling clauses is always lifted, whatever its operator;
     // otherwise only groups sharing the parent's operator or holding exactly one child can merge
     // without changing meaning.
-    return !DefaultFilterFlattener.ChildrenIsSingleGroup(groupChildren) ? (IReadOnlyList<ClauseGroup<IDefaultClause>>) groupChildren.Groups.Where<ClauseGroup<IDefaultClause>>((Func<ClauseGroup<IDefaultClause>, bool>) (g => g.LogicalOperator == parentOperator || g.Children.IsSingular<IFilterNode<IDefaultClause>>())).ToList<ClauseGroup<IDefaultClause>>() : groupChildren.Groups;
+    return !DefaultFilterFlattener.ChildrenIsSingleGroup(groupChildren) ? (IReadOnlyList<ClauseGroup<IDefaultClause>>) groupChildren.Groups.Where<ClauseGroup<IDefaultClause>>(g => g.LogicalOperator == parentOperator || g.Children.IsSingular<IFilterNode<IDefaultClause>>()).ToList<ClauseGroup<IDefaultClause>>() : groupChildren.Groups;
   }
 
   private static bool ChildrenIsSingleGroup(
@@ -59,7 +59,7 @@ public class DefaultFilterFlattener :
     ClauseGroup<IDefaultClause> clauseGroup)
   {
     // Clauses map to null and are then filtered out, leaving only groups in their original order.
-    return clauseGroup.Children.Select<IFilterNode<IDefaultClause>, ClauseGroup<IDefaultClause>>((Func<IFilterNode<IDefaultClause>, ClauseGroup<IDefaultClause>>) (c => c.Match<IDefaultClause, ClauseGroup<IDefaultClause>>((Func<IDefaultClause, ClauseGroup<IDefaultClause>>) (clause => (ClauseGroup<IDefaultClause>) null), (Func<ClauseGroup<IDefaultClause>, ClauseGroup<IDefaultClause>>) (group => group)))).NotNull<ClauseGroup<IDefaultClause>>();
+    return clauseGroup.Children.Select<IFilterNode<IDefaultClause>, ClauseGroup<IDefaultClause>>(c => c.Match<IDefaultClause, ClauseGroup<IDefaultClause>>(clause => (ClauseGroup<IDefaultClause>) null, group => group)).NotNull<ClauseGroup<IDefaultClause>>();
   }
 
   private static IEnumerable<IDefaultClause> GetChildClauses(
@@ -67,7 +67,7 @@ public class DefaultFilterFlattener :
   {
     // The mirror of GetChildGroups: groups map to null and are filtered out, so only direct
     // clauses remain.
-    return clauseGroup.Children.Select<IFilterNode<IDefaultClause>, IDefaultClause>((Func<IFilterNode<IDefaultClause>, IDefaultClause>) (c => c.Match<IDefaultClause, IDefaultClause>((Func<IDefaultClause, IDefaultClause>) (clause => clause), (Func<ClauseGroup<IDefaultClause>, IDefaultClause>) (group => (IDefaultClause) null)))).NotNull<IDefaultClause>();
+    return clauseGroup.Children.Select<IFilterNode<IDefaultClause>, IDefaultClause>(c => c.Match<IDefaultClause, IDefaultClause>(clause => clause, group => (IDefaultClause) null)).NotNull<IDefaultClause>();
   }
 
   // Holds a group's already-flattened child groups and its direct clauses kept apart.

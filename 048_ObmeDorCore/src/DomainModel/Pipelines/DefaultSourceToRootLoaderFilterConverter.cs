@@ -45,14 +45,14 @@ public class DefaultSourceToRootLoaderFilterConverter(
   private static IMutableClauseGroup<LoaderClause> ConvertGroup(
     ClauseGroup<IDefaultClause> clauseGroup)
   {
-    IEnumerable<IMutableFilterNode<LoaderClause>> children = clauseGroup.Children.Select<IFilterNode<IDefaultClause>, IMutableFilterNode<LoaderClause>>((Func<IFilterNode<IDefaultClause>, IMutableFilterNode<LoaderClause>>) (c => c.Match<IDefaultClause, IMutableFilterNode<LoaderClause>>((Func<IDefaultClause, IMutableFilterNode<LoaderClause>>) (clause => DefaultSourceToRootLoaderFilterConverter.ConvertClause(clause)), (Func<ClauseGroup<IDefaultClause>, IMutableFilterNode<LoaderClause>>) (group => DefaultSourceToRootLoaderFilterConverter.ConvertGroup(group))))).NotNull<IMutableFilterNode<LoaderClause>>();
+    IEnumerable<IMutableFilterNode<LoaderClause>> children = clauseGroup.Children.Select<IFilterNode<IDefaultClause>, IMutableFilterNode<LoaderClause>>(c => c.Match<IDefaultClause, IMutableFilterNode<LoaderClause>>(clause => DefaultSourceToRootLoaderFilterConverter.ConvertClause(clause), group => DefaultSourceToRootLoaderFilterConverter.ConvertGroup(group))).NotNull<IMutableFilterNode<LoaderClause>>();
     // Each converted group gets a fresh Guid, so converting the same input twice yields groups
     // with different identities.
     Filter.ClauseGroup<LoaderClause> clauseGroup1 = Filter.ClauseGroup.CreateClauseGroup<LoaderClause>(Guid.NewGuid(), children);
     // The operator is mapped by name, so both LogicalOperator enums must keep matching member
     // names.
     clauseGroup1.SetLogicalOperator(clauseGroup.LogicalOperator.ConvertByName<ObmeDor.Core.DomainModel.Pipelines.Filter.LogicalOperator>());
-    return (IMutableClauseGroup<LoaderClause>) clauseGroup1;
+    return clauseGroup1;
   }
 
   private static LoaderClause ConvertClause(IDefaultClause clause)

@@ -48,12 +48,12 @@ public class SelectSourceValidator
 
 	public IReadOnlyList<IValidationMessage> ValidateSelectSource(IQueryNode queryNode)
 	{
-		return QueryNodeExtensions.Match(queryNode, (Func<UnionNode, IReadOnlyList<IValidationMessage>>)((UnionNode union) => Validate(union)), (Func<SelectNode, IReadOnlyList<IValidationMessage>>)((SelectNode select) => Validate(select)));
+		return QueryNodeExtensions.Match(queryNode, (UnionNode union) => Validate(union), (SelectNode select) => Validate(select));
 	}
 
 	public IReadOnlyList<IValidationMessage> ValidateSelectSource(ISelectSourceNode selectSourceNode)
 	{
-		return SelectSourceNodeExtensions.Match(selectSourceNode, (Func<ListSelectSourceNode, IReadOnlyList<IValidationMessage>>)((ListSelectSourceNode listSelectSource) => Validate(listSelectSource)), (Func<TableSelectSourceNode, IReadOnlyList<IValidationMessage>>)((TableSelectSourceNode tableSelectSource) => Validate(tableSelectSource)), (Func<FunctionSelectSourceNode, IReadOnlyList<IValidationMessage>>)((FunctionSelectSourceNode functionSelectSource) => Validate(functionSelectSource)), (Func<JoinSelectSourceNode, IReadOnlyList<IValidationMessage>>)((JoinSelectSourceNode joinSelectSource) => Validate(joinSelectSource)), (Func<ApplySelectSourceNode, IReadOnlyList<IValidationMessage>>)((ApplySelectSourceNode applySelectSource) => Validate(applySelectSource)), (Func<PivotSelectSourceNode, IReadOnlyList<IValidationMessage>>)((PivotSelectSourceNode pivotSelectSource) => Validate(pivotSelectSource)), (Func<SubQuerySelectSourceNode, IReadOnlyList<IValidationMessage>>)((SubQuerySelectSourceNode subquerySelectSource) => Validate(subquerySelectSource)), (Func<EmptyNode, IReadOnlyList<IValidationMessage>>)((EmptyNode empty) => Validate(empty)));
+		return SelectSourceNodeExtensions.Match(selectSourceNode, (ListSelectSourceNode listSelectSource) => Validate(listSelectSource), (TableSelectSourceNode tableSelectSource) => Validate(tableSelectSource), (FunctionSelectSourceNode functionSelectSource) => Validate(functionSelectSource), (JoinSelectSourceNode joinSelectSource) => Validate(joinSelectSource), (ApplySelectSourceNode applySelectSource) => Validate(applySelectSource), (PivotSelectSourceNode pivotSelectSource) => Validate(pivotSelectSource), (SubQuerySelectSourceNode subquerySelectSource) => Validate(subquerySelectSource), (EmptyNode empty) => Validate(empty));
 	}
 
 	private IReadOnlyList<IValidationMessage> Validate(UnionNode unionNode)

@@ -29,7 +29,7 @@ public class SelectTargetValidator
 	public IReadOnlyList<IValidationMessage> Validate(ISelectTargetNode selectTargetNode)
 	{
 		// A bare * always passes, because it needs no particular table.
-		return SelectTargetNodeExtensions.Match(selectTargetNode, (Func<ExpressionSelectTargetNode, IReadOnlyList<IValidationMessage>>)((ExpressionSelectTargetNode expressionSelect) => Validate(expressionSelect)), (Func<ColumnSelectTargetNode, IReadOnlyList<IValidationMessage>>)((ColumnSelectTargetNode columnSelect) => Validate(columnSelect)), (Func<AllSelectTargetNode, IReadOnlyList<IValidationMessage>>)((AllSelectTargetNode allSelect) => Array.Empty<IValidationMessage>()), (Func<TableSelectTargetNode, IReadOnlyList<IValidationMessage>>)((TableSelectTargetNode tableSelect) => Validate(tableSelect)));
+		return SelectTargetNodeExtensions.Match(selectTargetNode, (ExpressionSelectTargetNode expressionSelect) => Validate(expressionSelect), (ColumnSelectTargetNode columnSelect) => Validate(columnSelect), (AllSelectTargetNode allSelect) => Array.Empty<IValidationMessage>(), (TableSelectTargetNode tableSelect) => Validate(tableSelect));
 	}
 
 	private IReadOnlyList<IValidationMessage> Validate(ExpressionSelectTargetNode expressionSelectTargetNode)

@@ -33,21 +33,21 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Filter
       IFilterClauseExpression expression,
       DataType dataType)
     {
-      return expression.Match<IEnumerable<IExpression>>((System.Func<FilterColumnClauseExpression, IEnumerable<IExpression>>) (column => this.ColumnValues(column.Column, dataType)), (System.Func<FilterLiteralClauseExpression, IEnumerable<IExpression>>) (literal => ClauseExpressionQInValuesProvider.LiteralValues(literal.Value, dataType)), (System.Func<FilterParameterClauseExpression, IEnumerable<IExpression>>) (parameter => this.ParameterValues(parameter.Name, dataType)));
+      return expression.Match<IEnumerable<IExpression>>(column => this.ColumnValues(column.Column, dataType), literal => ClauseExpressionQInValuesProvider.LiteralValues(literal.Value, dataType), parameter => this.ParameterValues(parameter.Name, dataType));
     }
 
     public IEnumerable<IExpression> GetInValueExpressions(
       IFlexibleRelationshipForeignKeyClauseExpression expression,
       DataType dataType)
     {
-      return expression.Match<IEnumerable<IExpression>>((System.Func<FlexibleRelationshipForeignKeyColumnClauseExpression, IEnumerable<IExpression>>) (column => this.ColumnValues(column.Column, dataType)), (System.Func<FlexibleRelationshipForeignKeyLiteralClauseExpression, IEnumerable<IExpression>>) (literal => ClauseExpressionQInValuesProvider.LiteralValues(literal.Value, dataType)), (System.Func<FlexibleRelationshipForeignKeyParameterClauseExpression, IEnumerable<IExpression>>) (parameter => this.ParameterValues(parameter.Name, dataType)));
+      return expression.Match<IEnumerable<IExpression>>(column => this.ColumnValues(column.Column, dataType), literal => ClauseExpressionQInValuesProvider.LiteralValues(literal.Value, dataType), parameter => this.ParameterValues(parameter.Name, dataType));
     }
 
     public IEnumerable<IExpression> GetInValueExpressions(
       IFlexibleRelationshipPrimaryKeyClauseExpression expression,
       DataType dataType)
     {
-      return expression.Match<IEnumerable<IExpression>>((System.Func<FlexibleRelationshipPrimaryKeyColumnClauseExpression, IEnumerable<IExpression>>) (column => this.ColumnValues(column.Column, dataType)), (System.Func<FlexibleRelationshipPrimaryKeyLiteralClauseExpression, IEnumerable<IExpression>>) (literal => ClauseExpressionQInValuesProvider.LiteralValues(literal.Value, dataType)), (System.Func<FlexibleRelationshipPrimaryKeyParameterClauseExpression, IEnumerable<IExpression>>) (parameter => this.ParameterValues(parameter.Name, dataType)));
+      return expression.Match<IEnumerable<IExpression>>(column => this.ColumnValues(column.Column, dataType), literal => ClauseExpressionQInValuesProvider.LiteralValues(literal.Value, dataType), parameter => this.ParameterValues(parameter.Name, dataType));
     }
 
     private IEnumerable<IExpression> ColumnValues(
@@ -59,7 +59,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Filter
       QColumn qcolumn = this.queryColumnCreator.CreateQColumn(columnReference);
       ((QColumnBase) qcolumn).DataType = dataType.ToSqlDataType();
       // A column contributes exactly one IN-list entry.
-      return (IEnumerable<IExpression>) new IExpression[] { (IExpression) qcolumn };
+      return new IExpression[] { qcolumn };
     }
 
     private static IEnumerable<IExpression> LiteralValues(string literal, DataType dataType)
@@ -67,14 +67,14 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Filter
       InClauseExpressionValueSplitter expressionValueSplitter = new InClauseExpressionValueSplitter();
       // One literal string may hold several values; each split part becomes its own typed literal.
       // The result is lazy, so splitting happens on enumeration.
-      return expressionValueSplitter.SplitExpressionValue(literal).Select<string, QLiteral>((System.Func<string, QLiteral>) (v => ClauseExpressionQInValuesProvider.ToLiteral(v, dataType)));
+      return expressionValueSplitter.SplitExpressionValue(literal).Select<string, QLiteral>(v => ClauseExpressionQInValuesProvider.ToLiteral(v, dataType));
     }
 
     private IEnumerable<IExpression> ParameterValues(ParameterName parameter, DataType dataType)
     {
       // An unresolved parameter yields an empty list rather than an error, so the IN list can end
       // up with no values.
-      return this.parameterResolver.Resolve(parameter).Select<IEnumerable<QLiteral>>((System.Func<IParameter, IEnumerable<QLiteral>>) (p => this.parameterListValueProvider.GetValues(p).Select<string, QLiteral>((System.Func<string, QLiteral>) (v => ClauseExpressionQInValuesProvider.ToLiteral(v, dataType))))).Or<IEnumerable<QLiteral>>(System.Array.Empty<QLiteral>());
+      return this.parameterResolver.Resolve(parameter).Select<IEnumerable<QLiteral>>(p => this.parameterListValueProvider.GetValues(p).Select<string, QLiteral>(v => ClauseExpressionQInValuesProvider.ToLiteral(v, dataType))).Or<IEnumerable<QLiteral>>(System.Array.Empty<QLiteral>());
     }
 
     private static QLiteral ToLiteral(string value, DataType dataType)

@@ -30,26 +30,26 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Filter
     {
       // The group structure is walked by FilterNodeSettingSummaryProvider, which calls back here
       // once per leaf clause.
-      return (IClauseNodeSettingSummary) new FilterNodeSettingSummaryProvider().Summarize<Clause>(settings.RootClauseGroup, (Func<Clause, IClauseNodeSettingSummary>) (clause => this.SummarizeClause(clause)));
+      return new FilterNodeSettingSummaryProvider().Summarize<Clause>(settings.RootClauseGroup, clause => this.SummarizeClause(clause));
     }
 
     private IClauseNodeSettingSummary SummarizeClause(Clause clause)
     {
       // A missing column id gives a null id rather than throwing. A null ValueExpression is passed
       // through SafeUtils.Safe so that Match is not called on null.
-      return (IClauseNodeSettingSummary) new FilterClauseSettingSummary(clause.Column.ColumnId?.Value, clause.Not.ToString(), clause.Operator.ToString(), SafeUtils.Safe<IFilterClauseExpression, IClauseExpressionSettingSummary>(clause.ValueExpression, (Func<IFilterClauseExpression, IClauseExpressionSettingSummary>) (e => e.Match<IClauseExpressionSettingSummary>((Func<FilterColumnClauseExpression, IClauseExpressionSettingSummary>) (column => this.Summarize(column)), (Func<FilterLiteralClauseExpression, IClauseExpressionSettingSummary>) (literal => this.Summarize(literal)), (Func<FilterParameterClauseExpression, IClauseExpressionSettingSummary>) (parameter => this.Summarize(parameter))))));
+      return new FilterClauseSettingSummary(clause.Column.ColumnId?.Value, clause.Not.ToString(), clause.Operator.ToString(), SafeUtils.Safe<IFilterClauseExpression, IClauseExpressionSettingSummary>(clause.ValueExpression, e => e.Match<IClauseExpressionSettingSummary>(column => this.Summarize(column), literal => this.Summarize(literal), parameter => this.Summarize(parameter))));
     }
 
     private IClauseExpressionSettingSummary Summarize(
       FilterColumnClauseExpression expression)
     {
-      return (IClauseExpressionSettingSummary) new ColumnClauseExpressionSettingSummary(expression.Column.ColumnId?.Value);
+      return new ColumnClauseExpressionSettingSummary(expression.Column.ColumnId?.Value);
     }
 
     private IClauseExpressionSettingSummary Summarize(
       FilterLiteralClauseExpression expression)
     {
-      return (IClauseExpressionSettingSummary) new LiteralClauseExpressionSettingSummary(expression.Value);
+      return new LiteralClauseExpressionSettingSummary(expression.Value);
     }
 
     private IClauseExpressionSettingSummary Summarize(
@@ -57,7 +57,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Filter
     {
       // A parameter name that no longer resolves still gets a summary, built from its name with a
       // null value, so a stale reference does not break the whole summary.
-      return (IClauseExpressionSettingSummary) Maybe.Or<ParameterClauseExpressionSettingSummary>(this.parameterResolver.Resolve(expression.Name).Select<ParameterClauseExpressionSettingSummary>((Func<IParameter, ParameterClauseExpressionSettingSummary>) (p => new ParameterClauseExpressionSettingSummary(this.parameterSettingSummaryProvider.SummarizeSettings(p)))), (Func<ParameterClauseExpressionSettingSummary>) (() => new ParameterClauseExpressionSettingSummary(new ParameterSettingSummary((string) expression.Name, this.UnknownParameterValue))));
+      return Maybe.Or<ParameterClauseExpressionSettingSummary>(this.parameterResolver.Resolve(expression.Name).Select<ParameterClauseExpressionSettingSummary>(p => new ParameterClauseExpressionSettingSummary(this.parameterSettingSummaryProvider.SummarizeSettings(p))), () => new ParameterClauseExpressionSettingSummary(new ParameterSettingSummary((string) expression.Name, this.UnknownParameterValue)));
     }
 
     private string UnknownParameterValue => (string) null;

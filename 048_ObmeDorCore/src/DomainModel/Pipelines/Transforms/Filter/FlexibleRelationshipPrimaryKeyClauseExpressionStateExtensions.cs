@@ -66,7 +66,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Transforms.Filter
     public static bool IsColumn(
       this IFlexibleRelationshipPrimaryKeyClauseExpressionState expression)
     {
-      return expression.Match<bool>((Func<FlexibleRelationshipPrimaryKeyColumnClauseExpressionState, bool>) (_ => true), (Func<FlexibleRelationshipPrimaryKeyLiteralClauseExpressionState, bool>) (_ => false), (Func<FlexibleRelationshipPrimaryKeyParameterClauseExpressionState, bool>) (_ => false));
+      return expression.Match<bool>(_ => true, _ => false, _ => false);
     }
   }
 }
