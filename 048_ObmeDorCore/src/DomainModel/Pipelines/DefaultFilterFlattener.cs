@@ -20,13 +20,13 @@ public class DefaultFilterFlattener :
     // Children are flattened bottom-up first, so every group examined below is already in its
     // simplest form.
     DefaultFilterFlattener.GroupChildren groupChildren = this.GetFlattenedChildren(clauseGroup);
-    IReadOnlyList<ClauseGroup<IDefaultClause>> list = DefaultFilterFlattener.FindGroupsToLevel(clauseGroup.LogicalOperator, groupChildren);
+    IReadOnlyList<ClauseGroup<IDefaultClause>> groupsToLevel = DefaultFilterFlattener.FindGroupsToLevel(clauseGroup.LogicalOperator, groupChildren);
     // Order is direct clauses, then children of lifted groups, then the remaining non-empty
     // groups; flattened groups with no children are dropped.
-    IEnumerable<IFilterNode<IDefaultClause>> source = groupChildren.Clauses.Concat<IFilterNode<IDefaultClause>>(list.SelectMany<ClauseGroup<IDefaultClause>, IFilterNode<IDefaultClause>>(g => g.Children)).Concat<IFilterNode<IDefaultClause>>((IEnumerable<IFilterNode<IDefaultClause>>) groupChildren.Groups.Where<ClauseGroup<IDefaultClause>>(g => g.Children.Any<IFilterNode<IDefaultClause>>()).Except<ClauseGroup<IDefaultClause>>(list));
+    IEnumerable<IFilterNode<IDefaultClause>> flattenedChildren = groupChildren.Clauses.Concat<IFilterNode<IDefaultClause>>(groupsToLevel.SelectMany<ClauseGroup<IDefaultClause>, IFilterNode<IDefaultClause>>(g => g.Children)).Concat<IFilterNode<IDefaultClause>>((IEnumerable<IFilterNode<IDefaultClause>>) groupChildren.Groups.Where<ClauseGroup<IDefaultClause>>(g => g.Children.Any<IFilterNode<IDefaultClause>>()).Except<ClauseGroup<IDefaultClause>>(groupsToLevel));
     // When a single group is lifted, the result takes that group's operator, e.g. AND(OR(a,b))
     // becomes OR(a,b).
-    return new ClauseGroup<IDefaultClause>(DefaultFilterFlattener.ChildrenIsSingleGroup(groupChildren) ? groupChildren.Groups.Single<ClauseGroup<IDefaultClause>>().LogicalOperator : clauseGroup.LogicalOperator, (IReadOnlyList<IFilterNode<IDefaultClause>>) source.ToList<IFilterNode<IDefaultClause>>());
+    return new ClauseGroup<IDefaultClause>(DefaultFilterFlattener.ChildrenIsSingleGroup(groupChildren) ? groupChildren.Groups.Single<ClauseGroup<IDefaultClause>>().LogicalOperator : clauseGroup.LogicalOperator, (IReadOnlyList<IFilterNode<IDefaultClause>>) flattenedChildren.ToList<IFilterNode<IDefaultClause>>());
   }
 
   private static IReadOnlyList<ClauseGroup<IDefaultClause>> FindGroupsToLevel(
@@ -49,10 +49,10 @@ public class DefaultFilterFlattener :
   private DefaultFilterFlattener.GroupChildren GetFlattenedChildren(
     ClauseGroup<IDefaultClause> clauseGroup)
   {
-    List<ClauseGroup<IDefaultClause>> list = DefaultFilterFlattener.GetChildGroups(clauseGroup).ToList<ClauseGroup<IDefaultClause>>();
+    List<ClauseGroup<IDefaultClause>> childGroups = DefaultFilterFlattener.GetChildGroups(clauseGroup).ToList<ClauseGroup<IDefaultClause>>();
     List<IDefaultClause> clauses = DefaultFilterFlattener.GetChildClauses(clauseGroup).ToList<IDefaultClause>();
     // Recursion through FlattenGroup; depth follows the nesting depth of the input tree.
-    return new DefaultFilterFlattener.GroupChildren(list.Select<ClauseGroup<IDefaultClause>, ClauseGroup<IDefaultClause>>(new Func<ClauseGroup<IDefaultClause>, ClauseGroup<IDefaultClause>>(this.FlattenGroup)).ToList<ClauseGroup<IDefaultClause>>(), clauses.ToList<IDefaultClause>());
+    return new DefaultFilterFlattener.GroupChildren(childGroups.Select<ClauseGroup<IDefaultClause>, ClauseGroup<IDefaultClause>>(new Func<ClauseGroup<IDefaultClause>, ClauseGroup<IDefaultClause>>(this.FlattenGroup)).ToList<ClauseGroup<IDefaultClause>>(), clauses.ToList<IDefaultClause>());
   }
 
   private static IEnumerable<ClauseGroup<IDefaultClause>> GetChildGroups(

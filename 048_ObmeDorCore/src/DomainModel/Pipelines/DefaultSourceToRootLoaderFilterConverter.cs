@@ -48,11 +48,11 @@ public class DefaultSourceToRootLoaderFilterConverter(
     IEnumerable<IMutableFilterNode<LoaderClause>> children = clauseGroup.Children.Select<IFilterNode<IDefaultClause>, IMutableFilterNode<LoaderClause>>(c => c.Match<IDefaultClause, IMutableFilterNode<LoaderClause>>(clause => DefaultSourceToRootLoaderFilterConverter.ConvertClause(clause), group => DefaultSourceToRootLoaderFilterConverter.ConvertGroup(group))).NotNull<IMutableFilterNode<LoaderClause>>();
     // Each converted group gets a fresh Guid, so converting the same input twice yields groups
     // with different identities.
-    Filter.ClauseGroup<LoaderClause> clauseGroup1 = Filter.ClauseGroup.CreateClauseGroup<LoaderClause>(Guid.NewGuid(), children);
+    Filter.ClauseGroup<LoaderClause> loaderClauseGroup = Filter.ClauseGroup.CreateClauseGroup<LoaderClause>(Guid.NewGuid(), children);
     // The operator is mapped by name, so both LogicalOperator enums must keep matching member
     // names.
-    clauseGroup1.SetLogicalOperator(clauseGroup.LogicalOperator.ConvertByName<ObmeDor.Core.DomainModel.Pipelines.Filter.LogicalOperator>());
-    return clauseGroup1;
+    loaderClauseGroup.SetLogicalOperator(clauseGroup.LogicalOperator.ConvertByName<ObmeDor.Core.DomainModel.Pipelines.Filter.LogicalOperator>());
+    return loaderClauseGroup;
   }
 
   private static LoaderClause ConvertClause(IDefaultClause clause)

@@ -22,8 +22,8 @@ public class DatabaseObjectNameGenerator : IDatabaseObjectNameGenerator
 
     public IDatabaseObjectName GetDatabaseObjectName(string name, string caption)
     {
-        var caption1 = friendlyNameGenerator.GetFriendlyName(name, caption);
-        DisplayName displayName = new(caption1);
+        var friendlyName = friendlyNameGenerator.GetFriendlyName(name, caption);
+        DisplayName displayName = new(friendlyName);
         // A null caption yields a name made from the display name alone; otherwise the original
         // name is also kept as the database name.
         return caption != null ? new DatabaseObjectName(displayName,

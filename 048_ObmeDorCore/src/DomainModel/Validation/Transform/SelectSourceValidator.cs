@@ -72,11 +72,11 @@ public class SelectSourceValidator
 		SelectTargetValidator selectTargetValidator = new SelectTargetValidator(availableColumns, expressionValidator, _tableNameProvider);
 		// WHERE may also use columns from the enclosing scope, so these are combined with the
 		// source columns here; GROUP BY below sees only the source columns.
-		ExpressionValidator expressionValidator2 = new ExpressionValidator(new AggregateQueryColumns(availableColumns, _definedColumns), _tableNameProvider, _tableColumnsProvider);
-		ExpressionValidator expressionValidator3 = new ExpressionValidator(availableColumns, _tableNameProvider, _tableColumnsProvider);
+		ExpressionValidator whereExpressionValidator = new ExpressionValidator(new AggregateQueryColumns(availableColumns, _definedColumns), _tableNameProvider, _tableColumnsProvider);
+		ExpressionValidator groupByExpressionValidator = new ExpressionValidator(availableColumns, _tableNameProvider, _tableColumnsProvider);
 		// ORDER BY is checked without the no-aggregates rule, because aggregates are allowed
 		// there; the source's own messages come last.
-		return selectNode.Targets.SelectMany((ISelectTargetNode c) => selectTargetValidator.Validate(c)).Concat(expressionValidator2.ValidateExpressionNoAggregates(selectNode.WhereExpression, ValidationCodeText.Sql_Error_AggregateInCondition.FormatWith(new object[1] { "WHERE" }))).Concat(expressionValidator3.ValidateExpressionNoAggregates(selectNode.GroupExpression, ValidationCodeText.Sql_Error_AggregateInGroup))
+		return selectNode.Targets.SelectMany((ISelectTargetNode c) => selectTargetValidator.Validate(c)).Concat(whereExpressionValidator.ValidateExpressionNoAggregates(selectNode.WhereExpression, ValidationCodeText.Sql_Error_AggregateInCondition.FormatWith(new object[1] { "WHERE" }))).Concat(groupByExpressionValidator.ValidateExpressionNoAggregates(selectNode.GroupExpression, ValidationCodeText.Sql_Error_AggregateInGroup))
 			.Concat(expressionValidator.ValidateExpression(selectNode.OrderExpression))
 			.Concat(ValidateSelectSource(selectNode.Source))
 			.ToList();
