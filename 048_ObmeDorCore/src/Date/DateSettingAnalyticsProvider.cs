@@ -183,7 +183,7 @@ namespace ObmeDor.Core.Date {
 			return AttributeAnalyticsOverrides.CreateDefault(column.Name) with {
 				ReportingType = mapper.GetReportingType(column.CalendarColumnType),
 				CaptionColumns = captions,
-				NameColumn = captions.Get(1033),
+				NameColumn = captions.Get(Lcids.EnglishUS),
 				PropertyOf = ModellerCoreSwitch.RelativeCalendarLevelAttributes.Enabled ? nextLevel : null
 			};
 		}

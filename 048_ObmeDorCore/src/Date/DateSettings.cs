@@ -99,7 +99,7 @@ namespace ObmeDor.Core.Date {
 		/// Culture 1033 is also the LCID that the captioned analytics read NameColumn from, so
 		/// removing it from Cultures leaves NameColumn unset.
 		/// </summary>
-		private static CultureInfo USCulture => CultureInfo.GetCultureInfo(1033);
+		private static CultureInfo USCulture => CultureInfo.GetCultureInfo(Lcids.EnglishUS);
 
 		public SemanticLayerType SemanticLayerType { get; set; }
 		/// <summary>

@@ -27,7 +27,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines
             // Display and database names are both cut to at most 65 characters before uniqueness
             // is applied, and the generator is also passed 65 so a suffix keeps the result within
             // that length.
-            this._nameLengthChecker = new NameLengthChecker(65);
+            this._nameLengthChecker = new NameLengthChecker(MaxDefaultLengths.MaxPipelineNameLength);
         }
 
         public IPipelineName CreateSanitizedDatabaseObjectName(IPipelineName name)
@@ -66,7 +66,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines
                 this._uniqueNameGenerator.MakeUniqueWithSpaces(
                     this._nameLengthChecker.GetValidName(sanitizedName),
                     this._model.AllPipelines.Select(p => p.DerivedPipelineName.Database.Value),
-                    65));
+                    MaxDefaultLengths.MaxPipelineNameLength));
         }
 
         private LocalizableString GetUniquePipelineDisplayName(LocalizableString pipelineName, IEnumerable<string> occupiedNames)
@@ -75,7 +75,7 @@ namespace ObmeDor.Core.DomainModel.Pipelines
                 this._uniqueNameGenerator.MakeUniqueWithSpaces(
                     this._nameLengthChecker.GetValidName(pipelineName.DefaultCultureValue), 
                     occupiedNames, 
-                    65));
+                    MaxDefaultLengths.MaxPipelineNameLength));
         }
         
         private IEnumerable<string> OccupiedNamesForModel()
