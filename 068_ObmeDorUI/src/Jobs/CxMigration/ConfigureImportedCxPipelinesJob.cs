@@ -159,41 +159,41 @@ namespace ObmeDor.UI.Jobs.CxMigration
         {
             // Jobs with no import information are dropped here, so every later phase can read
             // Pipeline and TableInformation without a null check.
-            ImportCxPipelineJobInformation[] array = (from j in (IEnumerable<IImportCxPipelineJob>)_importCxPipelinesJob.ImportPipelineJobs
+            ImportCxPipelineJobInformation[] importInformations = (from j in (IEnumerable<IImportCxPipelineJob>)_importCxPipelinesJob.ImportPipelineJobs
                                                       select j.ImportCxPipelineInformation).NotNull().ToArray();
             // These three providers are built once from the loaded cube model and shared by every
             // phase, so all phases resolve tables against the same snapshot.
             DsvTableInformationProvider dsvTableInformationProvider = new DsvTableInformationProvider(_loadCubeModelJob.CubeModelInformation);
             DimensionInformationProvider dimensionInformationProvider = new DimensionInformationProvider(_loadCubeModelJob.CubeModelInformation);
             MeasureGroupInformationProvider measureGroupInformationProvider = new MeasureGroupInformationProvider(_loadCubeModelJob.CubeModelInformation);
-            array.ForEach(delegate (ImportCxPipelineJobInformation p)
+            importInformations.ForEach(delegate (ImportCxPipelineJobInformation p)
             {
                 ImportLookupRelationships(p, dsvTableInformationProvider, dimensionInformationProvider, measureGroupInformationProvider);
             });
-            array.ForEach(delegate (ImportCxPipelineJobInformation p)
+            importInformations.ForEach(delegate (ImportCxPipelineJobInformation p)
             {
                 ImportCubeRelationships(p, dsvTableInformationProvider, dimensionInformationProvider, measureGroupInformationProvider);
             });
-            array.ForEach(AddConfigurationStep);
-            array.ForEach(AddStagingCalculations);
-            array.ForEach(delegate (ImportCxPipelineJobInformation p)
+            importInformations.ForEach(AddConfigurationStep);
+            importInformations.ForEach(AddStagingCalculations);
+            importInformations.ForEach(delegate (ImportCxPipelineJobInformation p)
             {
                 ImportLookups(p, dsvTableInformationProvider, dimensionInformationProvider, measureGroupInformationProvider);
             });
-            array.ForEach(AddDsvStep);
-            array.ForEach(delegate (ImportCxPipelineJobInformation p)
+            importInformations.ForEach(AddDsvStep);
+            importInformations.ForEach(delegate (ImportCxPipelineJobInformation p)
             {
                 AddDsvCalculations(p, dsvTableInformationProvider, dimensionInformationProvider, measureGroupInformationProvider);
             });
-            array.ForEach(delegate (ImportCxPipelineJobInformation p)
+            importInformations.ForEach(delegate (ImportCxPipelineJobInformation p)
             {
                 AddDateValueColumns(p, dsvTableInformationProvider, dimensionInformationProvider, measureGroupInformationProvider);
             });
-            array.ForEach(delegate (ImportCxPipelineJobInformation p)
+            importInformations.ForEach(delegate (ImportCxPipelineJobInformation p)
             {
                 ConfigurePipelineKeys(p, dsvTableInformationProvider, dimensionInformationProvider, measureGroupInformationProvider);
             });
-            array.ForEach(delegate (ImportCxPipelineJobInformation p)
+            importInformations.ForEach(delegate (ImportCxPipelineJobInformation p)
             {
                 AddHierarchies(p, dsvTableInformationProvider, dimensionInformationProvider, measureGroupInformationProvider);
             });
@@ -338,7 +338,7 @@ namespace ObmeDor.UI.Jobs.CxMigration
             CxMigrationLocalColumnReferenceProvider localColumnReferenceProvider = new CxMigrationLocalColumnReferenceProvider(columnNamesProvider);
             CxMigrationColumnAnalyticsPopulator analyticsPopulator = new CxMigrationColumnAnalyticsPopulator(pipeline, localColumnReferenceProvider, dsvInfoProvider);
             ChangeColumnStepCascader cascader = new ChangeColumnStepCascader();
-            List<ColumnId> list = new List<ColumnId>();
+            List<ColumnId> lookupColumnIds = new List<ColumnId>();
             // Each lookup gets a new output column id, and its data type comes from the DSV column
             // of the last table in its relationship path.
             foreach (CubeSettingsLookupInformation item in tableInformation.Lookups)
@@ -347,18 +347,18 @@ namespace ObmeDor.UI.Jobs.CxMigration
                 IReadOnlyList<LookupPathPartState> lookupPath = GenerateLookupPath(pipeline, item, dsvTableInformationProvider, dimensionInformationProvider, measureGroupInformationProvider);
                 // The column is read from the final hop's target table, so a lookup with an empty
                 // RelationshipPath throws here.
-                CxTableId cxTableId2 = item.RelationshipPath.Last().ToTableId;
-                CubeModelDimensionInformation targetDimInfo = DimensionInformationForTable(cxTableId2, dimensionInformationProvider);
-                CubeModelMeasureGroupInformation targetMgInfo = MeasureGroupInformationForTable(cxTableId2, measureGroupInformationProvider);
-                CubeModelDsvTableInformation targetDsvTableInfo = DsvInformationForTable(cxTableId2, dsvTableInformationProvider);
+                CxTableId targetTableId = item.RelationshipPath.Last().ToTableId;
+                CubeModelDimensionInformation targetDimInfo = DimensionInformationForTable(targetTableId, dimensionInformationProvider);
+                CubeModelMeasureGroupInformation targetMgInfo = MeasureGroupInformationForTable(targetTableId, measureGroupInformationProvider);
+                CubeModelDsvTableInformation targetDsvTableInfo = DsvInformationForTable(targetTableId, dsvTableInformationProvider);
                 IColumnReferenceState sourceColumnReference = GetLookupColumnReference(item.ColumnNameInSource, targetDimInfo, targetMgInfo, targetDsvTableInfo);
                 Core.Relational.DataType lookupDataType = GetLookupDataType(targetDsvTableInfo, item.ColumnNameInSource);
                 ColumnId columnId = new ColumnId(Guid.NewGuid().ToString());
-                string text = item.ColumnNameInHost;
+                string hostColumnName = item.ColumnNameInHost;
                 // The initial name uses the host column name only as a display name.
                 // UpdateLookupColumnName below replaces it with the resolved display name and
                 // database name.
-                LookupSettings lookupSettings = new LookupSettings(columnId, lookupPath, sourceColumnReference, new DatabaseObjectName(new DisplayName(text)), lookupDataType, null, false);
+                LookupSettings lookupSettings = new LookupSettings(columnId, lookupPath, sourceColumnReference, new DatabaseObjectName(new DisplayName(hostColumnName)), lookupDataType, null, false);
                 // The null inheritor stops the new lookup from copying any cube relationships of
                 // the looked-up pipeline onto this one.
                 new AddLookupUpdater(new NullLookupRelationshipInheritor(), _relationshipMutator, new RelationshipNameGenerator(new UniqueNameGenerator()), _cubeRelationshipHydrater, _pipelineReferenceFactory, _addColumnStepCascader, _uniqueNameGenerator, new LookupSettingsAnalyticsProvider(new LookupColumnAnalyticsFetcher(new LookupColumnReferenceResolver()))).AddLookup(pipeline, step.Id, lookupSettings);
@@ -366,13 +366,13 @@ namespace ObmeDor.UI.Jobs.CxMigration
                 // column takes the analytics of the cube attribute or measure it replaced.
                 CubeModelAttributeInformation cubeModelAttributeInformation = FindMatchingAttribute(sourceDimInfo, sourceDsvTableInfo, item.ColumnNameInHost);
                 CubeModelMeasureInformation cubeModelMeasureInformation = FindMatchingMeasure(sourceMgInfo, item.ColumnNameInHost);
-                ConfigureLookupColumn(lookupSettings, text, columnNamesProvider, cubeModelAttributeInformation, cubeModelMeasureInformation, analyticsPopulator);
-                list.Add(lookupSettings.OutputColumnId);
+                ConfigureLookupColumn(lookupSettings, hostColumnName, columnNamesProvider, cubeModelAttributeInformation, cubeModelMeasureInformation, analyticsPopulator);
+                lookupColumnIds.Add(lookupSettings.OutputColumnId);
             }
 
             // Column changes are cascaded once, after all lookups are added, for every new column
             // together, rather than once per lookup.
-            cascader.CascadeColumnChangesAfterStep(pipeline, step.Id, list);
+            cascader.CascadeColumnChangesAfterStep(pipeline, step.Id, lookupColumnIds);
         }
 
         private static void ConfigureLookupColumn(ILookupSettings lookup, string columnName, CxMigrationColumnNamesProvider columnNamesProvider, CubeModelAttributeInformation attribute, CubeModelMeasureInformation measure, CxMigrationColumnAnalyticsPopulator analyticsPopulator)
@@ -413,25 +413,25 @@ namespace ObmeDor.UI.Jobs.CxMigration
         private List<LookupPathPartState> GenerateLookupPath(IPipeline pipeline, CubeSettingsLookupInformation lookupInfo, DsvTableInformationProvider dsvTableInformationProvider, DimensionInformationProvider dimensionInformationProvider, MeasureGroupInformationProvider measureGroupInformationProvider)
         {
             IPipelineReferenceState pipelineReferenceState = _pipelineReferenceStateFactory.CreateReferenceState(pipeline);
-            List<LookupPathPartState> list = new List<LookupPathPartState>();
+            List<LookupPathPartState> lookupPath = new List<LookupPathPartState>();
             foreach (CubeSettingsRelationshipInformation item in lookupInfo.RelationshipPath)
             {
                 VirtualTableId virtualTableId = GetUnsanitizedTableId(item.ToTableId) ?? new VirtualTableId(item.ToTableId.Schema, item.ToTableId.Table);
-                IPipelineReferenceState pipelineReferenceState2 = GetPipelineForRelationship(virtualTableId, TargetPipelineName(item, dimensionInformationProvider, measureGroupInformationProvider));
+                IPipelineReferenceState targetPipelineReferenceState = GetPipelineForRelationship(virtualTableId, TargetPipelineName(item, dimensionInformationProvider, measureGroupInformationProvider));
                 string name = GenerateRelationshipName(item);
                 IClauseGroupState<IRelationshipClauseState> clauseGroupState = GenerateRelationshipClauseStates(item, dsvTableInformationProvider, dimensionInformationProvider, measureGroupInformationProvider);
                 // The relationship is identified by target pipeline, name and clauses, which are
                 // the same values ImportLookupRelationships used. This lets Resolve match a
                 // relationship that already exists on the parent pipeline.
-                ILastKnownRelationshipState lastKnownRelationshipState = new LastKnownFlexibleRelationshipState(pipelineReferenceState2, name, clauseGroupState);
+                ILastKnownRelationshipState lastKnownRelationshipState = new LastKnownFlexibleRelationshipState(targetPipelineReferenceState, name, clauseGroupState);
                 IRelationshipReferenceState relationshipReferenceState = new RelationshipReferenceState(new RelationshipId(Guid.NewGuid()), lastKnownRelationshipState);
                 _relationshipReferenceHydrater.Hydrate(relationshipReferenceState, new Core.DomainModel.Pipelines.RelationshipProviderReference(new Core.DomainModel.Pipelines.RelationshipProviderReferenceState(pipelineReferenceState), _pipelineReferenceFactory), new IsParentPipelineJudge(pipelineReferenceState.Id), _pipelineReferenceFactory).Resolve();
-                list.Add(new LookupPathPartState(relationshipReferenceState));
+                lookupPath.Add(new LookupPathPartState(relationshipReferenceState));
                 // The next hop starts from this hop's target.
-                pipelineReferenceState = pipelineReferenceState2;
+                pipelineReferenceState = targetPipelineReferenceState;
             }
 
-            return list;
+            return lookupPath;
         }
 
         private static string LookupSummary(CubeSettingsLookupInformation lookupInfo)
@@ -688,7 +688,7 @@ namespace ObmeDor.UI.Jobs.CxMigration
             MeasureInformationProvider measureInfoProvider = new MeasureInformationProvider(dsvMgInfo);
             CxMigrationCalculationConfigurationWorker calculationConfigurationWorker = CalculationConfigurationWorker(pipeline, dsvInfoProvider, attributeInfoProvider, measureInfoProvider);
             ChangeColumnStepCascader cascader = new ChangeColumnStepCascader();
-            List<ColumnId> list = new List<ColumnId>();
+            List<ColumnId> calculatedColumnIds = new List<ColumnId>();
             // Only calculated columns of the ProcessOnce stage (StagingCalc here) are added here. Other stages are
             // left out.
             foreach (CubeSettingsCalculatedColumnInformation item in pipelineJobInfo.TableInformation.CalculatedColumns.Where((CubeSettingsCalculatedColumnInformation c) => c.CalculationStage == ComputedCalcType.StagingCalc))
@@ -704,11 +704,11 @@ namespace ObmeDor.UI.Jobs.CxMigration
 
                 // This renames the column from its default name and fills in its analytics.
                 calculationConfigurationWorker.ConfigureCalculatedColumn(step.CalculationTransformSettings.GetColumnSettings(sqlExpressionCalculationSettings.OutputColumnId), item.ColumnName);
-                list.Add(sqlExpressionCalculationSettings.OutputColumnId);
+                calculatedColumnIds.Add(sqlExpressionCalculationSettings.OutputColumnId);
             }
 
             // As with lookups, changes are cascaded once for all new calculated columns.
-            cascader.CascadeColumnChangesAfterStep(pipeline, step.Id, list);
+            cascader.CascadeColumnChangesAfterStep(pipeline, step.Id, calculatedColumnIds);
         }
 
         private static CxMigrationCalculationConfigurationWorker CalculationConfigurationWorker(IPipeline pipeline, DsvColumnInformationProvider dsvInfoProvider, AttributeInformationProvider attributeInfoProvider, MeasureInformationProvider measureInfoProvider)
