@@ -123,34 +123,34 @@ public abstract class DependentObjectsForDeletionProvider
     /// </summary>
     private IReadOnlyList<IPipeline> GetDeletedAndDependentPipelines(IReadOnlyList<DomainObjectId> rootIds)
     {
-        var list = new List<IPipeline>();
+        var deletedAndDependentPipelines = new List<IPipeline>();
 
         if (rootIds.None())
         {
-            return list;
+            return deletedAndDependentPipelines;
         }
 
         var pipelineLoaderDependencyMap = BuildPipelineLoaderDependencyMap();
 
-        list.AddRange(Model.AllPipelines.Where(p => rootIds.Contains(p.Id)));
+        deletedAndDependentPipelines.AddRange(Model.AllPipelines.Where(p => rootIds.Contains(p.Id)));
 
         // Dynamically processes newly added items during iteration - doesn't create copies
-        for (var i = 0; i < list.Count; i++)
+        for (var i = 0; i < deletedAndDependentPipelines.Count; i++)
         {
-            var pipelines = pipelineLoaderDependencyMap.Get(list[i].Id);
+            var pipelines = pipelineLoaderDependencyMap.Get(deletedAndDependentPipelines[i].Id);
             if (pipelines != null)
             {
-                list.AddRange(pipelines);
+                deletedAndDependentPipelines.AddRange(pipelines);
                 // Removing the entry stops an id from being expanded twice. This also ends loader
                 // cycles, such as A loading from B while B loads from A.
-                pipelineLoaderDependencyMap.Remove(list[i].Id);
+                pipelineLoaderDependencyMap.Remove(deletedAndDependentPipelines[i].Id);
             }
         }
 
         // A pipeline loading from several deleted pipelines is appended once per source. For
         // example, roots [A], where B and C load from A and D loads from both B and C, gives
         // A,B,C,D,D, which becomes A,B,C,D.
-        return list.Distinct().ToList();
+        return deletedAndDependentPipelines.Distinct().ToList();
     }
 
     /// <summary>
