@@ -136,8 +136,7 @@ public class ModelResource : ModellerResource<IModelState>, IModelResource, IMod
 			return base.GetRequiredResourceReferences();
 		}
 
-		var array = base.GetRequiredResourceReferences().Append( ModelServerResourceReference ).ToArray();
-		return array;
+		return base.GetRequiredResourceReferences().Append( ModelServerResourceReference ).ToArray();
 	}
 
 	/// <summary>
