@@ -159,7 +159,7 @@ namespace ObmeDor.UI.Jobs.CxMigration
         {
             // Jobs with no import information are dropped here, so every later phase can read
             // Pipeline and TableInformation without a null check.
-            ImportCxPipelineJobInformation[] importInformations = (from j in (IEnumerable<IImportCxPipelineJob>)_importCxPipelinesJob.ImportPipelineJobs
+            ImportCxPipelineJobInformation[] importInformations = (from j in _importCxPipelinesJob.ImportPipelineJobs
                                                       select j.ImportCxPipelineInformation).NotNull().ToArray();
             // These three providers are built once from the loaded cube model and shared by every
             // phase, so all phases resolve tables against the same snapshot.
