@@ -30,28 +30,28 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2015P0R2
 
         public void Upgrade(JsonObject json, IUpgradeMessageLogger logger)
         {
-            JsonObject jsonObject1 = json["TypeProperties"] as JsonObject;
-            if (jsonObject1 == null)
+            JsonObject typeProperties = json["TypeProperties"] as JsonObject;
+            if (typeProperties == null)
                 return;
-            JsonObject jsonObject2 = jsonObject1["Properties"] as JsonObject;
-            if (jsonObject2 == null)
+            JsonObject properties = typeProperties["Properties"] as JsonObject;
+            if (properties == null)
                 return;
-            JsonArray jsonArray = jsonObject2["$values"] as JsonArray;
+            JsonArray jsonArray = properties["$values"] as JsonArray;
             if (jsonArray == null)
                 return;
             // Only entries whose Value is an object carrying exactly the old $type are touched;
             // any other entry is left as it is.
-            foreach (object obj in (List<object>)jsonArray)
+            foreach (object setting in (List<object>)jsonArray)
             {
-                JsonObject jsonObject3 = obj as JsonObject;
-                if (jsonObject3 != null)
+                JsonObject settingObject = setting as JsonObject;
+                if (settingObject != null)
                 {
-                    JsonObject jsonObject4 = jsonObject3["Value"] as JsonObject;
-                    if (jsonObject4 != null)
+                    JsonObject settingValue = settingObject["Value"] as JsonObject;
+                    if (settingValue != null)
                     {
-                        string str = jsonObject4.ValueAs<string>("$type");
-                        if (str == "ObmeDor.SqlCommon.SqlDialectInformation, ObmeDor.SqlCommon")
-                            jsonObject4["$type"] = "ObmeDor.DataSource.Ado.Serialization.SSqlDialectInformation, ObmeDor.DataSource.Ado";
+                        string typeName = settingValue.ValueAs<string>("$type");
+                        if (typeName == "ObmeDor.SqlCommon.SqlDialectInformation, ObmeDor.SqlCommon")
+                            settingValue["$type"] = "ObmeDor.DataSource.Ado.Serialization.SSqlDialectInformation, ObmeDor.DataSource.Ado";
                     }
                 }
             }
