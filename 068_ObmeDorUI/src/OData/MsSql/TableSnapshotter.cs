@@ -79,10 +79,10 @@ namespace ObmeDor.UI.OData.MsSql
                 try
                 {
                     SnapshottedTable snapshottedTable = snapshot;
-                    int num = await SnapshotTable(userAssociatedConnection, transaction, query, snapshot).ConfigureAwait(false);
+                    int rowCount = await SnapshotTable(userAssociatedConnection, transaction, query, snapshot).ConfigureAwait(false);
                     // SELECT INTO reports the number of rows copied, which is stored as the
                     // snapshot's row count.
-                    snapshottedTable.RowCount = num;
+                    snapshottedTable.RowCount = rowCount;
                     await RecordSnapshot(userAssociatedConnection, transaction, snapshot).ConfigureAwait(false);
                     transaction.Commit();
                 }
@@ -120,30 +120,30 @@ namespace ObmeDor.UI.OData.MsSql
                 command.Connection = sqlConnection;
                 command.Transaction = transaction;
                 command.CommandText = "\r\nINSERT INTO [Snapshots].[" + SnapshotIndex + "](\r\n    SnapshotId, TableName, UserId, NumberOfRows, LastTouched\r\n) VALUES (\r\n    @snapshotId, @tableName, @userId, @rowCount, GETDATE()\r\n)";
-                SqlParameter sqlParameter1 = new SqlParameter()
+                SqlParameter snapshotIdParameter = new SqlParameter()
                 {
                     ParameterName = "@snapshotId",
                     Value = snapshot.SnapshotId
                 };
-                command.Parameters.Add(sqlParameter1);
-                SqlParameter sqlParameter2 = new SqlParameter()
+                command.Parameters.Add(snapshotIdParameter);
+                SqlParameter tableNameParameter = new SqlParameter()
                 {
                     ParameterName = "@tableName",
                     Value = snapshot.TableName
                 };
-                command.Parameters.Add(sqlParameter2);
-                SqlParameter sqlParameter3 = new SqlParameter()
+                command.Parameters.Add(tableNameParameter);
+                SqlParameter userIdParameter = new SqlParameter()
                 {
                     ParameterName = "@userId",
                     Value = snapshot.UserId.Value
                 };
-                command.Parameters.Add(sqlParameter3);
-                SqlParameter sqlParameter4 = new SqlParameter()
+                command.Parameters.Add(userIdParameter);
+                SqlParameter rowCountParameter = new SqlParameter()
                 {
                     ParameterName = "@rowCount",
                     Value = snapshot.RowCount
                 };
-                command.Parameters.Add(sqlParameter4);
+                command.Parameters.Add(rowCountParameter);
                 await command.ExecuteNonQueryAsync(CancellationToken.None).ConfigureAwait(false);
             }
         }
@@ -187,12 +187,12 @@ namespace ObmeDor.UI.OData.MsSql
                     Value = System.Convert.ToInt32(olderThan.TotalMinutes)
                 };
                 command.Parameters.Add(sqlParameter);
-                List<SnapshottedTable> list = new List<SnapshottedTable>();
+                List<SnapshottedTable> snapshots = new List<SnapshottedTable>();
                 using (DbDataReader reader = await command.ExecuteReaderAsync(cancellationToken).ConfigureAwait(false))
                 {
                     while (await reader.ReadAsync(cancellationToken).ConfigureAwait(false))
                     {
-                        list.Add(new SnapshottedTable()
+                        snapshots.Add(new SnapshottedTable()
                         {
                             SnapshotId = reader.GetString(reader.GetOrdinal("SnapshotId")),
                             Schema = "Snapshots",
@@ -201,7 +201,7 @@ namespace ObmeDor.UI.OData.MsSql
                     }
                     reader.Close();
                 }
-                return list;
+                return snapshots;
             }
         }
 
