@@ -66,28 +66,28 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R30
 
 		private Dictionary<string, object> ParseRefreshSourceSchemaSettingSummary(JsonObject json)
 		{
-			string text = json.SafeValueAs<string>("LastRefreshSourceSchemaTriggerSummary");
+			string summaryText = json.SafeValueAs<string>("LastRefreshSourceSchemaTriggerSummary");
 			// A record without this summary gives null, and then no settings key is written.
-			if (text == null)
+			if (summaryText == null)
 			{
 				return null;
 			}
 			// The summary is cut at the connection-info marker. The first piece is read with the
 			// definition's mapping and the third with the MsSql mapping.
-			string[] array = text.Split("MsSqlServerConnectionInfo");
-			return ParseSettings(array[0], definition.RefreshSchemaSettings).Concat(ParseSettings(array[2], MsSqlRefreshSourceSchemaSettings)).ToDictionary();
+			string[] summaryParts = summaryText.Split("MsSqlServerConnectionInfo");
+			return ParseSettings(summaryParts[0], definition.RefreshSchemaSettings).Concat(ParseSettings(summaryParts[2], MsSqlRefreshSourceSchemaSettings)).ToDictionary();
 		}
 
 		private Dictionary<string, object> ParseTestConnectionSettingSummary(JsonObject json)
 		{
-			string text = json.SafeValueAs<string>("LastTestConnectionTriggerSummary");
+			string summaryText = json.SafeValueAs<string>("LastTestConnectionTriggerSummary");
 			// A record without this summary gives null, and then no settings key is written.
-			if (text == null)
+			if (summaryText == null)
 			{
 				return null;
 			}
-			string[] array = text.Split("MsSqlServerConnectionInfo");
-			return ParseSettings(array[0], definition.TestConnectionSettings).Concat(ParseSettings(array[2], MsSqlTestConnectionSettings)).ToDictionary();
+			string[] summaryParts = summaryText.Split("MsSqlServerConnectionInfo");
+			return ParseSettings(summaryParts[0], definition.TestConnectionSettings).Concat(ParseSettings(summaryParts[2], MsSqlTestConnectionSettings)).ToDictionary();
 		}
 
 		private static void ApplyRefreshSourceUpgrade(JsonObject json, IDictionary<string, object> settingSummary)
