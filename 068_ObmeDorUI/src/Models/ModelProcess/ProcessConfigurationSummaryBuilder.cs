@@ -79,12 +79,12 @@ public class ProcessConfigurationSummaryBuilder : IProcessConfigurationSummaryBu
     {
         // The options are materialized first so the row can be left out entirely when no option
         // applies, rather than showing an empty list.
-        List<ISummaryNode> list = Options(item.Options, model).ToList();
-        if (list.Any())
+        List<ISummaryNode> optionNodes = Options(item.Options, model).ToList();
+        if (optionNodes.Any())
         {
             yield return new PropertyRowNode(ModelText.Options, new ISummaryNode[1]
             {
-                new InlineListNode(true, list)
+                new InlineListNode(true, optionNodes)
             });
         }
         yield return new PropertyRowNode(ModelText.DataSources, new ISummaryNode[1]
