@@ -151,7 +151,7 @@ namespace ObmeDor.UI.Resources.Serialization
 		{
 			get
 			{
-				var enumerable = new List<ResourceUpgrade>
+				var resourceUpgraders = new List<ResourceUpgrade>
 				{
 					new JObjectUpgraderAdapter(new FromV2014P0R80P1SourceSchemaAssemblyQualifiedNameUpgrader()),
 					new JObjectUpgraderAdapter(new FromV2015P0R1MoveFirstStepMappingSettingsToLoaderUpgrader()),
@@ -324,7 +324,7 @@ namespace ObmeDor.UI.Resources.Serialization
 				// simply adds no steps. General and AX definitions are wrapped by different
 				// adapter types, so a definition belongs in whichever provider matches the adapter
 				// it needs.
-				return Enumerable.Concat(enumerable, Enumerable.Concat(upgraders.Select((IDataSourceSettingsSummaryDefinition u) => new JObjectUpgraderAdapter(new DataSourceSettingsSummaryUpgraderAdapter(u))), DataSourceSettingsSummaryUpgradeProvider.AxUpgraders.Select((IDynamicsAxDataSourceSettingsSummaryDefinition u) => new JObjectUpgraderAdapter(new DynamicsAxDataSourceSettingsSummaryUpgraderAdapter(u)))));
+				return Enumerable.Concat(resourceUpgraders, Enumerable.Concat(upgraders.Select((IDataSourceSettingsSummaryDefinition u) => new JObjectUpgraderAdapter(new DataSourceSettingsSummaryUpgraderAdapter(u))), DataSourceSettingsSummaryUpgradeProvider.AxUpgraders.Select((IDynamicsAxDataSourceSettingsSummaryDefinition u) => new JObjectUpgraderAdapter(new DynamicsAxDataSourceSettingsSummaryUpgraderAdapter(u)))));
 			}
 		}
 	}

@@ -50,7 +50,7 @@ namespace ObmeDor.UI.Serialization.Converters
       IModelState data = model.Data;
       ResourceReference<ModellerResource<IModelServer>> serverResourceReference = model.ModelServerResourceReference;
       ResourceReference<DataSourceResource> primaryDataSourceRef = model.PrimaryDataSource;
-      SerializationModels.ModelResource modelResource1 = new SerializationModels.ModelResource()
+      SerializationModels.ModelResource serializedModel = new SerializationModels.ModelResource()
       {
         DomainObjectId = data.Id,
         ModelServer = serverResourceReference != null ? GarmeFen.Core.Resources.SerializationModels.ResourceReferenceConverter.ToSerializedReference((IResourcePointer) serverResourceReference) : null,
@@ -86,7 +86,7 @@ namespace ObmeDor.UI.Serialization.Converters
         SourceDimensionVersion = data.SourceDimensionsVersion,
         MeasuresHaveNamePriorityInTabular = (bool) data.MeasuresHaveNamePriorityInTabular
       };
-      return ((SerializationModels.ModelResource) modelResource1).WithSerializedResourceProperties((Resource) model);
+      return ((SerializationModels.ModelResource) serializedModel).WithSerializedResourceProperties((Resource) model);
     }
 
     private static ModelCollationOptions ToModelCollationOptions(Collation collation)

@@ -34,13 +34,13 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R05
             }
             else if (value == "ObmeDor.DataSources.DynamicsAx.DynamicsAxSourceTableSchema, ObmeDor.DataSources.DynamicsAx")
             {
-                object obj = jsonArray.Values<JsonObject>().ElementAt(0)["Value"];
-                if (obj != null)
+                object tableIdValue = jsonArray.Values<JsonObject>().ElementAt(0)["Value"];
+                if (tableIdValue != null)
                 {
                     // Renames the old table-id type to the new metadata type and its "Value" key
                     // to "AxTableId"; this is a plain text replace, so any other "Value" key
                     // inside the same text is renamed too.
-                    metadata = obj.ToString().Replace("ObmeDor.DataSources.DynamicsAx.Metadata.Serialization.SAxTableId, ObmeDor.DataSources.DynamicsAx", "ObmeDor.DataSources.DynamicsAx.Metadata.Serialization.SDynamicsAxSourceTableMetadata, ObmeDor.DataSources.DynamicsAx").Replace("\"Value\"", "\"AxTableId\"");
+                    metadata = tableIdValue.ToString().Replace("ObmeDor.DataSources.DynamicsAx.Metadata.Serialization.SAxTableId, ObmeDor.DataSources.DynamicsAx", "ObmeDor.DataSources.DynamicsAx.Metadata.Serialization.SDynamicsAxSourceTableMetadata, ObmeDor.DataSources.DynamicsAx").Replace("\"Value\"", "\"AxTableId\"");
                 }
                 else
                 {

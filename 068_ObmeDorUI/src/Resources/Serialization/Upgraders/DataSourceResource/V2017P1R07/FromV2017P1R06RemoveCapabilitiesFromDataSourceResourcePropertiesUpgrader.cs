@@ -16,12 +16,12 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.DataSourceResource.V2017P
         {
             // DataSourceResourceProperties and its children are unqualified, while the outer
             // elements are in the resource namespace.
-            var ns0 = XNamespace.Get("");
+            var noNamespace = XNamespace.Get("");
             var ns = XNamespace.Get("urn:Schemas-Pelvazo-BI-Resource");
 
             // Properties is required. ExtendedProperties and DataSourceResourceProperties may be
             // missing, and the resource is then returned unchanged.
-            var extendedProperties = resourceXml.Element(ns + "Properties").Element(ns + "ExtendedProperties")?.Element(ns0 + "DataSourceResourceProperties");
+            var extendedProperties = resourceXml.Element(ns + "Properties").Element(ns + "ExtendedProperties")?.Element(noNamespace + "DataSourceResourceProperties");
             if (extendedProperties == null) return new ResourceUpgradeResult(resourceXml);
             // Removing an element that is not present is a no-op, so the step can run again on the
             // same XML.
