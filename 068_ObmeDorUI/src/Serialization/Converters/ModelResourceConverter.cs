@@ -86,7 +86,7 @@ namespace ObmeDor.UI.Serialization.Converters
         SourceDimensionVersion = data.SourceDimensionsVersion,
         MeasuresHaveNamePriorityInTabular = (bool) data.MeasuresHaveNamePriorityInTabular
       };
-      return ((SerializationModels.ModelResource) serializedModel).WithSerializedResourceProperties((Resource) model);
+      return serializedModel.WithSerializedResourceProperties((Resource) model);
     }
 
     private static ModelCollationOptions ToModelCollationOptions(Collation collation)
