@@ -70,13 +70,13 @@ public class LookupInfoModelBuilder
         var relationships = lookupRelationshipsProvider.GetLookupRelationships(lookupsPipeline, lookupsSchema)
             .Where(r => !parents.Contains(r.Relationship.Id));
 
-        var results1 = relationships
+        var relationshipLookups = relationships
             .ToList()
             .Select(r => CreateRelationshipLookupInfoModel(pipeline, step, r, parents));
 
-        var results2 = GenerateColumns(pipeline, step, parents, lookupsPipeline, lookupsSchema);
+        var columnLookups = GenerateColumns(pipeline, step, parents, lookupsPipeline, lookupsSchema);
 
-        var results = results1.Concat(results2);
+        var results = relationshipLookups.Concat(columnLookups);
 
         return results;
     }

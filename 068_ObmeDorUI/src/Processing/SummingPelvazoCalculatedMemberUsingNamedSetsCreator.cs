@@ -52,11 +52,11 @@ namespace ObmeDor.UI.Processing
       // An empty child list gives a constant 0 rather than a sum over an empty named set.
       if (childUniqueNames.None())
       {
-        var formulaMember1 = new FormulaMember(new Formula(FormulaType.Constant, new IQueryPart[1]
+        var zeroFormulaMember = new FormulaMember(new Formula(FormulaType.Constant, new IQueryPart[1]
         {
           0.ToQueryPart()
         }));
-        return SystemTemplate.CustomFormula(formulaMember1, parentHierarchy);
+        return SystemTemplate.CustomFormula(zeroFormulaMember, parentHierarchy);
       }
       // The named set is parented to the calculated member and takes the same label and
       // connection.

@@ -71,8 +71,8 @@ public class ProxyServicesProvider : IProxyServicesProvider
         yield return new ProxyService<ICacheProxy>(cacheProxy);
         // Wraps the caller's file stream so exceptions raised while serving the plug-in are
         // serialised for the remote channel.
-        var fileStreamProxy1 = new ExceptionHandlingStoredFileStreamProxy(fileStreamProxy, serializingExceptionHandler);
-        yield return new ProxyService<IStoredFileStreamProxy>(fileStreamProxy1);
+        var exceptionHandlingFileStreamProxy = new ExceptionHandlingStoredFileStreamProxy(fileStreamProxy, serializingExceptionHandler);
+        yield return new ProxyService<IStoredFileStreamProxy>(exceptionHandlingFileStreamProxy);
         // The single-token store is built with the same refreshers and context as the
         // multiple-token store below, so both sides read the same repository.
         var oAuthAccessTokenStoreProxy = this.oAuthAccessTokenStoreProxyFactory.CreateSingleTokenProxy(
