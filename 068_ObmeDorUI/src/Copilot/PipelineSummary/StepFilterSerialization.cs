@@ -217,8 +217,8 @@ public static class StepFilterSerialization
 			return (new FilterLiteralClauseExpression(literal), pos + 1);
 		}
 
-		String name2 = ParseIdentifier(t);
-		return (new FilterColumnClauseExpression(new LocalColumnReference(new ColumnId(name2), null, new(name2))), pos + 1);
+		String columnName = ParseIdentifier(t);
+		return (new FilterColumnClauseExpression(new LocalColumnReference(new ColumnId(columnName), null, new(columnName))), pos + 1);
 	}
 
 	private static (OperatorType Op, Int32 Pos) ParseOperator(List<String> tokens, Int32 pos)
