@@ -22,13 +22,13 @@ namespace ObmeDor.UI.Helper {
 
         public Server CreateAmoServerConnection()
         {
-            var s = new Server();
+            var server = new Server();
             // Only the connect runs under impersonation; the context is disposed when the method
             // returns, while the opened connection stays usable.
             using(CreateImpersonationContext()) {
-                s.Connect(_serverConnectionInfo.ConnectionString);
+                server.Connect(_serverConnectionInfo.ConnectionString);
 
-                return s;
+                return server;
             }
         }
 

@@ -58,17 +58,17 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R17
 
         private IDependencyWrapper ComputeTestConnectionTriggerSettingSummary(JsonObject json)
         {
-            var s = GetSettings(json);                       
+            var settings = GetSettings(json);                       
             // The summary header uses the data source's own type name, so the first line reads
             // "Type: PostgreSqlDataSource".
             var postgreSqlDataSource = new NonPrimitiveDependencyWrapper("PostgreSqlDataSource");
 
             // Dependencies are added in a fixed order and the summary lists them in that order.
             // Each of the four keys must be present in Settings, or the indexer throws.
-            postgreSqlDataSource.AddDependency("Host", new PrimitiveDependencyWrapper(s["Host"]));            
-            postgreSqlDataSource.AddDependency("Database", new PrimitiveDependencyWrapper(s["Database"]));  
-            postgreSqlDataSource.AddDependency("UserName", new PrimitiveDependencyWrapper(s["UserName"]));            
-            postgreSqlDataSource.AddDependency("Password", new PrimitiveDependencyWrapper(s["Password"]));
+            postgreSqlDataSource.AddDependency("Host", new PrimitiveDependencyWrapper(settings["Host"]));            
+            postgreSqlDataSource.AddDependency("Database", new PrimitiveDependencyWrapper(settings["Database"]));  
+            postgreSqlDataSource.AddDependency("UserName", new PrimitiveDependencyWrapper(settings["UserName"]));            
+            postgreSqlDataSource.AddDependency("Password", new PrimitiveDependencyWrapper(settings["Password"]));
             return postgreSqlDataSource;
         }
 
