@@ -48,15 +48,15 @@ using System;
      /// </summary>
      public PipelineReferences GetDependencies(ModelResource model, Guid pipelineId)
      {
-         var m = _modelFactory.Create(model);
+         var readOnlyModel = _modelFactory.Create(model);
          // An unknown id is reported as a tool-usage error, meant to be returned to the assistant
          // rather than treated as a server fault.
-         var pipeline = m.AllPipelines.SingleOrDefault(p => (Guid)p.Id == pipelineId) ?? throw new InvalidToolUsageException("Pipeline resource not found");
+         var pipeline = readOnlyModel.AllPipelines.SingleOrDefault(p => (Guid)p.Id == pipelineId) ?? throw new InvalidToolUsageException("Pipeline resource not found");
  
          var uses = pipeline.CategorizedDependencies.Select(r => r.Pipeline.Id.Value).Distinct().ToArray();
          // Scans every pipeline, so the cost grows with model size; a pipeline that depends on
          // itself appears in both lists.
-         var usedBy = m.AllPipelines.Where(p => p.CategorizedDependencies.Select(d => d.Pipeline.Id).Contains(pipeline.Id)).Select(p => p.Id.Value).Distinct().ToArray();
+         var usedBy = readOnlyModel.AllPipelines.Where(p => p.CategorizedDependencies.Select(d => d.Pipeline.Id).Contains(pipeline.Id)).Select(p => p.Id.Value).Distinct().ToArray();
          
          return new PipelineReferences
          {

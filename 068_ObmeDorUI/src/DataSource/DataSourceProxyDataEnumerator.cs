@@ -117,12 +117,12 @@ namespace ObmeDor.UI.DataSource
         {
             try
             {
-                var x = await moveNext(p, rId, batchNumber, cancellationToken).ConfigureAwait(false);
+                var compressedBatch = await moveNext(p, rId, batchNumber, cancellationToken).ConfigureAwait(false);
 
                 // A batch flagged IsEnd is converted into an empty sequence, which is how the end
                 // of the remote enumeration is signalled. The end marker itself is never
                 // deserialized.
-                return x.ToEnumerable().TakeWhile(b => !b.IsEnd);
+                return compressedBatch.ToEnumerable().TakeWhile(b => !b.IsEnd);
             }
             catch (Exception e)
             {
