@@ -63,8 +63,7 @@ public class IndexUpdateColumnsCommand : ICommand
         IColumn? column = schema[new ColumnId(newColumn.ColumnId)];
         if (column is not null)
         {
-            ILocalColumnReference c = new LocalColumnReference(column);
-            return c;
+            return new LocalColumnReference(column);
         }
         else
         {
