@@ -22,20 +22,20 @@ namespace ObmeDor.UI.Validation.PicklistPipeline
     {
         private readonly IPicklistRepository _picklistRepository;
         private readonly IModelResource _modelResource;
-        private readonly IPicklistRefreshStatusStore _picklistMembersRefreshQueue;
+        private readonly IPicklistRefreshStatusStore _picklistRefreshStatusStore;
         private readonly PicklistRefreshTimeoutSeconds _picklistRefreshTimeoutSeconds;
         private readonly MaximumPicklistMemberCount _maximumPicklistMemberCount;
 
         public PicklistPipelineRuleSet(
             IPicklistRepository picklistRepository,
             IModelResource modelResource,
-            IPicklistRefreshStatusStore picklistMembersRefreshQueue,
+            IPicklistRefreshStatusStore picklistRefreshStatusStore,
             PicklistRefreshTimeoutSeconds picklistRefreshTimeoutSeconds,
             MaximumPicklistMemberCount maximumPicklistMemberCount)
         {
             _picklistRepository = picklistRepository;
             _modelResource = modelResource;
-            _picklistMembersRefreshQueue = picklistMembersRefreshQueue;
+            _picklistRefreshStatusStore = picklistRefreshStatusStore;
             _picklistRefreshTimeoutSeconds = picklistRefreshTimeoutSeconds;
             _maximumPicklistMemberCount = maximumPicklistMemberCount;
         }
@@ -64,8 +64,8 @@ namespace ObmeDor.UI.Validation.PicklistPipeline
             // alone.
             yield return new PicklistPipelineHasMembersRule(validationContext, pipeline, _picklistRepository, _modelResource);
             yield return new PicklistPipelineMaxMembersRule(validationContext, pipeline, _picklistRepository, _maximumPicklistMemberCount, _modelResource);
-            yield return new PicklistRefreshTimeoutRule(validationContext, pipeline, _picklistMembersRefreshQueue, _modelResource, _picklistRefreshTimeoutSeconds);
-            yield return new PicklistRefreshWasSuccessfulRule(validationContext, pipeline, _picklistMembersRefreshQueue, _modelResource);
+            yield return new PicklistRefreshTimeoutRule(validationContext, pipeline, _picklistRefreshStatusStore, _modelResource, _picklistRefreshTimeoutSeconds);
+            yield return new PicklistRefreshWasSuccessfulRule(validationContext, pipeline, _picklistRefreshStatusStore, _modelResource);
             yield return new PicklistDoesntHaveCompositeKeyRule(validationContext, pipeline);
         }
     }
