@@ -16,13 +16,13 @@ namespace ObmeDor.UI.Commands;
 [UsedInTypeScript]
 public class DeleteCalendarsCommand : ICommand
 {
-    private readonly IDeleteCalendarsUpdater _dateSettingsProvider;
+    private readonly IDeleteCalendarsUpdater _deleteCalendarsUpdater;
     private readonly IValidationRunner _validationRunner;
     private readonly IPipeline _pipeline;
 
-    public DeleteCalendarsCommand(IDeleteCalendarsUpdater dateSettingsProvider, IValidationRunner validationRunner, IPipeline pipeline)
+    public DeleteCalendarsCommand(IDeleteCalendarsUpdater deleteCalendarsUpdater, IValidationRunner validationRunner, IPipeline pipeline)
     {
-        _dateSettingsProvider = dateSettingsProvider;
+        _deleteCalendarsUpdater = deleteCalendarsUpdater;
         _validationRunner = validationRunner;
         _pipeline = pipeline;
     }
@@ -33,7 +33,7 @@ public class DeleteCalendarsCommand : ICommand
     {
         // CalendarIds is materialised into an array inside the validation run, so a lazy sequence
         // is enumerated only once, there.
-        _validationRunner.RunAndValidate(() => _dateSettingsProvider.DeleteCalendars(CalendarIds.ToArray(), _pipeline));
+        _validationRunner.RunAndValidate(() => _deleteCalendarsUpdater.DeleteCalendars(CalendarIds.ToArray(), _pipeline));
     }
 
     public void Revert()
