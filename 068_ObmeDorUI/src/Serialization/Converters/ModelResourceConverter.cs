@@ -213,7 +213,7 @@ namespace ObmeDor.UI.Serialization.Converters
       // Owners whose reference resolves to no user are dropped by NotNull rather than kept as
       // nulls. A model can therefore reload with fewer owners than were saved.
       modelResource.SerializableModelOwners = model.ModelOwners.Select<UserReference, User>(new Func<UserReference, User>(this.userConverter.ToDomainUser)).NotNull<User>().ToList<User>();
-      modelResource.Data = (IModelState) ModelResourceConverter.ToModelState(model, name, description);
+      modelResource.Data = ModelResourceConverter.ToModelState(model, name, description);
       // Resource-level properties are applied after Data is set.
       return modelResource.WithDomainResourceProperties((GarmeFen.Core.Resources.SerializationModels.Resource) model);
     }
