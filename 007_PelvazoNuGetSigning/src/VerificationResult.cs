@@ -3,59 +3,43 @@ using System;
 namespace Pelvazo.NuGet.Signing
 {
     /// <summary>
-    /// All instances compare equal, so results can be compared by value against the shared
-    /// VerificationResult fields.
+    /// Shared instances for each outcome, plus Match helpers for exhaustive handling.
     /// </summary>
-    public sealed class SuccessResult : IVerificationResult, IEquatable<SuccessResult>
+    public static class VerificationResult
     {
-        public bool Equals(SuccessResult other) => true;
-        public override bool Equals(object obj) => ReferenceEquals(this, obj) || obj is SuccessResult other && Equals(other);
-        public override int GetHashCode() => -1387946798;
-    }
+        public static readonly IVerificationResult Ok = new SuccessResult();
+        public static readonly IVerificationResult EntryModified = new ErrorResult(new EntryModified());
+        public static readonly IVerificationResult NoSignatureFile = new ErrorResult(new NoSignatureFile());
+        public static readonly IVerificationResult SignatureInvalid = new ErrorResult(new SignatureInvalid());
+        public static readonly IVerificationResult UnexpectedEntry = new ErrorResult(new UnexpectedEntry());
 
-    /// <summary>
-    /// Equality follows the wrapped failure kind.
-    /// </summary>
-    public sealed class ErrorResult : IVerificationResult, IEquatable<ErrorResult>
-    {
-        public ErrorResult(IVerificationFailed verificationFailed) => VerificationFailed = verificationFailed;
+        /// <summary>
+        /// Any other IVerificationResult implementation throws.
+        /// </summary>
+        public static T Match<T>(this IVerificationResult result, Func<T> ok, Func<IVerificationFailed, T> error)
+            => result switch
+            {
+                SuccessResult _ => ok(),
+                ErrorResult errorResult => error(errorResult.VerificationFailed),
+                _ => throw new ArgumentOutOfRangeException(nameof(result))
+            };
 
-        public IVerificationFailed VerificationFailed { get; }
-        public bool Equals(ErrorResult other)
+        /// <summary>
+        /// Dispatches on failure kind; unknown kinds throw.
+        /// </summary>
+        public static T Match<T>(
+            this IVerificationFailed result,
+            Func<EntryModified, T> entryModified,
+            Func<NoSignatureFile, T> noSignatureFile,
+            Func<SignatureInvalid, T> signatureInvalid,
+            Func<UnexpectedEntry, T> unexpectedEntry
+        ) => result switch
         {
-            if (ReferenceEquals(null, other)) return false;
-            if (ReferenceEquals(this, other)) return true;
-            return Equals(VerificationFailed, other.VerificationFailed);
-        }
-        public override bool Equals(object obj) => ReferenceEquals(this, obj) || obj is ErrorResult other && Equals(other);
-        public override int GetHashCode() => VerificationFailed != null ? VerificationFailed.GetHashCode() : 0;
-    }
-
-    public sealed class NoSignatureFile : IVerificationFailed, IEquatable<NoSignatureFile>
-    {
-        public bool Equals(NoSignatureFile other) => true;
-        public override bool Equals(object obj) => ReferenceEquals(this, obj) || obj is NoSignatureFile other && Equals(other);
-        public override int GetHashCode() => 972245747;
-    }
-
-    public sealed class SignatureInvalid : IVerificationFailed, IEquatable<SignatureInvalid>
-    {
-        public bool Equals(SignatureInvalid other) => true;
-        public override bool Equals(object obj) => ReferenceEquals(this, obj) || obj is SignatureInvalid other && Equals(other);
-        public override int GetHashCode() => 1172225579;
-    }
-
-    public sealed class UnexpectedEntry : IVerificationFailed, IEquatable<UnexpectedEntry>
-    {
-        public bool Equals(UnexpectedEntry other) => true;
-        public override bool Equals(object obj) => ReferenceEquals(this, obj) || obj is UnexpectedEntry other && Equals(other);
-        public override int GetHashCode() => 1447047299;
-    }
-
-    public sealed class EntryModified : IVerificationFailed, IEquatable<EntryModified>
-    {
-        public bool Equals(EntryModified other) => true;
-        public override bool Equals(object obj) => ReferenceEquals(this, obj) || obj is EntryModified other && Equals(other);
-        public override int GetHashCode() => -1843195848;
+            EntryModified e => entryModified(e),
+            NoSignatureFile e => noSignatureFile(e),
+            SignatureInvalid e => signatureInvalid(e),
+            UnexpectedEntry e => unexpectedEntry(e),
+            _ => throw new ArgumentOutOfRangeException(nameof(result))
+        };
     }
 }
