@@ -38,8 +38,7 @@ namespace Pelvazo.Helpers {
 		public static T GetJsonObject<T> (string data) {
 			var json = new DataContractJsonSerializer (typeof (T));
 			using (var stream = new MemoryStream (Encoding.Unicode.GetBytes (data))) {
-				var result = (T) json.ReadObject (stream);
-				return result;
+				return (T) json.ReadObject (stream);
 			}
 		}
 
