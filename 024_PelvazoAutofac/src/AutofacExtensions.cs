@@ -185,10 +185,10 @@ namespace Pelvazo.Autofac
         {
             // The false flag logs the value as-is; the destructured variant below passes true to
             // capture its structure.
-            Serilog.Core.ILogEventEnricher obj = new Serilog.Core.Enrichers.PropertyEnricher(name, value, false);
+            Serilog.Core.ILogEventEnricher enricher = new Serilog.Core.Enrichers.PropertyEnricher(name, value, false);
             return
                 builder
-                    .RegisterInstance(obj)
+                    .RegisterInstance(enricher)
                     .As<Serilog.Core.ILogEventEnricher>();
         }
 
@@ -197,10 +197,10 @@ namespace Pelvazo.Autofac
             string name,
             object value)
         {
-            Serilog.Core.ILogEventEnricher obj = new Serilog.Core.Enrichers.PropertyEnricher(name, value, true);
+            Serilog.Core.ILogEventEnricher enricher = new Serilog.Core.Enrichers.PropertyEnricher(name, value, true);
             return
                 builder
-                    .RegisterInstance(obj)
+                    .RegisterInstance(enricher)
                     .As<Serilog.Core.ILogEventEnricher>();
         }
 

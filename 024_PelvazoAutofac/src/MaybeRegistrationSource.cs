@@ -16,14 +16,14 @@ namespace Pelvazo.Autofac
         /// </summary>
         public IEnumerable<IComponentRegistration> RegistrationsFor(Service service, Func<Service, IEnumerable<IComponentRegistration>> registrationAccessor)
         {
-            var s = service as TypedService;
-            if (s != null && s.ServiceType.IsGenericType && s.ServiceType.GetGenericTypeDefinition() == typeof(Maybe<>))
+            var typedService = service as TypedService;
+            if (typedService != null && typedService.ServiceType.IsGenericType && typedService.ServiceType.GetGenericTypeDefinition() == typeof(Maybe<>))
             {
-                var innerT = s.ServiceType.GenericTypeArguments[0];
+                var innerT = typedService.ServiceType.GenericTypeArguments[0];
                 var delegateRegistrion =
                     RegistrationBuilder
-                        .ForDelegate(s.ServiceType, (context, parameters) => { object obj; return MaybeCtor(innerT, context.TryResolve(innerT, out obj) ? obj : null); })
-                        .As(s.ServiceType);
+                        .ForDelegate(typedService.ServiceType, (context, parameters) => { object obj; return MaybeCtor(innerT, context.TryResolve(innerT, out obj) ? obj : null); })
+                        .As(typedService.ServiceType);
 
                 return new[] { RegistrationBuilder.CreateRegistration(delegateRegistrion) };
             }
