@@ -109,34 +109,34 @@ namespace Pelvazo.Reactive
             // and pauser and its own buffer.
             return Observable.Create<T>(observer =>
             {
-                var p = source.Publish();
+                var published = source.Publish();
                 // StartWith(false) makes the stream start paused, so items are buffered until the
                 // pauser first emits true; DistinctUntilChanged stops repeated true or false
                 // values from opening extra windows.
-                var paused = pauser.StartWith(false).DistinctUntilChanged().Publish();
-                var unpaused = paused.Where(isGoing => isGoing);
-                var paused1 = paused.Where(isGoing => !isGoing);
+                var states = pauser.StartWith(false).DistinctUntilChanged().Publish();
+                var unpaused = states.Where(isGoing => isGoing);
+                var paused = states.Where(isGoing => !isGoing);
                 // Live path: a window opens on each true and closes on the next false, and Switch
                 // forwards items only while the window is open.
-                var s1 = p
-                    .Window(unpaused, _ => paused1)
+                var liveItems = published
+                    .Window(unpaused, _ => paused)
                     .Switch();
                 // Paused path: a window opens on each false and closes on the next true; ToArray
                 // emits the collected items only when that window closes, which is the moment the
                 // stream resumes.
-                var s2 = p
-                    .Window(paused1, _ => unpaused)
+                var releasedItems = published
+                    .Window(paused, _ => unpaused)
                     .SelectMany(s => bufferLimit.HasValue ? s.TakeLast(bufferLimit.Value).ToArray() : s.ToArray())
                     .Select(b => b.ToObservable())
                     .Switch();
-                var s = s1.Merge(s2);
+                var merged = liveItems.Merge(releasedItems);
                 
                 // The subscription to the merged stream is made before Connect, so no early item
                 // from the source or pauser is missed.
                 return new CompositeDisposable(
-                    s.Subscribe(observer),
-                    paused.Connect(),
-                    p.Connect());
+                    merged.Subscribe(observer),
+                    states.Connect(),
+                    published.Connect());
             });
         }
         
