@@ -1,45 +1,34 @@
+using Autofac.AttributeExtensions;
 using Pelvazo.IO;
 using Pelvazo.JsonSerialization;
 
 namespace Pelvazo.Web.Core
 {
     /// <summary>
-    /// Wrapper for web app key-value pair stores with JSON as serialization strategy. Will persistent serialized value of object.
+    /// The web app's key-value store of any reference type (IAppDataStore; the typed AppDataStore&lt;T&gt; keeps one
+    /// type): each key is a file in the app data folder holding the value as persisted JSON; a key never set reads
+    /// as null. The portal's database configuration is kept here before any database exists.
     /// </summary>
-    /// <typeparam name="T">Type of object to be persisted</typeparam>
-    public class AppDataStore<T> : IAppDataStore<T>
-        where T : class
+    [SingleInstance(As = new[] { typeof(IAppDataStore) })]
+    public class AppDataStore : IAppDataStore
     {
-        private readonly IFileWriter m_fileWriter;
-        private readonly IAppDataPathHelper m_appDataPathHelper;
+        private readonly IFileWriter _fileWriter;
+        private readonly IAppDataPathHelper _appDataPathHelper;
 
         public AppDataStore(IFileWriter fileWriter, IAppDataPathHelper appDataPathHelper)
         {
-            m_fileWriter = fileWriter;
-            m_appDataPathHelper = appDataPathHelper;
+            _fileWriter = fileWriter;
+            _appDataPathHelper = appDataPathHelper;
         }
 
-        /// <summary>
-        /// Returns null when the file reader yields null text, which the interface exposes as a
-        /// missing key; any other text is deserialized as persisted JSON.
-        /// </summary>
-        public T Get(string key)
+        public T Get<T>(string key) where T : class
         {
-            var asText = m_fileWriter.ReadTextFile(m_appDataPathHelper.GetFilePath(key));
-            if (asText == null)
-            {
-                return null;
-            }
-
-            return asText.PelvazoFromPersistedJson<T>();
+            return new AppDataStore<T>(_fileWriter, _appDataPathHelper).Get(key);
         }
 
-        public void Set(string key, T value)
+        public void Set<T>(string key, T value) where T : class
         {
-            // The whole value is serialized and written to the file mapped from the key, so a
-            // second Set with the same key replaces the earlier content.
-            var asText = value.PelvazoToPersistedJson();
-            m_fileWriter.WriteTextFile(m_appDataPathHelper.GetFilePath(key), asText);
+            new AppDataStore<T>(_fileWriter, _appDataPathHelper).Set(key, value);
         }
     }
 }
