@@ -67,8 +67,7 @@ namespace Pelvazo.Web.Core
         {
             if (!(exception is ExceptionWithFailureDetails notifiedAsFailure))
             {
-                IFailureDetails failureDetails = new BasicFailureDetails(exception.Message);
-                return failureDetails;
+                return new BasicFailureDetails(exception.Message);
             }
 
             return notifiedAsFailure.FailureDetails;

@@ -133,14 +133,12 @@ namespace Pelvazo.Web.Core
         {
             ConstructorInfo maybeConstructor = FindMaybeConstructor(type);
             // Relies on the first public constructor taking (value, hasValue) in that order.
-            object onDemandValue = maybeConstructor.Invoke(new[] {innerValue, innerValue != null});
-            return onDemandValue;
+            return maybeConstructor.Invoke(new[] {innerValue, innerValue != null});
         }
 
         private static ConstructorInfo FindMaybeConstructor(Type type)
         {
-            ConstructorInfo maybeConstructor = type.GetConstructors().First();
-            return maybeConstructor;
+            return type.GetConstructors().First();
         }
 
         public static string ConvertToString(this object value, Type type, CultureInfo culture)

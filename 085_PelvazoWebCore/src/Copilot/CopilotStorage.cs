@@ -33,8 +33,7 @@ namespace Pelvazo.Web.Core.Copilot
             }
 
             // Each call makes a new wrapper bound to this context.
-            IChatClient result = new ConversationStoringChatClient(innerClient, context, this.store, this.tools, this.clock);
-            return result;
+            return new ConversationStoringChatClient(innerClient, context, this.store, this.tools, this.clock);
         }
     }
 }

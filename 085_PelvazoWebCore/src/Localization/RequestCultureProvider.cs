@@ -35,8 +35,7 @@ namespace Pelvazo.Web.Core.Localization
 
 		private Maybe<CultureInfo> GetBrowserCulture()
 		{
-			Maybe<CultureInfo> maybe = GetBrowserCultures().FirstOrNone();
-			return maybe;
+			return GetBrowserCultures().FirstOrNone();
 		}
 
 		private Maybe<CultureInfo> GetNearestSupportedBrowserCulture()

@@ -11,10 +11,8 @@ public abstract class StringParsingTypedModelBinder<T> : ITypedModelBinder
 
     public object? BindModel(ControllerContext? controllerContext, ModelBindingContext? bindingContext)
     {
-        var t = bindingContext.ModelType;
         // Any other model type binds to null, never to DefaultValue.
-        var b = t != BoundType;
-        if (b)
+        if (bindingContext.ModelType != BoundType)
             return default;
 
         // A ValueProviderCollection is searched provider by provider and the first non-empty value
