@@ -32,9 +32,9 @@ namespace Pelvazo.Web.Core.Enums
 				.Select( t =>
 				{
 					// Passing false ignores inherited attributes.
-					var a = t.GetCustomAttribute<JavaScriptEnumAttribute>( false );
+					var attribute = t.GetCustomAttribute<JavaScriptEnumAttribute>( false );
 
-					if ( a is null )
+					if ( attribute is null )
 					{
 						// Untagged enums map to null here and are dropped by NotNull below.
 						return null!;
@@ -42,7 +42,7 @@ namespace Pelvazo.Web.Core.Enums
 
 					return new EnumInfo
 					{
-						Namespace = a.Namespace,
+						Namespace = attribute.Namespace,
 						EnumType = t
 					};
 				} )
