@@ -54,9 +54,9 @@ namespace Pelvazo.JsonSerialization
                 prop.PropertyName = AutoPropertyName(prop.PropertyName);
 
                 var info = GetAutoPropertyInfo(member);
-                var prop2 = base.CreateProperty(info, memberSerialization);
+                var autoProperty = base.CreateProperty(info, memberSerialization);
 
-                prop.Ignored = prop2.Ignored;
+                prop.Ignored = autoProperty.Ignored;
             }
 
             return prop;
