@@ -12,7 +12,7 @@ public static class SynchronusWork {
     public static bool PerformSynchronousWorkWithTimeout<T>(Func<T> action, Func<bool>? shouldTriggerAbortPollingAction, int timeOut, int pollingInterval, out T result) {
         T tempResult = default;
         Exception threadException = null;
-        var t = new Thread(() => {
+        var thread = new Thread(() => {
             try {
                 tempResult = action();
             }
@@ -23,15 +23,15 @@ public static class SynchronusWork {
                 threadException = ex;
             }
         });
-        t.Start();
+        thread.Start();
         var counter = 0;
         // With timeOut 1000 and pollingInterval 200, the loop checks five times before giving up.
-        while (t.IsAlive && (timeOut <= 0 || counter < timeOut)) {
+        while (thread.IsAlive && (timeOut <= 0 || counter < timeOut)) {
             Thread.Sleep(pollingInterval);
             if (shouldTriggerAbortPollingAction != null && shouldTriggerAbortPollingAction()) {
                 // The thread is aborted only if no abort is already pending.
-                if (t.ThreadState != ThreadState.AbortRequested) {
-                    try { t.Abort(); } catch (PlatformNotSupportedException) { }
+                if (thread.ThreadState != ThreadState.AbortRequested) {
+                    try { thread.Abort(); } catch (PlatformNotSupportedException) { }
                     result = default;
                     return false;
                 }
@@ -43,8 +43,8 @@ public static class SynchronusWork {
         }
 
         // Still running after the time budget, so it is abandoned as timed out.
-        if (t.IsAlive) {
-            try { t.Abort(); } catch (PlatformNotSupportedException) { }
+        if (thread.IsAlive) {
+            try { thread.Abort(); } catch (PlatformNotSupportedException) { }
             result = default;
             return false;
         }
