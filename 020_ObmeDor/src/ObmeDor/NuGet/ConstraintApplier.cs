@@ -61,10 +61,10 @@ namespace ObmeDor.NuGet
 		{
 			// Dependencies from every dependency set are checked, so a match in any target
 			// framework counts.
-			var r = package.DependencySets.SelectMany(d => d.Dependencies).Where(p => p.Id == constraint.PackageId).ToList();
+			var matchingDependencies = package.DependencySets.SelectMany(d => d.Dependencies).Where(p => p.Id == constraint.PackageId).ToList();
 			// Fails when no dependency has the id; with a version range, every matching
 			// dependency's minimum version must fall inside it.
-			return r.Any() && r.All(d => constraint.VersionConstraint == null || constraint.VersionConstraint.Satisfies(d.VersionSpec.MinVersion));
+			return matchingDependencies.Any() && matchingDependencies.All(d => constraint.VersionConstraint == null || constraint.VersionConstraint.Satisfies(d.VersionSpec.MinVersion));
 		}
 
 		static bool SatisfiesConditionalConstraint(ConditionalConstraint constraint, IPackage package)
