@@ -16,14 +16,14 @@ namespace Pelvazo.Cryptography
 
             // PKCS#5  salt length MUST be at least 8 bytes
             // http://www.rsa.com/rsalabs/node.asp?id=2127#3
-            using (var aes = new Rfc2898DeriveBytes(password, 8))
+            using (var keyDerivation = new Rfc2898DeriveBytes(password, 8))
             {
                 using (var rm = Rijndael.Create())
                 {
                     // The IV is taken before the key from the same derived stream, and Decrypt
                     // must keep this order to derive the same pair.
-                    rm.IV = aes.GetBytes(rm.BlockSize / 8);
-                    rm.Key = aes.GetBytes(rm.KeySize / 8);
+                    rm.IV = keyDerivation.GetBytes(rm.BlockSize / 8);
+                    rm.Key = keyDerivation.GetBytes(rm.KeySize / 8);
 
                     // Text is encoded as UTF-16, so Decrypt must decode with Encoding.Unicode too.
                     var inBuffer = Encoding.Unicode.GetBytes(data);
@@ -33,7 +33,7 @@ namespace Pelvazo.Cryptography
                     {
                         // The salt is written in plain form ahead of the ciphertext; Decrypt reads
                         // the first 8 bytes back as the salt.
-                        dataStream.Write(aes.Salt, 0, aes.Salt.Length);
+                        dataStream.Write(keyDerivation.Salt, 0, keyDerivation.Salt.Length);
                         cryptoStream.Write(inBuffer, 0, inBuffer.Length);
                         // Closing flushes the final padded block into dataStream before ToArray
                         // reads it.
@@ -82,12 +82,12 @@ namespace Pelvazo.Cryptography
             for (var i = 0; i < salt.Length; i++)
                 salt[i] = inBuffer[i];
 
-            using (var aes = new Rfc2898DeriveBytes(password, salt))
+            using (var keyDerivation = new Rfc2898DeriveBytes(password, salt))
             {
                 using (var rm = Rijndael.Create())
                 {
-                    rm.IV = aes.GetBytes(rm.BlockSize / 8);
-                    rm.Key = aes.GetBytes(rm.KeySize / 8);
+                    rm.IV = keyDerivation.GetBytes(rm.BlockSize / 8);
+                    rm.Key = keyDerivation.GetBytes(rm.KeySize / 8);
 
                     using (var dataStream = new MemoryStream())
                     using (var cryptoStream = new CryptoStream(dataStream, rm.CreateDecryptor(), CryptoStreamMode.Write))
