@@ -14,12 +14,12 @@ namespace ObmeDor.Serialization.Converters
     [SingleInstance(As = new[] { typeof(IFilterColumnClauseExpressionConverter) })]
     public class FilterColumnClauseExpressionConverter : ReferenceTypeConverter<FilterColumnClauseExpression, SColumnClauseExpression>, IFilterColumnClauseExpressionConverter
     {
-        private ILocalColumnReferenceConverter fh;
+        private ILocalColumnReferenceConverter localColumnReferenceConverter;
 
         public FilterColumnClauseExpressionConverter(
           ILocalColumnReferenceConverter localColumnReferenceConverter)
         {
-            this.fh = localColumnReferenceConverter;
+            this.localColumnReferenceConverter = localColumnReferenceConverter;
         }
 
         protected override SColumnClauseExpression ToSerializationModelWhenNotNull(
@@ -27,14 +27,14 @@ namespace ObmeDor.Serialization.Converters
         {
             return new SColumnClauseExpression()
             {
-                Value = this.fh.ToSerializationModel(domainModel.Column)
+                Value = this.localColumnReferenceConverter.ToSerializationModel(domainModel.Column)
             };
         }
 
         protected override FilterColumnClauseExpression ToDomainModelWhenNotNull(
           SColumnClauseExpression serializationModel)
         {
-            return new FilterColumnClauseExpression(this.fh.ToDomainModel(serializationModel.Value));
+            return new FilterColumnClauseExpression(this.localColumnReferenceConverter.ToDomainModel(serializationModel.Value));
         }
     }
 }

@@ -13,18 +13,18 @@ namespace ObmeDor.Serialization.Converters
     [SingleInstance(As = new[] { typeof(IFlexibleRelationshipPrimaryKeyColumnClauseExpressionConverter) })]
     public class FlexibleRelationshipPrimaryKeyColumnClauseExpressionConverter : ReferenceTypeConverter<FlexibleRelationshipPrimaryKeyColumnClauseExpressionState, SColumnClauseExpression>, IFlexibleRelationshipPrimaryKeyColumnClauseExpressionConverter
     {
-        private IColumnIdConverter fi;
-        private IDisplayNameConverter fj;
-        private IDatabaseNameConverter fk;
+        private IColumnIdConverter columnIdConverter;
+        private IDisplayNameConverter displayNameConverter;
+        private IDatabaseNameConverter databaseNameConverter;
 
         public FlexibleRelationshipPrimaryKeyColumnClauseExpressionConverter(
           IColumnIdConverter columnIdConverter,
           IDisplayNameConverter displayNameConverter,
           IDatabaseNameConverter databaseNameConverter)
         {
-            this.fi = columnIdConverter;
-            this.fj = displayNameConverter;
-            this.fk = databaseNameConverter;
+            this.columnIdConverter = columnIdConverter;
+            this.displayNameConverter = displayNameConverter;
+            this.databaseNameConverter = databaseNameConverter;
         }
 
         protected override SColumnClauseExpression ToSerializationModelWhenNotNull(
@@ -43,9 +43,9 @@ namespace ObmeDor.Serialization.Converters
         {
             return new SColumnReference()
             {
-                ColumnId = this.fi.ToSerializationModel(column.ColumnId),
-                Name = this.fj.ToSerializationModel(column.Name),
-                DatabaseName = this.fk.ToSerializationModel(column.DatabaseName)
+                ColumnId = this.columnIdConverter.ToSerializationModel(column.ColumnId),
+                Name = this.displayNameConverter.ToSerializationModel(column.Name),
+                DatabaseName = this.databaseNameConverter.ToSerializationModel(column.DatabaseName)
             };
         }
 
@@ -54,10 +54,10 @@ namespace ObmeDor.Serialization.Converters
         protected override FlexibleRelationshipPrimaryKeyColumnClauseExpressionState ToDomainModelWhenNotNull(
           SColumnClauseExpression serializationModel)
         {
-            ColumnId columnId = this.fi.ToDomainModel(serializationModel.Value.ColumnId);
+            ColumnId columnId = this.columnIdConverter.ToDomainModel(serializationModel.Value.ColumnId);
             // A missing column id yields an empty ColumnReferenceState, and the stored names are
             // then ignored; otherwise id, name and database name are restored together.
-            return columnId == (ColumnId)null ? new FlexibleRelationshipPrimaryKeyColumnClauseExpressionState((IColumnReferenceState)new ColumnReferenceState()) : new FlexibleRelationshipPrimaryKeyColumnClauseExpressionState((IColumnReferenceState)new ColumnReferenceState(columnId, this.fj.ToDomainModel(serializationModel.Value.Name), this.fk.ToDomainModel(serializationModel.Value.DatabaseName)));
+            return columnId == (ColumnId)null ? new FlexibleRelationshipPrimaryKeyColumnClauseExpressionState((IColumnReferenceState)new ColumnReferenceState()) : new FlexibleRelationshipPrimaryKeyColumnClauseExpressionState((IColumnReferenceState)new ColumnReferenceState(columnId, this.displayNameConverter.ToDomainModel(serializationModel.Value.Name), this.databaseNameConverter.ToDomainModel(serializationModel.Value.DatabaseName)));
         }
     }
 }

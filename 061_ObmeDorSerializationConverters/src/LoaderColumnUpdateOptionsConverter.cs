@@ -13,15 +13,15 @@ namespace ObmeDor.Serialization.Converters
     [SingleInstance(As = new[] { typeof(ILoaderColumnUpdateOptionsConverter) })]
     public class LoaderColumnUpdateOptionsConverter : ReferenceTypeConverter<LoaderColumnUpdateOptions, SLoaderColumnUpdateOptions>, ILoaderColumnUpdateOptionsConverter
     {
-        private IColumnDataTypeConverter fc;
-        private IDatabaseObjectNameConverter fd;
+        private IColumnDataTypeConverter columnDataTypeConverter;
+        private IDatabaseObjectNameConverter nameConverter;
 
         public LoaderColumnUpdateOptionsConverter(
           IColumnDataTypeConverter columnDataTypeConverter,
           IDatabaseObjectNameConverter nameConverter)
         {
-            this.fc = columnDataTypeConverter;
-            this.fd = nameConverter;
+            this.columnDataTypeConverter = columnDataTypeConverter;
+            this.nameConverter = nameConverter;
         }
 
         // The domain NameUpdateOptions is stored under the shorter key Name, and the reverse
@@ -31,8 +31,8 @@ namespace ObmeDor.Serialization.Converters
         {
             return new SLoaderColumnUpdateOptions()
             {
-                Name = this.fd.ToSerializationModel(domainModel.NameUpdateOptions),
-                DataType = this.fc.ToSerializationModel(domainModel.DataType)
+                Name = this.nameConverter.ToSerializationModel(domainModel.NameUpdateOptions),
+                DataType = this.columnDataTypeConverter.ToSerializationModel(domainModel.DataType)
             };
         }
 
@@ -41,8 +41,8 @@ namespace ObmeDor.Serialization.Converters
         {
             return new LoaderColumnUpdateOptions()
             {
-                DataType = this.fc.ToDomainModel(serializationModel.DataType),
-                NameUpdateOptions = this.fd.ToDomainModel(serializationModel.Name)
+                DataType = this.columnDataTypeConverter.ToDomainModel(serializationModel.DataType),
+                NameUpdateOptions = this.nameConverter.ToDomainModel(serializationModel.Name)
             };
         }
     }

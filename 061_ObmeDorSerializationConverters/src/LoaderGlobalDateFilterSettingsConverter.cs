@@ -11,12 +11,12 @@ namespace ObmeDor.Serialization.Converters
     [SingleInstance(As = new[] { typeof(ILoaderGlobalDateFilterSettingsConverter) })]
     public class LoaderGlobalDateFilterSettingsConverter : ReferenceTypeConverter<LoaderGlobalDateFilterSettings, SLoaderGlobalDateFilterSettings>, ILoaderGlobalDateFilterSettingsConverter
     {
-        private IColumnIdConverter fe;
+        private IColumnIdConverter columnIdConverter;
 
         public LoaderGlobalDateFilterSettingsConverter(
           IColumnIdConverter columnIdConverter)
         {
-            this.fe = columnIdConverter;
+            this.columnIdConverter = columnIdConverter;
         }
 
         // DeriveFromRelationships is stored as DeriveFromDateRelationships, and the reverse method
@@ -26,7 +26,7 @@ namespace ObmeDor.Serialization.Converters
         {
             return new SLoaderGlobalDateFilterSettings()
             {
-                DateColumn = this.fe.ToSerializationModel(domainModel.DateColumn),
+                DateColumn = this.columnIdConverter.ToSerializationModel(domainModel.DateColumn),
                 IsEnabled = domainModel.IsEnabled,
                 DeriveFromDateRelationships = domainModel.DeriveFromRelationships
             };
@@ -37,7 +37,7 @@ namespace ObmeDor.Serialization.Converters
         {
             return new LoaderGlobalDateFilterSettings()
             {
-                DateColumn = this.fe.ToDomainModel(serializationModel.DateColumn),
+                DateColumn = this.columnIdConverter.ToDomainModel(serializationModel.DateColumn),
                 IsEnabled = serializationModel.IsEnabled,
                 DeriveFromRelationships = serializationModel.DeriveFromDateRelationships
             };

@@ -12,15 +12,15 @@ namespace ObmeDor.Serialization.Converters
     [SingleInstance(As = new[] { typeof(IModelNameConverter) })]
     public class ModelNameConverter : ReferenceTypeConverter<IModelName, SModelName>, IModelNameConverter
     {
-        private IDatabaseNameConverter ff;
-        private ILocalizableStringConverter fg;
+        private IDatabaseNameConverter databaseNameConverter;
+        private ILocalizableStringConverter localizableStringConverter;
 
         public ModelNameConverter(
           IDatabaseNameConverter databaseNameConverter,
           ILocalizableStringConverter localizableStringConverter)
         {
-            this.ff = databaseNameConverter;
-            this.fg = localizableStringConverter;
+            this.databaseNameConverter = databaseNameConverter;
+            this.localizableStringConverter = localizableStringConverter;
         }
 
         // The database name is taken from SerializableDatabaseName, and the
@@ -29,15 +29,15 @@ namespace ObmeDor.Serialization.Converters
         {
             return new SModelName()
             {
-                Display = this.fg.ToSerializationModel(domainModel.Display),
-                Database = this.ff.ToSerializationModel(domainModel.SerializableDatabaseName),
+                Display = this.localizableStringConverter.ToSerializationModel(domainModel.Display),
+                Database = this.databaseNameConverter.ToSerializationModel(domainModel.SerializableDatabaseName),
                 ShouldUseDisplayForDatabase = domainModel.ShouldUseDisplayForDatabase
             };
         }
 
         protected override IModelName ToDomainModelWhenNotNull(SModelName serializationModel)
         {
-            return new ModelName(this.fg.ToDomainModel(serializationModel.Display), this.ff.ToDomainModel(serializationModel.Database), serializationModel.ShouldUseDisplayForDatabase);
+            return new ModelName(this.localizableStringConverter.ToDomainModel(serializationModel.Display), this.databaseNameConverter.ToDomainModel(serializationModel.Database), serializationModel.ShouldUseDisplayForDatabase);
         }
     }
 }

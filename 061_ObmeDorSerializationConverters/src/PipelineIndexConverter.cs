@@ -16,11 +16,11 @@ namespace ObmeDor.Serialization.Converters
     [SingleInstance(As = new[] { typeof(IPipelineIndexConverter) })]
     public class PipelineIndexConverter : ReferenceTypeConverter<IUserPipelineIndex, SPipelineIndex>, IPipelineIndexConverter
     {
-        private IPipelineIndexColumnConverter ez;
+        private IPipelineIndexColumnConverter columnConverter;
 
         public PipelineIndexConverter(IPipelineIndexColumnConverter columnConverter)
         {
-            ez = columnConverter;
+            this.columnConverter = columnConverter;
         }
 
         protected override SPipelineIndex ToSerializationModelWhenNotNull(IUserPipelineIndex domainModel)
@@ -32,7 +32,7 @@ namespace ObmeDor.Serialization.Converters
                 Description = domainModel.Description,
                 Enabled = domainModel.Enabled,
                 IsUnique = domainModel.IsUnique,
-                Columns = domainModel.Columns.Select<IPipelineIndexColumn, SPipelineIndexColumn>(c => ez.ToSerializationModel(c)).ToList<SPipelineIndexColumn>(),
+                Columns = domainModel.Columns.Select<IPipelineIndexColumn, SPipelineIndexColumn>(c => columnConverter.ToSerializationModel(c)).ToList<SPipelineIndexColumn>(),
                 Type = EnumTypeHelper.ConvertByName<SPipelineIndexType>((Enum)domainModel.IndexType)
             };
         }
@@ -43,7 +43,7 @@ namespace ObmeDor.Serialization.Converters
         {
             // Columns are passed as a lazy Select, so each column is converted only when the
             // constructor or a later reader enumerates it.
-            return (IUserPipelineIndex)new UserPipelineIndex(new PipelineIndexId(serializationModel.Id), serializationModel.Name, serializationModel.Description, serializationModel.Enabled, serializationModel.IsUnique, serializationModel.Columns.Select<SPipelineIndexColumn, IPipelineIndexColumn>((Func<SPipelineIndexColumn, IPipelineIndexColumn>)(c => ez.ToDomainModel(c))), EnumTypeHelper.ConvertByName<PipelineIndexType>((Enum)serializationModel.Type, serializationModel.IsUnique ? PipelineIndexType.Unique : PipelineIndexType.Default));
+            return (IUserPipelineIndex)new UserPipelineIndex(new PipelineIndexId(serializationModel.Id), serializationModel.Name, serializationModel.Description, serializationModel.Enabled, serializationModel.IsUnique, serializationModel.Columns.Select<SPipelineIndexColumn, IPipelineIndexColumn>((Func<SPipelineIndexColumn, IPipelineIndexColumn>)(c => columnConverter.ToDomainModel(c))), EnumTypeHelper.ConvertByName<PipelineIndexType>((Enum)serializationModel.Type, serializationModel.IsUnique ? PipelineIndexType.Unique : PipelineIndexType.Default));
         }
     }
 }

@@ -14,19 +14,19 @@ namespace ObmeDor.Serialization.Converters.Core
         : ReferenceTypeConverter<SupportedSourceDeleteTables, SSupportedSourceDeleteTables>,
         ISupportedSourceDeletesTablesConverter
     {
-        private INamedSourceTableIdConverter sr;
+        private INamedSourceTableIdConverter namedSourceTableIdConverter;
 
         public SupportedSourceDeletesTablesConverter(INamedSourceTableIdConverter namedSourceTableIdConverter)
         {
-            this.sr = namedSourceTableIdConverter;
+            this.namedSourceTableIdConverter = namedSourceTableIdConverter;
         }
 
         protected override SSupportedSourceDeleteTables ToSerializationModelWhenNotNull(SupportedSourceDeleteTables domainModel)
         {
             return new SSupportedSourceDeleteTables()
             {
-                SupportedTables = domainModel.SupportedTables.Select(t => sr.ToSerializationModel(t)).ToList(),
-                UnsupportedTables = domainModel.UnsupportedTables.Select(t => sr.ToSerializationModel(t)).ToList()
+                SupportedTables = domainModel.SupportedTables.Select(t => namedSourceTableIdConverter.ToSerializationModel(t)).ToList(),
+                UnsupportedTables = domainModel.UnsupportedTables.Select(t => namedSourceTableIdConverter.ToSerializationModel(t)).ToList()
             };
         }
 
@@ -36,8 +36,8 @@ namespace ObmeDor.Serialization.Converters.Core
         protected override SupportedSourceDeleteTables ToDomainModelWhenNotNull(SSupportedSourceDeleteTables serializationModel)
         {
             return new SupportedSourceDeleteTables(
-                serializationModel.SupportedTables.Select(t => sr.ToDomainModel(t)).ToList(),
-                serializationModel.UnsupportedTables.Select(t => sr.ToDomainModel(t)).ToList());
+                serializationModel.SupportedTables.Select(t => namedSourceTableIdConverter.ToDomainModel(t)).ToList(),
+                serializationModel.UnsupportedTables.Select(t => namedSourceTableIdConverter.ToDomainModel(t)).ToList());
         }
     }
 }
