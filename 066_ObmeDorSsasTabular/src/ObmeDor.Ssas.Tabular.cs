@@ -14,20 +14,20 @@ namespace ObmeDor.Ssas.Tabular
 	[SingleInstance(As = new[] { typeof(ITabularServerConnectionFactory) })]
 	public class TabularServerConnectionFactory : ITabularServerConnectionFactory
 	{
-		private readonly IAmoServerConnectionFactory fn;
+		private readonly IAmoServerConnectionFactory amoServerConnectionFactory;
 		public TabularServerConnectionFactory(IAmoServerConnectionFactory inner)
 		{
-			fn = inner;
+			amoServerConnectionFactory = inner;
 		}
 
 		public Server Create(IAnalysisServicesServerConnectionInfo connectionInfo)
 		{
-			return fn.Create<Server>(connectionInfo);
+			return amoServerConnectionFactory.Create<Server>(connectionInfo);
 		}
 
 		public Server Create(IAnalysisServicesServerConnectionInfo connectionInfo, string sessionId)
 		{
-			return fn.Create<Server>(connectionInfo, sessionId);
+			return amoServerConnectionFactory.Create<Server>(connectionInfo, sessionId);
 		}
 	}
 

@@ -44,27 +44,27 @@ namespace ObmeDor.Ssas.Tabular
         const string DataSourceName = "Data Hub";
         const int SecondsTimeoutForServerCleanup = 15;
 
-        readonly IReadOnlyModel gd;
-        readonly ModelSecurity ge;
-        readonly IReadOnlyList<IPipeline> gf;
-        readonly IWarehouseConnectionInfo gg;
-        readonly IAnnotationRetriever gh;
-        readonly ITabularServerConnectionProvider gi;
-        readonly IWarehouseCreatedTimesRetriever gj;
-        readonly ITabularAnnotator gk;
-        readonly ITabularRoleUpdater gl;
-        readonly ITabularDatabaseAnnotator gm;
-        readonly ITabularCubePublishModelVersionRetriever gn;
-        readonly IPublishedModelVersionProvider go;
-        readonly IProcessTableIdGenerator gp;
-        readonly ITabularHierarchyUpdater gq;
-        readonly ITabularRelationshipUpdater gr;
-        readonly ITabularTableUpdater gs;
-        readonly IClock gt;
-        readonly IPowerBIApiService gu;
-        readonly IEmbeddedTextReader gv;
-        readonly TabularModelGenerator gw;
-        readonly ITabularCalculationSource gx;
+        readonly IReadOnlyModel modellerModel;
+        readonly ModelSecurity security;
+        readonly IReadOnlyList<IPipeline> pipelines;
+        readonly IWarehouseConnectionInfo warehouseConnectionInfo;
+        readonly IAnnotationRetriever annotationRetriever;
+        readonly ITabularServerConnectionProvider cubeServerConnectionProvider;
+        readonly IWarehouseCreatedTimesRetriever warehouseCreatedTimesRetriever;
+        readonly ITabularAnnotator tabularAnnotator;
+        readonly ITabularRoleUpdater tabularRoleUpdater;
+        readonly ITabularDatabaseAnnotator databaseAnnotator;
+        readonly ITabularCubePublishModelVersionRetriever modelVersionRetriever;
+        readonly IPublishedModelVersionProvider modelVersionProvider;
+        readonly IProcessTableIdGenerator tableIdGenerator;
+        readonly ITabularHierarchyUpdater hierarchyUpdater;
+        readonly ITabularRelationshipUpdater relationshipUpdater;
+        readonly ITabularTableUpdater tableUpdater;
+        readonly IClock clock;
+        readonly IPowerBIApiService powerBiApiService;
+        readonly IEmbeddedTextReader embeddedTextReader;
+        readonly TabularModelGenerator tabularModelGenerator;
+        readonly ITabularCalculationSource calculationSource;
 
         public TabularCubeProcessor(
             IReadOnlyModel modellerModel,
@@ -89,27 +89,27 @@ namespace ObmeDor.Ssas.Tabular
             TabularModelGenerator tabularModelGenerator,
             ITabularCalculationSource calculationSource)
         {
-            gd = modellerModel;
-            ge = security;
-            gf = pipelines;
-            gg = warehouseConnectionInfo;
-            gh = annotationRetriever;
-            gi = cubeServerConnectionProvider;
-            gj = warehouseCreatedTimesRetriever;
-            gk = tabularAnnotator;
-            gl = tabularRoleUpdater;
-            gm = databaseAnnotator;
-            gn = modelVersionRetriever;
-            go = modelVersionProvider;
-            gp = tableIdGenerator;
-            gq = hierarchyUpdater;
-            gr = relationshipUpdater;
-            gs = tableUpdater;
-            gt = clock;
-            gu = powerBiApiService;
-            gv = embeddedTextReader;
-            gw = tabularModelGenerator;
-            gx = calculationSource;
+            this.modellerModel = modellerModel;
+            this.security = security;
+            this.pipelines = pipelines;
+            this.warehouseConnectionInfo = warehouseConnectionInfo;
+            this.annotationRetriever = annotationRetriever;
+            this.cubeServerConnectionProvider = cubeServerConnectionProvider;
+            this.warehouseCreatedTimesRetriever = warehouseCreatedTimesRetriever;
+            this.tabularAnnotator = tabularAnnotator;
+            this.tabularRoleUpdater = tabularRoleUpdater;
+            this.databaseAnnotator = databaseAnnotator;
+            this.modelVersionRetriever = modelVersionRetriever;
+            this.modelVersionProvider = modelVersionProvider;
+            this.tableIdGenerator = tableIdGenerator;
+            this.hierarchyUpdater = hierarchyUpdater;
+            this.relationshipUpdater = relationshipUpdater;
+            this.tableUpdater = tableUpdater;
+            this.clock = clock;
+            this.powerBiApiService = powerBiApiService;
+            this.embeddedTextReader = embeddedTextReader;
+            this.tabularModelGenerator = tabularModelGenerator;
+            this.calculationSource = calculationSource;
         }
 
         public void PublishAndProcessDatabase(
@@ -203,7 +203,7 @@ namespace ObmeDor.Ssas.Tabular
             try
             {
                 logger.Debug("Connecting to tabular server");
-                server = gi.CreateTabularServerConnection();
+                server = cubeServerConnectionProvider.CreateTabularServerConnection();
                 // The action runs on a separate task so that waiting can be abandoned when the
                 // token is cancelled; Wait throws OperationCanceledException even while the server
                 // call is still running, which is what triggers the session cancel below.
@@ -255,14 +255,14 @@ namespace ObmeDor.Ssas.Tabular
             cubeLogger.AddMessage(ProcessTabularModelText.PublishingModel, JobMessageType.Information);
             logger.Debug("Updating tabular model");
 
-            if (gi.IsOverridingAppAuthentication())
+            if (cubeServerConnectionProvider.IsOverridingAppAuthentication())
             {
                 // Missing members are invited before the roles are deployed further down, under
                 // the same switch or when the target is not Power BI.
                 if (ModellerCoreSwitch.TabularRowLevelSecurity.Enabled ||
                     database.CompatibilityMode != Microsoft.AnalysisServices.CompatibilityMode.PowerBI)
                 {
-                    gl.InviteMissingMembers(ge.Roles.ToList(), logger);
+                    tabularRoleUpdater.InviteMissingMembers(security.Roles.ToList(), logger);
                 }
             }
 
@@ -272,15 +272,15 @@ namespace ObmeDor.Ssas.Tabular
 
             database.Update();
 
-            var tabularModel = gw.GenerateModel(gd, gp, gg, gv);
+            var tabularModel = tabularModelGenerator.GenerateModel(modellerModel, tableIdGenerator, warehouseConnectionInfo, embeddedTextReader);
 
-            gs.CreateOrUpdateModelTables(tabularModel.Tables, database.Model, dataSource, logger);
+            tableUpdater.CreateOrUpdateModelTables(tabularModel.Tables, database.Model, dataSource, logger);
 
-            gr.CreateOrUpdateModelRelationships(tabularModel.Relationships, database.Model, logger);
+            relationshipUpdater.CreateOrUpdateModelRelationships(tabularModel.Relationships, database.Model, logger);
 
-            gs.CleanCalculatedTables(CalculatedTables(tabularModel), database.Model, logger);
+            tableUpdater.CleanCalculatedTables(CalculatedTables(tabularModel), database.Model, logger);
 
-            gl.CleanRoles(database.Model, logger);
+            tabularRoleUpdater.CleanRoles(database.Model, logger);
 
             // Tables, relationships and roles are saved before the calculated table steps, which
             // work with the model as the server has it after this save.
@@ -303,7 +303,7 @@ namespace ObmeDor.Ssas.Tabular
             // is Analysis Services using Entra auth. In other Analysis Services setups only a
             // warning is logged.
             if (ModellerCoreSwitch.TabularRowLevelSecurity.Enabled ||
-                (database.CompatibilityMode != Microsoft.AnalysisServices.CompatibilityMode.PowerBI && gi.IsUsingEntraAuth()))
+                (database.CompatibilityMode != Microsoft.AnalysisServices.CompatibilityMode.PowerBI && cubeServerConnectionProvider.IsUsingEntraAuth()))
             {
                 CreateOrUpdateRoles(database.Model, logger);
             }
@@ -311,7 +311,7 @@ namespace ObmeDor.Ssas.Tabular
             {
                 logger.Warning(
                     "Tabular model {Model} is being used when app is not configured for Entra auth",
-                    gd.Name.Display);
+                    modellerModel.Name.Display);
             }
 
             database.Model.SaveChanges();
@@ -319,11 +319,11 @@ namespace ObmeDor.Ssas.Tabular
 
         void UpdateCalculatedTables(ModellerModel modellerTabularModel, Microsoft.AnalysisServices.Tabular.Database database, Serilog.ILogger logger)
         {
-            gr.CreateOrUpdateRolePlayingRelationshipsFromModel(modellerTabularModel.Relationships, database.Model, logger);
+            relationshipUpdater.CreateOrUpdateRolePlayingRelationshipsFromModel(modellerTabularModel.Relationships, database.Model, logger);
 
             var calculatedTables = CalculatedTables(modellerTabularModel);
-            gs.UpdateCalculatedTableColumns(calculatedTables, database.Model);
-            gq.CreateOrUpdateCalculatedTableHierarchies(calculatedTables, database.Model);
+            tableUpdater.UpdateCalculatedTableColumns(calculatedTables, database.Model);
+            hierarchyUpdater.CreateOrUpdateCalculatedTableHierarchies(calculatedTables, database.Model);
         }
 
         void UpdateCalculationGroups(ModellerModel modellerTabularModel, Microsoft.AnalysisServices.Tabular.Database database, Serilog.ILogger logger)
@@ -335,7 +335,7 @@ namespace ObmeDor.Ssas.Tabular
                 if (database.CompatibilityLevel >= 1470)
                 {
                     logger.Information("Deploying calculation groups to tabular model");
-                    gs.CreateOrUpdateSystemCalculationGroups(modellerTabularModel.CalculationGroups, database.Model);
+                    tableUpdater.CreateOrUpdateSystemCalculationGroups(modellerTabularModel.CalculationGroups, database.Model);
                 }
             }
         }
@@ -348,20 +348,20 @@ namespace ObmeDor.Ssas.Tabular
                 return;
             }
 
-            if (!gd.DeployCalculations)
+            if (!modellerModel.DeployCalculations)
             {
                 logger.Information("Clearing user calculation groups from tabular model");
                 // Deploying an empty set removes user calculation groups that were published
                 // earlier, both when deployment is turned off and when there are no calculations.
-                gs.CreateOrUpdateUserCalculationGroups(Array.Empty<ModellerCalculationGroup>(), database.Model);
+                tableUpdater.CreateOrUpdateUserCalculationGroups(Array.Empty<ModellerCalculationGroup>(), database.Model);
                 return;
             }
 
-            var calculatedMembers = gx.GetCalculationsForModel();
+            var calculatedMembers = calculationSource.GetCalculationsForModel();
 
             if (calculatedMembers.Count == 0)
             {
-                gs.CreateOrUpdateUserCalculationGroups(Array.Empty<ModellerCalculationGroup>(), database.Model);
+                tableUpdater.CreateOrUpdateUserCalculationGroups(Array.Empty<ModellerCalculationGroup>(), database.Model);
                 return;
             }
 
@@ -371,7 +371,7 @@ namespace ObmeDor.Ssas.Tabular
             // the server are left as they are.
             if (calculationGroup is not null)
             {
-                gs.CreateOrUpdateUserCalculationGroups([calculationGroup], database.Model);
+                tableUpdater.CreateOrUpdateUserCalculationGroups([calculationGroup], database.Model);
             }
         }
 
@@ -387,7 +387,7 @@ namespace ObmeDor.Ssas.Tabular
 
         void UpdateModelPublishedAnnotation(Microsoft.AnalysisServices.Tabular.Model model)
         {
-            gk.UpdatePelvazoPublishedAnnotation(model.Annotations, gd.Id.ToString());
+            tabularAnnotator.UpdatePelvazoPublishedAnnotation(model.Annotations, modellerModel.Id.ToString());
         }
 
         void DoProcessDatabase(
@@ -405,7 +405,7 @@ namespace ObmeDor.Ssas.Tabular
                     using (db)
                     {
                         // Database needs republish if there was a compatibility level change or major model changes
-                        if (gn.IsCubeOutOfDate(db))
+                        if (modelVersionRetriever.IsCubeOutOfDate(db))
                         {
                             DoPublishAndProcessDatabase(db, processOptions, logger, cubeLogger);
                         }
@@ -432,12 +432,12 @@ namespace ObmeDor.Ssas.Tabular
 
         void UpdateLastProcessedTime(Microsoft.AnalysisServices.Tabular.Database database)
         {
-            gm.SetLastProcessedTime(database, gt.UtcNow);
+            databaseAnnotator.SetLastProcessedTime(database, clock.UtcNow);
         }
 
         void UpdatePublishedModelVersion(Microsoft.AnalysisServices.Tabular.Database database)
         {
-            gm.SetPublishedModelVersion(database, go.PublishedModelVersion);
+            databaseAnnotator.SetPublishedModelVersion(database, modelVersionProvider.PublishedModelVersion);
         }
 
         void ProcessExistingDatabase(
@@ -487,14 +487,14 @@ namespace ObmeDor.Ssas.Tabular
             // When connected to Power BI, the server name is the workspace name, so it is used to
             // look the workspace up.
             var workspaceName = database.Server.Name;
-            var oauthTokenId = gi.GetOauthTokenId();
+            var oauthTokenId = cubeServerConnectionProvider.GetOauthTokenId();
             if (oauthTokenId != null)
             {
-                var workspace = Task.Run(async () => await gu
+                var workspace = Task.Run(async () => await powerBiApiService
                     .GetWorkspaceByNameAsync(oauthTokenId, workspaceName, CancellationToken.None)
                     .ConfigureAwait(false)).Result;
 
-                var db = Task.Run(async () => await gu
+                var db = Task.Run(async () => await powerBiApiService
                     .GetDatasetAsync(oauthTokenId, workspace.Id, database.ID, CancellationToken.None)
                     .ConfigureAwait(false)).Result;
 
@@ -559,8 +559,8 @@ namespace ObmeDor.Ssas.Tabular
         /// </summary>
         bool WholeCubeSelectedForProcess()
         {
-            var modelPipelines = TabularModelGenerator.GetPipelinesForTabular(gd);
-            return gf.Count == modelPipelines.Count;
+            var modelPipelines = TabularModelGenerator.GetPipelinesForTabular(modellerModel);
+            return pipelines.Count == modelPipelines.Count;
         }
 
         void DoProcess(
@@ -594,7 +594,7 @@ namespace ObmeDor.Ssas.Tabular
 
         void SetTablesToRefresh(Microsoft.AnalysisServices.Tabular.Model model, CubeProcessOptions processOptions, Serilog.ILogger logger)
         {
-            var warehouseCreatedTimes = RetrieveCreatedTimesFromWarehouse(gf, logger, CancellationToken.None);
+            var warehouseCreatedTimes = RetrieveCreatedTimesFromWarehouse(pipelines, logger, CancellationToken.None);
 
             GetTablesToRefresh(model).ForEach(
                 table => RefreshTable(
@@ -607,7 +607,7 @@ namespace ObmeDor.Ssas.Tabular
         IEnumerable<Microsoft.AnalysisServices.Tabular.Table> GetTablesToRefresh(Microsoft.AnalysisServices.Tabular.Model model)
         {
             // Process the necessary target tables for each pipeline first
-            var tabularTablesFromPipelines = gf.Select(p =>
+            var tabularTablesFromPipelines = pipelines.Select(p =>
                     model.Tables.FindOrNone(
                         PipelineTableExtensions.GetTabularTableName(p)))
                 .Values();
@@ -641,7 +641,7 @@ namespace ObmeDor.Ssas.Tabular
             // itself. Tables that are hand-made, have several partitions, or are processed with a
             // Full load type are always fully refreshed.
             if (table.IsSingleQueryPartitionSource(out var originalQuery) &&
-                gk.IsCreatedByPelvazo(originalQuery.Partition.Annotations) &&
+                tabularAnnotator.IsCreatedByPelvazo(originalQuery.Partition.Annotations) &&
                 processType != ProcessDataLoadType.FullRefresh)
             {
                 var isDelta = IsDeltaPipeline(table);
@@ -659,7 +659,7 @@ namespace ObmeDor.Ssas.Tabular
 
         bool IsDeltaPipeline(Microsoft.AnalysisServices.Tabular.Table table)
         {
-            return gf
+            return pipelines
                 .FirstOrNone(p => p.GetTabularTableName() == table.Name)
                 .Match(
                     p => p.MaterializationMode == PipelineMaterializationMode.TrackChanges,
@@ -757,7 +757,7 @@ namespace ObmeDor.Ssas.Tabular
             logger.Debug("Retrieving warehouse timestamp values to determine which parts of the tabular model can be incrementally processed");
 
             // Keys are table names in Tabular model that pipeline materializes
-            var dictionary = gj
+            var dictionary = warehouseCreatedTimesRetriever
                 .RetrieveCreatedTimes(pipelinesProcessed, logger, cancellationToken)
                 .ToDictionary(p => PipelineTableExtensions.GetTabularTableName(p.Key), p => p.Value);
 
@@ -787,10 +787,10 @@ namespace ObmeDor.Ssas.Tabular
         {
             // An existing database is returned without being changed. DoPublishDatabase then
             // brings its contents up to date.
-            if (server.Databases.ContainsName(gd.DatabaseName))
+            if (server.Databases.ContainsName(modellerModel.DatabaseName))
             {
                 logger.Debug("Existing database found");
-                return server.Databases.GetByName(gd.DatabaseName);
+                return server.Databases.GetByName(modellerModel.DatabaseName);
             }
 
             return CreateDatabaseOnServer(server, logger);
@@ -798,7 +798,7 @@ namespace ObmeDor.Ssas.Tabular
 
         void CreateOrUpdateRoles(Microsoft.AnalysisServices.Tabular.Model model, Serilog.ILogger logger)
         {
-            gl.UpdateRoles(ge.Roles.ToList(), model, logger);
+            tabularRoleUpdater.UpdateRoles(security.Roles.ToList(), model, logger);
         }
 
         Pelvazo.Collections.Maybe<Microsoft.AnalysisServices.Tabular.Database> CubeExistsAndWasPublishedByThisModel(Microsoft.AnalysisServices.Tabular.Server server)
@@ -806,20 +806,20 @@ namespace ObmeDor.Ssas.Tabular
             // A database with the same name that another model published counts as missing. The
             // caller then goes through CreateOrUpdateDatabaseAndModel, which reuses that database
             // by name and republishes it.
-            return server.Databases.FindByName(gd.DatabaseName).Maybe()
-                .Where(db => gh.GetAnnotationValue(db, "PelvazoPublishedByModel").Equals(gd.Id.ToString().Maybe()));
+            return server.Databases.FindByName(modellerModel.DatabaseName).Maybe()
+                .Where(db => annotationRetriever.GetAnnotationValue(db, "PelvazoPublishedByModel").Equals(modellerModel.Id.ToString().Maybe()));
         }
 
         Microsoft.AnalysisServices.Tabular.Database CreateDatabaseOnServer(
             Microsoft.AnalysisServices.Tabular.Server server,
             Serilog.ILogger logger)
         {
-            logger.Debug("Creating database: " + gd.DatabaseName);
+            logger.Debug("Creating database: " + modellerModel.DatabaseName);
 
             var tabularDatabase = new Microsoft.AnalysisServices.Tabular.Database
             {
-                Name = gd.DatabaseName,
-                ID = gd.DatabaseName,
+                Name = modellerModel.DatabaseName,
+                ID = modellerModel.DatabaseName,
                 CompatibilityLevel = server.GetCompatibilityLevel(),
                 StorageEngineUsed = Microsoft.AnalysisServices.StorageEngineUsed.TabularMetadata,
                 Model = CreateModel()
@@ -833,14 +833,14 @@ namespace ObmeDor.Ssas.Tabular
         {
             return new Microsoft.AnalysisServices.Tabular.Model
             {
-                Name = ModelNameExtensions.TabularCubeName(gd.Name),
-                Description = gd.Description.Value,
+                Name = ModelNameExtensions.TabularCubeName(modellerModel.Name),
+                Description = modellerModel.Description.Value,
                 Annotations =
                 {
                     new Microsoft.AnalysisServices.Tabular.Annotation
                     {
                         Name = "PelvazoCreatedByModel",
-                        Value = gd.Id.ToString()
+                        Value = modellerModel.Id.ToString()
                     }
                 }
             };
@@ -858,18 +858,18 @@ namespace ObmeDor.Ssas.Tabular
                 throw new CubePublishingException("Structured data sources not supported");
             }
 
-            providerDataSource.Provider = gg.AnalysisServicesManagedProvider;
+            providerDataSource.Provider = warehouseConnectionInfo.AnalysisServicesManagedProvider;
 
             // Power BI datasets do not get impersonation credentials here, because their
             // credentials are managed in Power BI online, as handled by
             // HandlePowerBICredentialError.
             if (model.Database.CompatibilityMode == Microsoft.AnalysisServices.CompatibilityMode.PowerBI)
             {
-                providerDataSource.ConnectionString = gg.PowerBIConnectionString;
+                providerDataSource.ConnectionString = warehouseConnectionInfo.PowerBIConnectionString;
             }
             else
             {
-                providerDataSource.ConnectionString = gg.TabularConnectionString;
+                providerDataSource.ConnectionString = warehouseConnectionInfo.TabularConnectionString;
                 UpdateDataSourceCredentials(providerDataSource);
             }
 
@@ -881,7 +881,7 @@ namespace ObmeDor.Ssas.Tabular
 
         void UpdateDataSourceCredentials(Microsoft.AnalysisServices.Tabular.ProviderDataSource providerDataSource)
         {
-            var impersonationContext = gg.GetImpersonationContext();
+            var impersonationContext = warehouseConnectionInfo.GetImpersonationContext();
 
             if (impersonationContext.ShouldImpersonate)
             {
