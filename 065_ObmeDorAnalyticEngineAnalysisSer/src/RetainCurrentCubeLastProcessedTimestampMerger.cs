@@ -1,17 +1,17 @@
 namespace ObmeDor.AnalyticEngine.AnalysisServices {
     class RetainCurrentCubeLastProcessedTimestampMerger : ICubeLastProcessedTimestampMerger
     {
-        private CubeLastProcessedTimestamps ht;
+        private CubeLastProcessedTimestamps cubeLastProcessedTimestamps;
         public RetainCurrentCubeLastProcessedTimestampMerger(CubeLastProcessedTimestamps cubeLastProcessedCubeLastProcessedTimes)
         {
-            ht = cubeLastProcessedCubeLastProcessedTimes;
+            cubeLastProcessedTimestamps = cubeLastProcessedCubeLastProcessedTimes;
         }
 
         public CubeLastProcessedTimestamps MergeTimestamps()
         {
             // Hands back the very instance given to the constructor, so changes made by any caller
             // are seen by all later callers.
-            return ht;
+            return cubeLastProcessedTimestamps;
         }
     }
 }
