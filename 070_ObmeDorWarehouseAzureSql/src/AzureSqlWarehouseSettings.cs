@@ -8,27 +8,27 @@ namespace ObmeDor.Warehouse.AzureSql
 	/// </summary>
 	public class AzureSqlWarehouseSettings : IAzureSqlSettings
 	{
-		private IAzureSqlServerConnectionInfo bi;
+		private IAzureSqlServerConnectionInfo connectionInfo;
 
 		public AzureSqlWarehouseSettings(IAzureSqlServerConnectionInfo connectionInfo, string database)
 		{
 			// Not null-checked, so a null connection info fails only when a server property is
 			// read.
-			this.bi = connectionInfo;
+			this.connectionInfo = connectionInfo;
 			Database = database;
 		}
 
-		public string Server { get { return bi.Server; } }
+		public string Server { get { return connectionInfo.Server; } }
 
-		public string UserName { get { return bi.UserName; } }
+		public string UserName { get { return connectionInfo.UserName; } }
 
-		public string Password { get { return bi.Password; } }
+		public string Password { get { return connectionInfo.Password; } }
 
-		public AzureSqlAuthentication Authentication { get { return bi.Authentication; } }
+		public AzureSqlAuthentication Authentication { get { return connectionInfo.Authentication; } }
 
-		public AzureSqlWarehouseDatabaseType AzureSqlWarehouseDatabaseType { get { return bi.AzureSqlWarehouseDatabaseType; } }
+		public AzureSqlWarehouseDatabaseType AzureSqlWarehouseDatabaseType { get { return connectionInfo.AzureSqlWarehouseDatabaseType; } }
 
-		public string ElasticPoolName { get { return bi.ElasticPoolName; } }
+		public string ElasticPoolName { get { return connectionInfo.ElasticPoolName; } }
 
 		public string Database { get; }
 	}
