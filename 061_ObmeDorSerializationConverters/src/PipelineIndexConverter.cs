@@ -43,7 +43,7 @@ namespace ObmeDor.Serialization.Converters
         {
             // Columns are passed as a lazy Select, so each column is converted only when the
             // constructor or a later reader enumerates it.
-            return (IUserPipelineIndex)new UserPipelineIndex(new PipelineIndexId(serializationModel.Id), serializationModel.Name, serializationModel.Description, serializationModel.Enabled, serializationModel.IsUnique, serializationModel.Columns.Select<SPipelineIndexColumn, IPipelineIndexColumn>((Func<SPipelineIndexColumn, IPipelineIndexColumn>)(c => columnConverter.ToDomainModel(c))), EnumTypeHelper.ConvertByName<PipelineIndexType>((Enum)serializationModel.Type, serializationModel.IsUnique ? PipelineIndexType.Unique : PipelineIndexType.Default));
+            return new UserPipelineIndex(new PipelineIndexId(serializationModel.Id), serializationModel.Name, serializationModel.Description, serializationModel.Enabled, serializationModel.IsUnique, serializationModel.Columns.Select<SPipelineIndexColumn, IPipelineIndexColumn>(c => columnConverter.ToDomainModel(c)), EnumTypeHelper.ConvertByName<PipelineIndexType>((Enum)serializationModel.Type, serializationModel.IsUnique ? PipelineIndexType.Unique : PipelineIndexType.Default));
         }
     }
 }

@@ -17,19 +17,19 @@ namespace ObmeDor.Serialization.Converters
         {
             // Daily days are written as a plain bool list in bit order, so index 0 of the stored
             // list is bit 0 of the BitArray.
-            Func<DailySchedule, SProcessSchedule> onDaily = (Func<DailySchedule, SProcessSchedule>)(daily => (SProcessSchedule)new SDailyProcessSchedule()
+            Func<DailySchedule, SProcessSchedule> onDaily = daily => new SDailyProcessSchedule()
             {
                 Days = ProcessScheduleConverter.BitArrayToArray(daily.Days),
                 Time = daily.Time,
                 TimeZone = daily.TimeZone
-            });
-            Func<IntervalSchedule, SProcessSchedule> onInterval = (Func<IntervalSchedule, SProcessSchedule>)(interval => (SProcessSchedule)new SIntervalProcessSchedule()
+            };
+            Func<IntervalSchedule, SProcessSchedule> onInterval = interval => new SIntervalProcessSchedule()
             {
                 Interval = interval.Interval,
                 Start = interval.Start,
                 End = interval.End,
                 TimeZone = interval.TimeZone
-            });
+            };
             // Match picks the daily or interval branch, so each schedule is stored as exactly one
             // of the two serialized shapes.
             return domainModel.Match<SProcessSchedule>(onDaily, onInterval);
@@ -39,9 +39,9 @@ namespace ObmeDor.Serialization.Converters
         {
             // The stored day list is copied into a new BitArray of the same length, so a list of
             // seven flags reads back as seven bits in the same order.
-            Func<SDailyProcessSchedule, IProcessSchedule> onDaily = (Func<SDailyProcessSchedule, IProcessSchedule>)(daily => (IProcessSchedule)new DailySchedule(new System.Collections.BitArray(daily.Days.ToArray<bool>()), daily.Time, daily.TimeZone));
-            Func<SIntervalProcessSchedule, IProcessSchedule> onInterval = (Func<SIntervalProcessSchedule, IProcessSchedule>)(interval => (IProcessSchedule)new IntervalSchedule(interval.Interval, interval.Start, interval.End, interval.TimeZone));
-            return (IProcessSchedule)serializationModel.Match<IProcessSchedule>(onDaily, onInterval);
+            Func<SDailyProcessSchedule, IProcessSchedule> onDaily = daily => new DailySchedule(new System.Collections.BitArray(daily.Days.ToArray<bool>()), daily.Time, daily.TimeZone);
+            Func<SIntervalProcessSchedule, IProcessSchedule> onInterval = interval => new IntervalSchedule(interval.Interval, interval.Start, interval.End, interval.TimeZone);
+            return serializationModel.Match<IProcessSchedule>(onDaily, onInterval);
         }
 
         // Copies every bit in order; an empty BitArray gives an empty list, and a three-bit array
@@ -51,7 +51,7 @@ namespace ObmeDor.Serialization.Converters
             System.Collections.Generic.List<bool> boolList = new System.Collections.Generic.List<bool>();
             for (int index = 0; index < source.Count; ++index)
                 boolList.Add(source[index]);
-            return (System.Collections.Generic.IList<bool>)boolList;
+            return boolList;
         }
     }
 }
