@@ -9,9 +9,6 @@ namespace ObmeDor.Ssas.Tabular
     {
         bool IsCreatedByPelvazo(NamedMetadataObjectCollection<Annotation, T> toAnnotate);
         void UpdatePelvazoCreatedAnnotation(NamedMetadataObjectCollection<Annotation, T> toAnnotate, string id);
-        /// <summary>
-        /// The last parameter is the id stored as the published-by value, despite its name.
-        /// </summary>
-        void UpdatePelvazoPublishedAnnotation(NamedMetadataObjectCollection<Annotation, T> toAnnotate, string toString);
+        void UpdatePelvazoPublishedAnnotation(NamedMetadataObjectCollection<Annotation, T> toAnnotate, string id);
     }
 }
