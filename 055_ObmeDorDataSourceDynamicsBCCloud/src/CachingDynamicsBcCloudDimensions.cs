@@ -48,8 +48,7 @@ namespace ObmeDor.DataSource.DynamicsBcCloud.Smart
                 var dimensions = await client.GetDimensions(dataSource, settings, TimeSpan.FromMinutes(60), cancellationToken).ConfigureAwait(false);
                 // ToArray materialises the result once, so later enumerations do not re-run the
                 // conversion or the request.
-                var v = dimensions.Select(dimensionsConverter.FromSerializationModel).ToArray();
-                return v;
+                return dimensions.Select(dimensionsConverter.FromSerializationModel).ToArray();
             });
             task.ContinueWith(
                 t => ((ICollection<KeyValuePair<DomainObjectId, Task<IReadOnlyList<DynamicsBcCloudDimension>>>>)_cache).Remove(new KeyValuePair<DomainObjectId, Task<IReadOnlyList<DynamicsBcCloudDimension>>>(dataSource.Id, t)),
