@@ -839,9 +839,7 @@ class AnalysisServicesPipelinesCubeProcessor : IAnalysisServicesCubeProcessor
             // throws.
             foreach (Measure m in mg.Measures)
             {
-                var b = m.Source.Source;
-
-                switch (b)
+                switch (m.Source.Source)
                 {
                     case ColumnBinding cb: return cb.TableID;
                     case RowBinding rb: return rb.TableID;
