@@ -39,10 +39,10 @@ namespace ObmeDor.Serialization.Converters
 
             // Both halves are converted independently and passed through as returned, so either
             // may come back null if its converter allows that.
-            var aa = this.attributeAnalyticsConverter.ToDomainModel(serializationModel.AttributeAnalytics);
-            var ma = this.measureAnalyticsConverter.ToDomainModel(serializationModel.MeasureAnalytics);
-            var ca = new ColumnAnalytics(aa, ma);
-            return new KeyValuePair<ColumnId, IColumnAnalytics>(this.columnIdConverter.ToDomainModel(serializationModel.ColumnId), ca);
+            var attributeAnalytics = this.attributeAnalyticsConverter.ToDomainModel(serializationModel.AttributeAnalytics);
+            var measureAnalytics = this.measureAnalyticsConverter.ToDomainModel(serializationModel.MeasureAnalytics);
+            var columnAnalytics = new ColumnAnalytics(attributeAnalytics, measureAnalytics);
+            return new KeyValuePair<ColumnId, IColumnAnalytics>(this.columnIdConverter.ToDomainModel(serializationModel.ColumnId), columnAnalytics);
         }
 
         public SColumnAnalytics ToSerializationModel(KeyValuePair<ColumnId, IColumnAnalytics>? domainModel)

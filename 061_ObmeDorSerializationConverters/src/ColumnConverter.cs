@@ -39,13 +39,13 @@ namespace ObmeDor.Serialization.Converters
         // parent id last, unlike the property order of SColumn.
         protected override IColumn ToDomainModelWhenNotNull(SColumn serializationModel)
         {
-            var ci = this.columnIdConverter.ToDomainModel(serializationModel.Id);
-            var pci = this.columnIdConverter.ToDomainModel(serializationModel.ParentColumnId);
-            var dbn = this.databaseObjectNameConverter.ToDomainModel(serializationModel.Name);
-            var dt = this.dataTypeConverter.ToDomainModel(serializationModel.DataType);
-            // Argument order is id, name, data type, parent id; swapping ci and pci compiles but
+            var columnId = this.columnIdConverter.ToDomainModel(serializationModel.Id);
+            var parentColumnId = this.columnIdConverter.ToDomainModel(serializationModel.ParentColumnId);
+            var name = this.databaseObjectNameConverter.ToDomainModel(serializationModel.Name);
+            var dataType = this.dataTypeConverter.ToDomainModel(serializationModel.DataType);
+            // Argument order is id, name, data type, parent id; swapping columnId and parentColumnId compiles but
             // silently corrupts the hierarchy.
-            return new Column(ci, dbn, dt, pci);
+            return new Column(columnId, name, dataType, parentColumnId);
         }
 
 		#endregion

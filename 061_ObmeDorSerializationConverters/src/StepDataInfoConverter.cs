@@ -25,11 +25,11 @@ namespace ObmeDor.Serialization.Converters
         {
             // The cast assumes StepDataInfo is the only implementation; any other IStepDataInfo
             // throws InvalidCastException.
-            var v = (StepDataInfo)domainModel;
+            var stepDataInfo = (StepDataInfo)domainModel;
 
             return new SStepDataInfo
             {
-                Columns = v.AllColumnsDataInfo.Select(kv => new SColumnDataInfoMapping(
+                Columns = stepDataInfo.AllColumnsDataInfo.Select(kv => new SColumnDataInfoMapping(
                     columnIdConverter.ToSerializationModel(kv.Key),
                     columnDataInfoConverter.ToSerializationModel(kv.Value)
                 )).ToList()
