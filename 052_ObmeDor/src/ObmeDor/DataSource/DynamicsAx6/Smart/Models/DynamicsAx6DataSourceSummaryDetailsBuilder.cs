@@ -190,7 +190,6 @@ public class DynamicsAx6DataSourceSummaryDetailsBuilder : IDataSourceSummaryDeta
 
     private static ISummaryNode OrganizationHierarchy(DynamicsAxOrgHierarchy orgHierarchy)
     {
-        var identifiedNode = new IdentifiedNode(orgHierarchy.Code.Encode(), new StringNode(orgHierarchy.Name));
-        return identifiedNode;
+        return new IdentifiedNode(orgHierarchy.Code.Encode(), new StringNode(orgHierarchy.Name));
     }
 }
