@@ -104,8 +104,7 @@ namespace ObmeDor.DataSource.SageX3.Smart.ReportingDimensions.FinancialDimension
 
             // Indexed columns may match in any order, so pairs are joined by dimension number
             // instead of position.
-            var mapping = MapColumnsWithSameDimensionality(leftColumns, rightColumns, dataSource);
-            return mapping;
+            return MapColumnsWithSameDimensionality(leftColumns, rightColumns, dataSource);
         }
 
         private IReadOnlyList<IColumn> ColumnNames(ILinkExpressionComponent component, IReadOnlyList<IColumn> selectedColumns, IConfiguredDataSource dataSource)
