@@ -913,8 +913,7 @@ namespace ObmeDor.Warehouse
         {
             string tableName = SqlQueryGenerator.GenerateSql(owningTableId);
             string constraintName = ((IIdentifierSqlGenerator)SqlQueryGenerator).GenerateSql(relationshipName);
-            var sql = $"ALTER TABLE {tableName} DROP CONSTRAINT {constraintName}";
-            return sql;
+            return $"ALTER TABLE {tableName} DROP CONSTRAINT {constraintName}";
         }
 
         private long ExecuteNonQuery(IReadOnlyList<IModifySql> sql, ILogger logger, CancellationToken cancellationToken)
