@@ -148,8 +148,7 @@ namespace ObmeDor.Warehouse.MsSqlServer
                 {
                     // Stores the type's own binary serialization, so the value no longer depends
                     // on the SQL Server types assembly.
-                    var binary = ToBinary((IBinarySerialize)value);
-                    return binary;
+                    return ToBinary((IBinarySerialize)value);
                 }
 
                 return value;
