@@ -19,11 +19,7 @@ public class HistoryStepConverter : StepConverterBase<HistoryStepState, SHistory
 	private IPipelineTableSchemaConverter  pipelineTableSchemaConverter;
 	private IStepDataInfoConverter		   stepDataInfoConverter;
 	private IColumnNoteConverter		   columnNoteConverter;
-	/// <summary>
-	/// Despite its name, this field holds the history settings converter, not a converter for whole
-	/// history steps.
-	/// </summary>
-	private IHistorySettingsConverter	   historyStepConverter;
+	private IHistorySettingsConverter	   historySettingsConverter;
 	private IHistoryReportingSettingsConverter reportingSettingsConverter;
 
 	public HistoryStepConverter(ICalculationTransformSettingsConverter	calculationTransformSettingsConverter, 
@@ -33,14 +29,14 @@ public class HistoryStepConverter : StepConverterBase<HistoryStepState, SHistory
 								IPipelineTableSchemaConverter			pipelineTableSchemaConverter,
 								IStepDataInfoConverter					stepDataInfoConverter,
 								IColumnNoteConverter					columnNoteConverter,
-								IHistorySettingsConverter				historyStepConverter,
+								IHistorySettingsConverter				historySettingsConverter,
 								IHistoryReportingSettingsConverter      reportingSettingsConverter)
 	: base(calculationTransformSettingsConverter, lookupTransformSettingsConverter, unmapTransformSettingsConverter, filterSettingsConverter)
 	{
 		this.pipelineTableSchemaConverter =	  pipelineTableSchemaConverter;
 		this.stepDataInfoConverter		 =	  stepDataInfoConverter;
 		this.columnNoteConverter		 =	  columnNoteConverter;
-		this.historyStepConverter		 =	  historyStepConverter;
+		this.historySettingsConverter		 =	  historySettingsConverter;
 		this.reportingSettingsConverter  =	  reportingSettingsConverter;
 	}
 
@@ -55,7 +51,7 @@ public class HistoryStepConverter : StepConverterBase<HistoryStepState, SHistory
 		{
 			Id = domainModel.Id,
 			Name = domainModel.Name,
-			HistorySettings = historyStepConverter.ToSerializationModel(domainModel.HistorySettings),
+			HistorySettings = historySettingsConverter.ToSerializationModel(domainModel.HistorySettings),
 			HistoryReportingSettings = reportingSettingsConverter.ToSerializationModel(domainModel.ReportingSettings),
 			StepOperationGroups = CreateOperationGroups(domainModel),
 			Unmap = UnmapTransformSettingsConverter.ToSerializationModel(domainModel.UnmapTransformSettings),
@@ -77,7 +73,7 @@ public class HistoryStepConverter : StepConverterBase<HistoryStepState, SHistory
 	{
 		var domainModel = new HistoryStepState(serializationModel.Id,
 											   serializationModel.Name,
-											   historyStepConverter.ToDomainModel(serializationModel.HistorySettings),
+											   historySettingsConverter.ToDomainModel(serializationModel.HistorySettings),
 											   reportingSettingsConverter.ToDomainModel(serializationModel.HistoryReportingSettings),
 											   CalculationTransformSettingsConverter.ToDomainModel(GetCalculationOperationGroup(serializationModel)),
 											   LookupTransformSettingsConverter.ToDomainModel(GetLookupOperationGroup(serializationModel)),
