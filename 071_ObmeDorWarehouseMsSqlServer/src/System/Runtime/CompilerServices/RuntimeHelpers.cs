@@ -1,11 +1,5 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
-using System.Diagnostics.CodeAnalysis;
-using System.Diagnostics.CodeAnalysis;
-using System.Diagnostics.CodeAnalysis;
-using System.Diagnostics.CodeAnalysis;
-using System.Diagnostics.CodeAnalysis;
-using System.Diagnostics.CodeAnalysis;
 
 namespace System.Runtime.CompilerServices;
 
