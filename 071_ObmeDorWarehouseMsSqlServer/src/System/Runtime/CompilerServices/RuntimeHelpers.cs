@@ -9,15 +9,15 @@ public static class RuntimeHelpers {
     /// start is 2, the end is 10 - 3 = 7, and 5 elements are copied into a new array.
     /// </summary>
     public static T[] GetSubArray<T>(T[] array, Range range) {
-        Index r1 = range.Start;
+        Index rangeStart = range.Start;
         Index start;
-        Index r2 = range.End;
-        start = r1;
-        int num = start.IsFromEnd ? array.Length - start.Value : start.Value;
+        Index end = range.End;
+        start = rangeStart;
+        int startOffset = start.IsFromEnd ? array.Length - start.Value : start.Value;
         // An end before the start gives a negative length, so array creation throws; an empty
         // range gives an empty array.
-        T[] destinationArray = new T[(r2.IsFromEnd ? array.Length - r2.Value : r2.Value) - num];
-        Array.Copy((Array)array, num, (Array)destinationArray, 0, destinationArray.Length);
+        T[] destinationArray = new T[(end.IsFromEnd ? array.Length - end.Value : end.Value) - startOffset];
+        Array.Copy((Array)array, startOffset, (Array)destinationArray, 0, destinationArray.Length);
         return destinationArray;
     }
 }
