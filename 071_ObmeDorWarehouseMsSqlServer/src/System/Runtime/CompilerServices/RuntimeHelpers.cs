@@ -17,7 +17,7 @@ public static class RuntimeHelpers {
         // An end before the start gives a negative length, so array creation throws; an empty
         // range gives an empty array.
         T[] destinationArray = new T[(end.IsFromEnd ? array.Length - end.Value : end.Value) - startOffset];
-        Array.Copy((Array)array, startOffset, (Array)destinationArray, 0, destinationArray.Length);
+        Array.Copy(array, startOffset, destinationArray, 0, destinationArray.Length);
         return destinationArray;
     }
 }
