@@ -88,23 +88,23 @@ namespace ObmeDor.Warehouse.MsSqlServer
                     ConstraintOperator.Greater,
                     QLiteral.Constant(WarehouseTimeStamp.FromDbDateTime(watermark.Value).ToDateTimeUtc())));
 
-                var sqlms = @"
+                var sql = @"
 {0};
 {1};";
-                sqlms = string.Format(sqlms,
+                sql = string.Format(sql,
                                                         UpdateStaleRevisions(historyTableId, schema, fromSql),
                                                         InsertNewRevisions(historyTableId, schema, fromSql));
-                sqlms = MsSqlTransactionGenerationHelper.WrapQueryInTransaction(sqlms);
+                sql = MsSqlTransactionGenerationHelper.WrapQueryInTransaction(sql);
 
-                return _queryExecutor.ExecuteNonQuery(sqlms, logger, null, cancellationToken, ProcessTimeParameter(timestamp));
+                return _queryExecutor.ExecuteNonQuery(sql, logger, null, cancellationToken, ProcessTimeParameter(timestamp));
             }
             else
             {
-                var sqlm = "{0};";
-                sqlm = string.Format(sqlm, InsertNewRevisions(historyTableId, schema, fromSql));
-                sqlm = MsSqlTransactionGenerationHelper.WrapQueryInTransaction(sqlm);
+                var sql = "{0};";
+                sql = string.Format(sql, InsertNewRevisions(historyTableId, schema, fromSql));
+                sql = MsSqlTransactionGenerationHelper.WrapQueryInTransaction(sql);
 
-                return _queryExecutor.ExecuteNonQuery(sqlm, logger, null, cancellationToken, ProcessTimeParameter(timestamp));
+                return _queryExecutor.ExecuteNonQuery(sql, logger, null, cancellationToken, ProcessTimeParameter(timestamp));
             }            
         }
 
