@@ -4,7 +4,6 @@ using ObmeDor.Core.Source;
 using ObmeDor.DataSource.SageX3.Smart.ReportingDimensions.FinancialDimensions;
 using ObmeDor.UICore;
 using ObmeDor.ModelUpdating;
-using System.Collections.Generic;
 
 namespace ObmeDor.DataSource.SageX3.Smart
 {
