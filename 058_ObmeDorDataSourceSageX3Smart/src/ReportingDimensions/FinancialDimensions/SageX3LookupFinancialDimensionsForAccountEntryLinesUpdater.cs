@@ -30,14 +30,14 @@ namespace ObmeDor.DataSource.SageX3.Smart.ReportingDimensions.FinancialDimension
 		protected override IReadOnlyList<IRelationshipClauseState> GetRelationshipClauses(IPipeline pipeline, IConfiguredDataSource dataSource, IPipeline targetPipeline)
 		{
 			var pipelineSchema = pipeline.Schema;
-			var pipelineSchema2 = targetPipeline.Schema;
+			var targetPipelineSchema = targetPipeline.Schema;
 
 			return
 			[
-				ColumnMapping(GetColumn(pipelineSchema, dataSource, SageX3LegacySchema.AccountingEntryLines.Columns.DocumentNo), GetColumn(pipelineSchema2, dataSource, SageX3LegacySchema.AnalyticalAccountingLine.Columns.DocumentNo)),
-				ColumnMapping(GetColumn(pipelineSchema, dataSource, SageX3LegacySchema.AccountingEntryLines.Columns.EntryType), GetColumn(pipelineSchema2, dataSource, SageX3LegacySchema.AnalyticalAccountingLine.Columns.EntryType)),
-				ColumnMapping(GetColumn(pipelineSchema, dataSource, SageX3LegacySchema.AccountingEntryLines.Columns.LedgerType), GetColumn(pipelineSchema2, dataSource, SageX3LegacySchema.AnalyticalAccountingLine.Columns.LedgerType)),
-				ColumnMapping(GetColumn(pipelineSchema, dataSource, SageX3LegacySchema.AccountingEntryLines.Columns.LineNumber), GetColumn(pipelineSchema2, dataSource, SageX3LegacySchema.AnalyticalAccountingLine.Columns.LineNumber)),
+				ColumnMapping(GetColumn(pipelineSchema, dataSource, SageX3LegacySchema.AccountingEntryLines.Columns.DocumentNo), GetColumn(targetPipelineSchema, dataSource, SageX3LegacySchema.AnalyticalAccountingLine.Columns.DocumentNo)),
+				ColumnMapping(GetColumn(pipelineSchema, dataSource, SageX3LegacySchema.AccountingEntryLines.Columns.EntryType), GetColumn(targetPipelineSchema, dataSource, SageX3LegacySchema.AnalyticalAccountingLine.Columns.EntryType)),
+				ColumnMapping(GetColumn(pipelineSchema, dataSource, SageX3LegacySchema.AccountingEntryLines.Columns.LedgerType), GetColumn(targetPipelineSchema, dataSource, SageX3LegacySchema.AnalyticalAccountingLine.Columns.LedgerType)),
+				ColumnMapping(GetColumn(pipelineSchema, dataSource, SageX3LegacySchema.AccountingEntryLines.Columns.LineNumber), GetColumn(targetPipelineSchema, dataSource, SageX3LegacySchema.AnalyticalAccountingLine.Columns.LineNumber)),
 			];
 		}
 	}

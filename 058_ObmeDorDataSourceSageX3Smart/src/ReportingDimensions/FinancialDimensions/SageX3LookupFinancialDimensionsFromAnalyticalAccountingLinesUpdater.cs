@@ -30,32 +30,32 @@ namespace ObmeDor.DataSource.SageX3.Smart.ReportingDimensions.FinancialDimension
 			var sx3Table = SageX3AnalyticalAccountingLinesRelationshipInfo.TablesRequiringLookups[PipelineTableId(pipeline).Table];
 
 			var pipelineSchema = pipeline.Schema;
-			var pipelineSchema2 = targetPipeline.Schema;
+			var targetPipelineSchema = targetPipeline.Schema;
 
 			// The table abbreviation is matched as a literal because analytical lines for several
 			// source tables share CPTANALIN and are told apart by that value.
 			var list = new List<IRelationshipClauseState>()
 			{
-				LiteralMapping(sx3Table.TableAbbreviation, GetColumn(pipelineSchema2, dataSource, SageX3LegacySchema.AnalyticalAccountingLines.Columns.TableAbbreviation)),
-				ColumnMapping(GetColumn(pipelineSchema, dataSource, sx3Table.OrderNumberColumn), GetColumn(pipelineSchema2, dataSource, SageX3LegacySchema.AnalyticalAccountingLines.Columns.OrderNumber)),
-				ColumnMapping(GetColumn(pipelineSchema, dataSource, sx3Table.LineNumberColumn), GetColumn(pipelineSchema2, dataSource, SageX3LegacySchema.AnalyticalAccountingLines.Columns.EntryLineNumber)),
+				LiteralMapping(sx3Table.TableAbbreviation, GetColumn(targetPipelineSchema, dataSource, SageX3LegacySchema.AnalyticalAccountingLines.Columns.TableAbbreviation)),
+				ColumnMapping(GetColumn(pipelineSchema, dataSource, sx3Table.OrderNumberColumn), GetColumn(targetPipelineSchema, dataSource, SageX3LegacySchema.AnalyticalAccountingLines.Columns.OrderNumber)),
+				ColumnMapping(GetColumn(pipelineSchema, dataSource, sx3Table.LineNumberColumn), GetColumn(targetPipelineSchema, dataSource, SageX3LegacySchema.AnalyticalAccountingLines.Columns.EntryLineNumber)),
 			};
 
 			// Optional keys are added only where the table entry defines them; a key complement
 			// can come either from a column or from a fixed literal.
 			if (sx3Table.SequenceNumberColumn != null)
 			{
-				list.Add(ColumnMapping(GetColumn(pipelineSchema, dataSource, sx3Table.SequenceNumberColumn), GetColumn(pipelineSchema2, dataSource, SageX3LegacySchema.AnalyticalAccountingLines.Columns.DocumentSequenceNumber)));
+				list.Add(ColumnMapping(GetColumn(pipelineSchema, dataSource, sx3Table.SequenceNumberColumn), GetColumn(targetPipelineSchema, dataSource, SageX3LegacySchema.AnalyticalAccountingLines.Columns.DocumentSequenceNumber)));
 			}
 
 			if (sx3Table.KeyComplementColumn != null)
 			{
-				list.Add(ColumnMapping(GetColumn(pipelineSchema, dataSource, sx3Table.KeyComplementColumn), GetColumn(pipelineSchema2, dataSource, SageX3LegacySchema.AnalyticalAccountingLines.Columns.KeyComplement)));
+				list.Add(ColumnMapping(GetColumn(pipelineSchema, dataSource, sx3Table.KeyComplementColumn), GetColumn(targetPipelineSchema, dataSource, SageX3LegacySchema.AnalyticalAccountingLines.Columns.KeyComplement)));
 			}
 
 			if (sx3Table.KeyComplementLiteral != null)
 			{
-				list.Add(LiteralMapping(sx3Table.KeyComplementLiteral, GetColumn(pipelineSchema2, dataSource, SageX3LegacySchema.AnalyticalAccountingLines.Columns.KeyComplement)));
+				list.Add(LiteralMapping(sx3Table.KeyComplementLiteral, GetColumn(targetPipelineSchema, dataSource, SageX3LegacySchema.AnalyticalAccountingLines.Columns.KeyComplement)));
 			}
 
 			return list;
