@@ -307,8 +307,8 @@ class AnalysisServicesPipelinesCubeProcessor : IAnalysisServicesCubeProcessor
 
                                 if (revStartColumn?.DataType is DateTimeDataType _)
                                 {
-                                    var dsvTable1 = _xsTableElementGenerator.TableFilteredByRevisionStart(pipeline, pipelineTableInformation, latestTimestamp.Value, (string)revStartColumn.Name.Database);
-                                    AddMgProcessXmlaWithAddOnlyOverride(mg, processTypeAndReason with { ProcessType = ProcessType.ProcessAdd }, dsvTable1);
+                                    var dsvTable = _xsTableElementGenerator.TableFilteredByRevisionStart(pipeline, pipelineTableInformation, latestTimestamp.Value, (string)revStartColumn.Name.Database);
+                                    AddMgProcessXmlaWithAddOnlyOverride(mg, processTypeAndReason with { ProcessType = ProcessType.ProcessAdd }, dsvTable);
                                     return;
                                 }
                             }
@@ -335,15 +335,15 @@ class AnalysisServicesPipelinesCubeProcessor : IAnalysisServicesCubeProcessor
                         && processTypeAndReason != null
                         && processTypeAndReason.Reason == "Using configured process type")
                     {
-                        var dsvTable6 = _xsTableElementGenerator.TableFilteredByRevisionStart(pipeline, pipelineTableInformation, latestTimestamp.Value, "Pelvazo_RevisionStart");
-                        AddMgProcessXmlaWithAddOnlyOverride(mg, processTypeAndReason with { ProcessType = ProcessType.ProcessAdd }, dsvTable6);
+                        var dsvTable = _xsTableElementGenerator.TableFilteredByRevisionStart(pipeline, pipelineTableInformation, latestTimestamp.Value, "Pelvazo_RevisionStart");
+                        AddMgProcessXmlaWithAddOnlyOverride(mg, processTypeAndReason with { ProcessType = ProcessType.ProcessAdd }, dsvTable);
                         return;
                     }
 
                     if (processTypeAndReason.ProcessType == ProcessType.ProcessAdd)
                     {
-                        var dsvTable7 = _xsTableElementGenerator.TableFilteredByCreatedTime(pipelineTableInformation, latestTimestamp.Value);
-                        AddMgProcessXmlaWithAddOnlyOverride(mg, processTypeAndReason, dsvTable7);
+                        var dsvTable = _xsTableElementGenerator.TableFilteredByCreatedTime(pipelineTableInformation, latestTimestamp.Value);
+                        AddMgProcessXmlaWithAddOnlyOverride(mg, processTypeAndReason, dsvTable);
                     }
                     else
                     {
@@ -526,8 +526,8 @@ class AnalysisServicesPipelinesCubeProcessor : IAnalysisServicesCubeProcessor
 
                         if (revStartColumn?.DataType is DateTimeDataType _)
                         {
-                            var dsvTable1 = _xsTableElementGenerator.TableFilteredByRevisionStart(pipeline, pipelineTableInformation, latestTimestamp.Value, (string)revStartColumn.Name.Database);
-                            AddMgProcessXmlaWithAddOnlyOverride(mg, processTypeAndReason with { ProcessType = ProcessType.ProcessAdd }, dsvTable1);
+                            var dsvTable = _xsTableElementGenerator.TableFilteredByRevisionStart(pipeline, pipelineTableInformation, latestTimestamp.Value, (string)revStartColumn.Name.Database);
+                            AddMgProcessXmlaWithAddOnlyOverride(mg, processTypeAndReason with { ProcessType = ProcessType.ProcessAdd }, dsvTable);
                             return;
                         }
                     }
@@ -549,13 +549,13 @@ class AnalysisServicesPipelinesCubeProcessor : IAnalysisServicesCubeProcessor
                 && processTypeAndReason != null
                 && processTypeAndReason.Reason == "Using configured process type")
             {
-                var dsvTable5 = _xsTableElementGenerator.TableFilteredByRevisionStart(pipeline, pipelineTableInformation, latestTimestamp.Value, "Pelvazo_RevisionStart");
-                AddMgProcessXmlaWithAddOnlyOverride(mg, processTypeAndReason with { ProcessType = ProcessType.ProcessAdd }, dsvTable5);
+                var dsvTable = _xsTableElementGenerator.TableFilteredByRevisionStart(pipeline, pipelineTableInformation, latestTimestamp.Value, "Pelvazo_RevisionStart");
+                AddMgProcessXmlaWithAddOnlyOverride(mg, processTypeAndReason with { ProcessType = ProcessType.ProcessAdd }, dsvTable);
             }
             else if (processTypeAndReason.ProcessType == ProcessType.ProcessAdd)
             {
-                var dsvTable6 = _xsTableElementGenerator.TableFilteredByCreatedTime(pipelineTableInformation, latestTimestamp.Value);
-                AddMgProcessXmlaWithAddOnlyOverride(mg, processTypeAndReason, dsvTable6);
+                var dsvTable = _xsTableElementGenerator.TableFilteredByCreatedTime(pipelineTableInformation, latestTimestamp.Value);
+                AddMgProcessXmlaWithAddOnlyOverride(mg, processTypeAndReason, dsvTable);
             }
             else
             {
