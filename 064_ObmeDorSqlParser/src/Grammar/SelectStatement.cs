@@ -60,7 +60,7 @@ namespace ObmeDor.SqlParser.Grammar {
 			var groupWord = _parts.GetPunctuationTerm("GROUP");
 			var having = _parts.GetPunctuationTerm("HAVING");
 			var by = _parts.GetPunctuationTerm("BY");
-			var star1 = _parts.GetPunctuationTerm("*");
+			var allColumnsStar = _parts.GetPunctuationTerm("*");
 
 			var topWord = _parts.GetPunctuationTerm("TOP");
 			// The leading space is part of the term text passed to GetPunctuationTerm; matching of
@@ -174,7 +174,7 @@ namespace ObmeDor.SqlParser.Grammar {
 			expressionEqualSource.Rule = _parts.Identifier + compareOp + _expression.ExpressionOrColumnName;
 			tableColumnsSource.Rule = _tableName + star;
 
-			allSource.Rule = star1;
+			allSource.Rule = allColumnsStar;
 
 			fromOpt.Rule = _parts.Empty | fromTableList;
 			fromTableList.Rule = from + tableSourceList;
