@@ -6,7 +6,7 @@ using Pelvazo.Web.Core;
 using Xunit;
 
 /// <summary>
-/// Issue #17 (Web Forms): the resource summary pane that ResourceLoadManager opens for the
+/// The Web Forms resource summary pane that ResourceLoadManager opens for the
 /// "resourceSummary" named pane. Given the key of a view state that already exists, the pane
 /// reopens the summary view over that state (no new state is made) and hands the key to the
 /// client's "summaryView" module.
