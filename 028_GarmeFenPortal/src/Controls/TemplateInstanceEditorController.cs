@@ -90,12 +90,12 @@ namespace GarmeFen.Portal.Controls
 
 		private void InitializePlaceholderHelpers(TemplateInstanceStackController stackController)
 		{
-			string text = Guid.NewGuid().ToString();
+			string helperStatePocketKey = Guid.NewGuid().ToString();
 			// The same new key is both registered as a child of this pocket and stored on the
 			// template, so the helper can be found again when the controller is restored from its
 			// key.
-			StatePocket.ChildKeys()[text] = (Template.PlaceholderHelperStatePocketKey = text);
-			PlaceholderHelper = new TemplateInstanceQueryPlaceholderHelper(Template.Query, StaticStatePocketProvider.GetOrCreate(text), Template.Connection, stackController);
+			StatePocket.ChildKeys()[helperStatePocketKey] = (Template.PlaceholderHelperStatePocketKey = helperStatePocketKey);
+			PlaceholderHelper = new TemplateInstanceQueryPlaceholderHelper(Template.Query, StaticStatePocketProvider.GetOrCreate(helperStatePocketKey), Template.Connection, stackController);
 			if (stackController.UsingQueryDesignPanel)
 			{
 				EnsurePlaceholders();
@@ -116,15 +116,15 @@ namespace GarmeFen.Portal.Controls
 
 		private void EnsureGeneratedNumericPlaceholders(string fieldKey, ExpressionTemplateField field)
 		{
-			foreach (var (text, num) in Template.TypedTemplateInstance.GeneratedFields(fieldKey))
+			foreach (var (fieldName, generatedFieldIndex) in Template.TypedTemplateInstance.GeneratedFields(fieldKey))
 			{
-				if (Template.TypedTemplateInstance.GetInstanceValue(text) == null)
+				if (Template.TypedTemplateInstance.GetInstanceValue(fieldName) == null)
 				{
 					// A new generated slot starts as an empty XML formula, named by formatting
 					// GeneratedUserInputFieldName with the 1-based slot number.
-					Template.TypedTemplateInstance.SetInstanceValue(text, new FormulaMember(new Formula(FormulaType.Xml), new LocalizableString(string.Format(field.GeneratedUserInputFieldName.Value, num))));
+					Template.TypedTemplateInstance.SetInstanceValue(fieldName, new FormulaMember(new Formula(FormulaType.Xml), new LocalizableString(string.Format(field.GeneratedUserInputFieldName.Value, generatedFieldIndex))));
 				}
-				PlaceholderHelper.EnsureQueryPlaceholder(Template.TypedTemplateInstance, FieldType.GeneratedNumericField, text);
+				PlaceholderHelper.EnsureQueryPlaceholder(Template.TypedTemplateInstance, FieldType.GeneratedNumericField, fieldName);
 			}
 		}
 
@@ -207,16 +207,16 @@ namespace GarmeFen.Portal.Controls
 				{
 					continue;
 				}
-				string text = FillTemplateInstanceField(Template, field.Key, field.Value, fieldValues.Get(uniqueFieldId));
+				string errorMessage = FillTemplateInstanceField(Template, field.Key, field.Value, fieldValues.Get(uniqueFieldId));
 				bool hasGeneratedFields = field.Value.FieldType == FieldType.FormulaField || field.Value.FieldType == FieldType.RepeatedQueryField;
 				// This must run after FillTemplateInstanceField has stored the count. It re-reads
 				// the stored value (after the fallback or clamp), not the raw text.
-				uint num = (hasGeneratedFields ? uint.Parse(Template.TypedTemplateInstance.GetInstanceValue(field.Key).ToString(), CultureInfo.InvariantCulture) : 0u);
+				uint generatedFieldCount = (hasGeneratedFields ? uint.Parse(Template.TypedTemplateInstance.GetInstanceValue(field.Key).ToString(), CultureInfo.InvariantCulture) : 0u);
 				// In validate-only mode, only errors from fields with generated inputs reach the
 				// page.
-				if (text.IsNotEmpty() && (!onlyValidateGeneratedUserInput || hasGeneratedFields))
+				if (errorMessage.IsNotEmpty() && (!onlyValidateGeneratedUserInput || hasGeneratedFields))
 				{
-					response.Add(ClientAction.DisplayErrorAction, new DisplayErrorInfo(text, uniqueFieldId));
+					response.Add(ClientAction.DisplayErrorAction, new DisplayErrorInfo(errorMessage, uniqueFieldId));
 				}
 				if (!hasGeneratedFields)
 				{
@@ -226,25 +226,25 @@ namespace GarmeFen.Portal.Controls
 				{
 					// Per-slot inputs are always stored, but their errors are only reported on a
 					// full apply.
-					ReadGeneratedInput(Template.TypedTemplateInstance, field.Key, field.Value.UserInputFieldType, num, fieldValues, response, !onlyValidateGeneratedUserInput);
+					ReadGeneratedInput(Template.TypedTemplateInstance, field.Key, field.Value.UserInputFieldType, generatedFieldCount, fieldValues, response, !onlyValidateGeneratedUserInput);
 				}
-				for (uint num2 = 1u; num2 <= num; num2++)
+				for (uint slot = 1u; slot <= generatedFieldCount; slot++)
 				{
 					// Generated field keys are the field key followed by a 1-based index, e.g. key
 					// + "2" for the second slot.
-					string key = field.Key + num2.ToString(CultureInfo.InvariantCulture);
-					string uniqueFieldId2 = GetUniqueFieldId(key);
-					if (templateFields.ContainsKey(uniqueFieldId2))
+					string key = field.Key + slot.ToString(CultureInfo.InvariantCulture);
+					string slotUniqueFieldId = GetUniqueFieldId(key);
+					if (templateFields.ContainsKey(slotUniqueFieldId))
 					{
-						SetTemplateFieldValue(templateFields, key, uniqueFieldId2);
+						SetTemplateFieldValue(templateFields, key, slotUniqueFieldId);
 					}
 				}
 				// Generated slots above the current count are emptied. For example, with a count
 				// of 3 and a maximum of 8, slots 4 to 8 lose both their template field and their
 				// value, so a lowered count leaves no stale entries.
-				for (uint num3 = num + 1; num3 <= field.Value.MaximumGeneratedFields; num3++)
+				for (uint slot = generatedFieldCount + 1; slot <= field.Value.MaximumGeneratedFields; slot++)
 				{
-					string instanceValueId = field.Key + num3.ToString(CultureInfo.InvariantCulture);
+					string instanceValueId = field.Key + slot.ToString(CultureInfo.InvariantCulture);
 					Template.TypedTemplateInstance.ClearTemplateField(instanceValueId);
 					Template.TypedTemplateInstance.SetInstanceValue(instanceValueId, null);
 				}
@@ -262,10 +262,10 @@ namespace GarmeFen.Portal.Controls
 			foreach (string item in ResourceTemplateField.TemplateFieldReservedKeys.Where((string key) => Template.TypedTemplateInstance.TemplateInstance.Fields.ContainsKey(key)))
 			{
 				string uniqueFieldId = GetUniqueFieldId(item);
-				string text = FillTemplateInstanceField(Template, item, Template.TypedTemplateInstance.TemplateInstance.Fields[item], fieldValues.Get(uniqueFieldId));
-				if (text.IsNotEmpty())
+				string errorMessage = FillTemplateInstanceField(Template, item, Template.TypedTemplateInstance.TemplateInstance.Fields[item], fieldValues.Get(uniqueFieldId));
+				if (errorMessage.IsNotEmpty())
 				{
-					response.Add(ClientAction.DisplayErrorAction, new DisplayErrorInfo(text, uniqueFieldId));
+					response.Add(ClientAction.DisplayErrorAction, new DisplayErrorInfo(errorMessage, uniqueFieldId));
 					// When a reserved key fails to read, its value is not parsed into the
 					// metadata.
 					continue;
@@ -278,11 +278,11 @@ namespace GarmeFen.Portal.Controls
 					continue;
 				case "@Minimum10277ADC":
 				{
-					object instanceValue2 = Template.TypedTemplateInstance.GetInstanceValue("@Minimum10277ADC");
-					if (instanceValue2 is double)
+					object minimumValue = Template.TypedTemplateInstance.GetInstanceValue("@Minimum10277ADC");
+					if (minimumValue is double)
 					{
-						double num2 = (double)instanceValue2;
-						resourceTemplateField.Minimum = num2;
+						double minimum = (double)minimumValue;
+						resourceTemplateField.Minimum = minimum;
 						continue;
 					}
 					// A missing minimum is only an error for a control type other than None. The
@@ -295,12 +295,12 @@ namespace GarmeFen.Portal.Controls
 				}
 				case "@Maximum10277ADC":
 				{
-					object instanceValue = Template.TypedTemplateInstance.GetInstanceValue("@Maximum10277ADC");
-					double num;
-					if (instanceValue is double)
+					object maximumValue = Template.TypedTemplateInstance.GetInstanceValue("@Maximum10277ADC");
+					double maximum;
+					if (maximumValue is double)
 					{
-						num = (double)instanceValue;
-						resourceTemplateField.Maximum = num;
+						maximum = (double)maximumValue;
+						resourceTemplateField.Maximum = maximum;
 						continue;
 					}
 					if (resourceTemplateField.UserInputType != ResourceTemplateFieldUserInputControlType.None)
@@ -319,13 +319,13 @@ namespace GarmeFen.Portal.Controls
 
 		private void SetTemplateFieldValue(Dictionary<string, ResourceTemplateFieldInfo> templateFields, string fieldId, string uniqueFieldId)
 		{
-			ResourceTemplateFieldInfo obj = templateFields[uniqueFieldId];
+			ResourceTemplateFieldInfo fieldInfo = templateFields[uniqueFieldId];
 			ResourceTemplateField resourceTemplateField = new ResourceTemplateField();
-			resourceTemplateField.Name = new LocalizableString(obj.Name);
-			resourceTemplateField.Description = new LocalizableString(obj.Description);
-			resourceTemplateField.Minimum = obj.Minimum;
-			resourceTemplateField.Maximum = obj.Maximum;
-			resourceTemplateField.UserInputType = obj.ControlType;
+			resourceTemplateField.Name = new LocalizableString(fieldInfo.Name);
+			resourceTemplateField.Description = new LocalizableString(fieldInfo.Description);
+			resourceTemplateField.Minimum = fieldInfo.Minimum;
+			resourceTemplateField.Maximum = fieldInfo.Maximum;
+			resourceTemplateField.UserInputType = fieldInfo.ControlType;
 			resourceTemplateField.TemplateInstanceId = Template.Id;
 			ResourceTemplateField field = resourceTemplateField;
 			Template.TypedTemplateInstance.SetTemplateFieldValue(fieldId, field);
@@ -336,12 +336,12 @@ namespace GarmeFen.Portal.Controls
 			NumericTemplateInstance numericTemplateInstance = Template.TypedTemplateInstance as NumericTemplateInstance;
 			if (numericTemplateInstance != null && numericTemplateInstance.TemplateInstance.CustomCalculationOrder)
 			{
-				string text = fieldValues.Get(GetUniqueFieldId("CalculationOrder"));
-				if (text.IsNotEmpty())
+				string calculationOrderText = fieldValues.Get(GetUniqueFieldId("CalculationOrder"));
+				if (calculationOrderText.IsNotEmpty())
 				{
 					// Unlike the generated field counts, this parse uses the portal's formatting
 					// culture.
-					if (uint.TryParse(text, NumberStyles.Integer, CurrentCultures.Formatting, out var result))
+					if (uint.TryParse(calculationOrderText, NumberStyles.Integer, CurrentCultures.Formatting, out var result))
 					{
 						numericTemplateInstance.CalculationOrder = result;
 					}
@@ -407,14 +407,14 @@ namespace GarmeFen.Portal.Controls
 		{
 			for (int i = 1; i <= valueCount; i++)
 			{
-				string text = fieldKey + i.ToPlainString();
+				string generatedFieldId = fieldKey + i.ToPlainString();
 				// The '@' is trimmed from the key before the index is appended, which gives the id
 				// the page posts for that slot.
 				string uniqueFieldId = GetUniqueFieldId(fieldKey) + i.ToPlainString();
-				string text2 = ReadUserInput(typedTemplateInstance, text, userInputType, fieldValues.Get(uniqueFieldId), optional: false);
-				if (validationFailureCausesError && text2.IsNotEmpty())
+				string errorMessage = ReadUserInput(typedTemplateInstance, generatedFieldId, userInputType, fieldValues.Get(uniqueFieldId), optional: false);
+				if (validationFailureCausesError && errorMessage.IsNotEmpty())
 				{
-					response.Add(ClientAction.DisplayErrorAction, new DisplayErrorInfo(text2, text));
+					response.Add(ClientAction.DisplayErrorAction, new DisplayErrorInfo(errorMessage, generatedFieldId));
 				}
 			}
 		}
@@ -433,14 +433,14 @@ namespace GarmeFen.Portal.Controls
 			case FieldType.FormulaField:
 			case FieldType.RepeatedQueryField:
 			{
-				string text = ReadUserInput(template.TypedTemplateInstance, fieldId, UserInputType.UnsignedInteger, textValue, optional: false);
-				if (text.IsNotEmpty())
+				string errorMessage = ReadUserInput(template.TypedTemplateInstance, fieldId, UserInputType.UnsignedInteger, textValue, optional: false);
+				if (errorMessage.IsNotEmpty())
 				{
 					template.TypedTemplateInstance.SetInstanceValue(fieldId, DefaultGeneratedFieldCount);
 					// An unparsable count is replaced by DefaultGeneratedFieldCount (4), so the
 					// caller's uint.Parse of the stored value still succeeds, and the error is
 					// still returned.
-					return text;
+					return errorMessage;
 				}
 				// The parsed count is clamped to MaximumGeneratedFields. For example, an entry of
 				// 12 with a maximum of 8 is stored as 8.
@@ -448,7 +448,7 @@ namespace GarmeFen.Portal.Controls
 				{
 					template.TypedTemplateInstance.SetInstanceValue(fieldId, (ulong)field.MaximumGeneratedFields);
 				}
-				return text;
+				return errorMessage;
 			}
 			case FieldType.MemberReferenceField:
 				// The "DeletedLink" marker clears the link. An empty value leaves the current link
@@ -459,8 +459,8 @@ namespace GarmeFen.Portal.Controls
 				}
 				else if (textValue.IsNotEmpty())
 				{
-					Guid id2 = new Guid(textValue);
-					template.TypedTemplateInstance.SetInstanceValue(fieldId, new ReferenceMember((ISetComponent)template.Query.FindQueryPart(id2, false)));
+					Guid memberId = new Guid(textValue);
+					template.TypedTemplateInstance.SetInstanceValue(fieldId, new ReferenceMember((ISetComponent)template.Query.FindQueryPart(memberId, false)));
 				}
 				return string.Empty;
 			case FieldType.SetReferenceField:
@@ -470,8 +470,8 @@ namespace GarmeFen.Portal.Controls
 				}
 				else if (textValue.IsNotEmpty())
 				{
-					Guid id = new Guid(textValue);
-					template.TypedTemplateInstance.SetInstanceValue(fieldId, new ReferenceSet((ISet)template.Query.FindQueryPart(id, false)));
+					Guid setId = new Guid(textValue);
+					template.TypedTemplateInstance.SetInstanceValue(fieldId, new ReferenceSet((ISet)template.Query.FindQueryPart(setId, false)));
 				}
 				return string.Empty;
 			case FieldType.PinReferenceField:
@@ -483,8 +483,8 @@ namespace GarmeFen.Portal.Controls
 				}
 				// Unlike member and set links, an empty value is not skipped here, and new Guid
 				// throws FormatException on it.
-				Guid id3 = new Guid(textValue);
-				template.TypedTemplateInstance.SetInstanceValue(fieldId, new ReferencePin((KpiPinTemplateInstance)template.Query.FindQueryPart(id3, false)));
+				Guid pinId = new Guid(textValue);
+				template.TypedTemplateInstance.SetInstanceValue(fieldId, new ReferencePin((KpiPinTemplateInstance)template.Query.FindQueryPart(pinId, false)));
 				return string.Empty;
 			}
 			case FieldType.CheckboxField:
@@ -521,50 +521,50 @@ namespace GarmeFen.Portal.Controls
 			case UserInputType.Integer:
 			{
 				// Int, UInt, Double and Currency all parse with the thread's current culture.
-				if (!long.TryParse(textValue, out var result7))
+				if (!long.TryParse(textValue, out var integerValue))
 				{
 					return TemplateInstanceEditorText.ErrorMessage_InvalidInt;
 				}
-				typedTemplateInstance.SetInstanceValue(fieldId, result7);
+				typedTemplateInstance.SetInstanceValue(fieldId, integerValue);
 				break;
 			}
 			case UserInputType.UnsignedInteger:
 			{
-				if (!ulong.TryParse(textValue, out var result3))
+				if (!ulong.TryParse(textValue, out var unsignedValue))
 				{
 					return TemplateInstanceEditorText.ErrorMessage_InvalidUInt;
 				}
-				typedTemplateInstance.SetInstanceValue(fieldId, result3);
+				typedTemplateInstance.SetInstanceValue(fieldId, unsignedValue);
 				break;
 			}
 			case UserInputType.Double:
 			{
-				if (!double.TryParse(textValue, out var result6))
+				if (!double.TryParse(textValue, out var doubleValue))
 				{
 					return TemplateInstanceEditorText.ErrorMessage_InvalidDouble;
 				}
-				typedTemplateInstance.SetInstanceValue(fieldId, result6);
+				typedTemplateInstance.SetInstanceValue(fieldId, doubleValue);
 				break;
 			}
 			case UserInputType.Percentage:
 			{
 				// The '%' suffix is only tried when a plain parse fails. Parsing here uses the
 				// thread's current culture.
-				if (!double.TryParse(textValue, out var result5) && !(textValue.IsNotEmpty() && textValue.EndsWith("%", StringComparison.Ordinal) && double.TryParse(textValue.Substring(0, textValue.Length - 1), out result5)))
+				if (!double.TryParse(textValue, out var percentage) && !(textValue.IsNotEmpty() && textValue.EndsWith("%", StringComparison.Ordinal) && double.TryParse(textValue.Substring(0, textValue.Length - 1), out percentage)))
 				{
 					return TemplateInstanceEditorText.ErrorMessage_InvalidDouble;
 				}
 				// Both "15" and "15%" are stored as 0.15.
-				typedTemplateInstance.SetInstanceValue(fieldId, result5 / 100.0);
+				typedTemplateInstance.SetInstanceValue(fieldId, percentage / 100.0);
 				break;
 			}
 			case UserInputType.Currency:
 			{
-				if (!decimal.TryParse(textValue, out var result4))
+				if (!decimal.TryParse(textValue, out var currencyValue))
 				{
 					return TemplateInstanceEditorText.ErrorMessage_InvalidCurrency;
 				}
-				typedTemplateInstance.SetInstanceValue(fieldId, result4);
+				typedTemplateInstance.SetInstanceValue(fieldId, currencyValue);
 				break;
 			}
 			default:
