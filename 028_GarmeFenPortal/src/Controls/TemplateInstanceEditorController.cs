@@ -281,8 +281,7 @@ namespace GarmeFen.Portal.Controls
 					object minimumValue = Template.TypedTemplateInstance.GetInstanceValue("@Minimum10277ADC");
 					if (minimumValue is double)
 					{
-						double minimum = (double)minimumValue;
-						resourceTemplateField.Minimum = minimum;
+						resourceTemplateField.Minimum = (double)minimumValue;
 						continue;
 					}
 					// A missing minimum is only an error for a control type other than None. The
@@ -296,11 +295,9 @@ namespace GarmeFen.Portal.Controls
 				case "@Maximum10277ADC":
 				{
 					object maximumValue = Template.TypedTemplateInstance.GetInstanceValue("@Maximum10277ADC");
-					double maximum;
 					if (maximumValue is double)
 					{
-						maximum = (double)maximumValue;
-						resourceTemplateField.Maximum = maximum;
+						resourceTemplateField.Maximum = (double)maximumValue;
 						continue;
 					}
 					if (resourceTemplateField.UserInputType != ResourceTemplateFieldUserInputControlType.None)
@@ -327,8 +324,7 @@ namespace GarmeFen.Portal.Controls
 			resourceTemplateField.Maximum = fieldInfo.Maximum;
 			resourceTemplateField.UserInputType = fieldInfo.ControlType;
 			resourceTemplateField.TemplateInstanceId = Template.Id;
-			ResourceTemplateField field = resourceTemplateField;
-			Template.TypedTemplateInstance.SetTemplateFieldValue(fieldId, field);
+			Template.TypedTemplateInstance.SetTemplateFieldValue(fieldId, resourceTemplateField);
 		}
 
 		private void FillCalculationOrder(Dictionary<string, string> fieldValues, ActionCollection response)
