@@ -799,7 +799,7 @@ namespace GarmeFen.Portal.Controls
       }
       else if (snapshotName != null)
       {
-        dropDown.Items.Add(new ListItem(TemplateInstanceEditorText.DeletedReferenceTo.FormatWith(snapshotName), "DeletedLink"));
+        dropDown.Items.Add(new ListItem(TemplateInstanceEditorText.DeletedReferenceTo.FormatWith(snapshotName), TemplateInstanceEditorController.DeletedLink));
         dropDown.SelectedIndex = dropDown.Items.Count - 1;
       }
       fieldTableCell.Controls.Add(dropDown);

@@ -34,11 +34,11 @@ namespace GarmeFen.Portal.Controls
 		{
 			get
 			{
-				return (TemplateInstanceInfo)StatePocket["Template"];
+				return (TemplateInstanceInfo)StatePocket[TemplateKey];
 			}
 			private init
 			{
-				StatePocket["Template"] = value;
+				StatePocket[TemplateKey] = value;
 			}
 		}
 
@@ -142,11 +142,11 @@ namespace GarmeFen.Portal.Controls
 		{
 			get
 			{
-				return StatePocket["TemplateInstanceMessage"] as string;
+				return StatePocket[TemplateInstanceMessageKey] as string;
 			}
 			set
 			{
-				StatePocket["TemplateInstanceMessage"] = value;
+				StatePocket[TemplateInstanceMessageKey] = value;
 			}
 		}
 
@@ -449,7 +449,7 @@ namespace GarmeFen.Portal.Controls
 			case FieldType.MemberReferenceField:
 				// The "DeletedLink" marker clears the link. An empty value leaves the current link
 				// unchanged.
-				if (textValue == "DeletedLink")
+				if (textValue == DeletedLink)
 				{
 					template.TypedTemplateInstance.SetInstanceValue(fieldId, null);
 				}
@@ -460,7 +460,7 @@ namespace GarmeFen.Portal.Controls
 				}
 				return string.Empty;
 			case FieldType.SetReferenceField:
-				if (textValue == "DeletedLink")
+				if (textValue == DeletedLink)
 				{
 					template.TypedTemplateInstance.SetInstanceValue(fieldId, null);
 				}
@@ -472,7 +472,7 @@ namespace GarmeFen.Portal.Controls
 				return string.Empty;
 			case FieldType.PinReferenceField:
 			{
-				if (textValue == "DeletedLink")
+				if (textValue == DeletedLink)
 				{
 					template.TypedTemplateInstance.SetInstanceValue(fieldId, null);
 					return string.Empty;
