@@ -36,16 +36,16 @@ namespace GarmeFen.Portal.Printing.Resources.Images
 		{
 			// The smaller ratio keeps the whole image inside the container. Example: a 200x100
 			// image in a 100x100 container gives 0.5, so 100x50.
-			float x = Math.Min(containerSize.Width.Value / imageSize.Width, containerSize.Height.Value / imageSize.Height);
-			return ScaleImage(imageSize, x);
+			float ratio = Math.Min(containerSize.Width.Value / imageSize.Width, containerSize.Height.Value / imageSize.Height);
+			return ScaleImage(imageSize, ratio);
 		}
 
 		private static Size<Pixels> ResizeToFillMaintainingAspectRatio(Size<Pixels> containerSize, Size imageSize)
 		{
 			// The larger ratio covers the container, and the image is never shrunk below its own
 			// size. Example: a 50x100 image in a 100x100 container gives 2, so 100x200.
-			float num = Math.Max(1.0f, Math.Max(containerSize.Width.Value / imageSize.Width, containerSize.Height.Value / imageSize.Height));
-			return ScaleImage(imageSize, num);
+			float ratio = Math.Max(1.0f, Math.Max(containerSize.Width.Value / imageSize.Width, containerSize.Height.Value / imageSize.Height));
+			return ScaleImage(imageSize, ratio);
 		}
 
 		private static Size<Pixels> ScaleImage(Size imageSize, float ratio)
