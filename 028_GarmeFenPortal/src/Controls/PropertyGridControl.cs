@@ -55,12 +55,12 @@ namespace GarmeFen.Portal.Controls
         try
         {
           if (!(Activator.CreateInstance(this.SelectedObjectAccessor) is IPropertyGridObjectAccessor gridObjectAccessor))
-            return (object) null;
+            return null;
           return gridObjectAccessor.GetSelectedObject();
         }
         catch (Exception ex)
         {
-          return (object) null;
+          return null;
         }
       }
     }
@@ -109,15 +109,15 @@ namespace GarmeFen.Portal.Controls
         if (this.IsBrowsable(property))
         {
           string str = this.SelectedObject.LocalCategoryText(property.Category);
-          if (!(hashtable1[(object) str] is Hashtable hashtable2))
-            hashtable1[(object) str] = (object) (hashtable2 = new Hashtable());
+          if (!(hashtable1[str] is Hashtable hashtable2))
+            hashtable1[str] = hashtable2 = new Hashtable();
           try
           {
             PropertyGridItem propertyGridItem1 = new PropertyGridItem(this.SelectedObject, property);
             propertyGridItem1.controlid = this.ClientID + "_" + property.Name;
-            this.properties[(object) propertyGridItem1.controlid] = (object) propertyGridItem1;
+            this.properties[propertyGridItem1.controlid] = propertyGridItem1;
             object component = this.SelectedObject;
-            object obj = (object) null;
+            object obj = null;
             try
             {
               obj = property.GetValue(component);
@@ -131,14 +131,14 @@ namespace GarmeFen.Portal.Controls
               {
                 if (propertyDescriptor.IsBrowsable)
                 {
-                  PropertyGridItem propertyGridItem2 = (PropertyGridItem) new PropertyGridSubItem(this.SelectedObject, propertyDescriptor, propertyGridItem1);
+                  PropertyGridItem propertyGridItem2 = new PropertyGridSubItem(this.SelectedObject, propertyDescriptor, propertyGridItem1);
                   propertyGridItem2.controlid = this.ClientID + "_" + property.Name + "_" + propertyDescriptor.Name;
-                  propertyGridItem1.subitems.Add((object) propertyGridItem2);
-                  this.properties[(object) propertyGridItem2.controlid] = (object) propertyGridItem2;
+                  propertyGridItem1.subitems.Add(propertyGridItem2);
+                  this.properties[propertyGridItem2.controlid] = propertyGridItem2;
                 }
               }
             }
-            hashtable2.Add((object) property.Name, (object) propertyGridItem1);
+            hashtable2.Add(property.Name, propertyGridItem1);
           }
           catch (Exception ex)
           {
@@ -147,40 +147,40 @@ namespace GarmeFen.Portal.Controls
         }
       }
       this.catlist.Clear();
-      ArrayList arrayList1 = new ArrayList((ICollection) hashtable1.Keys);
+      ArrayList arrayList1 = new ArrayList(hashtable1.Keys);
       arrayList1.Sort();
       HtmlGenericControl htmlGenericControl = new HtmlGenericControl("div");
       htmlGenericControl.ID = "cats";
-      this.Controls.Add((Control) htmlGenericControl);
+      this.Controls.Add(htmlGenericControl);
       foreach (string str in arrayList1)
       {
         PropertyGridCategory propertyGridCategory = new PropertyGridCategory();
         propertyGridCategory.CategoryName = str;
-        this.catlist.Add((object) propertyGridCategory);
-        htmlGenericControl.Controls.Add((Control) propertyGridCategory);
-        if (hashtable1[(object) str] is Hashtable hashtable3)
+        this.catlist.Add(propertyGridCategory);
+        htmlGenericControl.Controls.Add(propertyGridCategory);
+        if (hashtable1[str] is Hashtable hashtable3)
         {
-          ArrayList arrayList2 = new ArrayList((ICollection) hashtable3.Keys);
+          ArrayList arrayList2 = new ArrayList(hashtable3.Keys);
           arrayList2.Sort();
           foreach (string key in arrayList2)
           {
-            PropertyGridItem propertyGridItem = hashtable3[(object) key] as PropertyGridItem;
-            this.proplist.Add((object) propertyGridItem);
-            propertyGridCategory.Controls.Add((Control) propertyGridItem);
+            PropertyGridItem propertyGridItem = hashtable3[key] as PropertyGridItem;
+            this.proplist.Add(propertyGridItem);
+            propertyGridCategory.Controls.Add(propertyGridItem);
             if (propertyGridItem.subitems.Count > 0)
             {
               PropertyGridControl.SubItems subItems = new PropertyGridControl.SubItems();
-              propertyGridItem.Controls.Add((Control) subItems);
+              propertyGridItem.Controls.Add(subItems);
               foreach (PropertyGridItem subitem in propertyGridItem.subitems)
               {
-                subItems.Controls.Add((Control) subitem);
-                this.proplist.Add((object) subitem);
+                subItems.Controls.Add(subitem);
+                this.proplist.Add(subitem);
               }
             }
           }
         }
       }
-      this.Controls.Add((Control) new PropertyGridControl.PropertyGridFooter());
+      this.Controls.Add(new PropertyGridControl.PropertyGridFooter());
     }
 
     protected virtual bool IsBrowsable(PropertyDescriptor propertyDescriptor)
@@ -351,7 +351,7 @@ namespace GarmeFen.Portal.Controls
         }
         catch
         {
-          convertedObjValue = (object) null;
+          convertedObjValue = null;
           return false;
         }
       }
