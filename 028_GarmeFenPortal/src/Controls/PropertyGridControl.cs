@@ -103,42 +103,42 @@ namespace GarmeFen.Portal.Controls
       this.proplist.Clear();
       this.catcounter = 0;
       this.subcounter = 0;
-      Hashtable hashtable1 = new Hashtable();
+      Hashtable itemsByCategory = new Hashtable();
       foreach (PropertyDescriptor property in TypeDescriptor.GetProperties(this.SelectedObject))
       {
         if (this.IsBrowsable(property))
         {
-          string str = this.SelectedObject.LocalCategoryText(property.Category);
-          if (!(hashtable1[str] is Hashtable hashtable2))
-            hashtable1[str] = hashtable2 = new Hashtable();
+          string categoryName = this.SelectedObject.LocalCategoryText(property.Category);
+          if (!(itemsByCategory[categoryName] is Hashtable categoryItems))
+            itemsByCategory[categoryName] = categoryItems = new Hashtable();
           try
           {
-            PropertyGridItem propertyGridItem1 = new PropertyGridItem(this.SelectedObject, property);
-            propertyGridItem1.controlid = this.ClientID + "_" + property.Name;
-            this.properties[propertyGridItem1.controlid] = propertyGridItem1;
+            PropertyGridItem item = new PropertyGridItem(this.SelectedObject, property);
+            item.controlid = this.ClientID + "_" + property.Name;
+            this.properties[item.controlid] = item;
             object component = this.SelectedObject;
-            object obj = null;
+            object propertyValue = null;
             try
             {
-              obj = property.GetValue(component);
+              propertyValue = property.GetValue(component);
             }
             catch
             {
             }
             if (property.Converter.GetPropertiesSupported())
             {
-              foreach (PropertyDescriptor propertyDescriptor in property.Converter.GetProperties(obj))
+              foreach (PropertyDescriptor propertyDescriptor in property.Converter.GetProperties(propertyValue))
               {
                 if (propertyDescriptor.IsBrowsable)
                 {
-                  PropertyGridItem propertyGridItem2 = new PropertyGridSubItem(this.SelectedObject, propertyDescriptor, propertyGridItem1);
-                  propertyGridItem2.controlid = this.ClientID + "_" + property.Name + "_" + propertyDescriptor.Name;
-                  propertyGridItem1.subitems.Add(propertyGridItem2);
-                  this.properties[propertyGridItem2.controlid] = propertyGridItem2;
+                  PropertyGridItem subItem = new PropertyGridSubItem(this.SelectedObject, propertyDescriptor, item);
+                  subItem.controlid = this.ClientID + "_" + property.Name + "_" + propertyDescriptor.Name;
+                  item.subitems.Add(subItem);
+                  this.properties[subItem.controlid] = subItem;
                 }
               }
             }
-            hashtable2.Add(property.Name, propertyGridItem1);
+            categoryItems.Add(property.Name, item);
           }
           catch (Exception ex)
           {
@@ -147,24 +147,24 @@ namespace GarmeFen.Portal.Controls
         }
       }
       this.catlist.Clear();
-      ArrayList arrayList1 = new ArrayList(hashtable1.Keys);
-      arrayList1.Sort();
+      ArrayList categoryNames = new ArrayList(itemsByCategory.Keys);
+      categoryNames.Sort();
       HtmlGenericControl htmlGenericControl = new HtmlGenericControl("div");
       htmlGenericControl.ID = "cats";
       this.Controls.Add(htmlGenericControl);
-      foreach (string str in arrayList1)
+      foreach (string categoryName in categoryNames)
       {
         PropertyGridCategory propertyGridCategory = new PropertyGridCategory();
-        propertyGridCategory.CategoryName = str;
+        propertyGridCategory.CategoryName = categoryName;
         this.catlist.Add(propertyGridCategory);
         htmlGenericControl.Controls.Add(propertyGridCategory);
-        if (hashtable1[str] is Hashtable hashtable3)
+        if (itemsByCategory[categoryName] is Hashtable categoryItems)
         {
-          ArrayList arrayList2 = new ArrayList(hashtable3.Keys);
-          arrayList2.Sort();
-          foreach (string key in arrayList2)
+          ArrayList itemNames = new ArrayList(categoryItems.Keys);
+          itemNames.Sort();
+          foreach (string key in itemNames)
           {
-            PropertyGridItem propertyGridItem = hashtable3[key] as PropertyGridItem;
+            PropertyGridItem propertyGridItem = categoryItems[key] as PropertyGridItem;
             this.proplist.Add(propertyGridItem);
             propertyGridCategory.Controls.Add(propertyGridItem);
             if (propertyGridItem.subitems.Count > 0)
@@ -507,11 +507,11 @@ namespace GarmeFen.Portal.Controls
             writer.Write("<select style=\"display:none\">", (object) this.ParentGrid.ClientID);
             foreach (object standardValue in converter.GetStandardValues())
             {
-              string str = converter.ConvertToString(standardValue);
-              if (str == propertyValue)
-                writer.Write("<option selected=\"selected\">{0}</option>", (object) str);
+              string standardValueText = converter.ConvertToString(standardValue);
+              if (standardValueText == propertyValue)
+                writer.Write("<option selected=\"selected\">{0}</option>", (object) standardValueText);
               else
-                writer.Write("<option>{0}</option>", (object) str);
+                writer.Write("<option>{0}</option>", (object) standardValueText);
             }
             writer.Write("</select>");
           }
@@ -558,8 +558,8 @@ namespace GarmeFen.Portal.Controls
         set
         {
           object selectedObject = this.SelectedObject;
-          object obj = this.descriptor.Converter.ConvertFromString(value);
-          this.descriptor.SetValue(selectedObject, obj);
+          object convertedValue = this.descriptor.Converter.ConvertFromString(value);
+          this.descriptor.SetValue(selectedObject, convertedValue);
           if (this.IsSubItem)
           {
             PropertyGridControl.PropertyGridItem parentItem = ((PropertyGridControl.PropertyGridSubItem) this).ParentItem;
