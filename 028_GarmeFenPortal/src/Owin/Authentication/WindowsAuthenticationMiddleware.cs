@@ -129,10 +129,10 @@ namespace GarmeFen.Portal.Owin.Authentication
                     return Ticket(null);
                 }
                 var claims = windows.Claims.ToList();
-                var user1 = claims.FirstOrDefault(c => c.Type == ClaimTypes.NameIdentifier);
+                var nameIdentifierClaim = claims.FirstOrDefault(c => c.Type == ClaimTypes.NameIdentifier);
                 // The unique claim falls back from the name identifier to the Windows SID. Its
                 // type comes from AntiForgeryConfig.UniqueClaimTypeIdentifier.
-                claims.Add(new Claim(Options.UniqueClaimType, (user1?.Value ?? windows.User?.Value)!));
+                claims.Add(new Claim(Options.UniqueClaimType, (nameIdentifierClaim?.Value ?? windows.User?.Value)!));
                 
                 return Ticket(new AuthenticationTicket(new ClaimsIdentity(claims, Options.AuthenticationType), new AuthenticationProperties { IsPersistent = false }));
             }

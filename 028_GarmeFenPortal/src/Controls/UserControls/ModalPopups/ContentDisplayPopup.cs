@@ -16,9 +16,9 @@ namespace GarmeFen.Portal.Controls.UserControls.ModalPopups
 
 			// Content is written as raw HTML, not encoded, so callers must pass markup that is fit
 			// to render as is.
-			var content1 = new HtmlGenericControl(@"div") { InnerHtml = content };
-			content1.Attributes[@"class"] = @"selectable contentArea ui-text";
-			messageDisplay.Controls.Add(content1);
+			var contentArea = new HtmlGenericControl(@"div") { InnerHtml = content };
+			contentArea.Attributes[@"class"] = @"selectable contentArea ui-text";
+			messageDisplay.Controls.Add(contentArea);
 
 			var ok = new Button();
 			ok.Text = ControlText.Label_Ok;

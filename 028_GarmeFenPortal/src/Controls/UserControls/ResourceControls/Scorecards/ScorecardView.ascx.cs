@@ -285,11 +285,11 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards
         {
             var placeholder = (PlaceHolder)sender;
             bool canEdit = SecurityService.CanDesignType(ResourceInstance, User.CurrentUser);
-            var sb1 = (SpinEdit)placeholder.FindControl("WeightEdit");
-            sb1.MinValue = 0;
-            sb1.MaxValue = float.MaxValue;
+            var weightEdit = (SpinEdit)placeholder.FindControl("WeightEdit");
+            weightEdit.MinValue = 0;
+            weightEdit.MaxValue = float.MaxValue;
             var dataItem = (TreeListTemplateDataItem)Page.GetDataItem();
-            sb1.Attributes["rowId"] = (string)dataItem.Row.GetValue("Id");
+            weightEdit.Attributes["rowId"] = (string)dataItem.Row.GetValue("Id");
             // A weight editor is offered only for rows that have a weight and are neither the root
             // nor a KPI layer. Every other row hides the spin edit.
             if (dataItem.Row.GetValue("Weight") != null && !(bool)dataItem.Row.GetValue("Root") && !(bool)dataItem.Row.GetValue("IsKpiLayer"))
@@ -297,8 +297,8 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards
                 // The weight is read with the invariant culture but shown in the label with the
                 // user's formatting culture, so the stored value does not depend on the locale.
                 var weight = Convert.ToDouble(dataItem.Row.GetValue("Weight"), System.Globalization.CultureInfo.InvariantCulture);
-                sb1.InitialValue = weight;
-                sb1.Visible = canEdit;
+                weightEdit.InitialValue = weight;
+                weightEdit.Visible = canEdit;
                 var lbl = ((Label)placeholder.FindControl("WeightLabel"));
                 lbl.Text = weight.ToString(GarmeFen.Core.Cultures.CurrentCultures.Formatting);
                 if (canEdit)
@@ -306,7 +306,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Scorecards
             }
             else
             {
-                sb1.Visible = false;
+                weightEdit.Visible = false;
             }
         }
 
