@@ -188,21 +188,21 @@ namespace GarmeFen.Portal.Controls.Settings
         #region Load Settings Control
         private string SettingsWidgetName
         {
-            // Uses the literal key "LoadedSettingsControl"; SettingsExplorerOptionProvider reads
-            // it by the same string.
-            get { return StatePocket["LoadedSettingsControl"] as string; }
-            set { StatePocket["LoadedSettingsControl"] = value; }
+            // Uses the key SettingsWidgetNameKey ("LoadedSettingsControl");
+            // SettingsExplorerOptionProvider reads it by the same key.
+            get { return StatePocket[StatePocketKeys.SettingsWidgetNameKey] as string; }
+            set { StatePocket[StatePocketKeys.SettingsWidgetNameKey] = value; }
         }
         private Pelvazo.Web.Core.ContentPath TabImagePath
         {
-            get { return StatePocket["PaneImagePath"] as ContentPath; }
-            set { StatePocket["PaneImagePath"] = value; }
+            get { return StatePocket[StatePocketKeys.PaneImagePathKey] as ContentPath; }
+            set { StatePocket[StatePocketKeys.PaneImagePathKey] = value; }
         }
 
         private IconName TabIconName
         {
-            get { return StatePocket["PaneIconName"] as IconName; }
-            set { StatePocket["PaneIconName"] = value; }
+            get { return StatePocket[StatePocketKeys.PaneIconNameKey] as IconName; }
+            set { StatePocket[StatePocketKeys.PaneIconNameKey] = value; }
         }
 
         /// <summary>

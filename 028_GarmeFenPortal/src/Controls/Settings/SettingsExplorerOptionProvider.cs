@@ -44,7 +44,7 @@ namespace GarmeFen.Portal.Controls.Settings
         {
             // The Settings Home item is offered only while a settings page is loaded, not on the
             // overview.
-            var inSettings = ControlStatePocket["LoadedSettingsControl"] as string ;
+            var inSettings = ControlStatePocket[SettingsExplorer.StatePocketKeys.SettingsWidgetNameKey] as string ;
             if ( inSettings.IsNotEmpty() )
             {
                 var ribbonTabHome = Home.CreateOptionItem();
