@@ -14,7 +14,7 @@ namespace GarmeFen.Portal
 	{
 		private const string EnglishCultureName = "en";
 
-		private readonly CultureInfo _englishCulture = CultureInfo.GetCultureInfo("en");
+		private readonly CultureInfo _englishCulture = CultureInfo.GetCultureInfo(EnglishCultureName);
 
 		public LanguageResourceManager(string baseName, Assembly assembly)
 			: base(baseName, assembly)

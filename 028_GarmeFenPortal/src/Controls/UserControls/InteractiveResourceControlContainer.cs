@@ -67,7 +67,7 @@ public class InteractiveResourceControlContainer : PanedControl, ICanHasStatePoc
         // The reference and mode are stored for other parts of the page to read back from this
         // pocket.
         this.StatePocket[GarmeFen.Portal.Modules.ResourceSessionExtensions.ResourceReferenceSessionKey] = this.ResourceReference;
-        this.StatePocket["ViewMode"] = this.ViewMode;
+        this.StatePocket[StatePocketKeys.ViewModeKey] = this.ViewMode;
 
         var options = new ResourceOptionState
         {
@@ -90,7 +90,7 @@ public class InteractiveResourceControlContainer : PanedControl, ICanHasStatePoc
             options.CanTogglePlaceholders = false;
         }
 
-        this.StatePocket["ResourceOptionState"] = options;
+        this.StatePocket[StatePocketKeys.ResourceOptionStateKey] = options;
     }
 
     private InteractiveResourceControlContainerOptionProvider MyOptionProvider
@@ -115,14 +115,14 @@ public class InteractiveResourceControlContainer : PanedControl, ICanHasStatePoc
     {
         // This cast throws if the key was never set; OnInit sets it on first load for existing
         // resources and ChangeViewMode sets it when leaving a resource view mode.
-        get { return (ResourceControlType)this.StatePocket["ResourceViewMode"]; }
-        set { this.StatePocket["ResourceViewMode"] = value; }
+        get { return (ResourceControlType)this.StatePocket[StatePocketKeys.ResourceViewModeKey]; }
+        set { this.StatePocket[StatePocketKeys.ResourceViewModeKey] = value; }
     }
 
     private ResourceControlType ViewMode
     {
         // With no stored mode, the resource type's default view mode is used.
-        get { return this.StatePocket["ViewMode"] as ResourceControlType? ?? this.ResourceDefaultViewMode; }
+        get { return this.StatePocket[StatePocketKeys.ViewModeKey] as ResourceControlType? ?? this.ResourceDefaultViewMode; }
     }
 
     private readonly ResourceControlType _initialViewMode;
@@ -133,7 +133,7 @@ public class InteractiveResourceControlContainer : PanedControl, ICanHasStatePoc
         // a caller rebuild the same mode from scratch.
         if (!(this.ViewMode == value) || force)
         {
-            this.StatePocket["ViewMode"] = value;
+            this.StatePocket[StatePocketKeys.ViewModeKey] = value;
             if (this._resourceControl != null) { this._resourceControl.ClearStatePocket(); }
         }
     }

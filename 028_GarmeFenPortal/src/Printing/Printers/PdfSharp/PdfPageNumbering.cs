@@ -13,7 +13,7 @@ namespace GarmeFen.Portal.Printing.Printers.PdfSharp
         /// <summary>
         /// Default font
         /// </summary>
-        public static readonly XFont PdfFont = new XFont("Tahoma", PrintPageNumberInfo.DefaultFontSize.Value, XFontStyleEx.Regular);
+        public static readonly XFont PdfFont = new XFont(DefaultFontName, PrintPageNumberInfo.DefaultFontSize.Value, XFontStyleEx.Regular);
         private const string DefaultFontName = "Tahoma";
 
         /// <summary>

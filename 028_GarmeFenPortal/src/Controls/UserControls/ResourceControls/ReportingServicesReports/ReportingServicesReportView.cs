@@ -136,11 +136,11 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.ReportingServic
 			{
 				// Created lazily and stored back, so later reads in the same state pocket share
 				// one dictionary.
-				Dictionary<string, string> dictionary = StatePocket["ReportingServicesParams"] as Dictionary<string, string>;
+				Dictionary<string, string> dictionary = StatePocket[ReportingServicesParametersKey] as Dictionary<string, string>;
 				if (dictionary == null)
 				{
 					dictionary = new Dictionary<string, string>();
-					StatePocket["ReportingServicesParams"] = dictionary;
+					StatePocket[ReportingServicesParametersKey] = dictionary;
 				}
 				return dictionary;
 			}
@@ -150,11 +150,11 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.ReportingServic
 		{
 			get
 			{
-				return StatePocket["PageAddress"] as string;
+				return StatePocket[PageAddressKey] as string;
 			}
 			set
 			{
-				StatePocket["PageAddress"] = value;
+				StatePocket[PageAddressKey] = value;
 			}
 		}
 
