@@ -136,13 +136,13 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.ReportingServic
 			{
 				// Created lazily and stored back, so later reads in the same state pocket share
 				// one dictionary.
-				Dictionary<string, string> dictionary = StatePocket[ReportingServicesParametersKey] as Dictionary<string, string>;
-				if (dictionary == null)
+				Dictionary<string, string> parameters = StatePocket[ReportingServicesParametersKey] as Dictionary<string, string>;
+				if (parameters == null)
 				{
-					dictionary = new Dictionary<string, string>();
-					StatePocket[ReportingServicesParametersKey] = dictionary;
+					parameters = new Dictionary<string, string>();
+					StatePocket[ReportingServicesParametersKey] = parameters;
 				}
-				return dictionary;
+				return parameters;
 			}
 		}
 
@@ -187,24 +187,24 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.ReportingServic
 		{
 			// Splits on every '?', but only the first two parts are used. Example: "a?x=1&y" gives
 			// PageAddress "a", parameter x=1, then "a?y".
-			string[] array = rawUrl.Split(new char[1]
+			string[] urlParts = rawUrl.Split(new char[1]
 			{
 				'?'
 			});
-			PageAddress = array[0];
-			string input = array.Length > 1 ? array[1] : string.Empty;
+			PageAddress = urlParts[0];
+			string queryString = urlParts.Length > 1 ? urlParts[1] : string.Empty;
 			// Parameters are cleared so none linger from an earlier URL.
 			ReportingServicesParameters.Clear();
-			foreach (Match item in _extractStatePocketRegex.Matches(input))
+			foreach (Match match in _extractStatePocketRegex.Matches(queryString))
 			{
-				Group group = item.Groups["name"];
-				string value = item.Groups["value"].Value;
+				Group nameGroup = match.Groups["name"];
+				string value = match.Groups["value"].Value;
 				// A match with no name, such as "flag" in "x=1&flag", is appended to the page
 				// address; it is not stored as a parameter.
-				if (group.Success)
+				if (nameGroup.Success)
 				{
 					// A repeated name keeps its last value.
-					ReportingServicesParameters[group.Value] = value;
+					ReportingServicesParameters[nameGroup.Value] = value;
 					continue;
 				}
 				PageAddress = PageAddress + "?" + value;
