@@ -121,7 +121,7 @@ public class QueryConditionEventSummaryBuilder : ResourceSummaryBuilder<QueryCon
         // match transitional items. For example, a transitional GreaterThan reads "rises above", a
         // plain one "is above". Any other operator throws ArgumentOutOfRangeException, so a new
         // operator needs its own arm here.
-        string text = item switch
+        string operatorText = item switch
         {
             { Operator: QueryConditionOperator.GreaterThan, IsTransitional: true } => EventsText.ConditionType_RisesAbove,
             { Operator: QueryConditionOperator.GreaterThan } => EventsText.ConditionType_IsAbove,
@@ -129,6 +129,6 @@ public class QueryConditionEventSummaryBuilder : ResourceSummaryBuilder<QueryCon
             { Operator: QueryConditionOperator.LessThan } => EventsText.ConditionType_IsBelow,
             _ => throw new ArgumentOutOfRangeException()
         };
-        return new PropertyNode(label, [new ValueNode(text)]);
+        return new PropertyNode(label, [new ValueNode(operatorText)]);
     }
 }

@@ -29,8 +29,8 @@ namespace GarmeFen.Portal.Printing.Resources.Errors
 		public IScriptedHtmlFragment Create(string message)
 		{
 			// The builder's message is prefixed to the detail, separated by ": ".
-			string text = errorDetailsBuilder.GetErrorMessage() + ": " + message;
-			return new ScriptedHtmlFragment(viewRenderer.Render(new PrintErrorModel(text), "~/Views/Print/Error.cshtml"));
+			string errorText = errorDetailsBuilder.GetErrorMessage() + ": " + message;
+			return new ScriptedHtmlFragment(viewRenderer.Render(new PrintErrorModel(errorText), "~/Views/Print/Error.cshtml"));
 		}
 	}
 }
