@@ -28,10 +28,10 @@ namespace GarmeFen.Portal
             var image = ApplicationImagePool.Instance.GetImage(key);
             if (image == null)
                 throw new PortalException("Can't find the specified image's binary data.");
-            var str = ApplicationImagePool.Instance.GetContentType(key);
+            var contentType = ApplicationImagePool.Instance.GetContentType(key);
             // Pass a file name only when forceDownload is set, so the browser saves the image
             // rather than showing it inline.
-            return forceDownload ? File(image.ToArray(), str, FileDownloadName(key)) : File(image.ToArray(), str);
+            return forceDownload ? File(image.ToArray(), contentType, FileDownloadName(key)) : File(image.ToArray(), contentType);
         }        
 
         private static string FileDownloadName(string key)

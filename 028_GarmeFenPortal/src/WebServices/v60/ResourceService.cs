@@ -766,8 +766,8 @@ namespace GarmeFen.Portal.WebServices.v60
             {
                 // The message lists each duplicated Id in braces ("B" format) followed by the
                 // names of the resources sharing it, one line per Id.
-                var s = resources.Select(ResourceXml.GetResourceProperties).GroupBy(r => r.Id).Where(rs => rs.CountExceeds(1)).Select(rs => rs.Key.ToString("B") + ": " + rs.Select(r => r.Name.Value).Join(", ")).Join(Environment.NewLine);
-                throw new InvalidOperationException("Duplicate resource IDs detected:\n" + s);
+                var duplicatesList = resources.Select(ResourceXml.GetResourceProperties).GroupBy(r => r.Id).Where(rs => rs.CountExceeds(1)).Select(rs => rs.Key.ToString("B") + ": " + rs.Select(r => r.Name.Value).Join(", ")).Join(Environment.NewLine);
+                throw new InvalidOperationException("Duplicate resource IDs detected:\n" + duplicatesList);
             }
         }
 

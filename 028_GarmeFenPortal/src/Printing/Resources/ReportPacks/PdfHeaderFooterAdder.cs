@@ -38,9 +38,9 @@ namespace GarmeFen.Portal.Printing.Resources.ReportPacks
                     AddPagesWithHeaderFooter(outputDocument, inputDocument, headerFooterStream);
                 }
 
-                var s = new MemoryStream();
-                outputDocument.Save(s, false);
-                return s;
+                var outputStream = new MemoryStream();
+                outputDocument.Save(outputStream, false);
+                return outputStream;
             }
         }
 
