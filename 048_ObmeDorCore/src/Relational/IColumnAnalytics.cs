@@ -1,18 +1,15 @@
-using JetBrains.Annotations;
 using ObmeDor.Core.Analytics;
 
 namespace ObmeDor.Core.Relational
 {
     /// <summary>
-    /// Column level analytics that split into an attribute part and a measure part, both required
-    /// to be non-null.
+    /// Attribute and measure analytics attached to a column; either one may be null.
     /// </summary>
-    public interface IColumnAnalytics : IAnalyze
+    public interface IColumnAnalytics
     {
-        [NotNull]
-        IAttributeAnalytics AttributeAnalytics { get; }
-
-        [NotNull]
-        IMeasureAnalytics MeasureAnalytics { get; }
+        
+        IAttributeAnalytics? AttributeAnalytics { get; set; }
+        IMeasureAnalytics? MeasureAnalytics { get; set; }
+        IColumnAnalytics Clone();
     }
 }

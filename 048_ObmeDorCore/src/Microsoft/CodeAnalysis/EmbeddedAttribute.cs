@@ -1,6 +1,8 @@
 namespace Microsoft.CodeAnalysis;
 
 /// <summary>
-/// Marker attribute the compiler requires for its embedded stub types.
+/// Marker attribute that restricts the compiler attributes below to this assembly.
 /// </summary>
-internal sealed class EmbeddedAttribute : global::System.Attribute;
+internal sealed class EmbeddedAttribute : global::System.Attribute
+{
+}

@@ -50,7 +50,7 @@ namespace ObmeDor.UI.Serialization.Converters
       IModelState data = model.Data;
       ResourceReference<ModellerResource<IModelServer>> serverResourceReference = model.ModelServerResourceReference;
       ResourceReference<DataSourceResource> primaryDataSourceRef = model.PrimaryDataSource;
-      SerializationModels.ModelResource modelResource1 = new SerializationModels.ModelResource()
+      SerializationModels.ModelResource serializedModel = new SerializationModels.ModelResource()
       {
         DomainObjectId = data.Id,
         ModelServer = serverResourceReference != null ? GarmeFen.Core.Resources.SerializationModels.ResourceReferenceConverter.ToSerializedReference((IResourcePointer) serverResourceReference) : null,
@@ -86,7 +86,7 @@ namespace ObmeDor.UI.Serialization.Converters
         SourceDimensionVersion = data.SourceDimensionsVersion,
         MeasuresHaveNamePriorityInTabular = (bool) data.MeasuresHaveNamePriorityInTabular
       };
-      return ((SerializationModels.ModelResource) modelResource1).WithSerializedResourceProperties((Resource) model);
+      return serializedModel.WithSerializedResourceProperties((Resource) model);
     }
 
     private static ModelCollationOptions ToModelCollationOptions(Collation collation)
@@ -213,7 +213,7 @@ namespace ObmeDor.UI.Serialization.Converters
       // Owners whose reference resolves to no user are dropped by NotNull rather than kept as
       // nulls. A model can therefore reload with fewer owners than were saved.
       modelResource.SerializableModelOwners = model.ModelOwners.Select<UserReference, User>(new Func<UserReference, User>(this.userConverter.ToDomainUser)).NotNull<User>().ToList<User>();
-      modelResource.Data = (IModelState) ModelResourceConverter.ToModelState(model, name, description);
+      modelResource.Data = ModelResourceConverter.ToModelState(model, name, description);
       // Resource-level properties are applied after Data is set.
       return modelResource.WithDomainResourceProperties((GarmeFen.Core.Resources.SerializationModels.Resource) model);
     }

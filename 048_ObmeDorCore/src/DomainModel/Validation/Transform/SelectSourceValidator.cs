@@ -48,12 +48,12 @@ public class SelectSourceValidator
 
 	public IReadOnlyList<IValidationMessage> ValidateSelectSource(IQueryNode queryNode)
 	{
-		return QueryNodeExtensions.Match(queryNode, (Func<UnionNode, IReadOnlyList<IValidationMessage>>)((UnionNode union) => Validate(union)), (Func<SelectNode, IReadOnlyList<IValidationMessage>>)((SelectNode select) => Validate(select)));
+		return QueryNodeExtensions.Match(queryNode, (UnionNode union) => Validate(union), (SelectNode select) => Validate(select));
 	}
 
 	public IReadOnlyList<IValidationMessage> ValidateSelectSource(ISelectSourceNode selectSourceNode)
 	{
-		return SelectSourceNodeExtensions.Match(selectSourceNode, (Func<ListSelectSourceNode, IReadOnlyList<IValidationMessage>>)((ListSelectSourceNode listSelectSource) => Validate(listSelectSource)), (Func<TableSelectSourceNode, IReadOnlyList<IValidationMessage>>)((TableSelectSourceNode tableSelectSource) => Validate(tableSelectSource)), (Func<FunctionSelectSourceNode, IReadOnlyList<IValidationMessage>>)((FunctionSelectSourceNode functionSelectSource) => Validate(functionSelectSource)), (Func<JoinSelectSourceNode, IReadOnlyList<IValidationMessage>>)((JoinSelectSourceNode joinSelectSource) => Validate(joinSelectSource)), (Func<ApplySelectSourceNode, IReadOnlyList<IValidationMessage>>)((ApplySelectSourceNode applySelectSource) => Validate(applySelectSource)), (Func<PivotSelectSourceNode, IReadOnlyList<IValidationMessage>>)((PivotSelectSourceNode pivotSelectSource) => Validate(pivotSelectSource)), (Func<SubQuerySelectSourceNode, IReadOnlyList<IValidationMessage>>)((SubQuerySelectSourceNode subquerySelectSource) => Validate(subquerySelectSource)), (Func<EmptyNode, IReadOnlyList<IValidationMessage>>)((EmptyNode empty) => Validate(empty)));
+		return SelectSourceNodeExtensions.Match(selectSourceNode, (ListSelectSourceNode listSelectSource) => Validate(listSelectSource), (TableSelectSourceNode tableSelectSource) => Validate(tableSelectSource), (FunctionSelectSourceNode functionSelectSource) => Validate(functionSelectSource), (JoinSelectSourceNode joinSelectSource) => Validate(joinSelectSource), (ApplySelectSourceNode applySelectSource) => Validate(applySelectSource), (PivotSelectSourceNode pivotSelectSource) => Validate(pivotSelectSource), (SubQuerySelectSourceNode subquerySelectSource) => Validate(subquerySelectSource), (EmptyNode empty) => Validate(empty));
 	}
 
 	private IReadOnlyList<IValidationMessage> Validate(UnionNode unionNode)
@@ -72,11 +72,11 @@ public class SelectSourceValidator
 		SelectTargetValidator selectTargetValidator = new SelectTargetValidator(availableColumns, expressionValidator, _tableNameProvider);
 		// WHERE may also use columns from the enclosing scope, so these are combined with the
 		// source columns here; GROUP BY below sees only the source columns.
-		ExpressionValidator expressionValidator2 = new ExpressionValidator(new AggregateQueryColumns(availableColumns, _definedColumns), _tableNameProvider, _tableColumnsProvider);
-		ExpressionValidator expressionValidator3 = new ExpressionValidator(availableColumns, _tableNameProvider, _tableColumnsProvider);
+		ExpressionValidator whereExpressionValidator = new ExpressionValidator(new AggregateQueryColumns(availableColumns, _definedColumns), _tableNameProvider, _tableColumnsProvider);
+		ExpressionValidator groupByExpressionValidator = new ExpressionValidator(availableColumns, _tableNameProvider, _tableColumnsProvider);
 		// ORDER BY is checked without the no-aggregates rule, because aggregates are allowed
 		// there; the source's own messages come last.
-		return selectNode.Targets.SelectMany((ISelectTargetNode c) => selectTargetValidator.Validate(c)).Concat(expressionValidator2.ValidateExpressionNoAggregates(selectNode.WhereExpression, ValidationCodeText.Sql_Error_AggregateInCondition.FormatWith(new object[1] { "WHERE" }))).Concat(expressionValidator3.ValidateExpressionNoAggregates(selectNode.GroupExpression, ValidationCodeText.Sql_Error_AggregateInGroup))
+		return selectNode.Targets.SelectMany((ISelectTargetNode c) => selectTargetValidator.Validate(c)).Concat(whereExpressionValidator.ValidateExpressionNoAggregates(selectNode.WhereExpression, ValidationCodeText.Sql_Error_AggregateInCondition.FormatWith(new object[1] { "WHERE" }))).Concat(groupByExpressionValidator.ValidateExpressionNoAggregates(selectNode.GroupExpression, ValidationCodeText.Sql_Error_AggregateInGroup))
 			.Concat(expressionValidator.ValidateExpression(selectNode.OrderExpression))
 			.Concat(ValidateSelectSource(selectNode.Source))
 			.ToList();

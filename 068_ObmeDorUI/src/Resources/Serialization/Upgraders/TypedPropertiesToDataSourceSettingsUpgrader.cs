@@ -1,101 +1,106 @@
+using System;
+using System.Linq;
+using JetBrains.Annotations;
+using GarmeFen.Core.Resources;
+using Pelvazo.Collections;
+using Pelvazo.Serialization;
+
 namespace ObmeDor.UI.Resources.Serialization.Upgraders
 {
-    using GarmeFen.Core.Resources;
-    using Pelvazo.Serialization;
-
     /// <summary>
-    /// One key and value pair for a data source setting. The value stays untyped.
+    /// Moves the settings from a legacy "TypeProperties.Properties" array into a fresh settings
+    /// object under the target, then drops the legacy array. Subclasses choose the serialized
+    /// collection type through SettingsTemplate.
     /// </summary>
-    public class DataSourceSetting
+    public abstract class TypedPropertiesToDataSourceSettingsUpgrader
     {
-        public DataSourceSetting(string key, object value)
+        private readonly ITypedPropertiesToDictionaryDataSourceSettingsProvider settingsProvider;
+
+        protected TypedPropertiesToDataSourceSettingsUpgrader(
+            ITypedPropertiesToDictionaryDataSourceSettingsProvider settingsProvider)
         {
-            this.Key = key;
-            this.Value = value;
+            this.settingsProvider = settingsProvider;
         }
 
-        public string Key { get; }
-
-        public object Value { get; }
-    }
-
-    /// <summary>
-    /// Runs the typed-properties reader only on SDataSource JSON whose TypeProperties names the
-    /// reader's data source type. Other data sources pass through unchanged.
-    /// </summary>
-    public class TypedPropertiesToDictionaryDataSourceSettingsUpgraderAdapter : IJObjectUpgrader, IJObjectUpgradeTransform
-    {
-        private readonly ITypedPropertiesDataSourceSettingsReader dataSourceSettingsUpgrader;
-
-        public TypedPropertiesToDictionaryDataSourceSettingsUpgraderAdapter(ITypedPropertiesDataSourceSettingsReader dataSourceSettingsUpgrader)
+        public void Upgrade(
+            JsonObject json,
+            JsonObject target,
+            string targetPropertyName,
+            IUpgradeMessageLogger logger)
         {
-            this.dataSourceSettingsUpgrader = dataSourceSettingsUpgrader;
+            // With a null json the chain yields null and an empty settings array is produced; with
+            // a non-null json each of the three lookups must exist.
+            JsonArray? typeProperties = json
+                ?.ValueAs<JsonObject>("TypeProperties")
+                .ValueAs<JsonObject>("Properties")
+                .ValueAs<JsonArray>("$values");
+
+            var settings = settingsProvider.GetSettings(typeProperties?.Values<JsonObject>().ToArray() ?? Array.Empty<JsonObject>(), logger);
+
+            // The target property is always replaced, so any settings already stored there are
+            // discarded rather than merged.
+            target[targetPropertyName] = SettingsTemplate.ParseJsonObject();
+
+            JsonArray settingsValues = target.ValueAs<JsonObject>(targetPropertyName)
+                .ValueAs<JsonArray>("$values");
+
+            settings
+                .ForEach(s => AddSetting(settingsValues, s));
+
+            // Runs after the settings are copied, so the provider has already read the properties
+            // before they are removed.
+            json?.ValueAs<JsonObject>("TypeProperties")
+                .Remove("Properties");
         }
 
-        /// <summary>
-        /// The version range comes from the reader, so one adapter class serves any data source
-        /// type.
-        /// </summary>
-        public global::System.Version FromVersion => this.dataSourceSettingsUpgrader.FromVersion;
-
-        public global::System.Version ToVersion => this.dataSourceSettingsUpgrader.ToVersion;
-
-        public void Upgrade(JsonObject json, IUpgradeMessageLogger logger)
+        private static void AddSetting(JsonArray settings, DataSourceSetting dataSourceSetting)
         {
-            // A missing TypeProperties object may fail at the second ValueAs call; this depends on
-            // how ValueAs treats absent keys.
-            if (json.ValueAs<JsonObject>("TypeProperties").ValueAs<string>("AssemblyQualifiedName") == this.dataSourceSettingsUpgrader.DataSourceTypeName)
+            // Settings with a null value are skipped, so the provider can report a key without
+            // forcing an entry into the output.
+            if (dataSourceSetting.Value != null)
             {
-                var upgrader = new TypedPropertiesToDictionaryDataSourceSettingsUpgrader(this.dataSourceSettingsUpgrader);
-
-                // The same object is both source and target, so the settings are written under
-                // "Settings" in the JSON being read.
-                upgrader.Upgrade(json, json, "Settings", logger);
+                settings.Add(new JsonObject
+                {
+                    ["Key"] = dataSourceSetting.Key,
+                    ["Value"] = dataSourceSetting.Value
+                });
             }
         }
 
-        public bool CanUpgrade(string qualifiedClassName) => qualifiedClassName == "ObmeDor.SerializationModel.SDataSource, ObmeDor.SerializationModel";
-
-        /// <summary>
-        /// Upgrades here go one way only; any attempt to downgrade throws.
-        /// </summary>
-        public void Downgrade(JsonObject json, IUpgradeMessageLogger logger)
-        {
-            throw new global::System.NotSupportedException();
-        }
+        protected abstract string SettingsTemplate { get; }
     }
 
-    /// <summary>
-    /// Same selection as the dictionary adapter, but it writes the settings as a list.
-    /// </summary>
-    public class TypedPropertiesToListDataSourceSettingsUpgraderAdapter : IJObjectUpgrader, IJObjectUpgradeTransform
+    public class TypedPropertiesToDictionaryDataSourceSettingsUpgrader :
+        TypedPropertiesToDataSourceSettingsUpgrader
     {
-        private readonly ITypedPropertiesDataSourceSettingsReader dataSourceSettingsUpgrader;
-
-        public TypedPropertiesToListDataSourceSettingsUpgraderAdapter(ITypedPropertiesDataSourceSettingsReader dataSourceSettingsUpgrader)
+        public TypedPropertiesToDictionaryDataSourceSettingsUpgrader(
+            ITypedPropertiesToDictionaryDataSourceSettingsProvider settingsProvider)
+            : base(settingsProvider)
         {
-            this.dataSourceSettingsUpgrader = dataSourceSettingsUpgrader;
         }
 
-        public global::System.Version FromVersion => this.dataSourceSettingsUpgrader.FromVersion;
+        /// <summary>
+        /// Dictionary form: each entry in "$values" is a Key/Value object read back as a
+        /// string-to-object dictionary.
+        /// </summary>
+        protected override string SettingsTemplate =>
+            "{\r\n    \"$type\": \"System.Collections.Generic.Dictionary`2[[System.String, mscorlib],[System.Object, mscorlib]], mscorlib\",\r\n    \"$values\": []\r\n  }";
+    }
 
-        public global::System.Version ToVersion => this.dataSourceSettingsUpgrader.ToVersion;
-
-        public void Upgrade(JsonObject json, IUpgradeMessageLogger logger)
+    public class TypedPropertiesToListDataSourceSettingsUpgrader :
+        TypedPropertiesToDataSourceSettingsUpgrader
+    {
+        public TypedPropertiesToListDataSourceSettingsUpgrader(
+            ITypedPropertiesToDictionaryDataSourceSettingsProvider settingsProvider)
+            : base(settingsProvider)
         {
-            if (json.ValueAs<JsonObject>("TypeProperties").ValueAs<string>("AssemblyQualifiedName") == this.dataSourceSettingsUpgrader.DataSourceTypeName)
-            {
-                var upgrader = new TypedPropertiesToListDataSourceSettingsUpgrader(this.dataSourceSettingsUpgrader);
-
-                upgrader.Upgrade(json, json, "Settings", logger);
-            }
         }
 
-        public bool CanUpgrade(string qualifiedClassName) => qualifiedClassName == "ObmeDor.SerializationModel.SDataSource, ObmeDor.SerializationModel";
-
-        public void Downgrade(JsonObject json, IUpgradeMessageLogger logger)
-        {
-            throw new global::System.NotSupportedException();
-        }
+        /// <summary>
+        /// List form: the same Key/Value objects, but typed as a list of key-value pairs, which
+        /// keeps order and allows repeated keys.
+        /// </summary>
+        protected override string SettingsTemplate =>
+            "{\r\n    \"$type\": \"System.Collections.Generic.List`1[[System.Collections.Generic.KeyValuePair`2[[System.String, mscorlib],[System.Object, mscorlib]], mscorlib]], mscorlib\",\r\n    \"$values\": []\r\n  }";
     }
 }

@@ -1,28 +1,28 @@
-using GarmeFen.Portal.Controls.UserControls.ModalPopups;
-using GarmeFen.Resources;
+using Pelvazo.Localization;
 
 namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.Imports
 {
     /// <summary>
-    /// The order matches the usual stage order, and each description is the progress message shown
-    /// for that stage.
+    /// Member names are localized through ImportText, so renaming a member needs a matching text
+    /// entry.
     /// </summary>
+    [LocalizableEnum(typeof(ImportText))]
     public enum ImportStage
     {
-        [EnumDescription(typeof(ImportText), "ProgressMessage_TryImport")]
+        PopulateImportSet,
+
+        EnsureNotEmptyAndValid,
+            
+        RemoveUnlicensed,
+
+        RemoveInvalidResourcesForDestination,
+
         TryImport,
 
-        [EnumDescription(typeof(ImportText), "ProgressMessage_SaveConnectionInformation")]
-        SaveConnectionInformationIfNecessary,
-
-        [EnumDescription(typeof(ImportText), "ProgressMessage_ResolveConflicts")]
         ResolveConflictsIfNecessary,
-        
-        [EnumDescription(typeof(ImportText), "ProgressMessage_BuildUpgradeReport")]
+
         BuildImportUpgradeReport,
 
-        [EnumDescription(typeof(ImportText), "ProgressMessage_Complete")]
-        CompleteImport,
-        
+        CompleteImport
     }
 }

@@ -1,15 +1,21 @@
 using System.Collections.Generic;
-using Pelvazo.Collections;
 
 namespace ObmeDor.UI.Resources.Serialization.Upgraders.V2016P0R55
 {
-    public interface IDictionaryDataSourceSettingsReader : IJsonObjectQualifiedClassNameUpgradeBase
+    /// <summary>
+    /// Names the dictionary settings to upgrade for one type and version step.
+    /// </summary>
+    public interface IDictionaryDataSourceSettingsReader
     {
-        /// <summary>
-        /// This is compared exactly with the saved TypeProperties.AssemblyQualifiedName.
-        /// </summary>
+        IEnumerable<string> SettingsToUpgrade { get; }
+
         string DataSourceTypeName { get; }
 
-        IEnumerable<string> SettingsToUpgrade { get; } 
+        /// <summary>
+        /// Global-qualified to reach System.Version past the nested System namespace.
+        /// </summary>
+        global::System.Version FromVersion { get; }
+
+        global::System.Version ToVersion { get; }
     }
 }
