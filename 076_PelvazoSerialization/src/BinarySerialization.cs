@@ -38,7 +38,7 @@ namespace Pelvazo.Serialization
 
 		public static T BinaryDeserialize<T>(this byte[] obj) where T : class
 		{
-		    var formatter = new BinaryFormatter();
+		    var formatter = new BinaryFormatter { Binder = new KnownTypeBinder() };
 		    using (var stream = new MemoryStream (obj))
 		    {
 		        return (T) formatter.Deserialize (stream);

@@ -13,6 +13,12 @@ namespace Pelvazo.Serialization.Tests
         public int Size { get; set; }
     }
 
+    [Serializable]
+    public class Parcel
+    {
+        public string Label { get; set; }
+    }
+
     public class Shipment
     {
         public string Id { get; set; }
@@ -88,6 +94,15 @@ namespace Pelvazo.Serialization.Tests
             Assert.Equal("2.3.4", xml.Value);
             var read = (StringSerializable<Version>)new XmlSerializer(typeof(StringSerializable<Version>), new XmlRootAttribute("Version")).Deserialize(xml.CreateReader());
             Assert.Equal(new Version(2, 3, 4), read.Value);
+        }
+
+        [Fact]
+        public void Binary_data_reads_back_the_suites_own_types_and_refuses_other_named_types()
+        {
+            Assert.Equal("p1", new Parcel { Label = "p1" }.BinarySerialize().BinaryDeserialize<Parcel>().Label);
+
+            var foreign = new System.Collections.ArrayList { "p1" }.BinarySerialize();
+            Assert.Throws<System.Runtime.Serialization.SerializationException>(() => foreign.BinaryDeserialize<System.Collections.ArrayList>());
         }
     }
 }
