@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using NodaTime.Serialization.JsonNet;
+using Pelvazo.Serialization;
 
 namespace Pelvazo.JsonSerialization
 {
@@ -11,6 +12,8 @@ namespace Pelvazo.JsonSerialization
 
         private static readonly PrivateFieldsContractResolver PrivateFieldsContractResolver =
             new PrivateFieldsContractResolver();
+
+        private static readonly KnownTypeBinder KnownTypeBinder = new KnownTypeBinder();
 
         public static JsonSerializerSettings MicrosoftAjax => new JsonSerializerSettings
         {
@@ -85,6 +88,7 @@ namespace Pelvazo.JsonSerialization
         private static JsonSerializerSettings ClientBase => new JsonSerializerSettings
         {
             TypeNameHandling = TypeNameHandling.Objects,
+            SerializationBinder = KnownTypeBinder,
             ConstructorHandling = ConstructorHandling.AllowNonPublicDefaultConstructor,
             TypeNameAssemblyFormatHandling = TypeNameAssemblyFormatHandling.Simple,
             NullValueHandling = NullValueHandling.Include,

@@ -51,5 +51,13 @@ namespace Pelvazo.JsonSerialization.Tests
             Assert.Equal(new LocalDate(2026, 1, 3), "{\"Start\":\"2026-01-03\"}".PelvazoFromClientJson<ClientModel>().Start);
             Assert.Null("{\"Start\":null}".PelvazoFromClientJson<ClientModel>().Start);
         }
+
+        [Fact]
+        public void Client_JSON_reads_the_suites_own_types_by_name_and_refuses_other_named_types()
+        {
+            Assert.IsType<ClientModel>("{\"$type\":\"Pelvazo.JsonSerialization.Tests.ClientModel, 014_PelvazoJsonSerialization.Tests\",\"Html\":\"x\"}".PelvazoFromClientJson<object>());
+
+            Assert.Throws<JsonSerializationException>(() => "{\"$type\":\"System.Version, mscorlib\"}".PelvazoFromClientJson<object>());
+        }
     }
 }
