@@ -3,6 +3,7 @@ using System.Reactive.Concurrency;
 using Newtonsoft.Json;
 using Serilog;
 using Serilog.Core;
+using Pelvazo.Serialization;
 using Pelvazo.ServiceBus.Api;
 using Pelvazo.ServiceBus.Reactive;
 using Pelvazo.Utilities;
@@ -77,7 +78,7 @@ namespace Pelvazo.ServiceBus.Wamp
         {
             var restartStr = _channelRestartStrategy ?? new ChannelRestartStrategy();
             var realmMgmt = _realmSessionManagementService ?? new RealmSessionManagementService();
-            var settings = new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto };
+            var settings = new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto, SerializationBinder = new KnownTypeBinder() };
             var channel = new ReconnectingChannel(
                 _channelFactory.CreateJsonChannel(new Uri(_routerAddress!), _realm!, _authenticationToken, JsonSerializer.Create(settings)),
                 _log, _retry, restartStr, realmMgmt, new Delayer());

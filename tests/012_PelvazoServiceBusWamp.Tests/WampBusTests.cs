@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Reactive.Concurrency;
 using System.Threading.Tasks;
@@ -19,6 +21,11 @@ public class WampBusTests
         public string Cube { get; set; }
     }
 
+    public class Annotate : IBusCommand
+    {
+        public object Note { get; set; }
+    }
+
     public class CubeState
     {
         public string Cube { get; set; }
@@ -37,6 +44,17 @@ public class WampBusTests
         {
             yield return new CubeState { Cube = request.Cube, Processed = true };
         }
+    }
+
+    private sealed class NoteHandler : IBusCommandHandler<Annotate>
+    {
+        public readonly BlockingCollection<object> Notes = new BlockingCollection<object>();
+
+        public bool CanHandle(Annotate command) => true;
+
+        public void Handle(Annotate command) => Notes.Add(command.Note);
+
+        public object Next() => Notes.TryTake(out var note, TimeSpan.FromSeconds(20)) ? note : null;
     }
 
     private static WampBus CreateBus(RouterFixture router, Handlers handlers) =>
@@ -71,5 +89,25 @@ public class WampBusTests
 
         Assert.Equal("Sales", state.Cube);
         Assert.True(state.Processed);
+    }
+
+    [Fact]
+    public async Task A_message_holding_a_type_outside_the_suite_is_not_delivered_and_later_messages_still_are()
+    {
+        using var router = new RouterFixture(new RouterFixture.TokenProvider(realm => realm == "servicebus"));
+        var notes = new NoteHandler();
+        using var bus = new WampBusBuilder().BufferUpTo(1000)
+            .RouteThrough(router.RouterUri.ToString(), "servicebus", RouterFixture.ConsumerToken)
+            .HandleOn(TaskPoolScheduler.Default)
+            .SendOn(TaskPoolScheduler.Default)
+            .Subscribe<Annotate>(notes)
+            .CreateBus();
+
+        bus.SendCommand(new Annotate { Note = "first" });
+        Assert.Equal("first", await Task.Run(notes.Next));
+
+        bus.SendCommand(new Annotate { Note = new System.Collections.ArrayList { "middle" } });
+        bus.SendCommand(new Annotate { Note = "last" });
+        Assert.Equal("last", await Task.Run(notes.Next));
     }
 }
