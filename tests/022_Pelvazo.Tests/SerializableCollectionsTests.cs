@@ -31,6 +31,18 @@ namespace Pelvazo.Collections.Tests
         }
 
         [Fact]
+        public void A_serializable_dictionary_passes_over_values_whose_type_name_is_outside_the_suite()
+        {
+            var serializer = new GenericXmlSerializer<SerializableDictionary<string, object>>();
+            var xml = serializer.Serialize(new SerializableDictionary<string, object> { ["name"] = "north", ["version"] = new Version(1, 2) });
+
+            var read = serializer.Deserialize(xml);
+
+            Assert.Equal("north", read["name"]);
+            Assert.False(read.ContainsKey("version"));
+        }
+
+        [Fact]
         public void Default_values_are_not_stored_and_missing_keys_read_as_default()
         {
             var dictionary = new SerializableDictionary<string, string> { ["kept"] = "x" };

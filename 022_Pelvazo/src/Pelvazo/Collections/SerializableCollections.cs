@@ -108,8 +108,9 @@ namespace Pelvazo.Collections {
 				if (!string.IsNullOrEmpty(typeName))
 					runtimeValueType = TypeNameCompatibility.GetType(typeName) ?? runtimeValueType;
 
-				// A value whose declared type cannot be assigned to TValue is never kept, so its element is passed over unread.
-				if (!defaultValueType.IsAssignableFrom(runtimeValueType)) {
+				// A value whose declared type cannot be assigned to TValue, or is neither TValue nor a type the suite's
+				// files hold, is never kept, so its element is passed over unread.
+				if (!defaultValueType.IsAssignableFrom(runtimeValueType) || (runtimeValueType != defaultValueType && !KnownTypeBinder.IsKnown(runtimeValueType))) {
 					// Skip consumes the whole Value element, so the Item end tag below still lines
 					// up.
 					reader.Skip();                         // Value
