@@ -39,7 +39,7 @@ namespace Pelvazo.Serialization
                 return;
             }
             var type = TypeNameCompatibility.GetType(typeName);
-            if (type == null)
+            if (type == null || (type != typeof(T) && !KnownTypeBinder.IsKnown(type)))
             {
                 throw new UnknownTypeDoesNotExistException(typeName);
             }

@@ -91,7 +91,9 @@ namespace Pelvazo.Serialization
 			while (reader.MoveToContent() == XmlNodeType.Element)
 			{
 				var typeName = reader.GetAttribute(TypeNameAttributeName);
-				var type = TypeNameCompatibility.GetType(typeName) ?? throw new UnknownTypeDoesNotExistException(typeName);
+				var type = TypeNameCompatibility.GetType(typeName) is { } named && (named == typeof(T) || KnownTypeBinder.IsKnown(named))
+					? named
+					: throw new UnknownTypeDoesNotExistException(typeName);
 				reader.ReadStartElement();
 				values.Add((T)new XmlSerializer(type).Deserialize(reader));
 				reader.ReadEndElement();

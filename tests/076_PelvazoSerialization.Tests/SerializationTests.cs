@@ -97,6 +97,18 @@ namespace Pelvazo.Serialization.Tests
         }
 
         [Fact]
+        public void Xml_values_of_unknown_type_refuse_type_names_outside_the_suite()
+        {
+            var single = new SerializableUnknownType<object>(new Version(1, 2)).Serialize(new XmlSerializerNamespaces());
+            var error = Assert.Throws<InvalidOperationException>(() => single.Deserialize<SerializableUnknownType<object>>());
+            Assert.IsType<UnknownTypeDoesNotExistException>(error.InnerException);
+
+            var list = new SerializableUnknownTypeList<object> { new Widget { Size = 4 }, new Version(1, 2) }.Serialize(new XmlSerializerNamespaces());
+            error = Assert.Throws<InvalidOperationException>(() => list.Deserialize<SerializableUnknownTypeList<object>>());
+            Assert.IsType<UnknownTypeDoesNotExistException>(error.InnerException);
+        }
+
+        [Fact]
         public void Binary_data_reads_back_the_suites_own_types_and_refuses_other_named_types()
         {
             Assert.Equal("p1", new Parcel { Label = "p1" }.BinarySerialize().BinaryDeserialize<Parcel>().Label);
