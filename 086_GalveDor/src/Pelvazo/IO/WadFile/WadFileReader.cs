@@ -8,6 +8,7 @@ using System.Runtime.InteropServices;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text.RegularExpressions;
 using Pelvazo.IO.Processors;
+using Pelvazo.Serialization;
 
 #endregion
 
@@ -93,7 +94,8 @@ namespace Pelvazo.IO.WadFile
 
       var binFormatter = new BinaryFormatter
       {
-        AssemblyFormat = System.Runtime.Serialization.Formatters.FormatterAssemblyStyle.Simple
+        AssemblyFormat = System.Runtime.Serialization.Formatters.FormatterAssemblyStyle.Simple,
+        Binder = new KnownTypeBinder()
       };
       using (var memStream = new MemoryStream(LoadResource(name)))
         return binFormatter.Deserialize(memStream);
