@@ -79,6 +79,23 @@ namespace ObmeDor.Tableau.Tests
         }
 
         [Fact]
+        public void A_tdsx_package_shows_the_warehouse_once_it_is_updated()
+        {
+            byte[] package;
+            using (var stream = new MemoryStream())
+            {
+                using (var zip = new ZipArchive(stream, ZipArchiveMode.Create, true))
+                    using (var writer = new StreamWriter(zip.CreateEntry("Sales.tds").Open())) writer.Write(Tds);
+                package = stream.ToArray();
+            }
+            var datasource = TableauDatasource.FromBytes(package, "Sales.tdsx").OrThrow(new Exception("not parsed"));
+
+            datasource.Update(Warehouse);
+
+            Assert.Equal(("Warehouse", "Dw", "wh.example"), (datasource.Caption, datasource.DatabaseName, datasource.Server));
+        }
+
+        [Fact]
         public void Files_that_are_not_data_sources_give_nothing()
         {
             Assert.True(TableauDatasource.FromBytes(Encoding.UTF8.GetBytes(Tds), "Sales.twb").None());

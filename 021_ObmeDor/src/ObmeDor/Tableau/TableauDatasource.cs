@@ -180,7 +180,7 @@ namespace ObmeDor.Tableau
 
         /// <summary>
         /// The summary is always built from the stored XML text, never from the archive bytes. For
-        /// an Extract this is the _xml captured when it was loaded or built.
+        /// an Extract this is the _xml captured when it was loaded or last updated.
         /// </summary>
         internal static TableauDatasourceSummary createDatasourceSummary(TableauDatasource.TableauDatasourceType ds)
         {
@@ -477,9 +477,9 @@ namespace ObmeDor.Tableau
             void ITableauDatasource.Update(DatasourceWarehouseInformation warehouseInfo)
             {
                 // Live round-trips through bytes so it can share UpdateTdsDatasource with the
-                // byte-based path. Extract passes its filename, entryName and xml through
-                // unchanged and rewrites only the archive.
-                this._dsType = this._dsType is TableauDatasource.TableauDatasourceType.Live ? TableauDatasource.TableauDatasourceType.NewLive(Encoding.UTF8.GetString(TableauDatasource.UpdateTdsDatasource(Encoding.UTF8.GetBytes(((TableauDatasource.TableauDatasourceType.Live)this._dsType)._xml), warehouseInfo)), ((TableauDatasource.TableauDatasourceType.Live)this._dsType)._filename) : TableauDatasource.TableauDatasourceType.NewExtract(((TableauDatasource.TableauDatasourceType.Extract)this._dsType)._xml, ((TableauDatasource.TableauDatasourceType.Extract)this._dsType)._filename, ((TableauDatasource.TableauDatasourceType.Extract)this._dsType)._entryName, TableauDatasource.UpdateTdsxDatasource(((TableauDatasource.TableauDatasourceType.Extract)this._dsType)._data, ((TableauDatasource.TableauDatasourceType.Extract)this._dsType)._entryName, warehouseInfo));
+                // byte-based path. Extract passes its filename and entryName through unchanged
+                // and rewrites its xml and the archive's entry alike.
+                this._dsType = this._dsType is TableauDatasource.TableauDatasourceType.Live ? TableauDatasource.TableauDatasourceType.NewLive(Encoding.UTF8.GetString(TableauDatasource.UpdateTdsDatasource(Encoding.UTF8.GetBytes(((TableauDatasource.TableauDatasourceType.Live)this._dsType)._xml), warehouseInfo)), ((TableauDatasource.TableauDatasourceType.Live)this._dsType)._filename) : TableauDatasource.TableauDatasourceType.NewExtract(new TableauDatasource.UpdateDatasourceXmlFunc(warehouseInfo).Invoke(((TableauDatasource.TableauDatasourceType.Extract)this._dsType)._xml), ((TableauDatasource.TableauDatasourceType.Extract)this._dsType)._filename, ((TableauDatasource.TableauDatasourceType.Extract)this._dsType)._entryName, TableauDatasource.UpdateTdsxDatasource(((TableauDatasource.TableauDatasourceType.Extract)this._dsType)._data, ((TableauDatasource.TableauDatasourceType.Extract)this._dsType)._entryName, warehouseInfo));
                  // This must run after _dsType is replaced, so the summary is taken from the
                  // updated value.
                  this._summary = TableauDatasource.createDatasourceSummary(this._dsType);
