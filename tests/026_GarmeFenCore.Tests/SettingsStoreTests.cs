@@ -49,6 +49,19 @@ namespace GarmeFen.Core.Tests
         }
 
         [Fact]
+        public void StringListSettingIsCollectedAsVisitableAndVisited()
+        {
+            var store = SystemStore(new NullCacheProvider(), new RecordingBus(), new MemoryStore());
+            var servers = new BackgroundTaskServers(store);
+            store.ChangeSettings(writer => writer.SetList(servers, new[] { "web1", "web2" }));
+            ISetting[] settings = { new DataSourceConnectionTimeoutSetting(store), servers };
+
+            var visitable = settings.OfType<IVisitableSetting<ISystemSettingsStore>>().Single(s => s.Key == "BackgroundTaskServers");
+
+            Assert.Equal("StringList:web1,web2", visitable.Accept(new KindVisitor<ISystemSettingsStore>()));
+        }
+
+        [Fact]
         public void OutOfRangeValueIsRefusedAndNothingIsWritten()
         {
             var database = new MemoryStore();

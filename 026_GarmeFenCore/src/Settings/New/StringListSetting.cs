@@ -5,7 +5,7 @@ using Pelvazo.Text;
 namespace GarmeFen.Core.Settings.New
 {
     public abstract class StringListSetting<TStore> :
-        SettingBase<TStore, IReadOnlyCollection<string>>
+        SettingBase<TStore, IReadOnlyCollection<string>>, IVisitableSetting<TStore>
         where TStore : ISettingsStore
     {
         protected StringListSetting(TStore store) : base(store) {}
