@@ -53,11 +53,7 @@ namespace Setup.WindowsFeatures.Dism
             }
             catch (OperationCanceledException)
             {
-                // Cancellation and DISM API errors are rethrown without trying the command line.
-                throw;
-            }
-            catch (DismException)
-            {
+                // Cancellation is rethrown without trying the command line.
                 throw;
             }
             catch (Exception)
