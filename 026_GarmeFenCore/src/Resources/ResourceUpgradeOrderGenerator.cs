@@ -122,7 +122,7 @@ namespace GarmeFen.Core.Resources
             foreach (VersionSpecificResource p in segment.Prerequisites)
             {
                 // When reaching the prerequisite version passes through a dependent upgrade, that
-                // upgrade's dependencies are inherited instead of adding a direct line.
+                // upgrade's lines are added too, and this upgrade still waits for the prerequisite.
                 ResourceUpgradeSegment? containingSegment = FindSegment(segments, p);
                 if (containingSegment != null)
                 {
@@ -131,10 +131,8 @@ namespace GarmeFen.Core.Resources
                         yield return line;
                     }
                 }
-                else
-                {
-                    yield return new ResourceUpgradeActionDependencyLine(new ResourceVersionAction(segment.Type, segment.To), new ResourceVersionAction(p.Type, p.Version));
-                }
+
+                yield return new ResourceUpgradeActionDependencyLine(new ResourceVersionAction(segment.Type, segment.To), new ResourceVersionAction(p.Type, p.Version));
             }
 
             // The created resource's type must already be at that version before this upgrade
