@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Xml.Linq;
+using GarmeFen.Core.Persistence;
 using GarmeFen.Core.Resources;
 using Moq;
 using Xunit;
@@ -9,6 +11,8 @@ namespace GarmeFen.Core.Tests
 {
     public class ResourceUpgradeTests
     {
+        private static readonly XNamespace Ns = ResourceXml.ResourceNamespace;
+
         /// <summary>
         /// Alpha's 1 to 2 upgrade needs Beta at 3, and Beta reaches 3 through its own upgrade that needs Gamma at 5:
         /// Alpha goes to 2 after Beta reaches 3 and before Beta moves on to its current version 4.
@@ -31,6 +35,30 @@ namespace GarmeFen.Core.Tests
             int IndexOf(string type, string to) => actions.IndexOf(new ResourceVersionAction(type, new Version(to)));
             Assert.True(IndexOf(nameof(Beta), "3.0") < IndexOf(nameof(Alpha), "2.0"));
             Assert.True(IndexOf(nameof(Alpha), "2.0") < IndexOf(nameof(Beta), "4.0"));
+        }
+
+        /// <summary>
+        /// An Outer resource at 1.0, below its type's minimum of 2.0, holding an Inner resource at 1.0: the upgrade
+        /// refuses it and leaves the given XML as it was, nested resource included.
+        /// </summary>
+        [Fact]
+        public void AResourceBelowItsMinimumVersionIsRefusedWithItsNestedResourcesUntouched()
+        {
+            var outerInfo = TypeInfo("3.0", minimum: "2.0");
+            var innerInfo = TypeInfo("2.0");
+            var manager = new Mock<IResourceTypeInfoManager>();
+            manager.Setup(m => m.GetTypeInfo("Outer")).Returns(outerInfo);
+            manager.Setup(m => m.GetTypeInfo("Inner")).Returns(innerInfo);
+            var xml = new XElement("Resource",
+                new XElement(Ns + "Properties", new XAttribute("Id", Guid.NewGuid()), new XAttribute("ResourceType", "Outer"), new XAttribute("SchemaVersion", "1.0")),
+                new XElement("Child",
+                    new XElement(Ns + "Properties", new XAttribute("Id", Guid.NewGuid()), new XAttribute("ResourceType", "Inner"), new XAttribute("SchemaVersion", "1.0"))));
+            var before = xml.ToString();
+
+            Assert.Throws<ResourceVersionMismatchException>(() =>
+                new ResourceUpgrader(manager.Object).UpgradeResource(xml, new Version("3.0"), Mock.Of<IResourceXmlProvider>(), new ResourceUpgradeStrategy()));
+
+            Assert.Equal(before, xml.ToString());
         }
 
         private static ResourceTypeInfo TypeInfo(string current, params IResourceUpgrade[] upgrades) => TypeInfo(current, "1.0", upgrades);

@@ -54,14 +54,12 @@ namespace GarmeFen.Core.Resources
             // Runs before any child is touched, so a refused upgrade throws before the XML is
             // altered.
             resourceVersionConverterStrategy.EnsureEmbeddedResourcesCanConvert(resourceXml, toVersion, isEmbedded, resourceTypeInfo, topLevelEmbeddedResources);
+            // The version range check also runs before the children are replaced, so an
+            // out-of-range resource throws with its nested resources left as they were.
+            resourceVersionConverterStrategy.EnsureResourceCanConvert(resourceXml, toVersion, resourceTypeInfo);
 
             //Conversion of embedded resources must be done in one step with no external dependencies
             topLevelEmbeddedResources.ReplaceWith(r => UpgradeResourceAndEmbeddedResources(r, _resourceTypeInfoManager.GetTypeInfo(ResourceXml.ResourceTypeName(r)).CurrentSchemaVersion, true, resourceXmlProvider, resourceVersionConverterStrategy).UpgradedXml);
-
-            // The version range check runs only after the children have been replaced, so an
-            // out-of-range outer resource throws with its nested resources already upgraded in
-            // place.
-            resourceVersionConverterStrategy.EnsureResourceCanConvert(resourceXml, toVersion, resourceTypeInfo);
 
             return resourceVersionConverterStrategy.ConvertResource(resourceXml, toVersion, resourceXmlProvider, resourceTypeInfo);
         }
