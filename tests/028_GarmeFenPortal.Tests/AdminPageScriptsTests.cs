@@ -124,6 +124,26 @@ namespace GarmeFen.Portal.Tests
         }
 
         [Fact]
+        public void AnUnauthorizedAdminPageGoesToTheTokenPageWithTheReturnUrlItReads()
+        {
+            var authorization = new Mock<GarmeFen.Portal.Helpers.Admin.ISystemAdministrationAuthorization>();
+            authorization.SetupGet(a => a.IsAuthorized).Returns(false);
+            var request = new Mock<HttpRequestBase>();
+            request.SetupGet(r => r.Url).Returns(new Uri("http://localhost/Admin/settings?tab=2"));
+            request.SetupGet(r => r.RawUrl).Returns("/Admin/settings?tab=2");
+            var httpContext = new Mock<HttpContextBase>();
+            httpContext.SetupGet(c => c.Request).Returns(request.Object);
+            var controller = new AdminController(authorization.Object, null, null, null);
+            controller.ControllerContext = new ControllerContext(httpContext.Object, new RouteData(), controller);
+
+            var redirect = Assert.IsType<RedirectToRouteResult>(controller.Index());
+
+            // The token page's Index(returnUrl) and Validate(returnUrl, token) follow only a local URL.
+            Assert.Equal("AdministrationToken", redirect.RouteValues["controller"]);
+            Assert.Equal("/Admin/settings?tab=2", redirect.RouteValues["returnUrl"]);
+        }
+
+        [Fact]
         public void TheTroubleshootPagesImagesAreEmbeddedUnderTheNamesItAsks()
         {
             foreach (var name in new[] { "TroubleshootError.svg", "TroubleshootStepsToResolve.svg" })

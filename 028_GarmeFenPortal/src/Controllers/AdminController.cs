@@ -51,7 +51,7 @@ namespace GarmeFen.Portal.Controllers
             // after entering a token.
             if (!administrationAuthorization.IsAuthorized)
             {
-                return RedirectToAction("Index", "AdministrationToken", new {fromUrl = Request.Url});
+                return RedirectToAction("Index", "AdministrationToken", new {returnUrl = Request.RawUrl});
             }
 
             AdminViewModel viewModel = viewModelBuilder.Build();
