@@ -9,7 +9,7 @@ namespace GarmeFen.Portal.Controllers
     public class QueryTrackingController : Controller
     {
         /// <summary>
-        /// Cancels the tracker's queries only when a batch id is given; a null id makes the call a
+        /// Cancels the queries of the batches before the given batch id; a null id makes the call a
         /// no-op.
         /// </summary>
         public void QueryCancel(int? batchId = null)
@@ -26,7 +26,7 @@ namespace GarmeFen.Portal.Controllers
             // request's session.
             WebServiceHelper.AcquireSession();
 
-            QueryTrackerProvider.GetQueryTracker().CancelQueries();
+            QueryTrackerProvider.GetQueryTracker().CancelPreviousBatches(batchId.Value);
         }
     }
 }
