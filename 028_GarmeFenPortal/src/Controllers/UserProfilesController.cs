@@ -78,11 +78,10 @@ namespace GarmeFen.Portal.Controllers
 
         private List<ProfileViewModel> ProfileViewModels()
         {
-            // The visibility filter runs before NotNull, so a null profile in the list would throw
-            // before it is removed.
+            // Null profiles are removed before the visibility filter reads them.
             var model = profiles.AllUserProfiles()
-                .Where(p => p.IsVisible)
                 .NotNull()
+                .Where(p => p.IsVisible)
                 .Select(profile => (profile, profile.GetBestOrganization()))
                 .ToList();
 
