@@ -73,6 +73,7 @@ public class WebFarmController : Controller
         // alters neither the configuration nor the server list.
         _securityService.EnsureCanPerform(GlobalPermissionAction.ConfigureSiteSettings, _currentUser.User);
 
+        var wasEnabled = _webFarmConfiguration.IsWebFarmEnabled;
         if (state.Enabled)
         {
             // A null background-task list is passed as empty, so enabling with no background
@@ -84,9 +85,8 @@ public class WebFarmController : Controller
             _webFarmConfiguration.DisableWebFarm();
         }
 
-        // Active nodes are cleared only when the configuration did not end up in the requested
-        // state.
-        if (_webFarmConfiguration.IsWebFarmEnabled != state.Enabled)
+        // Active nodes are cleared only when the request turns the web farm on or off.
+        if (wasEnabled != state.Enabled)
         {
             _healthCheckService.ClearActiveNodes();
         }
