@@ -495,7 +495,7 @@ namespace GarmeFen.Portal.Controls
       {
         if (this.descriptor.IsReadOnly || this.ParentGrid.ReadOnly)
         {
-          writer.Write("<span title=\"{1}\"><span id=\"{0}\" style=\"color:gray\">{1}</span></span>", (object) this.controlid, (object) this.PropertyValue);
+          writer.Write("<span title=\"{1}\"><span id=\"{0}\" style=\"color:gray\">{1}</span></span>", (object) this.controlid, this.descriptor.Attributes.OfType<PasswordPropertyTextAttribute>().Any<PasswordPropertyTextAttribute>() ? (object) this.PasswordMask : (object) this.PropertyValue);
         }
         else
         {
@@ -519,7 +519,7 @@ namespace GarmeFen.Portal.Controls
           {
             if (this.descriptor.Attributes.OfType<PasswordPropertyTextAttribute>().Any<PasswordPropertyTextAttribute>())
             {
-              writer.Write("<a href=\"#\" title=\"{2}\"><input id=\"{0}\" value=\"{1}\" class=\"view\" type=\"password\" /></a>", (object) this.controlid, (object) this.PropertyValue, (object) PropertyGridText.Title_ClickToEdit);
+              writer.Write("<a href=\"#\" title=\"{2}\"><input id=\"{0}\" value=\"{1}\" class=\"view\" type=\"password\" /></a>", (object) this.controlid, (object) this.PasswordMask, (object) PropertyGridText.Title_ClickToEdit);
               writer.Write("<input style=\"display:none\" type=\"password\" />", (object) this.ParentGrid.ClientID);
             }
             else
@@ -548,6 +548,9 @@ namespace GarmeFen.Portal.Controls
       public string DisplayName => this.ownerobject.LocalPropertyText(this.Name);
 
       public PropertyDescriptor Descriptor => this.descriptor;
+
+      // A password property is shown as a fixed mask when it is set, so its value never reaches the page.
+      private string PasswordMask => StringExtensions.IsNullOrEmpty(this.PropertyValue) ? string.Empty : "********";
 
       public string PropertyValue
       {
