@@ -239,7 +239,7 @@ namespace GarmeFen.Portal
 
 		public void Ribbon_ResetDefaultRoles(object sender, OptionItemEventArgs args)
 		{
-			if (SecurityService.CanPerform(GlobalPermissionAction.ReadAllGroups, GarmeFen.Core.Security.User.CurrentUser))
+			if (SecurityService.CanPerform(GlobalPermissionAction.ManageSecurity, GarmeFen.Core.Security.User.CurrentUser))
 			{
 				ILicenseWrapper license = _licenseStore.GetLicense();
 				// Every organization is reset with the same license, fetched once beforehand.

@@ -14,7 +14,7 @@ public enum GlobalPermissionAction
 	ConfigureSiteSettings,
 	ManageOrganizations,
 	ManageSecurity,
-	// Named by 028's Main.aspx debug items (purge deleted resources, reset default roles).
+	// Named by 028's Main.aspx purge-deleted debug item; ReadAllGroups reads the groups and roles of every organization.
 	EditAllFoldersDeletedResources,
 	ReadAllGroups,
 	// Branding and theming of the site (SecurityText carries its name and description).
