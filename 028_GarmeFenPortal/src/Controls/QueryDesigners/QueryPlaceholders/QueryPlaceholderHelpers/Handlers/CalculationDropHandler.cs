@@ -90,14 +90,13 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 
 		protected override QueryModificationResult HandleSingleTabDrop(IQueryPart sourceQueryPart)
 		{
-			// The move runs before the right-click check, so a right-click drag has already
-			// reordered the calculation when the exception is thrown.
-			var moveResult = CalculationQueryPlaceholderMoveMember(sourceQueryPart);
-
+			// A right-click drag is refused before the move, so the query is left as it was.
 			if (Context.IsRightClick)
 			{
 				throw new LocalizedException("Right click dragged onto calculation placeholder", TemplateInstanceEditorText.ErrorMessage_CalculationPlaceholderCannotRightClickDrag, Pelvazo.Query.QueryText.Error_Query);
 			}
+
+			var moveResult = CalculationQueryPlaceholderMoveMember(sourceQueryPart);
 
 			return new QueryModificationResult(moveResult, false);
 		}
