@@ -122,6 +122,46 @@ namespace GarmeFen.Portal.Tests
         }
 
         [Fact]
+        public async Task NextTimeAlertNotifiesWhenTheConditionTurnsTrueAfterAFalseEvaluation()
+        {
+            var owner = new User("Ann", "Ann", "ann", "ann");
+            var analysis = new Mock<ISecureResourceService>();
+            var config = new AINotificationConfig
+            {
+                UserId = "ann", TeamsConversationId = "conversation-1", ConditionPrompt = "Tell me the next time sales fall below target",
+                ConditionType = AINotificationConditionType.Transition, Created = new DateTimeOffset(2026, 3, 1, 9, 0, 0, TimeSpan.Zero)
+            };
+            // The repository keeps the evaluations as the database does; the last one said the condition was not met.
+            var evaluations = new List<AINotificationEvaluation> { new() { ConfigId = config.Id, RunAt = config.Created.AddHours(1), ConditionMet = false } };
+            var repository = new Mock<IAINotificationRepository>();
+            repository.Setup(r => r.AddEvaluation(It.IsAny<AINotificationEvaluation>())).Callback<AINotificationEvaluation>(evaluations.Add);
+            repository.Setup(r => r.GetLatestSuccessfulEvaluation(config.Id)).Returns(() =>
+                evaluations.Where(e => e.Error == string.Empty && e.ConditionMet != null).OrderByDescending(e => e.RunAt).FirstOrDefault()!);
+            var teams = new Mock<ITeamsAiNotificationSender>();
+
+            var builder = PortalContainer();
+            builder.RegisterInstance(Mock.Of<IUserDirectory>(d => d.GetUser("ann") == owner)).As<IUserDirectory>();
+            builder.RegisterInstance(analysis.Object).As<ISecureResourceService>();
+            builder.RegisterInstance(repository.Object).As<IAINotificationRepository>();
+            builder.RegisterInstance(teams.Object).As<ITeamsAiNotificationSender>();
+            builder.RegisterInstance(Mock.Of<ICanQueryService>()).As<ICanQueryService>();
+            builder.RegisterInstance(Mock.Of<ICopilotAccessLevels>(a => a.HasFullAccess && a.CanAccessData)).As<ICopilotAccessLevels>();
+            builder.RegisterInstance(Mock.Of<ICopilotClientProvider>(p => p.ForNotificationEvaluation() == new VerdictModel())).As<ICopilotClientProvider>();
+            var container = builder.Build();   // not disposed: the repeated tasks made beside the evaluator were never started
+            ResourceTypeInfoManager.Instance = container.Resolve<IResourceTypeInfoManager>();   // as the portal's start does
+            var report = new EmptyCubeAnalysis();
+            report.Properties.CopilotEnabled = true;
+            report.Properties.Modified = DateTime.UtcNow;   // edited since the alert was made, so its answer may have changed
+            analysis.Setup(s => s.GetResourceForRead(config.ResourceId, owner)).Returns(report);
+
+            await container.Resolve<IAINotificationEvaluator>().Evaluate(config, CancellationToken.None);
+
+            Assert.Equal(true, evaluations.Last().ConditionMet);
+            teams.Verify(t => t.SendNotification(config.Environment, "conversation-1", "ann",
+                It.Is<IReadOnlyList<string>>(m => m.Single() == "Condition met. Sales fell below target."), It.IsAny<IReadOnlyList<CopilotImageAttachment>>(), It.IsAny<CancellationToken>()), Times.Once);
+        }
+
+        [Fact]
         public async Task NamedSetDesignToolResolvesTheIdentifierTheModelSendsToTheStoredNamedSet()
         {
             var resources = new Mock<ISecureResourceService>();

@@ -81,12 +81,16 @@ namespace GarmeFen.Portal.Copilot.Notifications
          var activity = logger.ForContext("Notification", config, destructureObjects: true)
             .StartActivity(LogEventLevel.Debug, "Evaluating AI notification");
 
+         // A transition compares with the last successful verdict, read before this evaluation
+         // saves its own.
+         var previous = config.ConditionType == AINotificationConditionType.Transition ? notificationRepository.GetLatestSuccessfulEvaluation(config.Id) : null;
+
          // A null result means nothing was evaluated (skipped, not due, or failed), so no
          // notification follows.
          var result = await GetEvaluationResult(config, cancellationToken, activity)
             .ConfigureAwait(false);
 
-         if (ShouldNotify(config, result))
+         if (ShouldNotify(config, result, previous))
          {
             await NotifyInTeams(config, result, cancellationToken)
                .ConfigureAwait(false);
@@ -390,7 +394,7 @@ namespace GarmeFen.Portal.Copilot.Notifications
       }
 
       // Unknown condition types never notify here.
-      bool ShouldNotify(AINotificationConfig config, [NotNullWhen(true)] EvaluationResult? result)
+      bool ShouldNotify(AINotificationConfig config, [NotNullWhen(true)] EvaluationResult? result, AINotificationEvaluation? previous)
       {
          return result?.ConditionMet == true &&
             config.ConditionType switch
@@ -399,7 +403,7 @@ namespace GarmeFen.Portal.Copilot.Notifications
                AINotificationConditionType.State => true,
 
                // If the condition is "the next time..." we only want to notify if it was false in the previous evaluation
-               AINotificationConditionType.Transition => notificationRepository.GetLatestSuccessfulEvaluation(config.Id) is { ConditionMet: false },
+               AINotificationConditionType.Transition => previous is { ConditionMet: false },
                _ => false
             };
       }
