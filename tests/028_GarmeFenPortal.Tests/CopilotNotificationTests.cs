@@ -25,6 +25,7 @@ using Moq;
 using Pelvazo.Query.Connections;
 using Pelvazo.Query.QueryParts;
 using Pelvazo.Threading;
+using Pelvazo.Time;
 using Pelvazo.Web.Core.Api;
 using Pelvazo.Web.Core.Copilot;
 using Xunit;
@@ -159,6 +160,41 @@ namespace GarmeFen.Portal.Tests
             Assert.Equal(true, evaluations.Last().ConditionMet);
             teams.Verify(t => t.SendNotification(config.Environment, "conversation-1", "ann",
                 It.Is<IReadOnlyList<string>>(m => m.Single() == "Condition met. Sales fell below target."), It.IsAny<IReadOnlyList<CopilotImageAttachment>>(), It.IsAny<CancellationToken>()), Times.Once);
+        }
+
+        [Fact]
+        public async Task ScheduledTeamsNotificationWhoseConditionIsNotMetIsEvaluatedOncePerOccurrence()
+        {
+            var now = new DateTime(2026, 3, 2, 11, 5, 0, DateTimeKind.Utc);
+            // Hourly, made at 10:00: the 11:00 occurrence is due.
+            var notification = TeamsAiNotification.Create("conversation-1", "ann", "Tell me when sales fall", null, "0 * * * *", Guid.NewGuid(), new DateTime(2026, 3, 2, 10, 0, 0, DateTimeKind.Utc));
+            var repository = new Mock<ITeamsAiNotificationRepository>();
+            repository.Setup(r => r.GetActive()).Returns(() => [notification]);
+            var clock = new Mock<IClock>();
+            clock.Setup(c => c.UtcNow).Returns(() => now);
+            var evaluator = new Mock<ITeamsAiNotificationEvaluator>();
+            evaluator.Setup(e => e.Evaluate(notification, It.IsAny<CancellationToken>()))
+                .ReturnsAsync(new NotificationEvaluationResult(false, ["Sales are on target."], Array.Empty<CopilotImageAttachment>()));
+
+            var builder = PortalContainer();
+            builder.RegisterInstance(repository.Object).As<ITeamsAiNotificationRepository>();
+            builder.RegisterInstance(Mock.Of<ITeamsAiNotificationSender>()).As<ITeamsAiNotificationSender>();
+            builder.RegisterInstance(clock.Object).As<IClock>();
+            builder.RegisterInstance(Mock.Of<ISystemSettingsStore>()).As<ISystemSettingsStore>();   // nothing stored: the settings' defaults
+            builder.RegisterInstance(Mock.Of<IResourceProvider>()).As<IResourceProvider>();   // the monitored cube is not found: only the schedule triggers
+            builder.RegisterInstance(Mock.Of<IDirectoryAccess>(d => d.GetPelvazoUser("ann", It.IsAny<CancellationToken>()) == Task.FromResult(new User("Ann", "Ann", "ann", "ann")))).As<IDirectoryAccess>();
+            builder.RegisterInstance(evaluator.Object).As<ITeamsAiNotificationEvaluator>();
+            var container = builder.Build();   // not disposed: the repeated tasks made beside this one were never started
+            var scheduler = container.Resolve<IEnumerable<Lazy<IRepeatedTask>>>()
+                .Select(t => { try { return t.Value; } catch (Autofac.Core.DependencyResolutionException) { return null; } })
+                .OfType<TeamsAiNotificationSchedulerService>().Single();
+
+            await scheduler.EvaluateScheduledNotifications(CancellationToken.None);
+            now = now.AddMinutes(15);   // the next tick, before the 12:00 occurrence
+            await scheduler.EvaluateScheduledNotifications(CancellationToken.None);
+
+            evaluator.Verify(e => e.Evaluate(notification, It.IsAny<CancellationToken>()), Times.Once);
+            Assert.Equal("Condition not met", notification.LastResult);
         }
 
         [Fact]

@@ -165,11 +165,12 @@ namespace GarmeFen.Portal.Copilot.TeamsBot
                     result.IsConditionMet,
                     wasConditionMet);
 
+                // LastTriggered is set on every evaluation, met or not, so the schedule and model
+                // triggers count from this run. It is set before sending: if the send throws, the
+                // value stays in memory and is saved along with the failure update.
+                notification.LastTriggered = clock.UtcNow;
                 if (shouldNotify)
                 {
-                    // LastTriggered is set before sending. If the send throws, the value stays in
-                    // memory and is saved along with the failure update.
-                    notification.LastTriggered = clock.UtcNow;
                     await teamsAiNotificationSender.SendNotification(
                         notification,
                         result,
