@@ -47,15 +47,16 @@ namespace GarmeFen.Resources.DataSources
 		}
 
 		/// <summary>
-		/// Key catalogs are rewritten first, then the connection is replaced. The same mapping
-		/// recurses into every embedded resource.
+		/// Key catalogs are rewritten first, then a missing connection or one with the old key is
+		/// replaced. The same mapping recurses into every embedded resource.
 		/// </summary>
 		public static void MapConnection(Resource resource, ConnectionKey oldQueryConnectionKey,
 		                                 ICubeConnectionInfo newConnection)
 		{
 			UpdateConnectionKey(resource, oldQueryConnectionKey, CubeConnectionInfoExtensions.Key(newConnection));
 
-			if (resource is IRequiresACubeConnection cubeConnectionContainer)
+			if (resource is IRequiresACubeConnection cubeConnectionContainer &&
+			    (cubeConnectionContainer.Connection == null || oldQueryConnectionKey.Equals(CubeConnectionInfoExtensions.Key(cubeConnectionContainer.Connection))))
 			{
 				cubeConnectionContainer.Connection = newConnection;
 				// Setting the connection does not persist it, so the resource is flagged for a
