@@ -46,7 +46,7 @@ namespace GarmeFen.Resources.Dashboards {
 				.Concat(_slicerLocalizationProvider.LocalizableStrings(resource.GlobalSlicer))
 				.Concat(SlicerCaptions(resource))
 				.Concat(_queryLocalization.LocalizableStrings(resource))
-				.Concat(resource.CellInformation.Values.Where(c => c.ResourceReference.ReferenceType == ResourceReferenceType.Embedded && c.ResourceReference.ResourceTypeName == "RichTextObject")
+				.Concat(resource.CellInformation.Values.Where(c => c.ResourceReference?.ReferenceType == ResourceReferenceType.Embedded && c.ResourceReference.ResourceTypeName == "RichTextObject")
 				.SelectMany(c => _richTextLocalization.LocalizableStringsInContent((RichTextObject)c.Resource)));
 		}
 
