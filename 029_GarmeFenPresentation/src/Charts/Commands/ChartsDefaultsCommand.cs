@@ -4,6 +4,7 @@ using GarmeFen.Resources.Charts;
 using GarmeFen.Resources.Themes;
 using Pelvazo.Collections;
 using Pelvazo.Olap;
+using Pelvazo.Reflection;
 using Pelvazo.Web.Core.Commands;
 
 namespace GarmeFen.Presentation.Charts.Commands
@@ -34,8 +35,11 @@ namespace GarmeFen.Presentation.Charts.Commands
 
         public void Execute()
         {
-            _prevXAxis = _appearanceSettings.XAxes.Primary;
-            _prevYAxis = _appearanceSettings.YAxes.Primary;
+            // Copies, because the primary axes themselves are changed below.
+            _prevXAxis = new ChartAxis();
+            _prevXAxis.ShallowCopyFrom(_appearanceSettings.XAxes.Primary);
+            _prevYAxis = new ChartAxis();
+            _prevYAxis.ShallowCopyFrom(_appearanceSettings.YAxes.Primary);
             _prevLabelOptions = _appearanceSettings.LabelOptions;
             _prevYMajorGrid = _appearanceSettings.YAxes.DisplayMajorGrid;
             // This must be read before the placement is overwritten below, because Revert writes
