@@ -21,11 +21,6 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls
 
         public IEnumerable<IFilter> FilterComponentsForCatalog( string catalog )
         {
-            // A catalog other than this resource's database gets no filters at all, not even the
-            // cell selection.
-            if ( this._cellSetResource.Connection.DatabaseName != catalog )
-                yield break;
-
             // This is an iterator, so nothing here runs until the caller enumerates.
             foreach ( IFilter filterComponent in CellSetResource.FiltersAndSlicers<IFilter>( this._cellSetResource.Filters.FilterComponentsForCatalog( catalog ), this.SlicerFilterProvider.FilterComponentsForCatalog( catalog ) ) )
                 yield return filterComponent;
