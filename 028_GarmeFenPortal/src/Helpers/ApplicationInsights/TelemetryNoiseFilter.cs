@@ -10,7 +10,7 @@ namespace GarmeFen.Portal.Helpers.ApplicationInsights
 {
     /// <summary>
     /// Events in the list are always dropped, page views always pass, and any other telemetry type
-    /// is neither dropped nor forwarded.
+    /// is forwarded unchanged.
     /// </summary>
     public class TelemetryNoiseFilter : ITelemetryProcessor
     {
@@ -58,7 +58,8 @@ namespace GarmeFen.Portal.Helpers.ApplicationInsights
                     {
                         next.Process(metricTelemetry);
                     }
-                });
+                })
+                .ElseIfIs<ITelemetry>(next.Process);
         }
 
         private static bool IncludeEvent(EventTelemetry eventTelemetry)
