@@ -142,10 +142,10 @@ namespace GarmeFen.Portal.Owin.Authentication
 
             private void RetrieveMetadata()
             {
-                // The next sync time is set before fetching, so even a failed fetch waits a full
-                // interval before trying again.
-                _syncAfter = DateTimeOffset.UtcNow + _refreshInterval;
+                // The next sync time is set only after a successful fetch, so a failed first fetch
+                // is tried again on the next read.
                 var signingKeys = WsFedMetadataRetriever.GetSigningKeys(_metadataEndpoint, _backchannelTimeout, _backchannelHttpHandler);
+                _syncAfter = DateTimeOffset.UtcNow + _refreshInterval;
                 _issuer = signingKeys.Issuer;
                 _keys = signingKeys.Keys;
             }
