@@ -169,11 +169,11 @@ public class AzureAdMiddlewareFactory : IAuthenticationMiddlewareFactory
 
         private void RetrieveMetadata()
         {
-            // The next sync time is set before fetching, so a failing first fetch throws to the
-            // caller and is not retried until the interval passes.
-            _syncAfter = DateTimeOffset.UtcNow + _refreshInterval;
+            // The next sync time is set only after a successful fetch, so a failing first fetch
+            // throws to the caller and the next read tries again.
             IssuerSigningKeys signingKeys = WsFedMetadataRetriever.GetSigningKeys(_metadataEndpoint, _backchannelTimeout,
                 _backchannelHttpHandler);
+            _syncAfter = DateTimeOffset.UtcNow + _refreshInterval;
             _issuer = signingKeys.Issuer;
             _keys = signingKeys.Keys;
         }
