@@ -28,14 +28,16 @@ public class CalculationColumnRenamer : ICalculationColumnRenamer
 
     /// <summary>
     /// The referenced columns must have been found in the same text being rewritten, because their
-    /// positions are offsets into that string.
+    /// positions are offsets into that string: those of the incremental override condition come
+    /// separately.
     /// </summary>
     public void Rename(
         IStep step,
         IHydratedCalculationSettings calculation,
         IReadOnlyList<ExplicitlyUsedColumn> referencedColumns,
         DatabaseName oldColumn,
-        DatabaseName newColumn)
+        DatabaseName newColumn,
+        IReadOnlyList<ExplicitlyUsedColumn>? overrideConditionColumns = null)
     {
         if (calculation.Match(
                 sqlExpression =>
@@ -43,7 +45,7 @@ public class CalculationColumnRenamer : ICalculationColumnRenamer
                     // The single '|' is deliberate: with '||', a change to the expression would
                     // skip renaming the incremental override condition.
                     return RenameSqlExpression(sqlExpression, referencedColumns, oldColumn, newColumn) |
-                           RenameIncrementalOverrideCondition(sqlExpression, referencedColumns, oldColumn, newColumn);
+                           RenameIncrementalOverrideCondition(sqlExpression, overrideConditionColumns ?? [], oldColumn, newColumn);
                 },
                 _ =>
                 {
@@ -61,8 +63,8 @@ public class CalculationColumnRenamer : ICalculationColumnRenamer
     private bool RenameSqlExpression(IHydratedSqlExpressionCalculationSettings calculation,
         IReadOnlyList<ExplicitlyUsedColumn> referencedColumns, DatabaseName oldColumn, DatabaseName newColumn)
     {
-        // The same referenced-column list is applied to both the expression and the override
-        // condition; each rewrite only happens if the renamer changes that text.
+        // The expression and the override condition each get the columns found in their own text;
+        // each rewrite only happens if the renamer changes that text.
         var originalExpression = calculation.Expression;
         var renamedExpression =
             this.columnReferenceRenamer.RenameColumnReferences(referencedColumns, oldColumn, newColumn,

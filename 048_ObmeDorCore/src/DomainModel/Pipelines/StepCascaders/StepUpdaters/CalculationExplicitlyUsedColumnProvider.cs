@@ -35,6 +35,22 @@ public class CalculationExplicitlyUsedColumnProvider
     }
 
     /// <summary>
+    /// The columns of the incremental override condition, at positions in the condition's own text.
+    /// </summary>
+    public IReadOnlyList<ExplicitlyUsedColumn> GetIncrementalOverrideConditionColumns(
+        IHydratedSqlExpressionCalculationSettings calculation,
+        ExplicitlyUsedIExpressionColumnsProvider explicitlyUsedExpressionColumnsProvider
+        )
+    {
+        var expression = string.IsNullOrEmpty(calculation.IncrementalOverrideCondition)
+            ? null
+            : this.noUnparsedPipelinesSqlStatementsParser.ParseExpression(calculation.IncrementalOverrideCondition);
+        if (expression == null)
+            return System.Array.Empty<ExplicitlyUsedColumn>();
+        return explicitlyUsedExpressionColumnsProvider.GetExplicitlyUsedColumns(expression);
+    }
+
+    /// <summary>
     /// Template calculations are scanned setting by setting, and array settings are scanned
     /// recursively.
     /// </summary>

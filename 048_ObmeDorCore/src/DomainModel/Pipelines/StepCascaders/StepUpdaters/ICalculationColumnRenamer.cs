@@ -13,8 +13,10 @@ namespace ObmeDor.Core.DomainModel.Pipelines.StepCascaders.StepUpdaters
     {
         /// <summary>
         /// The referenced columns come from the SQL parser's visitor, so only parsed uses of the
-        /// old name are rewritten.
+        /// old name are rewritten. Those of a SQL expression's incremental override condition are
+        /// passed separately, found in the condition's own text.
         /// </summary>
-        void Rename(IStep step, IHydratedCalculationSettings calculation, IReadOnlyList<ExplicitlyUsedColumn> referencedColumns, DatabaseName oldColumn, DatabaseName newColumn);
+        void Rename(IStep step, IHydratedCalculationSettings calculation, IReadOnlyList<ExplicitlyUsedColumn> referencedColumns, DatabaseName oldColumn, DatabaseName newColumn,
+            IReadOnlyList<ExplicitlyUsedColumn>? overrideConditionColumns = null);
     }
 }

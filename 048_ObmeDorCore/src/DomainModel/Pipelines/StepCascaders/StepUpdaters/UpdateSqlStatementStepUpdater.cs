@@ -106,12 +106,15 @@ namespace ObmeDor.Core.DomainModel.Pipelines.StepCascaders.StepUpdaters
 
             var explicitlyUsedColumns = _calculationExplicitlyUsedColumnProvider
                 .GetReferencedColumns(settings, explicitlyUsedIExpressionColumnsProvider);
+            var overrideConditionColumns = _calculationExplicitlyUsedColumnProvider
+                .GetIncrementalOverrideConditionColumns(settings, explicitlyUsedIExpressionColumnsProvider);
 
             _calculationColumnRenamer.Rename(step,
                 settings,
                 explicitlyUsedColumns,
                 oldColumn.Name.Database,
-                newColumn.Name.Database);
+                newColumn.Name.Database,
+                overrideConditionColumns);
         }
 
         /// <summary>
