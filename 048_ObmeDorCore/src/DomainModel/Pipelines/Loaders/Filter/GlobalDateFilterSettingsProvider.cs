@@ -13,15 +13,15 @@ namespace ObmeDor.Core.DomainModel.Pipelines.Loaders.Filter
             this.datePipelinesProvider = datePipelinesProvider;
         }
 
-        public GlobalDateFilterSettings? GetGlobalDateFilterSettings(IReadOnlyModel model)
+        public GlobalDateFilterSettings GetGlobalDateFilterSettings(IReadOnlyModel model)
         {
-            // Only the first date pipeline counts; with no pipelines the result is null, and any
-            // further pipelines are ignored.
+            // Only the first date pipeline counts; with no pipelines the result is disabled
+            // settings, and any further pipelines are ignored.
             return this.datePipelinesProvider
                        .GetDatePipelines(model)
                        .FirstOrDefault()
                        ?.Loader
-                       .GlobalDateFilterSettings;
+                       .GlobalDateFilterSettings ?? new GlobalDateFilterSettings();
         }
     }
 }
