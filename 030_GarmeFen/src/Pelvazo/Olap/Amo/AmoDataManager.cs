@@ -596,9 +596,9 @@ namespace Pelvazo.Olap.Amo
 
 			var hier = cubeDefinition.GetHierarchy(uniqueName);
 
-			// Attribute hierarchies are never accepted here. A null hierarchy passes this check
-			// and then reaches the DimensionUniqueName access below.
-			if (hier is { HierarchyOrigin: PelvazoHierarchyOrigin.AttributeHierarchy })
+			// Attribute hierarchies, and names the cube definition does not know, are never
+			// accepted here.
+			if (hier is null or { HierarchyOrigin: PelvazoHierarchyOrigin.AttributeHierarchy })
 			{
 				return false;
 			}
@@ -690,7 +690,7 @@ namespace Pelvazo.Olap.Amo
 			var pelvazoServer = pelvazoServerContext.Resource;
 			var cubeDef = CubeDefinitionFactory.GetCubeDef(_cubeConnectionInfo);
 			var hier = cubeDef.GetHierarchy(hierarchyUniqueName);
-			if (hier is { HierarchyOrigin: PelvazoHierarchyOrigin.AttributeHierarchy })
+			if (hier is null or { HierarchyOrigin: PelvazoHierarchyOrigin.AttributeHierarchy })
 			{
 				return null;
 			}
