@@ -57,11 +57,11 @@ public class PelvazoResourcesDimensionTreeDataManager : GarmeFen.Resources.Olap.
     public override IPelvazoMember GetMember(string uniqueName)
 {
     var member = base.GetMember(uniqueName);
-    // A name the server cannot resolve is treated as a resource id; new Guid throws a
-    // FormatException for a name that is not a Guid.
-    if (member == null)
+    // A name the server cannot resolve is treated as a resource id; a name that is not a Guid
+    // gives null.
+    if (member == null && Guid.TryParse(uniqueName, out var resourceId))
     {
-        var resource = GarmeFen.Core.Resources.SecureResourceService.Static.GetResourceForRead(new Guid(uniqueName), User.CurrentUser);
+        var resource = GarmeFen.Core.Resources.SecureResourceService.Static.GetResourceForRead(resourceId, User.CurrentUser);
         if (resource is not null)
         {
             // The description is passed where the server would put the unique name, and the level
