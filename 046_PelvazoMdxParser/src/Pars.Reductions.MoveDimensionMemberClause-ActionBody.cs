@@ -298,9 +298,10 @@ public static partial class Pars {
      string cubeName = (string)(parseState.GetInput(3));
      Ast.stmt actionName = (Ast.stmt)(parseState.GetInput(5));
      Ast.stmt body = (Ast.stmt)(parseState.GetInput(6));
-     // The action name parsed at position 5 is not passed on here. The node gets the fixed literal
-     // instead, while the named form passes the parsed string.
-     return Ast.stmt.NewCreateAction(cubeName,"boink",body);
+     // The action name at position 5 is a plain or a bracketed string; it is passed on as written,
+     // brackets included, as the named form passes its parsed string.
+     string name = actionName is Ast.stmt.BracketedString bracketed ? "[" + bracketed.Item.Replace("]", "]]") + "]" : ((Ast.stmt.String)actionName).Item;
+     return Ast.stmt.NewCreateAction(cubeName,name,body);
     }
     internal static readonly Pars.CreateDefaultAction Instance = new Pars.CreateDefaultAction();
     }

@@ -77,5 +77,13 @@ namespace Pelvazo.Mdx.Parser.Tests
             Assert.EndsWith("FROM [Sales] CELL PROPERTIES back_color, format_string, language, value, formatted_value", printed);
             Assert.Equal(printed, Print(MdxParser.Compile(printed)));
         }
+
+        [Fact]
+        public void A_current_cube_action_keeps_its_name()
+        {
+            var statement = (DataDefinitionStatement)MdxParser.Compile("CREATE ACTION CURRENTCUBE.[Open Site] FOR CUBE AS (\"http://x\")");
+
+            Assert.Equal("[Open Site]", ((CreateActionStatement)statement.DefinitionStatement).ActionName);
+        }
     }
 }
