@@ -34,7 +34,7 @@ public class ZentaRelSink(DatabaseConfiguration databaseConfiguration) : Periodi
 		FillDataTable(dataTable, events);
 
 		using var connection = new SqlConnection(databaseConfiguration.DbConnectionString);
-		// The token is cancelled on Dispose, so shutdown stops a pending open or write.
+		// The token is cancelled on Dispose, after the final batch has been written.
 		await connection.OpenAsync(_token.Token);
 		using var copy = new SqlBulkCopy(connection);
 		copy.DestinationTableName = dataTable.TableName;
@@ -43,13 +43,13 @@ public class ZentaRelSink(DatabaseConfiguration databaseConfiguration) : Periodi
 
 	protected override void Dispose(bool disposing)
 	{
-		// Cancel before Dispose so awaits still running see the cancellation.
+		// The base flushes the buffered events through EmitBatchAsync, which still needs the token.
+		base.Dispose(disposing);
+
 		if (!_token.IsCancellationRequested)
 			_token.Cancel();
 
 		_token.Dispose();
-
-		base.Dispose(disposing);
 	}
 
 	private void FillDataTable(DataTable dataTable, IEnumerable<LogEvent> events)
