@@ -35,11 +35,8 @@ namespace GarmeFen.Portal.Pages
 
             Page.Title = _applicationInfo.ApplicationName;
 
-            // The stylesheet link is added only on the first request, not on postbacks.
-            if (!IsPostBack)
-            {
-                AddGlobalStylesheetLinkToPage();
-            }
+            // A control added at run time is not kept across postbacks, so the stylesheet link is added on every request.
+            AddGlobalStylesheetLinkToPage();
         }
 
         void AddGlobalStylesheetLinkToPage()
