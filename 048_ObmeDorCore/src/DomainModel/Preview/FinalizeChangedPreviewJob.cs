@@ -63,14 +63,14 @@ namespace ObmeDor.Core.DomainModel.Preview
       // preview matches the pipeline schema rather than that of the intermediate table.
       var previewWarehouseTableSchema = this.CreatePreviewWarehouseTableSchema(this.Pipeline.Schema);
       var warehouseTimeStamp = (WarehouseTimeStamp)this._previewTimeStamp.Get();
-      // View mode materializes a real table, while Table and TrackChanges modes only publish a
+      // Table mode materializes a real table, while View and TrackChanges modes only publish a
       // view over the last created table. Any other mode throws.
       switch (this.MaterializationMode)
       {
-        case WarehouseMaterializationMode.View:
+        case WarehouseMaterializationMode.Table:
           this.MaterializePreview(previewWarehouseTableId, previewWarehouseTableSchema, warehouseTimeStamp, logger, cancellationToken);
           return;
-        case WarehouseMaterializationMode.Table:
+        case WarehouseMaterializationMode.View:
         case WarehouseMaterializationMode.TrackChanges:
           this.PublishPreview(previewWarehouseTableId, previewWarehouseTableSchema, warehouseTimeStamp, logger, cancellationToken);
           return;
