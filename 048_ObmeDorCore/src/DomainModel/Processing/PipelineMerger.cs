@@ -346,13 +346,13 @@ internal class PipelineMerger : IPipelineMerger
 	{
 		var outerCol = new QColumn(outer.ColumnName) { Table = new QSelect { ExplicitAlias = outerAlias } };
 		var innerCol = new QColumn(inner.ColumnName) { Table = new QSelect { ExplicitAlias = innerAlias } };
-		// The inner value is used when outer is NULL or outer is less than inner, and outer
-		// otherwise. For example, outer 5 and inner 7 give 7, and outer NULL and inner 7 give 7.
+		// The inner value is used when outer is NULL or outer is greater than inner, and outer
+		// otherwise. For example, outer 9 and inner 4 give 4, and outer NULL and inner 7 give 7.
 		return new QCase(
 			new List<QCaseWhenThenStatement>
 			{
 				new(new QNullConstraint(outerCol, NullConstraintOperator.IsNull), innerCol),
-				new(new QTwoExpressionConstraint(outerCol, ConstraintOperator.LessThan, innerCol), innerCol),
+				new(new QTwoExpressionConstraint(outerCol, ConstraintOperator.GreaterThan, innerCol), innerCol),
 			},
 			outerCol);
 	}
@@ -361,13 +361,13 @@ internal class PipelineMerger : IPipelineMerger
 	{
 		var outerCol = new QColumn(outer.ColumnName) { Table = new QSelect { ExplicitAlias = outerAlias } };
 		var innerCol = new QColumn(inner.ColumnName) { Table = new QSelect { ExplicitAlias = innerAlias } };
-		// The inner value is used when outer is NULL or outer is greater than inner, and outer
-		// otherwise. For example, outer 9 and inner 4 give 4, and outer 3 and inner 4 give 3.
+		// The inner value is used when outer is NULL or outer is less than inner, and outer
+		// otherwise. For example, outer 5 and inner 7 give 7, and outer 9 and inner 4 give 9.
 		return new QCase(
 			new List<QCaseWhenThenStatement>
 			{
 				new(new QNullConstraint(outerCol, NullConstraintOperator.IsNull), innerCol),
-				new(new QTwoExpressionConstraint(outerCol, ConstraintOperator.GreaterThan, innerCol), innerCol),
+				new(new QTwoExpressionConstraint(outerCol, ConstraintOperator.LessThan, innerCol), innerCol),
 			},
 			outerCol);
 	}
