@@ -31,15 +31,13 @@ public class FromPipelinePipelineFirstStepUpdater : IFromPipelinePipelineFirstSt
 
     private void UpdateStep(IStep initialStep, IPipeline<IFromPipelineLoader> pipeline)
     {
-        // The schema is always refreshed; only the data info copy depends on the filter settings.
-        UpdateSchema(pipeline);
-
-        // Data info is only copied when the initial step has no filter, as explained below.
+        // The schema is only refreshed and data info only copied when the initial step has no filter, as explained below.
         if (!initialStep.FilterSettings.HasSettings)
         {
             // Our Filter Condition UI doesn't use the source step schema. If we were to update the schema, and the filter refers to
             // a column that the initial step does not contain, the UI breaks. This creates a problem here for Lookup within a pipeline.
             // The Lookup UI requires all columns from the source pipeline. The Lookup's Filter Condition has the effect that the UI won't load.
+            UpdateSchema(pipeline);
             CopyDataInfo(pipeline);
         }
     }
