@@ -36,8 +36,7 @@ namespace ObmeDor.Core.DomainModel.Validation.Analytics
         {
             var pipelineAnalytics = this.ValidationContext.Pipeline.Analytics;
             var attributeAnalytics = this.ValidationContext.ColumnWithAnalytics.AttributeAnalytics;
-            // Model is dereferenced without a null check here, unlike the sibling rules.
-            if (this.ValidationContext.Model.SemanticLayerType == GarmeFen.Core.Resources.DataSources.SemanticLayerType.Tabular)
+            if (this.ValidationContext.Model?.SemanticLayerType == GarmeFen.Core.Resources.DataSources.SemanticLayerType.Tabular)
             {
                 return (bool?)null;
             }
