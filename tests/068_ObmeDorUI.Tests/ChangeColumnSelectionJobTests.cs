@@ -6,6 +6,7 @@ using Moq;
 using ObmeDor.Core.DataSources;
 using ObmeDor.Core.DomainModel.Pipelines;
 using ObmeDor.Core.DomainModel.Pipelines.Loaders;
+using ObmeDor.Core.DomainModel.Pipelines.Steps;
 using ObmeDor.Core.DomainModel.Pipelines.Updaters;
 using ObmeDor.Core.DomainModel.Processing;
 using ObmeDor.Core.DomainModel.Validation;
@@ -34,6 +35,8 @@ namespace ObmeDor.UI.Tests
                 c.ColumnsToBeRemoved == new ColumnId[0]);
             var pipeline = new Mock<IPipeline<ILoaderWithColumnSelection>>{ DefaultValue = DefaultValue.Mock };
             pipeline.Setup(p => p.Loader).Returns(Mock.Of<IFromPipelineLoader>());
+            // Every pipeline has its loader's first step; the truncated dates job reads that step's schema.
+            pipeline.Setup(p => p.Steps).Returns(new[] { new Mock<IStep> { DefaultValue = DefaultValue.Mock }.Object });
 
             var validator = Mock.Of<IValidator>(v => v.Validate(It.IsAny<IRuleSet>(), It.IsAny<CancellationToken>()) == new IValidationResult[0].AsParallel());
             var updater = new Mock<IChangeColumnSelectionUpdater>();

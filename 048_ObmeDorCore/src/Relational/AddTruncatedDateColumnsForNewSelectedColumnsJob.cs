@@ -59,7 +59,7 @@ public class AddTruncatedDateColumnsForNewSelectedColumnsJob : Job, IAddTruncate
 
         // The first step's schema is read once; columns added during the loop are not looked up
         // again.
-        IPipelineTableSchema postStepSchema = _pipeline.Schema;
+        IPipelineTableSchema postStepSchema = _pipeline.Steps.First().GetSchema();
 
         foreach (ColumnId columnId in _columnSelectionChanges.ColumnsToBeAdded.Select(c => c.Id))
         {
