@@ -78,7 +78,7 @@ public class HiddenObjectsConnection : ICubeConnectionInfoWithConfiguration
     /// <summary>
     /// Indicates if the database connection returns hidden objects, regardless of if a user has permission to them.
     /// </summary>
-    public bool ReturnHiddenObjects => _includesHiddenObjects;
+    public bool ReturnHiddenObjects => _includesHiddenObjects || _innerConnection.ReturnHiddenObjects;
 
     /// <summary>
     /// This connection, showing hidden objects.
