@@ -37,14 +37,13 @@ public class AnalysisServicesCubeCapabilities :
     public bool SupportsCubeBackup => true;
 
     /// <summary>
-    /// Distinct count is always reported as unsupported, whatever the edition. The sequence is
-    /// lazy, so the edition is checked each time it is enumerated.
+    /// Only the Enterprise aggregations are reported as unsupported, and only on other editions. The
+    /// sequence is lazy, so the edition is checked each time it is enumerated.
     /// </summary>
     public IEnumerable<MeasureAggregationType> UnsupportedMeasureAggregationTypes
     {
         get
         {
-            yield return MeasureAggregationType.DistinctCount;
             if (!_enterpriseServerEditionJudge.IsEnterpriseEdition(_serverEditionProvider.ServerEdition))
             {
                 // These are only supported by Enterprise flavoured instances
