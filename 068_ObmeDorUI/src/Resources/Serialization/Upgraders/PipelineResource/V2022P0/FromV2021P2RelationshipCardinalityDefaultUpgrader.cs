@@ -7,7 +7,7 @@ using Pelvazo.Serialization;
 namespace ObmeDor.UI.Resources.Serialization.Upgraders.PipelineResource.V2022P0
 {
 	/// <summary>
-	/// Every relationship gets ManyToOne cardinality, overwriting any value already present.
+	/// A relationship without a cardinality gets ManyToOne; a value already present is kept.
 	/// </summary>
 	public class FromV2021P2RelationshipCardinalityDefaultUpgrader : IJObjectUpgrader, IJObjectUpgradeTransform
 	{
@@ -17,7 +17,8 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.PipelineResource.V2022P0
 
 		public void Upgrade(JsonObject json, IUpgradeMessageLogger logger)
 		{
-			json["Cardinality"] = RelationshipCardinality.ManyToOne;
+			if (json["Cardinality"] is null)
+				json["Cardinality"] = RelationshipCardinality.ManyToOne;
 		}
 
 		public bool CanUpgrade(string qualifiedClassName)
