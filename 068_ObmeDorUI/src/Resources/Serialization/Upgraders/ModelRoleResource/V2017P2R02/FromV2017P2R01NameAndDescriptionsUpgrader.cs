@@ -6,11 +6,7 @@ namespace ObmeDor.UI.Resources.Serialization.Upgraders.ModelRoleResource.V2017P2
 {
     public class FromV2017P2R01NameAndDescriptionsUpgrader : IJObjectUpgrader
     {
-        /// <summary>
-        /// The from version is V2017P1R02, not the V2017P2R01 that the class name suggests. The
-        /// version properties, not the name, set where this step runs.
-        /// </summary>
-        public Version FromVersion => TypeInfo.ModelRoleResourceVersion.V2017P1R02;
+        public Version FromVersion => TypeInfo.ModelRoleResourceVersion.V2017P2R01;
 
         public Version ToVersion => TypeInfo.ModelRoleResourceVersion.V2017P2R02;
 
