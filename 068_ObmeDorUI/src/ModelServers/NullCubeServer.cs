@@ -86,9 +86,9 @@ namespace ObmeDor.UI.ModelServers
 
             public CubeStatus CheckCubeStatus()
             {
-                // Status says the cube is not found, while IsCreated and IsProcessed both return
-                // true; callers may see either answer depending on which they check.
-                return CubeStatus.NotFound;
+                // Counts as this model's own cube, as the tabular executor reports a missing one, so
+                // the status agrees with IsCreated and IsProcessed.
+                return CubeStatus.DeployedByPelvazo;
             }
 
             public void TakeOwnershipOfCube() { }
