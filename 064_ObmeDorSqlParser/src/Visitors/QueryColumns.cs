@@ -61,9 +61,9 @@ namespace ObmeDor.SqlParser.Visitors
 
         public IQueryColumns Except(IReadOnlyList<string> columnNames)
         {
-            // Drops columns by database name, ignoring case, so a renamed column is still removed
-            // by its source name.
-            return new QueryColumns(this.Columns.Where(c => columnNames.None(cn => cn.EqualsIgnoreCase(c.DatabaseName))).ToList(),
+            // Drops columns by the name they show at this level, ignoring case, so a renamed column
+            // is removed by its alias.
+            return new QueryColumns(this.Columns.Where(c => columnNames.None(cn => cn.EqualsIgnoreCase(c.Name))).ToList(),
                                     tableWithAnyColumns)
             {
                 // Not carried by the constructor, so it is copied here to keep a function or pivot

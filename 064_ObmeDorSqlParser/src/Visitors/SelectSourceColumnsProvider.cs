@@ -87,7 +87,7 @@ namespace ObmeDor.SqlParser.Visitors
             // Each pivot value becomes a new column with no source table.
             var pivotCols = new QueryColumns(pivotSelectSourceNode.PivotList.Select(c => new QueryColumn(c.Name)).ToList(), null);
             // The aggregated and pivoted columns are removed because pivoting uses them up. Except
-            // runs before the alias is applied, matching by database name.
+            // runs before the alias is applied, matching by the names the source shows.
             return new AggregateQueryColumns(GetSelectColumns(pivotSelectSourceNode.Source), pivotCols)
                                         .Except(new string[]
                                                 {
