@@ -204,13 +204,13 @@ public class DynamicsNavCubeModel : ISmartDataSourceCubeModel
 				var cCubeDimensionForeignKeyColumns = new[]
 				{
 					(
-					  _columnGenerator.Generate (pipeline,fkDimensionSetColumn,ColumnType.Pk)
-					 ,_columnGenerator.Generate (dimensionPipeline,pkDimensionSetColumn,ColumnType.Fk)
+					  _columnGenerator.Generate (pipeline,fkDimensionSetColumn,ColumnType.Fk)
+					 ,_columnGenerator.Generate (dimensionPipeline,pkDimensionSetColumn,ColumnType.Pk)
 					)
 				   ,
 					(
-					  _columnGenerator.Generate (pipeline,fkCompanyColumn,ColumnType.Pk)
-					 ,_columnGenerator.Generate (dimensionPipeline,pkCompanyColumn,ColumnType.Fk)
+					  _columnGenerator.Generate (pipeline,fkCompanyColumn,ColumnType.Fk)
+					 ,_columnGenerator.Generate (dimensionPipeline,pkCompanyColumn,ColumnType.Pk)
 					)
 				};
 
