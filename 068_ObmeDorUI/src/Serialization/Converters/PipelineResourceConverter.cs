@@ -113,7 +113,16 @@ public class PipelineResourceConverter : IDomainResourceConverter<PipelineResour
     /// </summary>
     private static IPipelineState ToPipelineState(SerializationModels.PipelineResource pipeline, LocalizableString name, LocalizableString description)
     {
-        var columnLookup   = new Dictionary<ColumnId, ILocalColumnReference>();
+        // The stored form keeps only column ids, so every column it refers to comes back as a
+        // reference by id alone.
+        var columnLookup   = pipeline.SemanticLayer.Attributes.Values
+            .SelectMany(a => new[] { a.NameColumn, a.OrderByAttribute, a.PropertyOf }.Concat(a.AdditionalKeys).Concat(a.LinkFormatAttributes.Values))
+            .Concat(pipeline.Indexes.SelectMany(i => i.Columns))
+            .Concat(pipeline.AdditionalWarehouseKeys)
+            .Concat(new[] { pipeline.PrimaryKeyColumn, pipeline.Picklist.CaptionColumn })
+            .NotNull()
+            .Distinct()
+            .ToDictionary(id => id, id => (ILocalColumnReference)new LocalColumnReference(id, null, null));
         
         var measures   = pipeline.SemanticLayer.Measures;
         var attributes = pipeline.SemanticLayer.Attributes;
