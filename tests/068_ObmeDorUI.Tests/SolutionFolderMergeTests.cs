@@ -67,6 +67,23 @@ public class SolutionFolderMergeTests : IDisposable
         persistence.Verify(p => p.SaveResource(model, ResourceRevision.Amend));
     }
 
+    // The folder is stored once, when it is created, so the model's time zone must be on it by then.
+    [Fact]
+    public void A_model_converted_to_a_solution_folder_creates_the_folder_with_the_models_time_zone()
+    {
+        var model = NewModel("Sales");
+        model.Parent = new Folder { Id = Guid.NewGuid(), Name = new LocalizableString("Public") };
+        model.Data.TimeZoneId = new BclTimeZoneId("Tokyo Standard Time");
+        string created = null;
+        var persistence = new Mock<IPersistenceManager>();
+        persistence.Setup(p => p.CreateResource(It.IsAny<Resource>())).Callback<Resource>(r => created = ((SolutionFolderResource)r).Data.TimeZoneId.Value);
+
+        new ConvertModelToSolutionFolder(Mock.Of<IResourceFactory>(f => f.Create<SolutionFolderResource>() == new SolutionFolderResource { Id = Guid.NewGuid(), Data = new SolutionFolderState(new BclTimeZoneId("UTC")) }), persistence.Object)
+            .Convert(model);
+
+        Assert.Equal("Tokyo Standard Time", created);
+    }
+
     // Merge rules: a merge whose target pipeline is gone from its model yields the model's "does not exist" rule.
     [Fact]
     public void A_merge_targeting_a_missing_pipeline_gives_a_validation_error()

@@ -44,10 +44,8 @@ namespace ObmeDor.UI.Resources.SolutionFolder
             // in the tree.
             var solutionFolder = resourceFactory.Create<SolutionFolderResource>();
             solutionFolder.Parent = modelResource.Parent;
-            persistenceManager.CreateResource(solutionFolder);
-            // The time zone is copied after CreateResource, so the value persists only if a later
-            // save covers the folder.
             solutionFolder.Data.TimeZoneId = modelResource.Data.TimeZoneId;
+            persistenceManager.CreateResource(solutionFolder);
             return solutionFolder;
         }
 
