@@ -144,6 +144,39 @@ public class SolutionFolderMergeTests : IDisposable
         Assert.Equal(ValidationCode.MergingWithinModel, code);
     }
 
+    // Merge rules: an additional pipeline taken from a model that was never published gives the warning that names
+    // that model as unpublished.
+    [Fact]
+    public void A_merge_taking_an_additional_pipeline_from_an_unpublished_model_gives_a_model_not_published_warning()
+    {
+        var folder = new SolutionFolderResource { Id = Guid.NewGuid(), Data = new SolutionFolderState(new BclTimeZoneId("UTC")) };
+        var definition = new CommonPipelineDefinitionResource { Id = Guid.NewGuid(), Name = new LocalizableString("Orders") };
+        var (model, pipeline) = (NewModel("Sales"), Pipeline("Orders", definition));
+        var (other, otherPipeline) = (NewModel("Sales US"), Pipeline("US orders", definition));
+        var merge = new MergeResource
+        {
+            Id = Guid.NewGuid(), Name = new LocalizableString("Merge Sales_Orders"),
+            Data = new MergeState(new ModelPipelineReferenceState(new ModelReferenceState(model.Id, "Sales"), new PipelineReferenceState(pipeline.Data.Id, pipeline.Id, "Orders")),
+                [new AdditionalPipeline(new ModelPipelineReferenceState(new ModelReferenceState(other.Id, "Sales US"), new PipelineReferenceState(otherPipeline.Data.Id, otherPipeline.Id, "US orders")),
+                    ImmutableDictionary<ColumnId, (ColumnId, DisplayName)>.Empty, ImmutableDictionary<ColumnId, (ColumnId, DisplayName)>.Empty)], [], [])
+        };
+        var insecure = new Mock<IInsecureResourceService>();
+        insecure.Setup(s => s.SearchDescendantResources(It.IsAny<Guid>(), It.IsAny<ISearchFilter[]>())).Returns([]);
+        insecure.Setup(s => s.SearchChildResources(It.IsAny<Guid>(), It.IsAny<ISearchFilter[]>())).Returns([]);
+        insecure.Setup(s => s.SearchDescendantResources(folder.Id, It.Is<ISearchFilter[]>(f => f.Any(x => x is CachedResourceTypeFilter<MergeResource>)))).Returns([merge]);
+        insecure.Setup(s => s.SearchDescendantResources(folder.Id, It.Is<ISearchFilter[]>(f => f.Any(x => x is CachedResourceTypeFilter<ModelResource>)))).Returns([model, other]);
+        insecure.Setup(s => s.SearchDescendantResources(model.Id, It.Is<ISearchFilter[]>(f => f.Any(x => x is CachedResourceTypeFilter<PipelineResource>)))).Returns([pipeline]);
+        insecure.Setup(s => s.SearchDescendantResources(other.Id, It.Is<ISearchFilter[]>(f => f.Any(x => x is CachedResourceTypeFilter<PipelineResource>)))).Returns([otherPipeline]);
+        var provider = new UnpublishedValidatedSolutionFolderWithErrorsProvider(
+            Mock.Of<ISolutionFolderResourceProvider>(p => p.FindSolutionFolderResource() == MaybeEx.Maybe(folder)), insecure.Object, Mock.Of<IReadOnlyModelFactory>());
+
+        var rule = Assert.Single(new ModelMergeValidationRules(provider, Mock.Of<IReadOnlyModel>()).Rules);
+
+        var (code, _, _) = rule.Validate(CancellationToken.None).Result;
+        Assert.Equal(ValidationCode.ModelIsNotPublished, code);
+        Assert.Equal(Severity.Warning, rule.Severity);
+    }
+
     // The model wizard's merge wiring: a model created in a solution folder beside one other model gets a merge, kept in
     // the folder, from its pipeline into the other model's pipeline built on the same common pipeline definition.
     [Fact]

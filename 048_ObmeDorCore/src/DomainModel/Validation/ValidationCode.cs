@@ -622,6 +622,7 @@ namespace ObmeDor.Core.DomainModel.Validation
         PicklistPipelineRefreshTimeout,
         PicklistRefreshHasTimedOut,
         PicklistRefreshWasSuccessful,
-        WarehouseStorageLimitExceeded
+        WarehouseStorageLimitExceeded,
+        ModelIsNotPublished
     }
 }

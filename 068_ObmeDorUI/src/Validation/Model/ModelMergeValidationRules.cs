@@ -120,7 +120,7 @@ namespace ObmeDor.UI.Validation.Model {
 					missingPublishedModelResource => new BootstrappedLambdaValidationRuleSync(
 						Severity.Warning,
 						() => (
-							ValidationCode.MergePipelineColumnNotFound,
+							ValidationCode.ModelIsNotPublished,
 							GenericContext,
 							StringFormatArguments.Empty.Add(
 								missingPublishedModelResource.ModelResource.Name.DefaultCultureValue
