@@ -67,6 +67,23 @@ public class SolutionFolderMergeTests : IDisposable
         persistence.Verify(p => p.SaveResource(model, ResourceRevision.Amend));
     }
 
+    // The folder is stored once, when it is created, so the model's time zone must be on it by then.
+    [Fact]
+    public void A_model_converted_to_a_solution_folder_creates_the_folder_with_the_models_time_zone()
+    {
+        var model = NewModel("Sales");
+        model.Parent = new Folder { Id = Guid.NewGuid(), Name = new LocalizableString("Public") };
+        model.Data.TimeZoneId = new BclTimeZoneId("Tokyo Standard Time");
+        string created = null;
+        var persistence = new Mock<IPersistenceManager>();
+        persistence.Setup(p => p.CreateResource(It.IsAny<Resource>())).Callback<Resource>(r => created = ((SolutionFolderResource)r).Data.TimeZoneId.Value);
+
+        new ConvertModelToSolutionFolder(Mock.Of<IResourceFactory>(f => f.Create<SolutionFolderResource>() == new SolutionFolderResource { Id = Guid.NewGuid(), Data = new SolutionFolderState(new BclTimeZoneId("UTC")) }), persistence.Object)
+            .Convert(model);
+
+        Assert.Equal("Tokyo Standard Time", created);
+    }
+
     // Merge rules: a merge whose target pipeline is gone from its model yields the model's "does not exist" rule.
     [Fact]
     public void A_merge_targeting_a_missing_pipeline_gives_a_validation_error()
@@ -125,6 +142,39 @@ public class SolutionFolderMergeTests : IDisposable
 
         var (code, _, _) = rule.Validate(CancellationToken.None).Result;
         Assert.Equal(ValidationCode.MergingWithinModel, code);
+    }
+
+    // Merge rules: an additional pipeline taken from a model that was never published gives the warning that names
+    // that model as unpublished.
+    [Fact]
+    public void A_merge_taking_an_additional_pipeline_from_an_unpublished_model_gives_a_model_not_published_warning()
+    {
+        var folder = new SolutionFolderResource { Id = Guid.NewGuid(), Data = new SolutionFolderState(new BclTimeZoneId("UTC")) };
+        var definition = new CommonPipelineDefinitionResource { Id = Guid.NewGuid(), Name = new LocalizableString("Orders") };
+        var (model, pipeline) = (NewModel("Sales"), Pipeline("Orders", definition));
+        var (other, otherPipeline) = (NewModel("Sales US"), Pipeline("US orders", definition));
+        var merge = new MergeResource
+        {
+            Id = Guid.NewGuid(), Name = new LocalizableString("Merge Sales_Orders"),
+            Data = new MergeState(new ModelPipelineReferenceState(new ModelReferenceState(model.Id, "Sales"), new PipelineReferenceState(pipeline.Data.Id, pipeline.Id, "Orders")),
+                [new AdditionalPipeline(new ModelPipelineReferenceState(new ModelReferenceState(other.Id, "Sales US"), new PipelineReferenceState(otherPipeline.Data.Id, otherPipeline.Id, "US orders")),
+                    ImmutableDictionary<ColumnId, (ColumnId, DisplayName)>.Empty, ImmutableDictionary<ColumnId, (ColumnId, DisplayName)>.Empty)], [], [])
+        };
+        var insecure = new Mock<IInsecureResourceService>();
+        insecure.Setup(s => s.SearchDescendantResources(It.IsAny<Guid>(), It.IsAny<ISearchFilter[]>())).Returns([]);
+        insecure.Setup(s => s.SearchChildResources(It.IsAny<Guid>(), It.IsAny<ISearchFilter[]>())).Returns([]);
+        insecure.Setup(s => s.SearchDescendantResources(folder.Id, It.Is<ISearchFilter[]>(f => f.Any(x => x is CachedResourceTypeFilter<MergeResource>)))).Returns([merge]);
+        insecure.Setup(s => s.SearchDescendantResources(folder.Id, It.Is<ISearchFilter[]>(f => f.Any(x => x is CachedResourceTypeFilter<ModelResource>)))).Returns([model, other]);
+        insecure.Setup(s => s.SearchDescendantResources(model.Id, It.Is<ISearchFilter[]>(f => f.Any(x => x is CachedResourceTypeFilter<PipelineResource>)))).Returns([pipeline]);
+        insecure.Setup(s => s.SearchDescendantResources(other.Id, It.Is<ISearchFilter[]>(f => f.Any(x => x is CachedResourceTypeFilter<PipelineResource>)))).Returns([otherPipeline]);
+        var provider = new UnpublishedValidatedSolutionFolderWithErrorsProvider(
+            Mock.Of<ISolutionFolderResourceProvider>(p => p.FindSolutionFolderResource() == MaybeEx.Maybe(folder)), insecure.Object, Mock.Of<IReadOnlyModelFactory>());
+
+        var rule = Assert.Single(new ModelMergeValidationRules(provider, Mock.Of<IReadOnlyModel>()).Rules);
+
+        var (code, _, _) = rule.Validate(CancellationToken.None).Result;
+        Assert.Equal(ValidationCode.ModelIsNotPublished, code);
+        Assert.Equal(Severity.Warning, rule.Severity);
     }
 
     // The model wizard's merge wiring: a model created in a solution folder beside one other model gets a merge, kept in
