@@ -6,6 +6,7 @@ namespace ObmeDor.Core.DomainModel.Validation.Analytics
     using ObmeDor.Core.DomainModel.Pipelines.Results;
     using ObmeDor.Core.Relational;
     using ObmeDor.Core.Relational.Profiling;
+    using Pelvazo.Collections;
     using Pelvazo.Primitives;
 
     /// <summary>
@@ -59,8 +60,8 @@ namespace ObmeDor.Core.DomainModel.Validation.Analytics
                 return (bool?)null;
             }
 
-            // The indexer is only reached once the target has resolved, so the target's analytics
-            // are expected to be present.
+            // A target with no analytics entry leaves the result undecided, as in the enabled and
+            // display-type rules.
             if (TargetAttributeHasAdditionalKeyColumns(column.AttributeAnalytics.PropertyOf.ColumnId, pipelineAnalytics))
             {
                 return (bool?)null;
@@ -90,7 +91,7 @@ namespace ObmeDor.Core.DomainModel.Validation.Analytics
 
         private static bool TargetAttributeHasAdditionalKeyColumns(ColumnId targetColumn, IPipelineAnalytics pipelineAnalytics)
         {
-            return pipelineAnalytics[targetColumn].AttributeAnalytics.AdditionalKeyColumns.Any();
+            return pipelineAnalytics.ColumnAnalytics.Get(targetColumn)?.AttributeAnalytics.AdditionalKeyColumns.Any() ?? true;
         }
     }
 }
