@@ -81,6 +81,19 @@ namespace Pelvazo.Pooling.Tests
         }
 
         [Fact]
+        public void A_loan_given_back_after_the_pool_was_disposed_is_disposed()
+        {
+            var created = new List<Connection>();
+            var pool = Pool(created, min: 0, max: 1, b => b.WithIdleCleanupDelay(TimeSpan.FromHours(1)));
+            var loan = pool.GetResourceContext();
+
+            pool.Dispose();
+            loan.Dispose();
+
+            Assert.True(loan.Resource.Disposed);
+        }
+
+        [Fact]
         public void Idle_resources_above_the_minimum_are_disposed_after_the_idle_delay()
         {
             var created = new List<Connection>();

@@ -208,9 +208,11 @@ namespace Pelvazo.Pooling
 
     /// <summary>
     /// Returns a loaned resource to the pool. Do not call this directly. Use a using statement with the loan or call Dispose on the lease.
+    /// Once the pool is disposed it throws ObjectDisposedException, on which the lease disposes the resource instead.
     /// </summary>
     private void ReturnToPool(T resource)
     {
+      ThrowIfDisposed();
       // The lock keeps validation and Add from interleaving with the idle cleanup trimming the
       // collection.
       using (PelvazoLock.Lock(_poolLock))
