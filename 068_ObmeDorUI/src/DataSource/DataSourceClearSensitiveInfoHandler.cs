@@ -5,7 +5,6 @@ using Autofac.AttributeExtensions;
 using Pelvazo.Collections;
 using ObmeDor.Core.Source;
 using ObmeDor.NuGet;
-using ObmeDor.UI.DataSource.DataSourceProcess;
 using ObmeDor.UI.DataSourceMetadata;
 using ObmeDor.UI.Resources;
 using GarmeFen.Core.Resources;
@@ -29,26 +28,18 @@ namespace ObmeDor.UI.DataSource
 
         public void HandleCleanSensitiveInfo(DataSourceResource dataSourceResource)
         {
-            try
-            {
-                // Blocks on the async metadata lookup, because this handler has a synchronous
-                // contract.
-                var metadata = SettingsMetadata(dataSourceResource.Data.PackageId, CancellationToken.None).ConfigureAwait(false).GetAwaiter().GetResult();
+            // Blocks on the async metadata lookup, because this handler has a synchronous
+            // contract. A package that is not installed or whose metadata cannot be built throws
+            // to the caller, as its sensitive settings cannot be told apart without the metadata.
+            var metadata = SettingsMetadata(dataSourceResource.Data.PackageId, CancellationToken.None).ConfigureAwait(false).GetAwaiter().GetResult();
 
-                // Each default sensitive value overwrites the stored setting of the same name.
-                metadata.DefaultSensitiveValues.Settings.ForEach(s => dataSourceResource.Data.UpdateSetting(s));
+            // Each default sensitive value overwrites the stored setting of the same name.
+            metadata.DefaultSensitiveValues.Settings.ForEach(s => dataSourceResource.Data.UpdateSetting(s));
 
-                // These two resets run only after the defaults were applied, so a failed lookup
-                // leaves the resource unchanged.
-                dataSourceResource.Data.InitialSettingsChanged = false;
-                dataSourceResource.Data.OAuthTokens = Array.Empty<GarmeFen.Core.OAuthTokens.OAuthTokenId>();
-            }
-            catch (FailedToBuildMetadataModelException)
-            {
-            }
-            catch (DataSourcePackageNotFoundException)
-            {
-            }
+            // These two resets run only after the defaults were applied, so a failed lookup
+            // leaves the resource unchanged.
+            dataSourceResource.Data.InitialSettingsChanged = false;
+            dataSourceResource.Data.OAuthTokens = Array.Empty<GarmeFen.Core.OAuthTokens.OAuthTokenId>();
         }
 
         private async Task<IDataSourceSettingsMetadata> SettingsMetadata(
