@@ -184,11 +184,16 @@ public static class LoaderFilterSerialization
 
                 innerClause.Not = true;
 
-                // The closing parenthesis is consumed only when present, so a missing ")" is
-                // tolerated rather than reported.
+                // The closing parenthesis is consumed only when present, so a missing ")" at the
+                // end is tolerated rather than reported; any other token there means the
+                // parentheses hold more than the one clause NOT covers.
                 if (newPos < tokens.Count && tokens[newPos] == ")")
                 {
                     newPos++;
+                }
+                else if (newPos < tokens.Count)
+                {
+                    throw new InvalidToolUsageException($"NOT applies to a single clause in a source filter expression; '{tokens[newPos]}' follows the clause inside NOT ( ).");
                 }
 
                 return (innerClause, newPos);

@@ -213,9 +213,12 @@ public static class RelationshipClauseSerialization
                 // rather than cancelling out.
                 clause.Not = true;
                 // The closing parenthesis is consumed only if present. A missing ")" at the end of
-                // the input is tolerated.
+                // the input is tolerated; any other token there means the parentheses hold more
+                // than the one clause NOT covers.
                 if (nextPos < tokens.Count && tokens[nextPos] == ")")
                     nextPos++;
+                else if (nextPos < tokens.Count)
+                    throw new InvalidToolUsageException($"NOT applies to a single clause in a join condition; '{tokens[nextPos]}' follows the clause inside NOT ( ).");
                 return (clause, nextPos);
             }
         }

@@ -149,8 +149,12 @@ public static class StepFilterSerialization
 				(Clause innerGroup, Int32 newPos) = ParseClause(tokens, pos);
 				innerGroup.Not = true;
 
+				// NOT covers one clause, so a group in its parentheses is reported rather than
+				// negating only its first clause.
 				if(newPos < tokens.Count && tokens[newPos] == ")")
 					newPos++;
+				else if(newPos < tokens.Count)
+					throw new InvalidToolUsageException($"NOT applies to a single clause; '{tokens[newPos]}' follows the clause inside NOT ( ).");
 
 				return (innerGroup, newPos);
 			}
