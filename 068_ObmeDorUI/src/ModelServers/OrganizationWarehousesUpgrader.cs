@@ -138,8 +138,9 @@ namespace ObmeDor.UI.ModelServers
             // This constructs a model resource provider which contains the same resource as the container above.
             builder.Register(c => new ModelResourceModelResourceProvider(c.Resolve<ModelResource>())).As<IModelResourceProvider>();
 
-            // This defaults to CurrentUserResourceService which throws if there isn't a user context.  No user context
-            // available in this scenario, but at a minimum we never have external resources that need loading here.
+            // No request user exists in this scenario; the current-user service reads the user through the static user
+            // provider, which inside the SystemUserContext that UpgradeModelWarehouse opens is the system user. At a
+            // minimum we never have external resources that need loading here.
             builder.RegisterInstance(CurrentUserResourceService.Static)
                 .As<IUserResourceService>()
                 .As<IContextualResourceService>();
