@@ -42,6 +42,16 @@ namespace ObmeDor.SqlParser.Tests
         }
 
         [Fact]
+        public void A_select_with_top_with_ties_is_parsed()
+        {
+            var statement = new NoUnparsedPipelinesSqlStatementsParser().ParseStatement(
+                "SELECT TOP 5 WITH TIES Name, Amount FROM Orders ORDER BY Amount");
+
+            Assert.NotNull(statement);
+            Assert.Equal(2, Assert.IsType<SelectNode>(statement.Query).Targets.Count);
+        }
+
+        [Fact]
         public void A_malformed_statement_is_reported_with_the_position_of_the_fault()
         {
             var messages = new WarehouseQuerySqlValidator().ValidateStatement("SELECT a FROM t WHERE").ToList();

@@ -63,9 +63,7 @@ namespace ObmeDor.SqlParser.Grammar {
 			var allColumnsStar = _parts.GetPunctuationTerm("*");
 
 			var topWord = _parts.GetPunctuationTerm("TOP");
-			// The leading space is part of the term text passed to GetPunctuationTerm; matching of
-			// this two-word term depends on that string as written.
-			var withTies = _parts.GetPunctuationTerm(" WITH TIES");
+			var withTies = with + _parts.GetPunctuationTerm("TIES");
 			var percent = _parts.GetPunctuationTerm("PERCENT");
 
 			var whereClauseOpt = _parts.CreateNonTerminal<SyntaxTreeNode>("whereClauseOpt");
