@@ -42,7 +42,7 @@ public class CellSetSnapshot : ICellSetSnapshot, ICellSetResults {
 	/// </summary>
 	private readonly PelvazoTuple[] _headerFormattingTuples = new PelvazoTuple[2];
 	private readonly PelvazoTuple[] _axisCountTuples = new PelvazoTuple[2];
-	[NonSerialized] private readonly Dictionary<TupleHash, CellAddress> _cellAddressCache = new();
+	[NonSerialized] private readonly Dictionary<(TupleHash, TupleHash), CellAddress> _cellAddressCache = new();
 
 	public CellSetSnapshot(CellSetResource cellSetResource, IPagingRectangle? page) {
 		ResourceInstance = cellSetResource;
@@ -82,11 +82,13 @@ public class CellSetSnapshot : ICellSetSnapshot, ICellSetResults {
 		_cellAddressCache[CellAddressCacheKey(colTuple, rowTuple)] = cellAddress;
 	}
 
-	private static TupleHash CellAddressCacheKey(IPelvazoTuple colTuple, IPelvazoTuple rowTuple) {
-		// XOR of tuple hashes: commutative, so (col, row) and (row, col) lookups match —
+	private static (TupleHash, TupleHash) CellAddressCacheKey(IPelvazoTuple colTuple, IPelvazoTuple rowTuple) {
+		// The pair of tuple hashes in hash order: (col, row) and (row, col) lookups match —
 		// important because FormatCell may pass the Row-axis tuple first when nodes come
 		// from the col-leaves loop.
-		return colTuple.TupleHash ^ rowTuple.TupleHash;
+		return colTuple.TupleHash.CompareTo(rowTuple.TupleHash) <= 0
+			? (colTuple.TupleHash, rowTuple.TupleHash)
+			: (rowTuple.TupleHash, colTuple.TupleHash);
 	}
 
 	public CellSetResource ResourceInstance { get; }
