@@ -640,8 +640,8 @@ namespace Pelvazo.Olap.Amo
 		{
 			using var pelvazoServerContext = _amoConnectionFactory.GetServerContextForUser(_connectionInfo);
 			var pelvazoServer = pelvazoServerContext.Resource;
-			// This looks only in the cube. A perspective name gives a null cube here.
-			var mg = pelvazoServer.Cube(_cubeConnectionInfo.CubeName).MeasureGroups.FindByName(measureGroupUniqueName);
+			// A perspective name is looked up in the perspective's cube.
+			var mg = GetCube(pelvazoServer).MeasureGroups.FindByName(measureGroupUniqueName);
 			return mg?.ID;
 		}
 
