@@ -2,12 +2,14 @@ using System;
 using System.Text.RegularExpressions;
 using GarmeFen.Core.Resources;
 using GarmeFen.Core.Resources.DataSources;
+using GarmeFen.Resources.DataSources;
 using GarmeFen.Resources.Query.Filters;
 using Moq;
 using Pelvazo.Olap.Query;
 using Pelvazo.Query;
 using Pelvazo.Query.CubeModel;
 using Pelvazo.Query.QueryParts;
+using Pelvazo.Query.QueryParts.TemplateInstances;
 using Xunit;
 
 namespace GarmeFen.Resources.Tests
@@ -66,6 +68,34 @@ namespace GarmeFen.Resources.Tests
             Assert.Matches(@"Set \[ColumnsPostOrder:\{[0-9a-f-]+\}\] AS \{\s*" + Regex.Escape(calc) + @"\s*\}", mdx);
             Assert.Matches(@"Set \[RowsPostOrder:\{[0-9a-f-]+\}\] AS \{\s*\[Date\]\.\[Year\]\.&\[2024\]\s*\}", mdx);
             Assert.Matches(@"ON AXIS \(1\)\s*FROM\s*\(SELECT\s*\{\s*\[Region\]\.\[Region\]\.&\[North\]\s*\} ON AXIS \(0\)\s*FROM\s*\[Sales Cube\]\s*\)", mdx);
+        }
+
+        [Fact]
+        public void ATemplateNeedingTimeContextIsEvaluatedAtTheSlicersTimeMember()
+        {
+            var cubeDef = new Mock<ICubeDefinition> { DefaultValue = DefaultValue.Mock };
+            cubeDef.Setup(c => c.IsTimeHierarchy("[Date].[Year]")).Returns(true);
+            var factory = new Mock<ICubeDefinitionFactory>();
+            factory.Setup(f => f.GetCubeDef(It.IsAny<ICubeConnectionInfo>())).Returns(cubeDef.Object);
+            var template = new ExpressionTemplate { Id = Guid.NewGuid(), Type = TemplateType.Numeric, SelectExpression = "[Measures].[Sales]", RequiresTimeContext = true };
+            var instance = new NumericTemplateInstance(new ExpressionTemplateInstance(new ResourceReference<ExpressionTemplate>(template, ResourceReferenceType.Persisted)));
+            var query = new AnalysisQuery
+            {
+                Axes =
+                {
+                    new Axis(AxisEnum.Columns, instance.ToSet()),
+                    new Axis(AxisEnum.Rows, new Member("[Region].[Region].&[North]", "[Region].[Region]").ToSet()),
+                }
+            };
+            query.ExternalFilterProviders.Add(new SetListFilterProvider(new SetList(new Member("[Date].[Year].&[2024]", "[Date].[Year]").ToSet()), _connection));
+
+            string mdx;
+            using (CubeDefinitionFactory.Override(factory.Object))
+            using (AmoDataManagerFactory.Override(new Mock<IAmoDataManagerFactory> { DefaultValue = DefaultValue.Mock }.Object))
+                mdx = query.GetMdxCommandText("Sales Cube", _connection);
+
+            // The template's value is read at the slicer's year: summed over the one tuple of time current members.
+            Assert.Matches(@"Member \[Measures\]\.\[Calc[^\]]+\] AS Sum\(\s*\[Date\]\.\[Year\]\.&\[2024\]\s*,\s*\(\[Measures\]\.\[Sales\]\)\s*\)", mdx);
         }
 
         [Fact]

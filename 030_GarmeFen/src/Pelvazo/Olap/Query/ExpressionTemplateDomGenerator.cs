@@ -933,7 +933,7 @@ public class ExpressionTemplateDomGenerator
                 tuple.Member(((IQueryPart)value).Accept(DomGen));
             }
 
-            selectExpressionObject = new MdxFunction(FunctionName.StrToMember).Parameter(tuple).Parameter(selectExpressionObject);
+            selectExpressionObject = new MdxFunction(FunctionName.Sum).Parameter(tuple).Parameter(selectExpressionObject);
         }
 
         return selectExpressionObject;
