@@ -27,6 +27,26 @@ namespace GarmeFen.Portal.Tests
         [Fact]
         public async Task ClearingANamedSetsSolutionInfoEmptiesItsMappingSelectionAndSavesIt()
         {
+            var (namedSet, mapping, repository) = await ClearNamedSetWithMapping(_ => { });
+
+            Assert.Null(mapping.GetInstanceValue("@Set"));
+            repository.Verify(r => r.SaveOrCreate(namedSet, It.IsAny<ResourceRevision>()));
+        }
+
+        // The set list also holds a calculation on a stored template the user may not write: the template is left
+        // as it is, and the named set is still cleared and saved.
+        [Fact]
+        public async Task ClearingANamedSetThatReferencesAResourceTheUserCannotWriteStillClearsAndSavesIt()
+        {
+            var (namedSet, mapping, repository) = await ClearNamedSetWithMapping(set => set.SetList.Sets.Add(new SetTemplateInstance(new ExpressionTemplateInstance(
+                new ResourceReference<ExpressionTemplate>(new ExpressionTemplate { Type = TemplateType.Set, DefaultField = "@Set" }, ResourceReferenceType.Persisted)))));
+
+            Assert.Null(mapping.GetInstanceValue("@Set"));
+            repository.Verify(r => r.SaveOrCreate(namedSet, It.IsAny<ResourceRevision>()));
+        }
+
+        private static async Task<(PelvazoNamedSet, SetTemplateInstance, Mock<IResourceRepository>)> ClearNamedSetWithMapping(Action<PelvazoNamedSet> addToSet)
+        {
             AppDomain.CurrentDomain.SetData(".appPath", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..")));
             AppDomain.CurrentDomain.SetData(".appVPath", "/");
             var users = new Mock<IUserResourceService>();
@@ -50,6 +70,7 @@ namespace GarmeFen.Portal.Tests
             mapping.SetInstanceValue("@Set", "[Customer].[Region].&[North]");
             var namedSet = new PelvazoNamedSet();
             namedSet.SetList.Sets.Add(mapping);
+            addToSet(namedSet);
             users.Setup(s => s.GetResourceForWrite(namedSet.Id)).Returns(namedSet);
             insecure.Setup(s => s.GetResourceForWrite(namedSet.Id)).Returns(namedSet);
 
@@ -68,8 +89,7 @@ namespace GarmeFen.Portal.Tests
                 HttpContext.Current = previous;
             }
 
-            Assert.Null(mapping.GetInstanceValue("@Set"));
-            repository.Verify(r => r.SaveOrCreate(namedSet, It.IsAny<ResourceRevision>()));
+            return (namedSet, mapping, repository);
         }
     }
 }
