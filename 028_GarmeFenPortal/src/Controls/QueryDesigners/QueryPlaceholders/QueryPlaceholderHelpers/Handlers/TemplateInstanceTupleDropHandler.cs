@@ -69,7 +69,7 @@ namespace GarmeFen.Portal.Controls.QueryDesigners.QueryPlaceholders.QueryPlaceho
 			else
 			{
 				autoDelete = false;
-				newQueryPart = sourceQueryPart;
+				newQueryPart = Pelvazo.Query.QueryParts.QueryPart.CloneAndUpdateGuids( sourceQueryPart );
 			}
 
 			ISetComponent tupleMember = Pelvazo.Query.QueryParts.QueryPart.ToSetComponent( newQueryPart );
