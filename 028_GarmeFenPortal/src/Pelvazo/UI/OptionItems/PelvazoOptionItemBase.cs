@@ -107,7 +107,7 @@ namespace Pelvazo.UI.OptionItems
 
                         if (Name is null)
                         {
-                            var markerAssembly = GetType().Assembly;
+                            var markerAssembly = typeof(GarmeFen.Portal.OptionItemTypes.Separator).Assembly;
                             Name = Type.GetType($"{typeName}, {markerAssembly.FullName}");
                         }
 
