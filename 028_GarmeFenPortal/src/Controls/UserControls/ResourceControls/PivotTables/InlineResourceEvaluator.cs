@@ -1,6 +1,7 @@
 using GarmeFen.Portal.Controls.UserControls.ResourceControls.Kpis;
 using System;
 using System.Globalization;
+using System.Linq;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using GarmeFen.Core.Resources;
@@ -14,6 +15,7 @@ using GarmeFen.Resources.Query.DomGenerators.KPI;
 using GarmeFen.Resources.Query.Filters;
 using GarmeFen.Resources.Themes;
 using Pelvazo.Collections.Trees;
+using Pelvazo.CubeModel;
 using Pelvazo.Exceptions;
 using Pelvazo.Olap;
 using Pelvazo.Olap.Kpis;
@@ -96,7 +98,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.PivotTables
                 // naming the resource. Anything that is neither a failing OLAP resource nor a
                 // queryable KPI falls through to an empty response.
                 response = GetInlineError(resource as OlapResource) ??
-                           GetInlineKpi(resource as Kpi, _width, _height, forPrint, resourcePart.DisplayType) ??
+                           GetInlineKpi(resource as Kpi, _width, _height, forPrint, resourcePart.DisplayType, snapshot.BuildCellTupleForAnnotationOrInlineKpi(columnNode.NodeValue.Address.Tuple, rowNode.NodeValue.Address.Tuple)) ??
                            new InlineResourceResponse();
             }
             catch (LocalizedException ex)
@@ -129,7 +131,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.PivotTables
         /// Returns null when the resource is not a KPI or its connection cannot query, so the
         /// caller can fall back.
         /// </summary>
-        private InlineResourceResponse GetInlineKpi(Kpi kpi, int width, int height, bool forPrint, InlineResourceDisplay displayType)
+        private InlineResourceResponse GetInlineKpi(Kpi kpi, int width, int height, bool forPrint, InlineResourceDisplay displayType, PelvazoTuple cellTuple)
         {
             if (kpi != null && kpi.Connection.CanQuery())
             {
@@ -137,7 +139,7 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.PivotTables
                 // FilterProviders before evaluation. This changes the KPI object that was fetched.
                 kpi.FilterProviders.AddRange(cellSetResource.CreateResourceFilterProviders());
 
-                kpi.FilterProviders.Add(GetCellFilterProvider());
+                kpi.FilterProviders.Add(GetCellFilterProvider(cellTuple));
 
                 IKpiResult result;
                 string src;
@@ -187,9 +189,9 @@ namespace GarmeFen.Portal.Controls.UserControls.ResourceControls.PivotTables
             return null;
         }
 
-        private IFilterProvider GetCellFilterProvider()
+        private IFilterProvider GetCellFilterProvider(PelvazoTuple cellTuple)
         {
-            return new SetListFilterProvider(Array.Empty<SetList>(), (IDatabaseConnectionInfo)cellSetResource.Connection);
+            return new SetListFilterProvider(new SetList(cellTuple.Members.Select(m => new Member(m.UniqueName, m.Hierarchy).ToSet())), (IDatabaseConnectionInfo)cellSetResource.Connection);
         }
 
         /// <summary>
